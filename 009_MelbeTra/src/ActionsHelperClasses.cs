@@ -1,0 +1,51 @@
+using JetBrains.MelbeTra.ActionManagement;
+using JetBrains.MelbeTra.Editor;
+using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Services;
+using JetBrains.MelbeTra.Psi.Tree;
+using JetBrains.MelbeTra.Util;
+using JetBrains.Util;
+using Resources;
+
+namespace MelbeTra
+{
+  /// <summary>
+  /// Scopes a find-usages search can cover, from the whole solution down to one file.
+  /// </summary>
+  internal enum FindUsagesScope
+  {
+    SOLUTION, CURRENT_FILE, CURRENT_PROJECT
+  }
+
+  internal delegate void DefaultActionHandler(MultipleUIContext context);
+
+  /// <summary>
+  /// Receives the exit code of a finished build process.
+  /// </summary>
+  public delegate void BuildProcessFinishHandler(int exitCode);
+
+  public enum MoveType
+  {
+    Namespace, File
+  }
+
+  public enum OptimizeUsingsScope
+  {
+    /// <summary>
+    /// Scopes of an optimize-usings run, from one file to the whole solution.
+    /// </summary>
+    FILE, MULTIPLE_FILES, DIRECTIORY, SOLUTION
+  }
+
+  public enum ReFormatCodeScope
+  {
+    SELECTION, FILE, MULTIPLE_FILES, DIRECTIORY, SOLUTION
+  }
+
+  public enum SelectionType
+  {
+    CLICK, MOVE
+  }
+
+}

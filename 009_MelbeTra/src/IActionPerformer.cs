@@ -1,0 +1,24 @@
+using JetBrains.MelbeTra.Editor;
+using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Services;
+using JetBrains.MelbeTra.Psi.Tree;
+using JetBrains.MelbeTra.Util;
+using JetBrains.Util;
+using Resources;
+
+namespace MelbeTra
+{
+  /// <summary>
+  /// Performs an action on an element chosen from a list, and gives the caption shown for that
+  /// action.
+  /// </summary>
+  internal interface IActionPerformer
+  {
+    void Action(MultipleUIContext context, object element);
+
+    string ActionCaption
+    { get; }
+  }
+
+}

@@ -1,0 +1,7 @@
+namespace JetBrains.MelbeTra.CommonControls.Validation
+{
+  /// <summary>
+  /// A parameterless check, evaluated at validation time.
+  /// </summary>
+  public delegate bool ValidationPredicate();
+}

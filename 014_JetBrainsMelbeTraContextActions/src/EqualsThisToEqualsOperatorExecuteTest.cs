@@ -1,0 +1,58 @@
+using NUnit.Framework;
+using JetBrains.MelbeTra.ContextActions.CSharp;
+
+namespace JetBrains.MelbeTra.ContextActions
+{
+  [TestFixture]
+  public class EqualsThisToEqualsOperatorExecuteTest : ContextActionExecuteTestBase  {
+    protected override ICSharpContextAction CreateContextAction(ICSharpContextActionDataProvider provider) {
+      return new EqualsThisToEqualsOperatorAction(provider);
+    }
+
+    protected override string ExtraPath { get { return "EqualsThisToEqualsOperator"; } }
+
+    [Test]
+    public void Test_01() {
+      DoTestOneFile("test01.cs");
+    }
+
+    [Test]
+    public void Test_02() {
+      DoTestOneFile("test02.cs");
+    }
+
+    [Test]
+    public void Test_03() {
+      DoTestOneFile("test03.cs");
+    }
+
+    [Test]
+    public void Test_04() {
+      DoTestOneFile("test04.cs");
+    }
+
+    [Test]
+    public void Test_05() {
+      DoTestOneFile("test05.cs");
+    }
+
+    [Test]
+    public void Test_06() {
+      DoTestOneFile("test06.cs");
+    }
+  }
+
+  [TestFixture]
+  public class EqualsThisToEqualsOperatorAvailabilityTest : ContextActionAvailabilityTestBase  {
+    protected override ICSharpContextAction CreateContextAction(ICSharpContextActionDataProvider provider) {
+      return new EqualsThisToEqualsOperatorAction(provider);
+    }
+
+    protected override string ExtraPath { get { return "EqualsThisToEqualsOperator"; } }
+
+    [Test]
+    public void Test_01() {
+      DoTestOneFile("a_test01.cs");
+    }
+  }
+}

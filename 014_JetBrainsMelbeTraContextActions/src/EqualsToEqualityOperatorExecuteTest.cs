@@ -1,0 +1,48 @@
+using NUnit.Framework;
+using JetBrains.MelbeTra.ContextActions.CSharp;
+
+namespace JetBrains.MelbeTra.ContextActions
+{
+  [TestFixture]
+  public class EqualsToEqualityOperatorExecuteTest : ContextActionExecuteTestBase  {
+    protected override ICSharpContextAction CreateContextAction(ICSharpContextActionDataProvider provider) {
+      return new EqualsToEqualityOperatorAction(provider);
+    }
+
+    protected override string ExtraPath { get { return "EqualsToEqualityOperator"; } }
+
+    [Test]
+    public void Test_01() {
+      DoTestOneFile("test01.cs");
+    }
+
+    [Test]
+    public void Test_02() {
+      DoTestOneFile("test02.cs");
+    }
+
+    [Test]
+    public void Test_03() {
+      DoTestOneFile("test03.cs");
+    }
+
+    [Test]
+    public void Test_04() {
+      DoTestOneFile("test04.cs");
+    }
+  }
+
+  [TestFixture]
+  public class EqualsToEqualityOperatorAvailabilityTest : ContextActionAvailabilityTestBase  {
+    protected override ICSharpContextAction CreateContextAction(ICSharpContextActionDataProvider provider) {
+      return new EqualsToEqualityOperatorAction(provider);
+    }
+
+    protected override string ExtraPath { get { return "EqualsToEqualityOperator"; } }
+
+    [Test]
+    public void Test_01() {
+      DoTestOneFile("a_test01.cs");
+    }
+  }
+}

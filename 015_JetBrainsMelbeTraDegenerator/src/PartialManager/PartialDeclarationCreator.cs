@@ -1,0 +1,160 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+
+using JetBrains.MelbeTra.Degenerator.FileChanges;
+using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi.CSharp;
+using JetBrains.MelbeTra.Util;
+
+namespace JetBrains.MelbeTra.Degenerator.PartialManager {
+public partial class PartialDeclarationCreator {
+  private readonly String myModifiers;
+  private StringBuilder myAttributes = new StringBuilder();
+  private String myInstanceType;
+  private String myName;
+  private List<String> myBaseInterfaces = new List<String>();
+  private StringBuilder myUsings = new StringBuilder();
+  private PasteBodyAfterChange myPasteChange;
+
+  /// <summary>
+  /// Builds one merged declaration from the first partial part seen; later parts join through
+  /// AppendPartialDeclaration. The three changes queued here all act on this part's file and wait
+  /// on the same body collector.
+  /// </summary>
+  public PartialDeclarationCreator(FileChangeManagerAdapter adapter, IClassLikeDeclaration decl) {
+    ITypeElement elem = decl.DeclaredElement;
+    // Counts every part, this one included, so the body collector knows how many other bodies to
+    // wait for.
+    int partialCount = elem.GetDeclarations().Length;
+    switch(elem.GetAccessRights()) {
+      case AccessRights.PUBLIC:
+        myModifiers = " public "; break;
+      case AccessRights.INTERNAL:
+        myModifiers = " internal "; break;
+      case AccessRights.PROTECTED:
+        myModifiers = " protected "; break;
+    }
+
+    // Access rights other than the three above leave myModifiers null, so a marker comment is
+    // emitted in their place.
+    if (myModifiers == null) {
+      Logger.LogExceptionSilently(new ArgumentException("Unexpected access Right found {0}"));
+      myModifiers = "/* undefined modifier */";
+    }
+
+    myPasteChange = new PasteBodyAfterChange(decl, partialCount);
+    // Must run before any change reads the collected state, since the header and usings are built
+    // from these fields.
+    AppendPartialDeclarationInternal(decl);
+    adapter.AppendOffsetAfterChange(myPasteChange);
+    adapter.AppendOffsetAfterChange(new PutNonPatrialDeclarationAfterChange(decl, this, myPasteChange));
+    adapter.AppendOffsetAfterChange(new PutUsingsAfterAction(decl, this, myPasteChange));
+
+  }
+
+  /// <summary>
+  /// Each extra part is removed from its file in whole, and its body is handed to the shared
+  /// collector.
+  /// </summary>
+  public void AppendPartialDeclaration(FileChangeManagerAdapter adapter, IClassLikeDeclaration decl) {
+    AppendPartialDeclarationInternal(decl);
+    adapter.AppendOffsetAfterChange(new RemoveClassDeclarationAfterChange(decl));
+    adapter.AppendOffsetAfterChange(new CopyRemoveBodyAfterAction(decl, myPasteChange));
+  }
+
+
+  /// <summary>
+  /// Called once per part: attributes, base types and usings pile up across parts, while the name
+  /// and kind are just overwritten each time.
+  /// </summary>
+  private void AppendPartialDeclarationInternal(IClassLikeDeclaration declaration) {
+    Logger.Assert(declaration.IsPartial, "IsPartial");
+    IClassLikeDeclarationNode node = (IClassLikeDeclarationNode) declaration.ToTreeNode();
+    myName = node.NameIdentifier.GetText();
+    CollectAttributes(declaration.Attributes);
+    CollectInstanceType(declaration);
+    CollectSuperTypes(declaration);
+    CollectUsings(declaration);
+  }
+
+  /// <summary>
+  /// Yields the header text, e.g. attributes, " public ", "class ", "Foo", " : IA, IB". There is no
+  /// "partial" keyword, and nothing is added for a part without base types.
+  /// </summary>
+  public StringBuilder CreateClassDeclaration() {
+    StringBuilder result = new StringBuilder();
+    {
+      result.Append(myAttributes);
+      result.AppendLine();
+      result.Append(myModifiers);
+      result.Append(myInstanceType);
+      result.Append(myName);
+      if (myBaseInterfaces.Count > 0) {
+        result.Append(" : ");
+        bool afterFirst = true;
+        foreach(String baseType in myBaseInterfaces) {
+          if (!afterFirst)
+            result.Append(", ");
+          else
+            afterFirst = false;
+          result.Append(baseType);
+        }
+      }
+    }
+    return result;
+  }
+
+  public StringBuilder CreateAllUsingsList() {
+    return myUsings;
+  }
+
+  /// <summary>
+  /// Walks out from the innermost namespace to the file, gathering every using on the way.
+  /// Duplicates across parts are kept as they are.
+  /// </summary>
+  public void CollectUsings(IClassLikeDeclaration declaration) {
+    ICSharpElement elem = declaration;
+    ICSharpElement nsDecl = declaration.GetContainingNamespaceDeclaration();
+    while (nsDecl != null) {
+      INamespaceDeclaration innsDecl = (INamespaceDeclaration) nsDecl;
+      foreach(IUsingDirective usingDirective in innsDecl.Imports) {
+        myUsings.AppendLine(usingDirective.GetText());
+      }
+      elem = nsDecl;
+      nsDecl = innsDecl.ContainingNamespace;
+    }
+
+    // elem is now the outermost namespace, or the declaration itself if it has none; both lead to
+    // the same file.
+    ICSharpFile file = (ICSharpFile) elem.GetContainingFile();
+    foreach(IUsingDirective usingDirective in file.Imports) {
+      myUsings.AppendLine(usingDirective.GetText());
+    }
+  }
+
+  /// <summary>
+  /// Any other declaration kind leaves the previous value, or null if none was set.
+  /// </summary>
+  private void CollectInstanceType(IClassLikeDeclaration declaration) {
+    if (declaration is IClassDeclaration) {
+      myInstanceType = "class ";
+    } else if (declaration is IStructDeclaration) {
+      myInstanceType= "struct ";
+    }
+  }
+
+
+  /// <summary>
+  /// Each attribute text is wrapped in its own brackets on a line of its own.
+  /// </summary>
+  private void CollectAttributes(IAttribute[] attributes) {
+    foreach(IAttribute attribute in attributes) {
+      myAttributes.Append('[');
+      myAttributes.Append(attribute.GetText());
+      myAttributes.Append(']');
+      myAttributes.AppendLine();
+    }
+  }
+}
+}

@@ -1,0 +1,103 @@
+using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi.CSharp;
+
+namespace JetBrains.MacrosEditor.Highlighting
+{
+	/// <summary>
+	/// This class handles the code generation in a csharp file.
+	/// </summary>
+	public class MacrosCustomHandler: ICSharpCustomHandler
+	{
+		/// <summary>
+		/// Constructs a new csharp language custom handler.
+		/// </summary>
+		public MacrosCustomHandler()
+		{
+		}
+		
+		#region Interface implementation
+		
+		/* Statement insertion handling */
+
+		/// <summary>
+		/// Prepares before of after a anchor in a statements range
+		/// </summary>
+		/// <param name="statements">
+		/// The statements list to be changes
+		/// </param>
+		/// <param name="before">
+		/// If the insert is made before of after the anchor
+		/// </param>
+		/// <param name="anchor">
+		/// The anchor after or before of which is inserted
+		/// </param>
+		public void StartAddStatements(JetBrains.MelbeTra.Psi.CSharp.IStatementsRange statements, bool before, JetBrains.MelbeTra.Psi.ITreeNode anchor)
+		{
+		}
+		
+		/// <summary>
+		/// Handles the insertion of statements in PSI tree
+		/// </summary>
+		/// <param name="insertedStatements">
+		/// The statements inserted into the tree
+		/// </param>
+		public void FinishAddStatements(JetBrains.MelbeTra.Psi.CSharp.IStatementsRange insertedStatements)
+		{
+		}
+
+		/* Statement removal handling */
+
+		/// <summary>
+		/// Prepares for the fact that some statements will be removed from the PSI tree
+		/// </summary>
+		/// <param name="statements">
+		/// The statements to be removed.
+		/// </param>
+		public void StartRemoveStatements(JetBrains.MelbeTra.Psi.CSharp.IStatementsRange statements)
+		{
+		}
+		
+		public void FinishRemoveStatements(JetBrains.MelbeTra.Psi.CSharp.IStatementsRange statements)
+		{
+		}
+
+		/* Class members addition handling */
+
+		public void StartAddClassMember(JetBrains.MelbeTra.Psi.CSharp.IClassMemberDeclaration classMember)
+		{
+		}
+
+		public void FinishAddClassMember(JetBrains.MelbeTra.Psi.CSharp.IClassMemberDeclaration addedClassMember)
+		{
+		}
+
+		/* Class members removal handling */
+
+		public void StartRemoveClassMember(JetBrains.MelbeTra.Psi.CSharp.IClassMemberDeclaration classMember)
+		{
+		}
+
+		public void FinishRemoveClassMember(JetBrains.MelbeTra.Psi.CSharp.IClassMemberDeclaration addedClassMember)
+		{
+		}
+
+		/* Using directives */
+		
+		public void StartAddImportDirective(IUsingDirective directive, bool before, IUsingDirective anchor)
+		{
+		}
+		
+		public void FinishAddImportDirective(IUsingDirective directive)
+		{
+		}
+		
+		public void StartRemoveUsingDirective(IUsingDirective directive)
+		{
+		}
+		
+		public void FinishRemoveUsingDirective(IUsingDirective directive)
+		{
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,69 @@
+using System.IO;
+using JetBrains.MelbeTra.ProjectModel;
+using JetBrains.MelbeTra.ProjectModel.Test;
+using JetBrains.MelbeTra.Util;
+
+public abstract class BaseTestWithSingleProject : BaseTestWithProject
+{
+  public const string ourTestProjectName = "TestProject";
+
+  protected abstract void DoTest(TestProject project);
+
+  protected virtual string TestProjectName
+  {
+    get
+    {
+      return ourTestProjectName;
+    }
+  }
+
+  /// <summary>
+  /// The project is looked up by TestProjectName, so an override of that name is also the name the
+  /// project is created under.
+  /// </summary>
+  protected override void DoTest ()
+  {
+    TestProject project = (TestProject)Solution.GetProject(TestProjectName);
+    DoTest(project);
+  }
+
+  protected void DoTestOneFileSolution(string filePath)
+  {
+    DoTestSolution(new string[]{filePath});
+  }
+
+  protected void DoTestSolution(string[] fileSet)
+  {
+    DoTestSolution("test", fileSet);
+  }
+
+  protected void DoTestSolution(string solutionFilePath, string[] fileSet)
+  {
+    DoTestSolution(solutionFilePath, fileSet, new string[0]);
+  }
+
+  protected void DoTestSolution(string solutionFilePath, string[] fileSet, string[] libraries)
+  {
+    
+    // Each file is placed under the test data directory when PathUtil.TestDataPath is set,
+    // otherwise used as given. Example: "a.cs" becomes TestDataPath\LocalTestDataPath\a.cs.
+    string[] loadedFiles = new string[fileSet.Length];
+    for(int i = 0; i < fileSet.Length; i ++)
+    {
+      loadedFiles[i] = fileSet[i];
+      
+      if (PathUtil.TestDataPath != null)
+      {
+        string fullPathPart = Path.Combine(PathUtil.TestDataPath, LocalTestDataPath);
+        
+        if (fullPathPart != null)
+        {
+          loadedFiles[i] = Path.Combine(fullPathPart, fileSet[i]);
+        }
+      }
+    }
+    
+    TestProjectConfiguration testProjectConfiguration = new TestProjectConfiguration(TestProjectName, loadedFiles, libraries);
+    DoTestSolution(new TestSolutionConfiguration(solutionFilePath, new TestProjectConfiguration[]{testProjectConfiguration}));
+  }
+}

@@ -1,0 +1,18 @@
+using System;
+using JetBrains.MelbeTra;
+namespace JetBrains.MelbeTra.Actions
+{
+	/// <summary>
+	/// Flag values that can be combined, e.g. VISIBLE | ENABLED gives 12.
+	/// </summary>
+	[Flags]
+	public enum UIStatus
+	{
+		NONE      = 0 ,
+		INVISIBLE = 1 ,
+		DISABLED  = 2 ,
+		ENABLED   = 4 ,
+		VISIBLE   = 8 ,
+		LATCHED   = 16
+	}
+}

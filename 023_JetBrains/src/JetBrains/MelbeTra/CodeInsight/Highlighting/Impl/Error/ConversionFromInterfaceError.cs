@@ -1,0 +1,71 @@
+using System;
+
+using JetBrains.MelbeTra.Editor;
+using JetBrains.MelbeTra.Util;
+
+using Module = JetBrains.Util.Logging.Module;
+using Logger = JetBrains.Util.Logging.Logger;
+
+using JetBrains.MelbeTra.Psi;
+
+namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl.Error
+{
+  /// <summary>
+  /// Error for a user-defined conversion operator whose source type is an interface. C# forbids
+  /// such conversions, and the type usage passed in is the text that gets marked.
+  /// </summary>
+  internal class ConversionFromInterfaceError: Highlighting.Impl.Error.Error
+  {
+    private const string MESSAGE = "User-defined conversion from interface";
+
+    private readonly ITypeUsageNode myTypeUsage;
+    private readonly string myMessage;
+
+    public ConversionFromInterfaceError(ITypeUsageNode typeUsage)
+    {
+      myTypeUsage = typeUsage;
+      myMessage = string.Format(MESSAGE);
+    }
+
+    protected override string ToolTip
+    {
+      get
+      {
+        return myMessage;
+      }
+    }
+
+    public override WarningHighlightingKind WarningKind
+    {
+      get
+      {
+        return WarningHighlightingKind.NONE;
+      }
+    }
+
+    public override TextRange OriginalRange
+    {
+      get
+      {
+        // The range comes straight from the type usage node.
+        return TypeUsage.GetRange();
+      }
+    }
+
+    public ITypeUsageNode TypeUsage
+    {
+      get
+      {
+        return myTypeUsage;
+      }
+    }
+
+    public override HighlightInfoType Type
+    {
+      get
+      {
+        return HighlightInfoType.ERROR_UNDERLINED;
+      }
+    }
+  }
+}

@@ -1,0 +1,71 @@
+using System;
+
+using JetBrains.MelbeTra.Editor;
+using JetBrains.MelbeTra.Util;
+
+using Module = JetBrains.Util.Logging.Module;
+using Logger = JetBrains.Util.Logging.Logger;
+
+using JetBrains.MelbeTra.Psi;
+
+namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl.Error
+{
+  /// <summary>
+  /// Error for a user-defined conversion operator whose target type is a class derived from the
+  /// declaring type. Only the target type usage is underlined.
+  /// </summary>
+  internal class ConversionToDerivedClassError: Highlighting.Impl.Error.Error
+  {
+    private const string MESSAGE = "Conversion to derived class";
+
+    private readonly ITypeUsageNode myTypeUsage;
+    private readonly string myMessage;
+
+    public ConversionToDerivedClassError(ITypeUsageNode typeUsage)
+    {
+      myTypeUsage = typeUsage;
+      myMessage = string.Format(MESSAGE);
+    }
+
+    protected override string ToolTip
+    {
+      get
+      {
+        return myMessage;
+      }
+    }
+
+    public override WarningHighlightingKind WarningKind
+    {
+      get
+      {
+        return WarningHighlightingKind.NONE;
+      }
+    }
+
+    public override TextRange OriginalRange
+    {
+      get
+      {
+        // The range comes straight from the type usage node.
+        return TypeUsage.GetRange();
+      }
+    }
+
+    public ITypeUsageNode TypeUsage
+    {
+      get
+      {
+        return myTypeUsage;
+      }
+    }
+
+    public override HighlightInfoType Type
+    {
+      get
+      {
+        return HighlightInfoType.ERROR_UNDERLINED;
+      }
+    }
+  }
+}

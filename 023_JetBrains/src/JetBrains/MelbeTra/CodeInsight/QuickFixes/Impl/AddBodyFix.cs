@@ -1,0 +1,58 @@
+using System.Collections;
+
+using JetBrains.MelbeTra.Editor;
+using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Resources;
+
+namespace JetBrains.MelbeTra.CodeInsight.QuickFixes.Impl
+{
+  using Messages = ResourcesMessages;
+
+  internal class AddBodyFix : FixBase
+  {
+    private IMethodDeclaration myDeclaration;
+
+    public AddBodyFix(IMethodDeclaration declaration)
+    {
+      myDeclaration = declaration;
+    }
+
+    public override string Text
+    {
+      get
+      {
+        return Messages.GetQFixAddBody();
+      }
+    }
+
+    protected override bool IsValid
+    {
+      get
+      {
+        return Valid(myDeclaration);
+      }
+    }
+
+    /// <summary>
+    /// Offered only for a bodiless method that is neither abstract nor declared in an interface,
+    /// since those forms legally have no body.
+    /// </summary>
+    protected override bool IsAvailableEx()
+    {
+      return myDeclaration.Body == null && !myDeclaration.IsAbstract && !(myDeclaration.GetContainingTypeDeclaration() is IInterface);
+    }
+
+    protected override void ExecuteEx(IEditor editor)
+    {
+      // SetEmptyBody returns the declaration to use afterwards, so the selection is taken from
+      // that returned node rather than from myDeclaration.
+      IMethodDeclaration declaration = QuickFixUtil.SetEmptyBody(myDeclaration);
+      editor.SelectionModel.SelectText(declaration.GetRange());
+    }
+
+    protected override ICollection AffectedElements()
+    {
+      return new IElement[] {myDeclaration};
+    }
+  }
+}

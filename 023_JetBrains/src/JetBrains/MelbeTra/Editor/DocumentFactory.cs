@@ -1,0 +1,31 @@
+using System.IO;
+using JetBrains.MelbeTra.Editor.Impl;
+
+namespace JetBrains.MelbeTra.Editor
+{
+  /// <summary>
+  /// Factory for constructoin IDocument instances.
+  /// </summary>
+  public sealed class DocumentFactory
+  {
+    private DocumentFactory()
+    {
+    }
+
+    public static IDocument CreateDocumentFromText(string text)
+    {
+      return new DocumentImpl(text);
+    }
+
+    /// <summary>
+    /// Returns null when no file exists at the path, instead of throwing.
+    /// </summary>
+    public static /* nullable */ IDocument CreateDocumentFromFile(string path)
+    {
+      if (!File.Exists(path))
+        return null;
+
+      return new DocumentImpl(new FileInfo(path));
+    }
+  }
+}

@@ -1,0 +1,19 @@
+using JetBrains.MelbeTra.Util;
+
+namespace JetBrains.MelbeTra.Editor
+{
+	/// <summary>
+	/// Visible part of the editor and its scroll positions.
+	/// </summary>
+	public interface IScrollingModel
+	{
+		VisibleArea VisibleArea { get; }
+		TextRange GetVisibleRange();
+		/// <summary>
+		/// Scrolls so that the given line is at the top.
+		/// </summary>
+		void SetVerticalScrollPosition(int firstVisibleLine);
+		void SetHorizontalScrollPosition(int firstVisibleColumn);
+		event VisibleAreaChangedEventHandler VisibleAreaChanged;
+	}
+}

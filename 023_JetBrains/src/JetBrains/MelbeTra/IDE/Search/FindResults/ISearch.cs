@@ -1,0 +1,43 @@
+using JetBrains.MelbeTra.ProjectModel;
+using JetBrains.MelbeTra.Progress;
+using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi.CSharp.Search;
+using JetBrains.MelbeTra.Services.CodeInsight.RemoteReferenceSearcher;
+using JetBrains.MelbeTra.VBProject.Search;
+using JetBrains.MelbeTra.Util;
+
+namespace JetBrains.MelbeTra.IDE.Search.FindResults
+{
+	/// <summary>
+	/// What kind of search filled a results window.
+	/// </summary>
+	public enum SearchType
+	{ Usages, Inheritors, RefactoringPreview }
+
+	public interface ISearch
+	{
+		TaskWithProgress Task  
+		{
+			get  ;
+		}
+	
+		/// <summary>
+		/// The elements the search was run for, held through element pointers.
+		/// </summary>
+		IElementPointer[] SearchTargets 
+		{
+			get  ;
+		}
+		
+		string Title 
+		{
+			get  ;
+		}
+	
+		ISolution Solution 
+		{
+			get  ;
+		}
+
+	}
+}

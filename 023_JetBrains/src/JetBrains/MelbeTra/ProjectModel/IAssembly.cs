@@ -1,0 +1,11 @@
+namespace JetBrains.MelbeTra.ProjectModel
+{
+	/// <summary>
+	/// An assembly as a module, with name and file location.
+	/// </summary>
+	public interface IAssembly : IModule
+	{				
+		string Name{get;}
+		string Location{get;}
+	}
+}

@@ -1,0 +1,10 @@
+namespace JetBrains.MelbeTra.ProjectModel
+{
+	/// <summary>
+	/// Anything that belongs to a solution.
+	/// </summary>
+	public interface IModule
+	{
+		ISolution GetSolution();
+	}
+}

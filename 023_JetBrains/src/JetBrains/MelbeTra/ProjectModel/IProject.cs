@@ -1,0 +1,30 @@
+using JetBrains.MelbeTra.Util;
+
+namespace JetBrains.MelbeTra.ProjectModel
+{
+	/// <summary>
+	/// A project: its references, its language and its output.
+	/// </summary>
+	public interface IProject : IProjectItem, IModule, ISessionPersistence
+	{		
+		IAssemblyReference[] GetAssemblyReferences();
+		IProjectReference[]  GetProjectReferences();
+
+		IAssemblyReference AddAssemblyReference(string fullPathToLibrary);
+		IProjectReference AddProjectReference(IProject projectToReference);
+
+		void RemoveAssemblyReference(IAssemblyReference library);
+		void RemoveProjectReference(IProject project);
+
+		bool IsSpecialProject {get;}
+		/// <summary>
+		/// Reference to the assembly that this project builds.
+		/// </summary>
+		IAssemblyReference CurrentOutputAssembly { get; }
+		LanguageType LanguageType { get; }
+		/// <summary>
+		/// Reads a project property by name.
+		/// </summary>
+		object GetProperty(string propertyName);
+	}
+}

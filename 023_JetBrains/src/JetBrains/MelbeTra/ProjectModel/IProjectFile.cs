@@ -1,0 +1,12 @@
+using JetBrains.MelbeTra.Util;
+
+namespace JetBrains.MelbeTra.ProjectModel
+{
+	/// <summary>
+	/// Project file with the language of its contents.
+	/// </summary>
+	public interface IProjectFile: IProjectItem
+	{
+		LanguageType LanguageType { get; }
+	}
+}

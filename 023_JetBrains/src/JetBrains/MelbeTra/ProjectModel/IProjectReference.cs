@@ -1,0 +1,12 @@
+using JetBrains.MelbeTra.VSIntegration.ProjectModel;
+
+namespace JetBrains.MelbeTra.ProjectModel
+{
+	/// <summary>
+	/// Reference to another project of the solution.
+	/// </summary>
+	public interface IProjectReference : IModuleReference
+	{
+		IProject Project { get; }
+	}
+}

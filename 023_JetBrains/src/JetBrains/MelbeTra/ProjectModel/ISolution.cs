@@ -1,0 +1,34 @@
+using JetBrains.MelbeTra.Component;
+using JetBrains.MelbeTra.Util;
+
+namespace JetBrains.MelbeTra.ProjectModel
+{
+	/// <summary>
+	/// A solution: its projects and its components.
+	/// </summary>
+	public interface ISolution : IProjectModelElement, IComponentContainer
+	{
+		IProject CreateProject(string name);
+		IProject GetProject(string name);
+		/// <summary>
+		/// Adds an existing project file to the solution.
+		/// </summary>
+		IProject AddProject(string projectFilePath);
+
+		void RemoveProject(IProject project);
+		IProject[] GetAllProjects();
+		/// <summary>
+		/// Only the projects at the top of the solution tree, while GetAllProjects also includes
+		/// nested ones.
+		/// </summary>
+		IProject[] GetTopLevelProjects();
+
+		string SolutionFilePath { get; }
+		string Name { get; }
+
+		/// <summary>
+		/// Finds the item at the file location.
+		/// </summary>
+		IProjectItem FindProjectItem(string location);
+	}
+}

@@ -1,0 +1,7 @@
+namespace JetBrains.MelbeTra.ProjectModel
+{
+	/// <summary>
+	/// True keeps the item.
+	/// </summary>
+	public delegate bool ProjectItemFilter(IProjectItem item);
+}

@@ -1,0 +1,13 @@
+using JetBrains.MelbeTra.Util;
+
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
+{
+  internal partial class RelationalExpression
+  {
+    public override IType Type()
+    {
+      // A relational expression is always bool.
+      return Predefined.GetInstance(GetManager().Solution).Type.Bool;
+    }
+  }
+}

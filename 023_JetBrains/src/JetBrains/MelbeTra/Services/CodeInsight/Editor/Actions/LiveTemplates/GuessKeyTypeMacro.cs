@@ -1,0 +1,107 @@
+using JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion;
+using JetBrains.MelbeTra.Editor;
+using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Lookup;
+using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates.Resources;
+
+namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates
+{
+  /// <summary>
+  /// Live-template macro "guessKeyType": suggests key types for a dictionary variable, or "object"
+  /// if none can be found.
+  /// </summary>
+  public class GuessKeyTypeMacro : IMacro
+  {
+    public GuessKeyTypeMacro()
+    {
+    }
+
+
+    public string Name
+    {
+      get { return "guessKeyType"; }
+    }
+
+    public string Description
+    {
+      get { return "Guess key type of dictionary represented by {#0:variable}"; }
+    }
+
+    public string LongDescription
+    {
+      get { return ResourcesMessages.GetGuessKeyTypeMacroDescription(); }
+    }
+
+    public MacroParameterDescription[] ParameterDescriptions
+    {
+      get
+      {
+        return new MacroParameterDescription[]
+          {
+            new MacroParameterDescription(ParameterType.VariableReference)
+          };
+      }
+    }
+
+    public string PlaceholderValue
+    {
+      get
+      {
+        return "a";
+      }
+    }
+
+    public string EvaluateQuickResult(IMacroParameter[] parameters, IExpressionContext context)
+    {
+      return null;
+    }
+
+    public JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Lookup.ILookupItem[] EvaluateLookupItems(IMacroParameter[] parameters, IExpressionContext context)
+    {
+      IType[] types = GuessTypes(parameters, context);
+      // Each guessed key becomes a lookup item; null or empty results fall back to "object".
+      if(types != null && types.Length > 0)
+      {
+        JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Lookup.ILookupItem[] items = new JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Lookup.ILookupItem[types.Length];
+        for (int i = 0; i < types.Length; i++)
+          items[i] = new TypeLookupItem(types[i]);
+        return items;
+      }
+      return new JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Lookup.ILookupItem[]
+        {
+          new TextLookupItem("object"),
+        };
+    }
+
+    /// <summary>
+    /// Gives key types only when the collection guess for the variable comes back as a dictionary
+    /// result, and null in every other case.
+    /// </summary>
+    IType[] GuessTypes(IMacroParameter[] parameters, IExpressionContext context)
+    {
+      if (parameters.Length != 1)
+        return null;
+      string varName = parameters[0].GetText(context);
+      if (varName == null)
+        return null;
+
+      IDocument doc = context.Editor.Document;
+      // Edits are committed before the variable name is resolved against the code model.
+      PsiManager.GetInstance(doc.ProjectItem.GetSolution()).CommitAllDocuments();
+
+      IDeclaredElement declaredElement = MacroUtil.ResultToDeclaredElement(varName, context);
+      IVariable variable = declaredElement as IVariable;
+      if (variable != null)
+      {
+        IType type = variable.Type;
+        // The 1000 is passed on as a limit for the collection guess.
+        ITypeOracleResult result = TypeOracle.SuggestCollectionType(variable, 1000);
+        IDictionatyTypeOracleResult dictResult = result as IDictionatyTypeOracleResult;
+        if(dictResult != null)
+          return ((IDictionatyTypeOracleResult) result).KeyTypes;
+      }
+      return null;
+    }
+  }
+
+}

@@ -1,0 +1,14 @@
+namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates
+{
+	/// <summary>
+	/// Bit flags, so values can be combined with OR, for example Expression | Statement = 6.
+	/// </summary>
+	public enum TemplateExecutionContext
+	{
+		Everywhere = 1, 
+		Expression = 2,
+		Statement = 4,
+		TypeMember = 8,
+		TypeAndNamespace = 16
+	}
+}

@@ -1,0 +1,75 @@
+using System;
+
+namespace Lexing
+{
+  /// <summary>
+  /// Wraps another lexer and hides every token for which the filter returns true, so callers never
+  /// see e.g. whitespace or comments.
+  /// </summary>
+  public class FilteringLexer : ILexer
+  {
+		private ILexer lexer;
+    private TokenFilter Skip;
+
+    /// <summary>
+    /// The filter is called on each token type, including the type past the end, so it must return
+    /// false there or skipping never stops.
+    /// </summary>
+    public FilteringLexer(ILexer lexer, TokenFilter Skip)
+		{
+      this.lexer = lexer;
+      this.Skip = Skip;
+		}
+
+    private void SkipFilteredTokens()
+    {
+      while(Skip(lexer.TokenType))
+        lexer.Advance();
+    }
+
+    public void Start()
+    {
+      lexer.Start();
+      // Skip leading filtered tokens so the first visible token is already current.
+      SkipFilteredTokens();
+    }
+
+    /// <summary>
+    /// Unlike the other Start, this does not skip filtered tokens, so the first token can be one
+    /// the filter would hide.
+    /// </summary>
+    public void Start(int startOffset, int endOffset, short state)
+    {
+      lexer.Start(startOffset, endOffset, state);
+    }
+
+    public short TokenType { get { return lexer.TokenType; } }
+    public int TokenStart { get { return lexer.TokenStart; } }
+    public int TokenEnd { get { return lexer.TokenEnd; } }
+
+    public void Advance()
+    {
+      lexer.Advance();
+      // Keeps the invariant that the current token is never a filtered one.
+      SkipFilteredTokens();
+    }
+
+    public char[] Buffer { get{ return lexer.Buffer; } }
+
+    public short LexerState { get { return lexer.LexerState; } }
+
+    /// <summary>
+    /// State comes from the inner lexer, so restoring it may land on a filtered token only if one
+    /// was current when saved.
+    /// </summary>
+    public object SaveState()
+    {
+      return lexer.SaveState();
+    }
+
+    public void RestoreState(object pos)
+    {
+      lexer.RestoreState(pos);
+    }
+  }
+}

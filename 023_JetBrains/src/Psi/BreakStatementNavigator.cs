@@ -1,0 +1,17 @@
+namespace Psi
+{
+    //-----------------------------------------------------
+    // BreakStatementNavigator
+
+    public sealed class BreakStatementNavigator
+    {
+        /// <summary>
+        /// Only static members; the private constructor keeps the class from being instantiated. No
+        /// lookups are defined here.
+        /// </summary>
+        private BreakStatementNavigator() { }
+      
+
+    }
+
+}

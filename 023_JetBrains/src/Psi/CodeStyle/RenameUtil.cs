@@ -1,0 +1,169 @@
+using System;
+using System.Collections;
+using JetBrains.MelbeTra.Util;
+
+namespace Psi.CodeStyle
+{
+  public sealed partial class RenameUtil
+  {
+    /// <summary>
+    /// Links a word of the old type name (SourceWord) to the word of the variable name it occurs at
+    /// (DestinationWord); Plural marks a plural occurrence.
+    /// </summary>
+    private struct WordMatch
+    {
+      public int SourceWord;
+      public int DestinationWord;
+      public bool Plural;
+
+      public WordMatch(int sourceWord, int destinationWord) : this(sourceWord, destinationWord, false)
+      {
+      }
+ 
+      public WordMatch(int sourceWord, int destinationWord, bool plural)
+      {
+        this.SourceWord = sourceWord;
+        this.DestinationWord = destinationWord;
+        this.Plural = plural;
+      }
+    }
+
+    /// <summary>
+    /// Word is an index into the old type name's words; ChangedTo holds the words that replace it.
+    /// </summary>
+    public struct Change
+    {
+      public int Word;
+      public Word[] ChangedTo;
+
+      public Change(int word, Word[] changedTo)
+      {
+        this.Word = word;
+        this.ChangedTo = changedTo;
+      }
+     }
+  
+    private RenameUtil()
+    {
+    }
+
+    public static string SuggestName(string oldTypeName, string newTypeName, string oldName)
+    {
+      return SuggestName(NamingUtil.GetBaseNameFromTypeName(oldTypeName), NamingUtil.GetBaseNameFromTypeName(newTypeName), new Name(oldName)).ToString();
+    }
+
+    public static Name MakeNameFromFQName(string fqName)
+    {
+      string[] strings = StringUtil.FullySplitFQName(fqName);
+      Word[] words = new Word[strings.Length];
+      for (int i=0; i < strings.Length; i++)
+      {
+        string s = strings[i];
+        words[i] = new Word(s);
+      }
+      return new Name(words);
+    }
+
+    public static string MakeFQNameFromWords(Word[] words)
+    {
+      string[] strings = new string[words.Length];
+      for (int i = 0; i < words.Length; i++)
+      {
+        Word word = words[i];
+        strings[i] = word.FormattedText;
+      }
+      return StringUtil.MakeFQName(strings);
+    }
+
+    /// <summary>
+    /// Rewrites the words of oldName that came from the old type name using the changes between the
+    /// type names; words with no match are copied unchanged.
+    /// </summary>
+    public static Name SuggestName(Name oldTypeName, Name newTypeName, Name oldName)
+    {
+      WordMatch[] matches = GetMatchingWords( oldTypeName, oldName);
+      Change[] changes = GetChanges(oldTypeName, newTypeName);
+
+      ArrayList newWords = new ArrayList();
+
+      for (int name1Index = 0; name1Index < oldName.Words.Length; name1Index++)
+      {
+        bool copyWords = false;
+        
+        for (int i = 0; i < matches.Length; i++)
+        {
+          if (matches[i].DestinationWord == name1Index)
+            for (int j = 0; j < changes.Length; j++)
+            {
+              if (changes[j].Word == matches[i].SourceWord)
+              {
+                Word[] words = (Word[]) changes[j].ChangedTo.Clone();
+                if (words.Length > 0)
+                {
+                  // The first replacement word takes the case of the word it replaces, so a
+                  // lower-case leading word stays lower case.
+                  words[0] = words[0].ChangeCase(oldName.Words[name1Index].Case);
+                  Name name = new Name(words);
+                  if (matches[i].Plural)
+                    name = name.ToPlural();
+                  newWords.AddRange(name.Words);
+                }
+                // A match with an empty replacement still counts as handled, so that word is
+                // deleted from the result.
+                copyWords = true;
+              }
+            }
+          }
+
+          if (!copyWords)
+            newWords.Add(oldName.Words[name1Index]);
+      }
+      return new Name( (Word[]) newWords.ToArray(typeof(Word)));
+    }
+    
+    /// <summary>
+    /// Searches right to left, and each match narrows the search to words before it, so matches
+    /// keep their order and no variable-name word is matched twice.
+    /// </summary>
+    private static WordMatch[] GetMatchingWords(Name name1, Name name2)
+    {
+      int wordStartIndex = name2.Words.Length;
+      ArrayList matches = new ArrayList();
+      for (int j = name1.Words.Length - 1; j >= 0; j--)
+      {
+        bool plural;
+        int index = FindWordIn(name2, name1.Words[j], wordStartIndex, out plural);
+        if (index >= 0)
+        {
+          matches.Add( new WordMatch(j, index, plural));
+          wordStartIndex = index;
+        }
+      }
+
+      return (WordMatch[]) matches.ToArray(typeof(WordMatch));
+    }
+
+    /// <summary>
+    /// Checks only words below startIndex, from the right; an exact match is tried before the
+    /// plural form at each position.
+    /// </summary>
+    private static int FindWordIn(Name name, Word word, int startIndex, out bool plural)
+    {
+      plural = false;
+      for (int i = startIndex - 1; i >= 0; i--)
+      {
+        if (name.Words[i].Text.Equals(word.Text))
+        {
+          plural = false;
+          return i;
+        }
+        else if (name.Words[i].Text.Equals(word.ToPlural().Text))
+        {
+          plural = true;
+          return i;
+        }
+      }
+      return -1;
+    }
+  }
+}

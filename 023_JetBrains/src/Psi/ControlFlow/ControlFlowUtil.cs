@@ -1,0 +1,18 @@
+using Psi.ControlFlow.Impl;
+using Psi.ControlFlow.Error.Impl;
+
+namespace Psi.ControlFlow
+{
+  internal class ControlFlowUtil
+  {
+    /// <summary>
+    /// Builds the graph with the error-reporting builder, so the same graph can also carry
+    /// control-flow errors.
+    /// </summary>
+    public static IGraph BuildGraph(IFunctionDeclaration declaration)
+    {
+      ControlFlowBuilder builder = new ErrorControlFlowBuilder();
+      return new Psi.ControlFlow.Impl.Graph(declaration, builder);
+    }
+  }
+}

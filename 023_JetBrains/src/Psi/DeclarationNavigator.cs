@@ -1,0 +1,23 @@
+using JetBrains.MelbeTra.VSIP.Parsing.References;
+using Psi.Impl.Reflection2;
+using Psi.Modifiers;
+using Psi.Parsing.References;
+using Psi.Parsing;
+using Psi.Tree;
+using TokenNodeType = Psi.Tree.CSharpTokenType;
+namespace Psi
+{
+    /// <summary>
+    /// Declares no lookups and has no members beyond the private constructor.
+    /// </summary>
+    public sealed class DeclarationNavigator 
+    {
+        /// <summary>
+        /// Private, so no instance can be created from outside.
+        /// </summary>
+        private DeclarationNavigator()
+        {
+        } // end of DeclarationNavigator.DeclarationNavigator()
+                
+    } // end of class DeclarationNavigator
+} // end of namespace Psi

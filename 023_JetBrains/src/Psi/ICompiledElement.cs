@@ -1,0 +1,10 @@
+namespace Psi
+{
+	/// <summary>
+	/// A declared element that also reports the module containing it.
+	/// </summary>
+	public interface ICompiledElement : IDeclaredElement
+	{
+		JetBrains.MelbeTra.ProjectModel.IModule GetContainingModule();
+	}
+}

@@ -1,0 +1,12 @@
+namespace Psi
+{
+	/// <summary>
+	/// Tree-level parts of the ternary. Question comes before ThenResult and Colon comes before
+	/// ElseResult.
+	/// </summary>
+	public interface IConditionalTernaryExpressionNode : IExpressionNode, _IExpressionNode, ITreeNode
+	{
+		ITokenNode Colon    { get; }
+		ITokenNode Question { get; }
+	}
+}

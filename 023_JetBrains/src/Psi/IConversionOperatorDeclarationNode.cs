@@ -1,0 +1,11 @@
+namespace Psi
+{
+	/// <summary>
+	/// The Modifier token holds the implicit or explicit keyword of a conversion operator
+	/// declaration.
+	/// </summary>
+	public interface IConversionOperatorDeclarationNode : IOperatorDeclarationNode, _IOperatorDeclarationNode, IDeclarationWithParametersNode, IFunctionDeclarationNode, IModifiersOwnerDeclarationNode, _IModifiersOwnerDeclarationNode, ITypeMemberDeclarationNode, _ITypeMemberDeclarationNode, IMetaInfoTargetDeclarationNode, _IMetaInfoTargetDeclarationNode, IDeclarationNode, _IDeclarationNode, IDocCommentBlockOwnerNode, ITreeNode
+	{
+		ITokenNode Modifier { get; }
+	}
+}

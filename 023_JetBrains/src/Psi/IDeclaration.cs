@@ -1,0 +1,18 @@
+using System.Xml;
+
+namespace Psi
+{
+	/// <summary>
+	/// Common view of any declaration. SetName takes a plain string, and DeclaredElement links to
+	/// the symbol.
+	/// </summary>
+	public interface IDeclaration : _IDeclaration, IElement
+	{
+		string DeclaredName { get; }
+		void SetName(string name);
+		IDeclaredElement DeclaredElement { get; }
+		
+		XmlNode GetXMLDoc(bool inherit);
+		XmlNode GetXMLDescriptionSummary(bool inherit);
+	}
+}

@@ -1,0 +1,10 @@
+namespace Psi
+{
+	/// <summary>
+	/// Points at a declared element.
+	/// </summary>
+	public interface IElementPointer
+	{
+		IDeclaredElement DeclaredElement { get; }
+	}
+}

@@ -1,0 +1,14 @@
+using Psi.Impl.Tree;
+
+namespace Psi
+{
+	/// <summary>
+	/// Has no lookup methods; the private constructor only blocks instantiation.
+	/// </summary>
+	public sealed class EmptyStatementNavigator
+	{
+		private EmptyStatementNavigator()
+		{
+		}
+	}
+}

@@ -1,0 +1,18 @@
+using JetBrains.MelbeTra.ProjectModel;
+using JetBrains.MelbeTra.Util;
+
+namespace Psi
+{
+	/// <summary>
+	/// A parsed file. ReParse takes the text range that changed and the new text, and returns an
+	/// IFile.
+	/// </summary>
+	public interface IFile : _IFile, ITypeAndNamespaceHolder, _ITypeAndNamespaceHolder, IElement
+	{
+		IProjectItem ProjectItem { get;}
+		IProject GetProject();
+		IFile ReParse(TextRange modifiedRange, string text);
+		
+		Lexing.CachingLexer CachingLexer { get; }
+	}
+}

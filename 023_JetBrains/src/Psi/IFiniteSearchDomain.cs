@@ -1,0 +1,12 @@
+using JetBrains.MelbeTra.ProjectModel;
+
+namespace Psi
+{
+	/// <summary>
+	/// A search domain that can list its project items.
+	/// </summary>
+	public interface IFiniteSearchDomain : ISearchDomain
+	{
+		IProjectItem[] GetProjectItems();
+	}
+}

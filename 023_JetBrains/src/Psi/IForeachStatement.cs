@@ -1,0 +1,10 @@
+namespace Psi
+{
+	/// <summary>
+	/// IteratorName gives the name of the loop variable.
+	/// </summary>
+	public interface IForeachStatement : _IForeachStatement, IStatement, _IStatement, IElement
+	{
+		string IteratorName { get; }
+	}
+}

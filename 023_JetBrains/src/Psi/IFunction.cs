@@ -1,0 +1,10 @@
+namespace Psi
+{
+	/// <summary>
+	/// An invocable element with a flag for predefined functions.
+	/// </summary>
+	public interface IFunction : IInvocable, IDeclaredElement
+	{
+		bool IsPredefined { get; }
+	}	
+}

@@ -1,0 +1,10 @@
+namespace Psi
+{
+	/// <summary>
+	/// The Semicolon token for a declaration.
+	/// </summary>
+	public interface IFunctionDeclarationNode : IDeclarationNode, _IDeclarationNode, ITreeNode
+	{
+		ITokenNode Semicolon { get; }
+	}
+}

@@ -1,0 +1,11 @@
+namespace Psi
+{
+	/// <summary>
+	/// The goto keyword and its semicolon.
+	/// </summary>
+	public interface IGotoStatementNode : IStatementNode, _IStatementNode, ITreeNode
+	{
+		ITokenNode GotoKeyword { get; }
+		ITokenNode Semicolon        { get; }
+	}
+}

@@ -1,0 +1,12 @@
+namespace Psi
+{
+	/// <summary>
+	/// The expr is T test. Its operand can be replaced.
+	/// </summary>
+	public interface IIsExpression : IExpression, _IExpression, IElement
+	{
+		 IExpression Operand { get; }
+
+		 IExpression SetOperand(IExpression param);
+	}
+}

@@ -1,0 +1,10 @@
+namespace Psi
+{
+	/// <summary>
+	/// The use of a label, with a reference to its declaration.
+	/// </summary>
+	public interface ILabelReferenceElement : _ILabelReferenceElement, IElement
+	{
+		IReference Reference { get; }
+	}
+}

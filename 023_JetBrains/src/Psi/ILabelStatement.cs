@@ -1,0 +1,11 @@
+namespace Psi
+{
+	/// <summary>
+	/// A statement that declares a label.
+	/// </summary>
+	public interface ILabelStatement : IStatement, _IStatement, IElement
+	{
+		ILabelDeclaration Label { get; }
+		ILabelDeclaration SetLabel(ILabelDeclaration param);
+	}
+}

@@ -1,0 +1,10 @@
+namespace Psi
+{
+	public interface ILabelStatementNode : IStatementNode, _IStatementNode, ITreeNode
+	{
+		/// <summary>
+		/// The colon that follows the label name.
+		/// </summary>
+		ITokenNode Colon { get; }
+	}
+}

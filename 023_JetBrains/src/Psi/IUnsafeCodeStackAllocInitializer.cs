@@ -1,0 +1,22 @@
+namespace Psi {
+  using JetBrains.Util;
+  using JetBrains.MelbeTra.Psi.Tree;
+  using JetBrains.MelbeTra.Psi.Services;
+  using JetBrains.MelbeTra.Psi.Impl;
+  using JetBrains.MelbeTra.Psi.Source;
+  using JetBrains.MelbeTra.Psi.Impl.PsiManagerImpl;
+  using JetBrains.MelbeTra.Psi.Util;
+
+  /// <summary>
+  /// Initializer of the form stackalloc T[n], where DimExpr is the count expression n between the
+  /// brackets.
+  /// </summary>
+  public interface IUnsafeCodeStackAllocInitializer : IVariableInitializer, IElement  {
+    IExpression DimExpr { get; }
+    /// <summary>
+    /// Replaces the count expression and returns the expression now held by the tree, which callers
+    /// should use instead of the argument.
+    /// </summary>
+    IExpression SetDimExpr(IExpression param);
+  }
+}

@@ -1,0 +1,20 @@
+namespace Psi {
+  using JetBrains.Util;
+  using JetBrains.MelbeTra.Psi.Tree;
+  using JetBrains.MelbeTra.Psi.Services;
+  using JetBrains.MelbeTra.Psi.Impl;
+  using JetBrains.MelbeTra.Psi.Source;
+  using JetBrains.MelbeTra.Psi.Impl.PsiManagerImpl;
+  using JetBrains.MelbeTra.Psi.Util;
+
+  /// <summary>
+  /// An unsafe { ... } statement; its body must be a block, not an arbitrary statement.
+  /// </summary>
+  public interface IUnsafeCodeUnsafeStatement : IStatement, _IStatement, IElement  {
+    IBlock Body { get; }
+    /// <summary>
+    /// Returns the block now in the tree, which callers should use instead of the argument.
+    /// </summary>
+    IBlock SetBody(IBlock param);
+  }
+}

@@ -1,0 +1,22 @@
+namespace Psi {
+  using JetBrains.Util;
+  using JetBrains.MelbeTra.Psi.Tree;
+  using JetBrains.MelbeTra.Psi.Services;
+  using JetBrains.MelbeTra.Psi.Impl;
+  using JetBrains.MelbeTra.Psi.Source;
+  using JetBrains.MelbeTra.Psi.Impl.PsiManagerImpl;
+  using JetBrains.MelbeTra.Psi.Util;
+
+  /// <summary>
+  /// A while loop: Condition is tested before each run of Body.
+  /// </summary>
+  public interface IWhileStatement : IStatement, _IStatement, IElement  {
+    IStatement Body { get; }
+    IExpression Condition { get; }
+    /// <summary>
+    /// Each setter returns the node actually placed in the tree.
+    /// </summary>
+    IStatement SetBody(IStatement param);
+    IExpression SetCondition(IExpression param);
+  }
+}

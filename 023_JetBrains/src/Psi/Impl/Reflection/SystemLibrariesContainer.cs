@@ -1,0 +1,25 @@
+namespace Psi.Impl.Reflection
+{
+    using System.Collections;
+    using JetBrains.MelbeTra.Component;
+    using JetBrains.MelbeTra.Shell;
+    using JetBrains.MelbeTra.Util;
+    using Psi.Impl.Caches;
+
+    /// <summary>
+    /// Keeps persistent psi for system libraries
+    /// </summary>
+    internal abstract class SystemLibrariesContainer
+    {
+        public static SystemLibrariesContainer GetInstance()
+        {
+            return (SystemLibrariesContainer)Shell.Instance.GetComponent(typeof(SystemLibrariesContainer));
+        }
+
+        public abstract ICollection KnownAssemblies { get; }
+
+        public abstract bool HasPsiForAssembly(Assembly assembly);
+        public abstract ILibraryFile GetAssemblyPsi(Assembly assembly);
+        public abstract bool SetAssemblyPsi(Assembly assembly, AssemblyPsiInfo psiInfo);
+    }
+}

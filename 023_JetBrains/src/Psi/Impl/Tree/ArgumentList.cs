@@ -1,0 +1,14 @@
+using JetBrains.MelbeTra.Shell;
+using JetBrains.MelbeTra.Util;
+
+namespace Psi.Impl.Tree {
+  /// <summary>
+  /// Only adds visitor dispatch to the generated stub.
+  /// </summary>
+  internal class ArgumentList : ArgumentListStub {
+    //---------- TreeNode implementation
+    public override void Accept(TreeNodeVisitor visitor) {
+      visitor.VisitArgumentListNode(this);
+    }
+  }
+}

@@ -1,0 +1,37 @@
+namespace Psi.Impl.Tree
+{
+    using Hierarchy;
+    using Tree;
+    using Impl.Resolve;
+    using Modifiers;
+    using Parsing;
+    using Util;
+    using JetBrains.MelbeTra.Diagnostics;
+    using JetBrains.MelbeTra.Util;
+
+    /// <summary>
+    /// Class body acting as a lookup scope: all members are visible everywhere in it, so ordering
+    /// by element is not needed.
+    /// </summary>
+    internal class ClassBody : ClassBodyStub, IScope
+    {
+        #region IClassBodyNode Members
+
+        public void AddGlobalDeclarations(IWritableSymbolTable table, int level)
+        {
+            // Assumes the parent is always the declaring type element; the cast throws otherwise.
+            ResolveUtil.AddDeclarations(table, (ITypeElement)Parent, this, level);
+        }
+
+        public void AddDeclarationsBeforeElement(IWritableSymbolTable table, IElement element, int level)
+        {
+        }
+
+        public void AddDeclarationsAfterElement(IWritableSymbolTable table, IElement element, int level)
+        {
+        }
+
+        #endregion
+
+    }
+}

@@ -1,0 +1,16 @@
+namespace Psi.Impl.Tree {
+  /// <summary>
+  /// Removal is delegated to MultipleDeclarationUtil, since a single statement can declare several
+  /// locals.
+  /// </summary>
+  internal class DeclarationStatement : DeclarationStatementStub {
+
+    override public void RemoveConstantDeclaration(ILocalConstantDeclaration param) {
+      MultipleDeclarationUtil.DeleteDeclaration((IMultipleDeclarationMemberNode) param.ToTreeNode());
+    }
+
+    override public void RemoveVariableDeclaration(ILocalVariableDeclaration param) {
+      MultipleDeclarationUtil.DeleteDeclaration((IMultipleDeclarationMemberNode) param.ToTreeNode());
+    }
+  }
+}

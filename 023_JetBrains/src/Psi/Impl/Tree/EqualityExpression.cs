@@ -1,0 +1,6 @@
+namespace Psi.Impl.Tree
+{
+  internal class EqualityExpression : EqualityExpressionStub
+  {
+  }
+}

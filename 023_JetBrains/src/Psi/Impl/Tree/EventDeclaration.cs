@@ -1,0 +1,324 @@
+using Psi.Impl.Resolve;
+
+using System;
+namespace Psi.Impl.Tree
+{
+  /// <summary>
+  /// An event can share one declaration with others, such as event E a, b;. Modifiers and type
+  /// belong to that shared declaration.
+  /// </summary>
+  internal class EventDeclaration : EventDeclarationStub, IEvent
+  {
+    public override void Accept(ElementVisitor visitor)
+    {
+      visitor.VisitEventDeclaration(this);
+    }
+
+    public override void Accept(TreeNodeVisitor visitor)
+    {
+      visitor.VisitEventDeclarationNode(this);
+    }
+
+    public IModifiersListNode SetModifiersNode(IModifiersListNode param)
+    {
+      throw new InvalidOperationException();
+    }
+
+    /// <summary>
+    /// Only declared types are accepted. Splitting this event out of a shared declaration first
+    /// keeps the change from touching sibling events.
+    /// </summary>
+    public void SetType(IType type)
+    {
+      if (!(type is IDeclaredType))
+      {
+        JetBrains.MelbeTra.Util.Logger.Assert(false);
+        return;
+      }
+      MultipleDeclarationUtil.ExtractDeclaration(this);
+      IDeclaredTypeUsageNode newTypeUsageNode = CSharpParserUtil.DeclaredTypeUsage((IDeclaredType) type, (ITreeNode)((IMultipleEventDeclarationNode) MultipleDeclaration).DeclaredTypeUsage);
+      ((MultipleEventDeclarationStub) MultipleDeclaration).SetDeclaredTypeUsage(newTypeUsageNode);
+    }
+
+    /// <summary>
+    /// Interface events count as abstract and overridable even without modifiers.
+    /// </summary>
+    public override bool IsAbstract
+    {
+      get
+      {
+        return GetContainingTypeDeclaration() is IInterfaceDeclaration || ModifiersUtil.GetAbstract(MultipleDeclaration);
+      }
+    }
+
+    public override bool IsSealed
+    {
+      get
+      {
+        return ModifiersUtil.GetSealed(MultipleDeclaration);
+      }
+    }
+
+    public override bool IsVirtual
+    {
+      get
+      {
+        return ModifiersUtil.GetVirtual(MultipleDeclaration);
+      }
+    }
+
+    public override bool IsOverride
+    {
+      get
+      {
+        return ModifiersUtil.GetOverride(MultipleDeclaration);
+      }
+    }
+
+    public override bool IsStatic
+    {
+      get
+      {
+        return ModifiersUtil.GetStatic(MultipleDeclaration);
+      }
+    }
+
+    public override bool IsReadonly
+    {
+      get
+      {
+        return ModifiersUtil.GetReadonly(MultipleDeclaration);
+      }
+    }
+
+    public override bool IsExtern
+    {
+      get
+      {
+        return ModifiersUtil.GetExtern(MultipleDeclaration);
+      }
+    }
+
+    public override bool IsUnsafe
+    {
+      get
+      {
+        return ModifiersUtil.GetUnsafe(MultipleDeclaration);
+      }
+    }
+
+    public override bool IsVolatile
+    {
+      get
+      {
+        return ModifiersUtil.GetVolatile(MultipleDeclaration);
+      }
+    }
+
+    public override bool IsOverridable
+    {
+      get
+      {
+        return GetContainingTypeDeclaration() is IInterfaceDeclaration || ModifiersUtil.GetOverridable(MultipleDeclaration);
+      }
+    }
+
+    public override AccessRights GetAccessRights()
+    {
+      return (AccessUtil.GetAccessRights(MultipleDeclaration.ToElement()));
+    }
+
+    /// <summary>
+    /// Access on interface members is left as it is. Elsewhere the event is split out first so
+    /// siblings keep their access.
+    /// </summary>
+    public override void SetAccessRights(AccessRights rights)
+    {
+      if (GetContainingTypeMemberDeclaration() is IInterfaceDeclaration)
+      {
+        return;
+      }
+      MultipleDeclarationUtil.ExtractDeclaration(this);
+      AccessUtil.SetAccessRights(MultipleDeclaration.ToElement(), rights);
+    }
+
+    public override void SetAbstract(bool value)
+    {
+      MultipleDeclarationUtil.ExtractDeclaration(this);
+      ModifiersUtil.SetAbstract(MultipleDeclaration, value);
+    }
+
+    public override void SetVirtual(bool value)
+    {
+      MultipleDeclarationUtil.ExtractDeclaration(this);
+      ModifiersUtil.SetVirtual(MultipleDeclaration, value);
+    }
+
+    public override void SetOverride(bool value)
+    {
+      MultipleDeclarationUtil.ExtractDeclaration(this);
+      ModifiersUtil.SetOverride(MultipleDeclaration, value);
+    }
+
+    public override void SetStatic(bool value)
+    {
+      MultipleDeclarationUtil.ExtractDeclaration(this);
+      ModifiersUtil.SetStatic(MultipleDeclaration, value);
+    }
+
+    /// <summary>
+    /// Missing name gives the placeholder name, not null.
+    /// </summary>
+    public override string ShortName
+    {
+      get
+      {
+        IIdentifierNode name = NameInternal;
+        if (name != null)
+        {
+          return ResolveUtil.ReferenceName(name.Name);
+        }
+        return SharedImplUtil.MISSING_DECLARATION_NAME;
+      }
+    }
+
+    public override string DeclaredName
+    {
+      get
+      {
+        return SharedImplUtil.DeclaredName(InterfaceQualification, NameInternal);
+      }
+    }
+
+    public override void SetName(string name)
+    {
+      SharedImplUtil.ReplaceIdentifier(NameInternal, name);
+    }
+
+    public override JetBrains.MelbeTra.Util.TextRange GetNameRange()
+    {
+      if (NameInternal != null)
+      {
+        return NameInternal.GetRange();
+      }
+      return JetBrains.MelbeTra.Util.TextRange.InvalidRange;
+    }
+
+    public override bool HasAttributes
+    {
+      get
+      {
+        return Attributes != null;
+      }
+    }
+
+    public void Accept(DeclaredElementVisitor visitor)
+    {
+      visitor.VisitEvent(this);
+    }
+
+    public DeclaredElementType GetElementType()
+    {
+      return DeclaredElementType.EVENT;
+    }
+
+    public IType Type
+    {
+      get
+      {
+        IDeclaredTypeUsageNode node = DelegateTypeUsage;
+        if (node != null)
+        {
+          return TypeFactory.CreateType(node);
+        }
+        return CS.Predefined.GetInstance(GetManager().Solution).Type.Unknown;
+      }
+    }
+
+    /// <summary>
+    /// Returns the first adder accessor, or null when there are no explicit accessors.
+    /// </summary>
+    public IAccessor Adder
+    {
+      get
+      {
+        foreach (IAccessorDeclaration accessorDeclaration in AccessorDeclarations)
+        {
+          IAccessor accessor = (IAccessor) accessorDeclaration.DeclaredElement;
+          if (accessor.Kind == AccessorKind.ADDER)
+          {
+            return accessor;
+          }
+        }
+        return null;
+      }
+    }
+
+    public IAccessor Remover
+    {
+      get
+      {
+        foreach (IAccessorDeclaration accessorDeclaration in AccessorDeclarations)
+        {
+          IAccessor accessor = (IAccessor) accessorDeclaration.DeclaredElement;
+          if (accessor.Kind == AccessorKind.REMOVER)
+          {
+            return accessor;
+          }
+        }
+        return null;
+      }
+    }
+
+    public bool IsReadable
+    {
+      get
+      {
+        return true;
+      }
+    }
+
+    public bool IsWritable
+    {
+      get
+      {
+        return true;
+      }
+    }
+
+    public IOverridableMember[] GetImmediateSuperMembers(bool searchQuasi)
+    {
+      return OverridableMemberImpl.GetImmediateSuperMembers(this, searchQuasi);
+    }
+
+    public IOverridableMember[] GetRootSuperMembers(bool searchQuasi)
+    {
+      return OverridableMemberImpl.GetRootSuperMembers(this, searchQuasi);
+    }
+
+    public bool IsSuperMemberFor(IOverridableMember member, bool includeQuasi)
+    {
+      return OverridableMemberImpl.IsSuperMemberFor(this, member, includeQuasi);
+    }
+
+    public IDeclaredType QualifyingInterfaceType
+    {
+      get
+      {
+        if (InterfaceQualification != null)
+        {
+          return TypeFactory.CreateType(InterfaceQualification.Qualifier);
+        }
+        return null;
+      }
+    }
+
+    /// <summary>
+    /// Copies this event as a standalone declaration, not the whole shared declaration.
+    /// </summary>
+    public override IElement Copy()
+    {
+      return MultipleDeclarationUtil.Copy(this).ToElement();
+    }
+  }
+}

@@ -1,0 +1,67 @@
+using System;
+using Psi.Tree;
+using Psi.CpUtils;
+
+namespace Psi.Impl.Tree {
+	/// <summary>
+	/// Tree node for a method's parameter list; it classifies children as parameters or commas,
+	/// while editing operations throw NotImplementedException.
+	/// </summary>
+	internal class FormalParameterListStub : CompositeElement, IFormalParameterListNode {
+
+		public const ChildRole CSHARP_PARAMETER = ChildRole.CSHARP_PARAMETER;
+
+		public const ChildRole CSHARP_COMMA = ChildRole.CSHARP_COMMA;
+
+		internal FormalParameterListStub() : base(NodeType.CSHARP_FORMAL_PARAMETER_LIST) {
+		}
+
+		public override void Accept(TreeNodeVisitor visitor) {
+			visitor.VisitFormalParameterListNode(this);
+		}
+
+		/// <summary>
+		/// Only formal parameter nodes and commas get a role; any other child, such as a
+		/// parenthesis, gets NONE and is absent from both arrays.
+		/// </summary>
+		public override ChildRole GetChildRole(TreeElement child) {
+			switch (child.type) {
+				case NodeType.CSHARP_COMMA:
+					return CSHARP_COMMA;
+
+				case NodeType.CSHARP_FORMAL_PARAMETER:
+					return CSHARP_PARAMETER;
+			}
+
+			return ChildRole.NONE;
+		}
+
+
+		public ITokenNode[] Comma { get {
+			return (ITokenNode[]) FindChildrenByRole(ChildRole.CSHARP_COMMA, EmptyArrays.EMPTY_ITokenNode);
+		}}
+
+
+		public IParameterDeclarationNode[] ParameterDeclarations { get {
+			// An empty list returns the shared empty array rather than null.
+			return (IParameterDeclarationNode[]) FindChildrenByRole(ChildRole.CSHARP_PARAMETER, EmptyArrays.EMPTY_IParameterDeclarationNode);
+		}}
+
+
+		public virtual IParameterDeclarationNode AddParameterDeclarationBefore(IParameterDeclarationNode param, IParameterDeclarationNode anchor) {
+			throw new NotImplementedException("AddParameterDeclarationBefore");
+		}
+
+		public virtual IParameterDeclarationNode AddParameterDeclarationAfter(IParameterDeclarationNode param, IParameterDeclarationNode anchor) {
+			throw new NotImplementedException("AddParameterDeclarationAfter");
+		}
+
+		public virtual void RemoveParameterDeclaration(IParameterDeclarationNode param) {
+			throw new NotImplementedException("RemoveParameterDeclaration");
+		}
+
+		public override string ToString() {
+			return "IFormalParameterList";
+		}
+	}
+}

@@ -1,0 +1,15 @@
+using System;
+
+using JetBrains.MelbeTra;
+
+namespace Psi.Impl.Tree
+{
+  internal class IsExpression: IsExpressionStub
+  {
+    public override IType Type()
+    {
+      // A type test always yields bool.
+      return Predefined.GetInstance(GetManager().Solution).Type.Bool;
+    }
+  }
+}

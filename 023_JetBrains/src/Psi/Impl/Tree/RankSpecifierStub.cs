@@ -1,0 +1,68 @@
+using JetBrains.MelbeTra.Parsing;
+using JetBrains.MelbeTra.Psi.Tree;
+using JetBrains.MelbeTra.Util;
+using Psi.Tree;
+
+namespace Psi.Impl.Tree
+{
+  /// <summary>
+  /// <c>[]</c>, <c>[,]</c>, <c>[,,,,]</c>, etc.
+  /// </summary>
+  internal class RankSpecifierStub : CompositeElement, IRankSpecifierNode
+  {
+    public const ChildRole CSHARP_LBRACKET = (ChildRole)ChildRole.CSHARP_LBRACKET;
+    public const ChildRole CSHARP_COMMA = (ChildRole)ChildRole.CSHARP_COMMA;
+    public const ChildRole CSHARP_RBRACKET = (ChildRole)ChildRole.CSHARP_RBRACKET;
+    internal RankSpecifierStub () : base (ElementType.RANK_SPECIFIER_STUB)
+    {
+    }
+
+
+    public override void Accept (TreeNodeVisitor visitor)
+    {
+      visitor.VisitRankSpecifierNode (this);
+    }
+
+
+    /// <summary>
+    /// Rank equals the comma count plus one, so [,,] gives two commas and rank 3.
+    /// </summary>
+    public override ChildRole GetChildRole (TreeElement child)
+    {
+      switch (child.type) {
+      case (short)ElementType.RBRACKET:
+        return (ChildRole)ChildRole.CSHARP_RBRACKET;
+      case (short)ElementType.LBRACKET:
+        return (ChildRole)ChildRole.CSHARP_LBRACKET;
+      case (short)ElementType.COMMA:
+        return (ChildRole)ChildRole.CSHARP_COMMA;
+      default:
+        return ChildRole.NONE;
+      }
+    }
+
+
+    /// <summary>
+    /// Returns an empty array for [] rather than null.
+    /// </summary>
+    public ITokenNode[] Commas {
+      get { return (ITokenNode[])FindChildrenByRole (CSHARP_COMMA, EmptyArrays.EMPTY_ITokenNode); }
+    }
+
+
+    public ITokenNode LBracket {
+      get { return (ITokenNode)FindChildByRole (CSHARP_LBRACKET); }
+    }
+
+
+    public ITokenNode RBracket {
+      get { return (ITokenNode)FindChildByRole (CSHARP_RBRACKET); }
+    }
+
+
+    public override string ToString ()
+    {
+      return "IRankSpecifier";
+    }
+  }
+}

@@ -1,0 +1,17 @@
+namespace Psi {
+  using JetBrains.Util;
+  using JetBrains.MelbeTra.Psi.Tree;
+  using JetBrains.MelbeTra.Psi.Services;
+
+  /// <summary>
+  /// Controls how a member's container is shown after its name, optionally with its kind and in
+  /// parentheses.
+  /// </summary>
+  public enum MemberContainerStyle : int {
+    NONE = 0,
+    AFTER = 1,
+    AFTER_WITH_KIND = 2,
+    AFTER_IN_PARENTHESIS = 3,
+    AFTER_IN_PARENTHESIS_WITH_KIND = 4
+  }
+}

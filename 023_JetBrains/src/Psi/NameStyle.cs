@@ -1,0 +1,15 @@
+namespace Psi {
+  using JetBrains.Util;
+  using JetBrains.MelbeTra.Psi.Tree;
+  using JetBrains.MelbeTra.Psi.Services;
+
+  /// <summary>
+  /// Controls how much qualification a displayed name carries.
+  /// </summary>
+  public enum NameStyle : int {
+    NONE = 0,
+    SHORT = 1,
+    QUALIFIED = 2,
+    QUALIFIED_EXCEPT_MEMBERS = 3
+  }
+}

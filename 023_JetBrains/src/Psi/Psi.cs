@@ -1,0 +1,24 @@
+namespace Psi
+{
+	/// <summary>
+	/// The protected constructor allows the class to be created only through subclasses.
+	/// </summary>
+	public class _ExpressionNavigator
+	{
+		protected _ExpressionNavigator() {}
+	}
+}
+namespace Psi
+{
+	public class _ReferenceExpressionNavigator
+	{
+		protected _ReferenceExpressionNavigator() {}
+	}
+}
+namespace Psi
+{
+	public class _CreationExpressionNavigator
+	{
+		protected _CreationExpressionNavigator() {}
+	}
+}

@@ -1,0 +1,65 @@
+using JetBrains.MelbeTra.Component;
+using JetBrains.MelbeTra.ProjectModel;
+using JetBrains.MelbeTra.VSIP;
+using JetBrains.Util;
+
+using Psi.Caches;
+using Psi.Search;
+
+namespace Psi {
+  public abstract class PsiManager : ProjectEventListener {
+    /// <summary>
+    /// The manager is one component per solution; the cast fails if the registered component is not
+    /// a PsiManager.
+    /// </summary>
+    public static PsiManager GetInstance(ISolution solution) {
+      return (PsiManager) solution.GetComponent(typeof(PsiManager));
+    }
+
+    public abstract IFinder Finder { get; }
+    public abstract IElementFactory ElementFactory { get; }
+    public abstract Predefined Predefined { get; }
+
+    /// <summary>
+    /// Shortcut that finds the item's solution, then its manager, to get the parsed file.
+    /// </summary>
+    public static IFile PsiFile(IProjectItem projectItem) {
+      return GetInstance(projectItem.GetSolution()).GetPsiFile(projectItem);
+    }
+
+    public abstract ISolution Solution { get; }
+
+    public abstract IFile GetPsiFile(IProjectItem prjItem);
+    public abstract IDeclarationsCache GetDeclarationsCache(DeclarationsCacheScope cacheScope);
+
+    public abstract void CommitAllDocuments();
+    public abstract void Commit(IProjectItem prjItem);
+    public abstract bool IsCommitted(IProjectItem prjItem);
+    public abstract bool IsValid(IFile file);
+    public abstract IFile CreateTemporaryFile(IProject project, char[] fileText);
+
+    /// <summary>
+    /// Start and finish bracket a temporary change; the flag reports whether one is open.
+    /// </summary>
+    public abstract void StartTemporaryChange();
+    public abstract bool IsTemporaryChangeInProgress { get; }
+    public abstract void FinishTemporaryChange();
+
+    public abstract bool DoBulkOperation(BulkOperationHandler handler);
+
+    public abstract INamespace GetNamespace(string qname);
+    
+    /// <summary>
+    /// Start and stop bracket a span in which parsing any file raises an assertion.
+    /// </summary>
+    public abstract void StartAssertOnParsingAnyFile();
+    public abstract void StopAssertOnParsingAnyFile();
+    
+    public abstract bool IsAccessToUncommittedPsiAllowed {
+      set; 
+    }
+
+    public abstract event PsiChangedEventHandler PsiChanged;
+    public abstract event PsiFileCreatedEventHandler PsiFileCreated;
+  }
+}

@@ -1,0 +1,17 @@
+namespace Psi.Resolve
+{
+	/// <summary>
+	/// Summary description for IAccessContext.
+	/// </summary>
+	public interface IAccessContext
+	{
+    IFile GetAccessContainingFile(); 
+    ITypeElement GetAccessContainingTypeElement(); 
+    /// <summary>
+    /// Staticness and qualifier data narrow which members this site may access.
+    /// </summary>
+    Staticness GetStaticness();
+    QualifierKind GetQualifierKind();
+    ITypeElement GetQualifierTypeElement();
+	}
+}

@@ -1,0 +1,12 @@
+namespace Psi.Resolve
+{
+   public interface IQualifiableReference : IReference
+   {
+      /// <summary>
+      /// Resolves using a caller-supplied symbol table and access context.
+      /// </summary>
+      IResolveResult Resolve(ISymbolTable table, IAccessContext context);
+      bool IsQualified();
+      IQualifier       GetQualifier();
+   }
+}

@@ -1,0 +1,15 @@
+using JetBrains.Util;
+using Psi.Impl.Tree;
+
+namespace Psi
+{
+	///<summary>Navigator for IStatement</summary>
+	public sealed class StatementNavigator
+	{
+		/// <summary>
+		/// This class has no lookups; the private constructor only keeps it from being
+		/// instantiated.
+		/// </summary>
+		private StatementNavigator() {}
+	}
+}

@@ -1,0 +1,15 @@
+using JetBrains.Util;
+using Psi.Impl.Tree;
+
+namespace Psi
+{
+	///<summary>Navigator for IThisExpression</summary>
+	public sealed class ThisExpressionNavigator
+	{
+		/// <summary>
+		/// This class has no lookups; the private constructor only keeps it from being
+		/// instantiated.
+		/// </summary>
+		private ThisExpressionNavigator() {}
+	}
+}

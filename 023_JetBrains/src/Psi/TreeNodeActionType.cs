@@ -1,0 +1,14 @@
+namespace Psi {
+  using JetBrains.Util;
+  using JetBrains.MelbeTra.Psi.Tree;
+  using JetBrains.MelbeTra.Psi.Services;
+
+  /// <summary>
+  /// Tells a tree walk whether to take a node, keep going, or skip everything beneath it.
+  /// </summary>
+  public enum TreeNodeActionType : int {
+    ACCEPT = 0,
+    CONTINUE = 1,
+    IGNORE_SUBTREE = 2
+  }
+}

@@ -1,0 +1,15 @@
+using JetBrains.Util;
+using Psi.Impl.Tree;
+
+namespace Psi
+{
+	///<summary>Navigator for ITypeofExpression</summary>
+	public sealed class TypeofExpressionNavigator
+	{
+		/// <summary>
+		/// This class has no lookups; the private constructor only keeps it from being
+		/// instantiated.
+		/// </summary>
+		private TypeofExpressionNavigator() {}
+	}
+}

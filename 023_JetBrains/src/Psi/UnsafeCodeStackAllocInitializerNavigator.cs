@@ -1,0 +1,37 @@
+namespace Psi
+{
+    /// <summary>
+    /// Static-only helper mapping a dimension expression to its stack-alloc initializer.
+    /// </summary>
+    public sealed class UnsafeCodeStackAllocInitializerNavigator
+    {
+        private UnsafeCodeStackAllocInitializerNavigator()
+        {
+        }
+        /// <summary>
+        /// The child must sit in the pointer-declaration role of the initializer; in any other
+        /// role, or under another parent type, the result is null.
+        /// </summary>
+        public static Psi.IUnsafeCodeStackAllocInitializer GetByDimExpr(Psi.IExpression param)
+        {
+            if (param == null)
+            {
+                return null;
+            }
+            else
+            {
+                Psi.Impl.Tree.CompositeElement parent = (Psi.Impl.Tree.CompositeElement)param;
+                if (parent.parent is Psi.Impl.Tree.UnsafeCodeStackAllocInitializerStub)
+                {
+                    if (parent.parent.GetChildRole(parent) != Psi.Impl.Tree.ChildRole.CSHARP_UNSAFE_CODE_FIXED_POINTER_DECLARATION) return null;
+                    parent = (Psi.Impl.Tree.CompositeElement)parent.parent;
+                }
+                else
+                {
+                    return null;
+                }
+                return (Psi.IUnsafeCodeStackAllocInitializer)parent;
+            }
+        }
+    }
+}

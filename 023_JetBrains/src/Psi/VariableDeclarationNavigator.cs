@@ -1,0 +1,12 @@
+namespace Psi
+{
+    /// <summary>
+    /// Private constructor keeps this class from being instantiated; it offers no lookups.
+    /// </summary>
+    public sealed class VariableDeclarationNavigator
+    {
+        private VariableDeclarationNavigator()
+        {
+        }
+    }
+}

@@ -1,0 +1,31 @@
+namespace Psi {
+  using JetBrains.Util;
+  using JetBrains.MelbeTra.Psi.Tree;
+  using JetBrains.MelbeTra.Psi.Services;
+  using JetBrains.MelbeTra.Psi.Impl;
+  using JetBrains.MelbeTra.Psi.Source;
+  using JetBrains.MelbeTra.Psi.Impl.PsiManagerImpl;
+  using JetBrains.MelbeTra.Psi.Util;
+
+  /// <summary>
+  /// Syntax view of an attribute that adds its parentheses, comma separators and named property
+  /// assignments.
+  /// </summary>
+  public interface _IAttributeNode : IArgumentsOwnerNode, ITreeNode  {
+    ITokenNode[] Comma { get; }
+    ITokenNode LPar { get; }
+    /// <summary>
+    /// Named assignments are kept apart from the positional arguments, which are reached through
+    /// the semantic interface.
+    /// </summary>
+    IPropertyAssignmentNode[] PropertyAssignments { get; }
+    ITokenNode RPar { get; }
+    /// <summary>
+    /// The Before and After variants position the new assignment relative to anchor and return the
+    /// inserted node.
+    /// </summary>
+    IPropertyAssignmentNode AddPropertyAssignmentBefore(IPropertyAssignmentNode param, IPropertyAssignmentNode anchor);
+    IPropertyAssignmentNode AddPropertyAssignmentAfter(IPropertyAssignmentNode param, IPropertyAssignmentNode anchor);
+    void RemovePropertyAssignment(IPropertyAssignmentNode param);
+  }
+}

@@ -1,0 +1,25 @@
+namespace Psi {
+  using JetBrains.Util;
+  using JetBrains.MelbeTra.Psi.Tree;
+  using JetBrains.MelbeTra.Psi.Services;
+  using JetBrains.MelbeTra.Psi.Impl;
+  using JetBrains.MelbeTra.Psi.Source;
+  using JetBrains.MelbeTra.Psi.Impl.PsiManagerImpl;
+  using JetBrains.MelbeTra.Psi.Util;
+
+  /// <summary>
+  /// Syntax view of an event, covering the interface qualifier, the braces around accessors and the
+  /// equals sign of an initialiser.
+  /// </summary>
+  public interface _IEventDeclarationNode : IModifiersOwnerDeclarationNode, _IModifiersOwnerDeclarationNode, IMultipleDeclarationMemberNode, IVariableDeclarationNode, _IVariableDeclarationNode, ITypeMemberDeclarationNode, _ITypeMemberDeclarationNode, IMetaInfoTargetDeclarationNode, _IMetaInfoTargetDeclarationNode, IDeclarationNode, _IDeclarationNode, ITreeNode  {
+    ITokenNode EquivalenceSign { get; }
+    IOwnerQualificationNode InterfaceQualification { get; }
+    ITokenNode LBrace { get; }
+    ITokenNode RBrace { get; }
+    IDeclaredTypeUsageNode DelegateTypeUsage { get; }
+    /// <summary>
+    /// Returns the qualification node actually inserted.
+    /// </summary>
+    IOwnerQualificationNode SetInterfaceQualification(IOwnerQualificationNode param);
+  }
+}

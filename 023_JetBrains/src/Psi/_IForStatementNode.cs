@@ -1,0 +1,28 @@
+namespace Psi {
+  using JetBrains.Util;
+  using JetBrains.MelbeTra.Psi.Tree;
+  using JetBrains.MelbeTra.Psi.Services;
+  using JetBrains.MelbeTra.Psi.Impl;
+  using JetBrains.MelbeTra.Psi.Source;
+  using JetBrains.MelbeTra.Psi.Impl.PsiManagerImpl;
+  using JetBrains.MelbeTra.Psi.Util;
+
+  /// <summary>
+  /// Syntax view of a for loop. Semicolon1 ends the initialiser part and Semicolon2 ends the
+  /// condition part.
+  /// </summary>
+  public interface _IForStatementNode : IStatementNode, _IStatementNode, ITreeNode  {
+    ITokenNode ForKeyword { get; }
+    IForInitializerNode Initializer { get; }
+    IForIteratorNode Iterators { get; }
+    ITokenNode LPar { get; }
+    ITokenNode RPar { get; }
+    ITokenNode Semicolon1 { get; }
+    ITokenNode Semicolon2 { get; }
+    /// <summary>
+    /// Each setter returns the node actually inserted.
+    /// </summary>
+    IForInitializerNode SetInitializer(IForInitializerNode param);
+    IForIteratorNode SetIterators(IForIteratorNode param);
+  }
+}

@@ -1,0 +1,31 @@
+namespace Psi {
+  using JetBrains.Util;
+  using JetBrains.MelbeTra.Psi.Tree;
+  using JetBrains.MelbeTra.Psi.Services;
+  using JetBrains.MelbeTra.Psi.Impl;
+  using JetBrains.MelbeTra.Psi.Source;
+  using JetBrains.MelbeTra.Psi.Impl.PsiManagerImpl;
+  using JetBrains.MelbeTra.Psi.Util;
+
+  /// <summary>
+  /// Syntax view of an indexer: square brackets around Params, and braces around the accessors.
+  /// </summary>
+  public interface _IIndexerDeclarationNode : IDeclarationWithParametersNode, IModifiersOwnerDeclarationNode, _IModifiersOwnerDeclarationNode, ITypeMemberDeclarationNode, _ITypeMemberDeclarationNode, IMetaInfoTargetDeclarationNode, _IMetaInfoTargetDeclarationNode, IDeclarationNode, _IDeclarationNode, ITreeNode  {
+    /// <summary>
+    /// InterfaceQualification holds the interface name of an explicitly implemented indexer.
+    /// </summary>
+    IOwnerQualificationNode InterfaceQualification { get; }
+    ITokenNode LBrace { get; }
+    ITokenNode LBracket { get; }
+    IFormalParameterListNode Params { get; }
+    ITokenNode RBrace { get; }
+    ITokenNode RBracket { get; }
+    ITypeUsageNode TypeUsage { get; }
+    /// <summary>
+    /// Each setter returns the node actually inserted.
+    /// </summary>
+    IOwnerQualificationNode SetInterfaceQualification(IOwnerQualificationNode param);
+    IFormalParameterListNode SetParams(IFormalParameterListNode param);
+    ITypeUsageNode SetTypeUsage(ITypeUsageNode param);
+  }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace JetBrains.MelbeTra.Component
+{
+  public interface IComponent : IDisposable
+  {
+    void Init();
+  }
+}

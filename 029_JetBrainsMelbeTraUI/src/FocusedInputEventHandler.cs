@@ -1,0 +1,56 @@
+using System;
+using System.Windows.Forms;
+
+using JetBrains.UI.Interop;
+
+namespace JetBrains.MelbeTra.UI
+{
+  /// <summary>
+  /// Passes input events to the wrapped handler only while the given window holds keyboard focus;
+  /// events arriving at any other time are dropped, including mouse events.
+  /// </summary>
+  public class FocusedInputEventHandler : IInputEventHandler
+  {
+    private IntPtr myHwnd;
+    private IInputEventHandler myHandler;
+
+    public FocusedInputEventHandler (IntPtr hwnd, IInputEventHandler handler)
+    {
+      myHwnd = hwnd;
+      myHandler = handler;
+    }
+
+    public void KeyUp (object sender, KeyEventArgs args)
+    {
+      // Focus is read anew on every event, so the check follows focus moves without any
+      // subscription.
+      if ((IntPtr) Win32Declarations.GetFocus () == myHwnd)
+        myHandler.KeyUp (sender, args);
+    }
+
+    public void KeyDown (object sender, KeyEventArgs args)
+    {
+      if ((IntPtr) Win32Declarations.GetFocus () == myHwnd)
+        myHandler.KeyDown (sender, args);
+    }
+
+    public void MouseClicked (object sender, MouseEventArgs args)
+    {
+      if ((IntPtr) Win32Declarations.GetFocus () == myHwnd)
+        myHandler.MouseClicked (sender, args);
+    }
+
+    public void MouseMoved (object sender, MouseEventArgs args)
+    {
+      if ((IntPtr) Win32Declarations.GetFocus () == myHwnd)
+        myHandler.MouseMoved (sender, args);
+    }
+
+    public void MouseWheeled (object sender, MouseEventArgs args)
+    {
+      if ((IntPtr) Win32Declarations.GetFocus () == myHwnd)
+        myHandler.MouseWheeled (sender, args);
+    }
+
+  }
+}

@@ -1,0 +1,9 @@
+using System.Xml;
+
+namespace JetBrains.MelbeTra.Util
+{
+  public interface IXmlConfigurable
+  {
+    void ConfigureFromXml(XmlElement element);
+  }
+}

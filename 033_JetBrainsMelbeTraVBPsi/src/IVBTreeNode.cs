@@ -1,0 +1,13 @@
+namespace JetBrains.MelbeTra.VB.Psi
+{
+    /// <summary>
+    /// Root of the tree-node view.
+    /// </summary>
+    public interface IVBTreeNode : JetBrains.MelbeTra.Psi.ITreeNode, JetBrains.MelbeTra.Psi.IElement
+    {
+        /// <summary>
+        /// Dispatches to the visitor method for this node's concrete kind.
+        /// </summary>
+        void Accept(TreeNodeVisitor visitor);
+    }
+}

@@ -1,0 +1,21 @@
+using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
+using JetBrains.MelbeTra.VB.Psi.Resolve;
+
+namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
+{
+    /// <summary>
+    /// Concrete VB file node. It serves both tree-node visitors and element visitors.
+    /// </summary>
+    internal class VBFile : VBFileStub, IVBFileNode, IVBFile
+    {
+        public void Accept(TreeNodeVisitor visitor)
+        {
+            visitor.VisitVBFileNode(this);
+        }
+
+        public void Accept(ElementVisitor visitor)
+        {
+            visitor.VisitVBFile(this);
+        }
+	}
+}

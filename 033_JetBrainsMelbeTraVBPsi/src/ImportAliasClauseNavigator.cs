@@ -1,0 +1,73 @@
+using System;
+using System.Diagnostics.CodeAnalysis;
+using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
+using JetBrains.MelbeTra.Psi.Util;
+using JetBrains.MelbeTra.VB.Psi;
+using JetBrains.MelbeTra.VB.Psi.Impl.Tree;
+using MessageId=System.String;
+
+#pragma warning disable 0675
+
+namespace JetBrains.MelbeTra.VB.Psi
+{
+    /// <summary>
+    /// Helper class to navigate from tree to tree in 'simple' cases using CompositeElement's 
+    /// parent chain structure. GetXXX method returns anchor element iff XXX is it's immediate parent and 
+    /// has corresponding role and corresponds to composite pattern.
+    /// 
+    /// GetXXX can return null even when XXX is really parent of provided element in cases like:
+    ///  1) XXX is optional for composition YYY, but was not specified. So element, provided as param is now
+    ///     a child of another type composition.
+    ///  2) There are more than one anchor element of the same type (grammar loop). GetXXX returns 
+    ///     (the first) one, which contains given element as child with correct role.)
+    /// 
+    /// These cases work in opposite direction. i.e. GetXXXByChildren
+    /// </summary>
+    [SuppressMessage("Microsoft.Contracts", "CC1032")]
+    public sealed class ImportAliasClauseNavigator
+    {
+        private ImportAliasClauseNavigator()
+        {
+        }
+
+        /// <summary>
+        /// Navigates from an element {reference name} to an alias clause using a node's parent hierarchy iff it is the parent of the node.
+        /// </summary>
+        /// <param name="param">A node to start search from.</param>
+        /// <returns><see cref="IImportAliasClause"/> instance if appropriate parent has been found using parent hierarchy and null otherwise.</returns>
+        public static IImportAliasClause GetByImportedSymbol(IReferenceName param)
+        {
+            if (param == null)
+            {
+                return null;
+            }
+
+            // The cast assumes a CompositeElement-backed reference name; another implementation
+            // throws InvalidCastException.
+            CompositeElement ce = (CompositeElement) param;
+
+            // A reference name under some other kind of import clause, or deeper in the tree,
+            // yields null.
+            if (ce.parent is ImportAliasClauseStub)
+            {
+                // A reference name that is a child of the alias clause but holds a different role,
+                // for example the alias itself if it has one, is rejected. Only the
+                // IMPORTED_SYMBOL role qualifies.
+                if (ce.parent.GetChildRole(ce) !=  VBElementRole.IMPORTED_SYMBOL)
+                {
+                    return null;
+                }
+                ce = ce.parent;
+            }
+            else
+            {
+                return null;
+            }
+
+            // Only the immediate parent is checked, so this is the clause that directly holds the
+            // symbol.
+            return (IImportAliasClause) ce;
+        }
+    }
+}

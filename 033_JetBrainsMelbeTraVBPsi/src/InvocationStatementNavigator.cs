@@ -1,0 +1,30 @@
+using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
+using JetBrains.Util;
+
+namespace JetBrains.MelbeTra.VB.Psi {
+  public sealed class InvocationStatementNavigator {
+    InvocationStatementNavigator() {
+    }
+
+    /// <summary>
+    /// Finds the invocation statement whose expression is the given node.
+    /// </summary>
+    public static IInvocationStatement GetByExpression(IPrimaryExpression param) {
+      if (param == null) {
+        return null;
+      }
+      CompositeElement element = (CompositeElement) param;
+      if (element.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.InvocationStatementStub) {
+        // Role 102 is the statement's expression slot; any other role yields null.
+        if (element.parent.GetChildRole(element) != 102) {
+          return null;
+        }
+        element = element.parent;
+      }
+      else {
+        return null;
+      }
+      return (IInvocationStatement) element;
+    }
+  }
+}

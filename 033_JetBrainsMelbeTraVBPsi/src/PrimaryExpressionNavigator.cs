@@ -1,0 +1,12 @@
+using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
+using JetBrains.Util;
+
+namespace JetBrains.MelbeTra.VB.Psi {
+  /// <summary>
+  /// Holds no lookups; the private constructor only blocks instantiation.
+  /// </summary>
+  public sealed class PrimaryExpressionNavigator {
+    PrimaryExpressionNavigator() {
+    }
+  }
+}

@@ -1,0 +1,53 @@
+namespace JetBrains.MelbeTra.VB.Psi
+{
+  using JetBrains.MelbeTra.Psi;
+  using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
+  using JetBrains.MelbeTra.VB.Psi.Impl.Tree;
+  
+  
+  /// <summary>Navigator methods for <see cref="IRelationalExpression"/></summary>
+  public sealed class RelationalExpressionNavigator
+  {
+    
+    /// <summary>Hides the default ctor</summary>
+    private RelationalExpressionNavigator()
+    {
+    }
+    
+    /// <summary>Goes to the Left of <see cref="IRelationalExpression"/></summary>
+    public static IRelationalExpression GetByLeftExpr(IExpression param) {
+        // Null input yields null without touching the tree.
+        if (param == null)
+            return null;
+        CompositeElement node1 = ((CompositeElement)(param));
+
+        if (node1.parent as RelationalExpressionStub != null) {
+            // Role 23 is the left operand; for a = b, a matches here and b does not.
+            if (node1.parent.GetChildRole(node1) != 23)
+                return null;
+            node1 = node1.parent;
+        } else
+            return null;
+
+        return ((IRelationalExpression)(node1));
+    }
+    
+    /// <summary>Goes to the Right of <see cref="IRelationalExpression"/></summary>
+    public static IRelationalExpression GetByRightExpr(IExpression param) {
+        // Null input yields null without touching the tree.
+        if (param == null)
+            return null;
+        CompositeElement node1 = ((CompositeElement)(param));
+
+        if (node1.parent as RelationalExpressionStub != null) {
+            // Role 25 is the right operand; for a = b only b matches here.
+            if (node1.parent.GetChildRole(node1) != 25)
+                return null;
+            node1 = node1.parent;
+        } else
+            return null;
+
+        return ((IRelationalExpression)(node1));
+    }
+  }
+}

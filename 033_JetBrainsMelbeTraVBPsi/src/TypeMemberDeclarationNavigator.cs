@@ -1,0 +1,17 @@
+namespace JetBrains.MelbeTra.VB.Psi
+{
+  using JetBrains.MelbeTra.Psi;
+  using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
+  using JetBrains.MelbeTra.VB.Psi.Impl.Tree;
+  
+  
+  /// <summary>Navigator methods for <see cref="ITypeMemberDeclaration"/></summary>
+  public sealed class TypeMemberDeclarationNavigator
+  {
+    
+    /// <summary>Hides the default ctor</summary>
+    private TypeMemberDeclarationNavigator()
+    {
+    }
+  }
+}

@@ -1,0 +1,17 @@
+namespace JetBrains.MelbeTra.VB.Psi
+{
+  using JetBrains.MelbeTra.Psi;
+  using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
+  using JetBrains.MelbeTra.VB.Psi.Impl.Tree;
+  
+  
+  /// <summary>Navigator methods for <see cref="ITypeMemberOwnerDeclaration"/></summary>
+  public sealed class TypeMemberOwnerDeclarationNavigator
+  {
+    
+    /// <summary>Hides the default ctor</summary>
+    private TypeMemberOwnerDeclarationNavigator()
+    {
+    }
+  }
+}
