@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using SourceGrid2;
 using JetBrains.MelbeTra.Services.Refactoring.ExtractMethod;
 using JetBrains.MelbeTra.Services.Refactoring.ExtractMethod.Impl;
-using Psi;
+using JetBrains.MelbeTra.Psi;
 
 namespace MelbeTra
 {

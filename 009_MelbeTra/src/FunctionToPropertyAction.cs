@@ -11,7 +11,7 @@ using JetBrains.MelbeTra.Shell;
 
 using Psi = JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Progress;
-using Resources;
+using JetBrains.MelbeTra.Resources;
 
 namespace MelbeTra
 {

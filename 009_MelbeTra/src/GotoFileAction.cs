@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using JetBrains.MelbeTra.Util;
 using IDE.Actions;
 using JetBrains.MelbeTra.Actions;
-using Resources;
+using JetBrains.MelbeTra.Resources;
 
 namespace MelbeTra
 {

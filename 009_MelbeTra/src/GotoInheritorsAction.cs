@@ -6,7 +6,7 @@ using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.UI;
 using JetBrains.MelbeTra.Actions;
-using Psi.Search;
+using JetBrains.MelbeTra.Psi.Search;
 using JetBrains.MelbeTra.Progress;
 
 namespace MelbeTra

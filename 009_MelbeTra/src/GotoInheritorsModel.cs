@@ -1,7 +1,7 @@
 using System.Collections;
 
 using JetBrains.MelbeTra.Util;
-using Psi;
+using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.UI;
 
 namespace MelbeTra

@@ -1,6 +1,6 @@
 using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.Editor;
-using Psi;
+using JetBrains.MelbeTra.Psi;
 using IDE.Actions;
 using IDE;
 using JetBrains.MelbeTra.Tips;

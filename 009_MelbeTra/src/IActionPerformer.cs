@@ -5,7 +5,7 @@ using JetBrains.MelbeTra.Psi.Services;
 using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Util;
 using JetBrains.Util;
-using Resources;
+using JetBrains.MelbeTra.Resources;
 
 namespace MelbeTra
 {

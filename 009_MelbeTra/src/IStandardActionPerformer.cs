@@ -1,6 +1,6 @@
 using System.Collections;
 using JetBrains.Util;
-using Resources;
+using JetBrains.MelbeTra.Resources;
 
 namespace MelbeTra
 {

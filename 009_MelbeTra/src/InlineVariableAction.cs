@@ -8,7 +8,7 @@ using JetBrains.MelbeTra.Services.Refactoring.Inline;
 using JetBrains.MelbeTra.Editor;
 using Psi = JetBrains.MelbeTra.Psi;
 
-using Resources;
+using JetBrains.MelbeTra.Resources;
 
 namespace MelbeTra
 {

@@ -12,7 +12,7 @@ using JetBrains.MelbeTra.UI;
 using JetBrains.MelbeTra.Util;
 using Psi = JetBrains.MelbeTra.Psi;
 
-using Resources;
+using JetBrains.MelbeTra.Resources;
 
 namespace MelbeTra
 {

@@ -6,7 +6,7 @@ using JetBrains.MelbeTra.Util;
 
 using Psi = JetBrains.MelbeTra.Psi;
 
-using Resources;
+using JetBrains.MelbeTra.Resources;
 using System.Windows.Forms;
 
 namespace MelbeTra

@@ -32,7 +32,7 @@ using EnvDTE;
 using JetBrains.UI.AuxWindow;
 using JetBrains.UI.Interop;
 using JetBrains.UI.RichText;
-using Resources;
+using JetBrains.MelbeTra.Resources;
 using VSExtensibility = JetBrains.VSIP.VSExtensibility;
 using VSTextManager = JetBrains.VSIP.VSTextManager;
 using Window = JetBrains.MelbeTra.UI.Window;

@@ -1,6 +1,6 @@
 using System;
 using System.IO;
-using Psi.Impl.Tree;
+using JetBrains.MelbeTra.Psi.Impl.Tree;
 using JetBrains.MelbeTra.Util;
 
 /// <summary>

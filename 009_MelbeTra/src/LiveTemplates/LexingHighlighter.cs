@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Collections;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates;
-using Lexing;
+using JetBrains.MelbeTra.Lexing;
 
 namespace MelbeTra.LiveTemplates
 {

@@ -7,7 +7,7 @@ namespace MelbeTra.OptionsUI
     using System.ComponentModel;
 	
 	using JetBrains.UI.Interop;
-	using Resources;
+	using JetBrains.MelbeTra.Resources;
     using DevExpress.XtraTreeList;
 
 	using JetBrains.MelbeTra.Util;

@@ -1,7 +1,7 @@
 using System;
 using JetBrains.MelbeTra.Util;
 
-namespace Lexing
+namespace JetBrains.MelbeTra.Lexing
 {
     public class CSharpLexer : CSharpLexerGenerated
     {

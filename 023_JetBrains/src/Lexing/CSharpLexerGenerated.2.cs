@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 
-namespace Lexing
+namespace JetBrains.MelbeTra.Lexing
 {
     public partial class CSharpLexerGenerated : ILexer
     {

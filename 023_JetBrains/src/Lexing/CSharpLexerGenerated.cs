@@ -1,6 +1,6 @@
 using System.Collections;
 
-namespace Lexing
+namespace JetBrains.MelbeTra.Lexing
 {
   public partial class CSharpLexerGenerated : ILexer
   {

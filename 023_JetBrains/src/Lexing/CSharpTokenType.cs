@@ -1,6 +1,6 @@
 using JetBrains.MelbeTra.Util;
 
-namespace Lexing
+namespace JetBrains.MelbeTra.Lexing
 {
   /// <summary>
   /// Token type codes shared by the lexer, the glue table and the preprocessor; values index arrays

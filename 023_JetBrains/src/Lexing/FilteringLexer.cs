@@ -1,6 +1,6 @@
 using System;
 
-namespace Lexing
+namespace JetBrains.MelbeTra.Lexing
 {
   /// <summary>
   /// Wraps another lexer and hides every token for which the filter returns true, so callers never

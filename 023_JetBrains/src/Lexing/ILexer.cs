@@ -1,6 +1,6 @@
 using System;
 
-namespace Lexing
+namespace JetBrains.MelbeTra.Lexing
 {
   /// <summary>
   /// Contract for a lexer that walks a char buffer one token at a time; the current token is read

@@ -1,9 +1,9 @@
 using System;
 
-using Psi;
+using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.ProjectModel;
 
-namespace Lexing
+namespace JetBrains.MelbeTra.Lexing
 {
   /// <summary>
   /// Static helpers over ILexer and token types.

@@ -2,10 +2,10 @@ using System;
 using System.Collections;
 using JetBrains.MelbeTra.Util;
 
-using Psi.Impl.Tree;
+using JetBrains.MelbeTra.Psi.Impl.Tree;
 
 
-namespace Lexing
+namespace JetBrains.MelbeTra.Lexing
 {
   /// <summary>
   /// Tracks #define symbols and #if nesting while tokens stream by, and builds directive elements

@@ -1,6 +1,6 @@
 using JetBrains.MelbeTra.Util;
 
-namespace Lexing
+namespace JetBrains.MelbeTra.Lexing
 {
 	/// <summary>
 	/// Describes an edit: the changed range and the new buffer.

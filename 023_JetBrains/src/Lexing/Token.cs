@@ -1,4 +1,4 @@
-namespace Lexing
+namespace JetBrains.MelbeTra.Lexing
 {
   /// <summary>
   /// Token as type plus a start/end offset pair, end exclusive.

@@ -1,6 +1,6 @@
 using JetBrains.MelbeTra.Util;
 
-namespace Lexing
+namespace JetBrains.MelbeTra.Lexing
 {
     using System;
     using System.Collections;

@@ -1,7 +1,7 @@
 using JetBrains.MelbeTra.Util;
 
 
-namespace Lexing
+namespace JetBrains.MelbeTra.Lexing
 {
 	/// <summary>
 	/// Bounds for arrays indexed by token type; TOKEN_BEFORE_FIRST 0 lies below every real type.

@@ -3,7 +3,7 @@ using System.Reflection;
 
 using JetBrains.MelbeTra.Util;
 
-namespace Lexing
+namespace JetBrains.MelbeTra.Lexing
 {
   public abstract class TokenUtil
   {

@@ -1,16 +1,16 @@
 using System;
 using System.Diagnostics;
 
-using Lexing;
-using Psi;
-using Psi.Impl.Tree;
+using JetBrains.MelbeTra.Lexing;
+using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi.Impl.Tree;
 using JetBrains.Util;
 
 
 #pragma warning disable 108
 
 
-namespace Parsing
+namespace JetBrains.MelbeTra.Parsing
 {
   internal class CSharpParser : Parsing.Gen.CSharpParserGenerated, IParser
   {

@@ -1,9 +1,9 @@
 using JetBrains.MelbeTra.Psi.Impl.Tree;
 using JetBrains.MelbeTra.Psi.Text;
 using JetBrains.MelbeTra.Psi;
-using Lexing;
+using JetBrains.MelbeTra.Lexing;
 
-namespace Parsing
+namespace JetBrains.MelbeTra.Parsing
 {
 	internal class ParseUtil
 	{

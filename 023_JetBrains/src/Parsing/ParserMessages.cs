@@ -1,4 +1,4 @@
-namespace Parsing
+namespace JetBrains.MelbeTra.Parsing
 {
     /// <summary>
     /// These constants are resource keys, not message texts. Many grammar-specific ids map onto one

@@ -3,7 +3,7 @@ using System.Reflection;
 using System.Resources;
 using JetBrains.MelbeTra.Util;
 
-namespace Parsing
+namespace JetBrains.MelbeTra.Parsing
 {
     public sealed class ParserResources
 	{

@@ -1,9 +1,9 @@
 using System.IO;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.ProjectModel;
-using Lexing;
+using JetBrains.MelbeTra.Lexing;
 
-namespace Parsing
+namespace JetBrains.MelbeTra.Parsing
 {
 	/// <summary>
 	/// Holds only static entry points.

@@ -3,7 +3,7 @@ using System.Reflection;
 using System.Resources;
 using JetBrains.MelbeTra.Util;
 
-namespace Parsing
+namespace JetBrains.MelbeTra.Parsing
 {
 	/// <summary>
 	/// Reads the same resource base name as ParserResources, but does not log missing keys. Plain

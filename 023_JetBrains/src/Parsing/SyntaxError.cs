@@ -3,7 +3,7 @@ using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Impl.Tree;
 using JetBrains.MelbeTra.Util;
 
-namespace Parsing
+namespace JetBrains.MelbeTra.Parsing
 {
 	/// <summary>
 	/// Each constructor fills a different field: the internal one keeps a partial parse result and

@@ -1,8 +1,8 @@
 using System;
 using JetBrains.MelbeTra.Util;
-using Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Resolve;
 
-namespace Psi {
+namespace JetBrains.MelbeTra.Psi {
 	public abstract class AccessUtil {
 		/// <summary>
 		/// Default rights applied when a declaration carries no access modifier; checks run in

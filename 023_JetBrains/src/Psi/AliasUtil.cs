@@ -1,7 +1,7 @@
 using JetBrains.MelbeTra.Util;
 using System;
 
-namespace Psi {
+namespace JetBrains.MelbeTra.Psi {
 	using StringPair = JetBrains.MelbeTra.Util.StringPair;
 	using Logger = JetBrains.MelbeTra.Util.Logger;
 

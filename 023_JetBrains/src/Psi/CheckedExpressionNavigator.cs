@@ -1,4 +1,4 @@
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
     //-----------------------------------------------------
     // CheckedExpressionNavigator

@@ -2,7 +2,7 @@ using System;
 
 using JetBrains.MelbeTra.Util;
 
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
   public struct ConstantValue
   {

@@ -1,12 +1,12 @@
 using JetBrains.MelbeTra.VSIP.Parsing.References;
-using Psi.Impl.Reflection2;
-using Psi.Modifiers;
-using Psi.Parsing.References;
-using Psi.Parsing;
-using Psi.Tree;
+using JetBrains.MelbeTra.Psi.Impl.Reflection2;
+using JetBrains.MelbeTra.Psi.Modifiers;
+using JetBrains.MelbeTra.Psi.Parsing.References;
+using JetBrains.MelbeTra.Psi.Parsing;
+using JetBrains.MelbeTra.Psi.Tree;
 using TokenNodeType = Psi.Tree.CSharpTokenType;
 using ChildRole = Psi.Impl.Tree.ChildRole;
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
     /// <summary>
     /// Walks from an argument up to the constructor initializer whose argument list holds it.

@@ -1,7 +1,7 @@
 #pragma warning disable 1591
 using JetBrains.MelbeTra.ProjectModel;
 
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
   public sealed class CreationExpressionNavigator
   {

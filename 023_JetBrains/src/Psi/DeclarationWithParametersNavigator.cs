@@ -1,11 +1,11 @@
 using JetBrains.MelbeTra.VSIP.Parsing.References;
-using Psi.Impl.Reflection2;
-using Psi.Modifiers;
-using Psi.Parsing.References;
-using Psi.Parsing;
-using Psi.Tree;
+using JetBrains.MelbeTra.Psi.Impl.Reflection2;
+using JetBrains.MelbeTra.Psi.Modifiers;
+using JetBrains.MelbeTra.Psi.Parsing.References;
+using JetBrains.MelbeTra.Psi.Parsing;
+using JetBrains.MelbeTra.Psi.Tree;
 using TokenNodeType = Psi.Tree.CSharpTokenType;
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
     /// <summary>
     /// Tries each declaration kind that has parameters, and returns the first navigator result that

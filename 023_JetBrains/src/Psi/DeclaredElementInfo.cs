@@ -1,8 +1,8 @@
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.ProjectModel;
-using Psi.Impl;
+using JetBrains.MelbeTra.Psi.Impl;
 
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
 	/// <summary>
 	/// Implementation for the <see cref='Psi.IDeclaredElementInfo'/>

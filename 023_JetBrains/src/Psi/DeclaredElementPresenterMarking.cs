@@ -1,6 +1,6 @@
 using JetBrains.MelbeTra.Util;
 
-namespace Psi 
+namespace JetBrains.MelbeTra.Psi 
 {
 	public partial class DeclaredElementPresenterMarking 
 	{

@@ -1,4 +1,4 @@
-namespace Psi {
+namespace JetBrains.MelbeTra.Psi {
 	/// <summary>
 	/// Every Visit method forwards to the method for its more general node kind, so overriding one
 	/// general method also catches all the specific kinds that funnel into it.

@@ -1,8 +1,8 @@
 using JetBrains.MelbeTra.ProjectModel;
-using Psi.Impl;
-using Psi.Impl.Caches;
+using JetBrains.MelbeTra.Psi.Impl;
+using JetBrains.MelbeTra.Psi.Impl.Caches;
 
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
   /// <summary>
   /// Chooses the pointer kind: source pointers are registered so they get document-change

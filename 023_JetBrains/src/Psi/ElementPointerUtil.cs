@@ -2,7 +2,7 @@ using System.Collections;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Shell;
 
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
   public sealed class ElementPointerUtil
   {

@@ -1,4 +1,4 @@
-namespace Psi {
+namespace JetBrains.MelbeTra.Psi {
   //---------------------------------------------------------------------------
   // visitor
   public abstract class ElementVisitor {

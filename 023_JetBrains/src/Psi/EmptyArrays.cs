@@ -1,4 +1,4 @@
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
   /// <summary>
   /// Holds one shared zero-length array per tree element type. It is sealed and has only a private

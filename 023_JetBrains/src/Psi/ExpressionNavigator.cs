@@ -4,7 +4,7 @@ using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Util;
 
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
   public sealed class ExpressionNavigator
   {

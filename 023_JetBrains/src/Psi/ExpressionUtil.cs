@@ -1,6 +1,6 @@
 using System;
 
-namespace Psi {
+namespace JetBrains.MelbeTra.Psi {
 	using JetBrains.MelbeTra.Util;
 
 	public sealed class ExpressionUtil {

@@ -1,4 +1,4 @@
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
 	/// <summary>
 	/// Element-level view of cond ? then : else, with each operand replaceable through its setter.

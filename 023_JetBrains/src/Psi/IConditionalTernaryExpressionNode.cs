@@ -1,4 +1,4 @@
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
 	/// <summary>
 	/// Tree-level parts of the ternary. Question comes before ThenResult and Colon comes before

@@ -1,4 +1,4 @@
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
 	/// <summary>
 	/// Tree-level constructor. The name and parameter list are nodes enclosed by the LPar and RPar

@@ -1,4 +1,4 @@
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
 	/// <summary>
 	/// IsImplicit and IsExplicit are separate flags on a conversion operator.

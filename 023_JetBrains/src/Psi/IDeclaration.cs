@@ -1,6 +1,6 @@
 using System.Xml;
 
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
 	/// <summary>
 	/// Common view of any declaration. SetName takes a plain string, and DeclaredElement links to

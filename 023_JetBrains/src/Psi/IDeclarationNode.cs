@@ -1,6 +1,6 @@
 using JetBrains.MelbeTra.Util;
 
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
 	/// <summary>
 	/// GetNameRange gives the text range of the declared name only.

@@ -1,4 +1,4 @@
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
 	/// <summary>
 	/// A declaration followed by a semicolon. The declaration is a Multiple node, so it can declare

@@ -1,4 +1,4 @@
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
 	/// <summary>
 	/// Tree-level counterpart of IDeclarationWithParameters. It adds a setter for the modifiers

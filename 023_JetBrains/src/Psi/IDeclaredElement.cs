@@ -1,6 +1,6 @@
 using System.Xml;
 
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
 	/// <summary>
 	/// A declared symbol, independent of any single declaration. GetDeclarations returns an array.

@@ -1,6 +1,6 @@
 using JetBrains.MelbeTra.ProjectModel;
 
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
 	/// <summary>
 	/// Summary information about a declared element. It exposes the element, its names and kind

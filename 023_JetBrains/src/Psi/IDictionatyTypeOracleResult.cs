@@ -1,4 +1,4 @@
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
 	/// <summary>
 	/// A type oracle result for dictionaries. Key and value candidates are given as two arrays of

@@ -1,4 +1,4 @@
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
 	/// <summary>
 	/// The tokens of do Body while ( Condition ) ;, which needs a closing semicolon.

@@ -1,7 +1,7 @@
 using System.Xml;
-using Psi.Impl;
+using JetBrains.MelbeTra.Psi.Impl;
 
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
 	/// <summary>
 	/// A block of documentation comments that reports its content as XML and its parse errors.

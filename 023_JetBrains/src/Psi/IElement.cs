@@ -1,7 +1,7 @@
 using System;
 using JetBrains.MelbeTra.Util;
 
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
 	/// <summary>
 	/// Base view of every code element, with navigation to the containing scopes and access to the

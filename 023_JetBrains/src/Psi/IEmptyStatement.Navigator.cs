@@ -1,6 +1,6 @@
-using Psi.Impl.Tree;
+using JetBrains.MelbeTra.Psi.Impl.Tree;
 
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
 	/// <summary>
 	/// Has no lookup methods; the private constructor only blocks instantiation.

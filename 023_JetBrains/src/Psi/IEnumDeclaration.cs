@@ -1,4 +1,4 @@
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
 	/// <summary>
 	/// Element-level enum declaration. Its members are edited through the Add and Remove methods.

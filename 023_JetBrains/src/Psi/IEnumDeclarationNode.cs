@@ -1,4 +1,4 @@
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
 	/// <summary>
 	/// Tree-level enum declaration, with the enum keyword and the node for the underlying type.

@@ -1,5 +1,5 @@
 using System;
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
 	/// <summary>
 	/// Common view of expressions, covering type, constant value and access.

@@ -1,4 +1,4 @@
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
 	/// <summary>
 	/// An initializer that holds one expression value.

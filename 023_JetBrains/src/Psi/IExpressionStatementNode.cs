@@ -1,4 +1,4 @@
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
 	/// <summary>
 	/// The semicolon that ends an expression statement.

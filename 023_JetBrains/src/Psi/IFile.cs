@@ -1,7 +1,7 @@
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Util;
 
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
 	/// <summary>
 	/// A parsed file. ReParse takes the text range that changed and the new text, and returns an

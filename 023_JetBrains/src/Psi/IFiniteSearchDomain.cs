@@ -1,6 +1,6 @@
 using JetBrains.MelbeTra.ProjectModel;
 
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
 	/// <summary>
 	/// A search domain that can list its project items.

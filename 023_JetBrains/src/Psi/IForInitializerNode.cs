@@ -1,4 +1,4 @@
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
 	/// <summary>
 	/// The initializer part of a for loop. It can hold a declaration and a list of expressions.

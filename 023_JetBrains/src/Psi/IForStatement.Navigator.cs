@@ -1,6 +1,6 @@
-using Psi.Impl.Tree;
+using JetBrains.MelbeTra.Psi.Impl.Tree;
 
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
 	public sealed class ForStatementNavigator
 	{

@@ -1,4 +1,4 @@
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
 	/// <summary>
 	/// The loop variable declaration of a foreach. Its scalar type name can be replaced.

@@ -1,4 +1,4 @@
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
 	/// <summary>
 	/// Interface declaration. Base interfaces are added relative to an anchor interface or removed.

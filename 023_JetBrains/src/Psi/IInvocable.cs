@@ -1,4 +1,4 @@
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
 	/// <summary>
 	/// A callable element. GetParameterIndex returns the position of a parameter in Parameters.

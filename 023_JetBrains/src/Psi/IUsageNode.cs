@@ -1,6 +1,6 @@
-namespace Psi {
+namespace JetBrains.MelbeTra.Psi {
 
-    using Psi.Resolve;
+    using JetBrains.MelbeTra.Psi.Resolve;
     using JetBrains.MelbeTra.Util;
 
     /// <summary>

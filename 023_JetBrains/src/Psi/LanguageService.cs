@@ -2,11 +2,11 @@ using System.Collections;
 
 using JetBrains.MelbeTra.ProjectModel;
 
-using Psi.Impl;
-using Psi.Lexing;
-using Psi.Parsing;
+using JetBrains.MelbeTra.Psi.Impl;
+using JetBrains.MelbeTra.Psi.Lexing;
+using JetBrains.MelbeTra.Psi.Parsing;
 
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
 	/// <summary>
 	/// Maps languages and file extensions to the lexer, parser and token rules for that language.

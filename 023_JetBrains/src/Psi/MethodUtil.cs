@@ -1,6 +1,6 @@
 using System;
 
-namespace Psi {
+namespace JetBrains.MelbeTra.Psi {
 	public abstract class MethodUtil {
 		/// <summary>
 		/// True when type1 is the signed type and type2 an unsigned type it is preferred over; for

@@ -2,7 +2,7 @@ using JetBrains.MelbeTra.Util;
 using System;
 using System.Collections;
 
-namespace Psi {
+namespace JetBrains.MelbeTra.Psi {
 	using ISolution = JetBrains.MelbeTra.ProjectModel.ISolution;
 
 	public sealed class MiscUtil {

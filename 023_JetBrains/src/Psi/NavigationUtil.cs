@@ -1,6 +1,6 @@
 using System;
 
-namespace Psi {
+namespace JetBrains.MelbeTra.Psi {
 	public sealed class NavigationUtil {
 		private NavigationUtil() { }
 

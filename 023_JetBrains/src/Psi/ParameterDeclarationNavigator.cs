@@ -1,7 +1,7 @@
-using Psi.Impl.XmlTreeNode;
-using Psi.Common;
+using JetBrains.MelbeTra.Psi.Impl.XmlTreeNode;
+using JetBrains.MelbeTra.Psi.Common;
 
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
 	public sealed class ParameterDeclarationNavigator
 	{

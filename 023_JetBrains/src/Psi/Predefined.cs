@@ -1,7 +1,7 @@
-using Psi.Impl;
-using Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Impl;
+using JetBrains.MelbeTra.Psi.Resolve;
 
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
 	/// <summary>
 	/// Class Predefined provides a way to get more specific type of <c>IType</c> object.

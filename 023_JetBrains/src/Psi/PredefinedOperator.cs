@@ -1,9 +1,9 @@
-using Psi.Resolve;
-using Psi.Tree;
+using JetBrains.MelbeTra.Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Tree;
 
 #pragma warning disable 660,661
 
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
     public abstract class PredefinedOperator
     {

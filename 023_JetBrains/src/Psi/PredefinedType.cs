@@ -6,12 +6,12 @@ using System.Resources;
 using JetBrains.MelbeTra.TreeBuilder;
 using JetBrains.Util;
 
-using Psi.Caches;
-using Psi.Parsing;
-using Psi.Search;
-using Psi.Tree;
+using JetBrains.MelbeTra.Psi.Caches;
+using JetBrains.MelbeTra.Psi.Parsing;
+using JetBrains.MelbeTra.Psi.Search;
+using JetBrains.MelbeTra.Psi.Tree;
 
-namespace Psi {
+namespace JetBrains.MelbeTra.Psi {
   /// <summary>
   /// Abstract source of the language's built-in types, each exposed as a declared type so analysis
   /// code can compare or resolve against them without looking them up by name.

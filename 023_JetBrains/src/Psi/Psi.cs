@@ -1,4 +1,4 @@
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
 	/// <summary>
 	/// The protected constructor allows the class to be created only through subclasses.
@@ -8,14 +8,14 @@ namespace Psi
 		protected _ExpressionNavigator() {}
 	}
 }
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
 	public class _ReferenceExpressionNavigator
 	{
 		protected _ReferenceExpressionNavigator() {}
 	}
 }
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
 	public class _CreationExpressionNavigator
 	{

@@ -1,4 +1,4 @@
-namespace Psi {
+namespace JetBrains.MelbeTra.Psi {
   using System;
   using JetBrains.Util;
   using JetBrains.MelbeTra.Psi.Tree;

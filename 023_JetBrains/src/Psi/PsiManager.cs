@@ -3,10 +3,10 @@ using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.VSIP;
 using JetBrains.Util;
 
-using Psi.Caches;
-using Psi.Search;
+using JetBrains.MelbeTra.Psi.Caches;
+using JetBrains.MelbeTra.Psi.Search;
 
-namespace Psi {
+namespace JetBrains.MelbeTra.Psi {
   public abstract class PsiManager : ProjectEventListener {
     /// <summary>
     /// The manager is one component per solution; the cast fails if the registered component is not

@@ -1,4 +1,4 @@
-namespace Psi {
+namespace JetBrains.MelbeTra.Psi {
 	public abstract class RWUtil {
 		/// <summary>
 		/// A property without a getter is still readable if an overridden property in a base class

@@ -1,5 +1,5 @@
 #pragma warning disable 1591
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
   public sealed class ReferenceExpressionNavigator : _ReferenceExpressionNavigator
   {

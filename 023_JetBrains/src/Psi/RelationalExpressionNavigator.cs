@@ -1,7 +1,7 @@
 using JetBrains.Util;
-using Psi.Impl.Tree;
+using JetBrains.MelbeTra.Psi.Impl.Tree;
 
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
 	///<summary>Navigator for IRelationalExpression</summary>
 	public sealed class RelationalExpressionNavigator

@@ -2,7 +2,7 @@
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Util;
 
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
 	public sealed class SourceArgumentListNavigator
 	{

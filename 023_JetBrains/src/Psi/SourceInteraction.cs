@@ -3,7 +3,7 @@ using System;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
 
-namespace Psi {
+namespace JetBrains.MelbeTra.Psi {
   public sealed class SourceDeclarationNavigator {
     private SourceDeclarationNavigator() {}
 

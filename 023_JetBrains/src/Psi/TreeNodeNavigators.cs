@@ -1,9 +1,9 @@
 #pragma warning disable 1591
 
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
-  using Psi.Impl;
-  using Psi.Impl.Tree;
+  using JetBrains.MelbeTra.Psi.Impl;
+  using JetBrains.MelbeTra.Psi.Impl.Tree;
 
   ///<summary>Navigation class for node type AccessorDeclaration</summary>
   public sealed class AccessorDeclarationNavigator {

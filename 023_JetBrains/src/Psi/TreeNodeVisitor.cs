@@ -1,7 +1,7 @@
 using JetBrains.MelbeTra.Util;
-using Psi.Parsing;
+using JetBrains.MelbeTra.Psi.Parsing;
 
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
   /// <summary>
   /// Adds visits for preprocessor directives and doc comment blocks that fall back to the generic

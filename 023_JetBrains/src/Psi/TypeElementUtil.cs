@@ -1,8 +1,8 @@
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.ProjectModel;
-using Psi.Impl.Caches;
+using JetBrains.MelbeTra.Psi.Impl.Caches;
 
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
 	/// <summary>
 	/// Utility routines for type declared type elements.

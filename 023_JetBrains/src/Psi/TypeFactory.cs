@@ -1,12 +1,12 @@
 using System;
-using Psi.Impl;
-using Psi.Impl.Caches;
+using JetBrains.MelbeTra.Psi.Impl;
+using JetBrains.MelbeTra.Psi.Impl.Caches;
 
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Util;
 
 
-namespace Psi {
+namespace JetBrains.MelbeTra.Psi {
   /// <summary> Factory for creation of POST types </summary>
   public abstract class TypeFactory {
     public static readonly string CHAR = "System.Char";

@@ -1,9 +1,9 @@
 using System;
 using System.Collections;
 using JetBrains.Util;
-using Psi.Impl.Tree;
+using JetBrains.MelbeTra.Psi.Impl.Tree;
 
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
 	///<summary>Navigator for ITypeMemberDeclaration</summary>
 	public sealed class TypeMemberDeclarationNavigator

@@ -3,10 +3,10 @@ using System.Collections;
 
 using JetBrains.MelbeTra.Util;
 
-using Psi.Search;
-using Psi.Impl;
+using JetBrains.MelbeTra.Psi.Search;
+using JetBrains.MelbeTra.Psi.Impl;
 
-namespace Psi {
+namespace JetBrains.MelbeTra.Psi {
   public abstract class TypeOracle {
     #region Pattern checkers
 

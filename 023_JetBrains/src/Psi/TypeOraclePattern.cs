@@ -1,4 +1,4 @@
-namespace Psi {
+namespace JetBrains.MelbeTra.Psi {
   /// <summary>
   /// One collection type and its method patterns, with two flags derived once in the constructor.
   /// </summary>

@@ -3,10 +3,10 @@ using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Component;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Util.dataStructures;
-using Psi;
-using Psi.Services;
+using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi.Services;
 
-namespace Psi {
+namespace JetBrains.MelbeTra.Psi {
   public partial class TypeOracleSettings : ITypeOracleSettings {
     /// <summary>
     /// Stays null until ConfigureFromXml finds a Collections element, so callers of Patterns must

@@ -2,9 +2,9 @@ using System.Xml;
 using JetBrains.MelbeTra;
 using JetBrains.MelbeTra.Util;
 using System.Collections;
-using Psi;
+using JetBrains.MelbeTra.Psi;
 
-namespace Psi {
+namespace JetBrains.MelbeTra.Psi {
   public partial class TypeOracleSettings : IXmlConfigurable {
     public void ConfigureFromXml(XmlElement element) {
       if(element == null) return;

@@ -1,4 +1,4 @@
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
     /// <summary>
     /// Static-only helpers that find fixed-pointer declarations from their initializer or from the

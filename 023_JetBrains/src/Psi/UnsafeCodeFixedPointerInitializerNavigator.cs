@@ -1,4 +1,4 @@
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
     /// <summary>
     /// Static-only helper mapping a value expression to its fixed-pointer initializer.

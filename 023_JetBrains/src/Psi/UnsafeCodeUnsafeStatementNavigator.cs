@@ -1,4 +1,4 @@
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
     /// <summary>
     /// Static-only helper mapping a block back to the unsafe statement it is the body of.

@@ -1,4 +1,4 @@
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
     /// <summary>
     /// Static-only helpers that reach a using statement from its body, resource expression or

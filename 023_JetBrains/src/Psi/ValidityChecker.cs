@@ -1,8 +1,8 @@
 using JetBrains.MelbeTra.Util;
-using Psi.Impl;
-using Lexing;
+using JetBrains.MelbeTra.Psi.Impl;
+using JetBrains.MelbeTra.Lexing;
 
-namespace Psi {
+namespace JetBrains.MelbeTra.Psi {
 
 public sealed class ValidityChecker {
   private ValidityChecker() {}

@@ -1,4 +1,4 @@
-namespace Psi {
+namespace JetBrains.MelbeTra.Psi {
   using JetBrains.Util;
   using JetBrains.MelbeTra.Psi.Tree;
   using JetBrains.MelbeTra.Psi.Services;

@@ -1,6 +1,6 @@
 #pragma warning disable 1591
 
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
   public abstract class _TreeNodeVisitor {
     ///<summary>Visits any tree node</summary>

@@ -1,9 +1,9 @@
-namespace Psi {
+namespace JetBrains.MelbeTra.Psi {
 using System;
 using System.Collections;
 using JetBrains.MelbeTra.Util;
-using Psi.Impl.Reflection;
-using Psi.Impl.Special;
+using JetBrains.MelbeTra.Psi.Impl.Reflection;
+using JetBrains.MelbeTra.Psi.Impl.Special;
 
 /// <summary>
 /// Abstract base class for visiting all the specific PSI elements.
@@ -40,7 +40,7 @@ abstract public class DeclaredElementVisitor
 }
 }
 
-namespace Psi.Impl.Reflection
+namespace JetBrains.MelbeTra.Psi.Impl.Reflection
 {
 	using System;
 	using System.Collections;

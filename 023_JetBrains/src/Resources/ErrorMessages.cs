@@ -1,4 +1,4 @@
-namespace Resources
+namespace JetBrains.MelbeTra.Resources
 {
   /// <summary>
   /// Holds resource identifiers for parameter-kind names; only constants, never created.

@@ -1,4 +1,4 @@
-namespace Resources
+namespace JetBrains.MelbeTra.Resources
 {
   /// <summary>
   /// Resource keys for user-facing messages; the text itself comes from the resources through

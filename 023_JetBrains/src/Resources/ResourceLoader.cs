@@ -6,7 +6,7 @@ using System.Collections;
 using System.Resources;
 using JetBrains.MelbeTra.Util;
 
-namespace Resources
+namespace JetBrains.MelbeTra.Resources
 {
   /// <summary>
   /// Loads embedded images, icons, files and localized strings from this assembly, keeping images

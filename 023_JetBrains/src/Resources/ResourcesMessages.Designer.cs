@@ -1,4 +1,4 @@
-namespace Resources
+namespace JetBrains.MelbeTra.Resources
 {
 	using System;
 	using System.Windows.Forms;

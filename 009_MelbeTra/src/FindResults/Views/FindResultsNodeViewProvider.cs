@@ -10,11 +10,11 @@ namespace MelbeTra.FindResults.Views {
   using JetBrains.MelbeTra.Shell;
 
   #region IMelbeTra.Core imports
-  using Resources;
+  using JetBrains.MelbeTra.Resources;
   using JetBrains.UI.RichText;
   using Nodes;
   using JetBrains.MelbeTra.Editor;
-  using Psi;
+  using JetBrains.MelbeTra.Psi;
   #endregion
 
   public partial class FindResultsNodeViewProvider : INodeViewProvider {

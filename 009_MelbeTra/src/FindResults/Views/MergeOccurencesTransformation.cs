@@ -10,7 +10,7 @@ namespace MelbeTra.FindResults.Views {
 
   #region IMelbeTra.Core imports
   using JetBrains.MelbeTra.ProjectModel;
-  using Psi;
+  using JetBrains.MelbeTra.Psi;
   #endregion
 
   /// <summary>

@@ -7,7 +7,7 @@ using MelbeTra.FindResults.Views.Nodes;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.UI;
 using JetBrains.MelbeTra.Util;
-using Psi;
+using JetBrains.MelbeTra.Psi;
 
 namespace MelbeTra.FindResults.Views
 {

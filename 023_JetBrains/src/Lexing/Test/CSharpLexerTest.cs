@@ -3,7 +3,7 @@ using System.IO;
 using System.Text;
 using JetBrains.MelbeTra.Util;
 
-namespace Lexing.Test
+namespace JetBrains.MelbeTra.Lexing.Test
 {
 	[TestFixture]
 	public class CSharpLexerTest : LexerTestBase

@@ -5,7 +5,7 @@ using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Util;
 
-namespace Lexing.Test
+namespace JetBrains.MelbeTra.Lexing.Test
 {
 	[TestFixture]
 	public class CachingLexerTest : LexerTestBase

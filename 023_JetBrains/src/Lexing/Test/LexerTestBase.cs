@@ -1,6 +1,6 @@
 using NUnit.Framework;
 
-namespace Lexing.Test
+namespace JetBrains.MelbeTra.Lexing.Test
 {
 	[TestFixture]
 	public class LexerTestBase : BaseTest

@@ -3,7 +3,7 @@ using System.Text;
 using NUnit.Framework;
 using JetBrains.MelbeTra.Util;
 
-namespace Lexing.Test
+namespace JetBrains.MelbeTra.Lexing.Test
 {
   [TestFixture]
   public class XmlLexerTest : BaseTest

@@ -8,7 +8,7 @@ using JetBrains.MelbeTra.Psi.BuildActions;
 using JetBrains.MelbeTra.Psi.Impl.CodeStyle;
 using JetBrains.MelbeTra.Psi.Impl;
 
-namespace Parsing.Gen
+namespace JetBrains.MelbeTra.Parsing.Gen
 {
 internal abstract partial class CSharpParserGenerated
 {

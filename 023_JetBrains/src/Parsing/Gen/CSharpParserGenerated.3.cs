@@ -8,7 +8,7 @@ using JetBrains.MelbeTra.Psi.Impl.Tree;
 using Psi = JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Tree;
 
-namespace Parsing.Gen {
+namespace JetBrains.MelbeTra.Parsing.Gen {
 internal abstract partial class CSharpParserGenerated {
   public virtual TreeElement parseExpression() {
     short tokenType; TreeElement result=null;

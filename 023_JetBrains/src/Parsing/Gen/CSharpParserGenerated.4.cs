@@ -1,10 +1,10 @@
-using Psi;
-using Psi.Impl.Cs.RInternal;
-using Psi.Impl.Tree;
+using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi.Impl.Cs.RInternal;
+using JetBrains.MelbeTra.Psi.Impl.Tree;
 
-using Lexing;
+using JetBrains.MelbeTra.Lexing;
 
-namespace Parsing.Gen {
+namespace JetBrains.MelbeTra.Parsing.Gen {
   #region Warnings control
 
   #pragma warning disable 1591

@@ -1,4 +1,4 @@
-namespace Parsing.Gen
+namespace JetBrains.MelbeTra.Parsing.Gen
 {
 	internal abstract partial class CSharpParserGenerated
 	{

@@ -10,10 +10,10 @@ using JetBrains.MelbeTra.Psi.CSharp.Impl.Tree;
 using JetBrains.MelbeTra.Psi.CSharp.Impl.SeldomTree;
 using JetBrains.MelbeTra.Psi.CSharp.Tree;
 using JetBrains.Text;
-using Lexing;
+using JetBrains.MelbeTra.Lexing;
 using PerfUtil;
-using Parsing;
-namespace Parsing.Gen {
+using JetBrains.MelbeTra.Parsing;
+namespace JetBrains.MelbeTra.Parsing.Gen {
   // Guard against generating invalid code if language does not contain some tokens
   #pragma warning disable 162 
 

@@ -1,7 +1,7 @@
 using System;
-using Psi.Impl.Tree;
-using Lexing;
-namespace Parsing.Gen {
+using JetBrains.MelbeTra.Psi.Impl.Tree;
+using JetBrains.MelbeTra.Lexing;
+namespace JetBrains.MelbeTra.Parsing.Gen {
 	///======================================================
 	///The parser of a language named CSharp
 	///======================================================

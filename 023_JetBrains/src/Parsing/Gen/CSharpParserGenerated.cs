@@ -1,7 +1,7 @@
-using Psi.Impl.Tree;
-using Lexing;
+using JetBrains.MelbeTra.Psi.Impl.Tree;
+using JetBrains.MelbeTra.Lexing;
 
-namespace Parsing.Gen
+namespace JetBrains.MelbeTra.Parsing.Gen
 {
 	/// <summary>
 	/// Auto-generated class.

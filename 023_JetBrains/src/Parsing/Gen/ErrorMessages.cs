@@ -1,6 +1,6 @@
-using Lexing;
+using JetBrains.MelbeTra.Lexing;
 
-namespace Parsing.Gen
+namespace JetBrains.MelbeTra.Parsing.Gen
 {
   // The error message constants class.
   public sealed class ErrorMessages

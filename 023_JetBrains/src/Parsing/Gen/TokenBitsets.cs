@@ -1,6 +1,6 @@
 using JetBrains.MelbeTra.Util;
 
-namespace Parsing.Gen 
+namespace JetBrains.MelbeTra.Parsing.Gen 
 {
   /// <summary>
   /// Precomputed token type sets used by the parser; each entry maps token type numbers below 161

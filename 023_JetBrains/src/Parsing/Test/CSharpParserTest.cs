@@ -3,11 +3,11 @@ using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.ProjectModel.Impl;
 using JetBrains.MelbeTra.ProjectModel.Test;
 using NUnit.Framework;
-using Psi;
-using Psi.Impl;
+using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.Util;
 
-namespace Parsing.Test
+namespace JetBrains.MelbeTra.Parsing.Test
 {
 	[TestFixture]
 	public class CSharpParserTest : BaseTest

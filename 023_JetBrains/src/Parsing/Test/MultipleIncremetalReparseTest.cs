@@ -8,10 +8,10 @@ using JetBrains.MelbeTra.ProjectModel.Test;
 using JetBrains.MelbeTra.TextControl;
 using JetBrains.MelbeTra.Util;
 using NUnit.Framework;
-using Psi;
-using Psi.Impl;
+using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi.Impl;
 
-namespace Parsing.Test
+namespace JetBrains.MelbeTra.Parsing.Test
 {
   [TestFixture]
   public class MultipleIncremetalReparseTest : BaseTestWithEditor

@@ -1,7 +1,7 @@
 using System;
 using JetBrains.MelbeTra.ProjectModel;
 
-namespace Psi.Caches
+namespace JetBrains.MelbeTra.Psi.Caches
 {
   /// <summary>
   /// Scope for declaration lookups; the static factories are the only way to build one, so Type

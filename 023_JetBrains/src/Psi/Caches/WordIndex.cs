@@ -1,7 +1,7 @@
 using JetBrains.MelbeTra.Component;
 using JetBrains.MelbeTra.ProjectModel;
 
-namespace Psi.Caches
+namespace JetBrains.MelbeTra.Psi.Caches
 {
   /// <summary>
   /// One instance per solution, obtained as a solution component.

@@ -1,15 +1,15 @@
 using System.Collections;
-using Psi.Impl;
-using Psi.Services;
+using JetBrains.MelbeTra.Psi.Impl;
+using JetBrains.MelbeTra.Psi.Services;
 using JetBrains.MelbeTra.Util;
-using Psi;
-using Psi.Lexing;
+using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi.Lexing;
 
-using Psi.Impl.Tree;
-using Psi.Impl.Types;
-using Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Tree;
+using JetBrains.MelbeTra.Psi.Impl.Types;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
 
-namespace Psi.CodeStyle
+namespace JetBrains.MelbeTra.Psi.CodeStyle
 {
 	///<summary>
 	/// Changes nodes according to the code style options.

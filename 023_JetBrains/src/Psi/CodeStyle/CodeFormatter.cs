@@ -5,11 +5,11 @@ using System.Text;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Util;
-using Lexing;
-using Psi.Impl;
-using Psi.Impl.Tree;
+using JetBrains.MelbeTra.Lexing;
+using JetBrains.MelbeTra.Psi.Impl;
+using JetBrains.MelbeTra.Psi.Impl.Tree;
 
-namespace Psi.CodeStyle
+namespace JetBrains.MelbeTra.Psi.CodeStyle
 {
     public class CodeFormatter
 	{

@@ -5,7 +5,7 @@ using JetBrains.MelbeTra.Component;
 
 using System.Xml;
 
-namespace Psi.CodeStyle
+namespace JetBrains.MelbeTra.Psi.CodeStyle
 {
 	/// <summary>
 	/// A prefix and suffix for one kind of name, both empty by default.

@@ -3,9 +3,9 @@ using System.Collections;
 using System.IO;
 
 using JetBrains.MelbeTra.Util;
-using Psi.Lexing;
+using JetBrains.MelbeTra.Psi.Lexing;
 
-namespace Psi.CodeStyle
+namespace JetBrains.MelbeTra.Psi.CodeStyle
 {
   /// <summary>
   /// Static helpers for deriving and adapting identifier names; the private constructor keeps it

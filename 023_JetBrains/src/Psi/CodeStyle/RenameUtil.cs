@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using JetBrains.MelbeTra.Util;
 
-namespace Psi.CodeStyle
+namespace JetBrains.MelbeTra.Psi.CodeStyle
 {
   public sealed partial class RenameUtil
   {

@@ -1,6 +1,6 @@
 using JetBrains.MelbeTra.Util;
 
-namespace Psi.CodeStyle
+namespace JetBrains.MelbeTra.Psi.CodeStyle
 {
   /// <summary>
   /// Options for using directives, saved to XML through the properties marked Externalizable.

@@ -1,6 +1,6 @@
 using System.Collections;
 
-namespace Psi.ControlFlow
+namespace JetBrains.MelbeTra.Psi.ControlFlow
 {
   /// <summary>
   /// Variable states at one point in the analysis; variables not in the table read as

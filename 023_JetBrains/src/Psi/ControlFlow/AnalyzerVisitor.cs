@@ -3,10 +3,10 @@ using System.Collections;
 
 using JetBrains.MelbeTra.Util;
 
-using Psi.ControlFlow.Error;
-using Psi.ControlFlow.Impl;
+using JetBrains.MelbeTra.Psi.ControlFlow.Error;
+using JetBrains.MelbeTra.Psi.ControlFlow.Impl;
 
-namespace Psi.ControlFlow
+namespace JetBrains.MelbeTra.Psi.ControlFlow
 {
   /// <summary>
   /// Dataflow pass over a function's control-flow graph that works out which variables flow into a

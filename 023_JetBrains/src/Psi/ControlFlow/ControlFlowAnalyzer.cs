@@ -2,9 +2,9 @@ using System.Collections;
 
 using JetBrains.MelbeTra.Util;
 
-using Psi.ControlFlow.Impl;
+using JetBrains.MelbeTra.Psi.ControlFlow.Impl;
 
-namespace Psi.ControlFlow
+namespace JetBrains.MelbeTra.Psi.ControlFlow
 {
   /// <summary>
   /// Answers extract-method questions for a statement range: its input and output variables, jumps

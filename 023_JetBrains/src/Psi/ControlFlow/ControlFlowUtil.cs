@@ -1,7 +1,7 @@
-using Psi.ControlFlow.Impl;
-using Psi.ControlFlow.Error.Impl;
+using JetBrains.MelbeTra.Psi.ControlFlow.Impl;
+using JetBrains.MelbeTra.Psi.ControlFlow.Error.Impl;
 
-namespace Psi.ControlFlow
+namespace JetBrains.MelbeTra.Psi.ControlFlow
 {
   internal class ControlFlowUtil
   {

@@ -2,7 +2,7 @@ using System.Collections;
 
 using JetBrains.MelbeTra.Util;
 
-namespace Psi.ExpectedTypes
+namespace JetBrains.MelbeTra.Psi.ExpectedTypes
 {
   /// <summary>
   /// Conjunction of constraints. A type is accepted only if every member accepts it, and an empty

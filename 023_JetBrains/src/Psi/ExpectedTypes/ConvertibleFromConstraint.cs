@@ -1,4 +1,4 @@
-namespace Psi.ExpectedTypes
+namespace JetBrains.MelbeTra.Psi.ExpectedTypes
 {
   public class ConvertibleFromConstraint : IExpectedTypeConstraint
   {

@@ -1,4 +1,4 @@
-namespace Psi.ExpectedTypes
+namespace JetBrains.MelbeTra.Psi.ExpectedTypes
 {
   /// <summary>
   /// Accepts exactly one type, which is also its default and its only effective type.

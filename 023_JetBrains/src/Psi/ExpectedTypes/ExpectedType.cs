@@ -1,4 +1,4 @@
-namespace Psi.ExpectedTypes
+namespace JetBrains.MelbeTra.Psi.ExpectedTypes
 {
   /// <summary>
   /// Immutable description of what is expected at a code position: a type constraint, a suggested

@@ -5,9 +5,9 @@ using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.CodeStyle;
 
-using Psi.CodeStyle;
+using JetBrains.MelbeTra.Psi.CodeStyle;
 
-namespace Psi.ExpectedTypes
+namespace JetBrains.MelbeTra.Psi.ExpectedTypes
 {
   public sealed class ExpectedTypesUtil
   {

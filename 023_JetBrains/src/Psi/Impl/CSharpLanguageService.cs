@@ -1,9 +1,9 @@
 using JetBrains.MelbeTra.ProjectModel;
 
-using Psi.Lexing;
-using Psi.Parsing;
+using JetBrains.MelbeTra.Psi.Lexing;
+using JetBrains.MelbeTra.Psi.Parsing;
 
-namespace Psi.Impl
+namespace JetBrains.MelbeTra.Psi.Impl
 {
 	internal class CSharpLanguageService : LanguageService
 	{

@@ -1,11 +1,11 @@
 using JetBrains.MelbeTra.ProjectModel;
 
-using Psi.Impl.Resolve;
-using Psi.Impl.Tree;
-using Psi.Lexing;
-using Psi.Parsing;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Tree;
+using JetBrains.MelbeTra.Psi.Lexing;
+using JetBrains.MelbeTra.Psi.Parsing;
 
-namespace Psi.Impl
+namespace JetBrains.MelbeTra.Psi.Impl
 {
 	internal sealed class CSharpParserUtil
 	{

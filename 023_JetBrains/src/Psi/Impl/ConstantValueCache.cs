@@ -1,6 +1,6 @@
-using Psi.Impl.Caches;
+using JetBrains.MelbeTra.Psi.Impl.Caches;
 
-namespace Psi.Impl
+namespace JetBrains.MelbeTra.Psi.Impl
 {
 	/// <summary>
 	/// Caches an expression against itself, so any stored expression counts as present.

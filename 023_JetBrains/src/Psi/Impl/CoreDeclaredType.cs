@@ -1,11 +1,11 @@
-using Psi.Caches;
+using JetBrains.MelbeTra.Psi.Caches;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.ProjectModel.Impl;
 
-using Psi.Impl.Caches;
-using Psi.Types;
+using JetBrains.MelbeTra.Psi.Impl.Caches;
+using JetBrains.MelbeTra.Psi.Types;
 
-namespace Psi.Impl
+namespace JetBrains.MelbeTra.Psi.Impl
 {
 	/// <summary>
 	/// Core library type with no module; it is looked up in the resolved mscorlib first, then

@@ -4,11 +4,11 @@ using System.Text;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Util;
 
-using Psi.Impl;
-using Psi.Impl.Reflection;
-using Psi.Impl.Tree;
+using JetBrains.MelbeTra.Psi.Impl;
+using JetBrains.MelbeTra.Psi.Impl.Reflection;
+using JetBrains.MelbeTra.Psi.Impl.Tree;
 
-namespace Psi.Impl
+namespace JetBrains.MelbeTra.Psi.Impl
 {
 	public class DebugUtil
     {

@@ -1,6 +1,6 @@
 using System.Text;
 
-namespace Psi.Impl
+namespace JetBrains.MelbeTra.Psi.Impl
 {
     /// <summary>
     /// Writes a declared element with its members as indented text for debugging.

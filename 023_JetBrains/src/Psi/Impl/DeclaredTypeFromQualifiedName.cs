@@ -1,9 +1,9 @@
 using JetBrains.MelbeTra.Util;
-using Psi.Caches;
+using JetBrains.MelbeTra.Psi.Caches;
 using JetBrains.MelbeTra.ProjectModel;
-using Psi.Types;
+using JetBrains.MelbeTra.Psi.Types;
 
-namespace Psi.Impl
+namespace JetBrains.MelbeTra.Psi.Impl
 {
 	/// <summary>
 	/// Declared type named by its full qualified name, resolved lazily through the declarations

@@ -1,6 +1,6 @@
 using JetBrains.MelbeTra.Util;
 
-namespace Psi.Impl
+namespace JetBrains.MelbeTra.Psi.Impl
 {
 	///<summary>Represents a declared type specified by IReferenceName, the name has
 	///its own context from where it is initialized.</summary>

@@ -1,8 +1,8 @@
 using JetBrains.MelbeTra.Util;
-using Psi;
-using Psi.Impl.Types;
+using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi.Impl.Types;
 
-namespace Psi.Impl
+namespace JetBrains.MelbeTra.Psi.Impl
 {
 	/// <summary>
 	/// Declared type wrapping a known type element; the qualified name and manager are taken from

@@ -1,6 +1,6 @@
 using JetBrains.MelbeTra.Util;
 
-namespace Psi.Impl
+namespace JetBrains.MelbeTra.Psi.Impl
 {
     /// <summary>
     ///     <p>Internal concrete implementation of IDocCommentSyntaxError.</p>

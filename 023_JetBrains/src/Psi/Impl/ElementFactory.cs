@@ -5,14 +5,14 @@ using System.Text;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Util;
 
-using Psi.Tree;
-using Psi.Impl.Tree;
-using Psi.Lexing;
-using Psi.Parsing;
-using Psi.CodeStyle;
-using Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Tree;
+using JetBrains.MelbeTra.Psi.Impl.Tree;
+using JetBrains.MelbeTra.Psi.Lexing;
+using JetBrains.MelbeTra.Psi.Parsing;
+using JetBrains.MelbeTra.Psi.CodeStyle;
+using JetBrains.MelbeTra.Psi.Resolve;
 
-namespace Psi.Impl
+namespace JetBrains.MelbeTra.Psi.Impl
 {
   internal class ElementFactory : IElementFactory
   {

@@ -1,9 +1,9 @@
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Util;
-using Psi.Impl.Caches;
+using JetBrains.MelbeTra.Psi.Impl.Caches;
 
-namespace Psi.Impl
+namespace JetBrains.MelbeTra.Psi.Impl
 {
   /// <summary>
   /// Info wrapper that re-derives its data whenever the pointer now resolves to a different

@@ -4,7 +4,7 @@ using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
 
-namespace Psi.Impl
+namespace JetBrains.MelbeTra.Psi.Impl
 {
   /// <summary>
   /// Shell component that forwards document changes to the source pointers kept on each project

@@ -2,8 +2,8 @@ using JetBrains.Util;
 using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Shell;
 
-namespace Psi.Impl { }
-namespace Psi.Impl.Tree {
+namespace JetBrains.MelbeTra.Psi.Impl { }
+namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   /// <summary>
   /// Generated node for "a &amp;&amp; b". The children are laid out as operand, AND token, operand,
   /// and every role lookup and setter relies on that fixed order.

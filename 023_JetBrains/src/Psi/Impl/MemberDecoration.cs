@@ -1,6 +1,6 @@
 using System;
 
-namespace Psi.Impl
+namespace JetBrains.MelbeTra.Psi.Impl
 {
   /// <summary>
   /// Member modifiers packed as bit flags; ToInt and FromInt round-trip the raw value without

@@ -1,11 +1,11 @@
 using System;
-using Psi;
-using Psi.Impl;
-using Psi.Impl.Resolve;
-using Psi.Impl.Types;
-using Psi.Resolve;
+using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi.Impl;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Types;
+using JetBrains.MelbeTra.Psi.Resolve;
 
-namespace Psi.Impl
+namespace JetBrains.MelbeTra.Psi.Impl
 {
 	/// <summary>
 	/// Type of a method signature; convertible only to an equal signature, so explicit and implicit

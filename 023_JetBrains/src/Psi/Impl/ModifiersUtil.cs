@@ -1,10 +1,10 @@
 using System;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
-using Psi.CodeStyle;
-using Psi.Impl.Tree;
+using JetBrains.MelbeTra.Psi.CodeStyle;
+using JetBrains.MelbeTra.Psi.Impl.Tree;
 
-namespace Psi.Impl
+namespace JetBrains.MelbeTra.Psi.Impl
 {
 	internal sealed class ModifiersUtil
 	{

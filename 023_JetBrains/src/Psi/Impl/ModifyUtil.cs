@@ -1,12 +1,12 @@
 using System.Collections;
 using JetBrains.MelbeTra.Util;
-using Psi.CodeStyle;
+using JetBrains.MelbeTra.Psi.CodeStyle;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Shell;
 
-using Psi.Impl.Tree;
+using JetBrains.MelbeTra.Psi.Impl.Tree;
 
-namespace Psi.Impl
+namespace JetBrains.MelbeTra.Psi.Impl
 {
     /// <summary>
     /// Static helpers that edit a syntax tree while keeping whitespace, formatting and reference

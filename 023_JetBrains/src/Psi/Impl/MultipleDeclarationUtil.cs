@@ -1,9 +1,9 @@
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
 using System.Collections;
-using Psi.Impl.Tree;
+using JetBrains.MelbeTra.Psi.Impl.Tree;
 
-namespace Psi.Impl
+namespace JetBrains.MelbeTra.Psi.Impl
 {
     /// <summary>
     /// Helpers for declarations that list several variables separated by commas, such as "int a,

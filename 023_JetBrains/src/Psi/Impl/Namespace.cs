@@ -1,11 +1,11 @@
 using System.Xml;
 
-namespace Psi.Impl
+namespace JetBrains.MelbeTra.Psi.Impl
 {
   using JetBrains.MelbeTra.ProjectModel;
   using JetBrains.MelbeTra.Util;
   using System.Collections;
-  using Psi.Caches;
+  using JetBrains.MelbeTra.Psi.Caches;
 
   /// <summary>
   /// Namespace identity is its qualified name. It is always valid and never has a containing type.

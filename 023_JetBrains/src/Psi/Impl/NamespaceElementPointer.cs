@@ -1,4 +1,4 @@
-namespace Psi.Impl
+namespace JetBrains.MelbeTra.Psi.Impl
 {
   /// <summary>
   /// Holds the namespace directly, because namespaces have no declarations to track.

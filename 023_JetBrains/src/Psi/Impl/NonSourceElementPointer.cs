@@ -1,6 +1,6 @@
 using JetBrains.MelbeTra.Util;
 
-namespace Psi.Impl
+namespace JetBrains.MelbeTra.Psi.Impl
 {
   /// <summary>
   /// Pointer for elements without source. Once the element is gone or invalid, it stays null from

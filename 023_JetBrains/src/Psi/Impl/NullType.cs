@@ -1,12 +1,12 @@
 using System;
 using JetBrains.MelbeTra.ProjectModel;
-using Psi;
-using Psi.Impl;
-using Psi.Impl.Resolve;
-using Psi.Impl.Types;
-using Psi.Resolve;
+using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi.Impl;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Types;
+using JetBrains.MelbeTra.Psi.Resolve;
 
-namespace Psi.Impl
+namespace JetBrains.MelbeTra.Psi.Impl
 {
 	/// <summary>
 	/// Type of the null literal.

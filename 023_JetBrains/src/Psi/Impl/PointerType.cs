@@ -1,9 +1,9 @@
 using System;
 
 using JetBrains.MelbeTra.Util;
-using Psi.Types;
+using JetBrains.MelbeTra.Psi.Types;
 
-namespace Psi.Impl
+namespace JetBrains.MelbeTra.Psi.Impl
 {
 	/// <summary>
 	/// Unsafe pointer type over an element type; conversions are left to TypeUtil.

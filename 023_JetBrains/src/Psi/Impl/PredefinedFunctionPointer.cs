@@ -1,6 +1,6 @@
 using JetBrains.MelbeTra.Util;
 
-namespace Psi.Impl
+namespace JetBrains.MelbeTra.Psi.Impl
 {
   /// <summary>
   /// Keeps a strong reference to a predefined function, which has no source to follow.

@@ -1,15 +1,15 @@
 using System;
 using System.Collections;
-using Psi.Impl.Special;
-using Psi.Resolve;
-using Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Special;
+using JetBrains.MelbeTra.Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
 using JetBrains.MelbeTra.Util;
-using Psi.ExtensionsAPI;
-using Psi.Impl.Resolve.Generics;
-using Psi.Resolve.Generics;
-using Psi.Special;
+using JetBrains.MelbeTra.Psi.ExtensionsAPI;
+using JetBrains.MelbeTra.Psi.Impl.Resolve.Generics;
+using JetBrains.MelbeTra.Psi.Resolve.Generics;
+using JetBrains.MelbeTra.Psi.Special;
 
-namespace Psi.Impl
+namespace JetBrains.MelbeTra.Psi.Impl
 {
   internal class PredefinedImpl : Predefined
   {

@@ -11,17 +11,17 @@ using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.ProjectModel.Caches;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
-using Psi.Caches;
-using Psi.Impl.Caches;
-using Psi.Impl.Resolve;
-using Psi.Impl.Search;
-using Psi.Impl.Tree;
-using Psi.Parsing;
-using Psi.Resolve;
-using Psi.Search;
-using Psi.Services;
+using JetBrains.MelbeTra.Psi.Caches;
+using JetBrains.MelbeTra.Psi.Impl.Caches;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Search;
+using JetBrains.MelbeTra.Psi.Impl.Tree;
+using JetBrains.MelbeTra.Psi.Parsing;
+using JetBrains.MelbeTra.Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Search;
+using JetBrains.MelbeTra.Psi.Services;
 
-namespace Psi.Impl {
+namespace JetBrains.MelbeTra.Psi.Impl {
   internal class PsiManagerImpl : PsiManager, ISolutionComponent {
     const int CACHED_FILES_NUMBER = 20;
 

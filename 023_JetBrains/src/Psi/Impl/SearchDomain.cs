@@ -2,9 +2,9 @@ using System;
 using System.Collections;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Util;
-using Psi.Impl.Caches;
+using JetBrains.MelbeTra.Psi.Impl.Caches;
 
-namespace Psi.Impl {
+namespace JetBrains.MelbeTra.Psi.Impl {
 	
 	internal abstract class SearchDomainBase : ISearchDomain {
 		public abstract bool ContainsElement(IElement element);

@@ -3,9 +3,9 @@ using System.Collections;
 using System.Text;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
-using Psi.Impl.Reflection;
-using Psi.Impl.Resolve;
-using Psi.Impl.Tree;
+using JetBrains.MelbeTra.Psi.Impl.Reflection;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Tree;
 using Interface=Psi.Impl.Reflection.Interface;
 using IType=Psi.IType;
 using IClass=Psi.Impl.IClass;
@@ -13,7 +13,7 @@ using StringUtil=JetBrains.MelbeTra.Util.StringUtil;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.ProjectModel.Impl;
 
-namespace Psi.Impl
+namespace JetBrains.MelbeTra.Psi.Impl
 {
   internal sealed class SharedImplUtil {
     public const string COCLASS_ATTRIBUTE = "System.Runtime.InteropServices.CoClassAttribute";

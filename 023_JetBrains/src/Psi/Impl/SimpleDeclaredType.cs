@@ -1,6 +1,6 @@
 using System;
 
-namespace Psi.Impl
+namespace JetBrains.MelbeTra.Psi.Impl
 {
   /// <summary>
   /// Represents a simple (predefined) data type.

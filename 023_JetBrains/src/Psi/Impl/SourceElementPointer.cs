@@ -5,7 +5,7 @@ using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
 
-namespace Psi.Impl
+namespace JetBrains.MelbeTra.Psi.Impl
 {
   /// <summary>
   /// Durable pointer to a source symbol that survives edits by marking the name range of each

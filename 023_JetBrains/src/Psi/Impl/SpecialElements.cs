@@ -1,12 +1,12 @@
-namespace Psi.Impl
+namespace JetBrains.MelbeTra.Psi.Impl
 {
   using System;
   using System.Collections;
   using JetBrains.MelbeTra.Util;
   using JetBrains.MelbeTra.ProjectModel;
-  using Psi.Resolve;
-  using Psi.Impl.Resolve;
-  using Psi.Util;
+  using JetBrains.MelbeTra.Psi.Resolve;
+  using JetBrains.MelbeTra.Psi.Impl.Resolve;
+  using JetBrains.MelbeTra.Psi.Util;
 
   internal class NamespacePart : ISymbolTableOwner
   {

@@ -5,10 +5,10 @@ using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.TreeModels;
 using JetBrains.util;
 using JetBrains.util.Text;
-using Psi.Tree;
-using Psi.Services;
-using Psi.Impl.Resolve;
-namespace Psi.Impl
+using JetBrains.MelbeTra.Psi.Tree;
+using JetBrains.MelbeTra.Psi.Services;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
+namespace JetBrains.MelbeTra.Psi.Impl
 {
     namespace Tree
     {

@@ -3,7 +3,7 @@ using System.Runtime.CompilerServices;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Util;
 
-namespace Psi.Impl {
+namespace JetBrains.MelbeTra.Psi.Impl {
   /// <summary>
   /// Records every file the manager creates from construction until disposal.
   /// </summary>

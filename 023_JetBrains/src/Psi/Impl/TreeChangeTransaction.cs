@@ -1,7 +1,7 @@
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Util;
 
-namespace Psi.Impl {
+namespace JetBrains.MelbeTra.Psi.Impl {
   interface ITreeChangeTransaction {
     void RollBack();
     IProjectItem ProjectItem { get; }

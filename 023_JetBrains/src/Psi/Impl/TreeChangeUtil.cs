@@ -1,11 +1,11 @@
 using System.Text;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Util;
-using Psi.Impl;
-using Psi.Impl.Resolve;
-using Psi.Impl.Tree;
+using JetBrains.MelbeTra.Psi.Impl;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Tree;
 
-namespace Psi.Impl
+namespace JetBrains.MelbeTra.Psi.Impl
 {
 	internal abstract class TreeChangeUtil
 	{

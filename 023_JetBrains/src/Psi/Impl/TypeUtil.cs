@@ -3,11 +3,11 @@ using System.Collections;
 
 using JetBrains.MelbeTra.ProjectModel;
 
-using Psi.Impl.Reflection;
-using Psi.Impl.Resolve;
-using Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Reflection;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Resolve;
 
-namespace Psi.Impl
+namespace JetBrains.MelbeTra.Psi.Impl
 {
 	/// <summary>
 	/// Static helpers that decide whether one type converts to another, following the C# implicit

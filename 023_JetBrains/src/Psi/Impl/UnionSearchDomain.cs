@@ -1,6 +1,6 @@
 using JetBrains.MelbeTra.ProjectModel;
 
-namespace Psi.Impl 
+namespace JetBrains.MelbeTra.Psi.Impl 
 {
 	/// <summary>
 	/// Matches when either wrapped domain matches. The second domain is asked only when the first

@@ -1,6 +1,6 @@
 using JetBrains.MelbeTra.ProjectModel;
 
-namespace Psi.Impl
+namespace JetBrains.MelbeTra.Psi.Impl
 {
 	/// <summary>
 	/// Placeholder for a type that could not be determined; it converts to and from anything so

@@ -1,12 +1,12 @@
 using System;
-using Psi.Caches;
-using Psi.Search;
-using Psi.CodeStyle;
-using Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Caches;
+using JetBrains.MelbeTra.Psi.Search;
+using JetBrains.MelbeTra.Psi.CodeStyle;
+using JetBrains.MelbeTra.Psi.Resolve;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Util;
 
-namespace Psi.Impl
+namespace JetBrains.MelbeTra.Psi.Impl
 {
 	public sealed class UsingUtil
 	{

@@ -1,4 +1,4 @@
-namespace Psi.Impl
+namespace JetBrains.MelbeTra.Psi.Impl
 {
 	/// <summary>
 	/// The void type; it is excluded from boxing to object in the conversion checks.

@@ -7,9 +7,9 @@ using System.Text;
 
 using JetBrains.DataStructures;
 using JetBrains.MelbeTra.Util;
-using Psi.Lexing;
+using JetBrains.MelbeTra.Psi.Lexing;
 
-namespace Psi.Impl
+namespace JetBrains.MelbeTra.Psi.Impl
 {
   public class XMLDocIndex
   {

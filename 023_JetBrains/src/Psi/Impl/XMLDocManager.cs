@@ -7,9 +7,9 @@ using JetBrains.MelbeTra.Component;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
-using Psi.Impl;
+using JetBrains.MelbeTra.Psi.Impl;
 
-namespace Psi.Impl
+namespace JetBrains.MelbeTra.Psi.Impl
 {
   public class XMLDocManager : IShellComponent
   {

@@ -7,10 +7,10 @@ using JetBrains.UI.RichText;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Shell;
-using Psi.Caches;
+using JetBrains.MelbeTra.Psi.Caches;
 using Logger=JetBrains.MelbeTra.Util.Logger;
 
-namespace Psi.Impl
+namespace JetBrains.MelbeTra.Psi.Impl
 {
     public sealed class XMLDocUtil
     {

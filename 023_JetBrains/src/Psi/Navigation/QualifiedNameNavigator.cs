@@ -1,6 +1,6 @@
 #pragma warning disable 1591
 
-namespace Psi.Navigation
+namespace JetBrains.MelbeTra.Psi.Navigation
 {
 	public sealed class QualifiedNameNavigator
 	{

@@ -1,9 +1,9 @@
-using Psi.Impl.Resolve.Filters;
+using JetBrains.MelbeTra.Psi.Impl.Resolve.Filters;
 
 using JetBrains.DataStructures;
 using JetBrains.MelbeTra.Util;
 
-namespace Psi.Resolve {
+namespace JetBrains.MelbeTra.Psi.Resolve {
   /// <summary>
   /// Resolves every reference in a file, after the non-qualified pass has filled the cache, and
   /// counts the total and the unresolved ones.

@@ -1,4 +1,4 @@
-namespace Psi.Resolve
+namespace JetBrains.MelbeTra.Psi.Resolve
 {
 	/// <summary>
 	/// Summary description for ISymbolFilter.

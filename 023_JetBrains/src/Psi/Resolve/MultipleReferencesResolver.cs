@@ -1,13 +1,13 @@
 using System;
 
-using Psi.Impl;
-using Psi.Impl.Resolve;
-using Psi.Impl.Search;
+using JetBrains.MelbeTra.Psi.Impl;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Search;
 
 using JetBrains.DataStructures;
 using JetBrains.MelbeTra.Util;
 
-namespace Psi.Resolve {
+namespace JetBrains.MelbeTra.Psi.Resolve {
   /// <summary>
   /// Resolves a batch of unqualified references from one file in a single walk, visiting only the
   /// scopes that enclose their elements.

@@ -1,13 +1,13 @@
 using System;
 
-using Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
 
 
 using JetBrains.DataStructures;
 using JetBrains.MelbeTra.Util;
 
 
-namespace Psi.Resolve {
+namespace JetBrains.MelbeTra.Psi.Resolve {
   /// <summary>
   /// Collects the symbols visible at one target element by walking only its enclosing scopes until
   /// the target is reached.

@@ -1,7 +1,7 @@
 using System.Collections;
-using Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
 
-namespace Psi.Resolve
+namespace JetBrains.MelbeTra.Psi.Resolve
 {
     /// <summary>
     /// The base class for resolver algorithm implementation

@@ -1,9 +1,9 @@
 using System;
 
 using JetBrains.MelbeTra.Util;
-using Psi.Impl.Reflection;
+using JetBrains.MelbeTra.Psi.Impl.Reflection;
 
-namespace Psi.Search {
+namespace JetBrains.MelbeTra.Psi.Search {
   /// <summary>
   /// A search hit that points at a declared element rather than at a text position.
   /// </summary>

@@ -1,10 +1,10 @@
 using System;
 
-using Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
 using JetBrains.MelbeTra.Util;
-using Psi.Search;
+using JetBrains.MelbeTra.Psi.Search;
 
-namespace Psi.Search
+namespace JetBrains.MelbeTra.Psi.Search
 {
   public class FindResultConsumer : IFindResultConsumer {
     private HashSet myOccurences = new HashSet();

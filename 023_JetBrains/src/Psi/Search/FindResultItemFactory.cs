@@ -1,7 +1,7 @@
-using Psi.Impl.Caches;
-using Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Caches;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
 
-namespace Psi.Search
+namespace JetBrains.MelbeTra.Psi.Search
 {
   /// <summary>
   /// Lazily created single instance; creation is not locked.

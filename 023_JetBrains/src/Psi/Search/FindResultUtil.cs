@@ -1,6 +1,6 @@
-using Psi.Impl.Caches;
+using JetBrains.MelbeTra.Psi.Impl.Caches;
 
-namespace Psi.Search
+namespace JetBrains.MelbeTra.Psi.Search
 {
     public sealed class FindResultUtil {
     private FindResultUtil() {}

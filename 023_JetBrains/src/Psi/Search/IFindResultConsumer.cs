@@ -1,4 +1,4 @@
-namespace Psi.Search
+namespace JetBrains.MelbeTra.Psi.Search
 {
 	/// <summary>
 	/// Summary description for IFindResultConsumer.

@@ -1,7 +1,7 @@
 using JetBrains.MelbeTra.Progress;
 using JetBrains.MelbeTra.VSIP.Helper.Primitives;
 
-namespace Psi.Search {
+namespace JetBrains.MelbeTra.Psi.Search {
     /// <summary>
 	/// Summary description for IFinder.
 	/// </summary>

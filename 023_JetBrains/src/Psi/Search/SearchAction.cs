@@ -1,7 +1,7 @@
-using Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
 using JetBrains.MelbeTra.Progress;
 using JetBrains.MelbeTra.Shell;
-namespace Psi.Search {
+namespace JetBrains.MelbeTra.Psi.Search {
   /// <summary>
   /// Searches for usages of one declared element within its accessibility domain, under a read
   /// lock.

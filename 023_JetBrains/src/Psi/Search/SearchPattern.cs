@@ -1,6 +1,6 @@
 using System;
 
-namespace Psi.Search
+namespace JetBrains.MelbeTra.Psi.Search
 {
 	/// <summary>
 	/// Summary description for SearchPattern.

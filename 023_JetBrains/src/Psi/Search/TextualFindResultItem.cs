@@ -3,12 +3,12 @@ using System.Collections;
 
 using JetBrains.DataStructures;
 using JetBrains.MelbeTra.Util;
-using Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Shell;
 
-namespace Psi.Search {
+namespace JetBrains.MelbeTra.Psi.Search {
 
   /// <summary>
   /// A text hit in a file; the representation range is stored relative to the start of the result

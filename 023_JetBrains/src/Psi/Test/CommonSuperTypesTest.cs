@@ -5,7 +5,7 @@ using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.ProjectModel.Test;
 using NUnit.Framework;
 
-namespace Psi.Test
+namespace JetBrains.MelbeTra.Psi.Test
 {
   /// <summary>
   /// Checks the common parent types computed for a list of types, one per line in a test data file,

@@ -6,7 +6,7 @@ using JetBrains.MelbeTra.Editor;
 using NUnit.Framework;
 using JetBrains.MelbeTra.Util;
 
-namespace Psi.Test
+namespace JetBrains.MelbeTra.Psi.Test
 {
   /// <summary>
   /// Formats every declaration found in the test source under one presenter configuration per test,

@@ -13,9 +13,9 @@ using JetBrains.MelbeTra.Editor.Test;
 
 using JetBrains.MelbeTra.Util;
 
-using Psi.Impl;
+using JetBrains.MelbeTra.Psi.Impl;
 
-namespace Psi.Test
+namespace JetBrains.MelbeTra.Psi.Test
 {
   /// <summary>
   /// Writes each documentation-comment reference with its resolve target, then each doc comment

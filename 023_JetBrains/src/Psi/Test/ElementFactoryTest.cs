@@ -5,9 +5,9 @@ using NUnit.Framework;
 using JetBrains.MelbeTra.ProjectModel.Test;
 using JetBrains.MelbeTra.Util;
 
-using Psi.Impl;
+using JetBrains.MelbeTra.Psi.Impl;
 
-namespace Psi.Test
+namespace JetBrains.MelbeTra.Psi.Test
 {
   /// <summary>
   /// Builds nodes from template strings in which $0, $1 and so on are replaced by the extra

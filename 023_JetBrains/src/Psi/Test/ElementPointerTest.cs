@@ -8,10 +8,10 @@ using JetBrains.MelbeTra.Refactorings.Find;
 using JetBrains.MelbeTra.Refactorings.Rename;
 using NUnit.Framework;
 
-using Psi.Test;
-using Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Test;
+using JetBrains.MelbeTra.Psi.Resolve;
 
-namespace Psi.Test
+namespace JetBrains.MelbeTra.Psi.Test
 {
 	[TestFixture]
 	public partial class ElementPointerTest : BaseTestWithSingleProject

@@ -6,7 +6,7 @@ using JetBrains.MelbeTra.ProjectModel.Test;
 using NUnit.Framework;
 using System.Text;
 
-namespace Psi.Test
+namespace JetBrains.MelbeTra.Psi.Test
 {
   [TestFixture]
   public class FindTokenTest : BaseTest

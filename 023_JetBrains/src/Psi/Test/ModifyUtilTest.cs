@@ -8,10 +8,10 @@ using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.ProjectModel.Test;
 using JetBrains.MelbeTra.Editor.Test;
 
-using Psi.CodeStyle;
-using Psi.Impl;
+using JetBrains.MelbeTra.Psi.CodeStyle;
+using JetBrains.MelbeTra.Psi.Impl;
 
-namespace Psi.Test
+namespace JetBrains.MelbeTra.Psi.Test
 {
   [TestFixture]
   public class ModifyUtilTest : BaseTestWithEditor

@@ -9,10 +9,10 @@ using JetBrains.MelbeTra.Refactorings.Rename;
 using JetBrains.MelbeTra.CodeInsight.Editor.Actions;
 using NUnit.Framework;
 
-using Psi.Test;
-using Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Test;
+using JetBrains.MelbeTra.Psi.Resolve;
 
-namespace Psi.Test
+namespace JetBrains.MelbeTra.Psi.Test
 {
 	[TestFixture]
 	public class ParameterInfoTest : BaseTestWithSingleProject

@@ -2,10 +2,10 @@ using System.IO;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.ProjectModel.Test;
 using NUnit.Framework;
-using Psi.Impl;
-using Psi.Tree;
+using JetBrains.MelbeTra.Psi.Impl;
+using JetBrains.MelbeTra.Psi.Tree;
 
-namespace Psi.Test {
+namespace JetBrains.MelbeTra.Psi.Test {
   [TestFixture]
   public class PsiConstructionsTest : BaseTestWithSingleProject {
 

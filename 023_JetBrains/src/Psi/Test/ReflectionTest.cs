@@ -7,11 +7,11 @@ using JetBrains.MelbeTra.ProjectModel.Test;
 using JetBrains.MelbeTra.Shell;
 using NUnit.Framework;
 
-using Psi.Impl;
-using Psi.Impl.Caches;
-using Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Impl;
+using JetBrains.MelbeTra.Psi.Impl.Caches;
+using JetBrains.MelbeTra.Psi.Resolve;
 
-namespace Psi.Test
+namespace JetBrains.MelbeTra.Psi.Test
 {
     public abstract class ReflectionTestBase : BaseTestWithSingleProject
     {

@@ -9,13 +9,13 @@ using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.ProjectModel.Test;
 using JetBrains.MelbeTra.Util;
 
-using Lexing;
-using Parsing;
+using JetBrains.MelbeTra.Lexing;
+using JetBrains.MelbeTra.Parsing;
 
-using Psi.Impl;
-using Psi.Impl.Tree;
+using JetBrains.MelbeTra.Psi.Impl;
+using JetBrains.MelbeTra.Psi.Impl.Tree;
 
-namespace Psi.Test
+namespace JetBrains.MelbeTra.Psi.Test
 {
   [TestFixture]
   public class TemporaryChangeTest : BaseTestWithEditor

@@ -11,11 +11,11 @@ using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.ProjectModel.Test;
 using JetBrains.MelbeTra.Util;
 
-using Lexing;
+using JetBrains.MelbeTra.Lexing;
 
-using Psi.Impl;
+using JetBrains.MelbeTra.Psi.Impl;
 
-namespace Psi.Test
+namespace JetBrains.MelbeTra.Psi.Test
 {
   [TestFixture]
   public class TypeOracleTest : BaseTestWithEditor

@@ -7,13 +7,13 @@ using JetBrains.MelbeTra.Standalone;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.ProjectModel.Test;
 using JetBrains.MelbeTra.Util;
-using Psi;
-using Psi.Impl;
-using Psi.Parsing;
+using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi.Impl;
+using JetBrains.MelbeTra.Psi.Parsing;
 using Parsing = Psi.Parsing;
 
 
-namespace Psi.Test
+namespace JetBrains.MelbeTra.Psi.Test
 {
   [TestFixture]
   public class XMLDocTest : BaseTestWithSingleProject

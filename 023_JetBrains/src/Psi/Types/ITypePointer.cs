@@ -1,4 +1,4 @@
-namespace Psi.Types
+namespace JetBrains.MelbeTra.Psi.Types
 {
   /// <summary>
   /// Summary description for ITypePointer.

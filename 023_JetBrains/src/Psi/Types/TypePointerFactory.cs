@@ -1,9 +1,9 @@
 using JetBrains.MelbeTra.Util;
 
-using Psi.Impl.Types;
-using Psi.Types;
+using JetBrains.MelbeTra.Psi.Impl.Types;
+using JetBrains.MelbeTra.Psi.Types;
 
-namespace Psi.Types {
+namespace JetBrains.MelbeTra.Psi.Types {
   public sealed class TypePointerFactory {
     private TypePointerFactory() {}
 

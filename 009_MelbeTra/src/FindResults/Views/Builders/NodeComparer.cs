@@ -1,7 +1,7 @@
 using System.Collections;
-using Psi.Language;
-using Psi.Navigation;
-using Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Language;
+using JetBrains.MelbeTra.Psi.Navigation;
+using JetBrains.MelbeTra.Psi.Resolve;
 using IDE.Search.FindResults;
 using JetBrains.MelbeTra.UI;
 using MelbeTra.FindResults.Views.Nodes;

@@ -5,7 +5,7 @@ using IDE.Search.FindResults;
 
 using MelbeTra.FindResults.Views.Nodes;
 
-using Psi.Search;
+using JetBrains.MelbeTra.Psi.Search;
 
 namespace MelbeTra.FindResults.Views.Builders {
     /// <summary>

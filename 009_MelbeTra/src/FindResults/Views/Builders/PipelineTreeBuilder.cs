@@ -4,7 +4,7 @@ using System.Collections;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.UI;
 
-using Psi.Search;
+using JetBrains.MelbeTra.Psi.Search;
 
 using MelbeTra.FindResults.Views.Nodes;
 using MelbeTra.FindResults.Views.Transformations;

@@ -3,8 +3,8 @@ using System.Collections;
 
 using JetBrains.MelbeTra.UI;
 
-using Psi.Search;
-using Psi.Navigation;
+using JetBrains.MelbeTra.Psi.Search;
+using JetBrains.MelbeTra.Psi.Navigation;
 
 using MelbeTra.FindResults.Views.Nodes;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using JetBrains.MelbeTra.Util;
-using Psi.Impl.Caches;
+using JetBrains.MelbeTra.Psi.Impl.Caches;
 
 namespace JetBrains.MelbeTra.ProjectModel
 {

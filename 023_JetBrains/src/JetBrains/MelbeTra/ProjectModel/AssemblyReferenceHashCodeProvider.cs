@@ -1,6 +1,6 @@
 using System.Collections;
 using JetBrains.MelbeTra.Util;
-using Psi.Impl.Caches;
+using JetBrains.MelbeTra.Psi.Impl.Caches;
 
 namespace JetBrains.MelbeTra.ProjectModel
 {

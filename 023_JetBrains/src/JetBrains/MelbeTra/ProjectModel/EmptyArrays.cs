@@ -1,6 +1,6 @@
 #region uses
 
-using Psi;
+using JetBrains.MelbeTra.Psi;
 
 #endregion
 

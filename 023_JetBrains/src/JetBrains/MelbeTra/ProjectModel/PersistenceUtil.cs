@@ -7,7 +7,7 @@ using JetBrains.MelbeTra.Resources;
 using JetBrains.MelbeTra.Settings;
 using JetBrains.MelbeTra.ProjectModel.Impl;
 using JetBrains.MelbeTra.Util;
-using Psi;
+using JetBrains.MelbeTra.Psi;
 
 #endregion
 

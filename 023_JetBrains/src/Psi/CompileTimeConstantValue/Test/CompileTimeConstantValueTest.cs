@@ -3,13 +3,13 @@ using EnvDTE;
 using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.ProjectModel;
 using NUnit.Framework;
-using Psi.Impl;
-using Psi.Tree;
+using JetBrains.MelbeTra.Psi.Impl;
+using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.ProjectModel.Test;
 
 using System.IO;
 
-namespace Psi.CompileTimeConstantValue.Test {
+namespace JetBrains.MelbeTra.Psi.CompileTimeConstantValue.Test {
   [TestFixture]
   public class CompileTimeConstantValueTest : BaseTestWithSingleProject {
      /// <summary>

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using JetBrains.MelbeTra.Util;
 
-namespace Psi.ControlFlow.Error
+namespace JetBrains.MelbeTra.Psi.ControlFlow.Error
 {
   /// <summary>
   /// A variable, or a field path inside a struct variable, laid out as a tree of its non-static

@@ -1,4 +1,4 @@
-namespace Psi.ControlFlow.Impl
+namespace JetBrains.MelbeTra.Psi.ControlFlow.Impl
 {
   /// <summary>
   /// Jump to any one of several labels. It does not stand for a source element.

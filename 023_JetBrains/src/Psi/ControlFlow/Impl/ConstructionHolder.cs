@@ -1,6 +1,6 @@
 using System.Collections;
 
-namespace Psi.ControlFlow.Impl
+namespace JetBrains.MelbeTra.Psi.ControlFlow.Impl
 {
   /// <summary>
   /// Stack of the loop and switch constructions open during a build, used to resolve break and

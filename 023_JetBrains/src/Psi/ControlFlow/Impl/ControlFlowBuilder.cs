@@ -1,6 +1,6 @@
 using System.Collections;
 
-namespace Psi.ControlFlow.Impl
+namespace JetBrains.MelbeTra.Psi.ControlFlow.Impl
 {
   /// <summary>
   /// Builds a flat list of instructions for one function body by visiting its syntax tree. Each

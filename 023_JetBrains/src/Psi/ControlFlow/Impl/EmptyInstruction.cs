@@ -1,6 +1,6 @@
 using System.Collections;
 
-namespace Psi.ControlFlow.Impl
+namespace JetBrains.MelbeTra.Psi.ControlFlow.Impl
 {
   /// <summary>
   /// Steps that do nothing, carrying any number of code elements; it counts as a source element

@@ -1,6 +1,6 @@
 using System.IO;
 
-namespace Psi.ControlFlow.Impl
+namespace JetBrains.MelbeTra.Psi.ControlFlow.Impl
 {
   /// <summary>
   /// Snapshot of a builder's output. Each constructor runs the build right away, then copies the

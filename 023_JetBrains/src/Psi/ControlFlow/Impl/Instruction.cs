@@ -1,4 +1,4 @@
-namespace Psi.ControlFlow.Impl
+namespace JetBrains.MelbeTra.Psi.ControlFlow.Impl
 {
   /// <summary>
   /// A step in the control-flow graph; CodeElements lists the syntax it stands for.

@@ -1,6 +1,6 @@
-using Psi.Impl;
+using JetBrains.MelbeTra.Psi.Impl;
 
-namespace Psi.ControlFlow.Impl
+namespace JetBrains.MelbeTra.Psi.ControlFlow.Impl
 {
   /// <summary>
   /// Unconditional jump to one label, optionally tied to a source element.

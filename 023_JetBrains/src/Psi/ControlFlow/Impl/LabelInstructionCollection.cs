@@ -1,6 +1,6 @@
 using System.Collections;
 
-namespace Psi.ControlFlow.Impl
+namespace JetBrains.MelbeTra.Psi.ControlFlow.Impl
 {
   /// <summary>
   /// Makes labels and shares them, so each name, code label or switch label maps to one

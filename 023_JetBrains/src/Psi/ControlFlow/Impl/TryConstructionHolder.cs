@@ -1,6 +1,6 @@
 using System.Collections;
 
-namespace Psi.ControlFlow.Impl
+namespace JetBrains.MelbeTra.Psi.ControlFlow.Impl
 {
   /// <summary>
   /// Stack of open try and using constructions, innermost at index 0.

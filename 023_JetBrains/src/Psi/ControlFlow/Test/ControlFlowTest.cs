@@ -1,16 +1,16 @@
 using EnvDTE;
 using JetBrains.MelbeTra.ProjectModel;
 using NUnit.Framework;
-using Psi.ControlFlow.Impl;
-using Psi.Impl;
-using Psi.Tree;
+using JetBrains.MelbeTra.Psi.ControlFlow.Impl;
+using JetBrains.MelbeTra.Psi.Impl;
+using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.ProjectModel.Test;
 using System.IO;
 using JetBrains.MelbeTra.Actions;
-using Psi.Caches;
-using Psi.ControlFlow.Error.Impl;
+using JetBrains.MelbeTra.Psi.Caches;
+using JetBrains.MelbeTra.Psi.ControlFlow.Error.Impl;
 
-namespace Psi.ControlFlow.Test {
+namespace JetBrains.MelbeTra.Psi.ControlFlow.Test {
     /// <summary>
     /// Each test file is run once per concrete subclass, which supplies the graph builder and the
     /// folder holding its expected dumps.

@@ -4,10 +4,10 @@ using JetBrains.MelbeTra.ProjectModel;
 
 using NUnit.Framework;
 
-using Psi.Impl;
-using Psi.Search;
-using Psi.Tree;
-using Psi.Caches;
+using JetBrains.MelbeTra.Psi.Impl;
+using JetBrains.MelbeTra.Psi.Search;
+using JetBrains.MelbeTra.Psi.Tree;
+using JetBrains.MelbeTra.Psi.Caches;
 
 using JetBrains.MelbeTra.ProjectModel.Test;
 
@@ -15,7 +15,7 @@ using System.Collections.Specialized;
 using JetBrains.MelbeTra.Progress;
 using JetBrains.MelbeTra.Util;
 
-namespace Psi.Find.Test {
+namespace JetBrains.MelbeTra.Psi.Find.Test {
   [TestFixture]
   public class FindBaseTest : FindTestBase {
     /// <summary>

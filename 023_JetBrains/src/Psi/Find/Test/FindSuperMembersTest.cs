@@ -6,7 +6,7 @@ using JetBrains.MelbeTra.ProjectModel;
 
 using NUnit.Framework;
 
-namespace Psi.Find.Test 
+namespace JetBrains.MelbeTra.Psi.Find.Test 
 {
 	/// <summary>
 	/// найти все декларации суперчленов

@@ -1,14 +1,14 @@
 using EnvDTE;
 using JetBrains.MelbeTra.ProjectModel;
 using NUnit.Framework;
-using Psi.Impl;
-using Psi.Search;
-using Psi.Tree;
-using Psi.Caches;
+using JetBrains.MelbeTra.Psi.Impl;
+using JetBrains.MelbeTra.Psi.Search;
+using JetBrains.MelbeTra.Psi.Tree;
+using JetBrains.MelbeTra.Psi.Caches;
 
 using JetBrains.MelbeTra.ProjectModel.Test;
 
-namespace Psi.Find.Test {
+namespace JetBrains.MelbeTra.Psi.Find.Test {
   [TestFixture]
   public abstract class FindTestBase : BaseTestWithSingleProject {
     /// <summary>

@@ -10,9 +10,9 @@ using JetBrains.MelbeTra.Util;
 
 using NUnit.Framework;
 
-using Psi.Search;
+using JetBrains.MelbeTra.Psi.Search;
 
-namespace Psi.Find.Test 
+namespace JetBrains.MelbeTra.Psi.Find.Test 
 {
 	/// <summary>
 	/// найти все использования элемента

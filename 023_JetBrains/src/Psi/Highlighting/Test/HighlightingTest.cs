@@ -13,7 +13,7 @@ using System.IO;
 
 using NUnit.Framework;
 
-namespace Psi.Highlighting.Test {
+namespace JetBrains.MelbeTra.Psi.Highlighting.Test {
     [TestFixtureAttribute]
     public class HighlightingTest : BaseTestWithSingleProject 
     {

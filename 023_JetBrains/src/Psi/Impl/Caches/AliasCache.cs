@@ -3,7 +3,7 @@ using JetBrains;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Util;
 
-namespace Psi.Impl.Caches
+namespace JetBrains.MelbeTra.Psi.Impl.Caches
 {
   /// <summary>
   /// Holds, per project item, the list of using-alias pairs found in that file, each pair being

@@ -2,7 +2,7 @@ using System;
 using ISolution = JetBrains.MelbeTra.ProjectModel.ISolution;
 using PathUtil = JetBrains.MelbeTra.Util.PathUtil;
 
-namespace Psi.Impl.Caches
+namespace JetBrains.MelbeTra.Psi.Impl.Caches
 {
     /// <summary>
     /// Identity of an assembly: strong-named ones compare by strong name, the rest by canonical

@@ -2,7 +2,7 @@ using System.Collections;
 
 using JetBrains.MelbeTra.ProjectModel;
 
-namespace Psi.Impl.Caches
+namespace JetBrains.MelbeTra.Psi.Impl.Caches
 {
 	/// <summary>
 	/// Each assembly maps to its parsed library file or to a shared marker object. The marker means

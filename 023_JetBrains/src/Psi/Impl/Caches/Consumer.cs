@@ -2,7 +2,7 @@ using System.Collections;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Util.QualifiedNamesTrie;
 
-namespace Psi.Impl.Caches
+namespace JetBrains.MelbeTra.Psi.Impl.Caches
 {
   /// <summary>
   /// Collects entries and drops repeated namespaces by qualified name. Types are kept even when

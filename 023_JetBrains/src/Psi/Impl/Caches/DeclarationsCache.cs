@@ -1,7 +1,7 @@
 using JetBrains.Util;
-using Psi.Caches;
+using JetBrains.MelbeTra.Psi.Caches;
 
-namespace Psi.Impl.Caches
+namespace JetBrains.MelbeTra.Psi.Impl.Caches
 {
 	/// <summary>
 	/// Scope-bound view over the solution's SymbolCache; every query passes the stored scope along.

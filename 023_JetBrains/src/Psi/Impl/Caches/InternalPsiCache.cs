@@ -1,6 +1,6 @@
 using WeakHashtable = JetBrains.MelbeTra.Util.WeakHashtable;
 
-namespace Psi.Impl.Caches
+namespace JetBrains.MelbeTra.Psi.Impl.Caches
 {
 	/// <summary>
 	/// Base for per-element memo caches kept in a synchronized weak table and cleared wholesale on

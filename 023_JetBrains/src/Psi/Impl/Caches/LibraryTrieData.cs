@@ -2,10 +2,10 @@ using System;
 using System.Runtime.Serialization;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Util;
-using Psi.Caches;
-using Psi.Impl.CSharp.Symbols;
+using JetBrains.MelbeTra.Psi.Caches;
+using JetBrains.MelbeTra.Psi.Impl.CSharp.Symbols;
 
-namespace Psi.Impl.Caches
+namespace JetBrains.MelbeTra.Psi.Impl.Caches
 {
   /// <summary>
   /// An index entry for a namespace or type that comes from a referenced assembly.

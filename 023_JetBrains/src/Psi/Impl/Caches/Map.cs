@@ -1,7 +1,7 @@
 using System.Collections;
 using JetBrains.MelbeTra.ProjectModel;
 
-namespace Psi.Impl.Caches
+namespace JetBrains.MelbeTra.Psi.Impl.Caches
 {
   /// <summary>
   /// Two indexes: each module maps to its items by location, and each location maps to its module.

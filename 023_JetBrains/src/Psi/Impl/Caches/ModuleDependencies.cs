@@ -11,7 +11,7 @@ using VSProjectItem = EnvDTE.ProjectItem;
 using VSReference = VSLangProj.Reference;
 using VSReferences = VSLangProj.References;
 
-namespace Psi.Impl.Caches
+namespace JetBrains.MelbeTra.Psi.Impl.Caches
 {
 	/// <summary>
 	/// Tracks which modules each project depends on and, per assembly, the assemblies it reaches

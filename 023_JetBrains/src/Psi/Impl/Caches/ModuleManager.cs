@@ -7,9 +7,9 @@ using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.ProjectModel.Impl;
 using JetBrains.MelbeTra.Util;
 using PerformanceTests;
-using Psi.Impl.Reflection;
+using JetBrains.MelbeTra.Psi.Impl.Reflection;
 
-namespace Psi.Impl.Caches
+namespace JetBrains.MelbeTra.Psi.Impl.Caches
 {
   /// <summary>
   /// Tracks project-to-project and project-to-library dependencies, resolves library references to

@@ -1,6 +1,6 @@
 using JetBrains.MelbeTra.ProjectModel;
 
-namespace Psi.Impl.Caches
+namespace JetBrains.MelbeTra.Psi.Impl.Caches
 {
   internal class ModuleManagerUtil
   {

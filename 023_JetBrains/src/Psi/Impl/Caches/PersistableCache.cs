@@ -6,7 +6,7 @@ using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Shell.Test;
 using JetBrains.MelbeTra.Util;
 
-namespace Psi.Impl.Caches
+namespace JetBrains.MelbeTra.Psi.Impl.Caches
 {
 	/// <summary>
 	/// Base for caches that restore item data from a previous session while the solution opens, and

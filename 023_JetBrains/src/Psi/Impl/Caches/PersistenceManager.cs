@@ -15,7 +15,7 @@ using StringPool = JetBrains.MelbeTra.Util.StringPool;
 using UnhandledExceptionUtil = JetBrains.MelbeTra.Util.UnhandledExceptionUtil;
 using File = System.IO.File;
 
-namespace Psi.Impl.Caches
+namespace JetBrains.MelbeTra.Psi.Impl.Caches
 {
   /// <summary>
   /// Interns file locations as integer handles and persists the mapping between solution sessions.

@@ -1,7 +1,7 @@
 using System.Collections;
 using JetBrains.MelbeTra.ProjectModel;
 
-namespace Psi.Impl.Caches
+namespace JetBrains.MelbeTra.Psi.Impl.Caches
 {
   /// <summary>
   /// Maps each assembly reference to the assembly it resolved to; lookups on an unknown reference

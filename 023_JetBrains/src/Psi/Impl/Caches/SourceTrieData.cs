@@ -3,9 +3,9 @@ using System.Collections;
 using System.Runtime.Serialization;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Util;
-using Psi.Caches;
+using JetBrains.MelbeTra.Psi.Caches;
 
-namespace Psi.Impl.Caches
+namespace JetBrains.MelbeTra.Psi.Impl.Caches
 {
 	[Serializable]
 	internal class SourceTrieData : TrieDataBase, IDeclaredElementInfo, IModifiersOwner, IComparable

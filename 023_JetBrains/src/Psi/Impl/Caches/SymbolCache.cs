@@ -4,9 +4,9 @@ using JetBrains.MelbeTra.Progress;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.Util ;
-using Psi.Caches;
+using JetBrains.MelbeTra.Psi.Caches;
 
-namespace Psi.Impl.Caches {
+namespace JetBrains.MelbeTra.Psi.Impl.Caches {
   /// <summary>
   /// This class implements SymbolCache. It maintains all the information about all the libraries
   /// and all the opened projects up-to-date in a runtime. SymbolCache is a storage for 

@@ -12,7 +12,7 @@ using ISolution = JetBrains.MelbeTra.ProjectModel.ISolution;
 using ModuleManager = JetBrains.MelbeTra.ProjectModel.ModuleManager;
 using Object = System.Object;
 
-namespace Psi.Impl.Caches
+namespace JetBrains.MelbeTra.Psi.Impl.Caches
 {
     /// <summary>
     /// Static helpers shared by the symbol and word caches for index tables, module predicates and

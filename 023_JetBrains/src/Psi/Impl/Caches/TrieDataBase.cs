@@ -2,11 +2,11 @@ using System;
 using System.Runtime.Serialization;
 using System.Collections;
 using JetBrains.MelbeTra.Util;
-using Psi.Caches;
+using JetBrains.MelbeTra.Psi.Caches;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.VSIP.AST;
 
-namespace Psi.Impl.Caches
+namespace JetBrains.MelbeTra.Psi.Impl.Caches
 {
   [Serializable]
   abstract class TrieDataBase : ISerializable, ICloneable

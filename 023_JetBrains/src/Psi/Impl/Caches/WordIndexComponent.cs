@@ -3,9 +3,9 @@ using JetBrains.MelbeTra.Util;
 using Lexing = JetBrains.MelbeTra.Lexing;
 using JetBrains.DataStructures;
 using JetBrains.MelbeTra.ProjectModel;
-using Psi.Caches;
+using JetBrains.MelbeTra.Psi.Caches;
 
-namespace Psi.Impl.Caches
+namespace JetBrains.MelbeTra.Psi.Impl.Caches
 {
 	/// <summary>
 	/// Maps word hash codes to the files that contain them. Edits only mark files dirty; they are

@@ -1,6 +1,6 @@
 using String = System.String;
 
-namespace Psi.Impl.Caches
+namespace JetBrains.MelbeTra.Psi.Impl.Caches
 {
   public class WordIndexHashCode
   {

@@ -3,7 +3,7 @@ using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Util;
 using JetBrains.Util;
 
-namespace Psi.Impl.Caches
+namespace JetBrains.MelbeTra.Psi.Impl.Caches
 {
   /// <summary>
   /// Thin wrapper that forwards word-index queries and persistence calls to WordIndexComponent.

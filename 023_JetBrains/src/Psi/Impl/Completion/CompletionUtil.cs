@@ -2,7 +2,7 @@ using IAccessContext = Psi.Resolve.IAccessContext;
 using ISymbolFilter = Psi.Resolve.ISymbolFilter;
 using ISymbolTable = Psi.Resolve.ISymbolTable;
 
-namespace Psi.Impl.Completion
+namespace JetBrains.MelbeTra.Psi.Impl.Completion
 {
   public class CompletionUtil
   {

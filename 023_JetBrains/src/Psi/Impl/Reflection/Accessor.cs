@@ -3,7 +3,7 @@ using System.Runtime.Serialization;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Util.MetaData;
 
-namespace Psi.Impl.Reflection {	
+namespace JetBrains.MelbeTra.Psi.Impl.Reflection {	
 	
 	/// <summary>
 	/// A property or indexer getter or setter; its parent is always the owning member.

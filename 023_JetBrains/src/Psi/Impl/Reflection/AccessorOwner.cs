@@ -3,7 +3,7 @@ using JetBrains.MelbeTra.Util.MetaData;
 using System.Runtime.Serialization;
 using JetBrains.MelbeTra.Util;
 
-namespace Psi.Impl.Reflection {
+namespace JetBrains.MelbeTra.Psi.Impl.Reflection {
 	/// <summary>
 	/// Base for properties and indexers. Its modifiers are gathered from its accessors and its type
 	/// name is kept as a pool handle.

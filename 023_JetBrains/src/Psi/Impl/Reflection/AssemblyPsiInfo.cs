@@ -1,8 +1,8 @@
 using System.Collections;
 using JetBrains.MelbeTra.ProjectModel;
-using Psi.Impl.Caches;
+using JetBrains.MelbeTra.Psi.Impl.Caches;
 
-namespace Psi.Impl.Reflection
+namespace JetBrains.MelbeTra.Psi.Impl.Reflection
 {
   /// <summary>
   /// Holds a located assembly, its PSI file, and the references resolved for it.

@@ -4,7 +4,7 @@ using System.Runtime.Serialization;
 
 using JetBrains.MelbeTra.Util.MetaData;
 
-namespace Psi.Impl.Reflection
+namespace JetBrains.MelbeTra.Psi.Impl.Reflection
 {
   /// <summary>
   /// Class element built from type metadata; abstract and sealed flags become modifiers so

@@ -3,7 +3,7 @@ using System.Runtime.Serialization;
 
 using JetBrains.MelbeTra.Util.MetaData;
 
-namespace Psi.Impl.Reflection
+namespace JetBrains.MelbeTra.Psi.Impl.Reflection
 {
   /// <summary>
   /// A field whose value is fixed in metadata; always static, readable and never writable.

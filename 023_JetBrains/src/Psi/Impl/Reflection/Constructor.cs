@@ -3,10 +3,10 @@ using System.Reflection;
 using System.Runtime.Serialization;
 using JetBrains.DataFlow;
 using JetBrains.MelbeTra.Util.MetaData;
-using Psi.Impl.Naming;
-using Psi.Naming;
+using JetBrains.MelbeTra.Psi.Impl.Naming;
+using JetBrains.MelbeTra.Psi.Naming;
 
-namespace Psi.Impl.Reflection {
+namespace JetBrains.MelbeTra.Psi.Impl.Reflection {
   [Serializable]
   internal class Constructor : MethodBase, IConstructor
   {

@@ -3,7 +3,7 @@ using System.Runtime.Serialization;
 
 using JetBrains.MelbeTra.Util.MetaData;
 
-namespace Psi.Impl.Reflection
+namespace JetBrains.MelbeTra.Psi.Impl.Reflection
 {
   /// <summary>
   /// Implicit or explicit conversion operator; the single flag decides both IsImplicit and

@@ -2,7 +2,7 @@ using JetBrains.MelbeTra.Util.MetaData;
 using System;
 using System.Runtime.Serialization;
 
-namespace Psi.Impl.Reflection
+namespace JetBrains.MelbeTra.Psi.Impl.Reflection
 {
   /// <summary>
   /// Delegate type element whose signature comes from its Invoke method; operators and the

@@ -1,7 +1,7 @@
 using System;
 using JetBrains.MelbeTra.Util.MetaData;
 
-namespace Psi.Impl.Reflection {
+namespace JetBrains.MelbeTra.Psi.Impl.Reflection {
 	[Serializable]
 	internal class Destructor : MethodBase, IDestructor
 	{

@@ -1,7 +1,7 @@
 using System;
 using JetBrains.MelbeTra.Util;
 
-namespace Psi.Impl.Reflection
+namespace JetBrains.MelbeTra.Psi.Impl.Reflection
 {
   /// <summary>
   /// Unloads an application domain, ignoring failures when the domain is already gone or cannot be

@@ -3,9 +3,9 @@ using System.Xml;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.ProjectModel;
 using System.Runtime.Serialization;
-using Psi.Impl.Caches;
+using JetBrains.MelbeTra.Psi.Impl.Caches;
 
-namespace Psi.Impl.Reflection {
+namespace JetBrains.MelbeTra.Psi.Impl.Reflection {
 	
     using Hashtable = System.Collections.Hashtable;
 

@@ -4,10 +4,10 @@ using System.Collections;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Util.MetaData;
 using JetBrains.MelbeTra.ProjectModel;
-using Psi.Resolve;
-using Psi.Impl.Reflection;
+using JetBrains.MelbeTra.Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Reflection;
 
-namespace Psi.Impl.Reflection
+namespace JetBrains.MelbeTra.Psi.Impl.Reflection
 {
 	/// <summary>
 	/// Members are built eagerly from metadata and cached, while the combined member list is

@@ -2,10 +2,10 @@ using System;
 using System.Runtime.Serialization;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Util.MetaData;
-using Psi.Impl.Reflection;
-using Psi.Impl.Special;
+using JetBrains.MelbeTra.Psi.Impl.Reflection;
+using JetBrains.MelbeTra.Psi.Impl.Special;
 
-namespace Psi.Impl.Reflection
+namespace JetBrains.MelbeTra.Psi.Impl.Reflection
 {
 	/// <summary>
 	/// Enum members are always reported as public static, regardless of the metadata flags.

@@ -2,9 +2,9 @@ using System;
 using System.Runtime.Serialization;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Util.MetaData;
-using Psi.Impl.Reflection;
+using JetBrains.MelbeTra.Psi.Impl.Reflection;
 
-namespace Psi.Impl.Reflection
+namespace JetBrains.MelbeTra.Psi.Impl.Reflection
 {
 	/// <summary>
 	/// Accessibility and other attributes come from the first accessor present, checked in the

@@ -4,7 +4,7 @@ using System.Runtime.Serialization;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Util.MetaData;
 
-namespace Psi.Impl.Reflection
+namespace JetBrains.MelbeTra.Psi.Impl.Reflection
 {
   /// <summary>
   /// Shared base for fields and constants: maps metadata attributes to modifiers and keeps the

@@ -5,9 +5,9 @@ using System.Text;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Util.MetaData;
 using JetBrains.MelbeTra.ProjectModel;
-using Psi.Impl.Caches;
+using JetBrains.MelbeTra.Psi.Impl.Caches;
 
-namespace Psi.Impl.Reflection
+namespace JetBrains.MelbeTra.Psi.Impl.Reflection
 {
 	/// <summary>
 	/// The root element for one library. It holds the top-level types only, and nested types are

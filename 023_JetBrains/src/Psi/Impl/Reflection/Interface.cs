@@ -4,12 +4,12 @@ using System.Runtime.Serialization;
 
 using JetBrains.MelbeTra.Util.MetaData;
 
-using Psi.Impl.Special;
-using Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Special;
+using JetBrains.MelbeTra.Psi.Resolve;
 
 using IIndexer = Psi.IIndexer;
 
-namespace Psi.Impl.Reflection
+namespace JetBrains.MelbeTra.Psi.Impl.Reflection
 {
   /// <summary>
   /// Interface element built from library metadata; it keeps methods, properties, indexers and

@@ -2,7 +2,7 @@ using System;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
 
-namespace Psi.Impl.Reflection 
+namespace JetBrains.MelbeTra.Psi.Impl.Reflection 
 {
   /// <summary>
   /// Serializable so it can be copied into other domains inside a helper for DoCallBack.

@@ -1,6 +1,6 @@
 using System;
 
-namespace Psi.Impl.Reflection
+namespace JetBrains.MelbeTra.Psi.Impl.Reflection
 {
   /// <summary>
   /// Serializable callback carrier for DoCallBack. The string and the handler are copied into the

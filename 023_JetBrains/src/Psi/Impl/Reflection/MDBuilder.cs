@@ -14,9 +14,9 @@ using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Shell.MenuUtil;
 using JetBrains.MelbeTra.Progress;
 
-using Psi.Impl.Caches;
+using JetBrains.MelbeTra.Psi.Impl.Caches;
 
-namespace Psi.Impl.Reflection
+namespace JetBrains.MelbeTra.Psi.Impl.Reflection
 {
 	// This class responsibility is building PSI model for all assemblies recursively given initially
     // assemlyReferencesToResolve and the resolved assemblies that have the same underlyning reference as the original reference.

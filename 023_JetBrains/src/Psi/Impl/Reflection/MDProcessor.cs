@@ -13,7 +13,7 @@ using JetBrains.MelbeTra.Util.MetaData;
 
 using Assembly = Psi.Impl.Caches.Assembly;
 
-namespace Psi.Impl.Reflection
+namespace JetBrains.MelbeTra.Psi.Impl.Reflection
 {
     /// <summary>
     /// This class is a simple wrapper around MDImporter that manages the lifetime of the imported

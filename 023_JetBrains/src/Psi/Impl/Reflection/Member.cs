@@ -3,7 +3,7 @@ using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Util.MetaData;
 using System.Runtime.Serialization;
 
-namespace Psi.Impl.Reflection {
+namespace JetBrains.MelbeTra.Psi.Impl.Reflection {
 			
 	/// <summary>
 	/// Base for members of compiled types. The name is serialized only as a string-pool handle.

@@ -5,10 +5,10 @@ using System.Runtime.Serialization;
 using System.Security;
 using JetBrains.DataFlow;
 using JetBrains.MelbeTra.Util.MetaData;
-using Psi.Impl.Naming;
-using Psi.Naming;
+using JetBrains.MelbeTra.Psi.Impl.Naming;
+using JetBrains.MelbeTra.Psi.Naming;
 
-namespace Psi.Impl.Reflection {
+namespace JetBrains.MelbeTra.Psi.Impl.Reflection {
   /// <summary>
   /// Sorts a type's visible members into per-kind arrays; a kind with no members keeps a null array
   /// until its getter is read.

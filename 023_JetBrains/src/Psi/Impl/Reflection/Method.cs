@@ -5,7 +5,7 @@ using System.Runtime.Serialization;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Util.MetaData;
 
-namespace Psi.Impl.Reflection
+namespace JetBrains.MelbeTra.Psi.Impl.Reflection
 {
   /// <summary>
   /// Method element taken from library metadata; its return type name is kept as a string and

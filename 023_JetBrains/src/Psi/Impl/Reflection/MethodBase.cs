@@ -4,7 +4,7 @@ using System.Reflection;
 using System.Collections;
 using JetBrains.MelbeTra.Util.MetaData;
 
-namespace Psi.Impl.Reflection {
+namespace JetBrains.MelbeTra.Psi.Impl.Reflection {
 			
 	/// <summary>
 	/// Shared base for methods and accessors that own a parameter list.

@@ -6,7 +6,7 @@ using System.Runtime.Serialization;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Util.MetaData;
 
-namespace Psi.Impl.Reflection
+namespace JetBrains.MelbeTra.Psi.Impl.Reflection
 {
   /// <summary>
   /// Base for operators read from metadata; the return type name is pooled during serialization

@@ -5,7 +5,7 @@ using System.Xml;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Util.MetaData;
 
-namespace Psi.Impl.Reflection
+namespace JetBrains.MelbeTra.Psi.Impl.Reflection
 {
   /// <summary>
   /// Parameter element of a method taken from metadata or reflection. It is serialized only as part

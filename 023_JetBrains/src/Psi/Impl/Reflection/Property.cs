@@ -3,7 +3,7 @@ using System.Runtime.Serialization;
 
 using JetBrains.MelbeTra.Util.MetaData;
 
-namespace Psi.Impl.Reflection
+namespace JetBrains.MelbeTra.Psi.Impl.Reflection
 {
     [Serializable]
 	internal class Property : AccessorOwner, IProperty

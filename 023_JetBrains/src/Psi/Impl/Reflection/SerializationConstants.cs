@@ -1,4 +1,4 @@
-namespace Psi.Impl.Reflection
+namespace JetBrains.MelbeTra.Psi.Impl.Reflection
 {
 	internal abstract class SerializationConstants    // does not change
 	{

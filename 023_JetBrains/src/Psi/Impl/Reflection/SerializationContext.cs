@@ -1,7 +1,7 @@
 using System;
 using JetBrains.MelbeTra.Util;
-using Psi.Impl.Caches;
-namespace Psi.Impl.Reflection
+using JetBrains.MelbeTra.Psi.Impl.Caches;
+namespace JetBrains.MelbeTra.Psi.Impl.Reflection
 {
 	// Context of deserialization.
     internal struct SerializationContext

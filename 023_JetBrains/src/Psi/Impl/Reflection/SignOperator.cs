@@ -3,7 +3,7 @@ using System.Runtime.Serialization;
 
 using JetBrains.MelbeTra.Util.MetaData;
 
-namespace Psi.Impl.Reflection
+namespace JetBrains.MelbeTra.Psi.Impl.Reflection
 {
   /// <summary>
   /// Operator element that stores its sign symbol and uses that sign as its short name.

@@ -1,10 +1,10 @@
-namespace Psi.Impl.Reflection
+namespace JetBrains.MelbeTra.Psi.Impl.Reflection
 {
     using System.Collections;
     using JetBrains.MelbeTra.Component;
     using JetBrains.MelbeTra.Shell;
     using JetBrains.MelbeTra.Util;
-    using Psi.Impl.Caches;
+    using JetBrains.MelbeTra.Psi.Impl.Caches;
 
     /// <summary>
     /// Keeps persistent psi for system libraries

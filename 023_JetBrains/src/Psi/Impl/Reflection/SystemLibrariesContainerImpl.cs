@@ -1,4 +1,4 @@
-namespace Psi.Impl.Reflection
+namespace JetBrains.MelbeTra.Psi.Impl.Reflection
 {
     using System;
     using System.Collections;
@@ -13,7 +13,7 @@ namespace Psi.Impl.Reflection
     using JetBrains.MelbeTra.ProjectModel.Impl;
     using JetBrains.MelbeTra.Shell;
     using JetBrains.MelbeTra.Util;
-    using Psi.Impl.Caches;
+    using JetBrains.MelbeTra.Psi.Impl.Caches;
 
     internal class SystemLibrariesContainerImpl : SystemLibrariesContainer, IShellComponent, IXmlExternalizableComponent
     {

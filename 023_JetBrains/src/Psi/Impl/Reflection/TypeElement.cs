@@ -3,14 +3,14 @@ using System.Collections;
 
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Util.MetaData;
-using Psi.Impl.Caches;
-using Psi.Caches;
+using JetBrains.MelbeTra.Psi.Impl.Caches;
+using JetBrains.MelbeTra.Psi.Caches;
 using JetBrains.MelbeTra.ProjectModel;
-using Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
 using System.Runtime.Serialization;
-using Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Resolve;
 
-namespace Psi.Impl.Reflection {
+namespace JetBrains.MelbeTra.Psi.Impl.Reflection {
 		
 	/// <summary>
 	/// Base for compiled types. Names, base type and interfaces are cached as pool handles and

@@ -1,8 +1,8 @@
 using JetBrains.MelbeTra.Util.MetaData;
 
-using Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Resolve;
 
-namespace Psi.Impl.Resolve
+namespace JetBrains.MelbeTra.Psi.Impl.Resolve
 {
   /// <summary>
   /// Keeps the symbols accessible from the given context; the decision is left to AccessUtil.

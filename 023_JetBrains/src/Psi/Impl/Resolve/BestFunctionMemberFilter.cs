@@ -1,8 +1,8 @@
 using JetBrains.MelbeTra.Util.MetaData;
 
-using Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Resolve;
 
-namespace Psi.Impl.Resolve
+namespace JetBrains.MelbeTra.Psi.Impl.Resolve
 {
   /// <summary>
   /// Keeps the single invocable that is better than every other candidate for the given arguments;

@@ -2,10 +2,10 @@ using System.Collections;
 
 using JetBrains.MelbeTra.Util;
 
-using Psi.Impl.Resolve;
-using Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Resolve;
 
-namespace Psi.Impl.Resolve
+namespace JetBrains.MelbeTra.Psi.Impl.Resolve
 {
 	/// <summary>
 	/// Wraps a base table and exposes only the symbol infos its filter keeps, caching the filtered

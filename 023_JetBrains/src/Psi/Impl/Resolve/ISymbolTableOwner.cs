@@ -1,4 +1,4 @@
-namespace Psi.Impl.Resolve {
+namespace JetBrains.MelbeTra.Psi.Impl.Resolve {
     /// <skip/>
   public interface ISymbolTableOwner {
     /// <summary>

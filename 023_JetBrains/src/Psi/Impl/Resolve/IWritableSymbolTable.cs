@@ -1,6 +1,6 @@
-using Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Resolve;
 
-namespace Psi.Impl.Resolve {
+namespace JetBrains.MelbeTra.Psi.Impl.Resolve {
     /// <skip/>
   public interface IWritableSymbolTable: ISymbolTable {
     ISymbolInfo AddSymbol(IDeclaredElement declaredElement, IScope scope, int level);

@@ -2,9 +2,9 @@ using System.Collections;
 
 using JetBrains.MelbeTra.Util.MetaData;
 
-using Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Resolve;
 
-namespace Psi.Impl.Resolve
+namespace JetBrains.MelbeTra.Psi.Impl.Resolve
 {
 	internal class ImportedElementsFilter : ISymbolFilter
 	{

@@ -1,10 +1,10 @@
 using System;
 using System.Collections;
 
-using Psi.Impl.Resolve;
-using Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Resolve;
 
-namespace Psi.Impl.Resolve
+namespace JetBrains.MelbeTra.Psi.Impl.Resolve
 {
 	/// <summary>
 	/// Presents two tables as one; the first table wins for a single lookup and duplicates are

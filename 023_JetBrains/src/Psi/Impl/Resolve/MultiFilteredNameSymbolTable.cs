@@ -1,7 +1,7 @@
 using JetBrains.MelbeTra.Util;
-using Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Resolve;
 
-namespace Psi.Impl.Resolve
+namespace JetBrains.MelbeTra.Psi.Impl.Resolve
 {
 	/// <summary>
 	/// Filters one fixed name through a chain of filters, computing the result once and caching it.

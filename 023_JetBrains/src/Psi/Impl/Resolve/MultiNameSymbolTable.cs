@@ -1,10 +1,10 @@
 using System;
 using System.Collections;
 using JetBrains.MelbeTra.Util;
-using Psi.Impl.Resolve;
-using Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Resolve;
 
-namespace Psi.Impl.Resolve
+namespace JetBrains.MelbeTra.Psi.Impl.Resolve
 {
 	/// <summary>
 	/// Like a single-name table but accepts any of a fixed set of names; all accepted names share

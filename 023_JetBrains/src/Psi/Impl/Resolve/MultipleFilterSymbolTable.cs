@@ -1,8 +1,8 @@
 using System.Collections;
-using Psi.Impl.Resolve;
-using Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Resolve;
 
-namespace Psi.Impl.Resolve
+namespace JetBrains.MelbeTra.Psi.Impl.Resolve
 {
 	/// <summary>
 	/// Applies several filters in order to the base table's infos, caching the final array per

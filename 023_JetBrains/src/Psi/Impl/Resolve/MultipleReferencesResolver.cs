@@ -2,12 +2,12 @@ using System;
 
 using JetBrains.MelbeTra.Util;
 
-using Psi.Impl.Resolve;
-using Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Resolve;
 
 using HashSet = JetBrains.DataStructures.HashSet;
 
-namespace Psi.Impl.Resolve
+namespace JetBrains.MelbeTra.Psi.Impl.Resolve
 {
 	/// <summary>
 	/// Resolves only the given references by walking just the scopes that enclose their elements,

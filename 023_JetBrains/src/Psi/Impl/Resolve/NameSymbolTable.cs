@@ -3,10 +3,10 @@ using System.Collections;
 
 using JetBrains.MelbeTra.Util;
 
-using Psi.Impl.Resolve;
-using Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Resolve;
 
-namespace Psi.Impl.Resolve
+namespace JetBrains.MelbeTra.Psi.Impl.Resolve
 {
 	/// <summary>
 	/// Symboltable for a single name - through the whole Symboltable is 

@@ -1,9 +1,9 @@
 using JetBrains.MelbeTra.Util;
-using Psi.Impl.Resolve;
-using Psi.Impl.Caches;
-using Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Caches;
+using JetBrains.MelbeTra.Psi.Resolve;
 
-namespace Psi.Impl.Resolve
+namespace JetBrains.MelbeTra.Psi.Impl.Resolve
 {
 	internal class ResolveCache : InternalPsiCache
 	{

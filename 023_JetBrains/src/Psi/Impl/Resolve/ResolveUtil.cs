@@ -5,18 +5,18 @@ using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.VSIP;
 using Microsoft.VisualStudio.TextManager.Interop;
 using JetBrains.MelbeTra.ProjectModel;
-using Psi.Caches;
-using Psi.Impl;
-using Psi.Impl.Cs;
-using Psi.Impl.Finding;
-using Psi.Impl.meta;
-using Psi.Impl.Special;
-using Psi.Impl.Tree;
-using Psi.Resolve;
-using Psi.Services;
-using Psi.Tree;
+using JetBrains.MelbeTra.Psi.Caches;
+using JetBrains.MelbeTra.Psi.Impl;
+using JetBrains.MelbeTra.Psi.Impl.Cs;
+using JetBrains.MelbeTra.Psi.Impl.Finding;
+using JetBrains.MelbeTra.Psi.Impl.meta;
+using JetBrains.MelbeTra.Psi.Impl.Special;
+using JetBrains.MelbeTra.Psi.Impl.Tree;
+using JetBrains.MelbeTra.Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Services;
+using JetBrains.MelbeTra.Psi.Tree;
 
-namespace Psi.Impl.Resolve
+namespace JetBrains.MelbeTra.Psi.Impl.Resolve
 {
 	internal class ResolveUtil
 	{

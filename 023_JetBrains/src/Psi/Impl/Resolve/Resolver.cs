@@ -2,10 +2,10 @@ using System;
 using System.Collections;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Util;
-using Psi.Impl.Caches;
-using Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Caches;
+using JetBrains.MelbeTra.Psi.Resolve;
 
-namespace Psi.Impl.Resolve
+namespace JetBrains.MelbeTra.Psi.Impl.Resolve
 {
   /// <summary>
   /// Pooled adapter that presents a single declared element as both symbol info and element info.

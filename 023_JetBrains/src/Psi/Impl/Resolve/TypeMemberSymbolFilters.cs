@@ -1,7 +1,7 @@
 using System.Collections;
-using Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Resolve;
 
-namespace Psi.Impl.Resolve
+namespace JetBrains.MelbeTra.Psi.Impl.Resolve
 {
   /// <summary>
   /// Accepts candidates usable as the method argument of a delegate creation: methods themselves,

@@ -1,8 +1,8 @@
 using JetBrains.MelbeTra.Util.MetaData;
 
-using Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Resolve;
 
-namespace Psi.Impl.Resolve
+namespace JetBrains.MelbeTra.Psi.Impl.Resolve
 {
   /// <summary>
   /// Accepts only type kinds and namespaces, for contexts where a type or namespace name is

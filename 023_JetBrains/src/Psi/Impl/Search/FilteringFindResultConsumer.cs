@@ -1,6 +1,6 @@
-using Psi.Search;
+using JetBrains.MelbeTra.Psi.Search;
 
-namespace Psi.Impl.Search
+namespace JetBrains.MelbeTra.Psi.Impl.Search
 {
   /// <summary>
   /// Passes occurrences to another consumer, dropping type elements that fail the derived-type

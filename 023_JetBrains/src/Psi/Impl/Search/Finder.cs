@@ -7,17 +7,17 @@ using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Progress;
 
-using Psi;
-using Psi.Search;
-using Psi.Caches;
-using Psi.Impl.Caches;
-using Psi.Resolve;
+using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi.Search;
+using JetBrains.MelbeTra.Psi.Caches;
+using JetBrains.MelbeTra.Psi.Impl.Caches;
+using JetBrains.MelbeTra.Psi.Resolve;
 
-using Psi.Impl.Util;
-using Psi.Impl.TreeBuilder.Ambiguities;
-using Psi.Impl.Cs.Tree;
+using JetBrains.MelbeTra.Psi.Impl.Util;
+using JetBrains.MelbeTra.Psi.Impl.TreeBuilder.Ambiguities;
+using JetBrains.MelbeTra.Psi.Impl.Cs.Tree;
 
-namespace Psi.Impl.Search {
+namespace JetBrains.MelbeTra.Psi.Impl.Search {
 	public class Finder : IFinder {
   
     private PsiManager myManager;

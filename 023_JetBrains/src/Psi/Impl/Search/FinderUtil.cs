@@ -1,10 +1,10 @@
 using System.Collections;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Util;
-using Psi.Caches;
-using Psi.Search;
+using JetBrains.MelbeTra.Psi.Caches;
+using JetBrains.MelbeTra.Psi.Search;
 
-namespace Psi.Impl.Search
+namespace JetBrains.MelbeTra.Psi.Impl.Search
 {
   internal class FinderUtil
   {

@@ -1,6 +1,6 @@
-using Psi;
+using JetBrains.MelbeTra.Psi;
 
-namespace Psi.Impl.Search
+namespace JetBrains.MelbeTra.Psi.Impl.Search
 {
   /// <skip/>
   internal interface IReferenceSearchCallback

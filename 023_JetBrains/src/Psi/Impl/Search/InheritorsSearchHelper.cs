@@ -1,11 +1,11 @@
 using System;
 using JetBrains.MelbeTra.Progress;
 using JetBrains.MelbeTra.Util;
-using Psi.Caches;
-using Psi.Impl.Caches;
-using Psi.Search;
+using JetBrains.MelbeTra.Psi.Caches;
+using JetBrains.MelbeTra.Psi.Impl.Caches;
+using JetBrains.MelbeTra.Psi.Search;
 
-namespace Psi.Impl.Search
+namespace JetBrains.MelbeTra.Psi.Impl.Search
 {
   /// <summary>
   /// Finds the types that inherit from one type element. It can return only direct inheritors or

@@ -1,8 +1,8 @@
 using JetBrains.MelbeTra.Progress;
 using JetBrains.MelbeTra.Util;
-using Psi.Search;
+using JetBrains.MelbeTra.Psi.Search;
 
-namespace Psi.Impl.Search
+namespace JetBrains.MelbeTra.Psi.Impl.Search
 {
   /// <summary>
   /// Collects the members that implement or override a given member, walking inheritors within a

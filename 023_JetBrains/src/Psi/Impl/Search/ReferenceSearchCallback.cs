@@ -1,9 +1,9 @@
 using System;
 using System.Collections;
 using JetBrains.MelbeTra.Util;
-using Psi.Search;
+using JetBrains.MelbeTra.Psi.Search;
 
-namespace Psi.Impl.Search
+namespace JetBrains.MelbeTra.Psi.Impl.Search
 {
   /// <summary>
   /// Accepts resolved declarations that match the elements being searched for. With the

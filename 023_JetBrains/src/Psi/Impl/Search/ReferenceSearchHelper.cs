@@ -1,12 +1,12 @@
 using System.Collections;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Util;
-using Psi.Impl.Reflection;
-using Psi.Impl.Tree;
-using Psi.Resolve;
-using Psi.Search;
+using JetBrains.MelbeTra.Psi.Impl.Reflection;
+using JetBrains.MelbeTra.Psi.Impl.Tree;
+using JetBrains.MelbeTra.Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Search;
 
-namespace Psi.Impl.Search
+namespace JetBrains.MelbeTra.Psi.Impl.Search
 {
   /// <summary>
   /// Collects references that resolve to the searched declarations, in source files and in compiled

@@ -1,7 +1,7 @@
 using JetBrains.MelbeTra.ProjectModel;
-using Psi.Search;
+using JetBrains.MelbeTra.Psi.Search;
 
-namespace Psi.Impl.Search
+namespace JetBrains.MelbeTra.Psi.Impl.Search
 {
   internal abstract class SearchHelper
   {

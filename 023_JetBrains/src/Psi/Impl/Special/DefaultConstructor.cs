@@ -1,7 +1,7 @@
 using System.Xml;
 using JetBrains.MelbeTra.Resources;
 
-namespace Psi.Impl.Special
+namespace JetBrains.MelbeTra.Psi.Impl.Special
 {
 
   /// <summary>

@@ -1,4 +1,4 @@
-namespace Psi.Impl.Special
+namespace JetBrains.MelbeTra.Psi.Impl.Special
 {
   /// <summary>
   /// <c>DelegateBeginInvokeMethod</c> represents the method <TT>BeginInvoke</TT> of a delegate type.

@@ -2,7 +2,7 @@ using System;
 using System.Xml;
 using JetBrains.MelbeTra.Resources;
 
-namespace Psi.Impl.Special
+namespace JetBrains.MelbeTra.Psi.Impl.Special
 {
 
 

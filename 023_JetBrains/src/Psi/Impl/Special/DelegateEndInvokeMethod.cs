@@ -1,6 +1,6 @@
 using System.Collections;
 
-namespace Psi.Impl.Special
+namespace JetBrains.MelbeTra.Psi.Impl.Special
 {
   /// <summary>
   /// <c>DelegateEndInvokeMethod</c> represents the method <TT>EndInvoke</TT> of a delegate type.

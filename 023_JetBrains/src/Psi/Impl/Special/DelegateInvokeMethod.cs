@@ -1,4 +1,4 @@
-namespace Psi.Impl.Special
+namespace JetBrains.MelbeTra.Psi.Impl.Special
 {
   /// <summary>
   /// <c>DelegateInvokeMethod</c> represents the method <TT>Invoke</TT> of a delegate type.

@@ -1,6 +1,6 @@
 using System.Xml;
 
-namespace Psi.Impl.Special
+namespace JetBrains.MelbeTra.Psi.Impl.Special
 {
   /// <summary>
   /// <c>DelegateMethod</c> is the base class of implicit methods of delegates.

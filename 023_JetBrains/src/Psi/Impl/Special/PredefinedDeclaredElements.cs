@@ -2,9 +2,9 @@ using System;
 using System.Collections;
 using System.Xml;
 using JetBrains.MelbeTra.Util;
-using Psi.Impl;
+using JetBrains.MelbeTra.Psi.Impl;
 
-namespace Psi.Impl.Special
+namespace JetBrains.MelbeTra.Psi.Impl.Special
 {
 	/// <summary>
 	/// Base for operators the language supplies without any source declaration. They have no body,

@@ -1,8 +1,8 @@
-using Psi.Impl.Resolve;
-using Psi.Impl.Special;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Special;
 using JetBrains.MelbeTra.Util;
 
-namespace Psi.Impl.Tree {
+namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   /// <summary>
   /// Declaration node for a get, set, add or remove accessor that also acts as its own declared
   /// element and as the local scope of its body.

@@ -1,10 +1,10 @@
-using Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
 
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.VSIP.Helper.Symbols;
 
-namespace Psi.Impl.Tree {
+namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 /// <summary>
 /// Accessor node. Its children are matched to roles by node type: optional attributes, an
 /// identifier, then a block or semicolon body.

@@ -1,7 +1,7 @@
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Shell;
 
-namespace Psi.Impl.Tree {
+namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   /// <summary>
   /// A call argument with an optional ref or out mode token.
   /// </summary>

@@ -1,7 +1,7 @@
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
 
-namespace Psi.Impl.Tree {
+namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   /// <summary>
   /// Only adds visitor dispatch to the generated stub.
   /// </summary>

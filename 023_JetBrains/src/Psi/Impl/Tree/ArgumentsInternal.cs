@@ -1,10 +1,10 @@
 using System;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
-using Psi;
-using Psi.Impl;
+using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi.Impl;
 
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   /// <summary>
   /// Argument list shared by invocations, element access, constructor initializers and object

@@ -1,4 +1,4 @@
-namespace Psi.Impl.Tree {
+namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   internal class ArrayCreationExpression : ArrayCreationExpressionStub {
     /// <summary>
     /// Rank specifiers wrap from the innermost out, so "new int[2][,]" becomes an array of rank 1

@@ -2,7 +2,7 @@ using JetBrains.MelbeTra.Daemon;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Shell;
-namespace Psi.Impl.Tree {
+namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   #region Definitions
   /// <summary>
   /// Tree node for "new" array creation: the keyword, the element type, optional pointer markers,

@@ -2,7 +2,7 @@ using JetBrains.MelbeTra.Daemon;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Shell;
-namespace Psi.Impl.Tree {
+namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   #region Definitions
   /// <summary>
   /// Brace-delimited list of element initializers separated by commas; element initializers may

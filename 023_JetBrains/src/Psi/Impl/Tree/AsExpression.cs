@@ -1,6 +1,6 @@
 using JetBrains.MelbeTra.Util;
 
-namespace Psi.Impl.Tree {
+namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   internal class AsExpression : AsExpressionStub {
     /// <summary>
     /// Without a target type, for instance in incomplete code, the type is unknown.

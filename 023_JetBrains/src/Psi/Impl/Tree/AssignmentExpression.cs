@@ -1,9 +1,9 @@
-using Psi.Impl.Resolve;
-using Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Resolve;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Shell;
 
-namespace Psi.Impl.Tree {
+namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   /// <summary>
   /// An assignment that also serves as the reference to the operator used by compound assignments.
   /// </summary>

@@ -1,4 +1,4 @@
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   internal abstract class AssignmentExpressionStub : ExpressionBase
   {

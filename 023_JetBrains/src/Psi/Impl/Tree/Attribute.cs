@@ -1,8 +1,8 @@
-using Psi.Impl.Resolve;
-using Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Resolve;
 using JetBrains.MelbeTra.Util;
 
-namespace Psi.Impl.Tree {
+namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   /// <summary>
   /// An attribute usage acting as a reference to the attribute constructor and as the access
   /// context for resolving it.

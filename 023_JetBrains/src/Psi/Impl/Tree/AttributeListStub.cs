@@ -1,6 +1,6 @@
 using System;
 
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   /// <summary>
   /// Attribute list node: attributes separated by comma tokens; every other child type has role

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   /// <summary>
   /// Container of attribute sections; only node type 173 children count.

@@ -1,6 +1,6 @@
 using System;
 
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   /// <summary>
   /// One bracketed section in the form '[', an optional target name and ':', an attribute list,

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   /// <summary>
   /// Attribute node: a reference name, then parentheses holding arguments, comma tokens and

@@ -1,6 +1,6 @@
 using JetBrains.MelbeTra.Util;
 
-namespace Psi.Impl.Tree {
+namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   /// <summary>
   /// Thrown when the syntax tree does not have the shape the code expects; it may carry the
   /// offending node.

@@ -1,6 +1,6 @@
-using Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Resolve;
 
-namespace Psi.Impl.Tree {
+namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   internal class BaseExpression : BaseExpressionStub {
     // ---------- ITreeNode implementation
     public override string ToString() {

@@ -1,5 +1,5 @@
-using Psi.Tree;
-namespace Psi.Impl.Tree
+using JetBrains.MelbeTra.Psi.Tree;
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   /// <summary>
   /// This is the implementation of BaseExpression

@@ -1,6 +1,6 @@
 using System.IO;
-using Psi.Tree;
-namespace Psi.Impl.Tree
+using JetBrains.MelbeTra.Psi.Tree;
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   /// <summary>
   /// This is the implementation of BitwiseAndExpression

@@ -1,9 +1,9 @@
 using System.Collections;
-using Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Shell;
 
-namespace Psi.Impl.Tree {
+namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   /// <summary>
   /// Statement block that is also the scope of its labels and local declarations.
   /// </summary>

@@ -1,6 +1,6 @@
 using System;
-using Psi.Tree;
-namespace Psi.Impl.Tree
+using JetBrains.MelbeTra.Psi.Tree;
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   /// <summary>
   /// Statement block node; children are classified purely by type, not by position.

@@ -1,14 +1,14 @@
-namespace Psi.Impl.Tree {
+namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   using System;
   using System.Collections;
-  using Psi;
-  using Psi.Impl;
+  using JetBrains.MelbeTra.Psi;
+  using JetBrains.MelbeTra.Psi.Impl;
   using JetBrains.MelbeTra.Util;
-  using Psi.Resolve;
-  using Psi.Impl.Resolve;
-  using Psi.ExtensionsAPI; 
-  using Psi.Tree;
-  using Psi.CodeStyle;
+  using JetBrains.MelbeTra.Psi.Resolve;
+  using JetBrains.MelbeTra.Psi.Impl.Resolve;
+  using JetBrains.MelbeTra.Psi.ExtensionsAPI; 
+  using JetBrains.MelbeTra.Psi.Tree;
+  using JetBrains.MelbeTra.Psi.CodeStyle;
   using JetBrains.MelbeTra.Shell;
   internal abstract class ConstructorDeclarationStub : TypeMemberDeclarationBase, IConstructorDeclarationNode {
     public const ChildRole CSHARP_ATTRIBUTES = ChildRole.CSHARP_ATTRIBUTES;

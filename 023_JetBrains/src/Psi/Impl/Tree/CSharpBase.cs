@@ -1,4 +1,4 @@
-namespace Psi.Impl.Tree {
+namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 	/// <summary>
 	/// Enum declaration node (type 204). Children are expected in the order: attributes (174),
 	/// modifiers (236), keyword (31), name (5), optional base (202), body (203), semicolon (95);

@@ -1,4 +1,4 @@
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
     using JetBrains.MelbeTra.Util;
     using System.Text;
@@ -7,7 +7,7 @@ namespace Psi.Impl.Tree
     using Impl.Resolve;
     using Impl.Types;
     using Modifiers;
-    using Parsing;
+    using JetBrains.MelbeTra.Parsing;
     using JetBrains.MelbeTra.Parsing;
     using System.Collections;
 

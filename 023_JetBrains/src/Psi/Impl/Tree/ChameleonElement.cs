@@ -1,12 +1,12 @@
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
     using System;
     using JetBrains.MelbeTra.Util;
     using JetBrains.MelbeTra.ProjectModel;
     using Tree;
-    using Parsing;
-    using Lexing;
-    using Psi.Lexing;
+    using JetBrains.MelbeTra.Parsing;
+    using JetBrains.MelbeTra.Lexing;
+    using JetBrains.MelbeTra.Psi.Lexing;
 
     /// <summary>
     /// Unparsed text of a block body, held as a leaf until the owning ChameleonBlock parses it.

@@ -1,10 +1,10 @@
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
 using JetBrains.Util;
 using JetBrains.Util.DataStructures;
 using JetBrains.Util.DataStructures.PrefixTrees;
-using Psi;
-using Psi.Resources;
+using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi.Resources;
 using JetBrains.MelbeTra.Shell;
 
   /// <summary>

@@ -1,11 +1,11 @@
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
 using JetBrains.Util;
 using JetBrains.Util.DataStructures;
 using JetBrains.Util.DataStructures.PrefixTrees;
-using Psi;
-using Psi.Impl;
-using Psi.Resources;
+using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi.Impl;
+using JetBrains.MelbeTra.Psi.Resources;
 using JetBrains.MelbeTra.Shell;
 
   /// <summary>

@@ -1,10 +1,10 @@
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
     using Hierarchy;
     using Tree;
     using Impl.Resolve;
     using Modifiers;
-    using Parsing;
+    using JetBrains.MelbeTra.Parsing;
     using Util;
     using JetBrains.MelbeTra.Diagnostics;
     using JetBrains.MelbeTra.Util;

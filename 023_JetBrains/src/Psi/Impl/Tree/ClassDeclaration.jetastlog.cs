@@ -3,11 +3,11 @@ using System.Collections;
 using JetBrains.Util;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Shell;
-using Psi.Impl.Resolve;
-using Psi.Impl.Special;
-using Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Special;
+using JetBrains.MelbeTra.Psi.Resolve;
 
-namespace Psi.Impl.Tree{
+namespace JetBrains.MelbeTra.Psi.Impl.Tree{
   /// <summary>
   /// Class declaration node that also acts as the declared class element, so members, base types
   /// and extends-list edits are all answered straight from the syntax tree.

@@ -1,7 +1,7 @@
 using System;
 using JetBrains.MelbeTra.Util;
 
-namespace Psi.Impl.Tree{
+namespace JetBrains.MelbeTra.Psi.Impl.Tree{
   /// <summary>
   /// Comment token. The kind is taken from the token type for block comments and from the leading
   /// text for line comments.

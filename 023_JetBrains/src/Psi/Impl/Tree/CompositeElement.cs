@@ -3,7 +3,7 @@ using System.Collections;
 using System.Text;
 using JetBrains.MelbeTra.Util;
 
-namespace Psi.Impl.Tree {
+namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 
 /// <summary>
 /// Base for tree nodes that own children as a doubly linked list held in firstChild and lastChild.

@@ -1,11 +1,11 @@
-using Psi.Impl.Resolve;
-using Psi.Impl.Special;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Special;
 using System;
 using System.Threading;
 using JetBrains.MelbeTra.Util;
-using Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Resolve;
 
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
 	internal class ConstantDeclaration : ConstantDeclarationStub, IConstantField, IConstantDeclaration
 	{

@@ -1,9 +1,9 @@
 using System;
 using JetBrains.MelbeTra.Util;
-using Psi.Impl.Resolve;
-using Psi.Impl.Special;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Special;
 
-namespace Psi.Impl.Tree {
+namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 	/// <summary>
 	/// Tree node for a constructor declaration that also acts as its own declared element, so
 	/// renaming, parameter edits and symbol lookups all go through this one object.

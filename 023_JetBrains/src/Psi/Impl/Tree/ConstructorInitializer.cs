@@ -1,8 +1,8 @@
 using System;
 using JetBrains.MelbeTra.Util;
-using Psi.Impl.Resolve;
-using Psi.Resolve;
-namespace Psi.Impl.Tree {
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Resolve;
+namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   /// <summary>
   /// Node for a ": base(...)" or ": this(...)" clause that is also its own reference to the
   /// constructor being called.

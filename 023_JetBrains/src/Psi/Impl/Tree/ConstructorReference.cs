@@ -1,9 +1,9 @@
 using System;
 using JetBrains.MelbeTra.Util;
-using Psi.Impl.Resolve;
-using Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Resolve;
 
-namespace Psi.Impl.Tree {
+namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   /// <summary>
   /// Reference to the constructor chosen by a "new" expression, built on top of the reference to
   /// the created class.

@@ -1,8 +1,8 @@
 using System;
 using JetBrains.MelbeTra.Util;
-using Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
 
-namespace Psi.Impl.Tree {
+namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 	/// <summary>
 	/// Node for an implicit or explicit conversion operator declaration.
 	/// </summary>

@@ -1,4 +1,4 @@
-namespace Psi.Impl.Tree {
+namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   /// <summary>
   /// Removal is delegated to MultipleDeclarationUtil, since a single statement can declare several
   /// locals.

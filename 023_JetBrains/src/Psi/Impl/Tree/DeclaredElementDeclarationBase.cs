@@ -1,9 +1,9 @@
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.VSIP.Helper.Symbols;
 
-using Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
 
-namespace Psi.Impl.Tree {
+namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 /// <summary>
 /// Declaration nodes that are their own declared element. The subclass must implement IDeclaration
 /// and IDeclaredElement, or the casts below throw.

@@ -1,9 +1,9 @@
 using System;
 using JetBrains.MelbeTra.Util;
-using Psi.Impl.Resolve;
-using Psi.Impl.Special;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Special;
 
-namespace Psi.Impl.Tree {
+namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 	/// <summary>
 	/// A delegate is modelled as both a type and an invocable; its members are synthesized and do
 	/// not come from the syntax tree.

@@ -1,9 +1,9 @@
 using System;
 using JetBrains.MelbeTra.Util;
-using Psi.Impl.Resolve;
-using Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Resolve;
 
-namespace Psi.Impl.Tree {
+namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 	/// <summary>
 	/// Node for a destructor declaration. Destructors take no parameters, so the parameter list is
 	/// always empty.

@@ -1,8 +1,8 @@
 using System.Collections;
 using JetBrains.MelbeTra.Shell;
-using Psi;
+using JetBrains.MelbeTra.Psi;
 
-namespace Psi.Impl.Tree {
+namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   /// <summary>
   /// Represents the destructor declaration node
   /// </summary>

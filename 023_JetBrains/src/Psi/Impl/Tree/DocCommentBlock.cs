@@ -6,7 +6,7 @@ using System.Xml;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Shell;
 
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   internal class DocCommentBlock : CompositeElement, IDocCommentBlockNode
   {

@@ -1,14 +1,14 @@
 using JetBrains.MelbeTra.Util;
 
-using Psi.CS;
-using Psi.Resolve;
-using Psi.Util;
+using JetBrains.MelbeTra.Psi.CS;
+using JetBrains.MelbeTra.Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Util;
 
-using Psi.Impl.Util.Actions;
+using JetBrains.MelbeTra.Psi.Impl.Util.Actions;
 using JetBrains.MelbeTra.Shell.Actions;
 using JetBrains.MelbeTra.Linguistics;
-using Psi.Tree;
-namespace Psi.Impl.Tree
+using JetBrains.MelbeTra.Psi.Tree;
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   internal class DummyHolder : CompositeElement, IDummyHolder
   {

@@ -1,7 +1,7 @@
-using Psi.Impl.Resolve;
-using Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Resolve;
 
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   /// <summary>
   /// Indexer or array element access such as a[i]; the node itself acts as the reference, named

@@ -1,20 +1,20 @@
-using Psi.Util.Ucns;
-using Psi.CS;
-using Psi.Naming;
+using JetBrains.MelbeTra.Psi.Util.Ucns;
+using JetBrains.MelbeTra.Psi.CS;
+using JetBrains.MelbeTra.Psi.Naming;
 using JetBrains.MelbeTra.Linguistics;
-using Psi.Impl.Tree.Bodies;
-using Psi.Impl.Tree.Declarations;
-using Psi.Impl.Tree.Expressions.Lambda;
-using Psi.Impl.Tree.Expressions.Pointers;
-using Psi.Impl.Tree.Text;
-using Psi.Impl.Tree.Types;
-using Psi.Impl.Tree.Xml;
-using Psi.Impl.Tree;
-using Psi.Impl.Xml;
-using Psi.Tree;
-using Psi.Util;
+using JetBrains.MelbeTra.Psi.Impl.Tree.Bodies;
+using JetBrains.MelbeTra.Psi.Impl.Tree.Declarations;
+using JetBrains.MelbeTra.Psi.Impl.Tree.Expressions.Lambda;
+using JetBrains.MelbeTra.Psi.Impl.Tree.Expressions.Pointers;
+using JetBrains.MelbeTra.Psi.Impl.Tree.Text;
+using JetBrains.MelbeTra.Psi.Impl.Tree.Types;
+using JetBrains.MelbeTra.Psi.Impl.Tree.Xml;
+using JetBrains.MelbeTra.Psi.Impl.Tree;
+using JetBrains.MelbeTra.Psi.Impl.Xml;
+using JetBrains.MelbeTra.Psi.Tree;
+using JetBrains.MelbeTra.Psi.Util;
 
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   /// <summary>
   /// Element type codes up to 161 are tokens, and composite elements start at 162.

@@ -1,5 +1,5 @@
-using Psi.Impl.Resolve;
-namespace Psi.Impl.Tree
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   internal class EnumBody : EnumBodyStub, IScope
   {

@@ -1,7 +1,7 @@
-using Psi.Impl.Resolve;
-using Psi.Impl.Special;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Special;
 
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   using HierarchyVisitor = Psi.Resolve.Hierarchy.HierarchyVisitor;
 

@@ -1,7 +1,7 @@
-using Psi.CS;
+using JetBrains.MelbeTra.Psi.CS;
 
 using System.Threading;
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   /// <summary>
   /// Enum member whose constant is computed lazily, with protection against cyclic initializers.

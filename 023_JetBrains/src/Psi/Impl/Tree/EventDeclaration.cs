@@ -1,7 +1,7 @@
-using Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
 
 using System;
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   /// <summary>
   /// An event can share one declaration with others, such as event E a, b;. Modifiers and type

@@ -10,14 +10,14 @@ using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Navigate.Occurences;
 using JetBrains.MelbeTra.ProjectModel;
 
-using Psi.Resolve;
-using Psi.Impl.YardStick;
-using Psi.Impl.Resolve;
-using Psi.Tree.Constants;
-using Psi.Impl.Types;
-using Psi.Impl;
+using JetBrains.MelbeTra.Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.YardStick;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Tree.Constants;
+using JetBrains.MelbeTra.Psi.Impl.Types;
+using JetBrains.MelbeTra.Psi.Impl;
 
-namespace Psi.Impl.Tree {
+namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 /// <summary>
 /// Base for expression nodes. It provides constant folding with error values, read/write
 /// classification, staticness, and parenthesis-aware replacement.

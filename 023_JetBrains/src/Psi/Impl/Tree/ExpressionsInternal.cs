@@ -1,13 +1,13 @@
 using System;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
-using Psi;
-using Psi.Impl;
-using Psi.Impl.Resolve;
-using Psi.Resolve;
-using Psi.Util;
+using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi.Impl;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Util;
 
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   /// <summary>
   /// Base for binary operator nodes; the node is its own reference to the operator it applies, so

@@ -1,11 +1,11 @@
-using Psi.Tree;
+using JetBrains.MelbeTra.Psi.Tree;
 
-using Psi.CS;
+using JetBrains.MelbeTra.Psi.CS;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Shell.Actions;
 using JetBrains.MelbeTra.Shell;
-using Psi.Impl.Util.Actions;
-namespace Psi.Impl.Tree
+using JetBrains.MelbeTra.Psi.Impl.Util.Actions;
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   /// <summary>
   /// The interface list is stored under the parent node's base-list role, so edits go through the

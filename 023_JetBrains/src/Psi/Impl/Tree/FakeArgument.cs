@@ -1,11 +1,11 @@
-using Psi.CS;
-using Psi.Util.Ucns;
-using Psi.Naming;
+using JetBrains.MelbeTra.Psi.CS;
+using JetBrains.MelbeTra.Psi.Util.Ucns;
+using JetBrains.MelbeTra.Psi.Naming;
 using JetBrains.MelbeTra.Linguistics;
 using JetBrains.MelbeTra.Shell;
 
 
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   internal class FakeArgument : ArgumentStub
   {

@@ -9,7 +9,7 @@ using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Psi.Parsing;
 using JetBrains.MelbeTra.Shell;
 
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   
   /// <summary>

@@ -1,8 +1,8 @@
 using System;
-using Psi.Tree;
-using Psi.CpUtils;
+using JetBrains.MelbeTra.Psi.Tree;
+using JetBrains.MelbeTra.Psi.CpUtils;
 
-namespace Psi.Impl.Tree {
+namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 	/// <summary>
 	/// Tree node for the update expressions of a for-loop; it classifies children by role and
 	/// exposes them, while editing operations throw NotImplementedException.

@@ -3,7 +3,7 @@ using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Shell.Modify;
 
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   /// <summary>
   /// Base node for a C# 'for' statement. Role lookup and every setter rely on the children keeping

@@ -7,7 +7,7 @@ using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Psi.Parsing;
 using JetBrains.MelbeTra.Shell;
 
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   /// <summary>
   /// The loop variable of a foreach: a type usage followed by a name.

@@ -1,8 +1,8 @@
 using System;
-using Psi.Tree;
-using Psi.CpUtils;
+using JetBrains.MelbeTra.Psi.Tree;
+using JetBrains.MelbeTra.Psi.CpUtils;
 
-namespace Psi.Impl.Tree {
+namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 	/// <summary>
 	/// Tree node for a method's parameter list; it classifies children as parameters or commas,
 	/// while editing operations throw NotImplementedException.

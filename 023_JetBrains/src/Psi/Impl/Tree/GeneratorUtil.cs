@@ -1,13 +1,13 @@
 using System;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Shell;
-using Psi.Resolve;
-using Psi.Impl.Resolve;
-using Psi.Impl.Special;
-using Psi.Impl.Util;
-using Psi.Impl.Special.VB;
+using JetBrains.MelbeTra.Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Special;
+using JetBrains.MelbeTra.Psi.Impl.Util;
+using JetBrains.MelbeTra.Psi.Impl.Special.VB;
 
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   /// <summary>
   /// Reference held in a string literal on the right of an assignment. The text without quotes is

@@ -1,7 +1,7 @@
-using Lexing;
+using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.Util;
 
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   /// <summary>
   /// Summary description for IChameleonNode.

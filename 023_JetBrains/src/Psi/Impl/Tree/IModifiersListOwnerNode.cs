@@ -1,8 +1,8 @@
 using JetBrains.MelbeTra.VSIP.Helper.Primitives;
-using Psi.Impl.CodeStyle;
-using Psi.Tree;
+using JetBrains.MelbeTra.Psi.Impl.CodeStyle;
+using JetBrains.MelbeTra.Psi.Tree;
 
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   internal interface IModifiersListOwnerNode : ITreeNode
   {

@@ -1,6 +1,6 @@
 using JetBrains.MelbeTra;
 
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   internal class Identifier: Token, IIdentifierNode
   {

@@ -4,7 +4,7 @@
 using JetBrains.MelbeTra;
 using JetBrains.MelbeTra.Util;
 
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   internal class IfStatement: IfStatementStub
   {

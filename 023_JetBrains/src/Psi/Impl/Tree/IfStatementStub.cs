@@ -1,4 +1,4 @@
-namespace Psi.Impl.Tree {
+namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   using System;
 
   using JetBrains.MelbeTra.Shell;
@@ -8,9 +8,9 @@ namespace Psi.Impl.Tree {
 
   using TokenType = JetBrains.MelbeTra.Psi.CSharp.Parsing.TokenType;
   using ChildRole = JetBrains.MelbeTra.Psi.CSharp.Parsing.ChildRole;
-  using Psi.Resolve;
-  using Psi.ExpressionEvaluation;
-  using Psi.Impl;
+  using JetBrains.MelbeTra.Psi.Resolve;
+  using JetBrains.MelbeTra.Psi.ExpressionEvaluation;
+  using JetBrains.MelbeTra.Psi.Impl;
 
   internal abstract class IfStatementStub: StatementBase, IIfStatementNode {
     public IfStatementStub() : base(223) {

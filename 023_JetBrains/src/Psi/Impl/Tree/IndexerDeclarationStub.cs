@@ -5,7 +5,7 @@ using JetBrains.MelbeTra.Shell;
 using JetBrains.VisualStudio.Helpers.Builder;
 
 
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
 	internal abstract class IndexerDeclarationStub : TypeMemberDeclarationBase
 	{

@@ -7,9 +7,9 @@ using JetBrains.MelbeTra;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
 
-using Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
 
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   internal class InterfaceDeclaration: InterfaceDeclarationStub, IInterface, ISymbolTableOwner, IModifiersListOwnerNode, IInterfaceDeclaration, IInterfaceDeclarationNode
   {

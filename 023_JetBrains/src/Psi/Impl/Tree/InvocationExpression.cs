@@ -4,9 +4,9 @@ using System;
 
 using JetBrains.MelbeTra;
 
-using Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Resolve;
 
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   internal class InvocationExpression: InvocationExpressionStub, IInvocationExpressionNode, IInvocationExpression, IQualifier
   {

@@ -2,7 +2,7 @@ using System;
 
 using JetBrains.MelbeTra;
 
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   internal class IsExpression: IsExpressionStub
   {

@@ -1,9 +1,9 @@
 using JetBrains.MelbeTra;
 using JetBrains.MelbeTra.Util;
 
-using Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
 
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   internal class LabelDeclaration: LabelDeclarationStub, ILabel, ILabelDeclarationNode
   {

@@ -1,10 +1,10 @@
 using JetBrains.MelbeTra.Util;
 
-using Psi.Completion;
-using Psi.Resolve;
-using Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Completion;
+using JetBrains.MelbeTra.Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
 
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   internal class LabelReferenceElement: LabelReferenceElementStub, ILabelReferenceElementNode, ILabelReferenceElement, IAccessContext, IQualifiableReference, IInternalReference, ICompleteableReference
   {

@@ -1,4 +1,4 @@
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
     using System.Collections;
     using Hierarchy;
@@ -15,7 +15,7 @@ namespace Psi.Impl.Tree
     using System.Text;
     using Diagnostics;
     using JetBrains.MelbeTra.Util;
-    using Psi.Impl;
+    using JetBrains.MelbeTra.Psi.Impl;
 
     /// <summary>
     /// Node that owns a slice of a shared character buffer instead of copying its text; it has no

@@ -1,12 +1,12 @@
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
 using JetBrains.Util;
 using JetBrains.Util.DataStructures;
 using JetBrains.Util.DataStructures.PrefixTrees;
-using Psi;
-using Psi.Impl;
-using Psi.DataConstants;
-using Psi.Resources;
+using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi.Impl;
+using JetBrains.MelbeTra.Psi.DataConstants;
+using JetBrains.MelbeTra.Psi.Resources;
 using JetBrains.MelbeTra.Shell;
 
   internal abstract class LocalVariableDeclarationBase : DeclaredElementDeclarationBase

@@ -2,7 +2,7 @@ using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Psi.CSharp.Util;
 using JetBrains.MelbeTra.Psi.Util.Misc;
 
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
     // stub for node lock-statement, constructor visibility: internal
     internal class LockStatementStub : StatementBase, ILockStatementNode

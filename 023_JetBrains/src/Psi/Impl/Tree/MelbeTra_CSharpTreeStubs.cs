@@ -11,7 +11,7 @@ using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.Util;
 
-namespace Psi.Impl.Tree {
+namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 	internal abstract class GeneralCatchClauseStub: CompositeElement {
 		public const ChildRole KEYWORD = (ChildRole) 35;
 		public const ChildRole CSHARP_BODY = ChildRole.CSHARP_BODY;

@@ -1,9 +1,9 @@
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
     using System;
     using JetBrains.MelbeTra.Util;
-    using Psi.Impl.Resolve;
-    using Psi.Resolve;
+    using JetBrains.MelbeTra.Psi.Impl.Resolve;
+    using JetBrains.MelbeTra.Psi.Resolve;
 
     /// <summary>
     /// Reference node for "qualifier.name"; its children are the qualifier expression, a dot and an

@@ -1,8 +1,8 @@
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
     using System;
     using JetBrains.MelbeTra.Util;
-    using Psi.Impl.Resolve;
+    using JetBrains.MelbeTra.Psi.Impl.Resolve;
 
     /// <summary>
     /// Method declaration node, which also serves as the declared method element and as a scope for

@@ -1,7 +1,7 @@
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
     using JetBrains.MelbeTra.Shell;
-    using Psi.CodeStyle;
+    using JetBrains.MelbeTra.Psi.CodeStyle;
 
     /// <summary>
     /// Modifier list; new modifiers are inserted in the order set by the generator code-style

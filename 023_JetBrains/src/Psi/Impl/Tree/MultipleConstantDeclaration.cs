@@ -1,4 +1,4 @@
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
     /// <summary>
     /// A "const T a = 1, b = 2" group owns one doc comment shared by every constant in it.

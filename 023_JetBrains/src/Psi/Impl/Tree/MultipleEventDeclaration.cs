@@ -1,4 +1,4 @@
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
     /// <summary>
     /// An event group owns one doc comment shared by all the events declared in it.

@@ -1,4 +1,4 @@
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
     /// <summary>
     /// A field group owns one doc comment shared by all its fields.

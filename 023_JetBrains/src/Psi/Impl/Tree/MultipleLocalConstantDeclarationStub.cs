@@ -8,7 +8,7 @@ using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.Util;
 
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   /// <summary>
   /// Tree node for a local const declaration with several declarators: the const keyword, the type,

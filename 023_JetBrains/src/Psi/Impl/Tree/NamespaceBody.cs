@@ -1,10 +1,10 @@
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
     using System;
     using System.Collections;
     using JetBrains.MelbeTra.Util;
-    using Psi.Caches;
-    using Psi.Impl.Resolve;
+    using JetBrains.MelbeTra.Psi.Caches;
+    using JetBrains.MelbeTra.Psi.Impl.Resolve;
 
     internal class NamespaceBody : NamespaceBodyStub, IScope
     {

@@ -1,7 +1,7 @@
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
-  using Psi.Tree;
-  using Psi.Parsing;
+  using JetBrains.MelbeTra.Psi.Tree;
+  using JetBrains.MelbeTra.Psi.Parsing;
 
   /// <summary>
   /// Each method builds a new composite node of one element type, holding the given child and any

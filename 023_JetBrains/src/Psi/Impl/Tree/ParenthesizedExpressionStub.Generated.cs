@@ -1,8 +1,8 @@
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
-using Psi;
-using Psi.Tree;
-using Psi.Parsing;
+using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi.Tree;
+using JetBrains.MelbeTra.Psi.Parsing;
 #pragma warning disable 1591
 
   /// <summary>

@@ -1,9 +1,9 @@
 using JetBrains.MelbeTra.Parsing;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
-using Psi.Tree;
+using JetBrains.MelbeTra.Psi.Tree;
 
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   /// <summary>
   /// <c>x++</c>, <c>x--</c>

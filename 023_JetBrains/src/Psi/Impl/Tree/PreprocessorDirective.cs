@@ -1,12 +1,12 @@
 using System.Text.RegularExpressions;
 
 using JetBrains.MelbeTra.Util;
-using Psi.Impl;
-using Psi.Resolve;
-using Psi.Tree;
-using Lexing;
+using JetBrains.MelbeTra.Psi.Impl;
+using JetBrains.MelbeTra.Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Tree;
+using JetBrains.MelbeTra.Lexing;
 
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
 	/// <summary>
 	/// Directive node whose only child at construction is one leaf made from the token's span of

@@ -1,6 +1,6 @@
 #pragma warning disable 1591
 
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
 using JetBrains.MelbeTra.Shell;
 using System.Collections;
@@ -385,7 +385,7 @@ using JetBrains.MelbeTra.Resolve;
 
 #pragma warning restore 1591
 
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
 using JetBrains.MelbeTra.Shell;
 using System.Collections;
@@ -551,7 +551,7 @@ using JetBrains.MelbeTra.Resolve;
 
 #pragma warning restore 1591
 
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
 using JetBrains.MelbeTra.Shell;
 using System.Collections;
@@ -624,7 +624,7 @@ using JetBrains.MelbeTra.Resolve;
 
 #pragma warning restore 1591
 
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
 using JetBrains.MelbeTra.Shell;
 using System.Collections;
@@ -819,7 +819,7 @@ using JetBrains.MelbeTra.Resolve;
 
 #pragma warning restore 1591
 
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
 using JetBrains.MelbeTra.Shell;
 using System.Collections;
@@ -947,7 +947,7 @@ using JetBrains.MelbeTra.Resolve;
 
 #pragma warning restore 1591
 
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
 using JetBrains.MelbeTra.Shell;
 using System.Collections;

@@ -1,10 +1,10 @@
 using System;
-using Psi;
+using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
 
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
 	/// <summary>
 	/// Node for a typeof expression, node kind 268. Children are the keyword (78), '(' (89), a type

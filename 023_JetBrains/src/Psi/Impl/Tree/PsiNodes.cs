@@ -1,6 +1,6 @@
 using JetBrains.MelbeTra.Shell;
 
-namespace Psi.Impl.Tree {
+namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   internal abstract class ReferenceExpressionBase: ExpressionBase, Psi.Resolve.IQualifiableReference, Psi.Impl.Resolve.IInternalReference, Psi.Completion.ICompleteableReference {
     private ResolveErrorType myResolveErrorType;
     public abstract bool IsQualified();

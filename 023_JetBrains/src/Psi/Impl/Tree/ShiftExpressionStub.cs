@@ -1,7 +1,7 @@
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Shell;
-namespace Psi.Impl.Tree {
+namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   /// <summary>
   /// Stub node for IShiftExpression
   /// </summary>

@@ -6,8 +6,8 @@ using JetBrains.MelbeTra.impl.util;
 using JetBrains.MelbeTra.impl.util.plugins;
 using JetBrains.MelbeTra.Parsing;
 using JetBrains.Text;
-using Psi;
-namespace Psi.Impl.Tree
+using JetBrains.MelbeTra.Psi;
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   internal abstract class SignOperatorDeclarationStub : OperatorDeclarationBase, ISignOperatorDeclarationNode
   {

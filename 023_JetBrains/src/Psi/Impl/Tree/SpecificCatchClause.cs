@@ -1,7 +1,7 @@
 using JetBrains.MelbeTra.Shell;
-using Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
 
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
     internal class SpecificCatchClause : SpecificCatchClauseStub, Psi.Impl.Resolve.IScope, ILocalScope
     {

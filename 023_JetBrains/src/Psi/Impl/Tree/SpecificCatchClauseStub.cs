@@ -1,9 +1,9 @@
-namespace Psi.Impl.Tree {
+namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   using JetBrains.MelbeTra.Shell;
-  using Psi;
-  using Psi.Tree;
-  using Psi.Parsing;
-  using Psi.CSharp.Tree;
+  using JetBrains.MelbeTra.Psi;
+  using JetBrains.MelbeTra.Psi.Tree;
+  using JetBrains.MelbeTra.Psi.Parsing;
+  using JetBrains.MelbeTra.Psi.CSharp.Tree;
   
   /// <summary>
   /// Provides base and default implementaion for <c>SpecificCatchClause</c>.

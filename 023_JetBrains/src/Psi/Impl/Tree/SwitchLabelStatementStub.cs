@@ -2,19 +2,19 @@ using System.IO;
 using JetBrains.DocumentModel;
 using JetBrains.MelbeTra;
 using JetBrains.MelbeTra.Util;
-using Psi;
+using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Interop;
-using Psi.Impl.Tree;
-using Psi.Impl.Resolve;
-using Psi.Impl.Types;
-using Psi.Serialization;
-using Psi.Impl;
+using JetBrains.MelbeTra.Psi.Impl.Tree;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Types;
+using JetBrains.MelbeTra.Psi.Serialization;
+using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.Metadata.Reader;
-using Psi.Impl.Reflection;
+using JetBrains.MelbeTra.Psi.Impl.Reflection;
 using JetBrains.Metadata.Reader.GenericImpl;
 
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
 	/// <summary>
 	/// Stub for a switch label. It holds one of two keyword types, then an optional value

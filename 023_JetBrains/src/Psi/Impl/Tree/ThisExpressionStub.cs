@@ -1,6 +1,6 @@
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
-	using Psi.Tree;
+	using JetBrains.MelbeTra.Psi.Tree;
 
 	using JetBrains.MelbeTra.Shell;
 

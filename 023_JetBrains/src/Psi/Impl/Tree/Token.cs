@@ -5,7 +5,7 @@ using System;
 using JetBrains.MelbeTra;
 using JetBrains.MelbeTra.Util;
 
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   internal class Token: LeafElement, ITokenNode
   {

@@ -1,4 +1,4 @@
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
     /// <summary>
     /// Numeric codes of the C# token kinds, stored as short and compared against a node's type

@@ -4,7 +4,7 @@ using System.Text;
 using JetBrains.MelbeTra.Util;
 using System.Collections;
 
-namespace Psi.Impl.Tree {
+namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   /// <summary>
   /// Base of every syntax tree node; siblings form a doubly linked list under one CompositeElement
   /// parent, and offsets are derived from lengths rather than stored, so edits never leave stale

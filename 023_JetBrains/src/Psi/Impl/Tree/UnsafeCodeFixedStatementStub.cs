@@ -1,4 +1,4 @@
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   using JetBrains.MelbeTra.Shell;
   using JetBrains.MelbeTra.Psi.Tree;

@@ -1,14 +1,14 @@
 using JetBrains.MelbeTra.Shell;
-using Psi;
-using Psi.Impl;
+using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi.Impl;
 
-using Psi.Impl.Properties;
+using JetBrains.MelbeTra.Psi.Impl.Properties;
 using Properties=Psi.Impl.Properties;
 using ParserConstants=Psi.Impl.LanguageImplConstants.ParserConstants;
-using Psi.Impl.TreeBuilder;
-using Psi.Impl.TreeBuilder.Factories;
+using JetBrains.MelbeTra.Psi.Impl.TreeBuilder;
+using JetBrains.MelbeTra.Psi.Impl.TreeBuilder.Factories;
 
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
     /// <summary>
     /// Tree node for sizeof: the keyword, a left parenthesis, a type usage and a right parenthesis,

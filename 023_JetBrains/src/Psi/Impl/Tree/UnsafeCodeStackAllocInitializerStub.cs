@@ -1,13 +1,13 @@
 using JetBrains.MelbeTra.Shell;
-using Psi;
-using Psi.Impl;
-using Psi.Impl.Properties;
+using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi.Impl;
+using JetBrains.MelbeTra.Psi.Impl.Properties;
 using Properties=Psi.Impl.Properties;
 using ParserConstants=Psi.Impl.LanguageImplConstants.ParserConstants;
-using Psi.Impl.TreeBuilder;
-using Psi.Impl.TreeBuilder.Factories;
+using JetBrains.MelbeTra.Psi.Impl.TreeBuilder;
+using JetBrains.MelbeTra.Psi.Impl.TreeBuilder.Factories;
 
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
     /// <summary>
     /// Tree node for a stackalloc initializer: keyword, type usage, left bracket, size expression

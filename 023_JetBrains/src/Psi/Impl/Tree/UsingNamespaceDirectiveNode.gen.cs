@@ -1,9 +1,9 @@
 #pragma warning disable 108
 
-namespace Psi.Impl.Tree {
-  using Psi.Services;
-  using Psi.Tree;
-  using Psi.CSharp;
+namespace JetBrains.MelbeTra.Psi.Impl.Tree {
+  using JetBrains.MelbeTra.Psi.Services;
+  using JetBrains.MelbeTra.Psi.Tree;
+  using JetBrains.MelbeTra.Psi.CSharp;
   using JetBrains.Util;
   using JetBrains.MelbeTra.Shell;
   /// <summary>

@@ -1,11 +1,11 @@
-namespace Psi.Impl.Tree {
-	using Psi;
+namespace JetBrains.MelbeTra.Psi.Impl.Tree {
+	using JetBrains.MelbeTra.Psi;
 
 	using JetBrains.ProjectModel;
 	using JetBrains.Util;
 	using JetBrains.Metadata.Utils;
-	using Psi.Impl.Tree;
-	using Psi.Impl.Resolve;
+	using JetBrains.MelbeTra.Psi.Impl.Tree;
+	using JetBrains.MelbeTra.Psi.Impl.Resolve;
 
 	using JetBrains.MelbeTra.Shell;
 

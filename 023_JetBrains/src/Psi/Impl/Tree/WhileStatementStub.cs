@@ -2,7 +2,7 @@ using JetBrains.MelbeTra.Shell;
 
 
 
-namespace Psi.Impl.Tree
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
 /// <summary>
 /// Represents 'while statement'.

@@ -1,4 +1,4 @@
-namespace Psi.Impl.Tree {
+namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   /// <summary>
   /// Stub for an is-expression node with type id 227. Its children are an operand expression (role
   /// OP), a sign token (type 48) and a type usage (type 267), in that order.

@@ -1,8 +1,8 @@
 using System;
 using JetBrains.MelbeTra.Util;
-using Psi.Types;
+using JetBrains.MelbeTra.Psi.Types;
 
-namespace Psi.Impl.Types
+namespace JetBrains.MelbeTra.Psi.Impl.Types
 {
 	/// <summary>
 	/// Handle that can rebuild a declared type later, through an element pointer when the type

@@ -1,9 +1,9 @@
 using System;
 
 using JetBrains.MelbeTra.Util;
-using Psi.Types;
+using JetBrains.MelbeTra.Psi.Types;
 
-namespace Psi.Impl.Types
+namespace JetBrains.MelbeTra.Psi.Impl.Types
 {
 	/// <summary>
 	/// Handle that restores a pointer type by restoring its element type and wrapping it again.

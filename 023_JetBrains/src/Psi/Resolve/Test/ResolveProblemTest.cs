@@ -7,10 +7,10 @@ using JetBrains.MelbeTra.Editor;
 
 using JetBrains.MelbeTra.Util;
 using NUnit.Framework;
-using Psi.Impl;
-using Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Impl;
+using JetBrains.MelbeTra.Psi.Resolve;
 
-namespace Psi.Resolve.Test
+namespace JetBrains.MelbeTra.Psi.Resolve.Test
 {
     [TestFixture]
     public abstract class ResolveTestBase : BaseTestWithSingleProject

@@ -8,9 +8,9 @@ using JetBrains.MelbeTra.Util.Text;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.ProjectModel.Test;
 
-using Psi;
+using JetBrains.MelbeTra.Psi;
 
-namespace Psi.Resolve.Test {
+namespace JetBrains.MelbeTra.Psi.Resolve.Test {
   [TestFixture]  
   public class ResolveTest : Psi.Resolve.Test.ResolveTestBase {
     protected override string LocalTestDataPath { 

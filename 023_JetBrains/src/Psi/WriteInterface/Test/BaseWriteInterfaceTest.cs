@@ -4,10 +4,10 @@ using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.ProjectModel.Test;
 using JetBrains.MelbeTra.Editor.Test;
-using Psi;
-using Psi.Parsing;
+using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi.Parsing;
 
-namespace Psi.WriteInterface.Test {
+namespace JetBrains.MelbeTra.Psi.WriteInterface.Test {
   public abstract class BaseWriteInterfaceTest: JetBrains.MelbeTra.Editor.Test.BaseTestWithEditor {
     public static readonly string WINFORMS_DLL = Path.Combine(RuntimeEnvironment.GetRuntimeDirectory(), "System.Windows.Forms.dll");
     

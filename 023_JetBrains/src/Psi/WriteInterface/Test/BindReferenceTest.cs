@@ -1,11 +1,11 @@
 using System;
 using JetBrains.MelbeTra.Util;
 using NUnit.Framework;
-using Psi.CodeStyle;
-using Psi.Impl;
-using Psi.Resolve;
+using JetBrains.MelbeTra.Psi.CodeStyle;
+using JetBrains.MelbeTra.Psi.Impl;
+using JetBrains.MelbeTra.Psi.Resolve;
 
-namespace Psi.WriteInterface.Test
+namespace JetBrains.MelbeTra.Psi.WriteInterface.Test
 {		
 	/// <summary>
 	/// A test case to test the bindto implementation

@@ -1,6 +1,6 @@
 using NUnit.Framework;
 
-namespace Psi.WriteInterface.Test
+namespace JetBrains.MelbeTra.Psi.WriteInterface.Test
 {		
 	/// <summary>
 	/// A test case to test adding constructors and destructors

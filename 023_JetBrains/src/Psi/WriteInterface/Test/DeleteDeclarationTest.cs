@@ -1,7 +1,7 @@
 using NUnit.Framework;
-using Psi.Impl;
+using JetBrains.MelbeTra.Psi.Impl;
 
-namespace Psi.WriteInterface.Test
+namespace JetBrains.MelbeTra.Psi.WriteInterface.Test
 {		
 	/// <summary>
 	/// A test case to test the DeleteDeclaration implementation

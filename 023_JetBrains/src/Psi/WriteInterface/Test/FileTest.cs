@@ -3,7 +3,7 @@ using JetBrains.MelbeTra.Psi;
 using FormatStyle = Psi.Impl.CodeStyle.FormatStyle;
 using NUnit.Framework;
 
-namespace Psi.WriteInterface.Test
+namespace JetBrains.MelbeTra.Psi.WriteInterface.Test
 {
   /// <summary>
   /// Tests adding a using directive to a file; each case compares the edited file against its

@@ -4,7 +4,7 @@ using JetBrains.MelbeTra.Util;
 
 using NUnit.Framework;
 
-namespace Psi.WriteInterface.Test
+namespace JetBrains.MelbeTra.Psi.WriteInterface.Test
 {
   /// <summary>
   /// Tests removing and adding parameters and bodies on the method that encloses the caret.

@@ -4,7 +4,7 @@ using JetBrains.MelbeTra.Psi;
 
 using NUnit.Framework;
 
-namespace Psi.WriteInterface.Test
+namespace JetBrains.MelbeTra.Psi.WriteInterface.Test
 {
   /// <summary>
   /// Tests setting modifiers and access rights on the member at the caret, driven by a comment at

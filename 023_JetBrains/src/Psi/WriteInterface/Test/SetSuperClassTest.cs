@@ -2,7 +2,7 @@ using JetBrains.MelbeTra.Editor.Test;
 
 using NUnit.Framework;
 
-namespace Psi.WriteInterface.Test
+namespace JetBrains.MelbeTra.Psi.WriteInterface.Test
 {
   /// <summary>
   /// Tests setting or clearing the superclass of the class enclosing the node, with the new base

@@ -1,6 +1,6 @@
 using NUnit.Framework;
 
-namespace Psi.WriteInterface.Test
+namespace JetBrains.MelbeTra.Psi.WriteInterface.Test
 {
   /// <summary>
   /// Tests replacing the declared type of the variable-like declaration enclosing the node:

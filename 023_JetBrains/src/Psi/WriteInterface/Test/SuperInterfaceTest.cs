@@ -2,7 +2,7 @@ using JetBrains.MelbeTra.Editor.Test;
 
 using NUnit.Framework;
 
-namespace Psi.WriteInterface.Test
+namespace JetBrains.MelbeTra.Psi.WriteInterface.Test
 {
   /// <summary>
   /// Tests adding and removing implemented interfaces on the class enclosing the start node;

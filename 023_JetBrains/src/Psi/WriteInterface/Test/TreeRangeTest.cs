@@ -8,7 +8,7 @@ using JetBrains.MelbeTra.Util;
 
 using NUnit.Framework;
 
-namespace Psi.WriteInterface.Test
+namespace JetBrains.MelbeTra.Psi.WriteInterface.Test
 {
   /// <summary>
   /// Tests getting a range of declarations or statements between two carets and then moving or

@@ -10,7 +10,7 @@ using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.ProjectModel.Impl;
 using JetBrains.MelbeTra.Shell.VS;
 using JetBrains.MelbeTra.Util;
-using Psi;
+using JetBrains.MelbeTra.Psi;
 
 #endregion
 

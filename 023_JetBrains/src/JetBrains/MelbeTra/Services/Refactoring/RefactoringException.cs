@@ -1,5 +1,5 @@
 using System;
-using Resources;
+using JetBrains.MelbeTra.Resources;
 
 namespace JetBrains.MelbeTra.Services.Refactoring
 {

@@ -4,7 +4,7 @@ using JetBrains.MelbeTra.Progress;
 
 using NUnit.Framework;
 
-using Psi.CodeStyle;
+using JetBrains.MelbeTra.Psi.CodeStyle;
 
 namespace JetBrains.MelbeTra.Util.Test 
 {

@@ -1,6 +1,6 @@
 using System;
 using JetBrains.MelbeTra.Util;
-using Psi.CodeStyle;
+using JetBrains.MelbeTra.Psi.CodeStyle;
 using NUnit.Framework;
 
 

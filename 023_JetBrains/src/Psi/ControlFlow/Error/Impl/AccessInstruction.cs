@@ -1,7 +1,7 @@
 using JetBrains.MelbeTra.Util;
-using Psi.ControlFlow.Impl;
+using JetBrains.MelbeTra.Psi.ControlFlow.Impl;
 
-namespace Psi.ControlFlow.Error.Impl
+namespace JetBrains.MelbeTra.Psi.ControlFlow.Error.Impl
 {
   /// <summary>
   /// A read of a variable, always tied to the element where it occurs.

@@ -1,8 +1,8 @@
 using JetBrains.MelbeTra.Util;
-using Psi.ControlFlow.Impl;
-using Psi.Impl;
+using JetBrains.MelbeTra.Psi.ControlFlow.Impl;
+using JetBrains.MelbeTra.Psi.Impl;
 
-namespace Psi.ControlFlow.Error.Impl
+namespace JetBrains.MelbeTra.Psi.ControlFlow.Error.Impl
 {
   internal class AssignmentInstruction : SimpleInstruction, IAssignmentInstruction
   {

@@ -1,8 +1,8 @@
 using System.Collections;
 using JetBrains.MelbeTra.Util;
-using Psi.ControlFlow.Impl;
+using JetBrains.MelbeTra.Psi.ControlFlow.Impl;
 
-namespace Psi.ControlFlow.Error.Impl
+namespace JetBrains.MelbeTra.Psi.ControlFlow.Error.Impl
 {
   /// <summary>
   /// Builder used for error analysis; it emits assignment and access steps for locals, constants

@@ -9,7 +9,7 @@ using Key = JetBrains.MelbeTra.Util.Key;
 
 using JetBrains.MelbeTra.CodeInsight.Highlighting.Impl.Error;
 
-using Psi;
+using JetBrains.MelbeTra.Psi;
 
 namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl {
   /// <summary>

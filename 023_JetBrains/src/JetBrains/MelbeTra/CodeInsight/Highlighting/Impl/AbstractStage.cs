@@ -8,7 +8,7 @@ using JetBrains.MelbeTra.Util.Validation;
 
 using JetBrains.MelbeTra.CodeInsight.Highlighting.Impl.Error;
 
-using Psi;
+using JetBrains.MelbeTra.Psi;
 
 namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl {
 	/// <summary>

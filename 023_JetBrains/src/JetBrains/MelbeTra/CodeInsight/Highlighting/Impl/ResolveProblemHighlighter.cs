@@ -1,8 +1,8 @@
 using System.Text;
 using JetBrains.MelbeTra.CodeInsight.Highlighting.Impl.Error;
 using JetBrains.MelbeTra.Util;
-using Psi;
-using Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
 
 namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl
 {

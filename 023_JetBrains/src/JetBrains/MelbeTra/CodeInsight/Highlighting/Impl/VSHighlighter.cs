@@ -5,8 +5,8 @@ using JetBrains.MelbeTra.CodeInsight.Highlighting.Impl.Error;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Editor.RangeMarkers;
 using JetBrains.MelbeTra.Editor.RangeMarkers.VS;
-using Psi;
-using Psi.Impl;
+using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
 

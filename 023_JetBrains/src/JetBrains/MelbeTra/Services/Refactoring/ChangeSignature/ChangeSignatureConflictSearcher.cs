@@ -1,9 +1,9 @@
 using System.Collections;
 
-using Psi;
+using JetBrains.MelbeTra.Psi;
 
 using JetBrains.MelbeTra.Services.Refactoring.Conflicts;
-using Psi.Services;
+using JetBrains.MelbeTra.Psi.Services;
 using JetBrains.MelbeTra.Util;
 
 namespace JetBrains.MelbeTra.Services.Refactoring.ChangeSignature {

@@ -6,8 +6,8 @@ using JetBrains.MelbeTra.Services.Refactoring.ExtractMethod.Impl;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
 using JetBrains.Util;
-using Psi;
-using Psi.Search;
+using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi.Search;
 
 namespace JetBrains.MelbeTra.Services.Refactoring.ExtractMethod
 {

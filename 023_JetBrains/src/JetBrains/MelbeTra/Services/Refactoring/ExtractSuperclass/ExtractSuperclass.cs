@@ -4,7 +4,7 @@ using JetBrains.MelbeTra.Services.Refactoring.Util;
 using JetBrains.MelbeTra.Util;
 using JetBrains.UI.Resources;
 using JetBrains.Util;
-using Psi;
+using JetBrains.MelbeTra.Psi;
 
 namespace JetBrains.MelbeTra.Services.Refactoring.ExtractSuperclass
 {

@@ -13,7 +13,7 @@ using JetBrains.MelbeTra.CodeInsight.Editor.Actions;
 using JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion;
 using JetBrains.MelbeTra.Services.Refactorings.Util;
 using JetBrains.MelbeTra.Util;
-using Psi.CodeStyle;
+using JetBrains.MelbeTra.Psi.CodeStyle;
 
 namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions.Test
 {

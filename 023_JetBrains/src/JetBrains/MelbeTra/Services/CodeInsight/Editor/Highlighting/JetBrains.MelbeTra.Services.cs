@@ -530,7 +530,7 @@ namespace JetBrains.MelbeTra.UI.TipWindows
         event System.EventHandler Invalidated;
     }
 }
-namespace Lexing
+namespace JetBrains.MelbeTra.Lexing
 {
     public interface ILexer
     {
@@ -570,7 +570,7 @@ namespace Lexing
     /// </summary>
     public delegate bool TokenFilter(short tokenType);
 }
-namespace Parsing
+namespace JetBrains.MelbeTra.Parsing
 {
     public interface IParser
     {
@@ -587,7 +587,7 @@ namespace Parsing
     internal delegate bool TokenCallback(Lexing.Token token, char[] buffer, TokenText tokenText, ref Psi.Impl.Tree.CompositeElement parent, ref Psi.Impl.Tree.TreeElement at);
     internal delegate string TokenText();
 }
-namespace Psi
+namespace JetBrains.MelbeTra.Psi
 {
     public enum AccessRights
     {

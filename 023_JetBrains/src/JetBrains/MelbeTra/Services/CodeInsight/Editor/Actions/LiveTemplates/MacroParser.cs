@@ -1,5 +1,5 @@
 using System;
-using Lexing;
+using JetBrains.MelbeTra.Lexing;
 
 namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates
 {

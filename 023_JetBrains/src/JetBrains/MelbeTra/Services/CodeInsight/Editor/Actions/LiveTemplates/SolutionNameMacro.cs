@@ -2,7 +2,7 @@ namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates
 {
   using JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion;
   using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Lookup;
-  using Resources;
+  using JetBrains.MelbeTra.Resources;
 
   /// <summary>
   /// Macro that fills a field with the name of the solution owning the edited document.

@@ -5,7 +5,7 @@ namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates
   using JetBrains.MelbeTra.Psi;
   using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Lookup;
   using JetBrains.MelbeTra.Util;
-  using Resources;
+  using JetBrains.MelbeTra.Resources;
 
   ///<summary>
   ///Суггестит имя индекс переменной.

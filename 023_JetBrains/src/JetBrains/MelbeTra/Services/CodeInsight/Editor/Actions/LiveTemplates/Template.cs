@@ -5,7 +5,7 @@ namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates
   using JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion;
   using JetBrains.MelbeTra.Editor;
   using JetBrains.MelbeTra.Util;
-  using Resources;
+  using JetBrains.MelbeTra.Resources;
 
   /// <summary>
   /// Editable template whose setters raise the changed flag only when the value really differs.

@@ -1,7 +1,7 @@
 namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates
 {
   using System;
-  using Lexing;
+  using JetBrains.MelbeTra.Lexing;
 
   /// <summary>
   /// Splits template text into $name$ placeholder tokens and C# tokens from a nested C# lexer, with
