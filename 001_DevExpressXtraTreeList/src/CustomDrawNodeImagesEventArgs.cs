@@ -38,7 +38,7 @@ namespace DevExpress.XtraTreeList {
 				if(TreeList.SelectImageList == null) return;
 				// Out-of-range values become -1; with 3 images, 3 or -5 both become -1 while 0 to
 				// 2 are kept.
-				if(value < 0 || value >  TreeList.SelectImageList.Images.Count - 1) value = -1;
+				if(value < 0 || value >  TreeList.GetImageCount(TreeList.SelectImageList) - 1) value = -1;
 				selectImageIndex = value;
 				}
 		}
@@ -46,7 +46,7 @@ namespace DevExpress.XtraTreeList {
 			set {
 				// Same rules as SelectImageIndex, checked against the state image list.
 				if(TreeList.StateImageList == null) return;
-				if(value < 0 || value >  TreeList.StateImageList.Images.Count - 1) value = -1;
+				if(value < 0 || value >  TreeList.GetImageCount(TreeList.StateImageList) - 1) value = -1;
 				stateImageIndex = value;
 			}
 		}

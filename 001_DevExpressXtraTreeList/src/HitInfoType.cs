@@ -6,5 +6,6 @@ namespace DevExpress.XtraTreeList {
 	/// Describes which part of the control lies under a point.
 	/// </summary>
 	public enum HitInfoType { None, Empty, ColumnButton, BehindColumn, Column, ColumnEdge, RowIndicator, RowIndicatorEdge, 
-		RowIndent, Row, RowPreview, RowFooter, Cell, Button, StateImage, SelectImage, SummaryFooter, CustomizationForm }
+		RowIndent, Row, RowPreview, RowFooter, Cell, Button, StateImage, SelectImage, SummaryFooter, CustomizationForm,
+		CellObjectTip, ObjectTip, NothingSpecial }
 }

@@ -4,7 +4,7 @@ namespace DevExpress.XtraTreeList {
 	/// Each flag is a separate bit, so behaviours can be combined freely.
 	/// </summary>
 	[Flags]
-	public enum BehaviorOptionsFlags {
+	public enum BehaviorOptionsFlags : long {
 		None = 0,
 		Editable = 1 << 0,
 		MultiSelect = 1 << 1,
@@ -24,7 +24,17 @@ namespace DevExpress.XtraTreeList {
 		AutoMoveRowFocus = 1 << 15,
 		CloseEditorOnLostFocus = 1 << 16,
 		KeepSelectedOnClick = 1 << 17,
-		SmartMouseHover = 1 << 18
+		SmartMouseHover = 1 << 18,
+		// Names the callers' designer code uses besides the ones above.
+		AllowIncrementalSearch = 1L << 19, AutoPopulateColumns = 1L << 20, DragRows = 1L << 21, AllowDragDrop = 1L << 22,
+		AllowMoveColumnToDifferentBands = 1L << 23, AllowMoveColumnToOutsideChooser = 1L << 24, AllowRecursiveNodeChecking = 1L << 25,
+		AllowSingleNodeDragging = 1L << 26, AllowTabSelection = 1L << 27, AutoSelectLastColumnEnabled = 1L << 28, CanExpandOnDblClick = 1L << 29,
+		CancelUpdateCurrent = 1L << 30, CheckboxClickResponsive = 1L << 31, ColumnsCanBlinkChanging = 1L << 32, DisableRowAutoHeight = 1L << 33,
+		ExpandNodesOnSelection = 1L << 34, FocusAndDragColumnsFitsClient = 1L << 35, KeepSelection = 1L << 36, KeepVerticesWhenCollapsing = 1L << 37,
+		LookInNestedItems = 1L << 38, Markable = 1L << 39, NoExpandOnCtrlClick = 1L << 40, PaintVertLinesToIcon = 1L << 41,
+		PreserveTreeSelectionOnFilterChange = 1L << 42, RecursiveCheck = 1L << 43, RecursiveCheckNodes = 1L << 44, RecursiveCollapse = 1L << 45,
+		RecursiveExpand = 1L << 46, SelectOnStartingEdit = 1L << 47, StopAtColumn = 1L << 48,
+		Default = Editable | MoveOnEdit | ExpandNodeOnDrag | ShowToolTips | ResizeNodes | AutoSelectAllInEditor | AutoNodeHeight | AutoChangeParent | CloseEditorOnLostFocus | KeepSelectedOnClick | SmartMouseHover
 	}
 	/// <summary>
 	/// Printing options, combined bit by bit.
@@ -69,6 +79,10 @@ namespace DevExpress.XtraTreeList {
 		ShowVertLines = 1 << 10,
 		ShowIndentAsRowStyle = 1 << 11,
 		ShowFocusedFrame = 1 << 12,
+		EnableAppearanceOddRow = 1 << 13,
+		EnableAppearanceEvenRow = 1 << 14,
+		ShowTreeLines = 1 << 15,
+		NoFocusedFrameStyle = 1 << 16,
 	}
 	/// <summary>
 	/// Enables context menus for the column headers and the footer.
@@ -77,7 +91,8 @@ namespace DevExpress.XtraTreeList {
 	public enum MenuOptionsFlags {
 		None = 0,
 		EnableColumnMenu = 1 << 0,
-		EnableFooterMenu = 1 << 1
+		EnableFooterMenu = 1 << 1,
+		Default = EnableColumnMenu | EnableFooterMenu
 	}
 	public enum ScrollVisibility {
 		Never,
@@ -104,7 +119,7 @@ namespace DevExpress.XtraTreeList {
 	internal enum ServiceColumnEnum { KeyFieldName, ParentFieldName, ImageIndexFieldName }
 	public enum ViewBorderStyle { None, Single, Border3D, Flat, ThinFlat }
 	public enum SummaryItemType { None, Sum, Min, Max, Count, Average, Custom }
-	public enum ShowButtonModeEnum { ShowAlways, ShowForFocusedRow, ShowForFocusedCell, ShowOnlyInEditor }
+	public enum ShowButtonModeEnum { ShowAlways, ShowForFocusedRow, ShowForFocusedCell, ShowOnlyInEditor, Default = ShowForFocusedCell }
 	/// <summary>
 	/// User1 to User3 are free for callers' own change kinds.
 	/// </summary>

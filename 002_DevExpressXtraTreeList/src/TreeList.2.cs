@@ -648,7 +648,7 @@ namespace DevExpress.XtraTreeList {
             } else {
                 TreeListOperationAddNodeById operation = new TreeListOperationAddNodeById(id);
                 NodesIterator.DoOperation(operation);
-                nodes = operation.Nodes;
+                nodes = (ArrayList)operation.Nodes;
             }
             // When the node has clones and several nodes share the id, only the given node is
             // removed; the data row and the ids of the other nodes are left untouched.

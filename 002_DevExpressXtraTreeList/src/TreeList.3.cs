@@ -14,7 +14,6 @@ using DevExpress.Utils;
 using DevExpress.Utils.Menu;
 using DevExpress.Utils.Serializing;
 using DevExpress.XtraEditors;
-using DevExpress.XtraEditors.Behaviour;
 using DevExpress.XtraEditors.Container;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Drawing;
@@ -22,19 +21,12 @@ using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraTreeList.Accessibility;
 using DevExpress.XtraTreeList.Columns;
-using DevExpress.XtraTreeList.Customization;
 using DevExpress.XtraTreeList.Data;
-using DevExpress.XtraTreeList.DragDrop;
-using DevExpress.XtraTreeList.Editors;
-using DevExpress.XtraTreeList.Handlers;
-using DevExpress.XtraTreeList.Helpers;
 using DevExpress.XtraTreeList.Localization;
 using DevExpress.XtraTreeList.Menu;
 using DevExpress.XtraTreeList.Nodes;
 using DevExpress.XtraTreeList.Nodes.Operations;
 using DevExpress.XtraTreeList.Printing;
-using DevExpress.XtraTreeList.ToolTip;
-using DevExpress.XtraTreeList.View;
 using DevExpress.XtraTreeList.ViewInfo;
 
 namespace DevExpress.XtraTreeList {	

@@ -634,7 +634,7 @@ namespace DevExpress.XtraTreeList {
 		protected virtual void RemoveNodeChildren(TreeListNode deletedNode, bool deleteChildren) {
 			TreeListOperation op = null;
 			if(deleteChildren) {
-				op = new TreeListOperationDeleteNodes(this);
+				op = new TreeListOperationDeleteNodes(deletedNode, this);
 				// Deleting children takes the whole subtree off the count, while promoting the
 				// children to root removes only this node.
 				allNodesCount -= CalcNodesCountWithParent(deletedNode);
@@ -697,7 +697,7 @@ namespace DevExpress.XtraTreeList {
 		}
 		public virtual TreeListNode FindNodeByFieldValue(string fieldName, object cellValue) {
 			if(!Data.IsValidColumnName(fieldName)) return null;
-			TreeListOperationFindNodeByFieldValue op = new TreeListOperationFindNodeByFieldValue(cellValue, fieldName);
+			TreeListOperationFindNodeByFieldVal op = new TreeListOperationFindNodeByFieldVal(cellValue, fieldName);
 			nodesIterator.DoOperation(op);
 			return op.Node;
 		}

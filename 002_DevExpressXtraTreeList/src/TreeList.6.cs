@@ -10,40 +10,32 @@ namespace DevExpress.XtraTreeList {
 #if DXPORTABLE
 	using DevExpress.Printing.Exports;
 #else
-	using DevExpress.XtraExport;
-	using DevExpress.Printing.Exports;
 #endif
 	using DevExpress.XtraTreeList.Columns;
 	using DevExpress.XtraTreeList.Nodes;
 	using DevExpress.XtraTreeList.Dragging;
 	using DevExpress.XtraTreeList.ViewInfo;
-	using DevExpress.XtraTreeList.Drawing;
 	using DevExpress.XtraTreeList.Nodes.Operations;
 	using DevExpress.XtraEditors.Repository;
 	using DevExpress.LookAndFeel;
-	using DevExpress.Utils.Design;
 	using DevExpress.XtraTreeList.Handler;
-	using DevExpress.XtraTreeList.Operations;
 	using DevExpress.Utils.Serializing;
 	using DevExpress.XtraPrinting;
 	using DevExpress.Utils.Drawing;
 	using DevExpress.Utils.About;
+	using DevExpress.Utils.Menu;
 	using DevExpress.XtraEditors;
 	using DevExpress.XtraEditors.Container;
 	using DevExpress.XtraTreeList.Localization;
 	using DevExpress.XtraTreeList.Accessibility;
 	using DevExpress.Utils.Controls;
-	using DevExpress.Utils.Base;
-	using DevExpress.Utils.Text;
 	using DevExpress.XtraEditors.ViewInfo;
 	using DevExpress.Utils.Serializing.Helpers;
-	using DevExpress.XtraEditors.Mask;
 	using System.Threading;
 #if !SL
 	using DevExpress.XtraTreeList.Printing;
 #if !DXPORTABLE
 	using System.Drawing.Printing;
-	using DevExpress.XtraPrinting.Export.Web;
 	#endif
 #else
 	using DevExpress.Xpf.Printing;

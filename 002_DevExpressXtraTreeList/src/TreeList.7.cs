@@ -13,14 +13,12 @@ using DevExpress.XtraEditors.ViewInfo;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraTreeList.Columns;
 using DevExpress.XtraTreeList.Data;
-using DevExpress.XtraTreeList.Drawing;
 
 using DevExpress.XtraTreeList.Handler;
 using DevExpress.XtraTreeList.Localization;
 using DevExpress.XtraTreeList.Nodes;
 using DevExpress.XtraTreeList.Nodes.Operations;
 using DevExpress.XtraTreeList.Printing;
-using DevExpress.XtraTreeList.ToolTips;
 using DevExpress.XtraTreeList.ViewInfo;
 using System.Collections.Generic;
 using DevExpress.XtraEditors.Drawing;

@@ -791,12 +791,12 @@ namespace DevExpress.XtraTreeList
         [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), Obsolete("You must use the OptionsView property instead")]
         public ViewOptionsFlags ViewOptions
         {
-            // This obsolete flags property always reads as None. Writes are honored only during
-            // loading, to convert old serialized settings into OptionsView.
-            get { return ViewOptionsFlags.None; }
+            // The old flags read and write OptionsView, so callers that still set them at run
+            // time change what is drawn.
+            get { return ViewOptionsCore; }
             set
             {
-                if (IsLoading) OptionsView.ConvertFromFlags(value);
+                OptionsView.ConvertFromFlags(value);
             }
         }
 
@@ -825,10 +825,10 @@ namespace DevExpress.XtraTreeList
         [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), Obsolete("You must use the OptionsSelection property instead")]
         public SelectionOptionsFlags SelectionOptions
         {
-            get { return SelectionOptionsFlags.None; }
+            get { return SelectionOptionsCore; }
             set
             {
-                if (IsLoading) OptionsSelection.ConvertFromFlags(value);
+                OptionsSelection.ConvertFromFlags(value);
             }
         }
 
@@ -855,16 +855,14 @@ namespace DevExpress.XtraTreeList
         [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), Obsolete("You must use the OptionsBehavior property instead")]
         public BehaviorOptionsFlags BehaviorOptions
         {
-            get { return BehaviorOptionsFlags.None; }
+            get { return BehaviorOptionsCore; }
             set
             {
                 // The old behavior flags also carried MultiSelect. That flag now lives in
-                // OptionsSelection, so it is split out here while loading.
-                if (IsLoading)
-                {
-                    OptionsBehavior.ConvertFromFlags(value);
-                    OptionsSelection.SetMultiSelect((value & BehaviorOptionsFlags.MultiSelect) != 0);
-                }
+                // OptionsSelection, so it is split out here.
+                OptionsBehavior.ConvertFromFlags(value);
+                OptionsSelection.SetMultiSelect((value & BehaviorOptionsFlags.MultiSelect) != 0);
+                oldBehaviorFlags = value;
             }
         }
 
@@ -891,12 +889,10 @@ namespace DevExpress.XtraTreeList
         [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), Obsolete("You must use the OptionsPrint property instead")]
         public PrintOptionsFlags PrintOptions
         {
-            get { return PrintOptionsFlags.None; }
+            get { return OptionsPrint.ConvertToFlags(); }
             set
             {
-                // Print flags are converted only while loading. At any other time the assignment
-                // is ignored.
-                if (IsLoading) OptionsPrint.ConvertFromFlags(value);
+                OptionsPrint.ConvertFromFlags(value);
             }
         }
 

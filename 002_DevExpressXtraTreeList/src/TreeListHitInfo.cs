@@ -159,6 +159,13 @@ namespace DevExpress.XtraTreeList {
 	class LineInfo {
 		public Rectangle Rect;
 		public AppearanceObject Appearance;
+		public System.Drawing.Brush Brush;
+		public LineInfo(Rectangle r, System.Drawing.Brush brush) {
+			Rect = r;
+			Brush = brush;
+		}
+		public LineInfo(int x, int y, int width, int height, System.Drawing.Brush brush) : this(new Rectangle(x, y, width, height), brush) {
+		}
 		public LineInfo(Rectangle r, AppearanceObject appearance) {
 			Rect = r;
 			Appearance = appearance;

@@ -44,6 +44,19 @@ namespace DevExpress.XtraTreeList {
 		private bool showFocusedFrame;
 		private bool enableAppearanceOddRow;
 		private bool enableAppearanceEvenRow;
+		private bool showTreeLines = true;
+		/// <summary>
+		/// Whether the dotted lines that join parent and child nodes are drawn.
+		/// </summary>
+		[XtraSerializableProperty, DefaultValue(true)]
+		public virtual bool ShowTreeLines {
+			get { return showTreeLines; }
+			set {
+				if(ShowTreeLines == value) return;
+				this.showTreeLines = value;
+				BooleanChanged("ShowTreeLines", ShowTreeLines);
+			}
+		}
 		public TreeListOptionsView() {
 			// These initial values must match the DefaultValue attributes on the properties, or
 			// serialization will treat a default as changed and write it out.

@@ -57,13 +57,13 @@ namespace JetBrains.MelbeTra.FrameworkInfo
     #region Serialization
 
     //========================================================================
-    public void LoadAssembly(string assemblyFilePath, string[] referencedFilePaths)
+    public bool LoadAssembly(string assemblyFilePath, string[] referencedFilePaths)
     {
       using(MetadataLoader loader = new MetadataLoader(referencedFilePaths))
       {
         IMetadataAssembly assembly = loader.LoadFrom(assemblyFilePath, false);
         if(assembly == null)
-          return;
+          return false;
         
         foreach(IMetadataTypeInfo t in assembly.GetTypes())
         {
@@ -74,6 +74,7 @@ namespace JetBrains.MelbeTra.FrameworkInfo
           info.Load(t);
         }
       }
+      return true;
     }
 
     //========================================================================

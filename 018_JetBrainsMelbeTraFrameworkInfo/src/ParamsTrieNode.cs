@@ -1,5 +1,4 @@
 using System;
-using JetBrains.MelbeTra.Metadata.Loader;
 using JetBrains.MelbeTra.Metadata.Reader.API;
 using JetBrains.MelbeTra.Util;
 using System.Collections;

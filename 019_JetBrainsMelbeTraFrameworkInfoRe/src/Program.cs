@@ -44,9 +44,12 @@ namespace JetBrains.MelbeTra.FrameworkInfoReader
                     {
                         Console.Out.Write("{0}...", file);
                         // All system folders are passed so references can be looked up across
-                        // every folder of this version.
-                        info.LoadAssembly(file, paths);
-                        Console.Out.WriteLine("Done");
+                        // every folder of this version. A file that can't be read is reported and
+                        // skipped.
+                        try {
+                        bool loaded = info.LoadAssembly(file, paths);
+                        Console.Out.WriteLine(loaded ? "Done" : "Skipped: no assembly in it");
+                        } catch (Exception e) { Console.Out.WriteLine("Failed: {0}", e.Message); }
                     }                 
             }
             

@@ -37,7 +37,7 @@ public abstract class BaseTestWithSingleProject : BaseTestWithProject
     DoTestSolution("test", fileSet);
   }
 
-  protected void DoTestSolution(string solutionFilePath, string[] fileSet)
+  protected void DoTestSolution(string solutionFilePath, params string[] fileSet)
   {
     DoTestSolution(solutionFilePath, fileSet, new string[0]);
   }

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
+using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
 using JetBrains.UI.Interop;
 
@@ -53,6 +54,28 @@ namespace JetBrains.MelbeTra.UI
       DialogResult result = MessageBox.Show(text, caption, buttons, icon);
       Win32Declarations.SetFocus(hwnd);
       return result;
+    }
+
+    /// <summary>
+    /// Shows the form modally over owner; while it is open, actions queued on the Invocator for
+    /// the windows below it wait.
+    /// </summary>
+    public static DialogResult ShowDialog(Form form)
+    {
+      return ShowDialog(form, null);
+    }
+
+    public static DialogResult ShowDialog(Form form, IWin32Window owner)
+    {
+      Invocator.AddToModalityState(form);
+      try
+      {
+        return owner == null ? form.ShowDialog() : form.ShowDialog(owner);
+      }
+      finally
+      {
+        Invocator.RemoveFromModalityState(form);
+      }
     }
 
     /// <summary>

@@ -41,4 +41,10 @@ namespace JetBrains.MelbeTra.Util
     [AttributeUsage(AttributeTargets.Method | AttributeTargets.Property | AttributeTargets.Field |
         AttributeTargets.Parameter | AttributeTargets.Delegate)]
     public class NotNullAttribute : Attribute { }
+
+    /// <summary>
+    /// Indicates that the marked method or accessor changes no state, so its result may be used or dropped freely.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Method | AttributeTargets.Property)]
+    public class PureAttribute : Attribute { }
 }

@@ -9,7 +9,7 @@ namespace JetBrains.MelbeTra.Util
 	/// Wraps the Win32 console so diagnostic text reaches a console window even when the host
 	/// process started without one.
 	/// </summary>
-	internal class Console
+	internal class ConsoleHelper
 	{
 		private const string KERNEL32 = "kernel32.dll";
 		private const uint ENABLE_PROCESSED_INPUT		= 0x0001;
@@ -68,8 +68,15 @@ namespace JetBrains.MelbeTra.Util
 		/// Runs once before first use. A console is allocated only when the process has none, so an
 		/// existing console keeps its own title.
 		/// </summary>
-		static Console()
+		static ConsoleHelper()
 		{
+			// Off Windows there is no kernel32: the process's own standard streams do the work.
+			if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+			{
+				stdOutWriter = System.Console.Out;
+				stdErrWriter = System.Console.Error;
+				return;
+			}
 			// Check whether the app had a console
 			hConsoleWindow = GetConsoleWindow();
 			if (hConsoleWindow==0)
@@ -84,10 +91,10 @@ namespace JetBrains.MelbeTra.Util
 			SetConsoleMode( GetStdHandle(STD_ERROR_HANDLE), (ENABLE_PROCESSED_OUTPUT | ENABLE_WRAP_AT_EOL_OUTPUT) );
 
 			// create std.out console
-			stdOutWriter = System.IO.TextWriter.Synchronized(new Console.ConsoleTextWriter(GetStdHandle(STD_OUTPUT_HANDLE)));
+			stdOutWriter = System.IO.TextWriter.Synchronized(new ConsoleHelper.ConsoleTextWriter(GetStdHandle(STD_OUTPUT_HANDLE)));
 			// Both writers are wrapped with TextWriter.Synchronized, so calls from several threads
 			// are serialized per writer.
-			stdErrWriter = System.IO.TextWriter.Synchronized(new Console.ConsoleTextWriter(GetStdHandle(STD_ERROR_HANDLE)));
+			stdErrWriter = System.IO.TextWriter.Synchronized(new ConsoleHelper.ConsoleTextWriter(GetStdHandle(STD_ERROR_HANDLE)));
 		}
 
 
@@ -171,8 +178,8 @@ namespace JetBrains.MelbeTra.Util
 		/// </summary>
 		public static void Main()
 		{
-			Console.WriteLine("Hello, world");
-			Console.WriteLine("Test");
+			ConsoleHelper.WriteLine("Hello, world");
+			ConsoleHelper.WriteLine("Test");
 
 			while (true) ;
 		}

@@ -61,6 +61,30 @@ namespace JetBrains.MelbeTra.Util
       return hashTable[key];
     }
 
+    /// <summary>
+    /// The typed form of IUserDataHolder shares the one table with the untyped calls.
+    /// </summary>
+    public virtual void PutData<T>(Key<T> key, T val) where T : class
+    {
+      if (val == null && hashTable == null)
+        return;
+      if (hashTable == null)
+        hashTable = new Hashtable(4);
+      if (val != null)
+        hashTable[key] = val;
+      else
+      {
+        hashTable.Remove(key);
+        if (hashTable.Count == 0)
+          hashTable = null;
+      }
+    }
+
+    public virtual T GetData<T>(Key<T> key) where T : class
+    {
+      return hashTable == null ? null : (T) hashTable[key];
+    }
+
     private Hashtable hashTable = null;
   }
 }

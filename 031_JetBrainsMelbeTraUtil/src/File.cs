@@ -14,10 +14,17 @@ namespace JetBrains.MelbeTra.Util
     bool Accept(object o);
   }
 
+  /// <summary>
+  /// Lower is more important (see Logger.LogMessage): ERROR is kept at every setting, MAX only when
+  /// the level is set to MAX. INFO is the same as NORMAL.
+  /// </summary>
   public enum LoggingLevel
   {
     NORMAL,
-    VERBOSE
+    VERBOSE,
+    MAX,
+    ERROR = -1,
+    INFO = NORMAL
   }
   public interface ILogEventListener
   {

@@ -1,4 +1,3 @@
-using JetBrains.Util;
 using System;
 using System.Threading;
 using System.Runtime.InteropServices;

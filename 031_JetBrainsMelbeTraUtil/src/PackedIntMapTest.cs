@@ -55,10 +55,10 @@ namespace JetBrains.MelbeTra.Util
         CheckConsistency(checkMap, map);
       }
 
-      Console.WriteLine("Before Compact():");
+      ConsoleHelper.WriteLine("Before Compact():");
       map.DumpStatistics();
       map.Compact();
-      Console.WriteLine("After Compact():");
+      ConsoleHelper.WriteLine("After Compact():");
       map.DumpStatistics();
     }
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using JetBrains.Util;
 
 namespace JetBrains.MelbeTra.Util
 {
@@ -29,6 +28,24 @@ namespace JetBrains.MelbeTra.Util
         return StringComparer.InvariantCultureIgnoreCase.Compare(xName, yName);
       }
     }
+    /// <summary>
+    /// The untyped form: a new sorted list, in the same order as the typed one.
+    /// </summary>
+    public static ArrayList SortStrings(ICollection strings)
+    {
+      ArrayList result = new ArrayList(strings);
+      result.Sort(StringComparer.InvariantCulture);
+      return result;
+    }
+
+    /// <summary>
+    /// An array is both an ICollection and an ICollection&lt;string&gt;; it takes the untyped form.
+    /// </summary>
+    public static ArrayList SortStrings(string[] strings)
+    {
+      return SortStrings((ICollection) strings);
+    }
+
     public static ICollection<string> SortStrings(ICollection<string> strings)
     {
       List<string> result = new List<string>(strings);

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Xml;
 using NUnit.Framework;
+using JetBrains.MelbeTra.Util.Test;
 
 namespace JetBrains.MelbeTra.Util
 {

@@ -44,6 +44,21 @@ namespace JetBrains.MelbeTra.Util
         return element;
       }
 
+      /// <summary>
+      /// The older form, naming the document the element is made in.
+      /// </summary>
+      public static XmlElement CreateElement(XmlDocument document, XmlNode parent, string tagName)
+      {
+        XmlElement element = document.CreateElement(tagName, null);
+        parent.AppendChild(element);
+        return element;
+      }
+
+      public static XmlElement CreateLeafElementWithValue(XmlDocument document, XmlElement parent, string tagName, string value)
+      {
+        return CreateLeafElementWithValue(parent, tagName, value);
+      }
+
       private static bool CanSaveAsInnerText(string value)
       {
         if (value.Trim() != value) return false; // leading/trailing whitespace will be lost

@@ -9,6 +9,7 @@ using Microsoft.Win32;
 using Microsoft.Office.Core;
 using EnvDTE;
 using System.Runtime.InteropServices;
+using Process = System.Diagnostics.Process;
 
 public class Registrar
 {

@@ -16,6 +16,14 @@ namespace DevExpress.XtraTreeList.Columns {
 		FixedWidth = 1 << 4,
 		CanFocused = 1 << 5,
 		ShowInCustomizationForm = 1 << 6,
-		CanMovedToCustomizationForm = 1 << 7
+		CanMovedToCustomizationForm = 1 << 7,
+		// Names the callers' designer code uses besides the ones above.
+		CanFiltered = 1 << 8,
+		CanFilter = CanFiltered,
+		CanFocus = CanFocused,
+		CanMove = CanMoved,
+		NonEditable = 1 << 9,
+		Editable = 1 << 11,
+		NoSortOnHeaderClick = 1 << 10
 	}
 }

@@ -58,6 +58,16 @@ namespace DevExpress.XtraTreeList.Columns {
 			List.Add(col);
 			return col;
 		}
+		/// <summary>A column for a field, visible at the end.</summary>
+		public TreeListColumn AddField(string fieldName) {
+			TreeListColumn col = Add(fieldName);
+			col.VisibleIndex = treeList == null ? 0 : treeList.VisibleColumnCount;
+			return col;
+		}
+		public TreeListColumn ColumnByName(string name) {
+			foreach(TreeListColumn col in this) if(col.Name == name) return col;
+			return null;
+		}
 		public TreeListColumn Add() {
 			return Add(string.Empty);
 		}

@@ -5,16 +5,16 @@ using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Handler;
 using DevExpress.Utils;
 using DevExpress.Utils.Drawing;
-using DevExpress.Utils.Paint;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
-using DevExpress.Skins;
 using DevExpress.XtraTreeList.ViewInfo;
 using DevExpress.XtraTreeList.Localization;
 
 namespace DevExpress.XtraTreeList.Columns {
 	[ToolboxItem(false)]
 	public class TreeListCustomizationForm : System.Windows.Forms.Form {
+		/// <summary>No location: the form opens at the bottom right of the tree list's parent.</summary>
+		public static readonly Point DefaultFormLocation = new Point(-1, -1);
 		TreeList treeList;
 		TreeListCustomizationListBox listBox; 
 		TreeListColumn pressedColumn;

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using DevExpress.Utils;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraTreeList.Columns;
-using DevExpress.XtraTreeList.Drawing;
 using DevExpress.XtraTreeList.Localization;
 using DevExpress.XtraTreeList.Nodes;
 using DevExpress.XtraTreeList.ViewInfo;

@@ -6,9 +6,7 @@ using DevExpress.Utils.Drawing;
 using DevExpress.XtraTreeList.Nodes;
 using DevExpress.XtraTreeList.Handler;
 using DevExpress.Utils;
-using DevExpress.XtraTreeList.Drawing;
 using DevExpress.XtraTreeList.Data;
-using DevExpress.XtraTreeList.Internal;
 using System.Windows.Forms;
 
 namespace DevExpress.XtraTreeList.ViewInfo {

@@ -76,6 +76,8 @@ namespace DevExpress.XtraTreeList.ViewInfo {
 			get { return editorViewInfo; }
 			set { editorViewInfo = value; }
 		}
+		/// <summary>The appearance the cell is painted with.</summary>
+		public AppearanceObject PaintAppearance = new AppearanceObject();
 		public ColumnInfo ColumnInfo { get { return columnInfo; } }
 		public RowInfo RowInfo { get { return rowInfo; } }
 		public static int CellTextIndent { get { return 1; } }

@@ -39,6 +39,7 @@ namespace DevExpress.XtraTreeList.ViewInfo {
 		/// <summary>
 		/// Rows alternate between the two styles by parity; true selects the even style.
 		/// </summary>
+		public int GroupFooterHeight { get { return groupFooterHeight; } }
 		public ViewStyle GetOddEvenRowStyle(bool even) {
 			return even ? this.EvenRowStyle : this.OddRowStyle;
 		}

@@ -20,6 +20,9 @@ namespace DevExpress.XtraTreeList.ViewInfo {
 		public Point StateImageLocation, SelectImageLocation;
 		public IndentInfo IndentInfo;
 		public RowFooterInfo LastFooter;
+		public IndicatorObjectInfoArgs IndicatorInfo = new IndicatorObjectInfoArgs();
+		/// <summary>The area of the cells, right of the indent and the node images.</summary>
+		public Rectangle DataBounds { get { return DataRect; } }
 		public RowInfo() {
 			Cells = new ArrayList();
 			Lines = new ArrayList();

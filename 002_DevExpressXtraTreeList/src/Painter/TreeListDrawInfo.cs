@@ -1,6 +1,5 @@
 using DevExpress.XtraTreeList.ViewInfo;
 using System.Drawing;
-using DevExpress.Utils.Paint;
 using DevExpress.Utils.Drawing;
 using DevExpress.Utils;
 namespace DevExpress.XtraTreeList.Painter {

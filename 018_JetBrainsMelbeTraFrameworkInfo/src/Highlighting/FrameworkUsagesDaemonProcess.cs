@@ -183,7 +183,7 @@ namespace JetBrains.MelbeTra.FrameworkInfo.Highlighting
           bool isArray = parameter.IsParameterArray;
           // Parameters are encoded the way ParamsTrieNode stores them, so that overloads can be
           // told apart.
-          parameters[i] = ParamsTrieNode.GetParamType(isOut, isRef, isArray, GetTypeString(parameter.Type));
+          parameters[i] = ParamsTrieNode.GetParamType(isRef, isOut, isArray, GetTypeString(parameter.Type));
         }
         return parameters;
       }

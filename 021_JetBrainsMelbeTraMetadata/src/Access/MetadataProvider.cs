@@ -91,7 +91,13 @@ namespace JetBrains.MelbeTra.Metadata.Access
 		private static void ReleaseComObject (object comObject)
 		{
 			// Drops every runtime-callable-wrapper reference at once, so the COM object is
-			// released at this point and not left for finalization.
+			// released at this point and not left for finalization. The managed dispenser of
+			// stubs/CorMetaData is no COM object: disposing frees it.
+			if (!Marshal.IsComObject (comObject))
+			{
+				(comObject as IDisposable)?.Dispose ();
+				return;
+			}
 			while (Marshal.ReleaseComObject (comObject) > 0)
 				;
 		}

@@ -1,6 +1,5 @@
 using System;
 
-using JetBrains.Application;
 using JetBrains.MelbeTra.Component;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Shell;

@@ -102,10 +102,10 @@ namespace JetBrains.MelbeTra.Lexing
                         // identifier text.
                         hash = (ushort) ((hash << 1) + System.Convert.ToUInt16(c));
                     }    
-                    // A non-ASCII character right after the ASCII part may continue the
-                    // identifier, so the whole token goes to the table scanner, which starts from
-                    // the unchanged BufferIndex.
-                    if (i < eofpos && c > 127) {
+                    // A non-ASCII character or a unicode escape right after the ASCII part may
+                    // continue the identifier, so the whole token goes to the table scanner, which
+                    // starts from the unchanged BufferIndex.
+                    if (i < eofpos && (c > 127 || c == '\\')) {
                         base.locateToken();
                         return;
                     }

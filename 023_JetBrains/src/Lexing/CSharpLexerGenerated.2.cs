@@ -525,6 +525,8 @@ namespace JetBrains.MelbeTra.Lexing
                                 case 89:
                                     { return currTokenType = makeToken(156); }
 
+							// Unterminated string, verbatim string and character literals.
+							case 90: currTokenType = makeToken(11); return currTokenType;
 							case 91: currTokenType = makeToken(2);yybegin(0);return currTokenType;
 							case 92: currTokenType = makeToken(135); return currTokenType;
 							case 93: currTokenType = makeToken(6); return currTokenType;
@@ -543,12 +545,14 @@ namespace JetBrains.MelbeTra.Lexing
 							case 106: return currTokenType = makeToken(149);
 							case 107: return currTokenType = makeToken(159);
 
+							case 108: currTokenType = makeToken(11); return currTokenType;
 							case 109: currTokenType = makeToken(135); return currTokenType;
 							case 110: currTokenType = makeToken(6); return currTokenType;
 							case 111: currTokenType = makeToken(135); return currTokenType;
 							case 112: currTokenType = makeToken(8); return currTokenType;
 							case 113: return currTokenType = makeToken(149);
 							case 114: return currTokenType = makeToken(159);
+							case 115: currTokenType = makeToken(10); return currTokenType;
 							case 116: currTokenType = makeToken(135); return currTokenType;
 							case 117: currTokenType = makeToken(6); return currTokenType;
 							case 118: return currTokenType = makeToken(149);
@@ -586,11 +590,5 @@ namespace JetBrains.MelbeTra.Lexing
             }
         }
 
-		static string[]yy_error_string;
-		static int[]yy_acpt;
-	    static int[]yy_cmap;
-		static int[]yy_rmap;
-		static int[,]yy_nxt;
-	    static int[] yy_state_dtrans;
 	}
 }

@@ -60,7 +60,7 @@ namespace MelbeTra
 
 			IDeclaration[] declarations = myNamespace.GetDeclarations();
 
-			IReference[] references = consumer.GetResults();
+			IReference[] references = (IReference[]) consumer.GetResults(typeof (IReference));
 
 			foreach (IReference reference in references)
 			{

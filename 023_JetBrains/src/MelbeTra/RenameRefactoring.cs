@@ -309,7 +309,7 @@ namespace MelbeTra
 
 			finder.Task.Invoke( pi );
 
-			IReference[] references = consumer.GetResults();
+			IReference[] references = (IReference[]) consumer.GetResults(typeof (IReference));
 
 			foreach (IReference reference in references)
 			{

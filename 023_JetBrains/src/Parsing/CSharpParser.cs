@@ -4,7 +4,6 @@ using System.Diagnostics;
 using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Impl.Tree;
-using JetBrains.Util;
 
 
 #pragma warning disable 108
@@ -125,7 +124,7 @@ namespace JetBrains.MelbeTra.Parsing
     {
       try
       {
-        CompositeElement dummyHolder = Factory.createCompositeElement( CSharpElementType.CLASS_BODY );
+        CompositeElement dummyHolder = Factory.createCompositeElement( ElementType.CLASS_BODY );
         parseClassMemberDeclarationAux( dummyHolder );
         return PrepareElement( dummyHolder );
       }
@@ -138,7 +137,7 @@ namespace JetBrains.MelbeTra.Parsing
     {
       try
       {
-        CompositeElement dummyHolder = Factory.createCompositeElement( CSharpElementType.BLOCK );
+        CompositeElement dummyHolder = Factory.createCompositeElement( ElementType.BLOCK );
         parseStatementAux( dummyHolder );
         return PrepareElement( dummyHolder ) as IStatementNode;
       }
@@ -243,7 +242,7 @@ namespace JetBrains.MelbeTra.Parsing
         {
           switch( (short) myLexer.TokenType )
           {
-          case CSharpTokenType.LPAREN:
+          case CSharpTokenType.LPARENTH:
             {
               CompositeElement oldResult = result;
               result = new InvocationExpression();
@@ -324,7 +323,7 @@ namespace JetBrains.MelbeTra.Parsing
         switch( myLexer.TokenType )
         {
         case CSharpTokenType.ARROW:
-        case CSharpTokenType.LPAREN:
+        case CSharpTokenType.LPARENTH:
         case CSharpTokenType.LBRACKET:
         case CSharpTokenType.DOT:
         case CSharpTokenType.PLUSPLUS:
@@ -377,7 +376,7 @@ namespace JetBrains.MelbeTra.Parsing
             result = (CompositeElement) parseReferenceExpression();
             break;
 
-          case CSharpTokenType.LPAREN:
+          case CSharpTokenType.LPARENTH:
             result = (CompositeElement) parseParenthesizedExpression();
             break;
 
@@ -401,9 +400,9 @@ namespace JetBrains.MelbeTra.Parsing
                 result = (CompositeElement) e.ParsingResult;
               else
               {
-                result = (CompositeElement) Factory.createCompositeElement(CSharpElementType.NEW_EXPRESSION);
+                result = (CompositeElement) Factory.createCompositeElement(ElementType.OBJECT_CREATION_EXPRESSION);
                 if (e.ParsingResult is ErrorElement)
-                  for(TreeElement child = ((ErrorElement)e.ParsingResult).FirstChild; child != null; child = child.nextSibling)
+                  for(TreeElement child = ((ErrorElement)e.ParsingResult).firstChild; child != null; child = child.nextSibling)
                     result.AppendNewChild (child);
                 else
                 {
@@ -416,7 +415,7 @@ namespace JetBrains.MelbeTra.Parsing
             }
             break;
           // literal
-          case CSharpTokenType.REAL_LITERAL:
+          case CSharpTokenType.FLOAT_LITERAL:
           case CSharpTokenType.INTEGER_LITERAL:
           case CSharpTokenType.STRING_LITERAL:
           case CSharpTokenType.CHARACTER_LITERAL:
@@ -584,7 +583,7 @@ namespace JetBrains.MelbeTra.Parsing
     public override void parseAttributeArguments( CompositeElement result )
     {
       TreeElement child = null;
-      if( myLexer.TokenType != CSharpTokenType.RPAREN )
+      if( myLexer.TokenType != CSharpTokenType.RPARENTH )
       {
         if( IsByNameArgument() )
         {
@@ -647,7 +646,7 @@ namespace JetBrains.MelbeTra.Parsing
                       LexingService.LookaheadToken( myLexer, i + 1 ) == CSharpTokenType.IDENTIFIER; i += 2 );
 
           bool isIndexer = false;
-          while(LexingService.LookaheadToken( myLexer, i ) == CSharpTokenType.MULT)
+          while(LexingService.LookaheadToken( myLexer, i ) == CSharpTokenType.ASTERISK)
           {
             isIndexer = true;
             i++;
@@ -672,11 +671,11 @@ namespace JetBrains.MelbeTra.Parsing
             case CSharpTokenType.QUEST:
             case CSharpTokenType.PLUS:
             case CSharpTokenType.MINUS:
-            case CSharpTokenType.MULT:
+            case CSharpTokenType.ASTERISK:
             case CSharpTokenType.DIV:
-            case CSharpTokenType.BIT_AND:
-            case CSharpTokenType.BIT_OR:
-            case CSharpTokenType.BIT_XOR:
+            case CSharpTokenType.AND:
+            case CSharpTokenType.OR:
+            case CSharpTokenType.XOR:
             case CSharpTokenType.PERC:
             case CSharpTokenType.EQEQ:
             case CSharpTokenType.LE:
@@ -688,7 +687,7 @@ namespace JetBrains.MelbeTra.Parsing
             case CSharpTokenType.GTGT:
             case CSharpTokenType.PLUSEQ:
             case CSharpTokenType.MINUSEQ:
-            case CSharpTokenType.MULTEQ:
+            case CSharpTokenType.ASTERISKEQ:
             case CSharpTokenType.DIVEQ:
             case CSharpTokenType.ANDEQ:
             case CSharpTokenType.OREQ:
@@ -703,9 +702,9 @@ namespace JetBrains.MelbeTra.Parsing
               // Type, name, then ++ or -- followed by ';' is read as an expression. Any other
               // following token is read as a declaration.
               return LexingService.LookaheadToken( myLexer, i + 2 ) != CSharpTokenType.SEMICOLON;
-            case CSharpTokenType.LPAREN:
+            case CSharpTokenType.LPARENTH:
               // "T f(" counts as a declaration only when another '(' follows straight after.
-              return LexingService.LookaheadToken( myLexer, i + 2 ) == CSharpTokenType.LPAREN;
+              return LexingService.LookaheadToken( myLexer, i + 2 ) == CSharpTokenType.LPARENTH;
             case CSharpTokenType.IDENTIFIER:
               {
                 // Three identifiers in a row count as a declaration unless the third is followed
@@ -774,7 +773,7 @@ namespace JetBrains.MelbeTra.Parsing
         CompositeElement result = null;
         try
         {
-          result = Factory.createCompositeElement( CSharpElementType.FOR_INITIALIZER );
+          result = Factory.createCompositeElement( ElementType.FOR_INITIALIZER );
           result.AppendNewChild( parseMultipleLocalVariableDeclaration() );
         }
         catch( SyntaxError se )
@@ -853,7 +852,7 @@ namespace JetBrains.MelbeTra.Parsing
            i += 2 ) {}
 
       // Pointer stars make the contents a type, so any ')' or '[' that follows means a cast.
-      while (LexingService.LookaheadToken( myLexer, i ) == CSharpTokenType.MULT)
+      while (LexingService.LookaheadToken( myLexer, i ) == CSharpTokenType.ASTERISK)
       {
         isEverythingComposedOfQualifiedIdent = false;
         i++;
@@ -861,7 +860,7 @@ namespace JetBrains.MelbeTra.Parsing
 
       switch ((short) LexingService.LookaheadToken( myLexer, i ))
       {
-      case CSharpTokenType.RPAREN:
+      case CSharpTokenType.RPARENTH:
         {
           if (!isEverythingComposedOfQualifiedIdent)
             return true;
@@ -875,12 +874,12 @@ namespace JetBrains.MelbeTra.Parsing
           switch (nextTokenType)
           {
           case CSharpTokenType.IDENTIFIER:
-          case CSharpTokenType.LPAREN:
+          case CSharpTokenType.LPARENTH:
           case CSharpTokenType.INTEGER_LITERAL:
-          case CSharpTokenType.REAL_LITERAL:
+          case CSharpTokenType.FLOAT_LITERAL:
           case CSharpTokenType.STRING_LITERAL:
           case CSharpTokenType.CHARACTER_LITERAL:
-          case CSharpTokenType.EXCLAM:
+          case CSharpTokenType.EXCL:
           case CSharpTokenType.TILDE:
             return true;
           }
@@ -922,9 +921,9 @@ namespace JetBrains.MelbeTra.Parsing
 
       try
       {
-        result = Factory.createCompositeElement( CSharpElementType.ARGUMENT_LIST );
+        result = Factory.createCompositeElement( ElementType.ARGUMENT_LIST );
 
-        if( myLexer.TokenType != CSharpTokenType.RPAREN &&
+        if( myLexer.TokenType != CSharpTokenType.RPARENTH &&
             myLexer.TokenType != CSharpTokenType.RBRACKET )
         {
           // A missing argument before or between commas becomes an error element plus a
@@ -947,7 +946,7 @@ namespace JetBrains.MelbeTra.Parsing
           result.AppendNewChild( child );
 
           if (myLexer.TokenType == CSharpTokenType.COMMA || 
-            myLexer.TokenType == CSharpTokenType.RPAREN || 
+            myLexer.TokenType == CSharpTokenType.RPARENTH || 
             myLexer.TokenType == CSharpTokenType.RBRACKET) 
           {
             result.AppendNewChild (parseErrorElement());
@@ -981,7 +980,7 @@ namespace JetBrains.MelbeTra.Parsing
 
       try
       {
-        result = Factory.createCompositeElement( CSharpElementType.ARRAY_INITIALIZER );
+        result = Factory.createCompositeElement( ElementType.ARRAY_INITIALIZER );
 
         child = match( CSharpTokenType.LBRACE );
         result.AppendNewChild( child );
@@ -1029,7 +1028,7 @@ namespace JetBrains.MelbeTra.Parsing
 
       try
       {
-        result = Factory.createCompositeElement( CSharpElementType.ATTRIBUTE_LIST );
+        result = Factory.createCompositeElement( ElementType.ATTRIBUTE_LIST );
 
         child = parseAttribute( id );
 
@@ -1114,7 +1113,7 @@ namespace JetBrains.MelbeTra.Parsing
       while (LexingService.LookaheadToken( myLexer, 1 ) == CSharpTokenType.IDENTIFIER && 
         LexingService.LookaheadToken( myLexer, 2 ) == CSharpTokenType.DOT)        
         cology = parseReferenceNameInternal(cology);
-      CompositeElement parent = Factory.createCompositeElement (CSharpElementType.OWNER_QUALIFIER);
+      CompositeElement parent = Factory.createCompositeElement (ElementType.OWNER_QUALIFICATION);
       parent.AppendNewChild (cology);
       cology = match(CSharpTokenType.DOT);
       parent.AppendNewChild (cology);
@@ -1127,7 +1126,7 @@ namespace JetBrains.MelbeTra.Parsing
       TreeElement child = null;
       try
       {
-        enumBody = Factory.createCompositeElement( CSharpElementType.ENUM_BODY );
+        enumBody = Factory.createCompositeElement( ElementType.ENUM_BODY );
 
         child = match( CSharpTokenType.LBRACE );
         enumBody.AppendNewChild( child );
@@ -1235,7 +1234,7 @@ namespace JetBrains.MelbeTra.Parsing
     {
       switch( (short) myLexer.TokenType )
       {
-      case CSharpTokenType.MULT:
+      case CSharpTokenType.ASTERISK:
         return true;
       case CSharpTokenType.LBRACKET:
         switch( (short) LexingService.LookaheadToken( myLexer, 1 ) )
@@ -1379,7 +1378,7 @@ namespace JetBrains.MelbeTra.Parsing
       // Covers a stray ';' right before ')': an error element is added to the initializer and both
       // tokens are skipped into it.
       if (myLexer.TokenType == CSharpTokenType.SEMICOLON &&
-          LexingService.LookaheadToken( myLexer, 1 ) == CSharpTokenType.RPAREN)
+          LexingService.LookaheadToken( myLexer, 1 ) == CSharpTokenType.RPARENTH)
       {
         CompositeElement error = TreeElementFactory.createErrorElement(ParserResources.GetUnexpectedTokenMessage());
         ((CompositeElement)result).AppendNewChild (error);

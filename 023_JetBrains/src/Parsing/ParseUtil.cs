@@ -1,5 +1,4 @@
 using JetBrains.MelbeTra.Psi.Impl.Tree;
-using JetBrains.MelbeTra.Psi.Text;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Lexing;
 
@@ -73,7 +72,7 @@ namespace JetBrains.MelbeTra.Parsing
 			private bool InsertPreprocessorElements(ref CompositeElement parent, ref TreeElement at)
 			{
 				return myTokenCallback != null &&
-				       myTokenCallback(new Token(myLexer.TokenType, myLexer.TokenStart, myLexer.TokenEnd), myLexer.Buffer, myTokenText, ref parent, ref at);
+				       myTokenCallback(new Lexing.Token(myLexer.TokenType, myLexer.TokenStart, myLexer.TokenEnd), myLexer.Buffer, myTokenText, ref parent, ref at);
 			}
 
 			private void InsertMissingTokens(CompositeElement tree)

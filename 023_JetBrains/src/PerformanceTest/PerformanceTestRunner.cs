@@ -1,4 +1,3 @@
-using JetBrains.PerformanceTestsFramework;
 using System;
 using System.Xml;
 

@@ -1,11 +1,4 @@
-using JetBrains.MelbeTra.VSIP.Parsing.References;
-using JetBrains.MelbeTra.Psi.Impl.Reflection2;
-using JetBrains.MelbeTra.Psi.Modifiers;
-using JetBrains.MelbeTra.Psi.Parsing.References;
-using JetBrains.MelbeTra.Psi.Parsing;
-using JetBrains.MelbeTra.Psi.Tree;
-using TokenNodeType = Psi.Tree.CSharpTokenType;
-using ChildRole = Psi.Impl.Tree.ChildRole;
+using ChildRole = JetBrains.MelbeTra.Psi.Impl.Tree.ChildRole;
 namespace JetBrains.MelbeTra.Psi
 {
     /// <summary>

@@ -1,10 +1,3 @@
-using JetBrains.MelbeTra.VSIP.Parsing.References;
-using JetBrains.MelbeTra.Psi.Impl.Reflection2;
-using JetBrains.MelbeTra.Psi.Modifiers;
-using JetBrains.MelbeTra.Psi.Parsing.References;
-using JetBrains.MelbeTra.Psi.Parsing;
-using JetBrains.MelbeTra.Psi.Tree;
-using TokenNodeType = Psi.Tree.CSharpTokenType;
 namespace JetBrains.MelbeTra.Psi
 {
     /// <summary>

@@ -5,6 +5,9 @@ namespace JetBrains.MelbeTra.Psi
 	/// </summary>
 	public interface IInterfaceDeclaration : _IInterfaceDeclaration, IMemberOwnerDeclaration, _IMemberOwnerDeclaration, ITypeDeclaration, _ITypeDeclaration, ITypeMemberDeclaration, _ITypeMemberDeclaration, IModifiersOwnerDeclaration, _IModifiersOwnerDeclaration, IMetaInfoTargetDeclaration, _IMetaInfoTargetDeclaration, IDeclaration, _IDeclaration, IElement, IModifiersOwner
 	{
+	    void RemovePropertyDeclaration(IPropertyDeclaration param);
+	    void RemoveMethodDeclaration(IMethodDeclaration param);
+	    IMethodDeclaration AddMethodDeclarationBefore(IMethodDeclaration param, IMethodDeclaration anchor);
 		void AddSuperInterfaceBefore(IInterface @interface, IInterface anchor);
 		void AddSuperInterfaceAfter(IInterface @interface, IInterface anchor);
 		

@@ -120,6 +120,7 @@ namespace JetBrains.MelbeTra.Psi {
         ParameterKind[] ParameterKinds { get; }
     }
     public interface IModifiersListNode : _IModifiersListNode, ITreeNode {
+        ITokenNode[] Modifiers { get; }
         /// <summary>
         /// The modifier is named by its lexer token type, the same short value that
         /// ITokenNode.GetTokenType returns.
@@ -334,6 +335,7 @@ namespace JetBrains.MelbeTra.Psi {
         IType ElementType { get; }
     }
     public interface IPostfixOperatorExpression : _IPostfixOperatorExpression, IExpression {
+        IExpression Operand { get; }
         PostfixOperatorType PostfixOperatorType { get; }
     }
     public interface IPredefinedTypeReferenceNode : ITreeNode {
@@ -415,6 +417,8 @@ namespace JetBrains.MelbeTra.Psi {
         ITokenNode Dot { get; }
     }
     public interface IReferenceName : _IReferenceName, IElement {
+        IReferenceName Qualifier { get; }
+        IObjectCreationExpression ContainingCreationExpression { get; }
         IReference Reference { get; }
         string ShortName { get; }
         string QualifiedName { get; }
@@ -455,10 +459,14 @@ namespace JetBrains.MelbeTra.Psi {
     /// token.
     /// </summary>
     public interface ISignOperatorDeclarationNode : IOperatorDeclarationNode {
+        ITypeUsageNode TypeUsage { get; }
+        IFormalParameterListNode ParameterDeclarationsList { get; }
         new ITokenNode OperatorSign { get; }
         ITokenNode OperationSign { get; }
     }
     public interface ISpecificCatchClause : _ISpecificCatchClause, ICatchClause {
+        ICatchVariableDeclaration SetExceptionDeclaration(ICatchVariableDeclaration param);
+        ICatchVariableDeclaration ExceptionDeclaration { get; }
         void SetCaughtType(IType type);
     }
     public interface ISpecificCatchClauseNode : _ISpecificCatchClauseNode, ICatchClauseNode {
@@ -483,11 +491,20 @@ namespace JetBrains.MelbeTra.Psi {
         IField[] Fields { get; }
     }
     public interface IStructDeclaration : _IStructDeclaration, IMemberOwnerDeclaration, ITypeMemberDeclaration {
+        void RemovePropertyDeclaration(IPropertyDeclaration param);
+        void RemoveMethodDeclaration(IMethodDeclaration param);
+        void RemoveConstantDeclaration(IConstantDeclaration param);
+        IMethodDeclaration AddMethodDeclarationBefore(IMethodDeclaration param, IMethodDeclaration anchor);
+        IIndexerDeclaration AddIndexerDeclarationBefore(IIndexerDeclaration param, IIndexerDeclaration anchor);
+        IConstructorDeclaration AddConstructorDeclarationBefore(IConstructorDeclaration param, IConstructorDeclaration anchor);
+        IConstructorDeclaration AddConstructorDeclarationAfter(IConstructorDeclaration param, IConstructorDeclaration anchor);
+        IConstructorDeclaration[] ConstructorDeclarations { get; }
         void AddSuperInterfaceBefore(IInterface @interface, IInterface anchor);
         void AddSuperInterfaceAfter(IInterface @interface, IInterface anchor);
         void RemoveSuperInterface(IInterface @interface);        
     }
     public interface ISwitchLabelStatement : _ISwitchLabelStatement, IStatement {
+        IExpression ValueExpression { get; }
         bool IsDefault { get; }
         /// <summary>
         /// LabelValue holds the constant of a case label; check IsDefault first, since the default
@@ -621,6 +638,18 @@ namespace JetBrains.MelbeTra.Psi {
     /// </summary>
     public interface ITypeAndNamespaceHolder : _ITypeAndNamespaceHolder, IElement {
         ITypeAndNamespaceHolder ContainingTypeAndNamespaceHolder { get; }
+        IUsingDirective[] Imports { get; }
+        ITypeDeclaration[] TypeDeclarations { get; }
+        INamespaceDeclaration[] NamespaceDeclarations { get; }
+        IUsingDirective AddImportBefore(IUsingDirective param, IUsingDirective anchor);
+        IUsingDirective AddImportAfter(IUsingDirective param, IUsingDirective anchor);
+        void RemoveImport(IUsingDirective param);
+        ITypeDeclaration AddTypeDeclarationBefore(ITypeDeclaration param, ITypeDeclaration anchor);
+        ITypeDeclaration AddTypeDeclarationAfter(ITypeDeclaration param, ITypeDeclaration anchor);
+        void RemoveTypeDeclaration(ITypeDeclaration param);
+        INamespaceDeclaration AddNamespaceDeclarationBefore(INamespaceDeclaration param, INamespaceDeclaration anchor);
+        INamespaceDeclaration AddNamespaceDeclarationAfter(INamespaceDeclaration param, INamespaceDeclaration anchor);
+        void RemoveNamespaceDeclaration(INamespaceDeclaration param);
         
         ITopLevelDeclarationsRange GetAllDeclarationsRange();
         ITopLevelDeclarationsRange GetDeclarationsRange(TextRange textRange);
@@ -686,6 +715,7 @@ namespace JetBrains.MelbeTra.Psi {
         ITypeUsageNode SetTypeName(ITypeUsageNode param);
     }
     public interface IUnaryOperatorExpression : _IUnaryOperatorExpression, IExpression {
+        IExpression Operand { get; }
         UnaryOperatorType UnaryOperatorType { get; }
     }
     public interface IUncheckedExpression : IExpression {

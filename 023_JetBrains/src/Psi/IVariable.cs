@@ -1,8 +1,5 @@
 namespace JetBrains.MelbeTra.Psi {
   using System;
-  using JetBrains.Util;
-  using JetBrains.MelbeTra.Psi.Tree;
-  using JetBrains.MelbeTra.Psi.Services;
 
   /// <summary>
   /// Declared element that has a type and can be read, written, or both.

@@ -1,11 +1,5 @@
 namespace JetBrains.MelbeTra.Psi {
-  using JetBrains.Util;
-  using JetBrains.MelbeTra.Psi.Tree;
-  using JetBrains.MelbeTra.Psi.Services;
   using JetBrains.MelbeTra.Psi.Impl;
-  using JetBrains.MelbeTra.Psi.Source;
-  using JetBrains.MelbeTra.Psi.Impl.PsiManagerImpl;
-  using JetBrains.MelbeTra.Psi.Util;
 
   /// <summary>
   /// A while loop: Condition is tested before each run of Body.

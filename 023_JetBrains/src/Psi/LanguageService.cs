@@ -3,8 +3,6 @@ using System.Collections;
 using JetBrains.MelbeTra.ProjectModel;
 
 using JetBrains.MelbeTra.Psi.Impl;
-using JetBrains.MelbeTra.Psi.Lexing;
-using JetBrains.MelbeTra.Psi.Parsing;
 
 namespace JetBrains.MelbeTra.Psi
 {

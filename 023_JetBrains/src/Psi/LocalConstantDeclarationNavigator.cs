@@ -1,5 +1,3 @@
-using JetBrains.MelbeTra.Psi.Impl.XmlTreeNode;
-using JetBrains.MelbeTra.Psi.Common;
 
 namespace JetBrains.MelbeTra.Psi
 {

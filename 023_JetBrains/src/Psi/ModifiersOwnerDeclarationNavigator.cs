@@ -1,6 +1,4 @@
 using System.Collections;
-using JetBrains.MelbeTra.Psi.Impl.XmlTreeNode;
-using JetBrains.MelbeTra.Psi.Common;
 
 namespace JetBrains.MelbeTra.Psi
 {

@@ -1,7 +1,4 @@
 namespace JetBrains.MelbeTra.Psi {
-  using JetBrains.Util;
-  using JetBrains.MelbeTra.Psi.Tree;
-  using JetBrains.MelbeTra.Psi.Services;
 
   /// <summary>
   /// INVALID is the zero default, so an unset value never reads as an operator.

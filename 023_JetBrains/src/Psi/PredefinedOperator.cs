@@ -1,5 +1,4 @@
 using JetBrains.MelbeTra.Psi.Resolve;
-using JetBrains.MelbeTra.Psi.Tree;
 
 #pragma warning disable 660,661
 

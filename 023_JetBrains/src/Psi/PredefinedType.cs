@@ -3,13 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Resources;
 
-using JetBrains.MelbeTra.TreeBuilder;
-using JetBrains.Util;
 
 using JetBrains.MelbeTra.Psi.Caches;
-using JetBrains.MelbeTra.Psi.Parsing;
 using JetBrains.MelbeTra.Psi.Search;
-using JetBrains.MelbeTra.Psi.Tree;
 
 namespace JetBrains.MelbeTra.Psi {
   /// <summary>

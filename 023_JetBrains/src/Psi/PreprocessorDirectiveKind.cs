@@ -1,7 +1,4 @@
 namespace JetBrains.MelbeTra.Psi {
-  using JetBrains.Util;
-  using JetBrains.MelbeTra.Psi.Tree;
-  using JetBrains.MelbeTra.Psi.Services;
 
   /// <summary>
   /// Kind of a preprocessor line; INVALID is the zero default, and the other values follow the

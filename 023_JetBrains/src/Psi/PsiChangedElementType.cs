@@ -1,8 +1,5 @@
 namespace JetBrains.MelbeTra.Psi {
   using System;
-  using JetBrains.Util;
-  using JetBrains.MelbeTra.Psi.Tree;
-  using JetBrains.MelbeTra.Psi.Services;
 
   /// <summary>
   /// Values are powers of two so they combine; for example INCREMENTALLY_CHANGED | TEMPORARY_CHANGE

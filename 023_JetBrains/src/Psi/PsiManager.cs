@@ -1,7 +1,5 @@
 using JetBrains.MelbeTra.Component;
 using JetBrains.MelbeTra.ProjectModel;
-using JetBrains.MelbeTra.VSIP;
-using JetBrains.Util;
 
 using JetBrains.MelbeTra.Psi.Caches;
 using JetBrains.MelbeTra.Psi.Search;

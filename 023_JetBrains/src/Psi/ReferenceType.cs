@@ -1,7 +1,4 @@
 namespace JetBrains.MelbeTra.Psi {
-  using JetBrains.Util;
-  using JetBrains.MelbeTra.Psi.Tree;
-  using JetBrains.MelbeTra.Psi.Services;
 
   /// <summary>
   /// Syntactic category of a reference, used to choose how it resolves.

@@ -1,7 +1,6 @@
 using System;
 
 using JetBrains.MelbeTra.ProjectModel;
-using JetBrains.MelbeTra.ProjectModel.Build;
 using JetBrains.MelbeTra.Util;
 
 namespace JetBrains.MelbeTra.Psi

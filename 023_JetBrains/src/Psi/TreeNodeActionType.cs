@@ -1,7 +1,4 @@
 namespace JetBrains.MelbeTra.Psi {
-  using JetBrains.Util;
-  using JetBrains.MelbeTra.Psi.Tree;
-  using JetBrains.MelbeTra.Psi.Services;
 
   /// <summary>
   /// Tells a tree walk whether to take a node, keep going, or skip everything beneath it.

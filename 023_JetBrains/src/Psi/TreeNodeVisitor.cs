@@ -1,5 +1,4 @@
 using JetBrains.MelbeTra.Util;
-using JetBrains.MelbeTra.Psi.Parsing;
 
 namespace JetBrains.MelbeTra.Psi
 {

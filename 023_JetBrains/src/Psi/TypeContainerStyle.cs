@@ -1,7 +1,4 @@
 namespace JetBrains.MelbeTra.Psi {
-  using JetBrains.Util;
-  using JetBrains.MelbeTra.Psi.Tree;
-  using JetBrains.MelbeTra.Psi.Services;
 
   public enum TypeContainerStyle : int {
     NONE = 0,

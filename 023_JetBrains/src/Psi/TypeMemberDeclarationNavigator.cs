@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using JetBrains.Util;
 using JetBrains.MelbeTra.Psi.Impl.Tree;
 
 namespace JetBrains.MelbeTra.Psi

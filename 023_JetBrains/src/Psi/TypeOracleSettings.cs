@@ -2,9 +2,7 @@ using JetBrains.MelbeTra;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Component;
 using JetBrains.MelbeTra.Util;
-using JetBrains.MelbeTra.Util.dataStructures;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.Services;
 
 namespace JetBrains.MelbeTra.Psi {
   public partial class TypeOracleSettings : ITypeOracleSettings {

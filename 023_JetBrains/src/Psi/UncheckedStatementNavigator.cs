@@ -1,4 +1,3 @@
-using JetBrains.Util;
 using JetBrains.MelbeTra.Psi.Impl.Tree;
 
 namespace JetBrains.MelbeTra.Psi

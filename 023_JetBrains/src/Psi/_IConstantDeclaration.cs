@@ -1,11 +1,5 @@
 namespace JetBrains.MelbeTra.Psi {
-  using JetBrains.Util;
-  using JetBrains.MelbeTra.Psi.Tree;
-  using JetBrains.MelbeTra.Psi.Services;
   using JetBrains.MelbeTra.Psi.Impl;
-  using JetBrains.MelbeTra.Psi.Source;
-  using JetBrains.MelbeTra.Psi.Impl.PsiManagerImpl;
-  using JetBrains.MelbeTra.Psi.Util;
 
   /// <summary>
   /// Constant declaration: ScalarTypeName is the declared type name, and ValueExpression is the

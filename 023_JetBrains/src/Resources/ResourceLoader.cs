@@ -82,6 +82,14 @@ namespace JetBrains.MelbeTra.Resources
       return icon;
     }
 
+    /// <summary>
+    /// The product icon of the dialogs; null (the default icon) when none is embedded.
+    /// </summary>
+    public static Icon ProductIcon
+    {
+      get { return HasImage("Product.ico") ? GetIcon("Product.ico") : null; }
+    }
+
     public static string GetString(string id)
     {
       // Returns null when the manager is loaded but the id is not found; the fallback text is used

@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using System.Threading;
 
 namespace JetBrains.MelbeTra.Util.Concurrency
 {
@@ -36,12 +37,15 @@ namespace JetBrains.MelbeTra.Util.Concurrency
 
     private readonly string myName;
     private IntPtr myNativeHandle = IntPtr.Zero;
+    // The named event itself: EventWaitHandle does what the kernel32 calls did, on Mono too.
+    private readonly EventWaitHandle myEvent;
 
     public NativeManualResetEvent(bool initialState, string name)
     {
       myName = name;
       // Manual reset: once set, the event stays signaled until Reset, releasing every waiter.
-      myNativeHandle = CreateEvent(IntPtr.Zero, true, initialState, myName);
+      myEvent = new EventWaitHandle(initialState, EventResetMode.ManualReset, myName);
+      myNativeHandle = myEvent.SafeWaitHandle.DangerousGetHandle();
       if (myNativeHandle == IntPtr.Zero)
       {
         throw new ApplicationException("Failed to create an event");
@@ -53,7 +57,7 @@ namespace JetBrains.MelbeTra.Util.Concurrency
     /// </summary>
     public void Dispose()
     {
-      CloseHandle(myNativeHandle);
+      myEvent.Close();
     }
 
     /// <summary>
@@ -61,7 +65,7 @@ namespace JetBrains.MelbeTra.Util.Concurrency
     /// </summary>
     public void Set()
     {
-      if (!SetEvent(myNativeHandle))
+      if (!myEvent.Set())
       {
         throw new ApplicationException("SetEvent failed");
       }
@@ -69,7 +73,7 @@ namespace JetBrains.MelbeTra.Util.Concurrency
 
     public void Reset()
     {
-      if (!ResetEvent(myNativeHandle))
+      if (!myEvent.Reset())
       {
         throw new ApplicationException("ResetEvent failed");
       }
@@ -81,7 +85,7 @@ namespace JetBrains.MelbeTra.Util.Concurrency
     /// <returns>Whether the event is set.</returns>
     public bool IsSet()
     {
-      uint result = WaitForSingleObject(myNativeHandle, 0);
+      uint result = myEvent.WaitOne(0) ? WAIT_OBJECT_0 : WAIT_TIMEOUT;
       // A zero timeout only polls. Anything other than a timeout, including failure, counts as
       // set.
       return result != WAIT_TIMEOUT;
@@ -94,7 +98,7 @@ namespace JetBrains.MelbeTra.Util.Concurrency
     /// <returns>true if the event is set; false if timeout expired.</returns>
     public bool WaitOne(int timeout)
     {
-      uint result = WaitForSingleObject(myNativeHandle, timeout);
+      uint result = myEvent.WaitOne(timeout) ? WAIT_OBJECT_0 : WAIT_TIMEOUT;
       // A timeout gives false and failure throws. An abandoned result is treated as set.
       if (result == WAIT_TIMEOUT)
       {

@@ -749,12 +749,12 @@ namespace JetBrains.MelbeTra.Util.DataStructures
       }
 
       double averageProbes = ((double)totalProbes)/occupiedSlots;
-      Console.Out.WriteLine("occupiedSlots = {0}", occupiedSlots);
-      Console.Out.WriteLine("removedSlots = {0}", removedSlots);
-      Console.Out.WriteLine("freeSlots = {0}", freeSlots);
-      Console.Out.WriteLine("keysAtNaturalIndex = {0}", keysAtNaturalIndex);
-      Console.Out.WriteLine("collisions = {0}", collisions);
-      Console.Out.WriteLine("averageProbes = {0}", averageProbes);
+      ConsoleHelper.Out.WriteLine("occupiedSlots = {0}", occupiedSlots);
+      ConsoleHelper.Out.WriteLine("removedSlots = {0}", removedSlots);
+      ConsoleHelper.Out.WriteLine("freeSlots = {0}", freeSlots);
+      ConsoleHelper.Out.WriteLine("keysAtNaturalIndex = {0}", keysAtNaturalIndex);
+      ConsoleHelper.Out.WriteLine("collisions = {0}", collisions);
+      ConsoleHelper.Out.WriteLine("averageProbes = {0}", averageProbes);
     }
   }
 }

@@ -4,7 +4,6 @@ using System;
 using System.Reflection;
 using System.Collections;
 
-using JetBrains.Util;
 
 #endregion
 
@@ -25,6 +24,14 @@ namespace JetBrains.MelbeTra.Util.Memory
     {
       ObjectGraphScanner objectGraphScanner = new ObjectGraphScanner(obj, roots);
       return objectGraphScanner.GetPath();
+    }
+
+    /// <summary>
+    /// The form with a single root.
+    /// </summary>
+    public static ObjectReference[] GetReachingPath(object obj, object root)
+    {
+      return GetReachingPath(obj, new object[] { root });
     }
 
     /// <summary>

@@ -136,7 +136,7 @@ namespace JetBrains.MelbeTra.Util.MetaData
       }
       catch(Exception e)
       {
-        Console.WriteLine(e.ToString());
+        System.Console.WriteLine(e.ToString());
         Logger.LogException(e);
       }
       return result;
@@ -166,6 +166,12 @@ namespace JetBrains.MelbeTra.Util.MetaData
     /// </summary>
     private void ReleaseComObject(object comObject)
     {
+      // The managed metadata reader (stubs/CorMetaData) is no COM object: disposing frees it.
+      if (!Marshal.IsComObject(comObject))
+      {
+        (comObject as IDisposable)?.Dispose();
+        return;
+      }
       int nRefCount = Marshal.ReleaseComObject(comObject);
       while(nRefCount > 0)
         nRefCount = Marshal.ReleaseComObject(comObject);

@@ -138,6 +138,16 @@ namespace JetBrains.MelbeTra.Util.MetaData
       }
     }
 
+    /// <summary>
+    /// A type of this assembly by its full name, with the assembly's types loaded and their base
+    /// types resolved first; null when there is none.
+    /// </summary>
+    public MDTypeInfo GetTypeInfoByFullName(string fullName)
+    {
+      LoadTypes();
+      return GetTypeInfoByFullNameUnsafe(fullName);
+    }
+
     internal MDTypeInfo GetTypeInfoByFullNameUnsafe(string fullName)
     {
       uint tkEnclosingClass = 0;      
@@ -254,7 +264,7 @@ namespace JetBrains.MelbeTra.Util.MetaData
       }
       else
       {
-        Console.WriteLine("NO types for :" + Location);
+        System.Console.WriteLine("NO types for :" + Location);
         myTypes = MDTypeInfo.EMPTY_TYPES;
       }
       myIsTypeLoadingInProgress = false;

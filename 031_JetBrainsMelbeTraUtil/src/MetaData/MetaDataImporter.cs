@@ -21,6 +21,30 @@ namespace JetBrains.MelbeTra.Util.MetaData
     }
 
     /// <summary>
+    /// Loads the given assemblies (and what they reference) at once.
+    /// </summary>
+    public MetaDataImporter(FileInfo[] assemblies) : this()
+    {
+      foreach (FileInfo assembly in assemblies)
+        LoadFrom(assembly);
+    }
+
+    /// <summary>
+    /// How far apart two assembly names are: long.MaxValue for different names; else the
+    /// differences of the version parts, weighted from major down to revision (0 for equal
+    /// versions, or when either name has none).
+    /// </summary>
+    public static long Distance(AssemblyName name1, AssemblyName name2)
+    {
+      if (string.Compare(name1.Name, name2.Name, true, System.Globalization.CultureInfo.InvariantCulture) != 0)
+        return long.MaxValue;
+      if (name1.Version == null || name2.Version == null)
+        return 0;
+      return (Math.Abs((long) name1.Version.Major - name2.Version.Major) << 48) + (Math.Abs((long) name1.Version.Minor - name2.Version.Minor) << 32)
+        + (Math.Abs((long) name1.Version.Build - name2.Version.Build) << 16) + Math.Abs((long) name1.Version.Revision - name2.Version.Revision);
+    }
+
+    /// <summary>
     /// Builds the type importer once, on first demand, from the assemblies already loaded, so
     /// mscorlib must be loaded before any type query.
     /// </summary>
@@ -60,9 +84,29 @@ namespace JetBrains.MelbeTra.Util.MetaData
       myAssemblyImporter.AddDirectoryForReferencedAssemblies(directoryName);
     }
 
+    public void SetDirectoriesForReferencedAssemblies(DirectoryInfo[] directories)
+    {
+      foreach (DirectoryInfo directory in directories)
+        AddDirectoryForReferencedAssemblies(directory.FullName);
+    }
+
     public MDAssembly GetAssembly(FileSystemPath path)
     {
       return myAssemblyImporter.GetAssembly(path);
+    }
+
+    public MDAssembly GetAssembly(string path)
+    {
+      return GetAssembly(new FileSystemPath(path));
+    }
+
+    /// <summary>
+    /// The loaded mscorlib, which the type queries read the well-known types from.
+    /// </summary>
+    public MDAssembly GetCorAssembly()
+    {
+      PrepareToLoadTypes();
+      return myTypeDataImporter.CorAssembly;
     }
 
     public MDAssembly LoadFrom(FileInfo fileInfo)

@@ -86,6 +86,8 @@ namespace JetBrains.MelbeTra.Util.MetaData
 
     public MDTypeInfo ObjectType { get { return myObjectType; } }
 
+    public MDAssembly CorAssembly { get { return myCorAssembly; } }
+
     public MDTypeInfo GetWellKnownType(ElementType elementType)
     {
       return myElementTypeToTypeInfoMap[elementType];

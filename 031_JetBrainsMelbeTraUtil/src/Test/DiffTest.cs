@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using JetBrains.MelbeTra.Util.Diff;
+using JetBrains.MelbeTra.Vcs.Diff.Impl;
 using NUnit.Framework;
 
 namespace JetBrains.MelbeTra.Util.Test

@@ -35,7 +35,7 @@ namespace JetBrains.MelbeTra.Util.Test
       // These tests only print the reaching path and assert nothing, so they fail only if
       // GetReachingPath throws.
       ObjectReference[] objRefs = MemoryUtil.GetReachingPath(str, list);
-      Console.WriteLine(GetPathRepr(objRefs));            
+      ConsoleHelper.WriteLine(GetPathRepr(objRefs));            
     }
 
     [Test]
@@ -45,7 +45,7 @@ namespace JetBrains.MelbeTra.Util.Test
       obj.List.Add(testObject);
 
       ObjectReference[] result = MemoryUtil.GetReachingPath(testObject, obj);
-      Console.WriteLine(GetPathRepr(result));
+      ConsoleHelper.WriteLine(GetPathRepr(result));
     }
   }
 }

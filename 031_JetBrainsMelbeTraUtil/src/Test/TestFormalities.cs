@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Globalization;
-using JetBrains.MelbeTra.Util.Collections;
 using JetBrains.MelbeTra.Util.DataStructures;
 using NUnit.Framework;
 

@@ -1,6 +1,5 @@
 using System;
 using NUnit.Framework;
-using JetBrains.MelbeTra.Util.Collections;
 
 namespace JetBrains.MelbeTra.Util.Test
 {

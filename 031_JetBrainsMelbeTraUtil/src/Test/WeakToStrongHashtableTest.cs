@@ -1,5 +1,4 @@
 using NUnit.Framework;
-using JetBrains.MelbeTra.Util.Collections;
 
 namespace JetBrains.MelbeTra.Util.Test
 {

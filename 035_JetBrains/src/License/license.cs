@@ -6,6 +6,7 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 
+#if false // older copy of LicenseChecker: the built copy is 024 License/LicenseChecker.cs
 public class LicenseChecker
 {
   static byte[] GetBytesFromString(String s)
@@ -110,6 +111,7 @@ public class LicenseChecker
   private string _company;
   private BigInteger _code;
 }
+#endif
 
 public class PasteTextBox : TextBox
 {

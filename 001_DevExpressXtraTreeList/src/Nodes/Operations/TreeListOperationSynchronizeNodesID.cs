@@ -1,6 +1,6 @@
 namespace DevExpress.XtraTreeList.Nodes.Operations {
 	//synchronizes sequence of nodes' ID. increment further nodes' IDs by step
-	public class TreeListOperationSynchronizeNodesID : TreeListOperation {
+	public class TreeListOperationSynchronizeNodesID : TreeListOperationSynchronizeID {
 		protected int fIndexFrom;
 		protected int fStep;
 

@@ -391,6 +391,12 @@ namespace JetBrains.MelbeTra.Metadata.Access.Impl
     /// </summary>
     public void Dispose()
     {
+      // The managed scope of stubs/CorMetaData is no COM object: disposing frees it.
+      if ( !Marshal.IsComObject( myImport))
+      {
+        ( myImport as IDisposable)?.Dispose();
+        return;
+      }
       int refCount = Marshal.ReleaseComObject( myImport);
       while ( refCount > 0)
       {

@@ -36,7 +36,8 @@ namespace JetBrains.MelbeTra.Metadata.Access.Impl
       
       try
       {
-        myImport.GetAssemblyFromScope(out assemblyToken);  
+        // A module holds no assembly: the failure HRESULT is raised so the catch below answers it.
+        Marshal.ThrowExceptionForHR((int) myImport.GetAssemblyFromScope(out assemblyToken));
       }
       catch (COMException)
       {

@@ -48,7 +48,7 @@ namespace JetBrains.MelbeTra.Metadata.Reader.API
     /// <summary>
     /// Uses the default resolver, which searches the given directories.
     /// </summary>
-    public MetadataLoader(string[] paths) : this(new DefaultAssemblyResolver(paths))
+    public MetadataLoader(params string[] paths) : this(new DefaultAssemblyResolver(paths))
     {
     }
 

@@ -9,7 +9,6 @@ namespace JetBrains.MelbeTra.Metadata.Reader.Impl
   using JetBrains.MelbeTra.Metadata.Reader.API;
   using JetBrains.MelbeTra.Util;
   using JetBrains.MelbeTra.Util.DataStructures;
-  using JetBrains.MelbeTra.Util.Zone;
 
   /// <summary>
   /// An assembly is its own metadata entity: the constructor starts from a nil token, then takes
@@ -113,7 +112,7 @@ namespace JetBrains.MelbeTra.Metadata.Reader.Impl
       return typeNameParser.Parse();
     }
 
-    private IMetadataTypeInfo GetTypeFromQualifiedNameInternal(string qualifiedName, bool searchReferencedAssemblies, HashSet<MetadataAssembly> visitedAssemblies)
+    private IMetadataTypeInfo GetTypeFromQualifiedNameInternal(string qualifiedName, bool searchReferencedAssemblies, Util.HashSet<MetadataAssembly> visitedAssemblies)
     {
       int asmIndex = qualifiedName.IndexOf(',');
       AssemblyName searchAssemblyName = null;
@@ -157,7 +156,7 @@ namespace JetBrains.MelbeTra.Metadata.Reader.Impl
 
         if (visitedAssemblies == null)
         {
-          visitedAssemblies = new HashSet<MetadataAssembly>();
+          visitedAssemblies = new Util.HashSet<MetadataAssembly>();
         }
 
         // Marked visited before the references are searched, so a reference that leads back here
@@ -168,9 +167,9 @@ namespace JetBrains.MelbeTra.Metadata.Reader.Impl
           if (searchAssemblyName == null || MetadataUtil.MatchAssemblyNames(searchAssemblyName, externalAssembly.AssemblyName))
           {
             IMetadataTypeInfo externalType = externalAssembly.GetTypeFromQualifiedNameInternal(qualifiedName, true, visitedAssemblies);
-            // Nested searches return an unresolved info rather than null, so the first matching
-            // referenced assembly ends the search even when the type was not found there.
-            if (externalType != null)
+            // Nested searches return an unresolved info rather than null when the type is not
+            // there; the search then goes on with the next referenced assembly.
+            if (externalType != null && !(externalType is UnresolvedTypeInfo))
             {
               return externalType;
             }

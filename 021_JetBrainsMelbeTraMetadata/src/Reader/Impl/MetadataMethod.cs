@@ -351,6 +351,12 @@ namespace JetBrains.MelbeTra.Metadata.Reader.Impl
 
     #endregion
 
+    /// <summary>The parameter types as the signature gives them (for parameters with no row).</summary>
+    internal IMetadataType[] ParameterTypes
+    {
+      get { return myParameterTypes; }
+    }
+
     private void ReadSignature()
     {
       MethodSignature signature =

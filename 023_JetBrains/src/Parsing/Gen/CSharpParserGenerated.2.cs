@@ -1,12 +1,9 @@
 using System;
 
-using JetBrains.Util;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.Parsing;
 using JetBrains.MelbeTra.Psi.Impl.Tree;
-using JetBrains.MelbeTra.Psi.BuildActions;
-using JetBrains.MelbeTra.Psi.Impl.CodeStyle;
 using JetBrains.MelbeTra.Psi.Impl;
+using JetBrains.MelbeTra.Lexing;
 
 namespace JetBrains.MelbeTra.Parsing.Gen
 {
@@ -108,7 +105,7 @@ internal abstract partial class CSharpParserGenerated
           result = parseObjectCreationExpression(newKeyword, t);
           break;
         case CSharpTokenType.LBRACKET:
-        case CSharpTokenType.MULT:
+        case CSharpTokenType.ASTERISK:
           result = parseArrayCreationExpression(newKeyword, t);
           break;
         default:

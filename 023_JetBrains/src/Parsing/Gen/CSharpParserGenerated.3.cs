@@ -1,12 +1,10 @@
 using Microsoft.VisualStudio.TextManager.Interop;
 using Microsoft.VisualStudio.OLE.Interop;
 using JetBrains.MelbeTra.Util;
-using JetBrains.MelbeTra.Util.Diagnostics;
 using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.Parsing;
 using JetBrains.MelbeTra.Psi.Impl.Tree;
 using Psi = JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.Tree;
 
 namespace JetBrains.MelbeTra.Parsing.Gen {
 internal abstract partial class CSharpParserGenerated {

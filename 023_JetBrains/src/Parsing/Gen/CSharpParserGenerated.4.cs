@@ -1,5 +1,4 @@
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.Impl.Cs.RInternal;
 using JetBrains.MelbeTra.Psi.Impl.Tree;
 
 using JetBrains.MelbeTra.Lexing;
@@ -24,7 +23,7 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
       TreeElement p0 = null;
       try
       {
-        result = Psi.Impl.Tree.Factory.createCompositeElement(tt.LABEL_REFERENCE_ELEMENT);
+        result = Psi.Impl.Tree.Factory.createCompositeElement(ElementType.LABEL_REFERENCE_ELEMENT);
         p0 = parseIdentifier();
         result.AppendNewChild(p0);
       }
@@ -50,10 +49,10 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
       TreeElement p0 = null;
       try
       {
-        result = Psi.Impl.Tree.Factory.createCompositeElement(tt.LABEL_STATEMENT);
+        result = Psi.Impl.Tree.Factory.createCompositeElement(ElementType.LABEL_STATEMENT);
         p0 = parseLabelDeclaration();
         result.AppendNewChild(p0);
-        p0 = match(tt.COLON);
+        p0 = match(CSharpTokenType.COLON);
         result.AppendNewChild(p0);
         NODE_TYPE = myLexer.TokenType;
         if (NODE_TYPE > 0 && (!TokenBitsets.TokenBitset_10[NODE_TYPE])) throw new FollowsFailure(ErrorMessages.GetErrorMessage90());
@@ -99,14 +98,14 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
       TreeElement p0 = null;
       try
       {
-        result = Psi.Impl.Tree.Factory.createCompositeElement(tt.LITERAL_EXPRESSION);
+        result = Psi.Impl.Tree.Factory.createCompositeElement(ElementType.LITERAL_EXPRESSION);
         NODE_TYPE = myLexer.TokenType;
-        if (NODE_TYPE == tt.TRUE){
-          p0 = match(tt.TRUE);
+        if (NODE_TYPE == CSharpTokenType.TRUE_KEYWORD){
+          p0 = match(CSharpTokenType.TRUE_KEYWORD);
           result.AppendNewChild(p0);
         } else 
-        if (NODE_TYPE == tt.FALSE){
-          p0 = match(tt.FALSE);
+        if (NODE_TYPE == CSharpTokenType.FALSE_KEYWORD){
+          p0 = match(CSharpTokenType.FALSE_KEYWORD);
           result.AppendNewChild(p0);
         } else 
         if (NODE_TYPE == 6){
@@ -125,8 +124,8 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
           p0 = match(11);
           result.AppendNewChild(p0);
         } else 
-        if (NODE_TYPE == tt.NULL){
-          p0 = match(tt.NULL);
+        if (NODE_TYPE == CSharpTokenType.NULL_KEYWORD){
+          p0 = match(CSharpTokenType.NULL_KEYWORD);
           result.AppendNewChild(p0);
         } else {
           if (result.firstChild == null) {result = null; }
@@ -154,10 +153,10 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
       TreeElement p0 = null;
       try
       {
-        result = Psi.Impl.Tree.Factory.createCompositeElement(tt.LOCAL_CONSTANT_DECLARATION);
+        result = Psi.Impl.Tree.Factory.createCompositeElement(ElementType.LOCAL_CONSTANT_DECLARATION);
         p0 = parseIdentifier();
         result.AppendNewChild(p0);
-        p0 = match(tt.EQUAL);
+        p0 = match(CSharpTokenType.EQ);
         result.AppendNewChild(p0);
         parseConstantExpression(result);
       }
@@ -184,12 +183,12 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
       TreeElement p0 = null;
       try
       {
-        result = Psi.Impl.Tree.Factory.createCompositeElement(tt.LOCAL_VARIABLE_DECLARATION);
+        result = Psi.Impl.Tree.Factory.createCompositeElement(ElementType.LOCAL_VARIABLE_DECLARATION);
         p0 = parseIdentifier();
         result.AppendNewChild(p0);
         NODE_TYPE = myLexer.TokenType;
-        if (NODE_TYPE == tt.EQUAL){
-          p0 = match(tt.EQUAL);
+        if (NODE_TYPE == CSharpTokenType.EQ){
+          p0 = match(CSharpTokenType.EQ);
           result.AppendNewChild(p0);
           p0 = parseVariableInitializer();
           result.AppendNewChild(p0);
@@ -217,13 +216,13 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
       TreeElement p0 = null;
       try
       {
-        result = Psi.Impl.Tree.Factory.createCompositeElement(tt.LOCK_STATEMENT);
-        p0 = match(tt.LOCK);
+        result = Psi.Impl.Tree.Factory.createCompositeElement(ElementType.LOCK_STATEMENT);
+        p0 = match(CSharpTokenType.LOCK_KEYWORD);
         result.AppendNewChild(p0);
-        p0 = match(tt.LEFTPAR);
+        p0 = match(CSharpTokenType.LPARENTH);
         result.AppendNewChild(p0);
         parseErrorHandlingExpressionLockStatement(result);
-        p0 = match(tt.RIGHTPAR);
+        p0 = match(CSharpTokenType.RPARENTH);
         result.AppendNewChild(p0);
         parseEmbeddedStatementAux(result);
         NODE_TYPE = myLexer.TokenType;
@@ -258,7 +257,7 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
       {
         p0 = parsePredefinedTypeUsage();
         result.AppendNewChild(p0);
-        p0 = match(tt.DOT);
+        p0 = match(CSharpTokenType.DOT);
         result.AppendNewChild(p0);
         p0 = parseIdentifier();
         result.AppendNewChild(p0);
@@ -282,16 +281,16 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
       try
       {
         NODE_TYPE = myLexer.TokenType;
-        if (NODE_TYPE == tt.CLASS){
+        if (NODE_TYPE == CSharpTokenType.CLASS_KEYWORD){
           result = parseClassDeclaration(attrs, mods);
         } else 
-        if (NODE_TYPE == tt.STRUCT){
+        if (NODE_TYPE == CSharpTokenType.STRUCT_KEYWORD){
           result = parseStructDeclaration(attrs, mods);
         } else 
-        if (NODE_TYPE == tt.INTERFACE){
+        if (NODE_TYPE == CSharpTokenType.INTERFACE_KEYWORD){
           result = parseInterfaceDeclaration(attrs, mods);
         } else 
-        if (NODE_TYPE == tt.ENUM){
+        if (NODE_TYPE == CSharpTokenType.ENUM_KEYWORD){
           result = parseEnumDeclaration(attrs, mods);
         } else {
           throw new UnexpectedToken(ErrorMessages.GetErrorMessage93());
@@ -315,7 +314,7 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
       CompositeElement result = null;
       try
       {
-        result = Psi.Impl.Tree.Factory.createCompositeElement(tt.METHOD_DECLARATION);
+        result = Psi.Impl.Tree.Factory.createCompositeElement(ElementType.METHOD_DECLARATION);
         parseMethodHeader(result, attrs, mods, t, owner, name);
         parseFunctionBody(result);
       }
@@ -347,11 +346,11 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
         p0 = t; result.AppendNewChild(p0);
         p0 = owner; result.AppendNewChild(p0);
         p0 = name; result.AppendNewChild(p0);
-        p0 = match(tt.LEFTPAR);
+        p0 = match(CSharpTokenType.LPARENTH);
         result.AppendNewChild(p0);
         p0 = parseFormalParameterList();
         result.AppendNewChild(p0);
-        p0 = match(tt.RIGHTPAR);
+        p0 = match(CSharpTokenType.RPARENTH);
         result.AppendNewChild(p0);
       }
       catch(SyntaxError error)
@@ -408,65 +407,65 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
       TreeElement p0 = null;
       try
       {
-        result = Psi.Impl.Tree.Factory.createCompositeElement(tt.MODIFIERS_LIST);
+        result = Psi.Impl.Tree.Factory.createCompositeElement(ElementType.MODIFIERS_LIST);
         NODE_TYPE = myLexer.TokenType;
         if (NODE_TYPE > 0 && (TokenBitsets.TokenBitset_18[NODE_TYPE])) {
           do{
             NODE_TYPE = myLexer.TokenType;
-            if (NODE_TYPE == tt.PUBLIC){
-              p0 = match(tt.PUBLIC);
+            if (NODE_TYPE == CSharpTokenType.PUBLIC_KEYWORD){
+              p0 = match(CSharpTokenType.PUBLIC_KEYWORD);
               result.AppendNewChild(p0);
             } else 
-            if (NODE_TYPE == tt.PROTECTED){
-              p0 = match(tt.PROTECTED);
+            if (NODE_TYPE == CSharpTokenType.PROTECTED_KEYWORD){
+              p0 = match(CSharpTokenType.PROTECTED_KEYWORD);
               result.AppendNewChild(p0);
             } else 
-            if (NODE_TYPE == tt.PRIVATE){
-              p0 = match(tt.PRIVATE);
+            if (NODE_TYPE == CSharpTokenType.PRIVATE_KEYWORD){
+              p0 = match(CSharpTokenType.PRIVATE_KEYWORD);
               result.AppendNewChild(p0);
             } else 
-            if (NODE_TYPE == tt.INTERNAL){
-              p0 = match(tt.INTERNAL);
+            if (NODE_TYPE == CSharpTokenType.INTERNAL_KEYWORD){
+              p0 = match(CSharpTokenType.INTERNAL_KEYWORD);
               result.AppendNewChild(p0);
             } else 
-            if (NODE_TYPE == tt.ABSTRACT){
-              p0 = match(tt.ABSTRACT);
+            if (NODE_TYPE == CSharpTokenType.ABSTRACT_KEYWORD){
+              p0 = match(CSharpTokenType.ABSTRACT_KEYWORD);
               result.AppendNewChild(p0);
             } else 
-            if (NODE_TYPE == tt.SEALED){
-              p0 = match(tt.SEALED);
+            if (NODE_TYPE == CSharpTokenType.SEALED_KEYWORD){
+              p0 = match(CSharpTokenType.SEALED_KEYWORD);
               result.AppendNewChild(p0);
             } else 
-            if (NODE_TYPE == tt.NEW){
-              p0 = match(tt.NEW);
+            if (NODE_TYPE == CSharpTokenType.NEW_KEYWORD){
+              p0 = match(CSharpTokenType.NEW_KEYWORD);
               result.AppendNewChild(p0);
             } else 
-            if (NODE_TYPE == tt.STATIC){
-              p0 = match(tt.STATIC);
+            if (NODE_TYPE == CSharpTokenType.STATIC_KEYWORD){
+              p0 = match(CSharpTokenType.STATIC_KEYWORD);
               result.AppendNewChild(p0);
             } else 
-            if (NODE_TYPE == tt.VIRTUAL){
-              p0 = match(tt.VIRTUAL);
+            if (NODE_TYPE == CSharpTokenType.VIRTUAL_KEYWORD){
+              p0 = match(CSharpTokenType.VIRTUAL_KEYWORD);
               result.AppendNewChild(p0);
             } else 
-            if (NODE_TYPE == tt.OVERRIDE){
-              p0 = match(tt.OVERRIDE);
+            if (NODE_TYPE == CSharpTokenType.OVERRIDE_KEYWORD){
+              p0 = match(CSharpTokenType.OVERRIDE_KEYWORD);
               result.AppendNewChild(p0);
             } else 
-            if (NODE_TYPE == tt.EXTERN){
-              p0 = match(tt.EXTERN);
+            if (NODE_TYPE == CSharpTokenType.EXTERN_KEYWORD){
+              p0 = match(CSharpTokenType.EXTERN_KEYWORD);
               result.AppendNewChild(p0);
             } else 
-            if (NODE_TYPE == tt.READONLY){
-              p0 = match(tt.READONLY);
+            if (NODE_TYPE == CSharpTokenType.READONLY_KEYWORD){
+              p0 = match(CSharpTokenType.READONLY_KEYWORD);
               result.AppendNewChild(p0);
             } else 
-            if (NODE_TYPE == tt.VOLATILE){
-              p0 = match(tt.VOLATILE);
+            if (NODE_TYPE == CSharpTokenType.VOLATILE_KEYWORD){
+              p0 = match(CSharpTokenType.VOLATILE_KEYWORD);
               result.AppendNewChild(p0);
             } else 
-            if (NODE_TYPE == tt.UNSAFE){
-              p0 = match(tt.UNSAFE);
+            if (NODE_TYPE == CSharpTokenType.UNSAFE_KEYWORD){
+              p0 = match(CSharpTokenType.UNSAFE_KEYWORD);
               result.AppendNewChild(p0);
             } else {
               if (result.firstChild == null) {result = null; }
@@ -501,24 +500,24 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
       TreeElement p0 = null;
       try
       {
-        result = Psi.Impl.Tree.Factory.createCompositeElement(tt.MULTIPLE_CONSTANT_DECLARATION);
+        result = Psi.Impl.Tree.Factory.createCompositeElement(ElementType.MULTIPLE_CONSTANT_DECLARATION);
         if (attrs != null) { p0 = attrs; result.AppendNewChild(p0); }
         if (mods != null) { p0 = mods; result.AppendNewChild(p0); }
-        p0 = match(tt.CONST);
+        p0 = match(CSharpTokenType.CONST_KEYWORD);
         result.AppendNewChild(p0);
         p0 = parseTypeUsage();
         result.AppendNewChild(p0);
         p0 = parseConstantDeclaration();
         result.AppendNewChild(p0);
         NODE_TYPE = myLexer.TokenType;
-        while (NODE_TYPE == tt.COMMA){
-          p0 = match(tt.COMMA);
+        while (NODE_TYPE == CSharpTokenType.COMMA){
+          p0 = match(CSharpTokenType.COMMA);
           result.AppendNewChild(p0);
           p0 = parseConstantDeclaration();
           result.AppendNewChild(p0);
           NODE_TYPE = myLexer.TokenType;
         }
-        p0 = match(tt.SEMICOLON);
+        p0 = match(CSharpTokenType.SEMICOLON);
         result.AppendNewChild(p0);
       }
       catch(SyntaxError error)
@@ -545,26 +544,26 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
       TreeElement p0 = null;
       try
       {
-        result = Psi.Impl.Tree.Factory.createCompositeElement(tt.MULTIPLE_EVENT_DECLARATION);
+        result = Psi.Impl.Tree.Factory.createCompositeElement(ElementType.MULTIPLE_EVENT_DECLARATION);
         if (attrs != null) { p0 = attrs; result.AppendNewChild(p0); }
         if (mods != null) { p0 = mods; result.AppendNewChild(p0); }
-        p0 = match(tt.EVENT);
+        p0 = match(CSharpTokenType.EVENT_KEYWORD);
         result.AppendNewChild(p0);
         p0 = parseDeclaredTypeUsage();
         result.AppendNewChild(p0);
         p0 = parseEventDeclaration();
         result.AppendNewChild(p0);
         NODE_TYPE = myLexer.TokenType;
-        while (NODE_TYPE == tt.COMMA){
-          p0 = match(tt.COMMA);
+        while (NODE_TYPE == CSharpTokenType.COMMA){
+          p0 = match(CSharpTokenType.COMMA);
           result.AppendNewChild(p0);
           p0 = parseEventDeclaration();
           result.AppendNewChild(p0);
           NODE_TYPE = myLexer.TokenType;
         }
         NODE_TYPE = myLexer.TokenType;
-        if (NODE_TYPE == tt.SEMICOLON){
-          p0 = match(tt.SEMICOLON);
+        if (NODE_TYPE == CSharpTokenType.SEMICOLON){
+          p0 = match(CSharpTokenType.SEMICOLON);
           result.AppendNewChild(p0);
         }
       }
@@ -589,12 +588,12 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
       TreeElement p0 = null;
       try
       {
-        result = Psi.Impl.Tree.Factory.createCompositeElement(tt.MULTIPLE_FIELD_DECLARATION);
+        result = Psi.Impl.Tree.Factory.createCompositeElement(ElementType.MULTIPLE_FIELD_DECLARATION);
         if (attrs != null) { p0 = attrs; result.AppendNewChild(p0); }
         if (mods != null) { p0 = mods; result.AppendNewChild(p0); }
         p0 = t; result.AppendNewChild(p0);
         parseFieldDeclarators(result, id);
-        p0 = match(tt.SEMICOLON);
+        p0 = match(CSharpTokenType.SEMICOLON);
         result.AppendNewChild(p0);
       }
       catch(SyntaxError error)
@@ -631,15 +630,15 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
         p0 = parseUnsafeCodeFixedPointerDeclaration();
         result.AppendNewChild(p0);
         NODE_TYPE = myLexer.TokenType;
-        while (NODE_TYPE == tt.COMMA){
-          p0 = match(tt.COMMA);
+        while (NODE_TYPE == CSharpTokenType.COMMA){
+          p0 = match(CSharpTokenType.COMMA);
           result.AppendNewChild(p0);
           p0 = parseUnsafeCodeFixedPointerDeclaration();
           result.AppendNewChild(p0);
           NODE_TYPE = myLexer.TokenType;
         }
         NODE_TYPE = myLexer.TokenType;
-        if ((NODE_TYPE > 0) && (NODE_TYPE != tt.RIGHTPAR)){ throw new FollowsFailure(ErrorMessages.GetErrorMessage96()); }
+        if ((NODE_TYPE > 0) && (NODE_TYPE != CSharpTokenType.RPARENTH)){ throw new FollowsFailure(ErrorMessages.GetErrorMessage96()); }
       }
       catch(SyntaxError error)
       {
@@ -655,7 +654,7 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
       CompositeElement parsingError = Psi.Impl.Tree.TreeElementFactory.createErrorElement(error.Message);
       result.AppendNewChild(parsingError);
       LA = myLexer.TokenType;
-      while (LA > 0 && ((LA != tt.RIGHTPAR)) && (!IsInFollow(LA)))
+      while (LA > 0 && ((LA != CSharpTokenType.RPARENTH)) && (!IsInFollow(LA)))
       {
         skip(parsingError);
         LA = myLexer.TokenType;
@@ -675,16 +674,16 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
       TreeElement p0 = null;
       try
       {
-        result = Psi.Impl.Tree.Factory.createCompositeElement(tt.MULTIPLE_LOCAL_CONSTANT_DECLARATION);
-        p0 = match(tt.CONST);
+        result = Psi.Impl.Tree.Factory.createCompositeElement(ElementType.MULTIPLE_LOCAL_CONSTANT_DECLARATION);
+        p0 = match(CSharpTokenType.CONST_KEYWORD);
         result.AppendNewChild(p0);
         p0 = parseTypeUsage();
         result.AppendNewChild(p0);
         p0 = parseLocalConstantDeclaration();
         result.AppendNewChild(p0);
         NODE_TYPE = myLexer.TokenType;
-        while (NODE_TYPE == tt.COMMA){
-          p0 = match(tt.COMMA);
+        while (NODE_TYPE == CSharpTokenType.COMMA){
+          p0 = match(CSharpTokenType.COMMA);
           result.AppendNewChild(p0);
           p0 = parseLocalConstantDeclaration();
           result.AppendNewChild(p0);
@@ -714,14 +713,14 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
       TreeElement p0 = null;
       try
       {
-        result = Psi.Impl.Tree.Factory.createCompositeElement(tt.MULTIPLE_LOCAL_VARIABLE_DECLARATION);
+        result = Psi.Impl.Tree.Factory.createCompositeElement(ElementType.MULTIPLE_LOCAL_VARIABLE_DECLARATION);
         p0 = parseTypeUsage();
         result.AppendNewChild(p0);
         p0 = parseLocalVariableDeclaration();
         result.AppendNewChild(p0);
         NODE_TYPE = myLexer.TokenType;
-        while (NODE_TYPE == tt.COMMA){
-          p0 = match(tt.COMMA);
+        while (NODE_TYPE == CSharpTokenType.COMMA){
+          p0 = match(CSharpTokenType.COMMA);
           result.AppendNewChild(p0);
           p0 = parseLocalVariableDeclaration();
           result.AppendNewChild(p0);
@@ -752,20 +751,20 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
       TreeElement p0 = null;
       try
       {
-        result = Psi.Impl.Tree.Factory.createCompositeElement(tt.MULTIPLICATIVE_EXPRESSION);
+        result = Psi.Impl.Tree.Factory.createCompositeElement(ElementType.MULTIPLICATIVE_EXPRESSION);
         p0 = parseExpression();
         result.AppendNewChild(p0);
         NODE_TYPE = myLexer.TokenType;
-        if (NODE_TYPE == tt.MULT){
-          p0 = match(tt.MULT);
+        if (NODE_TYPE == CSharpTokenType.ASTERISK){
+          p0 = match(CSharpTokenType.ASTERISK);
           result.AppendNewChild(p0);
         } else 
-        if (NODE_TYPE == tt.DIV){
-          p0 = match(tt.DIV);
+        if (NODE_TYPE == CSharpTokenType.DIV){
+          p0 = match(CSharpTokenType.DIV);
           result.AppendNewChild(p0);
         } else 
-        if (NODE_TYPE == tt.PERCENT){
-          p0 = match(tt.PERCENT);
+        if (NODE_TYPE == CSharpTokenType.PERC){
+          p0 = match(CSharpTokenType.PERC);
           result.AppendNewChild(p0);
         } else {
           if (result.firstChild == null) {result = null; }
@@ -796,8 +795,8 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
       TreeElement p0 = null;
       try
       {
-        result = Psi.Impl.Tree.Factory.createCompositeElement(tt.NAMESPACE_BODY);
-        p0 = match(tt.LBRACE);
+        result = Psi.Impl.Tree.Factory.createCompositeElement(ElementType.NAMESPACE_BODY);
+        p0 = match(CSharpTokenType.LBRACE);
         result.AppendNewChild(p0);
         p0 = parseUsingList();
         result.AppendNewChild(p0);
@@ -807,7 +806,7 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
           parseNamespaceMemberDeclarationAux(result);
           NODE_TYPE = myLexer.TokenType;
         }
-        p0 = match(tt.RBRACE);
+        p0 = match(CSharpTokenType.RBRACE);
         result.AppendNewChild(p0);
         NODE_TYPE = myLexer.TokenType;
         if (NODE_TYPE > 0 && (!TokenBitsets.TokenBitset_29[NODE_TYPE])) throw new FollowsFailure(ErrorMessages.GetErrorMessage98());
@@ -848,8 +847,8 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
       TreeElement p0 = null;
       try
       {
-        result = Psi.Impl.Tree.Factory.createCompositeElement(tt.NAMESPACE_DECLARATION);
-        p0 = match(tt.NAMESPACE);
+        result = Psi.Impl.Tree.Factory.createCompositeElement(ElementType.NAMESPACE_DECLARATION);
+        p0 = match(CSharpTokenType.NAMESPACE_KEYWORD);
         result.AppendNewChild(p0);
         parseOwnerQualificationAux(result);
         p0 = parseIdentifier();
@@ -857,8 +856,8 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
         p0 = parseNamespaceBody();
         result.AppendNewChild(p0);
         NODE_TYPE = myLexer.TokenType;
-        if (NODE_TYPE == tt.SEMICOLON){
-          p0 = match(tt.SEMICOLON);
+        if (NODE_TYPE == CSharpTokenType.SEMICOLON){
+          p0 = match(CSharpTokenType.SEMICOLON);
           result.AppendNewChild(p0);
         }
       }
@@ -885,7 +884,7 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
       try
       {
         NODE_TYPE = myLexer.TokenType;
-        if (NODE_TYPE == tt.NAMESPACE){
+        if (NODE_TYPE == CSharpTokenType.NAMESPACE_KEYWORD){
           p0 = parseNamespaceDeclaration();
           result.AppendNewChild(p0);
         } else 
@@ -983,15 +982,15 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
       try
       {
         NODE_TYPE = myLexer.TokenType;
-        if (NODE_TYPE == tt.DECIMAL){
-          p0 = match(tt.DECIMAL);
+        if (NODE_TYPE == CSharpTokenType.DECIMAL_KEYWORD){
+          p0 = match(CSharpTokenType.DECIMAL_KEYWORD);
           result.AppendNewChild(p0);
         } else 
         if (NODE_TYPE > 0 && TokenBitsets.TokenBitset_32[NODE_TYPE]){
           parseIntegralType(result);
         } else 
-        if (NODE_TYPE == tt.FLOAT ||
-            NODE_TYPE == tt.DOUBLE){
+        if (NODE_TYPE == CSharpTokenType.FLOAT_KEYWORD ||
+            NODE_TYPE == CSharpTokenType.DOUBLE_KEYWORD){
           parseFloatingPointType(result);
         } else {
           throw new UnexpectedToken(ErrorMessages.GetErrorMessage101());
@@ -1012,7 +1011,7 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
       TreeElement p0 = null;
       try
       {
-        result = Psi.Impl.Tree.Factory.createCompositeElement(tt.OBJECT_CREATION_EXPRESSION);
+        result = Psi.Impl.Tree.Factory.createCompositeElement(ElementType.OBJECT_CREATION_EXPRESSION);
         p0 = newKeyword; result.AppendNewChild(p0);
         p0 = t; result.AppendNewChild(p0);
         parseArgumentListAux(result);
@@ -1048,11 +1047,11 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
       try
       {
         NODE_TYPE = myLexer.TokenType;
-        if (NODE_TYPE == tt.OPERATOR){
+        if (NODE_TYPE == CSharpTokenType.OPERATOR_KEYWORD){
           p0 = parseSignOperatorDeclaration(attrs, mods, t);
           result.AppendNewChild(p0);
         } else 
-        if (NODE_TYPE == tt.THIS){
+        if (NODE_TYPE == CSharpTokenType.THIS_KEYWORD){
           parseIndexerDeclarationAux(result, attrs, mods, t);
         } else 
         if (NODE_TYPE > 0 && TokenBitsets.TokenBitset_0[NODE_TYPE]){
@@ -1070,10 +1069,10 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
       TreeElement p0 = null;
       try
       {
-        result = Psi.Impl.Tree.Factory.createCompositeElement(tt.OWNER_QUALIFICATION);
+        result = Psi.Impl.Tree.Factory.createCompositeElement(ElementType.OWNER_QUALIFICATION);
         p0 = parseReferenceName(id);
         result.AppendNewChild(p0);
-        p0 = match(tt.DOT);
+        p0 = match(CSharpTokenType.DOT);
         result.AppendNewChild(p0);
       }
       catch(SyntaxError error)
@@ -1100,7 +1099,7 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
         p0 = parseIdentifier();
         id0 = p0;
         NODE_TYPE = myLexer.TokenType;
-        if (NODE_TYPE == tt.DOT){
+        if (NODE_TYPE == CSharpTokenType.DOT){
           p0 = parseOwnerQualification(id0);
           result.AppendNewChild(p0);
         }
@@ -1123,7 +1122,7 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
       try
       {
         NODE_TYPE = myLexer.TokenType;
-        if (NODE_TYPE == tt.LBRACKET){
+        if (NODE_TYPE == CSharpTokenType.LBRACKET){
           p0 = parseAttributeSectionList();
           insertMe0 = p0;
         } 

@@ -1,17 +1,7 @@
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.CSharp.Parsing;
-using JetBrains.MelbeTra.Psi.Parsing;
 using JetBrains.MelbeTra.Psi.Impl.Tree;
-using JetBrains.MelbeTra.Psi.Tree;
-using JetBrains.MelbeTra.Psi.CSharp;
-using JetBrains.MelbeTra.Psi.CSharp.Impl;
-using JetBrains.MelbeTra.Psi.CSharp.Impl.Tree;
-using JetBrains.MelbeTra.Psi.CSharp.Impl.SeldomTree;
-using JetBrains.MelbeTra.Psi.CSharp.Tree;
-using JetBrains.Text;
 using JetBrains.MelbeTra.Lexing;
-using PerfUtil;
 using JetBrains.MelbeTra.Parsing;
 namespace JetBrains.MelbeTra.Parsing.Gen {
   // Guard against generating invalid code if language does not contain some tokens

@@ -18,7 +18,7 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
 			UNDEFINED
 		}
 
-		protected class ParsingContextAttribute : Attribute {
+		protected class ParsingContextAttribute : System.Attribute {
 			private ParsingContext myParsingContext;
 
 			public ParsingContextAttribute(ParsingContext context) {
@@ -81,7 +81,7 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
 				result = Factory.createCompositeElement(ElementType.UNSAFE_CODE_FIXED_POINTER_DECLARATION);
 				lastParsedElement = parseIdentifier();
 				result.AppendNewChild(lastParsedElement);
-				lastParsedElement = match(CSharpTokenType.ASSIGN);
+				lastParsedElement = match(CSharpTokenType.EQ);
 				result.AppendNewChild(lastParsedElement);
 				lastParsedElement = parseVariableInitializer();
 				result.AppendNewChild(lastParsedElement);
@@ -169,7 +169,7 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
 			try {
 				/// Step #1
 				result = Factory.createCompositeElement(ElementType.UNSAFE_CODE_FIXED_STATEMENT);
-				lastParsedElement = match(CSharpTokenType.FIXED);
+				lastParsedElement = match(CSharpTokenType.FIXED_KEYWORD);
 				result.AppendNewChild(lastParsedElement);
 				lastParsedElement = match(CSharpTokenType.LPARENTH);
 				result.AppendNewChild(lastParsedElement);
@@ -229,7 +229,7 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
 			try {
 				/// Step #1
 				result = Factory.createCompositeElement(ElementType.UNSAFE_CODE_POINTER);
-				lastParsedElement = match(CSharpTokenType.MULT);
+				lastParsedElement = match(CSharpTokenType.ASTERISK);
 				result.AppendNewChild(lastParsedElement);
 			}
 			catch(SyntaxError error) {
@@ -281,7 +281,7 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
 			try {
 				/// Step #1
 				result = Factory.createCompositeElement(ElementType.UNSAFE_CODE_POINTER_INDIRECTION_EXPRESSION);
-				lastParsedElement = match(CSharpTokenType.MULT);
+				lastParsedElement = match(CSharpTokenType.ASTERISK);
 				result.AppendNewChild(lastParsedElement);
 				lastParsedElement = parseUnaryExpression();
 				result.AppendNewChild(lastParsedElement);
@@ -307,7 +307,7 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
 			try {
 				/// Step #1
 				result = Factory.createCompositeElement(ElementType.UNSAFE_CODE_SIZE_OF_EXPRESSION);
-				lastParsedElement = match(CSharpTokenType.SIZEOF);
+				lastParsedElement = match(CSharpTokenType.SIZEOF_KEYWORD);
 				result.AppendNewChild(lastParsedElement);
 				lastParsedElement = match(CSharpTokenType.LPARENTH);
 				result.AppendNewChild(lastParsedElement);
@@ -338,7 +338,7 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
 			try {
 				/// Step #1
 				result = Factory.createCompositeElement(ElementType.UNSAFE_CODE_STACK_ALLOC_INITIALIZER);
-				lastParsedElement = match(CSharpTokenType.STACKALLOC);
+				lastParsedElement = match(CSharpTokenType.STACKALLOC_KEYWORD);
 				result.AppendNewChild(lastParsedElement);
 				lastParsedElement = parseTypeUsageInStackAlloc();
 				result.AppendNewChild(lastParsedElement);
@@ -372,7 +372,7 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
 			try {
 				/// Step #1
 				result = Factory.createCompositeElement(ElementType.UNSAFE_CODE_UNSAFE_STATEMENT);
-				lastParsedElement = match(CSharpTokenType.UNSAFE);
+				lastParsedElement = match(CSharpTokenType.UNSAFE_KEYWORD);
 				result.AppendNewChild(lastParsedElement);
 				lastParsedElement = parseBlock();
 				result.AppendNewChild(lastParsedElement);
@@ -427,7 +427,7 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
 				result.AppendNewChild(lastParsedElement);
 				lastParsedElement = id;
 				result.AppendNewChild(lastParsedElement);
-				lastParsedElement = match(CSharpTokenType.ASSIGN);
+				lastParsedElement = match(CSharpTokenType.EQ);
 				result.AppendNewChild(lastParsedElement);
 				// The target name is appended straight into this node, not wrapped in a separate
 				// child.
@@ -474,7 +474,7 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
 				// One token after 'using Identifier' picks the form: '=' means an alias directive,
 				// and anything else is treated as a namespace directive, which reports its own
 				// errors.
-				if (tt == CSharpTokenType.ASSIGN) {
+				if (tt == CSharpTokenType.EQ) {
 					/// Switch Token Or Set seg #1.{T}
 					lastParsedElement = parseUsingAliasDirective(usingKeyword, id);
 					result = lastParsedElement;
@@ -540,7 +540,7 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
 			TreeElement id = null;
 			try {
 				/// Step #1
-				lastParsedElement = match(CSharpTokenType.USING);
+				lastParsedElement = match(CSharpTokenType.USING_KEYWORD);
 				usingKeyword = lastParsedElement;
 				/// Lookeaheading before step #2
 				tt = myLexer.TokenType;
@@ -634,7 +634,7 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
 				tt = myLexer.TokenType;
 				// The list runs for as long as the next token is 'using', so zero directives gives
 				// an empty USING_LIST node, not an error.
-				while (tt == CSharpTokenType.USING) {
+				while (tt == CSharpTokenType.USING_KEYWORD) {
 					parseUsingDirectiveAux((CompositeElement) result); 
 					tt = myLexer.TokenType;
 				}
@@ -741,7 +741,7 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
 			try {
 				/// Step #1
 				result = Factory.createCompositeElement(ElementType.USING_STATEMENT);
-				lastParsedElement = match(CSharpTokenType.USING);
+				lastParsedElement = match(CSharpTokenType.USING_KEYWORD);
 				result.AppendNewChild(lastParsedElement);
 				lastParsedElement = match(CSharpTokenType.LPARENTH);
 				result.AppendNewChild(lastParsedElement);
@@ -812,7 +812,7 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
 					/// Switch Token Or Set seg #2.{T}
 					result = parseArrayInitializer();
 				}
-				else if (tt == CSharpTokenType.STACKALLOC) {
+				else if (tt == CSharpTokenType.STACKALLOC_KEYWORD) {
 					/// Switch Token Or Set seg #3.{T}
 					result = parseUnsafeCodeStackAllocInitializer();
 				}
@@ -863,7 +863,7 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
 			try {
 				/// Step #1
 				result = Factory.createCompositeElement(ElementType.WHILE_STATEMENT);
-				lastParsedElement = match(CSharpTokenType.WHILE);
+				lastParsedElement = match(CSharpTokenType.WHILE_KEYWORD);
 				result.AppendNewChild(lastParsedElement);
 				lastParsedElement = match(CSharpTokenType.LPARENTH);
 				result.AppendNewChild(lastParsedElement);

@@ -9,12 +9,14 @@ namespace JetBrains.MelbeTra.Parsing.Gen
 	internal abstract partial class CSharpParserGenerated {
 		protected Lexing.ILexer myLexer;
 
+#if false // repeat of ParsingContext: the built copy is in CSharpParserGenerated.7.cs
 		protected enum ParsingContext {
 			UNDEFINED,
 			CLASSMEMBERDECLARATIONAUX,
 			ENUMMEMBERDECLARATIONAUX,
 			STATEMENTAUX
 		}
+#endif
 
 		protected ParsingContext myCurrentContext = ParsingContext.UNDEFINED;
 

@@ -3,7 +3,6 @@ using System.Collections;
 using System.IO;
 
 using JetBrains.MelbeTra.Actions;
-using JetBrains.MelbeTra.CSharp;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Editor.Test;
 using JetBrains.MelbeTra.ProjectModel;

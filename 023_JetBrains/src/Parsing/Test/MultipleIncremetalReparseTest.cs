@@ -1,11 +1,9 @@
 using System.Collections;
 using JetBrains.MelbeTra.Actions;
-using JetBrains.MelbeTra.CSharp;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Editor.Test;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.ProjectModel.Test;
-using JetBrains.MelbeTra.TextControl;
 using JetBrains.MelbeTra.Util;
 using NUnit.Framework;
 using JetBrains.MelbeTra.Psi;
@@ -44,6 +42,27 @@ namespace JetBrains.MelbeTra.Parsing.Test
         testNames.Add(GetFullTestName(testDataFile));
       }
       DoTest(LocalTestDataPath, (string[])testNames.ToArray(typeof(string)));
+    }
+
+    /// <summary>
+    /// Opens every body of the file at the caret, then types a character there and takes it back,
+    /// committing after each edit, so each reparse runs into bodies already opened; the dump must
+    /// match the file's gold.
+    /// </summary>
+    protected override void DoTest(TestProject testProject)
+    {
+      CaretPosition caretPos = GetCaretPosition();
+      TestEditor textEditor = OpenEditor(testProject, caretPos);
+      IProjectItem projectItem = (IProjectItem) GetDataContext(textEditor).GetData("projectItem");
+      PsiManager manager = PsiManager.GetInstance(projectItem.GetSolution());
+
+      OpenChameleons(manager.GetPsiFile(projectItem).ToTreeNode());
+      textEditor.Document.InsertText(caretPos.Offset, " ");
+      manager.Commit(projectItem);
+      textEditor.Document.DeleteText(new TextRange(caretPos.Offset, caretPos.Offset + 1));
+      manager.Commit(projectItem);
+
+      Check(projectItem.Location, @"text mismatch", DebugUtil.PsiToString(manager.GetPsiFile(projectItem).ToTreeNode()));
     }
 
     [Test]

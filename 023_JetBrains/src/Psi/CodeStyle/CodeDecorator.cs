@@ -1,14 +1,13 @@
 using System.Collections;
 using JetBrains.MelbeTra.Psi.Impl;
-using JetBrains.MelbeTra.Psi.Services;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.Lexing;
 
 using JetBrains.MelbeTra.Psi.Impl.Tree;
 using JetBrains.MelbeTra.Psi.Impl.Types;
 using JetBrains.MelbeTra.Psi.Impl.Resolve;
 
+using JetBrains.MelbeTra.Lexing;
 namespace JetBrains.MelbeTra.Psi.CodeStyle
 {
 	///<summary>

@@ -9,6 +9,7 @@ using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.Psi.Impl.Tree;
 
+using TokenTypes = JetBrains.MelbeTra.Lexing.CSharpTokenType;
 namespace JetBrains.MelbeTra.Psi.CodeStyle
 {
     public class CodeFormatter
@@ -1248,19 +1249,19 @@ namespace JetBrains.MelbeTra.Psi.CodeStyle
             {
                 switch (Token1)
                 {
-                    case TokenTypes.CSHARP_QUEST:
+                    case CSharpTokenType.QUEST:
                         MakeHorizontalSpace(FormatSettings.SPACE_AFTER_TERNARY_QUEST, true);
                         break;
-                    case TokenTypes.CSHARP_COLON:
+                    case CSharpTokenType.COLON:
                         MakeHorizontalSpace(FormatSettings.SPACE_AFTER_TERNARY_COLON, true);
                         break;
                 }
                 switch (Token2)
                 {
-                    case TokenTypes.CSHARP_QUEST:
+                    case CSharpTokenType.QUEST:
                         MakeHorizontalSpace(FormatSettings.SPACE_BEFORE_TERNARY_QUEST, true);
                         break;
-                    case TokenTypes.CSHARP_COLON:
+                    case CSharpTokenType.COLON:
                         MakeHorizontalSpace(FormatSettings.SPACE_BEFORE_TERNARY_COLON, true);
                         break;
                 }
@@ -1442,7 +1443,7 @@ namespace JetBrains.MelbeTra.Psi.CodeStyle
 
             public override void VisitNamespaceBodyNode(INamespaceBodyNode namespaceBodyParam)
             {
-                if (Child1 is IUsingListNode && Child1.GetLength() == 0 && Token2 != TokenTypes.CSHARP_RBRACE)
+                if (Child1 is IUsingListNode && Child1.GetLength() == 0 && Token2 != CSharpTokenType.RBRACE)
                     MakeVerticalSpace(1, 1);
                 else
                 {
@@ -1518,7 +1519,7 @@ namespace JetBrains.MelbeTra.Psi.CodeStyle
 
             public override void VisitConstructorInitializerNode(IConstructorInitializerNode constructorInitializerParam)
             {
-                if (Role1 == ChildRole.CSHARP_COLON || Token2 == TokenTypes.CSHARP_BASE || Token2 == TokenTypes.CSHARP_THIS)
+                if (Role1 == ChildRole.CSHARP_COLON || Token2 == CSharpTokenType.BASE_KEYWORD || Token2 == CSharpTokenType.THIS_KEYWORD)
                     MakeHorizontalSpace(FormatSettings.SPACE_AFTER_EXTENDS_COLON, true);
                 else if (Role1 == ChildRole.CSHARP_LPAR)
                 {
@@ -1736,7 +1737,7 @@ namespace JetBrains.MelbeTra.Psi.CodeStyle
                     else
                         FormatStatementBody(FormatSettings.SPACE_BEFORE_IFELSE_LEFT_BRACE);
                 }
-                else if (Token2 == TokenTypes.CSHARP_ELSE)
+                else if (Token2 == CSharpTokenType.ELSE_KEYWORD)
                 {
                     // The else goes on a new line when the settings ask for it, or when the
                     // then-branch is not a block.
@@ -1782,7 +1783,7 @@ namespace JetBrains.MelbeTra.Psi.CodeStyle
                     else
                         MakeHorizontalSpace(true, false);
                 }
-                else if (Token2 == TokenTypes.CSHARP_FINALLY)
+                else if (Token2 == CSharpTokenType.FINALLY_KEYWORD)
                 {
                     if (FormatSettings.PLACE_FINALLY_ON_NEW_LINE || !(Child1 is IBlockNode) && !(Child1 is ICatchClauseNode))
                         MakeVerticalSpace(1, BlankLinesToLineFeeds(FormatSettings.KEEP_BLANK_LINES_IN_CODE));
@@ -1844,14 +1845,14 @@ namespace JetBrains.MelbeTra.Psi.CodeStyle
             {
                 if (!FormatRegularStatementNode(false, false, false))
                 {
-                    if (Token1 == TokenTypes.CSHARP_RETURN || (Child2 is IExpressionNode))
+                    if (Token1 == CSharpTokenType.RETURN_KEYWORD || (Child2 is IExpressionNode))
                         MakeHorizontalSpace(true, true);
                 }
             }
 
             public override void VisitUnsafeCodeAddressOfExpressionNode(IUnsafeCodeAddressOfExpressionNode unsafeCodeAddressOfExpressionParam)
             {
-                if (Token1 == TokenTypes.CSHARP_AND || Role2 == ChildRole.CSHARP_OP1)
+                if (Token1 == CSharpTokenType.AND || Role2 == ChildRole.CSHARP_OP1)
                     MakeHorizontalSpace(FormatSettings.SPACE_AFTER_AMPERSAND_OP, true);
             }
 
@@ -1863,7 +1864,7 @@ namespace JetBrains.MelbeTra.Psi.CodeStyle
 
             public override void VisitUnsafeCodeFixedPointerInitializerNode(IUnsafeCodeFixedPointerInitializerNode unsafeCodeFixedPointerInitializerParam)
             {
-                if (Token1 == TokenTypes.CSHARP_AND)
+                if (Token1 == CSharpTokenType.AND)
                     MakeHorizontalSpace(FormatSettings.SPACE_AFTER_AMPERSAND_OP, true);
             }
 
@@ -1889,7 +1890,7 @@ namespace JetBrains.MelbeTra.Psi.CodeStyle
 
             public override void VisitUnsafeCodePointerIndirectionExpressionNode(IUnsafeCodePointerIndirectionExpressionNode unsafeCodePointerIndirectionExpressionParam)
             {
-                if (Token1 == TokenTypes.CSHARP_STAR || Role2 == ChildRole.CSHARP_OP1)
+                if (Token1 == CSharpTokenType.ASTERISK || Role2 == ChildRole.CSHARP_OP1)
                     MakeHorizontalSpace(FormatSettings.SPACE_AFTER_ASTERIK_OP, true);
             }
 
@@ -1903,7 +1904,7 @@ namespace JetBrains.MelbeTra.Psi.CodeStyle
 
             public override void VisitUnsafeCodeStackAllocInitializerNode(IUnsafeCodeStackAllocInitializerNode unsafeCodeStackAllocInitializerParam)
             {
-                if (Token1 == TokenTypes.CSHARP_STACKALLOC || Role2 == ChildRole.CSHARP_TYPE)
+                if (Token1 == CSharpTokenType.STACKALLOC_KEYWORD || Role2 == ChildRole.CSHARP_TYPE)
                     MakeHorizontalSpace(true, true);
                 else if (Role1 == ChildRole.CSHARP_TYPE || Role2 == ChildRole.CSHARP_LBRACKET)
                     MakeHorizontalSpace(FormatSettings.SPACE_BEFORE_ARRAY_RANK_BRACKETS, true);
@@ -1914,7 +1915,7 @@ namespace JetBrains.MelbeTra.Psi.CodeStyle
 
             public override void VisitUnsafeCodeUnsafeStatementNode(IUnsafeCodeUnsafeStatementNode unsafeCodeUnsafeStatementParam)
             {
-                if (Token1 == TokenTypes.CSHARP_UNSAFE || Role2 == ChildRole.CSHARP_BODY)
+                if (Token1 == CSharpTokenType.UNSAFE_KEYWORD || Role2 == ChildRole.CSHARP_BODY)
                 {
                     if (Child2 is IBlockNode)
                         FormatStatementBody(FormatSettings.SPACE_BEFORE_UNSAFE_LEFT_BRACE);
@@ -2172,7 +2173,7 @@ namespace JetBrains.MelbeTra.Psi.CodeStyle
 
             void IndentStatementBody()
             {
-                if (Child2 is IBlockNode || Token2 == TokenTypes.CSHARP_LBRACE)
+                if (Child2 is IBlockNode || Token2 == CSharpTokenType.LBRACE)
                     IndentLBrace(FormatSettings.OTHER_BRACES);
                 else
                     SetIndentTo(GetIndentOf(Parent) + FormatSettings.IndentStr);
@@ -2235,9 +2236,9 @@ namespace JetBrains.MelbeTra.Psi.CodeStyle
                     SetIndentTo(GetIndentOf(Child1));
                 else if (Role1 == ChildRole.CSHARP_ATTRIBUTES)
                     SetIndentTo(GetIndentOf(Parent));
-                else if (Token2 == TokenTypes.CSHARP_LBRACE)
+                else if (Token2 == CSharpTokenType.LBRACE)
                     IndentLBrace(FormatSettings.INVOCABLE_DECLARATION_BRACES);
-                else if (Token2 == TokenTypes.CSHARP_RBRACE)
+                else if (Token2 == CSharpTokenType.RBRACE)
                     IndentRBrace(FormatSettings.INVOCABLE_DECLARATION_BRACES);
                 else
                     switch (FormatSettings.INVOCABLE_DECLARATION_BRACES)
@@ -2424,7 +2425,7 @@ namespace JetBrains.MelbeTra.Psi.CodeStyle
 
             public override void VisitIfStatementNode(IIfStatementNode ifStatementParam)
             {
-                if (Token2 == TokenTypes.CSHARP_ELSE)
+                if (Token2 == CSharpTokenType.ELSE_KEYWORD)
                     SetIndentTo(GetIndentOf(ifStatementParam));
                 else if (Role2 == ChildRole.CSHARP_THEN || Role2 == ChildRole.CSHARP_ELSE)
                     IndentStatementBody();
@@ -2436,7 +2437,7 @@ namespace JetBrains.MelbeTra.Psi.CodeStyle
             {
                 if (Child2 is ISpecificCatchClauseNode || Child2 is IGeneralCatchClauseNode)
                     SetIndentTo(GetIndentOf(tryStatementParam));
-                else if (Token2 == TokenTypes.CSHARP_FINALLY || Token2 == TokenTypes.CSHARP_CATCH)
+                else if (Token2 == CSharpTokenType.FINALLY_KEYWORD || Token2 == CSharpTokenType.CATCH_KEYWORD)
                     SetIndentTo(GetIndentOf(tryStatementParam));
                 else
                     IndentRegularStatementNode();
@@ -2474,7 +2475,7 @@ namespace JetBrains.MelbeTra.Psi.CodeStyle
 
             public override void VisitDoStatementNode(IDoStatementNode doStatementParam)
             {
-                if (Token2 == TokenTypes.CSHARP_WHILE)
+                if (Token2 == CSharpTokenType.WHILE_KEYWORD)
                     SetIndentTo(GetIndentOf(doStatementParam));
                 else
                     base.VisitDoStatementNode(doStatementParam);

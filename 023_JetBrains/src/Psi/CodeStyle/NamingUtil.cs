@@ -3,7 +3,6 @@ using System.Collections;
 using System.IO;
 
 using JetBrains.MelbeTra.Util;
-using JetBrains.MelbeTra.Psi.Lexing;
 
 namespace JetBrains.MelbeTra.Psi.CodeStyle
 {

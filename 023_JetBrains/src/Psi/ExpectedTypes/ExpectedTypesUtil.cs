@@ -3,10 +3,10 @@ using System.Collections;
 
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.ProjectModel;
-using JetBrains.MelbeTra.CodeStyle;
 
 using JetBrains.MelbeTra.Psi.CodeStyle;
 
+using JetBrains.MelbeTra.Lexing;
 namespace JetBrains.MelbeTra.Psi.ExpectedTypes
 {
   public sealed class ExpectedTypesUtil

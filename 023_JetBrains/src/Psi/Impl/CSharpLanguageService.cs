@@ -1,7 +1,5 @@
 using JetBrains.MelbeTra.ProjectModel;
 
-using JetBrains.MelbeTra.Psi.Lexing;
-using JetBrains.MelbeTra.Psi.Parsing;
 
 namespace JetBrains.MelbeTra.Psi.Impl
 {

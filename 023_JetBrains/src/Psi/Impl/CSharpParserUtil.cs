@@ -2,8 +2,6 @@ using JetBrains.MelbeTra.ProjectModel;
 
 using JetBrains.MelbeTra.Psi.Impl.Resolve;
 using JetBrains.MelbeTra.Psi.Impl.Tree;
-using JetBrains.MelbeTra.Psi.Lexing;
-using JetBrains.MelbeTra.Psi.Parsing;
 
 namespace JetBrains.MelbeTra.Psi.Impl
 {

@@ -5,13 +5,11 @@ using System.Text;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Util;
 
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Psi.Impl.Tree;
-using JetBrains.MelbeTra.Psi.Lexing;
-using JetBrains.MelbeTra.Psi.Parsing;
 using JetBrains.MelbeTra.Psi.CodeStyle;
 using JetBrains.MelbeTra.Psi.Resolve;
 
+using JetBrains.MelbeTra.Lexing;
 namespace JetBrains.MelbeTra.Psi.Impl
 {
   internal class ElementFactory : IElementFactory

@@ -1,5 +1,4 @@
-using JetBrains.Util;
-using JetBrains.MelbeTra.Psi.Tree;
+using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.Shell;
 
 namespace JetBrains.MelbeTra.Psi.Impl { }
@@ -36,7 +35,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
     {
       // A sign token gets its role from its type alone, before the parent check and the walk, so
       // the walk below only decides roles for other children.
-      if (child.type == ElementType.AND)
+      if (child.type == CSharpTokenType.AND)
         return ChildRole.CSHARP_OP_SIGN;
       TreeElement firstChild = this.GetNextFilteredChild((TreeElement)null);
       // Children of other nodes, and any child of an empty node, get NONE.
@@ -59,7 +58,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
         return ChildRole.NONE;
       }
 
-      if (firstChild.type == ElementType.AND)
+      if (firstChild.type == CSharpTokenType.AND)
       {
         if (firstChild == child)
           return ChildRole.CSHARP_OP_SIGN;
@@ -232,7 +231,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
         firstChild = GetNextFilteredChild(anchor);
         if (firstChild==null) return (IExpression)ret;
         
-        if (firstChild.type == ElementType.AND) anchor = firstChild;
+        if (firstChild.type == CSharpTokenType.AND) anchor = firstChild;
         else return (IExpression)ret;
         
         firstChild = GetNextFilteredChild(anchor);
@@ -330,7 +329,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
     public override ChildRole GetChildRole(TreeElement child)
     {
       // The OR token is classified by type before the walk, as in the "and" node.
-      if (child.type == ElementType.OR)
+      if (child.type == CSharpTokenType.OR)
         return ChildRole.CSHARP_OP_SIGN;
       TreeElement firstChild = this.GetNextFilteredChild((TreeElement)null);
       if (firstChild == null || child.parent != this)
@@ -350,7 +349,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
         return ChildRole.NONE;
       }
 
-      if (firstChild.type == ElementType.OR)
+      if (firstChild.type == CSharpTokenType.OR)
       {
         if (firstChild == child)
           return ChildRole.CSHARP_OP_SIGN;
@@ -512,7 +511,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
         firstChild = GetNextFilteredChild(anchor);
         if (firstChild==null) return (IExpression)ret;
         
-        if (firstChild.type == ElementType.OR) anchor = firstChild;
+        if (firstChild.type == CSharpTokenType.OR) anchor = firstChild;
         else return (IExpression)ret;
         
         firstChild = GetNextFilteredChild(anchor);
@@ -606,10 +605,10 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
       {
         // The question mark maps to CSHARP_OP_SIGN, the same role the binary nodes give their
         // sign, so Question reads it through that role and the QUEST constant aliases it.
-        case ElementType.QUEST:
+        case CSharpTokenType.QUEST:
           return ChildRole.CSHARP_OP_SIGN;
         // The colon has its own role, unlike the question mark, which shares the sign role.
-        case ElementType.COLON:
+        case CSharpTokenType.COLON:
           return ChildRole.CSHARP_COLON;
         default:
           // The walk expects operand, QUEST, operand, COLON, operand. The first mismatch gives
@@ -628,7 +627,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
             return ChildRole.NONE;
           }
 
-          if (firstChild.type == ElementType.QUEST)
+          if (firstChild.type == CSharpTokenType.QUEST)
           {
             if (firstChild == child)
               return ChildRole.CSHARP_OP_SIGN;
@@ -650,7 +649,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
             return ChildRole.NONE;
           }
 
-          if (firstChild.type == ElementType.COLON)
+          if (firstChild.type == CSharpTokenType.COLON)
           {
             if (firstChild == child)
               return ChildRole.CSHARP_COLON;
@@ -822,7 +821,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
         firstChild = GetNextFilteredChild(anchor);
         if (firstChild==null) return (IExpression)ret;
         
-        if (firstChild.type == ElementType.QUEST) anchor = firstChild;
+        if (firstChild.type == CSharpTokenType.QUEST) anchor = firstChild;
         else return (IExpression)ret;
         
         firstChild = GetNextFilteredChild(anchor);
@@ -869,7 +868,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
         firstChild = GetNextFilteredChild(anchor);
         if (firstChild==null) return (IExpression)ret;
         
-        if (firstChild.type == ElementType.COLON) anchor = firstChild;
+        if (firstChild.type == CSharpTokenType.COLON) anchor = firstChild;
         else return (IExpression)ret;
         
         firstChild = GetNextFilteredChild(anchor);
@@ -982,7 +981,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
         firstChild = GetNextFilteredChild(anchor);
         if (firstChild==null) return (IExpression)ret;
         
-        if (firstChild.type == ElementType.QUEST) anchor = firstChild;
+        if (firstChild.type == CSharpTokenType.QUEST) anchor = firstChild;
         else return (IExpression)ret;
         
         firstChild = GetNextFilteredChild(anchor);

@@ -4,6 +4,7 @@ using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Psi.CodeStyle;
 using JetBrains.MelbeTra.Psi.Impl.Tree;
 
+using JetBrains.MelbeTra.Lexing;
 namespace JetBrains.MelbeTra.Psi.Impl
 {
 	internal sealed class ModifiersUtil

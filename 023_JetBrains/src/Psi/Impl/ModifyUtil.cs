@@ -551,6 +551,24 @@ namespace JetBrains.MelbeTra.Psi.Impl
             return AddChildBefore(anchor, child);
         }
 
+        /// <summary>
+        /// The forms that take an element of the syntax tree insert its tree node.
+        /// </summary>
+        public static ITreeNode AddChildAfter(ITreeNode parent, ITreeNode anchor, IElement child)
+        {
+            return AddChildAfter(parent, anchor, child == null ? null : child.ToTreeNode());
+        }
+
+        public static ITreeNode AddChildBefore(ITreeNode anchor, IElement child)
+        {
+            return AddChildBefore(anchor, child == null ? null : child.ToTreeNode());
+        }
+
+        public static ITreeNode ReplaceChild(ITreeNode oldChild, IElement newChild)
+        {
+            return ReplaceChild(oldChild, newChild == null ? null : newChild.ToTreeNode());
+        }
+
         public static void DeleteChild(ITreeNode child)
         {
             DeleteChildRange(new TreeRange(child, child));

@@ -4,10 +4,6 @@ using JetBrains.MelbeTra.Psi.Impl.Special;
 using JetBrains.MelbeTra.Psi.Resolve;
 using JetBrains.MelbeTra.Psi.Impl.Resolve;
 using JetBrains.MelbeTra.Util;
-using JetBrains.MelbeTra.Psi.ExtensionsAPI;
-using JetBrains.MelbeTra.Psi.Impl.Resolve.Generics;
-using JetBrains.MelbeTra.Psi.Resolve.Generics;
-using JetBrains.MelbeTra.Psi.Special;
 
 namespace JetBrains.MelbeTra.Psi.Impl
 {

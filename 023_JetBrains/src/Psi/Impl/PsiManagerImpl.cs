@@ -8,7 +8,6 @@ using JetBrains.MelbeTra.Component;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Progress;
 using JetBrains.MelbeTra.ProjectModel;
-using JetBrains.MelbeTra.ProjectModel.Caches;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Psi.Caches;
@@ -16,10 +15,8 @@ using JetBrains.MelbeTra.Psi.Impl.Caches;
 using JetBrains.MelbeTra.Psi.Impl.Resolve;
 using JetBrains.MelbeTra.Psi.Impl.Search;
 using JetBrains.MelbeTra.Psi.Impl.Tree;
-using JetBrains.MelbeTra.Psi.Parsing;
 using JetBrains.MelbeTra.Psi.Resolve;
 using JetBrains.MelbeTra.Psi.Search;
-using JetBrains.MelbeTra.Psi.Services;
 
 namespace JetBrains.MelbeTra.Psi.Impl {
   internal class PsiManagerImpl : PsiManager, ISolutionComponent {

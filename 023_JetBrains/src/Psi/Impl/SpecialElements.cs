@@ -6,7 +6,6 @@ namespace JetBrains.MelbeTra.Psi.Impl
   using JetBrains.MelbeTra.ProjectModel;
   using JetBrains.MelbeTra.Psi.Resolve;
   using JetBrains.MelbeTra.Psi.Impl.Resolve;
-  using JetBrains.MelbeTra.Psi.Util;
 
   internal class NamespacePart : ISymbolTableOwner
   {

@@ -1,12 +1,7 @@
+using JetBrains.MelbeTra.Lexing;
 using System;
 using System.Collections;
-using JetBrains.DocumentModel;
 using JetBrains.MelbeTra.Shell;
-using JetBrains.MelbeTra.TreeModels;
-using JetBrains.util;
-using JetBrains.util.Text;
-using JetBrains.MelbeTra.Psi.Tree;
-using JetBrains.MelbeTra.Psi.Services;
 using JetBrains.MelbeTra.Psi.Impl.Resolve;
 namespace JetBrains.MelbeTra.Psi.Impl
 {
@@ -56,19 +51,19 @@ namespace JetBrains.MelbeTra.Psi.Impl
             {
                 switch (child.type)
                 {
-                    case ElementType.OPERATOR: return KEYWORD;
-                    case ElementType.LPAR: return ChildRole.CSHARP_LPAR;
-                    case ElementType.RPAR: return ChildRole.CSHARP_RPAR;
+                    case CSharpTokenType.OPERATOR_KEYWORD: return KEYWORD;
+                    case CSharpTokenType.LPARENTH: return ChildRole.CSHARP_LPAR;
+                    case CSharpTokenType.RPARENTH: return ChildRole.CSHARP_RPAR;
                     case ElementType.CHAMELEON_BLOCK: return ChildRole.CSHARP_BLOCK;
-                    case ElementType.SEMICOLON: return ChildRole.CSHARP_SEMICOLON;
-                    case ElementType.TYPE_USAGE_NODE: return ChildRole.CSHARP_TYPE;
+                    case CSharpTokenType.SEMICOLON: return ChildRole.CSHARP_SEMICOLON;
+                    case ElementType.TYPE_USAGE: return ChildRole.CSHARP_TYPE;
                     case ElementType.FORMAL_PARAMETER_LIST: return PARAMETERS;
                     case ElementType.ATTRIBUTE_SECTION_LIST: return ChildRole.CSHARP_ATTRIBUTES;
                     case ElementType.MODIFIERS_LIST: return MODIFIERS;
                     // IMPLICIT and EXPLICIT share a role. This keeps them out of MODIFIERS, which
                     // is reserved for the whole modifiers list node.
-                    case ElementType.IMPLICIT: return MODIFIER;
-                    case ElementType.EXPLICIT: return MODIFIER;
+                    case CSharpTokenType.IMPLICIT_KEYWORD: return MODIFIER;
+                    case CSharpTokenType.EXPLICIT_KEYWORD: return MODIFIER;
                 }
 
                 return ChildRole.NONE;
@@ -272,14 +267,14 @@ namespace JetBrains.MelbeTra.Psi.Impl
                     // The implicit or explicit keyword is required. Any other child here ends the
                     // method with null.
                     firstChild = GetNextFilteredChild(current);
-                    if (firstChild.type == ElementType.EXPLICIT) {
+                    if (firstChild.type == CSharpTokenType.EXPLICIT_KEYWORD) {
                         firstChild = GetNextFilteredChild(current);
                         if (firstChild == null) return (IBlock)anchor;
-                        else if (firstChild.type == ElementType.EXPLICIT) current = firstChild; else return (IBlock)anchor;
-                    } else if (firstChild.type == ElementType.IMPLICIT) {
+                        else if (firstChild.type == CSharpTokenType.EXPLICIT_KEYWORD) current = firstChild; else return (IBlock)anchor;
+                    } else if (firstChild.type == CSharpTokenType.IMPLICIT_KEYWORD) {
                         firstChild = GetNextFilteredChild(current);
                         if (firstChild == null) return (IBlock)anchor;
-                        else if (firstChild.type == ElementType.IMPLICIT) current = firstChild; else return (IBlock)anchor;
+                        else if (firstChild.type == CSharpTokenType.IMPLICIT_KEYWORD) current = firstChild; else return (IBlock)anchor;
                     }
                     else return null;
                 }
@@ -288,17 +283,17 @@ namespace JetBrains.MelbeTra.Psi.Impl
                     // mismatch stops the walk with the tree unchanged.
                     TreeElement firstChild = GetNextFilteredChild(current);
                     if (firstChild == null) return (IBlock)anchor;
-                    else if (firstChild.type == ElementType.OPERATOR) current = firstChild; else return (IBlock)anchor;
+                    else if (firstChild.type == CSharpTokenType.OPERATOR_KEYWORD) current = firstChild; else return (IBlock)anchor;
                 }
                 {
                     TreeElement firstChild = GetNextFilteredChild(current);
                     if (firstChild == null) return (IBlock)anchor;
-                    else if (firstChild.type == ElementType.TYPE_USAGE_NODE) current = firstChild; else return (IBlock)anchor;
+                    else if (firstChild.type == ElementType.TYPE_USAGE) current = firstChild; else return (IBlock)anchor;
                 }
                 {
                     TreeElement firstChild = GetNextFilteredChild(current);
                     if (firstChild == null) return (IBlock)anchor;
-                    else if (firstChild.type == ElementType.LPAR) current = firstChild; else return (IBlock)anchor;
+                    else if (firstChild.type == CSharpTokenType.LPARENTH) current = firstChild; else return (IBlock)anchor;
                 }
                 {
                     TreeElement firstChild = GetNextFilteredChild(current);
@@ -308,7 +303,7 @@ namespace JetBrains.MelbeTra.Psi.Impl
                 {
                     TreeElement firstChild = GetNextFilteredChild(current);
                     if (firstChild == null) return (IBlock)anchor;
-                    else if (firstChild.type == ElementType.RPAR) current = firstChild; else return (IBlock)anchor;
+                    else if (firstChild.type == CSharpTokenType.RPARENTH) current = firstChild; else return (IBlock)anchor;
                 }
                 {
                     // Final position: either a block or a semicolon. When a block is already
@@ -324,10 +319,10 @@ namespace JetBrains.MelbeTra.Psi.Impl
                             if (param != null) anchor = current = (TreeElement)ModifyUtil.ReplaceChild(firstChild, (ITreeNode)param);
                             else {current = GetNextFilteredChild(firstChild); ModifyUtil.DeleteChild(firstChild);}
                         } else {anchor = (TreeElement)ModifyUtil.AddChildBefore(firstChild, (ITreeNode)param); current = firstChild;}
-                    } else if (firstChild.type == ElementType.SEMICOLON) {
+                    } else if (firstChild.type == CSharpTokenType.SEMICOLON) {
                         firstChild = GetNextFilteredChild(current);
                         if (firstChild == null) anchor = current = (TreeElement)ModifyUtil.AddChildAfter(this, current, (ITreeNode)param);
-                        else if (firstChild.type == ElementType.SEMICOLON) {
+                        else if (firstChild.type == CSharpTokenType.SEMICOLON) {
                             if (param != null) anchor = current = (TreeElement)ModifyUtil.ReplaceChild(firstChild, (ITreeNode)param);
                             else {current = GetNextFilteredChild(firstChild); ModifyUtil.DeleteChild(firstChild);}
                         } else {anchor = (TreeElement)ModifyUtil.AddChildBefore(firstChild, (ITreeNode)param); current = firstChild;}
@@ -403,31 +398,31 @@ namespace JetBrains.MelbeTra.Psi.Impl
                         else return (IFormalParameterListNode)anchor;
                     }
                     firstChild = GetNextFilteredChild(current);
-                    if (firstChild.type == ElementType.EXPLICIT) {
+                    if (firstChild.type == CSharpTokenType.EXPLICIT_KEYWORD) {
                         firstChild = GetNextFilteredChild(current);
                         if (firstChild == null) return (IFormalParameterListNode)anchor;
-                        else if (firstChild.type == ElementType.EXPLICIT) current = firstChild; else return (IFormalParameterListNode)anchor;
-                    } else if (firstChild.type == ElementType.IMPLICIT) {
+                        else if (firstChild.type == CSharpTokenType.EXPLICIT_KEYWORD) current = firstChild; else return (IFormalParameterListNode)anchor;
+                    } else if (firstChild.type == CSharpTokenType.IMPLICIT_KEYWORD) {
                         firstChild = GetNextFilteredChild(current);
                         if (firstChild == null) return (IFormalParameterListNode)anchor;
-                        else if (firstChild.type == ElementType.IMPLICIT) current = firstChild; else return (IFormalParameterListNode)anchor;
+                        else if (firstChild.type == CSharpTokenType.IMPLICIT_KEYWORD) current = firstChild; else return (IFormalParameterListNode)anchor;
                     }
                     else return null;
                 }
                 {
                     TreeElement firstChild = GetNextFilteredChild(current);
                     if (firstChild == null) return (IFormalParameterListNode)anchor;
-                    else if (firstChild.type == ElementType.OPERATOR) current = firstChild; else return (IFormalParameterListNode)anchor;
+                    else if (firstChild.type == CSharpTokenType.OPERATOR_KEYWORD) current = firstChild; else return (IFormalParameterListNode)anchor;
                 }
                 {
                     TreeElement firstChild = GetNextFilteredChild(current);
                     if (firstChild == null) return (IFormalParameterListNode)anchor;
-                    else if (firstChild.type == ElementType.TYPE_USAGE_NODE) current = firstChild; else return (IFormalParameterListNode)anchor;
+                    else if (firstChild.type == ElementType.TYPE_USAGE) current = firstChild; else return (IFormalParameterListNode)anchor;
                 }
                 {
                     TreeElement firstChild = GetNextFilteredChild(current);
                     if (firstChild == null) return (IFormalParameterListNode)anchor;
-                    else if (firstChild.type == ElementType.LPAR) current = firstChild; else return (IFormalParameterListNode)anchor;
+                    else if (firstChild.type == CSharpTokenType.LPARENTH) current = firstChild; else return (IFormalParameterListNode)anchor;
                 }
                 {
                     // Replace, delete or insert at the parameter list position, using the same
@@ -469,27 +464,27 @@ namespace JetBrains.MelbeTra.Psi.Impl
                         else return (ITypeUsageNode)anchor;
                     }
                     firstChild = GetNextFilteredChild(current);
-                    if (firstChild.type == ElementType.EXPLICIT) {
+                    if (firstChild.type == CSharpTokenType.EXPLICIT_KEYWORD) {
                         firstChild = GetNextFilteredChild(current);
                         if (firstChild == null) return (ITypeUsageNode)anchor;
-                        else if (firstChild.type == ElementType.EXPLICIT) current = firstChild; else return (ITypeUsageNode)anchor;
-                    } else if (firstChild.type == ElementType.IMPLICIT) {
+                        else if (firstChild.type == CSharpTokenType.EXPLICIT_KEYWORD) current = firstChild; else return (ITypeUsageNode)anchor;
+                    } else if (firstChild.type == CSharpTokenType.IMPLICIT_KEYWORD) {
                         firstChild = GetNextFilteredChild(current);
                         if (firstChild == null) return (ITypeUsageNode)anchor;
-                        else if (firstChild.type == ElementType.IMPLICIT) current = firstChild; else return (ITypeUsageNode)anchor;
+                        else if (firstChild.type == CSharpTokenType.IMPLICIT_KEYWORD) current = firstChild; else return (ITypeUsageNode)anchor;
                     }
                     else return null;
                 }
                 {
                     TreeElement firstChild = GetNextFilteredChild(current);
                     if (firstChild == null) return (ITypeUsageNode)anchor;
-                    else if (firstChild.type == ElementType.OPERATOR) current = firstChild; else return (ITypeUsageNode)anchor;
+                    else if (firstChild.type == CSharpTokenType.OPERATOR_KEYWORD) current = firstChild; else return (ITypeUsageNode)anchor;
                 }
                 {
                     // Replace, delete or insert at the type position.
                     TreeElement firstChild = GetNextFilteredChild(current);
                     if (firstChild == null) anchor = current = (TreeElement)ModifyUtil.AddChildAfter(this, current, param);
-                    else if (firstChild.type == ElementType.TYPE_USAGE_NODE) {
+                    else if (firstChild.type == ElementType.TYPE_USAGE) {
                         if (param != null) anchor = current = (TreeElement)ModifyUtil.ReplaceChild(firstChild, param);
                         else {current = GetNextFilteredChild(firstChild); ModifyUtil.DeleteChild(firstChild);}
                     } else {anchor = (TreeElement)ModifyUtil.AddChildBefore(firstChild, param); current = firstChild;}
@@ -574,7 +569,7 @@ namespace JetBrains.MelbeTra.Psi.Impl
                 {
                     case ElementType.LOCAL_VARIABLE_DECLARATION: return DECL;
                     case ElementType.LOCAL_CONSTANT_DECLARATION: return DECL;
-                    case ElementType.SEMICOLON: return ChildRole.CSHARP_SEMICOLON;
+                    case CSharpTokenType.SEMICOLON: return ChildRole.CSHARP_SEMICOLON;
                 }
 
                 return ChildRole.NONE;

@@ -5,9 +5,7 @@ using System.Xml;
 
 using System.Text;
 
-using JetBrains.DataStructures;
 using JetBrains.MelbeTra.Util;
-using JetBrains.MelbeTra.Psi.Lexing;
 
 namespace JetBrains.MelbeTra.Psi.Impl
 {

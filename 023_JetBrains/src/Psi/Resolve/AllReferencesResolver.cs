@@ -1,6 +1,4 @@
-using JetBrains.MelbeTra.Psi.Impl.Resolve.Filters;
 
-using JetBrains.DataStructures;
 using JetBrains.MelbeTra.Util;
 
 namespace JetBrains.MelbeTra.Psi.Resolve {

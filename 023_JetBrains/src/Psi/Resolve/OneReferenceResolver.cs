@@ -3,7 +3,6 @@ using System;
 using JetBrains.MelbeTra.Psi.Impl.Resolve;
 
 
-using JetBrains.DataStructures;
 using JetBrains.MelbeTra.Util;
 
 

@@ -1,5 +1,4 @@
 using JetBrains.MelbeTra.Progress;
-using JetBrains.MelbeTra.VSIP.Helper.Primitives;
 
 namespace JetBrains.MelbeTra.Psi.Search {
     /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 
-using JetBrains.DataStructures;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Psi.Impl.Resolve;
 using JetBrains.MelbeTra.Editor;

@@ -4,8 +4,6 @@ using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.ProjectModel.Test;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Shell;
-using JetBrains.MelbeTra.Refactorings.Find;
-using JetBrains.MelbeTra.Refactorings.Rename;
 using JetBrains.MelbeTra.CodeInsight.Editor.Actions;
 using NUnit.Framework;
 

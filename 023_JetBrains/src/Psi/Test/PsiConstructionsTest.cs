@@ -3,7 +3,6 @@ using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.ProjectModel.Test;
 using NUnit.Framework;
 using JetBrains.MelbeTra.Psi.Impl;
-using JetBrains.MelbeTra.Psi.Tree;
 
 namespace JetBrains.MelbeTra.Psi.Test {
   [TestFixture]

@@ -3,14 +3,11 @@ using System.IO;
 using System.Xml;
 
 using NUnit.Framework;
-using JetBrains.MelbeTra.Standalone;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.ProjectModel.Test;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Impl;
-using JetBrains.MelbeTra.Psi.Parsing;
-using Parsing = Psi.Parsing;
 
 
 namespace JetBrains.MelbeTra.Psi.Test

@@ -46,8 +46,8 @@ namespace JetBrains.MelbeTra.Component
 		private IComponent myCurrentInitializingComponent;
 
 		// Initialization data
-		private HashSet<IComponent> myInitializedComponents = new HashSet<IComponent>();
-		private HashSet<IComponent> myInitializingComponents = new HashSet<IComponent>();
+		private Util.HashSet<IComponent> myInitializedComponents = new Util.HashSet<IComponent>();
+		private Util.HashSet<IComponent> myInitializingComponents = new Util.HashSet<IComponent>();
 
 		private SingletonInstanceCollection myInterfaceComponents = new SingletonInstanceCollection();
 		private SingletonInstanceCollection myImplComponents = new SingletonInstanceCollection();
@@ -62,6 +62,27 @@ namespace JetBrains.MelbeTra.Component
 		protected ComponentContainer(Assembly configurationAssembly)
 		{
 			myConfigurationAssembly = configurationAssembly;
+		}
+
+		/// <summary>
+		/// For containers whose components come from an XML configuration or are set by the
+		/// subclass itself; they set myComponentsInstantiated when all are in place.
+		/// </summary>
+		protected ComponentContainer()
+		{
+		}
+
+		protected bool myComponentsInstantiated;
+		private XmlElement myConfigElement;
+		private Hashtable myComponentImplToXmlTagMap = new Hashtable();
+
+		/// <summary>
+		/// Name of the element under Configuration that lists the components of an XML-configured
+		/// container.
+		/// </summary>
+		protected virtual string ComponentTag
+		{
+			get { return null; }
 		}
 
 		public Assembly ConfigurationAssembly
@@ -175,11 +196,14 @@ namespace JetBrains.MelbeTra.Component
 			IComponent backup = myCurrentInitializingComponent;
 			myCurrentInitializingComponent = component;
 
-			ComponentDescriptor descriptor = myImplTypeToComponentDescriptorMap[component.GetType()];
-			Logger.Assert(descriptor != null);
+			ComponentDescriptor descriptor = myImplTypeToComponentDescriptorMap == null ? null : myImplTypeToComponentDescriptorMap[component.GetType()];
 			try
 			{
-				InitializeComponent(component, descriptor.ConfigurationElement);
+				XmlElement configurationElement = descriptor != null ? descriptor.ConfigurationElement : null;
+				// A component made from an XML configuration finds its element through its tag.
+				if (descriptor == null && component is IXmlConfigurable)
+					configurationElement = GetConfigElementForComponent(component);
+				InitializeComponent(component, configurationElement);
 			}
 			catch (Exception e)
 			{
@@ -393,6 +417,104 @@ namespace JetBrains.MelbeTra.Component
 			component.Dispose();
 		}
 
+		#region XML configuration
+
+		/// <summary>
+		/// Creates the components listed as Component elements (interface, implementation, tag
+		/// name="...") under Configuration/ComponentTag. Returns early, creating nothing, when the
+		/// node has no Configuration child.
+		/// </summary>
+		protected void LoadConfigurationFromXml(XmlNode parentElement, bool initializeAfterLoad)
+		{
+			myConfigElement = parentElement.SelectSingleNode(ComponentUtil.CONFIGURATION_TAG) as XmlElement;
+			if (myConfigElement == null)
+			{
+				Logger.LogError("Invalid configuration file");
+				return;
+			}
+			foreach (XmlElement componentElement in XmlUtil.SelectElement(myConfigElement, ComponentTag).SelectNodes("Component"))
+			{
+				XmlElement interfaceElement = XmlUtil.SelectElement(componentElement, "interface");
+				XmlElement implementationElement = XmlUtil.SelectElement(componentElement, "implementation");
+				XmlElement tagElement = XmlUtil.SelectElement(componentElement, "tag");
+				Type interfaceType = interfaceElement != null ? ReflectionUtil.GetType(interfaceElement) : null;
+				Type implType = implementationElement != null ? ReflectionUtil.GetType(implementationElement) : interfaceType;
+				if (implType == null)
+				{
+					OnComponentInstantiationFailure(componentElement, null);
+					continue;
+				}
+				if (tagElement != null)
+					myComponentImplToXmlTagMap[implType] = tagElement.GetAttribute("name");
+				CreateComponent(interfaceType, implType);
+			}
+			myComponentsInstantiated = true;
+			if (initializeAfterLoad)
+				GetComponents();
+		}
+
+		public void InitializeComponentsFromXml(XmlNode parentNode)
+		{
+			LoadConfigurationFromXml(parentNode, true);
+		}
+
+		/// <summary>
+		/// The component's settings are the child of the loaded Configuration element named by its
+		/// tag; without one, the embedded resource "tag.xml" is read. Null when there is no tag,
+		/// no configuration or the resource fails to load.
+		/// </summary>
+		public XmlElement GetConfigElementForComponent(IComponent component)
+		{
+			string tagName = (string) myComponentImplToXmlTagMap[component.GetType()];
+			if (tagName == null || myConfigElement == null)
+				return null;
+			XmlElement configElement = XmlUtil.SelectElement(myConfigElement, tagName);
+			if (configElement != null)
+				return configElement;
+			try
+			{
+				XmlDocument document = new XmlDocument();
+				document.Load(Resources.ResourceLoader.GetFileAsStream(tagName + ".xml"));
+				return document.DocumentElement;
+			}
+			catch (Exception e)
+			{
+				Logger.LogException(e);
+				return null;
+			}
+		}
+
+		/// <summary>
+		/// Reads each XML-externalizable component from the Configuration element of the document,
+		/// test shell or not. A null document gives every component a null element; a failing
+		/// component is logged and the rest are still read.
+		/// </summary>
+		protected void ReadFromXml(XmlDocument xmlDoc)
+		{
+			myComponentToExternalizedDataMap.Clear();
+			LoadExternalizedDocument(xmlDoc, myComponentToExternalizedDataMap);
+			foreach (IComponent component in myImplComponents)
+			{
+				IXmlExternalizableComponent externalizable = component as IXmlExternalizableComponent;
+				try
+				{
+					if (externalizable != null)
+						externalizable.ReadFromXml((XmlElement) myComponentToExternalizedDataMap[externalizable.TagName]);
+				}
+				catch (Exception e)
+				{
+					Logger.LogException(e);
+				}
+			}
+		}
+
+		protected void WriteToXml(XmlDocument xmlDoc)
+		{
+			WriteToXml(xmlDoc, null);
+		}
+
+		#endregion
+
 		#region IComponentContainer Members
 
 		public T GetComponent<T>()
@@ -408,7 +530,7 @@ namespace JetBrains.MelbeTra.Component
 				// Lookups before every component exists would see a half-filled registry. During
 				// the first load the state is INSTANTIATING_COMPONENTS, so constructors must not
 				// call this.
-				Logger.Assert((int) myState >= (int) State.COMPONENTS_INSTANTIATED,
+				Logger.Assert(myComponentsInstantiated || (int) myState >= (int) State.COMPONENTS_INSTANTIATED,
 				              "Cannot access components before instantiation of all components. E.g. in constructor of a component, use Init() method instead.");
 
 				component = myInterfaceComponents.GetInstance(componentInterfaceType) as IComponent;
@@ -461,7 +583,10 @@ namespace JetBrains.MelbeTra.Component
 					result.Add(component);
 				}
 			}
-			return result;
+			Type arrayType = typeof (IComponent).IsAssignableFrom(implementedInterfaceType) ? implementedInterfaceType : typeof (IComponent);
+			IComponent[] array = (IComponent[]) Array.CreateInstance(arrayType, result.Count);
+			result.CopyTo(array, 0);
+			return array;
 		}
 
 		#endregion
@@ -501,7 +626,7 @@ namespace JetBrains.MelbeTra.Component
 			return (IComponent[]) result.ToArray(typeof (IComponent));
 		}
 
-		private void SetInstance(Type interfaceType, IComponent component)
+		protected void SetInstance(Type interfaceType, IComponent component)
 		{
 			if (interfaceType != null)
 				myInterfaceComponents.SetInstance(interfaceType, component);
@@ -512,11 +637,13 @@ namespace JetBrains.MelbeTra.Component
 
 		public virtual void Dispose()
 		{
-			Logger.Assert(myState == State.INITIALIZED);
+			Logger.Assert(myState == State.INITIALIZED || myComponentsInstantiated);
+			bool registered = myState == State.INITIALIZED;
 			myState = State.DISPOSING;
 			DisposeComponents();
-			ourComponentDescriptorsCache.UnregisterHandler(InterfaceAttributeType, ImplementationAttributeType,
-			                                               myConfigurationAssembly, this);
+			if (registered)
+				ourComponentDescriptorsCache.UnregisterHandler(InterfaceAttributeType, ImplementationAttributeType,
+				                                               myConfigurationAssembly, this);
 			myState = State.DISPOSED;
 		}
 

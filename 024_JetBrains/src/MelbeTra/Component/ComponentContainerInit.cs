@@ -29,9 +29,10 @@ namespace JetBrains.MelbeTra.Component
     STANDALONE = 0x1,
     TEST = 0x2,
     VS_ADDIN = 0x4,
+    JETBRAINS_ANNOTATIONS = 0x8,
     /// <summary>
     /// Any new configuration must also be ORed into ALL.
     /// </summary>
-    ALL = STANDALONE | TEST | VS_ADDIN
+    ALL = STANDALONE | TEST | VS_ADDIN | JETBRAINS_ANNOTATIONS
   }
 }

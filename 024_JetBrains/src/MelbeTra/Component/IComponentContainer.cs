@@ -14,5 +14,6 @@ namespace JetBrains.MelbeTra.Component
     ICollection<IComponent> GetComponents(Type implementedInterfaceType);
     void ReadFromXml();
     void WriteToXml();
+    System.Xml.XmlElement GetConfigElementForComponent(IComponent component);
   }
 }

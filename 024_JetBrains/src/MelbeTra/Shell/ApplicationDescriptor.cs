@@ -42,6 +42,12 @@ namespace JetBrains.MelbeTra.Shell
     /// </summary>
     public bool DoCheckLicenseReuseOverNetwork = true;
 
+    /// <summary>
+    /// License dialogs show in the taskbar (and stay on top) when the product has no main window of
+    /// its own to own them.
+    /// </summary>
+    public bool ShowLicenseWindowsInTaskbar;
+
     public ApplicationDescriptor( Assembly configurationAssembly, string assembliesListResourceName, string assembliesConfiguration, string settingsFolderName, string registryProductName )
     {
       ConfigurationAssembly = configurationAssembly;

@@ -23,9 +23,13 @@ namespace JetBrains.MelbeTra.Shell
       myAssembliesListResourceName = assembliesListResourceName;
       myConfiguration = configuration;
       // Loading happens in the constructor, before any handler can register; handlers catch up
-      // when they register.
-      ICollection<AssemblyDescriptor> assemblies = FetchAllAssemblies();
-      LoadAssemblies( assemblies );
+      // when they register. A shell without a list (a test shell) loads assemblies only when
+      // asked to.
+      if ( assembliesListResourceName != null )
+      {
+        ICollection<AssemblyDescriptor> assemblies = FetchAllAssemblies();
+        LoadAssemblies( assemblies );
+      }
     }
 
     public void RegisterTypeLoadingHandler( ITypeLoadingHandler handler )
@@ -103,8 +107,8 @@ namespace JetBrains.MelbeTra.Shell
 
     private static void BuildListsOfTypes( ITypeLoadingHandler handler, ICollection<AssemblyDescriptor> list, out ICollection<Assembly> relevantAssemblies, out ICollection<Type> relevantTypes )
     {
-      relevantTypes = new HashSet<Type>();
-      relevantAssemblies = new HashSet<Assembly>();
+      relevantTypes = new Util.HashSet<Type>();
+      relevantAssemblies = new Util.HashSet<Assembly>();
 
       Type[] attributes = handler.AttributeTypes;
       foreach ( AssemblyDescriptor e in list )

@@ -1,4 +1,7 @@
 using System.Collections;
+using System.IO;
+using JetBrains.MelbeTra.Component;
+using JetBrains.MelbeTra.Shell.Progress;
 
 namespace JetBrains.MelbeTra.Shell
 {
@@ -30,5 +33,41 @@ namespace JetBrains.MelbeTra.Shell
   {
     IEnumerator GetProviderEnumerator();
     IChange GetChange(IChangeProvider changeProvider);
+  }
+  /// <summary>
+  /// What a provider changed; the change manager hands it on to the providers that depend on it.
+  /// </summary>
+  public interface IChange
+  {
+  }
+
+  /// <summary>
+  /// Keeps the change providers and the dependencies between them (ChangeManagerImpl).
+  /// </summary>
+  [ShellComponentInterface(ProgramConfigurations.ALL)]
+  public abstract class ChangeManager : IShellComponent
+  {
+    public static ChangeManager Instance
+    {
+      get { return (ChangeManager) Shell.Instance.GetComponent(typeof (ChangeManager)); }
+    }
+
+    public virtual void Init()
+    {
+    }
+
+    public virtual void Dispose()
+    {
+    }
+
+    public abstract void RegisterChangeProvider(IChangeProvider changeProvider);
+    public abstract void UnregisterChangeProvider(IChangeProvider changeProvider);
+    public abstract void AddDependency(IChangeProvider provider, IChangeProvider dependsUpon);
+    public abstract void RemoveDependency(IChangeProvider provider, IChangeProvider dependsUpon);
+    public abstract void OnProviderChanged(IChangeProvider changeProvider, IChange changeDeltas, ITaskExecutor executor);
+    public abstract bool IsInChange { get; }
+    public abstract void ExecuteAfterChange(Action action);
+    public abstract void Dump(TextWriter to);
+    public abstract event ChangedEventHandler Changed;
   }
 }

@@ -5,8 +5,16 @@ namespace JetBrains.MelbeTra.Shell
   using JetBrains.MelbeTra.Component;
 
   [ShellComponentInterface( ProgramConfigurations.ALL )]
-  public abstract class CommandProcessor
+  public abstract class CommandProcessor : IComponent
   {
+    public virtual void Init()
+    {
+    }
+
+    public virtual void Dispose()
+    {
+    }
+
     /// <summary>
     /// Resolved through the shell's component table on every access.
     /// </summary>

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
 using JetBrains.MelbeTra.Util;
-using JetBrains.Util;
 
 namespace JetBrains.MelbeTra.Shell
 {
@@ -157,6 +156,41 @@ namespace JetBrains.MelbeTra.Shell
                 }
             };
             ourHiddenForm.BeginInvoke(myAction);
+        }
+
+        /// <summary>
+        /// Runs the delegate on the UI thread and waits for its result; exceptions are logged and
+        /// give null.
+        /// </summary>
+        public static object Invoke(Delegate method, object[] args)
+        {
+            try
+            {
+                if (ourHiddenForm.InvokeRequired)
+                    return ourHiddenForm.Invoke(method, args);
+                return method.DynamicInvoke(args);
+            }
+            catch (Exception ex)
+            {
+                Logger.LogException(ex);
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Queues the delegate on the UI thread without waiting; exceptions are logged.
+        /// </summary>
+        public static void BeginInvoke(Delegate method, object[] args)
+        {
+            Action call = delegate()
+            {
+                try { method.DynamicInvoke(args); }
+                catch (Exception e)
+                {
+                    Logger.LogException(e);
+                }
+            };
+            ourHiddenForm.BeginInvoke(call);
         }
         #endregion
 

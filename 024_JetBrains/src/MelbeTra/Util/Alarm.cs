@@ -5,6 +5,7 @@ namespace JetBrains.MelbeTra.Util
   using System.Windows.Forms;
 
   using JetBrains.MelbeTra.Shell;
+  using Action = JetBrains.MelbeTra.Shell.Action;
 
   /// <summary>
   /// Delayed actions run on a Windows Forms timer, so they execute on the UI thread that owns the

@@ -1,4 +1,4 @@
-using JetBrains.MelbeTra.Shell.src;
+using ApplicationDescriptor = JetBrains.MelbeTra.Shell.src.ApplicationDescriptor;
 using JetBrains.MelbeTra.Shell.License;
 
 namespace JetBrains.UI.Shell

@@ -9,6 +9,7 @@ using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Shell.License;
 using JetBrains.MelbeTra.Util;
 using JetBrains.UI.Shell.LicenseServerSupport;
+using JetBrains.UI.Shell.License;
 
 using Action = JetBrains.MelbeTra.Shell.Action;
 using ProductEdition = JetBrains.MelbeTra.Shell.src.ApplicationDescriptor.ProductEdition;
@@ -220,7 +221,7 @@ public class LicenseCheckComponent: IPortListener, ILicenseCheckComponent {
         rejectReason = string.Format("User license expired on {0}", data.ExpirationDate);
         return false;
       } else if (checkResult != LicenseCheckResult.LICENSE_VALID) {
-        rejectReason = checkResult.Message;
+        rejectReason = checkResult.ToString();
         return false;
       }
       rejectReason = null;

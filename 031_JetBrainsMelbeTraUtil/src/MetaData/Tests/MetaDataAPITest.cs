@@ -96,7 +96,7 @@ namespace JetBrains.MelbeTra.Util.MetaData.Tests
 
       CompilerResults cr = ourCodeCompiler.CompileAssemblyFromFile(cpars, sourceFilePath);
       foreach (CompilerError e in cr.Errors)
-        Console.WriteLine(e.ToString());
+        System.Console.WriteLine(e.ToString());
     }
 
     /// <summary>
@@ -292,7 +292,7 @@ namespace JetBrains.MelbeTra.Util.MetaData.Tests
       Assert.IsTrue(evt.EventHandlerType.FullName == "SomeEventHandler");
       // Touches AddMethod before the null check, so a null add accessor fails here with an
       // exception rather than the assert.
-      Console.WriteLine(evt.AddMethod.Name);
+      System.Console.WriteLine(evt.AddMethod.Name);
       Assert.IsTrue(evt.AddMethod != null && evt.RemoveMethod != null);
     }
  

@@ -40,6 +40,21 @@ namespace JetBrains.MelbeTra.Vcs.Diff.Impl
       get { return myDiffFragmentType; }
     }
 
+    /// <summary>
+    /// Fragments are equal when both ranges and the type are.
+    /// </summary>
+    public override bool Equals(object obj)
+    {
+      DiffFragment fragment = obj as DiffFragment;
+      return fragment != null && myRangeOld == fragment.myRangeOld && myRangeNew == fragment.myRangeNew &&
+             myDiffFragmentType == fragment.myDiffFragmentType;
+    }
+
+    public override int GetHashCode()
+    {
+      return (myRangeOld.GetHashCode() * 31 + myRangeNew.GetHashCode()) * 31 + (int) myDiffFragmentType;
+    }
+
     public override string ToString()
     {
       return "Old:" + myRangeOld + " New:" + myRangeNew + " Type:" + Type;

@@ -4,15 +4,13 @@ using NUnit.Framework;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.ProjectModel.Test;
 using JetBrains.MelbeTra.Editor;
-using JetBrains.MelbeTra.Editor.Modes;
-using JetBrains.MelbeTra.Editor.Editing;
-using JetBrains.MelbeTra.Editor.Caret;
 using JetBrains.MelbeTra.Editor.Test;
 using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Search;
 using JetBrains.MelbeTra.Progress;
 using JetBrains.MelbeTra.Util;
+using JetBrains.MelbeTra.IDE.Actions;
 
 namespace IDE.Actions.Test
 {

@@ -7,12 +7,11 @@ using System.Text.RegularExpressions;
 using NUnit.Framework;
 
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.Parsing;
+using JetBrains.MelbeTra.Parsing;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.ProjectModel.Test;
 using JetBrains.MelbeTra.Editor;
-using JetBrains.MelbeTra.Editor.Modes;
-using JetBrains.MelbeTra.Editor.Editing;
+using JetBrains.MelbeTra.IDE.Actions;
 
 namespace IDE.Actions.Test
 {

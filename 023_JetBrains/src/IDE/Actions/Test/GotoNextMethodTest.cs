@@ -4,11 +4,10 @@ using NUnit.Framework;
 using JetBrains.MelbeTra.Actions;
 
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.Parsing;
+using JetBrains.MelbeTra.Parsing;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.ProjectModel.Test;
 using JetBrains.MelbeTra.Editor;
-using JetBrains.MelbeTra.Editor.Editing;
 
 
 namespace IDE.Actions.Test

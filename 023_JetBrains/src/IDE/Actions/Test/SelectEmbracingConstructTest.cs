@@ -6,12 +6,12 @@ using NUnit.Framework;
 using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Editor.Test;
-using JetBrains.MelbeTra.Interop;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.ProjectModel.Test;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.Parsing;
+using JetBrains.MelbeTra.Parsing;
 using JetBrains.MelbeTra.Util;
+using JetBrains.MelbeTra.CodeInsight.Editor.Actions;
 
 
 

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Runtime.CompilerServices;
 
 using JetBrains.MelbeTra;
-using JetBrains.MelbeTra.Build;
 using JetBrains.MelbeTra.Component;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Progress;
@@ -14,11 +13,8 @@ using JetBrains.MelbeTra.Psi.CSharp.Impl;
 using JetBrains.MelbeTra.Psi.CSharp.Tree;
 using JetBrains.MelbeTra.Psi.Search;
 using JetBrains.MelbeTra.Shell;
-using JetBrains.MelbeTra.Shell.Options;
-using JetBrains.MelbeTra.TaskRunnerFramework;
 using JetBrains.MelbeTra.UI;
 using JetBrains.MelbeTra.Util;
-using JetBrains.UI.Options;
 
 namespace JetBrains.MelbeTra.Actions
 {

@@ -13,6 +13,17 @@ namespace JetBrains.MelbeTra.Actions
 		DISABLED  = 2 ,
 		ENABLED   = 4 ,
 		VISIBLE   = 8 ,
-		LATCHED   = 16
+		LATCHED   = 16 ,
+		UNHANDLED = 32 ,
+		FORCE_ENABLE_DISABLE = 64 ,
+		// The names the action classes and the add-in use for the same flags
+		AVAILABLE = VISIBLE ,
+		OPTIONAL  = ENABLED ,
+		Invisible = INVISIBLE ,
+		Enabled   = ENABLED ,
+		Pressed   = LATCHED ,
+		Checked   = LATCHED ,
+		Unhandled = UNHANDLED ,
+		ForceEnableDisable = FORCE_ENABLE_DISABLE
 	}
 }

@@ -113,7 +113,7 @@ namespace JetBrains.MelbeTra.CodeInsight {
           FinishBlock();
         }
 
-        public void OnCaretMoved(Editor.CaretMovedEventArgs args) {
+        public void OnCaretMoved(JetBrains.MelbeTra.Editor.CaretMovedEventArgs args) {
           StartBlock("OnCaretMoved");
           CancelBraceHintRequest();
           if (myEditor != null) {
@@ -196,6 +196,16 @@ namespace JetBrains.MelbeTra.CodeInsight {
 
             public IView View {
               get { return myView; }
+            }
+
+            /// <summary>
+            /// The hint lies over the top of the editor, its text starting in the column where the
+            /// caret line starts: the line start's X less the painter's border (myOffset).
+            /// </summary>
+            public Point GetPosition(ref Size size) {
+              int line = myEditor.Document.GetCoordsByOffset(myEditor.CaretModel.GetOffset()).Line;
+              Point lineStart = myEditor.GetScreenPositionFromOffset(myEditor.Document.GetLineStartOffset(line));
+              return new Point(lineStart.X - myOffset, myEditor.Bounds.Top);
             }
           }
 
@@ -481,8 +491,8 @@ namespace JetBrains.MelbeTra.CodeInsight {
               return;
             }
           }
-          HighlightInfoType unmatchedHilType = matched ? HighlightInfoType.MATCHED_BRACKET_COLOR
-                                                       : HighlightInfoType.UNMATCHED_BRACKET_COLOR;
+          HighlightInfoType unmatchedHilType = matched ? HighlightInfoType.MATCHED_BRACKET
+                                                       : HighlightInfoType.UNMATCHED_BRACKET;
           // An unmatched bracket may have a negative partner position; only the non-negative
           // positions get a highlight.
           if (pos1 >= 0)

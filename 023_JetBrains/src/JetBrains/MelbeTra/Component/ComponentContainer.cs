@@ -5,7 +5,6 @@ using System.Collections;
 using EnvDTE;
 using System.Xml;
 
-using JetBrains.MelbeTra.VSIP;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Resources;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 
 using JetBrains.MelbeTra.Util;
-using JetBrains.MelbeTra.VSIP;
 using JetBrains.MelbeTra.Component;
 
 namespace JetBrains.MelbeTra.Editor

@@ -14,6 +14,8 @@ namespace JetBrains.MelbeTra.Editor
 		/// UNKNOWN covers every action not listed here.
 		/// </summary>
 		BACKSPACE, BACKTAB, CARET_DOWN, CARET_LEFT, CARET_RIGHT, CARET_UP, CUT, COPY, DELETE, ENTER, 
-		ESCAPE, LINE_START, LINE_END, PASTE, PAGE_DOWN, PAGE_UP, TAB, UNKNOWN
+		ESCAPE, LINE_START, LINE_END, PASTE, PAGE_DOWN, PAGE_UP, TAB, UNKNOWN,
+		// The number of actions above, which sizes the handler tables
+		Count
 	}
 }

@@ -1,5 +1,5 @@
 using System.Drawing;
-using JetBrains.DataStructures;
+using JetBrains.MelbeTra.Util.DataStructures;
 
 namespace JetBrains.MelbeTra.Editor
 {

@@ -4,13 +4,10 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Threading;
 
-using JetBrains.MelbeTra.UI.ContainerManagement;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.UI;
 using JetBrains.MelbeTra.Util;
-using JetBrains.UI.Util;
 using JetBrains.UI.Interop;
-using Component = JetBrains.MelbeTra.Component.Component;
 
 namespace JetBrains.MelbeTra.Progress
 {

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Threading;
 
 using JetBrains.MelbeTra.Shell;
-using JetBrains.UI.ContainerManagement;
 using JetBrains.MelbeTra.UI;
 
 namespace JetBrains.MelbeTra.Progress 

@@ -1,7 +1,6 @@
 using VSLangProj;
 
 using JetBrains.MelbeTra.ProjectModel;
-using JetBrains.MelbeTra.VSIntegration.ProjectModel;
 
 namespace JetBrains.MelbeTra.ProjectModel
 {

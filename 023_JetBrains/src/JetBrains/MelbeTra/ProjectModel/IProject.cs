@@ -9,6 +9,8 @@ namespace JetBrains.MelbeTra.ProjectModel
 	{		
 		IAssemblyReference[] GetAssemblyReferences();
 		IProjectReference[]  GetProjectReferences();
+		// IProjectItem and IModule both declare it; this one answers for both
+		new ISolution GetSolution();
 
 		IAssemblyReference AddAssemblyReference(string fullPathToLibrary);
 		IProjectReference AddProjectReference(IProject projectToReference);

@@ -1,4 +1,3 @@
-using JetBrains.MelbeTra.VSIntegration.ProjectModel;
 
 namespace JetBrains.MelbeTra.ProjectModel
 {

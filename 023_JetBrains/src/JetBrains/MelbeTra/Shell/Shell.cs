@@ -94,6 +94,15 @@ namespace JetBrains.MelbeTra.Shell
       
     }
 
+    /// <summary>
+    /// A shell made by its program's start (ShellBase) is the instance from its construction on, so
+    /// its components can reach it while they are being created.
+    /// </summary>
+    internal static void SetInstance(IShell shell)
+    {
+      ourInstance = shell;
+    }
+
     private static IShell ourInstance = null;
   }
 }

@@ -65,6 +65,15 @@ namespace JetBrains.MelbeTra.Tips {
         ReflectionUtil.ReadSimpleXml(element, this);
       }
 
+      /// <summary>
+      /// The form the component container calls: writes through the method below and tells
+      /// whether anything was written.
+      /// </summary>
+      public bool WriteToXml(System.Xml.XmlElement element) {
+        WriteToXml(element.OwnerDocument, element);
+        return element.HasChildNodes || element.Attributes.Count > 0;
+      }
+
       public void WriteToXml(XmlDocument document, XmlElement element) {
         ReflectionUtil.WriteSimpleXml(document, element, this);
       }
@@ -113,6 +122,15 @@ namespace JetBrains.MelbeTra.Tips {
 
       public void ReadFromXml(XmlElement element) {
         ReflectionUtil.ReadSimpleXml(element, this);
+      }
+
+      /// <summary>
+      /// The form the component container calls: writes through the method below and tells
+      /// whether anything was written.
+      /// </summary>
+      public bool WriteToXml(System.Xml.XmlElement element) {
+        WriteToXml(element.OwnerDocument, element);
+        return element.HasChildNodes || element.Attributes.Count > 0;
       }
 
       public void WriteToXml(XmlDocument document, XmlElement element) {
@@ -226,6 +244,15 @@ namespace JetBrains.MelbeTra.Tips {
     private Hashtable myFeatureMap = new Hashtable();
 
     private Hashtable myFeatureDataMap = new Hashtable();
+
+    /// <summary>
+    /// The form the component container calls: writes through the method below and tells
+    /// whether anything was written.
+    /// </summary>
+    public bool WriteToXml(System.Xml.XmlElement element) {
+      WriteToXml(element.OwnerDocument, element);
+      return element.HasChildNodes || element.Attributes.Count > 0;
+    }
 
     public void WriteToXml(XmlDocument document, XmlElement element) {
       element.SetAttribute("version", FORMAT_VERSION);

@@ -5,12 +5,9 @@ using System.Windows.Forms;
 
 using JetBrains.MelbeTra.Shell;
 using JetBrains.UI.Components.CustomTreeView;
-using JetBrains.UI.Icons.ModelIcons;
 
 using JetBrains.UI.Components.RichTextTreeView;
 using JetBrains.UI.RichText;
-using JetBrains.UI.Components.RichText;
-using JetBrains.UI.Icons;
 using JetBrains.MelbeTra.UI.PopupManager;
 
 namespace JetBrains.MelbeTra.UI

@@ -19,6 +19,21 @@ namespace JetBrains.MelbeTra.UI
         public FormOwnedByMainWindow()
         {}
 
+        /// <summary>
+        /// Keeps the form where it is now relative to the screen point of offset, and moves it with
+        /// that point while the editor scrolls, until DetachFromEditor.
+        /// </summary>
+        public void AttachToEditor(JetBrains.MelbeTra.Editor.IEditor editor, int offset)
+        {
+            DetachFromEditor();
+            myEditor = editor;
+            myOffset = offset;
+            Point p = myEditor.GetScreenPositionFromOffset(myOffset);
+            myDeltaSize = new Size(Location.X - p.X, Location.Y - p.Y);
+            myEditor.ScrollingModel.VisibleAreaChanged +=
+                new VisibleAreaChangedEventHandler(VisibleAreaChanged);
+        }
+
         public void DetachFromEditor()
         {
             if (myEditor != null)

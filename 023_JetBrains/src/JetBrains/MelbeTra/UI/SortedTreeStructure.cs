@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 
-using JetBrains.UI.Icons;
 
 namespace JetBrains.MelbeTra.UI
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using JetBrains.UI.Icons;
 
 namespace JetBrains.MelbeTra.UI
 {

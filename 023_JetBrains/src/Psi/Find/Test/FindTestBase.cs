@@ -3,7 +3,6 @@ using JetBrains.MelbeTra.ProjectModel;
 using NUnit.Framework;
 using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.Psi.Search;
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Psi.Caches;
 
 using JetBrains.MelbeTra.ProjectModel.Test;

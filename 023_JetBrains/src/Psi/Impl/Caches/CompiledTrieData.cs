@@ -3,7 +3,6 @@ using System.Runtime.Serialization;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Psi.Caches;
-using JetBrains.MelbeTra.Psi.Impl.CSharp.Symbols;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Caches
 {

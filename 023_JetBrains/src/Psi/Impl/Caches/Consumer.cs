@@ -1,6 +1,5 @@
 using System.Collections;
 using JetBrains.MelbeTra.Util;
-using JetBrains.MelbeTra.Util.QualifiedNamesTrie;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Caches
 {

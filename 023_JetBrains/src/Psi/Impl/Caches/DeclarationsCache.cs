@@ -1,4 +1,3 @@
-using JetBrains.Util;
 using JetBrains.MelbeTra.Psi.Caches;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Caches

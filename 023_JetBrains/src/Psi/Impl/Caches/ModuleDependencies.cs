@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using JetBrains.MelbeTra.Interop;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;

@@ -1,12 +1,10 @@
 using System;
 using System.Collections;
 using JetBrains.MelbeTra.Component;
-using JetBrains.MelbeTra.Interop.VSIP;
 using JetBrains.MelbeTra.Progress;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.ProjectModel.Impl;
 using JetBrains.MelbeTra.Util;
-using PerformanceTests;
 using JetBrains.MelbeTra.Psi.Impl.Reflection;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Caches

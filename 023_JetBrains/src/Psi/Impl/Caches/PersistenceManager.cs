@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using JetBrains.DataStructures;
 using JetBrains.MelbeTra.Util;
 using AssemblyReference = JetBrains.MelbeTra.ProjectModel.Impl.AssemblyReference;
 using IAssembly = JetBrains.MelbeTra.ProjectModel.IAssembly;
@@ -12,7 +11,6 @@ using ISolution = JetBrains.MelbeTra.ProjectModel.ISolution;
 using ISolutionVisitor = JetBrains.MelbeTra.ProjectModel.ISolutionVisitor;
 using PersistenceUtil = JetBrains.MelbeTra.ProjectModel.PersistenceUtil;
 using StringPool = JetBrains.MelbeTra.Util.StringPool;
-using UnhandledExceptionUtil = JetBrains.MelbeTra.Util.UnhandledExceptionUtil;
 using File = System.IO.File;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Caches

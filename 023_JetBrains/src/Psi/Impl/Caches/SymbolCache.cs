@@ -3,7 +3,6 @@ using System.Collections;
 using JetBrains.MelbeTra.Progress;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.ProjectModel;
-using JetBrains.Util ;
 using JetBrains.MelbeTra.Psi.Caches;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Caches {

@@ -3,13 +3,13 @@ using System.Collections;
 using HashtableUtil = JetBrains.MelbeTra.Util.HashtableUtil;
 using IAssembly = JetBrains.MelbeTra.ProjectModel.IAssembly;
 using IAssemblyReference = JetBrains.MelbeTra.ProjectModel.IAssemblyReference;
-using IDeclaredElementInfo = JetBrains.MelbeTra.Resolve.IDeclaredElementInfo;
+using IDeclaredElementInfo = JetBrains.MelbeTra.Psi.IDeclaredElementInfo;
 using IModule = JetBrains.MelbeTra.ProjectModel.IModule;
-using IModuleManager = JetBrains.MelbeTra.ProjectModel.IModuleManager;
+using IModuleManager = JetBrains.MelbeTra.Psi.Impl.Caches.IModuleManager;
 using IProject = JetBrains.MelbeTra.ProjectModel.IProject;
 using IProjectItem = JetBrains.MelbeTra.ProjectModel.IProjectItem;
 using ISolution = JetBrains.MelbeTra.ProjectModel.ISolution;
-using ModuleManager = JetBrains.MelbeTra.ProjectModel.ModuleManager;
+using ModuleManager = JetBrains.MelbeTra.Psi.Impl.Caches.ModuleManager;
 using Object = System.Object;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Caches

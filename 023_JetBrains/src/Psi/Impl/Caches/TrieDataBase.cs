@@ -4,7 +4,6 @@ using System.Collections;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Psi.Caches;
 using JetBrains.MelbeTra.ProjectModel;
-using JetBrains.MelbeTra.VSIP.AST;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Caches
 {

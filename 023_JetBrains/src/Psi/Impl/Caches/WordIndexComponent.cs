@@ -1,7 +1,6 @@
 using System.Collections;
 using JetBrains.MelbeTra.Util;
 using Lexing = JetBrains.MelbeTra.Lexing;
-using JetBrains.DataStructures;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi.Caches;
 

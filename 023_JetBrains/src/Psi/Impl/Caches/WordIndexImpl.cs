@@ -1,7 +1,6 @@
 using System.Collections;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Util;
-using JetBrains.Util;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Caches
 {

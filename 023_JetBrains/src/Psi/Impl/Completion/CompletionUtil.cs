@@ -1,6 +1,6 @@
-using IAccessContext = Psi.Resolve.IAccessContext;
-using ISymbolFilter = Psi.Resolve.ISymbolFilter;
-using ISymbolTable = Psi.Resolve.ISymbolTable;
+using IAccessContext = JetBrains.MelbeTra.Psi.Resolve.IAccessContext;
+using ISymbolFilter = JetBrains.MelbeTra.Psi.Resolve.ISymbolFilter;
+using ISymbolTable = JetBrains.MelbeTra.Psi.Resolve.ISymbolTable;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Completion
 {

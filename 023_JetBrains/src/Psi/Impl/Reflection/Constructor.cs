@@ -1,10 +1,7 @@
 using System;
 using System.Reflection;
 using System.Runtime.Serialization;
-using JetBrains.DataFlow;
 using JetBrains.MelbeTra.Util.MetaData;
-using JetBrains.MelbeTra.Psi.Impl.Naming;
-using JetBrains.MelbeTra.Psi.Naming;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Reflection {
   [Serializable]

@@ -7,7 +7,7 @@ using JetBrains.MelbeTra.Util.MetaData;
 using JetBrains.MelbeTra.Psi.Impl.Special;
 using JetBrains.MelbeTra.Psi.Resolve;
 
-using IIndexer = Psi.IIndexer;
+using IIndexer = JetBrains.MelbeTra.Psi.IIndexer;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Reflection
 {

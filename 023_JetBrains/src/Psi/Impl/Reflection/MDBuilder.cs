@@ -3,15 +3,11 @@ using System.IO;
 using System.Collections;
 using System.Reflection;
 
-using JetBrains.VSIP.Interop;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Util.MetaData;
-using JetBrains.VisualStudio;
-using JetBrains.MelbeTra.Progress.CancelFramework;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.ProjectModel.Impl;
 using JetBrains.MelbeTra.Shell;
-using JetBrains.MelbeTra.Shell.MenuUtil;
 using JetBrains.MelbeTra.Progress;
 
 using JetBrains.MelbeTra.Psi.Impl.Caches;

@@ -3,15 +3,13 @@ using System.IO;
 using System.Collections;
 using System.Reflection;
 
-using JetBrains.VisualStudio;
-using JetBrains.MelbeTra.Shell.MenuUtil;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.ProjectModel.Impl;
 using JetBrains.MelbeTra.Progress;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Util.MetaData;
 
-using Assembly = Psi.Impl.Caches.Assembly;
+using Assembly = JetBrains.MelbeTra.Psi.Impl.Caches.Assembly;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Reflection
 {

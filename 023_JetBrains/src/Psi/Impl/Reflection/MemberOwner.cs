@@ -3,10 +3,7 @@ using System.Collections;
 using System.Reflection;
 using System.Runtime.Serialization;
 using System.Security;
-using JetBrains.DataFlow;
 using JetBrains.MelbeTra.Util.MetaData;
-using JetBrains.MelbeTra.Psi.Impl.Naming;
-using JetBrains.MelbeTra.Psi.Naming;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Reflection {
   /// <summary>

@@ -5,7 +5,7 @@ using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Psi.Impl.Resolve;
 using JetBrains.MelbeTra.Psi.Resolve;
 
-using HashSet = JetBrains.DataStructures.HashSet;
+using HashSet = JetBrains.MelbeTra.Util.HashSet;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Resolve
 {

@@ -2,19 +2,13 @@ using System;
 using System.Collections;
 using System.Threading;
 using JetBrains.MelbeTra.Util;
-using JetBrains.MelbeTra.VSIP;
 using Microsoft.VisualStudio.TextManager.Interop;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi.Caches;
 using JetBrains.MelbeTra.Psi.Impl;
-using JetBrains.MelbeTra.Psi.Impl.Cs;
-using JetBrains.MelbeTra.Psi.Impl.Finding;
-using JetBrains.MelbeTra.Psi.Impl.meta;
 using JetBrains.MelbeTra.Psi.Impl.Special;
 using JetBrains.MelbeTra.Psi.Impl.Tree;
 using JetBrains.MelbeTra.Psi.Resolve;
-using JetBrains.MelbeTra.Psi.Services;
-using JetBrains.MelbeTra.Psi.Tree;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Resolve
 {

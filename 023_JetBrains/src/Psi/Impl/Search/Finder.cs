@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 
-using JetBrains.MelbeTra.VSIntegration.Util;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.ProjectModel;
@@ -13,9 +12,6 @@ using JetBrains.MelbeTra.Psi.Caches;
 using JetBrains.MelbeTra.Psi.Impl.Caches;
 using JetBrains.MelbeTra.Psi.Resolve;
 
-using JetBrains.MelbeTra.Psi.Impl.Util;
-using JetBrains.MelbeTra.Psi.Impl.TreeBuilder.Ambiguities;
-using JetBrains.MelbeTra.Psi.Impl.Cs.Tree;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Search {
 	public class Finder : IFinder {

@@ -1,9 +1,10 @@
+using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.Psi.Impl.Resolve;
 
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
-using JetBrains.MelbeTra.VSIP.Helper.Symbols;
 
+using NodeType = JetBrains.MelbeTra.Psi.Impl.Tree.ElementType;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 /// <summary>
 /// Accessor node. Its children are matched to roles by node type: optional attributes, an
@@ -28,13 +29,13 @@ internal abstract class AccessorDeclarationStub : DeclaredElementDeclarationBase
 	
   public override ChildRole GetChildRole(TreeElement child) {
     switch(child.type) {
-      case NodeType.IDENTIFIER: {
+      case CSharpTokenType.IDENTIFIER: {
         return ChildRole.IDENTIFIER;
       }
       case NodeType.ATTRIBUTE_SECTION_LIST: {
         return ChildRole.CSHARP_ATTRIBUTES;
       }
-      case NodeType.SEMICOLON: {
+      case CSharpTokenType.SEMICOLON: {
         return ChildRole.CSHARP_SEMICOLON;
       }
       case NodeType.BLOCK: {
@@ -84,7 +85,7 @@ internal abstract class AccessorDeclarationStub : DeclaredElementDeclarationBase
       // A null param with an existing identifier deletes it. A non-null param replaces it. When
       // the identifier is missing, param is inserted at that position.
       if (oldElement == null) result = anchor = (TreeElement) ModifyUtil.AddChildAfter(this, anchor, param);
-      else if (oldElement.type == NodeType.IDENTIFIER) {
+      else if (oldElement.type == CSharpTokenType.IDENTIFIER) {
         if (param != null) result = anchor = (TreeElement) ModifyUtil.ReplaceChild(oldElement, param);
         else {
           anchor = GetNextFilteredChild(oldElement);
@@ -113,13 +114,13 @@ internal abstract class AccessorDeclarationStub : DeclaredElementDeclarationBase
 
       oldElement = GetNextFilteredChild(anchor);
       if (oldElement == null) return (IBlock) result;
-      if (oldElement.type == NodeType.IDENTIFIER) anchor = oldElement;
+      if (oldElement.type == CSharpTokenType.IDENTIFIER) anchor = oldElement;
       else return (IBlock) result;
 
       oldElement = GetNextFilteredChild(anchor);
       // Only a block child can be replaced. A semicolon body stays in place, and the block lookups
       // start again from the identifier anchor.
-      if (oldElement.type == NodeType.SEMICOLON || oldElement.type == NodeType.BLOCK) {
+      if (oldElement.type == CSharpTokenType.SEMICOLON || oldElement.type == NodeType.BLOCK) {
         oldElement = GetNextFilteredChild(anchor);
         if (oldElement.type == NodeType.BLOCK) {
           oldElement = GetNextFilteredChild(anchor);
@@ -136,10 +137,10 @@ internal abstract class AccessorDeclarationStub : DeclaredElementDeclarationBase
             anchor = oldElement;
           }
         }
-        else if (oldElement.type == NodeType.SEMICOLON) {
+        else if (oldElement.type == CSharpTokenType.SEMICOLON) {
           oldElement = GetNextFilteredChild(anchor);
           if (oldElement == null) result = anchor = (TreeElement) ModifyUtil.AddChildAfter(this, anchor, param);
-          else if (oldElement.type == NodeType.SEMICOLON) {
+          else if (oldElement.type == CSharpTokenType.SEMICOLON) {
             if (param != null) result = anchor = (TreeElement) ModifyUtil.ReplaceChild(oldElement, param);
             else {
               anchor = GetNextFilteredChild(oldElement);

@@ -1,6 +1,7 @@
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Shell;
 
+using JetBrains.MelbeTra.Lexing;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   /// <summary>
   /// A call argument with an optional ref or out mode token.

@@ -1,7 +1,7 @@
-using JetBrains.MelbeTra.Daemon;
+using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Shell;
+using NodeTypes = JetBrains.MelbeTra.Psi.Impl.Tree.ElementType;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   #region Definitions
   /// <summary>
@@ -32,17 +32,17 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
     /// </summary>
     public override ChildRole GetChildRole(TreeElement child) {
       switch(child.type) {
-        case NodeTypes.KEYWORD_NEW:
+        case CSharpTokenType.NEW_KEYWORD:
           return KEYWORD;
         case NodeTypes.DECLARED_TYPE_USAGE:
           return ChildRole.CSHARP_TYPE;
         case 276:
           return POINTER_CONSTRUCTOR;
-        case NodeTypes.LBRACKET:
+        case CSharpTokenType.LBRACKET:
           return ChildRole.CSHARP_LBRACKET;
-        case NodeTypes.COMMA:
+        case CSharpTokenType.COMMA:
           return ChildRole.CSHARP_COMMA;
-        case NodeTypes.RBRACKET:
+        case CSharpTokenType.RBRACKET:
           return ChildRole.CSHARP_RBRACKET;
         case 164:
         case 167:
@@ -145,7 +145,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
         if (oldChild == null) {
           return null;
         }
-        if (oldChild.type == NodeTypes.KEYWORD_NEW) {
+        if (oldChild.type == CSharpTokenType.NEW_KEYWORD) {
           anchor = oldChild;
         }
         else {
@@ -183,7 +183,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
         if (oldChild == null) {
           return null;
         }
-        if (oldChild.type == NodeTypes.KEYWORD_NEW) {
+        if (oldChild.type == CSharpTokenType.NEW_KEYWORD) {
           anchor = oldChild;
         }
         else {
@@ -216,14 +216,14 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
         // No null check here: if the created type is the last child, oldChild is null and reading
         // its type throws.
         oldChild = GetNextFilteredChild(anchor);
-        if (oldChild.type == NodeTypes.LBRACKET) {
+        if (oldChild.type == CSharpTokenType.LBRACKET) {
           // Called again with the same anchor, so this returns the same bracket that was just
           // checked.
           oldChild = GetNextFilteredChild(anchor);
           if (oldChild == null) {
             return null;
           }
-          if (oldChild.type == NodeTypes.LBRACKET) {
+          if (oldChild.type == CSharpTokenType.LBRACKET) {
             anchor = oldChild;
           }
           else {
@@ -241,12 +241,12 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
           }
           // The loop tests the anchor, which at this point is the first size expression, so
           // comma-separated further sizes are not walked unless that expression is of comma type.
-          while (anchor.type == NodeTypes.COMMA) {
+          while (anchor.type == CSharpTokenType.COMMA) {
             oldChild = GetNextFilteredChild(anchor);
             if (oldChild == null) {
               return null;
             }
-            if (oldChild.type == NodeTypes.COMMA) {
+            if (oldChild.type == CSharpTokenType.COMMA) {
               anchor = oldChild;
             }
             else {
@@ -267,7 +267,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
           if (oldChild == null) {
             return null;
           }
-          if (oldChild.type == NodeTypes.RBRACKET) {
+          if (oldChild.type == CSharpTokenType.RBRACKET) {
             anchor = oldChild;
           }
           else {

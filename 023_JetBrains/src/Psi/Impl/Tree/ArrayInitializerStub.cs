@@ -1,7 +1,7 @@
-using JetBrains.MelbeTra.Daemon;
+using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Shell;
+using NodeTypes = JetBrains.MelbeTra.Psi.Impl.Tree.ElementType;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   #region Definitions
   /// <summary>
@@ -27,16 +27,16 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
     /// </summary>
     public override ChildRole GetChildRole(TreeElement child) {
       switch(child.type) {
-        case NodeTypes.LBRACE:
+        case CSharpTokenType.LBRACE:
           return ChildRole.CSHARP_LBRACE;
-        case NodeTypes.RBRACE:
+        case CSharpTokenType.RBRACE:
           return ChildRole.CSHARP_RBRACE;
         case NodeTypes.ARRAY_INITIALIZER:
         case 208:
         case 274:
         case 280:
           return ChildRole.CSHARP_INITIALIZER;
-        case NodeTypes.COMMA:
+        case CSharpTokenType.COMMA:
           return ChildRole.CSHARP_COMMA;
       }
       return ChildRole.NONE;
@@ -59,6 +59,21 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
     }
     public override string ToString() {
       return "IArrayInitializer";
+    }
+
+    public IVariableInitializer AddElementInitializerBefore(IVariableInitializer param, IVariableInitializer anchor)
+    {
+      return (IVariableInitializer) ChildRoleUtil.AddItemBefore(this, param.ToTreeNode(), anchor == null ? null : anchor.ToTreeNode(), CSHARP_INITIALIZER, CSharpTokenType.COMMA, CSHARP_RBRACE);
+    }
+
+    public IVariableInitializer AddElementInitializerAfter(IVariableInitializer param, IVariableInitializer anchor)
+    {
+      return (IVariableInitializer) ChildRoleUtil.AddItemAfter(this, param.ToTreeNode(), anchor == null ? null : anchor.ToTreeNode(), CSHARP_INITIALIZER, CSharpTokenType.COMMA, CSHARP_RBRACE);
+    }
+
+    public void RemoveElementInitializer(IVariableInitializer param)
+    {
+      ChildRoleUtil.RemoveItem(this, param.ToTreeNode(), CSharpTokenType.COMMA);
     }
   }
   #endregion

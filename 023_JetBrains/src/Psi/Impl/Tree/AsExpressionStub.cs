@@ -1,6 +1,4 @@
-using JetBrains.MelbeTra.Daemon;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Shell;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   #region Definitions

@@ -3,6 +3,7 @@ using JetBrains.MelbeTra.Psi.Resolve;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Shell;
 
+using JetBrains.MelbeTra.Lexing;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   /// <summary>
   /// An assignment that also serves as the reference to the operator used by compound assignments.

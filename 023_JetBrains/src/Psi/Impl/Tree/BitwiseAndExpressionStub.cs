@@ -1,5 +1,4 @@
 using System.IO;
-using JetBrains.MelbeTra.Psi.Tree;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   /// <summary>

@@ -1,10 +1,8 @@
+using JetBrains.MelbeTra.Lexing;
+using TreeNodeTypes = JetBrains.MelbeTra.Psi.Impl.Tree.ElementType;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
-using JetBrains.Util;
-using JetBrains.Util.DataStructures;
-using JetBrains.Util.DataStructures.PrefixTrees;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.Resources;
 
   internal class BreakStatementStub : StatementBase, IBreakStatementNode
   {
@@ -40,7 +38,7 @@ using JetBrains.MelbeTra.Psi.Resources;
         case 95:
           return ChildRole.CSHARP_SEMICOLON;
 
-        case (short)TreeNodeTypes.T_BREAK_KEYWORD:
+        case (short)CSharpTokenType.BREAK_KEYWORD:
           return (ChildRole) 35;
 
         default:

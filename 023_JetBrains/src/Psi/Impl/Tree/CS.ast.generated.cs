@@ -1,3 +1,5 @@
+using JetBrains.MelbeTra.Lexing;
+using NodeType = JetBrains.MelbeTra.Psi.Impl.Tree.ElementType;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   using System;
   using System.Collections;
@@ -6,8 +8,6 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   using JetBrains.MelbeTra.Util;
   using JetBrains.MelbeTra.Psi.Resolve;
   using JetBrains.MelbeTra.Psi.Impl.Resolve;
-  using JetBrains.MelbeTra.Psi.ExtensionsAPI; 
-  using JetBrains.MelbeTra.Psi.Tree;
   using JetBrains.MelbeTra.Psi.CodeStyle;
   using JetBrains.MelbeTra.Shell;
   internal abstract class ConstructorDeclarationStub : TypeMemberDeclarationBase, IConstructorDeclarationNode {
@@ -42,11 +42,11 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
     public override ChildRole GetChildRole(TreeElement child)
     {
       switch (child.type) {
-        case (short) CSharpTokenType.RPAR:
+        case (short) CSharpTokenType.RPARENTH:
           return ChildRole.CSHARP_RPAR;
         case NodeType.ATTRIBUTE_SECTION:
           return ChildRole.CSHARP_ATTRIBUTES;
-        case (short) CSharpTokenType.LPAR:
+        case (short) CSharpTokenType.LPARENTH:
           return ChildRole.CSHARP_LPAR;
         case NodeType.FORMAL_PARAMETER_LIST:
           return PARAMS;
@@ -295,7 +295,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
         if (nextChild == null) {
           return (IBlock)result;
         }
-        if (nextChild.type == (short) CSharpTokenType.LPAR) {
+        if (nextChild.type == (short) CSharpTokenType.LPARENTH) {
           firstChild = nextChild;
         }
         else {
@@ -315,7 +315,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
         if (nextChild == null) {
           return (IBlock)result;
         }
-        if (nextChild.type == (short) CSharpTokenType.RPAR) {
+        if (nextChild.type == (short) CSharpTokenType.RPARENTH) {
           firstChild = nextChild;
         }
         else {
@@ -446,7 +446,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
         if (nextChild == null) {
           return (IConstructorInitializer)result;
         }
-        if (nextChild.type == (short) CSharpTokenType.LPAR) {
+        if (nextChild.type == (short) CSharpTokenType.LPARENTH) {
           firstChild = nextChild;
         }
         else {
@@ -466,7 +466,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
         if (nextChild == null) {
           return (IConstructorInitializer)result;
         }
-        if (nextChild.type == (short) CSharpTokenType.RPAR) {
+        if (nextChild.type == (short) CSharpTokenType.RPARENTH) {
           firstChild = nextChild;
         }
         else {
@@ -643,7 +643,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
         if (nextChild == null) {
           return (IFormalParameterListNode)result;
         }
-        if (nextChild.type == (short) CSharpTokenType.LPAR) {
+        if (nextChild.type == (short) CSharpTokenType.LPARENTH) {
           firstChild = nextChild;
         }
         else {
@@ -723,9 +723,9 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
     public override ChildRole GetChildRole(TreeElement child)
     {
       switch (child.type) {
-        case (short) CSharpTokenType.RPAR:
+        case (short) CSharpTokenType.RPARENTH:
           return ChildRole.CSHARP_RPAR;
-        case (short) CSharpTokenType.LPAR:
+        case (short) CSharpTokenType.LPARENTH:
           return ChildRole.CSHARP_LPAR;
         case NodeType.ARGUMENT_LIST:
           return ARGUMENT_LIST;
@@ -834,7 +834,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
         if (nextChild == null) {
           return (IArgumentListNode)result;
         }
-        if (nextChild.type == (short) CSharpTokenType.LPAR) {
+        if (nextChild.type == (short) CSharpTokenType.LPARENTH) {
           firstChild = nextChild;
         }
         else {

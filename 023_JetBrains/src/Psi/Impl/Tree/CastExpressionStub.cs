@@ -1,10 +1,8 @@
+using JetBrains.MelbeTra.Lexing;
+using TreeNodeTypes = JetBrains.MelbeTra.Psi.Impl.Tree.ElementType;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
-using JetBrains.Util;
-using JetBrains.Util.DataStructures;
-using JetBrains.Util.DataStructures.PrefixTrees;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.Resources;
 using JetBrains.MelbeTra.Shell;
 
   /// <summary>
@@ -44,10 +42,10 @@ using JetBrains.MelbeTra.Shell;
     {
       switch (((TreeElement) child).type)
       {
-        case (short)TreeNodeTypes.T_RPAR:
+        case (short)CSharpTokenType.RPARENTH:
           return ChildRole.CSHARP_RPAR;
 
-        case (short)TreeNodeTypes.T_LPAR:
+        case (short)CSharpTokenType.LPARENTH:
           return ChildRole.CSHARP_LPAR;
 
         case 167:
@@ -195,7 +193,7 @@ using JetBrains.MelbeTra.Shell;
 
         // If "(", the type usage or ")" is missing or out of place, nothing is changed and null is
         // returned.
-        if (nextReplacedElement.type == TreeNodeTypes.T_LPAR)
+        if (nextReplacedElement.type == CSharpTokenType.LPARENTH)
           anchor = nextReplacedElement;
         else
           return (IExpression) returnValue;
@@ -215,7 +213,7 @@ using JetBrains.MelbeTra.Shell;
         if (nextReplacedElement == null)
           return (IExpression) returnValue;
 
-        if (nextReplacedElement.type == TreeNodeTypes.T_RPAR)
+        if (nextReplacedElement.type == CSharpTokenType.RPARENTH)
           anchor = nextReplacedElement;
         else
           return (IExpression) returnValue;
@@ -293,7 +291,7 @@ using JetBrains.MelbeTra.Shell;
         if (nextReplacedElement == null)
           return (ITypeUsageNode) returnValue;
 
-        if (nextReplacedElement.type == TreeNodeTypes.T_LPAR)
+        if (nextReplacedElement.type == CSharpTokenType.LPARENTH)
           anchor = nextReplacedElement;
         else
           return (ITypeUsageNode) returnValue;

@@ -1,13 +1,9 @@
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
     using System;
-    using Hierarchy;
     using Tree;
-    using Tree.Impl;
     using JetBrains.MelbeTra.Util;
-    using Text;
     using JetBrains.MelbeTra.ProjectModel;
-    using Visitor;
 
     /// <summary>
     /// Catch clause variable, exposed to the rest of the model as an ordinary local variable whose

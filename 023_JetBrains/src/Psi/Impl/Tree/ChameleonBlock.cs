@@ -3,10 +3,8 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     using JetBrains.MelbeTra.Util;
     using System.Text;
     using Tree;
-    using Impl.CodeStyle;
     using Impl.Resolve;
     using Impl.Types;
-    using Modifiers;
     using JetBrains.MelbeTra.Parsing;
     using JetBrains.MelbeTra.Parsing;
     using System.Collections;

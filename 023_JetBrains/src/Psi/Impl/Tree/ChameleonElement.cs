@@ -6,7 +6,6 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     using Tree;
     using JetBrains.MelbeTra.Parsing;
     using JetBrains.MelbeTra.Lexing;
-    using JetBrains.MelbeTra.Psi.Lexing;
 
     /// <summary>
     /// Unparsed text of a block body, held as a leaf until the owning ChameleonBlock parses it.

@@ -2,12 +2,8 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
     using JetBrains.MelbeTra.Util;
     using System;
-    using Text;
     using Tree;
-    using Impl.Conversions;
-    using Impl.CS.Constants;
     using Impl.Types;
-    using JetBrains.MelbeTra.Diagnostics;
 
     /// <summary>
     /// A checked or unchecked wrapper: its type and constant value are the operand's own.

@@ -1,10 +1,8 @@
+using JetBrains.MelbeTra.Lexing;
+using TreeNodeTypes = JetBrains.MelbeTra.Psi.Impl.Tree.ElementType;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
-using JetBrains.Util;
-using JetBrains.Util.DataStructures;
-using JetBrains.Util.DataStructures.PrefixTrees;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.Resources;
 using JetBrains.MelbeTra.Shell;
 
   /// <summary>
@@ -43,13 +41,13 @@ using JetBrains.MelbeTra.Shell;
     {
       switch (((TreeElement) child).type)
       {
-        case (short)TreeNodeTypes.T_RPAR:
+        case (short)CSharpTokenType.RPARENTH:
           return ChildRole.CSHARP_RPAR;
 
-        case (short)TreeNodeTypes.T_LPAR:
+        case (short)CSharpTokenType.LPARENTH:
           return ChildRole.CSHARP_LPAR;
 
-        case (short)TreeNodeTypes.T_CHECKED_KEYWORD:
+        case (short)CSharpTokenType.CHECKED_KEYWORD:
           return (ChildRole) 35;
 
         case 164:
@@ -210,7 +208,7 @@ using JetBrains.MelbeTra.Shell;
         if (nextReplacedElement == null)
           return (IExpression) returnValue;
 
-        if (nextReplacedElement.type == TreeNodeTypes.T_CHECKED_KEYWORD)
+        if (nextReplacedElement.type == CSharpTokenType.CHECKED_KEYWORD)
           anchor = nextReplacedElement;
         else
           return (IExpression) returnValue;
@@ -220,7 +218,7 @@ using JetBrains.MelbeTra.Shell;
         if (nextReplacedElement == null)
           return (IExpression) returnValue;
 
-        if (nextReplacedElement.type == TreeNodeTypes.T_LPAR)
+        if (nextReplacedElement.type == CSharpTokenType.LPARENTH)
           anchor = nextReplacedElement;
         else
           return (IExpression) returnValue;

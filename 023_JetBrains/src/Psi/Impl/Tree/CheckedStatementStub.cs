@@ -1,11 +1,9 @@
+using JetBrains.MelbeTra.Lexing;
+using TreeNodeTypes = JetBrains.MelbeTra.Psi.Impl.Tree.ElementType;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
-using JetBrains.Util;
-using JetBrains.Util.DataStructures;
-using JetBrains.Util.DataStructures.PrefixTrees;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Impl;
-using JetBrains.MelbeTra.Psi.Resources;
 using JetBrains.MelbeTra.Shell;
 
   /// <summary>
@@ -39,10 +37,10 @@ using JetBrains.MelbeTra.Shell;
     {
       switch (((TreeElement) child).type)
       {
-        case (short)TreeNodeTypes.BLOCK_STATEMENT:
+        case (short)ElementType.BLOCK:
           return ChildRole.CSHARP_BODY;
 
-        case (short)TreeNodeTypes.T_CHECKED_KEYWORD:
+        case (short)CSharpTokenType.CHECKED_KEYWORD:
           return (ChildRole) 35;
 
         default:
@@ -82,7 +80,7 @@ using JetBrains.MelbeTra.Shell;
         if (nextReplacedElement == null)
           return (IBlock) returnValue;
         
-        if (nextReplacedElement.type == TreeNodeTypes.T_CHECKED_KEYWORD)
+        if (nextReplacedElement.type == CSharpTokenType.CHECKED_KEYWORD)
           anchor = nextReplacedElement;
         else
           return (IBlock) returnValue;
@@ -94,7 +92,7 @@ using JetBrains.MelbeTra.Shell;
         {
           returnValue = anchor = (TreeElement) ModifyUtil.AddChildAfter(this, (ITreeNode) anchor, (ITreeNode) param);
         }
-        else if (nextReplacedElement.type == TreeNodeTypes.BLOCK_STATEMENT)
+        else if (nextReplacedElement.type == ElementType.BLOCK)
         {
           // A null param deletes the existing body and returns null.
           if (param != null)

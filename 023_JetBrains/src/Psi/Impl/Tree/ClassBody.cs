@@ -1,12 +1,9 @@
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
-    using Hierarchy;
     using Tree;
     using Impl.Resolve;
-    using Modifiers;
     using JetBrains.MelbeTra.Parsing;
     using Util;
-    using JetBrains.MelbeTra.Diagnostics;
     using JetBrains.MelbeTra.Util;
 
     /// <summary>

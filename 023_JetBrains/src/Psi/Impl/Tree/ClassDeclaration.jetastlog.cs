@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using JetBrains.Util;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Psi.Impl.Resolve;

@@ -3,6 +3,7 @@ using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Psi.Impl.Resolve;
 using JetBrains.MelbeTra.Psi.Impl.Special;
 
+using JetBrains.MelbeTra.Lexing;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 	/// <summary>
 	/// Tree node for a constructor declaration that also acts as its own declared element, so

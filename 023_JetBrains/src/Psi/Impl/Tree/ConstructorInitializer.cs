@@ -2,6 +2,7 @@ using System;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Psi.Impl.Resolve;
 using JetBrains.MelbeTra.Psi.Resolve;
+using JetBrains.MelbeTra.Lexing;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   /// <summary>
   /// Node for a ": base(...)" or ": this(...)" clause that is also its own reference to the

@@ -2,6 +2,7 @@ using System;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Psi.Impl.Resolve;
 
+using JetBrains.MelbeTra.Lexing;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 	/// <summary>
 	/// Node for an implicit or explicit conversion operator declaration.

@@ -1,5 +1,4 @@
 using JetBrains.MelbeTra.Util;
-using JetBrains.MelbeTra.VSIP.Helper.Symbols;
 
 using JetBrains.MelbeTra.Psi.Impl.Resolve;
 

@@ -1,7 +1,6 @@
+using NodeType = JetBrains.MelbeTra.Psi.Impl.Tree.ElementType;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
-  using JetBrains.MelbeTra.PsiServices;
-  using JetBrains.MelbeTra.PsiServices.Tree;
   using JetBrains.MelbeTra.Shell;
   using JetBrains.MelbeTra.Util;
 
@@ -32,9 +31,9 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     {
       switch (child.type)
       {
-        case ((short) NodeType.PREDEFINED_TYPE):
+        case ((short) ElementType.PREDEFINED_TYPE_REFERENCE):
           return PREDEFINED_TYPE;
-        case ((short) NodeType.TYPE_REFERENCE):
+        case ((short) ElementType.TYPE_USAGE):
           return CSHARP_TYPE;
       }
       return ChildRole.NONE;
@@ -76,12 +75,12 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         old = GetNextFilteredChild(first);
 
         // Qualification
-        if (old == null || old.type == ((short) NodeType.TYPE_REFERENCE))
+        if (old == null || old.type == ((short) ElementType.TYPE_USAGE))
         {
           old = GetNextFilteredChild(first);
           if (old == null)
             newOne = first = (TreeElement) ModifyUtil.AddChildAfter(this, first, param);
-          else if (old.type == ((short) NodeType.TYPE_REFERENCE))
+          else if (old.type == ((short) ElementType.TYPE_USAGE))
           {
             // A non-null param replaces the existing type reference in place. A null param deletes
             // it.
@@ -100,12 +99,12 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
           }
         }
         // PredefinedType
-        else if (old.type == ((short) NodeType.PREDEFINED_TYPE))
+        else if (old.type == ((short) ElementType.PREDEFINED_TYPE_REFERENCE))
         {
           old = GetNextFilteredChild(first);
           if (old == null)
             newOne = first = (TreeElement) ModifyUtil.AddChildAfter(this, first, param);
-          else if (old.type == ((short) NodeType.PREDEFINED_TYPE))
+          else if (old.type == ((short) ElementType.PREDEFINED_TYPE_REFERENCE))
           {
             if (param != null) newOne = first = (TreeElement) ModifyUtil.ReplaceChild(old, param);
             else
@@ -125,7 +124,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
           old = GetNextFilteredChild(first);
           if (old == null)
             newOne = first = (TreeElement) ModifyUtil.AddChildAfter(this, first, param);
-          else if (old.type == ((short) NodeType.TYPE_REFERENCE))
+          else if (old.type == ((short) ElementType.TYPE_USAGE))
           {
             if (param != null) newOne = first = (TreeElement) ModifyUtil.ReplaceChild(old, param);
             else
@@ -159,12 +158,12 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         old = GetNextFilteredChild(first);
 
         // Qualification
-        if (old == null || old.type == ((short) NodeType.TYPE_REFERENCE))
+        if (old == null || old.type == ((short) ElementType.TYPE_USAGE))
         {
           old = GetNextFilteredChild(first);
           if (old == null)
             newOne = first = (TreeElement) ModifyUtil.AddChildAfter(this, first, param);
-          else if (old.type == ((short) NodeType.TYPE_REFERENCE))
+          else if (old.type == ((short) ElementType.TYPE_USAGE))
           {
             if (param != null) newOne = first = (TreeElement) ModifyUtil.ReplaceChild(old, param);
             else
@@ -180,12 +179,12 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
           }
         }
         // PredefinedType
-        else if (old.type == ((short) NodeType.PREDEFINED_TYPE))
+        else if (old.type == ((short) ElementType.PREDEFINED_TYPE_REFERENCE))
         {
           old = GetNextFilteredChild(first);
           if (old == null)
             newOne = first = (TreeElement) ModifyUtil.AddChildAfter(this, first, param);
-          else if (old.type == ((short) NodeType.PREDEFINED_TYPE))
+          else if (old.type == ((short) ElementType.PREDEFINED_TYPE_REFERENCE))
           {
             if (param != null) newOne = first = (TreeElement) ModifyUtil.ReplaceChild(old, param);
             else
@@ -205,7 +204,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
           old = GetNextFilteredChild(first);
           if (old == null)
             newOne = first = (TreeElement) ModifyUtil.AddChildAfter(this, first, param);
-          else if (old.type == ((short) NodeType.TYPE_REFERENCE))
+          else if (old.type == ((short) ElementType.TYPE_USAGE))
           {
             if (param != null) newOne = first = (TreeElement) ModifyUtil.ReplaceChild(old, param);
             else

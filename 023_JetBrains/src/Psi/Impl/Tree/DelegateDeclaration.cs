@@ -3,6 +3,7 @@ using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Psi.Impl.Resolve;
 using JetBrains.MelbeTra.Psi.Impl.Special;
 
+using JetBrains.MelbeTra.Lexing;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 	/// <summary>
 	/// A delegate is modelled as both a type and an invocable; its members are synthesized and do

@@ -1,8 +1,7 @@
+using JetBrains.MelbeTra.Lexing;
+using NodeType = JetBrains.MelbeTra.Psi.Impl.Tree.ElementType;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
-  using JetBrains.MelbeTra.PsiServices;
-  using JetBrains.MelbeTra.PsiServices.Tree;
-  using JetBrains.MelbeTra.PsiServices.Util;
   using JetBrains.MelbeTra.Shell;
   using JetBrains.MelbeTra.Util;
 
@@ -24,6 +23,10 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     
     public DelegateDeclarationStub() : base((short) NodeType.DELEGATE_DECLARATION) {}
 
+    public abstract IParameterDeclaration AddParameterDeclarationBefore(IParameterDeclaration param, IParameterDeclaration anchor);
+    public abstract IParameterDeclaration AddParameterDeclarationAfter(IParameterDeclaration param, IParameterDeclaration anchor);
+    public abstract void RemoveParameterDeclaration(IParameterDeclaration param);
+
     /// <summary>
     /// A child's role depends only on its node type. Two children of the same type, such as two
     /// identifiers, would both report the same role.
@@ -36,21 +39,21 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
            return CSHARP_ATTRIBUTES;
          case ((short) NodeType.MODIFIERS_LIST):
            return MODIFIERS;
-         case ((short) NodeType.PARAMETER_DECLARATION_LIST):
+         case ((short) ElementType.FORMAL_PARAMETER_LIST):
            return PARAMS;
          case ((short) NodeType.KEYWORD):
            return KEYWORD;
          // The parameter parentheses are stored under the LBRACE and RBRACE node types, and this
          // mapping is what ties them to the LPar and RPar roles.
-         case ((short) NodeType.LBRACE):
+         case ((short) CSharpTokenType.LBRACE):
            return CSHARP_LPAR;
-         case ((short) NodeType.RBRACE):
+         case ((short) CSharpTokenType.RBRACE):
            return CSHARP_RPAR;
-         case ((short) NodeType.SEMICOLON):
+         case ((short) CSharpTokenType.SEMICOLON):
            return CSHARP_SEMICOLON;
          case ((short) NodeType.TYPE_USAGE):
            return CSHARP_TYPE;
-         case ((short) NodeType.IDENTIFIER):
+         case ((short) CSharpTokenType.IDENTIFIER):
            return CSHARP_NAME;
       }
       return ChildRole.NONE;
@@ -291,11 +294,11 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         else return null;
         oldChild = GetNextFilteredChild(firstChild);
         if (oldChild == null) return null;
-        if (oldChild.type == ((short) NodeType.IDENTIFIER)) firstChild = oldChild;
+        if (oldChild.type == ((short) CSharpTokenType.IDENTIFIER)) firstChild = oldChild;
         else return null;
         oldChild = GetNextFilteredChild(firstChild);
         if (oldChild == null) return null;
-        if (oldChild.type == ((short) NodeType.LBRACE)) firstChild = oldChild;
+        if (oldChild.type == ((short) CSharpTokenType.LBRACE)) firstChild = oldChild;
         else return null;
         // The parameter list must come right after the opening parenthesis. A null param deletes
         // an existing list. A missing list is inserted before whatever follows, or appended when
@@ -303,7 +306,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         oldChild = GetNextFilteredChild(firstChild);
         if (oldChild == null)
           newChild = firstChild = (TreeElement) ModifyUtil.AddChildAfter(this, firstChild, param);
-        else if (oldChild.type == ((short) NodeType.PARAMETER_DECLARATION_LIST)) {
+        else if (oldChild.type == ((short) ElementType.FORMAL_PARAMETER_LIST)) {
           if (param != null) newChild = firstChild = (TreeElement) ModifyUtil.ReplaceChild(oldChild, param);
           else {
             firstChild = GetNextFilteredChild(oldChild);

@@ -2,6 +2,8 @@ using System.Collections;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Psi;
 
+using JetBrains.MelbeTra.Lexing;
+using NodeType = JetBrains.MelbeTra.Psi.Impl.Tree.ElementType;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   /// <summary>
   /// Represents the destructor declaration node
@@ -37,15 +39,15 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
     /// </summary>
     public override ChildRole GetChildRole(TreeElement child) {
       switch(child.type) {
-        case (short) NodeType.RPAR: 
+        case (short) CSharpTokenType.RPARENTH: 
           return ChildRole.CSHARP_RPAR;
-        case (short) NodeType.LPAR: 
+        case (short) CSharpTokenType.LPARENTH: 
           return ChildRole.CSHARP_LPAR;
-        case (short) NodeType.SEMICOLON: 
+        case (short) CSharpTokenType.SEMICOLON: 
           return ChildRole.CSHARP_SEMICOLON;
         case (short) CSharpTokenType.IDENTIFIER: 
           return ChildRole.CSHARP_NAME;
-        case (short) NodeType.STRANGE_TOKEN: 
+        case (short) CSharpTokenType.TILDE: 
           return ChildRole.CSHARP_TILDE;
         case (short) NodeType.ATTRIBUTE_SECTION_LIST: 
           return ChildRole.CSHARP_ATTRIBUTES;
@@ -190,7 +192,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
         }
         firstChild = this.GetNextFilteredChild(anchorBefore);
         if (firstChild == null) return (IBlock) result;
-        if (firstChild.type == (short) NodeType.STRANGE_TOKEN)
+        if (firstChild.type == (short) CSharpTokenType.TILDE)
           anchorBefore = firstChild;
         else return (IBlock) result;
         firstChild = this.GetNextFilteredChild(anchorBefore);
@@ -200,7 +202,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
         else return (IBlock) result;
         firstChild = this.GetNextFilteredChild(anchorBefore);
         if (firstChild == null) return (IBlock) result;
-        if (firstChild.type == (short) NodeType.LPAR)
+        if (firstChild.type == (short) CSharpTokenType.LPARENTH)
           anchorBefore = firstChild;
         else return (IBlock) result;
         firstChild = this.GetNextFilteredChild(anchorBefore);
@@ -210,7 +212,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
         else return (IBlock) result;
         firstChild = this.GetNextFilteredChild(anchorBefore);
         if (firstChild == null) return (IBlock) result;
-        if (firstChild.type == (short) NodeType.RPAR)
+        if (firstChild.type == (short) CSharpTokenType.RPARENTH)
           anchorBefore = firstChild;
         else return (IBlock) result;
         firstChild = this.GetNextFilteredChild(anchorBefore);
@@ -236,11 +238,11 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
             result = (TreeElement) ModifyUtil.AddChildBefore(firstChild, param);
             anchorBefore = firstChild;
           }
-        } else if (firstChild != null && firstChild.type == (short) NodeType.SEMICOLON) {
+        } else if (firstChild != null && firstChild.type == (short) CSharpTokenType.SEMICOLON) {
           firstChild = this.GetNextFilteredChild(anchorBefore);
           if (firstChild == null)
             anchorBefore = result = (TreeElement) ModifyUtil.AddChildAfter(this, anchorBefore, param);
-          else if (firstChild.type == (short) NodeType.SEMICOLON) {
+          else if (firstChild.type == (short) CSharpTokenType.SEMICOLON) {
             if (param != null)
               anchorBefore = result = (TreeElement) ModifyUtil.ReplaceChild(firstChild, param);
             else {
@@ -340,7 +342,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
         }
         firstChild = this.GetNextFilteredChild(anchorBefore);
         if (firstChild == null) return (IIdentifierNode) result;
-        if (firstChild.type == (short) NodeType.STRANGE_TOKEN)
+        if (firstChild.type == (short) CSharpTokenType.TILDE)
           anchorBefore = firstChild;
         else return (IIdentifierNode) result;
         firstChild = this.GetNextFilteredChild(anchorBefore);
@@ -390,7 +392,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
         }
         firstChild = this.GetNextFilteredChild(anchorBefore);
         if (firstChild == null) return (IFormalParameterListNode) result;
-        if (firstChild.type == (short) NodeType.STRANGE_TOKEN)
+        if (firstChild.type == (short) CSharpTokenType.TILDE)
           anchorBefore = firstChild;
         else return (IFormalParameterListNode) result;
         firstChild = this.GetNextFilteredChild(anchorBefore);
@@ -400,7 +402,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
         else return (IFormalParameterListNode) result;
         firstChild = this.GetNextFilteredChild(anchorBefore);
         if (firstChild == null) return (IFormalParameterListNode) result;
-        if (firstChild.type == (short) NodeType.LPAR)
+        if (firstChild.type == (short) CSharpTokenType.LPARENTH)
           anchorBefore = firstChild;
         else return (IFormalParameterListNode) result;
         firstChild = this.GetNextFilteredChild(anchorBefore);

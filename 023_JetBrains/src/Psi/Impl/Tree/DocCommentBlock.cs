@@ -6,6 +6,7 @@ using System.Xml;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Shell;
 
+using JetBrains.MelbeTra.Lexing;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   internal class DocCommentBlock : CompositeElement, IDocCommentBlockNode

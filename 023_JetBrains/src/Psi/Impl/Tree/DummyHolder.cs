@@ -1,13 +1,7 @@
 using JetBrains.MelbeTra.Util;
 
-using JetBrains.MelbeTra.Psi.CS;
 using JetBrains.MelbeTra.Psi.Resolve;
-using JetBrains.MelbeTra.Psi.Util;
 
-using JetBrains.MelbeTra.Psi.Impl.Util.Actions;
-using JetBrains.MelbeTra.Shell.Actions;
-using JetBrains.MelbeTra.Linguistics;
-using JetBrains.MelbeTra.Psi.Tree;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   internal class DummyHolder : CompositeElement, IDummyHolder

@@ -1,3 +1,4 @@
+using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.Psi.Impl.Resolve;
 using JetBrains.MelbeTra.Psi.Resolve;
 
@@ -276,12 +277,12 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 
     public override IArgument AddArgumentAfter(IArgument param, IArgument anchor)
     {
-      return (IArgument) SharedImplUtil.AddListItemAfter(this, ChildRole.CSHARP_ARGUMENT_LIST, ChildRole.CSHARP_ARGUMENT, ChildRole.CSHARP_COMMA, ElementType.COMMA, param, anchor);
+      return (IArgument) SharedImplUtil.AddListItemAfter(this, ChildRole.CSHARP_ARGUMENT_LIST, ChildRole.CSHARP_ARGUMENT, ChildRole.CSHARP_COMMA, CSharpTokenType.COMMA, param, anchor);
     }
 
     public override IArgument AddArgumentBefore(IArgument param, IArgument anchor)
     {
-      return (IArgument) SharedImplUtil.AddListItemBefore(this, ChildRole.CSHARP_ARGUMENT_LIST, ChildRole.CSHARP_ARGUMENT, ChildRole.CSHARP_COMMA, ElementType.COMMA, param, anchor);
+      return (IArgument) SharedImplUtil.AddListItemBefore(this, ChildRole.CSHARP_ARGUMENT_LIST, ChildRole.CSHARP_ARGUMENT, ChildRole.CSHARP_COMMA, CSharpTokenType.COMMA, param, anchor);
     }
 
     public override void RemoveArgument(IArgument param)

@@ -3,7 +3,6 @@ using JetBrains.MelbeTra.Psi.Impl.Special;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
-  using HierarchyVisitor = Psi.Resolve.Hierarchy.HierarchyVisitor;
 
   internal class EnumDeclaration : EnumDeclarationStub, IEnum
   {

@@ -1,4 +1,3 @@
-using JetBrains.MelbeTra.Psi.CS;
 
 using System.Threading;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree

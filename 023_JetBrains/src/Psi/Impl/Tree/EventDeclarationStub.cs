@@ -1,9 +1,10 @@
+using CSharpElementType = JetBrains.MelbeTra.Psi.Impl.Tree.ElementType;
+using JetBrains.MelbeTra.Lexing;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   using System;
   using System.Collections;
 
-  using JetBrains.Util;
   using JetBrains.MelbeTra.Shell;
 
   // roles
@@ -43,17 +44,17 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
           return ChildRole.CSHARP_INITIALIZER;
         case CSharpElementType.EXPRESSION_INITIALIZER:
           return ChildRole.CSHARP_INITIALIZER;
-        case CSharpElementType.TYPE_INITIALIZER_LIST:
+        case ElementType.ARRAY_INITIALIZER:
           return ChildRole.CSHARP_INITIALIZER;
         case CSharpElementType.ARRAY_INITIALIZER:
           return ChildRole.CSHARP_INITIALIZER;
-        case CSharpElementType.OTHER_OWNER_QUALIFICATION:
+        case ElementType.OWNER_QUALIFICATION:
           return ChildRole.CSHARP_QUALIFIER;
-        case CSharpTokenType.CSHARP_NAME:
+        case CSharpTokenType.IDENTIFIER:
           return ChildRole.CSHARP_NAME;
-        case CSharpTokenType.CSHARP_LBRACE:
+        case CSharpTokenType.LBRACE:
           return ChildRole.CSHARP_LBRACE;
-        case CSharpTokenType.CSHARP_RBRACE:
+        case CSharpTokenType.RBRACE:
           return ChildRole.CSHARP_RBRACE;
         case CSharpTokenType.EQ:
           return ChildRole.EQ;
@@ -319,12 +320,12 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         TreeElement oldChild;
 
         // The qualifier is optional, so it is skipped only when it is the first filtered child.
-        if ((oldChild = GetNextFilteredChild(anchor)) != null && (oldChild.type == CSharpElementType.OTHER_OWNER_QUALIFICATION) )
+        if ((oldChild = GetNextFilteredChild(anchor)) != null && (oldChild.type == ElementType.OWNER_QUALIFICATION) )
         {
           oldChild = GetNextFilteredChild(anchor);
           if (oldChild == null)
             return (IVariableInitializer) result;
-          else if (oldChild.type == CSharpElementType.OTHER_OWNER_QUALIFICATION)
+          else if (oldChild.type == ElementType.OWNER_QUALIFICATION)
             anchor = oldChild;
           else
             return (IVariableInitializer) result;
@@ -333,19 +334,19 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         // A name is required; without one nothing is edited and null is returned.
         if ((oldChild = GetNextFilteredChild(anchor)) == null)
           return (IVariableInitializer) result;
-        else if (oldChild.type == CSharpTokenType.CSHARP_NAME)
+        else if (oldChild.type == CSharpTokenType.IDENTIFIER)
           anchor = oldChild;
         else
           return (IVariableInitializer) result;
 
         // When a brace follows the name, this is the accessor-body form and the branch returns
         // before the '=' and initializer steps, so no initializer is written in this form.
-        if ((oldChild = GetNextFilteredChild(anchor)) != null && oldChild.type != CSharpTokenType.EQ && oldChild.type == CSharpTokenType.CSHARP_LBRACE)
+        if ((oldChild = GetNextFilteredChild(anchor)) != null && oldChild.type != CSharpTokenType.EQ && oldChild.type == CSharpTokenType.LBRACE)
         {
           oldChild = GetNextFilteredChild(anchor);
           if (oldChild == null)
-            result = anchor = (TreeElement) ModifyUtil.AddChildAfter(this, anchor, TreeElementFactory.CreateTreeElement(CSharpTokenType.CSHARP_LBRACE));
-          else if (oldChild.type == CSharpTokenType.CSHARP_LBRACE)
+            result = anchor = (TreeElement) ModifyUtil.AddChildAfter(this, anchor, TreeElementFactory.CreateTreeElement(CSharpTokenType.LBRACE));
+          else if (oldChild.type == CSharpTokenType.LBRACE)
           {
             // A non-null param keeps the brace; a null param deletes it and moves the anchor to
             // the following child.
@@ -381,8 +382,8 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 
           oldChild = GetNextFilteredChild(anchor);
           if (oldChild == null)
-            result = anchor = (TreeElement) ModifyUtil.AddChildAfter(this, anchor, TreeElementFactory.CreateTreeElement(CSharpTokenType.CSHARP_RBRACE));
-          else if (oldChild.type == CSharpTokenType.CSHARP_RBRACE)
+            result = anchor = (TreeElement) ModifyUtil.AddChildAfter(this, anchor, TreeElementFactory.CreateTreeElement(CSharpTokenType.RBRACE));
+          else if (oldChild.type == CSharpTokenType.RBRACE)
           {
             if (param != null)
               anchor = oldChild;
@@ -422,7 +423,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         // deleted; any other child makes param go in front of it.
         if ((oldChild = GetNextFilteredChild(anchor)) == null)
           result = anchor = (TreeElement) ModifyUtil.AddChildAfter(this, anchor, (ITreeNode) param);
-        else if (oldChild.type == CSharpElementType.ARRAY_INITIALIZER || oldChild.type == CSharpElementType.TYPE_INITIALIZER_LIST || oldChild.type == CSharpElementType.EXPRESSION_INITIALIZER || oldChild.type == CSharpTokenType.CSHARP_INITIALIZER)
+        else if (oldChild.type == CSharpElementType.ARRAY_INITIALIZER || oldChild.type == ElementType.ARRAY_INITIALIZER || oldChild.type == CSharpElementType.EXPRESSION_INITIALIZER || oldChild.type == CSharpTokenType.CSHARP_INITIALIZER)
         {
           if (param != null)
             result = anchor = (TreeElement) ModifyUtil.ReplaceChild(oldChild, (ITreeNode) param);
@@ -452,7 +453,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 
         if ((oldChild = GetNextFilteredChild(anchor)) == null)
           result = anchor = (TreeElement) ModifyUtil.AddChildAfter(this, anchor, param);
-        else if (oldChild.type == CSharpElementType.OTHER_OWNER_QUALIFICATION)
+        else if (oldChild.type == ElementType.OWNER_QUALIFICATION)
         {
           if (param != null)
             result = anchor = (TreeElement) ModifyUtil.ReplaceChild(oldChild, param);

@@ -1,19 +1,11 @@
 using System;
 
-using JetBrains.MelbeTra.VSIP.Helper.Symbols;
-using JetBrains.MelbeTra.VSIP.Helper.Types;
-using JetBrains.MelbeTra.VSIP.Helper.Common;
 using JetBrains.MelbeTra.Shell;
-using JetBrains.MelbeTra.CodeCompletion;
-using JetBrains.MelbeTra.PSI;
 using JetBrains.MelbeTra.Util;
-using JetBrains.MelbeTra.Navigate.Occurences;
 using JetBrains.MelbeTra.ProjectModel;
 
 using JetBrains.MelbeTra.Psi.Resolve;
-using JetBrains.MelbeTra.Psi.Impl.YardStick;
 using JetBrains.MelbeTra.Psi.Impl.Resolve;
-using JetBrains.MelbeTra.Psi.Tree.Constants;
 using JetBrains.MelbeTra.Psi.Impl.Types;
 using JetBrains.MelbeTra.Psi.Impl;
 

@@ -1,6 +1,6 @@
+using CSharpElementType = JetBrains.MelbeTra.Psi.Impl.Tree.ElementType;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
-  using JetBrains.Util;
   using JetBrains.MelbeTra.Shell;
 
   // roles

@@ -1,6 +1,7 @@
+using CSharpElementType = JetBrains.MelbeTra.Psi.Impl.Tree.ElementType;
+using JetBrains.MelbeTra.Lexing;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
-  using JetBrains.Util;
   using JetBrains.MelbeTra.Shell;
 
   // roles

@@ -1,3 +1,4 @@
+using JetBrains.MelbeTra.Lexing;
 using System;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
@@ -5,7 +6,6 @@ using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.Psi.Impl.Resolve;
 using JetBrains.MelbeTra.Psi.Resolve;
-using JetBrains.MelbeTra.Psi.Util;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
@@ -269,8 +269,8 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     {
       switch(child.type)
       {
-        case ElementType.TOKEN_PLUS: return ChildRole.OP_SIGN;
-        case ElementType.TOKEN_MINUS: return ChildRole.OP_SIGN;
+        case CSharpTokenType.PLUS: return ChildRole.OP_SIGN;
+        case CSharpTokenType.MINUS: return ChildRole.OP_SIGN;
 
         default:
           TreeElement element = GetNextFilteredChild(null);
@@ -290,9 +290,9 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
           
           // The inner test repeats the outer one, so each branch only claims the sign and moves
           // past it.
-          if (element.type == ElementType.TOKEN_PLUS)
+          if (element.type == CSharpTokenType.PLUS)
           {
-            if (element.type == ElementType.TOKEN_PLUS)
+            if (element.type == CSharpTokenType.PLUS)
             {
               if (element == child) return ChildRole.OP_SIGN;
               element = GetNextFilteredChild(element);
@@ -300,9 +300,9 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
             }
             else return ChildRole.NONE;
           }
-          else if (element.type == ElementType.TOKEN_MINUS)
+          else if (element.type == CSharpTokenType.MINUS)
           {
-            if (element.type == ElementType.TOKEN_MINUS)
+            if (element.type == CSharpTokenType.MINUS)
             {
               if (element == child) return ChildRole.OP_SIGN;
               element = GetNextFilteredChild(element);
@@ -397,20 +397,20 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         
         element = GetNextFilteredChild(anchor);
         if (element == null) return (IExpression) firstchild;
-        if (element.type == ElementType.TOKEN_PLUS)
+        if (element.type == CSharpTokenType.PLUS)
         {
           // Re-reads from the same anchor, so this returns the sign just checked and the inner
           // test always holds.
           element = GetNextFilteredChild(anchor);
           if (element == null) return (IExpression) firstchild;
-          if (element.type == ElementType.TOKEN_PLUS) anchor = element;
+          if (element.type == CSharpTokenType.PLUS) anchor = element;
           else return (IExpression) firstchild;
         }
-        else if (element.type == ElementType.TOKEN_MINUS)
+        else if (element.type == CSharpTokenType.MINUS)
         {
           element = GetNextFilteredChild(anchor);
           if (element == null) return (IExpression) firstchild;
-          if (element.type == ElementType.TOKEN_MINUS) anchor = element;
+          if (element.type == CSharpTokenType.MINUS) anchor = element;
           else return (IExpression) firstchild;
         }
         else return null;

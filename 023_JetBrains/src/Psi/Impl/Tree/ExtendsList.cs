@@ -1,10 +1,7 @@
-using JetBrains.MelbeTra.Psi.Tree;
+using JetBrains.MelbeTra.Lexing;
 
-using JetBrains.MelbeTra.Psi.CS;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Shell.Actions;
 using JetBrains.MelbeTra.Shell;
-using JetBrains.MelbeTra.Psi.Impl.Util.Actions;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   /// <summary>
@@ -15,13 +12,13 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
   {
     public override IDeclaredTypeUsageNode AddExtendedInterfaceBefore(IDeclaredTypeUsageNode param, IDeclaredTypeUsageNode anchor)
     {
-      return (IDeclaredTypeUsageNode) SharedImplUtil.AddListItemBefore(Parent.ToElement(), ChildRole.CSHARP_BASE, ChildRole.CSHARP_TYPE, ChildRole.CSHARP_COMMA, ElementType.COMMA,
+      return (IDeclaredTypeUsageNode) SharedImplUtil.AddListItemBefore(Parent.ToElement(), ChildRole.CSHARP_BASE, ChildRole.CSHARP_TYPE, ChildRole.CSHARP_COMMA, CSharpTokenType.COMMA,
                                                                        param.ToElement(), anchor == null ? null : anchor.ToElement()).ToTreeNode();
     }
 
     public override IDeclaredTypeUsageNode AddExtendedInterfaceAfter(IDeclaredTypeUsageNode param, IDeclaredTypeUsageNode anchor)
     {
-      return (IDeclaredTypeUsageNode) SharedImplUtil.AddListItemAfter(Parent.ToElement(), ChildRole.CSHARP_BASE, ChildRole.CSHARP_TYPE, ChildRole.CSHARP_COMMA, ElementType.COMMA,
+      return (IDeclaredTypeUsageNode) SharedImplUtil.AddListItemAfter(Parent.ToElement(), ChildRole.CSHARP_BASE, ChildRole.CSHARP_TYPE, ChildRole.CSHARP_COMMA, CSharpTokenType.COMMA,
                                                                       param.ToElement(), anchor == null ? null : anchor.ToElement()).ToTreeNode();
     }
 

@@ -1,8 +1,9 @@
+using CSharpElementType = JetBrains.MelbeTra.Psi.Impl.Tree.ElementType;
+using JetBrains.MelbeTra.Lexing;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   using System;
 
-  using JetBrains.Util;
 
   // roles
   internal abstract class ExtendsListStub: 
@@ -32,11 +33,11 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
       {
         default:
           return ChildRole.NONE;
-        case CSharpTokenType.CSHARP_COMMA:
+        case CSharpTokenType.COMMA:
           return ChildRole.CSHARP_COMMA;
-        case CSharpTokenType.CSHARP_COLON:
+        case CSharpTokenType.COLON:
           return ChildRole.CSHARP_COLON;
-        case CSharpElementType.REFERENCE_DECLARED_TYPE_USAGE:
+        case ElementType.DECLARED_TYPE_USAGE:
           return ChildRole.CSHARP_TYPE;
       }
     }

@@ -1,7 +1,3 @@
-using JetBrains.MelbeTra.Psi.CS;
-using JetBrains.MelbeTra.Psi.Util.Ucns;
-using JetBrains.MelbeTra.Psi.Naming;
-using JetBrains.MelbeTra.Linguistics;
 using JetBrains.MelbeTra.Shell;
 
 

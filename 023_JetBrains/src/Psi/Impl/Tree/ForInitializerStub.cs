@@ -1,12 +1,8 @@
+using JetBrains.MelbeTra.Lexing;
 using System;
 
-using JetBrains.Util;
 
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.CSharp;
-using JetBrains.MelbeTra.Psi.CSharp.Tree;
-using JetBrains.MelbeTra.Psi.Tree;
-using JetBrains.MelbeTra.Psi.Parsing;
 using JetBrains.MelbeTra.Shell;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
@@ -40,7 +36,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
       // ForeachHeaderStub uses and must stay in step with it.
       switch (child.type)
       {
-        case ElementType.COMMA:
+        case CSharpTokenType.COMMA:
           return ChildRole.CSHARP_COMMA;
         case 241:
           return (ChildRole) 37;
@@ -139,6 +135,21 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     public override string ToString()
     {
       return "IForInitializer";
+    }
+
+    public IExpressionNode AddExpressionBefore(IExpressionNode param, IExpressionNode anchor)
+    {
+      return (IExpressionNode) ChildRoleUtil.AddItemBefore(this, param, anchor, EXPR, CSharpTokenType.COMMA, ChildRole.NONE);
+    }
+
+    public IExpressionNode AddExpressionAfter(IExpressionNode param, IExpressionNode anchor)
+    {
+      return (IExpressionNode) ChildRoleUtil.AddItemAfter(this, param, anchor, EXPR, CSharpTokenType.COMMA, ChildRole.NONE);
+    }
+
+    public void RemoveExpression(IExpressionNode param)
+    {
+      ChildRoleUtil.RemoveItem(this, param, CSharpTokenType.COMMA);
     }
   }
 }

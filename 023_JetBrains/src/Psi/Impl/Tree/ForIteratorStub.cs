@@ -1,7 +1,7 @@
+using JetBrains.MelbeTra.Lexing;
 using System;
-using JetBrains.MelbeTra.Psi.Tree;
-using JetBrains.MelbeTra.Psi.CpUtils;
 
+using NodeType = JetBrains.MelbeTra.Psi.Impl.Tree.ElementType;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 	/// <summary>
 	/// Tree node for the update expressions of a for-loop; it classifies children by role and
@@ -12,7 +12,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 		public const ChildRole EXPR = ChildRole.CSHARP_FOR_ITERATOR;
 		public const ChildRole CSHARP_COMMA = ChildRole.CSHARP_COMMA;
 
-		internal ForIteratorStub() : base(NodeType.CSHARP_FOR_ITERATOR) {
+		internal ForIteratorStub() : base(ElementType.FOR_ITERATOR) {
 		}
 
 		public override void Accept(TreeNodeVisitor visitor) {
@@ -30,7 +30,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 				case 231: case 242: case 245: case 248: case 249: case 254: case 256: case 258: case 264: case 268: case 269: case 270: case 272: case 277: case 278: case 279:
 					return EXPR;
 
-				case NodeType.CSHARP_COMMA:
+				case CSharpTokenType.COMMA:
 					return CSHARP_COMMA;
 			}
 

@@ -1,8 +1,9 @@
 using System;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Shell;
-using JetBrains.MelbeTra.Shell.Modify;
 
+using CSharpNodeType = JetBrains.MelbeTra.Psi.Impl.Tree.ElementType;
+using JetBrains.MelbeTra.Lexing;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   /// <summary>
@@ -49,7 +50,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         case 269: case 270: case 272:
         case 277: case 278: case 279:
           return CONDITION;
-        case CSharpNodeType.FOR_ITERATORNODE: return ITERATOR;
+        case ElementType.FOR_ITERATOR: return ITERATOR;
         case CSharpTokenType.RPARENTH: return ChildRole.CSHARP_RPAR;
         case 179: case 180: case 184:
         case 193: case 195: case 199:
@@ -149,9 +150,9 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         if (current == null) return ChildRole.NONE;
       }
       else return ChildRole.NONE;
-      if (current.type == CSharpNodeType.FOR_ITERATORNODE)
+      if (current.type == ElementType.FOR_ITERATOR)
       {
-        if (current.type == CSharpNodeType.FOR_ITERATORNODE)
+        if (current.type == ElementType.FOR_ITERATOR)
         {
           if (child.Equals(current)) return ITERATOR;
           current = GetNextFilteredChild(current);
@@ -469,11 +470,11 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         }
         else return null;
         current = GetNextFilteredChild(anchor);
-        if (current != null && current.type == CSharpNodeType.FOR_ITERATORNODE)
+        if (current != null && current.type == ElementType.FOR_ITERATOR)
         {
           current = GetNextFilteredChild(anchor);
           if (current == null) return null;
-          if (current.type == CSharpNodeType.FOR_ITERATORNODE)
+          if (current.type == ElementType.FOR_ITERATOR)
           {
             anchor = current;
           }
@@ -743,7 +744,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         // If nothing follows the second semicolon, the iterators are appended after it. Otherwise
         // they are inserted before the next child, usually ')'.
         if (current == null) return (IForIteratorNode)(anchor = (TreeElement)ModifyUtil.AddChildAfter(this, anchor, (ITreeNode)param));
-        else if (current.type == CSharpNodeType.FOR_ITERATORNODE)
+        else if (current.type == ElementType.FOR_ITERATOR)
         {
           // A non-null argument replaces the existing iterators. Null deletes them and returns
           // null.

@@ -1,10 +1,6 @@
-using JetBrains.Util;
+using JetBrains.MelbeTra.Lexing;
 
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.CSharp;
-using JetBrains.MelbeTra.Psi.CSharp.Tree;
-using JetBrains.MelbeTra.Psi.Tree;
-using JetBrains.MelbeTra.Psi.Parsing;
 using JetBrains.MelbeTra.Shell;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
@@ -39,7 +35,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     public override ChildRole GetChildRole(TreeElement child)
     {
       short elementType = child.type;
-      if (elementType == ElementType.IN_KEYWORD)
+      if (elementType == CSharpTokenType.IN_KEYWORD)
         return (ChildRole)36;
       if (elementType == ElementType.FOREACH_VARIABLE_DECLARATION)
         return (ChildRole)35;
@@ -136,7 +132,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         TreeElement elementSuspiciously3 = this.GetNextFilteredChild(result1);
         if (elementSuspiciously3 == null)
           return (IExpressionNode)result2;
-        if (elementSuspiciously3.type == ElementType.IN_KEYWORD)
+        if (elementSuspiciously3.type == CSharpTokenType.IN_KEYWORD)
           result1 = elementSuspiciously3;
         else
           return (IExpressionNode)result2;

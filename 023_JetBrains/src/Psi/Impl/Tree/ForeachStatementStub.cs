@@ -1,10 +1,6 @@
-using JetBrains.Util;
+using JetBrains.MelbeTra.Lexing;
 
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.CSharp;
-using JetBrains.MelbeTra.Psi.CSharp.Tree;
-using JetBrains.MelbeTra.Psi.Tree;
-using JetBrains.MelbeTra.Psi.Parsing;
 using JetBrains.MelbeTra.Shell;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
@@ -37,11 +33,11 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     public override ChildRole GetChildRole(TreeElement child)
     {
       short elementType = child.type;
-      if (elementType == ElementType.FOREACH_KEYWORD)
+      if (elementType == CSharpTokenType.FOREACH_KEYWORD)
         return (ChildRole)35;
-      if (elementType == ElementType.LPAR)
+      if (elementType == CSharpTokenType.LPARENTH)
         return ChildRole.CSHARP_LPAR;
-      if (elementType == ElementType.RPAR)
+      if (elementType == CSharpTokenType.RPARENTH)
         return ChildRole.CSHARP_RPAR;
       if (elementType == ElementType.FOREACH_HEADER)
         return (ChildRole)37;
@@ -191,14 +187,14 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         TreeElement elementSuspiciously1 = this.GetNextFilteredChild((TreeElement)null);
         if (elementSuspiciously1 == null)
           return (IStatement)result2;
-        if (elementSuspiciously1.type == ElementType.FOREACH_KEYWORD)
+        if (elementSuspiciously1.type == CSharpTokenType.FOREACH_KEYWORD)
           result1 = elementSuspiciously1;
         else
           return (IStatement)result2;
         TreeElement elementSuspiciously2 = this.GetNextFilteredChild(result1);
         if (elementSuspiciously2 == null)
           return (IStatement)result2;
-        if (elementSuspiciously2.type == ElementType.LPAR)
+        if (elementSuspiciously2.type == CSharpTokenType.LPARENTH)
           result1 = elementSuspiciously2;
         else
           return (IStatement)result2;
@@ -212,7 +208,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         TreeElement elementSuspiciously4 = this.GetNextFilteredChild(result1);
         if (elementSuspiciously4 == null)
           return (IStatement)result2;
-        if (elementSuspiciously4.type == ElementType.RPAR)
+        if (elementSuspiciously4.type == CSharpTokenType.RPARENTH)
           result1 = elementSuspiciously4;
         else
           return (IStatement)result2;

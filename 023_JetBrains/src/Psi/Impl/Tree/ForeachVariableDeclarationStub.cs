@@ -1,10 +1,6 @@
-using JetBrains.Util;
+using JetBrains.MelbeTra.Lexing;
 
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.CSharp;
-using JetBrains.MelbeTra.Psi.CSharp.Tree;
-using JetBrains.MelbeTra.Psi.Tree;
-using JetBrains.MelbeTra.Psi.Parsing;
 using JetBrains.MelbeTra.Shell;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
@@ -38,7 +34,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     {
       switch (child.type)
       {
-        case ElementType.NAME:
+        case CSharpTokenType.IDENTIFIER:
           return ChildRole.CSHARP_NAME;
         case ElementType.TYPE_USAGE:
           return ChildRole.CSHARP_TYPE;
@@ -140,7 +136,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         // A type with no name yet: the name is appended after the type.
         if (elementSuspiciously2 == null)
           result2 = result1 = ModifyUtil.AddChildAfter((ITreeNode)this, (ITreeNode)result1, (ITreeNode)param);
-        else if (elementSuspiciously2.type == ElementType.NAME)
+        else if (elementSuspiciously2.type == CSharpTokenType.IDENTIFIER)
         {
           if (param != null)
             result2 = result1 = ModifyUtil.ReplaceChild((ITreeNode)elementSuspiciously2, (ITreeNode)param);

@@ -1,7 +1,7 @@
+using JetBrains.MelbeTra.Lexing;
 using System;
-using JetBrains.MelbeTra.Psi.Tree;
-using JetBrains.MelbeTra.Psi.CpUtils;
 
+using NodeType = JetBrains.MelbeTra.Psi.Impl.Tree.ElementType;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 	/// <summary>
 	/// Tree node for a method's parameter list; it classifies children as parameters or commas,
@@ -13,7 +13,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 
 		public const ChildRole CSHARP_COMMA = ChildRole.CSHARP_COMMA;
 
-		internal FormalParameterListStub() : base(NodeType.CSHARP_FORMAL_PARAMETER_LIST) {
+		internal FormalParameterListStub() : base(ElementType.FORMAL_PARAMETER_LIST) {
 		}
 
 		public override void Accept(TreeNodeVisitor visitor) {
@@ -26,10 +26,10 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 		/// </summary>
 		public override ChildRole GetChildRole(TreeElement child) {
 			switch (child.type) {
-				case NodeType.CSHARP_COMMA:
+				case CSharpTokenType.COMMA:
 					return CSHARP_COMMA;
 
-				case NodeType.CSHARP_FORMAL_PARAMETER:
+				case ElementType.PARAMETER_DECLARATION:
 					return CSHARP_PARAMETER;
 			}
 

@@ -4,8 +4,6 @@ using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Psi.Resolve;
 using JetBrains.MelbeTra.Psi.Impl.Resolve;
 using JetBrains.MelbeTra.Psi.Impl.Special;
-using JetBrains.MelbeTra.Psi.Impl.Util;
-using JetBrains.MelbeTra.Psi.Impl.Special.VB;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {

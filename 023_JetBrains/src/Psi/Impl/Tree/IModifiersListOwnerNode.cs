@@ -1,6 +1,3 @@
-using JetBrains.MelbeTra.VSIP.Helper.Primitives;
-using JetBrains.MelbeTra.Psi.Impl.CodeStyle;
-using JetBrains.MelbeTra.Psi.Tree;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {

@@ -2,14 +2,10 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   using System;
 
   using JetBrains.MelbeTra.Shell;
-  using JetBrains.Text;
-  using JetBrains.Util;
 
 
-  using TokenType = JetBrains.MelbeTra.Psi.CSharp.Parsing.TokenType;
-  using ChildRole = JetBrains.MelbeTra.Psi.CSharp.Parsing.ChildRole;
+  using TokenType = JetBrains.MelbeTra.Lexing.CSharpTokenType;
   using JetBrains.MelbeTra.Psi.Resolve;
-  using JetBrains.MelbeTra.Psi.ExpressionEvaluation;
   using JetBrains.MelbeTra.Psi.Impl;
 
   internal abstract class IfStatementStub: StatementBase, IIfStatementNode {

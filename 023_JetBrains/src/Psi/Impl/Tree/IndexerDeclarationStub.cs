@@ -1,10 +1,11 @@
+using JetBrains.MelbeTra.Lexing;
 using System;
 using System.Collections;
 
 using JetBrains.MelbeTra.Shell;
-using JetBrains.VisualStudio.Helpers.Builder;
 
 
+using NodeType = JetBrains.MelbeTra.Psi.Impl.Tree.ElementType;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
 	internal abstract class IndexerDeclarationStub : TypeMemberDeclarationBase
@@ -26,6 +27,10 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 
 #region GetChildRole
 
+        public abstract IParameterDeclaration AddParameterDeclarationBefore(IParameterDeclaration param, IParameterDeclaration anchor);
+        public abstract IParameterDeclaration AddParameterDeclarationAfter(IParameterDeclaration param, IParameterDeclaration anchor);
+        public abstract void RemoveParameterDeclaration(IParameterDeclaration param);
+
         /// <summary>
         /// This maps a child's node type to its role, and the role-based getters below rely on that
         /// mapping. Children of any other type get NONE and are invisible to FindChildByRole.
@@ -34,25 +39,25 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         {
             switch (child.type)
             {
-                case NodeType.CSHARP_RBRACE:
+                case CSharpTokenType.RBRACE:
                     return ChildRole.CSHARP_RBRACE;
                 case NodeType.ACCESSOR_DECLARATION_LIST:
                     return ChildRole.ACCESSOR_DECL;
                 case NodeType.MODIFIERS_LIST:
                     return ChildRole.MODIFIERS;
-                case NodeType.CSHARP_LBRACE:
+                case CSharpTokenType.LBRACE:
                     return ChildRole.CSHARP_LBRACE;
-                case NodeType.ATTRIBUTES_LIST:
+                case ElementType.ATTRIBUTE_SECTION_LIST:
                     return ChildRole.CSHARP_ATTRIBUTES;
                 case NodeType.FORMAL_PARAMETER_LIST:
                     return ChildRole.PARAMS;
-                case NodeType.CSHARP_RBRACKET:
+                case CSharpTokenType.RBRACKET:
                     return ChildRole.CSHARP_RBRACKET;
                 case NodeType.OWNER_QUALIFICATION:
                     return ChildRole.CSHARP_QUALIFIER;
-                case NodeType.CSHARP_IDENTIFIER:
+                case CSharpTokenType.IDENTIFIER:
                     return ChildRole.CSHARP_NAME;
-                case NodeType.CSHARP_LBRACKET:
+                case CSharpTokenType.LBRACKET:
                     return ChildRole.CSHARP_LBRACKET;
                 case NodeType.TYPE_USAGE:
                     return ChildRole.CSHARP_TYPE;
@@ -301,14 +306,14 @@ public virtual IOwnerQualificationNode SetInterfaceQualification(IOwnerQualifica
 				// An attributes list is optional, so it is only stepped over when it is the first
 				// filtered child. If anything breaks the expected order, the method returns null
 				// and the tree is not changed.
-				if(rootChild != null && rootChild.type == NodeType.ATTRIBUTES_LIST)
+				if(rootChild != null && rootChild.type == ElementType.ATTRIBUTE_SECTION_LIST)
 				{
 					rootChild = GetNextFilteredChild(anchor1);
 					
 					if (rootChild == null)
 						return (IOwnerQualificationNode) anchor2;
 					
-					if (rootChild.type == NodeType.ATTRIBUTES_LIST)
+					if (rootChild.type == ElementType.ATTRIBUTE_SECTION_LIST)
 						anchor1 = rootChild;
 					else
 						return (IOwnerQualificationNode) anchor2;
@@ -373,14 +378,14 @@ public virtual IModifiersListNode SetModifiersList(IModifiersListNode param)
 			{
 				TreeElement anchor1 = null, anchor2 = null, anchor3 = null, rootChild = GetNextFilteredChild(anchor1);
 				
-				if(rootChild != null && rootChild.type == NodeType.ATTRIBUTES_LIST)
+				if(rootChild != null && rootChild.type == ElementType.ATTRIBUTE_SECTION_LIST)
 				{
 					rootChild = GetNextFilteredChild(anchor1);
 					
 					if (rootChild == null)
 						return (IModifiersListNode) anchor2;
 					
-					if (rootChild.type == NodeType.ATTRIBUTES_LIST)
+					if (rootChild.type == ElementType.ATTRIBUTE_SECTION_LIST)
 						anchor1 = rootChild;
 					else
 						return (IModifiersListNode) anchor2;
@@ -418,14 +423,14 @@ public virtual IFormalParameterListNode SetParams(IFormalParameterListNode param
 			{
 				TreeElement anchor1 = null, anchor2 = null, anchor3 = null, rootChild = GetNextFilteredChild(anchor1);
 				
-				if(rootChild != null && rootChild.type == NodeType.ATTRIBUTES_LIST)
+				if(rootChild != null && rootChild.type == ElementType.ATTRIBUTE_SECTION_LIST)
 				{
 					rootChild = GetNextFilteredChild(anchor1);
 					
 					if (rootChild == null)
 						return (IFormalParameterListNode) anchor2;
 					
-					if (rootChild.type == NodeType.ATTRIBUTES_LIST)
+					if (rootChild.type == ElementType.ATTRIBUTE_SECTION_LIST)
 						anchor1 = rootChild;
 					else
 						return (IFormalParameterListNode) anchor2;
@@ -469,7 +474,7 @@ public virtual IFormalParameterListNode SetParams(IFormalParameterListNode param
 				if (rootChild == null)
 					return (IFormalParameterListNode) anchor2;
 					
-				if (rootChild.type == NodeType.CSHARP_IDENTIFIER)
+				if (rootChild.type == CSharpTokenType.IDENTIFIER)
 					anchor1 = rootChild;
 				else
 					return (IFormalParameterListNode) anchor2;
@@ -478,7 +483,7 @@ public virtual IFormalParameterListNode SetParams(IFormalParameterListNode param
 				if (rootChild == null)
 					return (IFormalParameterListNode) anchor2;
 					
-				if (rootChild.type == NodeType.CSHARP_LBRACKET)
+				if (rootChild.type == CSharpTokenType.LBRACKET)
 					anchor1 = rootChild;
 				else
 					return (IFormalParameterListNode) anchor2;
@@ -515,14 +520,14 @@ public virtual ITypeUsageNode SetTypeUsage(ITypeUsageNode param)
 			{
 				TreeElement anchor1 = null, anchor2 = null, anchor3 = null, rootChild = GetNextFilteredChild(anchor1);
 				
-				if(rootChild != null && rootChild.type == NodeType.ATTRIBUTES_LIST)
+				if(rootChild != null && rootChild.type == ElementType.ATTRIBUTE_SECTION_LIST)
 				{
 					rootChild = GetNextFilteredChild(anchor1);
 					
 					if (rootChild == null)
 						return (ITypeUsageNode) anchor2;
 					
-					if (rootChild.type == NodeType.ATTRIBUTES_LIST)
+					if (rootChild.type == ElementType.ATTRIBUTE_SECTION_LIST)
 						anchor1 = rootChild;
 					else
 						return (ITypeUsageNode) anchor2;

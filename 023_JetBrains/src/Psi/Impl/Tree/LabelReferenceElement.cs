@@ -1,6 +1,5 @@
 using JetBrains.MelbeTra.Util;
 
-using JetBrains.MelbeTra.Psi.Completion;
 using JetBrains.MelbeTra.Psi.Resolve;
 using JetBrains.MelbeTra.Psi.Impl.Resolve;
 

@@ -1,19 +1,13 @@
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
     using System.Collections;
-    using Hierarchy;
     using JetBrains.MelbeTra.ProjectModel;
     using Tree;
-    using Impl.CodeStyle;
-    using Impl.Conversions;
     using Impl.Resolve;
     using Impl.Types;
-    using Modifiers;
     using Resolve;
-    using Scope;
     using Util;
     using System.Text;
-    using Diagnostics;
     using JetBrains.MelbeTra.Util;
     using JetBrains.MelbeTra.Psi.Impl;
 

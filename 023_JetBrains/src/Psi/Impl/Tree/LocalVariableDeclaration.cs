@@ -1,12 +1,9 @@
+using JetBrains.MelbeTra.Lexing;
+using TreeNodeTypes = JetBrains.MelbeTra.Psi.Impl.Tree.ElementType;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
-using JetBrains.Util;
-using JetBrains.Util.DataStructures;
-using JetBrains.Util.DataStructures.PrefixTrees;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Impl;
-using JetBrains.MelbeTra.Psi.DataConstants;
-using JetBrains.MelbeTra.Psi.Resources;
 using JetBrains.MelbeTra.Shell;
 
   internal abstract class LocalVariableDeclarationBase : DeclaredElementDeclarationBase
@@ -46,10 +43,10 @@ using JetBrains.MelbeTra.Shell;
     {
       switch (((TreeElement) child).type)
       {
-        case (short)TreeNodeTypes.IDENTIFIER:
+        case (short)CSharpTokenType.IDENTIFIER:
           return ChildRole.CSHARP_NAME;
 
-        case (short)TreeNodeTypes.CS_DECLARED_TYPE_USAGE:
+        case (short)ElementType.DECLARED_TYPE_USAGE:
           return ChildRole.CSHARP_TYPE;
 
         default:
@@ -146,7 +143,7 @@ using JetBrains.MelbeTra.Shell;
         {
           returnValue = anchor = (TreeElement) ModifyUtil.AddChildAfter(this, (ITreeNode) anchor, param);
         }
-        else if (nextReplacedElement.type == TreeNodeTypes.CS_DECLARED_TYPE_USAGE)
+        else if (nextReplacedElement.type == ElementType.DECLARED_TYPE_USAGE)
         {
           // A null param deletes the current type usage and the method returns null.
           if (param != null)
@@ -192,7 +189,7 @@ using JetBrains.MelbeTra.Shell;
         if (nextReplacedElement == null)
           return (IIdentifierNode) returnValue;
         
-        if (nextReplacedElement.type == TreeNodeTypes.CS_DECLARED_TYPE_USAGE)
+        if (nextReplacedElement.type == ElementType.DECLARED_TYPE_USAGE)
           anchor = nextReplacedElement;
         else
           return (IIdentifierNode) returnValue;
@@ -203,7 +200,7 @@ using JetBrains.MelbeTra.Shell;
         {
           returnValue = anchor = (TreeElement) ModifyUtil.AddChildAfter(this, (ITreeNode) anchor, param);
         }
-        else if (nextReplacedElement.type == TreeNodeTypes.IDENTIFIER)
+        else if (nextReplacedElement.type == CSharpTokenType.IDENTIFIER)
         {
           if (param != null)
           {

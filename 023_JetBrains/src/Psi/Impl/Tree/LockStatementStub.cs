@@ -1,6 +1,4 @@
 using JetBrains.MelbeTra.Util;
-using JetBrains.MelbeTra.Psi.CSharp.Util;
-using JetBrains.MelbeTra.Psi.Util.Misc;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {

@@ -1,15 +1,9 @@
 using JetBrains.MelbeTra.Parsing;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.CSharp;
-using JetBrains.MelbeTra.Psi.CSharp.Parsing;
-using JetBrains.MelbeTra.Psi.CSharp.Tree;
 using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.Psi.Resolve;
-using JetBrains.MelbeTra.Psi.Services;
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Shell;
-using JetBrains.Util;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 	internal abstract class GeneralCatchClauseStub: CompositeElement {

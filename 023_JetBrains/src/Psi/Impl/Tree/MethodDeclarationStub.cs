@@ -23,6 +23,10 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
       : base(235) {
       }
 
+    public abstract IParameterDeclaration AddParameterDeclarationBefore(IParameterDeclaration param, IParameterDeclaration anchor);
+    public abstract IParameterDeclaration AddParameterDeclarationAfter(IParameterDeclaration param, IParameterDeclaration anchor);
+    public abstract void RemoveParameterDeclaration(IParameterDeclaration param);
+
     /// <summary>
     /// Maps child element types to roles. Any type not listed gets NONE and is invisible to the
     /// FindChildByRole lookups below.

@@ -1,3 +1,4 @@
+using JetBrains.MelbeTra.Lexing;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   using JetBrains.MelbeTra.Shell;
 
@@ -170,6 +171,21 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 
     public override string ToString() {
       return "IMultipleConstantDeclaration";
+    }
+
+    public IMultipleDeclarationMemberNode AddDeclaratorBefore(IMultipleDeclarationMemberNode param, IMultipleDeclarationMemberNode anchor)
+    {
+      return (IMultipleDeclarationMemberNode) ChildRoleUtil.AddItemBefore(this, param, anchor, DECLARATOR, CSharpTokenType.COMMA, ChildRole.NONE);
+    }
+
+    public IMultipleDeclarationMemberNode AddDeclaratorAfter(IMultipleDeclarationMemberNode param, IMultipleDeclarationMemberNode anchor)
+    {
+      return (IMultipleDeclarationMemberNode) ChildRoleUtil.AddItemAfter(this, param, anchor, DECLARATOR, CSharpTokenType.COMMA, ChildRole.NONE);
+    }
+
+    public void RemoveDeclarator(IMultipleDeclarationMemberNode param)
+    {
+      ChildRoleUtil.RemoveItem(this, param, CSharpTokenType.COMMA);
     }
   }
 }

@@ -1,13 +1,11 @@
+using JetBrains.MelbeTra.Lexing;
 using System;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.CSharp;
-using JetBrains.MelbeTra.Psi.CSharp.Impl;
-using JetBrains.MelbeTra.Psi.CSharp.Tree;
 using JetBrains.MelbeTra.Psi.Impl;
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Shell;
-using JetBrains.Util;
 
+using NodeTypeEnum = JetBrains.MelbeTra.Psi.Impl.Tree.ElementType;
+using TokenTypeEnum = JetBrains.MelbeTra.Lexing.CSharpTokenType;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   /// <summary>
@@ -35,7 +33,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 
     public const ChildRole CSHARP_SEMICOLON = ChildRole.CSHARP_SEMICOLON;
 
-    public MultipleEventDeclarationStub() : base((short) NodeTypeEnum.CSharpMultipleEventDeclarationNode)
+    public MultipleEventDeclarationStub() : base((short) ElementType.MULTIPLE_EVENT_DECLARATION)
     {
     }
 
@@ -55,7 +53,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         case (short) TokenTypeEnum.EVENT_KEYWORD:
           return KEYWORD;
 
-        case (short) NodeTypeEnum.CSharpModifiersListNode:
+        case (short) ElementType.MODIFIERS_LIST:
           return MODIFIERS;
 
         case (short) TokenTypeEnum.SEMICOLON:
@@ -64,13 +62,13 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         case (short) TokenTypeEnum.COMMA:
           return ChildRole.CSHARP_COMMA;
 
-        case (short) NodeTypeEnum.CSharpDeclaredTypeUsageNode:
+        case (short) ElementType.DECLARED_TYPE_USAGE:
           return ChildRole.CSHARP_TYPE;
 
-        case (short) NodeTypeEnum.CSharpEventDeclaratorNode:
+        case (short) ElementType.EVENT_DECLARATION:
           return DECLARATOR;
 
-        case (short) NodeTypeEnum.CSharpAttributesNode:
+        case (short) ElementType.ATTRIBUTE_SECTION_LIST:
           return ChildRole.CSHARP_ATTRIBUTES;
 
         default:
@@ -138,7 +136,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         firstChild = GetNextFilteredChild(anchor);
         if (firstChild == null)
           newFirstChild = anchor = (TreeElement) ModifyUtil.AddChildAfter(this, anchor, param);
-        else if (firstChild.type == (short) NodeTypeEnum.CSharpAttributesNode)
+        else if (firstChild.type == (short) ElementType.ATTRIBUTE_SECTION_LIST)
         {
           if (param != null)
             newFirstChild = anchor = (TreeElement) ModifyUtil.ReplaceChild(firstChild, param);
@@ -182,22 +180,22 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         anchor = null;
         TreeElement newFirstChild = null;
         firstChild = GetNextFilteredChild(anchor);
-        if (firstChild != null && firstChild.type == (short) NodeTypeEnum.CSharpAttributesNode)
+        if (firstChild != null && firstChild.type == (short) ElementType.ATTRIBUTE_SECTION_LIST)
         {
           // The anchor is still null here, so this repeats the lookup above and finds the same
           // attributes node.
           firstChild = GetNextFilteredChild(anchor);
           if (firstChild == null) return (IDeclaredTypeUsageNode) newFirstChild;
-          if (firstChild.type == (short) NodeTypeEnum.CSharpAttributesNode)
+          if (firstChild.type == (short) ElementType.ATTRIBUTE_SECTION_LIST)
             anchor = firstChild;
           else return (IDeclaredTypeUsageNode) newFirstChild;
         }
         firstChild = GetNextFilteredChild(anchor);
-        if (firstChild != null && firstChild.type == (short) NodeTypeEnum.CSharpModifiersListNode)
+        if (firstChild != null && firstChild.type == (short) ElementType.MODIFIERS_LIST)
         {
           firstChild = GetNextFilteredChild(anchor);
           if (firstChild == null) return (IDeclaredTypeUsageNode) newFirstChild;
-          if (firstChild.type == (short) NodeTypeEnum.CSharpModifiersListNode)
+          if (firstChild.type == (short) ElementType.MODIFIERS_LIST)
             anchor = firstChild;
           else return (IDeclaredTypeUsageNode) newFirstChild;
         }
@@ -210,7 +208,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         firstChild = GetNextFilteredChild(anchor);
         if (firstChild == null)
           newFirstChild = anchor = (TreeElement) ModifyUtil.AddChildAfter(this, anchor, param);
-        else if (firstChild.type == (short) NodeTypeEnum.CSharpDeclaredTypeUsageNode)
+        else if (firstChild.type == (short) ElementType.DECLARED_TYPE_USAGE)
         {
           if (param != null)
             newFirstChild = anchor = (TreeElement) ModifyUtil.ReplaceChild(firstChild, param);
@@ -249,18 +247,18 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         anchor = null;
         TreeElement newFirstChild = null;
         firstChild = GetNextFilteredChild(anchor);
-        if (firstChild != null && firstChild.type == (short) NodeTypeEnum.CSharpAttributesNode)
+        if (firstChild != null && firstChild.type == (short) ElementType.ATTRIBUTE_SECTION_LIST)
         {
           firstChild = GetNextFilteredChild(anchor);
           if (firstChild == null) return (IModifiersListNode) newFirstChild;
-          if (firstChild.type == (short) NodeTypeEnum.CSharpAttributesNode)
+          if (firstChild.type == (short) ElementType.ATTRIBUTE_SECTION_LIST)
             anchor = firstChild;
           else return (IModifiersListNode) newFirstChild;
         }
         firstChild = GetNextFilteredChild(anchor);
         if (firstChild == null)
           newFirstChild = anchor = (TreeElement) ModifyUtil.AddChildAfter(this, anchor, param);
-        else if (firstChild.type == (short) NodeTypeEnum.CSharpModifiersListNode)
+        else if (firstChild.type == (short) ElementType.MODIFIERS_LIST)
         {
           if (param != null)
             newFirstChild = anchor = (TreeElement) ModifyUtil.ReplaceChild(firstChild, param);
@@ -290,6 +288,21 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     public override System.String ToString()
     {
       return "IMultipleEventDeclaration";
+    }
+
+    public IMultipleDeclarationMemberNode AddDeclaratorBefore(IMultipleDeclarationMemberNode param, IMultipleDeclarationMemberNode anchor)
+    {
+      return (IMultipleDeclarationMemberNode) ChildRoleUtil.AddItemBefore(this, param, anchor, DECLARATOR, CSharpTokenType.COMMA, ChildRole.NONE);
+    }
+
+    public IMultipleDeclarationMemberNode AddDeclaratorAfter(IMultipleDeclarationMemberNode param, IMultipleDeclarationMemberNode anchor)
+    {
+      return (IMultipleDeclarationMemberNode) ChildRoleUtil.AddItemAfter(this, param, anchor, DECLARATOR, CSharpTokenType.COMMA, ChildRole.NONE);
+    }
+
+    public void RemoveDeclarator(IMultipleDeclarationMemberNode param)
+    {
+      ChildRoleUtil.RemoveItem(this, param, CSharpTokenType.COMMA);
     }
   }
 }

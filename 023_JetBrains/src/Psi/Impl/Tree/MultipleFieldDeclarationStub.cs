@@ -1,13 +1,11 @@
+using JetBrains.MelbeTra.Lexing;
 using System;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.CSharp;
-using JetBrains.MelbeTra.Psi.CSharp.Impl;
-using JetBrains.MelbeTra.Psi.CSharp.Tree;
 using JetBrains.MelbeTra.Psi.Impl;
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Shell;
-using JetBrains.Util;
 
+using NodeTypeEnum = JetBrains.MelbeTra.Psi.Impl.Tree.ElementType;
+using TokenTypeEnum = JetBrains.MelbeTra.Lexing.CSharpTokenType;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   /// <summary>
@@ -32,7 +30,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 
     public const ChildRole CSHARP_SEMICOLON = ChildRole.CSHARP_SEMICOLON;
 
-    public MultipleFieldDeclarationStub() : base((short) NodeTypeEnum.CSharpMultipleFieldDeclarationNode)
+    public MultipleFieldDeclarationStub() : base((short) ElementType.MULTIPLE_FIELD_DECLARATION)
     {
     }
 
@@ -49,7 +47,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     {
       switch (child.type)
       {
-        case (short) NodeTypeEnum.CSharpModifiersListNode:
+        case (short) ElementType.MODIFIERS_LIST:
           return MODIFIERS;
 
         case (short) TokenTypeEnum.SEMICOLON:
@@ -58,13 +56,13 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         case (short) TokenTypeEnum.COMMA:
           return ChildRole.CSHARP_COMMA;
 
-        case (short) NodeTypeEnum.CSharpFieldDeclaratorNode:
+        case (short) ElementType.FIELD_DECLARATION:
           return DECLARATOR;
 
-        case (short) NodeTypeEnum.CSharpTypeUsageNode:
+        case (short) ElementType.TYPE_USAGE:
           return ChildRole.CSHARP_TYPE;
 
-        case (short) NodeTypeEnum.CSharpAttributesNode:
+        case (short) ElementType.ATTRIBUTE_SECTION_LIST:
           return ChildRole.CSHARP_ATTRIBUTES;
 
         default:
@@ -124,7 +122,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         firstChild = GetNextFilteredChild(anchor);
         if (firstChild == null)
           newFirstChild = anchor = (TreeElement) ModifyUtil.AddChildAfter(this, anchor, param);
-        else if (firstChild.type == (short) NodeTypeEnum.CSharpAttributesNode)
+        else if (firstChild.type == (short) ElementType.ATTRIBUTE_SECTION_LIST)
         {
           if (param != null)
             newFirstChild = anchor = (TreeElement) ModifyUtil.ReplaceChild(firstChild, param);
@@ -163,20 +161,20 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         anchor = null;
         TreeElement newFirstChild = null;
         firstChild = GetNextFilteredChild(anchor);
-        if (firstChild != null && firstChild.type == (short) NodeTypeEnum.CSharpAttributesNode)
+        if (firstChild != null && firstChild.type == (short) ElementType.ATTRIBUTE_SECTION_LIST)
         {
           // The anchor is still null, so this finds the same node again; it only moves the anchor
           // past the attributes.
           firstChild = GetNextFilteredChild(anchor);
           if (firstChild == null) return (IModifiersListNode) newFirstChild;
-          if (firstChild.type == (short) NodeTypeEnum.CSharpAttributesNode)
+          if (firstChild.type == (short) ElementType.ATTRIBUTE_SECTION_LIST)
             anchor = firstChild;
           else return (IModifiersListNode) newFirstChild;
         }
         firstChild = GetNextFilteredChild(anchor);
         if (firstChild == null)
           newFirstChild = anchor = (TreeElement) ModifyUtil.AddChildAfter(this, anchor, param);
-        else if (firstChild.type == (short) NodeTypeEnum.CSharpModifiersListNode)
+        else if (firstChild.type == (short) ElementType.MODIFIERS_LIST)
         {
           if (param != null)
             newFirstChild = anchor = (TreeElement) ModifyUtil.ReplaceChild(firstChild, param);
@@ -215,27 +213,27 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         anchor = null;
         TreeElement newFirstChild = null;
         firstChild = GetNextFilteredChild(anchor);
-        if (firstChild != null && firstChild.type == (short) NodeTypeEnum.CSharpAttributesNode)
+        if (firstChild != null && firstChild.type == (short) ElementType.ATTRIBUTE_SECTION_LIST)
         {
           firstChild = GetNextFilteredChild(anchor);
           if (firstChild == null) return (ITypeUsageNode) newFirstChild;
-          if (firstChild.type == (short) NodeTypeEnum.CSharpAttributesNode)
+          if (firstChild.type == (short) ElementType.ATTRIBUTE_SECTION_LIST)
             anchor = firstChild;
           else return (ITypeUsageNode) newFirstChild;
         }
         firstChild = GetNextFilteredChild(anchor);
-        if (firstChild != null && firstChild.type == (short) NodeTypeEnum.CSharpModifiersListNode)
+        if (firstChild != null && firstChild.type == (short) ElementType.MODIFIERS_LIST)
         {
           firstChild = GetNextFilteredChild(anchor);
           if (firstChild == null) return (ITypeUsageNode) newFirstChild;
-          if (firstChild.type == (short) NodeTypeEnum.CSharpModifiersListNode)
+          if (firstChild.type == (short) ElementType.MODIFIERS_LIST)
             anchor = firstChild;
           else return (ITypeUsageNode) newFirstChild;
         }
         firstChild = GetNextFilteredChild(anchor);
         if (firstChild == null)
           newFirstChild = anchor = (TreeElement) ModifyUtil.AddChildAfter(this, anchor, param);
-        else if (firstChild.type == (short) NodeTypeEnum.CSharpTypeUsageNode)
+        else if (firstChild.type == (short) ElementType.TYPE_USAGE)
         {
           if (param != null)
             newFirstChild = anchor = (TreeElement) ModifyUtil.ReplaceChild(firstChild, param);
@@ -264,6 +262,21 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     public override System.String ToString()
     {
       return "IMultipleFieldDeclaration";
+    }
+
+    public IMultipleDeclarationMemberNode AddDeclaratorBefore(IMultipleDeclarationMemberNode param, IMultipleDeclarationMemberNode anchor)
+    {
+      return (IMultipleDeclarationMemberNode) ChildRoleUtil.AddItemBefore(this, param, anchor, DECLARATOR, CSharpTokenType.COMMA, ChildRole.NONE);
+    }
+
+    public IMultipleDeclarationMemberNode AddDeclaratorAfter(IMultipleDeclarationMemberNode param, IMultipleDeclarationMemberNode anchor)
+    {
+      return (IMultipleDeclarationMemberNode) ChildRoleUtil.AddItemAfter(this, param, anchor, DECLARATOR, CSharpTokenType.COMMA, ChildRole.NONE);
+    }
+
+    public void RemoveDeclarator(IMultipleDeclarationMemberNode param)
+    {
+      ChildRoleUtil.RemoveItem(this, param, CSharpTokenType.COMMA);
     }
   }
 }

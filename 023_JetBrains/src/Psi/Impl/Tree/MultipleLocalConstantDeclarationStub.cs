@@ -1,13 +1,11 @@
+using JetBrains.MelbeTra.Lexing;
 using System;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.CSharp;
-using JetBrains.MelbeTra.Psi.CSharp.Impl;
-using JetBrains.MelbeTra.Psi.CSharp.Tree;
 using JetBrains.MelbeTra.Psi.Impl;
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Shell;
-using JetBrains.Util;
 
+using NodeTypeEnum = JetBrains.MelbeTra.Psi.Impl.Tree.ElementType;
+using TokenTypeEnum = JetBrains.MelbeTra.Lexing.CSharpTokenType;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   /// <summary>
@@ -24,7 +22,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 
     public const ChildRole CSHARP_COMMA = ChildRole.CSHARP_COMMA;
 
-    internal MultipleLocalConstantDeclarationStub() : base((short) NodeTypeEnum.CSharpMultipleLocalConstantDeclarationNode)
+    internal MultipleLocalConstantDeclarationStub() : base((short) ElementType.MULTIPLE_LOCAL_CONSTANT_DECLARATION)
     {
     }
 
@@ -41,7 +39,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     {
       switch (child.type)
       {
-        case (short) NodeTypeEnum.CSharpConstantDeclaratorNode:
+        case (short) ElementType.CONSTANT_DECLARATION:
           return DECLARATOR;
 
         case (short) TokenTypeEnum.COMMA:
@@ -50,7 +48,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         case (short) TokenTypeEnum.CONST_KEYWORD:
           return KEYWORD;
 
-        case (short) NodeTypeEnum.CSharpTypeUsageNode:
+        case (short) ElementType.TYPE_USAGE:
           return ChildRole.CSHARP_TYPE;
 
         default:
@@ -104,7 +102,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         // With only the keyword present, the type is appended after it.
         if (firstChild == null)
           newFirstChild = anchor = (TreeElement) ModifyUtil.AddChildAfter(this, anchor, param);
-        else if (firstChild.type == (short) NodeTypeEnum.CSharpTypeUsageNode)
+        else if (firstChild.type == (short) ElementType.TYPE_USAGE)
         {
           if (param != null)
             newFirstChild = anchor = (TreeElement) ModifyUtil.ReplaceChild(firstChild, param);
@@ -133,6 +131,21 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     public override System.String ToString()
     {
       return "IMultipleLocalConstantDeclaration";
+    }
+
+    public IMultipleDeclarationMemberNode AddDeclaratorBefore(IMultipleDeclarationMemberNode param, IMultipleDeclarationMemberNode anchor)
+    {
+      return (IMultipleDeclarationMemberNode) ChildRoleUtil.AddItemBefore(this, param, anchor, DECLARATOR, CSharpTokenType.COMMA, ChildRole.NONE);
+    }
+
+    public IMultipleDeclarationMemberNode AddDeclaratorAfter(IMultipleDeclarationMemberNode param, IMultipleDeclarationMemberNode anchor)
+    {
+      return (IMultipleDeclarationMemberNode) ChildRoleUtil.AddItemAfter(this, param, anchor, DECLARATOR, CSharpTokenType.COMMA, ChildRole.NONE);
+    }
+
+    public void RemoveDeclarator(IMultipleDeclarationMemberNode param)
+    {
+      ChildRoleUtil.RemoveItem(this, param, CSharpTokenType.COMMA);
     }
   }
 }

@@ -1,13 +1,11 @@
+using JetBrains.MelbeTra.Lexing;
 using System;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.CSharp;
-using JetBrains.MelbeTra.Psi.CSharp.Impl;
-using JetBrains.MelbeTra.Psi.CSharp.Tree;
 using JetBrains.MelbeTra.Psi.Impl;
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Shell;
-using JetBrains.Util;
 
+using NodeTypeEnum = JetBrains.MelbeTra.Psi.Impl.Tree.ElementType;
+using TokenTypeEnum = JetBrains.MelbeTra.Lexing.CSharpTokenType;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   /// <summary>
@@ -22,7 +20,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 
     public const ChildRole CSHARP_COMMA = ChildRole.CSHARP_COMMA;
 
-    internal MultipleLocalVariableDeclarationStub() : base((short) NodeTypeEnum.CSharpMultipleLocalVariableDeclarationNode)
+    internal MultipleLocalVariableDeclarationStub() : base((short) ElementType.MULTIPLE_LOCAL_VARIABLE_DECLARATION)
     {
     }
 
@@ -37,13 +35,13 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
       {
         // Only local variable declarator nodes count as declarators here; other declarator kinds
         // map to NONE.
-        case (short) NodeTypeEnum.CSharpLocalVariableDeclaratorNode:
+        case (short) ElementType.LOCAL_VARIABLE_DECLARATION:
           return DECLARATOR;
 
         case (short) TokenTypeEnum.COMMA:
           return ChildRole.CSHARP_COMMA;
 
-        case (short) NodeTypeEnum.CSharpTypeUsageNode:
+        case (short) ElementType.TYPE_USAGE:
           return ChildRole.CSHARP_TYPE;
 
         default:
@@ -87,7 +85,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         firstChild = GetNextFilteredChild(anchor);
         if (firstChild == null)
           newFirstChild = anchor = (TreeElement) ModifyUtil.AddChildAfter(this, anchor, param);
-        else if (firstChild.type == (short) NodeTypeEnum.CSharpTypeUsageNode)
+        else if (firstChild.type == (short) ElementType.TYPE_USAGE)
         {
           if (param != null)
             newFirstChild = anchor = (TreeElement) ModifyUtil.ReplaceChild(firstChild, param);
@@ -116,6 +114,21 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     public override System.String ToString()
     {
       return "IMultipleLocalVariableDeclaration";
+    }
+
+    public IMultipleDeclarationMemberNode AddDeclaratorBefore(IMultipleDeclarationMemberNode param, IMultipleDeclarationMemberNode anchor)
+    {
+      return (IMultipleDeclarationMemberNode) ChildRoleUtil.AddItemBefore(this, param, anchor, DECLARATOR, CSharpTokenType.COMMA, ChildRole.NONE);
+    }
+
+    public IMultipleDeclarationMemberNode AddDeclaratorAfter(IMultipleDeclarationMemberNode param, IMultipleDeclarationMemberNode anchor)
+    {
+      return (IMultipleDeclarationMemberNode) ChildRoleUtil.AddItemAfter(this, param, anchor, DECLARATOR, CSharpTokenType.COMMA, ChildRole.NONE);
+    }
+
+    public void RemoveDeclarator(IMultipleDeclarationMemberNode param)
+    {
+      ChildRoleUtil.RemoveItem(this, param, CSharpTokenType.COMMA);
     }
   }
 }

@@ -1,7 +1,5 @@
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
-  using JetBrains.MelbeTra.Psi.Tree;
-  using JetBrains.MelbeTra.Psi.Parsing;
 
   /// <summary>
   /// Each method builds a new composite node of one element type, holding the given child and any

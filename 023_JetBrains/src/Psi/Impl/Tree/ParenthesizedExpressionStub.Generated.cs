@@ -1,8 +1,6 @@
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.Tree;
-using JetBrains.MelbeTra.Psi.Parsing;
 #pragma warning disable 1591
 
   /// <summary>

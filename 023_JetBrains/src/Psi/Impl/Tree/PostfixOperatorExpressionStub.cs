@@ -1,7 +1,7 @@
+using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.Parsing;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
-using JetBrains.MelbeTra.Psi.Tree;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
@@ -17,7 +17,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     public const ChildRole OPERAND = (ChildRole)35;
     public const ChildRole OPERATOR = (ChildRole)36;
     public PostfixOperatorExpressionStub ()
-      : base (ElementType.POSTFIX_OPERATOR_EXPRESSION_STUB)
+      : base (ElementType.POSTFIX_OPERATOR_EXPRESSION)
     {
     }
 
@@ -29,8 +29,8 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     public override ChildRole GetChildRole (TreeElement child)
     {
       switch (child.type) {
-      case (short)ElementType.PLUSPLUS:
-      case (short)ElementType.MINUSMINUS:
+      case (short)CSharpTokenType.PLUSPLUS:
+      case (short)CSharpTokenType.MINUSMINUS:
         return OPERATOR;
       case (short)ElementType.ARRAY_CREATION_EXPRESSION:
       case (short)ElementType.BASE_EXPRESSION:
@@ -42,13 +42,13 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
       case (short)ElementType.PARENTHESIZED_EXPRESSION:
       // A nested postfix expression is an operand, which lets chains like x++ ++ map their inner
       // node to OPERAND.
-      case (short)ElementType.POSTFIX_OPERATOR_EXPRESSION_STUB:
+      case (short)ElementType.POSTFIX_OPERATOR_EXPRESSION:
       case (short)ElementType.REFERENCE_EXPRESSION:
-      case (short)ElementType.SIZEOF_EXPRESSION:
+      case (short)ElementType.UNSAFE_CODE_SIZE_OF_EXPRESSION:
       case (short)ElementType.THIS_EXPRESSION:
       case (short)ElementType.TYPEOF_EXPRESSION:
       case (short)ElementType.UNCHECKED_EXPRESSION:
-      case (short)ElementType.POINTER_MEMBER_ACCESS_EXPRESSION:
+      case (short)ElementType.UNSAFE_CODE_POINTER_ACCESS_EXPRESSION:
         return OPERAND;
       default:
         return ChildRole.NONE;
@@ -87,11 +87,11 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
           last = anchor = (TreeElement)ModifyUtil.AddChildAfter (this, anchor, param);
         }
           // remove old, add new
-        else if (firstChild.type == ElementType.BASE_EXPRESSION                  || firstChild.type == ElementType.SIZEOF_EXPRESSION           || firstChild.type == ElementType.REFERENCE_EXPRESSION       || 
+        else if (firstChild.type == ElementType.BASE_EXPRESSION                  || firstChild.type == ElementType.UNSAFE_CODE_SIZE_OF_EXPRESSION           || firstChild.type == ElementType.REFERENCE_EXPRESSION       || 
                  firstChild.type == ElementType.UNCHECKED_EXPRESSION             || firstChild.type == ElementType.THIS_EXPRESSION             || firstChild.type == ElementType.OBJECT_CREATION_EXPRESSION ||  
                  firstChild.type == ElementType.PARENTHESIZED_EXPRESSION         || firstChild.type == ElementType.CHECKED_EXPRESSION          || firstChild.type == ElementType.TYPEOF_EXPRESSION          || 
-                 firstChild.type == ElementType.ARRAY_CREATION_EXPRESSION        || firstChild.type == ElementType.POINTER_MEMBER_ACCESS_EXPRESSION || firstChild.type == ElementType.ELEMENT_ACCESS_EXPRESSION || 
-                 firstChild.type == ElementType.INVOCATION_EXPRESSION            || firstChild.type == ElementType.LITERAL_EXPRESSION          || firstChild.type == ElementType.POSTFIX_OPERATOR_EXPRESSION_STUB) {
+                 firstChild.type == ElementType.ARRAY_CREATION_EXPRESSION        || firstChild.type == ElementType.UNSAFE_CODE_POINTER_ACCESS_EXPRESSION || firstChild.type == ElementType.ELEMENT_ACCESS_EXPRESSION || 
+                 firstChild.type == ElementType.INVOCATION_EXPRESSION            || firstChild.type == ElementType.LITERAL_EXPRESSION          || firstChild.type == ElementType.POSTFIX_OPERATOR_EXPRESSION) {
           if (param != null)
             last = anchor = (TreeElement)ModifyUtil.ReplaceChild (firstChild, param);
           else {

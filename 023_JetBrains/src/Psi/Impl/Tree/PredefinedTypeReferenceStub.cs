@@ -1,7 +1,6 @@
+using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.Shell;
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Util;
-using JetBrains.MelbeTra.Psi.Tree;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
@@ -12,7 +11,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
   {
     public const ChildRole KEYWORD = (ChildRole)35;
     public PredefinedTypeReferenceStub ()
-      : base (ElementType.PREDEFINED_TYPE_REFERENCE_STUB)
+      : base (ElementType.PREDEFINED_TYPE_REFERENCE)
     {
     }
 
@@ -29,22 +28,22 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     public override ChildRole GetChildRole (TreeElement child)
     {
       switch (child.type) {
-      case (short)ElementType.BOOL:
-      case (short)ElementType.BYTE:
-      case (short)ElementType.CHAR:
-      case (short)ElementType.DECIMAL:
-      case (short)ElementType.DOUBLE:
-      case (short)ElementType.FLOAT:
-      case (short)ElementType.INT:
-      case (short)ElementType.LONG:
-      case (short)ElementType.OBJECT:
-      case (short)ElementType.SBYTE:
-      case (short)ElementType.SHORT:
-      case (short)ElementType.STRING:
-      case (short)ElementType.UINT:
-      case (short)ElementType.ULONG:
-      case (short)ElementType.USHORT:
-      case (short)ElementType.VOID:
+      case (short)CSharpTokenType.BOOL_KEYWORD:
+      case (short)CSharpTokenType.BYTE_KEYWORD:
+      case (short)CSharpTokenType.CHAR_KEYWORD:
+      case (short)CSharpTokenType.DECIMAL_KEYWORD:
+      case (short)CSharpTokenType.DOUBLE_KEYWORD:
+      case (short)CSharpTokenType.FLOAT_KEYWORD:
+      case (short)CSharpTokenType.INT_KEYWORD:
+      case (short)CSharpTokenType.LONG_KEYWORD:
+      case (short)CSharpTokenType.OBJECT_KEYWORD:
+      case (short)CSharpTokenType.SBYTE_KEYWORD:
+      case (short)CSharpTokenType.SHORT_KEYWORD:
+      case (short)CSharpTokenType.STRING_KEYWORD:
+      case (short)CSharpTokenType.UINT_KEYWORD:
+      case (short)CSharpTokenType.ULONG_KEYWORD:
+      case (short)CSharpTokenType.USHORT_KEYWORD:
+      case (short)CSharpTokenType.VOID_KEYWORD:
         return KEYWORD;
       default:
         return ChildRole.NONE;

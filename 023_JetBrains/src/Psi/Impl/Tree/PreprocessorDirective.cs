@@ -3,7 +3,6 @@ using System.Text.RegularExpressions;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.Psi.Resolve;
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Lexing;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
@@ -210,16 +209,16 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 			{
 				// The first child must be the #region token; the level count depends on it.
 				ITokenNode directiveStart = (ITokenNode) FirstChild;
-				Logger.Assert(directiveStart.GetTokenType() == CSharpTokenType.HASH_REGION);
+				Logger.Assert(directiveStart.GetTokenType() == CSharpTokenType.PP_START_REGION);
 				int level = 1;
 				while ((directiveStart = directiveStart.GetNextToken()) != null)
 				{
 					switch (directiveStart.GetTokenType())
 					{
-					case CSharpTokenType.HASH_REGION:
+					case CSharpTokenType.PP_START_REGION:
 						level++;
 						break;
-					case CSharpTokenType.HASH_ENDREGION:
+					case CSharpTokenType.PP_END_REGION:
 						level--;
 						break;
 					}
@@ -254,16 +253,16 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 			get
 			{
 				ITokenNode directiveStart = (ITokenNode) FirstChild;
-				Logger.Assert(directiveStart.GetTokenType() == CSharpTokenType.HASH_ENDREGION);
+				Logger.Assert(directiveStart.GetTokenType() == CSharpTokenType.PP_END_REGION);
 				int level = -1;
 				while ((directiveStart = directiveStart.GetPrevToken()) != null)
 				{
 					switch (directiveStart.GetTokenType())
 					{
-					case CSharpTokenType.HASH_REGION:
+					case CSharpTokenType.PP_START_REGION:
 						level++;
 						break;
-					case CSharpTokenType.HASH_ENDREGION:
+					case CSharpTokenType.PP_END_REGION:
 						level--;
 						break;
 					}

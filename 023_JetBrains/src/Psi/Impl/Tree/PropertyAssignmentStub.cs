@@ -1,7 +1,7 @@
+using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.Parsing;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
-using JetBrains.MelbeTra.Psi.Tree;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
@@ -16,7 +16,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     public const ChildRole  CSHARP_REFERENCE         = (ChildRole)ChildRole.CSHARP_REFERENCE;
     public const ChildRole  ASSN_SIGN                = (ChildRole)36;
     public const ChildRole  CSHARP_OP2               = ChildRole.CSHARP_OP2;
-    public PropertyAssignmentStub () : base (ElementType.PROPERTY_ASSIGNMENT_STUB)
+    public PropertyAssignmentStub () : base (ElementType.PROPERTY_ASSIGNMENT)
     {
     }
 
@@ -28,9 +28,9 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     public override ChildRole GetChildRole (TreeElement child)
     {
       switch (child.type) {
-      case (short)ElementType.IDENTIFIER:
+      case (short)CSharpTokenType.IDENTIFIER:
         return CSHARP_REFERENCE;
-      case (short)ElementType.ASSIGN:
+      case (short)CSharpTokenType.EQ:
         return ASSN_SIGN;
       case (short)ElementType.ADDITIVE_EXPRESSION:
       case (short)ElementType.ARRAY_CREATION_EXPRESSION:
@@ -53,18 +53,18 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
       case (short)ElementType.MULTIPLICATIVE_EXPRESSION:
       case (short)ElementType.OBJECT_CREATION_EXPRESSION:
       case (short)ElementType.PARENTHESIZED_EXPRESSION:
-      case (short)ElementType.POSTFIX_OPERATOR_EXPRESSION_STUB:
+      case (short)ElementType.POSTFIX_OPERATOR_EXPRESSION:
       case (short)ElementType.REFERENCE_EXPRESSION:
       case (short)ElementType.RELATIONAL_EXPRESSION:
       case (short)ElementType.SHIFT_EXPRESSION:
-      case (short)ElementType.SIZEOF_EXPRESSION:
+      case (short)ElementType.UNSAFE_CODE_SIZE_OF_EXPRESSION:
       case (short)ElementType.THIS_EXPRESSION:
       case (short)ElementType.UNARY_OPERATOR_EXPRESSION:
       case (short)ElementType.TYPEOF_EXPRESSION:
-      case (short)ElementType.POINTER_INDIRECTION_EXPRESSION:
+      case (short)ElementType.UNSAFE_CODE_POINTER_INDIRECTION_EXPRESSION:
       case (short)ElementType.UNCHECKED_EXPRESSION:
-      case (short)ElementType.ADDRESS_OF_EXPRESSION:
-      case (short)ElementType.POINTER_MEMBER_ACCESS_EXPRESSION:
+      case (short)ElementType.UNSAFE_CODE_ADDRESS_OF_EXPRESSION:
+      case (short)ElementType.UNSAFE_CODE_POINTER_ACCESS_EXPRESSION:
         return CSHARP_OP2;
       default:
         return ChildRole.NONE;
@@ -92,7 +92,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
           last = anchor = (TreeElement)ModifyUtil.AddChildAfter (this, anchor, param);
         }
           // remove old, add new
-        else if (firstChild.type == ElementType.IDENTIFIER) {
+        else if (firstChild.type == CSharpTokenType.IDENTIFIER) {
           if (param != null)
             last = anchor = (TreeElement)ModifyUtil.ReplaceChild (firstChild, param);
           else {
@@ -128,14 +128,14 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
           return (IExpression)last;
         // Requires the name identifier before the value; without it the source slot cannot be
         // located.
-        if (firstChild.type == ElementType.IDENTIFIER)
+        if (firstChild.type == CSharpTokenType.IDENTIFIER)
           anchor = firstChild;
         else
           return (IExpression)last;
         firstChild = GetNextFilteredChild (anchor);
         if (firstChild == null)
           return (IExpression)last;
-        if (firstChild.type == ElementType.ASSIGN)
+        if (firstChild.type == CSharpTokenType.EQ)
           anchor = firstChild;
         else
           return (IExpression)last;
@@ -145,16 +145,16 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         if (firstChild == null)
           last = anchor = (TreeElement)ModifyUtil.AddChildAfter (this, anchor, param);
           // remove old, add new
-        else if (firstChild.type == ElementType.AS_EXPRESSION                    || firstChild.type == ElementType.BASE_EXPRESSION             || firstChild.type == ElementType.SIZEOF_EXPRESSION               || 
+        else if (firstChild.type == ElementType.AS_EXPRESSION                    || firstChild.type == ElementType.BASE_EXPRESSION             || firstChild.type == ElementType.UNSAFE_CODE_SIZE_OF_EXPRESSION               || 
                  firstChild.type == ElementType.UNCHECKED_EXPRESSION             || firstChild.type == ElementType.MULTIPLICATIVE_EXPRESSION   || firstChild.type == ElementType.OBJECT_CREATION_EXPRESSION      ||  
                  firstChild.type == ElementType.CONDITIONAL_TERNARY_EXPRESSION   || firstChild.type == ElementType.CHECKED_EXPRESSION          || firstChild.type == ElementType.ASSIGNMENT_EXPRESSION           ||   
-                 firstChild.type == ElementType.ADDITIVE_EXPRESSION              || firstChild.type == ElementType.ADDRESS_OF_EXPRESSION       || firstChild.type == ElementType.INVOCATION_EXPRESSION           || 
+                 firstChild.type == ElementType.ADDITIVE_EXPRESSION              || firstChild.type == ElementType.UNSAFE_CODE_ADDRESS_OF_EXPRESSION       || firstChild.type == ElementType.INVOCATION_EXPRESSION           || 
                  firstChild.type == ElementType.LITERAL_EXPRESSION               || firstChild.type == ElementType.IS_EXPRESSION               || firstChild.type == ElementType.RELATIONAL_EXPRESSION           || 
-                 firstChild.type == ElementType.BITWISE_AND_EXPRESSION           || firstChild.type == ElementType.POSTFIX_OPERATOR_EXPRESSION_STUB || firstChild.type == ElementType.CONDITIONAL_AND_EXPRESSION || 
+                 firstChild.type == ElementType.BITWISE_AND_EXPRESSION           || firstChild.type == ElementType.POSTFIX_OPERATOR_EXPRESSION || firstChild.type == ElementType.CONDITIONAL_AND_EXPRESSION || 
                  firstChild.type == ElementType.SHIFT_EXPRESSION                 || firstChild.type == ElementType.UNARY_OPERATOR_EXPRESSION   || firstChild.type == ElementType.EQUALITY_EXPRESSION             || 
-                 firstChild.type == ElementType.BITWISE_EXCLUSIVE_OR_EXPRESSION  || firstChild.type == ElementType.POINTER_INDIRECTION_EXPRESSION || firstChild.type == ElementType.REFERENCE_EXPRESSION        ||  
+                 firstChild.type == ElementType.BITWISE_EXCLUSIVE_OR_EXPRESSION  || firstChild.type == ElementType.UNSAFE_CODE_POINTER_INDIRECTION_EXPRESSION || firstChild.type == ElementType.REFERENCE_EXPRESSION        ||  
                  firstChild.type == ElementType.THIS_EXPRESSION                  || firstChild.type == ElementType.CAST_EXPRESSION             || firstChild.type == ElementType.PARENTHESIZED_EXPRESSION        || 
-                 firstChild.type == ElementType.TYPEOF_EXPRESSION                || firstChild.type == ElementType.ELEMENT_ACCESS_EXPRESSION   || firstChild.type == ElementType.POINTER_MEMBER_ACCESS_EXPRESSION || 
+                 firstChild.type == ElementType.TYPEOF_EXPRESSION                || firstChild.type == ElementType.ELEMENT_ACCESS_EXPRESSION   || firstChild.type == ElementType.UNSAFE_CODE_POINTER_ACCESS_EXPRESSION || 
                  firstChild.type == ElementType.ARRAY_CREATION_EXPRESSION        || firstChild.type == ElementType.BITWISE_INCLUSIVE_OR_EXPRESSION || firstChild.type == ElementType.CONDITIONAL_OR_EXPRESSION) {
           if (param != null)
             last = anchor = (TreeElement)ModifyUtil.ReplaceChild (firstChild, param);

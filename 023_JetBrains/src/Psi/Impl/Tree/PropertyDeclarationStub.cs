@@ -1,9 +1,8 @@
+using JetBrains.MelbeTra.Lexing;
 using System.Collections;
 using JetBrains.MelbeTra.Parsing;
 using JetBrains.MelbeTra.Shell;
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Util;
-using JetBrains.MelbeTra.Psi.Tree;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
@@ -24,7 +23,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     public const ChildRole  CSHARP_LBRACE            = (ChildRole)ChildRole.CSHARP_LBRACE;
     public const ChildRole  ACCESSOR_DECL            = (ChildRole)41;
     public const ChildRole  CSHARP_RBRACE            = (ChildRole)ChildRole.CSHARP_RBRACE;
-    public PropertyDeclarationStub () : base (ElementType.PROPERTY_DECLARATION_STUB)
+    public PropertyDeclarationStub () : base (ElementType.PROPERTY_DECLARATION)
     {
     }
 
@@ -32,13 +31,13 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     public override ChildRole GetChildRole (TreeElement child)
     {
       switch (child.type) {
-      case (short)ElementType.IDENTIFIER:
+      case (short)CSharpTokenType.IDENTIFIER:
         return CSHARP_NAME;
-      case (short)ElementType.LBRACE:
+      case (short)CSharpTokenType.LBRACE:
         return CSHARP_LBRACE;
       case (short)ElementType.ACCESSOR_DECLARATION:
         return ACCESSOR_DECL;
-      case (short)ElementType.RBRACE:
+      case (short)CSharpTokenType.RBRACE:
         return CSHARP_RBRACE;
       case (short)ElementType.MODIFIERS_LIST:
         return MODIFIERS;

@@ -1,5 +1,6 @@
 #pragma warning disable 1591
 
+using JetBrains.MelbeTra.Lexing;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
 using JetBrains.MelbeTra.Shell;
@@ -7,12 +8,8 @@ using System.Collections;
 using System.IO;
 using JetBrains.MelbeTra;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.Tree;
 using System.CodeDom.Compiler;
 using JetBrains.MelbeTra.Util;
-using JetBrains.Util;
-using JetBrains.Compatibility;
-using JetBrains.MelbeTra.Resolve;
 
 
   public sealed class ElementBitsets
@@ -392,12 +389,8 @@ using System.Collections;
 using System.IO;
 using JetBrains.MelbeTra;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.Tree;
 using System.CodeDom.Compiler;
 using JetBrains.MelbeTra.Util;
-using JetBrains.Util;
-using JetBrains.Compatibility;
-using JetBrains.MelbeTra.Resolve;
 
 
   public abstract class ElementType
@@ -558,12 +551,8 @@ using System.Collections;
 using System.IO;
 using JetBrains.MelbeTra;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.Tree;
 using System.CodeDom.Compiler;
 using JetBrains.MelbeTra.Util;
-using JetBrains.Util;
-using JetBrains.Compatibility;
-using JetBrains.MelbeTra.Resolve;
 
   // node -> statement
   internal class EmptyStatementStub : StatementBase, IEmptyStatementNode, IStatementNode, _IStatementNode, ITreeNode, IEmptyStatement, IStatement, _IStatement, IElement
@@ -631,12 +620,8 @@ using System.Collections;
 using System.IO;
 using JetBrains.MelbeTra;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.Tree;
 using System.CodeDom.Compiler;
 using JetBrains.MelbeTra.Util;
-using JetBrains.Util;
-using JetBrains.Compatibility;
-using JetBrains.MelbeTra.Resolve;
 
   internal class EnumBaseStub : CompositeElement, IEnumBaseNode, ITreeNode
   {
@@ -826,12 +811,8 @@ using System.Collections;
 using System.IO;
 using JetBrains.MelbeTra;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.Tree;
 using System.CodeDom.Compiler;
 using JetBrains.MelbeTra.Util;
-using JetBrains.Util;
-using JetBrains.Compatibility;
-using JetBrains.MelbeTra.Resolve;
 
   // node -> enumMemberDeclaration
   internal abstract class EnumBodyStub : CompositeElement, IEnumBodyNode, ITreeNode
@@ -942,6 +923,21 @@ using JetBrains.MelbeTra.Resolve;
     {
       return "IEnumBody";
     }
+
+    public IEnumMemberDeclarationNode AddMemberBefore(IEnumMemberDeclarationNode param, IEnumMemberDeclarationNode anchor)
+    {
+      return (IEnumMemberDeclarationNode) ChildRoleUtil.AddItemBefore(this, param, anchor, MEMBER, CSharpTokenType.COMMA, CSHARP_RBRACE);
+    }
+
+    public IEnumMemberDeclarationNode AddMemberAfter(IEnumMemberDeclarationNode param, IEnumMemberDeclarationNode anchor)
+    {
+      return (IEnumMemberDeclarationNode) ChildRoleUtil.AddItemAfter(this, param, anchor, MEMBER, CSharpTokenType.COMMA, CSHARP_RBRACE);
+    }
+
+    public void RemoveMember(IEnumMemberDeclarationNode param)
+    {
+      ChildRoleUtil.RemoveItem(this, param, CSharpTokenType.COMMA);
+    }
   }
 }
 
@@ -954,12 +950,8 @@ using System.Collections;
 using System.IO;
 using JetBrains.MelbeTra;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.Tree;
 using System.CodeDom.Compiler;
 using JetBrains.MelbeTra.Util;
-using JetBrains.Util;
-using JetBrains.Compatibility;
-using JetBrains.MelbeTra.Resolve;
 
   // node -> memberDeclaration
   internal abstract class EnumDeclarationBase : MemberOwnerDeclarationBase

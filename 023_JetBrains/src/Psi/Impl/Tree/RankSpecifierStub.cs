@@ -1,7 +1,6 @@
+using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.Parsing;
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Util;
-using JetBrains.MelbeTra.Psi.Tree;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
@@ -13,7 +12,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     public const ChildRole CSHARP_LBRACKET = (ChildRole)ChildRole.CSHARP_LBRACKET;
     public const ChildRole CSHARP_COMMA = (ChildRole)ChildRole.CSHARP_COMMA;
     public const ChildRole CSHARP_RBRACKET = (ChildRole)ChildRole.CSHARP_RBRACKET;
-    internal RankSpecifierStub () : base (ElementType.RANK_SPECIFIER_STUB)
+    internal RankSpecifierStub () : base (ElementType.RANK_SPECIFIER)
     {
     }
 
@@ -30,11 +29,11 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     public override ChildRole GetChildRole (TreeElement child)
     {
       switch (child.type) {
-      case (short)ElementType.RBRACKET:
+      case (short)CSharpTokenType.RBRACKET:
         return (ChildRole)ChildRole.CSHARP_RBRACKET;
-      case (short)ElementType.LBRACKET:
+      case (short)CSharpTokenType.LBRACKET:
         return (ChildRole)ChildRole.CSHARP_LBRACKET;
-      case (short)ElementType.COMMA:
+      case (short)CSharpTokenType.COMMA:
         return (ChildRole)ChildRole.CSHARP_COMMA;
       default:
         return ChildRole.NONE;

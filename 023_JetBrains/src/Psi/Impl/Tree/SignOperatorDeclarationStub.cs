@@ -1,11 +1,5 @@
 using System.Collections;
-using JetBrains.MelbeTra.TreeBuilder;
-using JetBrains.MelbeTra.TreeModel;
-using JetBrains.MelbeTra.bulk.build.impl.util.recursiveProcessor;
-using JetBrains.MelbeTra.impl.util;
-using JetBrains.MelbeTra.impl.util.plugins;
 using JetBrains.MelbeTra.Parsing;
-using JetBrains.Text;
 using JetBrains.MelbeTra.Psi;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {

@@ -1,9 +1,7 @@
+using JetBrains.MelbeTra.Lexing;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   using JetBrains.MelbeTra.Shell;
   using JetBrains.MelbeTra.Psi;
-  using JetBrains.MelbeTra.Psi.Tree;
-  using JetBrains.MelbeTra.Psi.Parsing;
-  using JetBrains.MelbeTra.Psi.CSharp.Tree;
   
   /// <summary>
   /// Provides base and default implementaion for <c>SpecificCatchClause</c>.
@@ -27,11 +25,11 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
     public override ChildRole GetChildRole(TreeElement child) {
       switch (child.type) {
         case CSharpTokenType.CATCH_KEYWORD: return ChildRole.CSHARP_CATCH_KEYWORD;
-        case CSharpTokenType.LPAR: return ChildRole.CSHARP_LPAR;
-        case CSharpTokenType.CATCH_VARIABLE_DECLARATION: return ChildRole.CSHARP_CATCH_VARIABLE_DECLARATION;
-        case CSharpTokenType.TYPE_USAGE: return ChildRole.CSHARP_TYPE;
-        case CSharpTokenType.RPAR: return ChildRole.CSHARP_RPAR;
-        case CSharpTokenType.BLOCK: return ChildRole.CSHARP_BODY;
+        case CSharpTokenType.LPARENTH: return ChildRole.CSHARP_LPAR;
+        case ElementType.CATCH_VARIABLE_DECLARATION: return ChildRole.CSHARP_CATCH_VARIABLE_DECLARATION;
+        case ElementType.TYPE_USAGE: return ChildRole.CSHARP_TYPE;
+        case CSharpTokenType.RPARENTH: return ChildRole.CSHARP_RPAR;
+        case ElementType.BLOCK: return ChildRole.CSHARP_BODY;
       }
       // Whitespace, comments and any other kind of child have no role.
       return ChildRole.NONE;
@@ -120,32 +118,32 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
         // "(" 
         child = GetNextFilteredChild(anchor);             
         if (child == null) return (IBlock)retVal;
-        if (child.type == CSharpTokenType.LPAR) {
+        if (child.type == CSharpTokenType.LPARENTH) {
           anchor = child;                                 
         } else return (IBlock)retVal;
         // "type_usage" "identifier"? | catch_variable_declaration 
         child = GetNextFilteredChild(anchor);             
         // The result of GetNextFilteredChild is not checked for null here, unlike the other steps,
         // so a clause that ends after "(" throws at this point.
-        if (child.type == CSharpTokenType.TYPE_USAGE) {  
+        if (child.type == ElementType.TYPE_USAGE) {  
           // "type_usage" "identifier"? 
           child = GetNextFilteredChild(anchor);           
           if (child == null) return (IBlock)retVal;
-          if (child.type == CSharpTokenType.TYPE_USAGE) {
+          if (child.type == ElementType.TYPE_USAGE) {
             anchor = child;                               
           } else return (IBlock)retVal;
-        }else if (child.type == CSharpTokenType.CATCH_VARIABLE_DECLARATION) {
+        }else if (child.type == ElementType.CATCH_VARIABLE_DECLARATION) {
           // catch_variable_declaration 
           child = GetNextFilteredChild(anchor);           
           if (child == null) return (IBlock)retVal;
-          if (child.type == CSharpTokenType.CATCH_VARIABLE_DECLARATION) {
+          if (child.type == ElementType.CATCH_VARIABLE_DECLARATION) {
             anchor = child;                               
           } else return (IBlock)retVal;
         } else return null;
         // ")" 
         child = GetNextFilteredChild(anchor);             
         if (child == null) return (IBlock)retVal;
-        if (child.type == CSharpTokenType.RPAR) {
+        if (child.type == CSharpTokenType.RPARENTH) {
           anchor = child;                                 
         } else return (IBlock)retVal;
         // body? 
@@ -157,7 +155,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
             anchor,
             param                      /* AddChildAfter */
           );                                              
-        } else if (child.type == CSharpTokenType.BLOCK) {
+        } else if (child.type == ElementType.BLOCK) {
           if (param != null) {
             retVal = anchor = ModifyUtil.ReplaceChild(
                 child,
@@ -201,13 +199,13 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
         // "(" 
         child = GetNextFilteredChild(anchor);             
         if (child == null) return (ICatchVariableDeclaration)retVal;
-        if (child.type == CSharpTokenType.LPAR) {
+        if (child.type == CSharpTokenType.LPARENTH) {
           anchor = child;                                 
         } else return (ICatchVariableDeclaration)retVal;
         // "type_usage" "identifier"? | catch_variable_declaration 
         child = GetNextFilteredChild(anchor);             
         // As in SetBody, child is not checked for null before its type is read.
-        if (child.type == CSharpTokenType.TYPE_USAGE) {  
+        if (child.type == ElementType.TYPE_USAGE) {  
           // "type_usage" "identifier"? 
           child = GetNextFilteredChild(anchor);           
           if (child == null) {
@@ -216,7 +214,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
               anchor,
               param                      /* AddChildAfter */
               );                                              
-          }else if (child.type == CSharpTokenType.TYPE_USAGE) {
+          }else if (child.type == ElementType.TYPE_USAGE) {
             if (param != null) {
               retVal = anchor = ModifyUtil.ReplaceChild(
                   child,
@@ -233,7 +231,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
               );                                              
             anchor = child;                                 
           }
-        }else if (child.type == CSharpTokenType.CATCH_VARIABLE_DECLARATION) {
+        }else if (child.type == ElementType.CATCH_VARIABLE_DECLARATION) {
           // catch_variable_declaration 
           child = GetNextFilteredChild(anchor);           
           if (child == null) {
@@ -242,7 +240,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
               anchor,
               param                      /* AddChildAfter */
               );                                              
-          }else if (child.type == CSharpTokenType.CATCH_VARIABLE_DECLARATION) {
+          }else if (child.type == ElementType.CATCH_VARIABLE_DECLARATION) {
             if (param != null) {
               retVal = anchor = ModifyUtil.ReplaceChild(
                   child,
@@ -268,7 +266,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
               anchor,
               param                      /* AddChildAfter */
               );                                              
-          }else if (child.type == CSharpTokenType.CATCH_VARIABLE_DECLARATION) {
+          }else if (child.type == ElementType.CATCH_VARIABLE_DECLARATION) {
             if (param != null) {
               retVal = anchor = ModifyUtil.ReplaceChild(
                   child,

@@ -1,18 +1,13 @@
 using System.IO;
-using JetBrains.DocumentModel;
 using JetBrains.MelbeTra;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Shell;
-using JetBrains.MelbeTra.Interop;
 using JetBrains.MelbeTra.Psi.Impl.Tree;
 using JetBrains.MelbeTra.Psi.Impl.Resolve;
 using JetBrains.MelbeTra.Psi.Impl.Types;
-using JetBrains.MelbeTra.Psi.Serialization;
 using JetBrains.MelbeTra.Psi.Impl;
-using JetBrains.Metadata.Reader;
 using JetBrains.MelbeTra.Psi.Impl.Reflection;
-using JetBrains.Metadata.Reader.GenericImpl;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {

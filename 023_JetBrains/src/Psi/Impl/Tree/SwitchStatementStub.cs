@@ -1,6 +1,5 @@
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
-	using JetBrains.MelbeTra.Psi.Tree;
 
 	using JetBrains.MelbeTra.Shell;
 

@@ -1,8 +1,7 @@
+using JetBrains.MelbeTra.Lexing;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   using JetBrains.MelbeTra.Shell;
-  using JetBrains.MelbeTra.Psi.Tree;
-  using JetBrains.MelbeTra.Psi.Services;
   using JetBrains.MelbeTra.Util;
 
   #region IUnsafeCodeFixedPointerDeclarationStub

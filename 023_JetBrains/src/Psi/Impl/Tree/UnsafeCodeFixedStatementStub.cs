@@ -1,8 +1,7 @@
+using JetBrains.MelbeTra.Lexing;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   using JetBrains.MelbeTra.Shell;
-  using JetBrains.MelbeTra.Psi.Tree;
-  using JetBrains.MelbeTra.Psi.Services;
   using JetBrains.MelbeTra.Util;
 
   #region IUnsafeCodeFixedStatementStub
@@ -48,9 +47,9 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
       {
         case CSharpTokenType.FIXED_KEYWORD:
           return KEYWORD;
-        case CSharpTokenType.LPAR:
+        case CSharpTokenType.LPARENTH:
           return ChildRole.CSHARP_LPAR;
-        case CSharpTokenType.RPAR:
+        case CSharpTokenType.RPARENTH:
           return ChildRole.CSHARP_RPAR;
         case CSharpTokenType.COMMA:
           return ChildRole.CSHARP_COMMA;
@@ -181,7 +180,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         {
           return (IStatement)firstFilteredAnchor;
         }
-        if (current.type == CSharpTokenType.LPAR)
+        if (current.type == CSharpTokenType.LPARENTH)
         {
           anchor = current;
         }
@@ -240,7 +239,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         {
           return (IStatement)firstFilteredAnchor;
         }
-        if (current.type == CSharpTokenType.RPAR)
+        if (current.type == CSharpTokenType.RPARENTH)
         {
           anchor = current;
         }
@@ -314,7 +313,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         {
           return (ITypeUsageNode)firstFilteredAnchor;
         }
-        if (current.type == CSharpTokenType.LPAR)
+        if (current.type == CSharpTokenType.LPARENTH)
         {
           anchor = current;
         }

@@ -1,11 +1,6 @@
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Impl;
-using JetBrains.MelbeTra.Psi.Impl.Properties;
-using Properties=Psi.Impl.Properties;
-using ParserConstants=Psi.Impl.LanguageImplConstants.ParserConstants;
-using JetBrains.MelbeTra.Psi.Impl.TreeBuilder;
-using JetBrains.MelbeTra.Psi.Impl.TreeBuilder.Factories;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {

@@ -1,10 +1,7 @@
+using JetBrains.MelbeTra.Lexing;
 #pragma warning disable 108
 
 namespace JetBrains.MelbeTra.Psi.Impl.Tree {
-  using JetBrains.MelbeTra.Psi.Services;
-  using JetBrains.MelbeTra.Psi.Tree;
-  using JetBrains.MelbeTra.Psi.CSharp;
-  using JetBrains.Util;
   using JetBrains.MelbeTra.Shell;
   /// <summary>
   /// Holds the using directives of a file or namespace body. Both alias (282) and namespace (284)
@@ -57,6 +54,21 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
     
     public override string ToString() {
       return "IUsingList";
+    }
+
+    public IUsingDirectiveNode AddImportBefore(IUsingDirectiveNode param, IUsingDirectiveNode anchor)
+    {
+      return (IUsingDirectiveNode) ChildRoleUtil.AddBefore(this, param, anchor, ChildRole.NONE);
+    }
+
+    public IUsingDirectiveNode AddImportAfter(IUsingDirectiveNode param, IUsingDirectiveNode anchor)
+    {
+      return (IUsingDirectiveNode) ChildRoleUtil.AddAfter(this, param, anchor, ChildRole.NONE);
+    }
+
+    public void RemoveImport(IUsingDirectiveNode param)
+    {
+      ChildRoleUtil.Remove(param);
     }
   }
 }

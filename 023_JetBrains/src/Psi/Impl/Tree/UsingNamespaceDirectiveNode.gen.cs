@@ -1,10 +1,6 @@
 #pragma warning disable 108
 
 namespace JetBrains.MelbeTra.Psi.Impl.Tree {
-  using JetBrains.MelbeTra.Psi.Services;
-  using JetBrains.MelbeTra.Psi.Tree;
-  using JetBrains.MelbeTra.Psi.CSharp;
-  using JetBrains.Util;
   using JetBrains.MelbeTra.Shell;
   /// <summary>
   /// Node for a "using Namespace;" directive. Its children are the keyword, the namespace reference

@@ -1,9 +1,6 @@
 namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 	using JetBrains.MelbeTra.Psi;
 
-	using JetBrains.ProjectModel;
-	using JetBrains.Util;
-	using JetBrains.Metadata.Utils;
 	using JetBrains.MelbeTra.Psi.Impl.Tree;
 	using JetBrains.MelbeTra.Psi.Impl.Resolve;
 

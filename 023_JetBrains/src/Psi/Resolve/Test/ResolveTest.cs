@@ -4,7 +4,6 @@ using System.IO;
 using NUnit.Framework;
 
 using JetBrains.MelbeTra.Util;
-using JetBrains.MelbeTra.Util.Text;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.ProjectModel.Test;
 

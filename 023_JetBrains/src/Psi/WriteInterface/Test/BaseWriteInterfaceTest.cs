@@ -5,7 +5,6 @@ using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.ProjectModel.Test;
 using JetBrains.MelbeTra.Editor.Test;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.Parsing;
 
 namespace JetBrains.MelbeTra.Psi.WriteInterface.Test {
   public abstract class BaseWriteInterfaceTest: JetBrains.MelbeTra.Editor.Test.BaseTestWithEditor {

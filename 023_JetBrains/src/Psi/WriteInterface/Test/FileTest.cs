@@ -1,6 +1,5 @@
 using JetBrains.MelbeTra.Psi;
 
-using FormatStyle = Psi.Impl.CodeStyle.FormatStyle;
 using NUnit.Framework;
 
 namespace JetBrains.MelbeTra.Psi.WriteInterface.Test

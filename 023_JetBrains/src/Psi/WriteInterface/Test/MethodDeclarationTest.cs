@@ -1,4 +1,3 @@
-using JetBrains.MelbeTra.CSharp;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Util;
 

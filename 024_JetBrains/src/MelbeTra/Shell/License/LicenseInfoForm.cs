@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using JetBrains.License;
+using JetBrains.MelbeTra.UI;
 
 namespace JetBrains.MelbeTra.Shell.License
 {

@@ -130,5 +130,21 @@ namespace JetBrains.MelbeTra.Shell.License
       get { return myUserLicense; }
       set { myUserLicense = value; }
     }
+
+    private string myLicenseServerInfo;
+
+    public string LicenseServerInfo
+    {
+      get { return myLicenseServerInfo; }
+      set { myLicenseServerInfo = value; }
+    }
+
+    private src.ApplicationDescriptor.ProductEdition myEdition;
+
+    public src.ApplicationDescriptor.ProductEdition Edition
+    {
+      get { return myEdition; }
+      set { myEdition = value; }
+    }
 	}
 }

@@ -66,13 +66,21 @@ namespace JetBrains.MelbeTra.Shell.License
       myCustomUrlEdit.TextChanged += delegate { UpdateControls(); };
     }
 
-    public LicenseInformationForm( ApplicationDescriptor descriptor , string reason , ILicenseInformation info ) : this()
+    public LicenseInformationForm( ApplicationDescriptor descriptor , string reason , ILicenseInformation info )
+      : this( descriptor , reason , info , info.IsEvaluationAvailable )
+    {
+    }
+
+    /// <summary>
+    /// evaluationEnabled offers the evaluation even when the mode chosen since rules it out.
+    /// </summary>
+    public LicenseInformationForm( ApplicationDescriptor descriptor , string reason , ILicenseInformation info , bool evaluationEnabled ) : this()
     {
       // Descriptor must be set before SetUserLicenseInfo, because CheckLicense reads
       // myDescriptor.LicenseSupport.
       Descriptor = descriptor;
       myReasonLabel.Text = reason;
-      myEvaluationRadio.Enabled = info.IsEvaluationAvailable;
+      myEvaluationRadio.Enabled = evaluationEnabled;
       LicenseMode = info.LicenseMode;
       // The evaluation details label is shown only when evaluation is offered. Otherwise the radio
       // text is suffixed instead.
@@ -101,6 +109,14 @@ namespace JetBrains.MelbeTra.Shell.License
       // Runs again after the fields are filled, so the OK button reflects the loaded user and
       // server settings.
       UpdateControls();
+    }
+
+    /// <summary>
+    /// The form offers no choice of edition: the product's default one.
+    /// </summary>
+    public src.ApplicationDescriptor.ProductEdition Edition
+    {
+      get { return new src.ApplicationDescriptor.ProductEdition(); }
     }
 
     public string CustomServerUrl
@@ -443,7 +459,7 @@ namespace JetBrains.MelbeTra.Shell.License
       if ( key.Length == 32 )
       {
         LicenseData licenseData = myDescriptor.LicenseSupport.CreateLicenseData( key , myUserNameEdit.Text , "" );
-        if ( licenseData.Check() != LicenseValidity.INVALID )
+        if ( licenseData.Check() != LicenseCheckResult.LICENSE_INVALID )
         {
           DateTime expDate = licenseData.ExpirationDate;
           DateTime now = DateTime.Now;

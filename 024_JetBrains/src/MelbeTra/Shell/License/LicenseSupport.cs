@@ -1,17 +1,20 @@
 using System;
 using System.Collections;
 using JetBrains.License;
+using JetBrains.MelbeTra.UI;
 
 namespace JetBrains.MelbeTra.Shell.License
 {
+#if false // repeat of LicenseCheckFailureException: the built copy is 023 Shell/LicenseCheckFailureException.cs
   public class LicenseCheckFailureException : ApplicationException
   {
     public LicenseCheckFailureException(string message) : base(message)
     {
     }
   }
+#endif
 
-  public class LicenseSupport : ILicenseSupport
+  public abstract class LicenseSupport : LicenseSupportBase
   {
     /// <summary>
     /// Always true here; subclasses may override it to skip the licence check.
@@ -36,12 +39,12 @@ namespace JetBrains.MelbeTra.Shell.License
     /// LicenseCheckFailureException, with a message that depends on whether any data was entered
     /// yet.
     /// </summary>
-    public virtual LicenseData RequestLicenceFromUser()
+    public override LicenseData RequestLicenceFromUser()
     {
       LicenseData data = null;
       try
       {
-        while( data == null || !data.Check() )
+        while( data == null || data.Check() != LicenseCheckResult.LICENSE_VALID )
         {
           ApplicationDescriptor descriptor = Descriptor;
 

@@ -2,6 +2,7 @@ using System;
 using System.Security.Cryptography;
 
 using JetBrains.MelbeTra.Util;
+using JetBrains.MelbeTra.Shell.src.ApplicationDescriptor;
 
 namespace JetBrains.MelbeTra.Shell.License
 {
@@ -51,7 +52,7 @@ namespace JetBrains.MelbeTra.Shell.License
     /// Any failure while reading user settings is logged and gives null, so callers must treat null
     /// as no license.
     /// </summary>
-    public virtual LicenseData LoadLicense()
+    public virtual LicenseData LoadLicense(GlobalSettingsTable settings)
     {
       try
       {
@@ -67,9 +68,23 @@ namespace JetBrains.MelbeTra.Shell.License
     /// <summary>
     /// The license must not be null.
     /// </summary>
-    public void SaveLicense(LicenseData license)
+    public void SaveLicense(LicenseData license, GlobalSettingsTable settings)
     {
       license.SaveToUserSettings();
     }
+
+    public abstract string ProductFamily { get; }
+
+    public int Version
+    {
+      get { return AppVersion; }
+    }
+
+    public virtual string GetLicenseServerEdition(ProductEdition edition)
+    {
+      return edition == null ? null : edition.Value;
+    }
+
+    public abstract LicenseData RequestLicenceFromUser();
   }
 }

@@ -209,7 +209,7 @@ namespace JetBrains.MelbeTra.Shell.PluginSupport
 		{
 			get
 			{
-				Shell shell = Shell.Instance;
+				IShell shell = Shell.Instance;
 				string settingsDir = shell.UserSettingsFolderPath;
 				if (settingsDir == null)
 					return null;

@@ -8,7 +8,7 @@ using DevExpress.XtraEditors;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Nodes;
 
-using JetBrains.MelbeTra.Shell.Resources;
+using JetBrains.MelbeTra.Resources;
 using JetBrains.MelbeTra.Util;
 
 using DevExpress.XtraTreeList.Columns;

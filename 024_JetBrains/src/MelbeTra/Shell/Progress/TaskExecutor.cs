@@ -2,13 +2,16 @@ using System;
 
 namespace JetBrains.MelbeTra.Shell.Progress
 {
+#if false // repeat of ThreadHandler: the built copy is ITaskExecutor.cs
   /// <summary>
   /// A ThreadHandler delegate type is a method that takes a Thread as an arguement and returns no value.
   /// </summary>
   public delegate void ThreadHandler(System.Threading.Thread thread);
+#endif
 
   public delegate object TaskWithProgress(IProgressIndicator progress);
 
+#if false // repeat of ITaskExecutor: the built copy is ITaskExecutor.cs
   public interface ITaskExecutor : IDisposable
   {
     /// <summary>
@@ -23,4 +26,5 @@ namespace JetBrains.MelbeTra.Shell.Progress
     event ThreadHandler BeforeTaskStarted; 
     event ThreadHandler AfterTaskFinished;
   }
+#endif
 }

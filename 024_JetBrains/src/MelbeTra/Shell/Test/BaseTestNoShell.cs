@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using JetBrains.MelbeTra.Util;
+using JetBrains.MelbeTra.Util.Test;
 using NUnit.Framework;
 
 namespace JetBrains.MelbeTra.Shell.Test

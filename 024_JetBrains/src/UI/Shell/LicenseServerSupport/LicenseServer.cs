@@ -44,6 +44,7 @@ namespace JetBrains.UI.Shell.LicenseServerSupport
     NETWORK_ERROR = 2
   };
 
+#if false // repeat of AbstractResponse: the built copy is AbstractResponse.cs
   public abstract class AbstractResponse
   {
     public ResponseCode ResponseCode;
@@ -64,6 +65,7 @@ namespace JetBrains.UI.Shell.LicenseServerSupport
       Salt = salt;
     }
   }
+#endif
 
   public class ObtainTicketResponse : AbstractResponse
   {

@@ -212,7 +212,7 @@ namespace JetBrains.UI.Shell.LicenseServerSupport
 					delegate
 					{
 						LicenseCheckComponent.EnterLicenseResult result = UIApplicationShell.Instance.EnterLicense(false, stopReason);
-						if (result == LicenseCheckComponent.EnterLicenseResult.Cancelled)
+						if (result == LicenseCheckComponent.EnterLicenseResult.CANCELLED)
 						{
 							UIApplicationShell.Instance.StopShell();
 						}

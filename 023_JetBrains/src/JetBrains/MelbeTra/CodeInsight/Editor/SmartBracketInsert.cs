@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Settings;
-using JetBrains.MelbeTra.VSIP;
 using JetBrains.MelbeTra.CodeInsight.Impl;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Impl;
@@ -14,6 +13,7 @@ using JetBrains.MelbeTra.Psi.CodeStyle;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Lexing;
+using EnsureWritableResult = JetBrains.MelbeTra.Editor.EnsureWritableResult;
 
 namespace JetBrains.MelbeTra.CodeInsight.Editor
 {

@@ -4,7 +4,6 @@ using JetBrains.MelbeTra.Component;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.UI;
-using JetBrains.MelbeTra.Options;
 using JetBrains.MelbeTra.Util;
 
 namespace JetBrains.MelbeTra.CodeInsight.Highlighting
@@ -55,6 +54,16 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting
       HighlightingSettings settings = new HighlightingSettings();
       settings.ReadFromXml(element);
       Settings = settings;
+    }
+
+    /// <summary>
+    /// The form the component container calls: writes through the method below and tells
+    /// whether anything was written.
+    /// </summary>
+    public bool WriteToXml(System.Xml.XmlElement element)
+    {
+      WriteToXml(element.OwnerDocument, element);
+      return element.HasChildNodes || element.Attributes.Count > 0;
     }
 
     public void WriteToXml(XmlDocument document, XmlElement element)

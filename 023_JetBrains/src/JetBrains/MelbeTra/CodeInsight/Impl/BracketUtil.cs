@@ -1,6 +1,6 @@
 using System.Collections;
 using JetBrains.MelbeTra.Util;
-using JetBrains.MelbeTra.CodeInsight.Lexing;
+using JetBrains.MelbeTra.Lexing;
 
 namespace JetBrains.MelbeTra.CodeInsight.Impl
 {

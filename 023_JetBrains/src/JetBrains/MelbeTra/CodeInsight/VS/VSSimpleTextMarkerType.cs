@@ -5,6 +5,7 @@ using JetBrains.UI.Interop;
 using Microsoft.VisualStudio.OLE.Interop;
 using Microsoft.VisualStudio.TextManager.Interop;
 using TextManagerColorSet=Microsoft.VisualStudio.TextManager.Interop.IVsTextMarkerColorSet;
+using RECT = Microsoft.VisualStudio.OLE.Interop.RECT;
 
 namespace JetBrains.MelbeTra.CodeInsight.VS
 {

@@ -5,7 +5,7 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Xml;
 
-using JetBrains.DataStructures;
+using JetBrains.MelbeTra.Util.DataStructures;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Shell.VS;
 using JetBrains.MelbeTra.Util;

@@ -5,7 +5,6 @@ using System.Collections;
 
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.ProjectModel;
-using JetBrains.MelbeTra.VSIP;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Util.Events;
 using JetBrains.MelbeTra.Editor.RangeMarkers;

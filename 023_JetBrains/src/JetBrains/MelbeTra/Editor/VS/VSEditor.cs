@@ -15,9 +15,9 @@ using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Shell.VS;
 using JetBrains.MelbeTra.UI;
 using JetBrains.MelbeTra.Util;
-using JetBrains.Utils;
 using POINT = Microsoft.VisualStudio.OLE.Interop.POINT;
 using RECT = JetBrains.UI.Interop.RECT;
+using WINDOWPOS = JetBrains.UI.Interop.WINDOWPOS;
 
 namespace JetBrains.MelbeTra.Editor.VS
 {

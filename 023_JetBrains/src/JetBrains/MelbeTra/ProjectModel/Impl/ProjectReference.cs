@@ -4,9 +4,6 @@ using VSLangProj;
 
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.ProjectModel;
-using JetBrains.MelbeTra.VSIntegration.ProjectModel;
-using JetBrains.MelbeTra.VSIntegration.ProjectModel.Impl;
-using JetBrains.MelbeTra.VSIntegration.VS71.ProjectModel;
 
 namespace JetBrains.MelbeTra.ProjectModel.Impl
 {

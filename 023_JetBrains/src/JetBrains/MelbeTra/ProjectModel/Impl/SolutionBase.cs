@@ -4,14 +4,10 @@ using System.Windows.Forms;
 
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Settings;
-using JetBrains.MelbeTra.VSIntegration.ProjectModel;
-using JetBrains.MelbeTra.VSIntegration.VS71.ProjectModel;
-using JetBrains.MelbeTra.VSIntegration.ProjectDocuments;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Component;
 using JetBrains.MelbeTra.Util;
 
-using VS = JetBrains.MelbeTra.VSIntegration;
 
 namespace JetBrains.MelbeTra.ProjectModel.Impl
 {

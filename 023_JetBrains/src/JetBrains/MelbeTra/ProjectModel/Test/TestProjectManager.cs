@@ -5,7 +5,6 @@ using JetBrains.MelbeTra.Resources;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util.Events;
-using VsXmlProjectLoader=JetBrains.MelbeTra.ProjectModel.Impl.XmlProjectLoader;
 
 namespace JetBrains.MelbeTra.ProjectModel.Test
 {

@@ -1,15 +1,11 @@
 using System.Collections;
 using System.IO;
 using JetBrains.MelbeTra.Component;
-using JetBrains.MelbeTra.Debug;
 using JetBrains.MelbeTra.ProjectModel.Impl;
 using JetBrains.MelbeTra.Progress;
 using JetBrains.MelbeTra.Psi.Cs.Resources;
 using JetBrains.MelbeTra.Resources;
 using JetBrains.MelbeTra.Util.Events;
-using VsXmlProjectLoader=JetBrains.MelbeTra.ProjectModel.Impl.XmlProjectLoader;
-using IProperties=JetBrains.MelbeTra.ProjectModel.Properties.IProperties;
-using Properties=JetBrains.MelbeTra.ProjectModel.Properties.Impl.Properties;
 
 namespace JetBrains.MelbeTra.ProjectModel.Test
 {

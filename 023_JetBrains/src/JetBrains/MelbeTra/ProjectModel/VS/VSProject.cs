@@ -223,12 +223,12 @@ namespace JetBrains.MelbeTra.ProjectModel.VS
 			if (!myVsProject.Globals.get_VariablePersists(varName))
 				return null;
 
-			return (string)myVsProject.Globals.get_VariableValue(varName);
+			return (string)myVsProject.Globals[varName];
 		}
 
 		public void SetVariableValue(string varName, string varValue)
 		{
-			myVsProject.Globals.set_VariableValue(varName,varValue);
+			myVsProject.Globals[varName] = varValue;
 			myVsProject.Globals.set_VariablePersists(varName, true);
 		}
 
@@ -724,7 +724,7 @@ namespace JetBrains.MelbeTra.ProjectModel.VS
 			return ourProject;
 		}
 
-		private VSProjectItem CreateOurProjectFileByVsProjectFile(VSProjectItem parent, EnvDTE.ProjectItem vsPrjItem)
+		private VSProjectFile CreateOurProjectFileByVsProjectFile(VSProjectItem parent, EnvDTE.ProjectItem vsPrjItem)
 		{
 			// A linked file keeps its full file name. For other files the item name is enough,
 			// since it sits in its parent's folder.

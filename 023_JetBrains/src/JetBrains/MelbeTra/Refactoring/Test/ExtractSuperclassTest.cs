@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Collections;
-using com.Unity.VsSolutionTestFramework;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Editor.Impl;
 using JetBrains.MelbeTra.Editor.Test;

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Collections;
-using com.Unity.VsSolutionTestFramework;
 using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Editor.Test;
@@ -12,7 +11,6 @@ using JetBrains.MelbeTra.Services.Refactoring.Convert.FunctionToProperty;
 using Psi = JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Progress;
 using JetBrains.MelbeTra.ProjectModel.Test;
-using JetBrains.MelbeTra.Services.Refactoring.Rename;
 using JetBrains.MelbeTra.ProjectModel;
 
 using NUnit.Framework;
@@ -122,7 +120,7 @@ namespace JetBrains.MelbeTra.Refactoring.Test
 			Psi.IMethod method = (Psi.IMethod) declaredElement;
 			// Methods whose name starts with "Get" become getters; every other method becomes a
 			// setter.
-			FunctionRole behaviour = method.ShortName.StartsWith("Get") ? FunctionRole.GET : FunctionRole.SET;
+			FunctionRole behaviour = method.ShortName.StartsWith("Get") ? FunctionRole.Getter : FunctionRole.Setter;
 			FunctionToPropertyRefactoring refactoring = new FunctionToPropertyRefactoring( method, "Property" , behaviour, NullProgressIndicator.INSTANCE);
 
 			// The document list is taken before Execute so it covers exactly the files the

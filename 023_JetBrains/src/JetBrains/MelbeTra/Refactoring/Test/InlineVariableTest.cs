@@ -1,6 +1,5 @@
 using System.IO;
 using System.Collections;
-using com.Unity.VsSolutionTestFramework;
 using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Editor.Test;
@@ -13,7 +12,6 @@ using JetBrains.MelbeTra.Services.Refactoring.Inline;
 using Psi = JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Progress;
 using JetBrains.MelbeTra.ProjectModel.Test;
-using JetBrains.MelbeTra.Services.Refactoring.Rename;
 using JetBrains.MelbeTra.ProjectModel;
 
 using NUnit.Framework;

@@ -109,6 +109,15 @@ namespace JetBrains.MelbeTra.UI.Fonts {
 
     #region IXmlExternalizable implementation
 
+    /// <summary>
+    /// The form the component container calls: writes through the method below and tells
+    /// whether anything was written.
+    /// </summary>
+    public bool WriteToXml(System.Xml.XmlElement element) {
+      WriteToXml(element.OwnerDocument, element);
+      return element.HasChildNodes || element.Attributes.Count > 0;
+    }
+
     public void WriteToXml(System.Xml.XmlDocument document, System.Xml.XmlElement element) {
       ReflectionUtil.WriteSimpleXml(document, element, this);
     }

@@ -8,7 +8,6 @@ namespace JetBrains.MelbeTra.UI.PopupManager
     using JetBrains.MelbeTra.Editor.RangeMarkers;
     using JetBrains.MelbeTra.Util;
     using JetBrains.MelbeTra.Shell;
-    using JetBrains.MelbeTra.Editor.DevEnv;
 
     /// <summary>
     /// Places a popup next to a document offset, tracked by a range marker so the spot follows

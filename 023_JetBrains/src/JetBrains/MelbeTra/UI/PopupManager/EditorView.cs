@@ -54,7 +54,7 @@ namespace JetBrains.MelbeTra.UI.PopupManager
             myEditor.SelectionModel.SelectionChanged += new SelectionChangedEventHandler(EditorSelectionChanged);
             myEditor.ScrollingModel.VisibleAreaChanged += new VisibleAreaChangedEventHandler(VisibleAreaChanged);
             
-            Shell.Shell.Instance.EditorManager.EditorLostFocus += new EditorLostFocusEventHandler(EditorLostFocus);
+            Shell.Instance.EditorManager.EditorLostFocus += new EditorLostFocusEventHandler(EditorLostFocus);
         }
 
 		private void EscapePressedHandler(object sender, KeyPressedEventArgs e)
@@ -169,7 +169,7 @@ namespace JetBrains.MelbeTra.UI.PopupManager
             myEditor.CaretModel.CaretMoved -= new CaretMovedEventHandler(CaretMoved);
             myEditor.SelectionModel.SelectionChanged -= new SelectionChangedEventHandler(EditorSelectionChanged);
             myEditor.ScrollingModel.VisibleAreaChanged -= new VisibleAreaChangedEventHandler(VisibleAreaChanged);
-            Shell.Shell.Instance.EditorManager.EditorLostFocus -= new EditorLostFocusEventHandler(EditorLostFocus);
+            Shell.Instance.EditorManager.EditorLostFocus -= new EditorLostFocusEventHandler(EditorLostFocus);
 
             // Only this escape handler is removed from the actions manager here; handlers added
             // through AddEscapeHandler are not touched.

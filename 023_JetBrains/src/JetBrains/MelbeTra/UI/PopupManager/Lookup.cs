@@ -11,7 +11,6 @@ namespace JetBrains.MelbeTra.UI.PopupManager
     using JetBrains.MelbeTra.UI.PopupManager.Impl;
     using JetBrains.MelbeTra.Util;
     using JetBrains.MelbeTra.UI.TipWindows;
-    using JetBrains.MelbeTra.TextControl;
 
     public partial class LookupPositionProvider : IPositionProvider 
     {

@@ -1,7 +1,6 @@
 using System;
 using JetBrains.MelbeTra;
 using JetBrains.MelbeTra.Actions;
-using JetBrains.MelbeTra.CodeInsight.Languages;
 using JetBrains.MelbeTra.Util;
 using JetBrains.UI.RichText;
 using JetBrains.MelbeTra.Shell;

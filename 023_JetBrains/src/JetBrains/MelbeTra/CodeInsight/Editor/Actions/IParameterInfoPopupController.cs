@@ -1,6 +1,5 @@
 using JetBrains.MelbeTra;
 using JetBrains.MelbeTra.Component;
-using JetBrains.MelbeTra.CodeInsight.Languages;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.CSharp.Impl;

@@ -1,5 +1,4 @@
 using JetBrains.MelbeTra;
-using JetBrains.MelbeTra.CodeInsight.Languages;
 
 using JetBrains.MelbeTra.Psi;
 

@@ -1,5 +1,4 @@
 using JetBrains.MelbeTra.Editor;
-using JetBrains.MelbeTra.Services.CodeInsight.Contexts;
 using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Lookup;
 using JetBrains.MelbeTra.UI.PopupManager;
 using JetBrains.MelbeTra.UI.TipWindows;

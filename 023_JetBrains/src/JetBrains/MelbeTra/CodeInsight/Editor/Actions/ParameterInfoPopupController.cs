@@ -1,4 +1,3 @@
-using JetBrains.MelbeTra.Application;
 using JetBrains.MelbeTra.Component;
 using JetBrains.MelbeTra.Shell;
 

@@ -1,6 +1,5 @@
 using System;
 using JetBrains.MelbeTra.Util;
-using JetBrains.MelbeTra.CodeInsight.Services;
 using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Impl.Tree;

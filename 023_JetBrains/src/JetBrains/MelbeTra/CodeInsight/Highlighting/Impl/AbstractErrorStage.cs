@@ -1,10 +1,8 @@
 using System;
 using System.Collections;
 
-using JetBrains.Util;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Util;
-using Application = JetBrains.MelbeTra.Shell.Application;
 using Key = JetBrains.MelbeTra.Util.Key;
 
 using JetBrains.MelbeTra.CodeInsight.Highlighting.Impl.Error;
@@ -192,7 +190,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl {
       // A suppressed warning kind is dropped before it is stored, so it never joins the duplicate
       // removal.
       WarningHighlightingType type = Settings.GetWariningOption(error.WarningKind);
-      if (type != WarningHighlightingType.SUPPRESSED)
+      if (type != WarningHighlightingType.DONT_SHOW)
         if (! IsWarning(error, false) || ((AbstractHighlighter) myHighlighter).Checker.HighlightWarningInRange(error.OriginalRange))
           myInfos.Add(error);
     }

@@ -1,10 +1,8 @@
 using System.Collections;
 
-using JetBrains.Util;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
-using JetBrains.MelbeTra.Util.Validation;
 
 using JetBrains.MelbeTra.CodeInsight.Highlighting.Impl.Error;
 

@@ -52,7 +52,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl
         IMethod method = (IMethod) declaredElement;
         if (method.GetAccessRights() != AccessRights.PRIVATE) return false;
         if (method.QualifyingInterfaceType != null) return false;
-        if (myStage.Highlighter.Checker.IsUsedAsDelegateCreationParameter(method)) return false;
+        if (((AbstractHighlighter) myStage.Highlighter).Checker.IsUsedAsDelegateCreationParameter(method)) return false;
 
         return true;
       }

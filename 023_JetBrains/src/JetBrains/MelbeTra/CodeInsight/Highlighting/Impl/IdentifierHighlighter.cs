@@ -5,7 +5,6 @@ using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.Psi.Impl.Tree;
 using JetBrains.MelbeTra.Util;
-using TreeNode = JetBrains.MelbeTra.Psi.Impl.Tree.TreeNode;
 
 namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl
 {

@@ -7,7 +7,6 @@ using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.Psi.Resolve;
 using JetBrains.MelbeTra.Psi.Services;
-using JetBrains.MelbeTra.VSIP.ParserHelper.Generated;
 using System.Collections.Generic;
 
 namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl

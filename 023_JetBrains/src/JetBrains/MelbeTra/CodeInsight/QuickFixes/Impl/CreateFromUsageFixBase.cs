@@ -13,7 +13,7 @@ using JetBrains.MelbeTra.Psi.Util;
 using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions;
 using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates;
 using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Lookup;
-using JetBrains.MelbeTra.Services.Resources;
+using JetBrains.MelbeTra.Resources;
 using JetBrains.MelbeTra.Util;
 
 namespace JetBrains.MelbeTra.CodeInsight.QuickFixes.Impl {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using JetBrains.MelbeTra.CodeInsight;
-using JetBrains.MelbeTra.CodeInsight.Resources;
+using JetBrains.MelbeTra.Resources;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Progress;
 using JetBrains.MelbeTra.Psi;

@@ -1,5 +1,5 @@
 using System;
-using JetBrains.MelbeTra.CodeInsight.Resources;
+using JetBrains.MelbeTra.Resources;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.CodeStyle;

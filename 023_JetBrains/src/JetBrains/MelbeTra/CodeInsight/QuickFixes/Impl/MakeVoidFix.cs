@@ -1,4 +1,4 @@
-using JetBrains.MelbeTra.CodeInsight.Resources;
+using JetBrains.MelbeTra.Resources;
 using JetBrains.MelbeTra.Psi;
 
 namespace JetBrains.MelbeTra.CodeInsight.QuickFixes.Impl

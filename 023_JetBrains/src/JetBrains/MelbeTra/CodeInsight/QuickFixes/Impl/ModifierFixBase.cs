@@ -1,6 +1,6 @@
 using System;
 using System.Collections;
-using JetBrains.MelbeTra.CodeInsight.Resources;
+using JetBrains.MelbeTra.Resources;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Util;

@@ -1,6 +1,6 @@
 using System.Collections;
 using JetBrains.MelbeTra.CodeInsight.Editor.Actions;
-using JetBrains.MelbeTra.CodeInsight.Resources;
+using JetBrains.MelbeTra.Resources;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Psi;
 

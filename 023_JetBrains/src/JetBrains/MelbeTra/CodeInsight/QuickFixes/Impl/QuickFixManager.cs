@@ -5,7 +5,6 @@ using System.Xml;
 using JetBrains.MelbeTra.Component;
 using JetBrains.MelbeTra.CodeInsight.Highlighting;
 using JetBrains.MelbeTra.CodeInsight.Highlighting.Impl;
-using JetBrains.MelbeTra.Options;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.UI;
@@ -49,6 +48,16 @@ namespace JetBrains.MelbeTra.CodeInsight.QuickFixes.Impl
     {
       ReflectionUtil.ReadSimpleXml(element, this);
       myWasInitialized = true;
+    }
+
+    /// <summary>
+    /// The form the component container calls: writes through the method below and tells
+    /// whether anything was written.
+    /// </summary>
+    public bool WriteToXml(System.Xml.XmlElement element)
+    {
+      WriteToXml(element.OwnerDocument, element);
+      return element.HasChildNodes || element.Attributes.Count > 0;
     }
 
     public void WriteToXml(XmlDocument document, XmlElement element)
@@ -421,6 +430,16 @@ namespace JetBrains.MelbeTra.CodeInsight.QuickFixes.Impl
     public void ReadFromXml(XmlElement element)
     {
       myExternalizer.ReadFromXml(element);
+    }
+
+    /// <summary>
+    /// The form the component container calls: writes through the method below and tells
+    /// whether anything was written.
+    /// </summary>
+    public bool WriteToXml(System.Xml.XmlElement element)
+    {
+      WriteToXml(element.OwnerDocument, element);
+      return element.HasChildNodes || element.Attributes.Count > 0;
     }
 
     public void WriteToXml(XmlDocument document, XmlElement element)

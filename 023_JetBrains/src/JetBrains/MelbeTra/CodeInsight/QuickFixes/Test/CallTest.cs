@@ -1,7 +1,6 @@
 namespace JetBrains.MelbeTra.CodeInsight.QuickFixes.Test
 {
   using EnvDTE;
-  using JetBrains.Debug;
   using JetBrains.MelbeTra.CodeInsight.QuickFixes.Impl;
   using JetBrains.MelbeTra.Editor.Test;
   using JetBrains.MelbeTra.Psi;

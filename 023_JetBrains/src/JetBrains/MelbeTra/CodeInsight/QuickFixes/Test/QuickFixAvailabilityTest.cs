@@ -8,17 +8,13 @@ using JetBrains.MelbeTra.Daemon;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Editor.RangeMarkers;
 using JetBrains.MelbeTra.Editor.Test;
-using JetBrains.MelbeTra.Env;
-using JetBrains.MelbeTra.Options;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.ProjectModel.Test;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Resolve;
 using JetBrains.MelbeTra.Psi.VB.ExpressionEvaluator;
-using JetBrains.MelbeTra.TreeModel;
 using JetBrains.MelbeTra.Util;
 using NUnit.Framework;
-using WorkbenchTest.Shell;
 
 namespace JetBrains.MelbeTra.CodeInsight.QuickFixes.Test 
 {

@@ -24,7 +24,7 @@ namespace JetBrains.MelbeTra.CodeInsight.QuickFixes.Test
             Logger.Assert(projectItem != null);
             IFile file = PsiManager.GetInstance(testProject.GetSolution()).GetPsiFile(projectItem);
             IDocument document = Shell.Shell.Instance.DocumentManager.GetDocument(projectItem);
-            IEditor editor = new Editor.Test.TestEditor(document, 0);
+            IEditor editor = new JetBrains.MelbeTra.Editor.Test.TestEditor(document, 0);
 
             Logger.Assert(file != null);
             CollectRangesVisitor visitor = new CollectRangesVisitor(editor);
@@ -36,7 +36,7 @@ namespace JetBrains.MelbeTra.CodeInsight.QuickFixes.Test
             foreach(string name in visitor.GetNames())
             {
                 ICollection markers = visitor.GetRangesByName(name);
-                foreach(Editor.RangeMarkers.IRangeMarker marker in markers)
+                foreach(JetBrains.MelbeTra.Editor.RangeMarkers.IRangeMarker marker in markers)
                 {
                     ++visited;
                     if (marker.IsValid)
@@ -55,7 +55,7 @@ namespace JetBrains.MelbeTra.CodeInsight.QuickFixes.Test
                 // built from the edited text.
                 file = psiManager.GetPsiFile(projectItem);
 
-                foreach(Editor.RangeMarkers.IRangeMarker marker in markers) 
+                foreach(JetBrains.MelbeTra.Editor.RangeMarkers.IRangeMarker marker in markers) 
                 {
                     if (marker.IsValid)
                     {
@@ -81,7 +81,7 @@ namespace JetBrains.MelbeTra.CodeInsight.QuickFixes.Test
                     }
                 }
 
-                foreach(Editor.RangeMarkers.IRangeMarker marker in markers)
+                foreach(JetBrains.MelbeTra.Editor.RangeMarkers.IRangeMarker marker in markers)
                 {
                     if (marker.IsValid)
                     {
@@ -135,7 +135,7 @@ namespace JetBrains.MelbeTra.CodeInsight.QuickFixes.Test
                         myNameToMarkersMap[name] = list;
                     }
                     Util.TextRange range = referenceExpr.Reference.GetRange();
-                    Editor.RangeMarkers.IRangeMarker marker = myEditor.Document.CreateRangeMarker(range);
+                    JetBrains.MelbeTra.Editor.RangeMarkers.IRangeMarker marker = myEditor.Document.CreateRangeMarker(range);
                     list.Add(marker);
                 }
             }

@@ -1,7 +1,7 @@
 using System;
 using NUnit.Framework;
 using JetBrains.MelbeTra.Util;
-using EditableBuffer = JetBrains.MelbeTra.Editor.Impl.EditableBuffer;
+using EditableBuffer = JetBrains.MelbeTra.Util.ArrayBuffer;
 using JetBrains.MelbeTra.Editor;
 
 namespace JetBrains.MelbeTra.Editor.Impl.Test

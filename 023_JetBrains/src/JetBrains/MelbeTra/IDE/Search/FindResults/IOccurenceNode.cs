@@ -1,16 +1,12 @@
 using System;
 
 using JetBrains.MelbeTra.Actions;
-using JetBrains.MelbeTra.Client;
 using JetBrains.MelbeTra.Editor;
-using JetBrains.UI.TreeView;
 using JetBrains.MelbeTra.Util;
-using JetBrains.Util;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.CSharp;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.IDE.Search;
-using JetBrains.MelbeTra.BookmarkManager;
 
 namespace JetBrains.MelbeTra.IDE.Search.FindResults
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.IO;
 using JetBrains.MelbeTra.Editor;
-using JetBrains.MelbeTra.Interop.Document.DocUtil;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.ProjectModel.Impl;
 using JetBrains.MelbeTra.ProjectModel.Test;

@@ -5,7 +5,7 @@ using System.Text;
 
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Util;
-using JetBrains.MelbeTra.Services.Refactoring.Resources;
+using JetBrains.MelbeTra.Resources;
 using IType = JetBrains.MelbeTra.Psi.IType;
 
 namespace JetBrains.MelbeTra.Services.Refactoring.ChangeSignature

@@ -2,7 +2,7 @@ using System;
 using System.Runtime.CompilerServices;
 
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Services.Refactoring.Resources;
+using JetBrains.MelbeTra.Resources;
 
 namespace JetBrains.MelbeTra.Services.Refactoring.ChangeSignature
 {

@@ -5,7 +5,6 @@ using JetBrains.MelbeTra.Progress;
 using JetBrains.MelbeTra.Services.Refactoring.ExtractMethod.Impl;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
-using JetBrains.Util;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Search;
 
@@ -143,7 +142,7 @@ namespace JetBrains.MelbeTra.Services.Refactoring.ExtractMethod
           case TransferType.ReturnValue:
             // A return value that is never read inside the fragment needs no parameter; one that
             // is also read is passed in by value.
-            if ((parameter.ParameterType & ParameterType.Input) == ParameterType.Undefined) continue;
+            if ((parameter.ParameterType & ParameterType.Input) == 0) continue;
             goto case TransferType.InParameter;
           case TransferType.InParameter:
             kind = ParameterKind.VALUE;
@@ -195,7 +194,7 @@ namespace JetBrains.MelbeTra.Services.Refactoring.ExtractMethod
     {
       IExtractMethodParameter[] parameters = myExtractMethodModel.ExtractMethodParameters;
       foreach (IExtractMethodParameter parameter in parameters)
-        if ((parameter.TransferType & TransferType.Parameter) != TransferType.Undefined)
+        if ((parameter.TransferType & TransferType.Parameter) != TransferType.None)
         {
           IVariable variable = parameter.Variable;
           if (variable != null)
@@ -244,7 +243,7 @@ namespace JetBrains.MelbeTra.Services.Refactoring.ExtractMethod
       for(int i=0; i<parameters.Length; i++)
       {
         IExtractMethodParameter parameter = extractMethodModel.ExtractMethodParameters[i];
-        if (parameter.Included && parameter.Included && (parameter.TransferType & TransferType.Parameter) != TransferType.Undefined)
+        if (parameter.Included && parameter.Included && (parameter.TransferType & TransferType.Parameter) != TransferType.None)
         {
           if (first)
             preview += ", \r\n";

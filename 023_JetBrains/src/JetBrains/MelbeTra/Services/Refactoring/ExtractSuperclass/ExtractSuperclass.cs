@@ -2,8 +2,6 @@ using System.Collections;
 using JetBrains.MelbeTra.Services.Refactoring.Conflicts;
 using JetBrains.MelbeTra.Services.Refactoring.Util;
 using JetBrains.MelbeTra.Util;
-using JetBrains.UI.Resources;
-using JetBrains.Util;
 using JetBrains.MelbeTra.Psi;
 
 namespace JetBrains.MelbeTra.Services.Refactoring.ExtractSuperclass

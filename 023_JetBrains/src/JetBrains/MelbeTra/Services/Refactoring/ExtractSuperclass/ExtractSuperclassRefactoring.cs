@@ -8,7 +8,6 @@ using JetBrains.MelbeTra.Services.Refactoring.Conflicts;
 using JetBrains.MelbeTra.Services.Refactoring.Util;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
-using JetBrains.Util;
 
 namespace JetBrains.MelbeTra.Services.Refactoring.ExtractSuperclass {
   /// <summary>
@@ -230,7 +229,7 @@ namespace JetBrains.MelbeTra.Services.Refactoring.ExtractSuperclass {
 
           IConstructorDeclaration constructorDeclaration = (IConstructorDeclaration) constructor.GetDeclarations()[0];
           IConstructorInitializer initializer = constructorDeclaration.Initializer;
-          if (!entry.Include && initializer != null && initializer.Kind == ConstructorInitializerKind.BASE_CONSTRUCTOR) {
+          if (!entry.Include && initializer != null && initializer.Kind == ConstructorInitializerKind.BASE) {
             IConstructor baseConstructor = (IConstructor) initializer.Reference.Resolve();
             // Each base constructor is proxied once even if several excluded constructors call it,
             // and only when it has source declarations to copy from.

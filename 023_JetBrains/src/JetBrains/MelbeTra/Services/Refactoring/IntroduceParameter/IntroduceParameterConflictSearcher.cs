@@ -4,7 +4,7 @@ using JetBrains.MelbeTra.Services.Refactoring.Util;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Impl;
-using JetBrains.MelbeTra.Services.Refactoring.Resources;
+using JetBrains.MelbeTra.Resources;
 
 namespace JetBrains.MelbeTra.Services.Refactoring.IntroduceParameter
 {

@@ -4,20 +4,16 @@ using System.Collections;
 using EnvDTE;
 
 using JetBrains.MelbeTra.Shell;
-using JetBrains.MelbeTra.VSIP;
 using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Tips;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Services;
-using JetBrains.MelbeTra.Resolve;
-using JetBrains.MelbeTra.Services.Util;
 using JetBrains.MelbeTra.CodeInsight;
 using JetBrains.MelbeTra.Psi.Search;
 using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI;
-using JetBrains.MelbeTra.Services.Util.Replacer;
 using JetBrains.MelbeTra.Services.Refactoring.Util;
 using JetBrains.MelbeTra.Services.Refactoring.Conflicts;
 

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Specialized;
 
 using JetBrains.MelbeTra.Shell;
-using JetBrains.MelbeTra.VSIP;
 using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Util;
@@ -11,18 +10,15 @@ using JetBrains.MelbeTra.Tips;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Services;
 using JetBrains.MelbeTra.Psi.Cs;
-using JetBrains.MelbeTra.Resolve;
 using JetBrains.MelbeTra.Progress;
 using JetBrains.MelbeTra.CodeInsight;
 using JetBrains.MelbeTra.Psi.Caches;
 using JetBrains.MelbeTra.Psi.Search;
 using JetBrains.MelbeTra.ProjectModel;
-using JetBrains.MelbeTra.Services.Util;
 using JetBrains.MelbeTra.Psi.Resolve;
 using JetBrains.MelbeTra.Psi.Impl.Resolve;
 using JetBrains.MelbeTra.Psi.Naming.Impl;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI;
-using JetBrains.MelbeTra.Services.Util.Replacer;
 using JetBrains.MelbeTra.Services.Refactoring.Util;
 using JetBrains.MelbeTra.Services.Refactoring.Conflicts;
 
@@ -266,7 +262,7 @@ namespace JetBrains.MelbeTra.Services.Refactoring.Move
 			IFile oldFile = declarations[0].GetContainingFile();
 			IDocument document = Shell.Shell.Instance.DocumentManager.GetDocument(oldFile.ProjectItem);
 			// Nothing is changed unless the first declaration's document can be made writable.
-			if (Shell.Shell.Instance.DocumentManager.EnsureWritable(document) != ModifyResult.Success)
+			if (Shell.Shell.Instance.DocumentManager.EnsureWritable(document) != JetBrains.MelbeTra.Editor.EnsureWritableResult.SUCCESS)
 				return;
 
 			// The old namespace is read before the move, because the move changes what

@@ -13,7 +13,6 @@ using JetBrains.MelbeTra.Util;
 
 using Constraint=JetBrains.MelbeTra.Psi.ExpectedTypes.CompositeConstraint;
 
-using IExpectedTypeConstraint=JetBrains.MelbeTra.Psi.ExpectedTypes.IExpectedTypeConstraint;
 
 #endregion
 

@@ -4,7 +4,6 @@ using JetBrains.UI.RichText;
 using JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Util;
-using JetBrains.MelbeTra.Util.Internal;
 using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Lookup;
 
 namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion

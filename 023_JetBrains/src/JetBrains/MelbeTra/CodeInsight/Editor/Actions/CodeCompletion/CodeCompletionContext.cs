@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using JetBrains.MelbeTra.Components;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Editor.RangeMarkers;
 using JetBrains.MelbeTra.ProjectModel;

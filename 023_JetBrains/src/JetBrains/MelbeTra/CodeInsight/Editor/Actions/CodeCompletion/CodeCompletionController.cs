@@ -20,6 +20,7 @@ using JetBrains.MelbeTra.UI;
 using JetBrains.MelbeTra.UI.Fonts;
 using JetBrains.MelbeTra.Util;
 using Microsoft.VisualStudio.TextManager.Interop;
+using EnsureWritableResult = JetBrains.MelbeTra.Editor.EnsureWritableResult;
 
 namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion
 {
@@ -579,7 +580,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion
     public bool ExecuteInternal(IEditor editor, CodeCompletionType completionType)
     {
       EnsureWritableResult writableResult = Shell.Shell.Instance.DocumentManager.EnsureWritable(editor.Document);
-      if (writableResult != EnsureWritableResult.SUCCESS_WRITABLE_ACQUIRED)
+      if (writableResult != EnsureWritableResult.SUCCESS)
       {
         return false;
       }
@@ -825,6 +826,16 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion
     #endregion
 
     #region Implementation of IXmlExternalizableComponent
+    /// <summary>
+    /// The form the component container calls: writes through the method below and tells
+    /// whether anything was written.
+    /// </summary>
+    public bool WriteToXml(System.Xml.XmlElement element)
+    {
+      WriteToXml(element.OwnerDocument, element);
+      return element.HasChildNodes || element.Attributes.Count > 0;
+    }
+
     public void WriteToXml(XmlDocument document, XmlElement element)
     {
       ReflectionUtil.WriteSimpleXml(document, element, this);

@@ -71,6 +71,15 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion {
         myItems[item] = stat;
       }
     }
+    /// <summary>
+    /// The form the component container calls: writes through the method below and tells
+    /// whether anything was written.
+    /// </summary>
+    public bool WriteToXml(System.Xml.XmlElement element) {
+      WriteToXml(element.OwnerDocument, element);
+      return element.HasChildNodes || element.Attributes.Count > 0;
+    }
+
     public void WriteToXml(XmlDocument document, XmlElement element) {
       if (element == null || document == null) {
         return;
@@ -108,8 +117,17 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion {
         }
         myList.ReadFromXml(element);
       }
+      /// <summary>
+      /// The form the component container calls: writes through the method below and tells
+      /// whether anything was written.
+      /// </summary>
+      public bool WriteToXml(System.Xml.XmlElement element) {
+        WriteToXml(element.OwnerDocument, element);
+        return element.HasChildNodes || element.Attributes.Count > 0;
+      }
+
       public void WriteToXml(XmlDocument document, XmlElement element) {
-        myList.WriteToXml(document, element);
+        myList.WriteToXml(element);
       }
       #endregion
     }

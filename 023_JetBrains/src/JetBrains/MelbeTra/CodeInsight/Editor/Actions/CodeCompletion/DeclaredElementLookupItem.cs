@@ -3,7 +3,6 @@ using System.Runtime.CompilerServices;
 using JetBrains.UI.RichText;
 
 using JetBrains.MelbeTra.Editor;
-using JetBrains.MelbeTra.Items;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Caches;
 using JetBrains.MelbeTra.Psi.TreeElements;

@@ -13,6 +13,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion
   using Key = JetBrains.MelbeTra.Util.Key;
   using JetBrains.UI.RichText;
   using JetBrains.MelbeTra.Psi;
+  using ExpressionUtil = JetBrains.MelbeTra.Psi.ExpressionUtil;
   #region CreateDelegateLookupItem
   /// <summary>
   /// Completion entry that replaces the typed name with "new D(Name)" and generates a private
@@ -144,7 +145,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion
       
       // The template runs over the method's only statement, the generated throw.
       LiveTemplatesController.Instance.ExecuteTemplateOver(editor, method.Body.Statements[0].ToTreeNode().GetRange(), 
-        new TemplateFieldInfo(field, newNameReferenceMarker.Range, methodNode.GetNameRange()));
+        new TemplateFieldInfo(field, new TextRange[] {newNameReferenceMarker.Range, methodNode.GetNameRange()}));
     } 
 
     /// <summary>
@@ -315,7 +316,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion
         // Links the out argument with the declared variable name so renaming one renames the
         // other.
         TemplateField field = new TemplateField("NAME", expression, 0);
-        TemplateFieldInfo info = new TemplateFieldInfo(field, range, variableDeclaration.GetNameRange());
+        TemplateFieldInfo info = new TemplateFieldInfo(field, new TextRange[] {range, variableDeclaration.GetNameRange()});
         CodeCompletionUtil.MoveParameterInfoOnTop();
 
         LiveTemplatesController.Instance.ExecuteTemplateOver(editor, new TextRange(range.EndOffset + offset), info);

@@ -70,6 +70,11 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion
 
 				return myReplaceRange;
 			}
+
+			set
+			{
+				myReplaceRange = value;
+			}
 		}
 
 		public TextRange InsertRange
@@ -282,13 +287,13 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion
 			if (BeforeComplete != null)
 				BeforeComplete(this, EventArgs.Empty);
 
-			// Basic completion uses the insert data, other completion types use the replace data;
+			// Insert completion uses the insert data, Replace completion the replace data;
 			// the range is widened to start at 0.
-			TextRange insertRange = (completionType == CompletionType.BasicCompletion) ? myInsertRange : myReplaceRange;
+			TextRange insertRange = (completionType == CompletionType.Insert) ? myInsertRange : myReplaceRange;
 			insertRange = new TextRange(0, insertRange.EndOffset);
 
-			string newText = (completionType == CompletionType.BasicCompletion) ? myInsertText : myReplaceText;
-			int caretOffset = (completionType == CompletionType.BasicCompletion) ? myInsertCaretOffset : myReplaceCaretOffset;
+			string newText = (completionType == CompletionType.Insert) ? myInsertText : myReplaceText;
+			int caretOffset = (completionType == CompletionType.Insert) ? myInsertCaretOffset : myReplaceCaretOffset;
 
 			// Drops the typed suffix when the text or its tail already starts with it, so it is
 			// not doubled.

@@ -1,6 +1,5 @@
 using System.Collections;
 using JetBrains.MelbeTra.Psi.CodeStyle;
-using JetBrains.MelbeTra.Refactorings.Rename;
 
 namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion {
 	public class NamePreferencePolicy : IComparer {

@@ -7,7 +7,6 @@ using JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion;
 using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Lookup;
 using JetBrains.MelbeTra.CodeInsight.CodeCompletion;
 using JetBrains.MelbeTra.CodeInsight.CodeCompletion.Rules;
-using JetBrains.MelbeTra.CodeInsight.CodeCompletion.Misc;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi;

@@ -1,6 +1,5 @@
 using JetBrains.MelbeTra.CodeInsight.Editor;
 using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Lookup;
-using JetBrains.MelbeTra.UI.Icons;
 using JetBrains.MelbeTra.Util;
 
 namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion {

@@ -235,7 +235,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions.Generate
     {
       ITokenNode astNode = (ITokenNode) marker.FindMarkedNode(root);
       marker.Unmark(astNode);
-      IDE.NavigationUtil.NavigateIntoElement(Editor, astNode.GetNextToken());
+      global::IDE.NavigationUtil.NavigateIntoElement(Editor, astNode.GetNextToken());
     }
 
     private TreeNodeMarker MarkBlockCodeToken(IBlock body, bool hasStatements)

@@ -6,7 +6,7 @@ using JetBrains.MelbeTra.Psi.CodeStyle;
 using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.Psi.Impl.CodeStyle;
 using JetBrains.MelbeTra.Psi.Services;
-using JetBrains.MelbeTra.Psi.Parsing;
+using JetBrains.MelbeTra.Parsing;
 using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Util;

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Text;
 
 using JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion;
-using JetBrains.MelbeTra.CodeInsight.Editor.Actions.LiveTemplates;
+using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.CodeStyle;

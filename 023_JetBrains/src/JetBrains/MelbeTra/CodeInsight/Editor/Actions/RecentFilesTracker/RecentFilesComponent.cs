@@ -96,6 +96,16 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions.RecentFilesTracker
 			}
 		}
 
+		/// <summary>
+		/// The form the component container calls: writes through the method below and tells
+		/// whether anything was written.
+		/// </summary>
+		public bool WriteToXml(System.Xml.XmlElement element)
+		{
+			WriteToXml(element.OwnerDocument, element);
+			return element.HasChildNodes || element.Attributes.Count > 0;
+		}
+
 		public void WriteToXml(XmlDocument document, XmlElement element)
 		{
 			RemoveInvalidEntries();

@@ -4,14 +4,10 @@ using System.Text.RegularExpressions;
 using System.Collections;
 using NUnit.Framework;
 
-using JetBrains.Util;
-using JetBrains.VSIntegration;
 using JetBrains.MelbeTra.ProjectModel.Test;
 using JetBrains.MelbeTra.Editor.Test;
-using JetBrains.TextControl;
 using JetBrains.MelbeTra.CodeInsight.Editor.Actions;
 using JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion;
-using JetBrains.MelbeTra.Services.Refactorings.Util;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Psi.CodeStyle;
 

@@ -1,6 +1,5 @@
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Lookup;
-using JetBrains.MelbeTra.Services.Library;
 using JetBrains.MelbeTra.Shell;
 
 namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions.Test

@@ -6,7 +6,6 @@ using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.CodeInsight;
-using JetBrains.MelbeTra.CodeInsight.Services;
 using JetBrains.MelbeTra.CodeInsight.QuickFixes;
 
 namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl.Error

@@ -5,8 +5,6 @@ using JetBrains.MelbeTra.CodeInsight.QuickFixes.Impl;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Util;
 
-using Module = JetBrains.Util.Logging.Module;
-using Logger = JetBrains.Util.Logging.Logger;
 
 using JetBrains.MelbeTra.Psi;
 

@@ -3,8 +3,6 @@ using System;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Util;
 
-using Module = JetBrains.Util.Logging.Module;
-using Logger = JetBrains.Util.Logging.Logger;
 
 using JetBrains.MelbeTra.Psi;
 

@@ -8,7 +8,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl.Error
   /// Error marker for an event declared with an accessor body that lacks either the add or the
   /// remove accessor.
   /// </summary>
-  internal class EventPropertyMustDeclareAdderAndRemoverError : JetBrains.MelbeTra.Editor.Error
+  internal class EventPropertyMustDeclareAdderAndRemoverError : Error
   {
     private const string MESSAGE = "Event property must have both add and remove accessors";
     private readonly JetBrains.MelbeTra.Psi.IEventDeclaration myDeclaration;
@@ -27,9 +27,9 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl.Error
       get { return myMessage; }
     }
 
-    public override JetBrains.MelbeTra.CodeInsight.Highlighting.WarningHighlightingKind WarningKind
+    public override WarningHighlightingKind WarningKind
     {
-      get { return JetBrains.MelbeTra.CodeInsight.Highlighting.WarningHighlightingKind.NONE; }
+      get { return WarningHighlightingKind.NONE; }
     }
 
     public override TextRange OriginalRange

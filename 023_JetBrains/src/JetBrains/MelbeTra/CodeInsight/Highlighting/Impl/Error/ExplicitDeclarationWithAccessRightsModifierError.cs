@@ -10,7 +10,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl.Error
   /// Error marker for an explicit interface member declaration that also carries an access modifier
   /// such as public.
   /// </summary>
-  internal class ExplicitDeclarationWithAccessRightsModifierError : JetBrains.MelbeTra.Editor.Error
+  internal class ExplicitDeclarationWithAccessRightsModifierError : Error
   {
     private const string MESSAGE = "Explicit declaration cannot have access rights modifier";
 

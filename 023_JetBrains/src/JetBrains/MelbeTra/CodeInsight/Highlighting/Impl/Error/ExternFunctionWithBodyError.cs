@@ -9,7 +9,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl.Error
   /// <summary>
   /// Error marker for a function declared extern that also has a body.
   /// </summary>
-  internal class ExternFunctionWithBodyError : JetBrains.MelbeTra.Editor.Error
+  internal class ExternFunctionWithBodyError : Error
   {
     private const string MESSAGE = "{0} cannot be extern and declare a body";
 

@@ -9,7 +9,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl.Error
   /// Error marker for an argument whose passing kind (ref, out or by value) differs from its
   /// parameter's kind.
   /// </summary>
-  internal class IncorrectArgumentKindError : Editor.Error
+  internal class IncorrectArgumentKindError : Error
   {
     private const string MESSAGE = "Argument {0} while parameter {1}";
 

@@ -13,7 +13,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl.Error
   /// Error marker for a call whose argument count differs from the invoked member's parameter
   /// count.
   /// </summary>
-  internal class IncorrectArgumentNumberError : Editor.Error
+  internal class IncorrectArgumentNumberError : Error
   {
     private const string MESSAGE = "{0} '{1}' has {2} parameter(s) but is invoked with {3} argument(s)";
 

@@ -9,7 +9,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl.Error
   /// <summary>
   /// Error marker for an argument whose type cannot be assigned to its parameter's type.
   /// </summary>
-  internal class IncorrectArgumentTypeError : JetBrains.MelbeTra.Editor.Error
+  internal class IncorrectArgumentTypeError : Error
   {
     private const string MESSAGE = "Argument type '{0}' is not assignable to parameter type '{1}'";
 

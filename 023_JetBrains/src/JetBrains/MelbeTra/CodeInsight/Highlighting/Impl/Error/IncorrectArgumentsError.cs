@@ -7,7 +7,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl.Error
   /// <summary>
   /// Error marker for a call whose arguments match no overload of the referenced member.
   /// </summary>
-  internal class IncorrectArgumentsError : Editor.Error
+  internal class IncorrectArgumentsError : Error
   {
     private const string MESSAGE = "Cannot resolve {0} '{1}', candidates are:{2}";
 

@@ -8,7 +8,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl.Error
   /// <summary>
   /// Error marker for an expression on the left of an assignment that cannot receive a value.
   /// </summary>
-  internal class IncorrectAssignmentTargetError : JetBrains.MelbeTra.Editor.Error
+  internal class IncorrectAssignmentTargetError : Error
   {
     private const string MESSAGE = "This expression cannot be used as an assignment target";
 
@@ -28,9 +28,9 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl.Error
       get { return myMessage; }
     }
 
-    public override JetBrains.MelbeTra.CodeInsight.Highlighting.WarningHighlightingKind WarningKind
+    public override WarningHighlightingKind WarningKind
     {
-      get { return JetBrains.MelbeTra.CodeInsight.Highlighting.WarningHighlightingKind.NONE; }
+      get { return WarningHighlightingKind.NONE; }
     }
 
     public override TextRange OriginalRange

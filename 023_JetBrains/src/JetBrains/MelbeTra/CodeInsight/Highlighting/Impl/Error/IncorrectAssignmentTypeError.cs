@@ -9,7 +9,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl.Error
   /// <summary>
   /// Error marker for a simple assignment whose source type cannot convert to the target type.
   /// </summary>
-  internal class IncorrectAssignmentTypeError : JetBrains.MelbeTra.Editor.Error
+  internal class IncorrectAssignmentTypeError : Error
   {
     private const string MESSAGE = "Cannot convert source type '{0}' to target type '{1}'";
 

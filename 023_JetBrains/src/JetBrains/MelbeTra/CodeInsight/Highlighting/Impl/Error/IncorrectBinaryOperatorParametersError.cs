@@ -10,7 +10,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl.Error
   /// Error marker for a binary operator declaration where neither parameter has the containing
   /// type.
   /// </summary>
-  internal class IncorrectBinaryOperatorParametersError : JetBrains.MelbeTra.Editor.Error
+  internal class IncorrectBinaryOperatorParametersError : Error
   {
     private const string MESSAGE = "One of the parameters of a binary operator must be of the containing type";
 

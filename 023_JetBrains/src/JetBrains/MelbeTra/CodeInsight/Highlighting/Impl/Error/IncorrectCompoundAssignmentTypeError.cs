@@ -9,7 +9,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl.Error
   /// Error marker for a compound assignment such as += whose result type cannot convert back to the
   /// target type.
   /// </summary>
-  internal class IncorrectCompoundAssignmentTypeError : JetBrains.MelbeTra.Editor.Error
+  internal class IncorrectCompoundAssignmentTypeError : Error
   {
     private const string MESSAGE = "Cannot convert source type '{0}' to target type '{1}'";
 

@@ -7,7 +7,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl.Error
   /// <summary>
   /// Error marker for a destructor whose name after the tilde differs from its class name.
   /// </summary>
-  internal class IncorrectDestructorNameError : JetBrains.MelbeTra.Editor.Error
+  internal class IncorrectDestructorNameError : Error
   {
     private const string MESSAGE = "Name of destructor must match the name of the class";
 

@@ -7,7 +7,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl.Error
   /// <summary>
   /// Error marker for an event accessor whose name is neither add nor remove.
   /// </summary>
-  internal class IncorrectEventAccessorNameError : JetBrains.MelbeTra.Editor.Error
+  internal class IncorrectEventAccessorNameError : Error
   {
     private const string MESSAGE = "'add' or 'remove' expected";
 

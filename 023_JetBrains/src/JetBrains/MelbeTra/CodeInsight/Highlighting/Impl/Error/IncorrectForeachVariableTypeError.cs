@@ -10,7 +10,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl.Error
   /// Error marker for a foreach variable whose declared type cannot take the collection's element
   /// type.
   /// </summary>
-  internal class IncorrectForeachVariableTypeError : Editor.Error
+  internal class IncorrectForeachVariableTypeError : Error
   {
     private const string MESSAGE = "Cannot convert element type '{0}' to iterator type '{1}'";
 

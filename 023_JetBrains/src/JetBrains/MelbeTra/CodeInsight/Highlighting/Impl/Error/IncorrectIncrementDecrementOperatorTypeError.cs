@@ -9,7 +9,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl.Error
   /// <summary>
   /// Error marker for a ++ or -- operator whose return type is not the containing type.
   /// </summary>
-  internal class IncorrectIncrementDecrementOperatorTypeError : JetBrains.MelbeTra.Editor.Error
+  internal class IncorrectIncrementDecrementOperatorTypeError : Error
   {
     private const string MESSAGE = "The return type for ++ or -- operator must be the containing type";
 

@@ -9,7 +9,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl.Error
   /// <summary>
   /// Error marker for a variable initializer whose type cannot convert to the declared type.
   /// </summary>
-  internal class IncorrectInitializerTypeError : JetBrains.MelbeTra.Editor.Error
+  internal class IncorrectInitializerTypeError : Error
   {
     private const string MESSAGE = "Cannot convert source type '{0}' to target type '{1}'";
 

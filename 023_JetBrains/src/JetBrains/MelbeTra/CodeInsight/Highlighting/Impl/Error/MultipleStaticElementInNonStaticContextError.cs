@@ -5,7 +5,6 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl.Error
   using JetBrains.MelbeTra.Util;
   using JetBrains.MelbeTra.Editor;
 
-  using JetBrains.MelbeTra.CodeInsight.Util;
 
   using JetBrains.MelbeTra.Psi;
   using JetBrains.MelbeTra.Psi.Tree;

@@ -6,7 +6,6 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl.Error
   using JetBrains.MelbeTra.Psi;
   using JetBrains.MelbeTra.Psi.Tree;
 
-  using JetBrains.MelbeTra.CodeInsight.Util;
 
   /// <summary>
   /// Raised when a static member would implement an interface member, which only instance members

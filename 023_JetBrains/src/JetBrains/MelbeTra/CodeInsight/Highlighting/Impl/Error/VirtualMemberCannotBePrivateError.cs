@@ -10,7 +10,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl.Error
   /// <summary>
   /// Summary description for VirtualMemberCannotBePrivateError.
   /// </summary>
-  internal class VirtualMemberCannotBePrivateError: Highlighting.Error
+  internal class VirtualMemberCannotBePrivateError: Error
   {
     #region private constant fields
     private const string MESSAGE = "Virtual {0} cannot be private";

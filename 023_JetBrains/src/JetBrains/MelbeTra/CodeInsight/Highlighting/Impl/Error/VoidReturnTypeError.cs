@@ -9,7 +9,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl.Error
   /// <summary>
   /// Summary description for VoidReturnTypeError.
   /// </summary>
-  internal class VoidReturnTypeError: Highlighting.Error
+  internal class VoidReturnTypeError: Error
   {
     #region Constants
     private const string MESSAGE = "{0} cannot have void type";

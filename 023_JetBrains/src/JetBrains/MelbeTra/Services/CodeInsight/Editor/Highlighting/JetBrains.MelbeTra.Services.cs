@@ -136,10 +136,12 @@ namespace JetBrains.MelbeTra.Services.Refactoring.Util
 }
 namespace JetBrains.MelbeTra.Shell
 {
+#if false // repeat: the built copies are in 024 Shell/ShellDelegates.cs
     public delegate void Action();
     public delegate void BeforeAcquiringWriteLockEventHandler();
     public delegate void BeforeCommandFinishedHandler();
     public delegate void BeforeCommandStartedHandler();
+#endif
     public interface IShell : JetBrains.MelbeTra.Component.IComponentContainer, System.IDisposable
     {
         JetBrains.MelbeTra.ProjectModel.IProjectManager ProjectManager { get; }
@@ -183,10 +185,27 @@ namespace JetBrains.MelbeTra.Shell
         /// lock and must not try to acquire the write lock themselves.
         /// </summary>
         event BeforeAcquiringWriteLockEventHandler BeforeAcquiringWriteLock;
+
+        // Members the newer shell's callers use (ShellBase implements them).
+        JetBrains.MelbeTra.Component.ProgramConfigurations ProgramConfiguration { get; }
+        bool IsInInternalMode { get; }
+        ICommandLine CommandLine { get; }
+        string UserSettingsFolderPath { get; }
+        bool IsReadLockHeld { get; }
+        bool IsWriteLockHeld { get; }
+        void RegisterTypeLoadingHandler(ITypeLoadingHandler handler);
+        void UnregisterTypeLoadingHandler(ITypeLoadingHandler handler);
+        void LoadAssemblies(params System.Reflection.Assembly[] assemblies);
+        void UnloadAssemblies(params System.Reflection.Assembly[] assemblies);
+        void TransferWriteLock(System.Threading.Thread anotherThread);
+        void RestoreWriteLock();
+        void InvokeReentrantSafe(Action action);
     }
     public interface IShellComponent : JetBrains.MelbeTra.Component.IComponent, System.IDisposable
     {
+#if false // the newer shell components implement no OnShellStartup; the older ones keep it as their own method
         void OnShellStartup();
+#endif
     }
     public interface ITask
     {
@@ -209,7 +228,9 @@ namespace JetBrains.MelbeTra.Shell
         NORMAL = 0,
         HIGH = 1,
     }
+#if false // repeat: the built copy is 024 Shell/ShellDelegates.cs
     public delegate void UndoEventHandler();
+#endif
 }
 namespace JetBrains.MelbeTra.Shell.VS
 {

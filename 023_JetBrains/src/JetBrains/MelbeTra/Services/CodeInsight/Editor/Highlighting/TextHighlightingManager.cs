@@ -58,7 +58,7 @@ namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Highlighting
           myHighlighters.Add(
             editor.HighlightModel.AddHighlighter(
               HIGHLIGHTERS_KEY, entry.Range, 
-              entry.Type == HighlightingType.Write ? HighlightInfoType.WRITE_REFERENCE : HighlightInfoType.READ_REFERENCE, 
+              entry.Type == HighlightingType.Write ? HighlightInfoType.WRITE_USAGE : HighlightInfoType.USAGE, 
               new RangeHighlighterWrapper(CreateWrappedHighlighter)
               )
             );

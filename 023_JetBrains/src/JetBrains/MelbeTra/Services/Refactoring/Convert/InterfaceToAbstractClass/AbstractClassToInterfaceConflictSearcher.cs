@@ -4,7 +4,7 @@ using System.Collections;
 using JetBrains.MelbeTra.Services.Refactoring.Conflicts;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Util;
-using JetBrains.MelbeTra.Services.Refactoring.Resources;
+using JetBrains.MelbeTra.Resources;
 
 namespace JetBrains.MelbeTra.Services.Refactoring.Convert.InterfaceToAbstractClass
 {

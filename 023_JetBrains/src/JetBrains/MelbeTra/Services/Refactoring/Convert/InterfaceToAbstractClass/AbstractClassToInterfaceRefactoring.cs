@@ -5,7 +5,7 @@ using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Progress;
 using JetBrains.MelbeTra.Psi.Search;
 using JetBrains.MelbeTra.Services.Refactoring.Conflicts;
-using JetBrains.MelbeTra.Services.Refactoring.Util.DocumentCollectionUtil;
+using Documents = JetBrains.MelbeTra.Services.Refactoring.Util.DocumentCollectionUtil.Documents;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.Psi;

@@ -449,7 +449,7 @@ namespace JetBrains.MelbeTra.Services.Refactoring.ExtractMethod.Impl
         // All references are marked, not only those in the range, because the search covers the
         // whole accessibility domain of the variable.
         variable.GetManager().Finder.FindReferences(variable, variable.GetAccessibilityDomain(), result, NullProgressIndicator.INSTANCE);
-        IReference[] refs = result.GetResults();
+        IReference[] refs = (IReference[]) result.GetResults(typeof (IReference));
         foreach (IReference reference in refs)
         {
           reference.GetElement().PutPersistentData(DECLARATION_KEY, param2);

@@ -1,14 +1,12 @@
 using System.Collections;
 
 using JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion;
-using JetBrains.MelbeTra.CodeInsight.Editor.Actions.Lookup;
-using JetBrains.MelbeTra.CodeInsight.Editor.Actions.Templates;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Services;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Lookup;
-using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates.Resources;
+using JetBrains.MelbeTra.Resources;
 
 namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates
 {

@@ -1,6 +1,5 @@
 using JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion;
-using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates.Resources;
-using JetBrains.MelbeTra.CodeInsight.Editor.Actions.Lookup;
+using JetBrains.MelbeTra.Resources;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Lookup;
 

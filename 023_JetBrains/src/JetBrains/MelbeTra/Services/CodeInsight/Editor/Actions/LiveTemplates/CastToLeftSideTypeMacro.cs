@@ -1,10 +1,10 @@
 using JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion;
-using JetBrains.MelbeTra.CodeInsight.Editor.Actions.LiveTemplates;
-using JetBrains.MelbeTra.CodeInsight.Editor.Actions.Lookup;
+using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates;
 using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Services;
-using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates.Resources;
+using JetBrains.MelbeTra.Resources;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Lookup;

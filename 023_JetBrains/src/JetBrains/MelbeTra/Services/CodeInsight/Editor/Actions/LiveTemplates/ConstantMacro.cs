@@ -1,7 +1,6 @@
 using System;
 
 using JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion;
-using JetBrains.MelbeTra.CodeInsight.Editor.Actions.Lookup;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Lookup;

@@ -1,7 +1,6 @@
 using System;
-using JetBrains.Debug;
 using JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion;
-using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates.Resources;
+using JetBrains.MelbeTra.Resources;
 using Logger=JetBrains.MelbeTra.Util.Logger;
 
 namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates

@@ -1,5 +1,5 @@
 using JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion;
-using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates.Resources;
+using JetBrains.MelbeTra.Resources;
 using JetBrains.MelbeTra.Util;
 
 namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates

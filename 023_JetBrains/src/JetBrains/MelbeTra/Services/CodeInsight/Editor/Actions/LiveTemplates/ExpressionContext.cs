@@ -1,6 +1,5 @@
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.ProjectModel;
-using JetBrains.MelbeTra.TextControl;
 
 namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates
 {

@@ -1,6 +1,6 @@
 using JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion;
 using JetBrains.MelbeTra.ProjectModel;
-using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates.Resources;
+using JetBrains.MelbeTra.Resources;
 using JetBrains.MelbeTra.Util;
 
 namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates

@@ -2,7 +2,6 @@ using System;
 using JetBrains.MelbeTra.Editor.RangeMarkers;
 using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Lookup;
 using JetBrains.MelbeTra.UI;
-using JetBrains.MelbeTra.VSIP.Helper;
 
 
 namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates

@@ -116,7 +116,7 @@ namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates
 			{
 				return true;
 			}
-			if (template.FileContext == TemplateFileContext.CSharpFile)
+			if (template.FileContext == TemplateFileContext.CSharp)
 			{
 				// Extension comparison is case-sensitive, so ".CS" does not count.
 				if (Path.GetExtension(myFileName) != ".cs")

@@ -1,5 +1,4 @@
 using JetBrains.MelbeTra.Util;
-using JetBrains.MelbeTra.Util.Xml;
 
 namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates
 {

@@ -36,7 +36,7 @@ namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates
 
     public void Finalize(ITemplateContext context, TerminationType terminationType)
     {
-      if (terminationType == TerminationType.Aborted)
+      if (terminationType == TerminationType.Cancelled)
       {
         // On abort the whole document is replaced by the text saved in Init, so Init must run
         // before Finalize.

@@ -233,6 +233,16 @@ namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates
 		/// Removed built-in IDs are written first. Built-in snippets appear only if changed, since
 		/// unchanged ones come from the built-in set.
 		/// </summary>
+		/// <summary>
+		/// The form the component container calls: writes through the method below and tells
+		/// whether anything was written.
+		/// </summary>
+		public bool WriteToXml(System.Xml.XmlElement element)
+		{
+			WriteToXml(element.OwnerDocument, element);
+			return element.HasChildNodes || element.Attributes.Count > 0;
+		}
+
 		public void WriteToXml(XmlDocument document, XmlElement element)
 		{
 			XmlElement templatesNode = document.CreateElement("Templates");
@@ -560,7 +570,7 @@ namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates
 									string name = el.Attributes["name"].Value;
 									string expressionText = el.Attributes["expression"].Value;
 									int initialRange = int.Parse(el.Attributes["initialRange"].Value);
-									ITemplateFieldData templateFieldData = new TemplateFieldData(name, expressionText, initialRange);
+									TemplateFieldData templateFieldData = new TemplateFieldData(name, expressionText, initialRange);
 									TemplateField field = new TemplateField(templateFieldData);
 									template.AddField(field);
 								}

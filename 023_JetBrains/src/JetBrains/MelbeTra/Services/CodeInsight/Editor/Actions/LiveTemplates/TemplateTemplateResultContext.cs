@@ -7,7 +7,6 @@ using JetBrains.MelbeTra.Editor.RangeMarkers;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.CodeStyle;
 using JetBrains.MelbeTra.Psi.Impl;
-using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.CodeCompletion;
 using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Lookup;
 using JetBrains.MelbeTra.Util;
 
@@ -50,7 +49,7 @@ namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates
 		/// </summary>
 		public void Finalize(ITemplateContext context, TerminationType terminationType)
 		{
-			if (terminationType == TerminationType.Finished || terminationType == TerminationType.Normal)
+			if (terminationType == TerminationType.Finished || terminationType == TerminationType.Terminated)
 			{
 				if (mySelectionRangeMarker != null && mySelectionRangeMarker.IsValid)
 				{

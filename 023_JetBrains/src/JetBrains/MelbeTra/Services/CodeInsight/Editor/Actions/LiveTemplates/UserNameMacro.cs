@@ -1,6 +1,5 @@
 using System;
 using JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion;
-using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.CodeCompletion;
 using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Lookup;
 
 namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates

@@ -49,7 +49,7 @@ namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Surround
     {
       get
       {
-        return (SurroundManager) Shell.Instance.GetComponent(typeof(SurroundManager));
+        return (SurroundManager) Shell.Shell.Instance.GetComponent(typeof(SurroundManager));
       }
     }
 
@@ -197,6 +197,16 @@ namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Surround
       get { return "SurroundManager"; }
     }
 
+    /// <summary>
+    /// The form the component container calls: writes through the method below and tells
+    /// whether anything was written.
+    /// </summary>
+    public bool WriteToXml(System.Xml.XmlElement element)
+    {
+      WriteToXml(element.OwnerDocument, element);
+      return element.HasChildNodes || element.Attributes.Count > 0;
+    }
+
     public void WriteToXml(XmlDocument document, XmlElement element)
     {
       ReflectionUtil.WriteSimpleXml(document, element, this);
@@ -259,7 +269,7 @@ namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Surround
     public void Execute(IEditor editor)
     {
       // Leaves the editor untouched when the document cannot be made writable.
-      if (Shell.Instance.DocumentManager.EnsureWritable(editor.Document) != DocumentManager.EnsureWritableResult.SUCCESS)
+      if (Shell.Shell.Instance.DocumentManager.EnsureWritable(editor.Document) != JetBrains.MelbeTra.Editor.EnsureWritableResult.SUCCESS)
 	return;
 
       LiveTemplatesController.Instance.ExecuteTemplate(myTemplate, editor);

@@ -1,7 +1,6 @@
 using System.IO;
 using System.Text;
 using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates;
-using JetBrains.MelbeTra.Services.CodeInsight.Lexing;
 using JetBrains.MelbeTra.Util;
 using NUnit.Framework;
 using TokenUtil=JetBrains.MelbeTra.Services.CodeInsight.Lexing.TokenUtil;

@@ -1,0 +1,705 @@
+using System;
+using System.Collections;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+using DevExpress.Utils;
+using DevExpress.Utils.Drawing;
+using DevExpress.XtraEditors;
+using DevExpress.XtraEditors.Controls;
+using DevExpress.XtraEditors.Repository;
+using DevExpress.XtraTreeList.Columns;
+using DevExpress.XtraTreeList.Data;
+using DevExpress.XtraTreeList.Handler;
+using DevExpress.XtraTreeList.Nodes;
+using DevExpress.XtraTreeList.Nodes.Operations;
+using DevExpress.XtraTreeList.Painter;
+using DevExpress.XtraTreeList.Printing;
+using DevExpress.XtraTreeList.ViewInfo;
+
+namespace DevExpress.XtraTreeList {
+	/// <summary>
+	/// The part of the control no folder holds: its fields, the property block between the data
+	/// properties and the appearance properties, the events with their Raise methods, painting,
+	/// and the old flag/style surface kept live on top of the Options*/Appearance objects.
+	/// </summary>
+	public partial class TreeList {
+		#region fields
+		const string defKeyFieldName = "ID", defParentFieldName = "ParentID", defImageIndexFieldName = "ImageIndex";
+		static readonly object cellValueChanging, cellValueChanged, columnChanged, getStateImage, getSelectImage, getPreviewText, getPrintPreviewText,
+			getPrintCustomSummaryValue, getCustomSummaryValue, customNodeCellEdit, nodeCellStyle, getNodeDisplayValue, beforeExpand, beforeCollapse,
+			beforeDragNode, beforeFocusNode, afterExpand, afterCollapse, afterDragNode, afterFocusNode, calcNodeHeight, calcNodeDragImageIndex,
+			nodeChanged, focusedNodeChanged, focusedColumnChanged, columnWidthChanged, compareNodeValues, validatingEditor, validateNode,
+			invalidValueException, invalidNodeException, selectionChanged, stateChanged, dragCancelNode, showCustomizationForm, hideCustomizationForm,
+			columnButtonClick, shownEditor, hiddenEditor, customDrawNodeIndicator, customDrawNodeImages, customDrawColumnHeader, customDrawNodePreview,
+			customDrawNodeButton, customDrawNodeCell, customDrawFooter, customDrawRowFooter, customDrawFooterCell, customDrawRowFooterCell,
+			customDrawEmptyArea, customDrawNodeIndent, treelistMenuItemClick, showTreeListMenu, leftCoordChanged, topVisibleNodeIndexChanged,
+			stateImageClick, selectImageClick, defaultPaintHelperChanged, showingEditor, nodesReloaded, createCustomNode, startSorting, endSorting,
+			layoutUpdated, layoutUpgrade, beforeLoadLayout, virtualTreeGetChildNodes, virtualTreeGetCellValue, filterNode;
+
+		TreeListAppearanceCollection appearance;
+		DevExpress.LookAndFeel.UserLookAndFeel lookAndFeel, elementsLookAndFeel;
+		TreeListPainter painter;
+		TreeListViewInfo viewInfo;
+		TreeListHandler handler;
+		TreeListPrinter printer;
+		TreeListCustomizationForm customizationForm;
+		NavigatableControlHelper navigationHelper;
+		DevExpress.XtraTreeList.Scrolling.ScrollInfo scrollInfo;
+		ScrollVisibility horzScrollVisibility, vertScrollVisibility;
+		TreeListNodes nodes;
+		TreeListColumnCollection columns;
+		object dataSource;
+		string dataMember;
+		CurrencyManager currencyManager;
+		TreeListData data;
+		NodesComparer nodesComparer;
+		TreeListNodesIterator nodesIterator;
+		TreeListMultiSelection selection;
+		ErrorInfo errorInfo;
+		CloneInfoCollection cloneInfoList;
+		object rootValue;
+		int deletingNodeID;
+		TreeListColumn pressedColumn, sizedColumn;
+		TreeListNode pressedNode, currentSetFocus, focusedNode, topVisibleNode, focusedNodeCandidate;
+		object columnsImageList, selectImageList, stateImageList;
+		int lockUpdate, lockScrollUpdate, lockSort, lockListChanged, lockUpdateDataSource, lockUnbound, lockReloadNodes, lockDelete,
+			lockRefresh, lockDeserializing, lockExpandCollapse, closingEditor, focusedNodeChangedCounter, lockInit;
+		bool lockRaiseCellValueChangedEvent, isFocusedNodeDataModified, refreshFired, canFilterNodes, bestFitVisibleOnly, treeListDisposing, mouseIn;
+		string keyFieldName, parentFieldName, imageIndexFieldName, previewFieldName, incrementalText, layoutVersion;
+		BorderStyles borderStyle;
+		ShowButtonModeEnum showButtonMode;
+		Hashtable autoHeights;
+		TreeListOptionsView optionsView;
+		TreeListOptionsBehavior optionsBehavior;
+		TreeListOptionsPrint optionsPrint;
+		TreeListOptionsSelection optionsSelection;
+		TreeListOptionsMenu optionsMenu;
+		int rowHeight, columnPanelRowHeight, previewLineCount, customizationRowCount, indicatorWidth, rowAsFooterCount, dragExpandDelay,
+			horzScrollStep, treeLevelWidth, focusedRowIndex = -1, focusedCellIndex, topVisibleNodeIndex, leftCoord, rowCount = -1, allNodesCount = -1;
+		LineStyle treeLineStyle;
+		StyleHashTable viewStyles;
+		TreeListViewStylesInfo viewStylesInfo;
+		DevExpress.XtraTreeList.Blending.XtraTreeListBlending blending;
+		ViewStyleHashtable styles;
+		Rectangle customizationFormBounds;
+		DevExpress.XtraTreeList.StyleFormatConditions.StyleFormatConditionCollection formatConditionsCore;
+		FilterConditionCollection filterConditionsCore;
+		TreeListVirtualDataHelper virtualDataHelper;
+		#endregion
+
+		#region properties
+		public virtual DevExpress.LookAndFeel.UserLookAndFeel LookAndFeel { get { return lookAndFeel; } }
+		protected internal DevExpress.LookAndFeel.UserLookAndFeel ElementsLookAndFeel { get { return elementsLookAndFeel; } }
+		void UpdateElementsLookAndFeel() { elementsLookAndFeel.ParentLookAndFeel = lookAndFeel; }
+		void OnLookAndFeel_StyleChanged(object sender, EventArgs e) {
+			UpdateElementsLookAndFeel();
+			viewInfo.RC.NeedsRestore = true;
+			LayoutChanged();
+		}
+		void OnAppearanceChanged(object sender, EventArgs e) {
+			if(IsLoading) return;
+			viewInfo.RC.NeedsRestore = true;
+			FireChanged();
+			LayoutChanged();
+		}
+		protected virtual void OnStyleCollectionChanged(object sender, CollectionChangeEventArgs e) {
+			if(IsLoading || lockStyleSync != 0) return;
+			SyncStylesToAppearance();
+			viewInfo.RC.NeedsRestore = true;
+			LayoutChanged();
+		}
+		void OnCheckIsNeedSerializeStyle(object sender, CheckIsNeedSerializeStyleEventArgs e) {
+			// A default style that still holds its defaults need not be written.
+			e.NeedSerialize = e.Style == null || e.Style.CanDelete;
+		}
+		protected virtual TreeListViewStylesInfo CreateViewStylesInfo() { return new TreeListViewStylesInfo(this); }
+
+		[Browsable(false)]
+		public string LayoutVersion { get { return layoutVersion; } set { layoutVersion = value == null ? string.Empty : value; } }
+		[Browsable(false)] public TreeListNodes Nodes { get { return nodes; } }
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content), DevExpress.Utils.Serializing.XtraSerializableProperty(DevExpress.Utils.Serializing.XtraSerializationVisibility.Collection, true, true)]
+		public TreeListColumnCollection Columns { get { return columns; } }
+		protected internal TreeListData Data { get { return data; } set { data = value; } }
+		internal static int GetImageCount(object images) { ImageList il = images as ImageList; return il == null ? 0 : il.Images.Count; }
+		[Browsable(false)] public TreeListViewInfo ViewInfo { get { return viewInfo; } }
+		[Browsable(false)] public TreeListPainter Painter { get { return painter; } }
+		protected internal TreeListHandler Handler { get { return handler; } }
+		protected internal TreeListPrinter Printer { get { return printer; } }
+		[Browsable(false)] public TreeListNodesIterator NodesIterator { get { return nodesIterator; } }
+		[Browsable(false)] public TreeListMultiSelection Selection { get { return selection; } }
+		[Browsable(false)] public TreeListCustomizationForm CustomizationForm { get { return customizationForm; } }
+		[Browsable(false)] public TreeListState State { get { return Handler.State; } }
+		[Browsable(false)] public bool IsUnboundMode { get { return Data.IsUnboundMode; } }
+		[Browsable(false)] public bool TreeListDisposing { get { return treeListDisposing; } }
+		protected bool TreeListFormDisposing { get { Form f = FindForm(); return f != null && (f.Disposing || f.IsDisposed); } }
+		protected internal VisibleColumnsList VisibleColumns;
+		protected internal VisibleColumnsList SortedColumns;
+		protected internal int SortedColumnCount { get { return SortedColumns.Count; } }
+		protected internal bool IsIniting { get { return lockInit != 0; } }
+		protected internal bool IsInitialized { get { return !IsLoading; } }
+		/// <summary>A data source set before the control had a binding context is bound once it gets one.</summary>
+		protected override void OnBindingContextChanged(EventArgs e) {
+			base.OnBindingContextChanged(e);
+			if(DataSource != null && !IsLoading) UpdateDataSource(true);
+		}
+		public override bool IsLoading { get { return base.IsLoading || lockInit != 0; } }
+		public override void BeginInit() { base.BeginInit(); lockInit++; }
+		public override void EndInit() { lockInit--; base.EndInit(); }
+		protected override void OnLoaded() {
+			base.OnLoaded();
+			OnLoadedCore();
+		}
+		protected virtual void OnLoadedCore() {
+			if(IsLoading) return;
+			BeginUpdate();
+			try {
+				if(CanForceLoadNodes) UpdateDataSource(true);
+				viewInfo.RC.NeedsRestore = true;
+				NormalizeVisibleColumnIndices();
+				RefreshSortColumns();
+				DoSort(Nodes, true);
+			}
+			finally { EndUpdate(); }
+		}
+		bool CanForceLoadNodes { get { return DataSource != null && !IsUnboundLoad; } }
+		protected internal void FireChanged() {
+			if(IsLoading || !DesignMode) return;
+			System.ComponentModel.Design.IComponentChangeService srv = GetService(typeof(System.ComponentModel.Design.IComponentChangeService)) as System.ComponentModel.Design.IComponentChangeService;
+			if(srv != null) srv.OnComponentChanged(this, null, null, null);
+		}
+
+		[DefaultValue(BorderStyles.Default)]
+		public BorderStyles BorderStyle { get { return borderStyle; } set { if(borderStyle == value) return; borderStyle = value; LayoutChanged(); } }
+		[DefaultValue(ShowButtonModeEnum.ShowForFocusedCell)]
+		public ShowButtonModeEnum ShowButtonMode { get { return showButtonMode; } set { if(showButtonMode == value) return; showButtonMode = value; LayoutChanged(); } }
+		[DefaultValue(-1)]
+		public virtual int IndicatorWidth { get { return indicatorWidth; } set { if(value < -1) value = -1; if(indicatorWidth == value) return; indicatorWidth = value; viewInfo.CalcIndicatorWidth(); LayoutChanged(); } }
+		[DefaultValue(1)]
+		public int PreviewLineCount { get { return previewLineCount; } set { if(value < 1) value = 1; if(value > 20) value = 20; if(previewLineCount == value) return; previewLineCount = value; LayoutChanged(); } }
+		[DefaultValue(7)]
+		public int CustomizationRowCount { get { return customizationRowCount; } set { if(value < 1) value = 1; customizationRowCount = value; } }
+		protected virtual int MinRowHeight { get { return 8; } }
+		internal int CheckRowHeight(int value) { return value < 0 ? -1 : Math.Max(MinRowHeight, value); }
+		/// <summary>-1: the height follows the font and the images.</summary>
+		[DefaultValue(-1)]
+		public int RowHeight { get { return rowHeight; } set { value = CheckRowHeight(value); if(rowHeight == value) return; rowHeight = value; viewInfo.RC.NeedsRestore = true; LayoutChanged(); } }
+		[DefaultValue(-1)]
+		public int ColumnPanelRowHeight { get { return columnPanelRowHeight; } set { value = CheckRowHeight(value); if(columnPanelRowHeight == value) return; columnPanelRowHeight = value; viewInfo.RC.NeedsRestore = true; LayoutChanged(); } }
+		[DefaultValue(1000)]
+		public int DragExpandDelay { get { return dragExpandDelay; } set { dragExpandDelay = Math.Max(0, value); } }
+		[DefaultValue(3)]
+		public int HorzScrollStep { get { return horzScrollStep; } set { horzScrollStep = Math.Max(1, value); } }
+		[DefaultValue(false)]
+		public bool BestFitVisibleOnly { get { return bestFitVisibleOnly; } set { bestFitVisibleOnly = value; } }
+		[DefaultValue(ScrollVisibility.Auto)]
+		public ScrollVisibility HorzScrollVisibility { get { return horzScrollVisibility; } set { if(horzScrollVisibility == value) return; horzScrollVisibility = value; LayoutChanged(); } }
+		[DefaultValue(ScrollVisibility.Auto)]
+		public ScrollVisibility VertScrollVisibility { get { return vertScrollVisibility; } set { if(vertScrollVisibility == value) return; vertScrollVisibility = value; LayoutChanged(); } }
+		[Browsable(false)] public Rectangle CustomizationFormBounds { get { return customizationFormBounds; } set { customizationFormBounds = value; } }
+		public TreeListOptionsPrint OptionsPrint { get { return optionsPrint; } }
+		public TreeListOptionsMenu OptionsMenu { get { return optionsMenu; } }
+		[Browsable(false)]
+		public virtual bool CanShowEditor {
+			get {
+				if(!OptionsBehavior.Editable || FocusedNode == null || FocusedColumn == null) return false;
+				return FocusedColumn.OptionsColumn.AllowEdit;
+			}
+		}
+		public virtual bool HasFocus {
+			get {
+				if(ContainsFocus || ContainerHelper.InternalFocusLock != 0) return true;
+				return ActiveEditor != null && ActiveEditor.EditorContainsFocus;
+			}
+		}
+		protected internal TreeListContainerHelper ContainerHelper { get { return EditorHelper as TreeListContainerHelper; } }
+		protected internal bool IsAutoWidth { get { return OptionsView.AutoWidth; } }
+		bool CanUseTab { get { return OptionsBehavior.UseTabKey; } }
+		protected internal int ClientWidth { get { return Math.Max(0, ClientSize.Width - (scrollInfo.VScrollVisible ? scrollInfo.ScrollSize : 0) - viewInfo.BorderSize.Width * 2); } }
+		protected internal int ClientHeight { get { return Math.Max(0, ClientSize.Height - (scrollInfo.HScrollVisible ? scrollInfo.ScrollSize : 0) - viewInfo.BorderSize.Height * 2); } }
+		protected internal virtual bool IsNeededHScrollBar {
+			get {
+				if(HorzScrollVisibility == ScrollVisibility.Never) return false;
+				if(HorzScrollVisibility == ScrollVisibility.Always) return true;
+				if(IsAutoWidth) return false;
+				return viewInfo.ViewRects.ColumnTotalWidth > ClientWidth - viewInfo.ViewRects.IndicatorWidth;
+			}
+		}
+		protected internal virtual bool IsNeededVScrollBar {
+			get {
+				if(VertScrollVisibility == ScrollVisibility.Never) return false;
+				if(VertScrollVisibility == ScrollVisibility.Always) return true;
+				if(Nodes.Count == 0) return false;
+				if(TopVisibleNodeIndex != 0) return true;
+				return RowCount > viewInfo.CalcVisibleNodeCount(TopVisibleNode);
+			}
+		}
+		[Browsable(false)]
+		public int AllNodesCount { get { if(allNodesCount < 0) allNodesCount = CalcAllNodesCount(); return allNodesCount; } }
+		[Browsable(false)]
+		public int VisibleNodesCount { get { return RowCount; } }
+		protected internal virtual int RowCount { get { if(rowCount < 0) rowCount = CalcRowCount(); return rowCount; } set { rowCount = value; } }
+		/// <summary>The visible index of the focused node; a set is clamped to the rows and moves the focus through InternalSetFocusedRowIndex.</summary>
+		[Browsable(false)]
+		public int FocusedRowIndex {
+			get { return focusedRowIndex; }
+			set {
+				if(value >= RowCount) value = RowCount - 1;
+				if(value < 0) value = RowCount > 0 ? 0 : -1;
+				if(value == focusedRowIndex && GetNodeByVisibleIndex(value) == focusedNode) return;
+				InternalSetFocusedRowIndex(value);
+			}
+		}
+		[Browsable(false)]
+		public TreeListNode FocusedNode {
+			get { return focusedNode; }
+			set { if(focusedNode == value) return; SetFocusedNode(value); }
+		}
+		protected internal RowInfo FocusedRow {
+			get {
+				int index = FocusedRowIndex - TopVisibleNodeIndex;
+				if(index > -1 && index < viewInfo.RowsInfo.Rows.Count) return (RowInfo)viewInfo.RowsInfo.Rows[index];
+				return null;
+			}
+		}
+		protected internal int FocusedCellIndex {
+			get { return focusedCellIndex; }
+			set {
+				if(value >= VisibleColumns.Count) value = VisibleColumns.Count - 1;
+				if(value < 0) value = HasFocusedColumn ? 0 : -1;
+				if(value == focusedCellIndex) return;
+				InternalSetFocusedCellIndex(value);
+			}
+		}
+		[Browsable(false)]
+		public int TopVisibleNodeIndex {
+			get { return topVisibleNodeIndex; }
+			set {
+				if(value >= RowCount) value = RowCount - 1;
+				if(value < 0) value = 0;
+				if(value == topVisibleNodeIndex) return;
+				InternalSetTopVisibleNodeIndex(value);
+			}
+		}
+		[Browsable(false)]
+		public int LeftCoord {
+			get { return leftCoord; }
+			set {
+				int max = Math.Max(0, viewInfo.ViewRects.ColumnTotalWidth - Math.Max(0, viewInfo.ViewRects.Client.Width - viewInfo.ViewRects.IndicatorWidth));
+				if(value > max) value = max;
+				if(value < 0) value = 0;
+				if(leftCoord == value) return;
+				leftCoord = value;
+				DoLeftCoordChanged();
+			}
+		}
+		[Browsable(false)]
+		public CurrencyManager CurrencyManager {
+			get { return currencyManager; }
+			set {
+				if(currencyManager == value) return;
+				if(currencyManager != null) {
+					currencyManager.PositionChanged -= new EventHandler(CurrencyManager_PositionChanged);
+					currencyManager.ItemChanged -= new ItemChangedEventHandler(CurrencyManager_ItemChanged);
+				}
+				currencyManager = value;
+				if(currencyManager != null) {
+					currencyManager.PositionChanged += new EventHandler(CurrencyManager_PositionChanged);
+					currencyManager.ItemChanged += new ItemChangedEventHandler(CurrencyManager_ItemChanged);
+				}
+			}
+		}
+		protected int Position {
+			get { return CurrencyManager == null ? -1 : CurrencyManager.Position; }
+			set {
+				if(CurrencyManager == null) return;
+				if(value > CurrencyManager.Count - 1) value = CurrencyManager.Count - 1;
+				if(value < -1) value = -1;
+				if(value >= 0) CurrencyManager.Position = value;
+			}
+		}
+		[Browsable(false)]
+		public TreeListColumn PressedColumn { get { return pressedColumn; } }
+		[Browsable(false)]
+		public TreeListColumn SizedColumn { get { return sizedColumn; } }
+		[Browsable(false)]
+		public TreeListNode PressedNode { get { return pressedNode; } }
+		internal void SetPressedColumn(TreeListColumn column) { pressedColumn = column; }
+		internal void SetSizedColumn(TreeListColumn column) { sizedColumn = column; }
+		internal void SetPressedNode(TreeListNode node) { pressedNode = node; }
+		protected internal object DXAccessible { get { return null; } }
+		protected internal bool CanFocusNode(TreeListNode oldNode, TreeListNode node) {
+			isFocusedNodeDataModified = !CheckValidateFocusNode();
+			if(isFocusedNodeDataModified) {
+				if(ContainerHelper.AllowHideException) throw new HideException();
+				return false;
+			}
+			bool allow = true;
+			RaiseBeforeFocusNode(oldNode, node, ref allow);
+			return allow;
+		}
+		protected internal virtual string GetNodeDisplayText(TreeListNode node, TreeListColumn column) {
+			object value = node[column];
+			GetNodeDisplayValueEventHandler h = (GetNodeDisplayValueEventHandler)Events[getNodeDisplayValue];
+			if(h != null) {
+				GetNodeDisplayValueEventArgs e = new GetNodeDisplayValueEventArgs(column, node, value);
+				h(this, e);
+				value = e.Value;
+			}
+			return column.Format.GetDisplayText(value);
+		}
+		protected internal bool ExistsCompareNodeValuesHandler { get { return Events[compareNodeValues] != null; } }
+		protected internal int InternalGetCompareResult(CompareNodeValuesEventArgs e) { RaiseCompareNodeValues(e); return e.Result; }
+		protected internal void InternalNodeChanged(TreeListNode node, NodeChangeTypeEnum change) {
+			NodeChangedEventHandler h = (NodeChangedEventHandler)Events[nodeChanged];
+			if(h != null) h(this, new NodeChangedEventArgs(node, change));
+			if(IsLockUpdate) return;
+			if(change == NodeChangeTypeEnum.HasChildren) { ResetNodesCounters(); LayoutChanged(); }
+			else if(change != NodeChangeTypeEnum.Tag) InvalidateNode(node);
+		}
+		protected internal int InternalCalcNodeDragImageIndex(CalcNodeDragImageIndexEventArgs args) {
+			CalcNodeDragImageIndexEventHandler h = (CalcNodeDragImageIndexEventHandler)Events[calcNodeDragImageIndex];
+			if(h != null) h(this, args);
+			return args.ImageIndex;
+		}
+		internal int InternalCalcNodeHeight(TreeListNode node, int height) {
+			CalcNodeHeightEventHandler h = (CalcNodeHeightEventHandler)Events[calcNodeHeight];
+			if(h == null) return height;
+			CalcNodeHeightEventArgs e = new CalcNodeHeightEventArgs(node, height);
+			h(this, e);
+			return e.NodeHeight;
+		}
+		internal int InternalGetStateImage(TreeListNode node) {
+			GetStateImageEventHandler h = (GetStateImageEventHandler)Events[getStateImage];
+			if(h == null) return node.StateImageIndex;
+			GetStateImageEventArgs e = new GetStateImageEventArgs(node, node.StateImageIndex);
+			h(this, e);
+			return e.NodeImageIndex;
+		}
+		internal int InternalGetSelectImage(TreeListNode node, bool focused) {
+			int index = focused ? node.SelectImageIndex : node.ImageIndex;
+			GetSelectImageEventHandler h = (GetSelectImageEventHandler)Events[getSelectImage];
+			if(h == null) return index;
+			GetSelectImageEventArgs e = new GetSelectImageEventArgs(node, index, focused);
+			h(this, e);
+			return e.NodeImageIndex;
+		}
+		/// <summary>The widest of the row styles, for best fit.</summary>
+		protected internal ViewStyle GetWidestRowStyle() { return viewInfo.RC.OddRowStyle; }
+		/// <summary>Flags that are set: read from the options objects.</summary>
+		protected internal bool IsSetOption(ViewOptionsFlags flag) { return (ViewOptionsCore & flag) != 0; }
+		protected internal bool IsSetOption(BehaviorOptionsFlags flag) { return (BehaviorOptionsCore & flag) != 0; }
+		void PerformFilteringNodes() {
+			FilterNodeEventHandler h = (FilterNodeEventHandler)Events[filterNode];
+			if(h == null) return;
+			nodesIterator.DoOperation(new FilterNodesOperation(this));
+			ResetNodesCounters();
+		}
+		class FilterNodesOperation : TreeListOperation {
+			TreeList treeList;
+			public FilterNodesOperation(TreeList treeList) { this.treeList = treeList; }
+			public override void Execute(TreeListNode node) {
+				FilterNodeEventArgs e = new FilterNodeEventArgs(node);
+				treeList.RaiseFilterNodeEvent(e);
+			}
+		}
+		protected virtual void OnColumnAdded(TreeListColumn column) {
+			if(column.VisibleIndex >= 0 && !VisibleColumns.Contains(column)) VisibleColumns.Add(column);
+		}
+		protected virtual void OnColumnRemoved(TreeListColumn column) {
+			VisibleColumns.Remove(column);
+			SortedColumns.Remove(column);
+			if(focusedCellIndex >= VisibleColumns.Count) focusedCellIndex = VisibleColumns.Count - 1;
+		}
+		protected virtual void Columns_Changed(object sender, CollectionChangeEventArgs e) {
+			TreeListColumn column = e.Element as TreeListColumn;
+			if(column != null) {
+				if(e.Action == CollectionChangeAction.Add) OnColumnAdded(column);
+				else if(e.Action == CollectionChangeAction.Remove) OnColumnRemoved(column);
+			}
+			else VisibleColumns.Clear();
+			if(column != null && e.Action == CollectionChangeAction.Add) SetColumnHandle(column);
+			NormalizeVisibleColumnIndices();
+			if(focusedCellIndex < 0 && VisibleColumns.Count > 0) focusedCellIndex = 0;
+			LayoutChanged();
+		}
+		protected internal virtual void InternalColumnChanged(TreeListColumn column) {
+			LayoutChanged();
+			RaiseColumnChanged(column);
+		}
+		protected internal virtual void InternalColumnWidthChanged(TreeListColumn column) {
+			LayoutChanged();
+			RaiseColumnWidthChanged(column);
+		}
+		protected internal virtual void InternalColumnSortChanged(TreeListColumn column) {
+			if(IsDeserializing) return;
+			RecalcSortColumns(column, (Control.ModifierKeys & Keys.Shift) == 0);
+			DoSort(Nodes, true);
+			LayoutChanged();
+		}
+		protected override void OnPaint(PaintEventArgs e) {
+			UpdateLayout();
+			if(!ViewInfo.IsValid) ViewInfo.CalcViewInfo();
+			Painter.DoDraw(ViewInfo, new DXPaintEventArgs(e));
+		}
+		protected override void OnPaintBackground(PaintEventArgs e) { }
+		#endregion
+
+		#region old flag and style surface
+		int lockStyleSync;
+		ViewOptionsFlags ViewOptionsCore {
+			get {
+				ViewOptionsFlags f = ViewOptionsFlags.None;
+				TreeListOptionsView o = OptionsView;
+				if(o.AutoWidth) f |= ViewOptionsFlags.AutoWidth;
+				if(o.ShowColumns) f |= ViewOptionsFlags.ShowColumns;
+				if(o.ShowButtons) f |= ViewOptionsFlags.ShowButtons;
+				if(o.ShowHorzLines) f |= ViewOptionsFlags.ShowHorzLines;
+				if(o.ShowVertLines) f |= ViewOptionsFlags.ShowVertLines;
+				if(o.ShowIndicator) f |= ViewOptionsFlags.ShowIndicator;
+				if(o.ShowFocusedFrame) f |= ViewOptionsFlags.ShowFocusedFrame;
+				if(o.ShowRoot) f |= ViewOptionsFlags.ShowRoot;
+				if(o.AutoCalcPreviewLineCount) f |= ViewOptionsFlags.AutoCalcPreviewLineCount;
+				if(o.ShowSummaryFooter) f |= ViewOptionsFlags.ShowSummaryFooter;
+				if(o.ShowRowFooterSummary) f |= ViewOptionsFlags.ShowRowFooterSummary;
+				if(o.ShowPreview) f |= ViewOptionsFlags.ShowPreview;
+				if(o.ShowIndentAsRowStyle) f |= ViewOptionsFlags.ShowIndentAsRowStyle;
+				if(o.EnableAppearanceOddRow) f |= ViewOptionsFlags.EnableAppearanceOddRow;
+				if(o.EnableAppearanceEvenRow) f |= ViewOptionsFlags.EnableAppearanceEvenRow;
+				if(o.ShowTreeLines) f |= ViewOptionsFlags.ShowTreeLines;
+				return f;
+			}
+		}
+		BehaviorOptionsFlags oldBehaviorFlags;
+		/// <summary>The flags the options objects hold, plus the flags that have no option (kept as they were set).</summary>
+		BehaviorOptionsFlags BehaviorOptionsCore {
+			get {
+				BehaviorOptionsFlags f = OptionsBehavior.ConvertToFlags();
+				if(OptionsSelection.MultiSelect) f |= BehaviorOptionsFlags.MultiSelect;
+				return f | (oldBehaviorFlags & ~(MappedBehaviorFlags | BehaviorOptionsFlags.MultiSelect));
+			}
+		}
+		static readonly BehaviorOptionsFlags MappedBehaviorFlags = new TreeListOptionsBehavior().ConvertToFlagsMask();
+		SelectionOptionsFlags SelectionOptionsCore {
+			get {
+				SelectionOptionsFlags f = SelectionOptionsFlags.None;
+				if(OptionsSelection.InvertSelection) f |= SelectionOptionsFlags.InvertSelection;
+				if(OptionsSelection.EnableAppearanceFocusedRow) f |= SelectionOptionsFlags.EnableAppearanceFocusedRow;
+				if(OptionsSelection.EnableAppearanceFocusedCell) f |= SelectionOptionsFlags.EnableAppearanceFocusedCell;
+				return f;
+			}
+		}
+		/// <summary>The old menu flags, read from and written to OptionsMenu.</summary>
+		[Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		public MenuOptionsFlags MenuOptions {
+			get {
+				MenuOptionsFlags f = MenuOptionsFlags.None;
+				if(OptionsMenu.EnableColumnMenu) f |= MenuOptionsFlags.EnableColumnMenu;
+				if(OptionsMenu.EnableFooterMenu) f |= MenuOptionsFlags.EnableFooterMenu;
+				return f;
+			}
+			set { OptionsMenu.ConvertFromFlags(value); }
+		}
+		/// <summary>Writes each Styles entry into the appearance of the same name, so the old styles draw.</summary>
+		void SyncStylesToAppearance() {
+			lockStyleSync++;
+			try {
+				foreach(ViewStyle style in styles) {
+					AppearanceObject a = Appearance.GetAppearance(style.StyleName);
+					if(a != null) AppearanceConverter.ConvertAppearance(style, a);
+				}
+			}
+			finally { lockStyleSync--; }
+		}
+		#endregion
+
+		#region events
+		public event NodeEventHandler AfterExpand { add { Events.AddHandler(afterExpand, value); } remove { Events.RemoveHandler(afterExpand, value); } }
+		public event NodeEventHandler AfterCollapse { add { Events.AddHandler(afterCollapse, value); } remove { Events.RemoveHandler(afterCollapse, value); } }
+		public event NodeEventHandler AfterDragNode { add { Events.AddHandler(afterDragNode, value); } remove { Events.RemoveHandler(afterDragNode, value); } }
+		public event NodeEventHandler AfterFocusNode { add { Events.AddHandler(afterFocusNode, value); } remove { Events.RemoveHandler(afterFocusNode, value); } }
+		public event BeforeExpandEventHandler BeforeExpand { add { Events.AddHandler(beforeExpand, value); } remove { Events.RemoveHandler(beforeExpand, value); } }
+		public event BeforeCollapseEventHandler BeforeCollapse { add { Events.AddHandler(beforeCollapse, value); } remove { Events.RemoveHandler(beforeCollapse, value); } }
+		public event BeforeDragNodeEventHandler BeforeDragNode { add { Events.AddHandler(beforeDragNode, value); } remove { Events.RemoveHandler(beforeDragNode, value); } }
+		public event BeforeFocusNodeEventHandler BeforeFocusNode { add { Events.AddHandler(beforeFocusNode, value); } remove { Events.RemoveHandler(beforeFocusNode, value); } }
+		public event FocusedNodeChangedEventHandler FocusedNodeChanged { add { Events.AddHandler(focusedNodeChanged, value); } remove { Events.RemoveHandler(focusedNodeChanged, value); } }
+		public event FocusedColumnChangedEventHandler FocusedColumnChanged { add { Events.AddHandler(focusedColumnChanged, value); } remove { Events.RemoveHandler(focusedColumnChanged, value); } }
+		public event ColumnChangedEventHandler ColumnChanged { add { Events.AddHandler(columnChanged, value); } remove { Events.RemoveHandler(columnChanged, value); } }
+		public event ColumnChangedEventHandler ColumnWidthChanged { add { Events.AddHandler(columnWidthChanged, value); } remove { Events.RemoveHandler(columnWidthChanged, value); } }
+		public event CalcNodeHeightEventHandler CalcNodeHeight { add { Events.AddHandler(calcNodeHeight, value); } remove { Events.RemoveHandler(calcNodeHeight, value); } }
+		public event CalcNodeDragImageIndexEventHandler CalcNodeDragImageIndex { add { Events.AddHandler(calcNodeDragImageIndex, value); } remove { Events.RemoveHandler(calcNodeDragImageIndex, value); } }
+		public event NodeChangedEventHandler NodeChanged { add { Events.AddHandler(nodeChanged, value); } remove { Events.RemoveHandler(nodeChanged, value); } }
+		public event CompareNodeValuesEventHandler CompareNodeValues { add { Events.AddHandler(compareNodeValues, value); } remove { Events.RemoveHandler(compareNodeValues, value); } }
+		public event ValidateNodeEventHandler ValidateNode { add { Events.AddHandler(validateNode, value); } remove { Events.RemoveHandler(validateNode, value); } }
+		public event InvalidNodeExceptionEventHandler InvalidNodeException { add { Events.AddHandler(invalidNodeException, value); } remove { Events.RemoveHandler(invalidNodeException, value); } }
+		public event EventHandler SelectionChanged { add { Events.AddHandler(selectionChanged, value); } remove { Events.RemoveHandler(selectionChanged, value); } }
+		public event EventHandler StateChanged { add { Events.AddHandler(stateChanged, value); } remove { Events.RemoveHandler(stateChanged, value); } }
+		public event EventHandler DragCancelNode { add { Events.AddHandler(dragCancelNode, value); } remove { Events.RemoveHandler(dragCancelNode, value); } }
+		public event EventHandler ShowCustomizationForm { add { Events.AddHandler(showCustomizationForm, value); } remove { Events.RemoveHandler(showCustomizationForm, value); } }
+		public event EventHandler HideCustomizationForm { add { Events.AddHandler(hideCustomizationForm, value); } remove { Events.RemoveHandler(hideCustomizationForm, value); } }
+		public event EventHandler ColumnButtonClick { add { Events.AddHandler(columnButtonClick, value); } remove { Events.RemoveHandler(columnButtonClick, value); } }
+		public event EventHandler ShownEditor { add { Events.AddHandler(shownEditor, value); } remove { Events.RemoveHandler(shownEditor, value); } }
+		public event EventHandler HiddenEditor { add { Events.AddHandler(hiddenEditor, value); } remove { Events.RemoveHandler(hiddenEditor, value); } }
+		public event NodeClickEventHandler StateImageClick { add { Events.AddHandler(stateImageClick, value); } remove { Events.RemoveHandler(stateImageClick, value); } }
+		public event NodeClickEventHandler SelectImageClick { add { Events.AddHandler(selectImageClick, value); } remove { Events.RemoveHandler(selectImageClick, value); } }
+		public event CreateCustomNodeEventHandler CreateCustomNode { add { Events.AddHandler(createCustomNode, value); } remove { Events.RemoveHandler(createCustomNode, value); } }
+		public event GetStateImageEventHandler GetStateImage { add { Events.AddHandler(getStateImage, value); } remove { Events.RemoveHandler(getStateImage, value); } }
+		public event GetSelectImageEventHandler GetSelectImage { add { Events.AddHandler(getSelectImage, value); } remove { Events.RemoveHandler(getSelectImage, value); } }
+		public event GetPreviewTextEventHandler GetPreviewText { add { Events.AddHandler(getPreviewText, value); } remove { Events.RemoveHandler(getPreviewText, value); } }
+		public event GetPreviewTextEventHandler GetPrintPreviewText { add { Events.AddHandler(getPrintPreviewText, value); } remove { Events.RemoveHandler(getPrintPreviewText, value); } }
+		public event GetCustomSummaryValueEventHandler GetCustomSummaryValue { add { Events.AddHandler(getCustomSummaryValue, value); } remove { Events.RemoveHandler(getCustomSummaryValue, value); } }
+		public event GetCustomSummaryValueEventHandler GetPrintCustomSummaryValue { add { Events.AddHandler(getPrintCustomSummaryValue, value); } remove { Events.RemoveHandler(getPrintCustomSummaryValue, value); } }
+		/// <summary>The editor of one cell; GetCustomNodeCellEdit is the older name of the same event.</summary>
+		public event GetCustomNodeCellEditEventHandler CustomNodeCellEdit { add { Events.AddHandler(customNodeCellEdit, value); } remove { Events.RemoveHandler(customNodeCellEdit, value); } }
+		public event GetCustomNodeCellEditEventHandler GetCustomNodeCellEdit { add { Events.AddHandler(customNodeCellEdit, value); } remove { Events.RemoveHandler(customNodeCellEdit, value); } }
+		/// <summary>The appearance of one cell; GetCustomNodeCellStyle is the older name of the same event.</summary>
+		public event GetCustomNodeCellStyleEventHandler NodeCellStyle { add { Events.AddHandler(nodeCellStyle, value); } remove { Events.RemoveHandler(nodeCellStyle, value); } }
+		public event GetCustomNodeCellStyleEventHandler GetCustomNodeCellStyle { add { Events.AddHandler(nodeCellStyle, value); } remove { Events.RemoveHandler(nodeCellStyle, value); } }
+		public event GetNodeDisplayValueEventHandler GetNodeDisplayValue { add { Events.AddHandler(getNodeDisplayValue, value); } remove { Events.RemoveHandler(getNodeDisplayValue, value); } }
+		public event CustomDrawNodeIndicatorEventHandler CustomDrawNodeIndicator { add { Events.AddHandler(customDrawNodeIndicator, value); } remove { Events.RemoveHandler(customDrawNodeIndicator, value); } }
+		public event CustomDrawNodeImagesEventHandler CustomDrawNodeImages { add { Events.AddHandler(customDrawNodeImages, value); } remove { Events.RemoveHandler(customDrawNodeImages, value); } }
+		public event CustomDrawColumnHeaderEventHandler CustomDrawColumnHeader { add { Events.AddHandler(customDrawColumnHeader, value); } remove { Events.RemoveHandler(customDrawColumnHeader, value); } }
+		public event CustomDrawNodePreviewEventHandler CustomDrawNodePreview { add { Events.AddHandler(customDrawNodePreview, value); } remove { Events.RemoveHandler(customDrawNodePreview, value); } }
+		public event CustomDrawNodeButtonEventHandler CustomDrawNodeButton { add { Events.AddHandler(customDrawNodeButton, value); } remove { Events.RemoveHandler(customDrawNodeButton, value); } }
+		public event CustomDrawNodeCellEventHandler CustomDrawNodeCell { add { Events.AddHandler(customDrawNodeCell, value); } remove { Events.RemoveHandler(customDrawNodeCell, value); } }
+		public event CustomDrawFooterEventHandler CustomDrawFooter { add { Events.AddHandler(customDrawFooter, value); } remove { Events.RemoveHandler(customDrawFooter, value); } }
+		public event CustomDrawRowFooterEventHandler CustomDrawRowFooter { add { Events.AddHandler(customDrawRowFooter, value); } remove { Events.RemoveHandler(customDrawRowFooter, value); } }
+		public event CustomDrawFooterCellEventHandler CustomDrawFooterCell { add { Events.AddHandler(customDrawFooterCell, value); } remove { Events.RemoveHandler(customDrawFooterCell, value); } }
+		public event CustomDrawRowFooterCellEventHandler CustomDrawRowFooterCell { add { Events.AddHandler(customDrawRowFooterCell, value); } remove { Events.RemoveHandler(customDrawRowFooterCell, value); } }
+		public event CustomDrawEmptyAreaEventHandler CustomDrawEmptyArea { add { Events.AddHandler(customDrawEmptyArea, value); } remove { Events.RemoveHandler(customDrawEmptyArea, value); } }
+		public event CustomDrawNodeIndentEventHandler CustomDrawNodeIndent { add { Events.AddHandler(customDrawNodeIndent, value); } remove { Events.RemoveHandler(customDrawNodeIndent, value); } }
+		public event TreeListMenuItemClickEventHandler TreeListMenuItemClick { add { Events.AddHandler(treelistMenuItemClick, value); } remove { Events.RemoveHandler(treelistMenuItemClick, value); } }
+		public event TreeListMenuEventHandler ShowTreeListMenu { add { Events.AddHandler(showTreeListMenu, value); } remove { Events.RemoveHandler(showTreeListMenu, value); } }
+		#endregion
+
+		#region Raise methods
+		protected internal virtual void RaiseAfterExpand(TreeListNode node) { NodeEventHandler h = (NodeEventHandler)Events[afterExpand]; if(h != null) h(this, new NodeEventArgs(node)); }
+		protected internal virtual void RaiseAfterCollapse(TreeListNode node) { NodeEventHandler h = (NodeEventHandler)Events[afterCollapse]; if(h != null) h(this, new NodeEventArgs(node)); }
+		protected internal virtual void RaiseAfterDragNode(TreeListNode node) { NodeEventHandler h = (NodeEventHandler)Events[afterDragNode]; if(h != null) h(this, new NodeEventArgs(node)); }
+		protected internal virtual void RaiseAfterFocusNode(TreeListNode node) { NodeEventHandler h = (NodeEventHandler)Events[afterFocusNode]; if(h != null) h(this, new NodeEventArgs(node)); }
+		protected internal virtual void RaiseBeforeExpand(TreeListNode node, ref bool allow) {
+			BeforeExpandEventHandler h = (BeforeExpandEventHandler)Events[beforeExpand];
+			if(h == null) return;
+			BeforeExpandEventArgs e = new BeforeExpandEventArgs(node); e.CanExpand = allow; h(this, e); allow = e.CanExpand;
+		}
+		protected internal virtual void RaiseBeforeCollapse(TreeListNode node, ref bool allow) {
+			BeforeCollapseEventHandler h = (BeforeCollapseEventHandler)Events[beforeCollapse];
+			if(h == null) return;
+			BeforeCollapseEventArgs e = new BeforeCollapseEventArgs(node); e.CanCollapse = allow; h(this, e); allow = e.CanCollapse;
+		}
+		protected internal virtual void RaiseBeforeDragNode(TreeListNode node, ref bool allow) {
+			BeforeDragNodeEventHandler h = (BeforeDragNodeEventHandler)Events[beforeDragNode];
+			if(h == null) return;
+			BeforeDragNodeEventArgs e = new BeforeDragNodeEventArgs(node); e.CanDrag = allow; h(this, e); allow = e.CanDrag;
+		}
+		protected internal virtual void RaiseBeforeFocusNode(TreeListNode oldNode, TreeListNode node, ref bool allow) {
+			BeforeFocusNodeEventHandler h = (BeforeFocusNodeEventHandler)Events[beforeFocusNode];
+			if(h == null) return;
+			BeforeFocusNodeEventArgs e = new BeforeFocusNodeEventArgs(oldNode, node); e.CanFocus = allow; h(this, e); allow = e.CanFocus;
+		}
+		protected internal virtual void RaiseFocusedNodeChanged(TreeListNode oldNode, TreeListNode node) {
+			if(TreeListDisposing) return;
+			FocusedNodeChangedEventHandler h = (FocusedNodeChangedEventHandler)Events[focusedNodeChanged];
+			if(h == null) return;
+			focusedNodeChangedCounter++;
+			try { h(this, new FocusedNodeChangedEventArgs(oldNode, node)); }
+			finally { focusedNodeChangedCounter--; }
+		}
+		protected internal virtual void RaiseCellValueChanged(CellValueChangedEventArgs e) { CellValueChangedEventHandler h = (CellValueChangedEventHandler)Events[cellValueChanged]; if(h != null) h(this, e); }
+		protected internal virtual void RaiseCellValueChanging(CellValueChangedEventArgs e) { CellValueChangedEventHandler h = (CellValueChangedEventHandler)Events[cellValueChanging]; if(h != null) h(this, e); }
+		protected internal virtual void RaiseColumnChanged(TreeListColumn column) { ColumnChangedEventHandler h = (ColumnChangedEventHandler)Events[columnChanged]; if(h != null) h(this, new ColumnChangedEventArgs(column)); }
+		protected internal virtual void RaiseColumnWidthChanged(TreeListColumn column) { ColumnChangedEventHandler h = (ColumnChangedEventHandler)Events[columnWidthChanged]; if(h != null) h(this, new ColumnChangedEventArgs(column)); }
+		protected internal virtual void RaiseCreateCustomNode(CreateCustomNodeEventArgs e) { CreateCustomNodeEventHandler h = (CreateCustomNodeEventHandler)Events[createCustomNode]; if(h != null) h(this, e); }
+		protected internal virtual void RaiseGetCustomNodeCellEdit(GetCustomNodeCellEditEventArgs e, ref RepositoryItem item) {
+			GetCustomNodeCellEditEventHandler h = (GetCustomNodeCellEditEventHandler)Events[customNodeCellEdit];
+			if(h == null) return;
+			h(this, e);
+			if(e.RepositoryItem != null) item = e.RepositoryItem;
+		}
+		protected internal virtual AppearanceObject RaiseGetCustomNodeCellStyle(GetCustomNodeCellStyleEventArgs e) {
+			GetCustomNodeCellStyleEventHandler h = (GetCustomNodeCellStyleEventHandler)Events[nodeCellStyle];
+			if(h != null) h(this, e);
+			return e.Appearance;
+		}
+		protected internal virtual void RaiseGetCustomSummaryValue(TreeListNodes nodes, TreeListColumn column, ref object value) {
+			GetCustomSummaryValueEventHandler h = (GetCustomSummaryValueEventHandler)Events[getCustomSummaryValue];
+			if(h == null) return;
+			GetCustomSummaryValueEventArgs e = new GetCustomSummaryValueEventArgs(nodes.ParentNode, column, nodes == Nodes);
+			h(this, e);
+			value = e.CustomValue;
+		}
+		protected internal virtual void RaiseGetPrintCustomSummaryValue(TreeListNodes nodes, TreeListColumn column, ref object value) {
+			GetCustomSummaryValueEventHandler h = (GetCustomSummaryValueEventHandler)Events[getPrintCustomSummaryValue];
+			if(h == null) return;
+			GetCustomSummaryValueEventArgs e = new GetCustomSummaryValueEventArgs(nodes.ParentNode, column, nodes == Nodes);
+			h(this, e);
+			value = e.CustomValue;
+		}
+		protected internal virtual void RaiseGetPreviewText(TreeListNode node, ref string text) {
+			GetPreviewTextEventHandler h = (GetPreviewTextEventHandler)Events[getPreviewText];
+			if(h == null) return;
+			GetPreviewTextEventArgs e = new GetPreviewTextEventArgs(node, text); h(this, e); text = e.PreviewText;
+		}
+		protected internal virtual void RaiseGetPrintPreviewText(TreeListNode node, ref string text) {
+			GetPreviewTextEventHandler h = (GetPreviewTextEventHandler)Events[getPrintPreviewText];
+			if(h == null) return;
+			GetPreviewTextEventArgs e = new GetPreviewTextEventArgs(node, text); h(this, e); text = e.PreviewText;
+		}
+		protected internal virtual void RaiseShownEditor() { EventHandler h = (EventHandler)Events[shownEditor]; if(h != null) h(this, EventArgs.Empty); }
+		protected internal virtual void RaiseHiddenEditor() { EventHandler h = (EventHandler)Events[hiddenEditor]; if(h != null) h(this, EventArgs.Empty); }
+		protected internal virtual void RaiseSelectionChanged() { EventHandler h = (EventHandler)Events[selectionChanged]; if(h != null) h(this, EventArgs.Empty); }
+		protected internal virtual void RaiseStateChanged() { EventHandler h = (EventHandler)Events[stateChanged]; if(h != null) h(this, EventArgs.Empty); }
+		protected internal virtual void RaiseColumnButtonClick() { EventHandler h = (EventHandler)Events[columnButtonClick]; if(h != null) h(this, EventArgs.Empty); }
+		protected internal virtual void RaiseStateImageClick(NodeClickEventArgs e) { NodeClickEventHandler h = (NodeClickEventHandler)Events[stateImageClick]; if(h != null) h(this, e); }
+		protected internal virtual void RaiseSelectImageClick(NodeClickEventArgs e) { NodeClickEventHandler h = (NodeClickEventHandler)Events[selectImageClick]; if(h != null) h(this, e); }
+		protected internal virtual void RaiseValidateNode(ValidateNodeEventArgs e) { ValidateNodeEventHandler h = (ValidateNodeEventHandler)Events[validateNode]; if(h != null) h(this, e); }
+		/// <summary>With no handler the error is shown to the user, as for an invalid editor value.</summary>
+		protected internal virtual void RaiseInvalidNodeException(InvalidNodeExceptionEventArgs e) {
+			InvalidNodeExceptionEventHandler h = (InvalidNodeExceptionEventHandler)Events[invalidNodeException];
+			if(h != null) h(this, e);
+			if(e.ExceptionMode == ExceptionMode.ThrowException) throw e.Exception;
+			if(e.ExceptionMode == ExceptionMode.DisplayError) MessageBox.Show(this, e.ErrorText, e.WindowCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
+		}
+		#endregion
+	}
+
+	/// <summary>Sorting helper that caches node positions between BeforeSort and AfterSort.</summary>
+	public interface INodesComparer {
+		void BeforeSort();
+		void AfterSort();
+	}
+
+	/// <summary>Old flags of the selection options (kept for converting old designer code).</summary>
+	[Flags]
+	public enum SelectionOptionsFlags { None = 0, InvertSelection = 1, EnableAppearanceFocusedRow = 2, EnableAppearanceFocusedCell = 4 }
+}
+namespace DevExpress.XtraTreeList {
+	public partial class TreeList {
+		protected internal DevExpress.XtraTreeList.Scrolling.ScrollInfo ScrollInfo { get { return scrollInfo; } }
+		/// <summary>Column sizing by the handler: the column takes the new width, in auto-width mode from its right neighbours.</summary>
+		internal void ResizeSizedColumn(TreeListColumn column, int width) {
+			int index = column.VisibleIndex, delta = width - column.VisibleWidth;
+			if(index < 0 || delta == 0) return;
+			int right = 0;
+			for(int i = index + 1; i < VisibleColumns.Count; i++) right += VisibleColumns[i].VisibleWidth;
+			ResizeColumn(index, delta, right);
+			LayoutChanged();
+		}
+		/// <summary>A column shown, hidden or moved through its VisibleIndex.</summary>
+		internal void OnColumnVisibleIndexChanged(TreeListColumn column, int oldIndex) {
+			if(IsLoading || IsDeserializing) return;
+			TreeListColumn focused = FocusedColumn;
+			VisibleColumns.Remove(column);
+			if(column.visibleIndex >= 0) VisibleColumns.Insert(Math.Min(column.visibleIndex, VisibleColumns.Count), column);
+			RefreshVisibleColumnsIndexes();
+			ColumnMoved(column.visibleIndex, oldIndex, focused != null && focused.VisibleIndex >= 0 ? focused : (VisibleColumns.Count > 0 ? VisibleColumns[0] : null));
+			RefreshCustomizationForm();
+			LayoutChanged();
+		}
+		/// <summary>Keys from the in-place editor that move out of it.</summary>
+		internal void InternalEditorKeyDown(KeyEventArgs e) {
+			RaiseEditorKeyDown(e);
+			if(!e.Handled) e.Handled = Handler.ProcessChildControlKey(e);
+		}
+	}
+}

@@ -1,0 +1,295 @@
+using System;
+using System.Collections;
+using System.Drawing;
+using System.Threading;
+using System.Windows.Forms;
+
+namespace JetBrains.UI.Interop
+{
+  /// <summary>
+  /// The window calls the UI code makes, done through Windows Forms on the controls of this
+  /// process, so that they work wherever Windows Forms runs. A handle that belongs to no control
+  /// of this process is treated as no window.
+  /// </summary>
+  public sealed class Win32Declarations
+  {
+    private Win32Declarations()
+    {
+    }
+
+    public delegate bool EnumThreadWindowsCallback(IntPtr hWnd, IntPtr lParam);
+
+    public static uint LOWORD(uint value)
+    {
+      return value & 0xFFFF;
+    }
+
+    public static uint HIWORD(uint value)
+    {
+      return (value >> 16) & 0xFFFF;
+    }
+
+    public static Color ColorFromCOLORREF(uint colorref)
+    {
+      return Color.FromArgb((int) (colorref & 0xFF), (int) ((colorref >> 8) & 0xFF), (int) ((colorref >> 16) & 0xFF));
+    }
+
+    public static Rectangle RECTToRectangle(RECT rect)
+    {
+      return Rectangle.FromLTRB(rect.left, rect.top, rect.right, rect.bottom);
+    }
+
+    public static RECT RectangleToRECT(Rectangle rectangle)
+    {
+      RECT rect = new RECT();
+      rect.left = rectangle.Left;
+      rect.top = rectangle.Top;
+      rect.right = rectangle.Right;
+      rect.bottom = rectangle.Bottom;
+      return rect;
+    }
+
+    /// <summary>
+    /// The handle of the control that has the keyboard focus, or zero.
+    /// </summary>
+    public static IntPtr GetFocus()
+    {
+      foreach (Form form in Application.OpenForms)
+      {
+        if (!form.ContainsFocus)
+          continue;
+        Control control = form;
+        while (control is ContainerControl && ((ContainerControl) control).ActiveControl != null)
+          control = ((ContainerControl) control).ActiveControl;
+        return control.Handle;
+      }
+      return IntPtr.Zero;
+    }
+
+    /// <summary>
+    /// Focuses the control and returns the handle that had the focus before.
+    /// </summary>
+    public static IntPtr SetFocus(IntPtr hWnd)
+    {
+      IntPtr before = GetFocus();
+      Control control = Control.FromHandle(hWnd);
+      if (control != null)
+        control.Focus();
+      return before;
+    }
+
+    public static IntPtr GetParent(IntPtr hWnd)
+    {
+      Control control = Control.FromHandle(hWnd);
+      if (control == null)
+        return IntPtr.Zero;
+      if (control.Parent != null)
+        return control.Parent.Handle;
+      Form form = control as Form;
+      if (form != null && form.Owner != null)
+        return form.Owner.Handle;
+      return IntPtr.Zero;
+    }
+
+    /// <summary>
+    /// Windows Forms controls carry no dialog item ids, so no child is found by one.
+    /// </summary>
+    public static IntPtr GetDlgItem(IntPtr hDlg, int nIDDlgItem)
+    {
+      return IntPtr.Zero;
+    }
+
+    /// <summary>
+    /// Shows (any command but SW_HIDE) or hides the control. A form already shown is not activated again.
+    /// </summary>
+    public static bool ShowWindow(IntPtr hWnd, int nCmdShow)
+    {
+      Control control = Control.FromHandle(hWnd);
+      if (control == null)
+        return false;
+      bool wasVisible = control.Visible;
+      control.Visible = nCmdShow != Win32Constants.SW_HIDE;
+      return wasVisible;
+    }
+
+    /// <summary>
+    /// Only GWL_HWNDPARENT is kept: it sets the owner form of a form.
+    /// </summary>
+    public static IntPtr SetWindowLong(IntPtr hWnd, int nIndex, IntPtr dwNewLong)
+    {
+      Form form = Control.FromHandle(hWnd) as Form;
+      if (form == null || nIndex != Win32Constants.GWL_HWNDPARENT)
+        return IntPtr.Zero;
+      IntPtr before = form.Owner != null ? form.Owner.Handle : IntPtr.Zero;
+      form.Owner = Control.FromHandle(dwNewLong) as Form;
+      return before;
+    }
+
+    /// <summary>
+    /// Screen rectangle of the window.
+    /// </summary>
+    public static bool GetWindowRect(IntPtr hWnd, ref RECT rect)
+    {
+      Control control = Control.FromHandle(hWnd);
+      if (control == null)
+        return false;
+      Rectangle bounds = control.Parent != null ? control.Parent.RectangleToScreen(control.Bounds) : control.Bounds;
+      rect = RectangleToRECT(bounds);
+      return true;
+    }
+
+    public static bool GetClientRect(IntPtr hWnd, ref RECT rect)
+    {
+      Control control = Control.FromHandle(hWnd);
+      if (control == null)
+        return false;
+      rect = RectangleToRECT(control.ClientRectangle);
+      return true;
+    }
+
+    public static bool ClientToScreen(IntPtr hWnd, ref POINTAPI point)
+    {
+      Control control = Control.FromHandle(hWnd);
+      if (control == null)
+        return false;
+      Point screen = control.PointToScreen(new Point(point.x, point.y));
+      point = new POINTAPI(screen.X, screen.Y);
+      return true;
+    }
+
+    public static bool ScreenToClient(IntPtr hWnd, ref POINTAPI point)
+    {
+      Control control = Control.FromHandle(hWnd);
+      if (control == null)
+        return false;
+      Point client = control.PointToClient(new Point(point.x, point.y));
+      point = new POINTAPI(client.X, client.Y);
+      return true;
+    }
+
+    public static bool InvalidateRect(IntPtr hWnd, ref RECT rect, bool erase)
+    {
+      Control control = Control.FromHandle(hWnd);
+      if (control == null)
+        return false;
+      control.Invalidate(RECTToRectangle(rect));
+      return true;
+    }
+
+    /// <summary>
+    /// WM_SIZE lays the control out again and repaints it; WM_PAINT repaints it.
+    /// </summary>
+    public static IntPtr SendMessage(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam)
+    {
+      Control control = Control.FromHandle(hWnd);
+      if (control == null)
+        return IntPtr.Zero;
+      if (msg == Win32Constants.WM_SIZE)
+      {
+        control.PerformLayout();
+        control.Invalidate();
+      }
+      else if (msg == Win32Constants.WM_PAINT)
+        control.Update();
+      return IntPtr.Zero;
+    }
+
+    /// <summary>
+    /// Windows Forms tracks hover and leave for every control itself and raises MouseHover and
+    /// MouseLeave, so a request for a handle of this process succeeds.
+    /// </summary>
+    public static bool TrackMouseEvent(ref TRACKMOUSEEVENT tme)
+    {
+      return Control.FromHandle(tme.hwndTrack) != null;
+    }
+
+    /// <summary>
+    /// Thumb position of a scroll bar control, in its own coordinates along its length.
+    /// </summary>
+    public static bool GetScrollBarInfo(IntPtr hWnd, uint idObject, ref SCROLLBARINFO info)
+    {
+      ScrollBar bar = Control.FromHandle(hWnd) as ScrollBar;
+      if (bar == null)
+        return false;
+      bool vertical = bar is VScrollBar;
+      int length = vertical ? bar.Height : bar.Width;
+      int button = vertical ? SystemInformation.VerticalScrollBarArrowHeight : SystemInformation.HorizontalScrollBarArrowWidth;
+      int track = Math.Max(0, length - 2 * button);
+      int range = bar.Maximum - bar.Minimum + 1;
+      int thumb = range <= 0 ? track : Math.Max(button / 2, track * Math.Min(bar.LargeChange, range) / range);
+      int positions = range - bar.LargeChange;
+      int top = button + (positions <= 0 ? 0 : (track - thumb) * (bar.Value - bar.Minimum) / positions);
+      info.rcScrollBar = RectangleToRECT(bar.RectangleToScreen(bar.ClientRectangle));
+      info.dxyLineButton = button;
+      info.xyThumbTop = top;
+      info.xyThumbBottom = top + thumb;
+      return true;
+    }
+
+    /// <summary>
+    /// Calls back with each open form of this process until the callback answers false.
+    /// </summary>
+    public static bool EnumWindows(EnumThreadWindowsCallback callback, int lParam)
+    {
+      foreach (Form form in new ArrayList(Application.OpenForms))
+      {
+        if (!callback(form.Handle, (IntPtr) lParam))
+          return false;
+      }
+      return true;
+    }
+
+    /// <summary>
+    /// Keeps keyboard and mouse input from the windows while a message loop pumps for a task.
+    /// </summary>
+    private class InputFilter : IMessageFilter
+    {
+      public bool PreFilterMessage(ref Message m)
+      {
+        return (Win32Constants.WM_KEYFIRST <= m.Msg && m.Msg <= Win32Constants.WM_KEYLAST) ||
+          (Win32Constants.WM_MOUSEFIRST <= m.Msg && m.Msg <= Win32Constants.WM_MOUSELAST);
+      }
+    }
+
+    private static readonly InputFilter ourInputFilter = new InputFilter();
+
+    /// <summary>
+    /// Handles the messages waiting for this thread, all but keyboard and mouse input, which is
+    /// dropped as the loops that call this drop it. Every message is handled here, so none is left
+    /// for the caller: the answer is always false.
+    /// </summary>
+    public static bool GetMessage(ref MSG msg, IntPtr hWnd, uint wMsgFilterMin, uint wMsgFilterMax)
+    {
+      Application.AddMessageFilter(ourInputFilter);
+      try
+      {
+        Application.DoEvents();
+      }
+      finally
+      {
+        Application.RemoveMessageFilter(ourInputFilter);
+      }
+      return false;
+    }
+
+    public static bool TranslateMessage(ref MSG msg)
+    {
+      return false;
+    }
+
+    public static IntPtr DispatchMessage(ref MSG msg)
+    {
+      return IntPtr.Zero;
+    }
+
+    /// <summary>
+    /// Waits a short while for new input; the wait never exceeds dwMilliseconds. Answers
+    /// WAIT_TIMEOUT (258).
+    /// </summary>
+    public static int MsgWaitForMultipleObjects(int nCount, int pHandles, bool bWaitAll, int dwMilliseconds, int dwWakeMask)
+    {
+      Thread.Sleep(Math.Min(dwMilliseconds, 10));
+      return 258;
+    }
+  }
+}

@@ -1,0 +1,265 @@
+using System;
+using System.Collections;
+using System.Drawing;
+using System.Text;
+
+namespace JetBrains.UI.RichText
+{
+  /// <summary>
+  /// One line of text made of runs, each with its own <see cref="TextStyle"/>, all in one font.
+  /// </summary>
+  public class RichText : ICloneable
+  {
+    /// <summary>
+    /// A run of text in one style.
+    /// </summary>
+    private class Run
+    {
+      public string Text;
+      public TextStyle Style;
+
+      public Run(string text, TextStyle style)
+      {
+        Text = text;
+        Style = style;
+      }
+    }
+
+    private readonly RichTextParameters myParameters;
+    private ArrayList myRuns = new ArrayList();
+
+    public RichText(string text) : this(text, new RichTextParameters())
+    {
+    }
+
+    public RichText(string text, RichTextParameters parameters)
+    {
+      myParameters = parameters;
+      Append(text, parameters.Style);
+    }
+
+    public RichTextParameters Parameters
+    {
+      get { return myParameters; }
+    }
+
+    public Font Font
+    {
+      get { return myParameters.Font; }
+    }
+
+    public string Text
+    {
+      get
+      {
+        StringBuilder builder = new StringBuilder();
+        foreach (Run run in myRuns)
+          builder.Append(run.Text);
+        return builder.ToString();
+      }
+    }
+
+    public int Length
+    {
+      get
+      {
+        int length = 0;
+        foreach (Run run in myRuns)
+          length += run.Text.Length;
+        return length;
+      }
+    }
+
+    public void Append(string text)
+    {
+      Append(text, myParameters.Style);
+    }
+
+    public void Append(string text, TextStyle style)
+    {
+      if (text == null || text.Length == 0)
+        return;
+      myRuns.Add(new Run(text, style));
+    }
+
+    public void Append(RichText richText)
+    {
+      foreach (Run run in richText.myRuns)
+        myRuns.Add(new Run(run.Text, run.Style));
+    }
+
+    /// <summary>
+    /// Sets the whole style of the characters from start on, length of them.
+    /// </summary>
+    public void SetStyle(TextStyle style, int start, int length)
+    {
+      foreach (Run run in GetRuns(start, length))
+        run.Style = style;
+    }
+
+    /// <summary>
+    /// Sets the font style of the characters from start on, length of them; their colours stay.
+    /// </summary>
+    public void SetStyle(FontStyle fontStyle, int start, int length)
+    {
+      foreach (Run run in GetRuns(start, length))
+        run.Style = new TextStyle(fontStyle, run.Style.ForegroundColor, run.Style.BackgroundColor);
+    }
+
+    public void SetColors(Color foreground, Color background)
+    {
+      SetColors(foreground, background, 0, Length);
+    }
+
+    public void SetColors(Color foreground, Color background, int start, int length)
+    {
+      foreach (Run run in GetRuns(start, length))
+        run.Style = new TextStyle(run.Style.FontStyle, foreground, background);
+    }
+
+    /// <summary>
+    /// The runs that cover [start, start + length), splitting the runs at both ends.
+    /// </summary>
+    private ArrayList GetRuns(int start, int length)
+    {
+      int end = start + length;
+      SplitAt(start);
+      SplitAt(end);
+      ArrayList result = new ArrayList();
+      int offset = 0;
+      foreach (Run run in myRuns)
+      {
+        if (offset >= start && offset + run.Text.Length <= end)
+          result.Add(run);
+        offset += run.Text.Length;
+      }
+      return result;
+    }
+
+    private void SplitAt(int position)
+    {
+      int offset = 0;
+      for (int i = 0; i < myRuns.Count; i++)
+      {
+        Run run = (Run) myRuns[i];
+        if (position > offset && position < offset + run.Text.Length)
+        {
+          int cut = position - offset;
+          myRuns[i] = new Run(run.Text.Substring(0, cut), run.Style);
+          myRuns.Insert(i + 1, new Run(run.Text.Substring(cut), run.Style));
+          return;
+        }
+        offset += run.Text.Length;
+      }
+    }
+
+    /// <summary>
+    /// The part of this text from start on, length characters, with its styles.
+    /// </summary>
+    public RichText Substring(int start, int length)
+    {
+      RichText result = new RichText(null, myParameters);
+      int end = start + length;
+      int offset = 0;
+      foreach (Run run in myRuns)
+      {
+        int from = Math.Max(start, offset);
+        int to = Math.Min(end, offset + run.Text.Length);
+        if (from < to)
+          result.Append(run.Text.Substring(from - offset, to - from), run.Style);
+        offset += run.Text.Length;
+      }
+      return result;
+    }
+
+    public RichText Clone()
+    {
+      RichText result = new RichText(null, myParameters);
+      result.Append(this);
+      return result;
+    }
+
+    object ICloneable.Clone()
+    {
+      return Clone();
+    }
+
+    public override string ToString()
+    {
+      return Text;
+    }
+
+    private static readonly StringFormat ourFormat = CreateFormat();
+
+    private static StringFormat CreateFormat()
+    {
+      StringFormat format = (StringFormat) StringFormat.GenericTypographic.Clone();
+      format.FormatFlags |= StringFormatFlags.MeasureTrailingSpaces | StringFormatFlags.NoWrap;
+      return format;
+    }
+
+    private Font GetFont(TextStyle style)
+    {
+      Font font = Font;
+      if (font.Style == style.FontStyle)
+        return font;
+      return new Font(font, style.FontStyle);
+    }
+
+    /// <summary>
+    /// Width of the text and the height of its font.
+    /// </summary>
+    public SizeF GetSize(Graphics g)
+    {
+      float width = 0;
+      foreach (Run run in myRuns)
+        width += g.MeasureString(run.Text, GetFont(run.Style), PointF.Empty, ourFormat).Width;
+      return new SizeF(width, Font.GetHeight(g));
+    }
+
+    public SizeF GetSize(IntPtr hdc)
+    {
+      using (Graphics g = Graphics.FromHdc(hdc))
+        return GetSize(g);
+    }
+
+    /// <summary>
+    /// Draws the runs one after another from the top-left corner of rect, clipped to it.
+    /// </summary>
+    public void Draw(Graphics g, Rectangle rect)
+    {
+      float x = rect.X;
+      float height = Font.GetHeight(g);
+      Region clip = g.Clip;
+      g.SetClip(rect, System.Drawing.Drawing2D.CombineMode.Intersect);
+      try
+      {
+        foreach (Run run in myRuns)
+        {
+          Font font = GetFont(run.Style);
+          float width = g.MeasureString(run.Text, font, PointF.Empty, ourFormat).Width;
+          Color back = run.Style.BackgroundColor;
+          if (!back.IsEmpty && back.A != 0)
+          {
+            using (Brush brush = new SolidBrush(back))
+              g.FillRectangle(brush, x, rect.Y, width, height);
+          }
+          Color fore = run.Style.ForegroundColor.IsEmpty ? SystemColors.WindowText : run.Style.ForegroundColor;
+          using (Brush brush = new SolidBrush(fore))
+            g.DrawString(run.Text, font, brush, x, rect.Y, ourFormat);
+          x += width;
+        }
+      }
+      finally
+      {
+        g.Clip = clip;
+      }
+    }
+
+    public void Draw(IntPtr hdc, Rectangle rect)
+    {
+      using (Graphics g = Graphics.FromHdc(hdc))
+        Draw(g, rect);
+    }
+  }
+}

@@ -1,0 +1,78 @@
+using System;
+using System.Collections;
+using System.Drawing;
+
+namespace JetBrains.UI.RichText
+{
+  /// <summary>
+  /// Lines of rich text drawn one below the other, <see cref="RichTextBlockParameters.LineSpacing"/> pixels apart.
+  /// </summary>
+  public class RichTextBlock
+  {
+    private readonly RichTextBlockParameters myParameters;
+    private readonly ArrayList myLines = new ArrayList();
+
+    public RichTextBlock(RichTextBlockParameters parameters)
+    {
+      myParameters = parameters;
+    }
+
+    public RichTextBlockParameters Parameters
+    {
+      get { return myParameters; }
+    }
+
+    public RichText[] Lines
+    {
+      get { return (RichText[]) myLines.ToArray(typeof (RichText)); }
+    }
+
+    public void AddLine(RichText line)
+    {
+      myLines.Add(line);
+    }
+
+    public void AddLines(RichTextBlock block)
+    {
+      myLines.AddRange(block.myLines);
+    }
+
+    public SizeF GetSize(Graphics g)
+    {
+      float width = 0;
+      float height = 0;
+      for (int i = 0; i < myLines.Count; i++)
+      {
+        SizeF size = ((RichText) myLines[i]).GetSize(g);
+        width = Math.Max(width, size.Width);
+        height += size.Height;
+        if (i > 0)
+          height += myParameters.LineSpacing;
+      }
+      return new SizeF(width, height);
+    }
+
+    public SizeF GetSize(IntPtr hdc)
+    {
+      using (Graphics g = Graphics.FromHdc(hdc))
+        return GetSize(g);
+    }
+
+    public void Draw(Graphics g, Rectangle rect)
+    {
+      float y = rect.Y;
+      foreach (RichText line in myLines)
+      {
+        SizeF size = line.GetSize(g);
+        line.Draw(g, new Rectangle(rect.X, (int) y, rect.Width, (int) Math.Ceiling(size.Height)));
+        y += size.Height + myParameters.LineSpacing;
+      }
+    }
+
+    public void Draw(IntPtr hdc, Rectangle rect)
+    {
+      using (Graphics g = Graphics.FromHdc(hdc))
+        Draw(g, rect);
+    }
+  }
+}

@@ -1,0 +1,510 @@
+using System.Collections;
+using JetBrains.MelbeTra.Lexing;
+using JetBrains.MelbeTra.Shell;
+using JetBrains.MelbeTra.Util;
+
+namespace JetBrains.MelbeTra.Psi.Impl.Tree
+{
+  /// <summary>
+  /// Base of the declarations that sit in a type body (methods, properties, constructors, ...).
+  /// The modifiers are read from and written to the node's modifiers list; declarations whose
+  /// modifiers live elsewhere override them.
+  /// </summary>
+  internal abstract class TypeMemberDeclarationBase : DeclaredElementDeclarationBase
+  {
+    internal TypeMemberDeclarationBase(short type) : base(type)
+    {
+    }
+
+    private IModifiersListOwnerNode ModifiersOwner
+    {
+      get { return (IModifiersListOwnerNode) this; }
+    }
+
+    public ISearchDomain GetAccessibilityDomain()
+    {
+      return SharedImplUtil.GetAccessibilityDomain((ITypeMember) this);
+    }
+
+    public virtual bool HasAttributes
+    {
+      get { return FindChildByRole(ChildRole.CSHARP_ATTRIBUTES) != null; }
+    }
+
+    public virtual AccessRights GetAccessRights()
+    {
+      return ModifiersUtil.GetAccessRightsModifiers(ModifiersOwner);
+    }
+
+    public virtual void SetAccessRights(AccessRights rights)
+    {
+      ModifiersUtil.SetAccessRightsModifiers(ModifiersOwner, rights);
+    }
+
+    public virtual bool IsAbstract
+    {
+      get { return ModifiersUtil.GetAbstract(ModifiersOwner); }
+    }
+
+    public virtual bool IsSealed
+    {
+      get { return ModifiersUtil.GetSealed(ModifiersOwner); }
+    }
+
+    public virtual bool IsVirtual
+    {
+      get { return ModifiersUtil.GetVirtual(ModifiersOwner); }
+    }
+
+    public virtual bool IsOverride
+    {
+      get { return ModifiersUtil.GetOverride(ModifiersOwner); }
+    }
+
+    public virtual bool IsStatic
+    {
+      get { return ModifiersUtil.GetStatic(ModifiersOwner); }
+    }
+
+    public virtual bool IsReadonly
+    {
+      get { return ModifiersUtil.GetReadonly(ModifiersOwner); }
+    }
+
+    public virtual bool IsExtern
+    {
+      get { return ModifiersUtil.GetExtern(ModifiersOwner); }
+    }
+
+    public virtual bool IsUnsafe
+    {
+      get { return ModifiersUtil.GetUnsafe(ModifiersOwner); }
+    }
+
+    public virtual bool IsVolatile
+    {
+      get { return ModifiersUtil.GetVolatile(ModifiersOwner); }
+    }
+
+    public virtual bool IsOverridable
+    {
+      get { return ModifiersUtil.GetOverridable(ModifiersOwner); }
+    }
+
+    public virtual void SetAbstract(bool value)
+    {
+      ModifiersUtil.SetAbstract(ModifiersOwner, value);
+    }
+
+    public virtual void SetSealed(bool value)
+    {
+      ModifiersUtil.SetSealed(ModifiersOwner, value);
+    }
+
+    public virtual void SetVirtual(bool value)
+    {
+      ModifiersUtil.SetVirtual(ModifiersOwner, value);
+    }
+
+    public virtual void SetOverride(bool value)
+    {
+      ModifiersUtil.SetOverride(ModifiersOwner, value);
+    }
+
+    public virtual void SetStatic(bool value)
+    {
+      ModifiersUtil.SetStatic(ModifiersOwner, value);
+    }
+
+    public virtual void SetReadonly(bool value)
+    {
+      ModifiersUtil.SetReadonly(ModifiersOwner, value);
+    }
+
+    public virtual void SetExtern(bool value)
+    {
+      ModifiersUtil.SetExtern(ModifiersOwner, value);
+    }
+
+    public virtual void SetUnsafe(bool value)
+    {
+      ModifiersUtil.SetUnsafe(ModifiersOwner, value);
+    }
+
+    public virtual void SetVolatile(bool value)
+    {
+      ModifiersUtil.SetVolatile(ModifiersOwner, value);
+    }
+  }
+
+  /// <summary>
+  /// Base of the declarations that declare a type (delegates and the member owners).
+  /// </summary>
+  internal abstract class TypeElementDeclarationBase : TypeMemberDeclarationBase
+  {
+    internal TypeElementDeclarationBase(short type) : base(type)
+    {
+    }
+  }
+
+  /// <summary>
+  /// Base of the type declarations that have a body of members (class, struct, interface, enum).
+  /// The body is the child in the CSHARP_BLOCK role; a member is a declaration in it, and the
+  /// declarators of a multiple declaration (fields, constants, events) are members one by one.
+  /// </summary>
+  internal abstract class MemberOwnerDeclarationBase : TypeElementDeclarationBase
+  {
+    internal MemberOwnerDeclarationBase(short type) : base(type)
+    {
+    }
+
+    private CompositeElement MemberBody
+    {
+      get { return FindChildByRole(ChildRole.CSHARP_BLOCK) as CompositeElement; }
+    }
+
+    public virtual ITypeMemberDeclaration[] MemberDeclarations
+    {
+      get
+      {
+        ArrayList list = new ArrayList();
+        CompositeElement body = MemberBody;
+        if (body != null)
+        {
+          for (ITreeNode node = body.FirstChild; node != null; node = node.NextSibling)
+          {
+            if (node is ITypeMemberDeclaration)
+              list.Add(node);
+            else if (node is IMultipleDeclarationNode)
+              list.AddRange(((IMultipleDeclarationNode) node).Declarators);
+          }
+        }
+        return (ITypeMemberDeclaration[]) list.ToArray(typeof (ITypeMemberDeclaration));
+      }
+    }
+
+    public virtual ITypeElement[] NestedTypes
+    {
+      get
+      {
+        ITypeDeclaration[] declarations = ((IMemberOwnerDeclaration) this).NestedTypeDeclarations;
+        ITypeElement[] result = new ITypeElement[declarations.Length];
+        for (int i = 0; i < declarations.Length; i++)
+          result[i] = declarations[i].DeclaredElement;
+        return result;
+      }
+    }
+
+    /// <summary>
+    /// The member goes last in the body.
+    /// </summary>
+    public ITypeMemberDeclaration AddTypeMemberDeclaration(ITypeMemberDeclaration param)
+    {
+      return AddTypeMemberDeclarationBefore(param, null);
+    }
+
+    /// <summary>
+    /// With no anchor the member goes first in the body.
+    /// </summary>
+    public ITypeMemberDeclaration AddTypeMemberDeclarationAfter(ITypeMemberDeclaration param, ITypeMemberDeclaration anchor)
+    {
+      using (WriteLockCookie.Create(IsPhysical()))
+      {
+        ITreeNode node = MemberNode(param);
+        ITreeNode inserted;
+        if (anchor != null)
+          inserted = ModifyUtil.AddChildAfter(MemberNode(anchor), node);
+        else
+        {
+          CompositeElement body = MemberBody;
+          ITreeNode lBrace = body.FirstChild;
+          while (lBrace != null && !(lBrace is ITokenNode && ((TreeElement) lBrace).type == CSharpTokenType.LBRACE))
+            lBrace = lBrace.NextSibling;
+          inserted = lBrace != null ? ModifyUtil.AddChildAfter(lBrace, node) : ModifyUtil.AddChild(body, node);
+        }
+        return Declarator(param, inserted);
+      }
+    }
+
+    /// <summary>
+    /// With no anchor the member goes last in the body, before the closing brace.
+    /// </summary>
+    public ITypeMemberDeclaration AddTypeMemberDeclarationBefore(ITypeMemberDeclaration param, ITypeMemberDeclaration anchor)
+    {
+      using (WriteLockCookie.Create(IsPhysical()))
+      {
+        ITreeNode node = MemberNode(param);
+        ITreeNode inserted;
+        if (anchor != null)
+          inserted = ModifyUtil.AddChildBefore(MemberNode(anchor), node);
+        else
+        {
+          CompositeElement body = MemberBody;
+          ITreeNode rBrace = body.LastChild;
+          while (rBrace != null && !(rBrace is ITokenNode && ((TreeElement) rBrace).type == CSharpTokenType.RBRACE))
+            rBrace = rBrace.PrevSibling;
+          inserted = rBrace != null ? ModifyUtil.AddChildBefore(rBrace, node) : ModifyUtil.AddChild(body, node);
+        }
+        return Declarator(param, inserted);
+      }
+    }
+
+    public void RemoveTypeMemberDeclaration(ITypeMemberDeclaration param)
+    {
+      ITreeNode node = param.ToTreeNode();
+      if (node is IMultipleDeclarationMemberNode)
+        MultipleDeclarationUtil.DeleteDeclaration((IMultipleDeclarationMemberNode) node);
+      else
+      {
+        using (WriteLockCookie.Create(IsPhysical()))
+          ModifyUtil.DeleteChild(node);
+      }
+    }
+
+    public ITopLevelDeclarationsRange GetAllDeclarationsRange()
+    {
+      CompositeElement body = MemberBody;
+      if (body == null)
+        return new TopLevelDeclarationsRange(new TreeRange(null, null));
+      ITypeMemberDeclaration[] members = MemberDeclarations;
+      if (members.Length == 0)
+        return new TopLevelDeclarationsRange(new TreeRange(null, null));
+      return GetDeclarationsRange(members[0], members[members.Length - 1]);
+    }
+
+    /// <summary>
+    /// The members lying wholly inside the range.
+    /// </summary>
+    public ITopLevelDeclarationsRange GetDeclarationsRange(TextRange range)
+    {
+      ITypeMemberDeclaration first = null, last = null;
+      foreach (ITypeMemberDeclaration member in MemberDeclarations)
+      {
+        TextRange memberRange = MemberNode(member).GetRange();
+        if (memberRange.StartOffset >= range.StartOffset && memberRange.EndOffset <= range.EndOffset)
+        {
+          if (first == null)
+            first = member;
+          last = member;
+        }
+      }
+      if (first == null)
+        return new TopLevelDeclarationsRange(new TreeRange(null, null));
+      return GetDeclarationsRange(first, last);
+    }
+
+    public ITopLevelDeclarationsRange GetDeclarationsRange(ITypeMemberDeclaration first, ITypeMemberDeclaration last)
+    {
+      return new TopLevelDeclarationsRange(TreeRange.Build(MemberNode(first), MemberNode(last)));
+    }
+
+    public void RemoveDeclarationsRange(ITopLevelDeclarationsRange range)
+    {
+      using (WriteLockCookie.Create(IsPhysical()))
+        ModifyUtil.DeleteChildRange(((TopLevelDeclarationsRange) range).TreeRange);
+    }
+
+    public ITopLevelDeclarationsRange AddDeclarationsRangeAfter(ITopLevelDeclarationsRange range, ITypeMemberDeclaration anchor)
+    {
+      using (WriteLockCookie.Create(IsPhysical()))
+        return new TopLevelDeclarationsRange(ModifyUtil.AddChildRangeAfter(MemberNode(anchor), ((TopLevelDeclarationsRange) range).TreeRange));
+    }
+
+    public ITopLevelDeclarationsRange AddDeclarationsRangeBefore(ITopLevelDeclarationsRange range, ITypeMemberDeclaration anchor)
+    {
+      using (WriteLockCookie.Create(IsPhysical()))
+        return new TopLevelDeclarationsRange(ModifyUtil.AddChildRangeBefore(MemberNode(anchor), ((TopLevelDeclarationsRange) range).TreeRange));
+    }
+
+
+    /// <summary>
+    /// The members of the given declaration type, in body order.
+    /// </summary>
+    protected System.Array MembersOf(System.Type type)
+    {
+      ArrayList list = new ArrayList();
+      foreach (ITypeMemberDeclaration member in MemberDeclarations)
+        if (type.IsInstanceOfType(member))
+          list.Add(member);
+      return list.ToArray(type);
+    }
+
+    public virtual IConstantDeclaration AddConstantDeclarationBefore(IConstantDeclaration param, IConstantDeclaration anchor)
+    {
+      return (IConstantDeclaration) AddTypeMemberDeclarationBefore(param, anchor);
+    }
+
+    public virtual IConstantDeclaration AddConstantDeclarationAfter(IConstantDeclaration param, IConstantDeclaration anchor)
+    {
+      return (IConstantDeclaration) AddTypeMemberDeclarationAfter(param, anchor);
+    }
+
+    public virtual void RemoveConstantDeclaration(IConstantDeclaration param)
+    {
+      RemoveTypeMemberDeclaration(param);
+    }
+
+    public virtual IConstructorDeclaration AddConstructorDeclarationBefore(IConstructorDeclaration param, IConstructorDeclaration anchor)
+    {
+      return (IConstructorDeclaration) AddTypeMemberDeclarationBefore(param, anchor);
+    }
+
+    public virtual IConstructorDeclaration AddConstructorDeclarationAfter(IConstructorDeclaration param, IConstructorDeclaration anchor)
+    {
+      return (IConstructorDeclaration) AddTypeMemberDeclarationAfter(param, anchor);
+    }
+
+    public virtual void RemoveConstructorDeclaration(IConstructorDeclaration param)
+    {
+      RemoveTypeMemberDeclaration(param);
+    }
+
+    public virtual IDestructorDeclaration AddDestructorDeclarationBefore(IDestructorDeclaration param, IDestructorDeclaration anchor)
+    {
+      return (IDestructorDeclaration) AddTypeMemberDeclarationBefore(param, anchor);
+    }
+
+    public virtual IDestructorDeclaration AddDestructorDeclarationAfter(IDestructorDeclaration param, IDestructorDeclaration anchor)
+    {
+      return (IDestructorDeclaration) AddTypeMemberDeclarationAfter(param, anchor);
+    }
+
+    public virtual void RemoveDestructorDeclaration(IDestructorDeclaration param)
+    {
+      RemoveTypeMemberDeclaration(param);
+    }
+
+    public virtual IEventDeclaration AddEventDeclarationBefore(IEventDeclaration param, IEventDeclaration anchor)
+    {
+      return (IEventDeclaration) AddTypeMemberDeclarationBefore(param, anchor);
+    }
+
+    public virtual IEventDeclaration AddEventDeclarationAfter(IEventDeclaration param, IEventDeclaration anchor)
+    {
+      return (IEventDeclaration) AddTypeMemberDeclarationAfter(param, anchor);
+    }
+
+    public virtual void RemoveEventDeclaration(IEventDeclaration param)
+    {
+      RemoveTypeMemberDeclaration(param);
+    }
+
+    public virtual IFieldDeclaration AddFieldDeclarationBefore(IFieldDeclaration param, IFieldDeclaration anchor)
+    {
+      return (IFieldDeclaration) AddTypeMemberDeclarationBefore(param, anchor);
+    }
+
+    public virtual IFieldDeclaration AddFieldDeclarationAfter(IFieldDeclaration param, IFieldDeclaration anchor)
+    {
+      return (IFieldDeclaration) AddTypeMemberDeclarationAfter(param, anchor);
+    }
+
+    public virtual void RemoveFieldDeclaration(IFieldDeclaration param)
+    {
+      RemoveTypeMemberDeclaration(param);
+    }
+
+    public virtual IIndexerDeclaration AddIndexerDeclarationBefore(IIndexerDeclaration param, IIndexerDeclaration anchor)
+    {
+      return (IIndexerDeclaration) AddTypeMemberDeclarationBefore(param, anchor);
+    }
+
+    public virtual IIndexerDeclaration AddIndexerDeclarationAfter(IIndexerDeclaration param, IIndexerDeclaration anchor)
+    {
+      return (IIndexerDeclaration) AddTypeMemberDeclarationAfter(param, anchor);
+    }
+
+    public virtual void RemoveIndexerDeclaration(IIndexerDeclaration param)
+    {
+      RemoveTypeMemberDeclaration(param);
+    }
+
+    public virtual IMethodDeclaration AddMethodDeclarationBefore(IMethodDeclaration param, IMethodDeclaration anchor)
+    {
+      return (IMethodDeclaration) AddTypeMemberDeclarationBefore(param, anchor);
+    }
+
+    public virtual IMethodDeclaration AddMethodDeclarationAfter(IMethodDeclaration param, IMethodDeclaration anchor)
+    {
+      return (IMethodDeclaration) AddTypeMemberDeclarationAfter(param, anchor);
+    }
+
+    public virtual void RemoveMethodDeclaration(IMethodDeclaration param)
+    {
+      RemoveTypeMemberDeclaration(param);
+    }
+
+    public virtual ITypeDeclaration AddNestedTypeDeclarationBefore(ITypeDeclaration param, ITypeDeclaration anchor)
+    {
+      return (ITypeDeclaration) AddTypeMemberDeclarationBefore(param, anchor);
+    }
+
+    public virtual ITypeDeclaration AddNestedTypeDeclarationAfter(ITypeDeclaration param, ITypeDeclaration anchor)
+    {
+      return (ITypeDeclaration) AddTypeMemberDeclarationAfter(param, anchor);
+    }
+
+    public virtual void RemoveNestedTypeDeclaration(ITypeDeclaration param)
+    {
+      RemoveTypeMemberDeclaration(param);
+    }
+
+    public virtual IOperatorDeclaration AddOperatorDeclarationBefore(IOperatorDeclaration param, IOperatorDeclaration anchor)
+    {
+      return (IOperatorDeclaration) AddTypeMemberDeclarationBefore(param, anchor);
+    }
+
+    public virtual IOperatorDeclaration AddOperatorDeclarationAfter(IOperatorDeclaration param, IOperatorDeclaration anchor)
+    {
+      return (IOperatorDeclaration) AddTypeMemberDeclarationAfter(param, anchor);
+    }
+
+    public virtual void RemoveOperatorDeclaration(IOperatorDeclaration param)
+    {
+      RemoveTypeMemberDeclaration(param);
+    }
+
+    public virtual IPropertyDeclaration AddPropertyDeclarationBefore(IPropertyDeclaration param, IPropertyDeclaration anchor)
+    {
+      return (IPropertyDeclaration) AddTypeMemberDeclarationBefore(param, anchor);
+    }
+
+    public virtual IPropertyDeclaration AddPropertyDeclarationAfter(IPropertyDeclaration param, IPropertyDeclaration anchor)
+    {
+      return (IPropertyDeclaration) AddTypeMemberDeclarationAfter(param, anchor);
+    }
+
+    public virtual void RemovePropertyDeclaration(IPropertyDeclaration param)
+    {
+      RemoveTypeMemberDeclaration(param);
+    }
+
+    /// <summary>
+    /// The child of the body that holds the member: a declarator is held by its multiple
+    /// declaration.
+    /// </summary>
+    private static ITreeNode MemberNode(ITypeMemberDeclaration member)
+    {
+      ITreeNode node = member.ToTreeNode();
+      if (node is IMultipleDeclarationMemberNode && node.Parent is IMultipleDeclarationNode)
+        return node.Parent;
+      return node;
+    }
+
+    /// <summary>
+    /// The inserted copy of param: the declarator at param's place when a multiple declaration
+    /// was inserted.
+    /// </summary>
+    private static ITypeMemberDeclaration Declarator(ITypeMemberDeclaration param, ITreeNode inserted)
+    {
+      ITreeNode node = param.ToTreeNode();
+      if (inserted is IMultipleDeclarationNode && node.Parent is IMultipleDeclarationNode)
+      {
+        IMultipleDeclarationMemberNode[] declarators = ((IMultipleDeclarationNode) node.Parent).Declarators;
+        int index = System.Array.IndexOf(declarators, node);
+        return (ITypeMemberDeclaration) ((IMultipleDeclarationNode) inserted).Declarators[index];
+      }
+      return (ITypeMemberDeclaration) inserted.ToElement();
+    }
+  }
+}

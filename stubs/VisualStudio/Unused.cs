@@ -1,0 +1,193 @@
+// Part of the Visual Studio stand-in: the members of the host's automation interfaces that the add-in,
+// its core and its installer never call. They exist only because the interfaces declare them.
+using System;
+
+namespace VisualStudio
+{
+    public partial class DTE
+    {
+      public object GetObject(string @Name) { throw new NotImplementedException(); }
+      public EnvDTE.Window OpenFile(string @ViewKind, string @FileName) { throw new NotImplementedException(); }
+      public EnvDTE.wizardResult LaunchWizard(string @VSZFile, ref object[] @ContextParams) { throw new NotImplementedException(); }
+      public string SatelliteDllPath(string @Path, string @Name) { throw new NotImplementedException(); }
+      public string FileName { get { throw new NotImplementedException(); } }
+      public EnvDTE.vsDisplay DisplayMode { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
+      public EnvDTE.Properties get_Properties(string @Category, string @Page) { throw new NotImplementedException(); }
+      public string CommandLineArguments { get { throw new NotImplementedException(); } }
+      public bool get_IsOpenFile(string @ViewKind, string @FileName) { throw new NotImplementedException(); }
+      public int LocaleID { get { throw new NotImplementedException(); } }
+      public EnvDTE.WindowConfigurations WindowConfigurations { get { throw new NotImplementedException(); } }
+      public EnvDTE.Documents Documents { get { throw new NotImplementedException(); } }
+      public EnvDTE.Document ActiveDocument { get { throw new NotImplementedException(); } }
+      public EnvDTE.Globals Globals { get { throw new NotImplementedException(); } }
+      public EnvDTE.StatusBar StatusBar { get { throw new NotImplementedException(); } }
+      public EnvDTE.ObjectExtenders ObjectExtenders { get { throw new NotImplementedException(); } }
+      public EnvDTE.Find Find { get { throw new NotImplementedException(); } }
+      public EnvDTE.ItemOperations ItemOperations { get { throw new NotImplementedException(); } }
+      public EnvDTE.UndoContext UndoContext { get { throw new NotImplementedException(); } }
+      public EnvDTE.Macros Macros { get { throw new NotImplementedException(); } }
+      public object ActiveSolutionProjects { get { throw new NotImplementedException(); } }
+      public EnvDTE.DTE MacrosIDE { get { throw new NotImplementedException(); } }
+      public EnvDTE.ContextAttributes ContextAttributes { get { throw new NotImplementedException(); } }
+      public EnvDTE.SourceControl SourceControl { get { throw new NotImplementedException(); } }
+      public EnvDTE.Debugger Debugger { get { throw new NotImplementedException(); } }
+      public string Edition { get { throw new NotImplementedException(); } }
+    }
+
+    public partial class Commands
+    {
+      public void Add(string @Guid, int @ID, ref object @Control) { throw new NotImplementedException(); }
+      public void CommandInfo(object @CommandBarControl, out string @Guid, out int @ID) { throw new NotImplementedException(); }
+    }
+
+    public partial class Command
+    {
+    }
+
+    public partial class AddIn
+    {
+      public EnvDTE.AddIns Collection { get { throw new NotImplementedException(); } }
+    }
+
+    public partial class Windows
+    {
+      public EnvDTE.Window CreateToolWindow(EnvDTE.AddIn @AddInInst, string @ProgID, string @Caption, string @GuidPosition, ref object @DocObj) { throw new NotImplementedException(); }
+      public EnvDTE.Window CreateLinkedWindowFrame(EnvDTE.Window @Window1, EnvDTE.Window @Window2, EnvDTE.vsLinkedWindowType @Link) { throw new NotImplementedException(); }
+    }
+
+    public partial class Window
+    {
+      public void SetFocus() { throw new NotImplementedException(); }
+      public void SetKind(EnvDTE.vsWindowType @eKind) { throw new NotImplementedException(); }
+      public void Detach() { throw new NotImplementedException(); }
+      public void Attach(System.IntPtr @lWindowHandle) { throw new NotImplementedException(); }
+      public void SetSelectionContainer(ref object[] @Objects) { throw new NotImplementedException(); }
+      public void SetTabPicture(object @Picture) { throw new NotImplementedException(); }
+      public int Left { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
+      public int Top { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
+      public int Width { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
+      public int Height { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
+      public EnvDTE.vsWindowState WindowState { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
+      public EnvDTE.vsWindowType Type { get { throw new NotImplementedException(); } }
+      public EnvDTE.LinkedWindows LinkedWindows { get { throw new NotImplementedException(); } }
+      public EnvDTE.Window LinkedWindowFrame { get { throw new NotImplementedException(); } }
+      public object get_DocumentData(string @bstrWhichData) { throw new NotImplementedException(); }
+      public EnvDTE.ProjectItem ProjectItem { get { throw new NotImplementedException(); } }
+      public EnvDTE.Project Project { get { throw new NotImplementedException(); } }
+      public object Selection { get { throw new NotImplementedException(); } }
+      public bool Linkable { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
+      public bool IsFloating { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
+      public bool AutoHides { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
+      public EnvDTE.ContextAttributes ContextAttributes { get { throw new NotImplementedException(); } }
+    }
+
+    public partial class Solution
+    {
+      public EnvDTE.Project AddFromTemplate(string @FileName, string @Destination, string @ProjectName, bool @Exclusive) { throw new NotImplementedException(); }
+      public string ProjectItemsTemplatePath(string @ProjectKind) { throw new NotImplementedException(); }
+      public EnvDTE.Properties Properties { get { throw new NotImplementedException(); } }
+      public bool IsDirty { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
+      public string get_TemplatePath(string @ProjectType) { throw new NotImplementedException(); }
+      public EnvDTE.AddIns AddIns { get { throw new NotImplementedException(); } }
+      public object get_Extender(string @ExtenderName) { throw new NotImplementedException(); }
+      public object ExtenderNames { get { throw new NotImplementedException(); } }
+      public string ExtenderCATID { get { throw new NotImplementedException(); } }
+      public EnvDTE.SolutionBuild SolutionBuild { get { throw new NotImplementedException(); } }
+    }
+
+    public partial class Projects
+    {
+      public EnvDTE.Properties Properties { get { throw new NotImplementedException(); } }
+    }
+
+    public partial class Project
+    {
+      public void SaveAs(string @NewFileName) { throw new NotImplementedException(); }
+      public void Save(string @FileName) { throw new NotImplementedException(); }
+      public void Delete() { throw new NotImplementedException(); }
+      public bool IsDirty { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
+      public object get_Extender(string @ExtenderName) { throw new NotImplementedException(); }
+      public string ExtenderCATID { get { throw new NotImplementedException(); } }
+    }
+
+    public partial class ProjectItems
+    {
+      public EnvDTE.ProjectItem AddFromFile(string @FileName) { throw new NotImplementedException(); }
+      public EnvDTE.ProjectItem AddFromTemplate(string @FileName, string @Name) { throw new NotImplementedException(); }
+      public EnvDTE.ProjectItem AddFromDirectory(string @Directory) { throw new NotImplementedException(); }
+      public EnvDTE.ProjectItem AddFolder(string @Name, string @Kind) { throw new NotImplementedException(); }
+      public EnvDTE.ProjectItem AddFromFileCopy(string @FilePath) { throw new NotImplementedException(); }
+    }
+
+    public partial class ProjectItem
+    {
+      public bool SaveAs(string @NewFileName) { throw new NotImplementedException(); }
+      public EnvDTE.Window Open(string @ViewKind) { throw new NotImplementedException(); }
+      public void Remove() { throw new NotImplementedException(); }
+      public void ExpandView() { throw new NotImplementedException(); }
+      public void Save(string @FileName) { throw new NotImplementedException(); }
+      public void Delete() { throw new NotImplementedException(); }
+      public bool IsDirty { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
+      public string get_FileNames(short @index) { throw new NotImplementedException(); }
+      public object get_Extender(string @ExtenderName) { throw new NotImplementedException(); }
+      public object ExtenderNames { get { throw new NotImplementedException(); } }
+      public string ExtenderCATID { get { throw new NotImplementedException(); } }
+      public EnvDTE.ConfigurationManager ConfigurationManager { get { throw new NotImplementedException(); } }
+    }
+
+    public partial class Globals
+    {
+    }
+
+    public partial class Events
+    {
+      public object GetObject(string @Name) { throw new NotImplementedException(); }
+      public EnvDTE.CommandBarEvents get_CommandBarEvents(object @CommandBarControl) { throw new NotImplementedException(); }
+      public EnvDTE.CommandEvents get_CommandEvents(string @Guid, int @ID) { throw new NotImplementedException(); }
+      public EnvDTE.SelectionEvents SelectionEvents { get { throw new NotImplementedException(); } }
+      public EnvDTE.WindowEvents get_WindowEvents(EnvDTE.Window @WindowFilter) { throw new NotImplementedException(); }
+      public EnvDTE.OutputWindowEvents get_OutputWindowEvents(string @Pane) { throw new NotImplementedException(); }
+      public EnvDTE.FindEvents FindEvents { get { throw new NotImplementedException(); } }
+      public EnvDTE.TaskListEvents get_TaskListEvents(string @Filter) { throw new NotImplementedException(); }
+      public EnvDTE.DTEEvents DTEEvents { get { throw new NotImplementedException(); } }
+      public EnvDTE.DocumentEvents get_DocumentEvents(EnvDTE.Document @Document) { throw new NotImplementedException(); }
+      public EnvDTE.ProjectItemsEvents SolutionItemsEvents { get { throw new NotImplementedException(); } }
+      public EnvDTE.ProjectItemsEvents MiscFilesEvents { get { throw new NotImplementedException(); } }
+      public EnvDTE.DebuggerEvents DebuggerEvents { get { throw new NotImplementedException(); } }
+      public EnvDTE.TextEditorEvents get_TextEditorEvents(EnvDTE.TextDocument @TextDocumentFilter) { throw new NotImplementedException(); }
+    }
+
+    public partial class CommandEvents
+    {
+    }
+
+    public partial class BuildEvents
+    {
+    }
+
+    public partial class SolutionEvents
+    {
+    }
+
+    public partial class SelectedItems
+    {
+      public EnvDTE.SelectionContainer SelectionContainer { get { throw new NotImplementedException(); } }
+    }
+
+    public partial class OutputWindow
+    {
+      public EnvDTE.OutputWindowPane ActivePane { get { throw new NotImplementedException(); } }
+    }
+
+    public partial class OutputWindowPanes
+    {
+    }
+
+    public partial class OutputWindowPane
+    {
+      public void ForceItemsToTaskList() { throw new NotImplementedException(); }
+      public void OutputTaskItemString(string @Text, EnvDTE.vsTaskPriority @Priority, string @SubCategory, EnvDTE.vsTaskIcon @Icon, string @FileName, int @Line, string @Description, bool @Force) { throw new NotImplementedException(); }
+      public EnvDTE.TextDocument TextDocument { get { throw new NotImplementedException(); } }
+    }
+
+}
