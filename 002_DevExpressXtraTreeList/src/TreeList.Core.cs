@@ -89,54 +89,17 @@ namespace DevExpress.XtraTreeList {
 		#endregion
 
 		#region properties
-		public virtual DevExpress.LookAndFeel.UserLookAndFeel LookAndFeel { get { return lookAndFeel; } }
-		protected internal DevExpress.LookAndFeel.UserLookAndFeel ElementsLookAndFeel { get { return elementsLookAndFeel; } }
 		void UpdateElementsLookAndFeel() { elementsLookAndFeel.ParentLookAndFeel = lookAndFeel; }
 		void OnLookAndFeel_StyleChanged(object sender, EventArgs e) {
 			UpdateElementsLookAndFeel();
 			viewInfo.RC.NeedsRestore = true;
 			LayoutChanged();
 		}
-		void OnAppearanceChanged(object sender, EventArgs e) {
-			if(IsLoading) return;
-			viewInfo.RC.NeedsRestore = true;
-			FireChanged();
-			LayoutChanged();
-		}
-		protected virtual void OnStyleCollectionChanged(object sender, CollectionChangeEventArgs e) {
-			if(IsLoading || lockStyleSync != 0) return;
-			SyncStylesToAppearance();
-			viewInfo.RC.NeedsRestore = true;
-			LayoutChanged();
-		}
-		void OnCheckIsNeedSerializeStyle(object sender, CheckIsNeedSerializeStyleEventArgs e) {
-			// A default style that still holds its defaults need not be written.
-			e.NeedSerialize = e.Style == null || e.Style.CanDelete;
-		}
-		protected virtual TreeListViewStylesInfo CreateViewStylesInfo() { return new TreeListViewStylesInfo(this); }
 
-		[Browsable(false)]
-		public string LayoutVersion { get { return layoutVersion; } set { layoutVersion = value == null ? string.Empty : value; } }
-		[Browsable(false)] public TreeListNodes Nodes { get { return nodes; } }
-		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content), DevExpress.Utils.Serializing.XtraSerializableProperty(DevExpress.Utils.Serializing.XtraSerializationVisibility.Collection, true, true)]
-		public TreeListColumnCollection Columns { get { return columns; } }
-		protected internal TreeListData Data { get { return data; } set { data = value; } }
 		internal static int GetImageCount(object images) { ImageList il = images as ImageList; return il == null ? 0 : il.Images.Count; }
-		[Browsable(false)] public TreeListViewInfo ViewInfo { get { return viewInfo; } }
-		[Browsable(false)] public TreeListPainter Painter { get { return painter; } }
-		protected internal TreeListHandler Handler { get { return handler; } }
 		protected internal TreeListPrinter Printer { get { return printer; } }
-		[Browsable(false)] public TreeListNodesIterator NodesIterator { get { return nodesIterator; } }
-		[Browsable(false)] public TreeListMultiSelection Selection { get { return selection; } }
-		[Browsable(false)] public TreeListCustomizationForm CustomizationForm { get { return customizationForm; } }
-		[Browsable(false)] public TreeListState State { get { return Handler.State; } }
-		[Browsable(false)] public bool IsUnboundMode { get { return Data.IsUnboundMode; } }
-		[Browsable(false)] public bool TreeListDisposing { get { return treeListDisposing; } }
-		protected bool TreeListFormDisposing { get { Form f = FindForm(); return f != null && (f.Disposing || f.IsDisposed); } }
 		protected internal VisibleColumnsList VisibleColumns;
 		protected internal VisibleColumnsList SortedColumns;
-		protected internal int SortedColumnCount { get { return SortedColumns.Count; } }
-		protected internal bool IsIniting { get { return lockInit != 0; } }
 		protected internal bool IsInitialized { get { return !IsLoading; } }
 		/// <summary>A data source set before the control had a binding context is bound once it gets one.</summary>
 		protected override void OnBindingContextChanged(EventArgs e) {
@@ -162,168 +125,9 @@ namespace DevExpress.XtraTreeList {
 			}
 			finally { EndUpdate(); }
 		}
-		bool CanForceLoadNodes { get { return DataSource != null && !IsUnboundLoad; } }
-		protected internal void FireChanged() {
-			if(IsLoading || !DesignMode) return;
-			System.ComponentModel.Design.IComponentChangeService srv = GetService(typeof(System.ComponentModel.Design.IComponentChangeService)) as System.ComponentModel.Design.IComponentChangeService;
-			if(srv != null) srv.OnComponentChanged(this, null, null, null);
-		}
 
-		[DefaultValue(BorderStyles.Default)]
-		public BorderStyles BorderStyle { get { return borderStyle; } set { if(borderStyle == value) return; borderStyle = value; LayoutChanged(); } }
-		[DefaultValue(ShowButtonModeEnum.ShowForFocusedCell)]
-		public ShowButtonModeEnum ShowButtonMode { get { return showButtonMode; } set { if(showButtonMode == value) return; showButtonMode = value; LayoutChanged(); } }
-		[DefaultValue(-1)]
-		public virtual int IndicatorWidth { get { return indicatorWidth; } set { if(value < -1) value = -1; if(indicatorWidth == value) return; indicatorWidth = value; viewInfo.CalcIndicatorWidth(); LayoutChanged(); } }
-		[DefaultValue(1)]
-		public int PreviewLineCount { get { return previewLineCount; } set { if(value < 1) value = 1; if(value > 20) value = 20; if(previewLineCount == value) return; previewLineCount = value; LayoutChanged(); } }
-		[DefaultValue(7)]
-		public int CustomizationRowCount { get { return customizationRowCount; } set { if(value < 1) value = 1; customizationRowCount = value; } }
-		protected virtual int MinRowHeight { get { return 8; } }
-		internal int CheckRowHeight(int value) { return value < 0 ? -1 : Math.Max(MinRowHeight, value); }
-		/// <summary>-1: the height follows the font and the images.</summary>
-		[DefaultValue(-1)]
-		public int RowHeight { get { return rowHeight; } set { value = CheckRowHeight(value); if(rowHeight == value) return; rowHeight = value; viewInfo.RC.NeedsRestore = true; LayoutChanged(); } }
-		[DefaultValue(-1)]
-		public int ColumnPanelRowHeight { get { return columnPanelRowHeight; } set { value = CheckRowHeight(value); if(columnPanelRowHeight == value) return; columnPanelRowHeight = value; viewInfo.RC.NeedsRestore = true; LayoutChanged(); } }
-		[DefaultValue(1000)]
-		public int DragExpandDelay { get { return dragExpandDelay; } set { dragExpandDelay = Math.Max(0, value); } }
-		[DefaultValue(3)]
-		public int HorzScrollStep { get { return horzScrollStep; } set { horzScrollStep = Math.Max(1, value); } }
-		[DefaultValue(false)]
-		public bool BestFitVisibleOnly { get { return bestFitVisibleOnly; } set { bestFitVisibleOnly = value; } }
-		[DefaultValue(ScrollVisibility.Auto)]
-		public ScrollVisibility HorzScrollVisibility { get { return horzScrollVisibility; } set { if(horzScrollVisibility == value) return; horzScrollVisibility = value; LayoutChanged(); } }
-		[DefaultValue(ScrollVisibility.Auto)]
-		public ScrollVisibility VertScrollVisibility { get { return vertScrollVisibility; } set { if(vertScrollVisibility == value) return; vertScrollVisibility = value; LayoutChanged(); } }
-		[Browsable(false)] public Rectangle CustomizationFormBounds { get { return customizationFormBounds; } set { customizationFormBounds = value; } }
 		public TreeListOptionsPrint OptionsPrint { get { return optionsPrint; } }
 		public TreeListOptionsMenu OptionsMenu { get { return optionsMenu; } }
-		[Browsable(false)]
-		public virtual bool CanShowEditor {
-			get {
-				if(!OptionsBehavior.Editable || FocusedNode == null || FocusedColumn == null) return false;
-				return FocusedColumn.OptionsColumn.AllowEdit;
-			}
-		}
-		public virtual bool HasFocus {
-			get {
-				if(ContainsFocus || ContainerHelper.InternalFocusLock != 0) return true;
-				return ActiveEditor != null && ActiveEditor.EditorContainsFocus;
-			}
-		}
-		protected internal TreeListContainerHelper ContainerHelper { get { return EditorHelper as TreeListContainerHelper; } }
-		protected internal bool IsAutoWidth { get { return OptionsView.AutoWidth; } }
-		bool CanUseTab { get { return OptionsBehavior.UseTabKey; } }
-		protected internal int ClientWidth { get { return Math.Max(0, ClientSize.Width - (scrollInfo.VScrollVisible ? scrollInfo.ScrollSize : 0) - viewInfo.BorderSize.Width * 2); } }
-		protected internal int ClientHeight { get { return Math.Max(0, ClientSize.Height - (scrollInfo.HScrollVisible ? scrollInfo.ScrollSize : 0) - viewInfo.BorderSize.Height * 2); } }
-		protected internal virtual bool IsNeededHScrollBar {
-			get {
-				if(HorzScrollVisibility == ScrollVisibility.Never) return false;
-				if(HorzScrollVisibility == ScrollVisibility.Always) return true;
-				if(IsAutoWidth) return false;
-				return viewInfo.ViewRects.ColumnTotalWidth > ClientWidth - viewInfo.ViewRects.IndicatorWidth;
-			}
-		}
-		protected internal virtual bool IsNeededVScrollBar {
-			get {
-				if(VertScrollVisibility == ScrollVisibility.Never) return false;
-				if(VertScrollVisibility == ScrollVisibility.Always) return true;
-				if(Nodes.Count == 0) return false;
-				if(TopVisibleNodeIndex != 0) return true;
-				return RowCount > viewInfo.CalcVisibleNodeCount(TopVisibleNode);
-			}
-		}
-		[Browsable(false)]
-		public int AllNodesCount { get { if(allNodesCount < 0) allNodesCount = CalcAllNodesCount(); return allNodesCount; } }
-		[Browsable(false)]
-		public int VisibleNodesCount { get { return RowCount; } }
-		protected internal virtual int RowCount { get { if(rowCount < 0) rowCount = CalcRowCount(); return rowCount; } set { rowCount = value; } }
-		/// <summary>The visible index of the focused node; a set is clamped to the rows and moves the focus through InternalSetFocusedRowIndex.</summary>
-		[Browsable(false)]
-		public int FocusedRowIndex {
-			get { return focusedRowIndex; }
-			set {
-				if(value >= RowCount) value = RowCount - 1;
-				if(value < 0) value = RowCount > 0 ? 0 : -1;
-				if(value == focusedRowIndex && GetNodeByVisibleIndex(value) == focusedNode) return;
-				InternalSetFocusedRowIndex(value);
-			}
-		}
-		[Browsable(false)]
-		public TreeListNode FocusedNode {
-			get { return focusedNode; }
-			set { if(focusedNode == value) return; SetFocusedNode(value); }
-		}
-		protected internal RowInfo FocusedRow {
-			get {
-				int index = FocusedRowIndex - TopVisibleNodeIndex;
-				if(index > -1 && index < viewInfo.RowsInfo.Rows.Count) return (RowInfo)viewInfo.RowsInfo.Rows[index];
-				return null;
-			}
-		}
-		protected internal int FocusedCellIndex {
-			get { return focusedCellIndex; }
-			set {
-				if(value >= VisibleColumns.Count) value = VisibleColumns.Count - 1;
-				if(value < 0) value = HasFocusedColumn ? 0 : -1;
-				if(value == focusedCellIndex) return;
-				InternalSetFocusedCellIndex(value);
-			}
-		}
-		[Browsable(false)]
-		public int TopVisibleNodeIndex {
-			get { return topVisibleNodeIndex; }
-			set {
-				if(value >= RowCount) value = RowCount - 1;
-				if(value < 0) value = 0;
-				if(value == topVisibleNodeIndex) return;
-				InternalSetTopVisibleNodeIndex(value);
-			}
-		}
-		[Browsable(false)]
-		public int LeftCoord {
-			get { return leftCoord; }
-			set {
-				int max = Math.Max(0, viewInfo.ViewRects.ColumnTotalWidth - Math.Max(0, viewInfo.ViewRects.Client.Width - viewInfo.ViewRects.IndicatorWidth));
-				if(value > max) value = max;
-				if(value < 0) value = 0;
-				if(leftCoord == value) return;
-				leftCoord = value;
-				DoLeftCoordChanged();
-			}
-		}
-		[Browsable(false)]
-		public CurrencyManager CurrencyManager {
-			get { return currencyManager; }
-			set {
-				if(currencyManager == value) return;
-				if(currencyManager != null) {
-					currencyManager.PositionChanged -= new EventHandler(CurrencyManager_PositionChanged);
-					currencyManager.ItemChanged -= new ItemChangedEventHandler(CurrencyManager_ItemChanged);
-				}
-				currencyManager = value;
-				if(currencyManager != null) {
-					currencyManager.PositionChanged += new EventHandler(CurrencyManager_PositionChanged);
-					currencyManager.ItemChanged += new ItemChangedEventHandler(CurrencyManager_ItemChanged);
-				}
-			}
-		}
-		protected int Position {
-			get { return CurrencyManager == null ? -1 : CurrencyManager.Position; }
-			set {
-				if(CurrencyManager == null) return;
-				if(value > CurrencyManager.Count - 1) value = CurrencyManager.Count - 1;
-				if(value < -1) value = -1;
-				if(value >= 0) CurrencyManager.Position = value;
-			}
-		}
-		[Browsable(false)]
-		public TreeListColumn PressedColumn { get { return pressedColumn; } }
-		[Browsable(false)]
-		public TreeListColumn SizedColumn { get { return sizedColumn; } }
-		[Browsable(false)]
-		public TreeListNode PressedNode { get { return pressedNode; } }
 		internal void SetPressedColumn(TreeListColumn column) { pressedColumn = column; }
 		internal void SetSizedColumn(TreeListColumn column) { sizedColumn = column; }
 		internal void SetPressedNode(TreeListNode node) { pressedNode = node; }
@@ -339,14 +143,16 @@ namespace DevExpress.XtraTreeList {
 			return allow;
 		}
 		protected internal virtual string GetNodeDisplayText(TreeListNode node, TreeListColumn column) {
+			return column.Format.GetDisplayText(InternalGetNodeDisplayValue(node, column));
+		}
+		/// <summary>The value a cell shows: its data, or what a GetNodeDisplayValue handler puts in its place.</summary>
+		protected internal virtual object InternalGetNodeDisplayValue(TreeListNode node, TreeListColumn column) {
 			object value = node[column];
 			GetNodeDisplayValueEventHandler h = (GetNodeDisplayValueEventHandler)Events[getNodeDisplayValue];
-			if(h != null) {
-				GetNodeDisplayValueEventArgs e = new GetNodeDisplayValueEventArgs(column, node, value);
-				h(this, e);
-				value = e.Value;
-			}
-			return column.Format.GetDisplayText(value);
+			if(h == null) return value;
+			GetNodeDisplayValueEventArgs e = new GetNodeDisplayValueEventArgs(column, node, value);
+			h(this, e);
+			return e.Value;
 		}
 		protected internal bool ExistsCompareNodeValuesHandler { get { return Events[compareNodeValues] != null; } }
 		protected internal int InternalGetCompareResult(CompareNodeValuesEventArgs e) { RaiseCompareNodeValues(e); return e.Result; }
@@ -446,7 +252,6 @@ namespace DevExpress.XtraTreeList {
 		#endregion
 
 		#region old flag and style surface
-		int lockStyleSync;
 		ViewOptionsFlags ViewOptionsCore {
 			get {
 				ViewOptionsFlags f = ViewOptionsFlags.None;
@@ -499,17 +304,6 @@ namespace DevExpress.XtraTreeList {
 				return f;
 			}
 			set { OptionsMenu.ConvertFromFlags(value); }
-		}
-		/// <summary>Writes each Styles entry into the appearance of the same name, so the old styles draw.</summary>
-		void SyncStylesToAppearance() {
-			lockStyleSync++;
-			try {
-				foreach(ViewStyle style in styles) {
-					AppearanceObject a = Appearance.GetAppearance(style.StyleName);
-					if(a != null) AppearanceConverter.ConvertAppearance(style, a);
-				}
-			}
-			finally { lockStyleSync--; }
 		}
 		#endregion
 
@@ -645,6 +439,13 @@ namespace DevExpress.XtraTreeList {
 			if(h == null) return;
 			GetPreviewTextEventArgs e = new GetPreviewTextEventArgs(node, text); h(this, e); text = e.PreviewText;
 		}
+		protected internal virtual void RaiseShowingEditor(ref bool cancel) {
+			CancelEventHandler h = (CancelEventHandler)Events[showingEditor];
+			if(h == null) return;
+			CancelEventArgs e = new CancelEventArgs(cancel);
+			h(this, e);
+			cancel = e.Cancel;
+		}
 		protected internal virtual void RaiseShownEditor() { EventHandler h = (EventHandler)Events[shownEditor]; if(h != null) h(this, EventArgs.Empty); }
 		protected internal virtual void RaiseHiddenEditor() { EventHandler h = (EventHandler)Events[hiddenEditor]; if(h != null) h(this, EventArgs.Empty); }
 		protected internal virtual void RaiseSelectionChanged() { EventHandler h = (EventHandler)Events[selectionChanged]; if(h != null) h(this, EventArgs.Empty); }
@@ -675,7 +476,6 @@ namespace DevExpress.XtraTreeList {
 }
 namespace DevExpress.XtraTreeList {
 	public partial class TreeList {
-		protected internal DevExpress.XtraTreeList.Scrolling.ScrollInfo ScrollInfo { get { return scrollInfo; } }
 		/// <summary>Column sizing by the handler: the column takes the new width, in auto-width mode from its right neighbours.</summary>
 		internal void ResizeSizedColumn(TreeListColumn column, int width) {
 			int index = column.VisibleIndex, delta = width - column.VisibleWidth;

@@ -80,6 +80,7 @@ namespace DevExpress.XtraTreeList.Printing {
 		TreeList treeList;
 		TreeListPrintAppearanceCollection appearance;
 		ViewStyleHashtable styles = new ViewStyleHashtable();
+		internal bool isPrinting;
 		public TreeListPrinter(TreeList treeList) {
 			this.treeList = treeList;
 			appearance = new TreeListPrintAppearanceCollection(treeList);

@@ -14,7 +14,6 @@ using DevExpress.Data;
 using DevExpress.LookAndFeel;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraEditors.Repository;
-using DevExpress.Utils.Paint;
 using DevExpress.XtraTreeList.Columns;
 using DevExpress.XtraTreeList.Nodes;
 using DevExpress.XtraTreeList.Scrolling;
@@ -23,15 +22,11 @@ using DevExpress.XtraTreeList.Data;
 using DevExpress.XtraTreeList.Handler;
 using DevExpress.XtraEditors.ViewInfo;
 using DevExpress.Utils.Drawing;
-using DevExpress.XtraTreeList.Screen;
 using System.Drawing.Printing;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraTreeList.Localization;
-using DevExpress.XtraPrinting.BarCode;
-using DevExpress.XtraTreeList.Helpers;
 using DevExpress.XtraTreeList.Blending;
 using DevExpress.Utils.Menu;
-using DevExpress.XtraTreeList.Filtering;
 
 namespace DevExpress.XtraTreeList {
 	public partial class TreeList : EditorContainer, IToolTipControlClient, IPrintable, IBasePrintable,
@@ -425,6 +420,7 @@ namespace DevExpress.XtraTreeList {
 			DesignHelper.FireChanged(this, IsLoading, IsDesignMode, GetService(typeof(IComponentChangeService)) as IComponentChangeService);
 		}
 		#endregion
+#if XTRATREELIST3_REPEATS // repeats of 002 TreeList members (and 003-only enum layouts the callers do not fit); 002 is built
 		#region Painting
 		#region Paint Appearance
 		[XtraSerializableProperty(), Category("Appearance"), DefaultValue(LineStyle.Percent50)]
@@ -672,5 +668,6 @@ namespace DevExpress.XtraTreeList {
 			RaiseGetCustomNodeCellEdit(args, ref res);
 			return res;
 		}
+#endif
 	}
 }

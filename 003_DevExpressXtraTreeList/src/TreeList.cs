@@ -10,17 +10,11 @@ using DevExpress.XtraEditors.Repository;
 using DevExpress.Utils;
 using DevExpress.Utils.Controls;
 using DevExpress.Utils.Serializing;
-using DevExpress.Utils.Paint;
 using DevExpress.Utils.Menu;
-using DevExpress.Utils.Editors;
-using DevExpress.Utils.ViewInfo;
 using DevExpress.XtraTreeList.Columns;
-using DevExpress.XtraTreeList.Helpers;
 using DevExpress.XtraTreeList.Nodes;
 using DevExpress.XtraTreeList.Handler;
-using DevExpress.XtraTreeList.Drawing;
 using DevExpress.XtraTreeList.Data;
-using DevExpress.XtraTreeList.Events;
 using DevExpress.XtraTreeList.Menu;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraTreeList.Printing;
@@ -29,9 +23,9 @@ using DevExpress.XtraTreeList.Painter;
 using DevExpress.XtraTreeList.Nodes.Operations;
 using DevExpress.XtraTreeList.Scrolling;
 using DevExpress.XtraTreeList.Dragging;
-using Drawing = DevExpress.XtraTreeList.Drawing;
 using DevExpress.XtraEditors.Container;
 namespace DevExpress.XtraTreeList {
+#if XTRATREELIST3_REPEATS // repeats of 002 TreeList members (and 003-only enum layouts the callers do not fit); 002 is built
 	#region public enum ViewOptions
 	///<exclude/>
 	[Flags]
@@ -177,6 +171,7 @@ namespace DevExpress.XtraTreeList {
 		CustomizationForm, 
 	}
 	#endregion
+#endif
 	#region TreeList
 	///<exclude/>
 	[
@@ -188,6 +183,7 @@ namespace DevExpress.XtraTreeList {
 	]
 	public partial class TreeList :
 		EditorContainer, IPrintable,  IXtraSerializable, INavigatableControl, IToolTipControlClient, IAppearanceOwner, ISupportLookAndFeel, IDXManagerPopupMenu {
+#if XTRATREELIST3_REPEATS // repeats of 002 TreeList members (and 003-only enum layouts the callers do not fit); 002 is built
 		int focusedNodeChangedCounter = 0;
 		Point contextMenuPoint = DragWindow.InvisiblePoint;
 		TreeListNode focusedNodeCandidate = null;
@@ -451,7 +447,9 @@ namespace DevExpress.XtraTreeList {
 			DevExpress.Utils.About.AboutForm.Show(typeof(DevExpress.XtraTreeList.TreeList), DevExpress.Utils.About.ProductKind.XtraTreeList);
 		}
 
+#endif
 		#region Properties
+#if XTRATREELIST3_REPEATS // repeats of 002 TreeList members (and 003-only enum layouts the callers do not fit); 002 is built
 		///<exclude/>
 		[DefaultValue(null),
 		TypeConverter("System.Windows.Forms.Design.DataSourceConverter, System.Design"),
@@ -688,6 +686,7 @@ namespace DevExpress.XtraTreeList {
 		Category("Options"),
 		DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public TreeListOptionsMenu OptionsMenu { get { return optionsMenu; } }
+#endif
 		///<exclude/>
 		[DefaultValue(XtraEditors.Controls.BorderStyles.Default),
 		Category("Appearance"),

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using EnvDTE;
 using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.Editor;
-using JetBrains.MelbeTra.Features.Common.GoTo;
 using JetBrains.MelbeTra.Progress;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi;
@@ -22,8 +21,7 @@ using JetBrains.MelbeTra.Settings;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Tips;
 using JetBrains.MelbeTra.UI;
-using JetBrains.MelbeTra.UI.Bound;
-using JetBrains.MelbeTra.UI.RichText;
+using JetBrains.UI.RichText;
 using JetBrains.MelbeTra.Util;
 using MelbeTra;
 

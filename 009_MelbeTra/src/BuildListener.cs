@@ -1,7 +1,6 @@
 using System.Diagnostics;
 using System.Threading;
 using JetBrains.MelbeTra.Util;
-using JetBrainsShared;
 
 namespace MelbeTra
 {

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Collections;
 using System.Xml;
 using JetBrains.MelbeTra.Util;
-using JetBrains.MelbeTra.Application;
 using JetBrains.MelbeTra.Shell.VS;
 using JetBrains.MelbeTra.ProjectModel;
 using EnvDTE;

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using JetBrains.MelbeTra.UI;
 using JetBrains.MelbeTra.Util;
 
-using ResourceLoader = MelbeTra.Resources.ResourceLoader;
+using ResourceLoader = JetBrains.MelbeTra.Resources.ResourceLoader;
 
 namespace MelbeTra
 {
@@ -198,7 +198,7 @@ namespace MelbeTra
       {
         keyHotkey = "Ctrl+Enter";
       }
-      myToolTip.SetToolTip(myBtDown, MelbeTra.Resources.Messages.GetMessage("IDS_QFIX_BULB_FORM_TOOLTIP", new object[] { keyHotkey }));
+      myToolTip.SetToolTip(myBtDown, JetBrains.MelbeTra.Resources.Messages.GetMessage("IDS_QFIX_BULB_FORM_TOOLTIP", new object[] { keyHotkey }));
 
       // Leaves a 4-pixel margin around the lamp image inside the button.
       myBtDown.ImageOffset = new Point(4, 4);

@@ -2,7 +2,6 @@ using System;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
-using JetBrains.MelbeTra.PsiGen;
 
 namespace MelbeTra
 {

@@ -8,10 +8,8 @@ using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.Shell.VS;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Component;
-using JetBrains.MelbeTra.Application;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Editor;
-using JetBrains.MelbeTra.TreeModel;
 
 namespace MelbeTra
 {

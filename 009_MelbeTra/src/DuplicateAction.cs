@@ -4,7 +4,6 @@ using JetBrains.MelbeTra.Resources;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Tips;
 using JetBrains.MelbeTra.Util;
-using JetBrains.MelbeTra.TextControl;
 
 namespace MelbeTra
 {

@@ -6,7 +6,6 @@ using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.UI;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Services.Refactoring;
-using JetBrains.MelbeTra.ProjectModel.Refactoring;
 using Resources=JetBrains.MelbeTra.Resources;
 using JetBrains.MelbeTra.Psi;
 

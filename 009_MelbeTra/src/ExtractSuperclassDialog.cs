@@ -5,8 +5,8 @@ using System.Windows.Forms;
 
 using JetBrains.MelbeTra.Services.Refactoring.ExtractSuperclass;
 using JetBrains.MelbeTra.Util;
-using MelbeTra.Psi;
-using MelbeTra.Resources;
+using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Resources;
 
 namespace MelbeTra
 {

@@ -4,7 +4,6 @@ using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Tips;
 using JetBrains.MelbeTra.IDE.Actions;
-using JetBrains.MelbeTra.IDE.UICommon.FileStructureExtension;
 
 namespace MelbeTra
 {

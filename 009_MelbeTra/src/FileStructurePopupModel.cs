@@ -3,12 +3,9 @@ using System.Collections;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.IDE;
-using JetBrains.MelbeTra.IDE.NavigationConstructor;
-using JetBrains.MelbeTra.IDE.UICommon.FileStructureExtension;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.UI;
-using JetBrains.MelbeTra.UI.Actions;
 using JetBrains.MelbeTra.Shell;
 
 namespace MelbeTra

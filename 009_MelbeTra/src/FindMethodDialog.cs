@@ -3,8 +3,8 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using MelbeTra.Psi;
-using MelbeTra.Psi.Search;
+using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi.Search;
 using JetBrains.MelbeTra.Util;
 
 namespace MelbeTra

@@ -4,8 +4,9 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using MelbeTra;
 
-using Psi = MelbeTra.Psi;
-using Resources = MelbeTra.Resources;
+using Psi = JetBrains.MelbeTra.Psi;
+using Resources = JetBrains.MelbeTra.Resources;
+using Psi = JetBrains.MelbeTra.Psi;
 
 namespace MelbeTra
 {
@@ -168,7 +169,7 @@ namespace MelbeTra
 			if (!Psi.ValidityChecker.IsValidIdentifier(myPropertyNameTextBox.Text))
 			{
 				errorProvider1.SetError(myPropertyNameTextBox,
-					MelbeTra.Resources.ResourcesMessages.GetInvalidPropertyName());
+					JetBrains.MelbeTra.Resources.ResourcesMessages.GetInvalidPropertyName());
 				myOKButton.Enabled = false;
 			}
 			else

@@ -4,18 +4,16 @@ namespace MelbeTra
 	using System.Collections;
 	using System.Drawing;
 	using System.Windows.Forms;
-	using JetBrains.ProjectModel;
 	using JetBrains.MelbeTra.Actions;
 	using JetBrains.MelbeTra.CodeInsight;
 	using JetBrains.MelbeTra.CodeInsight.Editor.Actions.Generate;
 	using JetBrains.MelbeTra.Editor;
 	using JetBrains.MelbeTra.Shell;
-	using MelbeTra.Psi;
+	using JetBrains.MelbeTra.Psi;
 	using JetBrains.MelbeTra.Tips;
 	using JetBrains.MelbeTra.UI;
 	using JetBrains.MelbeTra.Util;
 	using JetBrains.UI.RichText;
-	using JetBrains.Util.dataStructures.TypedIntrinsics;
 
 	internal class GenerateAction : JetBrains.MelbeTra.Actions.Action
 	{

@@ -1,6 +1,7 @@
 using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Editor;
+using Psi = JetBrains.MelbeTra.Psi;
 
 namespace MelbeTra
 {

@@ -8,6 +8,7 @@ using JetBrains.MelbeTra.UI;
 using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.Psi.Search;
 using JetBrains.MelbeTra.Progress;
+using Psi = JetBrains.MelbeTra.Psi;
 
 namespace MelbeTra
 {

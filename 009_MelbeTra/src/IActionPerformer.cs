@@ -4,7 +4,6 @@ using JetBrains.MelbeTra.Psi.Resolve;
 using JetBrains.MelbeTra.Psi.Services;
 using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Util;
-using JetBrains.Util;
 using JetBrains.MelbeTra.Resources;
 
 namespace MelbeTra

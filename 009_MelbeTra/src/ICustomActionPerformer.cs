@@ -1,5 +1,4 @@
 using System.Collections;
-using JetBrains.Util;
 using JetBrains.MelbeTra.Resources;
 
 namespace MelbeTra

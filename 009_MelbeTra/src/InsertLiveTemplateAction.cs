@@ -7,7 +7,7 @@ namespace MelbeTra
 	using JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion;
 	using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates;
 	using JetBrains.MelbeTra.Editor;
-	using MelbeTra.Resources;
+	using JetBrains.MelbeTra.Resources;
 	using JetBrains.MelbeTra.UI;
 	using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Lookup;
 	using JetBrains.MelbeTra.Util;

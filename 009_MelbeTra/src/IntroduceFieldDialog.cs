@@ -6,6 +6,7 @@ using JetBrains.MelbeTra.Services.Refactoring.IntroduceField;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Services.Refactoring.Util;
 using JetBrains.UI.Dialogs;
+using Psi = JetBrains.MelbeTra.Psi;
 
 namespace MelbeTra
 {

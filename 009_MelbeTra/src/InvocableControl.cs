@@ -1,3 +1,4 @@
+using Psi = JetBrains.MelbeTra.Psi;
 namespace MelbeTra
 {
     using System;
@@ -11,7 +12,7 @@ namespace MelbeTra
     using JetBrains.UI.Interop;
     using JetBrains.UI.RichText;
 
-    using MelbeTra.Resources;
+    using JetBrains.MelbeTra.Resources;
 
     /// <summary>
     /// One signature row in the parameter-info panel. It shows the signature with the active

@@ -9,7 +9,6 @@ namespace MelbeTra {
   using JetBrains.MelbeTra.Util;
   using JetBrains.UI.Components.CustomListBox;
   using JetBrains.UI.RichText;
-  using JetBrains.Util.DataStructures;
 
   public class ListForm : FormOwnedByMainWindow, IListForm, IListView, IListFilter {
     private CustomListBox myListBox;

@@ -7,18 +7,12 @@ using System.Drawing;
 using System.Windows.Forms;
 using JetBrains.MelbeTra.CodeInsight.Editor.Actions;
 using JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion;
-using JetBrains.MelbeTra.LiveTemplates.Resources;
 using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Lookup;
-using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Templates;
 using JetBrains.MelbeTra.Editor;
-using JetBrains.MelbeTra.Model;
-using JetBrains.MelbeTra.LiveTemplates.Configuration;
 
 using JetBrains.MelbeTra.Actions;
-using JetBrains.MelbeTra.Services.Search;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.UI;
-using JetBrains.MelbeTra.UI.Actions;
 using JetBrains.MelbeTra.Util;
 
 using JetBrains.MelbeTra.UI.PopupManager;

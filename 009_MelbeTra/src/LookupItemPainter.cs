@@ -9,7 +9,6 @@ using JetBrains.MelbeTra.Shell;
 using JetBrains.UI.Components;
 using JetBrains.UI.Components.CustomListBox;
 using JetBrains.UI.RichText;
-using JetBrains.Util;
 
 namespace MelbeTra {
   /// <summary>

@@ -4,7 +4,6 @@ using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Lookup;
 using JetBrains.MelbeTra.UI.PopupManager;
 using JetBrains.MelbeTra.Util;
-using JetBrains.Util;
 
 namespace MelbeTra {
   /// <summary>

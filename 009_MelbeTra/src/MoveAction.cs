@@ -1,5 +1,5 @@
 using System;
-using MelbeTra.Resources;
+using JetBrains.MelbeTra.Resources;
 using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.Services.Refactoring;
 using StandardActions;

@@ -3,7 +3,7 @@ using System;
 using JetBrains.MelbeTra;
 using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.Editor;
-using MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
 

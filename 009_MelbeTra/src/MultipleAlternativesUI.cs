@@ -10,6 +10,7 @@ using JetBrains.MelbeTra.UI.Fonts;
 using JetBrains.MelbeTra.Util;
 
 using JetBrains.UI.RichText;
+using Psi = JetBrains.MelbeTra.Psi;
 
 namespace MelbeTra
 {

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using JetBrains.MelbeTra.ProjectModel;
 using MelbeTra;
+using Psi = JetBrains.MelbeTra.Psi;
 
 namespace MelbeTra
 {

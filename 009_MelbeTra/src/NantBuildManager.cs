@@ -7,7 +7,6 @@ using System.Xml;
 using JetBrains.MelbeTra;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Shell.VS;
-using JetBrains.MelbeTra.UI.Actions;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Util;
 

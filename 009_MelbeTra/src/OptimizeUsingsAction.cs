@@ -6,12 +6,12 @@ using JetBrains.MelbeTra;
 using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.CodeInsight.Editor.Actions;
 using JetBrains.MelbeTra.Progress;
-using MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.UI;
 
-using MelbeTra.Resources;
+using JetBrains.MelbeTra.Resources;
 
 namespace MelbeTra
 {

@@ -8,7 +8,7 @@ using JetBrains.MelbeTra.CodeInsight.Editor.Actions;
 using JetBrains.MelbeTra.UI;
 using JetBrains.MelbeTra.UI.Fonts;
 using JetBrains.MelbeTra.UI.PopupManager;
-using JetBrains.MelbeTra.UI.RichText;
+using JetBrains.UI.RichText;
 using JetBrains.UI.RichText;
 using Psi = JetBrains.MelbeTra.Psi;
 

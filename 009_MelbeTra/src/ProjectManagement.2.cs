@@ -7,8 +7,6 @@ using System.Text.RegularExpressions;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.ProjectModel;
-using JetBrains.MelbeTra.TextControl;
-using JetBrains.MelbeTra.Application;
 
 
 namespace MelbeTra

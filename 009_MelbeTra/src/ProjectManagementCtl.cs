@@ -6,7 +6,6 @@ using System.Windows.Forms;
 
 using EnvDTE;
 
-using JetBrains.MelbeTra.Application;
 
 namespace MelbeTra
 {

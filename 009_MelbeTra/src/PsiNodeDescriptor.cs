@@ -1,7 +1,7 @@
 using System.Drawing;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.UI;
-using MelbeTra.Resources;
+using JetBrains.MelbeTra.Resources;
 
 namespace MelbeTra
 {

@@ -1,9 +1,6 @@
 using System;
-using JetBrains.Editor;
-using JetBrains.MelbeTra.Application;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Util;
-using JetBrains.Util;
 using VSTextBuffer = JetBrains.VSIP.VSTextBuffer;
 using TextRange = JetBrains.MelbeTra.Util.TextRange;
 

@@ -1,8 +1,8 @@
 using System.Collections;
 using JetBrains.MelbeTra.UI;
 using JetBrains.MelbeTra.ProjectModel;
-using MelbeTra.Psi;
-using MelbeTra.Psi.Impl;
+using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi.Impl;
 
 namespace MelbeTra
 {

@@ -11,12 +11,6 @@ using DC=DevExpress;
 
 using EnvDTE;
 
-using JetBrains.MelbeTra.CSharp.ToolWindows;
-using JetBrains.MelbeTra.FxCop.Dialog;
-using JetBrains.MelbeTra.FxCop.Processor;
-using JetBrains.MelbeTra.FxCop.Properties;
-using JetBrains.MelbeTra.FxCop.Utils;
-using JetBrains.MelbeTra.InitialValue.ToolWindows;
 
 using JetBrains.MelbeTra.Services;
 

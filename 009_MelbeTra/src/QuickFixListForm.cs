@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
-using MelbeTra.UI;
+using JetBrains.MelbeTra.UI;
 using JetBrains.MelbeTra.UI;
 using JetBrains.MelbeTra.Util;
 

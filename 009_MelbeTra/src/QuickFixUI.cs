@@ -9,6 +9,7 @@ using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.UI;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.VSIP.Helper;
+using Psi = JetBrains.MelbeTra.Psi;
 
 namespace MelbeTra
 {

@@ -12,10 +12,10 @@ using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Tips;
 using JetBrains.MelbeTra.UI;
 using JetBrains.MelbeTra.Util;
-using MelbeTra.Psi;
-using MelbeTra.Psi.CodeStyle;
-using MelbeTra.Psi.Impl;
-using MelbeTra.Resources;
+using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi.CodeStyle;
+using JetBrains.MelbeTra.Psi.Impl;
+using JetBrains.MelbeTra.Resources;
 
 namespace MelbeTra
 {

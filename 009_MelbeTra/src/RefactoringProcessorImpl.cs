@@ -1,15 +1,13 @@
 using System;
 using System.Windows.Forms;
-using MelbeTra.Resources;
+using JetBrains.MelbeTra.Resources;
 using MelbeTra.actions;
 using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.Component;
 using JetBrains.MelbeTra.Editor;
-using JetBrains.MelbeTra.Refactoring.Used;
 using JetBrains.MelbeTra.Services.Refactoring;
 using JetBrains.MelbeTra.Services.Refactoring.Conflicts;
 using JetBrains.MelbeTra.Shell;
-using JetBrains.MelbeTra.Shell.UndoRelated;
 using JetBrains.MelbeTra.UI;
 
 namespace MelbeTra

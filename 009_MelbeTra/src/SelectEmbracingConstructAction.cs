@@ -4,8 +4,8 @@ using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Tips;
 using JetBrains.MelbeTra.Util;
-using MelbeTra.Psi;
-using MelbeTra.Resources;
+using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Resources;
 
 namespace MelbeTra
 {

@@ -5,12 +5,6 @@ using IDE.Toolwindows;
 
 using JetBrains.MelbeTra.Actions;
 
-using JetBrains.MelbeTra.CSharp.ToolWindows;
-using JetBrains.MelbeTra.FxCop.Dialog;
-using JetBrains.MelbeTra.FxCop.Processor;
-using JetBrains.MelbeTra.FxCop.Properties;
-using JetBrains.MelbeTra.FxCop.Utils;
-using JetBrains.MelbeTra.InitialValue.ToolWindows;
 
 using JetBrains.MelbeTra.Services;
 

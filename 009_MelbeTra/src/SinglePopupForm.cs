@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using JetBrains.MelbeTra.UI;
-using JetBrains.MelbeTra.UI.Controls;
 using JetBrains.UI.Components;
 
 namespace MelbeTra {

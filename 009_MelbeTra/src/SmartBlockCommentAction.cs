@@ -3,7 +3,7 @@ using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Tips;
 using JetBrains.MelbeTra.Util;
-using MelbeTra.Resources;
+using JetBrains.MelbeTra.Resources;
 
 namespace MelbeTra
 {

@@ -3,8 +3,8 @@ using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Tips;
 using JetBrains.MelbeTra.Util;
-using MelbeTra.Lexing;
-using MelbeTra.Resources;
+using JetBrains.MelbeTra.Lexing;
+using JetBrains.MelbeTra.Resources;
 
 namespace MelbeTra
 {

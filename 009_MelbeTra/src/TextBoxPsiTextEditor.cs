@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Shell;
-using JetBrains.MelbeTra.PsiGen;
 
 namespace MelbeTra
 {

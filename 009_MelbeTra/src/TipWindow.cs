@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using JetBrains.MelbeTra.UI;
 using JetBrains.MelbeTra.UI.TipWindows;
 using JetBrains.UI.Interop;
-using JetBrains.Util;
 using JetBrains.MelbeTra.Shell;
 
 namespace MelbeTra {

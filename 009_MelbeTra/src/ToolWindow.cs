@@ -4,10 +4,8 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using JetBrains.MelbeTra;
-using JetBrains.MelbeTra.Interop;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.UI;
-using JetBrains.MelbeTra.UI.Actions;
 using JetBrains.MelbeTra.Shell.VS;
 using JetBrains.MelbeTra.Shell;
 using Microsoft.VisualStudio.Shell.Interop;

@@ -8,8 +8,8 @@ using JetBrains.MelbeTra.UI;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.ProjectModel;
-using MelbeTra.Psi;
-using MelbeTra.Psi.Caches;
+using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi.Caches;
 
 namespace MelbeTra {
 	/// <summary>

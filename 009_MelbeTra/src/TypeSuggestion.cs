@@ -1,4 +1,5 @@
 using System.Collections;
+using Psi = JetBrains.MelbeTra.Psi;
 
 namespace MelbeTra
 {

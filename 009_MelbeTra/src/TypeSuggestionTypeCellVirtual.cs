@@ -2,6 +2,7 @@ using SourceGrid2;
 using SourceGrid2.Cells.Virtual;
 using SourceGrid2.DataModels;
 using SourceGrid2.VisualModels;
+using Psi = JetBrains.MelbeTra.Psi;
 
 namespace MelbeTra
 {

@@ -2,7 +2,7 @@ using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.CodeInsight.Editor.Actions;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Util;
-using MelbeTra.Resources;
+using JetBrains.MelbeTra.Resources;
 
 namespace MelbeTra
 {

@@ -3,7 +3,6 @@ using System;
 using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion;
 using JetBrains.MelbeTra.Shell.VS;
-using JetBrains.MelbeTra.TextControl;
 
 namespace MelbeTra
 {

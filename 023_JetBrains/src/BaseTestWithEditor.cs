@@ -90,7 +90,7 @@ public abstract class BaseTestWithEditor : BaseTestWithSingleProject
     return match.Groups["SettingValue"].Value;
   }
 
-  protected void DoTest(string testProjectName, string[] testFiles)
+  protected void DoTest(string testProjectName, params string[] testFiles)
   {
     // A new processor per call, so the caret getters reflect the latest DoTest; files are
     // processed first because the solution is built from the processed copies.

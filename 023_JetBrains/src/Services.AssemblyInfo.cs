@@ -20,3 +20,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("JetBrains.MelbeTra.Editor")]
 [assembly: InternalsVisibleTo("JetBrains.MelbeTra.Debugger")]
 [assembly: InternalsVisibleTo("Tk2007")]
+[assembly: InternalsVisibleTo("JetBrains.MelbeTra.Services.Tests")]

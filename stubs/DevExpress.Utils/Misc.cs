@@ -185,7 +185,8 @@ namespace DevExpress.Utils.About {
 	/// every control runs as a trial.
 	/// </summary>
 	public class DXLicenseProvider : LicenseProvider {
-		public virtual int Product { get { return 0; } }
+		/// <summary>The product ids a licence of this provider covers.</summary>
+		protected virtual int[] Product { get { return new int[0]; } }
 		public override License GetLicense(LicenseContext context, Type type, object instance, bool allowExceptions) {
 			return new DXLicense(string.Empty, DXLicenseType.Trial);
 		}
@@ -232,5 +233,15 @@ namespace DevExpress.Utils.About {
 	}
 	public class AboutSN {
 		public static void Show(Type type) { AboutForm.Show(type, ProductKind.Default, ProductInfoStage.Trial); }
+	}
+}
+
+namespace DevExpress.Utils.Design {
+	/// <summary>Tells the designer that a component changed, outside loading and only at design time.</summary>
+	public class DesignHelper {
+		public static void FireChanged(IComponent component, bool loading, bool designMode, System.ComponentModel.Design.IComponentChangeService service) {
+			if(loading || !designMode || service == null) return;
+			service.OnComponentChanged(component, null, null, null);
+		}
 	}
 }

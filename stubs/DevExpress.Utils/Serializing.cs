@@ -25,6 +25,8 @@ namespace DevExpress.Utils.Serializing {
 		public XtraSerializablePropertyAttribute(XtraSerializationVisibility visibility, bool useCreateItem) { this.visibility = visibility; this.useCreateItem = useCreateItem; }
 		public XtraSerializablePropertyAttribute(XtraSerializationVisibility visibility, bool useCreateItem, bool useFindItem) { this.visibility = visibility; this.useCreateItem = useCreateItem; this.useFindItem = useFindItem; }
 		public XtraSerializablePropertyAttribute(bool useFindItem) : this(XtraSerializationVisibility.Visible) { this.useFindItem = useFindItem; }
+		public XtraSerializablePropertyAttribute(bool isCollection, bool useCreateItem, bool useFindItem)
+			: this(isCollection ? XtraSerializationVisibility.Collection : XtraSerializationVisibility.Visible, useCreateItem, useFindItem) { }
 		public XtraSerializationVisibility Visibility { get { return visibility; } }
 		public XtraSerializationFlags Flags { get { return flags; } }
 		public bool UseCreateItem { get { return useCreateItem; } }

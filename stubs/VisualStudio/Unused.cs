@@ -4,7 +4,7 @@ using System;
 
 namespace VisualStudio
 {
-    public partial class DTE
+    public partial class Dte
     {
       public object GetObject(string @Name) { throw new NotImplementedException(); }
       public EnvDTE.Window OpenFile(string @ViewKind, string @FileName) { throw new NotImplementedException(); }
@@ -68,7 +68,6 @@ namespace VisualStudio
       public int Width { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
       public int Height { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
       public EnvDTE.vsWindowState WindowState { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
-      public EnvDTE.vsWindowType Type { get { throw new NotImplementedException(); } }
       public EnvDTE.LinkedWindows LinkedWindows { get { throw new NotImplementedException(); } }
       public EnvDTE.Window LinkedWindowFrame { get { throw new NotImplementedException(); } }
       public object get_DocumentData(string @bstrWhichData) { throw new NotImplementedException(); }
@@ -83,6 +82,7 @@ namespace VisualStudio
 
     public partial class Solution
     {
+      public void SaveAs(string @FileName) { throw new NotImplementedException(); }
       public EnvDTE.Project AddFromTemplate(string @FileName, string @Destination, string @ProjectName, bool @Exclusive) { throw new NotImplementedException(); }
       public string ProjectItemsTemplatePath(string @ProjectKind) { throw new NotImplementedException(); }
       public EnvDTE.Properties Properties { get { throw new NotImplementedException(); } }
@@ -106,8 +106,13 @@ namespace VisualStudio
       public void Save(string @FileName) { throw new NotImplementedException(); }
       public void Delete() { throw new NotImplementedException(); }
       public bool IsDirty { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
+      public EnvDTE.Properties Properties { get { throw new NotImplementedException(); } }
       public object get_Extender(string @ExtenderName) { throw new NotImplementedException(); }
+      public object ExtenderNames { get { throw new NotImplementedException(); } }
       public string ExtenderCATID { get { throw new NotImplementedException(); } }
+      public EnvDTE.ConfigurationManager ConfigurationManager { get { throw new NotImplementedException(); } }
+      public EnvDTE.Globals Globals { get { throw new NotImplementedException(); } }
+      public EnvDTE.CodeModel CodeModel { get { throw new NotImplementedException(); } }
     }
 
     public partial class ProjectItems
@@ -128,7 +133,7 @@ namespace VisualStudio
       public void Save(string @FileName) { throw new NotImplementedException(); }
       public void Delete() { throw new NotImplementedException(); }
       public bool IsDirty { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
-      public string get_FileNames(short @index) { throw new NotImplementedException(); }
+      public EnvDTE.Properties Properties { get { throw new NotImplementedException(); } }
       public object get_Extender(string @ExtenderName) { throw new NotImplementedException(); }
       public object ExtenderNames { get { throw new NotImplementedException(); } }
       public string ExtenderCATID { get { throw new NotImplementedException(); } }
@@ -143,7 +148,6 @@ namespace VisualStudio
     {
       public object GetObject(string @Name) { throw new NotImplementedException(); }
       public EnvDTE.CommandBarEvents get_CommandBarEvents(object @CommandBarControl) { throw new NotImplementedException(); }
-      public EnvDTE.CommandEvents get_CommandEvents(string @Guid, int @ID) { throw new NotImplementedException(); }
       public EnvDTE.SelectionEvents SelectionEvents { get { throw new NotImplementedException(); } }
       public EnvDTE.WindowEvents get_WindowEvents(EnvDTE.Window @WindowFilter) { throw new NotImplementedException(); }
       public EnvDTE.OutputWindowEvents get_OutputWindowEvents(string @Pane) { throw new NotImplementedException(); }

@@ -90,7 +90,9 @@ namespace DevExpress.XtraTreeList.Tests {
 			Assert.AreEqual(0, tree.ViewInfo.GetColumnPanelHeight());
 			tree.Styles.AddReplace(new ViewStyle("Row", "TreeList", new Font("Arial", 8f), "", StyleOptions.StyleEnabled | StyleOptions.UseBackColor,
 				false, false, false, HorzAlignment.Default, VertAlignment.Center, null, Color.Yellow, Color.Black));
-			Assert.AreEqual(Color.Yellow, tree.Appearance.Row.BackColor);
+			tree.LayoutChanged();
+			Assert.AreEqual(Color.Yellow, tree.ViewInfo.PaintAppearance.Row.BackColor);
+			Assert.AreEqual(Color.Yellow, tree.ViewInfo.RowsInfo[root2][name].PaintAppearance.BackColor);
 			tree.OptionsView.ShowColumns = true;
 			Assert.AreEqual(ViewOptionsFlags.ShowColumns, tree.ViewOptions & ViewOptionsFlags.ShowColumns);
 		}
@@ -102,6 +104,15 @@ namespace DevExpress.XtraTreeList.Tests {
 			tree.LayoutChanged();
 			Assert.AreEqual(Color.Red, tree.ViewInfo.RowsInfo[root2][name].PaintAppearance.ForeColor);
 			Assert.AreNotEqual(Color.Red, tree.ViewInfo.RowsInfo[root][name].PaintAppearance.ForeColor);
+		}
+		[Test]
+		public void GetNodeDisplayValueReplacesShownValue() {
+			tree.GetNodeDisplayValue += delegate(object s, GetNodeDisplayValueEventArgs e) {
+				if(e.Column == size) e.Value = "#" + e.Value;
+			};
+			tree.LayoutChanged();
+			Assert.AreEqual("#5", tree.ViewInfo.RowsInfo[root2][size].EditorViewInfo.DisplayText);
+			Assert.AreEqual(5, root2[size], "the data keeps its value");
 		}
 		[Test]
 		public void FindNodeByFieldValueSearchesUnboundCells() {

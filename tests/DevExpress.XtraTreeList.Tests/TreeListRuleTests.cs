@@ -21,6 +21,13 @@ namespace DevExpress.XtraTreeList.Tests {
 			Assert.AreEqual(5, root2[size]);
 		}
 		[Test]
+		public void UnboundColumnsWithoutFieldNameKeepTheirOwnCells() {
+			TreeListColumn first = tree.Columns.Add(), second = tree.Columns.Add();
+			TreeListNode node = tree.AppendNode(new object[] { "a", "b", "c", "d" }, null);
+			Assert.AreEqual("c", node[first]);
+			Assert.AreEqual("d", node[second]);
+		}
+		[Test]
 		public void MovingNodeChangesParentAndVisibleOrder() {
 			root.Expanded = true;
 			Assert.IsTrue(tree.MoveNode(childB, root2));

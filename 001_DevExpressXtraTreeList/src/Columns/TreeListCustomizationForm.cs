@@ -15,6 +15,14 @@ namespace DevExpress.XtraTreeList.Columns {
 	public class TreeListCustomizationForm : System.Windows.Forms.Form {
 		/// <summary>No location: the form opens at the bottom right of the tree list's parent.</summary>
 		public static readonly Point DefaultFormLocation = new Point(-1, -1);
+		/// <summary>Bounds the form can take: empty stays empty, else at least a small window that lies on a screen.</summary>
+		public static Rectangle CheckCustomizationFormBounds(Rectangle bounds) {
+			if(bounds.IsEmpty) return bounds;
+			bounds.Width = System.Math.Max(bounds.Width, 60);
+			bounds.Height = System.Math.Max(bounds.Height, 60);
+			foreach(Screen screen in Screen.AllScreens) if(screen.WorkingArea.IntersectsWith(bounds)) return bounds;
+			return Rectangle.Empty;
+		}
 		TreeList treeList;
 		TreeListCustomizationListBox listBox; 
 		TreeListColumn pressedColumn;

@@ -127,10 +127,10 @@ namespace DevExpress.XtraTreeList.Nodes {
 		}
 		static object ToColumnID(TreeList tl, object columnID) {
 			TreeListColumn column = columnID as TreeListColumn;
-			if(column != null) return column.FieldName;
+			if(column != null) return column;
 			if(columnID is int) {
 				int index = (int)columnID;
-				if(index >= 0 && index < tl.Columns.Count) return tl.Columns[index].FieldName;
+				if(index >= 0 && index < tl.Columns.Count) return tl.Columns[index];
 			}
 			return columnID;
 		}

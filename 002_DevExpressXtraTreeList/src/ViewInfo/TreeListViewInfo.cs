@@ -95,6 +95,11 @@ namespace DevExpress.XtraTreeList.ViewInfo {
 			if(!rc.NeedsRestore) return;
 			rc.NeedsRestore = false;
 			paintAppearance.Combine(treeList.Appearance);
+			// The old styles draw too: each style's used values go over the appearance of its name.
+			foreach(ViewStyle style in treeList.Styles) {
+				AppearanceObject app = paintAppearance.GetAppearance(style.StyleName);
+				if(app != null) AppearanceConverter.ConvertAppearance(style, app);
+			}
 			rc.EmptyStyle = new ViewStyleExAppearance(paintAppearance.Empty);
 			rc.RowStyle = new ViewStyleExAppearance(paintAppearance.Row);
 			rc.OddRowStyle = new ViewStyleExAppearance(treeList.OptionsView.EnableAppearanceOddRow ? paintAppearance.OddRow : paintAppearance.Row);
@@ -135,6 +140,10 @@ namespace DevExpress.XtraTreeList.ViewInfo {
 		}
 		public Brush TreeLineBrush { get { if(treeLineBrush == null) LineBrushChanged(treeList.TreeLineStyle, paintAppearance.TreeLine); return treeLineBrush; } }
 		public int GetColumnPanelHeight() { CreateResources(); return treeList.OptionsView.ShowColumns ? rc.columnPanelHeight : 0; }
+		public int ColumnPanelHeight { get { return GetColumnPanelHeight(); } }
+		public int FooterPanelHeight { get { CreateResources(); return treeList.OptionsView.ShowSummaryFooter ? rc.footerPanelHeight : 0; } }
+		/// <summary>The appearances changed: the paint appearances are made again before the next paint.</summary>
+		public void SetAppearanceDirty() { rc.NeedsRestore = true; isValid = false; }
 
 		/// <summary>Lays out all parts for the control's current size, scroll position and nodes.</summary>
 		public virtual void CalcViewInfo() {
@@ -338,7 +347,7 @@ namespace DevExpress.XtraTreeList.ViewInfo {
 			if(cell.EditorViewInfo == null) cell.CreateViewInfo();
 			BaseEditViewInfo vi = cell.EditorViewInfo;
 			vi.Format.Assign(column.Format);
-			vi.EditValue = node[column];
+			vi.EditValue = treeList.InternalGetNodeDisplayValue(node, column);
 			vi.ErrorIconText = treeList.GetColumnError(column, node);
 			UpdateRowCellPaintAppearance(cell);
 			vi.PaintAppearance = cell.PaintAppearance;
@@ -392,7 +401,12 @@ namespace DevExpress.XtraTreeList.ViewInfo {
 		public virtual int CalcVisibleNodeCount(TreeListNode top) {
 			CreateResources();
 			if(viewRects.Rows.Height <= 0) CalcRects();
-			int height = viewRects.Rows.Height, count = 0, y = 0;
+			return CalcVisibleNodeCount(top, viewRects.Rows.Height);
+		}
+		/// <summary>How many rows from the given node fit into a height.</summary>
+		public virtual int CalcVisibleNodeCount(TreeListNode top, int height) {
+			CreateResources();
+			int count = 0, y = 0;
 			for(TreeListNode node = top; node != null; node = TreeListNodesIterator.GetNextVisible(node)) {
 				y += treeList.InternalCalcNodeHeight(node, rc.rowHeight);
 				if(y > height) break;

@@ -1,6 +1,6 @@
 using System.Windows.Forms;
 using JetBrains.MelbeTra.Psi.Resolve;
-using IDE.Search.FindResults;
+using JetBrains.MelbeTra.IDE.Search.FindResults;
 
 namespace MelbeTra.FindResults
 {

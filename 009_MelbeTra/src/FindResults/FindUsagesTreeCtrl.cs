@@ -22,6 +22,7 @@ using MelbeTra.FindResults.Views;
 using MelbeTra.FindResults.Views.Builders;
 using MelbeTra.FindResults.Views.Transformations;
 using MelbeTra.FindResults.Views.Nodes;
+using Psi = JetBrains.MelbeTra.Psi;
 
 namespace MelbeTra.FindResults
 {

@@ -3,7 +3,6 @@ using EnvDTE;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Shell;
-using JetBrains.MelbeTra.UnitTestFramework;
 using JetBrains.MelbeTra.Util;
 
 namespace MelbeTra.IntegrationTests

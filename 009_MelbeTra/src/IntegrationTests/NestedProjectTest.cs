@@ -1,11 +1,9 @@
 using NUnit.Framework;
 
-using SourceLibrary;
 
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Shell;
-using JetBrains.MelbeTra.UnitTestFramework;
 using JetBrains.MelbeTra.Util;
 
 namespace MelbeTra.IntegrationTests

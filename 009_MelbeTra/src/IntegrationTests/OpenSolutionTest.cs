@@ -5,7 +5,6 @@ using NUnit.Framework;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Shell;
-using JetBrains.MelbeTra.UnitTestFramework;
 using JetBrains.MelbeTra.Util;
 
 namespace MelbeTra.IntegrationTests

@@ -4,7 +4,6 @@ using System.Threading;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Progress;
 using JetBrains.MelbeTra.Shell;
-using JetBrains.MelbeTra.UnitTestFramework;
 
 namespace MelbeTra.IntegrationTests
 {

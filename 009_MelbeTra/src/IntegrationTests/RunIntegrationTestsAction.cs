@@ -7,7 +7,6 @@ using System.Runtime.CompilerServices;
 using System.Text;
 using System.Web.Mail;
 using System.Xml;
-using JetBrains.QA.UnitTesting;
 using JetBrains.MelbeTra;
 using JetBrains.MelbeTra.ActionManagement;
 using JetBrains.MelbeTra.Actions;

@@ -1,7 +1,6 @@
 using JetBrains.MelbeTra;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Util;
-using JetBrains.QA.UnitTesting;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Shell;
 using Application = System.Windows.Forms.Application;

@@ -7,7 +7,6 @@ using SourceGrid2.Cells.Virtual;
 using SourceGrid2.DataModels;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates;
-using JetBrains.MelbeTra.BulkActions.Presentation.Controls;
 using JetBrains.MelbeTra.UI;
 using JetBrains.MelbeTra.UI.Fonts;
 using MelbeTra.windows.LiveTemplates;

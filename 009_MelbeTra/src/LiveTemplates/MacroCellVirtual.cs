@@ -3,7 +3,6 @@ using SourceGrid2.Cells;
 using SourceGrid2.Cells.Virtual;
 using JetBrains.MelbeTra.UI.Fonts;
 using System;
-using JetBrains.MelbeTra.BulkActions.Presentation.Controls;
 using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates;
 using MelbeTra.windows.LiveTemplates;
 

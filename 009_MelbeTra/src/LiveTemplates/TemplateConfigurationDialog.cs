@@ -3,25 +3,18 @@ using System.Drawing;
 using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
-using JetBrains.MelbeTra.Application;
 using SourceGrid2;
 using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates;
 using JetBrains.MelbeTra.Resources;
-using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates.Settings;
-using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates.Metas;
 using JetBrains.MelbeTra.Editor;
 using SourceGrid2.Cells.Virtual;
 using JetBrains.MelbeTra.UI;
 using Microsoft.Win32;
 
 using ItemsTreeView=JetBrains.MelbeTra.UI.TreeView;
-using JetBrains.MelbeTra.Services.Search;
-using JetBrains.MelbeTra.Application.Shortcuts;
 using JetBrains.MelbeTra.Util;
-using JetBrains.MelbeTra.Services.Navigation;
 using JetBrains.MelbeTra.VSIP;
 using JetBrains.MelbeTra.Services;
-using JetBrains.MelbeTra.Util.Strategy;
 
 using Resources = JetBrains.MelbeTra.LiveTemplates.Resources;
 

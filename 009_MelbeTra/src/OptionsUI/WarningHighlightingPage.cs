@@ -18,9 +18,7 @@ using DevExpress.XtraTreeList.ViewInfo;
 using DevExpress.XtraTreeList.Registrator;
 using DevExpress.Utils;
 
-using JetBrains.MelbeTra.UI.Options;
 using JetBrains.MelbeTra.Util;
-using JetBrains.Util;
 
 namespace MelbeTra.OptionsUI
 {

@@ -6,7 +6,6 @@ using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Services;
 using JetBrains.MelbeTra.UI;
-using JetBrains.MelbeTra.TextControl;
 using MelbeTra.ShortcutLists;
 using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Surround;
 using JetBrains.MelbeTra.VSIP;
@@ -91,7 +90,7 @@ namespace MelbeTra.Surround
 				base( true, new ShortcutListItemPainter(), true )
 			{
 				this.ActivateListOnShow();
-				this.Caption = MelbeTra.Resources.ResourcesMessages.GetActionSurroundWithCaption();
+				this.Caption = JetBrains.MelbeTra.Resources.ResourcesMessages.GetActionSurroundWithCaption();
 			}
 
 			public override bool PerformActionOnSelectedItem()

@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Services;
 using JetBrains.MelbeTra.Services.Refactoring.ExtractInterface;
-using MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi;
 
 using JetBrains.MelbeTra.ProjectModel;
 

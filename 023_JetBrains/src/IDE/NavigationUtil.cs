@@ -6,7 +6,6 @@ using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.ProjectModel;
 
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.Util;
 using IDE.Impl;
 
 namespace IDE

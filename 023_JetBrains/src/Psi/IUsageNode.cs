@@ -275,6 +275,7 @@ namespace JetBrains.MelbeTra.Psi {
     }
     public interface INamespaceDeclaration : _INamespaceDeclaration, ITypeAndNamespaceHolder {
         string QualifiedName { get; }
+        INamespaceDeclaration ContainingNamespace { get; }
         
         void SetQualifiedName(string name);
         /// <summary>

@@ -127,11 +127,8 @@ namespace JetBrains.MelbeTra.Psi
   {
   }
 
-  public interface IDelegate : ITypeElement, ITypeMember, IDeclaredElement, IModifiersOwner
+  public interface IDelegate : ITypeElement, ITypeMember, IInvocable, IDeclaredElement, IModifiersOwner
   {
-    InvocableSignature Signature { get; }
-    IType ReturnType { get; }
-    IParameter[] Parameters { get; }
   }
 
   public interface IDelegateDeclarationNode : _IDelegateDeclarationNode, IDeclarationWithParametersNode, ITypeDeclarationNode

@@ -1,3 +1,4 @@
+using JetBrains.MelbeTra.Lexing;
 #pragma warning disable 1591
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Util;
@@ -43,8 +44,8 @@ namespace JetBrains.MelbeTra.Psi
             {
                 switch(token.GetTokenType())
                 {
-                    case GeneratedTokenType.LEFT_PARENTH:
-                    case GeneratedTokenType.LEFT_BRACKET:
+                    case CSharpTokenType.LPARENTH:
+                    case CSharpTokenType.LBRACKET:
                         if (ingoreBoundsBalance == 0 && boundOffset == -1)
                             return token;
                         // With a bound offset, only the bracket starting exactly at that offset is
@@ -53,8 +54,8 @@ namespace JetBrains.MelbeTra.Psi
                             return token;
                         ingoreBoundsBalance--;
                         break;
-                    case GeneratedTokenType.RIGHT_PARENTH:
-                    case GeneratedTokenType.RIGHT_BRACKET:
+                    case CSharpTokenType.RPARENTH:
+                    case CSharpTokenType.RBRACKET:
                         ingoreBoundsBalance++;
                         break;
                 }
@@ -69,8 +70,8 @@ namespace JetBrains.MelbeTra.Psi
             if (token == null)
                 return null;
             // skip tokens
-            if (token.GetTokenType() == GeneratedTokenType.LEFT_PARENTH ||
-                token.GetTokenType() == GeneratedTokenType.LEFT_BRACKET)
+            if (token.GetTokenType() == CSharpTokenType.LPARENTH ||
+                token.GetTokenType() == CSharpTokenType.LBRACKET)
             {
                 ITreeNode node = token;
                 // The argument list is the first node after the bracket that is not a skipped

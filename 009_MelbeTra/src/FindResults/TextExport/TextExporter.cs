@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.CodeDom.Compiler;
-using IDE.Search.FindResults;
+using JetBrains.MelbeTra.IDE.Search.FindResults;
 using MelbeTra.FindResults.Views.Nodes;
 using JetBrains.MelbeTra.UI;
 

@@ -3,7 +3,7 @@ namespace MelbeTra.FindResults.Views {
   using System.IO;
   using System.Collections;
   using System.Drawing;
-  using IDE.Search.FindResults;
+  using JetBrains.MelbeTra.IDE.Search.FindResults;
   using JetBrains.MelbeTra.ProjectModel;
   using JetBrains.MelbeTra.UI;
   using JetBrains.MelbeTra.Util;

@@ -2,7 +2,7 @@ namespace MelbeTra.FindResults.Views {
   using System;
   using System.Collections;
 
-  using IDE.Search.FindResults;
+  using JetBrains.MelbeTra.IDE.Search.FindResults;
   using JetBrains.MelbeTra.Editor;
   using JetBrains.MelbeTra.UI;
   

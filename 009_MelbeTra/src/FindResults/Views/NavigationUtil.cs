@@ -1,5 +1,5 @@
 namespace MelbeTra.FindResults.Views {
-  using IDE.Search.FindResults;
+  using JetBrains.MelbeTra.IDE.Search.FindResults;
 
   #region IMelbeTra.Core imports
   using JetBrains.MelbeTra.Editor;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Windows.Forms;
-using IDE.Search.FindResults;
+using JetBrains.MelbeTra.IDE.Search.FindResults;
 using JetBrains.MelbeTra.Editor;
 using MelbeTra.FindResults.Views.Nodes;
 using JetBrains.MelbeTra.ProjectModel;

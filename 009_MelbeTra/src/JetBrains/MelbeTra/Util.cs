@@ -12,12 +12,10 @@ using JetBrains.MelbeTra.UI;
 using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Shell;
-using JetBrains.MelbeTra.TreeBuilder;
 using JetBrains.MelbeTra.IDE.Actions;
 using JetBrains.MelbeTra.Resources;
 using JetBrains.MelbeTra.Progress;
 using JetBrains.UI.RichText;
-using JetBrains.UI.CommonControls.TreeView;
 using DevExpress.XtraTreeList.Nodes;
 using DevExpress.XtraTreeList;
 

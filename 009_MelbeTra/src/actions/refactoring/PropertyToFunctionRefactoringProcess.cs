@@ -6,14 +6,12 @@ using JetBrains.MelbeTra.Services.Refactoring;
 using JetBrains.MelbeTra.Services.Refactoring.Conflicts;
 using JetBrains.MelbeTra.Services.Refactoring.Convert.FunctionToProperty;
 using JetBrains.MelbeTra.Util;
-using MelbeTra.Resources;
+using JetBrains.MelbeTra.Resources;
 using StandardActions;
 using JetBrains.MelbeTra.UI;
 using JetBrains.MelbeTra.Progress;
 using JetBrains.MelbeTra.Shell;
-using JetBrains.MelbeTra.Shell.ActionsRelated;
 using JetBrains.MelbeTra.Editor;
-using JetBrains.MelbeTra.Shell.Documents;
 
 
 using IDataContext = JetBrains.MelbeTra.Actions.IDataContext;

@@ -266,7 +266,7 @@ namespace JetBrains.MelbeTra.Psi.CodeStyle
         {
             // The two tokens must be direct neighbours in token order, with nothing between them.
             Logger.Assert(token1 != null && token2 != null && token1.GetNextToken() == token2);
-            ITreeNode space = TreeElementFactory.CreateLeafElement(TokenNodeType.WHITESPACE, spaces.ToCharArray(), 0, spaces.Length);
+            ITreeNode space = TreeElementFactory.CreateLeafElement(CSharpTokenType.WHITE_SPACE, spaces.ToCharArray(), 0, spaces.Length);
             ITreeNode parent = token1;
 
             // Climbs from token1 to the lowest ancestor that also contains token2. The space is
@@ -524,7 +524,7 @@ namespace JetBrains.MelbeTra.Psi.CodeStyle
 
 							string separator = TokenUtil.GetSeparatorBetween(aMarker.GetTokenType(), bMarker.GetTokenType());
 							if (separator != "")
-								ReplaceSpaces(TreeElementFactory.CreateLeafElement(TokenNodeType.WHITESPACE, separator.ToCharArray(), 0, separator.Length));
+								ReplaceSpaces(TreeElementFactory.CreateLeafElement(CSharpTokenType.WHITE_SPACE, separator.ToCharArray(), 0, separator.Length));
 						}
 					}
                 }
@@ -738,7 +738,7 @@ namespace JetBrains.MelbeTra.Psi.CodeStyle
                 }
                 else if (makeSpace)
                 {
-                    ReplaceSpaces(TreeElementFactory.CreateLeafElement(TokenNodeType.WHITESPACE, new char[] { ' ' }, 0, 1));
+                    ReplaceSpaces(TreeElementFactory.CreateLeafElement(CSharpTokenType.WHITE_SPACE, new char[] { ' ' }, 0, 1));
                 }
                 else
                 {
@@ -786,7 +786,7 @@ namespace JetBrains.MelbeTra.Psi.CodeStyle
                 }
                 if (hasIndent)
                 {
-                    nodes[lineFeeds] = TreeElementFactory.CreateLeafElement(TokenNodeType.WHITESPACE, new char[] { ' ' }, 0, 1);
+                    nodes[lineFeeds] = TreeElementFactory.CreateLeafElement(CSharpTokenType.WHITE_SPACE, new char[] { ' ' }, 0, 1);
                 }
                 ReplaceSpaces(nodes);
             }
@@ -1985,7 +1985,7 @@ namespace JetBrains.MelbeTra.Psi.CodeStyle
                     switch (firstToken.GetTokenType())
                     {
 
-                        case TokenNodeType.WHITESPACE:
+                        case CSharpTokenType.WHITE_SPACE:
                             sb.Insert(0, ((ITreeNode)firstToken).GetText());
                             break;
                         default:
@@ -2021,7 +2021,7 @@ namespace JetBrains.MelbeTra.Psi.CodeStyle
                 {
                     switch (firstToken.GetTokenType())
                     {
-                        case TokenNodeType.WHITESPACE:
+                        case CSharpTokenType.WHITE_SPACE:
                             sb.Insert(0, ((ITreeNode)firstToken).GetText());
                             break;
                         default:
@@ -2073,13 +2073,13 @@ namespace JetBrains.MelbeTra.Psi.CodeStyle
 						}
 						else {
 							TreeChangeUtil.ReplaceChildRange(whitespaceStart.NextSibling, whitespace,
-									 TreeElementFactory.CreateLeafElement(TokenNodeType.WHITESPACE, targetIndent.ToCharArray(), 0, targetIndent.Length));
+									 TreeElementFactory.CreateLeafElement(CSharpTokenType.WHITE_SPACE, targetIndent.ToCharArray(), 0, targetIndent.Length));
 						}
                     }						
                 }
                 else if ( targetIndent!="" )
                 {
-                    ITreeNode newWS = TreeElementFactory.CreateLeafElement(TokenNodeType.WHITESPACE, targetIndent.ToCharArray(), 0, targetIndent.Length);
+                    ITreeNode newWS = TreeElementFactory.CreateLeafElement(CSharpTokenType.WHITE_SPACE, targetIndent.ToCharArray(), 0, targetIndent.Length);
                     TreeChangeUtil.AddChildBefore(Child2, new ITreeNode[] { newWS });
                 }
             }

@@ -114,7 +114,7 @@ namespace JetBrains.MelbeTra.Psi.ControlFlow.Error
   /// <summary>
   /// A read of a variable.
   /// </summary>
-  public interface IAccessInstruction : ISimpleInstruction
+  internal interface IAccessInstruction : ISimpleInstruction
   {
     IElement AccessElement { get; }
     VariableInfo AccessedVariable { get; }
@@ -123,7 +123,7 @@ namespace JetBrains.MelbeTra.Psi.ControlFlow.Error
   /// <summary>
   /// A write of a variable.
   /// </summary>
-  public interface IAssignmentInstruction : ISimpleInstruction
+  internal interface IAssignmentInstruction : ISimpleInstruction
   {
     VariableInfo AssignedVariable { get; }
   }

@@ -1060,11 +1060,11 @@ namespace JetBrains.MelbeTra.Psi.Impl
         
         if (firstOperandType.IsValueType ()  && secondOperandType.IsValueType () )
         {
-          myBinaryValueTypesOperators.AddSymbol (op, null, AccessLevelMask.PUBLIC);
+          myBinaryValueTypesOperators.AddSymbol (op, null, 0);
         }
         else
         {
-          myBinaryNonValueTypesOperators.AddSymbol (op, null, AccessLevelMask.PUBLIC);
+          myBinaryNonValueTypesOperators.AddSymbol (op, null, 0);
         }
         if (firstOperandType == secondOperandType)
         {
@@ -1086,7 +1086,7 @@ namespace JetBrains.MelbeTra.Psi.Impl
       private ISignOperator CreateUnaryOperator (string name, IDeclaredType type)
       {
         ISignOperator op = new PredefinedTypesOperator(myManager, name, type, new IType[] {type});
-        myUnaryOperators.AddSymbol (op, null, AccessLevelMask.PUBLIC);
+        myUnaryOperators.AddSymbol (op, null, 0);
         myUnaryConcreteTypesOperators.Add (new Key (type, name), op);
         return op;
       }
@@ -1097,7 +1097,7 @@ namespace JetBrains.MelbeTra.Psi.Impl
       private ISignOperator CreateUnaryOperator (string name, IDeclaredType type, IDeclaredType returnType)
       {
         ISignOperator op = new PredefinedTypesOperator (myManager, name, returnType, new IType[] {type});
-        myUnaryOperators.AddSymbol (op, null, AccessLevelMask.PUBLIC);
+        myUnaryOperators.AddSymbol (op, null, 0);
         myUnaryConcreteTypesOperators.Add (new Key (type, name), op);
         return op;
       }

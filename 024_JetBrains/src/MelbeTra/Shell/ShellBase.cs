@@ -75,6 +75,15 @@ namespace JetBrains.MelbeTra.Shell
     /// </summary>
     public override void InitializeComponents()
     {
+      ReadSettings();
+      base.InitializeComponents();
+    }
+
+    /// <summary>
+    /// Takes the saved settings of the components from the user settings folder, if there are any.
+    /// </summary>
+    protected void ReadSettings()
+    {
       string path = SettingsFilePath;
       if (path != null && File.Exists(path))
       {
@@ -89,7 +98,6 @@ namespace JetBrains.MelbeTra.Shell
           Logger.LogException(e);
         }
       }
-      base.InitializeComponents();
     }
 
     /// <summary>

@@ -49,8 +49,13 @@ namespace JetBrains.MelbeTra.Shell
 
     #region Start and stop
 
+    /// <summary>
+    /// Runs on the UI thread: the Invocator and the Alarm timer start here.
+    /// </summary>
     public virtual void StartShell()
     {
+      Invocator.Initialize();
+      Alarm.Init();
       Logger.AppendListener(myLogEventsListener);
       InitializeComponents();
       myLicenseCheckComponent = new LicenseCheckComponent(this);
@@ -70,6 +75,8 @@ namespace JetBrains.MelbeTra.Shell
       WriteToXml();
       Dispose();
       Logger.RemoveListener(myLogEventsListener);
+      Alarm.Terminate();
+      Invocator.Terminate();
       Application.Exit();
     }
 

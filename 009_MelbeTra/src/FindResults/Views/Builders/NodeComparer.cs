@@ -2,7 +2,7 @@ using System.Collections;
 using JetBrains.MelbeTra.Psi.Language;
 using JetBrains.MelbeTra.Psi.Navigation;
 using JetBrains.MelbeTra.Psi.Resolve;
-using IDE.Search.FindResults;
+using JetBrains.MelbeTra.IDE.Search.FindResults;
 using JetBrains.MelbeTra.UI;
 using MelbeTra.FindResults.Views.Nodes;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using JetBrains.MelbeTra.UI;
-using IDE.Search.FindResults;
+using JetBrains.MelbeTra.IDE.Search.FindResults;
 
 using MelbeTra.FindResults.Views.Nodes;
 

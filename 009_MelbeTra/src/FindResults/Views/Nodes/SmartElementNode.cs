@@ -6,9 +6,7 @@ using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.Psi.Resolve;
 using JetBrains.MelbeTra.Psi.Util;
 using JetBrains.MelbeTra.Util;
-using JetBrains.MelbeTra.IDE.Search.FindResults.Nodes;
 using JetBrains.MelbeTra.Psi.Navigation;
-using JetBrains.MelbeTra.TreeBuilder;
 using JetBrains.MelbeTra.UI;
 
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using EnvDTE;
-using IDE.Search.FindResults;
+using JetBrains.MelbeTra.IDE.Search.FindResults;
 using JetBrains.MelbeTra.UI;
 using MelbeTra.FindResults.Views.Nodes;
 using Psi = JetBrains.MelbeTra.Psi;

@@ -1,6 +1,6 @@
 using System;
 using System.Collections;
-using IDE.Search.FindResults;
+using JetBrains.MelbeTra.IDE.Search.FindResults;
 using JetBrains.MelbeTra.UI;
 using MelbeTra.FindResults.Views.Nodes;
 using Psi = JetBrains.MelbeTra.Psi;

@@ -6,7 +6,7 @@ using JetBrains.MelbeTra.UI;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Util;
 using Psi = JetBrains.MelbeTra.Psi;
-using IDE.Search.FindResults;
+using JetBrains.MelbeTra.IDE.Search.FindResults;
 
 namespace MelbeTra.FindResults.Views.Transformations
 {

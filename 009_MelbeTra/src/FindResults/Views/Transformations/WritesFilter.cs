@@ -1,5 +1,5 @@
 using System;
-using IDE.Search.FindResults;
+using JetBrains.MelbeTra.IDE.Search.FindResults;
 using JetBrains.MelbeTra.Util;
 using MelbeTra.FindResults.Views.Nodes;
 

@@ -25,8 +25,26 @@ namespace JetBrains.UI.RichText
       }
     }
 
+    /// <summary>
+    /// An object attached to the characters [Start, End).
+    /// </summary>
+    private class UserData
+    {
+      public int Start;
+      public int End;
+      public object Data;
+
+      public UserData(int start, int end, object data)
+      {
+        Start = start;
+        End = end;
+        Data = data;
+      }
+    }
+
     private readonly RichTextParameters myParameters;
     private ArrayList myRuns = new ArrayList();
+    private ArrayList myUserData = new ArrayList();
 
     public RichText(string text) : this(text, new RichTextParameters())
     {
@@ -84,8 +102,42 @@ namespace JetBrains.UI.RichText
 
     public void Append(RichText richText)
     {
+      int shift = Length;
       foreach (Run run in richText.myRuns)
         myRuns.Add(new Run(run.Text, run.Style));
+      foreach (UserData data in richText.myUserData)
+        myUserData.Add(new UserData(data.Start + shift, data.End + shift, data.Data));
+    }
+
+    public bool IsEmpty()
+    {
+      return Length == 0;
+    }
+
+    /// <summary>
+    /// Attaches data to the characters from start up to end; parts cut from this text keep it.
+    /// </summary>
+    public void PutUserData(int start, int end, object data)
+    {
+      myUserData.Add(new UserData(start, end, data));
+    }
+
+    /// <summary>
+    /// The data attached to any character of [start, end); with start equal to end, the data of
+    /// the character at start.
+    /// </summary>
+    public object[] GetUserData(int start, int end)
+    {
+      ArrayList result = new ArrayList();
+      foreach (UserData data in myUserData)
+      {
+        bool hit = start == end
+          ? data.Start <= start && start < data.End
+          : data.Start < end && start < data.End;
+        if (hit)
+          result.Add(data.Data);
+      }
+      return result.ToArray();
     }
 
     /// <summary>
@@ -104,6 +156,15 @@ namespace JetBrains.UI.RichText
     {
       foreach (Run run in GetRuns(start, length))
         run.Style = new TextStyle(fontStyle, run.Style.ForegroundColor, run.Style.BackgroundColor);
+    }
+
+    /// <summary>
+    /// Draws the effect, in the given colour, along the characters from start on, length of them.
+    /// </summary>
+    public void SetStyle(TextStyle.EffectStyle effect, Color effectColor, int start, int length)
+    {
+      foreach (Run run in GetRuns(start, length))
+        run.Style = new TextStyle(run.Style.FontStyle, run.Style.ForegroundColor, run.Style.BackgroundColor, effect, effectColor);
     }
 
     public void SetColors(Color foreground, Color background)
@@ -168,6 +229,13 @@ namespace JetBrains.UI.RichText
         if (from < to)
           result.Append(run.Text.Substring(from - offset, to - from), run.Style);
         offset += run.Text.Length;
+      }
+      foreach (UserData data in myUserData)
+      {
+        int from = Math.Max(start, data.Start);
+        int to = Math.Min(end, data.End);
+        if (from < to)
+          result.myUserData.Add(new UserData(from - start, to - start, data.Data));
       }
       return result;
     }
@@ -247,6 +315,11 @@ namespace JetBrains.UI.RichText
           Color fore = run.Style.ForegroundColor.IsEmpty ? SystemColors.WindowText : run.Style.ForegroundColor;
           using (Brush brush = new SolidBrush(fore))
             g.DrawString(run.Text, font, brush, x, rect.Y, ourFormat);
+          if (run.Style.Effect == TextStyle.EffectStyle.Underline)
+          {
+            using (Pen pen = new Pen(run.Style.EffectColor.IsEmpty ? fore : run.Style.EffectColor))
+              g.DrawLine(pen, x, rect.Y + height - 1, x + width, rect.Y + height - 1);
+          }
           x += width;
         }
       }
@@ -260,6 +333,36 @@ namespace JetBrains.UI.RichText
     {
       using (Graphics g = Graphics.FromHdc(hdc))
         Draw(g, rect);
+    }
+
+    /// <summary>
+    /// Draws the text cut off at the edges of rect.
+    /// </summary>
+    public void DrawClipped(Graphics g, Rectangle rect)
+    {
+      Draw(g, rect);
+    }
+
+    /// <summary>
+    /// Index of the character under the X of point, counted from the left edge of the text; -1
+    /// left of the text or right of its end.
+    /// </summary>
+    public int GetCharByOffset(Point point, IntPtr hdc)
+    {
+      using (Graphics g = Graphics.FromHdc(hdc))
+        return GetCharByOffset(point.X, g);
+    }
+
+    internal int GetCharByOffset(int x, Graphics g)
+    {
+      if (x < 0)
+        return -1;
+      for (int i = 1; i <= Length; i++)
+      {
+        if (x < Substring(0, i).GetSize(g).Width)
+          return i - 1;
+      }
+      return -1;
     }
   }
 }

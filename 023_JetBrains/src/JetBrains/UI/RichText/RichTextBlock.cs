@@ -69,6 +69,43 @@ namespace JetBrains.UI.RichText
       }
     }
 
+    /// <summary>
+    /// Index of the line under the Y of point, counted from the top of the block; -1 above the
+    /// block, below it or in the spacing between lines.
+    /// </summary>
+    public int GetLine(Point point, IntPtr hdc)
+    {
+      using (Graphics g = Graphics.FromHdc(hdc))
+        return GetLine(point.Y, g);
+    }
+
+    private int GetLine(int y, Graphics g)
+    {
+      float top = 0;
+      for (int i = 0; i < myLines.Count; i++)
+      {
+        float height = ((RichText) myLines[i]).GetSize(g).Height;
+        if (y >= top && y < top + height)
+          return i;
+        top += height + myParameters.LineSpacing;
+      }
+      return -1;
+    }
+
+    /// <summary>
+    /// Index, within its line, of the character under point; -1 where there is none.
+    /// </summary>
+    public int GetOffset(Point point, IntPtr hdc)
+    {
+      using (Graphics g = Graphics.FromHdc(hdc))
+      {
+        int line = GetLine(point.Y, g);
+        if (line < 0)
+          return -1;
+        return ((RichText) myLines[line]).GetCharByOffset(point.X, g);
+      }
+    }
+
     public void Draw(IntPtr hdc, Rectangle rect)
     {
       using (Graphics g = Graphics.FromHdc(hdc))

@@ -10,9 +10,20 @@ namespace JetBrains.UI.RichText
   {
     public static readonly TextStyle DefaultStyle = new TextStyle(FontStyle.Regular, SystemColors.WindowText, Color.Transparent);
 
+    /// <summary>
+    /// A line drawn along the run in the effect colour.
+    /// </summary>
+    public enum EffectStyle
+    {
+      None,
+      Underline
+    }
+
     private FontStyle myFontStyle;
     private Color myForegroundColor;
     private Color myBackgroundColor;
+    private EffectStyle myEffect;
+    private Color myEffectColor;
 
     public TextStyle(FontStyle fontStyle) : this(fontStyle, Color.Empty, Color.Empty)
     {
@@ -23,10 +34,17 @@ namespace JetBrains.UI.RichText
     }
 
     public TextStyle(FontStyle fontStyle, Color foregroundColor, Color backgroundColor)
+      : this(fontStyle, foregroundColor, backgroundColor, EffectStyle.None, Color.Empty)
+    {
+    }
+
+    public TextStyle(FontStyle fontStyle, Color foregroundColor, Color backgroundColor, EffectStyle effect, Color effectColor)
     {
       myFontStyle = fontStyle;
       myForegroundColor = foregroundColor;
       myBackgroundColor = backgroundColor;
+      myEffect = effect;
+      myEffectColor = effectColor;
     }
 
     public FontStyle FontStyle
@@ -42,6 +60,16 @@ namespace JetBrains.UI.RichText
     public Color BackgroundColor
     {
       get { return myBackgroundColor; }
+    }
+
+    public EffectStyle Effect
+    {
+      get { return myEffect; }
+    }
+
+    public Color EffectColor
+    {
+      get { return myEffectColor; }
     }
   }
 }

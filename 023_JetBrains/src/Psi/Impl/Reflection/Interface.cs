@@ -131,4 +131,14 @@ namespace JetBrains.MelbeTra.Psi.Impl.Reflection
       }
     }
   }
+
+  /// <summary>
+  /// What the metadata says of an interface beyond its members.
+  /// </summary>
+  [Flags]
+  internal enum TypeAttributes
+  {
+    NONE = 0,
+    IS_COCLASS = 1
+  }
 }

@@ -10,7 +10,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     NONE = 0,
     ACCESSOR_DECL = 100,
     ACCESSOR_DECLARATIONS = 101,
-    ARGUMENT = 102,
+    ARGUMENT = 37,
     ATTRIBUTE = 103,
     ATTRIBUTES = 35,
     ATTRIBUTE_DECLARATION = 104,

@@ -56,9 +56,8 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         ArrayList list = new ArrayList();
         IAttributeSectionListNode sections = AttributesInternal;
         if (sections != null)
-          foreach (IAttributeSectionNode section in sections.Sections)
-            foreach (IAttributeNode attribute in section.Attributes)
-              list.Add(attribute);
+          foreach (IAttributeNode attribute in sections.Attributes)
+            list.Add(attribute);
         return (IAttribute[]) list.ToArray(typeof (IAttribute));
       }
     }

@@ -47,7 +47,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     {
       get
       {
-        return GetContainingTypeDeclaration() is IInterfaceDeclaration || ModifiersUtil.GetAbstract(MultipleDeclaration);
+        return GetContainingTypeDeclaration() is IInterfaceDeclaration || ModifiersUtil.GetAbstract((IModifiersListOwnerNode)MultipleDeclaration);
       }
     }
 
@@ -55,7 +55,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     {
       get
       {
-        return ModifiersUtil.GetSealed(MultipleDeclaration);
+        return ModifiersUtil.GetSealed((IModifiersListOwnerNode)MultipleDeclaration);
       }
     }
 
@@ -63,7 +63,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     {
       get
       {
-        return ModifiersUtil.GetVirtual(MultipleDeclaration);
+        return ModifiersUtil.GetVirtual((IModifiersListOwnerNode)MultipleDeclaration);
       }
     }
 
@@ -71,7 +71,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     {
       get
       {
-        return ModifiersUtil.GetOverride(MultipleDeclaration);
+        return ModifiersUtil.GetOverride((IModifiersListOwnerNode)MultipleDeclaration);
       }
     }
 
@@ -79,7 +79,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     {
       get
       {
-        return ModifiersUtil.GetStatic(MultipleDeclaration);
+        return ModifiersUtil.GetStatic((IModifiersListOwnerNode)MultipleDeclaration);
       }
     }
 
@@ -87,7 +87,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     {
       get
       {
-        return ModifiersUtil.GetReadonly(MultipleDeclaration);
+        return ModifiersUtil.GetReadonly((IModifiersListOwnerNode)MultipleDeclaration);
       }
     }
 
@@ -95,7 +95,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     {
       get
       {
-        return ModifiersUtil.GetExtern(MultipleDeclaration);
+        return ModifiersUtil.GetExtern((IModifiersListOwnerNode)MultipleDeclaration);
       }
     }
 
@@ -103,7 +103,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     {
       get
       {
-        return ModifiersUtil.GetUnsafe(MultipleDeclaration);
+        return ModifiersUtil.GetUnsafe((IModifiersListOwnerNode)MultipleDeclaration);
       }
     }
 
@@ -111,7 +111,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     {
       get
       {
-        return ModifiersUtil.GetVolatile(MultipleDeclaration);
+        return ModifiersUtil.GetVolatile((IModifiersListOwnerNode)MultipleDeclaration);
       }
     }
 
@@ -119,7 +119,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     {
       get
       {
-        return GetContainingTypeDeclaration() is IInterfaceDeclaration || ModifiersUtil.GetOverridable(MultipleDeclaration);
+        return GetContainingTypeDeclaration() is IInterfaceDeclaration || ModifiersUtil.GetOverridable((IModifiersListOwnerNode)MultipleDeclaration);
       }
     }
 
@@ -145,25 +145,25 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     public override void SetAbstract(bool value)
     {
       MultipleDeclarationUtil.ExtractDeclaration(this);
-      ModifiersUtil.SetAbstract(MultipleDeclaration, value);
+      ModifiersUtil.SetAbstract((IModifiersListOwnerNode)MultipleDeclaration, value);
     }
 
     public override void SetVirtual(bool value)
     {
       MultipleDeclarationUtil.ExtractDeclaration(this);
-      ModifiersUtil.SetVirtual(MultipleDeclaration, value);
+      ModifiersUtil.SetVirtual((IModifiersListOwnerNode)MultipleDeclaration, value);
     }
 
     public override void SetOverride(bool value)
     {
       MultipleDeclarationUtil.ExtractDeclaration(this);
-      ModifiersUtil.SetOverride(MultipleDeclaration, value);
+      ModifiersUtil.SetOverride((IModifiersListOwnerNode)MultipleDeclaration, value);
     }
 
     public override void SetStatic(bool value)
     {
       MultipleDeclarationUtil.ExtractDeclaration(this);
-      ModifiersUtil.SetStatic(MultipleDeclaration, value);
+      ModifiersUtil.SetStatic((IModifiersListOwnerNode)MultipleDeclaration, value);
     }
 
     /// <summary>

@@ -196,6 +196,10 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
           return new WhileStatementStub();
         case ElementType.FILE:
           return new File();
+        case ElementType.NAMESPACE_DECLARATION:
+          return new NamespaceDeclaration();
+        case ElementType.OWNER_QUALIFICATION:
+          return new OwnerQualification();
         default:
           return null;
       }

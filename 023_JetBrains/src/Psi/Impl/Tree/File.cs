@@ -81,6 +81,108 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
       return new TopLevelDeclarationsRange(ModifyUtil.AddChildRangeBefore((ITreeNode) anchor, ((TopLevelDeclarationsRange) range).TreeRange));
     }
 
+    public IUsingDirective[] Imports
+    {
+      get
+      {
+        IUsingListNode usingList = ImportsList;
+        if (usingList == null)
+          return new IUsingDirective[0];
+        IUsingDirectiveNode[] nodes = usingList.Imports;
+        IUsingDirective[] result = new IUsingDirective[nodes.Length];
+        for (int i = 0; i < nodes.Length; i++)
+          result[i] = (IUsingDirective) nodes[i].ToElement();
+        return result;
+      }
+    }
+
+    public ITypeDeclaration[] TypeDeclarations
+    {
+      get { return (ITypeDeclaration[]) FindChildrenByRole(ChildRole.CSHARP_ATTR_TARGET_SPECIFIER, new ITypeDeclaration[0]); }
+    }
+
+    public INamespaceDeclaration[] NamespaceDeclarations
+    {
+      get { return (INamespaceDeclaration[]) FindChildrenByRole(ChildRole.CSHARP_CONDITIONAL_AND_EXPRESSION, new INamespaceDeclaration[0]); }
+    }
+
+    /// <summary>
+    /// With no anchor the directive goes last in the using list; a file without one gets a new
+    /// list first.
+    /// </summary>
+    public IUsingDirective AddImportBefore(IUsingDirective param, IUsingDirective anchor)
+    {
+      IUsingListNode usingList = EnsureImportsList();
+      return (IUsingDirective) usingList.AddImportBefore((IUsingDirectiveNode) param.ToTreeNode(), anchor == null ? null : (IUsingDirectiveNode) anchor.ToTreeNode()).ToElement();
+    }
+
+    /// <summary>
+    /// With no anchor the directive goes first in the using list.
+    /// </summary>
+    public IUsingDirective AddImportAfter(IUsingDirective param, IUsingDirective anchor)
+    {
+      IUsingListNode usingList = EnsureImportsList();
+      return (IUsingDirective) usingList.AddImportAfter((IUsingDirectiveNode) param.ToTreeNode(), anchor == null ? null : (IUsingDirectiveNode) anchor.ToTreeNode()).ToElement();
+    }
+
+    public void RemoveImport(IUsingDirective param)
+    {
+      ChildRoleUtil.Remove(param.ToTreeNode());
+    }
+
+    private IUsingListNode EnsureImportsList()
+    {
+      IUsingListNode usingList = ImportsList;
+      if (usingList == null)
+        usingList = SetImportsList((IUsingListNode) Factory.createCompositeElement(ElementType.USING_LIST));
+      return usingList;
+    }
+
+    public ITypeDeclaration AddTypeDeclarationBefore(ITypeDeclaration param, ITypeDeclaration anchor)
+    {
+      return (ITypeDeclaration) ChildRoleUtil.AddBefore(this, param.ToTreeNode(), anchor == null ? null : anchor.ToTreeNode(), ChildRole.NONE).ToElement();
+    }
+
+    public ITypeDeclaration AddTypeDeclarationAfter(ITypeDeclaration param, ITypeDeclaration anchor)
+    {
+      return (ITypeDeclaration) ChildRoleUtil.AddAfter(this, param.ToTreeNode(), anchor == null ? LastHeaderChild : anchor.ToTreeNode(), ChildRole.NONE).ToElement();
+    }
+
+    public void RemoveTypeDeclaration(ITypeDeclaration param)
+    {
+      ChildRoleUtil.Remove(param.ToTreeNode());
+    }
+
+    public INamespaceDeclaration AddNamespaceDeclarationBefore(INamespaceDeclaration param, INamespaceDeclaration anchor)
+    {
+      return (INamespaceDeclaration) ChildRoleUtil.AddBefore(this, param.ToTreeNode(), anchor == null ? null : anchor.ToTreeNode(), ChildRole.NONE).ToElement();
+    }
+
+    public INamespaceDeclaration AddNamespaceDeclarationAfter(INamespaceDeclaration param, INamespaceDeclaration anchor)
+    {
+      return (INamespaceDeclaration) ChildRoleUtil.AddAfter(this, param.ToTreeNode(), anchor == null ? LastHeaderChild : anchor.ToTreeNode(), ChildRole.NONE).ToElement();
+    }
+
+    public void RemoveNamespaceDeclaration(INamespaceDeclaration param)
+    {
+      ChildRoleUtil.Remove(param.ToTreeNode());
+    }
+
+    /// <summary>
+    /// The using list or the last global attribute section: a declaration added first goes after
+    /// them.
+    /// </summary>
+    private ITreeNode LastHeaderChild
+    {
+      get
+      {
+        IAttributeSectionNode[] sections = Sections;
+        if (sections.Length > 0)
+          return sections[sections.Length - 1];
+        return ImportsList;
+      }
+    }
+
     /// <summary>
     /// The type declaration with the given qualified name, searched through the namespaces and
     /// the nested types; null if the file declares none.

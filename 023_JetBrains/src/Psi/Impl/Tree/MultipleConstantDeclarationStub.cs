@@ -4,7 +4,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 
   internal abstract class MultipleConstantDeclarationStub
               : CompositeElement
-              , IMultipleConstantDeclarationNode {
+              , IMultipleConstantDeclarationNode, IModifiersListOwnerNode {
     #region ChildRole constants
 
     public const ChildRole CSHARP_ATTRIBUTES = ChildRole.CSHARP_ATTRIBUTES;

@@ -13,7 +13,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
   /// attributes, modifiers, event keyword, type, then declarators separated by commas and a closing
   /// semicolon.
   /// </summary>
-  internal abstract class MultipleEventDeclarationStub : CompositeElement, IMultipleEventDeclarationNode
+  internal abstract class MultipleEventDeclarationStub : CompositeElement, IMultipleEventDeclarationNode, IModifiersListOwnerNode
   {
     public const ChildRole CSHARP_ATTRIBUTES = ChildRole.CSHARP_ATTRIBUTES;
 

@@ -12,7 +12,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
   /// Tree node for a field declaration that names several fields: optional attributes and
   /// modifiers, one type, declarators split by commas, and a semicolon.
   /// </summary>
-  internal abstract class MultipleFieldDeclarationStub : CompositeElement, IMultipleFieldDeclarationNode
+  internal abstract class MultipleFieldDeclarationStub : CompositeElement, IMultipleFieldDeclarationNode, IModifiersListOwnerNode
   {
     public const ChildRole CSHARP_ATTRIBUTES = ChildRole.CSHARP_ATTRIBUTES;
 

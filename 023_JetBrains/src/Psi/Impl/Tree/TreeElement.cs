@@ -290,19 +290,19 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
     /// </summary>
     internal virtual ITreeNode FindPrevNodeInternal(ITreeNode lastFound, TreeNodePredicate predicate)
     {
-      if (lastFound != this && predicate(this) == TreeNodeResultType.Accept) return this;
+      if (lastFound != this && predicate(this) == TreeNodeActionType.ACCEPT) return this;
 
       if (prevSibling != null) return prevSibling.FindPrevNodeInternal(lastFound, predicate);
 
       CompositeElement current = parent;
       // current is the parent here and may be null for a root, so the predicate must accept a null
       // argument.
-      if (predicate(current) == TreeNodeResultType.Accept) return current;
+      if (predicate(current) == TreeNodeActionType.ACCEPT) return current;
 
       while (current != null && current.prevSibling == null)
       {
         current = current.parent;
-        if (current is CompositeElement && predicate((CompositeElement) current) == TreeNodeResultType.Accept)
+        if (current is CompositeElement && predicate((CompositeElement) current) == TreeNodeActionType.ACCEPT)
           return current;
       }
 
@@ -316,7 +316,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
     /// </summary>
     internal virtual ITreeNode FindNextNodeInternal(ITreeNode lastFound, TreeNodePredicate predicate)
     {
-      if (lastFound != this && predicate(this) == TreeNodeResultType.Accept) return this;
+      if (lastFound != this && predicate(this) == TreeNodeActionType.ACCEPT) return this;
 
       if (nextSibling != null) return nextSibling.FindNextNodeInternal(lastFound, predicate);
 

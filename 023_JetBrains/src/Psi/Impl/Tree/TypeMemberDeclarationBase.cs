@@ -317,6 +317,16 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     }
 
 
+    public IDocCommentBlockNode GetDocCommentBlockNode()
+    {
+      return XMLDocUtil.GetDocCommentBlockNode((IDocCommentBlockOwnerNode) this);
+    }
+
+    public void SetDocCommentBlockNode(IDocCommentBlockNode node)
+    {
+      XMLDocUtil.SetDocCommentBlockNode((IDocCommentBlockOwnerNode) this, node);
+    }
+
     /// <summary>
     /// The members of the given declaration type, in body order.
     /// </summary>

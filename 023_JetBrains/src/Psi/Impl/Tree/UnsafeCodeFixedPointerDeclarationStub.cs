@@ -1,3 +1,4 @@
+using CompositeElementType = JetBrains.MelbeTra.Psi.Impl.Tree.ElementType;
 using JetBrains.MelbeTra.Lexing;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {

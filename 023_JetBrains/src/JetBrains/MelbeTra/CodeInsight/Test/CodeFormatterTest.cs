@@ -2,8 +2,6 @@ using System.IO;
 using System.Xml;
 using JetBrains.MelbeTra.Psi.CodeStyle;
 using NUnit.Framework;
-using JetBrains.MelbeTra.Psi.CSharp.Generated;
-using JetBrains.MelbeTra.Psi.CSharp.Tree;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Util;
 using Psi = JetBrains.MelbeTra.Psi;

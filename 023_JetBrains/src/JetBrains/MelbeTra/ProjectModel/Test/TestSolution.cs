@@ -3,7 +3,6 @@ using System.IO;
 using JetBrains.MelbeTra.Component;
 using JetBrains.MelbeTra.ProjectModel.Impl;
 using JetBrains.MelbeTra.Progress;
-using JetBrains.MelbeTra.Psi.Cs.Resources;
 using JetBrains.MelbeTra.Resources;
 using JetBrains.MelbeTra.Util.Events;
 

@@ -22,7 +22,7 @@ namespace JetBrains.MelbeTra.ProjectModel.VS
   /// <summary>
   /// Class VSProjectManager provides the management of ProjectManger.
   /// </summary>
-  internal class VSProjectManager : ProjectManager, IVsSolutionEvents3, IVsTrackProjectDocumentsEvents2, IXmlConfigurable
+  internal partial class VSProjectManager : ProjectManager, IVsSolutionEvents3, IVsTrackProjectDocumentsEvents2, IXmlConfigurable
   {
     private const string SOLUTION_ELEMENT = "Solution";
 
@@ -809,12 +809,12 @@ namespace JetBrains.MelbeTra.ProjectModel.VS
       // always sets both the value and the flag.
       if (!VSConnectivity.ApplicationObject.Solution.Globals.get_VariablePersists(varName))
         return null;
-      return VSConnectivity.ApplicationObject.Solution.Globals.get_VariableValue(varName) as string;
+      return VSConnectivity.ApplicationObject.Solution.Globals[varName] as string;
     }
 
     public override void SetVariableValue(string varName, string varValue)
     {
-      VSConnectivity.ApplicationObject.Solution.Globals.set_VariableValue(varName, varValue);
+      VSConnectivity.ApplicationObject.Solution.Globals[varName] = varValue;
       VSConnectivity.ApplicationObject.Solution.Globals.set_VariablePersists(varName, true);
     }
 

@@ -17,7 +17,7 @@ namespace JetBrains.MelbeTra.Shell.Test
 
     public override Command CurrentCommand
     {
-      get { return null; }
+      get { return Command.Empty; }
     }
 
     public override void BeginCommand( string commandName)

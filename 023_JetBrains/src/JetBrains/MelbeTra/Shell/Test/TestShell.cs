@@ -210,7 +210,7 @@ namespace JetBrains.MelbeTra.Shell.Test
 
       public override void Write( string message )
       {
-        Logger.Log( message );
+        Logger.LogMessage( message );
       }
     }
 

@@ -2,8 +2,6 @@ using JetBrains.MelbeTra;
 using JetBrains.MelbeTra.Component;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.CSharp.Impl;
-using JetBrains.MelbeTra.Psi.CSharp.Tree;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Lookup;
 namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions

@@ -7,6 +7,7 @@ using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.ExpectedTypes;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Util;
+using ExpectedTypes = JetBrains.MelbeTra.Psi.ExpectedTypes;
 
 namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions {
   public abstract partial class KeywordCompletionUtil {

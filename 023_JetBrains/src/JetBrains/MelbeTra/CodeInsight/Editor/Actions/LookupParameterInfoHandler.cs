@@ -5,8 +5,6 @@ using JetBrains.MelbeTra.UI;
 using JetBrains.MelbeTra.UI.PopupManager;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Editor;
-using JetBrains.MelbeTra.Psi.Modules;
-using JetBrains.MelbeTra.Psi.Impl.psiModules;
 
 namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions
 {

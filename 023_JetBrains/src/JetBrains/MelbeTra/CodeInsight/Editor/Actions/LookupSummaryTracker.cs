@@ -156,7 +156,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions
 				IDeclaredElementInfo info = lookupItem.ElementInfo;
 				if (info != null)
 				{
-					IManager manager = info.GetManager();
+					PsiManager manager = info.GetManager();
 					if (manager != null)
 					{
 						// Documents are committed first so the declared element is resolved

@@ -13,7 +13,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions
 	{
 		EditorPositionProvider myEditorPositionProvider;
 		/// <summary>
-		/// Never assigned in the shown code, so CheckLookup compares against an empty rectangle.
+		/// Where the hints were last placed on screen; CheckLookup tests the lookup window against it.
 		/// </summary>
 		Rectangle myRectangle;
 	
@@ -71,6 +71,16 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions
 			InvokePositionChanged();	
 		}
 	
+		/// <summary>
+		/// The editor position provider places the hints; the place is kept for CheckLookup.
+		/// </summary>
+		public Point GetPosition(ref Size size)
+		{
+			Point position = myEditorPositionProvider.GetPosition(ref size);
+			myRectangle = new Rectangle(position, size);
+			return position;
+		}
+
 		public event System.EventHandler PositionChanged;
 		public IView View
 		{

@@ -3,7 +3,6 @@ using System.Collections;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Impl.Resolve;
 using JetBrains.MelbeTra.Psi.Resolve;
-using JetBrains.MelbeTra.Psi.Impl.CSharpShared;
 using JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion;
 using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Lookup;
 

@@ -1,7 +1,6 @@
 using System.Collections;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.ControlFlow.Error;
-using JetBrains.MelbeTra.Psi.Impl.CSharp;
 
 namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl
 {

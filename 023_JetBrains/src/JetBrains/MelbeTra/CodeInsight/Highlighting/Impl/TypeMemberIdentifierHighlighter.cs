@@ -1,7 +1,5 @@
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.Impl.CSharp;
-using JetBrains.MelbeTra.Psi.Impl.CSharp.Tree;
 using JetBrains.MelbeTra.Psi.Impl.Tree;
 using JetBrains.MelbeTra.Util;
 

@@ -6,6 +6,7 @@ using JetBrains.MelbeTra.Psi.CodeStyle;
 using JetBrains.MelbeTra.Psi.ExpectedTypes;
 using JetBrains.MelbeTra.Psi.Resolve;
 using JetBrains.MelbeTra.Util;
+using ExpectedTypes = JetBrains.MelbeTra.Psi.ExpectedTypes;
 
 namespace JetBrains.MelbeTra.CodeInsight.QuickFixes.Impl
 {

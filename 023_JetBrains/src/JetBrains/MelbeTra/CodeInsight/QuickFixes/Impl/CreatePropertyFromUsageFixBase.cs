@@ -5,6 +5,7 @@ using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Psi.CodeStyle;
 using JetBrains.MelbeTra.Psi.ExpectedTypes;
 using JetBrains.MelbeTra.Psi.Resolve;
+using ExpectedTypes = JetBrains.MelbeTra.Psi.ExpectedTypes;
 
 namespace JetBrains.MelbeTra.CodeInsight.QuickFixes.Impl
 {

@@ -5,6 +5,7 @@ using JetBrains.MelbeTra.Psi.ExpectedTypes;
 using JetBrains.MelbeTra.Psi.Resolve;
 using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates;
 using JetBrains.MelbeTra.Util;
+using ExpectedTypes = JetBrains.MelbeTra.Psi.ExpectedTypes;
 
 namespace JetBrains.MelbeTra.CodeInsight.QuickFixes.Impl
 {

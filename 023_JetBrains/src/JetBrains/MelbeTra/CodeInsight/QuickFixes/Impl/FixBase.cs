@@ -6,6 +6,7 @@ using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Lexing;
 
 using JetBrains.MelbeTra.Psi;
+using EnsureWritableResult = JetBrains.MelbeTra.Editor.EnsureWritableResult;
 
 namespace JetBrains.MelbeTra.CodeInsight.QuickFixes.Impl
 {

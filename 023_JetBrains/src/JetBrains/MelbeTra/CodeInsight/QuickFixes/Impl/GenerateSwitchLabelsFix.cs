@@ -2,7 +2,6 @@ using System.Collections;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.CodeStyle;
-using JetBrains.MelbeTra.Psi.Typing;
 
 namespace JetBrains.MelbeTra.CodeInsight.QuickFixes.Impl
 {

@@ -6,6 +6,7 @@ using JetBrains.MelbeTra.Psi.Caches;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
 using QuickFixesMessages = JetBrains.MelbeTra.Resources.Messages;
+using EnsureWritableResult = JetBrains.MelbeTra.Editor.EnsureWritableResult;
 
 namespace JetBrains.MelbeTra.CodeInsight.QuickFixes.Impl
 {

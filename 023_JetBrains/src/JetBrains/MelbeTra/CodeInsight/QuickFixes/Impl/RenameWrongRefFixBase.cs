@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion;
 using JetBrains.MelbeTra.Editor;
-using JetBrains.MelbeTra.Psi.Completion;
 using JetBrains.MelbeTra.Psi.ExpectedTypes;
 using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.Psi;

@@ -1,8 +1,6 @@
 using NUnit.Framework;
 using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.CodeInsight.QuickFixes.Impl;
-using JetBrains.MelbeTra.Psi.CSharp.Generated;
-using JetBrains.MelbeTra.Psi.CSharp.Tree;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Editor.Test;
 using JetBrains.MelbeTra.Psi;

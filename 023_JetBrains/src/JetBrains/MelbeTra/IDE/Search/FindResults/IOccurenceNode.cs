@@ -4,7 +4,6 @@ using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.CSharp;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.IDE.Search;
 

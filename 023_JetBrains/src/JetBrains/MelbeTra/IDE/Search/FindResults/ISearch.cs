@@ -1,7 +1,6 @@
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Progress;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.CSharp.Search;
 using JetBrains.MelbeTra.Util;
 
 namespace JetBrains.MelbeTra.IDE.Search.FindResults

@@ -1,6 +1,5 @@
 using JetBrains.MelbeTra.Psi.Impl.Resolve;
 using JetBrains.MelbeTra.Psi.Resolve;
-using JetBrains.MelbeTra.Psi.Util;
 using System.Collections;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Resolve

@@ -3,7 +3,6 @@ using System.Collections;
 using JetBrains.MelbeTra.Psi;
 
 using JetBrains.MelbeTra.Services.Refactoring.Conflicts;
-using JetBrains.MelbeTra.Psi.Services;
 using JetBrains.MelbeTra.Util;
 
 namespace JetBrains.MelbeTra.Services.Refactoring.ChangeSignature {

@@ -3,8 +3,6 @@ using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.CodeInsight;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.CodeStyle;
-using JetBrains.MelbeTra.Psi.Tree;
-using JetBrains.MelbeTra.Psi.Util;
 using JetBrains.MelbeTra.Services.Refactoring.Util;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;

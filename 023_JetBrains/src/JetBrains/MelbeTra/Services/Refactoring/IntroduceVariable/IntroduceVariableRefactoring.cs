@@ -13,7 +13,6 @@ using JetBrains.MelbeTra.Services;
 using JetBrains.MelbeTra.CodeInsight;
 using JetBrains.MelbeTra.Psi.Search;
 using JetBrains.MelbeTra.Psi.Impl;
-using JetBrains.MelbeTra.Psi.ExtensionsAPI;
 using JetBrains.MelbeTra.Services.Refactoring.Util;
 using JetBrains.MelbeTra.Services.Refactoring.Conflicts;
 

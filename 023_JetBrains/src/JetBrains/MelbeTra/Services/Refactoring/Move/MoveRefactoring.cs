@@ -9,7 +9,6 @@ using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Tips;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Services;
-using JetBrains.MelbeTra.Psi.Cs;
 using JetBrains.MelbeTra.Progress;
 using JetBrains.MelbeTra.CodeInsight;
 using JetBrains.MelbeTra.Psi.Caches;
@@ -17,8 +16,6 @@ using JetBrains.MelbeTra.Psi.Search;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi.Resolve;
 using JetBrains.MelbeTra.Psi.Impl.Resolve;
-using JetBrains.MelbeTra.Psi.Naming.Impl;
-using JetBrains.MelbeTra.Psi.ExtensionsAPI;
 using JetBrains.MelbeTra.Services.Refactoring.Util;
 using JetBrains.MelbeTra.Services.Refactoring.Conflicts;
 

@@ -1,4 +1,3 @@
-using JetBrains.MelbeTra.Psi.Tree;
 
 namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion
 {

@@ -1,7 +1,5 @@
 using System.Collections;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.CSharp;
-using JetBrains.MelbeTra.Psi.CSharp.Tree;
 
 namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion
 {

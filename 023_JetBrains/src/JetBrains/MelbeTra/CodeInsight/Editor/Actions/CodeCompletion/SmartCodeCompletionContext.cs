@@ -11,14 +11,10 @@ using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Resolve;
-using JetBrains.MelbeTra.Psi.Util;
-using JetBrains.MelbeTra.Psi.Services;
 using JetBrains.MelbeTra.Psi.CodeStyle;
 using JetBrains.MelbeTra.Psi.Caches;
 using JetBrains.MelbeTra.Psi.ExpectedTypes;
 using JetBrains.MelbeTra.Psi.Impl;
-using JetBrains.MelbeTra.Psi.Impl.CodeStyle;
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.UI.RichText;
 
 using NUnit.Framework;

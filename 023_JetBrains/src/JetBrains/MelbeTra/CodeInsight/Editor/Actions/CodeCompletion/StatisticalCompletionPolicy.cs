@@ -3,8 +3,6 @@ using System.Collections;
 
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.Util;
-using JetBrains.MelbeTra.Psi.Util.Special;
 using JetBrains.MelbeTra.Psi.CodeStyle;
 using JetBrains.MelbeTra.Psi.Caches;
 using JetBrains.MelbeTra.ProjectModel;

@@ -1,7 +1,6 @@
 using System.Collections;
 
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Lookup;
 
 namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion {

@@ -6,7 +6,6 @@ using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.CodeStyle;
-using JetBrains.MelbeTra.Psi.CSharp.Parsing;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
 

@@ -1,6 +1,5 @@
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Editor.RangeMarkers;
-using JetBrains.MelbeTra.Psi.Util;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Shell;
 using System.Collections;

@@ -1,7 +1,6 @@
 using JetBrains.MelbeTra.Component;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.ProjectModel;
-using JetBrains.MelbeTra.Psi.Util;
 using System.Collections;
 using System.Xml;
 using JetBrains.MelbeTra.Util;

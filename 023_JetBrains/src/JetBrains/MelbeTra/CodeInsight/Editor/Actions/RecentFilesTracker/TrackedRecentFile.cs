@@ -77,6 +77,17 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions.RecentFilesTracker
 			Offset = offset;
 		}
 		
+		/// <summary>
+		/// Reads what WriteToXml stores. The location is resolved first, since the offset marker
+		/// needs its project item.
+		/// </summary>
+		public void ReadFromXml(XmlElement element)
+		{
+			Location = element.GetAttribute("location");
+			Offset = int.Parse(element.GetAttribute("offset"));
+			myVisualPosition = new VisualPosition(int.Parse(element.GetAttribute("line")), int.Parse(element.GetAttribute("column")));
+		}
+
 		public void WriteToXml(XmlDocument document, XmlElement element)
 		{
 			XmlAttribute attribute = document.CreateAttribute("location");

@@ -7,7 +7,6 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl.Error
 
 
   using JetBrains.MelbeTra.Psi;
-  using JetBrains.MelbeTra.Psi.Tree;
 
   /// <summary>
   /// Highlighting for a non-static candidate used from a static context, built from one resolve

@@ -7,8 +7,6 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl.Error
   using JetBrains.MelbeTra.Editor;
 
   using JetBrains.MelbeTra.Psi;
-  using JetBrains.MelbeTra.Psi.Tree;
-  using JetBrains.MelbeTra.Psi.Services;
   using JetBrains.MelbeTra.Psi.Resolve;
 
   using JetBrains.MelbeTra.CodeInsight.QuickFixes;

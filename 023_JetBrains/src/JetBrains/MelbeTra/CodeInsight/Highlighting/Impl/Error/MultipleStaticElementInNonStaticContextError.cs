@@ -7,7 +7,6 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl.Error
 
 
   using JetBrains.MelbeTra.Psi;
-  using JetBrains.MelbeTra.Psi.Tree;
 
   /// <summary>
   /// Highlighting for a static candidate used from an instance context; it mirrors the non-static

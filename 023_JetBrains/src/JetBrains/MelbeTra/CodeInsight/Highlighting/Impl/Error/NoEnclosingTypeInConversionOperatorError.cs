@@ -6,7 +6,6 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl.Error
   using JetBrains.MelbeTra.Editor;
 
   using JetBrains.MelbeTra.Psi;
-  using JetBrains.MelbeTra.Psi.Tree;
 
   /// <summary>
   /// Raised when neither the parameter nor the return type of a conversion operator is the

@@ -6,7 +6,6 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl.Error
   using JetBrains.MelbeTra.Util;
 
   using JetBrains.MelbeTra.Psi;
-  using JetBrains.MelbeTra.Psi.Tree;
 
   /// <summary>
   /// Raised where a struct field is read before it is definitely assigned.

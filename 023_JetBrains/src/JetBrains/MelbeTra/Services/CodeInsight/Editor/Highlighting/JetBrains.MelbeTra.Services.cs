@@ -188,6 +188,7 @@ namespace JetBrains.MelbeTra.Shell
 
         // Members the newer shell's callers use (ShellBase implements them).
         JetBrains.MelbeTra.Component.ProgramConfigurations ProgramConfiguration { get; }
+        System.Reflection.Assembly ConfigurationAssembly { get; }
         bool IsInInternalMode { get; }
         ICommandLine CommandLine { get; }
         string UserSettingsFolderPath { get; }

@@ -3,7 +3,6 @@ namespace JetBrains.MelbeTra.Services.Refactoring.ExtractMethod.Impl
     using System.Collections;
     using JetBrains.MelbeTra.Psi;
     using JetBrains.MelbeTra.Psi.Resolve;
-    using JetBrains.MelbeTra.Psi.CSharp;
     using JetBrains.MelbeTra.Services.Refactoring.Util;
 
 	/// <summary>

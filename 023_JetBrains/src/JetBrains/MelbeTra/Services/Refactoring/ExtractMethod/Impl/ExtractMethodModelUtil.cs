@@ -1,7 +1,5 @@
 using System;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.CSharp;
-using JetBrains.MelbeTra.Psi.CSharp.Resolve;
 
 namespace JetBrains.MelbeTra.Services.Refactoring.ExtractMethod.Impl 
 {

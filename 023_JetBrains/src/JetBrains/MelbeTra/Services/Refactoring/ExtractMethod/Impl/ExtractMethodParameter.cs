@@ -2,7 +2,6 @@ namespace JetBrains.MelbeTra.Services.Refactoring.ExtractMethod.Impl
 {
 	using System;
 	using JetBrains.MelbeTra.Psi;
-	using JetBrains.MelbeTra.Psi.CSharp;
 	using JetBrains.MelbeTra.Util;
 
 	public class ExtractMethodParameter: IExtractMethodParameter

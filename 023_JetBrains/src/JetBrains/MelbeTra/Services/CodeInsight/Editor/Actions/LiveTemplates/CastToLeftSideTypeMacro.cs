@@ -2,7 +2,6 @@ using JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion;
 using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.ProjectModel;
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Services;
 using JetBrains.MelbeTra.Resources;
 using JetBrains.MelbeTra.Shell;

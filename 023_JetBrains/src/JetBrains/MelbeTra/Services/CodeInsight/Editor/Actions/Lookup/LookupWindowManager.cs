@@ -13,7 +13,6 @@ using JetBrains.MelbeTra.Editor.RangeMarkers;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.ExpectedTypes;
 using JetBrains.MelbeTra.Psi.Resolve;
-using JetBrains.MelbeTra.Psi.Tree;
 
 namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Lookup
 {

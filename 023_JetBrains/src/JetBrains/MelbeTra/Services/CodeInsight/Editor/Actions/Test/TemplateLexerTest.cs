@@ -3,7 +3,7 @@ using System.Text;
 using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates;
 using JetBrains.MelbeTra.Util;
 using NUnit.Framework;
-using TokenUtil=JetBrains.MelbeTra.Services.CodeInsight.Lexing.TokenUtil;
+using TokenUtil=JetBrains.MelbeTra.Lexing.TokenUtil;
 
 namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Test
 {

@@ -1,0 +1,356 @@
+// Stand-in for Visual Studio's automation root (EnvDTE.DTE): the commands, command bars, windows,
+// solution, events and services the add-in, its core and its installer use. A plain host with no
+// editor of its own: it keeps the state these objects stand for and runs commands by name.
+using System;
+using System.Collections;
+using System.Windows.Forms;
+using EnvDTE;
+using Microsoft.Office.Core;
+
+namespace VisualStudio
+{
+  public partial class Dte : EnvDTE.DTE, System.IServiceProvider
+  {
+    private readonly Commands myCommands;
+    private readonly Microsoft.Office.Core.CommandBars myCommandBars = new Microsoft.Office.Core.CommandBars();
+    private readonly Windows myWindows;
+    private readonly Solution mySolution;
+    private readonly Events myEvents = new Events();
+    private readonly SelectedItems mySelectedItems;
+    private readonly Hashtable myServices = new Hashtable();
+    private readonly AddInCollection myAddIns = new AddInCollection();
+    private Window myMainWindow;
+    private Window myActiveWindow;
+    private bool myQuit;
+
+    /// <summary>
+    /// The menu bar holds the host's own menus; "Tools" is also a bar of its own, as in the host.
+    /// </summary>
+    public Dte()
+    {
+      myCommands = new Commands(this);
+      myWindows = new Windows(this);
+      mySolution = new Solution(this);
+      mySelectedItems = new SelectedItems(this);
+      Microsoft.Office.Core.CommandBar menuBar = myCommandBars.Add("MenuBar");
+      foreach (string menu in new string[] {"&File", "&Edit", "&View", "&Project", "&Build", "&Tools", "&Window", "&Help"})
+        menuBar.Controls.Add(new CommandBarPopup(menu), -1);
+      myCommandBars.Add("Tools");
+    }
+
+    /// <summary>
+    /// The main window is a form of the host's process (so its handle is a real window).
+    /// </summary>
+    public Form MainForm
+    {
+      set
+      {
+        myMainWindow = new Window(this, "Microsoft Development Environment", Constants.vsWindowKindMainWindow, value);
+        myWindows.Add(myMainWindow);
+        myActiveWindow = myMainWindow;
+      }
+    }
+
+    /// <summary>
+    /// Services the add-in asks the host for (GetService), by their service type.
+    /// </summary>
+    public void AddService(Type serviceType, object service)
+    {
+      myServices[serviceType] = service;
+    }
+
+    public object GetService(Type serviceType)
+    {
+      return myServices[serviceType];
+    }
+
+    public AddInCollection AddInsList
+    {
+      get { return myAddIns; }
+    }
+
+    public bool HasQuit
+    {
+      get { return myQuit; }
+    }
+
+    public EnvDTE.Commands Commands { get { return myCommands; } }
+    public object CommandBars { get { return myCommandBars; } }
+    public EnvDTE.Windows Windows { get { return myWindows; } }
+    public EnvDTE.Window MainWindow { get { return myMainWindow; } }
+    public EnvDTE.Window ActiveWindow { get { return myActiveWindow; } }
+    public EnvDTE.Solution Solution { get { return mySolution; } }
+    public EnvDTE.Events Events { get { return myEvents; } }
+    internal Events EventsSource { get { return myEvents; } }
+    public EnvDTE.SelectedItems SelectedItems { get { return mySelectedItems; } }
+    public EnvDTE.AddIns AddIns { get { throw new NotImplementedException(); } }
+    public string Name { get { return "Microsoft Development Environment"; } }
+    public string Version { get { return "7.10"; } }
+    public string FullName { get { return System.Windows.Forms.Application.ExecutablePath; } }
+    public string RegistryRoot { get { return @"Software\Microsoft\VisualStudio\7.1"; } }
+    public EnvDTE.vsIDEMode Mode { get { return vsIDEMode.vsIDEModeDesign; } }
+    public bool SuppressUI { get { return false; } set { } }
+    public bool UserControl { get { return true; } set { } }
+    EnvDTE.DTE EnvDTE.DTE.DTE { get { return this; } }
+    public EnvDTE.DTE Application { get { return this; } }
+
+    internal void SetActiveWindow(Window window)
+    {
+      myActiveWindow = window;
+    }
+
+    /// <summary>
+    /// Runs a command by its full name: the command's before-handlers, the command itself (an
+    /// add-in's command goes to the add-in's Exec), then its after-handlers. An unknown name throws,
+    /// as the host does.
+    /// </summary>
+    public void ExecuteCommand(string CommandName, string CommandArgs)
+    {
+      Command command = (Command) myCommands.Item(CommandName, -1);
+      object customIn = CommandArgs, customOut = null;
+      bool cancel = false;
+      CommandEvents events = myEvents.FindCommandEvents(command.Guid, command.ID);
+      if (events != null)
+        events.RaiseBefore(command.Guid, command.ID, customIn, customOut, ref cancel);
+      if (cancel)
+        return;
+      command.Execute(customIn);
+      if (events != null)
+        events.RaiseAfter(command.Guid, command.ID, customIn, customOut);
+    }
+
+    /// <summary>
+    /// Closes the host: the add-ins are disconnected and the main window closed.
+    /// </summary>
+    public void Quit()
+    {
+      if (myQuit)
+        return;
+      myQuit = true;
+      myAddIns.DisconnectAll(Extensibility.ext_DisconnectMode.ext_dm_HostShutdown);
+      if (myMainWindow != null)
+        myMainWindow.Close(vsSaveChanges.vsSaveChangesNo);
+    }
+  }
+
+  /// <summary>
+  /// The add-ins loaded into the host.
+  /// </summary>
+  public class AddInCollection
+  {
+    private readonly ArrayList myAddIns = new ArrayList();
+
+    public void Add(AddIn addIn)
+    {
+      myAddIns.Add(addIn);
+    }
+
+    public AddIn Find(string progId)
+    {
+      foreach (AddIn addIn in myAddIns)
+        if (addIn.ProgID == progId)
+          return addIn;
+      return null;
+    }
+
+    public void DisconnectAll(Extensibility.ext_DisconnectMode mode)
+    {
+      foreach (AddIn addIn in (ArrayList) myAddIns.Clone())
+        addIn.Disconnect(mode);
+    }
+  }
+
+  /// <summary>
+  /// An add-in as the host knows it: its ProgID, the object that implements it, and whether it is
+  /// connected. Setting Connected to false disconnects it.
+  /// </summary>
+  public partial class AddIn : EnvDTE.AddIn
+  {
+    private readonly Dte myDte;
+    private readonly string myProgId;
+    private readonly string myName;
+    private object myObject;
+    private bool myConnected;
+
+    public AddIn(Dte dte, string progId, string name)
+    {
+      myDte = dte;
+      myProgId = progId;
+      myName = name;
+      dte.AddInsList.Add(this);
+    }
+
+    public string ProgID { get { return myProgId; } }
+    public string Name { get { return myName; } }
+    public string Description { get { return myName; } set { } }
+    public string Guid { get { return myObject == null ? null : "{" + myObject.GetType().GUID.ToString().ToUpper() + "}"; } }
+    public string SatelliteDllPath { get { return null; } }
+    public EnvDTE.DTE DTE { get { return myDte; } }
+
+    public object Object
+    {
+      get { return myObject; }
+      set { myObject = value; }
+    }
+
+    /// <summary>
+    /// Connecting calls the add-in's OnConnection; disconnecting its OnDisconnection (as the
+    /// user closing it).
+    /// </summary>
+    public bool Connected
+    {
+      get { return myConnected; }
+      set
+      {
+        if (value == myConnected)
+          return;
+        if (value)
+          Connect(Extensibility.ext_ConnectMode.ext_cm_AfterStartup);
+        else
+          Disconnect(Extensibility.ext_DisconnectMode.ext_dm_UserClosed);
+      }
+    }
+
+    public void Connect(Extensibility.ext_ConnectMode mode)
+    {
+      Array custom = new object[0];
+      myConnected = true;
+      ((Extensibility.IDTExtensibility2) myObject).OnConnection(myDte, mode, this, ref custom);
+    }
+
+    /// <summary>
+    /// An add-in may disconnect itself from inside OnConnection (its start failed), so a second
+    /// disconnection does nothing.
+    /// </summary>
+    public void Disconnect(Extensibility.ext_DisconnectMode mode)
+    {
+      if (!myConnected)
+        return;
+      myConnected = false;
+      Array custom = new object[0];
+      ((Extensibility.IDTExtensibility2) myObject).OnDisconnection(mode, ref custom);
+    }
+
+    public void Remove()
+    {
+      Disconnect(Extensibility.ext_DisconnectMode.ext_dm_UserClosed);
+    }
+  }
+
+  public partial class Events : EnvDTE.Events
+  {
+    private readonly Hashtable myCommandEvents = new Hashtable();
+    private readonly BuildEvents myBuildEvents = new BuildEvents();
+    private readonly SolutionEvents mySolutionEvents = new SolutionEvents();
+
+    /// <summary>
+    /// The event source of one command (guid, id); one per command, kept for later calls.
+    /// </summary>
+    public EnvDTE.CommandEvents get_CommandEvents(string Guid, int ID)
+    {
+      string key = Guid + ":" + ID;
+      CommandEvents events = (CommandEvents) myCommandEvents[key];
+      if (events == null)
+      {
+        events = new CommandEvents();
+        myCommandEvents[key] = events;
+      }
+      return events;
+    }
+
+    internal CommandEvents FindCommandEvents(string guid, int id)
+    {
+      return (CommandEvents) myCommandEvents[guid + ":" + id];
+    }
+
+    public EnvDTE.BuildEvents BuildEvents { get { return myBuildEvents; } }
+    public EnvDTE.SolutionEvents SolutionEvents { get { return mySolutionEvents; } }
+
+    internal SolutionEvents SolutionEventsSource { get { return mySolutionEvents; } }
+  }
+
+  public partial class CommandEvents : EnvDTE.CommandEvents
+  {
+    public event _dispCommandEvents_BeforeExecuteEventHandler BeforeExecute;
+    public event _dispCommandEvents_AfterExecuteEventHandler AfterExecute;
+
+    internal void RaiseBefore(string guid, int id, object customIn, object customOut, ref bool cancel)
+    {
+      if (BeforeExecute != null)
+        BeforeExecute(guid, id, customIn, customOut, ref cancel);
+    }
+
+    internal void RaiseAfter(string guid, int id, object customIn, object customOut)
+    {
+      if (AfterExecute != null)
+        AfterExecute(guid, id, customIn, customOut);
+    }
+  }
+
+  public partial class BuildEvents : EnvDTE.BuildEvents
+  {
+    public event _dispBuildEvents_OnBuildBeginEventHandler OnBuildBegin;
+    public event _dispBuildEvents_OnBuildDoneEventHandler OnBuildDone;
+    public event _dispBuildEvents_OnBuildProjConfigBeginEventHandler OnBuildProjConfigBegin;
+    public event _dispBuildEvents_OnBuildProjConfigDoneEventHandler OnBuildProjConfigDone;
+  }
+
+  public partial class SolutionEvents : EnvDTE.SolutionEvents
+  {
+    public event _dispSolutionEvents_OpenedEventHandler Opened;
+    public event _dispSolutionEvents_BeforeClosingEventHandler BeforeClosing;
+    public event _dispSolutionEvents_AfterClosingEventHandler AfterClosing;
+    public event _dispSolutionEvents_QueryCloseSolutionEventHandler QueryCloseSolution;
+    public event _dispSolutionEvents_RenamedEventHandler Renamed;
+    public event _dispSolutionEvents_ProjectAddedEventHandler ProjectAdded;
+    public event _dispSolutionEvents_ProjectRemovedEventHandler ProjectRemoved;
+    public event _dispSolutionEvents_ProjectRenamedEventHandler ProjectRenamed;
+
+    internal void RaiseOpened()
+    {
+      if (Opened != null)
+        Opened();
+    }
+
+    internal void RaiseBeforeClosing()
+    {
+      if (BeforeClosing != null)
+        BeforeClosing();
+    }
+
+    internal void RaiseAfterClosing()
+    {
+      if (AfterClosing != null)
+        AfterClosing();
+    }
+  }
+
+  /// <summary>
+  /// The items selected in the host's solution explorer; this host selects none.
+  /// </summary>
+  public partial class SelectedItems : EnvDTE.SelectedItems
+  {
+    private readonly Dte myDte;
+    private readonly ArrayList myItems = new ArrayList();
+
+    public SelectedItems(Dte dte)
+    {
+      myDte = dte;
+    }
+
+    public int Count { get { return myItems.Count; } }
+    public bool MultiSelect { get { return myItems.Count > 1; } }
+    public EnvDTE.DTE DTE { get { return myDte; } }
+    public EnvDTE.DTE Parent { get { return myDte; } }
+
+    public EnvDTE.SelectedItem Item(object index)
+    {
+      return (EnvDTE.SelectedItem) myItems[(int) index - 1];
+    }
+
+    public IEnumerator GetEnumerator()
+    {
+      return myItems.GetEnumerator();
+    }
+  }
+}

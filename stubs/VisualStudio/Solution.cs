@@ -1,0 +1,440 @@
+// Stand-in for Visual Studio's solution model (EnvDTE.Solution, Projects, Project, ProjectItems,
+// ProjectItem, Globals): a solution read from a .sln file on disk, its projects read from their
+// project files (the files they compile and hold, in their folders), and the solution's globals.
+using System;
+using System.Collections;
+using System.IO;
+using System.Text.RegularExpressions;
+using System.Xml;
+using EnvDTE;
+
+namespace VisualStudio
+{
+  public partial class Solution : EnvDTE.Solution
+  {
+    // Project("{kind}") = "Name", "path", "{guid}"
+    private static readonly Regex ourProjectLine = new Regex("^Project\\(\"(?<kind>[^\"]*)\"\\)\\s*=\\s*\"(?<name>[^\"]*)\",\\s*\"(?<path>[^\"]*)\"");
+    // name = value, inside GlobalSection(ExtensibilityGlobals)
+    private static readonly Regex ourGlobalLine = new Regex("^\\s*(?<name>[^=\\s]+)\\s*=\\s*(?<value>.*)$");
+
+    private readonly Dte myDte;
+    private readonly Projects myProjects;
+    private Globals myGlobals;
+    private string myFullName = "";
+    private bool myIsOpen;
+
+    public Solution(Dte dte)
+    {
+      myDte = dte;
+      myProjects = new Projects(this);
+      myGlobals = new Globals(this);
+    }
+
+    public EnvDTE.DTE DTE { get { return myDte; } }
+    public EnvDTE.DTE Parent { get { return myDte; } }
+    public string FullName { get { return myFullName; } }
+    public string FileName { get { return myFullName; } }
+    public bool IsOpen { get { return myIsOpen; } }
+    public EnvDTE.Projects Projects { get { return myProjects; } }
+    public int Count { get { return myProjects.Count; } }
+    public EnvDTE.Globals Globals { get { return myGlobals; } }
+    public bool Saved { get { return true; } set { } }
+
+    public EnvDTE.Project Item(object index)
+    {
+      return myProjects.Item(index);
+    }
+
+    public IEnumerator GetEnumerator()
+    {
+      return myProjects.GetEnumerator();
+    }
+
+    /// <summary>
+    /// Reads the .sln: each Project line names a project file, read in its turn; the lines of the
+    /// ExtensibilityGlobals section become the solution's globals. An open solution is closed first.
+    /// </summary>
+    public void Open(string FileName)
+    {
+      if (myIsOpen)
+        Close(false);
+      string path = Path.GetFullPath(ToLocalPath(FileName));
+      string folder = Path.GetDirectoryName(path);
+      bool inGlobals = false;
+      foreach (string line in File.ReadAllLines(path))
+      {
+        Match project = ourProjectLine.Match(line);
+        if (project.Success)
+        {
+          string projectPath = Path.Combine(folder, ToLocalPath(project.Groups["path"].Value));
+          myProjects.Add(new Project(this, project.Groups["name"].Value, projectPath, project.Groups["path"].Value, project.Groups["kind"].Value));
+          continue;
+        }
+        string trimmed = line.Trim();
+        if (trimmed.StartsWith("GlobalSection(ExtensibilityGlobals)"))
+          inGlobals = true;
+        else if (trimmed == "EndGlobalSection")
+          inGlobals = false;
+        else if (inGlobals)
+        {
+          Match global = ourGlobalLine.Match(trimmed);
+          if (global.Success)
+          {
+            myGlobals.set_VariableValue(global.Groups["name"].Value, global.Groups["value"].Value);
+            myGlobals.set_VariablePersists(global.Groups["name"].Value, true);
+          }
+        }
+      }
+      myFullName = path;
+      myIsOpen = true;
+      myDte.EventsSource.SolutionEventsSource.RaiseOpened();
+    }
+
+    public void Close(bool SaveFirst)
+    {
+      if (!myIsOpen)
+        return;
+      myDte.EventsSource.SolutionEventsSource.RaiseBeforeClosing();
+      myProjects.Clear();
+      myGlobals = new Globals(this);
+      myFullName = "";
+      myIsOpen = false;
+      myDte.EventsSource.SolutionEventsSource.RaiseAfterClosing();
+    }
+
+    /// <summary>
+    /// A new empty solution named Name in the folder Destination (written when saved, which this
+    /// host does not do).
+    /// </summary>
+    public void Create(string Destination, string Name)
+    {
+      if (myIsOpen)
+        Close(false);
+      myFullName = Path.Combine(ToLocalPath(Destination), Name + ".sln");
+      myIsOpen = true;
+      myDte.EventsSource.SolutionEventsSource.RaiseOpened();
+    }
+
+    public EnvDTE.Project AddFromFile(string FileName, bool Exclusive)
+    {
+      string path = Path.GetFullPath(ToLocalPath(FileName));
+      Project project = new Project(this, Path.GetFileNameWithoutExtension(path), path, path, "");
+      myProjects.Add(project);
+      return project;
+    }
+
+    public void Remove(EnvDTE.Project proj)
+    {
+      myProjects.Remove((Project) proj);
+    }
+
+    /// <summary>
+    /// The item of any project whose file has this full path (in any letter case), or null.
+    /// </summary>
+    public EnvDTE.ProjectItem FindProjectItem(string FileName)
+    {
+      string path = Path.GetFullPath(ToLocalPath(FileName));
+      foreach (Project project in myProjects)
+      {
+        ProjectItem item = project.Items.Find(path);
+        if (item != null)
+          return item;
+      }
+      return null;
+    }
+
+    internal static string ToLocalPath(string path)
+    {
+      return path.Replace('\\', Path.DirectorySeparatorChar);
+    }
+  }
+
+  public partial class Projects : EnvDTE.Projects
+  {
+    private readonly Solution mySolution;
+    private readonly ArrayList myProjects = new ArrayList();
+
+    public Projects(Solution solution)
+    {
+      mySolution = solution;
+    }
+
+    internal void Add(Project project) { myProjects.Add(project); }
+    internal void Remove(Project project) { myProjects.Remove(project); }
+    internal void Clear() { myProjects.Clear(); }
+
+    public int Count { get { return myProjects.Count; } }
+    public EnvDTE.DTE DTE { get { return mySolution.DTE; } }
+    public EnvDTE.DTE Parent { get { return mySolution.DTE; } }
+    public string Kind { get { return Constants.vsProjectsKindSolution; } }
+
+    /// <summary>
+    /// By one-based position, by name or by unique name; a project that is not there throws
+    /// ArgumentException.
+    /// </summary>
+    public EnvDTE.Project Item(object index)
+    {
+      if (index is int)
+      {
+        int position = (int) index;
+        if (position < 1 || position > myProjects.Count)
+          throw new ArgumentException("No project at " + position);
+        return (Project) myProjects[position - 1];
+      }
+      foreach (Project project in myProjects)
+        if (project.Name == (string) index || project.UniqueName == (string) index)
+          return project;
+      throw new ArgumentException("No project " + index);
+    }
+
+    public IEnumerator GetEnumerator()
+    {
+      return ((ArrayList) myProjects.Clone()).GetEnumerator();
+    }
+  }
+
+  public partial class Project : EnvDTE.Project
+  {
+    private readonly Solution mySolution;
+    private readonly string myFullName;
+    private readonly string myUniqueName;
+    private readonly string myKind;
+    private readonly ProjectItems myItems;
+    private string myName;
+
+    /// <summary>
+    /// Reads the project file's items: the Include of each item of an ItemGroup (MSBuild), or the
+    /// RelPath of each File (the older format). A project file that is missing gives no items.
+    /// </summary>
+    public Project(Solution solution, string name, string fullName, string uniqueName, string kind)
+    {
+      mySolution = solution;
+      myName = name;
+      myFullName = fullName;
+      myUniqueName = uniqueName;
+      myKind = kind;
+      myItems = new ProjectItems(this, null);
+      if (!File.Exists(fullName))
+        return;
+      XmlDocument document = new XmlDocument();
+      document.Load(fullName);
+      string folder = Path.GetDirectoryName(fullName);
+      foreach (XmlElement element in document.GetElementsByTagName("*"))
+      {
+        string relativePath = null;
+        if (element.ParentNode != null && element.ParentNode.LocalName == "ItemGroup" && element.HasAttribute("Include"))
+          relativePath = element.GetAttribute("Include");
+        else if (element.LocalName == "File" && element.HasAttribute("RelPath"))
+          relativePath = element.GetAttribute("RelPath");
+        if (relativePath != null && relativePath.IndexOf('*') < 0 && relativePath.IndexOf('$') < 0)
+          myItems.AddFile(folder, Solution.ToLocalPath(relativePath));
+      }
+    }
+
+    public string Name { get { return myName; } set { myName = value; } }
+    public string FullName { get { return myFullName; } }
+    public string FileName { get { return myFullName; } }
+    public string UniqueName { get { return myUniqueName; } }
+    public string Kind { get { return myKind; } }
+    public EnvDTE.ProjectItems ProjectItems { get { return myItems; } }
+    internal ProjectItems Items { get { return myItems; } }
+    public EnvDTE.DTE DTE { get { return mySolution.DTE; } }
+    public EnvDTE.Projects Collection { get { return mySolution.Projects; } }
+    public bool Saved { get { return true; } set { } }
+    public object Object { get { return null; } }
+    public EnvDTE.ProjectItem ParentProjectItem { get { return null; } }
+  }
+
+  /// <summary>
+  /// The items of a project or of a folder item, in the order the project file lists them.
+  /// </summary>
+  public partial class ProjectItems : EnvDTE.ProjectItems
+  {
+    private readonly Project myProject;
+    private readonly ProjectItem myParent;
+    private readonly ArrayList myItems = new ArrayList();
+
+    public ProjectItems(Project project, ProjectItem parent)
+    {
+      myProject = project;
+      myParent = parent;
+    }
+
+    /// <summary>
+    /// "Sub\A.cs" makes (or reuses) the folder item Sub and puts A.cs in it.
+    /// </summary>
+    internal void AddFile(string folder, string relativePath)
+    {
+      int separator = relativePath.IndexOf(Path.DirectorySeparatorChar);
+      if (separator < 0)
+      {
+        myItems.Add(new ProjectItem(myProject, this, relativePath, Path.Combine(folder, relativePath), false));
+        return;
+      }
+      string folderName = relativePath.Substring(0, separator);
+      string folderPath = Path.Combine(folder, folderName);
+      ProjectItem folderItem = null;
+      foreach (ProjectItem item in myItems)
+        if (item.IsFolder && item.Name == folderName)
+          folderItem = item;
+      if (folderItem == null)
+      {
+        folderItem = new ProjectItem(myProject, this, folderName, folderPath, true);
+        myItems.Add(folderItem);
+      }
+      folderItem.Items.AddFile(folderPath, relativePath.Substring(separator + 1));
+    }
+
+    internal ProjectItem Find(string fullPath)
+    {
+      foreach (ProjectItem item in myItems)
+      {
+        if (string.Compare(item.get_FileNames(1), fullPath, true) == 0)
+          return item;
+        ProjectItem found = item.Items.Find(fullPath);
+        if (found != null)
+          return found;
+      }
+      return null;
+    }
+
+    public int Count { get { return myItems.Count; } }
+    public EnvDTE.DTE DTE { get { return myProject.DTE; } }
+    public object Parent { get { return myParent == null ? (object) myProject : myParent; } }
+    public string Kind { get { return Constants.vsProjectItemsKindSolutionItems; } }
+    public EnvDTE.Project ContainingProject { get { return myProject; } }
+
+    /// <summary>
+    /// By one-based position or by name; an item that is not there throws ArgumentException.
+    /// </summary>
+    public EnvDTE.ProjectItem Item(object index)
+    {
+      if (index is int)
+      {
+        int position = (int) index;
+        if (position < 1 || position > myItems.Count)
+          throw new ArgumentException("No item at " + position);
+        return (ProjectItem) myItems[position - 1];
+      }
+      foreach (ProjectItem item in myItems)
+        if (item.Name == (string) index)
+          return item;
+      throw new ArgumentException("No item " + index);
+    }
+
+    public IEnumerator GetEnumerator()
+    {
+      return myItems.GetEnumerator();
+    }
+  }
+
+  public partial class ProjectItem : EnvDTE.ProjectItem
+  {
+    private readonly Project myProject;
+    private readonly ProjectItems myCollection;
+    private readonly string myFullPath;
+    private readonly bool myIsFolder;
+    private readonly ProjectItems myItems;
+    private string myName;
+
+    public ProjectItem(Project project, ProjectItems collection, string name, string fullPath, bool isFolder)
+    {
+      myProject = project;
+      myCollection = collection;
+      myName = name;
+      myFullPath = fullPath;
+      myIsFolder = isFolder;
+      myItems = new ProjectItems(project, this);
+    }
+
+    internal bool IsFolder { get { return myIsFolder; } }
+    internal ProjectItems Items { get { return myItems; } }
+
+    public string Name { get { return myName; } set { myName = value; } }
+    public short FileCount { get { return 1; } }
+    public EnvDTE.ProjectItems ProjectItems { get { return myItems; } }
+    public EnvDTE.Project ContainingProject { get { return myProject; } }
+    public EnvDTE.ProjectItems Collection { get { return myCollection; } }
+    public EnvDTE.DTE DTE { get { return myProject.DTE; } }
+    public string Kind { get { return myIsFolder ? Constants.vsProjectItemKindPhysicalFolder : Constants.vsProjectItemKindPhysicalFile; } }
+    public EnvDTE.Project SubProject { get { return null; } }
+    public object Object { get { return null; } }
+    public EnvDTE.Document Document { get { return null; } }
+    public bool Saved { get { return true; } set { } }
+    public EnvDTE.FileCodeModel FileCodeModel { get { return null; } }
+
+    /// <summary>
+    /// The item's file; index 1 is its only file.
+    /// </summary>
+    public string get_FileNames(short index)
+    {
+      return myFullPath;
+    }
+
+    public bool get_IsOpen(string ViewKind)
+    {
+      return false;
+    }
+  }
+
+  /// <summary>
+  /// Named values kept with the solution; those marked persistent are the ones the .sln holds.
+  /// </summary>
+  public partial class Globals : EnvDTE.Globals
+  {
+    private readonly Solution mySolution;
+    private readonly Hashtable myValues = new Hashtable();
+    private readonly Hashtable myPersistent = new Hashtable();
+
+    public Globals(Solution solution)
+    {
+      mySolution = solution;
+    }
+
+    public EnvDTE.DTE DTE { get { return mySolution.DTE; } }
+    public object Parent { get { return mySolution; } }
+
+    public object VariableNames
+    {
+      get
+      {
+        object[] names = new object[myValues.Count];
+        myValues.Keys.CopyTo(names, 0);
+        return names;
+      }
+    }
+
+    /// <summary>
+    /// Reading a name that was never set throws ArgumentException, as the host does.
+    /// </summary>
+    public object get_VariableValue(string VariableName)
+    {
+      if (!myValues.ContainsKey(VariableName))
+        throw new ArgumentException("No global " + VariableName);
+      return myValues[VariableName];
+    }
+
+    public void set_VariableValue(string VariableName, object value)
+    {
+      myValues[VariableName] = value;
+    }
+
+    public bool get_VariableExists(string Name)
+    {
+      return myValues.ContainsKey(Name);
+    }
+
+    public bool get_VariablePersists(string VariableName)
+    {
+      return myPersistent.ContainsKey(VariableName);
+    }
+
+    public void set_VariablePersists(string VariableName, bool value)
+    {
+      if (value)
+        myPersistent[VariableName] = true;
+      else
+        myPersistent.Remove(VariableName);
+    }
+  }
+}
