@@ -1,6 +1,7 @@
 using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
+using Action = JetBrains.MelbeTra.Actions.Action;
 
 namespace MelbeTra
 {

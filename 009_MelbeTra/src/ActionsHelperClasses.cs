@@ -1,4 +1,3 @@
-using JetBrains.MelbeTra.ActionManagement;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Resolve;
@@ -22,7 +21,9 @@ namespace MelbeTra
   /// <summary>
   /// Receives the exit code of a finished build process.
   /// </summary>
+#if false // repeat of BuildProcessFinishHandler: the built copy is NantBuildLauncher.cs
   public delegate void BuildProcessFinishHandler(int exitCode);
+#endif
 
   public enum MoveType
   {

@@ -1,3 +1,4 @@
+using JetBrains.MelbeTra;
 namespace MelbeTra
 {
     using System;

@@ -7,6 +7,7 @@ using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Resources;
 
 using JetBrains.MelbeTra.CodeInsight.QuickFixes;
+using Action = JetBrains.MelbeTra.Actions.Action;
 
 namespace MelbeTra
 {

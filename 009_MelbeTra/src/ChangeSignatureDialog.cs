@@ -12,7 +12,6 @@ using JetBrains.MelbeTra.UI;
 using SourceGrid2;
 using SourceGrid2.Cells;
 using SourceGrid2.Cells.Virtual;
-using JetBrains.MelbeTra.VSIP.Helper;
 using System.Resources;
 using JetBrains.MelbeTra.Psi;
 using System.Collections.Generic;

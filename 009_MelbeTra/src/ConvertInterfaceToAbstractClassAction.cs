@@ -3,6 +3,7 @@ using System.Windows.Forms;
 
 using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.Services.Refactoring;
+using Action = JetBrains.MelbeTra.Actions.Action;
 
 namespace MelbeTra {
   /// <summary>

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 
 using Psi = JetBrains.MelbeTra.Psi;
 using Shell = JetBrains.MelbeTra.Shell.Shell;
-using GraphicsUtil = JetBrains.MelbeTra.Util.Graphics;
 using Logger = JetBrains.MelbeTra.Util.Logger;
 
 #endregion

@@ -4,6 +4,7 @@ using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Resources;
 using JetBrains.MelbeTra.Shell;
+using Action = JetBrains.MelbeTra.Actions.Action;
 
 namespace MelbeTra
 {

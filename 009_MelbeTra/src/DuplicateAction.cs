@@ -4,6 +4,7 @@ using JetBrains.MelbeTra.Resources;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Tips;
 using JetBrains.MelbeTra.Util;
+using Action = JetBrains.MelbeTra.Actions.Action;
 
 namespace MelbeTra
 {

@@ -8,6 +8,7 @@ using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Services.Refactoring;
 using Resources=JetBrains.MelbeTra.Resources;
 using JetBrains.MelbeTra.Psi;
+using Action = JetBrains.MelbeTra.Actions.Action;
 
 namespace MelbeTra {
   /// <summary>

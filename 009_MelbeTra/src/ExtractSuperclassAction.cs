@@ -7,6 +7,7 @@ using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Services.Refactoring;
+using Action = JetBrains.MelbeTra.Actions.Action;
 
 namespace MelbeTra {
   /// <summary>

@@ -4,6 +4,7 @@ using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Tips;
 using JetBrains.MelbeTra.IDE.Actions;
+using Action = JetBrains.MelbeTra.Actions.Action;
 
 namespace MelbeTra
 {

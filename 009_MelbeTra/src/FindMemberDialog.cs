@@ -23,11 +23,11 @@ namespace MelbeTra
 		protected System.Windows.Forms.CheckBox checkBoxSearchLibraries;
 		protected System.Windows.Forms.GroupBox groupBoxOptions;
 
-		internal Shell.FindUsagesScope Scope
+		internal FindUsagesScope Scope
 		{
 			// The index maps straight onto the enum, so the combo items must stay in the enum's
 			// order: index 0 is "Solution".
-			get {return (Shell.FindUsagesScope) comboBoxSearchScope.SelectedIndex;}
+			get {return (FindUsagesScope) comboBoxSearchScope.SelectedIndex;}
 		}
 
 		protected virtual bool IsUsagesSearchInLibrariesEnabled

@@ -12,6 +12,7 @@ using JetBrains.MelbeTra.Shell;
 using Psi = JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Progress;
 using JetBrains.MelbeTra.Resources;
+using Action = JetBrains.MelbeTra.Actions.Action;
 
 namespace MelbeTra
 {

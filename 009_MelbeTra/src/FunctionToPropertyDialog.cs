@@ -6,7 +6,6 @@ using MelbeTra;
 
 using Psi = JetBrains.MelbeTra.Psi;
 using Resources = JetBrains.MelbeTra.Resources;
-using Psi = JetBrains.MelbeTra.Psi;
 
 namespace MelbeTra
 {

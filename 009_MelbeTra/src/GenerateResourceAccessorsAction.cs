@@ -2,6 +2,7 @@ using System;
 using JetBrains.MelbeTra;
 using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.Internal;
+using Action = JetBrains.MelbeTra.Actions.Action;
 
 namespace MelbeTra
 {

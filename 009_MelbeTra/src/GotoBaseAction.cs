@@ -11,6 +11,7 @@ using JetBrains.MelbeTra.Util;
 using System.Collections;
 
 using ResourcesMessages = JetBrains.MelbeTra.Resources.ResourcesMessages;
+using Action = JetBrains.MelbeTra.Actions.Action;
 
 namespace MelbeTra
 {

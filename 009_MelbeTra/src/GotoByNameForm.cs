@@ -5,6 +5,7 @@ using System.Windows.Forms;
 
 using JetBrains.MelbeTra.UI;
 using JetBrains.MelbeTra.Util;
+using JetBrains.MelbeTra;
 
 namespace MelbeTra
 {

@@ -4,6 +4,7 @@ using JetBrains.MelbeTra.Util;
 using IDE.Actions;
 using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.Resources;
+using JetBrains.MelbeTra;
 
 namespace MelbeTra
 {

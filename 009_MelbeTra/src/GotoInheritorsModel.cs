@@ -3,6 +3,7 @@ using System.Collections;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.UI;
+using JetBrains.MelbeTra;
 
 namespace MelbeTra
 {

@@ -7,6 +7,7 @@ using JetBrains.MelbeTra.Util;
 using IDE;
 using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.CodeInsight.Editor.Actions.RecentFilesTracker;
+using Action = JetBrains.MelbeTra.Actions.Action;
 
 namespace MelbeTra
 {

@@ -9,6 +9,7 @@ using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
 
 using JetBrains.MelbeTra.CodeInsight.QuickFixes;
+using Action = JetBrains.MelbeTra.Actions.Action;
 
 namespace MelbeTra
 {

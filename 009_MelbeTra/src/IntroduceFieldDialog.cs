@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using JetBrains.MelbeTra.Services.Refactoring.IntroduceField;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Services.Refactoring.Util;
-using JetBrains.UI.Dialogs;
 using Psi = JetBrains.MelbeTra.Psi;
 
 namespace MelbeTra

@@ -14,9 +14,9 @@ using JetBrains.MelbeTra.Services.Refactoring.IntroduceVariable;
 using JetBrains.MelbeTra.Services.Refactoring.Util;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.UI;
-using JetBrains.MelbeTra.VSIP.Helper;
 using StandardActions;
 using IDataContext = JetBrains.MelbeTra.Actions.IDataContext;
+using Action = JetBrains.MelbeTra.Actions.Action;
 
 namespace MelbeTra
 {

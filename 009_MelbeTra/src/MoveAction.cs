@@ -4,6 +4,7 @@ using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.Services.Refactoring;
 using StandardActions;
 using IDataContext = JetBrains.MelbeTra.Actions.IDataContext;
+using Action = JetBrains.MelbeTra.Actions.Action;
 
 namespace MelbeTra
 {

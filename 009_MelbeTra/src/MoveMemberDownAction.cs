@@ -6,6 +6,7 @@ using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
+using Action = JetBrains.MelbeTra.Actions.Action;
 
 namespace MelbeTra
 {

@@ -3,6 +3,7 @@ using System;
 using JetBrains.MelbeTra;
 using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.Editor;
+using Action = JetBrains.MelbeTra.Actions.Action;
 
 
 namespace MelbeTra

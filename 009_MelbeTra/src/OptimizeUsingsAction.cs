@@ -12,6 +12,7 @@ using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.UI;
 
 using JetBrains.MelbeTra.Resources;
+using Action = JetBrains.MelbeTra.Actions.Action;
 
 namespace MelbeTra
 {

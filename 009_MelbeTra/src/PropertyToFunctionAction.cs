@@ -15,6 +15,7 @@ using JetBrains.MelbeTra.Editor;
 
 
 using IDataContext = JetBrains.MelbeTra.Actions.IDataContext;
+using Action = JetBrains.MelbeTra.Actions.Action;
 
 namespace MelbeTra
 {

@@ -1,7 +1,6 @@
 using System;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Util;
-using VSTextBuffer = JetBrains.VSIP.VSTextBuffer;
 using TextRange = JetBrains.MelbeTra.Util.TextRange;
 
 namespace MelbeTra

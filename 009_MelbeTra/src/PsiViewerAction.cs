@@ -1,6 +1,5 @@
 using System;
 
-using IDE.Toolwindows;
 
 using JetBrains.MelbeTra.Actions;
 

@@ -8,7 +8,6 @@ using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.UI;
 using JetBrains.MelbeTra.Util;
-using JetBrains.MelbeTra.VSIP.Helper;
 using Psi = JetBrains.MelbeTra.Psi;
 
 namespace MelbeTra

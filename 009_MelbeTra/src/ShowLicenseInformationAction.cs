@@ -1,6 +1,6 @@
 using System;
 
-using JetBrains.MelbeTra.Licensing;
+using JetBrains.MelbeTra.Shell.License;
 using JetBrains.MelbeTra.UI;
 
 using JetBrains.MelbeTra.Actions;

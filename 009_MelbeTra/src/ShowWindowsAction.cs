@@ -1,7 +1,6 @@
 using System;
 
 
-using IDE.Toolwindows;
 
 using JetBrains.MelbeTra.Actions;
 

@@ -23,6 +23,7 @@ using Microsoft.Office.Core;
 using Action = JetBrains.MelbeTra.Actions.Action;
 using Shortcut = JetBrains.MelbeTra.Actions.Shortcut;
 using Timer = System.Threading.Timer;
+using Command = EnvDTE.Command;
 
 namespace MelbeTra
 {

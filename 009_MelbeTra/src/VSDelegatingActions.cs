@@ -3,6 +3,7 @@ using System;
 using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion;
 using JetBrains.MelbeTra.Shell.VS;
+using Action = JetBrains.MelbeTra.Actions.Action;
 
 namespace MelbeTra
 {

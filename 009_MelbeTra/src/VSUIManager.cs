@@ -12,7 +12,6 @@ using JetBrains.MelbeTra.Shell.VS;
 using Microsoft.VisualStudio.Shell.Interop;
 using Microsoft.VisualStudio.VSIP.Helper;
  
-using JetBrains.VSIP;
 using JetBrains.MelbeTra;
 using JetBrains.MelbeTra.Settings;
 using JetBrains.MelbeTra.Tips;
@@ -21,16 +20,11 @@ using JetBrains.MelbeTra.UI;
 
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.UI.Hooks;
-using JetBrains.MelbeTra.VSIP;
 using JetBrains.MelbeTra.Shell;
 using EnvDTE;
-using JetBrains.UI.AuxWindow;
 using JetBrains.UI.Interop;
 using JetBrains.UI.RichText;
 using JetBrains.MelbeTra.Resources;
-using VSExtensibility = JetBrains.VSIP.VSExtensibility;
-using VSTextManager = JetBrains.VSIP.VSTextManager;
-using Window = JetBrains.MelbeTra.UI.Window;
 using Shell = JetBrains.MelbeTra.Shell;
 using StatusBar = JetBrains.MelbeTra.Shell.StatusBar;
 using NativeMethods = Microsoft.VisualStudio.VSIP.NativeMethods;

@@ -4,6 +4,7 @@ using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Impl;
+using Action = JetBrains.MelbeTra.Actions.Action;
 
 
 namespace MelbeTra

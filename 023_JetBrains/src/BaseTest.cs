@@ -2,6 +2,7 @@ using System.Diagnostics;
 using System.IO;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
+using csUnit;
 
 public abstract class BaseTest
 {

@@ -25,6 +25,8 @@ namespace JetBrains.MelbeTra.Util
 
   public delegate void AlarmRequest();
 
+#if false // One Alarm is built: 024's, in the core, which also takes these AlarmRequest calls.
+
   /// <summary>
   /// Each instance owns the handles it scheduled, so CancelAllRequests touches only its own
   /// requests; one shared Windows Forms timer fires due callbacks for every instance on the UI
@@ -176,4 +178,5 @@ namespace JetBrains.MelbeTra.Util
       }
     }
   }
+#endif
 }

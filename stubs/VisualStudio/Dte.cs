@@ -17,6 +17,7 @@ namespace VisualStudio
     private readonly Solution mySolution;
     private readonly Events myEvents = new Events();
     private readonly SelectedItems mySelectedItems;
+    private readonly StatusBar myStatusBar;
     private readonly Hashtable myServices = new Hashtable();
     private readonly AddInCollection myAddIns = new AddInCollection();
     private Window myMainWindow;
@@ -32,6 +33,7 @@ namespace VisualStudio
       myWindows = new Windows(this);
       mySolution = new Solution(this);
       mySelectedItems = new SelectedItems(this);
+      myStatusBar = new StatusBar(this);
       Microsoft.Office.Core.CommandBar menuBar = myCommandBars.Add("MenuBar");
       foreach (string menu in new string[] {"&File", "&Edit", "&View", "&Project", "&Build", "&Tools", "&Window", "&Help"})
         menuBar.Controls.Add(new CommandBarPopup(menu), -1);
@@ -83,6 +85,7 @@ namespace VisualStudio
     public EnvDTE.Events Events { get { return myEvents; } }
     internal Events EventsSource { get { return myEvents; } }
     public EnvDTE.SelectedItems SelectedItems { get { return mySelectedItems; } }
+    public EnvDTE.StatusBar StatusBar { get { return myStatusBar; } }
     public EnvDTE.AddIns AddIns { get { throw new NotImplementedException(); } }
     public string Name { get { return "Microsoft Development Environment"; } }
     public string Version { get { return "7.10"; } }

@@ -20,7 +20,6 @@ namespace VisualStudio
       public EnvDTE.Documents Documents { get { throw new NotImplementedException(); } }
       public EnvDTE.Document ActiveDocument { get { throw new NotImplementedException(); } }
       public EnvDTE.Globals Globals { get { throw new NotImplementedException(); } }
-      public EnvDTE.StatusBar StatusBar { get { throw new NotImplementedException(); } }
       public EnvDTE.ObjectExtenders ObjectExtenders { get { throw new NotImplementedException(); } }
       public EnvDTE.Find Find { get { throw new NotImplementedException(); } }
       public EnvDTE.ItemOperations ItemOperations { get { throw new NotImplementedException(); } }
@@ -192,6 +191,15 @@ namespace VisualStudio
       public void ForceItemsToTaskList() { throw new NotImplementedException(); }
       public void OutputTaskItemString(string @Text, EnvDTE.vsTaskPriority @Priority, string @SubCategory, EnvDTE.vsTaskIcon @Icon, string @FileName, int @Line, string @Description, bool @Force) { throw new NotImplementedException(); }
       public EnvDTE.TextDocument TextDocument { get { throw new NotImplementedException(); } }
+    }
+
+    public partial class StatusBar
+    {
+      public void Animate(bool @On, object @AnimationType) { throw new NotImplementedException(); }
+      public void Progress(bool @InProgress, string @Label, int @AmountCompleted, int @Total) { throw new NotImplementedException(); }
+      public void SetXYWidthHeight(int @X, int @Y, int @Width, int @Height) { throw new NotImplementedException(); }
+      public void SetLineColumnCharacter(int @Line, int @Column, int @Character) { throw new NotImplementedException(); }
+      public bool ShowTextUpdates(bool @TextUpdates) { throw new NotImplementedException(); }
     }
 
 }

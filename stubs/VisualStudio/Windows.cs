@@ -204,4 +204,44 @@ namespace VisualStudio
     {
     }
   }
+
+  /// <summary>
+  /// The status line of the main window: its text, and whether it is highlighted.
+  /// </summary>
+  public partial class StatusBar : EnvDTE.StatusBar
+  {
+    private readonly Dte myDte;
+    private string myText = "";
+    private bool myHighlighted;
+
+    public StatusBar(Dte dte)
+    {
+      myDte = dte;
+    }
+
+    public EnvDTE.DTE DTE { get { return myDte; } }
+    public EnvDTE.DTE Parent { get { return myDte; } }
+
+    public string Text
+    {
+      get { return myText; }
+      set { myText = value == null ? "" : value; }
+    }
+
+    public bool IsHighlighted
+    {
+      get { return myHighlighted; }
+    }
+
+    public void Highlight(bool Highlight)
+    {
+      myHighlighted = Highlight;
+    }
+
+    public void Clear()
+    {
+      myText = "";
+      myHighlighted = false;
+    }
+  }
 }

@@ -6,7 +6,7 @@ namespace MelbeTra.FindResults
 {
   public abstract class FindResultsWindowFactory
   {
-    public abstract IDE.Search.FindResults.IFindResultWindow CreateWindow(IFindWindowsManager manager);
+    public abstract IFindResultWindow CreateWindow(IFindWindowsManager manager);
   }
 
   /// <summary>
@@ -84,7 +84,7 @@ namespace MelbeTra.FindResults
 
   public class FindUsagesWindowFactory : FindResultsWindowFactory
   {
-    public override IDE.Search.FindResults.IFindResultWindow CreateWindow(IFindWindowsManager manager)
+    public override IFindResultWindow CreateWindow(IFindWindowsManager manager)
     {
       return new FindUsagesWindow(manager);
     }

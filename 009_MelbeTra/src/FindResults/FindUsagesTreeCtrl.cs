@@ -12,11 +12,11 @@ using JetBrains.MelbeTra.UI;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Progress;
 
-using SearchServices = IDE.Search;
-using PsiServices = Psi;
-using PsiSearch = Psi.Search;
+using SearchServices = JetBrains.MelbeTra.IDE.Search;
+using PsiServices = JetBrains.MelbeTra.Psi;
+using PsiSearch = JetBrains.MelbeTra.Psi.Search;
 using Settings = JetBrains.MelbeTra.Settings;
-using MelbeTra.FindResults.Resources;
+using JetBrains.MelbeTra.Resources;
 
 using MelbeTra.FindResults.Views;
 using MelbeTra.FindResults.Views.Builders;

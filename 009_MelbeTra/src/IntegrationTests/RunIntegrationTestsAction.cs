@@ -8,11 +8,11 @@ using System.Text;
 using System.Web.Mail;
 using System.Xml;
 using JetBrains.MelbeTra;
-using JetBrains.MelbeTra.ActionManagement;
 using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.Internal;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
+using Action = JetBrains.MelbeTra.Actions.Action;
 
 namespace MelbeTra.IntegrationTests
 {

@@ -11,12 +11,10 @@ using SourceGrid2.Cells.Virtual;
 using JetBrains.MelbeTra.UI;
 using Microsoft.Win32;
 
-using ItemsTreeView=JetBrains.MelbeTra.UI.TreeView;
 using JetBrains.MelbeTra.Util;
-using JetBrains.MelbeTra.VSIP;
 using JetBrains.MelbeTra.Services;
 
-using Resources = JetBrains.MelbeTra.LiveTemplates.Resources;
+using Resources = JetBrains.MelbeTra.Resources;
 
 
 namespace MelbeTra.LiveTemplates

@@ -2,7 +2,7 @@ using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates;
 using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Surround;
 using JetBrains.MelbeTra.UI;
 using MelbeTra.LiveTemplates;
-using MelbeTra.OptionsUI.Resources;
+using JetBrains.MelbeTra.Resources;
 using System;
 using System.Collections;
 using System.ComponentModel;

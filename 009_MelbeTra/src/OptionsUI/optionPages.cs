@@ -6,6 +6,7 @@ using JetBrains.MelbeTra.Util;
 
 namespace MelbeTra.OptionsUI
 {
+#if false // repeat of IOptionPage and IOptionPagesInfo: the built copy is OptionsUI/IOptionPage.cs, which callers fit (OnActivated)
 	/// <summary>
 	/// Contract for a settings page. InitializeUI fills the controls, OnOk commits the edits, and
 	/// Control is the control that gets hosted.
@@ -23,6 +24,7 @@ namespace MelbeTra.OptionsUI
 		OptionPageInfo[] Pages { get; }
 	}
 
+#endif
 	/// <summary>
 	/// One node of the page tree. element is the page's own XML element, and children holds its
 	/// nested pages.

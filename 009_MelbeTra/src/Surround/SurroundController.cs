@@ -8,7 +8,6 @@ using JetBrains.MelbeTra.Services;
 using JetBrains.MelbeTra.UI;
 using MelbeTra.ShortcutLists;
 using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Surround;
-using JetBrains.MelbeTra.VSIP;
 
 namespace MelbeTra.Surround
 {

@@ -1,4 +1,5 @@
 using ChildRole = JetBrains.MelbeTra.Psi.Impl.Tree.ChildRole;
+using JetBrains.MelbeTra.Parsing;
 namespace JetBrains.MelbeTra.Psi
 {
     /// <summary>

@@ -1,3 +1,4 @@
+using JetBrains.MelbeTra.Parsing;
 namespace JetBrains.MelbeTra.Psi
 {
     /// <summary>

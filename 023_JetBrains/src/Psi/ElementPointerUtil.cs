@@ -20,7 +20,7 @@ namespace JetBrains.MelbeTra.Psi
 
       foreach (IDeclaration declaration in e.GetDeclarations())
       {
-        IDocument doc = Shell.Instance.DocumentManager.
+        IDocument doc = Shell.Shell.Instance.DocumentManager.
           GetDocument(declaration.GetContainingFile().ProjectItem);
 
         list.Add(doc);

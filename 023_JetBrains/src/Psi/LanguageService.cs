@@ -1,4 +1,6 @@
 using System.Collections;
+using JetBrains.MelbeTra.Lexing;
+using JetBrains.MelbeTra.Parsing;
 
 using JetBrains.MelbeTra.ProjectModel;
 

@@ -5,6 +5,7 @@ using System.Resources;
 
 
 using JetBrains.MelbeTra.Psi.Caches;
+using JetBrains.MelbeTra.Parsing;
 using JetBrains.MelbeTra.Psi.Search;
 
 namespace JetBrains.MelbeTra.Psi {

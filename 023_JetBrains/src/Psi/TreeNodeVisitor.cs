@@ -1,4 +1,5 @@
 using JetBrains.MelbeTra.Util;
+using JetBrains.MelbeTra.Parsing;
 
 namespace JetBrains.MelbeTra.Psi
 {

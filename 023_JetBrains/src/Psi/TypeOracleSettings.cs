@@ -22,7 +22,7 @@ namespace JetBrains.MelbeTra.Psi {
     /// </summary>
     public static ITypeOracleSettings Instance {
       get {
-        return (ITypeOracleSettings)((IComponentContainer)Shell.Instance).GetComponent(typeof(ITypeOracleSettings));
+        return (ITypeOracleSettings)((IComponentContainer)Shell.Shell.Instance).GetComponent(typeof(ITypeOracleSettings));
       }
     }
 

@@ -2,7 +2,6 @@ using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.UI;
 using MelbeTra.FindResults.Views.Nodes;
-using JetBrains.UI.Components.RecyclerTree;
 using TextRange=JetBrains.MelbeTra.Util.TextRange;
 
 namespace MelbeTra.FindResults.Views

@@ -18,6 +18,7 @@ using JetBrains.MelbeTra.Progress;
 using JetBrains.UI.RichText;
 using DevExpress.XtraTreeList.Nodes;
 using DevExpress.XtraTreeList;
+using MelbeTra;
 
 namespace JetBrains.MelbeTra
 {

@@ -205,7 +205,7 @@ namespace JetBrains.MelbeTra.Psi.CodeStyle
 		/// </summary>
 		public static CodeStyleSettingsComponent Instance
 		{
-			get { return (CodeStyleSettingsComponent) Shell.Instance.GetComponent(typeof (CodeStyleSettingsComponent)); }
+			get { return (CodeStyleSettingsComponent) Shell.Shell.Instance.GetComponent(typeof (CodeStyleSettingsComponent)); }
 		}
 
 		public void OnShellStartup()

@@ -1,4 +1,6 @@
 using JetBrains.MelbeTra.ProjectModel;
+using JetBrains.MelbeTra.Lexing;
+using JetBrains.MelbeTra.Parsing;
 
 
 namespace JetBrains.MelbeTra.Psi.Impl

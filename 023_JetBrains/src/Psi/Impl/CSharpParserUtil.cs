@@ -1,4 +1,6 @@
 using JetBrains.MelbeTra.ProjectModel;
+using JetBrains.MelbeTra.Lexing;
+using JetBrains.MelbeTra.Parsing;
 
 using JetBrains.MelbeTra.Psi.Impl.Resolve;
 using JetBrains.MelbeTra.Psi.Impl.Tree;

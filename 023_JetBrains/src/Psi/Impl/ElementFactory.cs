@@ -6,6 +6,7 @@ using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Util;
 
 using JetBrains.MelbeTra.Psi.Impl.Tree;
+using JetBrains.MelbeTra.Parsing;
 using JetBrains.MelbeTra.Psi.CodeStyle;
 using JetBrains.MelbeTra.Psi.Resolve;
 

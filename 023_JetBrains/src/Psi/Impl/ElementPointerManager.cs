@@ -21,7 +21,7 @@ namespace JetBrains.MelbeTra.Psi.Impl
     {
       get
       {
-        return (ElementPointerManager)Shell.Instance.GetComponent(typeof(ElementPointerManager));
+        return (ElementPointerManager)Shell.Shell.Instance.GetComponent(typeof(ElementPointerManager));
       }
     }
 
@@ -53,7 +53,7 @@ namespace JetBrains.MelbeTra.Psi.Impl
 
     public void Init() 
     {
-			Shell.Instance.DocumentManager.BeforeDocumentChanged +=
+			Shell.Shell.Instance.DocumentManager.BeforeDocumentChanged +=
 				new DocumentChangedEventHandler(this.BeforeDocumentChanged);
 		}
 

@@ -202,7 +202,7 @@ namespace JetBrains.MelbeTra.Psi.Impl
             // without it.
             if (root.ToElement().IsPhysical())
             {
-                Shell.Instance.AssertWriteAccessAllowed();
+                Shell.Shell.Instance.AssertWriteAccessAllowed();
             }
 
             ITreeNode clone = CreateCopyInternal(root.GetManager(), child);
@@ -223,7 +223,7 @@ namespace JetBrains.MelbeTra.Psi.Impl
         {
             if (anchor.ToElement().IsPhysical())
             {
-                Shell.Instance.AssertWriteAccessAllowed();
+                Shell.Shell.Instance.AssertWriteAccessAllowed();
             }
 
             ITreeNode clone = CreateCopyInternal(anchor.GetManager(), child);
@@ -251,7 +251,7 @@ namespace JetBrains.MelbeTra.Psi.Impl
 
             if (anchor.ToElement().IsPhysical())
             {
-                Shell.Instance.AssertWriteAccessAllowed();
+                Shell.Shell.Instance.AssertWriteAccessAllowed();
             }
 
             ITreeNode first = null;
@@ -286,7 +286,7 @@ namespace JetBrains.MelbeTra.Psi.Impl
         {
             if (anchor.ToElement().IsPhysical())
             {
-                Shell.Instance.AssertWriteAccessAllowed();
+                Shell.Shell.Instance.AssertWriteAccessAllowed();
             }
 
             ITreeNode clone = CreateCopyInternal(anchor.GetManager(), child);
@@ -310,7 +310,7 @@ namespace JetBrains.MelbeTra.Psi.Impl
 
             if (anchor.ToElement().IsPhysical())
             {
-                Shell.Instance.AssertWriteAccessAllowed();
+                Shell.Shell.Instance.AssertWriteAccessAllowed();
             }
 
             ITreeNode first = null;
@@ -351,7 +351,7 @@ namespace JetBrains.MelbeTra.Psi.Impl
         {
             if (oldChild.ToElement().IsPhysical())
             {
-                Shell.Instance.AssertWriteAccessAllowed();
+                Shell.Shell.Instance.AssertWriteAccessAllowed();
             }
 
             ITreeNode clone = CreateCopyInternal(oldChild.GetManager(), newChild);
@@ -385,7 +385,7 @@ namespace JetBrains.MelbeTra.Psi.Impl
                 ITokenNode prevToken = tokenNode.GetPrevToken();
                 if (prevToken != null)
                 {
-                    string separator = Psi.Lexing.TokenUtil.GetSeparatorBetween(prevToken.GetTokenType(), tokenNode.GetTokenType());
+                    string separator = Lexing.TokenUtil.GetSeparatorBetween(prevToken.GetTokenType(), tokenNode.GetTokenType());
                     if (separator != "")
                     {
                         CodeFormatter.AddSpaceBetween(prevToken, tokenNode, separator);
@@ -406,7 +406,7 @@ namespace JetBrains.MelbeTra.Psi.Impl
                 ITokenNode nextToken = tokenNode.GetNextToken();
                 if (nextToken != null )
                 {
-                    string separator = Psi.Lexing.TokenUtil.GetSeparatorBetween(tokenNode.GetTokenType(), nextToken.GetTokenType());
+                    string separator = Lexing.TokenUtil.GetSeparatorBetween(tokenNode.GetTokenType(), nextToken.GetTokenType());
                     if (separator != "")
                     {
                         CodeFormatter.AddSpaceBetween(tokenNode, nextToken, separator);
@@ -431,7 +431,7 @@ namespace JetBrains.MelbeTra.Psi.Impl
 
             if (range.First.ToElement().IsPhysical())
             {
-                Shell.Instance.AssertWriteAccessAllowed();
+                Shell.Shell.Instance.AssertWriteAccessAllowed();
             }
 
             Logger.Assert(range.First.Parent == range.Last.Parent);

@@ -15,6 +15,7 @@ using JetBrains.MelbeTra.Psi.Impl.Caches;
 using JetBrains.MelbeTra.Psi.Impl.Resolve;
 using JetBrains.MelbeTra.Psi.Impl.Search;
 using JetBrains.MelbeTra.Psi.Impl.Tree;
+using JetBrains.MelbeTra.Parsing;
 using JetBrains.MelbeTra.Psi.Resolve;
 using JetBrains.MelbeTra.Psi.Search;
 

@@ -136,7 +136,7 @@ namespace JetBrains.MelbeTra.Psi.Impl
               return;
             }
 
-          myMarkers[ i ] = Shell.Instance.DocumentManager.
+          myMarkers[ i ] = Shell.Shell.Instance.DocumentManager.
             GetDocument(file.ProjectItem).CreateRangeMarker(GetAnchorRange(declaration));
         }
 

@@ -2,9 +2,11 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Xml;
+using JetBrains.MelbeTra.Lexing;
 
 using System.Text;
 
+using JetBrains.DataStructures;
 using JetBrains.MelbeTra.Util;
 
 namespace JetBrains.MelbeTra.Psi.Impl

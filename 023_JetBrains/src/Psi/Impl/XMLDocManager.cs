@@ -15,7 +15,7 @@ namespace JetBrains.MelbeTra.Psi.Impl
   {
     public static XMLDocManager Instance
     {
-      get { return (XMLDocManager)Shell.Instance.GetComponent(typeof(XMLDocManager)); }
+      get { return (XMLDocManager)Shell.Shell.Instance.GetComponent(typeof(XMLDocManager)); }
     }
 
     public XmlNode GetXML(IAssembly assembly, IDeclaredElement element)

@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Text;
 using System.Xml;
+using JetBrains.UI.RichText;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Shell;

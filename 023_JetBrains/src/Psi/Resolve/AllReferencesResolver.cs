@@ -1,4 +1,5 @@
 
+using JetBrains.DataStructures;
 using JetBrains.MelbeTra.Util;
 
 namespace JetBrains.MelbeTra.Psi.Resolve {

@@ -4,6 +4,7 @@ using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.Psi.Impl.Resolve;
 using JetBrains.MelbeTra.Psi.Impl.Search;
 
+using JetBrains.DataStructures;
 using JetBrains.MelbeTra.Util;
 
 namespace JetBrains.MelbeTra.Psi.Resolve {

@@ -3,6 +3,7 @@ using System;
 using JetBrains.MelbeTra.Psi.Impl.Resolve;
 
 
+using JetBrains.DataStructures;
 using JetBrains.MelbeTra.Util;
 
 

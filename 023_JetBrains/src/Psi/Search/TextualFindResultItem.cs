@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 
+using JetBrains.DataStructures;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Psi.Impl.Resolve;
 using JetBrains.MelbeTra.Editor;
@@ -101,7 +102,7 @@ namespace JetBrains.MelbeTra.Psi.Search {
     }
 
     public void Show() {
-      IEditor editor = Shell.Instance.EditorManager.OpenEditor(myProjectItem.Location);
+      IEditor editor = Shell.Shell.Instance.EditorManager.OpenEditor(myProjectItem.Location);
       if(editor!=null) {
         // The caret goes to the absolute start of the representation range, as computed above.
         editor.CaretModel.MoveToOffset(myResultRange.StartOffset + myRepresentationRange.StartOffset);

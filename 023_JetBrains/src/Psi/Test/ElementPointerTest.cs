@@ -95,7 +95,7 @@ namespace JetBrains.MelbeTra.Psi.Test
             IElementPointer pointer = ElementPointerFactory.CreatePointer(element);
 
             // modify the text
-            IDocument document = Shell.Instance.DocumentManager.GetDocument(tempFile);
+            IDocument document = Shell.Shell.Instance.DocumentManager.GetDocument(tempFile);
             document.ReplaceText (myRange, myChangeTo);
             // commit the document
             PsiManager.GetInstance (solution).CommitAllDocuments();

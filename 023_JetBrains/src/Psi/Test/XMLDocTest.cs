@@ -1,6 +1,7 @@
 using System.Collections;
 using System.IO;
 using System.Xml;
+using JetBrains.MelbeTra.Parsing;
 
 using NUnit.Framework;
 using JetBrains.MelbeTra.ProjectModel;

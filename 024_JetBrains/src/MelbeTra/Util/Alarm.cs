@@ -91,6 +91,31 @@ namespace JetBrains.MelbeTra.Util
       }
     }
 
+    /// <summary>
+    /// The older callers' requests: each AlarmRequestHandle stands for the action handle that runs it.
+    /// </summary>
+    private Hashtable myRequestHandles = new Hashtable();
+
+    public AlarmRequestHandle AddRequest( AlarmRequest request, int delay )
+    {
+      lock( LOCK )
+      {
+        AlarmRequestHandle requestHandle = new AlarmRequestHandle( request );
+        myRequestHandles[ requestHandle ] = AddRequest( new Action( delegate { lock( LOCK ) myRequestHandles.Remove( requestHandle ); request(); } ), delay );
+        return requestHandle;
+      }
+    }
+
+    public bool CancelRequest( AlarmRequestHandle requestHandle )
+    {
+      lock( LOCK )
+      {
+        AlarmActionHandle actionHandle = (AlarmActionHandle) myRequestHandles[ requestHandle ];
+        myRequestHandles.Remove( requestHandle );
+        return actionHandle != null && CancelRequest( actionHandle );
+      }
+    }
+
     public bool CancelRequest( AlarmActionHandle actionHandle )
     {
       lock( LOCK )
@@ -112,6 +137,7 @@ namespace JetBrains.MelbeTra.Util
           ourRequests.Remove( handle );
         int count = myRequests.Count;
         myRequests.Clear();
+        myRequestHandles.Clear();
         return count;
       }
     }

@@ -1,5 +1,4 @@
 using JetBrains.MelbeTra.Psi;
-using JetBrains.UI.Components.RecyclerTree;
 using TextRange = JetBrains.MelbeTra.Util.TextRange;
 
 namespace MelbeTra.FindResults.Views.Builders

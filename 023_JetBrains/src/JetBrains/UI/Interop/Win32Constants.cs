@@ -13,6 +13,11 @@ namespace JetBrains.UI.Interop
     public const int SW_HIDE = 0;
     public const int SW_SHOWNOACTIVATE = 4;
 
+    public const uint SWP_NOSIZE = 0x0001;
+    public const uint SWP_NOMOVE = 0x0002;
+    public const uint SWP_NOZORDER = 0x0004;
+    public const uint SWP_NOACTIVATE = 0x0010;
+
     public const int WM_SIZE = 0x0005;
     public const int WM_PAINT = 0x000F;
     public const int WM_SETCURSOR = 0x0020;
@@ -41,5 +46,17 @@ namespace JetBrains.UI.Interop
   {
     TME_HOVER = 0x00000001,
     TME_LEAVE = 0x00000002
+  }
+}
+
+namespace JetBrains.UI.Interop
+{
+  /// <summary>
+  /// Show commands of ShowWindow.
+  /// </summary>
+  public enum ShowWindow
+  {
+    Hide = Win32Constants.SW_HIDE,
+    ShowNoActivate = Win32Constants.SW_SHOWNOACTIVATE
   }
 }

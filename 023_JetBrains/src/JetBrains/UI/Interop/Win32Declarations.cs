@@ -19,6 +19,136 @@ namespace JetBrains.UI.Interop
 
     public delegate bool EnumThreadWindowsCallback(IntPtr hWnd, IntPtr lParam);
 
+    public const int SM_CXDRAG = 68;
+    public const int SM_CYDRAG = 69;
+
+    public const int AW_HOR_POSITIVE = 0x00000001;
+    public const int AW_HOR_NEGATIVE = 0x00000002;
+    public const int AW_VER_POSITIVE = 0x00000004;
+    public const int AW_VER_NEGATIVE = 0x00000008;
+    public const int AW_HIDE = 0x00010000;
+    public const int AW_ACTIVATE = 0x00020000;
+    public const int AW_SLIDE = 0x00040000;
+
+    /// <summary>
+    /// The drag threshold: SM_CXDRAG and SM_CYDRAG give the size of the rectangle the mouse may
+    /// move in before a drag starts; other metrics are not kept and give 0.
+    /// </summary>
+    public static int GetSystemMetrics(int index)
+    {
+      if (index == SM_CXDRAG)
+        return SystemInformation.DragSize.Width;
+      if (index == SM_CYDRAG)
+        return SystemInformation.DragSize.Height;
+      return 0;
+    }
+
+    /// <summary>
+    /// Makes the control a child of the parent control, or a window of its own with a zero
+    /// parent. Answers the handle of the parent before.
+    /// </summary>
+    public static IntPtr SetParent(IntPtr hWndChild, IntPtr hWndNewParent)
+    {
+      Control control = Control.FromHandle(hWndChild);
+      if (control == null)
+        return IntPtr.Zero;
+      IntPtr before = control.Parent != null ? control.Parent.Handle : IntPtr.Zero;
+      control.Parent = Control.FromHandle(hWndNewParent);
+      return before;
+    }
+
+    public static bool IsWindowVisible(IntPtr hWnd)
+    {
+      Control control = Control.FromHandle(hWnd);
+      return control != null && control.Visible;
+    }
+
+    /// <summary>
+    /// The active form of this process, or zero when another program is active.
+    /// </summary>
+    public static IntPtr GetForegroundWindow()
+    {
+      Form form = Form.ActiveForm;
+      return form == null ? IntPtr.Zero : form.Handle;
+    }
+
+    /// <summary>
+    /// For a window of this process: this process's id, and the id of the calling thread when the
+    /// window belongs to it. Zero for any other window.
+    /// </summary>
+    public static int GetWindowThreadProcessId(IntPtr hWnd, ref int processId)
+    {
+      Control control = Control.FromHandle(hWnd);
+      if (control == null)
+      {
+        processId = 0;
+        return 0;
+      }
+      processId = System.Diagnostics.Process.GetCurrentProcess().Id;
+      return control.InvokeRequired ? 0 : AppDomain.GetCurrentThreadId();
+    }
+
+    /// <summary>
+    /// The innermost visible control of this process under the screen point, topmost form first.
+    /// </summary>
+    public static IntPtr WindowFromPoint(POINTAPI point)
+    {
+      Point screen = new Point(point.x, point.y);
+      foreach (Form form in new ArrayList(Application.OpenForms))
+      {
+        if (!form.Visible || !form.Bounds.Contains(screen))
+          continue;
+        Control control = form;
+        Control child = control.GetChildAtPoint(control.PointToClient(screen));
+        while (child != null && child.Visible)
+        {
+          control = child;
+          child = control.GetChildAtPoint(control.PointToClient(screen));
+        }
+        return control.Handle;
+      }
+      return IntPtr.Zero;
+    }
+
+    /// <summary>
+    /// Moves and sizes the control as the SWP_ flags allow; an insert-after of zero brings it to the
+    /// front unless SWP_NOZORDER is given, and a form is activated unless SWP_NOACTIVATE is.
+    /// </summary>
+    public static bool SetWindowPos(IntPtr hWnd, IntPtr hWndInsertAfter, int x, int y, int cx, int cy, uint flags)
+    {
+      Control control = Control.FromHandle(hWnd);
+      if (control == null)
+        return false;
+      BoundsSpecified specified = BoundsSpecified.None;
+      if ((flags & Win32Constants.SWP_NOMOVE) == 0)
+        specified |= BoundsSpecified.Location;
+      if ((flags & Win32Constants.SWP_NOSIZE) == 0)
+        specified |= BoundsSpecified.Size;
+      control.SetBounds(x, y, cx, cy, specified);
+      if ((flags & Win32Constants.SWP_NOZORDER) == 0 && hWndInsertAfter == IntPtr.Zero)
+        control.BringToFront();
+      Form form = control as Form;
+      if (form != null && (flags & Win32Constants.SWP_NOACTIVATE) == 0)
+        form.Activate();
+      return true;
+    }
+
+    /// <summary>
+    /// Shows the control (and activates it with AW_ACTIVATE) or hides it with AW_HIDE; the
+    /// slide and direction flags only shape how it appears, so it appears at once.
+    /// </summary>
+    public static bool AnimateWindow(IntPtr hWnd, int time, IntPtr flags)
+    {
+      Control control = Control.FromHandle(hWnd);
+      if (control == null)
+        return false;
+      int value = flags.ToInt32();
+      control.Visible = (value & AW_HIDE) == 0;
+      if (control.Visible && (value & AW_ACTIVATE) != 0)
+        control.Focus();
+      return true;
+    }
+
     public static uint LOWORD(uint value)
     {
       return value & 0xFFFF;
@@ -110,6 +240,11 @@ namespace JetBrains.UI.Interop
       bool wasVisible = control.Visible;
       control.Visible = nCmdShow != Win32Constants.SW_HIDE;
       return wasVisible;
+    }
+
+    public static bool ShowWindow(IntPtr hWnd, ShowWindow nCmdShow)
+    {
+      return ShowWindow(hWnd, (int) nCmdShow);
     }
 
     /// <summary>

@@ -14,6 +14,10 @@ namespace JetBrains.UI.Interop
       this.x = x;
       this.y = y;
     }
+
+    public POINTAPI(System.Drawing.Point point) : this(point.X, point.Y)
+    {
+    }
   }
 
   [StructLayout(LayoutKind.Sequential)]

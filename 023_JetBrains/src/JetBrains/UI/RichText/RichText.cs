@@ -46,10 +46,6 @@ namespace JetBrains.UI.RichText
     private ArrayList myRuns = new ArrayList();
     private ArrayList myUserData = new ArrayList();
 
-    public RichText(string text) : this(text, new RichTextParameters())
-    {
-    }
-
     public RichText(string text, RichTextParameters parameters)
     {
       myParameters = parameters;

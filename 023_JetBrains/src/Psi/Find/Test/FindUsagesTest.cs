@@ -33,7 +33,7 @@ namespace JetBrains.MelbeTra.Psi.Find.Test
 			string addition = string.Empty;
 			ITreeNode node = usage as ITreeNode;
 			if (node != null) {
-				JetBrains.MelbeTra.Editor.IDocument document = Shell.Instance.DocumentManager.GetDocument(node.ToElement().GetContainingFile().ProjectItem);
+				JetBrains.MelbeTra.Editor.IDocument document = Shell.Shell.Instance.DocumentManager.GetDocument(node.ToElement().GetContainingFile().ProjectItem);
 				DocumentCoords coords = document.GetCoordsByOffset(node.GetStartOffset());
 				addition = coords.ToString();
 			}

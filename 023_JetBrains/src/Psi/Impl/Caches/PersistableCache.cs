@@ -100,7 +100,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Caches
 			{
 				return false;
 			}
-			if (Shell.Instance is TestShell && ! ((TestShell) Shell.Instance).PersistCaches)
+			if (Shell.Shell.Instance is TestShell && ! ((TestShell) Shell.Shell.Instance).PersistCaches)
 			{
 				return false;
 			}
@@ -125,7 +125,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Caches
 			{
 				return;
 			}
-			if (Shell.Instance is TestShell && ! ((TestShell) Shell.Instance).PersistCaches)
+			if (Shell.Shell.Instance is TestShell && ! ((TestShell) Shell.Shell.Instance).PersistCaches)
 			{
 				return;
 			}
@@ -143,7 +143,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Caches
 
 		private void StartupAfterSolutionVisited()
 		{
-			Shell.Instance.ProjectManager.AddListener(this);
+			Shell.Shell.Instance.ProjectManager.AddListener(this);
 			PsiManager.GetInstance(mySolution).PsiChanged += new PsiChangedEventHandler(OnPsiChanged);
 			// Ends the startup window, so from now on changes arrive through listeners instead.
 			myStartupFlag = false;
@@ -164,8 +164,8 @@ namespace JetBrains.MelbeTra.Psi.Impl.Caches
 		public void SolutionBeforeClosed()
 		{
 			PsiManager.GetInstance(mySolution).PsiChanged -= new PsiChangedEventHandler(OnPsiChanged);
-			Shell.Instance.ProjectManager.RemoveListener(this);
-			if (Shell.Instance.IsTestShell)
+			Shell.Shell.Instance.ProjectManager.RemoveListener(this);
+			if (Shell.Shell.Instance.IsTestShell)
 			{
 				TearDown();
 			}

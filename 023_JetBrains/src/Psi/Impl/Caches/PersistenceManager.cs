@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using JetBrains.DataStructures;
 using JetBrains.MelbeTra.Util;
 using AssemblyReference = JetBrains.MelbeTra.ProjectModel.Impl.AssemblyReference;
 using IAssembly = JetBrains.MelbeTra.ProjectModel.IAssembly;

@@ -1,6 +1,7 @@
 using System.Collections;
 using JetBrains.MelbeTra.Util;
 using Lexing = JetBrains.MelbeTra.Lexing;
+using JetBrains.DataStructures;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi.Caches;
 

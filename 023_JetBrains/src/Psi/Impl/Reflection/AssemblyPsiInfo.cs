@@ -11,9 +11,9 @@ namespace JetBrains.MelbeTra.Psi.Impl.Reflection
   {
     private ArrayList myResolvedReferences;
     private Psi.Impl.Caches.Assembly myAssembly;
-    private Impl.Caches.File myPsiFile;
+    private Impl.Reflection.File myPsiFile;
 
-    public AssemblyPsiInfo(Psi.Impl.Caches.Assembly locatedLibrary, Impl.Caches.File psiFile)
+    public AssemblyPsiInfo(Psi.Impl.Caches.Assembly locatedLibrary, Impl.Reflection.File psiFile)
     {
       myResolvedReferences = new ArrayList();
       myAssembly = locatedLibrary;
@@ -28,7 +28,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Reflection
       return true;
     }
 
-    public Impl.Caches.File PsiFile
+    public Impl.Reflection.File PsiFile
     {
       get
       {

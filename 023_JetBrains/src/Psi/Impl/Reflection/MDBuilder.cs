@@ -36,7 +36,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Reflection
 
                 // Check if the original assemblyReferencesToResolve can be resolved immediately using the existing caches
                 LoadCachedAssembly(referenceToPsi, assemblyReferencesToResolve, dependencies);
-                if (!Shell.Instance.IsTestShell || referenceToPsi.Count != assemblyReferencesToResolve.Count)
+                if (!Shell.Shell.Instance.IsTestShell || referenceToPsi.Count != assemblyReferencesToResolve.Count)
                 {
                     Hashtable referenceToAssemblyHash   = null;
                     Hashtable assembliesPsi             = null;
@@ -82,7 +82,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Reflection
                                         referenceToPsi[entry.Key] = info;
                                     }
 
-                                    if (Shell.Instance.IsTestShell && entry.Value is File)
+                                    if (Shell.Shell.Instance.IsTestShell && entry.Value is File)
                                     {
                                         StoreCachedAssembly((Psi.Impl.Caches.Assembly)entry.Key, (File)entry.Value);
                                     }
@@ -164,7 +164,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Reflection
         #region private methods
         private static void LoadCachedAssembly(Hashtable referenceToPsi, JetBrains.MelbeTra.Util.HashSet referencesToResolve, ModuleDependencies dependencies)
         {
-            if (Shell.Instance.IsTestShell && ourAssemblyNameToPsiCache != null)
+            if (Shell.Shell.Instance.IsTestShell && ourAssemblyNameToPsiCache != null)
             {
                 foreach (IAssemblyReference reference in referencesToResolve)
                 {

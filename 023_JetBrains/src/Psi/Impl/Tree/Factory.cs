@@ -200,6 +200,8 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
           return new NamespaceDeclaration();
         case ElementType.OWNER_QUALIFICATION:
           return new OwnerQualification();
+        case ElementType.OBJECT_CREATION_EXPRESSION:
+          return new ObjectCreationExpression();
         default:
           return null;
       }

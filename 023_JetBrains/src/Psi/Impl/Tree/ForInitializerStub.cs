@@ -3,6 +3,7 @@ using System;
 
 
 using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Parsing;
 using JetBrains.MelbeTra.Shell;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Tree

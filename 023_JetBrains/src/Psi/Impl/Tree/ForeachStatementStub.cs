@@ -1,6 +1,7 @@
 using JetBrains.MelbeTra.Lexing;
 
 using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Parsing;
 using JetBrains.MelbeTra.Shell;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Tree

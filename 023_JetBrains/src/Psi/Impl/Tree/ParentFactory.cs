@@ -1,5 +1,6 @@
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
+  using JetBrains.MelbeTra.Parsing;
 
   /// <summary>
   /// Each method builds a new composite node of one element type, holding the given child and any

@@ -1,6 +1,7 @@
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
 using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Parsing;
 #pragma warning disable 1591
 
   /// <summary>

@@ -2,6 +2,7 @@ using JetBrains.MelbeTra.Lexing;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   using JetBrains.MelbeTra.Shell;
   using JetBrains.MelbeTra.Psi;
+  using JetBrains.MelbeTra.Parsing;
   
   /// <summary>
   /// Provides base and default implementaion for <c>SpecificCatchClause</c>.

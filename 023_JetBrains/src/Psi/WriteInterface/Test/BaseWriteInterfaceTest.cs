@@ -5,6 +5,7 @@ using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.ProjectModel.Test;
 using JetBrains.MelbeTra.Editor.Test;
 using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Parsing;
 
 namespace JetBrains.MelbeTra.Psi.WriteInterface.Test {
   public abstract class BaseWriteInterfaceTest: JetBrains.MelbeTra.Editor.Test.BaseTestWithEditor {

@@ -61,7 +61,7 @@ namespace JetBrains.MelbeTra.Psi.WriteInterface.Test
       IProjectItem sourceFile = currentFile.ProjectItem;
       // The range variant works on the document behind the file rather than on the tree, so the
       // file needs a project item with an open document.
-      IDocument document = Shell.Instance.DocumentManager.GetDocument(sourceFile);
+      IDocument document = Shell.Shell.Instance.DocumentManager.GetDocument(sourceFile);
       ReferenceUtil.ShortenReferences(document, new TextRange(Math.Min(caretPositions[0].Offset, caretPositions[1].Offset), Math.Max(caretPositions[0].Offset, caretPositions[1].Offset)));
     }
 

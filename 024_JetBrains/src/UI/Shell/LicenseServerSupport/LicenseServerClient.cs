@@ -145,7 +145,7 @@ namespace JetBrains.UI.Shell.LicenseServerSupport
 
 			Alarm alarm = new Alarm();
 			alarm.AddRequest(
-				delegate
+				(AlarmRequest) delegate
 					{
                         prolongateTicketEvent.Set();
 					}, (int) myProlongationPeriod);
@@ -166,7 +166,7 @@ namespace JetBrains.UI.Shell.LicenseServerSupport
 					{
 						retriesLeft = MAX_RETRIES;
                         alarm.AddRequest(
-                            delegate
+                            (AlarmRequest) delegate
                             {
                                 prolongateTicketEvent.Set();
                             }, (int)myProlongationPeriod);
@@ -180,7 +180,7 @@ namespace JetBrains.UI.Shell.LicenseServerSupport
 							break; // close everything
 						}
 						alarm.AddRequest(
-							delegate
+							(AlarmRequest) delegate
 							{
 								prolongateTicketEvent.Set();
 							}, 15 * 60 * 1000); // Sleep 15 mins

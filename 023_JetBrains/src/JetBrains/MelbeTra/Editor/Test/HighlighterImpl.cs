@@ -507,11 +507,20 @@ namespace JetBrains.MelbeTra.Editor.Test
 
 	#region IUserDataHolder Members
 
+	public void PutData<T>(Key<T> key, T val) where T : class
+	{
+	}
+
+	public T GetData<T>(Key<T> key) where T : class
+	{
+	  return null;
+	}
+
 	public void PutData(Key key, object val)
 	{
 	}
 
-	object IUserDataHolder.GetData(Key key)
+	public object GetData(Key key)
 	{
 	  return null;
 	}

@@ -286,6 +286,16 @@ namespace JetBrains.MelbeTra.Editor.VS
       }
     }
 
+    public void PutData<T>(Key<T> key, T val) where T : class
+    {
+      myUserDataHolder.PutData(key, val);
+    }
+
+    public T GetData<T>(Key<T> key) where T : class
+    {
+      return myUserDataHolder.GetData(key);
+    }
+
     public void PutData(Key key, object val)
     {
       myUserDataHolder.PutData(key,val);

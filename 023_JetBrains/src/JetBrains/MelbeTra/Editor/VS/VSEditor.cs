@@ -740,12 +740,22 @@ namespace JetBrains.MelbeTra.Editor.VS
       get { return (IntPtr) Win32Declarations.GetFocus() == myTextView.GetWindowHandle(); }
     }
 
+    public void PutData<T>(Key<T> key, T val) where T : class
+    {
+      myDataHolder.PutData(key, val);
+    }
+
+    public T GetData<T>(Key<T> key) where T : class
+    {
+      return myDataHolder.GetData(key);
+    }
+
     public void PutData(Key key, object val)
     {
       myDataHolder.PutData(key, val);
     }
 
-    object IUserDataHolder.GetData(Key key)
+    public object GetData(Key key)
     {
       return myDataHolder.GetData(key);
     }

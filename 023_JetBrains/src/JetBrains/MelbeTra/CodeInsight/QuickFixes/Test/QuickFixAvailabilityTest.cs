@@ -4,7 +4,6 @@ using System.IO;
 using JetBrains.MelbeTra.CodeInsight.Highlighting;
 using JetBrains.MelbeTra.CodeInsight.Highlighting.Impl;
 using JetBrains.MelbeTra.CodeInsight.Highlighting.Impl.Error;
-using JetBrains.MelbeTra.Daemon;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Editor.RangeMarkers;
 using JetBrains.MelbeTra.Editor.Test;
@@ -12,7 +11,6 @@ using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.ProjectModel.Test;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Resolve;
-using JetBrains.MelbeTra.Psi.VB.ExpressionEvaluator;
 using JetBrains.MelbeTra.Util;
 using NUnit.Framework;
 

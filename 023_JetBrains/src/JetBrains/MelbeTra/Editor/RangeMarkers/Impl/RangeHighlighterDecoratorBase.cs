@@ -85,6 +85,16 @@ namespace JetBrains.MelbeTra.Editor.RangeMarkers.Impl
         /// User data lives on the underlying highlighter, so data put through the decorator is seen
         /// through either object.
         /// </summary>
+        public void PutData<T>(Key<T> key, T val) where T : class
+        {
+            myUnderlyingHighlighter.PutData(key, val);
+        }
+
+        public T GetData<T>(Key<T> key) where T : class
+        {
+            return myUnderlyingHighlighter.GetData(key);
+        }
+
         public virtual object GetData( Key key )
         {
             return myUnderlyingHighlighter.GetData( key );

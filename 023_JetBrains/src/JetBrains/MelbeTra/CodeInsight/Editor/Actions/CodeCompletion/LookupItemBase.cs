@@ -404,6 +404,16 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion
 				BeforeComplete(this, EventArgs.Empty);
 		}
 
+		public void PutData<T>(Key<T> key, T val) where T : class
+		{
+			myUserDataHolderImpl.PutData(key, val);
+		}
+
+		public T GetData<T>(Key<T> key) where T : class
+		{
+			return myUserDataHolderImpl.GetData(key);
+		}
+
 		public void PutData(Key key, object val)
 		{
 			myUserDataHolderImpl.PutData(key, val);

@@ -8,7 +8,7 @@ namespace JetBrains.MelbeTra.Util.Tests
   public class AlarmTest
   {
     /// <summary>
-    /// The alarm's timer runs on the message loop of the thread that first uses Alarm.
+    /// The alarm's timer runs on the message loop of the thread that starts it with Init.
     /// </summary>
     [Test]
     public void RequestsRunOnTheMessageLoopAfterTheirDelay()
@@ -17,10 +17,11 @@ namespace JetBrains.MelbeTra.Util.Tests
       bool cancelled = false;
       Thread thread = new Thread(delegate()
         {
+          Alarm.Init();
           Alarm alarm = new Alarm();
-          alarm.AddRequest(delegate { log += "late "; Application.ExitThread(); }, 200);
-          alarm.AddRequest(delegate { log += "early "; }, 20);
-          AlarmRequestHandle dropped = alarm.AddRequest(delegate { log += "dropped "; }, 50);
+          alarm.AddRequest(new AlarmRequest(delegate { log += "late "; Application.ExitThread(); }), 200);
+          alarm.AddRequest(new AlarmRequest(delegate { log += "early "; }), 20);
+          AlarmRequestHandle dropped = alarm.AddRequest(new AlarmRequest(delegate { log += "dropped "; }), 50);
           cancelled = alarm.CancelRequest(dropped);
           log += "queued ";
           Application.Run();
@@ -30,6 +31,7 @@ namespace JetBrains.MelbeTra.Util.Tests
       Assert.IsTrue(thread.Join(10000), "the loop ended");
       Assert.IsTrue(cancelled);
       Assert.AreEqual("queued early late ", log);
+      Alarm.Terminate();
     }
   }
 }
