@@ -88,7 +88,7 @@ internal class VSUIManager : UIManager, IXmlConfigurable {
       get { return myQuickFixUI; }
     }
 
-    public override IDE.Search.FindResults.IFindWindowsManager FindWindowsManager {get { return myFindResultsPanel; }}
+    public override JetBrains.MelbeTra.IDE.Search.FindResults.IFindWindowsManager FindWindowsManager {get { return myFindResultsPanel; }}
     public override IToolWindow FindResultsToolWindow {get { return myFindResultsToolWindow; }}
 
     public override void SetWaitCursor() {

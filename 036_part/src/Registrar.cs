@@ -198,6 +198,38 @@ public class Registrar
 		}
 	}
 
+	/// <summary>
+	/// The class registered under the ProgID. Where the runtime cannot activate COM classes (Mono),
+	/// a managed class is found as RegAsm registers it: HKCR\ProgID\CLSID names the class id, whose
+	/// InprocServer32 key holds the Class and its CodeBase (or Assembly).
+	/// </summary>
+	private static Type GetTypeFromProgID( string progId )
+	{
+		try
+		{
+			Type type = Type.GetTypeFromProgID( progId );
+			if ( type != null )
+				return type;
+		}
+		catch ( NotImplementedException )
+		{
+		}
+		RegistryKey progIdKey = Registry.ClassesRoot.OpenSubKey( progId + @"\CLSID" );
+		if ( progIdKey == null )
+			return null;
+		string clsid = (string)progIdKey.GetValue( null );
+		progIdKey.Close();
+		RegistryKey serverKey = Registry.ClassesRoot.OpenSubKey( @"CLSID\" + clsid + @"\InprocServer32" );
+		if ( serverKey == null )
+			return null;
+		string className = (string)serverKey.GetValue( "Class" );
+		string codeBase = (string)serverKey.GetValue( "CodeBase" );
+		string assemblyName = (string)serverKey.GetValue( "Assembly" );
+		serverKey.Close();
+		Assembly assembly = codeBase != null ? Assembly.LoadFrom( new Uri( codeBase ).LocalPath ) : Assembly.Load( assemblyName );
+		return assembly.GetType( className );
+	}
+
 	public static int Main(string[] args)
 	{
 		ParseArguments( args );
@@ -285,7 +317,7 @@ public class Registrar
 			{
 				// The true argument lets Activator use a non-public constructor. Failing to create
 				// the instance ends the uninstall before RegAsm and the registry cleanup run.
-				dte = (DTE)Activator.CreateInstance( Type.GetTypeFromProgID( "VisualStudio.DTE.7.1" ), true );
+				dte = (DTE)Activator.CreateInstance( GetTypeFromProgID( "VisualStudio.DTE.7.1" ), true );
 			}
 			catch ( Exception e )
 			{
@@ -324,7 +356,8 @@ public class Registrar
 				{
 					// no matter what, close VS.NET
 					dte.Quit();
-					Marshal.ReleaseComObject( dte );
+					if ( Marshal.IsComObject( dte ) )
+						Marshal.ReleaseComObject( dte );
 				}
 			}
 			else

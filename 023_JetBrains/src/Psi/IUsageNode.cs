@@ -380,7 +380,7 @@ namespace JetBrains.MelbeTra.Psi {
     /// A name in source that can resolve to a declared element; the same reference can be resolved,
     /// checked and rebound.
     /// </summary>
-    public interface IReference {
+    public interface IReference : JetBrains.MelbeTra.Util.IUserDataHolder {
         IElement GetElement();
         string GetName();
         

@@ -61,7 +61,7 @@ namespace JetBrains.MelbeTra.Psi.Impl
         string text = format.Substring(lexer.TokenStart, lexer.TokenEnd - lexer.TokenStart);
         // A "$" is recognised only as an escape-sequence token and only when no number is pending,
         // so "$$" does not start two placeholders.
-        if (type == CSharpTokenType.ESCAPESEQUENCE && text == "$" && !paramNumberExpected)
+        if (type == CSharpTokenType.BAD_CHARACTER && text == "$" && !paramNumberExpected)
           paramNumberExpected = true;
         else if (type == CSharpTokenType.INTEGER_LITERAL && paramNumberExpected != false)
         {

@@ -54,7 +54,7 @@ namespace JetBrains.MelbeTra.Psi.Impl
                     case CSharpTokenType.OPERATOR_KEYWORD: return KEYWORD;
                     case CSharpTokenType.LPARENTH: return ChildRole.CSHARP_LPAR;
                     case CSharpTokenType.RPARENTH: return ChildRole.CSHARP_RPAR;
-                    case ElementType.CHAMELEON_BLOCK: return ChildRole.CSHARP_BLOCK;
+                    case ElementType.BLOCK: return ChildRole.CSHARP_BLOCK;
                     case CSharpTokenType.SEMICOLON: return ChildRole.CSHARP_SEMICOLON;
                     case ElementType.TYPE_USAGE: return ChildRole.CSHARP_TYPE;
                     case ElementType.FORMAL_PARAMETER_LIST: return PARAMETERS;
@@ -311,11 +311,11 @@ namespace JetBrains.MelbeTra.Psi.Impl
                     // matches SEMICOLON, so the semicolon itself is replaced by param, or deleted
                     // when param is null.
                     TreeElement firstChild = GetNextFilteredChild(current);
-                    if (firstChild.type == ElementType.CHAMELEON_BLOCK) {
+                    if (firstChild.type == ElementType.BLOCK) {
                         firstChild = GetNextFilteredChild(current);
                         // No child after ')': param is appended after the last matched child.
                         if (firstChild == null) anchor = current = (TreeElement)ModifyUtil.AddChildAfter(this, current, (ITreeNode)param);
-                        else if (firstChild.type == ElementType.CHAMELEON_BLOCK) {
+                        else if (firstChild.type == ElementType.BLOCK) {
                             if (param != null) anchor = current = (TreeElement)ModifyUtil.ReplaceChild(firstChild, (ITreeNode)param);
                             else {current = GetNextFilteredChild(firstChild); ModifyUtil.DeleteChild(firstChild);}
                         } else {anchor = (TreeElement)ModifyUtil.AddChildBefore(firstChild, (ITreeNode)param); current = firstChild;}
@@ -329,7 +329,7 @@ namespace JetBrains.MelbeTra.Psi.Impl
                     } else {
                         firstChild = GetNextFilteredChild(current);
                         if (firstChild == null) anchor = current = (TreeElement)ModifyUtil.AddChildAfter(this, current, (ITreeNode)param);
-                        else if (firstChild.type == ElementType.CHAMELEON_BLOCK) {
+                        else if (firstChild.type == ElementType.BLOCK) {
                             if (param != null) anchor = current = (TreeElement)ModifyUtil.ReplaceChild(firstChild, (ITreeNode)param);
                             else {current = GetNextFilteredChild(firstChild); ModifyUtil.DeleteChild(firstChild);}
                         } else {anchor = (TreeElement)ModifyUtil.AddChildBefore(firstChild, (ITreeNode)param); current = firstChild;}

@@ -24,7 +24,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Caches
 		{
 			// Changes inside a block's contents leave the cache intact; every other change clears
 			// all entries.
-			if (element is IBlock && (elementType & PsiChangedElementType.CONTENTS) != 0)
+			if (element is IBlock && (elementType & PsiChangedElementType.INCREMENTALLY_CHANGED) != 0)
 				return;
 			cacheTable.Clear();
 		}

@@ -700,7 +700,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Caches
 
         if (tempResults == null)
         {
-          return EmptyArrays.Modules;
+          return new IModule[0];
         }
         else
         {

@@ -251,7 +251,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Caches
 		public void StoreDeclaration (bool declaration, IProjectItem item, DeclaredElementType elementType)
 		{
 			TypePart part = GetTypePart(item);
-			if (part.Type == DeclaredElementType.UNKNOWN || part.Type == elementType)
+			if (part.Type == DeclaredElementType.NONE || part.Type == elementType)
 			{
 				part.Type = elementType;
 				if (declaration)

@@ -326,7 +326,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Caches {
       if (elementContainingChanges != null) {
         // A body-only change inside a block cannot add or remove declarations, so reindexing is
         // skipped. A change reported on the file itself is always reindexed.
-        if ((elementType & PsiChangedElementType.BODY_CHANGED) != 0 &&
+        if ((elementType & PsiChangedElementType.INCREMENTALLY_CHANGED) != 0 &&
           !(elementContainingChanges is IFile) &&
             elementContainingChanges.GetContainingElement(typeof(IBlock), true) != null) {
           return;

@@ -8,7 +8,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   /// Reference to the constructor chosen by a "new" expression, built on top of the reference to
   /// the created class.
   /// </summary>
-  internal class ConstructorReference : IInternalReference, IReference {
+  internal class ConstructorReference : DefaultUserDataHolderImpl, IInternalReference, IReference {
     IReference myClassReference;
     IObjectCreationExpression myCreationExpression;
     ResolveErrorType myResolveErrorType;

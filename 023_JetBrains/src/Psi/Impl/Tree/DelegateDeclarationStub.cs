@@ -41,7 +41,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
            return MODIFIERS;
          case ((short) ElementType.FORMAL_PARAMETER_LIST):
            return PARAMS;
-         case ((short) NodeType.KEYWORD):
+         case ((short) CSharpTokenType.DELEGATE_KEYWORD):
            return KEYWORD;
          // The parameter parentheses are stored under the LBRACE and RBRACE node types, and this
          // mapping is what ties them to the LPar and RPar roles.
@@ -286,7 +286,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         // The setter walks the expected child order (attributes, modifiers, keyword, return type,
         // name, opening parenthesis). If any required child is missing or of another type, it
         // returns null and changes nothing.
-        if (oldChild.type == ((short) NodeType.KEYWORD)) firstChild = oldChild;
+        if (oldChild.type == ((short) CSharpTokenType.DELEGATE_KEYWORD)) firstChild = oldChild;
         else return null;
         oldChild = GetNextFilteredChild(firstChild);
         if (oldChild == null) return null;
@@ -340,7 +340,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         }
         oldChild = GetNextFilteredChild(firstChild);
         if (oldChild == null) return null;
-        if (oldChild.type == ((short) NodeType.KEYWORD)) firstChild = oldChild;
+        if (oldChild.type == ((short) CSharpTokenType.DELEGATE_KEYWORD)) firstChild = oldChild;
         else return null;
         // The return type must follow the keyword. Replacing keeps its position, and a null param
         // removes it.

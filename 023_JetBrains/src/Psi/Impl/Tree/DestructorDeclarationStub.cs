@@ -118,7 +118,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
         ArrayList list = new ArrayList();
         if (compositeElement != null)
           foreach (CompositeElement attributeSectionElement in compositeElement.FindChildrenByRole(ChildRole.LIST_ELEMENT)) {
-            CompositeElement attributeList = (CompositeElement) attributeSectionElement.FindChildByRole((ChildRole)AttributeSectionStub.CSHARP_ATTRIBUTES);
+            CompositeElement attributeList = (CompositeElement) attributeSectionElement.FindChildByRole((ChildRole)ChildRole.CSHARP_ATTRIBUTES);
             if (attributeList != null)
               foreach(TreeElement attributeElement in attributeList.FindChildrenByRole(ChildRole.LIST_ELEMENT))
                 list.Add(attributeElement);

@@ -719,7 +719,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
       public Psi.Resolve.IResolveResult Resolve(Psi.Resolve.ISymbolTable table, Psi.Resolve.IAccessContext context)
       {
         IDeclaredElement element = Resolve();
-        return new Psi.Impl.Resolve.ResolveResult(element, element != null ? ResolveErrorType.OK : ResolveErrorType.UNRESOLVED);
+        return new Psi.Impl.Resolve.ResolveResult(element, element != null ? ResolveErrorType.OK : ResolveErrorType.NOT_RESOLVED);
       }
 
       public bool IsQualified()

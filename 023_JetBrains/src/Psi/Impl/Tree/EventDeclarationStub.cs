@@ -40,7 +40,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
           return ChildRole.NONE;
         // Four different node types all share the initializer role, so Initial returns whichever
         // of them is present.
-        case CSharpTokenType.CSHARP_INITIALIZER:
+        case ElementType.UNSAFE_CODE_STACK_ALLOC_INITIALIZER:
           return ChildRole.CSHARP_INITIALIZER;
         case CSharpElementType.EXPRESSION_INITIALIZER:
           return ChildRole.CSHARP_INITIALIZER;
@@ -423,7 +423,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         // deleted; any other child makes param go in front of it.
         if ((oldChild = GetNextFilteredChild(anchor)) == null)
           result = anchor = (TreeElement) ModifyUtil.AddChildAfter(this, anchor, (ITreeNode) param);
-        else if (oldChild.type == CSharpElementType.ARRAY_INITIALIZER || oldChild.type == ElementType.ARRAY_INITIALIZER || oldChild.type == CSharpElementType.EXPRESSION_INITIALIZER || oldChild.type == CSharpTokenType.CSHARP_INITIALIZER)
+        else if (oldChild.type == CSharpElementType.ARRAY_INITIALIZER || oldChild.type == ElementType.ARRAY_INITIALIZER || oldChild.type == CSharpElementType.EXPRESSION_INITIALIZER || oldChild.type == ElementType.UNSAFE_CODE_STACK_ALLOC_INITIALIZER)
         {
           if (param != null)
             result = anchor = (TreeElement) ModifyUtil.ReplaceChild(oldChild, (ITreeNode) param);

@@ -50,59 +50,41 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
           return ChildRole.EXPR;
         case CSharpElementType.UNCHECKED_EXPRESSION:
           return ChildRole.EXPR;
-        case CSharpElementType.DEFAULT_EXPRESSION:
-          return ChildRole.EXPR;
-        case CSharpElementType.SIZEOF_EXPRESSION:
+        case CSharpElementType.UNSAFE_CODE_SIZE_OF_EXPRESSION:
           return ChildRole.EXPR;
         case CSharpElementType.THIS_EXPRESSION:
           return ChildRole.EXPR;
         case CSharpElementType.POSTFIX_OPERATOR_EXPRESSION:
           return ChildRole.EXPR;
-        case CSharpElementType.PREFIX_OPERATOR_EXPRESSION:
+        case CSharpElementType.UNARY_OPERATOR_EXPRESSION:
           return ChildRole.EXPR;
-        case CSharpElementType.BINARY_EXPRESSION:
+        case CSharpElementType.ADDITIVE_EXPRESSION: case CSharpElementType.MULTIPLICATIVE_EXPRESSION: case CSharpElementType.SHIFT_EXPRESSION: case CSharpElementType.RELATIONAL_EXPRESSION: case CSharpElementType.EQUALITY_EXPRESSION: case CSharpElementType.BITWISE_AND_EXPRESSION: case CSharpElementType.BITWISE_EXCLUSIVE_OR_EXPRESSION: case CSharpElementType.BITWISE_INCLUSIVE_OR_EXPRESSION: case CSharpElementType.CONDITIONAL_AND_EXPRESSION: case CSharpElementType.CONDITIONAL_OR_EXPRESSION:
           return ChildRole.EXPR;
-        case CSharpElementType.CONDITIONAL_EXPRESSION:
-          return ChildRole.EXPR;
-        case CSharpElementType.UNARY_EXPRESSION:
-          return ChildRole.EXPR;
-        case CSharpElementType.ANONYM_DELEGATE_EXPRESSION:
+        case CSharpElementType.CONDITIONAL_TERNARY_EXPRESSION:
           return ChildRole.EXPR;
         case CSharpElementType.CAST_EXPRESSION:
-          return ChildRole.EXPR;
-        case CSharpElementType.ANONYM_METHOD_EXPRESSION:
           return ChildRole.EXPR;
         case CSharpElementType.ARRAY_CREATION_EXPRESSION:
           return ChildRole.EXPR;
         case CSharpElementType.OBJECT_CREATION_EXPRESSION:
           return ChildRole.EXPR;
-        case CSharpElementType.LAMBDA_EXPRESSION:
-          return ChildRole.EXPR;
-        case CSharpElementType.STAR_EXPRESSION:
+        case CSharpElementType.UNSAFE_CODE_POINTER_INDIRECTION_EXPRESSION:
           return ChildRole.EXPR;
         case CSharpElementType.INVOCATION_EXPRESSION:
           return ChildRole.EXPR;
-        case CSharpElementType.CUSTOM_ATTRIBUTE:
-          return ChildRole.EXPR;
-        case CSharpElementType.PARENTHES_EXPRESSION:
-          return ChildRole.EXPR;
-        case CSharpElementType.INVOKE_EXPRESSION:
+        case CSharpElementType.PARENTHESIZED_EXPRESSION:
           return ChildRole.EXPR;
         case CSharpElementType.ASSIGNMENT_EXPRESSION:
           return ChildRole.EXPR;
-        case CSharpElementType.ACCESSOR_EXPRESSION:
+        case CSharpElementType.UNSAFE_CODE_POINTER_ACCESS_EXPRESSION:
           return ChildRole.EXPR;
         case CSharpElementType.ELEMENT_ACCESS_EXPRESSION:
           return ChildRole.EXPR;
-        case CSharpElementType.AS_EXPTRESSION:
+        case CSharpElementType.AS_EXPRESSION:
           return ChildRole.EXPR;
         case CSharpElementType.IS_EXPRESSION:
           return ChildRole.EXPR;
-        case CSharpElementType.MINUS_EXPRESSION:
-          return ChildRole.EXPR;
-        case CSharpElementType.PLUS_EXPRESSION:
-          return ChildRole.EXPR;
-        case CSharpElementType.ADDRESS_EXPRESSION:
+        case CSharpElementType.UNSAFE_CODE_ADDRESS_OF_EXPRESSION:
           return ChildRole.EXPR;
       }
     }
@@ -143,39 +125,30 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         // In an empty statement param is appended as the only child.
         if ((oldChild = GetNextFilteredChild(anchor)) == null)
           result = anchor = (TreeElement) ModifyUtil.AddChildAfter(this, anchor, (ITreeNode) param);
-        else if (oldChild.type == CSharpElementType.PARENTHES_EXPRESSION
+        else if (oldChild.type == CSharpElementType.PARENTHESIZED_EXPRESSION
                   || oldChild.type == CSharpElementType.POSTFIX_OPERATOR_EXPRESSION
                   || oldChild.type == CSharpElementType.ARRAY_CREATION_EXPRESSION
                   || oldChild.type == CSharpElementType.OBJECT_CREATION_EXPRESSION
-                  || oldChild.type == CSharpElementType.STAR_EXPRESSION
-                  || oldChild.type == CSharpElementType.INVOKE_EXPRESSION
-                  || oldChild.type == CSharpElementType.PREFIX_OPERATOR_EXPRESSION
-                  || oldChild.type == CSharpElementType.BINARY_EXPRESSION
+                  || oldChild.type == CSharpElementType.UNSAFE_CODE_POINTER_INDIRECTION_EXPRESSION
+                  || oldChild.type == CSharpElementType.UNARY_OPERATOR_EXPRESSION
+                  || ElementBitsets.BINARY_EXPRESSION_BIT_SET[oldChild.type]
                   || oldChild.type == CSharpElementType.ASSIGNMENT_EXPRESSION
-                  || oldChild.type == CSharpElementType.ACCESSOR_EXPRESSION
+                  || oldChild.type == CSharpElementType.UNSAFE_CODE_POINTER_ACCESS_EXPRESSION
                   || oldChild.type == CSharpElementType.ELEMENT_ACCESS_EXPRESSION
                   || oldChild.type == CSharpElementType.CAST_EXPRESSION
-                  || oldChild.type == CSharpElementType.AS_EXPTRESSION
+                  || oldChild.type == CSharpElementType.AS_EXPRESSION
                   || oldChild.type == CSharpElementType.IS_EXPRESSION
                   || oldChild.type == CSharpElementType.LITERAL_EXPRESSION
                   || oldChild.type == CSharpElementType.THIS_EXPRESSION
                   || oldChild.type == CSharpElementType.BASE_EXPRESSION
-                  || oldChild.type == CSharpElementType.MINUS_EXPRESSION
-                  || oldChild.type == CSharpElementType.PLUS_EXPRESSION
-                  || oldChild.type == CSharpElementType.ADDRESS_EXPRESSION
+                  || oldChild.type == CSharpElementType.UNSAFE_CODE_ADDRESS_OF_EXPRESSION
                   || oldChild.type == CSharpElementType.CHECKED_EXPRESSION
                   || oldChild.type == CSharpElementType.UNCHECKED_EXPRESSION
                   || oldChild.type == CSharpElementType.TYPEOF_EXPRESSION
-                  || oldChild.type == CSharpElementType.DEFAULT_EXPRESSION
-                  || oldChild.type == CSharpElementType.SIZEOF_EXPRESSION
-                  || oldChild.type == CSharpElementType.UNARY_EXPRESSION
-                  || oldChild.type == CSharpElementType.ANONYM_DELEGATE_EXPRESSION
-                  || oldChild.type == CSharpElementType.CONDITIONAL_EXPRESSION
-                  || oldChild.type == CSharpElementType.ANONYM_METHOD_EXPRESSION
-                  || oldChild.type == CSharpElementType.LAMBDA_EXPRESSION
+                  || oldChild.type == CSharpElementType.UNSAFE_CODE_SIZE_OF_EXPRESSION
+                  || oldChild.type == CSharpElementType.CONDITIONAL_TERNARY_EXPRESSION
                   || oldChild.type == CSharpElementType.INVOCATION_EXPRESSION
                   || oldChild.type == CSharpElementType.REFERENCE_EXPRESSION
-                  || oldChild.type == CSharpElementType.CUSTOM_ATTRIBUTE
         )
         {
           // A non-null param replaces the old expression in place; null deletes it and leaves the

@@ -11,7 +11,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
   /// Reference held in a string literal on the right of an assignment. The text without quotes is
   /// resolved as if it were a plain name written at the assignment.
   /// </summary>
-  internal class ComponentNameReference: IQualifiableReference
+  internal class ComponentNameReference: DefaultUserDataHolderImpl, IQualifiableReference
   {
     private const short StringLiteralTokenType = 11;
 

@@ -41,7 +41,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
             {
                 case CSharpTokenType.RBRACE:
                     return ChildRole.CSHARP_RBRACE;
-                case NodeType.ACCESSOR_DECLARATION_LIST:
+                case NodeType.ACCESSOR_DECLARATION:
                     return ChildRole.ACCESSOR_DECL;
                 case NodeType.MODIFIERS_LIST:
                     return ChildRole.MODIFIERS;

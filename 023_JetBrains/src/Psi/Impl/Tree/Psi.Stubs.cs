@@ -539,6 +539,10 @@ using JetBrains.MelbeTra.Util;
     /// hold the highest id.
     /// </summary>
     public const short LAST_TYPE = 286;
+    /// <summary>
+    /// The holder of a node made apart from any file; it lies outside the parsed kinds.
+    /// </summary>
+    public const short DUMMY_HOLDER = 287;
   }
 }
 

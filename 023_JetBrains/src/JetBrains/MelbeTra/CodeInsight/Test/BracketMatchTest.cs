@@ -8,7 +8,7 @@ using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.ProjectModel.Test;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Util;
-using Lexing = JetBrains.MelbeTra.Psi.Lexing;
+using Lexing = JetBrains.MelbeTra.Lexing;
 using Psi = JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.CodeInsight.QuickFixes;
 using JetBrains.MelbeTra.Editor.Test;

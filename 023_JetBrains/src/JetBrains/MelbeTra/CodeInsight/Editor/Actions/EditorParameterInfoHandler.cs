@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Editor.RangeMarkers;
+using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.Psi.Resolve;

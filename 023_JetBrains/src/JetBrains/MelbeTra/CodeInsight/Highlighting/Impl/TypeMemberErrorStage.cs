@@ -3,10 +3,10 @@ using System.Collections;
 
 using JetBrains.MelbeTra.CodeInsight.Highlighting.Impl.Error;
 using JetBrains.MelbeTra.Util;
+using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.Psi.Resolve;
-using JetBrains.MelbeTra.Psi.Services;
 using System.Collections.Generic;
 
 namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl

@@ -6,8 +6,6 @@ using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.CodeStyle;
 using JetBrains.MelbeTra.Psi.ExpectedTypes;
-using JetBrains.MelbeTra.Psi.Util;
-using JetBrains.MelbeTra.Psi.Services;
 using JetBrains.MelbeTra.Psi.Types;
 using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates;
 using JetBrains.MelbeTra.Shell;

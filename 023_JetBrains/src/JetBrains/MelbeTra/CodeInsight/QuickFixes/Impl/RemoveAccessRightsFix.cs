@@ -1,8 +1,8 @@
 using System.Collections;
 using JetBrains.MelbeTra.Resources;
 using JetBrains.MelbeTra.Editor;
+using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.Tree;
 
 namespace JetBrains.MelbeTra.CodeInsight.QuickFixes.Impl
 {

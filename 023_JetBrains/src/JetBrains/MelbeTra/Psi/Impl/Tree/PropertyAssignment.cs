@@ -1,12 +1,10 @@
 using JetBrains.MelbeTra.Psi.Impl.Resolve;
-using JetBrains.MelbeTra.Psi.Impl.Shared;
 using JetBrains.MelbeTra.Psi.Resolve;
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Util;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
-  internal partial class PropertyAssignment : IReference
+  internal partial class PropertyAssignment : PropertyAssignmentStub, IPropertyAssignment, IPropertyAssignmentNode, IInternalReference, IReference, IAccessContext
   {
     /// <summary>
     /// Returned by CheckResolveResult when Resolve yields no variable; it stays at the enum's

@@ -1,13 +1,12 @@
 using System;
-using JetBrains.MelbeTra.Psi.Impl.Shared;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
 using JetBrains.MelbeTra.Psi.Resolve;
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
-  internal partial class PropertyDeclaration : IProperty
+  internal partial class PropertyDeclaration : PropertyDeclarationStub, IProperty, IPropertyDeclaration, IPropertyDeclarationNode
   {
     public const string GET = "get";
     public const string SET = "set";
@@ -22,7 +21,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
       visitor.VisitPropertyDeclarationNode(this);
     }
 
-    public override IAccessorDeclaration AddAccessorDeclarationAfter(IAccessorDeclaration param, IAccessorDeclaration anchor)
+    public IAccessorDeclaration AddAccessorDeclarationAfter(IAccessorDeclaration param, IAccessorDeclaration anchor)
     {
       IAccessorDeclaration result;
       // The write lock is created with IsPhysical(), so insertion into a non-physical tree is also
@@ -43,7 +42,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
       return result;
     }
 
-    public override IAccessorDeclaration AddAccessorDeclarationBefore(IAccessorDeclaration param, IAccessorDeclaration anchor)
+    public IAccessorDeclaration AddAccessorDeclarationBefore(IAccessorDeclaration param, IAccessorDeclaration anchor)
     {
       IAccessorDeclaration result;
       using(WriteLockCookie.Create(IsPhysical()))
@@ -62,7 +61,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
       return result;
     }
 
-    public override void RemoveAccessorDeclaration(IAccessorDeclaration param)
+    public void RemoveAccessorDeclaration(IAccessorDeclaration param)
     {
       using(WriteLockCookie.Create(IsPhysical()))
       {

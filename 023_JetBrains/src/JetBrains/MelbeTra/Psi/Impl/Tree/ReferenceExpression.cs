@@ -1,12 +1,11 @@
 using System;
 using JetBrains.MelbeTra.Psi.Impl.Resolve;
-using JetBrains.MelbeTra.Psi.Lexing;
+using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.Psi.Resolve;
-using JetBrains.MelbeTra.Psi.Tree;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
-  internal partial class ReferenceExpression
+  internal partial class ReferenceExpression : ReferenceExpressionStub, IReferenceExpression, IReferenceExpressionNode
   {
     /// <summary>
     /// IDENTIFIER marks an ordinary name. Any other value means the name is a keyword for a

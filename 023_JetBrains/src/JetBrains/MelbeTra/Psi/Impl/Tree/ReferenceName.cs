@@ -1,15 +1,13 @@
 using System;
 using JetBrains.MelbeTra.Psi.Impl.Completion;
 using JetBrains.MelbeTra.Psi.Impl.Resolve;
-using JetBrains.MelbeTra.Psi.Impl.Shared;
 using JetBrains.MelbeTra.Psi.Resolve;
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
-  internal partial class ReferenceName : IQualifiableReference, ICompleteableReference, IAccessContext
+  internal partial class ReferenceName : ReferenceNameStub, IReferenceName, IReferenceNameNode, IInternalReference, IQualifiableReference, ICompleteableReference, IAccessContext
   {
     private ConstructorReference myConstructorReference;
     private ResolveErrorType myResolveErrorType;

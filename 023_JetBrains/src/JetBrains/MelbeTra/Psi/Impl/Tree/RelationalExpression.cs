@@ -2,7 +2,7 @@ using JetBrains.MelbeTra.Util;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
-  internal partial class RelationalExpression
+  internal partial class RelationalExpression : RelationalExpressionStub
   {
     public override IType Type()
     {

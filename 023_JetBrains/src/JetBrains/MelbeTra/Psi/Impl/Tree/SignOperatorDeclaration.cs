@@ -1,11 +1,9 @@
-using JetBrains.MelbeTra.Psi.Impl.Shared;
-using JetBrains.MelbeTra.Psi.Impl.Tree.Ast;
-using JetBrains.MelbeTra.Psi.Tree;
+using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.Util;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
-  internal partial class SignOperatorDeclaration : IOperator
+  internal partial class SignOperatorDeclaration : SignOperatorDeclarationStub, ISignOperator, ISignOperatorDeclaration
   {
     public override TextRange GetNameRange()
     {
@@ -69,6 +67,23 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
       return ((CompositeElement) ParameterDeclarationsList).GetIndexByChildAndRole((TreeElement) parameter);
     }
     #endregion IInvocable
+
+    public IParameterDeclaration AddParameterDeclarationBefore(IParameterDeclaration param, IParameterDeclaration anchor)
+    {
+      return (IParameterDeclaration) SharedImplUtil.AddListItemBefore(this, PARAMETERS,
+        ChildRole.CSHARP_PARAMETER, ChildRole.CSHARP_COMMA, CSharpTokenType.COMMA, param, anchor);
+    }
+
+    public IParameterDeclaration AddParameterDeclarationAfter(IParameterDeclaration param, IParameterDeclaration anchor)
+    {
+      return (IParameterDeclaration) SharedImplUtil.AddListItemAfter(this, PARAMETERS,
+        ChildRole.CSHARP_PARAMETER, ChildRole.CSHARP_COMMA, CSharpTokenType.COMMA, param, anchor);
+    }
+
+    public void RemoveParameterDeclaration(IParameterDeclaration param)
+    {
+      SharedImplUtil.RemoveListItem(this, PARAMETERS, ChildRole.CSHARP_PARAMETER, ChildRole.CSHARP_COMMA, param);
+    }
 
     public override IBlock SetBody(IBlock param)
     {

@@ -1,4 +1,4 @@
-using JetBrains.MelbeTra.Psi.Lexing;
+using JetBrains.MelbeTra.Lexing;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {

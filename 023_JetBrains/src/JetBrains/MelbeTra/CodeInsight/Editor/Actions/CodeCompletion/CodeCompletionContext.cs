@@ -3,12 +3,11 @@ using System.Collections;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Editor.RangeMarkers;
 using JetBrains.MelbeTra.ProjectModel;
+using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.Completion;
 using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.Psi.Navigation;
 using JetBrains.MelbeTra.Psi.Resolve;
-using JetBrains.MelbeTra.Psi.Services;
 using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Lookup;
 using JetBrains.MelbeTra.Util;
 

@@ -10,6 +10,7 @@ using JetBrains.MelbeTra.CodeInsight.Highlighting;
 using JetBrains.MelbeTra.CodeInsight.Highlighting.Impl;
 using JetBrains.MelbeTra.Component;
 using JetBrains.MelbeTra.Editor;
+using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Lookup;
 using JetBrains.MelbeTra.Settings;
@@ -451,7 +452,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion
             tokenBefore = tokenBefore.GetPrevToken();
             if (tokenBefore != null)
             {
-              if (tokenBefore.GetTokenType() == CSharpTokens.NEW)
+              if (tokenBefore.GetTokenType() == CSharpTokenType.NEW_KEYWORD)
               {
                 if (ourLastEditor != null && LookupWindowManager.Instance.CurrentLookupWindow == null)
                 {
@@ -477,7 +478,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion
           ITokenNode tokenBefore = sourceFile.FindTokenBefore(editor.CaretModel.GetOffset());
           if (tokenBefore != null)
           {
-            if (tokenBefore.GetTokenType() == CSharpTokens.DOT)
+            if (tokenBefore.GetTokenType() == CSharpTokenType.DOT)
             {
               if (ourLastEditor != null && LookupWindowManager.Instance.CurrentLookupWindow == null)
               {

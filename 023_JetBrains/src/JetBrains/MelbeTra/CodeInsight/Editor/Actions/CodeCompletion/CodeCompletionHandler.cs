@@ -3,7 +3,6 @@ using System.Collections;
 
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Psi.Resolve;
-using JetBrains.MelbeTra.Psi.Completion;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.Psi.Impl.Resolve;

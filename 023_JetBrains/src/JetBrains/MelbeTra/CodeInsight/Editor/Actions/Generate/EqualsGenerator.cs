@@ -3,7 +3,6 @@ using System.Collections;
 using JetBrains.MelbeTra.CodeInsight;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.ExtensionsAPI;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Shell;
 

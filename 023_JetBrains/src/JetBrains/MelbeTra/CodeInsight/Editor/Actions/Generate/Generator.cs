@@ -1,11 +1,8 @@
 using System.IO;
 
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Psi.CodeStyle;
 using JetBrains.MelbeTra.Psi.Impl;
-using JetBrains.MelbeTra.Psi.Impl.CodeStyle;
-using JetBrains.MelbeTra.Psi.Services;
 using JetBrains.MelbeTra.Parsing;
 using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.Editor;

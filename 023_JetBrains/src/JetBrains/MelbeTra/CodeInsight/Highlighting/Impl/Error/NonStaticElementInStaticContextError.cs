@@ -9,7 +9,6 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl.Error
   using JetBrains.MelbeTra.CodeInsight.QuickFixes.Impl;
 
   using JetBrains.MelbeTra.Psi;
-  using JetBrains.MelbeTra.Psi.Tree;
 
   /// <summary>
   /// Highlighting for a reference that resolves to an instance member but is used from a static

@@ -9,7 +9,6 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl.Error
   using JetBrains.MelbeTra.CodeInsight.QuickFixes.Impl;
 
   using JetBrains.MelbeTra.Psi;
-  using JetBrains.MelbeTra.Psi.Tree;
 
   /// <summary>
   /// Despite its base class it is reported as an unused-variable warning and shown as dead code,

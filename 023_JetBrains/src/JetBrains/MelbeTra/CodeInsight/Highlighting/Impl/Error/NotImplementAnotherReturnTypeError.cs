@@ -9,7 +9,6 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl.Error
   using JetBrains.MelbeTra.CodeInsight.QuickFixes.Impl;
 
   using JetBrains.MelbeTra.Psi;
-  using JetBrains.MelbeTra.Psi.Tree;
 
   /// <summary>
   /// Raised when a member would implement an interface member but its return type differs from the

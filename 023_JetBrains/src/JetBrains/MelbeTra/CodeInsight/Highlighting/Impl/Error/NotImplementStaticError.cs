@@ -4,7 +4,6 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl.Error
   using JetBrains.MelbeTra.Editor;
 
   using JetBrains.MelbeTra.Psi;
-  using JetBrains.MelbeTra.Psi.Tree;
 
 
   /// <summary>

@@ -2,7 +2,6 @@ using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Util;
 
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.Tree;
 
 namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl.Error
 {

@@ -1,0 +1,117 @@
+using System;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Xml;
+using JetBrains.MelbeTra.Actions;
+using JetBrains.MelbeTra.Component;
+using JetBrains.MelbeTra.Resources;
+using JetBrains.MelbeTra.Shell;
+using JetBrains.MelbeTra.Shell.VS;
+using JetBrains.MelbeTra.Util;
+using Microsoft.Office.Core;
+using NUnit.Framework;
+using MelbeTraShell = JetBrains.MelbeTra.Shell.Shell;
+
+namespace JetBrains.MelbeTra.Tests
+{
+  /// <summary>
+  /// The add-in in the host stand-in: its start (which stops at the licence check, there being no
+  /// licence) and, from inside the check's scope, its actions joined to the host's commands.
+  /// </summary>
+  [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
+  public class ConnectTest
+  {
+    private VisualStudio.Dte myDte;
+    private VisualStudio.AddIn myAddIn;
+
+    [SetUp]
+    public void SetUp()
+    {
+      myDte = new VisualStudio.Dte();
+      myDte.MainForm = new Form();
+      myAddIn = new VisualStudio.AddIn(myDte, "MelbeTra", "MelbeTra.Connect");
+      myAddIn.Object = new global::MelbeTra.Connect();
+    }
+
+    [TearDown]
+    public void TearDown()
+    {
+      MelbeTraShell.Release();
+      VSConnectivity.Clear();
+    }
+
+    [Test]
+    public void StartWithoutLicenceIsRefusedAndDisconnects()
+    {
+      using (HostUser user = new HostUser())
+      {
+        myAddIn.Connect(Extensibility.ext_ConnectMode.ext_cm_Startup);
+        CollectionAssert.Contains(user.Cancelled, "LicenseInformationForm");
+      }
+      Assert.IsNull(MelbeTraShell.Instance, "the shell is released");
+      Assert.IsNull(VSConnectivity.ApplicationObject, "the host objects are cleared");
+      foreach (EnvDTE.Command command in myDte.Commands)
+        Assert.IsFalse(command.Name.StartsWith("MelbeTra."), command.Name);
+    }
+
+    /// <summary>
+    /// The action manager as the shell makes it, over a test shell (whose start has no licence
+    /// check), configured from the add-in's action XML.
+    /// </summary>
+    private IActionManager CreateActionManager()
+    {
+      MelbeTraShell.InitUnitTestModel();
+      VSConnectivity.Init(myDte, myAddIn);
+      Type type = typeof (global::MelbeTra.Connect).Assembly.GetType("MelbeTra.VSActionManager");
+      IActionManager manager = (IActionManager) Activator.CreateInstance(type, new object[] {MelbeTraShell.Instance});
+      XmlDocument actions = new XmlDocument();
+      actions.Load(ResourceLoader.GetFileAsStream("Actions.xml"));
+      ((IXmlConfigurable) manager).ConfigureFromXml(actions.DocumentElement);
+      typeof (ComponentContainer).GetMethod("SetInstance", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(MelbeTraShell.Instance, new object[] {typeof (IActionManager), manager});
+      return manager;
+    }
+
+    [Test]
+    public void ActionsBecomeCommandsWithMenusAndShortcuts()
+    {
+      IActionManager manager = CreateActionManager();
+      XmlDocument actions = new XmlDocument();
+      actions.Load(ResourceLoader.GetFileAsStream("Actions.xml"));
+      foreach (XmlElement action in actions.SelectNodes("//action"))
+        Assert.IsNotNull(myDte.Commands.Item("MelbeTra." + action.GetAttribute("ID"), -1));
+
+      CommandBarPopup menu = (CommandBarPopup) ((CommandBars) myDte.CommandBars)["MenuBar"].Controls["&MelbeTra"];
+      Assert.Less(menu.Index, ((CommandBars) myDte.CommandBars)["MenuBar"].Controls["&Tools"].Index, "placed before Tools");
+      CommandBarPopup refactor = (CommandBarPopup) menu.CommandBar.Controls["&Refactor"];
+      Assert.AreEqual(19, refactor.CommandBar.Controls.Count);
+
+      manager.SetShortcuts();
+      object[] bindings = (object[]) myDte.Commands.Item("MelbeTra.CompleteCode", -1).Bindings;
+      Assert.AreEqual("Text Editor::Ctrl+Space", bindings[0]);
+      Assert.AreEqual("Text Editor::Ctrl+R, Ctrl+R", ((object[]) myDte.Commands.Item("MelbeTra.Rename", -1).Bindings)[0]);
+    }
+
+    [Test]
+    public void HostCommandReachesItsAction()
+    {
+      CreateActionManager();
+      VisualStudio.Command gc = (VisualStudio.Command) myDte.Commands.Item("MelbeTra.GC", -1);
+      Assert.AreEqual(EnvDTE.vsCommandStatus.vsCommandStatusSupported | EnvDTE.vsCommandStatus.vsCommandStatusEnabled, gc.QueryStatus());
+      Assert.IsTrue(gc.Execute(null));
+      Assert.AreEqual(1, gc.ExecutionCount);
+    }
+
+    /// <summary>
+    /// A command whose action the manager does not know is shown, disabled.
+    /// </summary>
+    [Test]
+    public void UnknownCommandIsShownDisabled()
+    {
+      CreateActionManager();
+      EnvDTE.vsCommandStatus status = 0;
+      object text = null;
+      ((EnvDTE.IDTCommandTarget) myAddIn.Object).QueryStatus("MelbeTra.NoSuchAction", EnvDTE.vsCommandStatusTextWanted.vsCommandStatusTextWantedNone, ref status, ref text);
+      Assert.AreEqual(EnvDTE.vsCommandStatus.vsCommandStatusSupported, status);
+    }
+  }
+}
