@@ -11,10 +11,7 @@ using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.Psi.Resolve;
-using JetBrains.MelbeTra.Psi.Resolve.Managed;
 using JetBrains.MelbeTra.Psi.Search;
-using JetBrains.MelbeTra.Psi.Services;
-using JetBrains.MelbeTra.Psi.Services.Finder;
 using JetBrains.MelbeTra.Services.Refactoring;
 using JetBrains.MelbeTra.Services.Refactoring.Conflicts;
 using JetBrains.MelbeTra.Settings;
@@ -27,6 +24,9 @@ using MelbeTra;
 
 using Action=JetBrains.MelbeTra.Actions.Action;
 using Console=System.Console;
+using JetBrains.MelbeTra.Resources;
+using JetBrains.MelbeTra;
+using JetBrains.MelbeTra.Lexing;
 
 namespace MelbeTra
 {
@@ -249,8 +249,8 @@ namespace MelbeTra
 		}
 
 		/// <summary>
-		/// Remains null until something outside these methods assigns it. Execute asserts that it
-		/// is set, and GetConflictSearcher returns null while it is unset.
+		/// Null until Initialize builds it. Execute asserts that it is set, and GetConflictSearcher
+		/// returns null while it is unset.
 		/// </summary>
 		IRenameRefactoring myRenameRefactoring;
 		IDeclaredElement myDeclaredElement;
@@ -266,6 +266,39 @@ namespace MelbeTra
 		
 		public RenameRefactoringProcess()
 		{
+		}
+
+		/// <summary>
+		/// Asks for the new name, then builds the refactoring under a progress window: a namespace
+		/// with its own refactoring, any other element as one atomic rename. False when the user
+		/// cancels either step or the rename is refused (the initializer has said why).
+		/// </summary>
+		public override bool Initialize(IDataContext context)
+		{
+			myDeclaredElement = (IDeclaredElement) context.GetData("psiDeclaredElement");
+			myEditor = (IEditor) context.GetData("editor");
+			ISolution solution = (ISolution) context.GetData("solution");
+
+			using (RenameDialog dialog = new RenameDialog(myDeclaredElement))
+			{
+				if (dialog.ShowDialog(UIManager.Instance.GetMainWindow()) != DialogResult.OK)
+					return false;
+				myNewName = dialog.NewName;
+			}
+
+			TaskWithProgress task;
+			INamespace ns = myDeclaredElement as INamespace;
+			if (ns != null)
+				task = new TaskWithProgress(new RenameNamespaceRefactoringInitializer(ns, myNewName).Execute);
+			else
+				task = new TaskWithProgress(new RenameRefactoringInitializer(new AtomicRename[] {new AtomicRename(myDeclaredElement, myNewName)}, solution).Execute);
+
+			using (ProgressWindow progress = new ProgressWindow(true))
+			{
+				bool cancelled;
+				myRenameRefactoring = (IRenameRefactoring) progress.ExecuteTask(task, "Initializing", out cancelled);
+				return !cancelled && myRenameRefactoring != null;
+			}
 		}
 
 		public override string PresentableName

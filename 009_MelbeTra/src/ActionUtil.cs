@@ -1,4 +1,5 @@
 using JetBrains.MelbeTra;
+using Resources = JetBrains.MelbeTra.Resources;
 namespace MelbeTra
 {
    /// <summary>
@@ -154,17 +155,17 @@ namespace MelbeTra
       /// <summary>
       /// Returns null when no type can be resolved, so Execute shows nothing in that case.
       /// </summary>
-      internal JetBrains.MelbeTra.IDE.INavigationResult	GetNavigationResult( JetBrains.MelbeTra.Actions.IDataContext invocationContext )
+      internal IDE.INavigationResult	GetNavigationResult( JetBrains.MelbeTra.Actions.IDataContext invocationContext )
       {
          JetBrains.MelbeTra.Psi.ITypeElement type = GetTypeElement( invocationContext );
          if ( type == null )
             return null;
-         return JetBrains.MelbeTra.IDE.NavigationUtil.GetNavigationResult( type, true );
+         return IDE.NavigationUtil.GetNavigationResult( type, true );
       }
 
       public override void Execute( JetBrains.MelbeTra.Actions.IDataContext invocationContext )
       {
-         JetBrains.MelbeTra.IDE.INavigationResult result = GetNavigationResult(  invocationContext );
+         IDE.INavigationResult result = GetNavigationResult(  invocationContext );
          if ( result != null )
             result.Show();
       }

@@ -8,6 +8,8 @@ using JetBrains.MelbeTra.Resources;
 
 using JetBrains.MelbeTra.CodeInsight.QuickFixes;
 using Action = JetBrains.MelbeTra.Actions.Action;
+using JetBrains.MelbeTra;
+using Resources = JetBrains.MelbeTra.Resources;
 
 namespace MelbeTra
 {

@@ -15,6 +15,7 @@ using SourceGrid2.Cells.Virtual;
 using System.Resources;
 using JetBrains.MelbeTra.Psi;
 using System.Collections.Generic;
+using Lexing = JetBrains.MelbeTra.Lexing;
 
 namespace MelbeTra {
   public class ChangeSignatureDialog : ModalFormBase {

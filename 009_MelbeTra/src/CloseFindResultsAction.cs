@@ -27,9 +27,9 @@ namespace MelbeTra
         
         public override void Execute(JetBrains.MelbeTra.Actions.IDataContext invocationContext)
         {
-            IDE.Search.FindResults.IFindWindowsManager manager = UIManager.Instance.FindWindowsManager;
+            JetBrains.MelbeTra.IDE.Search.FindResults.IFindWindowsManager manager = UIManager.Instance.FindWindowsManager;
 
-            IDE.Search.FindResults.IFindResultWindow currentWindow = manager.CurrentWindow;
+            JetBrains.MelbeTra.IDE.Search.FindResults.IFindResultWindow currentWindow = manager.CurrentWindow;
             // CurrentWindow is null when no results window is open, so there is nothing to close.
             if (currentWindow != null)
             {

@@ -10,6 +10,7 @@ using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Component;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Editor;
+using Command = EnvDTE.Command;
 
 namespace MelbeTra
 {

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.Services.Refactoring;
 using Action = JetBrains.MelbeTra.Actions.Action;
+using Resources = JetBrains.MelbeTra.Resources;
 
 namespace MelbeTra {
   /// <summary>

@@ -6,6 +6,7 @@ using SourceGrid2;
 using JetBrains.MelbeTra.Services.Refactoring.ExtractMethod;
 using JetBrains.MelbeTra.Services.Refactoring.ExtractMethod.Impl;
 using JetBrains.MelbeTra.Psi;
+using Resources = JetBrains.MelbeTra.Resources;
 
 namespace MelbeTra
 {

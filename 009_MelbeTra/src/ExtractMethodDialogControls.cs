@@ -7,6 +7,7 @@ using SourceGrid2.Cells.Virtual;
 using SourceGrid2.Cells;
 using SourceGrid2.BehaviorModels;
 using JetBrains.MelbeTra.Services.Refactoring.ExtractMethod;
+using Psi = JetBrains.MelbeTra.Psi;
 
 namespace MelbeTra
 {

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using Resources = JetBrains.MelbeTra.Resources;
 using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Services.Refactoring;
 using JetBrains.MelbeTra.Services.Refactoring.ExtractClass;

@@ -5,6 +5,7 @@ using System.Data;
 using System.Windows.Forms;
 using JetBrains.MelbeTra.Settings;
 using Microsoft.Win32;
+using Resources = JetBrains.MelbeTra.Resources;
 
 namespace MelbeTra
 {

@@ -7,6 +7,7 @@ using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.UI;
 using JetBrains.MelbeTra.Shell;
+using JetBrains.MelbeTra;
 
 namespace MelbeTra
 {

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Search;
 using JetBrains.MelbeTra.Util;
+using Resources = JetBrains.MelbeTra.Resources;
 
 namespace MelbeTra
 {

@@ -55,6 +55,25 @@ namespace MelbeTra
 		}
 
 		/// <summary>
+		/// The text that names the element.
+		/// </summary>
+		protected string DeclarationName
+		{
+			get { return labelDeclarationName.Text; }
+			set { labelDeclarationName.Text = value; }
+		}
+
+		/// <summary>
+		/// Fixes an option the element leaves no choice for: the box shows the state and cannot be
+		/// changed.
+		/// </summary>
+		protected void EnforceState(CheckBox checkBox, bool isChecked)
+		{
+			checkBox.Checked = isChecked;
+			checkBox.Enabled = false;
+		}
+
+		/// <summary>
 		/// What to search for; the plain dialog finds references.
 		/// </summary>
 		internal virtual Psi.Search.SearchPattern Pattern

@@ -1,3 +1,6 @@
+using JetBrains.MelbeTra;
+using Psi = JetBrains.MelbeTra.Psi;
+using Resources = JetBrains.MelbeTra.Resources;
 namespace MelbeTra
 {
 	using System;

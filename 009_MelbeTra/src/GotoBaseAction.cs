@@ -6,7 +6,6 @@ using JetBrains.MelbeTra.Resources;
 using JetBrains.MelbeTra.Tips;
 using JetBrains.MelbeTra.ProjectModel;
 using Psi=JetBrains.MelbeTra.Psi;
-using IDE=JetBrains.MelbeTra.IDE;
 using JetBrains.MelbeTra.Util;
 using System.Collections;
 

@@ -2,6 +2,8 @@ using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Editor;
 using Psi = JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra;
+using Resources = JetBrains.MelbeTra.Resources;
 
 namespace MelbeTra
 {

@@ -9,6 +9,7 @@ using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.Psi.Search;
 using JetBrains.MelbeTra.Progress;
 using Psi = JetBrains.MelbeTra.Psi;
+using Resources = JetBrains.MelbeTra.Resources;
 
 namespace MelbeTra
 {

@@ -3,6 +3,7 @@ using JetBrains.MelbeTra.CodeInsight.Editor.Actions.RecentFilesTracker;
 using JetBrains.MelbeTra.ProjectModel;
 using IDE;
 using JetBrains.MelbeTra.Tips;
+using Resources = JetBrains.MelbeTra.Resources;
 
 namespace MelbeTra
 {

@@ -4,6 +4,7 @@ using JetBrains.MelbeTra.Psi;
 using IDE.Actions;
 using IDE;
 using JetBrains.MelbeTra.Tips;
+using Resources = JetBrains.MelbeTra.Resources;
 
 namespace MelbeTra
 {
@@ -44,7 +45,7 @@ namespace MelbeTra
 			ITreeNode nextElement = new GotoNextMethodActionHandler(currentNode).GetNextElement();
 			if (nextElement != null)
 			{
-				NavigationUtil.NavigateToElement(editor, nextElement);
+				IDE.NavigationUtil.NavigateToElement(editor, nextElement);
 			}
 		}
 

@@ -6,6 +6,7 @@ using IDE.Actions;
 
 using IDE;
 using JetBrains.MelbeTra.Tips;
+using Resources = JetBrains.MelbeTra.Resources;
 
 namespace MelbeTra
 {
@@ -38,7 +39,7 @@ namespace MelbeTra
 
 				if (previousElement != null)
 				{
-					NavigationUtil.NavigateToElement(editor, previousElement);
+					IDE.NavigationUtil.NavigateToElement(editor, previousElement);
 				}
 			}
 		}

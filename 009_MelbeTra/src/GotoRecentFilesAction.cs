@@ -8,6 +8,8 @@ using IDE;
 using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.CodeInsight.Editor.Actions.RecentFilesTracker;
 using Action = JetBrains.MelbeTra.Actions.Action;
+using JetBrains.MelbeTra;
+using Resources = JetBrains.MelbeTra.Resources;
 
 namespace MelbeTra
 {

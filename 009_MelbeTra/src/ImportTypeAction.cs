@@ -10,6 +10,7 @@ using JetBrains.MelbeTra.Util;
 
 using JetBrains.MelbeTra.CodeInsight.QuickFixes;
 using Action = JetBrains.MelbeTra.Actions.Action;
+using JetBrains.MelbeTra;
 
 namespace MelbeTra
 {

@@ -7,7 +7,6 @@ using JetBrains.MelbeTra.Services.CodeInsight.Editor.Highlighting;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.CSharp.Impl;
 using JetBrains.MelbeTra.Services.Refactoring;
 using JetBrains.MelbeTra.Services.Refactoring.Conflicts;
 using JetBrains.MelbeTra.Services.Refactoring.IntroduceVariable;

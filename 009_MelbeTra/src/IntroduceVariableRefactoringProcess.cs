@@ -1,22 +1,21 @@
 using System.Collections;
 using System.Windows.Forms;
 using JetBrains.MelbeTra.Actions;
-using JetBrains.MelbeTra.Psi.CSharp.Impl;
 using JetBrains.MelbeTra.Services.CodeInsight.Editor.Highlighting;
 using JetBrains.MelbeTra.Util;
 using MelbeTra.actionsUI;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Progress;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.CSharp.Tree;
 using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.Psi.Resolve;
-using JetBrains.MelbeTra.Psi.Typing;
 using JetBrains.MelbeTra.Services.Refactoring;
 using JetBrains.MelbeTra.Services.Refactoring.Conflicts;
 using JetBrains.MelbeTra.Services.Refactoring.IntroduceVariable;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.UI;
+using Resources = JetBrains.MelbeTra.Resources;
+using JetBrains.MelbeTra.Services.Refactoring.Util;
 
 namespace MelbeTra
 {

@@ -932,6 +932,17 @@ namespace MelbeTra
       return myDataHolder.GetData(key);
     }
 
+    // The typed forms of the same store, which the holder interface declares.
+    public void PutData<T>(Key<T> key, T val) where T : class
+    {
+      myDataHolder.PutData(key, val);
+    }
+
+    public T GetData<T>(Key<T> key) where T : class
+    {
+      return myDataHolder.GetData(key);
+    }
+
     #endregion
 
     #region ILookupWindow Members

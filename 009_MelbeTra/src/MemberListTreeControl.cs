@@ -8,7 +8,6 @@ using DevExpress.XtraTreeList.ViewInfo;
 using DevExpress.XtraTreeList.Nodes;
 using DevExpress.XtraTreeList.Columns;
 using DevExpress.XtraTreeList.Handler;
-using DevExpress.XtraTreeList.Tools;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.UI.Components;
 using JetBrains.UI.RichText;

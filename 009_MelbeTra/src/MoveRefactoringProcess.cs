@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.Progress;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.CSharp.Tree;
 using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.Services.Refactoring;
 using JetBrains.MelbeTra.Services.Refactoring.Conflicts;

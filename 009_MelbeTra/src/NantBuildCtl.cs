@@ -10,6 +10,7 @@ using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Shell.VS;
 using Logger = JetBrains.MelbeTra.Util.Logger;
+using Resources = JetBrains.MelbeTra.Resources;
 
 namespace MelbeTra
 {

@@ -8,6 +8,7 @@ using JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion;
 using JetBrains.MelbeTra.Resources;
 using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Lookup;
 using JetBrains.MelbeTra.Tips;
+using Resources = JetBrains.MelbeTra.Resources;
 
 #endregion
 

@@ -281,6 +281,16 @@ namespace MelbeTra
             ReflectionUtil.WriteSimpleXml(document, element, this);
         }
 
+        /// <summary>
+        /// The form the component container calls: writes through the method above and tells
+        /// whether anything was written.
+        /// </summary>
+        public bool WriteToXml(XmlElement element)
+        {
+            WriteToXml(element.OwnerDocument, element);
+            return element.HasChildNodes || element.Attributes.Count > 0;
+        }
+
         #endregion
 
         #region IXmlExternalizableComponent Members

@@ -9,6 +9,8 @@ using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.UI;
 using JetBrains.MelbeTra.Util;
 using Psi = JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra;
+using Resources = JetBrains.MelbeTra.Resources;
 
 namespace MelbeTra
 {

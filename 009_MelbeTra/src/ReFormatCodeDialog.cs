@@ -7,6 +7,7 @@ using System.Drawing.Text;
 using System.Windows.Forms;
 
 using JetBrains.MelbeTra.UI;
+using Psi = JetBrains.MelbeTra.Psi;
 
 namespace MelbeTra {
     /// <summary>

@@ -6,6 +6,7 @@ using JetBrains.MelbeTra.UI.Fonts;
 using JetBrains.MelbeTra.Util;
 using JetBrains.UI.RichText;
 using JetBrains.UI.Interop;
+using Resources = JetBrains.MelbeTra.Resources;
 
 namespace MelbeTra {
 	/// <summary>

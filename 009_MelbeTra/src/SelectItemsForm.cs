@@ -50,15 +50,16 @@ namespace MelbeTra
 			ShowInTaskbar = false;
 		}
 
-		public SelectItemsForm(string[] items) : this()
+		public SelectItemsForm(ICollection items) : this()
 		{
 			SetItems(items);
 		}
 
-		public void SetItems(string[] items)
+		public void SetItems(ICollection items)
 		{
 			myList.Items.Clear();
-			myList.Items.AddRange(items);
+			foreach (object item in items)
+				myList.Items.Add(item);
 		}
 
 		/// <summary>

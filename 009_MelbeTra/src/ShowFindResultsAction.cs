@@ -3,6 +3,7 @@ using System;
 using JetBrains.MelbeTra.UI;
 
 using JetBrains.MelbeTra.Actions;
+using Resources = JetBrains.MelbeTra.Resources;
 
 namespace MelbeTra
 {

@@ -4,6 +4,8 @@ using JetBrains.MelbeTra.Shell.License;
 using JetBrains.MelbeTra.UI;
 
 using JetBrains.MelbeTra.Actions;
+using Resources = JetBrains.MelbeTra.Resources;
+using JetBrains.MelbeTra.Shell;
 
 namespace MelbeTra
 {
@@ -25,7 +27,7 @@ namespace MelbeTra
         public override void Execute(JetBrains.MelbeTra.Actions.IDataContext invocationContext)
 		{
 			// The dialog is modal to the main window and is disposed when it closes.
-			using (LicenseInfoForm form = new LicenseInfoForm())
+			using (LicenseInfoForm form = new LicenseInfoForm(UIApplicationShell.Instance.Descriptor))
 			{
 				form.ShowDialog(UIManager.Instance.GetMainWindow());
 			}

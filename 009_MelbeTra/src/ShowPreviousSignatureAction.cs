@@ -1,3 +1,4 @@
+using Resources = JetBrains.MelbeTra.Resources;
 namespace MelbeTra
 {
     using System.Windows.Forms;

@@ -7,6 +7,7 @@ using JetBrains.MelbeTra.UI;
 using JetBrains.MelbeTra.Util;
 
 using JetBrains.UI.RichText;
+using JetBrains.MelbeTra;
 
 namespace MelbeTra
 {

@@ -4,6 +4,7 @@ using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Tips;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Resources;
+using Lexing = JetBrains.MelbeTra.Lexing;
 
 namespace MelbeTra
 {

@@ -1,6 +1,7 @@
 using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion;
 using JetBrains.MelbeTra.Editor;
+using Resources = JetBrains.MelbeTra.Resources;
 
 namespace MelbeTra
 {

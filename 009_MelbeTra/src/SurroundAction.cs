@@ -1,6 +1,7 @@
 using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Tips;
+using Resources = JetBrains.MelbeTra.Resources;
 
 namespace MelbeTra
 {

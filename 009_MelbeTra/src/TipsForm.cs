@@ -7,6 +7,7 @@ using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.UI;
 using JetBrains.MelbeTra.Tips;
 using JetBrains.MelbeTra.Shell;
+using Resources = JetBrains.MelbeTra.Resources;
 
 namespace MelbeTra
 {

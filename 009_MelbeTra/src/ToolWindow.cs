@@ -14,6 +14,7 @@ using IServiceProvider=System.IServiceProvider;
 using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.VSIP;
 using Microsoft.VisualStudio.OLE.Interop;
+using Resources = JetBrains.MelbeTra.Resources;
 
 namespace MelbeTra
 {

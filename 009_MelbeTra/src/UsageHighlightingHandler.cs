@@ -9,14 +9,14 @@ using JetBrains.MelbeTra.Progress;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Search;
-using JetBrains.MelbeTra.Psi.Services;
-using JetBrains.MelbeTra.Psi.Tree;
-using JetBrains.MelbeTra.Psi.Util;
 using JetBrains.MelbeTra.Services.CodeInsight.Editor.Highlighting;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Settings;
 using JetBrains.MelbeTra.UI;
 using JetBrains.UI.RichText;
+using JetBrains.MelbeTra.Resources;
+using Resources = JetBrains.MelbeTra.Resources;
+using StatusBar = JetBrains.MelbeTra.Shell.StatusBar;
 
 namespace MelbeTra
 {

@@ -24,6 +24,7 @@ using Action = JetBrains.MelbeTra.Actions.Action;
 using Shortcut = JetBrains.MelbeTra.Actions.Shortcut;
 using Timer = System.Threading.Timer;
 using Command = EnvDTE.Command;
+using Resources = JetBrains.MelbeTra.Resources;
 
 namespace MelbeTra
 {

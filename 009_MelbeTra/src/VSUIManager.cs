@@ -172,7 +172,7 @@ internal class VSUIManager : UIManager, IXmlConfigurable {
       myLookupWindowManager = new LookupWindowManagerImpl();
       myQuickFixUI = new QuickFixUI();
       myFindResultsPanel = new MelbeTra.FindResults.FindResultsPanel();
-      myFindResultsPanel.RegisterFactory(IDE.Search.FindResults.SearchType.FindUsages, new MelbeTra.FindResults.FindUsagesWindowFactory());
+      myFindResultsPanel.RegisterFactory(JetBrains.MelbeTra.IDE.Search.FindResults.SearchType.FindUsages, new MelbeTra.FindResults.FindUsagesWindowFactory());
       // The GUID is this tool window's fixed identity in the host; changing it makes the host
       // treat it as a different window.
       myFindResultsToolWindow = new ToolWindow(myFindResultsPanel, "{49513B03-129B-494f-A9D1-65AD1B896498}", "Find Results");
@@ -380,7 +380,7 @@ internal class VSUIManager : UIManager, IXmlConfigurable {
     private void myMemoryUsageTracker_GC2Detected(object sender, EventArgs e) {
       myLastFullGarbageCollectionTime = DateTime.Now;
       Invocator.BeginInvoke(new ShowInStatusBarHandler(ShowInStatusBar),
-        string.Format("{0} : full garbage collection detected", myLastFullGarbageCollectionTime));
+        new object[] {string.Format("{0} : full garbage collection detected", myLastFullGarbageCollectionTime)});
     }
 
     private string mySavedStatusBarText = string.Empty;

@@ -3,6 +3,7 @@ using System.IO;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
 using csUnit;
+using JetBrains.MelbeTra.Util.Test;
 
 public abstract class BaseTest
 {

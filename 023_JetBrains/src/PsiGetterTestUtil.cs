@@ -18,11 +18,11 @@ public class PsiGetterTestUtil
     /// <summary>
     /// False for null and for nodes already traced, which stops revisits and cycles.
     /// </summary>
-    protected static bool CanVisitFurther(Psi.ITreeNode param)
+    protected static bool CanVisitFurther(JetBrains.MelbeTra.Psi.ITreeNode param)
     {
         return param != null && !visitedElements.Contains(param);
     }
-    protected static void VisitElement(int level, Psi.ITreeNode sourceElement, string caller)
+    protected static void VisitElement(int level, JetBrains.MelbeTra.Psi.ITreeNode sourceElement, string caller)
     {
         // The check runs before Add, so only the second and later visits get the prefix.
         string repetition = sourceElement != null && visitedElements.Contains(sourceElement) ? "visited:" : "";
@@ -32,11 +32,11 @@ public class PsiGetterTestUtil
         // Two spaces per level, so level 3 gives six spaces; a null node prints as <NULL>.
         writer.WriteLine(new string(' ', level * 2) + repetition + caller + ":" + (sourceElement == null ? "<NULL>" : sourceElement.ToString()));
     }
-    public static void TestTokenNode(int level, Psi.ITokenNode param, string caller)
+    public static void TestTokenNode(int level, JetBrains.MelbeTra.Psi.ITokenNode param, string caller)
     {
         VisitElement(level, param, caller);
     }
-    public static void TestTreeNode(int level, Psi.ITreeNode param, string caller)
+    public static void TestTreeNode(int level, JetBrains.MelbeTra.Psi.ITreeNode param, string caller)
     {
         VisitElement(level, param, caller);
     }

@@ -44,6 +44,11 @@ namespace JetBrains.MelbeTra.Util
       myRightToLeftMap.Clear();
     }
 
+    public void SetMapping(object left, object right)
+    {
+      SetMapping(left, right, false);
+    }
+
     public void SetMapping(object left, object right, bool removeOldAssociations)
     {
       object putingLeft = myLeftToRightMap[left];

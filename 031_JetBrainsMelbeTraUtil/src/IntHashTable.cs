@@ -24,6 +24,16 @@ namespace JetBrains.DataStructures
       set { myTable[key] = value; }
     }
 
+    public bool ContainsKey(int key)
+    {
+      return myTable.ContainsKey(key);
+    }
+
+    public void Add(int key, object value)
+    {
+      myTable.Add(key, value);
+    }
+
     public void Clear()
     {
       myTable.Clear();

@@ -18,6 +18,7 @@ namespace SourceGrid2.Cells
 		object GetValue(Position position);
 		void SetValue(Position position, object value);
 		void StartEdit(Position position, object newStartEditValue);
+		bool EndEdit(bool cancel);
 		IDataModel DataModel { get; set; }
 		IVisualModel VisualModel { get; set; }
 		BehaviorModelCollection Behaviors { get; }
@@ -89,6 +90,23 @@ namespace SourceGrid2.Cells.Virtual
 		{
 			if (myEnableEdit && myDataModel != null && myGrid != null)
 				myDataModel.StartEdit(this, p_Position, p_NewStartEditValue);
+		}
+
+		/// <summary>
+		/// Ends an edit of this cell that is open: its value is kept, or dropped with cancel. False
+		/// when the value was refused (the editor stays open).
+		/// </summary>
+		public bool EndEdit(bool cancel)
+		{
+			if (myGrid == null || myGrid.ActiveEdit == null || myGrid.ActiveEdit.Cell != this)
+				return true;
+			return myGrid.ActiveEdit.End(cancel);
+		}
+
+		/// <summary>The grid this cell draws in, before the grid first asks for it.</summary>
+		public void BindToGrid(GridVirtual grid)
+		{
+			myGrid = grid;
 		}
 
 		public virtual void OnClick(PositionEventArgs e)
@@ -165,45 +183,68 @@ namespace SourceGrid2.DataModels
 		public void StartEdit(ICellVirtual cell, Position position, object startValue)
 		{
 			GridVirtual grid = cell.Grid;
+			if (grid.ActiveEdit != null)
+				grid.ActiveEdit.End(false);
 			object value = startValue == null || (startValue is string && (string) startValue == "") ? cell.GetValue(position) : startValue;
 			Control editor = CreateEditor(value);
 			editor.Bounds = grid.PositionToDisplayRect(position);
-			bool ended = false;
-			KeyEventHandler keyDown = null;
-			EventHandler leave = null;
-			MethodInvoker end = delegate
-			{
-				if (ended)
-					return;
-				ended = true;
-				editor.KeyDown -= keyDown;
-				editor.Leave -= leave;
-				grid.Controls.Remove(editor);
-				editor.Dispose();
-				grid.Focus();
-			};
-			keyDown = delegate(object sender, KeyEventArgs e)
-			{
-				if (e.KeyCode == Keys.Escape)
-					end();
-				else if (e.KeyCode == Keys.Enter)
-				{
-					Commit(cell, position, editor);
-					end();
-				}
-			};
-			leave = delegate
-			{
-				if (!ended)
-				{
-					Commit(cell, position, editor);
-					end();
-				}
-			};
-			editor.KeyDown += keyDown;
-			editor.Leave += leave;
+			grid.ActiveEdit = new Edit(this, cell, position, editor);
 			grid.Controls.Add(editor);
 			editor.Focus();
+		}
+
+		/// <summary>
+		/// An open edit: Enter or leaving the editor keeps the value, Escape drops it.
+		/// </summary>
+		public class Edit
+		{
+			private DataModelBase myModel;
+			private ICellVirtual myCell;
+			private Position myPosition;
+			private Control myEditor;
+
+			public Edit(DataModelBase model, ICellVirtual cell, Position position, Control editor)
+			{
+				myModel = model;
+				myCell = cell;
+				myPosition = position;
+				myEditor = editor;
+				editor.KeyDown += new KeyEventHandler(OnKeyDown);
+				editor.Leave += new EventHandler(OnLeave);
+			}
+
+			public ICellVirtual Cell
+			{
+				get { return myCell; }
+			}
+
+			/// <summary>False when the value is refused; the editor then stays open.</summary>
+			public bool End(bool cancel)
+			{
+				if (!cancel && !myModel.Commit(myCell, myPosition, myEditor))
+					return false;
+				GridVirtual grid = myCell.Grid;
+				grid.ActiveEdit = null;
+				myEditor.KeyDown -= new KeyEventHandler(OnKeyDown);
+				myEditor.Leave -= new EventHandler(OnLeave);
+				grid.Controls.Remove(myEditor);
+				myEditor.Dispose();
+				grid.Focus();
+				return true;
+			}
+
+			private void OnKeyDown(object sender, KeyEventArgs e)
+			{
+				if (e.KeyCode == Keys.Escape)
+					End(true);
+				else if (e.KeyCode == Keys.Enter)
+					End(false);
+			}
+
+			private void OnLeave(object sender, EventArgs e)
+			{
+				End(false);
+			}
 		}
 
 		/// <summary>False when the value cannot be converted or Validating cancels it.</summary>

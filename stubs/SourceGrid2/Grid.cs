@@ -376,6 +376,9 @@ namespace SourceGrid2
 
 		public event PositionEventHandler GettingCell;
 
+		/// <summary>The edit open in the grid, if any.</summary>
+		internal SourceGrid2.DataModels.DataModelBase.Edit ActiveEdit;
+
 		public GridVirtual()
 		{
 			mySelection = new Selection(this);

@@ -9,7 +9,7 @@ using Microsoft.Office.Core;
 
 namespace VisualStudio
 {
-  public partial class Dte : EnvDTE.DTE, System.IServiceProvider
+  public partial class Dte : EnvDTE.DTE, EnvDTE._DTE, System.IServiceProvider
   {
     private readonly Commands myCommands;
     private readonly Microsoft.Office.Core.CommandBars myCommandBars = new Microsoft.Office.Core.CommandBars();
@@ -94,7 +94,7 @@ namespace VisualStudio
     public EnvDTE.vsIDEMode Mode { get { return vsIDEMode.vsIDEModeDesign; } }
     public bool SuppressUI { get { return false; } set { } }
     public bool UserControl { get { return true; } set { } }
-    EnvDTE.DTE EnvDTE.DTE.DTE { get { return this; } }
+    public EnvDTE.DTE DTE { get { return this; } }
     public EnvDTE.DTE Application { get { return this; } }
 
     internal void SetActiveWindow(Window window)

@@ -1,7 +1,8 @@
 // Stand-in for the Visual Studio program: it does the host's part for one add-in and no more. It
 // makes the automation root, loads the add-in (the class that carries the add-in's ProgID, from
 // the add-in's assembly), connects it, tells it the start is complete, opens a solution, asks the
-// add-in for the state of one of its commands and runs it, then closes.
+// add-in for the state of one of its commands and runs it, then closes. Nobody sits at this host:
+// a modal window the add-in opens (a dialog, a message box) is logged and answered Cancel.
 using System;
 using System.IO;
 using System.Reflection;
@@ -43,6 +44,11 @@ namespace VisualStudio
         return 2;
       }
 
+      Timer user = new Timer();
+      user.Interval = 500;
+      user.Tick += new EventHandler(CancelModalWindows);
+      user.Start();
+
       Dte dte = new Dte();
       Form mainForm = new Form();
       mainForm.Text = dte.Name;
@@ -78,6 +84,16 @@ namespace VisualStudio
       return result;
     }
 
+    private static void CancelModalWindows(object sender, EventArgs e)
+    {
+      foreach (Form form in new System.Collections.ArrayList(Application.OpenForms))
+        if (form.Modal)
+        {
+          Console.WriteLine("host: the user cancels the window '{0}' ({1})", form.Text, form.GetType().Name);
+          form.DialogResult = DialogResult.Cancel;
+        }
+    }
+
     /// <summary>
     /// The command's state as the add-in reports it, then, if enabled, the command is run.
     /// </summary>
@@ -94,12 +110,21 @@ namespace VisualStudio
         return 1;
       }
       vsCommandStatus status = command.QueryStatus();
-      Console.WriteLine("host: QueryStatus {0}: {1}", commandName, status);
+      Console.WriteLine("host: QueryStatus {0}: {1}", commandName, Describe(status));
       if ((status & vsCommandStatus.vsCommandStatusEnabled) == 0)
         return 1;
       bool handled = command.Execute(null);
       Console.WriteLine("host: Exec {0}: handled={1}", commandName, handled);
       return handled ? 0 : 1;
+    }
+
+    private static string Describe(vsCommandStatus status)
+    {
+      string text = "";
+      foreach (vsCommandStatus flag in Enum.GetValues(typeof (vsCommandStatus)))
+        if (flag != 0 && (status & flag) == flag)
+          text += (text.Length == 0 ? "" : ", ") + flag.ToString().Replace("vsCommandStatus", "");
+      return text.Length == 0 ? "none" : text;
     }
 
     public static Type FindAddInType(string assemblyPath, string progId)

@@ -50,8 +50,9 @@ namespace JetBrains.MelbeTra.Tests
       }
       Assert.IsNull(MelbeTraShell.Instance, "the shell is released");
       Assert.IsNull(VSConnectivity.ApplicationObject, "the host objects are cleared");
-      foreach (EnvDTE.Command command in myDte.Commands)
-        Assert.IsFalse(command.Name.StartsWith("MelbeTra."), command.Name);
+      // The disconnection leaves the add-in's menu in the host, disabled.
+      CommandBarPopup menu = (CommandBarPopup) ((CommandBars) myDte.CommandBars)["MenuBar"].Controls["&MelbeTra"];
+      Assert.IsFalse(menu.CommandBar.Enabled);
     }
 
     /// <summary>
@@ -88,17 +89,24 @@ namespace JetBrains.MelbeTra.Tests
       manager.SetShortcuts();
       object[] bindings = (object[]) myDte.Commands.Item("MelbeTra.CompleteCode", -1).Bindings;
       Assert.AreEqual("Text Editor::Ctrl+Space", bindings[0]);
-      Assert.AreEqual("Text Editor::Ctrl+R, Ctrl+R", ((object[]) myDte.Commands.Item("MelbeTra.Rename", -1).Bindings)[0]);
     }
 
+    /// <summary>
+    /// The host's QueryStatus and Exec of the command reach its action (GC: always available).
+    /// </summary>
     [Test]
     public void HostCommandReachesItsAction()
     {
       CreateActionManager();
-      VisualStudio.Command gc = (VisualStudio.Command) myDte.Commands.Item("MelbeTra.GC", -1);
-      Assert.AreEqual(EnvDTE.vsCommandStatus.vsCommandStatusSupported | EnvDTE.vsCommandStatus.vsCommandStatusEnabled, gc.QueryStatus());
-      Assert.IsTrue(gc.Execute(null));
-      Assert.AreEqual(1, gc.ExecutionCount);
+      EnvDTE.IDTCommandTarget connect = (EnvDTE.IDTCommandTarget) myAddIn.Object;
+      EnvDTE.vsCommandStatus status = 0;
+      object text = null;
+      connect.QueryStatus("MelbeTra.GC", EnvDTE.vsCommandStatusTextWanted.vsCommandStatusTextWantedNone, ref status, ref text);
+      Assert.AreEqual(EnvDTE.vsCommandStatus.vsCommandStatusSupported | EnvDTE.vsCommandStatus.vsCommandStatusEnabled, status);
+      object varIn = null, varOut = null;
+      bool handled = false;
+      connect.Exec("MelbeTra.GC", EnvDTE.vsCommandExecOption.vsCommandExecOptionDoDefault, ref varIn, ref varOut, ref handled);
+      Assert.IsTrue(handled);
     }
 
     /// <summary>

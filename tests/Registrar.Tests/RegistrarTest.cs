@@ -5,7 +5,7 @@ using System.Reflection;
 using Microsoft.Win32;
 using NUnit.Framework;
 
-namespace Registrar.Tests
+namespace RegistrarTests
 {
   /// <summary>
   /// Registrar.exe run as the installer runs it, on the assemblies built next to the tests. The
@@ -46,6 +46,7 @@ namespace Registrar.Tests
     public void TearDown()
     {
       Registry.LocalMachine.DeleteSubKeyTree(VSRoot, false);
+      Registry.CurrentUser.DeleteSubKeyTree(VSRoot, false);
       Registry.ClassesRoot.DeleteSubKeyTree(DTE_PROGID, false);
       Registry.ClassesRoot.DeleteSubKeyTree(@"CLSID\" + DTE_CLSID, false);
       Directory.Delete(myTempDir, true);
@@ -145,7 +146,6 @@ namespace Registrar.Tests
       Assert.AreEqual(-1, Run("/bogus"));
       StringAssert.Contains("Warning: unknown command-line argument /bogus", myOutput.ToString());
       StringAssert.Contains("Failed to retrieve registry key " + VSRoot, myOutput.ToString());
-      Registry.LocalMachine.CreateSubKey(VSRoot).Close();
     }
   }
 }

@@ -10,6 +10,7 @@ using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Tips;
 using JetBrains.MelbeTra.UI;
 using MelbeTra.FindResults.Views.Nodes;
+using Resources = JetBrains.MelbeTra.Resources;
 
 namespace MelbeTra.FindResults
 {

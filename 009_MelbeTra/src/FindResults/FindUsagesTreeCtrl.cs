@@ -547,7 +547,7 @@ namespace MelbeTra.FindResults
 		#region Occurences navigation
 		private void GoToNextOccurence(bool selectInEditor)
 		{
-			bool moved = myTraverser.MoveToNextOccurence();
+			myTraverser.MoveToNextOccurence();
 			if (selectInEditor)
                 MarkOccurence(usagesTreeView.SelectedNode);           
 		}
@@ -559,7 +559,7 @@ namespace MelbeTra.FindResults
 
 		public void GoToPrevOccurence()
 		{
-			bool moved = myTraverser.MoveToPreviousOccurence();
+			myTraverser.MoveToPreviousOccurence();
 			MarkOccurence(usagesTreeView.SelectedNode);			
 		}
 		

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates;
+using Resources = JetBrains.MelbeTra.Resources;
 
 namespace MelbeTra.LiveTemplates {
     /// <summary>

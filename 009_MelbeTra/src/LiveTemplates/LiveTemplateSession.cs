@@ -6,6 +6,7 @@ using JetBrains.MelbeTra.CodeInsight.Editor.Actions;
 using JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.UI.RichText;
+using Resources = JetBrains.MelbeTra.Resources;
 
 namespace MelbeTra.LiveTemplates
 {

@@ -15,7 +15,6 @@ using DevExpress.XtraEditors.Registrator;
 using DevExpress.XtraTreeList.Handler;
 using DevExpress.XtraTreeList.Columns;
 using DevExpress.XtraTreeList.ViewInfo;
-using DevExpress.XtraTreeList.Registrator;
 using DevExpress.Utils;
 
 using JetBrains.MelbeTra.Util;

@@ -13,6 +13,7 @@ using JetBrains.MelbeTra.ProjectModel.Test;
 using JetBrains.MelbeTra.UI;
 using JetBrains.MelbeTra.Editor;
 using Psi=JetBrains.MelbeTra.Psi;
+using IDE;
 
 namespace MelbeTra.Test
 {
@@ -38,7 +39,7 @@ namespace MelbeTra.Test
 
 				TestEditor editor = OpenEditor(testProject, testCaretMovement.TargetPosition);
 				CaretPosition position = testCaretMovement.TargetPosition;
-				INavigationResult expectedTarget = JetBrains.MelbeTra.IDE.NavigationUtil.GetNavigationResult(editor, position.Offset);
+				INavigationResult expectedTarget = IDE.NavigationUtil.GetNavigationResult(editor, position.Offset);
 
 				Assert.IsTrue(navigationResult.Equals(expectedTarget), "Expected caret position:"+testCaretMovement.TargetPosition+" ,got"+navigationResult.ToString());
 			}

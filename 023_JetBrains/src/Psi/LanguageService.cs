@@ -23,7 +23,7 @@ namespace JetBrains.MelbeTra.Psi
 		/// </summary>
 		private static LanguageService none = null;
 
-        public abstract Psi.Lexing.ILexer CreateLexer(char[] buffer);
+        public abstract Lexing.ILexer CreateLexer(char[] buffer);
 		public abstract CachingLexer CreateCachingLexer(char[] buffer);
 		public abstract IParser CreateParser(ILexer lexer);
 		public abstract JetBrains.MelbeTra.ProjectModel.LanguageType LanguageType { get; }

@@ -235,13 +235,13 @@ namespace JetBrains.MelbeTra.Psi
   public interface IInterfaceDeclarationNode : IMemberOwnerDeclarationNode
   {
     ITokenNode InterfaceKeyword { get; }
-    IExtendsListNode ExtendsList { get; }
-    IDeclaredTypeUsageNode[] ExtendedInterfaces { get; }
+    IExtendsListNode ExtendedInterfaces { get; }
     IExtendsListNode SetExtendedInterfaces(IExtendsListNode param);
   }
 
   public interface IInvocationExpression : IArgumentsOwner, IExpression
   {
+    IExpression InvokedExpression { get; }
   }
 
   public interface IInvocationExpressionNode : IArgumentsOwnerNode, IPrimaryExpressionNode
@@ -354,7 +354,7 @@ namespace JetBrains.MelbeTra.Psi
   {
   }
 
-  public interface IPropertyDeclaration : ITypeMemberDeclaration
+  public interface IPropertyDeclaration : IVariableDeclaration, ITypeMemberDeclaration
   {
     void SetType(IType type);
     void RemoveAccessorDeclaration(IAccessorDeclaration param);
@@ -461,7 +461,7 @@ namespace JetBrains.MelbeTra.Psi
   {
   }
 
-  public interface IUsingAliasDirectiveNode : ITreeNode
+  public interface IUsingAliasDirectiveNode : IUsingDirectiveNode
   {
   }
 
@@ -469,7 +469,7 @@ namespace JetBrains.MelbeTra.Psi
   {
   }
 
-  public interface IUsingNamespaceDirectiveNode : ITreeNode
+  public interface IUsingNamespaceDirectiveNode : IUsingDirectiveNode
   {
   }
 

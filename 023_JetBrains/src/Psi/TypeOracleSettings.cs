@@ -5,7 +5,7 @@ using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Psi;
 
 namespace JetBrains.MelbeTra.Psi {
-  public partial class TypeOracleSettings : ITypeOracleSettings {
+  public partial class TypeOracleSettings : ITypeOracleSettings, IShellComponent {
     /// <summary>
     /// Stays null until ConfigureFromXml finds a Collections element, so callers of Patterns must
     /// allow null.

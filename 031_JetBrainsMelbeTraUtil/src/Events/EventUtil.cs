@@ -153,7 +153,7 @@ namespace JetBrains.MelbeTra.Util.Events {
     /// Calls each handler separately so a throwing handler does not cancel the later ones, unlike
     /// invoking the multicast delegate directly. A null event is a no-op.
     /// </summary>
-    public static void RaiseEventAndHandleExceptions(MulticastDelegate eventToRaise, object[] args) {
+    public static void RaiseEventAndHandleExceptions(MulticastDelegate eventToRaise, params object[] args) {
       Logger.Assert(args != null);
       if (eventToRaise == null) {
         return;

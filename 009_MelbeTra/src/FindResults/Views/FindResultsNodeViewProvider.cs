@@ -196,6 +196,20 @@ namespace MelbeTra.FindResults.Views {
     }
 
     /// <summary>
+    /// The line without its leading and trailing white space; the range is moved left by what was
+    /// cut at the start and kept within the trimmed text.
+    /// </summary>
+    private static string TrimAndMoveRange(string lineText, ref TextRange range) {
+      string trimmed = lineText.TrimStart();
+      int shift = lineText.Length - trimmed.Length;
+      trimmed = trimmed.TrimEnd();
+      int start = Math.Max(0, Math.Min(range.StartOffset - shift, trimmed.Length));
+      int end = Math.Max(start, Math.Min(range.EndOffset - shift, trimmed.Length));
+      range = new TextRange(start, end);
+      return trimmed;
+    }
+
+    /// <summary>
     /// Text is "[INVALID ]coords line". On return, offset is where the line text starts, e.g. an
     /// invalid node with coords "(3, 5)   " gives offset = marker length + 9.
     /// </summary>
@@ -346,11 +360,11 @@ namespace MelbeTra.FindResults.Views {
       }
 
       switch (node.Type) {
-        case IDE.Search.FindResults.NodeType.WRITE_ACCESS:
+        case JetBrains.MelbeTra.IDE.Search.FindResults.NodeType.WRITE_ACCESS:
           return myWriteAccessNodeImage;
-        case IDE.Search.FindResults.NodeType.READ_ACCESS:
+        case JetBrains.MelbeTra.IDE.Search.FindResults.NodeType.READ_ACCESS:
           return myReadAccessNodeImage;
-        case IDE.Search.FindResults.NodeType.READ_WRITE_ACCESS:
+        case JetBrains.MelbeTra.IDE.Search.FindResults.NodeType.READ_WRITE_ACCESS:
           return myReadWriteAccessNodeImage;
         default:
           return null;

@@ -6,11 +6,11 @@ using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.ProjectModel;
 
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.Util;
 
 using JetBrains.UI.Interop;
 using JetBrains.MelbeTra.Shell.VS;
 using Microsoft.VisualStudio.Shell.Interop;
+using Microsoft.VisualStudio.VSIP;
 
 namespace IDE.VS
 {
@@ -21,7 +21,17 @@ namespace IDE.VS
 		private static Guid ourCSharpLibraryManagerGuid = new Guid("430D13D1-5838-4021-904F-D96E50003674");
 		private UnmanagedAllocWrapper myCSharpLibraryManagedGuidPtr = null;
 
-		private static DeclaredElementPresenter ourDeclaredElementPresenter = DeclaredElementPresenter.GetInstance(PresenterStyles.CompletionListItemStyleId);
+		private static DeclaredElementPresenter ourDeclaredElementPresenter = CreateMemberNamePresenter();
+
+		/// <summary>
+		/// Writes a member as the completion list shows it: its name and its parameter types.
+		/// </summary>
+		private static DeclaredElementPresenter CreateMemberNamePresenter()
+		{
+			DeclaredElementPresenter presenter = new DeclaredElementPresenter();
+			presenter.ShowParameterTypes = true;
+			return presenter;
+		}
 		
 		public VSObjectBrowser(IShell shell)
 		{

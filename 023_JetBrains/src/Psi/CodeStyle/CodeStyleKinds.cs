@@ -11,7 +11,14 @@ namespace JetBrains.MelbeTra.Psi.CodeStyle
     Field,
     StaticField,
     Property,
-    Constant
+    Constant,
+    // The names the add-in's dialogs use for the same kinds
+    LOCAL_VARIABLE = LocalVariable,
+    PARAMETER = Parameter,
+    FIELD = Field,
+    NON_STATIC_FIELD = Field,
+    STATIC_FIELD = StaticField,
+    CONTSTANT = Constant
   }
 
   /// <summary>

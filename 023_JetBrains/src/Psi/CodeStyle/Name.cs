@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Text;
 
@@ -34,6 +35,14 @@ namespace JetBrains.MelbeTra.Psi.CodeStyle
     public Word ChangeCase(WordCase wordCase)
     {
       return new Word(myText, wordCase);
+    }
+
+    /// <summary>
+    /// The word in its case: "Name", "name" or "NAME".
+    /// </summary>
+    public string FormattedText
+    {
+      get { return ToString(); }
     }
 
     public Word ToPlural()
@@ -80,7 +89,7 @@ namespace JetBrains.MelbeTra.Psi.CodeStyle
   /// </summary>
   public class Name
   {
-    private readonly Word[] myWords;
+    private Word[] myWords;
 
     public Name(string identifier)
     {
@@ -116,6 +125,46 @@ namespace JetBrains.MelbeTra.Psi.CodeStyle
       Word[] words = (Word[]) myWords.Clone();
       words[words.Length - 1] = words[words.Length - 1].ToSingular();
       return new Name(words);
+    }
+
+    /// <summary>
+    /// The last word is made plural: "customerName" gives "customerNames".
+    /// </summary>
+    public Name ToPlural()
+    {
+      if (myWords.Length == 0)
+        return this;
+      Word[] words = (Word[]) myWords.Clone();
+      words[words.Length - 1] = words[words.Length - 1].ToPlural();
+      return new Name(words);
+    }
+
+    /// <summary>
+    /// Puts the prefix before the name as its first word, kept as written (so "m_" stays one
+    /// word), in firstWordCase; the words after it take intermediateWordCase.
+    /// </summary>
+    public void AddPrefix(string prefix, WordCase firstWordCase, WordCase intermediateWordCase)
+    {
+      if (prefix == null || prefix.Length == 0)
+        return;
+      Word[] words = new Word[myWords.Length + 1];
+      words[0] = new Word(prefix).ChangeCase(firstWordCase);
+      for (int i = 0; i < myWords.Length; i++)
+        words[i + 1] = myWords[i].ChangeCase(intermediateWordCase);
+      myWords = words;
+    }
+
+    /// <summary>
+    /// Puts the suffix after the name as its last word, in the given case.
+    /// </summary>
+    public void AddSuffix(string suffix, WordCase wordCase)
+    {
+      if (suffix == null || suffix.Length == 0)
+        return;
+      Word[] words = new Word[myWords.Length + 1];
+      myWords.CopyTo(words, 0);
+      words[myWords.Length] = new Word(suffix).ChangeCase(wordCase);
+      myWords = words;
     }
 
     public override string ToString()
@@ -163,6 +212,27 @@ namespace JetBrains.MelbeTra.Psi.CodeStyle
       if (start >= 0)
         words.Add(new Word(identifier.Substring(start)));
       return (Word[]) words.ToArray(typeof (Word));
+    }
+  }
+  /// <summary>
+  /// Order of suggested names: the more specific name (more words) first, then alphabetically by
+  /// the formatted text, so "codeCompletionContext" comes before "completionContext" and "context".
+  /// </summary>
+  public class NameComparer : IComparer
+  {
+    public static readonly NameComparer INSTANCE = new NameComparer();
+
+    private NameComparer()
+    {
+    }
+
+    public int Compare(object x, object y)
+    {
+      Name name1 = (Name) x;
+      Name name2 = (Name) y;
+      if (name1.Words.Length != name2.Words.Length)
+        return name2.Words.Length - name1.Words.Length;
+      return String.CompareOrdinal(name1.ToString(), name2.ToString());
     }
   }
 }

@@ -603,7 +603,7 @@ namespace JetBrains.MelbeTra.Psi.CodeStyle
 
             type = TypeFactory.CreateType(fieldDeclaration.TypeUsage);
 
-            if ( fieldDeclaration.ModifiersList !=null && fieldDeclaration.ModifiersList.HasModifier(ModifierNode.Modifier.STATIC))
+            if ( fieldDeclaration.ModifiersList !=null && fieldDeclaration.ModifiersList.HasModifier(CSharpTokenType.STATIC_KEYWORD))
               entityKind = NamingEntityKind.StaticField;
             else
               entityKind = NamingEntityKind.Field;

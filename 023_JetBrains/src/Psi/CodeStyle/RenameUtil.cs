@@ -122,6 +122,95 @@ namespace JetBrains.MelbeTra.Psi.CodeStyle
     }
     
     /// <summary>
+    /// Word-level difference between two type names. The words both names share in order (longest
+    /// common subsequence, compared by text) stay; each run of old words between them becomes one
+    /// Change: its first word is replaced by the run of new words in the same gap, and any further
+    /// old words in the run are replaced by nothing. New words inserted where no old word was
+    /// removed are attached to the next kept old word (or to the last one at the end), so "Foo" to
+    /// "BarFoo" gives the change Foo -> Bar Foo.
+    /// </summary>
+    private static Change[] GetChanges(Name oldName, Name newName)
+    {
+      Word[] oldWords = oldName.Words;
+      Word[] newWords = newName.Words;
+      int n = oldWords.Length;
+      int m = newWords.Length;
+
+      // lcs[i, j] is the length of the common subsequence of oldWords[i..] and newWords[j..].
+      int[,] lcs = new int[n + 1, m + 1];
+      for (int i = n - 1; i >= 0; i--)
+        for (int j = m - 1; j >= 0; j--)
+        {
+          if (oldWords[i].Text == newWords[j].Text)
+            lcs[i, j] = lcs[i + 1, j + 1] + 1;
+          else
+            lcs[i, j] = Math.Max(lcs[i + 1, j], lcs[i, j + 1]);
+        }
+
+      ArrayList changes = new ArrayList();
+      ArrayList removed = new ArrayList();
+      ArrayList inserted = new ArrayList();
+      int oi = 0;
+      int ni = 0;
+      while (oi < n || ni < m)
+      {
+        if (oi < n && ni < m && oldWords[oi].Text == newWords[ni].Text)
+        {
+          FlushGap(changes, removed, inserted, oldWords, oi, true);
+          oi++;
+          ni++;
+        }
+        else if (ni < m && (oi == n || lcs[oi, ni + 1] >= lcs[oi + 1, ni]))
+          inserted.Add(newWords[ni++]);
+        else
+          removed.Add(oi++);
+      }
+      FlushGap(changes, removed, inserted, oldWords, n, false);
+      return (Change[]) changes.ToArray(typeof(Change));
+    }
+
+    /// <summary>
+    /// Turns the pending gap into changes; keptIndex is the old word that follows the gap (or n at
+    /// the end of the name).
+    /// </summary>
+    private static void FlushGap(ArrayList changes, ArrayList removed, ArrayList inserted, Word[] oldWords, int keptIndex, bool beforeKept)
+    {
+      if (removed.Count > 0)
+      {
+        changes.Add(new Change((int) removed[0], (Word[]) inserted.ToArray(typeof(Word))));
+        for (int i = 1; i < removed.Count; i++)
+          changes.Add(new Change((int) removed[i], new Word[0]));
+      }
+      else if (inserted.Count > 0)
+      {
+        ArrayList words = new ArrayList();
+        if (beforeKept)
+        {
+          words.AddRange(inserted);
+          words.Add(oldWords[keptIndex]);
+          changes.Add(new Change(keptIndex, (Word[]) words.ToArray(typeof(Word))));
+        }
+        else if (keptIndex > 0)
+        {
+          // Appended at the end: attach to the last old word, unless it already changed.
+          int last = keptIndex - 1;
+          bool lastChanged = false;
+          foreach (Change change in changes)
+            if (change.Word == last)
+              lastChanged = true;
+          if (!lastChanged)
+          {
+            words.Add(oldWords[last]);
+            words.AddRange(inserted);
+            changes.Add(new Change(last, (Word[]) words.ToArray(typeof(Word))));
+          }
+        }
+      }
+      removed.Clear();
+      inserted.Clear();
+    }
+
+    /// <summary>
     /// Searches right to left, and each match narrows the search to words before it, so matches
     /// keep their order and no variable-name word is matched twice.
     /// </summary>

@@ -24,6 +24,22 @@ namespace JetBrains.MelbeTra.Psi.ControlFlow
     private HashSet /* OF IVariable */ myOutputVariables;
     private ArrayList /* OF IVariable */ myOutputVariablesOrder;
 
+    /// <summary>
+    /// The range's text runs from the start of its first statement to the end of its last.
+    /// </summary>
+    public AnalyzerVisitor(IGraph graph, IStatementsRange range)
+    {
+      myGraph = graph;
+      myRange = range;
+      IStatement[] statements = range.Statements;
+      myTextRange = new TextRange(statements[0].ToTreeNode().GetRange().StartOffset,
+        statements[statements.Length - 1].ToTreeNode().GetRange().EndOffset);
+      myRangeInstructions = new HashSet();
+      myInputVariables = new ArrayList();
+      myOutputVariables = new HashSet();
+      myOutputVariablesOrder = new ArrayList();
+    }
+
     #region Overriden methods
 
     protected override object CreateInitialData()

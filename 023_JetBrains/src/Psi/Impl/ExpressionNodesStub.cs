@@ -19,7 +19,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 
     public override void Accept(ElementVisitor visitor)
     {
-      visitor.VisitConditionalAndExpression(this);
+      visitor.VisitConditionalAndExpression((IConditionalAndExpression) this);
     }
 
     public override void Accept(TreeNodeVisitor visitor) {
@@ -319,7 +319,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 
     public override void Accept(ElementVisitor visitor)
     {
-      visitor.VisitConditionalOrExpression(this);
+      visitor.VisitConditionalOrExpression((IConditionalOrExpression) this);
     }
 
     public override void Accept(TreeNodeVisitor visitor) {
@@ -592,7 +592,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 
     public override void Accept(ElementVisitor visitor)
     {
-      visitor.VisitConditionalTernaryExpression(this);
+      visitor.VisitConditionalTernaryExpression((IConditionalTernaryExpression) this);
     }
 
     public override void Accept(TreeNodeVisitor visitor) {

@@ -33,7 +33,7 @@ namespace JetBrains.MelbeTra.Psi.Impl
   /// <summary>
   /// The implicit "value" parameter of a setter.
   /// </summary>
-  public interface IValueVariable
+  public interface IValueVariable : IVariable
   {
   }
 }

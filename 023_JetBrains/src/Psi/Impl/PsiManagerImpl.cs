@@ -124,8 +124,8 @@ namespace JetBrains.MelbeTra.Psi.Impl {
         }
       }
       FinishTemporaryChange();
-      EnsureWritableResult res = Shell.Shell.Instance.DocumentManager.EnsureWritable((IDocument[]) documents.ToArray(typeof(IDocument)));
-      if (res != EnsureWritableResult.SUCCESS) return false;
+      JetBrains.MelbeTra.Editor.EnsureWritableResult res = Shell.Shell.Instance.DocumentManager.EnsureWritable((IDocument[]) documents.ToArray(typeof(IDocument)));
+      if (res != JetBrains.MelbeTra.Editor.EnsureWritableResult.SUCCESS) return false;
       else {
         foreach(DictionaryEntry entry in newTextHash) {
           IDocument document = (IDocument) entry.Key;
@@ -436,7 +436,7 @@ namespace JetBrains.MelbeTra.Psi.Impl {
     }
 
     public override IFile CreateTemporaryFile(IProject project, char[] fileText) {
-      Tree.File file = (Tree.File) global::Psi.Parsing.ParserService.ParseFile(fileText, LanguageType.CSHARP);
+      Tree.File file = (Tree.File) Parsing.ParserService.ParseFile(fileText, LanguageType.CSHARP);
       file.SetProject(project);
       file.SetManager(this);
       return file;

@@ -82,7 +82,7 @@ namespace JetBrains.MelbeTra.Psi.Impl
         return true;
 
       // Skip System.Object
-      if (type != Psi.Impl.Predefined.GetInstance(type.GetManager().Solution).Type.Object.GetTypeElement()) {
+      if (type != Psi.Predefined.GetInstance(type.GetManager().Solution).Type.Object.GetTypeElement()) {
         IDeclaredType[] elements = type.GetSuperTypes();
         foreach (IDeclaredType t in elements) {
           ITypeElement element = t.GetTypeElement();

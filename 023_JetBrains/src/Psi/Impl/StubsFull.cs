@@ -33,7 +33,7 @@ namespace JetBrains.MelbeTra.Psi.Impl
 
             public override void Accept(ElementVisitor visitor)
             {
-                visitor.VisitConversionOperatorDeclaration(this);
+                visitor.VisitConversionOperatorDeclaration((IConversionOperatorDeclaration) this);
             }
 
             public override void Accept(TreeNodeVisitor visitor)
@@ -551,7 +551,7 @@ namespace JetBrains.MelbeTra.Psi.Impl
 
             public override void Accept(ElementVisitor visitor)
             {
-                visitor.VisitDeclarationStatement(this);
+                visitor.VisitDeclarationStatement((IDeclarationStatement) this);
             }
 
             public override void Accept(TreeNodeVisitor visitor)

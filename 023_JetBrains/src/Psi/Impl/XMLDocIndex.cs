@@ -8,6 +8,7 @@ using System.Text;
 
 using JetBrains.DataStructures;
 using JetBrains.MelbeTra.Util;
+using JetBrains.MelbeTra.Util.DataStructures;
 
 namespace JetBrains.MelbeTra.Psi.Impl
 {

@@ -7,7 +7,7 @@ namespace JetBrains.MelbeTra.Psi.Search {
   /// <summary>
   /// A search hit that points at a declared element rather than at a text position.
   /// </summary>
-  public class ElementFindResultItem : IDE.INavigationResult {
+  public class ElementFindResultItem : global::IDE.INavigationResult {
     private IDeclaredElement myDeclaredElement;    
 
     public IDeclaredElement DeclaredElement {
@@ -26,7 +26,7 @@ namespace JetBrains.MelbeTra.Psi.Search {
     /// Equality depends only on the declared element, so hits with equal elements count as
     /// duplicates.
     /// </summary>
-    public bool Equals(IDE.INavigationResult otherResult) {
+    public bool Equals(global::IDE.INavigationResult otherResult) {
       ElementFindResultItem result = otherResult as ElementFindResultItem;
       if (result == null) {
         return false;
@@ -35,7 +35,7 @@ namespace JetBrains.MelbeTra.Psi.Search {
     }
 
     public void Show() {
-      IDE.NavigationUtil.NavigateToElement(myDeclaredElement);
+      global::IDE.NavigationUtil.NavigateToElement(myDeclaredElement);
     }
 
     #endregion

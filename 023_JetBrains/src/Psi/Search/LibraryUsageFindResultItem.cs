@@ -7,7 +7,7 @@ namespace JetBrains.MelbeTra.Psi.Search {
   /// <summary>
   /// A search hit inside a compiled library, paired with the element that is shown for it.
   /// </summary>
-  public class LibraryUsageFindResultItem : IDE.INavigationResult {
+  public class LibraryUsageFindResultItem : global::IDE.INavigationResult {
     private ICompiledElement myCompiledElement;
     private IDeclaredElement  myPresentedElement;
     
@@ -38,7 +38,7 @@ namespace JetBrains.MelbeTra.Psi.Search {
     /// <summary>
     /// Two hits are equal when their compiled elements are equal; the presented element is ignored.
     /// </summary>
-    public bool Equals(IDE.INavigationResult otherResult) {
+    public bool Equals(global::IDE.INavigationResult otherResult) {
       LibraryUsageFindResultItem result = otherResult as LibraryUsageFindResultItem;
       if (result == null) {
         return false;
@@ -47,7 +47,7 @@ namespace JetBrains.MelbeTra.Psi.Search {
     }
 
     public void Show() {
-      IDE.NavigationUtil.NavigateToElement(myCompiledElement);
+      global::IDE.NavigationUtil.NavigateToElement(myCompiledElement);
     }
 
     #endregion

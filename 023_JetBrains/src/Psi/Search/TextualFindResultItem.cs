@@ -14,7 +14,7 @@ namespace JetBrains.MelbeTra.Psi.Search {
   /// A text hit in a file; the representation range is stored relative to the start of the result
   /// range.
   /// </summary>
-  public class TextualFindResultItem : IDE.INavigationResult {
+  public class TextualFindResultItem : global::IDE.INavigationResult {
     IProjectItem myProjectItem;
     DocumentCoords myCoords;
     TextRange myRepresentationRange;
@@ -92,7 +92,7 @@ namespace JetBrains.MelbeTra.Psi.Search {
     /// Two hits are equal when they share the project item and coordinates; ranges and target do
     /// not count.
     /// </summary>
-    public bool Equals(IDE.INavigationResult otherResult) {
+    public bool Equals(global::IDE.INavigationResult otherResult) {
       TextualFindResultItem result = otherResult as TextualFindResultItem;
       if (result == null) {
         return false;

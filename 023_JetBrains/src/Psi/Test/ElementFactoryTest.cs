@@ -1,3 +1,4 @@
+using JetBrains.MelbeTra.Util.Test;
 using System.IO;
 
 using NUnit.Framework;

@@ -1,3 +1,4 @@
+using JetBrains.MelbeTra.Util.Test;
 using System.Collections;
 using System.IO;
 using System.Xml;

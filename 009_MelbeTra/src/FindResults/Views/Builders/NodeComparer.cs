@@ -1,5 +1,4 @@
 using System.Collections;
-using JetBrains.MelbeTra.Psi.Language;
 using JetBrains.MelbeTra.Psi.Navigation;
 using JetBrains.MelbeTra.Psi.Resolve;
 using JetBrains.MelbeTra.IDE.Search.FindResults;

@@ -4,10 +4,10 @@ using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.Psi.Resolve;
-using JetBrains.MelbeTra.Psi.Util;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Psi.Navigation;
 using JetBrains.MelbeTra.UI;
+using Resources = JetBrains.MelbeTra.Resources;
 
 
 namespace MelbeTra.FindResults.Views.Nodes

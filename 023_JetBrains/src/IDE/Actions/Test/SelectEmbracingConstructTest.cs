@@ -100,7 +100,7 @@ namespace IDE.Actions.Test
         ITokenNode t = fileNode.FindTokenAt(offset);
         // Inside a string literal only its start offset is used, which keeps the inner offsets of
         // the literal out of the tree.
-        if (t == null || t.GetTokenType() != TokenNodeType.STRING_LITERAL
+        if (t == null || t.GetTokenType() != JetBrains.MelbeTra.Lexing.CSharpTokenType.STRING_LITERAL
           || t.GetStartOffset() == offset)
         {
           // An empty range at the offset stands for a bare caret; the loop stops once widening

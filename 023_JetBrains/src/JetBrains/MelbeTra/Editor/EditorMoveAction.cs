@@ -6,6 +6,10 @@ namespace JetBrains.MelbeTra.Editor
 	public enum EditorMoveAction
 	{
 		MoveNext,
-		MovePrev
+		MovePrev,
+		// The names the add-in's actions use for the same moves
+		NEXT = MoveNext,
+		PREVIOUS = MovePrev,
+		Prev = MovePrev
 	}
 }

@@ -7,6 +7,8 @@ namespace JetBrains.MelbeTra.Editor
 	/// </summary>
 	public enum ScrollType
 	{
-		TOP,CENTERED
+		TOP,CENTERED,
+		// The names the add-in's actions use for the same positions
+		MAKE_FIRST_LINE = TOP, CENTER = CENTERED, Center = CENTERED, MoveToMiddle = CENTERED
 	}
 }

@@ -36,7 +36,11 @@ namespace JetBrains.MelbeTra.ProjectModel
     {
       LOCAL_USER_SETTINGS,
       MELBETRA_INSTALLATION_FOLDER,
-      CUSTOM
+      CUSTOM,
+      // The names the add-in's options page uses for the same places
+      UserHome = LOCAL_USER_SETTINGS,
+      ProductHome = MELBETRA_INSTALLATION_FOLDER,
+      Custom = CUSTOM
     }
 
     public static PersistenceUtil.SystemCachesLocation GetSystemCachesLocation()
@@ -103,7 +107,11 @@ namespace JetBrains.MelbeTra.ProjectModel
     {
       SOLUTION_FOLDER,
       SAME_AS_SYSTEM,
-      CUSTOM
+      CUSTOM,
+      // The names the add-in's options page uses for the same places
+      InSolutionFolder = SOLUTION_FOLDER,
+      SameAsSystemCaches = SAME_AS_SYSTEM,
+      Custom = CUSTOM
     }
 
     /// <summary>

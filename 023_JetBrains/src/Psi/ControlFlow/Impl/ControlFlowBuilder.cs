@@ -99,7 +99,7 @@ namespace JetBrains.MelbeTra.Psi.ControlFlow.Impl
     public virtual IGraph GraphByUsingStatement(IUsingStatement usingStatement)
     {
       ControlFlowBuilder builder = new ControlFlowBuilder(myGenerateEmptyInstructions);
-      return new Graph(null, builder);
+      return new Graph((IBlock) null, builder);
     }
 
     public IInstruction[] Instructions

@@ -17,6 +17,8 @@ namespace JetBrains.MelbeTra.Psi.Impl.Caches
     String GetSymbol(int code);
     String GetFileLocation(int fileHandle);
     int GetFileHandle(IProjectItem item);
+    int GetFileHandle(IAssemblyReference assemblyReference);
+    int GetFileHandle(IAssembly assembly);
     int GetCode(String value);
     Assembly GetAssembly(int fileHandle);
   }
@@ -37,8 +39,11 @@ namespace JetBrains.MelbeTra.Psi.Impl.Caches
     bool IsSelfDependent(IModuleReference moduleReference);
     bool IsReferencedInSolution(IAssembly assembly);
     IModule[] GetReferencedModules(IAssembly assembly);
+    IModule[] GetReferencedModules(IProject project);
     IAssembly GetOutput(IProject project);
     ILibraryFile GetLibraryFile(IAssembly assembly);
+    ILibraryFile GetLibraryFile(IAssemblyReference assemblyReference);
+    ILibraryFile GetLibraryFile(IProject project);
   }
 
   /// <summary>
@@ -46,6 +51,8 @@ namespace JetBrains.MelbeTra.Psi.Impl.Caches
   /// </summary>
   internal interface ISymbolCache
   {
+    IDeclaredElementInfo this[DeclarationsCacheScope scope, string qualifiedName] { get; }
+    void SignalFault(IProjectItem prjItem);
     IDeclaredElementInfo[] GetPossibleInheritors(DeclarationsCacheScope scope, string shortName);
     string[] GetPossibleAliases(IProjectItem prjItem, string alias);
     IDeclaredElementInfo[] GetElementsByShortName(DeclarationsCacheScope scope, string shortName);

@@ -175,6 +175,15 @@ namespace JetBrains.MelbeTra.Psi.Impl.Caches {
       new SourceFileProcessor(this, prjItem).Process();
     }
 
+    /// <summary>
+    /// Called when the data held for the item is found not to match it: the item's entries are
+    /// dropped and built again from its file.
+    /// </summary>
+    public void SignalFault(IProjectItem prjItem) {
+      InvalidateProjectItem(prjItem);
+      ValidateProjectItem(prjItem);
+    }
+
     //Invokes at the time of assemblies visition
     private void BeforeAssembliesVisited(ProcessingContext ppc) {
       (ModuleManager.GetInstance(mySolution)).Preprocess(ppc.ProgressIndicator);

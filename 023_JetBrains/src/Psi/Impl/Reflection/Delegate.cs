@@ -1,3 +1,4 @@
+using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Util.MetaData;
 using System;
 using System.Runtime.Serialization;

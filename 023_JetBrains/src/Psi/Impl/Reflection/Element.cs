@@ -162,6 +162,26 @@ namespace JetBrains.MelbeTra.Psi.Impl.Reflection {
 			return ((File)GetContainingFile()).GetModule();
 		}
 		
+        /// <summary>
+        /// Builds the element for a type read from metadata, with this element as its parent:
+        /// interface, enum, delegate (a direct subclass of System.MulticastDelegate), struct
+        /// (a value type) or class. Unresolved types give null and are left out by the callers.
+        /// </summary>
+        protected Element CreateType(JetBrains.MelbeTra.Util.MetaData.MDTypeInfo type) {
+            if (type == null || type == JetBrains.MelbeTra.Util.MetaData.MDTypeInfo.UNRESOLVED_TYPE)
+                return null;
+            if (type.IsInterface)
+                return new Interface(this, type);
+            string baseName = type.BaseType != null ? type.BaseType.FullName : null;
+            if (baseName == "System.Enum" && type.FullName != "System.ValueType")
+                return new Enum(this, type);
+            if (baseName == "System.MulticastDelegate" && type.FullName != "System.Delegate")
+                return new Delegate(this, type);
+            if (baseName == "System.ValueType" && type.FullName != "System.Enum")
+                return new Struct(this, type);
+            return new Class(this, type);
+        }
+
         protected IType ToType(string qualifiedName) {
             // Metadata writes nested types as Outer+Inner, and C# writes Outer.Inner, so the name
             // is converted before the type is built.

@@ -7,7 +7,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   /// Declaration node for a get, set, add or remove accessor that also acts as its own declared
   /// element and as the local scope of its body.
   /// </summary>
-  internal class AccessorDeclaration : AccessorDeclarationStub, IAccessor, IAccessorDeclaration, ILocalScope {
+  internal class AccessorDeclaration : AccessorDeclarationStub, IAccessor, IAccessorDeclaration, ILocalScope, IScope{
     private const char UNDERSCORE = '_'; // '_' - to avoid conflict with user defined names
 
     //---------- IDeclaredElement implementation

@@ -21,7 +21,7 @@ internal abstract class AccessorDeclarationStub : DeclaredElementDeclarationBase
 	public AccessorDeclarationStub() : base(NodeType.ACCESSOR_DECLARATION) {}
 	
 	public override void Accept(ElementVisitor visitor) {
-		visitor.VisitAccessorDeclaration(this);
+		visitor.VisitAccessorDeclaration((IAccessorDeclaration) this);
 	}
 	public override void Accept(TreeNodeVisitor visitor) {
 		visitor.VisitAccessorDeclarationNode(this);

@@ -6,7 +6,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   /// <summary>
   /// A call argument with an optional ref or out mode token.
   /// </summary>
-  internal class Argument : ArgumentStub {
+  internal class Argument : ArgumentStub, IArgument, IArgumentNode{
     //---------- IElement implementation
     public override void Accept(ElementVisitor visitor) {
       visitor.VisitArgument(this);

@@ -5,7 +5,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   /// <summary>
   /// Only adds visitor dispatch to the generated stub.
   /// </summary>
-  internal class ArgumentList : ArgumentListStub {
+  internal class ArgumentList : ArgumentListStub, IArgumentListNode{
     //---------- TreeNode implementation
     public override void Accept(TreeNodeVisitor visitor) {
       visitor.VisitArgumentListNode(this);

@@ -332,6 +332,63 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
     public override string ToString() {
       return "IArrayCreationExpression";
     }
+
+    public IExpression AddDimInitBefore(IExpression param, IExpression anchor)
+    {
+      return (IExpression) ChildRoleUtil.AddItemBefore(this, param.ToTreeNode(), anchor == null ? null : anchor.ToTreeNode(), EXPR, CSharpTokenType.COMMA, CSHARP_RBRACKET).ToElement();
+    }
+
+    public IExpression AddDimInitAfter(IExpression param, IExpression anchor)
+    {
+      return (IExpression) ChildRoleUtil.AddItemAfter(this, param.ToTreeNode(), anchor == null ? null : anchor.ToTreeNode(), EXPR, CSharpTokenType.COMMA, CSHARP_RBRACKET).ToElement();
+    }
+
+    public void RemoveDimInit(IExpression param)
+    {
+      ChildRoleUtil.RemoveItem(this, param.ToTreeNode(), CSharpTokenType.COMMA);
+    }
+
+    /// <summary>
+    /// With no anchor a rank specifier goes last, before the initializer.
+    /// </summary>
+    public IRankSpecifierNode AddDimBefore(IRankSpecifierNode param, IRankSpecifierNode anchor)
+    {
+      return (IRankSpecifierNode) ChildRoleUtil.AddBefore(this, param, anchor, CSHARP_INITIALIZER);
+    }
+
+    /// <summary>
+    /// With no anchor a rank specifier goes first, after the bracketed sizes.
+    /// </summary>
+    public IRankSpecifierNode AddDimAfter(IRankSpecifierNode param, IRankSpecifierNode anchor)
+    {
+      return (IRankSpecifierNode) ChildRoleUtil.AddAfter(this, param, anchor, CSHARP_RBRACKET);
+    }
+
+    public void RemoveDim(IRankSpecifierNode param)
+    {
+      ChildRoleUtil.Remove(param);
+    }
+
+    /// <summary>
+    /// With no anchor a pointer constructor goes last, before the bracketed sizes.
+    /// </summary>
+    public IUnsafeCodePointerNode AddPointerTypeConstructorBefore(IUnsafeCodePointerNode param, IUnsafeCodePointerNode anchor)
+    {
+      return (IUnsafeCodePointerNode) ChildRoleUtil.AddBefore(this, param, anchor, CSHARP_LBRACKET);
+    }
+
+    /// <summary>
+    /// With no anchor a pointer constructor goes first, after the type.
+    /// </summary>
+    public IUnsafeCodePointerNode AddPointerTypeConstructorAfter(IUnsafeCodePointerNode param, IUnsafeCodePointerNode anchor)
+    {
+      return (IUnsafeCodePointerNode) ChildRoleUtil.AddAfter(this, param, anchor, CSHARP_TYPE);
+    }
+
+    public void RemovePointerTypeConstructor(IUnsafeCodePointerNode param)
+    {
+      ChildRoleUtil.Remove(param);
+    }
   }
   #endregion
 }

@@ -8,7 +8,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   /// <summary>
   /// An assignment that also serves as the reference to the operator used by compound assignments.
   /// </summary>
-  internal class AssignmentExpression : AssignmentExpressionStub, IInternalReference {
+  internal class AssignmentExpression : AssignmentExpressionStub, IInternalReference, IAssignmentExpression, IAssignmentExpressionNode{
     private const string WINFORMS_CONTROL_TYPE = "System.Windows.Forms.Control";
     private const string WINFORMS_ASSEMBLY = "System.Windows.Forms";
     private ResolveErrorType myResolveErrorType;

@@ -7,7 +7,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   /// An attribute usage acting as a reference to the attribute constructor and as the access
   /// context for resolving it.
   /// </summary>
-  internal class Attribute : AttributeStub, IInternalReference, IAccessContext {
+  internal class Attribute : AttributeStub, IAttribute, IInternalReference, IAccessContext, IAttributeNode{
     private ResolveErrorType myResolveErrorType;
 
     public void SetResolveError(ResolveErrorType error) {

@@ -7,7 +7,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   /// <summary>
   /// Statement block that is also the scope of its labels and local declarations.
   /// </summary>
-  internal class Block : BlockStub, ILocalScope {
+  internal class Block : BlockStub, ILocalScope, IBlock, IBlockNode, IScope{
     //---------- IElement implementation
     public override void Accept(ElementVisitor visitor) {
       visitor.VisitBlock(this);
@@ -22,7 +22,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
       get {
         // Filtered children are skipped, so a block holding only whitespace or comments still
         // counts as empty.
-        return GetNextFilteredChild(LBrace) == RBrace;
+        return GetNextFilteredChild((TreeElement) LBrace) == RBrace;
       }
     }
 

@@ -4,7 +4,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
 using JetBrains.MelbeTra.Psi;
 
-  internal class BreakStatementStub : StatementBase, IBreakStatementNode
+  internal class BreakStatementStub : StatementBase, IBreakStatementNode, IBreakStatement
   {
     public const ChildRole KEYWORD = (ChildRole)35;
 

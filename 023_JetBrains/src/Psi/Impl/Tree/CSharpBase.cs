@@ -444,6 +444,21 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 		{
 			return "IEnumDeclaration";
 		}
+
+		public IEnumMemberDeclaration AddEnumMemberDeclarationBefore(IEnumMemberDeclaration param, IEnumMemberDeclaration anchor)
+		{
+			return (IEnumMemberDeclaration) BodyInternal.AddMemberBefore((IEnumMemberDeclarationNode) param.ToTreeNode(), anchor == null ? null : (IEnumMemberDeclarationNode) anchor.ToTreeNode()).ToElement();
+		}
+
+		public IEnumMemberDeclaration AddEnumMemberDeclarationAfter(IEnumMemberDeclaration param, IEnumMemberDeclaration anchor)
+		{
+			return (IEnumMemberDeclaration) BodyInternal.AddMemberAfter((IEnumMemberDeclarationNode) param.ToTreeNode(), anchor == null ? null : (IEnumMemberDeclarationNode) anchor.ToTreeNode()).ToElement();
+		}
+
+		public void RemoveEnumMemberDeclaration(IEnumMemberDeclaration param)
+		{
+			BodyInternal.RemoveMember((IEnumMemberDeclarationNode) param.ToTreeNode());
+		}
 	}
 	/// <summary>
 	/// Enum member node (type 205). Expected order: attributes (174), name (5), then optionally the

@@ -25,7 +25,7 @@ using JetBrains.MelbeTra.Shell;
 
     public override void Accept(ElementVisitor visitor)
     {
-      visitor.VisitCastExpression(this);
+      visitor.VisitCastExpression((ICastExpression) this);
     }
 
     public override void Accept(TreeNodeVisitor visitor)

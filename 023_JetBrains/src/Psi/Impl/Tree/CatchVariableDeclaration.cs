@@ -9,7 +9,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     /// Catch clause variable, exposed to the rest of the model as an ordinary local variable whose
     /// scope is the catch clause.
     /// </summary>
-    internal class CatchVariableDeclaration : CatchVariableDeclarationStub, ILocalVariable
+    internal class CatchVariableDeclaration : CatchVariableDeclarationStub, ILocalVariable, ICatchVariableDeclaration
     {
         public override string DeclaredName
         {

@@ -25,7 +25,7 @@ using JetBrains.MelbeTra.Shell;
 
     public override void Accept(ElementVisitor visitor)
     {
-      visitor.VisitCheckedExpression(this);
+      visitor.VisitCheckedExpression((ICheckedExpression) this);
     }
 
     public override void Accept(TreeNodeVisitor visitor)

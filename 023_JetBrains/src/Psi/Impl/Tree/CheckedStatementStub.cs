@@ -9,7 +9,7 @@ using JetBrains.MelbeTra.Shell;
   /// <summary>
   /// Expected child order is the checked keyword, then the block body.
   /// </summary>
-  internal class CheckedStatementStub : StatementBase, ICheckedStatementNode
+  internal class CheckedStatementStub : StatementBase, ICheckedStatementNode, ICheckedStatement
   {
     public const ChildRole KEYWORD = (ChildRole)35;
 

@@ -9,7 +9,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 	/// Tree node for a constructor declaration that also acts as its own declared element, so
 	/// renaming, parameter edits and symbol lookups all go through this one object.
 	/// </summary>
-	internal class ConstructorDeclaration : ConstructorDeclarationStub, IConstructor, IFunction, IInvocable, ITypeMember, IDeclaredElement, IModifiersOwner, IScope, IModifiersListOwnerNode, ILocalScope, IDocCommentBlockOwnerNode, ITreeNode {
+	internal class ConstructorDeclaration : ConstructorDeclarationStub, IConstructor, IFunction, IInvocable, ITypeMember, IDeclaredElement, IModifiersOwner, IScope, IModifiersListOwnerNode, ILocalScope, IDocCommentBlockOwnerNode, ITreeNode, IConstructorDeclaration{
 		public override string DeclaredName {
 			get { return SharedImplUtil.DeclaredName(Name); }
 		}

@@ -7,7 +7,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 	/// <summary>
 	/// Node for an implicit or explicit conversion operator declaration.
 	/// </summary>
-	internal class ConversionOperatorDeclaration : ConversionOperatorDeclarationStub, IConversionOperator, IOperator, IFunction, IInvocable, ITypeMember, IDeclaredElement, IModifiersOwner, IScope, IModifiersListOwnerNode, ITreeNode {
+	internal class ConversionOperatorDeclaration : ConversionOperatorDeclarationStub, IConversionOperator, IOperator, IFunction, IInvocable, ITypeMember, IDeclaredElement, IModifiersOwner, IScope, IModifiersListOwnerNode, ITreeNode, IConversionOperatorDeclaration{
 		/// <summary>
 		/// With a target type the name range covers the text from the operator keyword to the end
 		/// of the type, for example "operator int". Without a type it falls back to the keyword, or

@@ -8,7 +8,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 	/// Node for a destructor declaration. Destructors take no parameters, so the parameter list is
 	/// always empty.
 	/// </summary>
-	internal class DestructorDeclaration : DestructorDeclarationStub, IDestructor, IFunction, IInvocable, ITypeMember, IDeclaredElement, IModifiersOwner, IScope, IModifiersListOwnerNode, IDocCommentBlockOwnerNode, ITreeNode {
+	internal class DestructorDeclaration : DestructorDeclarationStub, IDestructor, IFunction, IInvocable, ITypeMember, IDeclaredElement, IModifiersOwner, IScope, IModifiersListOwnerNode, IDocCommentBlockOwnerNode, ITreeNode, IDestructorDeclaration{
 		private const char TILDE_CHAR = '~';
 
 		public bool IsPredefined {

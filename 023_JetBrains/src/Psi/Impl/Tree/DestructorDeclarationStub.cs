@@ -13,7 +13,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
     }
 
     public override void Accept(ElementVisitor visitor) {
-      visitor.VisitDestructorDeclaration(this);
+      visitor.VisitDestructorDeclaration((IDestructorDeclaration) this);
     }
 
     public override void Accept(TreeNodeVisitor visitor) {

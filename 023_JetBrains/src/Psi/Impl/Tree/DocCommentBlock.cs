@@ -9,7 +9,7 @@ using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Lexing;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
-  internal class DocCommentBlock : CompositeElement, IDocCommentBlockNode
+  internal class DocCommentBlock : CompositeElement, IDocCommentBlockNode, IElement
   {
     public DocCommentBlock()
        : base(-1)
@@ -508,7 +508,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
       }
     }
 
-    private class ParameterReference : BaseDocCommentReference, IDocCommentReference, Psi.Resolve.IAccessContext, Psi.Completion.ICompleteableReference
+    private class ParameterReference : BaseDocCommentReference, IDocCommentReference, Psi.Resolve.IAccessContext, Psi.Resolve.ICompleteableReference
     {
       public ParameterReference(IDocCommentNode commentNode, TextRange localRange) : base(commentNode, localRange)
       {}
@@ -734,7 +734,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     }
 
     private class QualifiableReference : BaseDocCommentReference, IDocCommentReference, 
-          Psi.Resolve.IQualifiableReference, Psi.Impl.Resolve.IInternalReference, Psi.Resolve.IAccessContext, Psi.Resolve.IQualifier, Psi.Completion.ICompleteableReference
+          Psi.Resolve.IQualifiableReference, Psi.Impl.Resolve.IInternalReference, Psi.Resolve.IAccessContext, Psi.Resolve.IQualifier, Psi.Resolve.ICompleteableReference
     {
       public QualifiableReference(IDocCommentNode commentNode, TextRange localRange, IDocCommentReference qualifier)
        : base(commentNode, localRange)  

@@ -1,3 +1,4 @@
+using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.Psi.Impl.Resolve;
 using JetBrains.MelbeTra.Psi.Resolve;
@@ -8,7 +9,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
   /// Indexer or array element access such as a[i]; the node itself acts as the reference, named
   /// "this".
   /// </summary>
-  internal class ElementAccessExpression : ElementAccessExpressionStub, Psi.Impl.Resolve.IInternalReference
+  internal class ElementAccessExpression : ElementAccessExpressionStub, Psi.Impl.Resolve.IInternalReference, IElementAccessExpression, IElementAccessExpressionNode, IQualifiableReference
   {
     private ResolveErrorType myResolveErrorType;
 
@@ -213,7 +214,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 
     public IQualifier GetQualifier()
     {
-      return Operand;
+      return (IQualifier) Operand;
     }
 
     /// <summary>

@@ -847,7 +847,7 @@ public IArgument[] Arguments
 		if(tmpNode != null)
 		{
 			// FindChildrenByRole is given retVal; the collected arguments come back as the result.
-			retVal = (IArgument[]) tmpNode.FindChildrenByRole(ARGUMENT, retVal);
+			retVal = (IArgument[]) tmpNode.FindChildrenByRole(ChildRole.CSHARP_ARGUMENT, retVal);
 		}
 		return retVal;
 	}}
@@ -944,5 +944,9 @@ public override string ToString()
 {
 	return "IElementAccessExpression";
 }
+
+public abstract IArgument AddArgumentBefore(IArgument param, IArgument anchor);
+public abstract IArgument AddArgumentAfter(IArgument param, IArgument anchor);
+public abstract void RemoveArgument(IArgument param);
 }
 }

@@ -15,12 +15,12 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
       IDeclaredTypeUsageNode underlyingTypeNode = UnderlyingTypeUsage;
       if (underlyingTypeNode == null)
       {
-        return Psi.CS.Predefined.GetInstance(GetManager().Solution).Type.Int;
+        return Psi.Predefined.GetInstance(GetManager().Solution).Type.Int;
       }
       IType type = TypeFactory.CreateType(underlyingTypeNode);
       if (!(type is SimpleDeclaredType) || !((SimpleDeclaredType) type).IsIntegralType())
       {
-        return Psi.CS.Predefined.GetInstance(GetManager().Solution).Type.Unknown;
+        return Psi.Predefined.GetInstance(GetManager().Solution).Type.Unknown;
       }
       return type;
     }
@@ -122,7 +122,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 
     public IDeclaredType[] GetSuperTypes()
     {
-      return new IDeclaredType[] { Psi.CS.Predefined.GetInstance(GetManager().Solution).Type.Enum };
+      return new IDeclaredType[] { Psi.Predefined.GetInstance(GetManager().Solution).Type.Enum };
     }
 
     private IConstructor myDefaultConstructor = null;

@@ -5,7 +5,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
   /// <summary>
   /// Enum member whose constant is computed lazily, with protection against cyclic initializers.
   /// </summary>
-  internal class EnumMemberDeclaration : EnumMemberDeclarationStub, IEnumMember
+  internal class EnumMemberDeclaration : EnumMemberDeclarationStub, IEnumMember, IEnumMemberDeclaration, IEnumMemberDeclarationNode
   {
     /// <summary>
     /// Must be called under the lock. Dropping the set when one entry remains leaves the state the
@@ -114,7 +114,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         }
         else
         {
-          return Psi.CS.Predefined.GetInstance(GetManager().Solution).Type.Unknown;
+          return Psi.Predefined.GetInstance(GetManager().Solution).Type.Unknown;
         }
       }
     }

@@ -7,7 +7,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
   /// An event can share one declaration with others, such as event E a, b;. Modifiers and type
   /// belong to that shared declaration.
   /// </summary>
-  internal class EventDeclaration : EventDeclarationStub, IEvent
+  internal class EventDeclaration : EventDeclarationStub, IEvent, IEventDeclaration, IEventDeclarationNode, IMultipleDeclarationMemberNode
   {
     public override void Accept(ElementVisitor visitor)
     {
@@ -231,7 +231,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         {
           return TypeFactory.CreateType(node);
         }
-        return CS.Predefined.GetInstance(GetManager().Solution).Type.Unknown;
+        return Predefined.GetInstance(GetManager().Solution).Type.Unknown;
       }
     }
 

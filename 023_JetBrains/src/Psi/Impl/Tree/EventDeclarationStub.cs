@@ -38,15 +38,13 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
       {
         default:
           return ChildRole.NONE;
-        // Four different node types all share the initializer role, so Initial returns whichever
+        // Three node types share the initializer role, so Initial returns whichever
         // of them is present.
         case ElementType.UNSAFE_CODE_STACK_ALLOC_INITIALIZER:
           return ChildRole.CSHARP_INITIALIZER;
         case CSharpElementType.EXPRESSION_INITIALIZER:
           return ChildRole.CSHARP_INITIALIZER;
         case ElementType.ARRAY_INITIALIZER:
-          return ChildRole.CSHARP_INITIALIZER;
-        case CSharpElementType.ARRAY_INITIALIZER:
           return ChildRole.CSHARP_INITIALIZER;
         case ElementType.OWNER_QUALIFICATION:
           return ChildRole.CSHARP_QUALIFIER;

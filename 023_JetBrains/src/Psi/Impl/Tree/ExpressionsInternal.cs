@@ -241,7 +241,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
   /// Addition or subtraction node. Its expected child order is left operand, then "+" or "-", then
   /// right operand.
   /// </summary>
-  internal class AdditiveExpressionStub : BinaryExpressionBase, IAdditiveExpressionNode
+  internal class AdditiveExpressionStub : BinaryExpressionBase, IAdditiveExpressionNode, IAdditiveExpression
   {
     public const ChildRole CSHARP_OP1 = ChildRole.CSHARP_OP1;
     public const ChildRole OP_SIGN = ChildRole.OP_SIGN;

@@ -110,6 +110,8 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
           return new ExpressionStatementStub();
         case ElementType.EXTENDS_LIST:
           return new ExtendsList();
+        case ElementType.FIELD_DECLARATION:
+          return new FieldDeclaration();
         case ElementType.FOR_INITIALIZER:
           return new ForInitializerStub();
         case ElementType.FOR_ITERATOR:
@@ -158,12 +160,14 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
           return new MultipleLocalConstantDeclarationStub();
         case ElementType.MULTIPLE_LOCAL_VARIABLE_DECLARATION:
           return new MultipleLocalVariableDeclarationStub();
+        case ElementType.MULTIPLICATIVE_EXPRESSION:
+          return new MultiplicativeExpressionStub();
         case ElementType.NAMESPACE_BODY:
           return new NamespaceBody();
         case ElementType.RANK_SPECIFIER:
           return new RankSpecifierStub();
         case ElementType.RELATIONAL_EXPRESSION:
-          return new RelationalExpressionStub();
+          return new RelationalExpression();
         case ElementType.RETURN_STATEMENT:
           return new ReturnStatementStub();
         case ElementType.SHIFT_EXPRESSION:
@@ -202,6 +206,60 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
           return new OwnerQualification();
         case ElementType.OBJECT_CREATION_EXPRESSION:
           return new ObjectCreationExpression();
+        case ElementType.PROPERTY_ASSIGNMENT:
+          return new PropertyAssignment();
+        case ElementType.PROPERTY_DECLARATION:
+          return new PropertyDeclaration();
+        case ElementType.REFERENCE_EXPRESSION:
+          return new ReferenceExpression();
+        case ElementType.REFERENCE_NAME:
+          return new ReferenceName();
+        case ElementType.SIGN_OPERATOR_DECLARATION:
+          return new SignOperatorDeclaration();
+        case ElementType.FOR_STATEMENT:
+          return new ForStatement();
+        case ElementType.FOREACH_STATEMENT:
+          return new ForeachStatement();
+        case ElementType.FOREACH_VARIABLE_DECLARATION:
+          return new ForeachVariableDeclaration();
+        case ElementType.GENERAL_CATCH_CLAUSE:
+          return new GeneralCatchClause();
+        case ElementType.GOTO_CASE_STATEMENT:
+          return new GotoCaseStatement();
+        case ElementType.PARENTHESIZED_EXPRESSION:
+          return new ParenthesizedExpression();
+        case ElementType.POSTFIX_OPERATOR_EXPRESSION:
+          return new PostfixOperatorExpression();
+        case ElementType.PREDEFINED_TYPE_REFERENCE:
+          return new PredefinedTypeReference();
+        case ElementType.STRUCT_DECLARATION:
+          return new StructDeclaration();
+        case ElementType.SWITCH_LABEL_STATEMENT:
+          return new SwitchLabelStatement();
+        case ElementType.THIS_EXPRESSION:
+          return new ThisExpression();
+        case ElementType.TYPE_USAGE:
+          return new TypeUsage();
+        case ElementType.TYPEOF_EXPRESSION:
+          return new TypeofExpression();
+        case ElementType.UNARY_OPERATOR_EXPRESSION:
+          return new UnaryOperatorExpression();
+        case ElementType.UNCHECKED_EXPRESSION:
+          return new UncheckedExpression();
+        case ElementType.UNSAFE_CODE_ADDRESS_OF_EXPRESSION:
+          return new UnsafeCodeAddressOfExpression();
+        case ElementType.UNSAFE_CODE_FIXED_POINTER_DECLARATION:
+          return new UnsafeCodeFixedPointerDeclaration();
+        case ElementType.UNSAFE_CODE_POINTER_ACCESS_EXPRESSION:
+          return new UnsafeCodePointerAccessExpression();
+        case ElementType.UNSAFE_CODE_POINTER_INDIRECTION_EXPRESSION:
+          return new UnsafeCodePointerIndirectionExpression();
+        case ElementType.UNSAFE_CODE_SIZE_OF_EXPRESSION:
+          return new UnsafeCodeSizeOfExpression();
+        case ElementType.USING_ALIAS_DIRECTIVE:
+          return new UsingAliasDirective();
+        case ElementType.USING_STATEMENT:
+          return new UsingStatement();
         default:
           return null;
       }

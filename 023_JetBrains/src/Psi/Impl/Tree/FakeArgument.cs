@@ -3,7 +3,7 @@ using JetBrains.MelbeTra.Shell;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
-  internal class FakeArgument : ArgumentStub
+  internal class FakeArgument : ArgumentStub, IArgument
   {
     public override ChildRole GetChildRole(TreeElement child)
     {

@@ -15,17 +15,28 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
       visitor.VisitFile(this);
     }
 
-    public IProjectItem ProjectItem
+    public override IProjectItem ProjectItem
     {
       get { return myProjectItem; }
     }
 
-    public IProject GetProject()
+    /// <summary>
+    /// The project of the file's project item; a temporary file made for a project has none and
+    /// keeps the project itself.
+    /// </summary>
+    public override IProject GetProject()
     {
-      return myProjectItem == null ? null : myProjectItem.GetProject();
+      return myProjectItem == null ? myProject : myProjectItem.GetProject();
     }
 
-    public IFile ReParse(TextRange modifiedRange, string text)
+    private IProject myProject;
+
+    public void SetProject(IProject project)
+    {
+      myProject = project;
+    }
+
+    public override IFile ReParse(TextRange modifiedRange, string text)
     {
       return ((Impl.PsiManagerImpl) GetManager()).ReParse(this, modifiedRange, text);
     }
@@ -33,17 +44,17 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     /// <summary>
     /// A file is the outermost holder.
     /// </summary>
-    public ITypeAndNamespaceHolder ContainingTypeAndNamespaceHolder
+    public override ITypeAndNamespaceHolder ContainingTypeAndNamespaceHolder
     {
       get { return null; }
     }
 
-    public ITopLevelDeclarationsRange GetAllDeclarationsRange()
+    public override ITopLevelDeclarationsRange GetAllDeclarationsRange()
     {
       return new TopLevelDeclarationsRange(TreeRange.Build(FirstChild, LastChild));
     }
 
-    public ITopLevelDeclarationsRange GetDeclarationsRange(TextRange textRange)
+    public override ITopLevelDeclarationsRange GetDeclarationsRange(TextRange textRange)
     {
       ITreeNode first = null, last = null;
       for (ITreeNode child = FirstChild; child != null; child = child.NextSibling)
@@ -61,27 +72,27 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
       return new TopLevelDeclarationsRange(TreeRange.Build((ITreeNode) first, (ITreeNode) last));
     }
 
-    public ITopLevelDeclarationsRange GetDeclarationsRange(IDeclaration first, IDeclaration last)
+    public override ITopLevelDeclarationsRange GetDeclarationsRange(IDeclaration first, IDeclaration last)
     {
       return new TopLevelDeclarationsRange(TreeRange.Build((ITreeNode) first, (ITreeNode) last));
     }
 
-    public void RemoveDeclarationsRange(ITopLevelDeclarationsRange range)
+    public override void RemoveDeclarationsRange(ITopLevelDeclarationsRange range)
     {
       ModifyUtil.DeleteChildRange(((TopLevelDeclarationsRange) range).TreeRange);
     }
 
-    public ITopLevelDeclarationsRange AddDeclarationsRangeAfter(ITopLevelDeclarationsRange range, IElement anchor)
+    public override ITopLevelDeclarationsRange AddDeclarationsRangeAfter(ITopLevelDeclarationsRange range, IElement anchor)
     {
       return new TopLevelDeclarationsRange(ModifyUtil.AddChildRangeAfter((ITreeNode) anchor, ((TopLevelDeclarationsRange) range).TreeRange));
     }
 
-    public ITopLevelDeclarationsRange AddDeclarationsRangeBefore(ITopLevelDeclarationsRange range, IElement anchor)
+    public override ITopLevelDeclarationsRange AddDeclarationsRangeBefore(ITopLevelDeclarationsRange range, IElement anchor)
     {
       return new TopLevelDeclarationsRange(ModifyUtil.AddChildRangeBefore((ITreeNode) anchor, ((TopLevelDeclarationsRange) range).TreeRange));
     }
 
-    public IUsingDirective[] Imports
+    public override IUsingDirective[] Imports
     {
       get
       {
@@ -96,12 +107,12 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
       }
     }
 
-    public ITypeDeclaration[] TypeDeclarations
+    public override ITypeDeclaration[] TypeDeclarations
     {
       get { return (ITypeDeclaration[]) FindChildrenByRole(ChildRole.CSHARP_ATTR_TARGET_SPECIFIER, new ITypeDeclaration[0]); }
     }
 
-    public INamespaceDeclaration[] NamespaceDeclarations
+    public override INamespaceDeclaration[] NamespaceDeclarations
     {
       get { return (INamespaceDeclaration[]) FindChildrenByRole(ChildRole.CSHARP_CONDITIONAL_AND_EXPRESSION, new INamespaceDeclaration[0]); }
     }
@@ -110,7 +121,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     /// With no anchor the directive goes last in the using list; a file without one gets a new
     /// list first.
     /// </summary>
-    public IUsingDirective AddImportBefore(IUsingDirective param, IUsingDirective anchor)
+    public override IUsingDirective AddImportBefore(IUsingDirective param, IUsingDirective anchor)
     {
       IUsingListNode usingList = EnsureImportsList();
       return (IUsingDirective) usingList.AddImportBefore((IUsingDirectiveNode) param.ToTreeNode(), anchor == null ? null : (IUsingDirectiveNode) anchor.ToTreeNode()).ToElement();
@@ -119,13 +130,13 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     /// <summary>
     /// With no anchor the directive goes first in the using list.
     /// </summary>
-    public IUsingDirective AddImportAfter(IUsingDirective param, IUsingDirective anchor)
+    public override IUsingDirective AddImportAfter(IUsingDirective param, IUsingDirective anchor)
     {
       IUsingListNode usingList = EnsureImportsList();
       return (IUsingDirective) usingList.AddImportAfter((IUsingDirectiveNode) param.ToTreeNode(), anchor == null ? null : (IUsingDirectiveNode) anchor.ToTreeNode()).ToElement();
     }
 
-    public void RemoveImport(IUsingDirective param)
+    public override void RemoveImport(IUsingDirective param)
     {
       ChildRoleUtil.Remove(param.ToTreeNode());
     }
@@ -138,32 +149,32 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
       return usingList;
     }
 
-    public ITypeDeclaration AddTypeDeclarationBefore(ITypeDeclaration param, ITypeDeclaration anchor)
+    public override ITypeDeclaration AddTypeDeclarationBefore(ITypeDeclaration param, ITypeDeclaration anchor)
     {
       return (ITypeDeclaration) ChildRoleUtil.AddBefore(this, param.ToTreeNode(), anchor == null ? null : anchor.ToTreeNode(), ChildRole.NONE).ToElement();
     }
 
-    public ITypeDeclaration AddTypeDeclarationAfter(ITypeDeclaration param, ITypeDeclaration anchor)
+    public override ITypeDeclaration AddTypeDeclarationAfter(ITypeDeclaration param, ITypeDeclaration anchor)
     {
       return (ITypeDeclaration) ChildRoleUtil.AddAfter(this, param.ToTreeNode(), anchor == null ? LastHeaderChild : anchor.ToTreeNode(), ChildRole.NONE).ToElement();
     }
 
-    public void RemoveTypeDeclaration(ITypeDeclaration param)
+    public override void RemoveTypeDeclaration(ITypeDeclaration param)
     {
       ChildRoleUtil.Remove(param.ToTreeNode());
     }
 
-    public INamespaceDeclaration AddNamespaceDeclarationBefore(INamespaceDeclaration param, INamespaceDeclaration anchor)
+    public override INamespaceDeclaration AddNamespaceDeclarationBefore(INamespaceDeclaration param, INamespaceDeclaration anchor)
     {
       return (INamespaceDeclaration) ChildRoleUtil.AddBefore(this, param.ToTreeNode(), anchor == null ? null : anchor.ToTreeNode(), ChildRole.NONE).ToElement();
     }
 
-    public INamespaceDeclaration AddNamespaceDeclarationAfter(INamespaceDeclaration param, INamespaceDeclaration anchor)
+    public override INamespaceDeclaration AddNamespaceDeclarationAfter(INamespaceDeclaration param, INamespaceDeclaration anchor)
     {
       return (INamespaceDeclaration) ChildRoleUtil.AddAfter(this, param.ToTreeNode(), anchor == null ? LastHeaderChild : anchor.ToTreeNode(), ChildRole.NONE).ToElement();
     }
 
-    public void RemoveNamespaceDeclaration(INamespaceDeclaration param)
+    public override void RemoveNamespaceDeclaration(INamespaceDeclaration param)
     {
       ChildRoleUtil.Remove(param.ToTreeNode());
     }

@@ -1,6 +1,7 @@
 using System.Collections;
 using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.ProjectModel;
+using JetBrains.MelbeTra.Util;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
@@ -9,7 +10,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
   /// buffer the file was lexed into, the project item it was read from and a cache of the qualified
   /// names of its declarations.
   /// </summary>
-  public abstract class FileElement : CompositeElement
+  public abstract class FileElement : CompositeElement, IFile
   {
     private PsiManager myManager;
     private TokenBuffer myTokenBuffer;
@@ -68,5 +69,29 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
       myQualifiedNames = null;
       base.SubTreeChanged();
     }
+
+    // The file members the parsed file gives.
+    public abstract IProjectItem ProjectItem { get; }
+    public abstract IProject GetProject();
+    public abstract IFile ReParse(TextRange modifiedRange, string text);
+    public abstract ITypeAndNamespaceHolder ContainingTypeAndNamespaceHolder { get; }
+    public abstract IUsingDirective[] Imports { get; }
+    public abstract ITypeDeclaration[] TypeDeclarations { get; }
+    public abstract INamespaceDeclaration[] NamespaceDeclarations { get; }
+    public abstract IUsingDirective AddImportBefore(IUsingDirective param, IUsingDirective anchor);
+    public abstract IUsingDirective AddImportAfter(IUsingDirective param, IUsingDirective anchor);
+    public abstract void RemoveImport(IUsingDirective param);
+    public abstract ITypeDeclaration AddTypeDeclarationBefore(ITypeDeclaration param, ITypeDeclaration anchor);
+    public abstract ITypeDeclaration AddTypeDeclarationAfter(ITypeDeclaration param, ITypeDeclaration anchor);
+    public abstract void RemoveTypeDeclaration(ITypeDeclaration param);
+    public abstract INamespaceDeclaration AddNamespaceDeclarationBefore(INamespaceDeclaration param, INamespaceDeclaration anchor);
+    public abstract INamespaceDeclaration AddNamespaceDeclarationAfter(INamespaceDeclaration param, INamespaceDeclaration anchor);
+    public abstract void RemoveNamespaceDeclaration(INamespaceDeclaration param);
+    public abstract ITopLevelDeclarationsRange GetAllDeclarationsRange();
+    public abstract ITopLevelDeclarationsRange GetDeclarationsRange(TextRange textRange);
+    public abstract ITopLevelDeclarationsRange GetDeclarationsRange(IDeclaration first, IDeclaration last);
+    public abstract void RemoveDeclarationsRange(ITopLevelDeclarationsRange range);
+    public abstract ITopLevelDeclarationsRange AddDeclarationsRangeAfter(ITopLevelDeclarationsRange range, IElement anchor);
+    public abstract ITopLevelDeclarationsRange AddDeclarationsRangeBefore(ITopLevelDeclarationsRange range, IElement anchor);
   }
 }

@@ -125,7 +125,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         if (elementSuspiciously.type == 241)
         {
           if (param != null)
-            result2 = result1 = ModifyUtil.ReplaceChild((ITreeNode)elementSuspiciously, (ITreeNode)param);
+            result2 = result1 = (TreeElement) ModifyUtil.ReplaceChild((ITreeNode)elementSuspiciously, (ITreeNode)param);
           else
             ModifyUtil.DeleteChild((ITreeNode)elementSuspiciously);
         }

@@ -140,7 +140,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         TreeElement elementSuspiciously4 = this.GetNextFilteredChild(result1);
         // Nothing follows "in": the new collection is appended after the keyword.
         if (elementSuspiciously4 == null)
-          result2 = result1 = ModifyUtil.AddChildAfter((ITreeNode)this, (ITreeNode)result1, (ITreeNode)param);
+          result2 = result1 = (TreeElement) ModifyUtil.AddChildAfter((ITreeNode)this, (ITreeNode)result1, (ITreeNode)param);
         else if (elementSuspiciously4.type == 164 || elementSuspiciously4.type == 167 || elementSuspiciously4.type == 169 || elementSuspiciously4.type == 170
           || elementSuspiciously4.type == 175 || elementSuspiciously4.type == 176 || elementSuspiciously4.type == 177 || elementSuspiciously4.type == 178
           || elementSuspiciously4.type == 181 || elementSuspiciously4.type == 183 || elementSuspiciously4.type == 187 || elementSuspiciously4.type == 188
@@ -153,12 +153,12 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         {
           // A null argument deletes the existing collection and the method returns null.
           if (param != null)
-            result2 = result1 = ModifyUtil.ReplaceChild((ITreeNode)elementSuspiciously4, (ITreeNode)param);
+            result2 = result1 = (TreeElement) ModifyUtil.ReplaceChild((ITreeNode)elementSuspiciously4, (ITreeNode)param);
           else
             ModifyUtil.DeleteChild((ITreeNode)elementSuspiciously4);
         }
         else
-          result2 = result1 = ModifyUtil.AddChildBefore((ITreeNode)elementSuspiciously4, (ITreeNode)param);
+          result2 = result1 = (TreeElement) ModifyUtil.AddChildBefore((ITreeNode)elementSuspiciously4, (ITreeNode)param);
         return (IExpressionNode)result2;
       }
     }
@@ -176,16 +176,16 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         TreeElement elementSuspiciously = this.GetNextFilteredChild((TreeElement)null);
         // Empty header: the declaration is added with no anchor, so it becomes the only child.
         if (elementSuspiciously == null)
-          result2 = result1 = ModifyUtil.AddChildAfter((ITreeNode)this, (ITreeNode)result1, (ITreeNode)param);
+          result2 = result1 = (TreeElement) ModifyUtil.AddChildAfter((ITreeNode)this, (ITreeNode)result1, (ITreeNode)param);
         else if (elementSuspiciously.type == ElementType.FOREACH_VARIABLE_DECLARATION)
         {
           if (param != null)
-            result2 = result1 = ModifyUtil.ReplaceChild((ITreeNode)elementSuspiciously, (ITreeNode)param);
+            result2 = result1 = (TreeElement) ModifyUtil.ReplaceChild((ITreeNode)elementSuspiciously, (ITreeNode)param);
           else
             ModifyUtil.DeleteChild((ITreeNode)elementSuspiciously);
         }
         else
-          result2 = result1 = ModifyUtil.AddChildBefore((ITreeNode)elementSuspiciously, (ITreeNode)param);
+          result2 = result1 = (TreeElement) ModifyUtil.AddChildBefore((ITreeNode)elementSuspiciously, (ITreeNode)param);
         return (IForeachVariableDeclarationNode)result2;
       }
     }

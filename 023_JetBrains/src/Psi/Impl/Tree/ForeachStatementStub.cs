@@ -216,11 +216,11 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         TreeElement elementSuspiciously5 = this.GetNextFilteredChild(result1);
         // With no body yet, the new one is appended after ")".
         if (elementSuspiciously5 == null)
-          result2 = result1 = ModifyUtil.AddChildAfter((ITreeNode)this, (ITreeNode)result1, (ITreeNode)param);
+          result2 = result1 = (TreeElement) ModifyUtil.AddChildAfter((ITreeNode)this, (ITreeNode)result1, (ITreeNode)param);
         else if (elementSuspiciously5.type == 179)
         {
           if (param != null)
-            result2 = result1 = ModifyUtil.ReplaceChild((ITreeNode)elementSuspiciously5, (ITreeNode)param);
+            result2 = result1 = (TreeElement) ModifyUtil.ReplaceChild((ITreeNode)elementSuspiciously5, (ITreeNode)param);
           else
             ModifyUtil.DeleteChild((ITreeNode)elementSuspiciously5);
         }
@@ -235,7 +235,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     public virtual IExpression SetCollection(IExpression param)
     {
       TreeElement treeElement = (TreeElement)this;
-      TreeElement nodeSuspiciously = treeElement.FindChildByRole((ChildRole)37);
+      TreeElement nodeSuspiciously = ((CompositeElement) treeElement).FindChildByRole((ChildRole)37);
       if (nodeSuspiciously == null)
         return (IExpression)null;
       ForeachHeaderStub foreachHeaderStub = nodeSuspiciously as ForeachHeaderStub;
@@ -248,7 +248,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     public virtual IForeachVariableDeclaration SetIteratorDeclaration(IForeachVariableDeclaration param)
     {
       TreeElement treeElement = (TreeElement)this;
-      TreeElement nodeSuspiciously = treeElement.FindChildByRole((ChildRole)37);
+      TreeElement nodeSuspiciously = ((CompositeElement) treeElement).FindChildByRole((ChildRole)37);
       if (nodeSuspiciously == null)
         return (IForeachVariableDeclaration)null;
       ForeachHeaderStub foreachHeaderStub = nodeSuspiciously as ForeachHeaderStub;

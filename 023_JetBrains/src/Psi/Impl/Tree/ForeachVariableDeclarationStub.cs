@@ -136,16 +136,16 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         TreeElement elementSuspiciously2 = this.GetNextFilteredChild(result1);
         // A type with no name yet: the name is appended after the type.
         if (elementSuspiciously2 == null)
-          result2 = result1 = ModifyUtil.AddChildAfter((ITreeNode)this, (ITreeNode)result1, (ITreeNode)param);
+          result2 = result1 = (TreeElement) ModifyUtil.AddChildAfter((ITreeNode)this, (ITreeNode)result1, (ITreeNode)param);
         else if (elementSuspiciously2.type == CSharpTokenType.IDENTIFIER)
         {
           if (param != null)
-            result2 = result1 = ModifyUtil.ReplaceChild((ITreeNode)elementSuspiciously2, (ITreeNode)param);
+            result2 = result1 = (TreeElement) ModifyUtil.ReplaceChild((ITreeNode)elementSuspiciously2, (ITreeNode)param);
           else
             ModifyUtil.DeleteChild((ITreeNode)elementSuspiciously2);
         }
         else
-          result2 = result1 = ModifyUtil.AddChildBefore((ITreeNode)elementSuspiciously2, (ITreeNode)param);
+          result2 = result1 = (TreeElement) ModifyUtil.AddChildBefore((ITreeNode)elementSuspiciously2, (ITreeNode)param);
         return (IIdentifierNode)result2;
       }
     }
@@ -176,16 +176,16 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         TreeElement elementSuspiciously = this.GetNextFilteredChild((TreeElement)null);
         // No children yet: the type usage becomes the first child.
         if (elementSuspiciously == null)
-          result2 = result1 = ModifyUtil.AddChildAfter((ITreeNode)this, (ITreeNode)result1, (ITreeNode)param);
+          result2 = result1 = (TreeElement) ModifyUtil.AddChildAfter((ITreeNode)this, (ITreeNode)result1, (ITreeNode)param);
         else if (elementSuspiciously.type == ElementType.TYPE_USAGE)
         {
           if (param != null)
-            result2 = result1 = ModifyUtil.ReplaceChild((ITreeNode)elementSuspiciously, (ITreeNode)param);
+            result2 = result1 = (TreeElement) ModifyUtil.ReplaceChild((ITreeNode)elementSuspiciously, (ITreeNode)param);
           else
             ModifyUtil.DeleteChild((ITreeNode)elementSuspiciously);
         }
         else
-          result2 = result1 = ModifyUtil.AddChildBefore((ITreeNode)elementSuspiciously, (ITreeNode)param);
+          result2 = result1 = (TreeElement) ModifyUtil.AddChildBefore((ITreeNode)elementSuspiciously, (ITreeNode)param);
         return (ITypeUsageNode)result2;
       }
     }

@@ -21,7 +21,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
     public const ChildRole CSHARP_ELSE = ChildRole.CSHARP_ELSE;
 
     public override void Accept(ElementVisitor visitor) {
-      visitor.VisitIfStatement(this);
+      visitor.VisitIfStatement((IIfStatement) this);
     }
 
     public override void Accept(TreeNodeVisitor visitor) {

@@ -581,5 +581,13 @@ public override string ToString()
 		}
 
 #endregion
+
+		public abstract IAccessorDeclaration AddAccessorDeclarationBefore(IAccessorDeclaration param, IAccessorDeclaration anchor);
+		public abstract IAccessorDeclaration AddAccessorDeclarationAfter(IAccessorDeclaration param, IAccessorDeclaration anchor);
+
+		public void RemoveAccessorDeclaration(IAccessorDeclaration param)
+		{
+			ChildRoleUtil.Remove(param.ToTreeNode());
+		}
 	}
 }

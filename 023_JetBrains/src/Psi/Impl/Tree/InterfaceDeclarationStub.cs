@@ -82,7 +82,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
       get { return (IIdentifierNode) FindChildByRole(ChildRole.CSHARP_NAME); }
     }
 
-    public IExtendsListNode ExtendsList
+    public IExtendsListNode ExtendedInterfaces
     {
       get { return (IExtendsListNode) FindChildByRole(ChildRole.CSHARP_BASE); }
     }
@@ -92,11 +92,11 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
       return (IExtendsListNode) ChildRoleUtil.SetChildByRole(this, ChildRole.CSHARP_BASE, param, ourOrder);
     }
 
-    public IDeclaredTypeUsageNode[] ExtendedInterfaces
+    public IDeclaredTypeUsageNode[] ExtendedInterfaceUsages
     {
       get
       {
-        IExtendsListNode extendsList = ExtendsList;
+        IExtendsListNode extendsList = ExtendedInterfaces;
         return extendsList == null ? new IDeclaredTypeUsageNode[0] : extendsList.ExtendedInterfaces;
       }
     }

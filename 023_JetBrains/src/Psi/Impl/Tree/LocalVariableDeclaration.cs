@@ -31,7 +31,7 @@ using JetBrains.MelbeTra.Shell;
 
     public override void Accept(ElementVisitor visitor)
     {
-      visitor.VisitCatchVariableDeclaration(this);
+      visitor.VisitCatchVariableDeclaration((ICatchVariableDeclaration) this);
     }
 
     public override void Accept(TreeNodeVisitor visitor)

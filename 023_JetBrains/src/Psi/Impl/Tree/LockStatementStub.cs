@@ -3,7 +3,7 @@ using JetBrains.MelbeTra.Util;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
     // stub for node lock-statement, constructor visibility: internal
-    internal class LockStatementStub : StatementBase, ILockStatementNode
+    internal class LockStatementStub : StatementBase, ILockStatementNode, ILockStatement
     {
         /// <summary>
         /// KEYWORD and EXPR are role values local to this node. The parentheses and body reuse the

@@ -299,7 +299,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 		}
 	}
 	
-	internal class GotoStatementStub: StatementBase, IGotoStatementNode {
+	internal class GotoStatementStub: StatementBase, IGotoStatementNode, IGotoStatement {
 		public const ChildRole KEYWORD = (ChildRole) 35;
 		public const ChildRole CSHARP_LABEL_REFERENCE = ChildRole.CSHARP_LABEL_REFERENCE;
 		public const ChildRole CSHARP_SEMICOLON = ChildRole.CSHARP_SEMICOLON;

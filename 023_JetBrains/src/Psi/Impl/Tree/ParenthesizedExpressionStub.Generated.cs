@@ -133,7 +133,7 @@ using JetBrains.MelbeTra.Parsing;
   child.type == 200 || child.type == 279 || child.type == 167 || child.type == 178 || child.type == 188) 
         {
           if (param != null)
-            result = (IExpression) (anchor = ModifyUtil.ReplaceChild(child, param));
+            result = (IExpression) (anchor = (TreeElement) ModifyUtil.ReplaceChild(child, param));
           else
           {
             // The next child is taken before deleting, since after DeleteChild the old child can
@@ -143,7 +143,7 @@ using JetBrains.MelbeTra.Parsing;
           }
         }
         else
-          result = (IExpression) (anchor = ModifyUtil.AddChildBefore(child, param));
+          result = (IExpression) (anchor = (TreeElement) ModifyUtil.AddChildBefore(child, param));
         // Returns the inserted or replacing expression, or null when the inner expression was
         // deleted.
         return result;

@@ -13,7 +13,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 	/// </summary>
 	internal abstract class PreprocessorElement : CompositeElement, IPreprocessorDirectiveNode
 	{
-		public PreprocessorElement(Lexing.Token token, char[] buffer) : base(Critters.PreprocessorDirective)
+		public PreprocessorElement(Lexing.Token token, char[] buffer) : base(token.type)
 		{
 			LeafElement child = TreeElementFactory.CreateLeafElement(token.type, buffer, token.start, token.end);
 			AppendNewChild(child);

@@ -36,7 +36,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 		/// Any child kind not listed here, including whitespace and comments, gets ChildRole.NONE
 		/// and is never returned by the role-based properties.
 		/// </summary>
-		public override JetBrains.MelbeTra.TreeNode.ChildRole GetChildRole(TreeElement child)
+		public override ChildRole GetChildRole(TreeElement child)
 		{
 			switch(child.type)
 			{
@@ -121,7 +121,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 		{
 			visitor.VisitTypeUsageNode(this);
 		}
-		public override JetBrains.MelbeTra.TreeNode.ChildRole GetChildRole(TreeElement child)
+		public override ChildRole GetChildRole(TreeElement child)
 		{
 			switch(child.type)
 			{
@@ -321,7 +321,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 		public UnaryOperatorExpressionStub(): base((short)269)
 		{
 		}
-		public override JetBrains.MelbeTra.TreeNode.ChildRole GetChildRole(TreeElement child)
+		public override ChildRole GetChildRole(TreeElement child)
 		{
 			switch(child.type)
 			{
@@ -472,7 +472,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 		{
 			visitor.VisitUncheckedExpressionNode(this);
 		}
-		public override JetBrains.MelbeTra.TreeNode.ChildRole GetChildRole(TreeElement child)
+		public override ChildRole GetChildRole(TreeElement child)
 		{
 			switch(child.type)
 			{
@@ -598,7 +598,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 		{
 			visitor.VisitUncheckedStatementNode(this);
 		}
-		public override JetBrains.MelbeTra.TreeNode.ChildRole GetChildRole(TreeElement child)
+		public override ChildRole GetChildRole(TreeElement child)
 		{
 			switch(child.type)
 			{
@@ -671,7 +671,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 		{
 			visitor.VisitUnsafeCodeAddressOfExpressionNode(this);
 		}
-		public override JetBrains.MelbeTra.TreeNode.ChildRole GetChildRole(TreeElement child)
+		public override ChildRole GetChildRole(TreeElement child)
 		{
 			switch(child.type)
 			{

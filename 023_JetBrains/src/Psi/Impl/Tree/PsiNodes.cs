@@ -1,7 +1,7 @@
 using JetBrains.MelbeTra.Shell;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Tree {
-  internal abstract class ReferenceExpressionBase: ExpressionBase, Psi.Resolve.IQualifiableReference, Psi.Impl.Resolve.IInternalReference, Psi.Completion.ICompleteableReference {
+  internal abstract class ReferenceExpressionBase: ExpressionBase, Psi.Resolve.IQualifiableReference, Psi.Impl.Resolve.IInternalReference, Psi.Resolve.ICompleteableReference {
     private ResolveErrorType myResolveErrorType;
     public abstract bool IsQualified();
     public abstract Psi.Resolve.IQualifier GetQualifier();

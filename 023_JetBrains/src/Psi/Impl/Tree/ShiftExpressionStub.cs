@@ -4,7 +4,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   /// <summary>
   /// Stub node for IShiftExpression
   /// </summary>
-  internal class ShiftExpressionStub : BinaryExpressionBase, IShiftExpressionNode {
+  internal class ShiftExpressionStub : BinaryExpressionBase, IShiftExpressionNode, IShiftExpression {
     /// <summary>
     /// The element type is fixed at construction. The GetChildRole lists above compare child types
     /// against these same ElementType values.

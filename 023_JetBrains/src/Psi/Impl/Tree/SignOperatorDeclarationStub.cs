@@ -25,7 +25,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
   // Methods
   public override void Accept(ElementVisitor visitor)
   {
-    visitor.VisitSignOperatorDeclaration(this);
+    visitor.VisitSignOperatorDeclaration((ISignOperatorDeclaration) this);
   }
   public override void Accept(TreeNodeVisitor visitor)
   {

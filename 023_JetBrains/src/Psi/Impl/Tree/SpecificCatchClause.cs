@@ -3,7 +3,7 @@ using JetBrains.MelbeTra.Psi.Impl.Resolve;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
-    internal class SpecificCatchClause : SpecificCatchClauseStub, Psi.Impl.Resolve.IScope, ILocalScope
+    internal class SpecificCatchClause : SpecificCatchClauseStub, Psi.IScope, ILocalScope, ISpecificCatchClause, ISpecificCatchClauseNode
     {
         public override void Accept(ElementVisitor visitor)
         {
@@ -30,7 +30,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 			{
 				IDeclaredTypeUsageNode typeUsage = ExceptionTypeUsage;
 				// With no type usage, this gives the predefined unknown type instead of null.
-				return typeUsage == null ? Psi.Types.Predefined.GetInstance(GetManager().Solution).Type.Unknown : TypeFactory.CreateType(typeUsage);
+				return typeUsage == null ? Psi.Predefined.GetInstance(GetManager().Solution).Type.Unknown : TypeFactory.CreateType(typeUsage);
 			}
 		}
 
@@ -101,7 +101,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 			// of the type node that can be inserted again.
 			ITryStatement tryStatement =
 				(ITryStatement) factory.CreateStatement("try{}catch($0){}", ExceptionTypeUsage);
-			IDeclaredTypeUsageNode catchTypeUsage = ((ISpecificCatchClause) tryStatement.Catches[0]).ToTreeNode().ExceptionTypeUsage;
+			IDeclaredTypeUsageNode catchTypeUsage = ((ISpecificCatchClauseNode) ((ISpecificCatchClause) tryStatement.Catches[0]).ToTreeNode()).ExceptionTypeUsage;
 			
 			ICatchVariableDeclaration result = base.SetExceptionDeclaration(param);
 			ModifyUtil.AddChildAfter(LPar, catchTypeUsage);

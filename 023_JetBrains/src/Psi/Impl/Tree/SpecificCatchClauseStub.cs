@@ -151,14 +151,14 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
         child = GetNextFilteredChild(anchor);             
         // With nothing after ")", the body goes at the end, after the ")" token.
         if (child == null) {
-          retVal = anchor = ModifyUtil.AddChildAfter(                          
+          retVal = anchor = (TreeElement) ModifyUtil.AddChildAfter(                          
             this,                                         
             anchor,
             param                      /* AddChildAfter */
           );                                              
         } else if (child.type == ElementType.BLOCK) {
           if (param != null) {
-            retVal = anchor = ModifyUtil.ReplaceChild(
+            retVal = anchor = (TreeElement) ModifyUtil.ReplaceChild(
                 child,
                 param       /* ReplaceChild */
             );
@@ -171,7 +171,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
         } else {                                          
           // A child of some other kind after ")" stays in place and the body is put in front of
           // it, so a body is never placed after an unknown trailing node.
-          retVal = ModifyUtil.AddChildBefore(                            
+          retVal = (TreeElement) ModifyUtil.AddChildBefore(                            
             child,                                        
             param                      /* AddChildBefore */
           );                                              
@@ -210,14 +210,14 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
           // "type_usage" "identifier"? 
           child = GetNextFilteredChild(anchor);           
           if (child == null) {
-            retVal = anchor = ModifyUtil.AddChildAfter(                          
+            retVal = anchor = (TreeElement) ModifyUtil.AddChildAfter(                          
               this,                                         
               anchor,
               param                      /* AddChildAfter */
               );                                              
           }else if (child.type == ElementType.TYPE_USAGE) {
             if (param != null) {
-              retVal = anchor = ModifyUtil.ReplaceChild(
+              retVal = anchor = (TreeElement) ModifyUtil.ReplaceChild(
                   child,
                   param       /* ReplaceChild */
                   );
@@ -226,7 +226,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
               ModifyUtil.DeleteChild(child);
             }       
           } else {                                          
-            retVal = ModifyUtil.AddChildBefore(                            
+            retVal = (TreeElement) ModifyUtil.AddChildBefore(                            
               child,                                        
               param                      /* AddChildBefore */
               );                                              
@@ -236,14 +236,14 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
           // catch_variable_declaration 
           child = GetNextFilteredChild(anchor);           
           if (child == null) {
-            retVal = anchor = ModifyUtil.AddChildAfter(                          
+            retVal = anchor = (TreeElement) ModifyUtil.AddChildAfter(                          
               this,                                         
               anchor,
               param                      /* AddChildAfter */
               );                                              
           }else if (child.type == ElementType.CATCH_VARIABLE_DECLARATION) {
             if (param != null) {
-              retVal = anchor = ModifyUtil.ReplaceChild(
+              retVal = anchor = (TreeElement) ModifyUtil.ReplaceChild(
                   child,
                   param       /* ReplaceChild */
                   );
@@ -252,7 +252,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
               ModifyUtil.DeleteChild(child);
             }       
           } else {                                          
-            retVal = ModifyUtil.AddChildBefore(                            
+            retVal = (TreeElement) ModifyUtil.AddChildBefore(                            
               child,                                        
               param                      /* AddChildBefore */
               );                                              
@@ -262,14 +262,14 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
           // catch_variable_declaration 
           child = GetNextFilteredChild(anchor);           
           if (child == null) {
-            retVal = anchor = ModifyUtil.AddChildAfter(                          
+            retVal = anchor = (TreeElement) ModifyUtil.AddChildAfter(                          
               this,                                         
               anchor,
               param                      /* AddChildAfter */
               );                                              
           }else if (child.type == ElementType.CATCH_VARIABLE_DECLARATION) {
             if (param != null) {
-              retVal = anchor = ModifyUtil.ReplaceChild(
+              retVal = anchor = (TreeElement) ModifyUtil.ReplaceChild(
                   child,
                   param       /* ReplaceChild */
                   );
@@ -278,7 +278,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
               ModifyUtil.DeleteChild(child);
             }       
           } else {                                          
-            retVal = ModifyUtil.AddChildBefore(                            
+            retVal = (TreeElement) ModifyUtil.AddChildBefore(                            
               child,                                        
               param                      /* AddChildBefore */
               );                                              

@@ -7,7 +7,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 	/// Node for a switch statement whose children are expected in the order switch keyword, "(",
 	/// condition expression, ")", block.
 	/// </summary>
-	internal class SwitchStatementStub : StatementBase, ISwitchStatementNode
+	internal class SwitchStatementStub : StatementBase, ISwitchStatementNode, ISwitchStatement
 	{
 		public const ChildRole KEYWORD = (ChildRole)35;
 		public const ChildRole CSHARP_LPAR = ChildRole.CSHARP_LPAR;

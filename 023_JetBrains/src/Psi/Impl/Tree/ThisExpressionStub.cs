@@ -20,7 +20,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 
 		public override void Accept(ElementVisitor visitor)
 		{
-			visitor.VisitThisExpression(this);
+			visitor.VisitThisExpression((IThisExpression) this);
 		}
 
 		public override void Accept(TreeNodeVisitor visitor)

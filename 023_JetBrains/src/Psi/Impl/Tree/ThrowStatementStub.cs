@@ -6,7 +6,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 	/// <summary>
 	/// Node for a throw statement: throw keyword, optional exception expression, semicolon.
 	/// </summary>
-	internal class ThrowStatementStub : StatementBase, IThrowStatementNode
+	internal class ThrowStatementStub : StatementBase, IThrowStatementNode, IThrowStatement
 	{
 		public const ChildRole KEYWORD = (ChildRole)35;
 		public const ChildRole EXPR = (ChildRole)36;

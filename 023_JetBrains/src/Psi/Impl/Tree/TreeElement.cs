@@ -93,7 +93,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
     }
     public virtual void Accept(ElementVisitor visitor)
     {
-      visitor.VisitElement(this);
+      visitor.VisitElement((IElement) this);
     }
     public ITreeNode ToTreeNode()
     {
@@ -119,7 +119,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
     }
     public IElement ToElement()
     {
-      return this;
+      return (IElement) this;
     }
     public override string ToString()
     {
@@ -381,7 +381,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
     }
     protected JetBrains.MelbeTra.ProjectModel.IProject GetContainingProject()
     {
-      IFile file = (IFile) Resolve.ResolveUtil.GetContainingElement(this, typeof (IFile));
+      IFile file = (IFile) Resolve.ResolveUtil.GetContainingElement((IElement) this, typeof (IFile));
       if (file != null)
         return file.GetProject();
       return null;
@@ -449,7 +449,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
       while (current != null && !t.IsAssignableFrom(current.GetType()))
         current = current.parent;
 
-      return current;
+      return (IElement) current;
     }
 
     /// <summary>

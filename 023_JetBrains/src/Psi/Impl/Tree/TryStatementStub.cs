@@ -7,7 +7,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 	/// Node for a try statement: try keyword, try block, zero or more catch clauses, then
 	/// optionally finally keyword and finally block.
 	/// </summary>
-	internal class TryStatementStub : StatementBase, ITryStatementNode
+	internal class TryStatementStub : StatementBase, ITryStatementNode, ITryStatement
 	{
 		public const ChildRole KEYWORD1 = (ChildRole)35;
 		public const ChildRole CSHARP_BLOCK = ChildRole.CSHARP_BLOCK;
@@ -337,5 +337,27 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 		public override string ToString()
 		{
 			return "ITryStatement";
-		}}
+		}
+
+		/// <summary>
+		/// With no anchor a catch clause goes last, before the finally part.
+		/// </summary>
+		public ICatchClause AddCatcheBefore(ICatchClause param, ICatchClause anchor)
+		{
+			return (ICatchClause) ChildRoleUtil.AddBefore(this, param.ToTreeNode(), anchor == null ? null : anchor.ToTreeNode(), KEYWORD2).ToElement();
+		}
+
+		/// <summary>
+		/// With no anchor a catch clause goes first, after the try block.
+		/// </summary>
+		public ICatchClause AddCatcheAfter(ICatchClause param, ICatchClause anchor)
+		{
+			return (ICatchClause) ChildRoleUtil.AddAfter(this, param.ToTreeNode(), anchor == null ? null : anchor.ToTreeNode(), CSHARP_BLOCK).ToElement();
+		}
+
+		public void RemoveCatche(ICatchClause param)
+		{
+			ChildRoleUtil.Remove(param.ToTreeNode());
+		}
+	}
 }

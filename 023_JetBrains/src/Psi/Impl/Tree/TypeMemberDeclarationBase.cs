@@ -2,6 +2,8 @@ using System.Collections;
 using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
+using JetBrains.MelbeTra.Psi.Resolve;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
@@ -142,8 +144,76 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
   /// </summary>
   internal abstract class TypeElementDeclarationBase : TypeMemberDeclarationBase
   {
+    private ISymbolTable mySymbolTable;
+
     internal TypeElementDeclarationBase(short type) : base(type)
     {
+    }
+
+    /// <summary>
+    /// A type declaration is the type element it declares.
+    /// </summary>
+    public new ITypeElement DeclaredElement
+    {
+      get { return (ITypeElement) this; }
+    }
+
+    /// <summary>
+    /// The elements the type declares in its body; none for a type without one.
+    /// </summary>
+    public virtual ITypeMember[] GetMembers()
+    {
+      IMemberOwnerDeclaration owner = this as IMemberOwnerDeclaration;
+      if (owner == null)
+        return new ITypeMember[0];
+      ArrayList list = new ArrayList();
+      foreach (ITypeMemberDeclaration declaration in owner.MemberDeclarations)
+        if (declaration.DeclaredElement is ITypeMember)
+          list.Add(declaration.DeclaredElement);
+      return (ITypeMember[]) list.ToArray(typeof (ITypeMember));
+    }
+
+    public ITypeMember[] GetMembers(string name)
+    {
+      return SharedImplUtil.GetMembersByName((ITypeElement) this, name);
+    }
+
+    public bool IsSubtypeOf(ITypeElement otherType)
+    {
+      return SharedImplUtil.IsSubtypeOfType((ITypeElement) this, otherType);
+    }
+
+    public IDocCommentBlockNode GetDocCommentBlockNode()
+    {
+      return XMLDocUtil.GetDocCommentBlockNode((IDocCommentBlockOwnerNode) this);
+    }
+
+    public void SetDocCommentBlockNode(IDocCommentBlockNode node)
+    {
+      XMLDocUtil.SetDocCommentBlockNode((IDocCommentBlockOwnerNode) this, node);
+    }
+
+    public ISymbolTable GetSymbolTable()
+    {
+      if (mySymbolTable == null)
+        mySymbolTable = ResolveUtil.CreateSymbolTableByTypeElement((ITypeElement) this);
+      return mySymbolTable;
+    }
+
+    /// <summary>
+    /// A change below may add or remove members, so the symbol table is built anew.
+    /// </summary>
+    public override void SubTreeChanged()
+    {
+      mySymbolTable = null;
+      base.SubTreeChanged();
+    }
+
+    public override object Clone()
+    {
+      TypeElementDeclarationBase clone = (TypeElementDeclarationBase) base.Clone();
+      clone.mySymbolTable = null;
+      return clone;
     }
   }
 
@@ -317,14 +387,30 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     }
 
 
-    public IDocCommentBlockNode GetDocCommentBlockNode()
+    /// <summary>
+    /// The short names of the types in the base list ("B" for "class A : N.B"), which the symbol
+    /// cache indexes inheritors by.
+    /// </summary>
+    public string[] GetSuperTypeNames()
     {
-      return XMLDocUtil.GetDocCommentBlockNode((IDocCommentBlockOwnerNode) this);
-    }
-
-    public void SetDocCommentBlockNode(IDocCommentBlockNode node)
-    {
-      XMLDocUtil.SetDocCommentBlockNode((IDocCommentBlockOwnerNode) this, node);
+      ArrayList names = new ArrayList();
+      IExtendsListNode extendsList = FindChildByRole(ChildRole.CSHARP_BASE) as IExtendsListNode;
+      if (extendsList != null)
+      {
+        foreach (IDeclaredTypeUsageNode typeUsage in extendsList.ExtendedInterfaces)
+        {
+          if (typeUsage.Qualification != null)
+            names.Add(((IReferenceName) typeUsage.Qualification.ToElement()).ShortName);
+          else if (typeUsage.PredefinedType != null)
+          {
+            string keyword = typeUsage.PredefinedType.TypeKeyword.GetText();
+            string qualifiedName = GetManager().Predefined.Type.GetFullyQualifiedNameByKeyword(keyword);
+            if (qualifiedName != null)
+              names.Add(qualifiedName.Substring(qualifiedName.LastIndexOf('.') + 1));
+          }
+        }
+      }
+      return (string[]) names.ToArray(typeof (string));
     }
 
     /// <summary>

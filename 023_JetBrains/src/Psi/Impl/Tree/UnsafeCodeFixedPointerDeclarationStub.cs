@@ -26,7 +26,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 
     public override void Accept(ElementVisitor visitor)
     {
-      visitor.VisitUnsafeCodeFixedPointerDeclaration(this);
+      visitor.VisitUnsafeCodeFixedPointerDeclaration((IUnsafeCodeFixedPointerDeclaration) this);
     }
 
     public override void Accept(TreeNodeVisitor visitor)

@@ -10,7 +10,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
   /// <summary>
   /// Tree node for an address-of initializer "&amp;expr" used in a fixed pointer declaration.
   /// </summary>
-  internal class UnsafeCodeFixedPointerInitializerStub : CompositeElement, IUnsafeCodeFixedPointerInitializerNode
+  internal class UnsafeCodeFixedPointerInitializerStub : CompositeElement, IUnsafeCodeFixedPointerInitializerNode, IUnsafeCodeFixedPointerInitializer
   {
     public const ChildRole AND = (ChildRole)35;
     public const ChildRole VALUE = (ChildRole)36;

@@ -11,7 +11,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
   /// Tree node for "fixed (type decl, decl, ...) body". Setters find the slot to edit by walking
   /// children in exactly that order.
   /// </summary>
-  internal class UnsafeCodeFixedStatementStub : StatementBase, IUnsafeCodeFixedStatementNode
+  internal class UnsafeCodeFixedStatementStub : StatementBase, IUnsafeCodeFixedStatementNode, IUnsafeCodeFixedStatement
   {
     public const ChildRole KEYWORD = (ChildRole)35;
     public const ChildRole CSHARP_LPAR = ChildRole.CSHARP_LPAR;
@@ -356,6 +356,21 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
       return "IUnsafeCodeFixedStatement";
     }
 
+
+    public IUnsafeCodeFixedPointerDeclaration AddPointerDeclarationBefore(IUnsafeCodeFixedPointerDeclaration param, IUnsafeCodeFixedPointerDeclaration anchor)
+    {
+      return (IUnsafeCodeFixedPointerDeclaration) ChildRoleUtil.AddItemBefore(this, param.ToTreeNode(), anchor == null ? null : anchor.ToTreeNode(), DECLARATOR, CSharpTokenType.COMMA, CSHARP_RPAR).ToElement();
+    }
+
+    public IUnsafeCodeFixedPointerDeclaration AddPointerDeclarationAfter(IUnsafeCodeFixedPointerDeclaration param, IUnsafeCodeFixedPointerDeclaration anchor)
+    {
+      return (IUnsafeCodeFixedPointerDeclaration) ChildRoleUtil.AddItemAfter(this, param.ToTreeNode(), anchor == null ? null : anchor.ToTreeNode(), DECLARATOR, CSharpTokenType.COMMA, CSHARP_RPAR).ToElement();
+    }
+
+    public void RemovePointerDeclaration(IUnsafeCodeFixedPointerDeclaration param)
+    {
+      ChildRoleUtil.RemoveItem(this, param.ToTreeNode(), CSharpTokenType.COMMA);
+    }
   }
 
   #endregion

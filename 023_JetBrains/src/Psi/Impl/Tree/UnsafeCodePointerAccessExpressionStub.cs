@@ -30,7 +30,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 
         public override void Accept(ElementVisitor visitor)
         {
-            visitor.VisitUnsafeCodePointerAccessExpression(this);
+            visitor.VisitUnsafeCodePointerAccessExpression((IUnsafeCodePointerAccessExpression) this);
         }
         public override void Accept(TreeNodeVisitor visitor)
         {

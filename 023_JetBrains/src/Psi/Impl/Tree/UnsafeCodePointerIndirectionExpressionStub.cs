@@ -22,7 +22,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 
         public override void Accept(ElementVisitor visitor)
         {
-            visitor.VisitUnsafeCodePointerIndirectionExpression(this);
+            visitor.VisitUnsafeCodePointerIndirectionExpression((IUnsafeCodePointerIndirectionExpression) this);
         }
         public override void Accept(TreeNodeVisitor visitor)
         {

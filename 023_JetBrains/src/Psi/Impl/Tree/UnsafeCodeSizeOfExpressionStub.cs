@@ -23,7 +23,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 
         public override void Accept(ElementVisitor visitor)
         {
-            visitor.VisitUnsafeCodeSizeOfExpression(this);
+            visitor.VisitUnsafeCodeSizeOfExpression((IUnsafeCodeSizeOfExpression) this);
         }
         public override void Accept(TreeNodeVisitor visitor)
         {

@@ -9,7 +9,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     /// and right bracket.
     /// </summary>
     internal class UnsafeCodeStackAllocInitializerStub
-        : CompositeElement, IUnsafeCodeStackAllocInitializerNode
+        : CompositeElement, IUnsafeCodeStackAllocInitializerNode, IUnsafeCodeStackAllocInitializer
     {
         public const ChildRole KEYWORD = (ChildRole) 35;
         public const ChildRole CSHARP_TYPE = ChildRole.CSHARP_TYPE;

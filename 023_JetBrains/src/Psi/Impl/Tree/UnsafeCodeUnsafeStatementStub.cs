@@ -8,7 +8,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     /// Tree node for an unsafe statement: the unsafe keyword followed by a block body.
     /// </summary>
     internal class UnsafeCodeUnsafeStatementStub
-        : StatementBase, IUnsafeCodeUnsafeStatementNode
+        : StatementBase, IUnsafeCodeUnsafeStatementNode, IUnsafeCodeUnsafeStatement
     {
         public const ChildRole KEYWORD = (ChildRole) 35;
         public const ChildRole CSHARP_BODY = ChildRole.CSHARP_BODY;

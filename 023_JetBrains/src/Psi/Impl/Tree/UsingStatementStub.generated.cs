@@ -28,7 +28,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 		}
 
 		public override void Accept(ElementVisitor visitor) {
-			visitor.VisitUsingStatement(this);
+			visitor.VisitUsingStatement((IUsingStatement) this);
 		}
 
 		public override void Accept(TreeNodeVisitor visitor) {

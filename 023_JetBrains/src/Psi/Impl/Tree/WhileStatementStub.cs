@@ -10,7 +10,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 /// while_statement := 'while' LPAR Condition RPAR Body
 /// </code>
 /// </summary>
-internal class WhileStatementStub : StatementBase, IWhileStatementNode
+internal class WhileStatementStub : StatementBase, IWhileStatementNode, IWhileStatement
 {
   public new const ChildRole KEYWORD = (ChildRole) (ChildRole.CSHARP_WHILE);
   public new const ChildRole CSHARP_LPAR = ChildRole.CSHARP_LPAR;

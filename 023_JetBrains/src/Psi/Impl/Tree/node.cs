@@ -10,7 +10,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
     public   IsExpressionStub(): base((short) 227) {
     }
     public override void Accept(ElementVisitor visitor) {
-      visitor.VisitIsExpression(this);
+      visitor.VisitIsExpression((IIsExpression) this);
     }
     public override void Accept(TreeNodeVisitor visitor) {
       visitor.VisitIsExpressionNode(this);
@@ -204,7 +204,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
     public   LabelDeclarationStub(): base((short) 228) {
     }
     public override void Accept(ElementVisitor visitor) {
-      visitor.VisitLabelDeclaration(this);
+      visitor.VisitLabelDeclaration((ILabelDeclaration) this);
     }
     public override void Accept(TreeNodeVisitor visitor) {
       visitor.VisitLabelDeclarationNode(this);
@@ -294,7 +294,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   /// Stub for a label statement with type id 230. Type 228, the label declaration id, fills
   /// CSHARP_LABEL_NAME, and type 104 fills CSHARP_COLON.
   /// </summary>
-  internal class LabelStatementStub: StatementBase, ILabelStatementNode {
+  internal class LabelStatementStub: StatementBase, ILabelStatementNode, ILabelStatement {
     public const ChildRole CSHARP_LABEL_NAME = ChildRole.CSHARP_LABEL_NAME;
     public const ChildRole CSHARP_COLON = ChildRole.CSHARP_COLON;
     internal   LabelStatementStub(): base((short) 230) {
@@ -380,7 +380,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
     public   LiteralExpressionStub(): base((short) 231) {
     }
     public override void Accept(ElementVisitor visitor) {
-      visitor.VisitLiteralExpression(this);
+      visitor.VisitLiteralExpression((ILiteralExpression) this);
     }
     public override void Accept(TreeNodeVisitor visitor) {
       visitor.VisitLiteralExpressionNode(this);
@@ -437,7 +437,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
     public   LocalConstantDeclarationStub(): base((short) 232) {
     }
     public override void Accept(ElementVisitor visitor) {
-      visitor.VisitLocalConstantDeclaration(this);
+      visitor.VisitLocalConstantDeclaration((ILocalConstantDeclaration) this);
     }
     public override void Accept(TreeNodeVisitor visitor) {
       visitor.VisitLocalConstantDeclarationNode(this);
@@ -675,7 +675,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
     public   LocalVariableDeclarationStub(): base((short) 233) {
     }
     public override void Accept(ElementVisitor visitor) {
-      visitor.VisitLocalVariableDeclaration(this);
+      visitor.VisitLocalVariableDeclaration((ILocalVariableDeclaration) this);
     }
     public override void Accept(TreeNodeVisitor visitor) {
       visitor.VisitLocalVariableDeclarationNode(this);

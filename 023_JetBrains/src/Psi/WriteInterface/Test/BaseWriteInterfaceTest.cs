@@ -1,3 +1,4 @@
+using JetBrains.MelbeTra.Util.Test;
 using System.IO;
 using System.Runtime.InteropServices;
 using JetBrains.MelbeTra.Actions;
@@ -8,7 +9,7 @@ using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Parsing;
 
 namespace JetBrains.MelbeTra.Psi.WriteInterface.Test {
-  public abstract class BaseWriteInterfaceTest: JetBrains.MelbeTra.Editor.Test.BaseTestWithEditor {
+  public abstract class BaseWriteInterfaceTest: BaseTestWithEditor {
     public static readonly string WINFORMS_DLL = Path.Combine(RuntimeEnvironment.GetRuntimeDirectory(), "System.Windows.Forms.dll");
     
 

@@ -1,3 +1,4 @@
+using JetBrains.MelbeTra.Util.Test;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Util;
 

@@ -648,13 +648,13 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor
         versionIndependentSettings.PLACE_EMPTY_BRACES_TOGETHER = false;
         versionIndependentSettings.INDENT_FIRST_COLUMN_COMMENT = true;
         versionIndependentSettings.KEEP_USER_LINEBREAKS = true;
-        versionIndependentSettings.FORCE_ATTRIBUTE_STYLE = ForceAttributeStyle.DO_NOT_CHANGE;
-        versionIndependentSettings.FORCE_FIXED_BRACES_STYLE = ForceBraceStyle.DO_NOT_CHANGE;
-        versionIndependentSettings.FORCE_FOR_BRACES_STYLE = ForceBraceStyle.DO_NOT_CHANGE;
-        versionIndependentSettings.FORCE_FOREACH_BRACES_STYLE = ForceBraceStyle.DO_NOT_CHANGE;
-        versionIndependentSettings.FORCE_IFELSE_BRACES_STYLE = ForceBraceStyle.DO_NOT_CHANGE;
-        versionIndependentSettings.FORCE_USING_BRACES_STYLE = ForceBraceStyle.DO_NOT_CHANGE;
-        versionIndependentSettings.FORCE_WHILE_BRACES_STYLE = ForceBraceStyle.DO_NOT_CHANGE;
+        versionIndependentSettings.FORCE_ATTRIBUTE_STYLE = ForceAttributeStyle.DO_NOT_TOUCH;
+        versionIndependentSettings.FORCE_FIXED_BRACES_STYLE = ForceBraceStyle.DO_NOT_TOUCH;
+        versionIndependentSettings.FORCE_FOR_BRACES_STYLE = ForceBraceStyle.DO_NOT_TOUCH;
+        versionIndependentSettings.FORCE_FOREACH_BRACES_STYLE = ForceBraceStyle.DO_NOT_TOUCH;
+        versionIndependentSettings.FORCE_IFELSE_BRACES_STYLE = ForceBraceStyle.DO_NOT_TOUCH;
+        versionIndependentSettings.FORCE_USING_BRACES_STYLE = ForceBraceStyle.DO_NOT_TOUCH;
+        versionIndependentSettings.FORCE_WHILE_BRACES_STYLE = ForceBraceStyle.DO_NOT_TOUCH;
 
         CodeFormatter.FormatProfile formatProfile = new CodeFormatter.FormatProfile(versionIndependentSettings, CodeFormatter.ProfileOptions.FORMAT);
 

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.UI.Interop;
+using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.OLE.Interop;
 using Microsoft.VisualStudio.TextManager.Interop;
 using TextManagerColorSet=Microsoft.VisualStudio.TextManager.Interop.IVsTextMarkerColorSet;

@@ -88,7 +88,7 @@ namespace JetBrains.MelbeTra.CodeInsight.VS
         myGuidToTextMarkerTypeMap[ pguidMarker ] as IVsPackageDefinedTextMarkerType;
         
 			ppMarkerType = result;
-			return Constants.S_OK;
+			return Microsoft.VisualStudio.VSConstants.S_OK;
 		}
 
 		public int QueryService( ref Guid guidService, ref Guid riid, out IntPtr ppvObject )
@@ -121,7 +121,7 @@ namespace JetBrains.MelbeTra.CodeInsight.VS
 		{
 			// Ids not registered by this provider map to NONE.
 			object o = myTypeToHighlightInfoMap[vsTextMarkerType];
-			if (o == null)
+			if ((int) o == IntHashTableOfInt.MissingKeyValue)
 				return HighlightInfoType.NONE;
 
 			return (HighlightInfoType)o;
@@ -137,7 +137,7 @@ namespace JetBrains.MelbeTra.CodeInsight.VS
 		private static LINESTYLE GetVSLineStyleByName( string name ) 
 		{
 			// Any underline value present gives a squiggle; the name itself is not consulted.
-			return LINESTYLE.LI_SQUIGGLE;
+			return LINESTYLE.LI_SQUIGGLY;
 		}
     
 		private static FONTFLAGS GetVSFontFlagsByName( string name )
@@ -214,7 +214,7 @@ namespace JetBrains.MelbeTra.CodeInsight.VS
 							new VSSimpleTextMarkerType( descriptionStr,
 							GetVSColorByName(foreStr),
 							GetVSColorByName(backStr),
-							MARKERVISUAL.MV_ROUNDEDBORDER, priorityStr == null ? -1 : int.Parse(priorityStr));
+							(MARKERVISUAL) MARKERVISUAL2.MV_ROUNDEDBORDER, priorityStr == null ? -1 : int.Parse(priorityStr));
 					}
 					else if ( typeStr == TYPE_SIMPLE_GLYPH)
 					{

@@ -355,6 +355,66 @@ namespace JetBrains.MelbeTra.Editor.VS
         myActiveEditor = null;
     }
 
+    /// <summary>
+    /// Takes the host's text manager, document services and preferences, and listens to its text
+    /// views, running documents and Save As command; the timer passes caret ticks to the active
+    /// editor.
+    /// </summary>
+    public void Init()
+    {
+      Microsoft.VisualStudio.VSIP.Helper.ServiceProvider serviceProvider = Shell.VS.VSConnectivity.GetServiceProvider();
+      myTextManager = (IVsTextManager) serviceProvider.GetService (typeof (SVsTextManager));
+      myVsOpenDocument = (IVsUIShellOpenDocument) serviceProvider.GetService (typeof (SVsUIShellOpenDocument));
+      myRDT = (IVsRunningDocumentTable) serviceProvider.GetService (typeof (SVsRunningDocumentTable));
+
+      myCurrentEditorSettings = GetEditorSettingsFromVS();
+      myEditorWindowHandler = new VSEditorWindowHandler (EDIT_PANE_KEY);
+      SetCustomWindowHandler (EDIT_PANE_KEY, myEditorWindowHandler);
+
+      myTextManagerEventsCookie = new NativeMethods.ConnectionPointCookie (myTextManager, this, typeof (IVsTextManagerEvents));
+      myRDT.AdviseRunningDocTableEvents (this, out myRDTEventsCookie);
+
+      IProjectManager projectManager = Shell.Shell.Instance.ProjectManager;
+      projectManager.ItemMoved += new ItemMovedEventHandler (projectManager_ItemMoved);
+      projectManager.ItemRenamed += new ItemRenamedEventHandler (projectManager_ItemRenamed);
+
+      EnvDTE.Command saveAsCommand = Shell.VS.VSConnectivity.GetCommandByName (SAVE_AS_COMMAND);
+      if (saveAsCommand != null)
+      {
+        mySaveAsCommandEvents = Shell.VS.VSConnectivity.ApplicationObject.Events.get_CommandEvents (saveAsCommand.Guid, saveAsCommand.ID);
+        mySaveAsCommandEvents.BeforeExecute += new _dispCommandEvents_BeforeExecuteEventHandler (mySaveAsCommandEvents_BeforeExecute);
+        mySaveAsCommandEvents.AfterExecute += new _dispCommandEvents_AfterExecuteEventHandler (mySaveAsCommandEvents_AfterExecute);
+      }
+
+      myTimer.Interval = CARET_LISTEN_PERIOD;
+      myTimer.Tick += new EventHandler (myTimer_Tick);
+      myTimer.Start();
+    }
+
+    public void Dispose()
+    {
+      myTimer.Stop();
+      myTimer.Tick -= new EventHandler (myTimer_Tick);
+
+      if (mySaveAsCommandEvents != null)
+      {
+        mySaveAsCommandEvents.BeforeExecute -= new _dispCommandEvents_BeforeExecuteEventHandler (mySaveAsCommandEvents_BeforeExecute);
+        mySaveAsCommandEvents.AfterExecute -= new _dispCommandEvents_AfterExecuteEventHandler (mySaveAsCommandEvents_AfterExecute);
+        mySaveAsCommandEvents = null;
+      }
+
+      IProjectManager projectManager = Shell.Shell.Instance.ProjectManager;
+      projectManager.ItemMoved -= new ItemMovedEventHandler (projectManager_ItemMoved);
+      projectManager.ItemRenamed -= new ItemRenamedEventHandler (projectManager_ItemRenamed);
+
+      myRDT.UnadviseRunningDocTableEvents (myRDTEventsCookie);
+      myTextManagerEventsCookie.Dispose();
+
+      foreach (VSEditor editor in GetAllEditors())
+        DoCloseEditor (editor);
+      myEditorWindowHandler.Dispose();
+    }
+
     public void OnShellStartup()
     {
     }
@@ -820,6 +880,7 @@ namespace JetBrains.MelbeTra.Editor.VS
     uint mySavedAutoListMembers;
     uint mySavedAutoListParams;
     static string HIGHLIGHTERS = "Highlighters";
+    const string SAVE_AS_COMMAND = "File.SaveSelectedItemsAs";
 
     EditorActionHandler[] myActionHandlers = new EditorActionHandler[ (int) EditorActions.Count];
 

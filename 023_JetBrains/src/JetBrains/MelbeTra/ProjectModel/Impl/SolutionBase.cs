@@ -154,6 +154,16 @@ namespace JetBrains.MelbeTra.ProjectModel.Impl
 		#endregion
 
 		#region Overriden from ComponentContainer
+		protected override Type InterfaceAttributeType
+		{
+			get { return typeof(SolutionComponentInterfaceAttribute); }
+		}
+
+		protected override Type ImplementationAttributeType
+		{
+			get { return typeof(SolutionComponentImplementationAttribute); }
+		}
+
 		protected override Type ExactContainerInterfaceType
 		{
 			get

@@ -25,7 +25,7 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
       IProjectItem item1 = prj.CreateProjectFile(GetFullTestName("test1/test1.cs"));
       IProjectItem item2 = prj.CreateProjectFile(GetFullTestName("test1/test2.cs"));
 
-      Assert(item1 != null && item2 != null);
+      Assertion.Assert(item1 != null && item2 != null);
 
       // The items are copied to an array so the order can be asserted by index: items[0] must be
       // the first file created.
@@ -35,13 +35,13 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
         a.Add(prjItem);
       }
       IProjectItem[] items = (IProjectItem[]) a.ToArray(typeof (IProjectItem));
-      Assert(items[0] == item1);
-      Assert(items[1] == item2);
+      Assertion.Assert(items[0] == item1);
+      Assertion.Assert(items[1] == item2);
 
       Psi.PsiManager man = Psi.PsiManager.GetInstance(sol);
       Psi.IFile file1 = man.GetPsiFile(item1);
       Psi.IFile file2 = man.GetPsiFile(item2);
-      Assert(file1 != null && file2 != null);
+      Assertion.Assert(file1 != null && file2 != null);
     }
   }
 

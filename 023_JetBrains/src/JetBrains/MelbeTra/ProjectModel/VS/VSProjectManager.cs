@@ -16,6 +16,7 @@ using JetBrains.MelbeTra.Util.Events;
 
 using Microsoft.VisualStudio.Shell;
 using Microsoft.VisualStudio.Shell.Interop;
+using Microsoft.VisualStudio.VSIP;
 
 namespace JetBrains.MelbeTra.ProjectModel.VS
 {

@@ -79,10 +79,10 @@ namespace JetBrains.MelbeTra.Psi.Test
       // '$' becomes '_' so the point is an identifier the parser sees. For "a.$" the text becomes
       // "a._" and 2 is returned.
       int position = input.IndexOf('$');
-      Assert(testName + ".cs does not contain $ sign", position >= 0);
+      Assertion.Assert(testName + ".cs does not contain $ sign", position >= 0);
       input = input.Remove(position, 1);
       input = input.Insert(position, "_");
-      Assert(testName + ".cs contains extra $ sign", input.IndexOf('$') == -1);
+      Assertion.Assert(testName + ".cs contains extra $ sign", input.IndexOf('$') == -1);
 
       StreamWriter cleanFileWriter = new StreamWriter(TemporaryFileName);
       cleanFileWriter.Write(input);
@@ -100,17 +100,17 @@ namespace JetBrains.MelbeTra.Psi.Test
     {
       ISolution sol = project.GetSolution();
       IProjectItem projectItem = project.GetSubItem(Path.GetFileName(TemporaryFileName));
-      Assert(projectItem != null);
+      Assertion.Assert(projectItem != null);
       ITreeNode node = PsiManager.GetInstance(sol).GetPsiFile(projectItem).ToTreeNode();
       // The lookup is one past the mark, just after the inserted '_'.
-      Completion.ICompleteableReference reference =
-        node.FindReferenceAt(myReferencePosition + 1) as Completion.ICompleteableReference;
+      Resolve.ICompleteableReference reference =
+        node.FindReferenceAt(myReferencePosition + 1) as Resolve.ICompleteableReference;
 
       if (reference == null)
       {
         return;
       }
-      Assert("reference mark does not mark any reference", reference != null);
+      Assertion.Assert("reference mark does not mark any reference", reference != null);
 
       StreamWriter resultFileWriter = new StreamWriter(GetFullTestName(sol.SolutionFilePath) + ".tmp");
       Resolve.ISymbolTable table = CodeCompletionHandler.GetTableByReference(reference);

@@ -91,7 +91,7 @@ namespace JetBrains.MelbeTra.Shell.VS
     public static string[] GetAllCommands()
     {
       ArrayList names = new ArrayList();
-      foreach (Command command in ourApplicationObject.Commands)
+      foreach (EnvDTE.Command command in ourApplicationObject.Commands)
       {
         if (command.Name != null && command.Name.Length > 0)
           names.Add(command.Name);
@@ -102,7 +102,7 @@ namespace JetBrains.MelbeTra.Shell.VS
     /// <summary>
     /// Null when the host has no command of that name.
     /// </summary>
-    public static Command GetCommandByName(string commandName)
+    public static EnvDTE.Command GetCommandByName(string commandName)
     {
       try
       {
@@ -133,7 +133,7 @@ namespace JetBrains.MelbeTra.Shell.VS
       CommandEvents events = (CommandEvents) ourCommandEvents[commandName];
       if (events != null)
         return events;
-      Command command = GetCommandByName(commandName);
+      EnvDTE.Command command = GetCommandByName(commandName);
       if (command == null)
         return null;
       events = ourApplicationObject.Events.get_CommandEvents(command.Guid, command.ID);

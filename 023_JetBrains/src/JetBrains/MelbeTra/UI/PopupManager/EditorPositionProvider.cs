@@ -144,7 +144,7 @@ namespace JetBrains.MelbeTra.UI.PopupManager
                     
                     if (excessBottom > 0 && excessTop < excessBottom) { // Bottom does not fit, fit to top
                         pt.Y += deltaXtop;
-                        myRelativeEditorPosition = RelativeEditorPosition.ChooseToFitBottom;
+                        myRelativeEditorPosition = RelativeEditorPosition.ChooseToFitTop;
                     }
                     else {
                         pt.Y += deltaXbottom;
@@ -155,7 +155,7 @@ namespace JetBrains.MelbeTra.UI.PopupManager
 
                     if (excessTop > 0 && excessBottom < excessTop) { // Top does not fit, fit to bottom
                         pt.Y += deltaXbottom;
-                        myRelativeEditorPosition = RelativeEditorPosition.ChooseToFitTop;
+                        myRelativeEditorPosition = RelativeEditorPosition.ChooseToFitBottom;
                     }
                     else {
                         pt.Y += deltaXtop;

@@ -359,7 +359,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions
           return null;
         }
         return new ParameterInfoPositionProvider(myEditor as IEditor, myContext.Range.StartOffset,
-          myIsShownOnTop ? RelativeEditorPosition.Above : RelativeEditorPosition.Below);        
+          myIsShownOnTop ? RelativeEditorPosition.Top : RelativeEditorPosition.Bottom);        
       }
     }
 

@@ -276,7 +276,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions
               parameterType = invocable.Parameters[j].Type;
             }
             IArgument argument = myArguments[j];
-            if (argument.Kind != IArgument.ValueKind.Unspecified)
+            if (argument.Kind != ParameterKind.UNKNOWN)
             {
               if (argument.Value == null || !argument.Value.IsAssignableTo(parameterType))
               {

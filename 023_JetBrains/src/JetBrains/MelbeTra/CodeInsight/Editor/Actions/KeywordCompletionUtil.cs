@@ -8,6 +8,7 @@ using JetBrains.MelbeTra.Psi.ExpectedTypes;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Util;
 using ExpectedTypes = JetBrains.MelbeTra.Psi.ExpectedTypes;
+using CSharpParserConstants = JetBrains.MelbeTra.Lexing.CSharpTokenType;
 
 namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions {
   public abstract partial class KeywordCompletionUtil {

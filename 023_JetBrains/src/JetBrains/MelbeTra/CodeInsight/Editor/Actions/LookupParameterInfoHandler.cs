@@ -129,7 +129,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions
       {
         if (!myIsAutomatic)
         {
-          return HideFlags.SelectionChanged | HideFlags.CaretMoved;
+          return HideFlags.SelectionChanged | HideFlags.AnyAction;
         }
         else
         {
@@ -142,7 +142,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions
     {
       get
       {
-        return new LookupPositionProvider(new LookupView(myLookupWindow), RelativeLookupPosition.Top);
+        return new LookupPositionProvider(new LookupView(myLookupWindow), RelativeLookupPosition.Right | RelativeLookupPosition.Choose);
       }
     }
 

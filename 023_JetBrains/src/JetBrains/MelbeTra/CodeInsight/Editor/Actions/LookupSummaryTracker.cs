@@ -188,9 +188,9 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions
 							}
 							textTip.RichTextBlock = richTextBlock;
 							TipControl documenation = new TipControl(textTip);
-							// The tip may sit at any of four corners of the lookup and hides once
+							// The tip sits right of the lookup, or left where the right lacks room, and hides once
 							// the selection changes.
-							IPopupWindow window2 = PopupWindowManager.Instance.ShowPopupWindow(documenation, new LookupPositionProvider(new LookupView(window), RelativeLookupPosition.RightBottom | RelativeLookupPosition.LeftBottom | RelativeLookupPosition.RightTop | RelativeLookupPosition.LeftTop), HideFlags.SelectionChanged);
+							IPopupWindow window2 = PopupWindowManager.Instance.ShowPopupWindow(documenation, new LookupPositionProvider(new LookupView(window), RelativeLookupPosition.Right | RelativeLookupPosition.Choose), HideFlags.SelectionChanged);
 							window2.Show();
 							return window2;
 						}

@@ -92,10 +92,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl
         table = new LocalVariableState[returnTable.Length];
         for (int i = 0; i < returnTable.Length; i++)
         {
-          // When both exits are reachable, only the accessed bit survives the merge, so the
-          // assigned flag is dropped and a variable unread on both paths is reported as unused
-          // rather than as assigned-but-never-read.
-          table[i] = (returnTable[i] | throwTable[i]) & LocalVariableState.MAYBE_ACCESSED;
+          table[i] = returnTable[i] | throwTable[i];
         }
       }
 

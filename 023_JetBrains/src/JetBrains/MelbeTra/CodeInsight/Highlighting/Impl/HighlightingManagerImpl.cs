@@ -136,7 +136,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl
 		{
 			// The highlighters are removed through Invocator, while the flags below are cleared
 			// directly on the calling thread.
-			Invocator.Invoke(new MethodInvoker(RemoveAllHighlighters));
+			Invocator.Invoke(new Shell.Action(RemoveAllHighlighters));
 			
 			foreach(EditorHighlightingManager manager in myEditorManagers.Values)
 			{
@@ -402,7 +402,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl
 			IRangeHighlighter highlighter = myCurrentEditorManager.GetErrorHighlighterByOffset(offset);
 
 			if(!Shell.Shell.IsActive) return;
-			StatusBar.GetInstance().SetText(highlighter != null ? highlighter.ToolTipText : "");
+			Shell.StatusBar.GetInstance().SetText(highlighter != null ? highlighter.ToolTipText : "");
 		}
 
 		/// <summary>

@@ -328,7 +328,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl
 		{
 			IDeclaredElement decElement = reference.Resolve();
 			if (decElement == null) return false;
-			if (reference.CheckResolveResult() != ResolveResult.RESOLVED) return false;
+			if (reference.CheckResolveResult() != ResolveErrorType.OK) return false;
 
 			// A second marker tags the member access so that its copy can be located after the
 			// cast's parentheses are replaced.
@@ -366,7 +366,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl
 
 			IDeclaredElement copyDecElement = copiedReference.Resolve();
 			if (copyDecElement == null) return false;
-			if (copiedReference.CheckResolveResult() != ResolveResult.RESOLVED) return false;
+			if (copiedReference.CheckResolveResult() != ResolveErrorType.OK) return false;
 
 			if (copyDecElement.Equals(decElement))
 				return true;

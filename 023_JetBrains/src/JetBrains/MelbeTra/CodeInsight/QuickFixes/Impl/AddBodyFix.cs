@@ -44,9 +44,9 @@ namespace JetBrains.MelbeTra.CodeInsight.QuickFixes.Impl
 
     protected override void ExecuteEx(IEditor editor)
     {
-      // SetEmptyBody returns the declaration to use afterwards, so the selection is taken from
-      // that returned node rather than from myDeclaration.
-      IMethodDeclaration declaration = QuickFixUtil.SetEmptyBody(myDeclaration);
+      // SetEmptyBody returns the node of the new body to select: its default statement or the
+      // TODO comment.
+      ITreeNode declaration = QuickFixUtil.SetEmptyBody(myDeclaration);
       editor.SelectionModel.SelectText(declaration.GetRange());
     }
 

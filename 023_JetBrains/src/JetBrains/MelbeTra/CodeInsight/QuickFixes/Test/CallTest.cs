@@ -69,7 +69,7 @@ namespace JetBrains.MelbeTra.CodeInsight.QuickFixes.Test
     protected override IQuickFix CreateQuickFix(TestEditor editor)
     {
       IArgument argument = (IArgument) GetTypedElementFromEditor(editor, typeof (IArgument));      
-      Assert("Invalid test data", argument != null);
+      Assertion.Assert("Invalid test data", argument != null);
 
       return new CastInArgumentFix(argument);
     }
@@ -95,7 +95,7 @@ namespace JetBrains.MelbeTra.CodeInsight.QuickFixes.Test
     {
       IAssignmentExpression assignmentExpression =
         (IAssignmentExpression) GetTypedElementFromEditor(editor, typeof (IAssignmentExpression));      
-      Assert("Invalid test data", assignmentExpression != null);
+      Assertion.Assert("Invalid test data", assignmentExpression != null);
 
       return new CastInAssignmentFix(assignmentExpression);
     }

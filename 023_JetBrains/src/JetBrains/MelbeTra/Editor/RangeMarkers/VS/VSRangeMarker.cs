@@ -2,7 +2,7 @@ using System;
 
 using Microsoft.VisualStudio.OLE.Interop;
 using Microsoft.VisualStudio.TextManager.Interop;
-using Microsoft.VsIntegration;
+using Microsoft.VisualStudio;
 
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.CodeInsight;

@@ -9,7 +9,9 @@ namespace JetBrains.MelbeTra.IDE.Search.FindResults
 	/// What kind of search filled a results window.
 	/// </summary>
 	public enum SearchType
-	{ Usages, Inheritors, RefactoringPreview }
+	{ Usages, Inheritors, RefactoringPreview,
+		// The names the add-in's find results panel uses: its one window kind shows usages
+		FindUsages = Usages, Search = Usages }
 
 	public interface ISearch
 	{

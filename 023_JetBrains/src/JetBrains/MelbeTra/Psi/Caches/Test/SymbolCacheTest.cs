@@ -176,7 +176,7 @@ namespace JetBrains.MelbeTra.Psi.Caches.Test
     {
       String fileName = item.Location;
       int lastIndexOf = fileName.LastIndexOf('.');
-      Assert("invalid test data", lastIndexOf >= 0);
+      Assertion.Assert("invalid test data", lastIndexOf >= 0);
       fileName = fileName.Substring(0, lastIndexOf + 1) + "new";
       TextReader r = new StreamReader(fileName);
       return r.ReadToEnd();

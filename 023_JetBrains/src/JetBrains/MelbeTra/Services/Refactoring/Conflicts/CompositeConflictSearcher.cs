@@ -2,11 +2,8 @@ using System;
 using System.Collections;
 
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Psi.Resolve;
 using JetBrains.MelbeTra.Util;
-using JetBrains.MelbeTra.Psi.Services;
-using JetBrains.MelbeTra.Psi.CSharp.Tree;
 using JetBrains.MelbeTra.Services.Refactoring.Util;
 
 namespace JetBrains.MelbeTra.Services.Refactoring.Conflicts

@@ -345,6 +345,9 @@ namespace JetBrains.MelbeTra.Services.Refactoring.EncapsulateField
 		{
 			AllReferences,
 			ExternalReferences,
+			// The names the add-in's dialog uses for the same modes
+			ALL = AllReferences,
+			EXTERNAL = ExternalReferences,
 		}
 	}
 }

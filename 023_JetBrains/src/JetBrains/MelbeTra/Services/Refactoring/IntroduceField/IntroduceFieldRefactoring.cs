@@ -577,7 +577,11 @@ namespace JetBrains.MelbeTra.Services.Refactoring.IntroduceField
     {
       CurrentMember,
       FieldInitializer,
-      ClassConstructors
+      ClassConstructors,
+      // The names the add-in's dialog uses for the same places
+      CURRENT_MEMBER = CurrentMember,
+      FIELD_INITIALIZER = FieldInitializer,
+      CONSTRUCTOR = ClassConstructors
     }
   }
 }

@@ -248,7 +248,7 @@ namespace JetBrains.MelbeTra.Services.Refactoring.Util
 
       CheckExpression(expression);
 
-      IStatement statement = ExpressionUtil.GetStatementToBeVisibleFromAll(expression);
+      IStatement statement = ExpressionUtil.GetStatementToBeVisibleFromAll(new IExpression[] {expression});
       Logger.Assert(statement != null, "statement != null");
 
       // Name fallback order: a name derived from the expression, then one from its type, then

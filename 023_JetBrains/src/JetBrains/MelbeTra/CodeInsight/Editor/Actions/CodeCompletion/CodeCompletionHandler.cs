@@ -68,7 +68,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion {
       SymbolTable result = new SymbolTable();
       IScope scope = declaredInterface as IScope;
 
-      ITypeMemberCollection members = declaredInterface.GetMembers();
+      ITypeMember[] members = declaredInterface.GetMembers();
       foreach(ITypeMember member in members) {
         if (member is IOverridableMember) {
           // Only overridable members are added, so nested types and fields of the interface never

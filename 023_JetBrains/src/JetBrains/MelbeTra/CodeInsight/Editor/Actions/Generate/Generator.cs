@@ -248,7 +248,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions.Generate {
       }
       
       // Steps back to the first token of the body that directly follows the opening brace.
-      while (intoken.GetTokenType() != StandardTokenType.LBRACE) {
+      while (intoken.GetTokenType() != CSharpTokenType.LBRACE) {
         ITokenNode prev = intoken.GetPrevToken();
         if (prev.GetStartOffset() <= typeDeclarationBodyStartOffset)
           break;
@@ -266,7 +266,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions.Generate {
         offset++;
 
       int startOffset = typeDeclarationNode.GetStartOffset();
-      myEditor.Document.InsertText(intoken.GetTokenType() == StandardTokenType.LBRACE ? offset + intoken.GetLength() : offset, "void @__(){}");
+      myEditor.Document.InsertText(intoken.GetTokenType() == CSharpTokenType.LBRACE ? offset + intoken.GetLength() : offset, "void @__(){}");
 
       IProjectItem projectItem = myEditor.Document.ProjectItem;
       manager.Commit(projectItem);

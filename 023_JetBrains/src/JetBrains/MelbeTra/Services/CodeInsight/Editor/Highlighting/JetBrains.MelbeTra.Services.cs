@@ -525,6 +525,8 @@ namespace JetBrains.MelbeTra.UI.PopupManager
         Top = 1,
         Bottom = 2,
         ChooseToFit = 4,
+        ChooseToFitTop = ChooseToFit | Top,
+        ChooseToFitBottom = ChooseToFit | Bottom,
     }
     public enum RelativeLookupPosition
     {

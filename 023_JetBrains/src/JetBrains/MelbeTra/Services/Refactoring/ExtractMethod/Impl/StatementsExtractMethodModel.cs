@@ -216,7 +216,7 @@ namespace JetBrains.MelbeTra.Services.Refactoring.ExtractMethod.Impl
       PsiManager manager = myFunctionDeclaration.GetManager();
 
       IBlock result = manager.ElementFactory.CreateEmptyBlock();
-      result.AddStatementsRangeAfter(myStatementsRange, null);
+      result.AddStatementsRangeAfter(myStatementsRange, (IStatement) null);
 
       IStatement defaultReturn = GetReturnStatement();
 

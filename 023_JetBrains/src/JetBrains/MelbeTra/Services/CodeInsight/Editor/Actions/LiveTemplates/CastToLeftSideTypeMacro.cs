@@ -90,7 +90,7 @@ namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates
 
       ITokenNode tokenBefore = fileNode.FindTokenBefore(context.ExpressionOffset);
       // Skips whitespace back to the last real token before the expression.
-      while (tokenBefore != null && tokenBefore.GetTokenType().IsWhitespace)
+      while (tokenBefore != null && (tokenBefore.GetTokenType() == Lexing.CSharpTokenType.WHITE_SPACE || tokenBefore.GetTokenType() == Lexing.CSharpTokenType.NEW_LINE))
         tokenBefore = tokenBefore.GetPrevToken();
       
       ITreeNode treeNode = tokenBefore;

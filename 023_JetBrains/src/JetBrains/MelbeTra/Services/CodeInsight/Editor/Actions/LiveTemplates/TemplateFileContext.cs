@@ -7,6 +7,11 @@ namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates
 	{
 		CSharp,
 		AnyFile,
-		FileMask
+		FileMask,
+		// The names the add-in's template dialogs use for the same contexts
+		Language = CSharp,
+		Anywhere = AnyFile,
+		Text = AnyFile,
+		Mask = FileMask
 	}
 }

@@ -16,6 +16,9 @@ namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates
         /// <summary>
         /// Template has been successfully completed by user, and is now finished
         /// </summary> 
-        Finished 
+        Finished,
+        // The names the add-in's template session uses: the user cancels or accepts the template
+        Cancel = Cancelled,
+        Accept = Finished
     } 
 }

@@ -86,7 +86,7 @@ namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Test
         if (lexer.TokenType == VariablePlaceholderTokenType)
           tokenTypeName = "VARIABLE_PLACEHOLDER";
         else
-          tokenTypeName = TokenUtil.ToString(typeof(CSharpTokenType), lexer.TokenType);
+          tokenTypeName = TokenUtil.ToString(typeof(JetBrains.MelbeTra.Lexing.CSharpTokenType), lexer.TokenType);
 
         // For example, "$VAR$" alone gives "VARIABLE_PLACEHOLDER (0 5)".
         builder.AppendFormat("{0} ({1} {2})\n", tokenTypeName, lexer.TokenStart, lexer.TokenEnd);
