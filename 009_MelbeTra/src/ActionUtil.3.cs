@@ -633,7 +633,7 @@ namespace MelbeTra
 		private bool StringLiteralPredicate(ITreeNode sourceElement)
 		{
 			ILiteralExpressionNode literalNode = sourceElement as ILiteralExpressionNode;
-			if (literalNode != null && literalNode.Literal.GetTokenType() == CSharpTokenType.STRING_LITERAL_REGULAR)
+			if (literalNode != null && literalNode.Literal.GetTokenType() == CSharpTokenType.STRING_LITERAL)
 			{
 				ITypeMemberDeclaration typeMemberDeclaration = sourceElement.ToElement().GetContainingTypeMemberDeclaration();
 				IDeclaredElement declaredElement = (typeMemberDeclaration == null) ? null : typeMemberDeclaration.DeclaredElement;

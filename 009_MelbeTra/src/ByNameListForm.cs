@@ -98,7 +98,7 @@ namespace MelbeTra
                     // moved elsewhere is left alone.
                     myHolderForm.Focus();
                 }
-                myAlarm.CancelRequest(LooseFocusAction);
+                myAlarm.CancelRequest(new AlarmRequest(LooseFocusAction));
             }
             catch (Exception e)
             {
@@ -113,7 +113,7 @@ namespace MelbeTra
                 myAlarm.CancelAllRequests();
                 // Cancelling everything first means a burst of deactivations leaves a single
                 // pending hide, and it also drops any pending focus return.
-                myAlarm.AddRequest(HideAction, DELAY);
+                myAlarm.AddRequest(new AlarmRequest(HideAction), DELAY);
             }
             catch (Exception e)
             {
@@ -125,10 +125,10 @@ namespace MelbeTra
         {
             try
             {
-                myAlarm.CancelRequest(LooseFocusAction);
+                myAlarm.CancelRequest(new AlarmRequest(LooseFocusAction));
                 // Cancel then add keeps one pending focus return, pushed back on each new mouse
                 // event.
-                myAlarm.AddRequest(LooseFocusAction, DELAY);
+                myAlarm.AddRequest(new AlarmRequest(LooseFocusAction), DELAY);
             }
             catch (Exception e)
             {

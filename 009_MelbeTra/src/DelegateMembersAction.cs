@@ -39,7 +39,7 @@ namespace MelbeTra
       if (decl == null) return;
       IEditor editor = (IEditor)context.GetData("editor");
       if (editor == null) return;
-      IDocumentManager manager = Shell.Shell.Instance.DocumentManager;
+      IDocumentManager manager = Shell.Instance.DocumentManager;
       if (manager.EnsureWritable(editor.Document) == EnsureWritableResult.OK)
       {
         string actionText = ResourcesMessages.GetActionDelegateMembers();

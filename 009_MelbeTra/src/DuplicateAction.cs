@@ -1,4 +1,5 @@
 using JetBrains.MelbeTra.Actions;
+using EnsureWritableResult = JetBrains.MelbeTra.Editor.EnsureWritableResult;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Resources;
 using JetBrains.MelbeTra.Shell;
@@ -21,7 +22,7 @@ namespace MelbeTra
     {
       IEditor editor = (IEditor)invocationContext.GetData ("editor");
       Logger.Assert (editor != null);
-      if (Shell.Shell.Instance.DocumentManager.EnsureWritable(editor.Document) != EnsureWritableResult.OK) return;
+      if (Shell.Instance.DocumentManager.EnsureWritable(editor.Document) != EnsureWritableResult.OK) return;
 
       TipsManager.Instance.FeatureIsUsed ("DuplicateText");
 

@@ -176,9 +176,9 @@ namespace MelbeTra
 
             // Members are entered; types and namespaces are only jumped to.
             if (d is ITypeMemberDeclaration && !(d is ITypeDeclaration))
-                NavigationUtil.NavigateIntoElement(myEditor, d.ToTreeNode());
+                IDE.NavigationUtil.NavigateIntoElement(myEditor, d.ToTreeNode());
             else
-                NavigationUtil.NavigateToElement(myEditor, d.ToTreeNode());
+                IDE.NavigationUtil.NavigateToElement(myEditor, d.ToTreeNode());
 
             return true;
         }

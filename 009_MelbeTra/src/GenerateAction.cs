@@ -16,6 +16,7 @@ namespace MelbeTra
 	using JetBrains.MelbeTra.Tips;
 	using JetBrains.MelbeTra.UI;
 	using JetBrains.MelbeTra.Util;
+	using EnsureWritableResult = JetBrains.MelbeTra.Editor.EnsureWritableResult;
 	using JetBrains.UI.RichText;
 
 	internal class GenerateAction : JetBrains.MelbeTra.Actions.Action
@@ -110,7 +111,7 @@ namespace MelbeTra
 				myGrayedDescriptors = new ArrayList ();
 				this.myDescriptors = new IListItemDescriptor[]
 					{
-						MakeDescriptor (descriptorToElementMap, GeneratorContainer.CreateContainer (this, GenerateChoice.Constructor, myOffset), Psi.PsiMessages.GetConstructor (), PsiNodeTypes.METHOD),
+						MakeDescriptor (descriptorToElementMap, GeneratorContainer.CreateContainer (this, GenerateChoice.Constructor, myOffset), Resources.ResourcesMessages.GetActionGenerateConstructor (), NodeType.Method),
 						MakeDescriptor(descriptorToElementMap, GeneratorContainer.CreateContainer(this,GenerateChoice.Getter, myOffset), Resources.ResourcesMessages.GetGetter (), NodeType.PROPERTY),
 						MakeDescriptor(descriptorToElementMap, GeneratorContainer.CreateContainer(this,GenerateChoice.Setter, myOffset), Resources.ResourcesMessages.GetSetter (), NodeType.PROPERTY),
 						MakeDescriptor(descriptorToElementMap, GeneratorContainer.CreateContainer(this, GenerateChoice.GetterAndSetter, myOffset), Resources.ResourcesMessages.GetActionGenerateGetterandsetter (), NodeType.PROPERTY),

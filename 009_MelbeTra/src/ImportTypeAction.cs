@@ -1,4 +1,5 @@
 using System;
+using EnsureWritableResult = JetBrains.MelbeTra.Editor.EnsureWritableResult;
 using System.Collections;
 
 using JetBrains.MelbeTra.Actions;
@@ -141,7 +142,7 @@ namespace MelbeTra
           CommandProcessor commandProcessor = CommandProcessor.Instance;
           // The command processor may be missing, so begin and end are both guarded.
           if(commandProcessor!=null)commandProcessor.BeginCommand("import type");
-          IDocumentManager documentManager = Shell.Shell.Instance.DocumentManager;
+          IDocumentManager documentManager = Shell.Instance.DocumentManager;
           IDocument document = documentManager.GetDocument(myReference.GetElement().GetContainingFile().ProjectItem);
           if (documentManager.EnsureWritable(document) == EnsureWritableResult.OK)
           {

@@ -38,7 +38,7 @@ namespace MelbeTra
         public override bool IsAvailable(IDataContext context)
         {
             IEditor editor = (IEditor)context.GetData(DataConstants.EDITOR);
-            ITypeMember member = context.GetData(DataConstants.PSI_TYPE_MEMBER) as ITypeMember;
+            ITypeMember member = context.GetData(DataConstants.PSI_TYPE_OR_TYPE_MEMBER) as ITypeMember;
 
             // Only constructors, indexers and methods can receive a new parameter. Any other
             // member, or no member, disables the action.
@@ -86,7 +86,7 @@ namespace MelbeTra
                 ITypeMember targetMember = null;
                 // When the member can be overridden, the user may be asked to retarget it to a
                 // base declaration. Declining ends initialization with false.
-                IOverridableMember overridableMember = context.GetData(DataConstants.PSI_TYPE_MEMBER) as IOverridableMember;
+                IOverridableMember overridableMember = context.GetData(DataConstants.PSI_TYPE_OR_TYPE_MEMBER) as IOverridableMember;
                 if (overridableMember != null)
                 {
                     IDeclaredElement member = (IDeclaredElement)overridableMember;

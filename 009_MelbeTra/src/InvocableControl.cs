@@ -36,7 +36,7 @@ namespace MelbeTra
                     // MA_NOACTIVATEANDEAT also discards the mouse message. Without the OnClick
                     // below, the button would never get a click.
                     m.Result = (System.IntPtr)MA_NOACTIVATEANDEAT;
-                    ushort hiwParam = Win32Declarations.HIWORD((uint)(int)m.LParam);
+                    ushort hiwParam = (ushort)Win32Declarations.HIWORD((uint)(int)m.LParam);
                     if (hiwParam == WM_LBUTTONDOWN)
                         this.OnClick(EventArgs.Empty);
                     return;

@@ -19,7 +19,7 @@ using JetBrains.MelbeTra.UI.PopupManager;
 
 namespace MelbeTra
 {
-    public class LookupForm : ListForm, ILookupWindow, IUserDataHolder, IDataProvider, IConstrainableControl, IFocusControlledForm
+    public class LookupForm : ListForm, ILookupWindow, IUserDataHolder, IDataProvider, IConstrainableControl, JetBrains.MelbeTra.UI.PopupManager.IFocusControlledForm
     {
         private const int WM_ACTIVATE = 0x0006;
         private const int WM_MOUSEACTIVATE = 0x0021;

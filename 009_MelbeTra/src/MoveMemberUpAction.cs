@@ -1,4 +1,5 @@
 using System;
+using EnsureWritableResult = JetBrains.MelbeTra.Editor.EnsureWritableResult;
 
 using JetBrains.MelbeTra;
 using JetBrains.MelbeTra.Actions;
@@ -34,7 +35,7 @@ namespace MelbeTra
             // Only the first declaration is moved when a member has several.
             ITypeMemberDeclaration declaration = (ITypeMemberDeclaration) element.GetDeclarations()[0];
 			ITypeDeclaration typeDeclaration = declaration.GetContainingTypeDeclaration();
-			IMemberOwnerDeclaration memberOwnerDeclaration = typeDeclaration;
+			IMemberOwnerDeclaration memberOwnerDeclaration = (IMemberOwnerDeclaration) typeDeclaration;
 
 			ITypeMemberDeclaration[] typeMemberDeclarations = memberOwnerDeclaration.MemberDeclarations;
 

@@ -1,4 +1,5 @@
 using System;
+using EnsureWritableResult = JetBrains.MelbeTra.Editor.EnsureWritableResult;
 using System.IO;
 using System.Windows.Forms;
 using JetBrains.MelbeTra.Actions;

@@ -1,4 +1,5 @@
 using JetBrains.MelbeTra.Actions;
+using EnsureWritableResult = JetBrains.MelbeTra.Editor.EnsureWritableResult;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Tips;

@@ -1,5 +1,6 @@
 using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.Editor;
+using PsiViewer;
 
 namespace MelbeTra
 {

@@ -53,8 +53,9 @@ public abstract class BaseTest
   /// </summary>
   public void Check(string testName, string failureDescription)
   {
-    TestUtil.CheckResults(GetFullTestName(testName + ".tmp"),
-      GetFullTestName(testName + ".gold"), failureDescription);
+    // Line by line and case-sensitive; a mismatch throws, a match deletes the ".tmp" file.
+    TestUtil.CheckTempFileAgainstGoldFile(GetFullTestName(testName + ".tmp"),
+      GetFullTestName(testName + ".gold"), failureDescription, true, true);
   }
 
   public void Check(string testName, string failureDescription, string contents)

@@ -81,6 +81,8 @@ namespace DevExpress.Utils {
 		Hashtable texts = new Hashtable();
 		object lastObject;
 		ViewStyle style = new ViewStyle("ToolTip");
+		public ToolTipController() { }
+		public ToolTipController(System.ComponentModel.IContainer container) { container.Add(this); }
 		public ViewStyle Style { get { return style; } set { style = value; } }
 		public void SetToolTip(Control control, string text) { texts[control] = text; toolTip.SetToolTip(control, text); }
 		public string GetToolTip(Control control) { return (string)texts[control]; }

@@ -270,6 +270,9 @@ namespace DevExpress.XtraEditors {
 		UserLookAndFeel lookAndFeel;
 		public PopupContainerControl() { lookAndFeel = new UserLookAndFeel(this); BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle; }
 		public UserLookAndFeel LookAndFeel { get { return lookAndFeel; } }
+		BaseEdit ownerEdit;
+		/// <summary>The editor whose popup shows this panel.</summary>
+		public BaseEdit OwnerEdit { get { return ownerEdit; } set { ownerEdit = value; } }
 	}
 }
 

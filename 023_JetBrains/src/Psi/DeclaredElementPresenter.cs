@@ -45,6 +45,7 @@ namespace JetBrains.MelbeTra.Psi
     public bool ShowConstantValue = false;
     public bool NoSpaceAfterComma = false;
     public bool ShowNameInQuotes = false;
+    public bool ShowExplicitInterfaceQualification = false;
     public MemberContainerStyle ShowMemberContainer = MemberContainerStyle.NONE;
     public TypeContainerStyle ShowTypeContainer = TypeContainerStyle.NONE;
     public NamespaceContainerStyle ShowNamespaceContainer = NamespaceContainerStyle.NONE;
@@ -56,6 +57,11 @@ namespace JetBrains.MelbeTra.Psi
 
     public DeclaredElementPresenter()
     {
+    }
+
+    public object Clone()
+    {
+      return MemberwiseClone();
     }
 
     private DeclaredElementPresenter(EntityKindForm kind, NameStyle name) : this(kind, name, false)
@@ -73,6 +79,16 @@ namespace JetBrains.MelbeTra.Psi
     {
       DeclaredElementPresenterMarking marking;
       return Format(element, out marking);
+    }
+
+    /// <summary>
+    /// A resolve candidate is shown as its element; a candidate whose element is gone shows only
+    /// its short name.
+    /// </summary>
+    public string Format(IDeclaredElementInfo info)
+    {
+      DeclaredElementPresenterMarking marking;
+      return Format(info, out marking);
     }
 
     public string Format(IDeclaredElementInfo info, out DeclaredElementPresenterMarking marking)

@@ -9,6 +9,10 @@ namespace JetBrains.MelbeTra.Psi {
     AFTER = 1,
     AFTER_WITH_KIND = 2,
     AFTER_IN_PARENTHESIS = 3,
-    AFTER_IN_PARENTHESIS_WITH_KIND = 4
+    AFTER_IN_PARENTHESIS_WITH_KIND = 4,
+    // The names the add-in uses for the same styles
+    QUALIFIED = AFTER,
+    NAMECONTAINER = AFTER,
+    IS_CONTAINING_MEMBER_OVERLOADED = AFTER
   }
 }

@@ -7,6 +7,12 @@ namespace JetBrains.MelbeTra.Psi {
     NONE = 0,
     SHORT = 1,
     QUALIFIED = 2,
-    QUALIFIED_EXCEPT_MEMBERS = 3
+    QUALIFIED_EXCEPT_MEMBERS = 3,
+    // The names the add-in uses for the same styles
+    FULL = QUALIFIED,
+    QUALIFIED_EVERYWHERE = QUALIFIED,
+    NAMECONTAINER = SHORT,
+    SHORT_NAME = SHORT,
+    EscapedName = SHORT
   }
 }

@@ -6,6 +6,8 @@ namespace JetBrains.MelbeTra.Psi {
   public enum ParameterContainerStyle : int {
     NONE = 0,
     AFTER = 1,
-    AFTER_IN_PARENTHESIS = 2
+    AFTER_IN_PARENTHESIS = 2,
+    // The names the add-in uses for the same styles
+    STANDALONE_PARENTHESES = AFTER_IN_PARENTHESIS
   }
 }

@@ -563,6 +563,10 @@ namespace JetBrains.MelbeTra.Psi
 
   public interface _IObjectCreationExpression : IArgumentsOwner, ICreationExpression
   {
+    /// <summary>
+    /// The name of the created type ("A.B" of "new A.B()"); null for a predefined type or when absent.
+    /// </summary>
+    IReferenceName ReferenceName { get; }
   }
 
   public interface _IOperatorDeclaration : IDeclarationWithParameters, IFunctionDeclaration, ITypeMemberDeclaration

@@ -23,6 +23,12 @@ namespace JetBrains.MelbeTra.Psi {
     NOT_RESOLVED_IN_DOCCOMMENT = 15,
     INCORRECT_SIGNATURE_IN_DOCCOMMENT = 16,
     /// <summary>
+    /// Results the highlighter ignores, like OK: a reference resolved through a namespace alias
+    /// scan, and one whose resolve depends on a literal. No resolver in this engine reports them yet.
+    /// </summary>
+    WRONG_SCAN_NAMESPACE_ALIAS_RESULT = 17,
+    WRONG_SCAN_LITERAL_DEPENDENT = 18,
+    /// <summary>
     /// Worked example: 1024 + 1 (NOT_RESOLVED) = 1025, and 1024 + 3 (ACCESS_RIGHTS) = 1027. Match
     /// on values, because the declaration order here is not numeric.
     /// </summary>

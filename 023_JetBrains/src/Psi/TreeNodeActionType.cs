@@ -6,6 +6,9 @@ namespace JetBrains.MelbeTra.Psi {
   public enum TreeNodeActionType : int {
     ACCEPT = 0,
     CONTINUE = 1,
-    IGNORE_SUBTREE = 2
+    IGNORE_SUBTREE = 2,
+    // The names the add-in's groupings use
+    IGNORE_THIS = CONTINUE,
+    IGNORE_THIS_AND_SUBTREE = IGNORE_SUBTREE
   }
 }

@@ -3,6 +3,10 @@ namespace JetBrains.MelbeTra.Psi {
   public enum TypeStyle : int {
     NONE = 0,
     BEFORE = 1,
-    AFTER = 2
+    AFTER = 2,
+    // The names the add-in uses for the same styles
+    FULL = AFTER,
+    LONG = AFTER,
+    Short = AFTER
   }
 }

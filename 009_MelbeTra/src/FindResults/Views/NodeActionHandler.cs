@@ -187,7 +187,7 @@ namespace MelbeTra.FindResults.Views
       var occurenceNode = navigable as IOccurenceNode;
 
       // UsageType is a flag set, so a usage that both reads and writes is drawn as a write.
-      if (occurenceNode != null && (occurenceNode.Type & UsageType.Write) != 0)
+      if (occurenceNode != null && (occurenceNode.Type & JetBrains.MelbeTra.IDE.Search.FindResults.NodeType.Write) != 0)
         write = true;
 
       SelectInEditor(editor, range, write, moveTo);

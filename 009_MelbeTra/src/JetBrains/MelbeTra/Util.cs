@@ -264,6 +264,10 @@ namespace JetBrains.MelbeTra
 			myImage = Shell.Shell.Instance.ModelIconsManager.GetImage (itemType, extend);
 		}
 
+		internal StandardNameListItemDescriptor ()
+		{
+		}
+
 		internal StandardNameListItemDescriptor (StringPair names, Image image)
 		{
 			myNames = names;

@@ -47,7 +47,9 @@ namespace JetBrains.MelbeTra.Psi.CodeStyle
             /// Dont force braces defeats the profile independent intelligence that forces insertion of braces
             /// around all if/while/for/foreach statement bodies
             /// </summary>
-            DONT_FORCE_BRACES = 1 << 3
+            DONT_FORCE_BRACES = 1 << 3,
+
+            REARRANGE_CODE = FORMAT
         }
 
         /// <summary>

@@ -18,7 +18,8 @@ namespace JetBrains.MelbeTra.Psi.CodeStyle
     FIELD = Field,
     NON_STATIC_FIELD = Field,
     STATIC_FIELD = StaticField,
-    CONTSTANT = Constant
+    CONTSTANT = Constant,
+    METHOD = Constant + 1
   }
 
   /// <summary>

@@ -48,6 +48,12 @@ namespace JetBrains.MelbeTra.Psi.CodeStyle
 			this.mySuffix = element.Attributes["suffix"].Value;
 		}
 
+		public bool WriteToXml(System.Xml.XmlElement element)
+		{
+			WriteToXml(element.OwnerDocument, element);
+			return element.HasChildNodes || element.Attributes.Count > 0;
+		}
+
 		public void WriteToXml(XmlDocument document, XmlElement element)
 		{
 			XmlAttribute prefixAttr = document.CreateAttribute("prefix");
@@ -149,7 +155,7 @@ namespace JetBrains.MelbeTra.Psi.CodeStyle
 		{
 			XmlElement settingElement = document.CreateElement(tagName);
 
-			setting.WriteToXml(document, settingElement);
+			setting.WriteToXml(settingElement);
 			element.AppendChild(settingElement);
 		}
 
@@ -166,6 +172,12 @@ namespace JetBrains.MelbeTra.Psi.CodeStyle
 			ReadSetting(element, this.myLocalVariableNameSettings, "LocalVariableNameSettings");
 			ReadSetting(element, this.myFormatSettings, "FormatSettings");
 			ReadSetting(element, this.myUsingsSettings, "UsingsSettings");
+		}
+
+		public bool WriteToXml(System.Xml.XmlElement element)
+		{
+			WriteToXml(element.OwnerDocument, element);
+			return element.HasChildNodes || element.Attributes.Count > 0;
 		}
 
 		public void WriteToXml(XmlDocument document, XmlElement element)
@@ -223,6 +235,12 @@ namespace JetBrains.MelbeTra.Psi.CodeStyle
 		public void ReadFromXml(XmlElement element)
 		{
 			myCodeStyleSettings.ReadFromXml(element);
+		}
+
+		public bool WriteToXml(System.Xml.XmlElement element)
+		{
+			WriteToXml(element.OwnerDocument, element);
+			return element.HasChildNodes || element.Attributes.Count > 0;
 		}
 
 		public void WriteToXml(XmlDocument document, XmlElement element)

@@ -85,6 +85,12 @@ namespace JetBrains.MelbeTra.Psi.CodeStyle
  	    ReflectionUtil.ReadSimpleXml(element, this);;
     }
 
+    public bool WriteToXml(System.Xml.XmlElement element)
+    {
+      WriteToXml(element.OwnerDocument, element);
+      return element.HasChildNodes || element.Attributes.Count > 0;
+    }
+
     public void WriteToXml(System.Xml.XmlDocument document, System.Xml.XmlElement element)
     {
       ReflectionUtil.WriteSimpleXml(document, element, this);

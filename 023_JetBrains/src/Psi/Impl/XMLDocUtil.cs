@@ -421,8 +421,10 @@ namespace JetBrains.MelbeTra.Psi.Impl
             private ArrayList myStrings = new ArrayList();
             private RichText myLastString;
             private static readonly TextStyle ourNormalStyle = new RichTextParameters().Style;
-            private static readonly TextStyle ourCodeStyle = new RichTextParameters(Fonts.GetInstance().Courier).Style;
-            private static readonly TextStyle ourCRefStyle = new RichTextParameters(Colors.Blue, Fonts.GetInstance().Bold).Style;
+            // Code is shown in the monospace face and cref targets in blue bold, both at the default
+            // control font size.
+            private static readonly TextStyle ourCodeStyle = new RichTextParameters(new System.Drawing.Font(System.Drawing.FontFamily.GenericMonospace, System.Windows.Forms.Control.DefaultFont.Size)).Style;
+            private static readonly TextStyle ourCRefStyle = new RichTextParameters(System.Drawing.Color.Blue, new System.Drawing.Font(System.Windows.Forms.Control.DefaultFont, System.Drawing.FontStyle.Bold)).Style;
 
             public XMLDocPresenter(XmlNode node)
             {

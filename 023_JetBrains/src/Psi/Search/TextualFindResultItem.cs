@@ -61,6 +61,39 @@ namespace JetBrains.MelbeTra.Psi.Search {
     }
 
     /// <summary>
+    /// A hit at a reference: the result range is the whole source line holding the reference, the
+    /// representation range is the reference inside that line, and the coordinates are the
+    /// reference's line and column (both from 0).
+    /// </summary>
+    public TextualFindResultItem(IReference reference, IDeclaredElement target) {
+      myTarget = target;
+      TextRange range = GetRepresentationRange(reference);
+      IElement element = reference.GetElement();
+      IFile file = element == null ? null : element.GetContainingFile();
+      myProjectItem = file == null ? null : file.ProjectItem;
+      string text = file == null ? "" : file.ToTreeNode().GetText();
+
+      int offset = Math.Max(0, Math.Min(range.StartOffset, text.Length));
+      int line = 0;
+      int lineStart = 0;
+      for (int i = 0; i < offset; i++) {
+        if (text[i] == '\n') {
+          line++;
+          lineStart = i + 1;
+        }
+      }
+      int lineEnd = text.IndexOf('\n', offset);
+      if (lineEnd < 0)
+        lineEnd = text.Length;
+      if (lineEnd > lineStart && text[lineEnd - 1] == '\r')
+        lineEnd--;
+
+      myCoords = new DocumentCoords(line, offset - lineStart);
+      myResultRange = new TextRange(lineStart, Math.Max(lineStart, lineEnd));
+      myRepresentationRange = new TextRange(offset - lineStart, offset - lineStart + Math.Max(0, range.EndOffset - range.StartOffset));
+    }
+
+    /// <summary>
     /// Falls back to the empty range 0..0 when the item is neither a reference nor a declared
     /// element with declarations.
     /// </summary>

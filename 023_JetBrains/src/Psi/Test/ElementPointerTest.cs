@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.ProjectModel;
@@ -112,6 +113,38 @@ namespace JetBrains.MelbeTra.Psi.Test
             }
 
 			File.Delete (TemporaryFileName);
+		}
+
+		/// <summary>
+		/// Reads the test source "testName.cs" and its settings, written anywhere in it (usually in
+		/// a comment) as "${range:start,end}" (the text range to replace), "${changeTo:text}" (the
+		/// replacement), "${pointTo:offset}" (an offset inside the name of the declaration to point
+		/// at) and "${keepAlive:true|false}" (whether the pointer must survive the edit). The
+		/// settings are cut out of the text, all offsets count in the text without them, and that
+		/// text is written to TemporaryFileName for DoTestSolution to load.
+		/// </summary>
+		private void PreprocessFile ( string testName )
+		{
+			string text;
+			using (StreamReader reader = new StreamReader (GetFullTestName (testName + ".cs")))
+			{
+				text = reader.ReadToEnd ();
+			}
+
+			string[] range = GetSetting (text, "range").Split (',');
+			int start = range.Length > 0 && range[0].Trim ().Length > 0 ? Int32.Parse (range[0].Trim ()) : 0;
+			int end = range.Length > 1 ? Int32.Parse (range[1].Trim ()) : start;
+			myRange = new TextRange (start, end);
+			myChangeTo = GetSetting (text, "changeTo");
+			string pointTo = GetSetting (text, "pointTo");
+			myPointToOffset = pointTo.Length > 0 ? Int32.Parse (pointTo.Trim ()) : 0;
+			myShouldKeepAlive = GetSetting (text, "keepAlive").Trim ().ToLower () != "false";
+
+			string source = new System.Text.RegularExpressions.Regex (@"\$\{[A-Za-z]+:[^}]*\}").Replace (text, "");
+			using (StreamWriter writer = new StreamWriter (TemporaryFileName, false))
+			{
+				writer.Write (source);
+			}
 		}
 
 		/// <summary>

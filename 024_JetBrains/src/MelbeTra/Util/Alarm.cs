@@ -116,6 +116,21 @@ namespace JetBrains.MelbeTra.Util
       }
     }
 
+    /// <summary>
+    /// Cancels every pending request of this alarm that runs the given delegate.
+    /// </summary>
+    public bool CancelRequest( AlarmRequest request )
+    {
+      lock( LOCK )
+      {
+        bool cancelled = false;
+        foreach( AlarmRequestHandle requestHandle in new ArrayList( myRequestHandles.Keys ) )
+          if( requestHandle.Request.Equals( request ) )
+            cancelled |= CancelRequest( requestHandle );
+        return cancelled;
+      }
+    }
+
     public bool CancelRequest( AlarmActionHandle actionHandle )
     {
       lock( LOCK )

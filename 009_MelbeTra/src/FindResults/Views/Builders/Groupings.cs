@@ -13,7 +13,11 @@ namespace MelbeTra.FindResults.Views.Builders
     Files = 0x02,
     Namespaces = 0x04,
     Types = 0x08,
-    TypeMembers = 0x10
+    TypeMembers = 0x10,
+    NamespacesTypesAndMembers = Namespaces | Types | TypeMembers,
+    NamespacesAndTypes = Namespaces | Types,
+    TypesAndMembers = Types | TypeMembers,
+    FilesAndDirectories = Files | Directories
   }
 
   /// <summary>

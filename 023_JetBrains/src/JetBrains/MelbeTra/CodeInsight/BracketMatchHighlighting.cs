@@ -395,10 +395,6 @@ namespace JetBrains.MelbeTra.CodeInsight {
               if (tokenStart == caretPos ||
                   (ch == '\"' && tokenStart == caretPos-1 && buffer[caretPos - 1] == '@')) {
                 switch (lexer.TokenType) {
-                  // A quote that ends a string is left to TryHighlightToLeft.
-                  case CSharpTokenType.STRING_END :
-                  case CSharpTokenType.VERBATIM_STRING_END:
-                    break;
                   case CSharpTokenType.LBRACE :
                   case CSharpTokenType.LPARENTH :
                   case CSharpTokenType.LBRACKET :
@@ -406,7 +402,7 @@ namespace JetBrains.MelbeTra.CodeInsight {
                     bool matched = FindMatchingBracket(lexer, out oppPos);
                     AddHighlighters(caretPos, oppPos, matched);
                     return true;
-                  case CSharpTokenType.STRING:
+                  case CSharpTokenType.STRING_LITERAL:
                     // For a string, the match is the token's last character, its closing quote.
                     AddHighlighters(caretPos, lexer.TokenEnd-1, true);
                     return true;
@@ -435,8 +431,6 @@ namespace JetBrains.MelbeTra.CodeInsight {
                 case CSharpTokenType.LBRACE:
                 case CSharpTokenType.LPARENTH:
                 case CSharpTokenType.LBRACKET:
-                case CSharpTokenType.STRING_START:
-                case CSharpTokenType.VERBATIM_STRING_START:
                   break;
                 case CSharpTokenType.RBRACE:
                 case CSharpTokenType.RPARENTH:
@@ -453,7 +447,7 @@ namespace JetBrains.MelbeTra.CodeInsight {
                       AddBraceHintRequest(startPos);
                   }
                   return true;
-                case CSharpTokenType.STRING :
+                case CSharpTokenType.STRING_LITERAL :
                   int strStart = lexer.TokenStart;
                   // A verbatim string's highlight starts at its quote, not at the '@'.
                   if (buffer[strStart] == '@')

@@ -35,6 +35,10 @@ namespace JetBrains.MelbeTra.Editor
 		IMPLEMENTS_AND_OVERRIDES,
 		HIDES,
 		IMPLEMENTS_AND_HIDES,
-		NONE
+		NONE,
+		// The names the add-in's find results and templates use
+		Read = USAGE,
+		Write = WRITE_USAGE,
+		TemporaryTemplateHotspot = HOTSPOT
 	}
 }

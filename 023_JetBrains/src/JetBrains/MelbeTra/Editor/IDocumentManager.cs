@@ -55,6 +55,8 @@ namespace JetBrains.MelbeTra.Editor
 	/// </summary>
 	public enum EnsureWritableResult
 	{
-		SUCCESS, FAILURE, CHANGES_DETECTED
+		SUCCESS, FAILURE, CHANGES_DETECTED,
+		// The names the add-in's actions use (a check-out is what changes the files on disk)
+		OK = SUCCESS, FAILED = FAILURE, FAIL = FAILURE, CHECK_OUT = CHANGES_DETECTED, CHECKED_OUT = CHANGES_DETECTED
 	}
 }

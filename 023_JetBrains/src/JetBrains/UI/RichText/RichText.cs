@@ -236,6 +236,14 @@ namespace JetBrains.UI.RichText
       return result;
     }
 
+    /// <summary>
+    /// The text before offset and the text from offset on.
+    /// </summary>
+    public RichText[] Split(int offset)
+    {
+      return new RichText[] { Substring(0, offset), Substring(offset, Length - offset) };
+    }
+
     public RichText Clone()
     {
       RichText result = new RichText(null, myParameters);

@@ -38,6 +38,22 @@ namespace JetBrains.UI.RichText
     {
     }
 
+    /// <summary>
+    /// A style named by its font style ("Bold", "Italic", ...); "Slim" and other names are regular.
+    /// </summary>
+    public TextStyle(Color foregroundColor, Color backgroundColor, string styleName)
+      : this(ParseFontStyle(styleName), foregroundColor, backgroundColor)
+    {
+    }
+
+    private static FontStyle ParseFontStyle(string styleName)
+    {
+      foreach (string name in System.Enum.GetNames(typeof(FontStyle)))
+        if (name == styleName)
+          return (FontStyle) System.Enum.Parse(typeof(FontStyle), name);
+      return FontStyle.Regular;
+    }
+
     public TextStyle(FontStyle fontStyle, Color foregroundColor, Color backgroundColor, EffectStyle effect, Color effectColor)
     {
       myFontStyle = fontStyle;

@@ -7,7 +7,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Caches
   /// Collects entries and drops repeated namespaces by qualified name. Types are kept even when
   /// their names repeat.
   /// </summary>
-  class Consumer : IDataConsumer
+  class Consumer : QualifiedNamesTrie.IDataConsumer
   {
     public Consumer(PersistableCache cache)
     {

@@ -65,7 +65,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Caches {
           // The base names are copied before anything is removed, so the inheritor index can be
           // cleaned with the exact names this entry was filed under.
           HashSet baseNames = new HashSet(trieData.GetBaseShortNames());
-          projectTrie.Remove(trieData.QualifiedName);
+          projectTrie.RemoveKey(trieData.QualifiedName);
           SymbolCacheUtil.RemoveIndexEntry(myShortNamesIndex,
             trieData.ShortName, trieData);
           foreach (string baseName in baseNames)
@@ -87,7 +87,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Caches {
           return;
         }
         foreach (SourceTrieData trieData in arratTrieData) {
-          projectTrie.Remove(trieData.QualifiedName);
+          projectTrie.RemoveKey(trieData.QualifiedName);
           SymbolCacheUtil.RemoveIndexEntry(myShortNamesIndex,
             trieData.ShortName, trieData);
         }
@@ -132,7 +132,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Caches {
               foreach (string baseName in trieData.GetAllBaseShortNames())
                 baseNames.Remove(baseName);
               if (removed) {
-                projectTrie.Remove(trieData.QualifiedName);
+                projectTrie.RemoveKey(trieData.QualifiedName);
                 SymbolCacheUtil.RemoveIndexEntry(myShortNamesIndex,
                   trieData.ShortName, trieData);
               }
@@ -158,7 +158,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Caches {
           arrayList = new ArrayList(arrayList);
           foreach (SourceTrieData data in arrayList) {
             if (data.RemoveDeclarationAt(prjItem)) {
-              Trie(project, false).Remove(data.QualifiedName);
+              Trie(project, false).RemoveKey(data.QualifiedName);
               SymbolCacheUtil.RemoveIndexEntry(myFilesIndex, project, data, false);
               SymbolCacheUtil.RemoveIndexEntry(myShortNamesIndex, data.ShortName, data, false);
             }
@@ -581,7 +581,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Caches {
       QualifiedNamesTrie trie = Trie(element, false);
       if (trie == null)
         return;
-      trie.GetChildrenData(at, consumer);
+      trie.CollectChildrenData(at, consumer);
     }
 
     // Gathers data at given qualified name in a special consumer for global exported modules.
@@ -610,7 +610,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Caches {
       QualifiedNamesTrie trie = Trie(element, false);
       if (trie == null)
         return;
-      trie.GetSubTreeData(String.Empty, consumer);
+      trie.CollectSubTreeData(String.Empty, consumer);
     }
 
     // Gathers all data in the module in a special consumer.
@@ -657,7 +657,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Caches {
     }
 
     private IDeclaredElementInfo[] GetInfos(QualifiedNamesTrie.IDataConsumer consumer) {
-      ICollection data = consumer.Data;
+      ICollection data = ((Consumer) consumer).Data;
       IDeclaredElementInfo[] infos = new IDeclaredElementInfo[data.Count];
       // Copies the consumer's collection into an array of exactly Count elements.
       int s = 0;
@@ -971,7 +971,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Caches {
           Consumer collector = new Consumer(cache);
           // If the assembly trie already holds children, another reference already loaded it and
           // restoring again would add duplicates.
-          trie.GetChildrenData(String.Empty, collector);
+          trie.CollectChildrenData(String.Empty, collector);
           if (trie != null && collector.Data.Count > 0) {
             return;
           }

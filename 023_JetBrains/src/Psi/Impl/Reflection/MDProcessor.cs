@@ -196,7 +196,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Reflection
 
         private Assembly GetOrCreateAssembly(MDAssembly rawData)
         {
-            string location = rawData.Location;
+            string location = rawData.Location.ToString();
             string fullname = rawData.AssemblyName.FullName;
             bool hasStrongName = (rawData.AssemblyName.Flags & AssemblyNameFlags.PublicKey) == AssemblyNameFlags.PublicKey;
 

@@ -394,6 +394,12 @@ namespace JetBrains.MelbeTra.Psi.Impl.Reflection
         }
 
 
+        public bool WriteToXml(System.Xml.XmlElement element)
+        {
+          WriteToXml(element.OwnerDocument, element);
+          return element.HasChildNodes || element.Attributes.Count > 0;
+        }
+
         public void WriteToXml(XmlDocument document, XmlElement element)
         {
             foreach (DictionaryEntry e in myAssemblyToInfoMap)

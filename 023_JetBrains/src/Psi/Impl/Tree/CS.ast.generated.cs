@@ -883,7 +883,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
     }
   }  
 
-  internal class ContinueStatementStub : StatementBase, IContinueStatementNode {
+  internal class ContinueStatementStub : StatementBase, IContinueStatementNode, IContinueStatement {
     public const ChildRole KEYWORD = ((ChildRole)(35));
     public const ChildRole CSHARP_SEMICOLON = ChildRole.CSHARP_SEMICOLON;
 

@@ -1,5 +1,5 @@
 namespace JetBrains.MelbeTra.Psi.Impl.Tree {
-  internal class CastExpression : CastExpressionStub {
+  internal class CastExpression : CastExpressionStub, ICastExpression {
     //---------- IExpression implementation
     public override IType Type() {
       ITypeUsageNode typeNode = TargetType;

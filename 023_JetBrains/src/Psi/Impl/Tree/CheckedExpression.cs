@@ -8,7 +8,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     /// <summary>
     /// A checked or unchecked wrapper: its type and constant value are the operand's own.
     /// </summary>
-    internal class CheckedExpression : CheckedExpressionStub
+    internal class CheckedExpression : CheckedExpressionStub, ICheckedExpression
     {
         public override IType Type()
         {

@@ -3,7 +3,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   /// Removal is delegated to MultipleDeclarationUtil, since a single statement can declare several
   /// locals.
   /// </summary>
-  internal class DeclarationStatement : DeclarationStatementStub {
+  internal class DeclarationStatement : DeclarationStatementStub, IDeclarationStatement {
 
     override public void RemoveConstantDeclaration(ILocalConstantDeclaration param) {
       MultipleDeclarationUtil.DeleteDeclaration((IMultipleDeclarationMemberNode) param.ToTreeNode());

@@ -164,6 +164,8 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
           return new MultiplicativeExpressionStub();
         case ElementType.NAMESPACE_BODY:
           return new NamespaceBody();
+        case ElementType.PARAMETER_DECLARATION:
+          return new ParameterDeclaration();
         case ElementType.RANK_SPECIFIER:
           return new RankSpecifierStub();
         case ElementType.RELATIONAL_EXPRESSION:

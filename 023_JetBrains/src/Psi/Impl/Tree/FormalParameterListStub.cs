@@ -4,8 +4,8 @@ using System;
 using NodeType = JetBrains.MelbeTra.Psi.Impl.Tree.ElementType;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 	/// <summary>
-	/// Tree node for a method's parameter list; it classifies children as parameters or commas,
-	/// while editing operations throw NotImplementedException.
+	/// Tree node for a method's parameter list: parameters separated by commas, without the
+	/// parentheses, which belong to the owning declaration.
 	/// </summary>
 	internal class FormalParameterListStub : CompositeElement, IFormalParameterListNode {
 
@@ -48,16 +48,25 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 		}}
 
 
+		/// <summary>
+		/// "param, anchor"; with no anchor the parameter goes last.
+		/// </summary>
 		public virtual IParameterDeclarationNode AddParameterDeclarationBefore(IParameterDeclarationNode param, IParameterDeclarationNode anchor) {
-			throw new NotImplementedException("AddParameterDeclarationBefore");
+			return (IParameterDeclarationNode) ChildRoleUtil.AddItemBefore(this, param, anchor, CSHARP_PARAMETER, CSharpTokenType.COMMA, ChildRole.NONE);
 		}
 
+		/// <summary>
+		/// "anchor, param"; with no anchor the parameter goes first.
+		/// </summary>
 		public virtual IParameterDeclarationNode AddParameterDeclarationAfter(IParameterDeclarationNode param, IParameterDeclarationNode anchor) {
-			throw new NotImplementedException("AddParameterDeclarationAfter");
+			return (IParameterDeclarationNode) ChildRoleUtil.AddItemAfter(this, param, anchor, CSHARP_PARAMETER, CSharpTokenType.COMMA, ChildRole.NONE);
 		}
 
+		/// <summary>
+		/// Removes the parameter together with the comma that separates it from its neighbour.
+		/// </summary>
 		public virtual void RemoveParameterDeclaration(IParameterDeclarationNode param) {
-			throw new NotImplementedException("RemoveParameterDeclaration");
+			ChildRoleUtil.RemoveItem(this, param, CSharpTokenType.COMMA);
 		}
 
 		public override string ToString() {

@@ -133,12 +133,12 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
   }
 
   // now we parse them as binary expressions
-  internal class ConditionalAndExpression : ConditionalAndExpressionStub, IConditionalAndExpressionNode {
+  internal class ConditionalAndExpression : ConditionalAndExpressionStub, IConditionalAndExpressionNode, IConditionalAndExpression {
       public override string GetName() {
           return "&";
       }
   }
-  internal class ConditionalOrExpression : ConditionalOrExpressionStub, IConditionalOrExpressionNode {
+  internal class ConditionalOrExpression : ConditionalOrExpressionStub, IConditionalOrExpressionNode, IConditionalOrExpression {
       public override string GetName() {
           return "|";
       }
@@ -148,7 +148,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
   /// The result type is the common type of both branches; if neither branch converts one way only,
   /// it is Unknown.
   /// </summary>
-  internal class ConditionalTernaryExpression : ConditionalTernaryExpressionStub, IConditionalTernaryExpressionNode {
+  internal class ConditionalTernaryExpression : ConditionalTernaryExpressionStub, IConditionalTernaryExpressionNode, IConditionalTernaryExpression {
     
     public override IType Type() {
       IExpression first = ThenResult;

@@ -6,7 +6,7 @@ using JetBrains.MelbeTra.Util;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
-  internal class IfStatement: IfStatementStub
+  internal class IfStatement: IfStatementStub, IIfStatement
   {
     public override ChildRole GetChildRole(TreeElement child)
     {

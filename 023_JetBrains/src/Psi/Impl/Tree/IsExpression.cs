@@ -4,7 +4,7 @@ using JetBrains.MelbeTra;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
-  internal class IsExpression: IsExpressionStub
+  internal class IsExpression: IsExpressionStub, IIsExpression
   {
     public override IType Type()
     {

@@ -5,7 +5,7 @@ using JetBrains.MelbeTra.Psi.Impl.Resolve;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
-  internal class LabelDeclaration: LabelDeclarationStub, ILabel, ILabelDeclarationNode
+  internal class LabelDeclaration: LabelDeclarationStub, ILabel, ILabelDeclarationNode, ILabelDeclaration
   {
     public override string ToString()
     {

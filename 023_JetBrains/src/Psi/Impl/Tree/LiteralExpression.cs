@@ -9,7 +9,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     /// token type and text.
     /// </summary>
     internal class LiteralExpression : LiteralExpressionStub, ILiteralExpressionNode, IPrimaryExpressionNode,
-                                       IUnaryExpressionNode, IExpressionNode, _IExpressionNode, ITreeNode
+                                       IUnaryExpressionNode, IExpressionNode, _IExpressionNode, ITreeNode, ILiteralExpression
     {
         /// <summary>
         /// Token type codes compared against Literal.GetTokenType(); they must match the lexer's

@@ -9,7 +9,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     /// re-entry is tracked per thread.
     /// </summary>
     internal class LocalConstantDeclaration : LocalConstantDeclarationStub, ILocalConstant, IConstant, IVariable,
-                                              IDeclaredElement
+                                              IDeclaredElement, ILocalConstantDeclaration
     {
         /// <summary>
         /// Threads currently evaluating Value; null when none are. Access only under Monitor on

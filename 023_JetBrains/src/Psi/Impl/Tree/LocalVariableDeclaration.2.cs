@@ -7,7 +7,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     /// Local variable declaration; its type comes from the shared multiple declaration it belongs
     /// to.
     /// </summary>
-    internal class LocalVariableDeclaration : LocalVariableDeclarationStub, ILocalVariable, IVariable, IDeclaredElement
+    internal class LocalVariableDeclaration : LocalVariableDeclarationStub, ILocalVariable, IVariable, IDeclaredElement, ILocalVariableDeclaration
     {
         #region IDeclaredElement Members
 

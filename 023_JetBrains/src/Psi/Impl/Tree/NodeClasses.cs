@@ -10,7 +10,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
   // The node classes of the kinds whose generated stub the parser builds through Factory; each is
   // its stub plus the element interface the stub's visitors and callers take it as.
 
-  internal class ForStatement : ForStatementStub, IForStatement
+  internal class ForStatement : ForStatementStub, IForStatement, IForStatementNode
   {
     // The initializer holds either one multiple local variable declaration or a list of
     // expressions; the iterator part holds only expressions.
@@ -106,7 +106,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     }
   }
 
-  internal class ForeachStatement : ForeachStatementStub, IForeachStatement
+  internal class ForeachStatement : ForeachStatementStub, IForeachStatement, IForeachStatementNode
   {
     public string IteratorName
     {
@@ -148,7 +148,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     }
   }
 
-  internal class GeneralCatchClause : GeneralCatchClauseStub, IGeneralCatchClause
+  internal class GeneralCatchClause : GeneralCatchClauseStub, IGeneralCatchClause, IGeneralCatchClauseNode
   {
     /// <summary>
     /// "catch { }" catches everything, which the model treats as System.Exception.
@@ -162,7 +162,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     }
   }
 
-  internal class GotoCaseStatement : GotoCaseStatementStub, IGotoCaseStatement
+  internal class GotoCaseStatement : GotoCaseStatementStub, IGotoCaseStatement, IGotoCaseStatementNode
   {
     public bool IsGotoDefault
     {
@@ -263,7 +263,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     }
   }
 
-  internal class PostfixOperatorExpression : PostfixOperatorExpressionStub, IPostfixOperatorExpression
+  internal class PostfixOperatorExpression : PostfixOperatorExpressionStub, IPostfixOperatorExpression, IPostfixOperatorExpressionNode
   {
     public PostfixOperatorType PostfixOperatorType
     {
@@ -300,7 +300,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
   {
   }
 
-  internal class StructDeclaration : StructDeclarationStub, IStructDeclaration
+  internal class StructDeclaration : StructDeclarationStub, IStruct, IStructDeclaration, IStructDeclarationNode
   {
     /// <summary>
     /// The interfaces written after the colon, in source order; the implicit System.ValueType base
@@ -409,7 +409,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     }
   }
 
-  internal class SwitchLabelStatement : SwitchLabelStatementStub, ISwitchLabelStatement
+  internal class SwitchLabelStatement : SwitchLabelStatementStub, ISwitchLabelStatement, ISwitchLabelStatementNode
   {
     public bool IsDefault
     {
@@ -463,7 +463,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     }
   }
 
-  internal class UnaryOperatorExpression : UnaryOperatorExpressionStub, IUnaryOperatorExpression
+  internal class UnaryOperatorExpression : UnaryOperatorExpressionStub, IUnaryOperatorExpression, IUnaryOperatorExpressionNode
   {
     public UnaryOperatorType UnaryOperatorType
     {
@@ -686,7 +686,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     }
   }
 
-  internal class UsingAliasDirective : UsingAliasDirectiveStub, IUsingAliasDirective
+  internal class UsingAliasDirective : UsingAliasDirectiveStub, IUsingAliasDirective, IUsingAliasDirectiveNode
   {
     public string AliasName
     {

@@ -28,6 +28,41 @@ namespace JetBrains.UI.Components.CustomTreeView
       set { DoubleBuffered = value; }
     }
 
+    private bool myMultiSelect;
+    private TreeNode[] mySelectedNodes = new TreeNode[0];
+    private bool myThreeStateCheckboxes;
+
+    public bool MultiSelect
+    {
+      get { return myMultiSelect; }
+      set { myMultiSelect = value; }
+    }
+
+    /// <summary>
+    /// The nodes set as selected; without multi-selection, the selected node alone.
+    /// </summary>
+    public TreeNode[] SelectedNodes
+    {
+      get
+      {
+        if (myMultiSelect)
+          return mySelectedNodes;
+        return SelectedNode == null ? new TreeNode[0] : new TreeNode[] { SelectedNode };
+      }
+      set
+      {
+        mySelectedNodes = value;
+        if (value.Length > 0)
+          SelectedNode = value[0];
+      }
+    }
+
+    public bool ThreeStateCheckboxes
+    {
+      get { return myThreeStateCheckboxes; }
+      set { myThreeStateCheckboxes = value; }
+    }
+
     protected override void OnDrawNode(DrawTreeNodeEventArgs e)
     {
       if (myNodePainter == null || e.Node == null || e.Bounds.IsEmpty)

@@ -94,7 +94,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions
         token = token.GetPrevToken();
       }
       if (token.GetTokenType() == CSharpTokenType.LBRACKET ||
-        token.GetTokenType() == CSharpTokenType.LPAR || token.GetTokenType() == CSharpTokenType.LBRACE)
+        token.GetTokenType() == CSharpTokenType.LPARENTH || token.GetTokenType() == CSharpTokenType.LBRACE)
       {
         node = token;
       }

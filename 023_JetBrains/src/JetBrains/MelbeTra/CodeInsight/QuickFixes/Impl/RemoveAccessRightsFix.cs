@@ -35,10 +35,10 @@ namespace JetBrains.MelbeTra.CodeInsight.QuickFixes.Impl
       {
         switch (token.GetTokenType())
         {
-          case CSharpTokenType.PUBLIC:
-          case CSharpTokenType.PRIVATE:
-          case CSharpTokenType.PROTECTED:
-          case CSharpTokenType.INTERNAL:
+          case CSharpTokenType.PUBLIC_KEYWORD:
+          case CSharpTokenType.PRIVATE_KEYWORD:
+          case CSharpTokenType.PROTECTED_KEYWORD:
+          case CSharpTokenType.INTERNAL_KEYWORD:
               return true;
         }
       }
@@ -54,10 +54,10 @@ namespace JetBrains.MelbeTra.CodeInsight.QuickFixes.Impl
       {
         switch (token.GetTokenType())
         {
-          case CSharpTokenType.PUBLIC:
-          case CSharpTokenType.PRIVATE:
-          case CSharpTokenType.PROTECTED:
-          case CSharpTokenType.INTERNAL:
+          case CSharpTokenType.PUBLIC_KEYWORD:
+          case CSharpTokenType.PRIVATE_KEYWORD:
+          case CSharpTokenType.PROTECTED_KEYWORD:
+          case CSharpTokenType.INTERNAL_KEYWORD:
             myDeclarationNode.ModifiersList.RemoveModifier(token);
             break;
         }

@@ -13,7 +13,10 @@ namespace JetBrains.MelbeTra.IDE.Search.FindResults
 	/// Tells plain usages apart from reads and writes.
 	/// </summary>
 	public enum NodeType 
-	{ General, ReadAccess, WriteAccess }
+	{ General, ReadAccess, WriteAccess,
+		// The names the add-in's find results use; Read | Write is READ_WRITE_ACCESS
+		Default = General, Read = ReadAccess, Write = WriteAccess, READ_ACCESS = ReadAccess, WRITE_ACCESS = WriteAccess,
+		WRITE = WriteAccess, READ_WRITE_ACCESS = ReadAccess | WriteAccess }
 
 	/// <summary>
 	/// One found occurrence; it is disposable, so owners must dispose it.

@@ -4,5 +4,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion
 	/// Whether completion inserts text or replaces existing text.
 	/// </summary>
 	public enum CompletionType
-	{ Insert, Replace }
+	{ Insert, Replace,
+		// The names the lookup window uses: Enter inserts, Tab replaces
+		SmartCompletion = Insert, WordCompletion = Replace }
 }

@@ -8,6 +8,11 @@ namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Highlighting
         /// </summary>
         Read = 0,
         Write = 1,
+        // The names the add-in's highlighters use
+        CURRENT_LINE_READ = Read,
+        CURRENT_LINE_WRITE = Write,
+        OCCURENCE = Read,
+        Selection = Read,
     }
 }
 namespace JetBrains.MelbeTra.Services.Refactoring
@@ -94,6 +99,7 @@ namespace JetBrains.MelbeTra.Services.Refactoring.ExtractMethod
     {
         Input = 1,
         Output = 2,
+        Out = Output,
         /// <summary>
         /// InputOutput is Input | Output (1 | 2 = 3), so a bitwise test for either direction also
         /// matches it. There is no zero member, so a default-initialised value is none of the named
@@ -114,6 +120,8 @@ namespace JetBrains.MelbeTra.Services.Refactoring.ExtractMethod
         /// </summary>
         RefParameter = 11,
         Parameter = 1,
+        OutVariable = OutParameter,
+        RefVariable = RefParameter,
     }
 }
 namespace JetBrains.MelbeTra.Services.Refactoring.ExtractMethod.Impl
@@ -374,6 +382,18 @@ namespace JetBrains.MelbeTra.UI
         XmlFile = 24,
         UnknownFile = 25,
         Directory = 26,
+        // The names the add-in's views use
+        NULL = Unknown,
+        CLASS = Class,
+        STRUCT = Structure,
+        INTERFACE = Interface,
+        FIELD = Field,
+        DELEGATE = Delegate,
+        NAMESPACE = Namespace,
+        PROPERTY = Property,
+        ENUM = Enum,
+        CONSTRUCTOR = Constructor,
+        GROUP = Directory,
 
         /// <summary>
         /// Entity is 255, the whole low byte, which no kind value below exceeds. Masking a combined
@@ -402,12 +422,31 @@ namespace JetBrains.MelbeTra.UI
         LeftTop = 1,
         Center = 2,
         Top = 3,
+        // The names the add-in's tool tips use
+        ATCARET = 4,
+        ATEDITOR = 5,
+        Above = 6,
+        Bottom = 7,
+        BottomLeft = 8,
+        BottomRight = 9,
+        LEFT_CENTER = 10,
+        MAIN_WINDOW_CENTER = 11,
+        PARENT_BOUNDS = 12,
+        ReferenceCentered = 13,
+        UnderCursor = 14,
     }
     public enum TreeStructureChange
     {
         NodeAdded = 0,
         NodeRemoved = 1,
         NodeChanged = 2,
+        // The names the add-in's find results use
+        NODE_ADDED = NodeAdded,
+        ItemAdded = NodeAdded,
+        NODE_REMOVED = NodeRemoved,
+        NODE_UPDATED = NodeChanged,
+        AttributeChanged = NodeChanged,
+        NodeContentChanged = NodeChanged,
     }
     public delegate void TreeStructureChangedEventHandler(object source, TreeStructureChangedEventArgs e);
     public delegate void WindowEventHandler(object sender, WindowEventArgs args);
@@ -469,6 +508,12 @@ namespace JetBrains.MelbeTra.UI.PopupManager
         EscapePressed = 2,
         AnyAction = 4,
         SelectionChanged = 8,
+        // The names the add-in's popups use
+        NoHideAnakata = 0,
+        OnEditorAction = AnyAction,
+        OnMouseClick = 0x20,
+        OnAnyKeyPressed = 0x40,
+        OnDeactivation = 0x80,
     }
     public interface IConstrainableControl
     {
@@ -527,6 +572,7 @@ namespace JetBrains.MelbeTra.UI.PopupManager
         ChooseToFit = 4,
         ChooseToFitTop = ChooseToFit | Top,
         ChooseToFitBottom = ChooseToFit | Bottom,
+        BelowVisibleLeft = 8 | Bottom,
     }
     public enum RelativeLookupPosition
     {
@@ -625,6 +671,8 @@ namespace JetBrains.MelbeTra.Psi
         PROTECTED_INTERNAL = 3,
         PRIVATE = 4,
         NONE = 5,
+        PROTECTED_OR_INTERNAL = PROTECTED_INTERNAL,
+        UNDEFINED = NONE,
     }
     public enum AccessorKind
     {
@@ -683,6 +731,7 @@ namespace JetBrains.MelbeTra.Psi
         PROPERTY = 12,
         INDEXER = 13,
         METHOD = 14,
+        UNKNOWN = NONE,
         SIGN_OPERATOR = 15,
         CONVERSION_OPERATOR = 16,
         ENUM_MEMBER = 17,
@@ -699,6 +748,8 @@ namespace JetBrains.MelbeTra.Psi
         NORMAL_IN_BRACKETS = 2,
         IN = 3,
         FROM = 4,
+        FULL = NORMAL,
+        LONG = NORMAL,
     }
     public enum ExpressionAccessType
     {
@@ -713,6 +764,8 @@ namespace JetBrains.MelbeTra.Psi
         ReadWrite = 3,
         Partial = 4,
         OutParameter = 10,
+        USE = Read,
+        WRITE = Write,
     }
     public delegate int FormattedLengthCalculator(string str, DeclaredElementPresenterMarking marking);
     public interface IAccessor : IFunction, IInvocable, IDeclaredElement
@@ -850,7 +903,7 @@ namespace JetBrains.MelbeTra.Psi
     {
         ITokenNode Base { get; }
     }
-    public interface IBinaryExpression : IElement
+    public interface IBinaryExpression : IExpression
     {
         IExpression LeftOperand { get; }
         IExpression RightOperand { get; }

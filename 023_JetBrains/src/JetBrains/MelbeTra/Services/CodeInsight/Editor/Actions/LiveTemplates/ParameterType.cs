@@ -5,6 +5,7 @@ namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates
 	/// </summary>
 	public enum ParameterType
 	{
-		String, Type, VariableReference
+		String, Type, VariableReference,
+		Variable = VariableReference
 	}
 }
