@@ -71,8 +71,8 @@ namespace JetBrains.MelbeTra.FrameworkInfo.Tests
         info.RedirectStandardError = true;
         using (Process process = Process.Start(info))
         {
-          string error = process.StandardError.ReadToEndAsync().Result;
-          myOutput = process.StandardOutput.ReadToEnd() + error;
+          System.Threading.Tasks.Task<string> error = process.StandardError.ReadToEndAsync();
+          myOutput = process.StandardOutput.ReadToEnd() + error.Result;
           process.WaitForExit();
           Assert.AreEqual(0, process.ExitCode, myOutput);
         }
@@ -97,15 +97,17 @@ namespace JetBrains.MelbeTra.FrameworkInfo.Tests
       return document.DocumentElement;
     }
 
-    private static string Save(testSrc.ISaveableToXml info)
+    /// <summary>
+    /// Saves the way the program does, under a Root element into a file.
+    /// </summary>
+    private string Save(testSrc.ISaveableToXml info)
     {
       XmlDocument document = new XmlDocument();
       XmlElement root = document.CreateElement("Root");
       document.AppendChild(root);
       info.SaveToXml(root);
-      StringWriter writer = new StringWriter();
-      document.Save(writer);
-      return writer.ToString().Replace("\r\n", "\n");
+      document.Save(Path.Combine(myFolder, "saved.xml"));
+      return ReadFile("saved.xml");
     }
 
     [Test]

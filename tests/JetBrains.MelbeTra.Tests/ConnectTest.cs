@@ -56,12 +56,24 @@ namespace JetBrains.MelbeTra.Tests
     }
 
     /// <summary>
+    /// The engine's test shell as the host sees it between write actions: the test shell grants
+    /// write access everywhere, and an action is not prepared while a write action runs.
+    /// </summary>
+    private class HostTestShell : JetBrains.MelbeTra.Shell.Test.TestShell
+    {
+      public override bool IsWriteAccessAllowed
+      {
+        get { return false; }
+      }
+    }
+
+    /// <summary>
     /// The action manager as the shell makes it, over a test shell (whose start has no licence
     /// check), configured from the add-in's action XML.
     /// </summary>
     private IActionManager CreateActionManager()
     {
-      MelbeTraShell.InitUnitTestModel();
+      new HostTestShell();
       VSConnectivity.Init(myDte, myAddIn);
       Type type = typeof (global::MelbeTra.Connect).Assembly.GetType("MelbeTra.VSActionManager");
       IActionManager manager = (IActionManager) Activator.CreateInstance(type, new object[] {MelbeTraShell.Instance});
@@ -69,6 +81,9 @@ namespace JetBrains.MelbeTra.Tests
       actions.Load(ResourceLoader.GetFileAsStream("Actions.xml"));
       ((IXmlConfigurable) manager).ConfigureFromXml(actions.DocumentElement);
       typeof (ComponentContainer).GetMethod("SetInstance", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(MelbeTraShell.Instance, new object[] {typeof (IActionManager), manager});
+      // Configured above, so the container must not configure it again on its first lookup.
+      object initialized = typeof (ComponentContainer).GetField("myInitializedComponents", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(MelbeTraShell.Instance);
+      initialized.GetType().GetMethod("Add").Invoke(initialized, new object[] {manager});
       return manager;
     }
 

@@ -28,10 +28,10 @@ namespace JetBrains.MelbeTra.Services.Tests.Lexing
         TokenText tokenText = new TokenText(CurrentText);
         while (myLexer.TokenType >= 0)
         {
-          State.Process(new Token(myLexer.TokenType, myLexer.TokenStart, myLexer.TokenEnd), myLexer.Buffer, tokenText, ref parent, ref at);
+          State.Process(new JetBrains.MelbeTra.Lexing.Token(myLexer.TokenType, myLexer.TokenStart, myLexer.TokenEnd), myLexer.Buffer, tokenText, ref parent, ref at);
           myLexer.Advance();
         }
-        State.Process(new Token(-1, text.Length, text.Length), myLexer.Buffer, tokenText, ref parent, ref at);
+        State.Process(new JetBrains.MelbeTra.Lexing.Token(-1, text.Length, text.Length), myLexer.Buffer, tokenText, ref parent, ref at);
       }
 
       private string CurrentText()

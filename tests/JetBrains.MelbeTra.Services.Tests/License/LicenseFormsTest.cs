@@ -2,6 +2,9 @@ using System.Windows.Forms;
 using System.Xml;
 using JetBrains.ExceptionReport;
 using JetBrains.License;
+using JetBrains.MelbeTra.Shell;
+using JetBrains.MelbeTra.Shell.License;
+using JetBrains.MelbeTra.Shell.VS;
 using JetBrains.UI.ExceptionReport;
 using NUnit.Framework;
 
@@ -40,6 +43,41 @@ namespace JetBrains.MelbeTra.Services.Tests.License
         Assert.AreEqual("QUJDREVGR0hJSktMTU5PUFFSU1RVVldY", form.LicenseString);
         Assert.AreEqual("The license key is invalid", details.Text);
         Assert.IsFalse(ok.Enabled);
+      }
+    }
+
+    /// <summary>
+    /// The add-in's own licence dialog, with the add-in's licence support and public key: a typed
+    /// wrong key is refused and OK stays disabled, while evaluation (when offered) may be chosen.
+    /// </summary>
+    [Test]
+    public void LicenseInformationFormRefusesWrongKey()
+    {
+      VSShell shell = new VSShell();
+      try
+      {
+        LicenseInformation info = new LicenseInformation();
+        info.LicenseMode = LicenseMode.USER_LICENSE;
+        using (LicenseInformationForm form = new LicenseInformationForm(shell.Descriptor, "No license found", info, false))
+        {
+          form.Show();
+          Application.DoEvents();
+          Assert.AreEqual("MelbeTra License Information", form.Text);
+          Assert.AreEqual("&Free evaluation not available", Find<RadioButton>(form, "myEvaluationRadio").Text);
+          Find<TextBox>(form, "myUserNameEdit").Text = "John Smith";
+          Find<TextBox>(form, "myLicenseKeyEdit").Text = "QUJDREVGR0hJSktM TU5PUFFSU1RVVldY";
+          Application.DoEvents();
+          Assert.AreEqual("The license key is invalid", Find<Label>(form, "myDetailsLabel").Text);
+          Assert.IsFalse(Find<Button>(form, "myOkButton").Enabled);
+
+          Find<RadioButton>(form, "myLicenseServerRadio").Checked = true;
+          Assert.AreEqual(LicenseMode.LICENSE_SERVER, form.LicenseMode);
+          Assert.IsTrue(Find<Button>(form, "myOkButton").Enabled);
+        }
+      }
+      finally
+      {
+        JetBrains.MelbeTra.Shell.Shell.SetInstance(null);
       }
     }
 

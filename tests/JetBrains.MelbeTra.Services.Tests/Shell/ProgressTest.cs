@@ -1,55 +1,62 @@
-using System.Collections;
 using System.Threading;
 using System.Windows.Forms;
 using JetBrains.MelbeTra.Shell.Progress;
+using JetBrains.MelbeTra.Shell.VS;
 using NUnit.Framework;
 using TheShell = JetBrains.MelbeTra.Shell.Shell;
 
 namespace JetBrains.MelbeTra.Services.Tests.Shell
 {
   /// <summary>
-  /// A task run on its own thread while the owner window keeps pumping messages: its progress
-  /// reaches the window's thread, and the user's cancel reaches the task. Needs a display (Xvfb).
+  /// The modal progress window of a program with a window (here the add-in's shell, not started):
+  /// the task runs on its own thread, its progress shows in the window, and the window's Cancel
+  /// button reaches the task. Needs a display (Xvfb).
   /// </summary>
   [TestFixture, Apartment(ApartmentState.STA)]
   public class ProgressTest
   {
-    private Form myOwner;
-    private UITaskExecutor myExecutor;
-    private ArrayList myPercents;
+    private ProgressWindow myWindow;
 
     [SetUp]
     public void SetUp()
     {
-      TheShell.InitUnitTestModel();
-      myOwner = new Form();
-      Assert.AreNotEqual(System.IntPtr.Zero, myOwner.Handle);
-      myExecutor = new UITaskExecutor(myOwner, false, false);
-      myPercents = new ArrayList();
-      myExecutor.WorkDone += delegate(int percents) { myPercents.Add(percents); };
+      new VSShell();
+      myWindow = new ProgressWindow(false);
     }
 
     [TearDown]
     public void TearDown()
     {
-      myOwner.Dispose();
-      TheShell.Release();
+      myWindow.Dispose();
+      TheShell.SetInstance(null);
+    }
+
+    private static T Find<T>(Control parent, string name) where T : Control
+    {
+      return (T) parent.Controls.Find(name, true)[0];
     }
 
     /// <summary>
-    /// Counts to four; after two it waits (at most five seconds) for a cancel.
+    /// Counts to four; after two, with clickCancel, it clicks the window's Cancel button (on the
+    /// window's thread, as a user would) and waits (at most five seconds) until the task sees it.
     /// </summary>
-    private static object CountToFour(IProgressIndicator progress, bool waitForCancel)
+    private object CountToFour(IProgressIndicator progress, bool clickCancel)
     {
       progress.Start(4);
       for (int i = 0; i < 4; i++)
       {
-        if (i == 2 && waitForCancel)
+        progress.CurrentItemText = "Unit " + i;
+        if (i == 2 && clickCancel)
+        {
+          Button cancel = Find<Button>(myWindow, "myButtonCancel");
+          myWindow.BeginInvoke((MethodInvoker) delegate { cancel.PerformClick(); });
           for (int waited = 0; !progress.IsCanceled && waited < 5000; waited += 10)
             Thread.Sleep(10);
+        }
         if (progress.IsCanceled)
           throw new ProcessCancelledException();
         progress.Advance(1);
+        Thread.Sleep(20);
       }
       return "counted";
     }
@@ -58,25 +65,23 @@ namespace JetBrains.MelbeTra.Services.Tests.Shell
     public void TaskRunsWithProgress()
     {
       bool canceled;
-      object result = myExecutor.ExecuteTask(delegate(IProgressIndicator progress) { return CountToFour(progress, false); }, "Counting", out canceled);
-      Application.DoEvents();
+      object result = myWindow.ExecuteTask(delegate(IProgressIndicator progress) { return CountToFour(progress, false); }, "Counting", out canceled);
 
       Assert.AreEqual("counted", result);
       Assert.IsFalse(canceled);
-      Assert.AreEqual(100, myPercents[myPercents.Count - 1]);
+      Assert.AreEqual("Counting", Find<Label>(myWindow, "myTaskNameLabel").Text);
+      Assert.AreEqual("Unit 3", Find<Label>(myWindow, "myCurrentItemTextLabel").Text);
     }
 
     [Test]
-    public void CancelStopsTheTask()
+    public void CancelButtonStopsTheTask()
     {
-      myExecutor.WorkDone += delegate(int percents) { if (percents >= 50) myExecutor.Cancel(); };
       bool canceled;
-      object result = myExecutor.ExecuteTask(delegate(IProgressIndicator progress) { return CountToFour(progress, true); }, "Counting", out canceled);
-      Application.DoEvents();
+      object result = myWindow.ExecuteTask(delegate(IProgressIndicator progress) { return CountToFour(progress, true); }, "Counting", out canceled);
 
       Assert.IsTrue(canceled);
       Assert.IsNull(result);
-      Assert.AreEqual(50, myPercents[myPercents.Count - 1]);
+      Assert.AreEqual("50%", Find<Label>(myWindow, "myPercentageLabel").Text);
     }
   }
 }

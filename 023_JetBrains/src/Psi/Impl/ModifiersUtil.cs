@@ -80,10 +80,12 @@ namespace JetBrains.MelbeTra.Psi.Impl
 
 		static ModifiersUtil()
 		{
-			// The table is indexed by raw token type, so every keyword token type in
-			// ourTokenModifiers must be no greater than WHITE_SPACE; a larger one would throw here
-			// and stop the type from loading.
-			ourTokenToModifer = new SourceModifiers[CSharpTokenType.WHITE_SPACE + 1];
+			// The table is indexed by raw token type and reaches the largest modifier keyword;
+			// ModifierOf answers None for any token type past its end.
+			int size = 0;
+			for (int i = 0; i < ourTokenModifiers.Length; i++)
+				size = Math.Max(size, ourTokenModifiers[i].TokenType + 1);
+			ourTokenToModifer = new SourceModifiers[size];
 			for (int i = 0; i < ourTokenToModifer.Length; i++)
 			{
 				ourTokenToModifer[i] = SourceModifiers.None;
@@ -100,6 +102,13 @@ namespace JetBrains.MelbeTra.Psi.Impl
 		/// Folds every direct token child into one bit set; tokens with no entry in the table map
 		/// to None and add nothing, and a null list yields None.
 		/// </summary>
+		private static SourceModifiers ModifierOf(short tokenType)
+		{
+			if (tokenType < 0 || tokenType >= ourTokenToModifer.Length)
+				return SourceModifiers.None;
+			return ourTokenToModifer[tokenType];
+		}
+
 		private static SourceModifiers GetSourceModifiers(IModifiersListNode modifiersList)
 		{
 			SourceModifiers result = SourceModifiers.None;
@@ -116,7 +125,7 @@ namespace JetBrains.MelbeTra.Psi.Impl
 					{
 						// Repeated keywords simply set the same bit again, so duplicates cannot be
 						// told apart from a single occurrence.
-						result |= ourTokenToModifer[((ITokenNode) modifierNode).GetTokenType()];
+						result |= ModifierOf(((ITokenNode) modifierNode).GetTokenType());
 					}
                     
 					modifierNode = compositeElement.GetNextFilteredChild(modifierNode);
@@ -170,7 +179,7 @@ namespace JetBrains.MelbeTra.Psi.Impl
 			{
 				short tokenType = modifier.GetTokenType();
 
-				if ((modsToRemove & ourTokenToModifer[tokenType]) != 0)
+				if ((modsToRemove & ModifierOf(tokenType)) != 0)
 				{
 					modifiersList.RemoveModifier(modifier);
 				}
@@ -178,7 +187,7 @@ namespace JetBrains.MelbeTra.Psi.Impl
 				{
 					// Clearing a flag that is already in the source stops a second copy of that
 					// keyword being appended below.
-					modsToAdd &= ~(ourTokenToModifer[tokenType]);
+					modsToAdd &= ~(ModifierOf(tokenType));
 				}
 			}
 

@@ -51,8 +51,9 @@ public class PsiGeneratedGetterTestUtil : PsiGetterTestUtil
     private static Hashtable ourGetters = new Hashtable();
 
     /// <summary>
-    /// The parameterless getters declared by the node interfaces (names ending in "Node") the type
-    /// implements, without navigation back up (Parent) or sideways (siblings, tokens).
+    /// The parameterless public getters of the node class and of the node interfaces (names ending
+    /// in "Node") it implements that return nodes, without navigation up (Parent, Containing...)
+    /// or along the raw child list (FirstChild, siblings).
     /// </summary>
     private static PropertyInfo[] GetNodeGetters(Type type)
     {
@@ -62,18 +63,23 @@ public class PsiGeneratedGetterTestUtil : PsiGetterTestUtil
             if (result != null)
                 return result;
             SortedList byName = new SortedList();
+            ArrayList sources = new ArrayList();
+            sources.Add(type);
             foreach (Type iface in type.GetInterfaces())
+                if (iface.Name.EndsWith("Node") && iface != typeof(ITreeNode))
+                    sources.Add(iface);
+            foreach (Type source in sources)
             {
-                if (!iface.Name.EndsWith("Node") || iface == typeof(ITreeNode))
-                    continue;
-                foreach (PropertyInfo property in iface.GetProperties())
+                PropertyInfo[] properties = source.IsInterface ? source.GetProperties() : source.GetProperties(BindingFlags.Public | BindingFlags.Instance);
+                foreach (PropertyInfo property in properties)
                 {
                     if (property.GetIndexParameters().Length != 0 || byName.ContainsKey(property.Name))
                         continue;
                     Type propertyType = property.PropertyType;
                     if (!typeof(ITreeNode).IsAssignableFrom(propertyType) && !(propertyType.IsArray && typeof(ITreeNode).IsAssignableFrom(propertyType.GetElementType())))
                         continue;
-                    if (property.Name == "Parent" || property.Name.StartsWith("Containing") || property.Name.EndsWith("Internal"))
+                    if (property.Name == "Parent" || property.Name.StartsWith("Containing") || property.Name.EndsWith("Internal")
+                        || property.Name == "FirstChild" || property.Name == "LastChild" || property.Name == "NextSibling" || property.Name == "PrevSibling")
                         continue;
                     byName.Add(property.Name, property);
                 }

@@ -100,7 +100,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Caches
       HashSet assemblies = new HashSet(myAssemblyToPsiMap.AllAssemblies());
       // System assemblies are always included so that resolution can bind to them even when no
       // project names them.
-      assemblies.Add(systemLibrariesContainer.KnownAssemblies);
+      assemblies.AddAll(systemLibrariesContainer.KnownAssemblies);
       bool needCollectModuleDependency;
       AssemblyPsiInfo[] infos = MDBuilder.GetPsiForAssemblies(
         myYetUnresolvedReferences, assemblies, myModuleDeps, pi, mySolution, out needCollectModuleDependency);

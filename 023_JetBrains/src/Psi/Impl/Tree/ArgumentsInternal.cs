@@ -112,17 +112,19 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 
     public virtual IArgumentNode AddArgumentBefore(IArgumentNode param, IArgumentNode anchor)
     {
-      throw new NotImplementedException("AddArgumentBefore");
+      // "param, anchor"; with no anchor the argument goes last.
+      return (IArgumentNode) ChildRoleUtil.AddItemBefore(this, param, anchor, ChildRole.CSHARP_ARGUMENT, CSharpTokenType.COMMA, ChildRole.NONE);
     }
 
     public virtual IArgumentNode AddArgumentAfter(IArgumentNode param, IArgumentNode anchor)
     {
-      throw new NotImplementedException("AddArgumentAfter");
+      // "anchor, param"; with no anchor the argument goes first.
+      return (IArgumentNode) ChildRoleUtil.AddItemAfter(this, param, anchor, ChildRole.CSHARP_ARGUMENT, CSharpTokenType.COMMA, ChildRole.NONE);
     }
 
     public virtual void RemoveArgument(IArgumentNode param)
     {
-      throw new NotImplementedException("RemoveArgument");
+      ChildRoleUtil.RemoveItem(this, param, CSharpTokenType.COMMA);
     }
 
     public override string ToString()

@@ -4,8 +4,7 @@ using System;
 using NodeType = JetBrains.MelbeTra.Psi.Impl.Tree.ElementType;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 	/// <summary>
-	/// Tree node for the update expressions of a for-loop; it classifies children by role and
-	/// exposes them, while editing operations throw NotImplementedException.
+	/// Tree node for the update expressions of a for-loop: expressions separated by commas.
 	/// </summary>
 	internal class ForIteratorStub : CompositeElement, IForIteratorNode {
 
@@ -50,15 +49,15 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 
 
 		public virtual IExpressionNode AddExpressionBefore(IExpressionNode param, IExpressionNode anchor) {
-			throw new NotImplementedException("AddExpressionBefore");
+			return (IExpressionNode) ChildRoleUtil.AddItemBefore(this, param, anchor, EXPR, CSharpTokenType.COMMA, ChildRole.NONE);
 		}
 
 		public virtual IExpressionNode AddExpressionAfter(IExpressionNode param, IExpressionNode anchor) {
-			throw new NotImplementedException("AddExpressionAfter");
+			return (IExpressionNode) ChildRoleUtil.AddItemAfter(this, param, anchor, EXPR, CSharpTokenType.COMMA, ChildRole.NONE);
 		}
 
 		public virtual void RemoveExpression(IExpressionNode param) {
-			throw new NotImplementedException("RemoveExpression");
+			ChildRoleUtil.RemoveItem(this, param, CSharpTokenType.COMMA);
 		}
 
 		public override string ToString() {

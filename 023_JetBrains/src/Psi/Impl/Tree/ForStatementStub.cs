@@ -375,7 +375,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         CompositeElement iterators = (CompositeElement) parent.FindChildByRole(ITERATOR);
         if (iterators != null)
         {
-          retval = (IExpression[])iterators.FindChildrenByRole((ChildRole)35, retval);
+          retval = (IExpression[])iterators.FindChildrenByRole(ForIteratorStub.EXPR, retval);
         }
         return retval;
       }

@@ -302,6 +302,135 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 
   internal class StructDeclaration : StructDeclarationStub, IStruct, IStructDeclaration, IStructDeclarationNode
   {
+    // ---------- IStruct: the struct as a declared element
+
+    public void Accept(DeclaredElementVisitor visitor)
+    {
+      visitor.VisitStruct(this);
+    }
+
+    public DeclaredElementType GetElementType()
+    {
+      return DeclaredElementType.STRUCT;
+    }
+
+    public string QualifiedName
+    {
+      get { return SharedImplUtil.GetQualifiedNameWithCache(this); }
+    }
+
+    /// <summary>
+    /// System.ValueType first, then the implemented interfaces as written.
+    /// </summary>
+    public IDeclaredType[] GetSuperTypes()
+    {
+      IDeclaredType[] interfaces = GetSuperTypesInternal();
+      IDeclaredType[] result = new IDeclaredType[interfaces.Length + 1];
+      result[0] = Predefined.GetInstance(GetManager().Solution).Type.ValueType;
+      interfaces.CopyTo(result, 1);
+      return result;
+    }
+
+    private IConstructor myDefaultConstructor = null;
+
+    /// <summary>
+    /// A struct always has the implicit parameterless constructor, so it follows the declared ones.
+    /// </summary>
+    public IConstructor[] Constructors
+    {
+      get
+      {
+        lock (this)
+        {
+          if (myDefaultConstructor == null)
+            myDefaultConstructor = new JetBrains.MelbeTra.Psi.Impl.Special.DefaultConstructor(this);
+        }
+        IConstructorDeclaration[] declarations = ConstructorDeclarations;
+        IConstructor[] result = new IConstructor[declarations.Length + 1];
+        for (int i = 0; i < declarations.Length; i++)
+          result[i] = (IConstructor) declarations[i].DeclaredElement;
+        result[declarations.Length] = myDefaultConstructor;
+        return result;
+      }
+    }
+
+    public IConstantField[] Constants
+    {
+      get
+      {
+        IConstantDeclaration[] declarations = ConstantDeclarations;
+        IConstantField[] result = new IConstantField[declarations.Length];
+        declarations.CopyTo(result, 0);
+        return result;
+      }
+    }
+
+    public IField[] Fields
+    {
+      get
+      {
+        IFieldDeclaration[] declarations = FieldDeclarations;
+        IField[] result = new IField[declarations.Length];
+        declarations.CopyTo(result, 0);
+        return result;
+      }
+    }
+
+    public IEvent[] Events
+    {
+      get
+      {
+        IEventDeclaration[] declarations = EventDeclarations;
+        IEvent[] result = new IEvent[declarations.Length];
+        declarations.CopyTo(result, 0);
+        return result;
+      }
+    }
+
+    public IIndexer[] Indexers
+    {
+      get
+      {
+        IIndexerDeclaration[] declarations = IndexerDeclarations;
+        IIndexer[] result = new IIndexer[declarations.Length];
+        declarations.CopyTo(result, 0);
+        return result;
+      }
+    }
+
+    public IMethod[] Methods
+    {
+      get
+      {
+        IMethodDeclaration[] declarations = MethodDeclarations;
+        IMethod[] result = new IMethod[declarations.Length];
+        declarations.CopyTo(result, 0);
+        return result;
+      }
+    }
+
+    public IOperator[] Operators
+    {
+      get
+      {
+        IOperatorDeclaration[] declarations = OperatorDeclarations;
+        IOperator[] result = new IOperator[declarations.Length];
+        declarations.CopyTo(result, 0);
+        return result;
+      }
+    }
+
+    public IProperty[] Properties
+    {
+      get
+      {
+        IPropertyDeclaration[] declarations = PropertyDeclarations;
+        IProperty[] result = new IProperty[declarations.Length];
+        declarations.CopyTo(result, 0);
+        return result;
+      }
+    }
+
     /// <summary>
     /// The interfaces written after the colon, in source order; the implicit System.ValueType base
     /// is not included. An absent list gives the shared empty array.

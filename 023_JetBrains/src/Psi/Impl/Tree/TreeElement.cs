@@ -72,6 +72,12 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
       for (ITreeNode child = FirstChild; child != null; child = child.NextSibling)
       {
         if (processor.ProcessingIsFinished) return;
+        // Tokens, lists and other tree-only nodes are no elements: the walk passes through them.
+        if (!(child is IElement))
+        {
+          ((TreeElement)child).ProcessDescendants(processor);
+          continue;
+        }
         processor.ProcessBeforeInterior((IElement) child);
         if (processor.InteriorShouldBeProcessed((IElement) child))
           ((TreeElement)child).ProcessDescendants(processor);
@@ -119,7 +125,8 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
     }
     public IElement ToElement()
     {
-      return (IElement) this;
+      // Tree-only nodes (tokens, lists) are no elements.
+      return this as IElement;
     }
     public override string ToString()
     {

@@ -644,8 +644,9 @@ namespace JetBrains.MelbeTra.Shell.Progress
             // before it starts.
             ++myInMessageLoopCount;
             // Without an interactive session a modal dialog can't be shown, so the custom loop
-            // pumps messages instead.
-            if (Environment.UserInteractive)
+            // pumps messages instead. Mono calls every session non-interactive; on Unix the handle
+            // made in the constructor shows that a display is there.
+            if (Environment.UserInteractive || Environment.OSVersion.Platform == PlatformID.Unix)
             {
                 myNeedDoEvents = false;
                 IWin32Window owner = UIApplicationShell.Instance.MainWindow;

@@ -127,6 +127,18 @@ namespace JetBrains.MelbeTra.Shell.VS
     }
 
     /// <summary>
+    /// Connect releases the shell when it disconnects (also after a refused licence, when StopShell
+    /// never runs): what StartShell started stops here.
+    /// </summary>
+    public override void Dispose()
+    {
+      base.Dispose();
+      Logger.RemoveListener(LogEventsListener);
+      Alarm.Terminate();
+      Invocator.Terminate();
+    }
+
+    /// <summary>
     /// Called by the installer (Registrar /setupVS) with VSROOT, the host's registry version: the
     /// components that keep settings in the host's registry write their defaults there.
     /// </summary>

@@ -11,7 +11,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions
   /// reverse order; any edit, editor switch, scroll or unrelated caret/selection change forgets
   /// them all.
   /// </summary>
-  public class SelectEmbracingConstructTracker : IActiveEditorTracker
+  public class SelectEmbracingConstructTracker : IShellComponent, IActiveEditorTracker
   {
     private struct TrackedSelection
     {

@@ -7,7 +7,7 @@ using JetBrains.MelbeTra.Util;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
-  internal partial class ReferenceName : ReferenceNameStub, IReferenceName, IReferenceNameNode, IInternalReference, IQualifiableReference, ICompleteableReference, IAccessContext
+  internal partial class ReferenceName : ReferenceNameStub, IReferenceName, IReferenceNameNode, IInternalReference, IQualifiableReference, ICompleteableReference, IAccessContext, IQualifier
   {
     private ConstructorReference myConstructorReference;
     private ResolveErrorType myResolveErrorType;
