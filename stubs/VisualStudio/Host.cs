@@ -53,6 +53,7 @@ namespace VisualStudio
       Form mainForm = new Form();
       mainForm.Text = dte.Name;
       dte.MainForm = mainForm;
+      mainForm.Show();
 
       Type addInType = FindAddInType(addInPath, progId);
       if (addInType == null)

@@ -34,6 +34,20 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     }
 
     /// <summary>
+    /// A file of a project item is valid while its manager still holds it for that item; a file
+    /// put inside another tree follows that tree.
+    /// </summary>
+    public override bool IsValid()
+    {
+      if (parent != null)
+        return parent.IsValid();
+      PsiManager manager = GetManager();
+      if (manager == null)
+        return false;
+      return ProjectItem == null || manager.IsValid(this);
+    }
+
+    /// <summary>
     /// Null once the file's text is no longer kept; the chameleons then lex their text afresh.
     /// </summary>
     public TokenBuffer TokenBuffer
