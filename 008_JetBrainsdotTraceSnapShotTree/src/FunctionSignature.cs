@@ -192,6 +192,15 @@ namespace JetBrains.dotTrace.SnapShotTree
       ClassName = builder.ToString ();
     }
 
+    /// <summary>
+    /// Builds a signature from its string in the snapshot file (syntax: see StringSigExtractor).
+    /// </summary>
+    public static FunctionSignature FromString ( StringSigExtractor extractor, String signature )
+    {
+      extractor.Extract ( signature );
+      return new FunctionSignature ( extractor.ReturnType, extractor.ClassName, extractor.FunctionName, extractor.Parameters, extractor.NestedLevel, extractor.IsUnmanaged );
+    }
+
     public override String ToString ()
     {
       if ( IsThread )

@@ -1,5 +1,4 @@
 using System.Collections;
-using JetBrains.MelbeTra.Util.Hashing;
 using NUnit.Framework;
 
 namespace JetBrains.dotTrace.SnapShotTree

@@ -140,6 +140,9 @@ internal class VSUIManager : UIManager, IXmlConfigurable {
     /// </summary>
     private void SetupWorkaroundHandleCollectorProblem() {
       Assembly windowsFormsAssembly = typeof (Form).Assembly;
+      // Mono's Windows Forms counts no handles: there is nothing to work around.
+      if (windowsFormsAssembly.GetType("System.HandleCollector") == null)
+        return;
       Type handleCollector = windowsFormsAssembly.GetType("System.HandleCollector", true);
       Type handleType = windowsFormsAssembly.GetType("System.HandleCollector+HandleType", true);
       FieldInfo threshHoldField = handleType.GetField("threshHold", BindingFlags.Instance | BindingFlags.NonPublic);

@@ -1,4 +1,5 @@
-using DupCodeSearch.Psi;
+using JetBrains.MelbeTra.Psi;
+using Psi = JetBrains.MelbeTra.Psi;
 
 namespace DupCodeSearch
 {
@@ -7,11 +8,11 @@ namespace DupCodeSearch
   /// </summary>
   public struct CodeFragment
   {
-    private DupCodeSearch.Psi.IStatement[] myStatements;
+    private JetBrains.MelbeTra.Psi.IStatement[] myStatements;
     private int myStartIndex;
     private int myCount;
 
-    public CodeFragment(DupCodeSearch.Psi.IStatement[] statements, int startIndex, int count)
+    public CodeFragment(JetBrains.MelbeTra.Psi.IStatement[] statements, int startIndex, int count)
     {
       // Count is at least 1 and the run must fit inside the array, so FirstStatement and
       // LastStatement always exist.
@@ -33,12 +34,12 @@ namespace DupCodeSearch
 
     public struct MyEnumerator
     {
-      private DupCodeSearch.Psi.IStatement[] myStatements;
+      private JetBrains.MelbeTra.Psi.IStatement[] myStatements;
       private int myStartIndex;
       private int myEndIndex;
       private int myIndex;
 
-      public MyEnumerator(DupCodeSearch.Psi.IStatement[] statement, int startIndex, int count)
+      public MyEnumerator(JetBrains.MelbeTra.Psi.IStatement[] statement, int startIndex, int count)
       {
         myStatements = statement;
         myStartIndex = startIndex;

@@ -1,5 +1,4 @@
 using JetBrains.MelbeTra.ProjectModel.Test;
-using JetBrains.MelbeTra.ProjectModel.Test.Gunit;
 using NUnit.Framework;
 
 namespace DupCodeSearch

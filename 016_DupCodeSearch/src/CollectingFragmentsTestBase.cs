@@ -2,8 +2,8 @@ using System.Collections;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.ProjectModel.Impl;
 using JetBrains.MelbeTra.ProjectModel.Test;
-using JetBrains.MelbeTra.ProjectModel.Test.Gunit;
 using JetBrains.MelbeTra.Util;
+using Psi = JetBrains.MelbeTra.Psi;
 
 namespace DupCodeSearch
 {

@@ -4,8 +4,8 @@ using JetBrains.MelbeTra.Progress;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.ProjectModel.Impl;
 using JetBrains.MelbeTra.ProjectModel.Test;
-using JetBrains.MelbeTra.ProjectModel.Test.Gunit;
 using JetBrains.MelbeTra.Util;
+using Psi = JetBrains.MelbeTra.Psi;
 using NUnit.Framework;
 
 namespace DupCodeSearch

@@ -1,7 +1,7 @@
 using System.Collections;
 using JetBrains.MelbeTra.Progress;
-using DupCodeSearch.Psi;
-using DupCodeSearch.Psi.Resolve;
+using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi.Resolve;
 
 namespace DupCodeSearch
 {

@@ -1,7 +1,6 @@
 using System.IO;
 using System.Text;
 using JetBrains.MelbeTra.ProjectModel.Test;
-using JetBrains.MelbeTra.ProjectModel.Test.Gunit;
 using JetBrains.MelbeTra.Util;
 using NUnit.Framework;
 

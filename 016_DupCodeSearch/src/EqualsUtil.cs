@@ -1,5 +1,6 @@
 using System.Collections;
-using DupCodeSearch.Psi;
+using JetBrains.MelbeTra.Psi;
+using Psi = JetBrains.MelbeTra.Psi;
 
 namespace DupCodeSearch
 {
@@ -61,7 +62,7 @@ namespace DupCodeSearch
     /// Nodes differing only in an expression that both sides can treat as a parameter still count
     /// as equal.
     /// </summary>
-    private static bool NodesEqual(DupCodeSearch.Psi.ITreeNode node1, DupCodeSearch.Psi.ITreeNode node2, Locals locals)
+    private static bool NodesEqual(JetBrains.MelbeTra.Psi.ITreeNode node1, JetBrains.MelbeTra.Psi.ITreeNode node2, Locals locals)
     {
       if (_NodesEqual(node1, node2, locals))
       {
@@ -77,14 +78,14 @@ namespace DupCodeSearch
       return false;
     }
 
-    private static bool _NodesEqual(DupCodeSearch.Psi.ITreeNode node1, DupCodeSearch.Psi.ITreeNode node2, Locals locals)
+    private static bool _NodesEqual(JetBrains.MelbeTra.Psi.ITreeNode node1, JetBrains.MelbeTra.Psi.ITreeNode node2, Locals locals)
     {
       if (node1.GetType() != node2.GetType())
       {
         return false;
       }
-      DupCodeSearch.Psi.ITreeNode[] children1 = CollectChildren(node1);
-      DupCodeSearch.Psi.ITreeNode[] children2 = CollectChildren(node2);
+      JetBrains.MelbeTra.Psi.ITreeNode[] children1 = CollectChildren(node1);
+      JetBrains.MelbeTra.Psi.ITreeNode[] children2 = CollectChildren(node2);
       if (children1.Length != children2.Length)
       {
         return false;
@@ -153,8 +154,8 @@ namespace DupCodeSearch
 
       for (int index = 0; index < children1.Length; index++)
       {
-        DupCodeSearch.Psi.ITreeNode child1 = children1[index];
-        DupCodeSearch.Psi.ITreeNode child2 = children2[index];
+        JetBrains.MelbeTra.Psi.ITreeNode child1 = children1[index];
+        JetBrains.MelbeTra.Psi.ITreeNode child2 = children2[index];
         if (!NodesEqual(child1, child2, locals))
         {
           return false;
@@ -184,7 +185,7 @@ namespace DupCodeSearch
         }
         result.Add(child);
       }
-      return (Psi.ITreeNode[]) result.ToArray(typeof (DupCodeSearch.Psi.ITreeNode));
+      return (Psi.ITreeNode[]) result.ToArray(typeof (JetBrains.MelbeTra.Psi.ITreeNode));
     }
   }
 }

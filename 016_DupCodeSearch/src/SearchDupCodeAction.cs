@@ -3,6 +3,8 @@ using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.Progress;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Shell;
+using Action = JetBrains.MelbeTra.Actions.Action;
+using Psi = JetBrains.MelbeTra.Psi;
 
 namespace DupCodeSearch
 {

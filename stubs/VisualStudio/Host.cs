@@ -53,6 +53,7 @@ namespace VisualStudio
       Form mainForm = new Form();
       mainForm.Text = dte.Name;
       dte.MainForm = mainForm;
+      mainForm.Size = new System.Drawing.Size(1000, 700);
       mainForm.Show();
 
       Type addInType = FindAddInType(addInPath, progId);

@@ -2,6 +2,13 @@ using System.Drawing;
 using JetBrains.MelbeTra.Daemon;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Util;
+using JetBrains.MelbeTra.Editor.RangeMarkers;
+using JetBrains.MelbeTra.Editor.RangeMarkers.Impl;
+// The engine's names: a highlighting is a highlight info, its severity a highlight type, and the
+// file's tree offsets are the document's.
+using IHighlighting = JetBrains.MelbeTra.CodeInsight.IHighlightInfo;
+using Severity = JetBrains.MelbeTra.Editor.HighlightInfoType;
+using DocumentRange = JetBrains.MelbeTra.Util.TextRange;
 
 namespace JetBrains.MelbeTra.FrameworkInfo.Highlighting
 {
@@ -58,6 +65,21 @@ namespace JetBrains.MelbeTra.FrameworkInfo.Highlighting
     public int NavigationOffsetPatch
     {
       get { return 0; }
+    }
+
+    public TextRange OriginalRange
+    {
+      get { return myRange; }
+    }
+
+    public Severity Type
+    {
+      get { return Severity; }
+    }
+
+    public IRangeMarkerTipProvider ToolTipProvider
+    {
+      get { return new SimpleTipProvider(ToolTip); }
     }
   }
 }

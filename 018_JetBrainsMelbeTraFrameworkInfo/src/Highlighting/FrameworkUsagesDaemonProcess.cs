@@ -3,11 +3,12 @@ using System.Collections;
 using JetBrains.MelbeTra.Daemon;
 using JetBrains.MelbeTra.Daemon.CSharp.Stages;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.CSharp;
-using JetBrains.MelbeTra.Psi.CSharp.Resolve;
 using JetBrains.MelbeTra.Psi.Resolve;
 using JetBrains.MelbeTra.Shell.Progress;
 using JetBrains.MelbeTra.Util;
+using IHighlighting = JetBrains.MelbeTra.CodeInsight.IHighlightInfo;
+using DocumentRange = JetBrains.MelbeTra.Util.TextRange;
+using IParametersOwner = JetBrains.MelbeTra.Psi.IInvocable;
 
 namespace JetBrains.MelbeTra.FrameworkInfo.Highlighting
 {
@@ -69,7 +70,7 @@ namespace JetBrains.MelbeTra.FrameworkInfo.Highlighting
       element.ProcessDescendants(rh);
 
       highlightings.AddRange(rh.Highlightings);
-      ranges.Add(element.GetTreeTextRange());
+      ranges.Add(element.ToTreeNode().GetRange());
     }
 
     private class ReferencesHighlighter : IRecursiveElementProcessor
@@ -107,11 +108,10 @@ namespace JetBrains.MelbeTra.FrameworkInfo.Highlighting
 
       private void AddHighlighter(IReference reference, bool isClass)
       {
-        TextRange range = reference.GetTreeTextRange();
+        TextRange range = reference.GetRange();
         myRanges.Add(range);
-        // The tree range is converted to a document range through the containing file, so the
-        // warning lands on the real text.
-        DocumentRange documentRange = reference.GetElement().GetContainingFile().GetDocumentRange(range);
+        // The file's tree offsets are the document's, so the warning lands on the real text.
+        DocumentRange documentRange = range;
         myHighlightings.Add(new FrameworkUsageHighlighting(documentRange, isClass));
       }
 
@@ -133,7 +133,7 @@ namespace JetBrains.MelbeTra.FrameworkInfo.Highlighting
 
         ITypeElement containingTypeElement = typeElement.GetContainingType();
         if (containingTypeElement == null)
-          return typeElement.CLRName;
+          return typeElement.QualifiedName;
         else
           return String.Format("{0}+{1}", GetTypeName(containingTypeElement), typeElement.ShortName);
       }
@@ -194,7 +194,7 @@ namespace JetBrains.MelbeTra.FrameworkInfo.Highlighting
         foreach (IReference reference in element.GetReferences())
         {
           CheckInterrupt();
-          IDeclaredElement di = reference.Resolve().DeclaredElement;
+          IDeclaredElement di = reference.Resolve();
           if (di != null)
           {
             ITypeElement type = di as ITypeElement;
@@ -243,7 +243,7 @@ namespace JetBrains.MelbeTra.FrameworkInfo.Highlighting
               {
                 string methodName = "set_" + property.ShortName;
                 // The setter's one parameter has the property's type.
-                string[] parameters = new string[] { ParamsTrieNode.GetParamType(false, false, false, GetTypeString(property.ReturnType)) };
+                string[] parameters = new string[] { ParamsTrieNode.GetParamType(false, false, false, GetTypeString(property.Type)) };
                 if( myDiff.MethodIsMissing(className, realClassName, methodName, parameters ))
                   AddHighlighter(reference, false);
               }
@@ -259,7 +259,7 @@ namespace JetBrains.MelbeTra.FrameworkInfo.Highlighting
         {
           ITypeElement element = classType.GetTypeElement();
           // An unresolved type turns into an empty string, not null.
-          return element == null ? String.Empty : element.CLRName;
+          return element == null ? String.Empty : element.QualifiedName;
         }
 
         IArrayType arrayType = type as IArrayType;

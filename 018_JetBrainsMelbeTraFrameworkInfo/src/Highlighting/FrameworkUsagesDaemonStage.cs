@@ -3,6 +3,7 @@ using JetBrains.MelbeTra.Daemon.CSharp.Stages;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Util;
+using UnusedMembersStage = JetBrains.MelbeTra.CodeInsight.Highlighting.Impl.UnusedVariablesStage;
 
 namespace JetBrains.MelbeTra.FrameworkInfo.Highlighting
 {

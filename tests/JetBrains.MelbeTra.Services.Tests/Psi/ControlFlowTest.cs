@@ -51,6 +51,12 @@ namespace JetBrains.MelbeTra.Services.Tests.Psi
       "      r = n;\n" +
       "    }\n" +
       "\n" +
+      "    public void OutOnOneBranch(bool c, out int r)\n" +
+      "    {\n" +
+      "      if (c)\n" +
+      "        r = 1;\n" +
+      "    }\n" +
+      "\n" +
       "    public int NoReturn(int a)\n" +
       "    {\n" +
       "      if (a > 0)\n" +
@@ -77,7 +83,7 @@ namespace JetBrains.MelbeTra.Services.Tests.Psi
     {
       ArrayList texts = new ArrayList();
       foreach (IElement element in elements)
-        texts.Add(element.GetText());
+        texts.Add(element.ToTreeNode().GetText());
       return string.Join("|", (string[]) texts.ToArray(typeof (string)));
     }
 
@@ -88,7 +94,7 @@ namespace JetBrains.MelbeTra.Services.Tests.Psi
       Assert.AreEqual(1, afterReturn.GetData().UnreachableCodeElements.Count);
       IElement unreachable = (IElement) afterReturn.GetData().UnreachableCodeElements[0];
       IStatement statement = (IStatement) unreachable.GetContainingElement(typeof (IStatement), true);
-      Assert.AreEqual("a = a + 1;", statement.GetText());
+      Assert.AreEqual("a = a + 1;", statement.ToTreeNode().GetText());
       Assert.AreEqual("", Texts(afterReturn.NotInitializedUsages));
 
       CodeGraphInspector onOneBranch = Inspect("OnOneBranch");
@@ -105,11 +111,20 @@ namespace JetBrains.MelbeTra.Services.Tests.Psi
     }
 
     [Test]
-    public void CodeAfterEndlessLoopIsUnreachableAndOutParameterIsNeverAssigned()
+    public void CodeAfterEndlessLoopIsUnreachable()
     {
       CodeGraphInspector loop = Inspect("Loop");
       Assert.AreEqual(1, loop.GetData().UnreachableCodeElements.Count);
-      Assert.IsFalse(loop.ReturnIsMissed);
+      Assert.AreEqual("", Texts(loop.NotInitializedUsages));
+    }
+
+    [Test]
+    public void OutParameterLeftUnassignedAtReturnIsFound()
+    {
+      ArrayList usages = Inspect("OutOnOneBranch").NotInitializedUsages;
+      Assert.AreEqual(1, usages.Count);
+      Assert.IsInstanceOf(typeof (IParameterDeclaration), usages[0]);
+      Assert.AreEqual("r", ((IParameterDeclaration) usages[0]).DeclaredName);
     }
 
     [Test]

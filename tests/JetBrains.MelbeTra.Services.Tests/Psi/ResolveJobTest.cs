@@ -16,10 +16,23 @@ namespace JetBrains.MelbeTra.Services.Tests.Psi
     public void EveryReferenceResolves()
     {
       IFile file = PsiFile("Square.cs");
-      Dump(file.ToTreeNode());
+      System.Console.WriteLine("NS System: " + Manager.GetNamespace("System") + " refs " + Project.GetAssemblyReferences().Length);
+      foreach (JetBrains.MelbeTra.ProjectModel.IAssemblyReference r in Project.GetAssemblyReferences()) System.Console.WriteLine("REF " + r.Location + " resolved=" + ((JetBrains.MelbeTra.Psi.Impl.Caches.ModuleManager) JetBrains.MelbeTra.Psi.Impl.Caches.ModuleManager.GetInstance(Solution)).ResolvedAssembly(r));
+      IFunction ctor = (IFunction) Declarations.Find(file, "Main");
+      System.Console.WriteLine("params: " + ctor.Parameters.Length + " decls " + ((IDeclarationWithParameters)ctor).ParameterDeclarations.Length);
+      System.Console.WriteLine(JetBrains.MelbeTra.Psi.Impl.DebugUtil.PsiToString(((IElement)ctor).ToTreeNode()));
       IReference[] references = AllReferences(file);
       foreach (IReference reference in references)
       {
+        if (reference.GetName() == "Max" || reference.GetName() == "Area")
+        {
+          JetBrains.MelbeTra.Psi.Resolve.IQualifiableReference q = (JetBrains.MelbeTra.Psi.Resolve.IQualifiableReference) reference;
+          JetBrains.MelbeTra.Psi.Resolve.IQualifier qual = q.GetQualifier();
+          System.Console.WriteLine("Q " + reference.GetName() + " qualified=" + q.IsQualified() + " qual=" + qual + (qual == null ? "" : " kind=" + qual.GetKind() + " resolved=" + qual.Resolved));
+          if (qual != null) { JetBrains.MelbeTra.Psi.Resolve.ISymbolTable t = qual.GetSymbolTable(); System.Console.WriteLine("  table " + t + " names: " + (t == null ? "" : string.Join(",", t.Names("")))); }
+          JetBrains.MelbeTra.Psi.Resolve.ISymbolTable rt = reference.GetReferenceSymbolTable(false);
+          System.Console.WriteLine("  reftable names: " + (rt == null ? "null" : string.Join(",", rt.Names(""))));
+        }
         IDeclaredElement element = reference.Resolve();
         System.Console.WriteLine(reference.GetName() + " " + reference.GetRange() + " -> " + (element == null ? "null " + reference.CheckResolveResult() : element.GetElementType() + " " + element.ToString()));
       }

@@ -569,6 +569,24 @@ namespace JetBrains.MelbeTra.Psi.Impl
             return ReplaceChild(oldChild, newChild == null ? null : newChild.ToTreeNode());
         }
 
+        /// <summary>
+        /// A tree node is also an element; these forms pick the tree node form for it.
+        /// </summary>
+        public static ITreeNode AddChildAfter(ITreeNode parent, ITreeNode anchor, Tree.TreeElement child)
+        {
+            return AddChildAfter(parent, anchor, (ITreeNode) child);
+        }
+
+        public static ITreeNode AddChildBefore(ITreeNode anchor, Tree.TreeElement child)
+        {
+            return AddChildBefore(anchor, (ITreeNode) child);
+        }
+
+        public static ITreeNode ReplaceChild(ITreeNode oldChild, Tree.TreeElement newChild)
+        {
+            return ReplaceChild(oldChild, (ITreeNode) newChild);
+        }
+
         public static void DeleteChild(ITreeNode child)
         {
             DeleteChildRange(new TreeRange(child, child));

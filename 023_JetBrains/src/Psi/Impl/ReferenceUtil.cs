@@ -26,7 +26,8 @@ namespace JetBrains.MelbeTra.Psi.Impl
 
     /// <summary>
     /// The references that the element itself holds (not those of its children), in the order
-    /// GetReferences gives them, so that a copy lists its references in the same order.
+    /// GetReferences gives them, so that a copy lists its references in the same order. Operator,
+    /// constructor and attribute references follow their operands and names and cannot be bound.
     /// </summary>
     public static IReference[] ExtractBindableReferences(IElement element)
     {
@@ -34,7 +35,8 @@ namespace JetBrains.MelbeTra.Psi.Impl
         return new IReference[0];
       ArrayList result = new ArrayList();
       foreach (IReference reference in element.GetReferences())
-        if (reference.GetElement() == element)
+        if (reference.GetElement() == element && reference.ReferenceType != ReferenceType.OPERATOR &&
+            reference.ReferenceType != ReferenceType.CONSTRUCTOR && reference.ReferenceType != ReferenceType.ATTRIBUTE)
           result.Add(reference);
       return (IReference[]) result.ToArray(typeof (IReference));
     }

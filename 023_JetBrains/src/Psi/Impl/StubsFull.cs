@@ -224,7 +224,7 @@ namespace JetBrains.MelbeTra.Psi.Impl
                 CompositeElement parameters = (CompositeElement)_this.FindChildByRole(PARAMETERS);
                 if (parameters != null)
                 {
-                    result = (IParameterDeclaration[])parameters.FindChildrenByRole((ChildRole)25, result);
+                    result = (IParameterDeclaration[])parameters.FindChildrenByRole(ChildRole.CSHARP_PARAMETER, result);
                 }
                 return result;
             }
@@ -567,8 +567,8 @@ namespace JetBrains.MelbeTra.Psi.Impl
             {
                 switch (child.type)
                 {
-                    case ElementType.LOCAL_VARIABLE_DECLARATION: return DECL;
-                    case ElementType.LOCAL_CONSTANT_DECLARATION: return DECL;
+                    case ElementType.MULTIPLE_LOCAL_VARIABLE_DECLARATION: return DECL;
+                    case ElementType.MULTIPLE_LOCAL_CONSTANT_DECLARATION: return DECL;
                     case CSharpTokenType.SEMICOLON: return ChildRole.CSHARP_SEMICOLON;
                 }
 

@@ -33,7 +33,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
       {
         case ((short) ElementType.PREDEFINED_TYPE_REFERENCE):
           return PREDEFINED_TYPE;
-        case ((short) ElementType.TYPE_USAGE):
+        case ((short) ElementType.REFERENCE_NAME):
           return CSHARP_TYPE;
       }
       return ChildRole.NONE;
@@ -75,12 +75,12 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         old = GetNextFilteredChild(first);
 
         // Qualification
-        if (old == null || old.type == ((short) ElementType.TYPE_USAGE))
+        if (old == null || old.type == ((short) ElementType.REFERENCE_NAME))
         {
           old = GetNextFilteredChild(first);
           if (old == null)
             newOne = first = (TreeElement) ModifyUtil.AddChildAfter(this, first, param);
-          else if (old.type == ((short) ElementType.TYPE_USAGE))
+          else if (old.type == ((short) ElementType.REFERENCE_NAME))
           {
             // A non-null param replaces the existing type reference in place. A null param deletes
             // it.
@@ -124,7 +124,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
           old = GetNextFilteredChild(first);
           if (old == null)
             newOne = first = (TreeElement) ModifyUtil.AddChildAfter(this, first, param);
-          else if (old.type == ((short) ElementType.TYPE_USAGE))
+          else if (old.type == ((short) ElementType.REFERENCE_NAME))
           {
             if (param != null) newOne = first = (TreeElement) ModifyUtil.ReplaceChild(old, param);
             else
@@ -158,12 +158,12 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         old = GetNextFilteredChild(first);
 
         // Qualification
-        if (old == null || old.type == ((short) ElementType.TYPE_USAGE))
+        if (old == null || old.type == ((short) ElementType.REFERENCE_NAME))
         {
           old = GetNextFilteredChild(first);
           if (old == null)
             newOne = first = (TreeElement) ModifyUtil.AddChildAfter(this, first, param);
-          else if (old.type == ((short) ElementType.TYPE_USAGE))
+          else if (old.type == ((short) ElementType.REFERENCE_NAME))
           {
             if (param != null) newOne = first = (TreeElement) ModifyUtil.ReplaceChild(old, param);
             else
@@ -204,7 +204,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
           old = GetNextFilteredChild(first);
           if (old == null)
             newOne = first = (TreeElement) ModifyUtil.AddChildAfter(this, first, param);
-          else if (old.type == ((short) ElementType.TYPE_USAGE))
+          else if (old.type == ((short) ElementType.REFERENCE_NAME))
           {
             if (param != null) newOne = first = (TreeElement) ModifyUtil.ReplaceChild(old, param);
             else

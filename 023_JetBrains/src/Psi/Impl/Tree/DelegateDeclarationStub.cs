@@ -215,7 +215,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         IParameterDeclaration[] outdata = EmptyArrays.EMPTY_IParameterDeclaration;
         CompositeElement list = (CompositeElement) This.FindChildByRole(PARAMS);
         if (list != null)
-          outdata = (IParameterDeclaration[]) list.FindChildrenByRole((ChildRole) 25, outdata);
+          outdata = (IParameterDeclaration[]) list.FindChildrenByRole(ChildRole.CSHARP_PARAMETER, outdata);
         return outdata;
       }
     }

@@ -1,5 +1,8 @@
 using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.ProjectModel;
+using JetBrains.MelbeTra.Psi.Impl.Caches;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
+using JetBrains.MelbeTra.Psi.Resolve;
 using JetBrains.MelbeTra.Util;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
@@ -8,8 +11,39 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
   /// The parsed C# file: the root the parser builds (ElementType.FILE) and the IFile the PSI
   /// manager hands out for a project item.
   /// </summary>
-  internal class File : FileStub, IFile, IFileNode
+  internal class File : FileStub, IFile, IFileNode, IScope
   {
+    #region IScope
+
+    /// <summary>
+    /// The types and namespaces of the global namespace, from the project and what it references,
+    /// are seen all over the file, below the names a namespace body brings.
+    /// </summary>
+    public void AddGlobalDeclarations(IWritableSymbolTable table, int level)
+    {
+      IProject project = GetProject();
+      if (project == null)
+        return;
+      IDeclarationsCache cache = GetManager().GetDeclarationsCache(DeclarationsCacheScope.ProjectScope(project, true));
+      foreach (IDeclaredElementInfo declaration in cache.GetElementsAtQualifiedName(""))
+        table.AddSymbol(declaration, this, level - 2);
+    }
+
+    public void AddDeclarationsBeforeElement(IWritableSymbolTable table, IElement element, int level)
+    {
+    }
+
+    /// <summary>
+    /// As in a namespace body, the names the using list imports are seen after it.
+    /// </summary>
+    public void AddDeclarationsAfterElement(IWritableSymbolTable table, IElement element, int level)
+    {
+      if (element.ToTreeNode() is IUsingListNode)
+        ResolveUtil.AddImportedSymbols(table, this, Imports, level);
+    }
+
+    #endregion
+
     public override void Accept(ElementVisitor visitor)
     {
       visitor.VisitFile(this);

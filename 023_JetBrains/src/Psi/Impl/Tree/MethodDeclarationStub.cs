@@ -151,7 +151,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
     }
 
     /// <summary>
-    /// Parameters are children with role 25 of the parameter list. The result is the shared empty
+    /// Parameters are children with role CSHARP_PARAMETER of the parameter list. The result is the shared empty
     /// array when no list exists.
     /// </summary>
     public IParameterDeclaration[] ParameterDeclarations {
@@ -161,7 +161,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
         {
           CompositeElement parameters = (CompositeElement)this1.FindChildByRole(PARAMS);
           if(parameters != null) {
-            targetCollection = (IParameterDeclaration[])parameters.FindChildrenByRole((ChildRole)25, targetCollection);
+            targetCollection = (IParameterDeclaration[])parameters.FindChildrenByRole(ChildRole.CSHARP_PARAMETER, targetCollection);
           }
         }
         return targetCollection;

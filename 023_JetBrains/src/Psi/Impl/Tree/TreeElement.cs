@@ -10,7 +10,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   /// parent, and offsets are derived from lengths rather than stored, so edits never leave stale
   /// positions.
   /// </summary>
-  public abstract class TreeElement : DefaultUserDataHolderImpl, ITreeNode
+  public abstract class TreeElement : DefaultUserDataHolderImpl, ITreeNode, IElement
   {
     public readonly short type;
     protected internal TreeElement prevSibling = null;
@@ -72,12 +72,6 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
       for (ITreeNode child = FirstChild; child != null; child = child.NextSibling)
       {
         if (processor.ProcessingIsFinished) return;
-        // Tokens, lists and other tree-only nodes are no elements: the walk passes through them.
-        if (!(child is IElement))
-        {
-          ((TreeElement)child).ProcessDescendants(processor);
-          continue;
-        }
         processor.ProcessBeforeInterior((IElement) child);
         if (processor.InteriorShouldBeProcessed((IElement) child))
           ((TreeElement)child).ProcessDescendants(processor);
@@ -125,8 +119,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
     }
     public IElement ToElement()
     {
-      // Tree-only nodes (tokens, lists) are no elements.
-      return this as IElement;
+      return (IElement) this;
     }
     public override string ToString()
     {

@@ -27,6 +27,9 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
           return new Comment(type, buffer, startOffset, endOffset);
         case CSharpTokenType.C_STYLE_COMMENT:
           return new Comment(type, buffer, startOffset, endOffset);
+        case CSharpTokenType.WHITE_SPACE:
+        case CSharpTokenType.NEW_LINE:
+          return new Whitespace(type, buffer, startOffset, endOffset);
         default:
           return new Token(type, buffer, startOffset, endOffset);
       }

@@ -142,7 +142,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
   /// <summary>
   /// Base of the declarations that declare a type (delegates and the member owners).
   /// </summary>
-  internal abstract class TypeElementDeclarationBase : TypeMemberDeclarationBase
+  internal abstract class TypeElementDeclarationBase : TypeMemberDeclarationBase, ISymbolTableOwner
   {
     private ISymbolTable mySymbolTable;
 

@@ -103,7 +103,9 @@ namespace JetBrains.MelbeTra.Shell.VS
         myIsStarting = true;
         try
         {
+          Logger.LogMessage("VSShell: starting (components from " + CONFIGURATION_RESOURCE + ", then the licence check)");
           StartShell();
+          Logger.LogMessage("VSShell: started");
         }
         catch (LicenseCheckFailureException e)
         {
@@ -133,6 +135,7 @@ namespace JetBrains.MelbeTra.Shell.VS
     public override void Dispose()
     {
       base.Dispose();
+      Logger.LogMessage("VSShell: released");
       Logger.RemoveListener(LogEventsListener);
       Alarm.Terminate();
       Invocator.Terminate();

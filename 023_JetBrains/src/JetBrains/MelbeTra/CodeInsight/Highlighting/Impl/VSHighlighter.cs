@@ -85,6 +85,18 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl {
         /// </summary>
         private ArrayList myStages = new ArrayList();
 
+        /// <summary>
+        /// The stage of this pass with the given key, or null when it has none.
+        /// </summary>
+        public object GetStage(Key key) {
+            foreach(IHighlightingStage stage in myStages) {
+                if (key.Equals(stage.Key)) {
+                    return stage;
+                }
+            }
+            return null;
+        }
+
         public virtual bool InterruptFlag {
             get { return false; }
         }
@@ -95,7 +107,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl {
     /// interface thread under that stage's key. It is built and started in its constructor, so each
     /// instance stands for a single pass.
     /// </summary>
-    internal class HighlightingController: AbstractHighlighter {
+    internal class HighlightingController: AbstractHighlighter, Daemon.IDaemonProcess {
         private readonly EditorHighlightingManager myManager;
         private Hashtable myHighlightInfosHashtable = new Hashtable();
         private long myInitialTimestamp;
@@ -127,6 +139,14 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl {
 
         internal EditorHighlightingManager Manager {
             get { return myManager; }
+        }
+
+        public ProjectModel.IProjectFile ProjectFile {
+            get { return myManager.Editor.Document.ProjectItem as ProjectModel.IProjectFile; }
+        }
+
+        public bool FullRehighlightingRequired {
+            get { return myManager.FullRehighlightingRequired; }
         }
 
         public override bool InterruptFlag {

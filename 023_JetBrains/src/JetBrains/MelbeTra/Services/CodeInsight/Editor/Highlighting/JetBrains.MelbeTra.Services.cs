@@ -766,6 +766,8 @@ namespace JetBrains.MelbeTra.Psi
         OutParameter = 10,
         USE = Read,
         WRITE = Write,
+        READ = Read,
+        READ_WRITE = ReadWrite,
     }
     public delegate int FormattedLengthCalculator(string str, DeclaredElementPresenterMarking marking);
     public interface IAccessor : IFunction, IInvocable, IDeclaredElement

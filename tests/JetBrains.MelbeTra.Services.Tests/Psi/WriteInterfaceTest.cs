@@ -1,0 +1,82 @@
+using JetBrains.MelbeTra.Parsing;
+using JetBrains.MelbeTra.ProjectModel;
+using JetBrains.MelbeTra.Psi;
+using NUnit.Framework;
+
+namespace JetBrains.MelbeTra.Services.Tests.Psi
+{
+  /// <summary>
+  /// Edits a project file through the element factory and the write interface, then checks its text
+  /// and that the text parses to the same tree.
+  /// </summary>
+  [TestFixture]
+  public class WriteInterfaceTest : PsiProjectTestBase
+  {
+    private const string CounterSource =
+      "using System;\n" +
+      "\n" +
+      "namespace Sample\n" +
+      "{\n" +
+      "  public class Counter\n" +
+      "  {\n" +
+      "    private int myCount;\n" +
+      "\n" +
+      "    public void Increment()\n" +
+      "    {\n" +
+      "      myCount++;\n" +
+      "    }\n" +
+      "  }\n" +
+      "}\n";
+
+    protected override string[] ExtraFiles
+    {
+      get { return new string[] {"Counter.cs", CounterSource}; }
+    }
+
+    [Test]
+    public void InsertStatementRenameAndAddUsing()
+    {
+      IFile file = PsiFile("Counter.cs");
+      IElementFactory factory = Manager.ElementFactory;
+      IMethodDeclaration method = (IMethodDeclaration) Declarations.Find(file, "Increment");
+
+      IStatement statement = factory.CreateStatement("$0 += $1;", "myCount", factory.CreateExpression("Math.Abs(-2)"));
+      Assert.AreEqual("myCount += Math.Abs(-2);", statement.ToTreeNode().GetText());
+      IStatement anchor = method.Body.Statements[0];
+      method.Body.AddStatementAfter(statement, anchor);
+      method.SetName("Add");
+      file.AddImportBefore(factory.CreateUsingDirective("System.Text"), null);
+
+      string text = file.ToTreeNode().GetText();
+      System.Console.WriteLine(text);
+      Assert.AreEqual(
+        "using System;\n" +
+        "using System.Text;\n" +
+        "\n" +
+        "namespace Sample\n" +
+        "{\n" +
+        "  public class Counter\n" +
+        "  {\n" +
+        "    private int myCount;\n" +
+        "\n" +
+        "    public void Add()\n" +
+        "    {\n" +
+        "      myCount++;\n" +
+        "      myCount += Math.Abs(-2);\n" +
+        "    }\n" +
+        "  }\n" +
+        "}\n", text);
+      CompareTrees(file.ToTreeNode(), ParserService.ParseFile(text.ToCharArray(), LanguageType.CSHARP));
+    }
+
+    private static void CompareTrees(ITreeNode tree1, ITreeNode tree2)
+    {
+      Assert.AreEqual(tree2.GetText(), tree1.GetText());
+      Assert.AreEqual(tree2.GetType(), tree1.GetType(), tree1.GetText());
+      ITreeNode left = tree1.FirstChild, right = tree2.FirstChild;
+      for (; left != null && right != null; left = left.NextSibling, right = right.NextSibling)
+        CompareTrees(left, right);
+      Assert.IsTrue(left == null && right == null, tree1.GetText());
+    }
+  }
+}

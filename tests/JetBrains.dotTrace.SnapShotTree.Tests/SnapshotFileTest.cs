@@ -1,0 +1,207 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Text;
+using System.Windows.Forms;
+using JetBrains.dotTrace.SnapShotTree;
+using JetBrains.dotTrace.SnapShotTree.UniversalSnapShotFile;
+using JetBrains.MelbeTra.Shell.Progress;
+using NUnit.Framework;
+using SnapshotFile = JetBrains.dotTrace.SnapShotTree.UniversalSnapShotFile.UniversalSnapShotFile;
+
+namespace JetBrains.dotTrace.SnapShotTree.Tests
+{
+  /// <summary>
+  /// Loads .jbprof files written here byte by byte: magic "JBCS", then records {u16 type, u16 version,
+  /// u32 size} (environment 0x0000, CPU environment 0x0100, signatures 0x0102, thread 0x0101 v1 with
+  /// 8-byte ids, end 0xFFFF). A thread record holds its thread id, the root id and the call tree in
+  /// pre-order: {u32 calls, u64 time, u32 children}, each child preceded by its id.
+  /// </summary>
+  [TestFixture]
+  public class SnapshotFileTest
+  {
+    private const ulong InvalidTime = 0x4000000000000000;
+    private string myPath;
+
+    [SetUp]
+    public void SetUp () { myPath = Path.GetTempFileName (); }
+
+    [TearDown]
+    public void TearDown () { File.Delete (myPath); }
+
+    [Test]
+    public void LoadsThreadsSignaturesAndProperties ()
+    {
+      Write (Header (), Record (0x0200, 0, new byte[] {1, 2, 3}), // a record type the reader does not know
+        Thread (7, w => { Node (w, 1, 9000, 1); Node (w, 1, 5000, 1, 1); Node (w, 2, 3000, 0, 2); }), End ());
+
+      SnapshotFile file = SnapshotFile.LoadWithProgressWindow (NullProgressIndicator.INSTANCE, myPath);
+
+      Assert.AreEqual ("/work", file.SnapshotProperties.EnvironmentData.WorkingDirectory);
+      Assert.AreEqual (1000, file.SnapshotProperties.CPUEnvironmentData.CPUSpeed);
+      Assert.AreEqual (1, file.RootNode.Children.Length);
+      SnapShotNode thread = file.FirstThreadNode;
+      Assert.AreSame (file.RootNode.Children[0], thread);
+      Assert.AreEqual ("Thread #7", thread.Data.Signature.ToString ());
+      Assert.AreEqual (5f, thread.Time, "a thread takes its children's time");
+      Assert.AreEqual (5f, file.RootNode.Time);
+      Assert.AreEqual (4, file.RootNode.SubTreeSize);
+
+      SnapShotNode main = thread.Children[0];
+      Assert.AreEqual ("Void Demo.App.Main(String[])", main.Data.Signature.ToString ());
+      Assert.AreEqual (2f, main.OwnTime);
+      SnapShotNode run = main.Children[0];
+      Assert.AreEqual ("Demo", run.Data.Signature.NamespaceName);
+      Assert.AreEqual ("App.Worker", run.Data.Signature.ClassName);
+      Assert.AreEqual (2, run.Data.NumberOfCalls);
+      Assert.AreSame (main, run.Parent);
+    }
+
+    [Test]
+    public void RecordsOfOneThreadMerge ()
+    {
+      // Thread 7 comes in two records; Main and Run meet in both, Helper only in the second.
+      // Thread 9 holds its root alone and is left out.
+      Write (Header (),
+        Thread (7, w => { Node (w, 1, 0, 1); Node (w, 1, 5000, 1, 1); Node (w, 2, 3000, 0, 2); }),
+        Thread (9, w => Node (w, 1, 0, 0)),
+        Thread (7, w => { Node (w, 1, 0, 1); Node (w, 1, 4000, 2, 1); Node (w, 1, 1000 | InvalidTime, 0, 2); Node (w, 1, 500, 0, 3); }),
+        End ());
+
+      SnapShotNode root = SnapshotFile.LoadWithoutProgressWindow (myPath).RootNode;
+
+      Assert.AreEqual (1, root.Children.Length);
+      SnapShotNode main = root.Children[0].Children[0];
+      Assert.AreEqual (1, root.Children[0].Children.Length);
+      Assert.AreEqual (2, main.Data.NumberOfCalls);
+      Assert.AreEqual (9f, main.Time);
+      Assert.AreEqual (2, main.Children.Length);
+      SnapShotNode run = main.Children[0];
+      Assert.AreEqual ("Run", run.Data.Signature.FunctionName);
+      Assert.AreEqual (3, run.Data.NumberOfCalls);
+      Assert.AreEqual (4f, run.Time, "the invalid-time bit is no part of the time");
+      Assert.IsFalse (run.Data.TimeIsValid, "one invalid part makes the merged time invalid");
+      Assert.AreSame (main, main.Children[1].Parent);
+      Assert.AreEqual (5, root.SubTreeSize);
+    }
+
+    [Test]
+    public void InvalidTimeBitIsMaskedAndMarked ()
+    {
+      Write (Header (), Thread (7, w => { Node (w, 1, 0, 1); Node (w, 1, 2000 | InvalidTime, 0, 1); }), End ());
+
+      ProfData data = SnapshotFile.LoadWithoutProgressWindow (myPath).FirstThreadNode.Children[0].Data;
+
+      Assert.IsFalse (data.TimeIsValid);
+      Assert.AreEqual (2f, data.Time);
+    }
+
+    [Test]
+    public void FileOfAnotherFormatIsRefused ()
+    {
+      File.WriteAllBytes (myPath, Encoding.ASCII.GetBytes ("JBMS and more"));
+      ArrayList captions = new ArrayList ();
+      using (Timer timer = new Timer ())
+      {
+        timer.Interval = 200;
+        timer.Tick += delegate
+        {
+          foreach (Form form in new ArrayList (Application.OpenForms))
+          {
+            captions.Add (form.Text);
+            form.Close ();
+          }
+        };
+        timer.Start ();
+
+        Assert.IsNull (SnapshotFile.LoadWithProgressWindow (NullProgressIndicator.INSTANCE, myPath));
+      }
+      Assert.Contains ("Cannot open snapshot", captions);
+    }
+
+    [Test]
+    public void SignatureStringGivesTheSignature ()
+    {
+      FunctionSignature made = new FunctionSignature ("System.Int32", "Robot.Bobot.Blam", "Blas.Rulezz", "Par1.Par11, Par2.Par21", 1, true);
+      FunctionSignature read = FunctionSignature.FromString (new StringSigExtractor (), "System.Int32 Robot.Bobot+Blam::Blas.Rulezz*(Par1.Par11, Par2.Par21)");
+
+      Assert.AreEqual (made.ToString (), read.ToString ());
+      Assert.AreEqual ("Robot", read.NamespaceName);
+      Assert.AreEqual (made.ClassName, read.ClassName);
+      Assert.AreEqual ("Blas", read.InterfaceName);
+      Assert.IsTrue (read.IsUnmanaged);
+      Assert.AreEqual (".ctor", FunctionSignature.FromString (new StringSigExtractor (), "System.Void A.B::.ctor()").FunctionName);
+      Assert.Throws<ApplicationException> (() => FunctionSignature.FromString (new StringSigExtractor (), "Void A.B.Run()"));
+    }
+
+    // ---- writing the file ----
+
+    private void Write (params byte[][] parts)
+    {
+      using (FileStream stream = File.Create (myPath))
+        foreach (byte[] part in parts)
+          stream.Write (part, 0, part.Length);
+    }
+
+    private static byte[] Header ()
+    {
+      MemoryStream stream = new MemoryStream ();
+      BinaryWriter w = new BinaryWriter (stream);
+      w.Write (Encoding.ASCII.GetBytes ("JBCS"));
+      w.Write (Record (0x0000, 0, Body (e =>
+      {
+        e.Write ((short) 0);  // arguments
+        Str (e, "/work");     // working directory
+        for (int i = 0; i < 4; i++) e.Write ((short) 0); // environment, architecture, machine, processors
+        e.Write (new DateTime (2007, 1, 1).Ticks);
+      })));
+      w.Write (Record (0x0100, 0, Body (e => { e.Write (1000u); e.Write (0u); e.Write (7UL); })));
+      w.Write (Record (0x0102, 0, Body (e =>
+      {
+        string[] signatures = {"System.Void Demo.App::Main(System.String[])", "System.Int32 Demo.App+Worker::Run()", "System.Void Demo.App::Helper()"};
+        e.Write ((uint) signatures.Length);
+        for (int i = 0; i < signatures.Length; i++) { e.Write ((ulong) i + 1); Str (e, signatures[i]); }
+      })));
+      return stream.ToArray ();
+    }
+
+    private static byte[] Thread (ulong threadId, Action<BinaryWriter> tree)
+    {
+      return Record (0x0101, 1, Body (w => { w.Write (threadId); w.Write (0UL); tree (w); }));
+    }
+
+    /// <summary>A node in pre-order; all but the root are preceded by their function id.</summary>
+    private static void Node (BinaryWriter w, uint calls, ulong time, uint children, ulong id = 0)
+    {
+      if (id != 0) w.Write (id);
+      w.Write (calls);
+      w.Write (time);
+      w.Write (children);
+    }
+
+    private static byte[] End () { return Record (0xFFFF, 0, new byte[0]); }
+
+    private static byte[] Record (ushort type, ushort version, byte[] body)
+    {
+      byte[] header = Body (w => { w.Write (type); w.Write (version); w.Write ((uint) body.Length); });
+      byte[] record = new byte[header.Length + body.Length];
+      header.CopyTo (record, 0);
+      body.CopyTo (record, header.Length);
+      return record;
+    }
+
+    private static byte[] Body (Action<BinaryWriter> write)
+    {
+      MemoryStream stream = new MemoryStream ();
+      write (new BinaryWriter (stream));
+      return stream.ToArray ();
+    }
+
+    private static void Str (BinaryWriter w, string s)
+    {
+      byte[] bytes = Encoding.UTF8.GetBytes (s);
+      w.Write ((short) bytes.Length);
+      w.Write (bytes);
+    }
+  }
+}
