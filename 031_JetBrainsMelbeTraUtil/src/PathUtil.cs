@@ -104,9 +104,11 @@ namespace JetBrains.MelbeTra.Util
 
       try
       {
-        // The path is upper-cased before GetFullPath, so the result is only for comparison, not
-        // for display or file creation. Invalid paths become an empty string.
-        return Path.GetFullPath(path.ToUpper(CultureInfo.InvariantCulture));
+        // Where file names ignore case (Windows) the path is upper-cased before GetFullPath, so the
+        // result is for comparison, not for display. Invalid paths become an empty string.
+        if (Path.DirectorySeparatorChar == '\\')
+          path = path.ToUpper(CultureInfo.InvariantCulture);
+        return Path.GetFullPath(path);
       }
       catch (Exception)
       {

@@ -103,7 +103,10 @@ namespace JetBrains.MelbeTra.Psi
   {
   }
 
-  public interface IConstantField : IField, IConstant
+  /// <summary>
+  /// A constant member is no field: the compiled-code member lists (Reflection.MemberOwner) keep the two apart.
+  /// </summary>
+  public interface IConstantField : IConstant, IVariable, ITypeMember, IDeclaredElement, IModifiersOwner
   {
   }
 

@@ -12,21 +12,22 @@ namespace JetBrains.MelbeTra.Services.Tests.Psi
   [TestFixture]
   public class WriteInterfaceTest : PsiProjectTestBase
   {
+    /// <summary>Written as the profile's defaults write code: CRLF line ends, four-space indents.</summary>
     private const string CounterSource =
-      "using System;\n" +
-      "\n" +
-      "namespace Sample\n" +
-      "{\n" +
-      "  public class Counter\n" +
-      "  {\n" +
-      "    private int myCount;\n" +
-      "\n" +
-      "    public void Increment()\n" +
-      "    {\n" +
-      "      myCount++;\n" +
-      "    }\n" +
-      "  }\n" +
-      "}\n";
+      "using System;\r\n" +
+      "\r\n" +
+      "namespace Sample\r\n" +
+      "{\r\n" +
+      "    public class Counter\r\n" +
+      "    {\r\n" +
+      "        private int myCount;\r\n" +
+      "\r\n" +
+      "        public void Increment()\r\n" +
+      "        {\r\n" +
+      "            myCount++;\r\n" +
+      "        }\r\n" +
+      "    }\r\n" +
+      "}\r\n";
 
     protected override string[] ExtraFiles
     {
@@ -50,22 +51,22 @@ namespace JetBrains.MelbeTra.Services.Tests.Psi
       string text = file.ToTreeNode().GetText();
       System.Console.WriteLine(text);
       Assert.AreEqual(
-        "using System;\n" +
-        "using System.Text;\n" +
-        "\n" +
-        "namespace Sample\n" +
-        "{\n" +
-        "  public class Counter\n" +
-        "  {\n" +
-        "    private int myCount;\n" +
-        "\n" +
-        "    public void Add()\n" +
-        "    {\n" +
-        "      myCount++;\n" +
-        "      myCount += Math.Abs(-2);\n" +
-        "    }\n" +
-        "  }\n" +
-        "}\n", text);
+        "using System;\r\n" +
+        "using System.Text;\r\n" +
+        "\r\n" +
+        "namespace Sample\r\n" +
+        "{\r\n" +
+        "    public class Counter\r\n" +
+        "    {\r\n" +
+        "        private int myCount;\r\n" +
+        "\r\n" +
+        "        public void Add()\r\n" +
+        "        {\r\n" +
+        "            myCount++;\r\n" +
+        "            myCount += Math.Abs(-2);\r\n" +
+        "        }\r\n" +
+        "    }\r\n" +
+        "}\r\n", text);
       CompareTrees(file.ToTreeNode(), ParserService.ParseFile(text.ToCharArray(), LanguageType.CSHARP));
     }
 

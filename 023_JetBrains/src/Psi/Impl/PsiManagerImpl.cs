@@ -515,9 +515,10 @@ namespace JetBrains.MelbeTra.Psi.Impl {
       }
 
       public IElement ParseFile() {
-        // The tree was already edited directly, so it only needs the accumulated document ranges
-        // discarded.
+        // The tree was already edited directly, so it needs no reparse; the token buffer is brought
+        // up to the document, as chameleons opened later lex through it.
         if (CommitingElementFromPSI != null) {
+          if (myPsiFile.TokenBuffer != null && IsDirty) myUpdatesAccumulator.ReSync(myPsiFile.TokenBuffer);
           myUpdatesAccumulator.Reset();
           return CommitingElementFromPSI;
         }

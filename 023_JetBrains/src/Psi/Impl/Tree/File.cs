@@ -1,6 +1,6 @@
 using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.ProjectModel;
-using JetBrains.MelbeTra.Psi.Impl.Caches;
+using JetBrains.MelbeTra.Psi.Caches;
 using JetBrains.MelbeTra.Psi.Impl.Resolve;
 using JetBrains.MelbeTra.Psi.Resolve;
 using JetBrains.MelbeTra.Util;
