@@ -309,6 +309,18 @@ namespace CorMetaData
     public void GetParamProps(uint tk, out uint pmd, out uint pulSequence, char[] szName, int cchName, out int pchName, out uint pdwAttr,
       out uint pdwCPlusTypeFlag, out IntPtr ppValue, out int pcchValue)
     {
+      // A parameter with no row (GetParamForMethodIndex gave the nil token) has no name, flags or default.
+      if (Rid(tk) == 0)
+      {
+        pmd = 0;
+        pulSequence = 0;
+        CopyName(string.Empty, szName, cchName, out pchName);
+        pdwAttr = 0;
+        pdwCPlusTypeFlag = 0;
+        ppValue = IntPtr.Zero;
+        pcchValue = 0;
+        return;
+      }
       Parameter parameter = myReader.GetParameter(MetadataTokens.ParameterHandle(Row(tk)));
       pmd = Owner(tk);
       pulSequence = (uint) parameter.SequenceNumber;

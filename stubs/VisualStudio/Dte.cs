@@ -21,6 +21,7 @@ namespace VisualStudio
     private readonly Hashtable myServices = new Hashtable();
     private readonly AddInCollection myAddIns = new AddInCollection();
     private Window myMainWindow;
+    private Form myMainForm;
     private Window myActiveWindow;
     private bool myQuit;
 
@@ -38,6 +39,12 @@ namespace VisualStudio
       foreach (string menu in new string[] {"&File", "&Edit", "&View", "&Project", "&Build", "&Tools", "&Window", "&Help"})
         menuBar.Controls.Add(new CommandBarPopup(menu), -1);
       myCommandBars.Add("Tools");
+      AddService(typeof (Microsoft.VisualStudio.Shell.Interop.SVsUIShell), new UIShell(this));
+      AddService(typeof (Microsoft.VisualStudio.TextManager.Interop.SVsTextManager), new TextManager());
+      AddService(typeof (Microsoft.VisualStudio.Shell.Interop.SVsRunningDocumentTable), new RunningDocumentTable());
+      AddService(typeof (Microsoft.VisualStudio.Shell.Interop.SVsSolution), new VsSolution());
+      AddService(typeof (Microsoft.VisualStudio.Shell.Interop.SVsTrackProjectDocuments), new TrackProjectDocuments());
+      AddService(typeof (Microsoft.VisualStudio.Shell.Interop.SVsTaskList), new TaskList());
     }
 
     /// <summary>
@@ -47,10 +54,16 @@ namespace VisualStudio
     {
       set
       {
+        myMainForm = value;
         myMainWindow = new Window(this, "Microsoft Development Environment", Constants.vsWindowKindMainWindow, value);
         myWindows.Add(myMainWindow);
         myActiveWindow = myMainWindow;
       }
+    }
+
+    internal Form MainWindowForm
+    {
+      get { return myMainForm; }
     }
 
     /// <summary>
@@ -245,6 +258,19 @@ namespace VisualStudio
     private readonly Hashtable myCommandEvents = new Hashtable();
     private readonly BuildEvents myBuildEvents = new BuildEvents();
     private readonly SolutionEvents mySolutionEvents = new SolutionEvents();
+    private readonly Hashtable myProjectItemsEvents = new Hashtable();
+
+    /// <summary>
+    /// The item events of the projects of one language, by the name the host gives them.
+    /// </summary>
+    public object GetObject(string Name)
+    {
+      if (Name != "CSharpProjectItemsEvents" && Name != "VBProjectItemsEvents")
+        throw new ArgumentException("No events object " + Name, "Name");
+      if (myProjectItemsEvents[Name] == null)
+        myProjectItemsEvents[Name] = new ProjectItemsEvents();
+      return myProjectItemsEvents[Name];
+    }
 
     /// <summary>
     /// The event source of one command (guid, id); one per command, kept for later calls.
@@ -296,6 +322,13 @@ namespace VisualStudio
     public event _dispBuildEvents_OnBuildDoneEventHandler OnBuildDone;
     public event _dispBuildEvents_OnBuildProjConfigBeginEventHandler OnBuildProjConfigBegin;
     public event _dispBuildEvents_OnBuildProjConfigDoneEventHandler OnBuildProjConfigDone;
+  }
+
+  public class ProjectItemsEvents : EnvDTE.ProjectItemsEvents
+  {
+    public event _dispProjectItemsEvents_ItemAddedEventHandler ItemAdded;
+    public event _dispProjectItemsEvents_ItemRemovedEventHandler ItemRemoved;
+    public event _dispProjectItemsEvents_ItemRenamedEventHandler ItemRenamed;
   }
 
   public partial class SolutionEvents : EnvDTE.SolutionEvents

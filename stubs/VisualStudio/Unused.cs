@@ -145,7 +145,6 @@ namespace VisualStudio
 
     public partial class Events
     {
-      public object GetObject(string @Name) { throw new NotImplementedException(); }
       public EnvDTE.CommandBarEvents get_CommandBarEvents(object @CommandBarControl) { throw new NotImplementedException(); }
       public EnvDTE.SelectionEvents SelectionEvents { get { throw new NotImplementedException(); } }
       public EnvDTE.WindowEvents get_WindowEvents(EnvDTE.Window @WindowFilter) { throw new NotImplementedException(); }

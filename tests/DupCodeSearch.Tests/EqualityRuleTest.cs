@@ -24,8 +24,6 @@ namespace DupCodeSearch.Tests
       DoTestOneFileSolution(Path.Combine(LocalTestDataPath, "Locals.cs"));
 
       Assert.AreEqual(3, myBlocks.Length);
-      for (int k = 1; k <= 5; k++) System.Console.WriteLine(k + " " + EqualsUtil.AreEquals(new CodeFragment(new JetBrains.MelbeTra.Psi.IStatement[]{myBlocks[0].StatementAt(0),myBlocks[0].StatementAt(1),myBlocks[0].StatementAt(2),myBlocks[0].StatementAt(3),myBlocks[0].StatementAt(4)},0,k), new CodeFragment(new JetBrains.MelbeTra.Psi.IStatement[]{myBlocks[1].StatementAt(0),myBlocks[1].StatementAt(1),myBlocks[1].StatementAt(2),myBlocks[1].StatementAt(3),myBlocks[1].StatementAt(4)},0,k)));
-      DebugTmp.Locals(myBlocks[0]);
       Assert.IsTrue(EqualsUtil.AreEquals(myBlocks[0], myBlocks[1]));
       Assert.AreEqual(HashCodeUtil.CalcHashCode(myBlocks[0]), HashCodeUtil.CalcHashCode(myBlocks[1]));
       Assert.IsFalse(EqualsUtil.AreEquals(myBlocks[0], myBlocks[2]));

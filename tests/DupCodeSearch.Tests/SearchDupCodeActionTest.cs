@@ -1,11 +1,15 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.Actions.Impl;
+using JetBrains.MelbeTra.Component;
+using JetBrains.MelbeTra.UI;
 using JetBrains.MelbeTra.ProjectModel.Test;
 using NUnit.Framework;
+using TheShell = JetBrains.MelbeTra.Shell.Shell;
 
 namespace DupCodeSearch.Tests
 {
@@ -21,6 +25,16 @@ namespace DupCodeSearch.Tests
     protected override string LocalTestDataPath
     {
       get { return Path.Combine(TestContext.CurrentContext.TestDirectory, "Data"); }
+    }
+
+    /// <summary>
+    /// The test shell has no UI; the progress window needs the host's (see HostUIManager).
+    /// </summary>
+    [OneTimeSetUp]
+    public void GiveTheShellAUI()
+    {
+      if (UIManager.Instance == null)
+        typeof (ComponentContainer).GetMethod("SetInstance", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(TheShell.Instance, new object[] {typeof (UIManager), new HostUIManager()});
     }
 
     /// <summary>The full path: the fixture base keeps a bare name as it is when no test data path is set.</summary>

@@ -46,7 +46,9 @@ namespace JetBrains.MelbeTra.Tests
       using (HostUser user = new HostUser())
       {
         myAddIn.Connect(Extensibility.ext_ConnectMode.ext_cm_Startup);
-        CollectionAssert.Contains(user.Cancelled, "LicenseInformationForm");
+        // Only the licence dialog: the release, which initialises every component against the
+        // host's services, shows no error box.
+        CollectionAssert.AreEqual(new string[] {"LicenseInformationForm"}, user.Cancelled);
       }
       Assert.IsNull(MelbeTraShell.Instance, "the shell is released");
       Assert.IsNull(VSConnectivity.ApplicationObject, "the host objects are cleared");

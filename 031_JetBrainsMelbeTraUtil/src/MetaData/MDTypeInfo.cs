@@ -355,6 +355,8 @@ namespace JetBrains.MelbeTra.Util.MetaData {
 
     public bool IsEnum {
       get {
+        // A name-only placeholder for a type no loaded assembly declares has no importer.
+        if (Info.MetaDataImporter == null) return false;
         MDTypeInfo enumType = Info.MetaDataImporter.GetWellKnownType(typeof(System.Enum));
         return enumType != null && enumType.Equals(this.BaseType);
       }

@@ -49,8 +49,9 @@ namespace JetBrains.MelbeTra.Util.MetaData
     {
       int cursor = 1;
   
-      // Assumes there is no generic arity field, since the count is read immediately after the
-      // first byte.
+      // A generic method (calling convention flag 0x10) has its generic arity before the count.
+      if ((bytes[0] & 0x10) != 0)
+        SignatureUtil.DecodeInt(bytes, ref cursor);
       uint paramCount = SignatureUtil.DecodeInt(bytes, ref cursor);
       MDTypeInfo returnType = mdImporter.DecodeType(mdAssembly, bytes, ref cursor);
       MDTypeInfo[] paramTypes = new MDTypeInfo[paramCount];

@@ -198,8 +198,26 @@ namespace JetBrains.MelbeTra.Util.MetaData
             // After the modifier token, the modified type follows and is what is returned.
             return DecodeType(assembly, buffer, ref cursor);
           }
-        // Unhandled element kinds fall here without consuming their payload, so cursor may be left
-        // inside the blob.
+        // Generic signatures of later assemblies: a type parameter (0x13 VAR, 0x1e MVAR) carries
+        // its number; an instance (0x15 GENERICINST) carries CLASS or VALUETYPE, the generic type
+        // and its arguments, and stands for the generic type.
+        case 0x13:
+        case 0x1e:
+          {
+            SignatureUtil.DecodeInt(buffer, ref cursor);
+            return MDTypeInfo.UNRESOLVED_TYPE;
+          }
+        case 0x15:
+          {
+            cursor++;
+            MDTypeInfo genericType = DecodeTypeDefOrRef(assembly, buffer, ref cursor);
+            uint count = SignatureUtil.DecodeInt(buffer, ref cursor);
+            for (uint i = 0; i < count; i++)
+              DecodeType(assembly, buffer, ref cursor);
+            return genericType;
+          }
+        // Other unhandled element kinds fall here without consuming their payload, so cursor may
+        // be left inside the blob.
         default:
           {
             return MDTypeInfo.UNRESOLVED_TYPE;

@@ -16,7 +16,7 @@ namespace Sample
     public static int Renamed(int width)
     {
       int size = width + 1; // the same as length
-      int surface = width * size;
+      int surface = width * /* rows */ size;
       /* one less row */
       surface = surface - size;
       Console.WriteLine(surface);

@@ -8,7 +8,8 @@ namespace JetBrains.MelbeTra.Services.Tests.Psi
 {
   /// <summary>
   /// The error graph of a method (ControlFlowUtil.BuildGraph) inspected by CodeGraphInspector over the
-  /// method's local variables, as ControlFlowProblemHighlighter does it.
+  /// method's local variables, as ControlFlowProblemHighlighter does it. The class is written without
+  /// an access modifier, which the solution's symbol cache must take.
   /// </summary>
   [TestFixture]
   public class ControlFlowTest : PsiProjectTestBase
@@ -16,7 +17,7 @@ namespace JetBrains.MelbeTra.Services.Tests.Psi
     private const string FlowSource =
       "namespace Sample\n" +
       "{\n" +
-      "  public class Flow\n" +
+      "  class Flow\n" +
       "  {\n" +
       "    public int AfterReturn(int a)\n" +
       "    {\n" +

@@ -5,7 +5,8 @@ using NUnit.Framework;
 namespace JetBrains.MelbeTra.Services.Tests.Psi
 {
   /// <summary>
-  /// CodeFormatter.FormatFile on a badly laid out project file, with the default profile.
+  /// CodeFormatter.FormatFile on badly laid out project files, with the default and the indent-only
+  /// profiles.
   /// </summary>
   [TestFixture]
   public class FormatterTest : PsiProjectTestBase
@@ -16,27 +17,84 @@ namespace JetBrains.MelbeTra.Services.Tests.Psi
       "public class Messy{\n" +
       "        private int myValue;\n" +
       "public int Twice(int a){\n" +
-      "if(a>0){ myValue=a*2;}\n" +
+      "if(a>0)\n" +
+      "{ myValue=a*2;\n" +
+      "}\n" +
       "   else\n" +
       "  {\n" +
-      "myValue = 0;\n" +
+      "myValue = Math.Max( a,0 );\n" +
       "}\n" +
       "        return myValue;\n" +
       "  }\n" +
       "}\n" +
       "}\n\n";
 
+    private const string ShiftedSource =
+      "namespace Sample\r\n" +
+      "{\r\n" +
+      "public class Shifted\r\n" +
+      "  {\r\n" +
+      "public int Twice(int a)\r\n" +
+      "      {\r\n" +
+      "return a*2;\r\n" +
+      "    }\r\n" +
+      "}\r\n" +
+      "}";
+
     protected override string[] ExtraFiles
     {
-      get { return new string[] {"Messy.cs", MessySource}; }
+      get { return new string[] {"Messy.cs", MessySource, "Shifted.cs", ShiftedSource}; }
     }
 
     [Test]
     public void FormatFileFollowsTheProfile()
     {
       IFileNode fileNode = (IFileNode) PsiFile("Messy.cs").ToTreeNode();
-      CodeFormatter.FormatFile(fileNode, -1, CodeFormatter.DEFAULT_PROFILE);
-      System.Console.WriteLine(fileNode.GetText());
+      int caret = CodeFormatter.FormatFile(fileNode, MessySource.IndexOf("return"), CodeFormatter.DEFAULT_PROFILE);
+      // Default settings: braces on the next line, four-space indents, spaces around binary
+      // operators and after commas and keywords, a blank line around the namespace and members.
+      Assert.AreEqual(
+        "using System;\r\n" +
+        "\r\n" +
+        "namespace Sample\r\n" +
+        "{\r\n" +
+        "    public class Messy\r\n" +
+        "    {\r\n" +
+        "        private int myValue;\r\n" +
+        "\r\n" +
+        "        public int Twice(int a)\r\n" +
+        "        {\r\n" +
+        "            if (a > 0)\r\n" +
+        "            {\r\n" +
+        "                myValue = a * 2;\r\n" +
+        "            }\r\n" +
+        "            else\r\n" +
+        "            {\r\n" +
+        "                myValue = Math.Max(a, 0);\r\n" +
+        "            }\r\n" +
+        "            return myValue;\r\n" +
+        "        }\r\n" +
+        "    }\r\n" +
+        "}", fileNode.GetText());
+      Assert.AreEqual(fileNode.GetText().IndexOf("return"), caret);
+    }
+
+    [Test]
+    public void IndentProfileOnlyReindentsLines()
+    {
+      IFileNode fileNode = (IFileNode) PsiFile("Shifted.cs").ToTreeNode();
+      CodeFormatter.FormatFile(fileNode, -1, CodeFormatter.INDENT_PROFILE);
+      Assert.AreEqual(
+        "namespace Sample\r\n" +
+        "{\r\n" +
+        "    public class Shifted\r\n" +
+        "    {\r\n" +
+        "        public int Twice(int a)\r\n" +
+        "        {\r\n" +
+        "            return a*2;\r\n" +
+        "        }\r\n" +
+        "    }\r\n" +
+        "}", fileNode.GetText());
     }
   }
 }

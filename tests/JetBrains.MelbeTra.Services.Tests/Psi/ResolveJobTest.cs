@@ -1,46 +1,68 @@
+using System.Collections;
 using JetBrains.MelbeTra.Psi;
 using NUnit.Framework;
 
 namespace JetBrains.MelbeTra.Services.Tests.Psi
 {
+  /// <summary>
+  /// References of the sample project resolve through PsiManager, the declarations cache and the
+  /// PSI of mscorlib and System built from their metadata.
+  /// </summary>
   [TestFixture]
   public class ResolveJobTest : PsiProjectTestBase
   {
-    private static void Dump(ITreeNode node)
+    private const string BrokenSource =
+      "namespace Sample\n" +
+      "{\n" +
+      "  class Broken\n" +
+      "  {\n" +
+      "    void Run() { Undefined.Call(); }\n" +
+      "  }\n" +
+      "}\n";
+
+    protected override string[] ExtraFiles
     {
-      if (!(node is IElement)) System.Console.WriteLine("NOT IElement: " + node.GetType().FullName + " " + node.GetText());
-      for (ITreeNode child = node.FirstChild; child != null; child = child.NextSibling) Dump(child);
+      get { return new string[] {"Broken.cs", BrokenSource}; }
+    }
+
+    private IDeclaredElement ResolveAt(string text, int occurrence)
+    {
+      IReference reference = PsiFile("Square.cs").ToTreeNode().FindReferenceAt(OffsetOf(SquareSource, text, occurrence) + 1);
+      Assert.IsNotNull(reference, text);
+      return reference.Resolve();
     }
 
     [Test]
-    public void EveryReferenceResolves()
+    public void EveryReferenceResolvesToItsDeclaration()
     {
-      IFile file = PsiFile("Square.cs");
-      System.Console.WriteLine("NS System: " + Manager.GetNamespace("System") + " refs " + Project.GetAssemblyReferences().Length);
-      foreach (JetBrains.MelbeTra.ProjectModel.IAssemblyReference r in Project.GetAssemblyReferences()) System.Console.WriteLine("REF " + r.Location + " resolved=" + ((JetBrains.MelbeTra.Psi.Impl.Caches.ModuleManager) JetBrains.MelbeTra.Psi.Impl.Caches.ModuleManager.GetInstance(Solution)).ResolvedAssembly(r));
-      JetBrains.MelbeTra.Psi.Caches.IDeclarationsCache cache = Manager.GetDeclarationsCache(JetBrains.MelbeTra.Psi.Caches.DeclarationsCacheScope.ProjectScope(Project, true));
-      foreach (string at in new string[] {"", "System", "Sample"}) { System.Console.Write("AT '" + at + "':"); foreach (object o in cache.GetElementsAtQualifiedName(at)) System.Console.Write(" " + o); System.Console.WriteLine(); }
-      foreach (object m in JetBrains.MelbeTra.Psi.Impl.Caches.ModuleManager.GetInstance(Solution).GetReferencedModules(Project)) { JetBrains.MelbeTra.Psi.Impl.ILibraryFile lf = JetBrains.MelbeTra.Psi.Impl.Caches.ModuleManager.GetInstance(Solution).GetLibraryFile((JetBrains.MelbeTra.ProjectModel.IAssembly) m); System.Console.WriteLine("MOD " + m + " " + ((JetBrains.MelbeTra.ProjectModel.IAssembly) m).Location + " lib=" + lf + " types=" + (lf == null ? -1 : lf.Types.Length)); }
-      System.Reflection.FieldInfo fi = typeof(JetBrains.MelbeTra.Psi.Impl.Caches.SymbolCache).GetField("myTries", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-      foreach (object k in ((System.Collections.IDictionary) fi.GetValue(JetBrains.MelbeTra.Psi.Impl.Caches.SymbolCache.GetInstance(Solution))).Keys) System.Console.WriteLine("TRIE " + k);
-      IFunction ctor = (IFunction) Declarations.Find(file, "Main");
-      System.Console.WriteLine("params: " + ctor.Parameters.Length + " decls " + ((IDeclarationWithParameters)ctor).ParameterDeclarations.Length);
-      System.Console.WriteLine(JetBrains.MelbeTra.Psi.Impl.DebugUtil.PsiToString(((IElement)ctor).ToTreeNode()));
-      IReference[] references = AllReferences(file);
-      foreach (IReference reference in references)
-      {
-        if (reference.GetName() == "Max" || reference.GetName() == "Area")
-        {
-          JetBrains.MelbeTra.Psi.Resolve.IQualifiableReference q = (JetBrains.MelbeTra.Psi.Resolve.IQualifiableReference) reference;
-          JetBrains.MelbeTra.Psi.Resolve.IQualifier qual = q.GetQualifier();
-          System.Console.WriteLine("Q " + reference.GetName() + " qualified=" + q.IsQualified() + " qual=" + qual + (qual == null ? "" : " kind=" + qual.GetKind() + " resolved=" + qual.Resolved));
-          if (qual != null) { JetBrains.MelbeTra.Psi.Resolve.ISymbolTable t = qual.GetSymbolTable(); System.Console.WriteLine("  table " + t + " names: " + (t == null ? "" : string.Join(",", t.Names("")))); }
-          JetBrains.MelbeTra.Psi.Resolve.ISymbolTable rt = reference.GetReferenceSymbolTable(false);
-          System.Console.WriteLine("  reftable names: " + (rt == null ? "null" : string.Join(",", rt.Names(""))));
-        }
-        IDeclaredElement element = reference.Resolve();
-        System.Console.WriteLine(reference.GetName() + " " + reference.GetRange() + " -> " + (element == null ? "null " + reference.CheckResolveResult() : element.GetElementType() + " " + element.ToString()));
-      }
+      foreach (IReference reference in AllReferences(PsiFile("Square.cs")))
+        Assert.IsNotNull(reference.Resolve(), reference.GetName() + " at " + reference.GetRange());
+
+      // The alias names the namespace; the overload follows the argument type.
+      Assert.AreEqual("System.Collections", ((INamespace) ResolveAt("Col.", 0)).QualifiedName);
+      Assert.AreEqual("Class(qualifiedName:System.Collections.ArrayList)", ResolveAt("ArrayList", 0).ToString());
+      Assert.AreEqual("Method(qualifiedName:System.Console.WriteLine(string))", ResolveAt("WriteLine", 0).ToString());
+      Assert.AreEqual("Method(qualifiedName:System.Console.WriteLine(int))", ResolveAt("WriteLine", 1).ToString());
+      Assert.AreEqual("Method(qualifiedName:System.Math.Max(int,int))", ResolveAt("Max", 0).ToString());
+      Assert.AreEqual("Property(qualifiedName:System.Array.Length)", ResolveAt("Length", 0).ToString());
+
+      // Source members: an inherited method declared in the other file, and a constant.
+      IDeclaredElement describe = ResolveAt("Describe", 0);
+      Assert.AreEqual(DeclaredElementType.METHOD, describe.GetElementType());
+      Assert.AreEqual("Shape", describe.GetContainingType().ShortName);
+      Assert.AreEqual(Item("Shapes.cs"), describe.GetDeclarations()[0].GetContainingFile().ProjectItem);
+      Assert.IsInstanceOf(typeof (IConstant), ResolveAt("Max", 1));
+      Assert.AreEqual(DeclaredElementType.PARAMETER, ResolveAt("side;", 0).GetElementType());
+    }
+
+    [Test]
+    public void UnresolvableNameIsReported()
+    {
+      IFile file = PsiFile("Broken.cs");
+      IReference reference = file.ToTreeNode().FindReferenceAt(OffsetOf(BrokenSource, "Undefined") + 1);
+      Assert.AreEqual("Undefined", reference.GetName());
+      Assert.IsNull(reference.Resolve());
+      Assert.AreEqual(ResolveErrorType.NOT_RESOLVED, reference.CheckResolveResult());
     }
   }
 }

@@ -2,12 +2,13 @@ using JetBrains.MelbeTra.Parsing;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi;
 using NUnit.Framework;
+using TheShell = JetBrains.MelbeTra.Shell.Shell;
 
 namespace JetBrains.MelbeTra.Services.Tests.Psi
 {
   /// <summary>
-  /// Edits a project file through the element factory and the write interface, then checks its text
-  /// and that the text parses to the same tree.
+  /// Edits a project file through the element factory and the write interface, then checks its text,
+  /// that its document holds the same text, and that the text parses to the same tree.
   /// </summary>
   [TestFixture]
   public class WriteInterfaceTest : PsiProjectTestBase
@@ -29,9 +30,22 @@ namespace JetBrains.MelbeTra.Services.Tests.Psi
       "    }\r\n" +
       "}\r\n";
 
+    private const string LaterSource =
+      "namespace Sample\r\n" +
+      "{\r\n" +
+      "    public class Later\r\n" +
+      "    {\r\n" +
+      "        public int Value()\r\n" +
+      "        {\r\n" +
+      "            int a = 1;\r\n" +
+      "            return a;\r\n" +
+      "        }\r\n" +
+      "    }\r\n" +
+      "}\r\n";
+
     protected override string[] ExtraFiles
     {
-      get { return new string[] {"Counter.cs", CounterSource}; }
+      get { return new string[] {"Counter.cs", CounterSource, "Later.cs", LaterSource}; }
     }
 
     [Test]
@@ -49,7 +63,6 @@ namespace JetBrains.MelbeTra.Services.Tests.Psi
       file.AddImportBefore(factory.CreateUsingDirective("System.Text"), null);
 
       string text = file.ToTreeNode().GetText();
-      System.Console.WriteLine(text);
       Assert.AreEqual(
         "using System;\r\n" +
         "using System.Text;\r\n" +
@@ -67,7 +80,18 @@ namespace JetBrains.MelbeTra.Services.Tests.Psi
         "        }\r\n" +
         "    }\r\n" +
         "}\r\n", text);
+      Assert.AreEqual(text, TheShell.Instance.DocumentManager.GetDocument(Item("Counter.cs")).GetText());
       CompareTrees(file.ToTreeNode(), ParserService.ParseFile(text.ToCharArray(), LanguageType.CSHARP));
+    }
+
+    [Test]
+    public void BodyFirstOpenedAfterAnEditAboveItParsesTheCurrentText()
+    {
+      IFile file = PsiFile("Later.cs");
+      file.AddImportBefore(Manager.ElementFactory.CreateUsingDirective("System"), null);
+      IMethodDeclaration method = (IMethodDeclaration) Declarations.Find(file, "Value");
+      Assert.AreEqual("int a = 1;", method.Body.Statements[0].ToTreeNode().GetText());
+      Assert.AreEqual("return a;", method.Body.Statements[1].ToTreeNode().GetText());
     }
 
     private static void CompareTrees(ITreeNode tree1, ITreeNode tree2)

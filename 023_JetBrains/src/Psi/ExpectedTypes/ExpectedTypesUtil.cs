@@ -917,7 +917,7 @@ namespace JetBrains.MelbeTra.Psi.ExpectedTypes
         IType[] effectiveTypes = constraint.GetTypesEffectively();
         if (effectiveTypes != null)
         {
-          types.Add((ICollection) effectiveTypes);
+          types.AddAll(effectiveTypes);
         }
         else
         {

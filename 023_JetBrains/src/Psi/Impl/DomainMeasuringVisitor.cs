@@ -27,6 +27,14 @@ namespace JetBrains.MelbeTra.Psi.Impl
 				myFileCount++;
 		}
 
+		/// <summary>
+		/// A searched library is a unit of work too: the finder advances its progress by one for it.
+		/// </summary>
+		public override void ProcessAssemblyReference(IAssemblyReference reference)
+		{
+			myFileCount++;
+		}
+
 		public int GetFileCount()
 		{
 			return myFileCount;

@@ -177,13 +177,15 @@ namespace JetBrains.MelbeTra.Psi.Impl.Caches
 
       /// <summary>
       /// The static flag is set even when typeMember is null. This makes the decoration differ from
-      /// DefaultValue, so IsValid becomes true and the lookup is not repeated.
+      /// DefaultValue, so IsValid becomes true and the lookup is not repeated. A type written without
+      /// an access modifier (NONE) leaves the access bits clear, which the decoration reads as NONE.
       /// </summary>
       public void CopyModifiers(ITypeMember typeMember)
       {
         if (typeMember != null)
         {
-          myDecoration.AccessRights = typeMember.GetAccessRights();
+          if (typeMember.GetAccessRights() != AccessRights.NONE)
+            myDecoration.AccessRights = typeMember.GetAccessRights();
           myDecoration.IsAbstract = typeMember.IsAbstract;
           myDecoration.IsExtern = typeMember.IsExtern;
           myDecoration.IsOverride = typeMember.IsOverride;

@@ -203,7 +203,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Caches
         {
           // The result is the union of files holding any of the words, not files holding all of
           // them.
-          result.Add((ICollection) files);
+          result.AddAll(files);
         }
       }        
       return (IProjectItem[]) result.ToArray(typeof(IProjectItem));

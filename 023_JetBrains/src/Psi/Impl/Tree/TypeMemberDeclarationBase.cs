@@ -35,7 +35,8 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 
     public virtual AccessRights GetAccessRights()
     {
-      return ModifiersUtil.GetAccessRightsModifiers(ModifiersOwner);
+      // With no access keyword written, the default of the member's place applies.
+      return AccessUtil.GetAccessRights(this);
     }
 
     public virtual void SetAccessRights(AccessRights rights)

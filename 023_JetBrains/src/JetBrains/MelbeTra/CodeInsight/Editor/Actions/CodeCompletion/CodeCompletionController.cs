@@ -853,6 +853,8 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion
 
       if (!myHaveSavedVSSettings && !Shell.Shell.Instance.IsTestShell)
       {
+        // The container reads saved settings before Init, so the host's text manager is taken here.
+        myTextManager = (IVsTextManager)VSConnectivity.GetService(typeof(SVsTextManager));
         SaveVSSettings();
         myUseVSCompletion = false;
         myVSAutoListMembers = true;

@@ -1,0 +1,79 @@
+using JetBrains.MelbeTra.Psi;
+using NUnit.Framework;
+
+namespace JetBrains.MelbeTra.Services.Tests.Psi
+{
+  /// <summary>
+  /// Expression types and compile-time constant values of the sample project, and the presenter
+  /// printing its declared elements.
+  /// </summary>
+  [TestFixture]
+  public class TypesAndPresenterTest : PsiProjectTestBase
+  {
+    private const string ValuesSource =
+      "namespace Sample\n" +
+      "{\n" +
+      "  class Values\n" +
+      "  {\n" +
+      "    const string Name = \"sq\" + \"uare\";\n" +
+      "    void Run(Square square, int count)\n" +
+      "    {\n" +
+      "      object[] all = new object[] {\n" +
+      "        square.Describe(count), square.Area() * 2L, count > Shape.Max, (byte) 3 + 4, Shape.Max * 2, Name, 7 / 2.0, 'a' + 1, count };\n" +
+      "    }\n" +
+      "  }\n" +
+      "}\n";
+
+    protected override string[] ExtraFiles
+    {
+      get { return new string[] {"Values.cs", ValuesSource}; }
+    }
+
+    /// <summary>The outermost expression spanning exactly the last occurrence of the text.</summary>
+    private IExpression Expression(string text)
+    {
+      int start = ValuesSource.LastIndexOf(text);
+      ITreeNode node = PsiFile("Values.cs").ToTreeNode().FindNodeAt(new JetBrains.MelbeTra.Util.TextRange(start, start + text.Length));
+      IExpression expression = null;
+      for (; node != null && node.GetText() == text; node = node.Parent)
+        if (node.ToElement() is IExpression)
+          expression = (IExpression) node.ToElement();
+      Assert.IsNotNull(expression, text);
+      Assert.AreEqual(text, expression.ToTreeNode().GetText());
+      return expression;
+    }
+
+    [Test]
+    public void TypesOfExpressions()
+    {
+      Assert.AreEqual("string", Expression("square.Describe(count)").Type().PresentableName);
+      Assert.AreEqual("long", Expression("square.Area() * 2L").Type().PresentableName);
+      Assert.AreEqual("bool", Expression("count > Shape.Max").Type().PresentableName);
+      Assert.AreEqual("int", Expression("(byte) 3 + 4").Type().PresentableName);
+      Assert.AreEqual("double", Expression("7 / 2.0").Type().PresentableName);
+      Assert.AreEqual("int", Expression("'a' + 1").Type().PresentableName);
+      Assert.AreEqual("Square", Expression("square").Type().PresentableName);
+    }
+
+    [Test]
+    public void ConstantValues()
+    {
+      Assert.AreEqual(42, Expression("Shape.Max * 2").CompileTimeConstantValue().ObjectValue());
+      Assert.AreEqual("square", Expression("Name").CompileTimeConstantValue().ObjectValue());
+      Assert.AreEqual(3.5, Expression("7 / 2.0").CompileTimeConstantValue().ObjectValue());
+      Assert.AreEqual(98, Expression("'a' + 1").CompileTimeConstantValue().ObjectValue());
+      Assert.IsFalse(Expression("count > Shape.Max").IsCompileTimeConstant());
+      Assert.IsFalse(Expression("square.Area() * 2L").IsCompileTimeConstant());
+    }
+
+    [Test]
+    public void PresenterPrintsKindNameAndParameters()
+    {
+      IDeclaredElement describe = ((IDeclaration) Declarations.Find(PsiFile("Shapes.cs"), "Describe")).DeclaredElement;
+      DeclaredElementPresenter presenter = (DeclaredElementPresenter) DeclaredElementPresenter.KIND_NAME_PRESENTER.Clone();
+      presenter.ShowParameterTypes = true;
+      presenter.ShowParameterNames = true;
+      Assert.AreEqual("method 'Describe'(int width)", presenter.Format(describe));
+    }
+  }
+}
