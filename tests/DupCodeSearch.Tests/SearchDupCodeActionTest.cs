@@ -14,8 +14,9 @@ using TheShell = JetBrains.MelbeTra.Shell.Shell;
 namespace DupCodeSearch.Tests
 {
   /// <summary>
-  /// The job: the editor action run on a solution of the test shell (which holds every lock, so
-  /// Prepare, which refuses to run inside a write action, is left out), under its progress window, writing its log. Needs a display (Xvfb).
+  /// The job: the editor action run on a solution of the test shell, under its progress window,
+  /// writing its log. The test shell holds every lock, so Prepare (which refuses to run inside a
+  /// write action) is left out. Needs a display (Xvfb).
   /// </summary>
   [TestFixture, Apartment(ApartmentState.STA)]
   public class SearchDupCodeActionTest : BaseTestWithSingleProject
