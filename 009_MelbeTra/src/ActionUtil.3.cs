@@ -597,7 +597,7 @@ namespace MelbeTra
 				{
 					ITypeElement typeElement = declaredElement.GetContainingType();
 					if (typeElement != null)
-						elementsToSearch.Add((ICollection) typeElement.GetMembers(declaredElement.ShortName));
+						elementsToSearch.AddAll((ICollection) typeElement.GetMembers(declaredElement.ShortName));
 				}
 
 				return new SearchInfo(

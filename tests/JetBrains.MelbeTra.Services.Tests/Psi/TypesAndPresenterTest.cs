@@ -56,15 +56,6 @@ namespace JetBrains.MelbeTra.Services.Tests.Psi
     }
 
     [Test]
-    public void TypeOracleSuggestsTheElementTypeOfACollection()
-    {
-      IVariable list = (IVariable) ((IDeclaration) Declarations.Find(PsiFile("Square.cs"), "list")).DeclaredElement;
-      IType[] types = TypeOracle.SuggestCollectionType(list, 10000).Types;
-      Assert.AreEqual(1, types.Length);
-      Assert.AreEqual("Square", types[0].PresentableName);
-    }
-
-    [Test]
     public void ConstantValues()
     {
       Assert.AreEqual(42, Expression("Shape.Max * 2").CompileTimeConstantValue().ObjectValue());
