@@ -27,7 +27,7 @@ namespace JetBrains.dotTrace.SnapShotTree.Tests
     public void SetUp () { myPath = Path.GetTempFileName (); }
 
     [TearDown]
-    public void TearDown () { File.Delete (myPath); }
+    public void TearDown () { File.Delete (myPath); myCaptions.Clear (); }
 
     [Test]
     public void LoadsThreadsSignaturesAndProperties ()
@@ -35,7 +35,7 @@ namespace JetBrains.dotTrace.SnapShotTree.Tests
       Write (Header (), Record (0x0200, 0, new byte[] {1, 2, 3}), // a record type the reader does not know
         Thread (7, w => { Node (w, 1, 9000, 1); Node (w, 1, 5000, 1, 1); Node (w, 2, 3000, 0, 2); }), End ());
 
-      SnapshotFile file = SnapshotFile.LoadWithProgressWindow (NullProgressIndicator.INSTANCE, myPath);
+      SnapshotFile file = Load ();
 
       Assert.AreEqual ("/work", file.SnapshotProperties.EnvironmentData.WorkingDirectory);
       Assert.AreEqual (1000, file.SnapshotProperties.CPUEnvironmentData.CPUSpeed);
@@ -68,7 +68,7 @@ namespace JetBrains.dotTrace.SnapShotTree.Tests
         Thread (7, w => { Node (w, 1, 0, 1); Node (w, 1, 4000, 2, 1); Node (w, 1, 1000 | InvalidTime, 0, 2); Node (w, 1, 500, 0, 3); }),
         End ());
 
-      SnapShotNode root = SnapshotFile.LoadWithoutProgressWindow (myPath).RootNode;
+      SnapShotNode root = Load ().RootNode;
 
       Assert.AreEqual (1, root.Children.Length);
       SnapShotNode main = root.Children[0].Children[0];
@@ -90,7 +90,7 @@ namespace JetBrains.dotTrace.SnapShotTree.Tests
     {
       Write (Header (), Thread (7, w => { Node (w, 1, 0, 1); Node (w, 1, 2000 | InvalidTime, 0, 1); }), End ());
 
-      ProfData data = SnapshotFile.LoadWithoutProgressWindow (myPath).FirstThreadNode.Children[0].Data;
+      ProfData data = Load ().FirstThreadNode.Children[0].Data;
 
       Assert.IsFalse (data.TimeIsValid);
       Assert.AreEqual (2f, data.Time);
@@ -100,23 +100,9 @@ namespace JetBrains.dotTrace.SnapShotTree.Tests
     public void FileOfAnotherFormatIsRefused ()
     {
       File.WriteAllBytes (myPath, Encoding.ASCII.GetBytes ("JBMS and more"));
-      ArrayList captions = new ArrayList ();
-      using (Timer timer = new Timer ())
-      {
-        timer.Interval = 200;
-        timer.Tick += delegate
-        {
-          foreach (Form form in new ArrayList (Application.OpenForms))
-          {
-            captions.Add (form.Text);
-            form.Close ();
-          }
-        };
-        timer.Start ();
 
-        Assert.IsNull (SnapshotFile.LoadWithProgressWindow (NullProgressIndicator.INSTANCE, myPath));
-      }
-      Assert.Contains ("Cannot open snapshot", captions);
+      Assert.IsNull (Load ());
+      Assert.AreEqual (new[] {"Cannot open snapshot"}, myCaptions);
     }
 
     [Test]
@@ -132,6 +118,27 @@ namespace JetBrains.dotTrace.SnapShotTree.Tests
       Assert.IsTrue (read.IsUnmanaged);
       Assert.AreEqual (".ctor", FunctionSignature.FromString (new StringSigExtractor (), "System.Void A.B::.ctor()").FunctionName);
       Assert.Throws<ApplicationException> (() => FunctionSignature.FromString (new StringSigExtractor (), "Void A.B.Run()"));
+    }
+
+    private readonly ArrayList myCaptions = new ArrayList ();
+
+    /// <summary>Loads the file as the program does; an error box is noted and closed.</summary>
+    private SnapshotFile Load ()
+    {
+      using (Timer timer = new Timer ())
+      {
+        timer.Interval = 200;
+        timer.Tick += delegate
+        {
+          foreach (Form form in new ArrayList (Application.OpenForms))
+          {
+            myCaptions.Add (form.Text);
+            form.Close ();
+          }
+        };
+        timer.Start ();
+        return SnapshotFile.LoadWithProgressWindow (NullProgressIndicator.INSTANCE, myPath);
+      }
     }
 
     // ---- writing the file ----

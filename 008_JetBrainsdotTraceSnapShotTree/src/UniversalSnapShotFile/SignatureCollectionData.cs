@@ -52,6 +52,7 @@ namespace JetBrains.dotTrace.SnapShotTree.UniversalSnapShotFile
 			// Rejects counts the rest of the stream cannot hold before any arrays are allocated.
 			if ( count > remaining / 10 )
 				throw new ApplicationException ( "Invalid number of signatures" );
+			pi.Start ( (int)count + 100 );
 
 			String[] signatures = new string[count];
 			ulong[] signatureIds = new ulong[count];
@@ -79,6 +80,7 @@ namespace JetBrains.dotTrace.SnapShotTree.UniversalSnapShotFile
 			}
 
 
+			pi.Stop();
 			SignatureCollectionData collectionData = new SignatureCollectionData();
 			for ( uint i = 0; i < count; i ++ )
 				collectionData.Add ( signatureIds[i], builtSigs[i] );
