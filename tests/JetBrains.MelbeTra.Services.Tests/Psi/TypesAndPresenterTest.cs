@@ -24,9 +24,23 @@ namespace JetBrains.MelbeTra.Services.Tests.Psi
       "  }\n" +
       "}\n";
 
+    private const string TableSource =
+      "namespace Sample\n" +
+      "{\n" +
+      "  class Table\n" +
+      "  {\n" +
+      "    void Fill(Square square, int count)\n" +
+      "    {\n" +
+      "      System.Collections.Hashtable table = new System.Collections.Hashtable();\n" +
+      "      table.Add(count, square.Describe(count));\n" +
+      "      table[\"side\"] = square;\n" +
+      "    }\n" +
+      "  }\n" +
+      "}\n";
+
     protected override string[] ExtraFiles
     {
-      get { return new string[] {"Values.cs", ValuesSource}; }
+      get { return new string[] {"Values.cs", ValuesSource, "Table.cs", TableSource}; }
     }
 
     /// <summary>The outermost expression spanning exactly the last occurrence of the text.</summary>
@@ -64,6 +78,30 @@ namespace JetBrains.MelbeTra.Services.Tests.Psi
       Assert.AreEqual(98, Expression("'a' + 1").CompileTimeConstantValue().ObjectValue());
       Assert.IsFalse(Expression("count > Shape.Max").IsCompileTimeConstant());
       Assert.IsFalse(Expression("square.Area() * 2L").IsCompileTimeConstant());
+    }
+
+    private static IVariable Variable(IFile file, string name)
+    {
+      return (IVariable) ((IDeclaration) Declarations.Find(file, name)).DeclaredElement;
+    }
+
+    private static string Names(IType[] types)
+    {
+      string[] names = new string[types.Length];
+      for (int i = 0; i < types.Length; i++)
+        names[i] = types[i].PresentableName;
+      System.Array.Sort(names);
+      return string.Join(",", names);
+    }
+
+    /// <summary>The collection patterns of the shell's configuration: an ArrayList's elements, a Hashtable's keys and values.</summary>
+    [Test]
+    public void CollectionElementTypes()
+    {
+      Assert.AreEqual("Square", Names(TypeOracle.SuggestCollectionType(Variable(PsiFile("Square.cs"), "list"), -1).Types));
+      IDictionatyTypeOracleResult table = (IDictionatyTypeOracleResult) TypeOracle.SuggestCollectionType(Variable(PsiFile("Table.cs"), "table"), -1);
+      Assert.AreEqual("int,string", Names(table.KeyTypes));
+      Assert.AreEqual("Square,string", Names(table.ValueTypes));
     }
 
     [Test]

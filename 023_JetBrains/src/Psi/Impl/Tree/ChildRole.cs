@@ -116,7 +116,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     MEMBER = 194,
     MODIFIERS = 195,
     OP = 196,
-    OPERAND = 197,
+    OPERAND = 35,
     OP_SIGN = 198,
     PARAMETER = 199,
     PARAMETERS = 200,

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Threading;
+using System.Xml;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.CodeStyle;
 using JetBrains.MelbeTra.Psi.Impl;
@@ -67,6 +68,22 @@ namespace JetBrains.MelbeTra.Shell.Test
       SetInstance( typeof (GlobalSettingsProvider), new GlobalSettingsComponent() );      
 
       myComponentsInstantiated = true;
+    }
+
+    /// <summary>
+    /// No XML lists this shell's components, so the container finds no element for TypeOracleSettings;
+    /// it gets the TypeOracle element of the embedded VSShell.xml, as the add-in's shell gives it.
+    /// </summary>
+    protected override void InitializeComponent( JetBrains.MelbeTra.Component.IComponent component, XmlElement configurationElement )
+    {
+      if( component is TypeOracleSettings )
+      {
+        XmlDocument configuration = new XmlDocument();
+        using( System.IO.Stream stream = Resources.ResourceLoader.GetFileAsStream( "VSShell.xml" ) )
+          configuration.Load( stream );
+        configurationElement = (XmlElement) configuration.SelectSingleNode( "VSShell/Configuration/TypeOracle" );
+      }
+      base.InitializeComponent( component, configurationElement );
     }
 
     /// <summary>
