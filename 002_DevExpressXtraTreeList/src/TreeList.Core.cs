@@ -132,7 +132,7 @@ namespace DevExpress.XtraTreeList {
 		internal void SetSizedColumn(TreeListColumn column) { sizedColumn = column; }
 		internal void SetPressedNode(TreeListNode node) { pressedNode = node; }
 		protected internal object DXAccessible { get { return null; } }
-		protected internal bool CanFocusNode(TreeListNode oldNode, TreeListNode node) {
+		protected internal virtual bool CanFocusNode(TreeListNode oldNode, TreeListNode node) {
 			isFocusedNodeDataModified = !CheckValidateFocusNode();
 			if(isFocusedNodeDataModified) {
 				if(ContainerHelper.AllowHideException) throw new HideException();

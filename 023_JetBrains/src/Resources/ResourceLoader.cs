@@ -70,6 +70,39 @@ namespace JetBrains.MelbeTra.Resources
       return true;
     }
 
+    /// <summary>
+    /// An image embedded in another assembly, under a resource name that is the image name or ends
+    /// with "." and the image name (its folder prefix, whatever the assembly chose); cached like the
+    /// others. A name that is not found gives null.
+    /// </summary>
+    public static Image GetImage(string imageName, Assembly assembly)
+    {
+      string key = assembly.FullName + "/" + imageName;
+      Image image = myImagesCache[key] as Image;
+      if (image == null)
+      {
+        string resourceName = FindResourceName(imageName, assembly);
+        if (resourceName == null)
+          return null;
+        image = Image.FromStream(assembly.GetManifestResourceStream(resourceName));
+        myImagesCache[key] = image;
+      }
+      return image;
+    }
+
+    public static bool HasImage(string imageName, Assembly assembly)
+    {
+      return FindResourceName(imageName, assembly) != null;
+    }
+
+    private static string FindResourceName(string imageName, Assembly assembly)
+    {
+      foreach (string name in assembly.GetManifestResourceNames())
+        if (name == imageName || name.EndsWith("." + imageName))
+          return name;
+      return null;
+    }
+
     public static Icon GetIcon(string iconName)
     {
       // The same cache rule as GetImage: one shared Icon per name.

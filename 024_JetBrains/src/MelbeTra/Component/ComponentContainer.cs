@@ -810,12 +810,18 @@ namespace JetBrains.MelbeTra.Component
 			public readonly Type InterfaceAttributeType;
 			public readonly Type ImplementationAttributeType;
 			public readonly Assembly ConfigurationAssembly;
+			/// <summary>
+			/// The shell whose assemblies and configuration the descriptors come from, so a shell made
+			/// later in the process (the add-in's after it reconnects, a test's) gets its own.
+			/// </summary>
+			public readonly IShell OwnerShell;
 
 			public Key(Type interfaceAttributeType, Type implementationAttributeType, Assembly configurationAssembly)
 			{
 				InterfaceAttributeType = interfaceAttributeType;
 				ImplementationAttributeType = implementationAttributeType;
 				ConfigurationAssembly = configurationAssembly;
+				OwnerShell = Shell.Instance;
 			}
 
 			public override bool Equals(object obj)
@@ -826,7 +832,8 @@ namespace JetBrains.MelbeTra.Component
 
 				return key.InterfaceAttributeType.Equals(InterfaceAttributeType) &&
 				       key.ImplementationAttributeType.Equals(ImplementationAttributeType) &&
-				       key.ConfigurationAssembly.Equals(ConfigurationAssembly);
+				       key.ConfigurationAssembly.Equals(ConfigurationAssembly) &&
+				       key.OwnerShell == OwnerShell;
 			}
 
 			/// <summary>

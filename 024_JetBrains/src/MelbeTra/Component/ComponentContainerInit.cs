@@ -33,6 +33,10 @@ namespace JetBrains.MelbeTra.Component
     /// <summary>
     /// Any new configuration must also be ORed into ALL.
     /// </summary>
-    ALL = STANDALONE | TEST | VS_ADDIN | JETBRAINS_ANNOTATIONS
+    ALL = STANDALONE | TEST | VS_ADDIN | JETBRAINS_ANNOTATIONS,
+    /// <summary>
+    /// The tests of the add-in (TestShell): the test action manager stands in for the host's.
+    /// </summary>
+    VsIntegrated = TEST
   }
 }

@@ -191,7 +191,7 @@ namespace JetBrains.MelbeTra.Shell
       myAssemblyManager.UnregisterTypeLoadingHandler(handler);
     }
 
-    public void LoadAssemblies(params Assembly[] assemblies)
+    public virtual void LoadAssemblies(params Assembly[] assemblies)
     {
       myAssemblyManager.LoadAssemblies(assemblies);
     }

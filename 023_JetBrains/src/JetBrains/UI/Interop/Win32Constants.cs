@@ -60,3 +60,14 @@ namespace JetBrains.UI.Interop
     ShowNoActivate = Win32Constants.SW_SHOWNOACTIVATE
   }
 }
+
+namespace JetBrains.UI.Interop
+{
+  /// <summary>
+  /// Window message numbers as the newer controls name them.
+  /// </summary>
+  public enum Win32Consts : uint
+  {
+    WM_KEYDOWN = 0x0100
+  }
+}

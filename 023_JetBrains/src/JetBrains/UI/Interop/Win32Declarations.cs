@@ -312,7 +312,8 @@ namespace JetBrains.UI.Interop
     }
 
     /// <summary>
-    /// WM_SIZE lays the control out again and repaints it; WM_PAINT repaints it.
+    /// WM_SIZE lays the control out again and repaints it; WM_PAINT repaints it; any other message
+    /// goes to the control's own window procedure (a key message is handled as the key it names).
     /// </summary>
     public static IntPtr SendMessage(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam)
     {
@@ -326,7 +327,51 @@ namespace JetBrains.UI.Interop
       }
       else if (msg == Win32Constants.WM_PAINT)
         control.Update();
+      else
+      {
+        Message message = Message.Create(hWnd, msg, wParam, lParam);
+        object[] args = new object[] {message};
+        ourWndProc.Invoke(control, args);
+        return ((Message) args[0]).Result;
+      }
       return IntPtr.Zero;
+    }
+
+    private static readonly System.Reflection.MethodInfo ourWndProc = typeof (Control).GetMethod("WndProc",
+      System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, null, new Type[] {typeof (Message).MakeByRefType()}, null);
+
+    /// <summary>
+    /// Sends the message later, from the control's thread once its message loop runs again.
+    /// </summary>
+    public static bool PostMessage(IntPtr hWnd, uint msg, IntPtr wParam, IntPtr lParam)
+    {
+      Control control = Control.FromHandle(hWnd);
+      if (control == null)
+        return false;
+      control.BeginInvoke(new MethodInvoker(delegate { SendMessage(hWnd, (int) msg, wParam, lParam); }));
+      return true;
+    }
+
+    public const int GWL_WNDPROC = -4;
+    public const int WM_MOUSEMOVE = Win32Constants.WM_MOUSEMOVE;
+
+    public delegate IntPtr WndProcCallBack(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam);
+
+    /// <summary>
+    /// Windows Forms gives no way to put another window procedure in front of a control's, so
+    /// nothing is replaced; the previous procedure is reported as zero (the control's own).
+    /// </summary>
+    public static IntPtr SetWindowLong(IntPtr hWnd, int nIndex, WndProcCallBack dwNewLong)
+    {
+      return IntPtr.Zero;
+    }
+
+    /// <summary>
+    /// The control's own procedure (zero) is its Windows Forms window procedure.
+    /// </summary>
+    public static IntPtr CallWindowProc(IntPtr lpPrevWndFunc, IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam)
+    {
+      return SendMessage(hWnd, msg, wParam, lParam);
     }
 
     /// <summary>

@@ -174,6 +174,18 @@ namespace JetBrains.UI.RichText
         run.Style = new TextStyle(run.Style.FontStyle, foreground, background);
     }
 
+    public void SetForeColor(Color foreground)
+    {
+      foreach (Run run in myRuns)
+        run.Style = new TextStyle(run.Style.FontStyle, foreground, run.Style.BackgroundColor, run.Style.Effect, run.Style.EffectColor);
+    }
+
+    public void SetBackgroundColor(Color background)
+    {
+      foreach (Run run in myRuns)
+        run.Style = new TextStyle(run.Style.FontStyle, run.Style.ForegroundColor, background, run.Style.Effect, run.Style.EffectColor);
+    }
+
     /// <summary>
     /// The runs that cover [start, start + length), splitting the runs at both ends.
     /// </summary>
@@ -244,9 +256,12 @@ namespace JetBrains.UI.RichText
       return new RichText[] { Substring(0, offset), Substring(offset, Length - offset) };
     }
 
+    /// <summary>
+    /// The copy has its own parameters, so setting them (DrawEllipsis) leaves this text as it is.
+    /// </summary>
     public RichText Clone()
     {
-      RichText result = new RichText(null, myParameters);
+      RichText result = new RichText(null, new RichTextParameters(myParameters.Font, myParameters.Style, myParameters.DrawEllipsis));
       result.Append(this);
       return result;
     }
@@ -289,6 +304,16 @@ namespace JetBrains.UI.RichText
       return new SizeF(width, Font.GetHeight(g));
     }
 
+    /// <summary>
+    /// The size on the screen.
+    /// </summary>
+    public Size GetSize()
+    {
+      using (Bitmap bitmap = new Bitmap(1, 1))
+      using (Graphics g = Graphics.FromImage(bitmap))
+        return Size.Ceiling(GetSize(g));
+    }
+
     public SizeF GetSize(IntPtr hdc)
     {
       using (Graphics g = Graphics.FromHdc(hdc))
@@ -300,6 +325,11 @@ namespace JetBrains.UI.RichText
     /// </summary>
     public void Draw(Graphics g, Rectangle rect)
     {
+      if (myParameters.DrawEllipsis && Length > 0 && GetSize(g).Width > rect.Width)
+      {
+        DrawWithEllipsis(g, rect);
+        return;
+      }
       float x = rect.X;
       float height = Font.GetHeight(g);
       Region clip = g.Clip;
@@ -331,6 +361,22 @@ namespace JetBrains.UI.RichText
       {
         g.Clip = clip;
       }
+    }
+
+    /// <summary>
+    /// The longest beginning of the text that fits in front of "...", then "...".
+    /// </summary>
+    private void DrawWithEllipsis(Graphics g, Rectangle rect)
+    {
+      RichText ellipsis = new RichText("...", new RichTextParameters(Font, ((Run) myRuns[myRuns.Count - 1]).Style));
+      int ellipsisWidth = (int) Math.Ceiling(ellipsis.GetSize(g).Width);
+      int length = Length;
+      RichText head = Substring(0, length);
+      while (length > 0 && head.GetSize(g).Width + ellipsisWidth > rect.Width)
+        head = Substring(0, --length);
+      int headWidth = (int) Math.Ceiling(head.GetSize(g).Width);
+      head.Draw(g, new Rectangle(rect.X, rect.Y, headWidth, rect.Height));
+      ellipsis.Draw(g, new Rectangle(rect.X + headWidth, rect.Y, rect.Width - headWidth, rect.Height));
     }
 
     public void Draw(IntPtr hdc, Rectangle rect)

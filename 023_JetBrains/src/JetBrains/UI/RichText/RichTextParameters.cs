@@ -10,6 +10,7 @@ namespace JetBrains.UI.RichText
   {
     private Font myFont;
     private TextStyle myStyle;
+    private bool myDrawEllipsis;
 
     public RichTextParameters() : this(Control.DefaultFont)
     {
@@ -29,6 +30,11 @@ namespace JetBrains.UI.RichText
       myStyle = style;
     }
 
+    public RichTextParameters(Font font, TextStyle style, bool drawEllipsis) : this(font, style)
+    {
+      myDrawEllipsis = drawEllipsis;
+    }
+
     public Font Font
     {
       get { return myFont; }
@@ -38,6 +44,15 @@ namespace JetBrains.UI.RichText
     public TextStyle Style
     {
       get { return myStyle; }
+    }
+
+    /// <summary>
+    /// Text wider than its rectangle is drawn cut short with "..." at its end.
+    /// </summary>
+    public bool DrawEllipsis
+    {
+      get { return myDrawEllipsis; }
+      set { myDrawEllipsis = value; }
     }
   }
 }

@@ -133,8 +133,8 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
 
     public override ISolution[] GetSolutions()
     {
-      // Always a one-element array, and the element is null when no solution is current.
-      return new ISolution[] {myCurrentSolution};
+      // The current solution; none when no solution is current.
+      return myCurrentSolution == null ? new ISolution[0] : new ISolution[] {myCurrentSolution};
     }
 
     public override ISolution GetCurrentSolution()

@@ -130,6 +130,22 @@ namespace JetBrains.MelbeTra.Shell.Test
         Debug.Listeners.Add( myTraceListener );
     }
 
+    /// <summary>
+    /// The first assemblies a test loads bring the shell components marked by attribute in them
+    /// (and in those loaded later) in beside the ones this shell sets.
+    /// </summary>
+    public override void LoadAssemblies( params System.Reflection.Assembly[] assemblies )
+    {
+      if( !myAttributedComponentsJoined )
+      {
+        myAttributedComponentsJoined = true;
+        InitializeComponents();
+      }
+      base.LoadAssemblies( assemblies );
+    }
+
+    private bool myAttributedComponentsJoined;
+
 
     public override void Shutdown()
     {

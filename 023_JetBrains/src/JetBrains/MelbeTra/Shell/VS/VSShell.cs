@@ -22,7 +22,10 @@ namespace JetBrains.MelbeTra.Shell.VS
   public class VSShell : UIApplicationShell
   {
     private const string CONFIGURATION_RESOURCE = "VSShell.xml";
-    private const string SETTINGS_FILE_NAME = "GlobalSettings.xml";
+    /// <summary>
+    /// The newer assemblies whose attributed components and action handlers the shell loads.
+    /// </summary>
+    private const string ASSEMBLIES_RESOURCE = "JetBrains.resources.AllAssemblies.xml";
     private const string PRODUCT_NAME = "MelbeTra";
     private const string ADDIN_GUID = "{A5EDD323-B991-4601-9E72-0E2D0E585C67}";
 
@@ -36,7 +39,7 @@ namespace JetBrains.MelbeTra.Shell.VS
 
     private static ApplicationDescriptor CreateDescriptor()
     {
-      ApplicationDescriptor descriptor = new ApplicationDescriptor(typeof (VSShell).Assembly, null, null, PRODUCT_NAME, PRODUCT_NAME);
+      ApplicationDescriptor descriptor = new ApplicationDescriptor(typeof (VSShell).Assembly, ASSEMBLIES_RESOURCE, null, PRODUCT_NAME, PRODUCT_NAME);
       descriptor.ProductName = PRODUCT_NAME;
       descriptor.FullProductName = PRODUCT_NAME + " add-in for Visual Studio";
       descriptor.ProductIcon = ResourceLoader.ProductIcon;
@@ -61,27 +64,14 @@ namespace JetBrains.MelbeTra.Shell.VS
     }
 
     /// <summary>
-    /// Saved settings are read first, so each component finds its own when it is initialized; then
-    /// the components are made from the configuration.
+    /// The components are made from the configuration; then the shell reads the saved settings, so
+    /// each component finds its own when it is initialized, and adds the components that the loaded
+    /// assemblies mark with the shell component attributes.
     /// </summary>
     public override void InitializeComponents()
     {
-      string folder = UserSettingsFolderPath;
-      string settingsPath = folder == null ? null : Path.Combine(folder, SETTINGS_FILE_NAME);
-      if (settingsPath != null && File.Exists(settingsPath))
-      {
-        try
-        {
-          XmlDocument settings = new XmlDocument();
-          settings.Load(settingsPath);
-          LoadExternalizedDocument(settings, myComponentToExternalizedDataMap);
-        }
-        catch (Exception e)
-        {
-          Logger.LogException(e);
-        }
-      }
       LoadConfigurationFromXml(LoadConfiguration().DocumentElement, false);
+      base.InitializeComponents();
     }
 
     private static XmlDocument LoadConfiguration()
@@ -175,6 +165,11 @@ namespace JetBrains.MelbeTra.Shell.VS
     public override bool IsTestShell
     {
       get { return false; }
+    }
+
+    public override ProgramConfigurations ProgramConfiguration
+    {
+      get { return ProgramConfigurations.VS_ADDIN; }
     }
 
     public override bool IsInAutomationMode
