@@ -5,6 +5,7 @@ namespace JetBrains.MelbeTra.CommonControls
   using System.ComponentModel;
   using System.Windows.Forms;
   using JetBrains.UI.RichText;
+  using JetBrains.MelbeTra.UI.Fonts;
 
   /// <summary>
   /// Page that lives inside a TabStrip; the strip sets the owner through SetOwner when the page

@@ -2,7 +2,6 @@ using Microsoft.Win32;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 
-using JetBrains.Core;
 using JetBrains.MelbeTra.Resources;
 using DevExpress.XtraEditors.Drawing;
 

@@ -1,7 +1,6 @@
 using DevExpress.XtraEditors.Registrator;
 using DevExpress.XtraEditors.Repository;
 
-using JetBrains.Core;
 
 namespace JetBrains.MelbeTra.CommonControls.ActiveRichText
 {

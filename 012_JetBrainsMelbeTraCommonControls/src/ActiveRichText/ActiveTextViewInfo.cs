@@ -2,12 +2,10 @@ using System.Drawing;
 using System.Windows.Forms;
 using DevExpress.Utils;
 using DevExpress.Utils.Drawing;
-using DevExpress.Utils.Paint;
 
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraEditors.ViewInfo;
 using DevExpress.XtraEditors.Drawing;
-using JetBrains.Core;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.CommonControls.ActiveRichText.Impl;
 

@@ -1,5 +1,4 @@
 using System;
-using JetBrains.Core;
 using System.Drawing;
 
 namespace JetBrains.MelbeTra.CommonControls.ActiveRichText

@@ -2,6 +2,7 @@ using System;
 using System.Reflection;
 using System.Windows.Forms;
 using JetBrains.MelbeTra.Util;
+using CanBeNull = JetBrains.MelbeTra.Util.NullableAttribute;
 
 namespace JetBrains.MelbeTra.CommonControls.Validation
 {

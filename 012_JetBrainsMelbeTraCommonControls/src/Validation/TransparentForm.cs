@@ -107,7 +107,7 @@ namespace JetBrains.MelbeTra.CommonControls.Validation
       {
         Rectangle rect = GetValidatorRect(display);
         if (rect.Contains(point))
-          return new TooltipInfo(display.Validator.Message, rect);
+          return new ToolTipInfo(display.Validator.Message, rect);
       }
       return null;
     }

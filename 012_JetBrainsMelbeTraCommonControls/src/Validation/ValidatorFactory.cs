@@ -1,11 +1,6 @@
 using System;
 using System.ComponentModel.Design;
 using System.Windows.Forms;
-using JetBrains.Core;
-using JetBrains.Core.Win32;
-using JetBrains.UI.Core;
-using JetBrains.UI.Resources;
-using JetBrains.UI.ControlsSupport;
 using JetBrains.MelbeTra.Resources;
 
 namespace JetBrains.MelbeTra.CommonControls.Validation

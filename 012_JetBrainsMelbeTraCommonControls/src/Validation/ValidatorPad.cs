@@ -1,8 +1,6 @@
 using System;
 using System.Windows.Forms;
 using System.Collections;
-using JetBrains.Core;
-using JetBrains.Core.Win32;
 using JetBrains.UI.Interop;
 using JetBrains.MelbeTra.Util;
 

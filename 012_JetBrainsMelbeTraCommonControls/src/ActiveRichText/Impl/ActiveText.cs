@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
+using JetBrains.MelbeTra.UI.Fonts;
 
 namespace JetBrains.MelbeTra.CommonControls.ActiveRichText.Impl
 {

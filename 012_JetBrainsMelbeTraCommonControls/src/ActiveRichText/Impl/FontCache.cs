@@ -1,8 +1,8 @@
 using System;
 using System.Collections;
 using System.Drawing;
-using JetBrains.Core;
 using JetBrains.MelbeTra.Util;
+using JetBrains.MelbeTra.UI.Fonts;
 
 namespace JetBrains.MelbeTra.CommonControls.ActiveRichText.Impl
 {

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Drawing;
 using System.Drawing.Text;
 using System.Windows.Forms;
-using JetBrains.Core;
 
 namespace JetBrains.MelbeTra.CommonControls.ActiveRichText.Impl
 {

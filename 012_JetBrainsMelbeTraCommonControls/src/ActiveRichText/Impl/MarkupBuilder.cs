@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Drawing;
 using System.Text;
-using JetBrains.Core;
-using JetBrains.Core.Win32;
 
 namespace JetBrains.MelbeTra.CommonControls.ActiveRichText.Impl
 {
