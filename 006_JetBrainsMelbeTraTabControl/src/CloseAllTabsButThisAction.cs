@@ -27,7 +27,7 @@ namespace JetBrains.MelbeTra.TabControl
 
         public bool Update(IDataContext context, ActionPresentation presentation, DelegateUpdate nextUpdate)
         {
-            Old.TabControlX tabControl = GetTabControl(context);
+            TabControlX tabControl = GetTabControl(context);
             if (tabControl != null)
             {
                 IList pagesToClose = GetPagesToClose(tabControl);
@@ -38,7 +38,7 @@ namespace JetBrains.MelbeTra.TabControl
 
         public void Execute(IDataContext context, DelegateExecute nextExecute)
         {
-            Old.TabControlX tabControl = GetTabControl(context);
+            TabControlX tabControl = GetTabControl(context);
             IList pagesToClose = GetPagesToClose( tabControl);
             // Each page may still be vetoed by a closing handler; the remaining pages are closed
             // anyway.

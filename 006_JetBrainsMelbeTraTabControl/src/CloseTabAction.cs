@@ -19,7 +19,7 @@ namespace JetBrains.MelbeTra.TabControl
 
         public void Execute(IDataContext context, DelegateExecute nextExecute)
         {
-            Old.TabControlX tabControl = GetTabControl(context);
+            TabControlX tabControl = GetTabControl(context);
             // Goes through ClosePage so closing handlers can still veto the close.
             tabControl.ClosePage(tabControl.SelectedPage);
         }

@@ -284,6 +284,15 @@ namespace JetBrains.MelbeTra.TabControl
     }
 
     /// <summary>
+    /// Asked from the keyboard: the menu opens below the caption.
+    /// </summary>
+    public string GetContextMenuId(out Point menuPosition)
+    {
+      menuPosition = new Point(0, Height);
+      return GetContextMenuId(menuPosition);
+    }
+
+    /// <summary>
     /// A small button drawn from three images: normal, raised under the mouse, and pushed while the
     /// left button is held over it.
     /// </summary>

@@ -7,9 +7,9 @@ namespace JetBrains.MelbeTra.TabControl
         /// <summary>
         /// Gives null when the context holds no tab control or one that is not a TabControlX.
         /// </summary>
-        protected Old.TabControlX GetTabControl(IDataContext context)
+        protected TabControlX GetTabControl(IDataContext context)
         {
-            return context.GetData(TabControlDataConstants.TAB_CONTROL) as Old.TabControlX;
+            return context.GetData(TabControlDataConstants.TAB_CONTROL) as TabControlX;
         }
     }
 }

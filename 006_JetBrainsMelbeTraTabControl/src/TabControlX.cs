@@ -7,6 +7,7 @@ namespace JetBrains.MelbeTra.TabControl
     using JetBrains.MelbeTra.CommonControls;
     using JetBrains.MelbeTra.Util;
     using JetBrains.UI.Interop;
+    using JetBrains.MelbeTra.UI.Hooks;
     using OPaC.uxTheme;
     using JetBrains.MelbeTra.Shell;
     using Action=JetBrains.MelbeTra.Shell.Action;

@@ -441,7 +441,7 @@ namespace JetBrains.MelbeTra.ActionManagement
         IDataProvider dataProvider = control as IDataProvider;
         if (dataProvider != null)
         {
-          object o = dataProvider.GetData(this, dataConstant);
+          object o = dataProvider.GetData(dataConstant);
           if (o != null) return o;
         }
         IParentProvider parentProvider = control as IParentProvider;
@@ -468,6 +468,11 @@ namespace JetBrains.MelbeTra.ActionManagement
     public T GetData<T>(DataConstant<T> dataConstant) where T: class
     {
       return (T) DoGetData(dataConstant);
+    }
+
+    public object GetData(IDataConstant dataConstant)
+    {
+      return DoGetData(dataConstant);
     }
 
     /// <summary>
@@ -502,7 +507,27 @@ namespace JetBrains.MelbeTra.ActionManagement
   {
   }
 
-  public sealed class DataConstant<T>: IDataConstant where T: class {}
+  public sealed class DataConstant<T>: IDataConstant where T: class
+  {
+    private readonly string myId;
+
+    public DataConstant()
+    {
+    }
+
+    public DataConstant(string id)
+    {
+      myId = id;
+    }
+
+    /// <summary>
+    /// The core's string id of the same datum (JetBrains.MelbeTra.Actions.DataConstants), or null.
+    /// </summary>
+    public string Id
+    {
+      get { return myId; }
+    }
+  }
 
   /// <summary>
   /// A handler pushed onto the Escape action. When it is available it consumes Escape and then

@@ -8,6 +8,7 @@ namespace JetBrains.MelbeTra.ActionManagement
   public interface IDataContext
   {
     [Nullable] T GetData<T>(DataConstant<T> dataConstant) where T : class;
+    [Nullable] object GetData(IDataConstant dataConstant);
     bool CheckAllNotNull(params IDataConstant[] dataConstants);
   }
 }

@@ -5,6 +5,6 @@ namespace JetBrains.MelbeTra.ActionManagement
   /// </summary>
   public interface IDataProvider
   {
-    object GetData(IDataContext context, IDataConstant dataConstant);
+    object GetData(IDataConstant dataConstant);
   }
 }

@@ -86,7 +86,7 @@ namespace JetBrains.MelbeTra.ActionManagement
     /// Rewrites key names only where they follow "+", follow a space or start the string, so a name
     /// in the middle of a word stays as it is. Matching ignores case.
     /// </summary>
-    private static string ConvertToBindingString(string shortcutString)
+    internal static string ConvertToBindingString(string shortcutString)
     {
       string bindStr = shortcutString;
 

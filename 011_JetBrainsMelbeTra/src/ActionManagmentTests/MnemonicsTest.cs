@@ -7,6 +7,8 @@ using NUnit.Framework;
 
 namespace JetBrains.MelbeTra.ActionManagmentTests
 {
+  using BaseTest = JetBrains.MelbeTra.Shell.Test.BaseTest;
+
   [TestFixture]
   public class MnemonicsTest : BaseTest
   {

@@ -1,0 +1,23 @@
+using JetBrains.MelbeTra.ActionManagement;
+using JetBrains.MelbeTra.Editor;
+using JetBrains.MelbeTra.ProjectModel;
+using JetBrains.MelbeTra.Psi;
+
+namespace JetBrains.MelbeTra
+{
+  /// <summary>
+  /// The typed keys of the data the newer actions ask their context for, each joined to the core's
+  /// string id of the same datum (Actions.DataConstants), so that one context model serves both.
+  /// </summary>
+  public sealed class DataConstants
+  {
+    public static readonly DataConstant<ISolution> SOLUTION = new DataConstant<ISolution>(Actions.DataConstants.SOLUTION);
+    public static readonly DataConstant<IEditor> EDITOR = new DataConstant<IEditor>(Actions.DataConstants.EDITOR);
+    public static readonly DataConstant<IDeclaredElement> DECLARED_ELEMENT = new DataConstant<IDeclaredElement>(Actions.DataConstants.PSI_DECLARED_ELEMENT);
+    public static readonly DataConstant<IDeclaredElement> TYPE_OR_TYPE_MEMBER = new DataConstant<IDeclaredElement>(Actions.DataConstants.PSI_TYPE_OR_TYPE_MEMBER);
+
+    private DataConstants()
+    {
+    }
+  }
+}
