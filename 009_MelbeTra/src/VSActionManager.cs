@@ -25,6 +25,8 @@ using Shortcut = JetBrains.MelbeTra.Actions.Shortcut;
 using Timer = System.Threading.Timer;
 using Command = EnvDTE.Command;
 using Resources = JetBrains.MelbeTra.Resources;
+using ActionManagement = JetBrains.MelbeTra.ActionManagement;
+using NewerActionManager = JetBrains.MelbeTra.ActionManagement.ActionManager;
 
 namespace MelbeTra
 {
@@ -957,11 +959,59 @@ namespace MelbeTra
     /// </summary>
     public override void OnShellStartup()
     {
+      JoinNewerActions();
       bool oneTimeInitializationRequired = IsOneTimeInitializationRequired;
       SetShortcutsInternal(oneTimeInitializationRequired);
 
       if (oneTimeInitializationRequired)
         SetOneTimeInitializationRequired(false);
+    }
+
+    /// <summary>
+    /// The actions of the newer action system (the assemblies the shell loaded) become host commands
+    /// beside those of Actions.xml; an id both name stays the command of Actions.xml. The newer typed
+    /// data constants that have a string id here read it from the current context.
+    /// </summary>
+    private void JoinNewerActions()
+    {
+      NewerActionManager newer = NewerActionManager.Instance;
+      if (newer == null)
+        return;
+      JoinDataConstant(newer, JetBrains.MelbeTra.DataConstants.SOLUTION, JetBrains.MelbeTra.DataConstants.SOLUTION.Id);
+      JoinDataConstant(newer, JetBrains.MelbeTra.DataConstants.EDITOR, JetBrains.MelbeTra.DataConstants.EDITOR.Id);
+      JoinDataConstant(newer, JetBrains.MelbeTra.DataConstants.DECLARED_ELEMENT, JetBrains.MelbeTra.DataConstants.DECLARED_ELEMENT.Id);
+      JoinDataConstant(newer, JetBrains.MelbeTra.DataConstants.TYPE_OR_TYPE_MEMBER, JetBrains.MelbeTra.DataConstants.TYPE_OR_TYPE_MEMBER.Id);
+      foreach (ActionManagement.IActionBase action in ((ActionManagement.ActionManagerBase) newer).GetAllActions())
+      {
+        ActionManagement.IExecutableAction executable = action as ActionManagement.IExecutableAction;
+        if (executable != null && GetActionByID(executable.Id) == null)
+          RegisterAction(executable.Id, new NewerActionCommand(executable));
+      }
+    }
+
+    private void JoinDataConstant(NewerActionManager newer, ActionManagement.IDataConstant constant, string id)
+    {
+      newer.AddDataRule(constant, new ActionManagement.DataRule(new CurrentContextDatum(this, id).GetData));
+    }
+
+    /// <summary>
+    /// One datum of the current context, by its string id.
+    /// </summary>
+    private class CurrentContextDatum
+    {
+      private VSActionManager myManager;
+      private string myId;
+
+      public CurrentContextDatum(VSActionManager manager, string id)
+      {
+        myManager = manager;
+        myId = id;
+      }
+
+      public object GetData(ActionManagement.IDataContext context)
+      {
+        return myManager.GetCurrentContext().GetData(myId);
+      }
     }
 
     public override void Init()

@@ -80,7 +80,7 @@ namespace JetBrains.MelbeTra.ActionManagement
         StartUpdateTimer();
     }
 
-    protected IActionBase[] GetAllActions()
+    public IActionBase[] GetAllActions()
     {
       return myActions.Actions;
     }
