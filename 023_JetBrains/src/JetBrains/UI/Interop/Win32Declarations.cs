@@ -45,7 +45,9 @@ namespace JetBrains.UI.Interop
 
     /// <summary>
     /// Makes the control a child of the parent control, or a window of its own with a zero
-    /// parent. Answers the handle of the parent before.
+    /// parent. Answers the handle of the parent before. A tab control holds only tab pages as its
+    /// controls; another control goes into its window alone (as a native window would, where
+    /// Windows Forms lets the window be moved so), keeping no parent control.
     /// </summary>
     public static IntPtr SetParent(IntPtr hWndChild, IntPtr hWndNewParent)
     {
@@ -53,9 +55,16 @@ namespace JetBrains.UI.Interop
       if (control == null)
         return IntPtr.Zero;
       IntPtr before = control.Parent != null ? control.Parent.Handle : IntPtr.Zero;
-      control.Parent = Control.FromHandle(hWndNewParent);
+      Control parent = Control.FromHandle(hWndNewParent);
+      if (parent is TabControl && !(control is TabPage) && ourSetWindowParent != null)
+        ourSetWindowParent.Invoke(null, new object[] {hWndChild, hWndNewParent});
+      else
+        control.Parent = parent;
       return before;
     }
+
+    private static readonly System.Reflection.MethodInfo ourSetWindowParent = typeof (Control).Assembly.GetType("System.Windows.Forms.XplatUI") == null ? null :
+      typeof (Control).Assembly.GetType("System.Windows.Forms.XplatUI").GetMethod("SetParent", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public);
 
     public static bool IsWindowVisible(IntPtr hWnd)
     {
