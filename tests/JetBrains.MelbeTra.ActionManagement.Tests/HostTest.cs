@@ -123,5 +123,41 @@ namespace JetBrains.MelbeTra.ActionManagement.Tests
       Assert.IsTrue(Exec("MelbeTra.Expand"));
       Assert.AreEqual("expanded ", tree.Done);
     }
+
+    private const int WM_KEYDOWN = 0x0100;
+    private const int WM_KEYUP = 0x0101;
+
+    /// <summary>
+    /// A key as the message loop hands it to the action manager's shortcut manager (which
+    /// ActionManagerImpl does from its message filter); true when the shortcut manager takes it.
+    /// </summary>
+    private static bool Key(object shortcutManager, Control window, int message, Keys key)
+    {
+      object[] args = {Message.Create(window.Handle, message, (IntPtr) key, IntPtr.Zero)};
+      return (bool) shortcutManager.GetType().GetMethod("ProcessMessage").Invoke(shortcutManager, args);
+    }
+
+    /// <summary>
+    /// A two-key shortcut: the first key is held back, the second runs the action.
+    /// </summary>
+    [Test]
+    public void TwoKeyChordReachesItsAction()
+    {
+      Tree tree = ProvideTree();
+      ActionManager manager = ActionManager.Instance;
+      IExecutableAction collapse = (IExecutableAction) manager.GetAction("Collapse");
+      manager.AddShortcut(ShortcutUtil.ParseKeyboardShortcut("F7 F8"), collapse);
+      Assert.AreEqual("F7 F8", manager.GetShortcutsString(collapse));
+
+      object shortcutManager = typeof (ActionManagerBase).GetField("myShortcutManager", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(manager);
+      using (Control window = new Control())
+      {
+        Assert.IsTrue(Key(shortcutManager, window, WM_KEYDOWN, Keys.F7));
+        Assert.IsTrue(Key(shortcutManager, window, WM_KEYUP, Keys.F7));
+        Assert.AreEqual("", tree.Done);
+        Assert.IsTrue(Key(shortcutManager, window, WM_KEYDOWN, Keys.F8));
+        Assert.AreEqual("collapsed ", tree.Done);
+      }
+    }
   }
 }
