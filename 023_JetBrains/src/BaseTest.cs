@@ -7,7 +7,25 @@ using JetBrains.MelbeTra.Util.Test;
 
 public abstract class BaseTest
 {
-  protected abstract string LocalTestDataPath { get; }
+  /// <summary>
+  /// The fixture's folder below the test data folder. The older fixtures name it LocalTestDataPath,
+  /// the newer ones RelativeTestDataPath; either answers for both, and without one it is the test
+  /// data folder itself.
+  /// </summary>
+  protected virtual string LocalTestDataPath
+  {
+    get { return RelativeTestDataPath; }
+  }
+
+  protected virtual string RelativeTestDataPath
+  {
+    get { return ""; }
+  }
+
+  public string GetTestDataFilePath(string shortName)
+  {
+    return GetFullTestName(shortName);
+  }
 
   /// <summary>
   /// The static constructor runs once per test process, before any derived test uses

@@ -7,7 +7,17 @@ public abstract class BaseTestWithSingleProject : BaseTestWithProject
 {
   public const string ourTestProjectName = "TestProject";
 
-  protected abstract void DoTest(TestProject project);
+  /// <summary>
+  /// The older fixtures take the TestProject, the newer ones the IProject.
+  /// </summary>
+  protected virtual void DoTest(TestProject project)
+  {
+    DoTest((IProject) project);
+  }
+
+  protected virtual void DoTest(IProject project)
+  {
+  }
 
   protected virtual string TestProjectName
   {

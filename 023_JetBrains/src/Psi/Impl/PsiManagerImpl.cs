@@ -20,7 +20,7 @@ using JetBrains.MelbeTra.Psi.Resolve;
 using JetBrains.MelbeTra.Psi.Search;
 
 namespace JetBrains.MelbeTra.Psi.Impl {
-  internal class PsiManagerImpl : PsiManager, ISolutionComponent {
+  internal class PsiManagerImpl : PsiManager, ISolutionVisitorComponent {
     const int CACHED_FILES_NUMBER = 20;
 
     public static PsiManagerImpl GetInstance(ISolution solution) {
@@ -663,7 +663,9 @@ namespace JetBrains.MelbeTra.Psi.Impl {
       Shell.Shell.Instance.DocumentManager.DocumentChanged += DocumentManager_DocumentChanged;
     }
 
-    public void SolutionBeforeClosed() {
+    public void AfterSolutionOpened() {}
+
+    public void BeforeSolutionClosed() {
       Shell.Shell.Instance.ProjectManager.RemoveListener(this);
       Shell.Shell.Instance.DocumentManager.DocumentChanged -= DocumentManager_DocumentChanged;
     }

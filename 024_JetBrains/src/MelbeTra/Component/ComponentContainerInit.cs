@@ -21,7 +21,10 @@ namespace JetBrains.MelbeTra.Component
   }
 
   /// <summary>
-  /// These are bit flags, so a component can name several configurations at once; ALL is 0x7.
+  /// These are bit flags, so a component can name several configurations at once. A shell runs as
+  /// one of the single flags (VSShell as VS_ADDIN, TestShell as TEST, a standalone program as
+  /// STANDALONE, FrameworkReaderShell as JETBRAINS_ANNOTATIONS); the other names are the sets of
+  /// configurations in which what they name holds.
   /// </summary>
   [Flags]
   public enum ProgramConfigurations
@@ -31,8 +34,32 @@ namespace JetBrains.MelbeTra.Component
     VS_ADDIN = 0x4,
     JETBRAINS_ANNOTATIONS = 0x8,
     /// <summary>
+    /// A standalone program hosting a Visual Studio that lacks the add-in's integration; no shell
+    /// here runs as it.
+    /// </summary>
+    STANDALONE_BRAINDEAD_VS = 0x10,
+    /// <summary>
     /// Any new configuration must also be ORed into ALL.
     /// </summary>
-    ALL = STANDALONE | TEST | VS_ADDIN | JETBRAINS_ANNOTATIONS
+    ALL = STANDALONE | TEST | VS_ADDIN | JETBRAINS_ANNOTATIONS | STANDALONE_BRAINDEAD_VS,
+    All = ALL,
+    /// <summary>The add-in and its unit tests.</summary>
+    VSADDIN_UT = VS_ADDIN | TEST,
+    /// <summary>The product itself, the add-in.</summary>
+    MELBETRA = VS_ADDIN,
+    /// <summary>Where a user sees windows: the add-in and a standalone program.</summary>
+    UI_FEATURES = VS_ADDIN | STANDALONE,
+    /// <summary>Where tool windows live in an environment: the add-in and a standalone program.</summary>
+    HAS_ENVIRONMENT = VS_ADDIN | STANDALONE,
+    /// <summary>The program is its own host, with its own windows: a standalone program.</summary>
+    HOST_WITH_UI = STANDALONE,
+    /// <summary>The program is its own host, with or without windows: a standalone program, the tests.</summary>
+    HOST_WITHOUT_UI = STANDALONE | TEST,
+    /// <summary>The solution is the program's own, not the host's: a standalone program, the tests.</summary>
+    HOST_SOLUTION = STANDALONE | TEST,
+    /// <summary>The shells running in internal mode: TestShell.</summary>
+    INTERNAL_MODE = TEST,
+    /// <summary>The action tests, whose action manager is TestActionManager (VS_ADDIN has ActionManagerImpl).</summary>
+    VsIntegrated = TEST
   }
 }

@@ -6,7 +6,7 @@ namespace JetBrains.MelbeTra.ProjectModel
 	/// Per-solution component that knows each project's root folders and reports files changed
 	/// outside the IDE.
 	/// </summary>
-	public abstract class FileManager : ProjectEventListener, ISolutionComponent
+	public abstract class FileManager : ProjectEventListener, ISolutionVisitorComponent
 	{
 		public abstract string[] GetRootDirectories(IProject project);
 		public static FileManager GetInstance(ISolution solution)
@@ -25,7 +25,8 @@ namespace JetBrains.MelbeTra.ProjectModel
 
 		public abstract event ExternalChangeEventHandler ExternalChange;
 		public abstract void SolutionBeforeOpened(ISolutionVisitor solutionVisitor);
-		public abstract void SolutionBeforeClosed();
+		public abstract void BeforeSolutionClosed();
+		public virtual void AfterSolutionOpened() {}
 		/// <summary>
 		/// Delivers the changes collected since the last commit.
 		/// </summary>

@@ -6,7 +6,7 @@ namespace JetBrains.MelbeTra.ProjectModel
 	/// <summary>
 	/// Solution component whose data is kept between sessions.
 	/// </summary>
-	internal interface IPersistableSolutionComponent: ISolutionComponent
+	internal interface IPersistableSolutionComponent: ISolutionVisitorComponent
 	{				
 		/// <summary>
 		/// invalid reports that the returned data must not be stored.

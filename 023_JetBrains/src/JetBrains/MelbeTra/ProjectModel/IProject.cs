@@ -1,3 +1,5 @@
+using System;
+using JetBrains.MelbeTra.Component;
 using JetBrains.MelbeTra.Util;
 
 namespace JetBrains.MelbeTra.ProjectModel
@@ -28,5 +30,9 @@ namespace JetBrains.MelbeTra.ProjectModel
 		/// Reads a project property by name.
 		/// </summary>
 		object GetProperty(string propertyName);
+		/// <summary>
+		/// The project component of the given type (see IProjectComponent), or null.
+		/// </summary>
+		IComponent GetComponent(Type componentType);
 	}
 }

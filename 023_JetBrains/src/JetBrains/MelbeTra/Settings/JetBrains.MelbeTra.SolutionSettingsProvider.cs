@@ -8,7 +8,7 @@ namespace JetBrains.MelbeTra.Settings
     /// <summary>
     /// Settings stored per opened solution, fetched from that solution's components.
     /// </summary>
-    public abstract class SolutionSettingsProvider : SettingsProvider, ISolutionComponent
+    public abstract class SolutionSettingsProvider : SettingsProvider, ISolutionVisitorComponent
     {
 
         public static SolutionSettingsProvider GetInstance(ISolution solution)
@@ -20,7 +20,11 @@ namespace JetBrains.MelbeTra.Settings
         {
         }
 
-        public void SolutionBeforeClosed()
+        public void AfterSolutionOpened()
+        {
+        }
+
+        public void BeforeSolutionClosed()
         {
         }
         

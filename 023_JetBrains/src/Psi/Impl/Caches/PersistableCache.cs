@@ -161,7 +161,11 @@ namespace JetBrains.MelbeTra.Psi.Impl.Caches
 			myStartupFlag = true;
 		}
 
-		public void SolutionBeforeClosed()
+		public void AfterSolutionOpened()
+		{
+		}
+
+		public void BeforeSolutionClosed()
 		{
 			PsiManager.GetInstance(mySolution).PsiChanged -= new PsiChangedEventHandler(OnPsiChanged);
 			Shell.Shell.Instance.ProjectManager.RemoveListener(this);

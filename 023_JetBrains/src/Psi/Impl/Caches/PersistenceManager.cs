@@ -254,7 +254,9 @@ namespace JetBrains.MelbeTra.Psi.Impl.Caches
 
     public void SolutionBeforeOpened(ISolutionVisitor solutionVisitor) { }
 
-    public void SolutionBeforeClosed() { }
+    public void AfterSolutionOpened() { }
+
+    public void BeforeSolutionClosed() { }
 
     public void Init() { }
 

@@ -61,8 +61,10 @@ namespace JetBrains.MelbeTra.Psi.Impl.Caches
       myImpl.SolutionBeforeOpened(solutionVisitor);
     }
 
-    public void SolutionBeforeClosed() {
-      myImpl.SolutionBeforeClosed();
+    public void AfterSolutionOpened() {}
+
+    public void BeforeSolutionClosed() {
+      myImpl.BeforeSolutionClosed();
     }
 
     public void Init()

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Xml;
 using System.Windows.Forms;
 
@@ -13,6 +14,13 @@ namespace JetBrains.MelbeTra.ProjectModel.Impl
 {
 	public abstract class SolutionBase: ComponentContainer, ISolution
 	{
+		/// <summary>
+		/// The attributed solution components are found in the assemblies the shell loads.
+		/// </summary>
+		protected SolutionBase() : base(typeof(SolutionBase).Assembly)
+		{
+		}
+
 		#region PutData, GetData
 		private DefaultUserDataHolderImpl myDataHolder = new DefaultUserDataHolderImpl();
 		public void PutData(Key key, object val)
@@ -120,11 +128,12 @@ namespace JetBrains.MelbeTra.ProjectModel.Impl
 
 			foreach (Component.IComponent component in GetComponents())
 			{
-				ISolutionComponent solComponent = (ISolutionComponent) component;
+				ISolutionVisitorComponent solComponent = component as ISolutionVisitorComponent;
 				// One failing component is logged and does not stop the others.
 				try
 				{
-					solComponent.SolutionBeforeOpened(solutionVisitor);
+					if (solComponent != null)
+						solComponent.SolutionBeforeOpened(solutionVisitor);
 				}
 				catch (Exception ex)
 				{
@@ -133,24 +142,142 @@ namespace JetBrains.MelbeTra.ProjectModel.Impl
 			}
 		}
 
-		internal virtual void SolutionBeforeClosed()
+		/// <summary>
+		/// Once the solution is walked: each component, then the components of each project, are
+		/// told it is open; components that join it later are told when they are initialized.
+		/// </summary>
+		internal void AfterSolutionOpened()
+		{
+			// Every component is initialized before any is told, so none is told twice.
+			GetComponents();
+			myIsOpened = true;
+			foreach (Component.IComponent component in GetComponents())
+				NotifyOpened(component);
+			foreach (IProject project in GetAllProjects())
+				GetProjectComponents(project).AfterProjectOpened();
+		}
+
+		internal virtual void BeforeSolutionClosed()
 		{
 			// Settings are saved before components are notified of the close.
 			WriteToXml();
+			NotifyBeforeSolutionClosed();
+		}
 
+		/// <summary>
+		/// The project components are told first, then the solution's own.
+		/// </summary>
+		internal void NotifyBeforeSolutionClosed()
+		{
+			foreach (ProjectComponentContainer projectComponents in myProjectComponents.Values)
+				projectComponents.BeforeProjectClosed();
+			myIsOpened = false;
 			foreach (Component.IComponent component in GetComponents())
+				NotifyClosing(component);
+		}
+
+		internal bool IsOpened
+		{
+			get { return myIsOpened; }
+		}
+
+		private void NotifyOpened(Component.IComponent component)
+		{
+			ISolutionComponent solComponent = component as ISolutionComponent;
+			try
 			{
-				ISolutionComponent solComponent = (ISolutionComponent) component;
-				try
-				{
-					solComponent.SolutionBeforeClosed();
-				}
-				catch (Exception ex)
-				{
-                    Logger.LogException(new InternalErrorException("An exception has occurred during disposal of a solution component", ex));
-				}
+				if (solComponent != null)
+					solComponent.AfterSolutionOpened();
+			}
+			catch (Exception ex)
+			{
+				Logger.LogException(new InternalErrorException("An exception has occurred during initialization of a solution component", ex));
 			}
 		}
+
+		private void NotifyClosing(Component.IComponent component)
+		{
+			ISolutionComponent solComponent = component as ISolutionComponent;
+			try
+			{
+				if (solComponent != null)
+					solComponent.BeforeSolutionClosed();
+			}
+			catch (Exception ex)
+			{
+				Logger.LogException(new InternalErrorException("An exception has occurred during disposal of a solution component", ex));
+			}
+		}
+
+		/// <summary>
+		/// A component loaded into an open solution is told it is open once initialized.
+		/// </summary>
+		protected override void InitializeComponent(Component.IComponent component, XmlElement configurationElement)
+		{
+			base.InitializeComponent(component, configurationElement);
+			if (myIsOpened)
+				NotifyOpened(component);
+		}
+
+		/// <summary>
+		/// A component unloaded from an open solution is told it closes before it is disposed.
+		/// </summary>
+		protected override void DisposeComponent(Component.IComponent component)
+		{
+			if (myIsOpened)
+				NotifyClosing(component);
+			base.DisposeComponent(component);
+		}
+
+		/// <summary>
+		/// The project components of the project, made on first use.
+		/// </summary>
+		internal ProjectComponentContainer GetProjectComponents(IProject project)
+		{
+			ProjectComponentContainer projectComponents = (ProjectComponentContainer) myProjectComponents[project];
+			if (projectComponents == null)
+			{
+				projectComponents = new ProjectComponentContainer(project);
+				myProjectComponents[project] = projectComponents;
+				projectComponents.InitializeComponents();
+				if (myIsOpened)
+					projectComponents.AfterProjectOpened();
+			}
+			return projectComponents;
+		}
+
+		/// <summary>
+		/// A project added to an open solution has its components made and told it is open.
+		/// </summary>
+		internal void AddProjectComponents(IProject project)
+		{
+			if (myIsOpened)
+				GetProjectComponents(project);
+		}
+
+		/// <summary>
+		/// A project leaving the solution has its components told and disposed.
+		/// </summary>
+		internal void RemoveProjectComponents(IProject project)
+		{
+			ProjectComponentContainer projectComponents = (ProjectComponentContainer) myProjectComponents[project];
+			if (projectComponents == null)
+				return;
+			myProjectComponents.Remove(project);
+			projectComponents.BeforeProjectClosed();
+			projectComponents.Dispose();
+		}
+
+		public override void Dispose()
+		{
+			foreach (ProjectComponentContainer projectComponents in myProjectComponents.Values)
+				projectComponents.Dispose();
+			myProjectComponents.Clear();
+			base.Dispose();
+		}
+
+		private bool myIsOpened;
+		private Hashtable myProjectComponents = new Hashtable();
 		#endregion
 
 		#region Overriden from ComponentContainer

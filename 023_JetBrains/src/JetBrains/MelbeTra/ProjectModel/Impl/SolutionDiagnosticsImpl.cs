@@ -10,7 +10,7 @@ namespace JetBrains.MelbeTra.ProjectModel.Impl
 	/// <summary>
 	/// Keeps one task-list entry per message text.
 	/// </summary>
-	internal class SolutionDiagnosticsImpl : SolutionDiagnostics, ISolutionComponent
+	internal class SolutionDiagnosticsImpl : SolutionDiagnostics, ISolutionVisitorComponent
 	{
 		private Hashtable myTasks = new Hashtable();
 
@@ -62,10 +62,14 @@ namespace JetBrains.MelbeTra.ProjectModel.Impl
 		{
 		}
 
+		public void AfterSolutionOpened()
+		{
+		}
+
 		/// <summary>
 		/// The entries are removed from the task list but kept in myTasks.
 		/// </summary>
-		public void SolutionBeforeClosed()
+		public void BeforeSolutionClosed()
 		{
 			TaskList taskList = TaskList.Instance;
 			if (taskList != null)

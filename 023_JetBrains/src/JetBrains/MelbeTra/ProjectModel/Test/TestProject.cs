@@ -295,6 +295,11 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
       return null;
     }
 
+    public Component.IComponent GetComponent(System.Type componentType)
+    {
+      return Impl.ProjectComponentContainer.GetComponent(this, componentType);
+    }
+
     #endregion    
   }
 }

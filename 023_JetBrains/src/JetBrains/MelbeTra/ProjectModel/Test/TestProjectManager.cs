@@ -1,4 +1,7 @@
+using System.Collections;
+using System.IO;
 using System.Runtime.CompilerServices;
+using System.Xml;
 using JetBrains.MelbeTra.Progress;
 using JetBrains.MelbeTra.ProjectModel.Impl;
 using JetBrains.MelbeTra.Resources;
@@ -102,6 +105,7 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
       solution.SolutionBeforeOpened(startupVisitor);
       EventUtil.RaiseEventAndHandleExceptions(SolutionOpened, solution, startupVisitor);
       solution.Accept(startupVisitor);
+      solution.AfterSolutionOpened();
     }
 
     /// <summary>
@@ -111,7 +115,7 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
     {
       EventUtil.RaiseEventAndHandleExceptions(SolutionBeforeClose, solution);
 
-      solution.SolutionBeforeClosed();
+      solution.BeforeSolutionClosed();
     }
 
     internal void OnItemAdded(IProjectItem prjItem)
@@ -154,9 +158,87 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
       return myCurrentSolution;
     }
 
+    /// <summary>
+    /// Reads a .sln and its C# projects (MSBuild or Visual Studio .NET 2003 project files): each
+    /// project gets its compiled files and its references, then the solution is opened.
+    /// </summary>
     public override ISolution OpenSolution(string solutionFilePath)
     {
-      return null;
+      string directory = Path.GetDirectoryName(Path.GetFullPath(solutionFilePath));
+      TestSolution solution = (TestSolution) CreateSolution(solutionFilePath);
+      Hashtable projectReferences = new Hashtable();
+      using (StreamReader reader = new StreamReader(solutionFilePath))
+      {
+        for (string line = reader.ReadLine(); line != null; line = reader.ReadLine())
+        {
+          // Project("{type}") = "Name", "Folder\Name.csproj", "{guid}"
+          string[] parts = line.Split('"');
+          if (!line.StartsWith("Project(") || parts.Length < 6 || !parts[5].ToLower().EndsWith(".csproj"))
+            continue;
+          string projectFilePath = Path.Combine(directory, parts[5].Replace('\\', Path.DirectorySeparatorChar));
+          TestProject project = (TestProject) solution.CreateProject(parts[3]);
+          projectReferences[project] = ReadProjectFile(project, projectFilePath);
+        }
+      }
+      foreach (TestProject project in projectReferences.Keys)
+        foreach (string name in (ArrayList) projectReferences[project])
+        {
+          IProject referenced = solution.GetProject(name);
+          if (referenced != null)
+            project.AddProjectReference(referenced);
+        }
+      solution.OpenSolution();
+      return solution;
+    }
+
+    /// <summary>
+    /// Adds the files and assembly references of a project file and returns the names of the
+    /// projects it references. A reference is found by its hint path, else in the runtime's folder.
+    /// </summary>
+    private static ArrayList ReadProjectFile(TestProject project, string projectFilePath)
+    {
+      string directory = Path.GetDirectoryName(projectFilePath);
+      XmlDocument document = new XmlDocument();
+      document.Load(projectFilePath);
+      ArrayList projectReferences = new ArrayList();
+      foreach (XmlElement element in document.GetElementsByTagName("*"))
+      {
+        string include = element.GetAttribute("Include");
+        if (element.LocalName == "Compile" || (element.LocalName == "File" && element.GetAttribute("BuildAction") == "Compile"))
+          project.CreateProjectFile(ProjectPath(directory, element.LocalName == "File" ? element.GetAttribute("RelPath") : include));
+        else if (element.LocalName == "ProjectReference")
+          projectReferences.Add(ReferenceName(element, "Name", Path.GetFileNameWithoutExtension(include)));
+        else if (element.LocalName == "Reference" && element.GetAttribute("Project").Length > 0)
+          projectReferences.Add(element.GetAttribute("Name"));
+        else if (element.LocalName == "Reference")
+        {
+          string hintPath = ReferenceName(element, "HintPath", null);
+          string name = include.Length > 0 ? include.Split(',')[0] : element.GetAttribute("AssemblyName");
+          string path = hintPath != null ? ProjectPath(directory, hintPath)
+            : Path.Combine(Path.GetDirectoryName(typeof (object).Assembly.Location), name + ".dll");
+          if (File.Exists(path) && name != "mscorlib")
+            project.AddAssemblyReference(path);
+        }
+      }
+      return projectReferences;
+    }
+
+    private static string ProjectPath(string directory, string relativePath)
+    {
+      return Path.GetFullPath(Path.Combine(directory, relativePath.Replace('\\', Path.DirectorySeparatorChar)));
+    }
+
+    /// <summary>
+    /// The value of an MSBuild child element, or of the attribute of a 2003 project file.
+    /// </summary>
+    private static string ReferenceName(XmlElement element, string name, string defaultValue)
+    {
+      if (element.GetAttribute(name).Length > 0)
+        return element.GetAttribute(name);
+      foreach (XmlNode child in element.ChildNodes)
+        if (child.LocalName == name)
+          return child.InnerText;
+      return defaultValue;
     }
 
     /// <summary>
@@ -168,6 +250,8 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
       myCurrentSolution.CloseSolution();
       myCurrentSolution.ItemAdded -= new ItemAddedEventHandler(myCurrentSolution_ItemAdded);
       myCurrentSolution.ProjectAdded -= new ProjectAddedEventHandler(myCurrentSolution_ProjectAdded);
+      // A closed solution's components are released, as the add-in's project manager does.
+      myCurrentSolution.Dispose();
       myCurrentSolution = null;
     }
 

@@ -34,6 +34,8 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
       SetInstance(typeof (SolutionDiagnostics), new SolutionDiagnosticsImpl());
       
       myComponentsInstantiated = true;
+      // The attributed solution components of the assemblies the shell has loaded join them.
+      InitializeComponents();
     }
 
     /// <summary>
@@ -82,6 +84,7 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
       // listeners.
       project.ItemAdded += new ItemAddedEventHandler(testProject_ItemAdded);
       myProjects.Add(project);
+      AddProjectComponents(project);
 
       // The visitor walk runs only when someone listens. Listeners receive the visitor first, then
       // the task visits the new project with it.
@@ -174,24 +177,24 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
 
       foreach (IComponent component in GetComponents())
       {
-        // Every registered component must implement ISolutionComponent, or the cast throws
-        // InvalidCastException.
-        ISolutionComponent component0 = (ISolutionComponent) component;
-        component0.SolutionBeforeOpened(startupVisitor);
+        // Only the components that take part in the walk get the visitor.
+        ISolutionVisitorComponent component0 = component as ISolutionVisitorComponent;
+        if (component0 != null)
+          component0.SolutionBeforeOpened(startupVisitor);
       }
 
       new SimpleTaskExecutor().ExecuteTaskNonCancelable(
         new VisitSolutionAction(this, startupVisitor).Task,
         ResourcesMessages.GetLoadingSolution());
+      AfterSolutionOpened();
     }
 
+    /// <summary>
+    /// The components are told; the settings of a test solution are not saved.
+    /// </summary>
     public void CloseSolution()
     {
-      foreach (IComponent component in GetComponents())
-      {
-        ISolutionComponent component0 = (ISolutionComponent) component;
-        component0.SolutionBeforeClosed();
-      }
+      NotifyBeforeSolutionClosed();
     }
 
     #endregion

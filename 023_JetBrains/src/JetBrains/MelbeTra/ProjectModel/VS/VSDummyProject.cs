@@ -159,5 +159,10 @@ namespace JetBrains.MelbeTra.ProjectModel.VS
 		{
 			return null;
 		}
+
+		public Component.IComponent GetComponent(System.Type componentType)
+		{
+			return Impl.ProjectComponentContainer.GetComponent(this, componentType);
+		}
 	}	
 }

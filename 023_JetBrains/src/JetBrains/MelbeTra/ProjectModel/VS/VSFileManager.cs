@@ -315,7 +315,7 @@ namespace JetBrains.MelbeTra.ProjectModel.VS
 			}						
 		}
 
-		public override void SolutionBeforeClosed()
+		public override void BeforeSolutionClosed()
 		{
 			Shell.Shell.Instance.ProjectManager.RemoveListener(this);
 			foreach (IProject project in mySolution.GetAllProjects())

@@ -192,6 +192,11 @@ namespace JetBrains.MelbeTra.ProjectModel.VS
             }
         }
 
+        public Component.IComponent GetComponent(System.Type componentType)
+        {
+            return Impl.ProjectComponentContainer.GetComponent(this, componentType);
+        }
+
         public object GetProperty(string propertyName)
         {
             return null;

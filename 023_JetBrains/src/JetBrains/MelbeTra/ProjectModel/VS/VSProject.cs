@@ -1167,6 +1167,11 @@ namespace JetBrains.MelbeTra.ProjectModel.VS
 
 		#region IProjectProperties Members
 
+		public Component.IComponent GetComponent(System.Type componentType)
+		{
+			return Impl.ProjectComponentContainer.GetComponent(this, componentType);
+		}
+
 		public object GetProperty(string propertyName)
 		{
 			try

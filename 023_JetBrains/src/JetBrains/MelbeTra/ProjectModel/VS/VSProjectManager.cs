@@ -594,7 +594,7 @@ namespace JetBrains.MelbeTra.ProjectModel.VS
             // handling.
             EventUtil.RaiseEventAndHandleExceptions(SolutionBeforeClose, new object[] { myCurrentSolution });
 
-            myCurrentSolution.SolutionBeforeClosed();
+            myCurrentSolution.BeforeSolutionClosed();
           }
         }
       }
@@ -649,6 +649,8 @@ namespace JetBrains.MelbeTra.ProjectModel.VS
       XmlElement solutionPersistentElement = (XmlElement) solutionElement.SelectSingleNode(SOLUTION_ELEMENT);
       Logger.Assert(solutionPersistentElement != null);
       solution.InitializeComponentsFromXml(solutionPersistentElement);
+      // Then the attributed solution components of the assemblies the shell has loaded.
+      solution.InitializeComponents();
       return solution;
     }
 
@@ -747,6 +749,7 @@ namespace JetBrains.MelbeTra.ProjectModel.VS
         {
           writeActionExecutor.ExecuteTaskNonCancelable(action.Task, ResourcesMessages.GetLoadingSolution());
         }
+        myCurrentSolution.AfterSolutionOpened();
       }
       catch (ProcessCancelledException e)
       {

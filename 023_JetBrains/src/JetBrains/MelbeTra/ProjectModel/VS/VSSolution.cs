@@ -81,30 +81,6 @@ namespace JetBrains.MelbeTra.ProjectModel.VS
     #endregion
     
     /// <summary>
-    /// Each component's failure is logged and skipped so one broken component does not stop the
-    /// others from being notified.
-    /// </summary>
-    internal override void SolutionBeforeOpened(ISolutionVisitor solutionVisitor)
-    {
-      base.SolutionBeforeOpened(solutionVisitor);
-
-      // want just the strict interface here.
-      foreach (ISolutionComponent c in GetComponents())
-      {
-        try
-        {
-          IVSShellComponent vsShellComponent = c as IVSShellComponent;
-          if (vsShellComponent != null)
-            vsShellComponent.AfterSolutionOpened();
-        }
-        catch (Exception e)
-        {
-          Logger.LogException(e);
-        }
-      }
-    }
-
-    /// <summary>
     /// The dummy project is removed with its owner; leaving it would keep a stale entry in
     /// GetAllProjects.
     /// </summary>
@@ -112,6 +88,7 @@ namespace JetBrains.MelbeTra.ProjectModel.VS
     {
       myProjects.Remove(project);
       myProjects.Remove(project.DummyProject);
+      RemoveProjectComponents(project);
 
       // Marked invalid before disposal so code still holding the reference can tell it is dead.
       project.IsValid = false;
@@ -124,6 +101,7 @@ namespace JetBrains.MelbeTra.ProjectModel.VS
     internal void AddProjectToSolution(IProject project)
     {
       myProjects.Add(project);
+      AddProjectComponents(project);
 
       VSProject vsProject = project as VSProject;
       if (vsProject != null)

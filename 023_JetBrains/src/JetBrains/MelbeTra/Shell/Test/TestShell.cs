@@ -118,9 +118,14 @@ namespace JetBrains.MelbeTra.Shell.Test
       get { return (IModelIconsManager)GetComponent(typeof(IModelIconsManager)); }
     }
 
+    /// <summary>
+    /// The engine's own assembly is loaded, as a started program loads its assembly list, so its
+    /// attributed components (solution components among them) register.
+    /// </summary>
     public override void Startup()
     {
       Logger.Init();
+      LoadAssemblies(typeof (TestShell).Assembly);
       
       Logger.AppendListener( myLogEventsListener );
       // The default listener is removed so that a failed Debug.Assert does not pop up a dialog.

@@ -50,6 +50,11 @@ namespace JetBrains.MelbeTra.Shell.VS
       get { return "ShellComponents"; }
     }
 
+    public override ProgramConfigurations ProgramConfiguration
+    {
+      get { return ProgramConfigurations.VS_ADDIN; }
+    }
+
     public override IWin32Window MainWindow
     {
       get

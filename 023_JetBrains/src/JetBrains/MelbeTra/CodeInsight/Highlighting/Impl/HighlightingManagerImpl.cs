@@ -18,7 +18,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl
 	/// starts highlighting only in the active editor, after two timer ticks in a row with no caret
 	/// move, edit or write lock in between.
 	/// </summary>
-	internal abstract class HighlightingManagerImpl : HighlightingManager, ISolutionComponent, IComponent, IDisposable
+	internal abstract class HighlightingManagerImpl : HighlightingManager, ISolutionVisitorComponent, IComponent, IDisposable
 	{
 		private const int DELAY = 200;
 		private ISolution mySolution;
@@ -206,11 +206,15 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl
 			Psi.PsiManager.GetInstance(mySolution).PsiChanged += new Psi.PsiChangedEventHandler(OnPsiChange);
 		}
 
+		public void AfterSolutionOpened()
+		{
+		}
+
 		/// <summary>
 		/// Removes the same handlers that SolutionBeforeOpened added. The timer, the time-check
 		/// thread and the PsiChanged handler are not touched here.
 		/// </summary>
-		public void SolutionBeforeClosed()
+		public void BeforeSolutionClosed()
 		{
 			IEditorManager editorManager = (IEditorManager) Shell.Shell.Instance.GetComponent(typeof(IEditorManager));
 			editorManager.EditorOpened    -= new EditorOpenedEventHandler(OnEditorOpened);

@@ -10,7 +10,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion {
   /// Counts, per completion context identifier, how often each item was chosen, and persists the
   /// counts as XML with the solution.
   /// </summary>
-  public class CompletionStatisticsManager : ISolutionComponent, IXmlExternalizableComponent {
+  public class CompletionStatisticsManager : ISolutionVisitorComponent, IXmlExternalizableComponent {
     private Hashtable myItems = new Hashtable();
 
     public CompletionStatisticsManager() {
@@ -50,7 +50,8 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion {
 
     #region ISolutionComponent implementation
     public void SolutionBeforeOpened(ISolutionVisitor solutionVisitor) {}
-    public void SolutionBeforeClosed() {}
+    public void AfterSolutionOpened() {}
+    public void BeforeSolutionClosed() {}
     public void Init() {}
     public void Dispose() {}
     #endregion

@@ -10,7 +10,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions.RecentFilesTracker
 	/// <summary>
 	/// Per-solution list of recently activated files, newest first, capped at 30 and saved as XML.
 	/// </summary>
-	public class RecentFilesComponent : ISolutionComponent, IXmlExternalizableComponent
+	public class RecentFilesComponent : ISolutionVisitorComponent, IXmlExternalizableComponent
 	{
 		private const int ourMaxTrackedFiles = 30;
 
@@ -128,7 +128,11 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions.RecentFilesTracker
 		{
 		}
 	
-		public void SolutionBeforeClosed()
+		public void AfterSolutionOpened()
+		{
+		}
+	
+		public void BeforeSolutionClosed()
 		{
 		}
 	
