@@ -4,6 +4,7 @@ using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.Actions.Impl;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Editor.Test;
+using JetBrains.MelbeTra.TestFramework;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.ProjectModel.Test;
 using JetBrains.MelbeTra.Psi;
@@ -69,7 +70,7 @@ public abstract class BaseTestWithEditor : BaseTestWithSingleProject
     return file.ToTreeNode().FindTokenBefore(caretPosition.Offset);
   }
 
-  protected TestCaretMovement[] GetCaretMovements()
+  protected CaretMovement[] GetCaretMovements()
   {
     return myTestCaretProcessor.GetCaretMovements();
   }

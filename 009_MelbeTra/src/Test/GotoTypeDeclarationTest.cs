@@ -6,6 +6,7 @@ using NUnit.Framework;
 
 using JetBrains.MelbeTra;
 using JetBrains.MelbeTra.Editor.Test;
+using JetBrains.MelbeTra.TestFramework;
 using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.IDE;
 using JetBrains.MelbeTra.ProjectModel;
@@ -31,7 +32,7 @@ namespace MelbeTra.Test
 		/// </summary>
 		protected override void DoTest( TestProject testProject )
 		{
-			foreach(TestCaretMovement testCaretMovement in GetCaretMovements())
+			foreach(CaretMovement testCaretMovement in GetCaretMovements())
 			{
 				IDataContext dataContext = GetDataContext(OpenEditor(testProject, testCaretMovement.SourcePosition));
 				GotoTypeDeclarationAction action = new GotoTypeDeclarationAction();

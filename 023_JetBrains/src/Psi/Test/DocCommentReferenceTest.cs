@@ -10,6 +10,7 @@ using JetBrains.MelbeTra.ProjectModel.Test;
 using JetBrains.MelbeTra.Actions;
 
 using JetBrains.MelbeTra.Editor.Test;
+using JetBrains.MelbeTra.TestFramework;
 
 using JetBrains.MelbeTra.Util;
 

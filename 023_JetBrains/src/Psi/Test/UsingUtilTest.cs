@@ -4,6 +4,7 @@ using NUnit.Framework;
 
 using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.Editor.Test;
+using JetBrains.MelbeTra.TestFramework;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.ProjectModel.Test;
 using JetBrains.MelbeTra.Util;

@@ -7,6 +7,7 @@ using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.ProjectModel.Test;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Editor.Test;
+using JetBrains.MelbeTra.TestFramework;
 
 
 namespace IDE.Actions.Test
@@ -37,7 +38,7 @@ namespace IDE.Actions.Test
     {
       // Each marked movement pairs a source caret with the place where the next-method navigation
       // is expected to land.
-      foreach (TestCaretMovement movement in GetCaretMovements())
+      foreach (CaretMovement movement in GetCaretMovements())
       {
         IEditor editor = OpenEditor(project, movement.SourcePosition);
         ITreeNode token = DataContextUtil.GetSourceTokenFromEditor(editor);

@@ -1,3 +1,4 @@
+using JetBrains.MelbeTra.TextControl;
 using JetBrains.MelbeTra.Util;
 
 namespace JetBrains.MelbeTra.Editor
@@ -30,6 +31,12 @@ namespace JetBrains.MelbeTra.Editor
 		/// </summary>
 		/// <param name="offset">The new caret location</param>
 		void MoveToOffset(int offset);
+
+		/// <summary>
+		/// The text control's names: the caret's offset, and moving it with a scroll to it.
+		/// </summary>
+		int Offset { get; }
+		void MoveTo(int offset, TextControlScrollType scrollType);
 		/// <summary>
 		/// Raised after the caret position has changed.
 		/// </summary>

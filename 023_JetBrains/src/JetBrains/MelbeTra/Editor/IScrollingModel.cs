@@ -1,3 +1,4 @@
+using JetBrains.MelbeTra.TextControl;
 using JetBrains.MelbeTra.Util;
 
 namespace JetBrains.MelbeTra.Editor
@@ -14,6 +15,12 @@ namespace JetBrains.MelbeTra.Editor
 		/// </summary>
 		void SetVerticalScrollPosition(int firstVisibleLine);
 		void SetHorizontalScrollPosition(int firstVisibleColumn);
+
+		/// <summary>
+		/// The text control's names: scrolling to the caret or to a position, as the type says.
+		/// </summary>
+		void ScrollToCaret(TextControlScrollType scrollType);
+		void ScrollTo(VisualPosition position, TextControlScrollType scrollType);
 		event VisibleAreaChangedEventHandler VisibleAreaChanged;
 	}
 }

@@ -14,6 +14,13 @@ namespace JetBrains.MelbeTra.Editor
 		/// </summary>
 		void SelectLineAtCaret();
 
+		/// <summary>
+		/// The text control's names of GetSelection and SelectText; an empty range is no selection.
+		/// </summary>
+		TextRange Range { get; }
+		void SetRange(TextRange range);
+		bool HasSelection { get; }
+
 		event SelectionChangedEventHandler SelectionChanged;
 	}
 }

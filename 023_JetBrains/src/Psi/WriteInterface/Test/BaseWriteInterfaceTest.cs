@@ -5,6 +5,7 @@ using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.ProjectModel.Test;
 using JetBrains.MelbeTra.Editor.Test;
+using JetBrains.MelbeTra.TestFramework;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Parsing;
 

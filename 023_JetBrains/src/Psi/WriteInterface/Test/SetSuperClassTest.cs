@@ -1,4 +1,5 @@
 using JetBrains.MelbeTra.Editor.Test;
+using JetBrains.MelbeTra.TestFramework;
 
 using NUnit.Framework;
 

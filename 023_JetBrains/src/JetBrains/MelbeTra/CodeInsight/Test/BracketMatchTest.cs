@@ -12,6 +12,7 @@ using Lexing = JetBrains.MelbeTra.Lexing;
 using Psi = JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.CodeInsight.QuickFixes;
 using JetBrains.MelbeTra.Editor.Test;
+using JetBrains.MelbeTra.TestFramework;
 
 namespace JetBrains.MelbeTra.CodeInsight.Test
 {

@@ -3,10 +3,13 @@ using System.IO;
 using System.Text;
 using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.CodeInsight;
+using JetBrains.MelbeTra.TextControl;
+using JetBrains.MelbeTra.TextControl.Markup;
+using JetBrains.MelbeTra.TestFramework;
 using JetBrains.MelbeTra.UI;
 using JetBrains.MelbeTra.Util;
 
-namespace JetBrains.MelbeTra.Editor.Test
+namespace JetBrains.MelbeTra.TestFramework
 {
   public struct CaretPosition
   {
@@ -29,7 +32,7 @@ namespace JetBrains.MelbeTra.Editor.Test
 	}
   }
 
-  public class TestCaretMovement
+  public class CaretMovement
   {
 	private readonly CaretPosition mySourcePosition;
 	private readonly CaretPosition myTargetPosition;
@@ -38,16 +41,20 @@ namespace JetBrains.MelbeTra.Editor.Test
 
 	public CaretPosition TargetPosition { get { return myTargetPosition; } }
 
-	public TestCaretMovement(CaretPosition sourcePosition, CaretPosition targetPosition)
+	public CaretMovement(CaretPosition sourcePosition, CaretPosition targetPosition)
 	{
 	  mySourcePosition = sourcePosition;
 	  myTargetPosition = targetPosition;
 	}
   }
+}
+
+namespace JetBrains.MelbeTra.Editor.Test
+{
 
   public class TestCaretProcessor
   {
-	TestCaretMovement[] myCaretMovements;
+	CaretMovement[] myCaretMovements;
 	CaretPosition myCaretPosition;
 	CaretPosition[] myCaretPositions;
 
@@ -170,14 +177,14 @@ namespace JetBrains.MelbeTra.Editor.Test
 		{
 		  CaretPosition pos1 = (CaretPosition) mySourceIndexToPosition[idx];
 		  CaretPosition pos2 = (CaretPosition) myTargetIndexToPosition[idx];
-		  list.Add(new TestCaretMovement(pos1, pos2));
+		  list.Add(new CaretMovement(pos1, pos2));
 		}
 		{
 		  // Hashtable order is not defined, so numbered caret positions are not sorted by their
 		  // index.
 		  System.Collections.ArrayList list2 = new System.Collections.ArrayList(myIndexToCaretPosition.Values);
 		  myCaretPositions = (CaretPosition[]) list2.ToArray(typeof (CaretPosition));
-		  myCaretMovements = (TestCaretMovement[]) list.ToArray(typeof (TestCaretMovement));
+		  myCaretMovements = (CaretMovement[]) list.ToArray(typeof (CaretMovement));
 		}
 	  }
 	}
@@ -189,7 +196,7 @@ namespace JetBrains.MelbeTra.Editor.Test
 	  myFileNameToProcessedFileName.Clear();
 	}
 
-	public TestCaretMovement[] GetCaretMovements()
+	public CaretMovement[] GetCaretMovements()
 	{
 	  return myCaretMovements;
 	}
@@ -311,7 +318,7 @@ namespace JetBrains.MelbeTra.Editor.Test
   /// An editor with no window. The caret and selection are stored, and all visual queries return
   /// empty values.
   /// </summary>
-  public class TestEditor : ICaretModel, IHighlightModel, ISelectionModel, IDataProvider, IEditor, IScrollingModel
+  public class TestEditor : ICaretModel, IHighlightModel, ISelectionModel, IDataProvider, IEditor, IScrollingModel, ITextControl, ITextControlWindowModel
   {
 	private int myCaretOffset;
 	private TextRange mySelectedRange;
@@ -451,6 +458,73 @@ namespace JetBrains.MelbeTra.Editor.Test
 	#endregion
 
 	public event KeyPressedEventHandler KeyPressed;
+
+	#region ITextControl Members
+
+	public int Offset
+	{
+	  get { return myCaretOffset; }
+	}
+
+	public void MoveTo(int offset, TextControlScrollType scrollType)
+	{
+	  MoveToOffset(offset);
+	}
+
+	public TextRange Range
+	{
+	  get { return mySelectedRange; }
+	}
+
+	public void SetRange(TextRange range)
+	{
+	  SelectText(range);
+	}
+
+	public bool HasSelection
+	{
+	  get { return mySelectedRange.Length > 0; }
+	}
+
+	public void ScrollToCaret(TextControlScrollType scrollType)
+	{
+	}
+
+	public void ScrollTo(VisualPosition position, TextControlScrollType scrollType)
+	{
+	}
+
+	public IMarkupModel MarkupModel
+	{
+	  get { return DocumentMarkupManager.Instance.GetMarkupModel(myDocument); }
+	}
+
+	public ITextControlWindowModel WindowModel
+	{
+	  get { return this; }
+	}
+
+	/// <summary>
+	/// The editor has no window: focusing it only tells the listeners.
+	/// </summary>
+	void ITextControlWindowModel.Focus()
+	{
+	  if (GotFocus != null)
+		GotFocus(this);
+	}
+
+	public event TextControlEventHandler GotFocus;
+
+	public VisualPosition OffsetToVisual(int offset)
+	{
+	  return VisualPosition.Empty;
+	}
+
+	public void Dispose()
+	{
+	}
+
+	#endregion
 
 	public IDocument Document
 	{

@@ -13,6 +13,8 @@ using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Shell.VS;
+using JetBrains.MelbeTra.TextControl;
+using JetBrains.MelbeTra.TextControl.Markup;
 using JetBrains.MelbeTra.UI;
 using JetBrains.MelbeTra.Util;
 using POINT = Microsoft.VisualStudio.OLE.Interop.POINT;
@@ -21,7 +23,7 @@ using WINDOWPOS = JetBrains.UI.Interop.WINDOWPOS;
 
 namespace JetBrains.MelbeTra.Editor.VS
 {
-  internal class VSEditor : IEditor, IUserDataHolder, IWindow, IWin32Window, ICaretModel, ISelectionModel, IDataProvider, IScrollingModel, IVsTextViewEvents, IDisposable, IVsHiddenTextClient
+  internal class VSEditor : IEditor, IUserDataHolder, IWindow, IWin32Window, ICaretModel, ISelectionModel, IDataProvider, IScrollingModel, IVsTextViewEvents, IDisposable, IVsHiddenTextClient, ITextControl, ITextControlWindowModel
   {
     #region VSNET constants
 
@@ -579,6 +581,77 @@ namespace JetBrains.MelbeTra.Editor.VS
           break;
       }
     }
+
+    #region ITextControl Members
+
+    public int Offset
+    {
+      get { return GetOffset(); }
+    }
+
+    public void MoveTo(int offset, TextControlScrollType scrollType)
+    {
+      MoveToOffset(offset);
+      ScrollToCaret(scrollType);
+    }
+
+    public TextRange Range
+    {
+      get { return GetSelection(); }
+    }
+
+    public void SetRange(TextRange range)
+    {
+      SelectText(range);
+    }
+
+    public bool HasSelection
+    {
+      get { return GetSelection().Length > 0; }
+    }
+
+    /// <summary>
+    /// The view scrolls with the caret on the top line, or a third down (every other type).
+    /// </summary>
+    public void ScrollToCaret(TextControlScrollType scrollType)
+    {
+      ScrollToCaret(scrollType == TextControlScrollType.TOP ? ScrollType.TOP : ScrollType.CENTERED);
+    }
+
+    public void ScrollTo(VisualPosition position, TextControlScrollType scrollType)
+    {
+      int line = position.VisualLine;
+      if (scrollType != TextControlScrollType.TOP)
+        line = Math.Max(0, line - (myVisibleArea.BottomRightCorner.VisualLine - myVisibleArea.TopLeftCorner.VisualLine)/3);
+      SetVerticalScrollPosition(line);
+    }
+
+    public IMarkupModel MarkupModel
+    {
+      get { return DocumentMarkupManager.Instance.GetMarkupModel(Document); }
+    }
+
+    public ITextControlWindowModel WindowModel
+    {
+      get { return this; }
+    }
+
+    void ITextControlWindowModel.Focus()
+    {
+      Activate();
+    }
+
+    /// <summary>
+    /// Raised when the view gets the focus, as the editor manager's EditorActivated is.
+    /// </summary>
+    public event TextControlEventHandler GotFocus;
+
+    public VisualPosition OffsetToVisual(int offset)
+    {
+      return GetVisualPosition(offset);
+    }
+
+    #endregion
 
     public ICaretModel CaretModel
     {
@@ -1491,6 +1564,8 @@ namespace JetBrains.MelbeTra.Editor.VS
     {
       if (!IsInSilentMode)
         myEditorManager.OnEditorGotFocus(this);
+      if (GotFocus != null)
+        GotFocus(this);
     }
 
     public void OnKillFocus(IVsTextView pView)

@@ -7,6 +7,7 @@ using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Editor.Impl;
 using JetBrains.MelbeTra.Editor.Test;
+using JetBrains.MelbeTra.TestFramework;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Services.Refactoring.ExtractInterface;
 using JetBrains.MelbeTra.Shell;

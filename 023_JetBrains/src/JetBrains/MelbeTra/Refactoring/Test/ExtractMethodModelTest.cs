@@ -2,6 +2,7 @@ using System.Collections;
 using System.IO;
 
 using JetBrains.MelbeTra.Editor.Test;
+using JetBrains.MelbeTra.TestFramework;
 using JetBrains.MelbeTra.Services.Refactoring.ExtractMethod;
 
 using NUnit.Framework;
@@ -117,7 +118,7 @@ namespace JetBrains.MelbeTra.Refactoring.Test
     {
       // Exactly one caret movement is expected; its source and target offsets give the start and
       // end of the text to extract.
-      TestCaretMovement[] testCaretMovementArray = GetCaretMovements();
+      CaretMovement[] testCaretMovementArray = GetCaretMovements();
       Assertion.Assert(testCaretMovementArray.Length == 1);
 
       IEditor editor = OpenEditor(testProject, testCaretMovementArray[0].SourcePosition);

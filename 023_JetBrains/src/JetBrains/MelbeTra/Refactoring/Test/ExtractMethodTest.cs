@@ -2,6 +2,7 @@ using System.Collections;
 using System.IO;
 
 using JetBrains.MelbeTra.Editor.Test;
+using JetBrains.MelbeTra.TestFramework;
 using JetBrains.MelbeTra.Services.Refactoring.ExtractMethod;
 
 using NUnit.Framework;
@@ -207,7 +208,7 @@ namespace JetBrains.MelbeTra.Refactoring.Test
 
 		protected override void DoTest(TestProject testProject)
     {
-      TestCaretMovement[] testCaretMovementArray = GetCaretMovements();
+      CaretMovement[] testCaretMovementArray = GetCaretMovements();
       Assertion.Assert(testCaretMovementArray.Length == 1);
 
       IEditor editor = OpenEditor(testProject, testCaretMovementArray[0].SourcePosition);

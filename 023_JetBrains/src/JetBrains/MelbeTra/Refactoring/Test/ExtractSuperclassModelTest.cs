@@ -3,6 +3,7 @@ using System.IO;
 using System.Collections;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Editor.Test;
+using JetBrains.MelbeTra.TestFramework;
 using JetBrains.MelbeTra.Services.Refactoring.ExtractSuperclass;
 using JetBrains.MelbeTra.ProjectModel.Test;
 using JetBrains.MelbeTra.Util;

@@ -4,6 +4,7 @@ using System.Collections;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Editor.Impl;
 using JetBrains.MelbeTra.Editor.Test;
+using JetBrains.MelbeTra.TestFramework;
 using JetBrains.MelbeTra.Services.Refactoring.ExtractSuperclass;
 using JetBrains.MelbeTra.ProjectModel.Test;
 using JetBrains.MelbeTra.Shell;

@@ -3,6 +3,7 @@ using System.Collections;
 using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Editor.Test;
+using JetBrains.MelbeTra.TestFramework;
 using JetBrains.MelbeTra.Editor.Impl;
 using JetBrains.MelbeTra.Util;
 

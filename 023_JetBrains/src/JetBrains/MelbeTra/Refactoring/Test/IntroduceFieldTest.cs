@@ -4,6 +4,7 @@ using System.Collections;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Editor.Impl;
 using JetBrains.MelbeTra.Editor.Test;
+using JetBrains.MelbeTra.TestFramework;
 using JetBrains.MelbeTra.Services.Refactoring;
 using JetBrains.MelbeTra.Services.Refactoring.IntroduceField;
 using JetBrains.MelbeTra.ProjectModel.Test;

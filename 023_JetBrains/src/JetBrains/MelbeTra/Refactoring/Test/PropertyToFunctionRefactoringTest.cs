@@ -7,6 +7,7 @@ using NUnit.Framework;
 using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Editor.Test;
+using JetBrains.MelbeTra.TestFramework;
 using JetBrains.MelbeTra.Editor.Impl;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.ProjectModel.Test;

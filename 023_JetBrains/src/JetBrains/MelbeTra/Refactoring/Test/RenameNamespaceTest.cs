@@ -8,6 +8,7 @@ using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Editor.Impl;
 using JetBrains.MelbeTra.Editor.Test;
+using JetBrains.MelbeTra.TestFramework;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.ProjectModel.Test;
 using JetBrains.MelbeTra.Progress;

@@ -12,6 +12,7 @@ using JetBrains.MelbeTra.Refactoring;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Editor.Test;
+using JetBrains.MelbeTra.TestFramework;
 using JetBrains.MelbeTra.Progress;
 using JetBrains.MelbeTra.Services.Refactoring.Conflicts;
 
@@ -34,7 +35,7 @@ namespace JetBrains.MelbeTra.Refactoring.Test
     /// </summary>
     protected override void DoTest(JetBrains.MelbeTra.ProjectModel.Test.TestProject testProject)
     {
-      JetBrains.MelbeTra.Editor.Test.CaretPosition caret = GetCaretPosition();
+      JetBrains.MelbeTra.TestFramework.CaretPosition caret = GetCaretPosition();
       JetBrains.MelbeTra.Editor.Test.TestEditor editor = OpenEditor(testProject, caret);
 
       IDataContext dataContext = GetDataContext(editor);

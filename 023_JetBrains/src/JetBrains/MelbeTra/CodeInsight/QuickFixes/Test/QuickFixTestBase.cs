@@ -1,6 +1,7 @@
 using System.IO;
 using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.Editor.Test;
+using JetBrains.MelbeTra.TestFramework;
 using JetBrains.MelbeTra.ProjectModel.Test;
 using NUnit.Framework;
 

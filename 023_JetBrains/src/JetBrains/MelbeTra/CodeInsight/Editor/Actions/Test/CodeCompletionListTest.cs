@@ -6,6 +6,7 @@ using NUnit.Framework;
 
 using JetBrains.MelbeTra.ProjectModel.Test;
 using JetBrains.MelbeTra.Editor.Test;
+using JetBrains.MelbeTra.TestFramework;
 using JetBrains.MelbeTra.CodeInsight.Editor.Actions;
 using JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion;
 using JetBrains.MelbeTra.Util;

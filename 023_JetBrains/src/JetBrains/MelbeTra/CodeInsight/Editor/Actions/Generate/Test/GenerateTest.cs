@@ -3,6 +3,7 @@ using System.IO;
 using NUnit.Framework;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Editor.Test;
+using JetBrains.MelbeTra.TestFramework;
 using JetBrains.MelbeTra.Editor.Impl;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.ProjectModel.Test;

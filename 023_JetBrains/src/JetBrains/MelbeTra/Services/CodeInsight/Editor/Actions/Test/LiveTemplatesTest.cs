@@ -3,6 +3,7 @@ using System.IO;
 using JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion;
 using JetBrains.MelbeTra.Editor.Impl;
 using JetBrains.MelbeTra.Editor.Test;
+using JetBrains.MelbeTra.TestFramework;
 using JetBrains.MelbeTra.ProjectModel.Test;
 using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Lookup;
 using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates;
