@@ -27,7 +27,7 @@ namespace JetBrains.MelbeTra.Component
 		}
 
 		/// <summary>
-		/// Shared by every container, so containers with the same attribute types and assembly
+		/// Shared by every container, so containers with the same attribute types, assembly and shell
 		/// reuse one descriptor list and one type-loading registration.
 		/// </summary>
 		private static ComponentDescriptorsCache ourComponentDescriptorsCache = new ComponentDescriptorsCache();
@@ -285,12 +285,20 @@ namespace JetBrains.MelbeTra.Component
 			Logger.Assert(myState == State.INITIAL);
 			myState = State.INSTANTIATING_COMPONENTS;
 			// Phase 1: Load type configurations
+			myShell = Shell.Instance;
 			ourComponentDescriptorsCache.RegisterHandler(
 				InterfaceAttributeType,
 				ImplementationAttributeType,
 				myConfigurationAssembly,
+				myShell,
 				this);
 		}
+
+		/// <summary>
+		/// The shell whose loaded assemblies the attributed components come from; a program (or a
+		/// test run) may make one shell after another.
+		/// </summary>
+		private IShell myShell;
 
 		private void CreateComponent(Type interfaceType, Type implType)
 		{
@@ -643,7 +651,7 @@ namespace JetBrains.MelbeTra.Component
 			DisposeComponents();
 			if (registered)
 				ourComponentDescriptorsCache.UnregisterHandler(InterfaceAttributeType, ImplementationAttributeType,
-				                                               myConfigurationAssembly, this);
+				                                               myConfigurationAssembly, myShell, this);
 			myState = State.DISPOSED;
 		}
 
@@ -810,12 +818,14 @@ namespace JetBrains.MelbeTra.Component
 			public readonly Type InterfaceAttributeType;
 			public readonly Type ImplementationAttributeType;
 			public readonly Assembly ConfigurationAssembly;
+			public readonly IShell OwnerShell;
 
-			public Key(Type interfaceAttributeType, Type implementationAttributeType, Assembly configurationAssembly)
+			public Key(Type interfaceAttributeType, Type implementationAttributeType, Assembly configurationAssembly, IShell ownerShell)
 			{
 				InterfaceAttributeType = interfaceAttributeType;
 				ImplementationAttributeType = implementationAttributeType;
 				ConfigurationAssembly = configurationAssembly;
+				OwnerShell = ownerShell;
 			}
 
 			public override bool Equals(object obj)
@@ -826,7 +836,8 @@ namespace JetBrains.MelbeTra.Component
 
 				return key.InterfaceAttributeType.Equals(InterfaceAttributeType) &&
 				       key.ImplementationAttributeType.Equals(ImplementationAttributeType) &&
-				       key.ConfigurationAssembly.Equals(ConfigurationAssembly);
+				       key.ConfigurationAssembly.Equals(ConfigurationAssembly) &&
+				       key.OwnerShell == OwnerShell;
 			}
 
 			/// <summary>
@@ -851,9 +862,9 @@ namespace JetBrains.MelbeTra.Component
 		#region Public methods
 
 		public void RegisterHandler(Type interfaceAttributeType, Type implementationAttributeType,
-		                            Assembly configurationAssembly, IComponentLoadingHandler handler)
+		                            Assembly configurationAssembly, IShell shell, IComponentLoadingHandler handler)
 		{
-			Key key = new Key(interfaceAttributeType, implementationAttributeType, configurationAssembly);
+			Key key = new Key(interfaceAttributeType, implementationAttributeType, configurationAssembly, shell);
 			Value value = (Value) myCache[key];
 			// The first container for a key registers one type-loading handler with the shell.
 			// Later containers only join the handler list.
@@ -861,7 +872,7 @@ namespace JetBrains.MelbeTra.Component
 			{
 				value = new Value();
 				myCache[key] = value;
-				Shell.Instance.RegisterTypeLoadingHandler(new MyTypeLoadingHandler(key, value, interfaceAttributeType,
+				shell.RegisterTypeLoadingHandler(new MyTypeLoadingHandler(key, value, interfaceAttributeType,
 				                                                                   implementationAttributeType));
 			}
 
@@ -873,9 +884,9 @@ namespace JetBrains.MelbeTra.Component
 		}
 
 		public void UnregisterHandler(Type interfaceAttributeType, Type implementationAttributeType,
-		                              Assembly configurationAssembly, IComponentLoadingHandler handler)
+		                              Assembly configurationAssembly, IShell shell, IComponentLoadingHandler handler)
 		{
-			Key key = new Key(interfaceAttributeType, implementationAttributeType, configurationAssembly);
+			Key key = new Key(interfaceAttributeType, implementationAttributeType, configurationAssembly, shell);
 			Value value = (Value) myCache[key];
 			Logger.Assert(value != null);
 			Logger.Assert(value.ComponentLoadingHandlers.Contains(handler));

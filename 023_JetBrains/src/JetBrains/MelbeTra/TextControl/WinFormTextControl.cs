@@ -114,7 +114,8 @@ namespace JetBrains.MelbeTra.TextControl
     /// </summary>
     private string GetLineText(int line)
     {
-      return myDocument.GetLine(line).TrimEnd('\r', '\n');
+      int end = line + 1 < myDocument.GetLineCount() ? myDocument.GetLineStartOffset(line + 1) : myDocument.GetTextLength();
+      return myDocument.GetText(new TextRange(myDocument.GetLineStartOffset(line), end)).TrimEnd('\r', '\n');
     }
 
     private static int ToVisualColumn(string lineText, int column)
@@ -458,7 +459,12 @@ namespace JetBrains.MelbeTra.TextControl
     /// </summary>
     private string LineBreak
     {
-      get { return myDocument.GetLine(0).EndsWith("\r\n") ? "\r\n" : "\n"; }
+      get
+      {
+        if (myDocument.GetLineCount() < 2)
+          return Environment.NewLine;
+        return myDocument.GetText(new TextRange(GetLineText(0).Length, myDocument.GetLineStartOffset(1)));
+      }
     }
 
     private void Delete(TextRange range)

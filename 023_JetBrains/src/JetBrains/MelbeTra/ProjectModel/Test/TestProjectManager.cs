@@ -1,4 +1,3 @@
-using System.Collections;
 using System.IO;
 using System.Runtime.CompilerServices;
 using System.Xml;
@@ -160,13 +159,13 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
 
     /// <summary>
     /// Reads a .sln and its C# projects (MSBuild or Visual Studio .NET 2003 project files): each
-    /// project gets its compiled files and its references, then the solution is opened.
+    /// project gets its compiled files and its assembly references (a test project has no project
+    /// references), then the solution is opened.
     /// </summary>
     public override ISolution OpenSolution(string solutionFilePath)
     {
       string directory = Path.GetDirectoryName(Path.GetFullPath(solutionFilePath));
       TestSolution solution = (TestSolution) CreateSolution(solutionFilePath);
-      Hashtable projectReferences = new Hashtable();
       using (StreamReader reader = new StreamReader(solutionFilePath))
       {
         for (string line = reader.ReadLine(); line != null; line = reader.ReadLine())
@@ -176,43 +175,30 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
           if (!line.StartsWith("Project(") || parts.Length < 6 || !parts[5].ToLower().EndsWith(".csproj"))
             continue;
           string projectFilePath = Path.Combine(directory, parts[5].Replace('\\', Path.DirectorySeparatorChar));
-          TestProject project = (TestProject) solution.CreateProject(parts[3]);
-          projectReferences[project] = ReadProjectFile(project, projectFilePath);
+          ReadProjectFile((TestProject) solution.CreateProject(parts[3]), projectFilePath);
         }
       }
-      foreach (TestProject project in projectReferences.Keys)
-        foreach (string name in (ArrayList) projectReferences[project])
-        {
-          IProject referenced = solution.GetProject(name);
-          if (referenced != null)
-            project.AddProjectReference(referenced);
-        }
       solution.OpenSolution();
       return solution;
     }
 
     /// <summary>
-    /// Adds the files and assembly references of a project file and returns the names of the
-    /// projects it references. A reference is found by its hint path, else in the runtime's folder.
+    /// Adds the files and assembly references of a project file. A reference is found by its hint
+    /// path, else in the runtime's folder.
     /// </summary>
-    private static ArrayList ReadProjectFile(TestProject project, string projectFilePath)
+    private static void ReadProjectFile(TestProject project, string projectFilePath)
     {
       string directory = Path.GetDirectoryName(projectFilePath);
       XmlDocument document = new XmlDocument();
       document.Load(projectFilePath);
-      ArrayList projectReferences = new ArrayList();
       foreach (XmlElement element in document.GetElementsByTagName("*"))
       {
         string include = element.GetAttribute("Include");
         if (element.LocalName == "Compile" || (element.LocalName == "File" && element.GetAttribute("BuildAction") == "Compile"))
           project.CreateProjectFile(ProjectPath(directory, element.LocalName == "File" ? element.GetAttribute("RelPath") : include));
-        else if (element.LocalName == "ProjectReference")
-          projectReferences.Add(ReferenceName(element, "Name", Path.GetFileNameWithoutExtension(include)));
-        else if (element.LocalName == "Reference" && element.GetAttribute("Project").Length > 0)
-          projectReferences.Add(element.GetAttribute("Name"));
-        else if (element.LocalName == "Reference")
+        else if (element.LocalName == "Reference" && element.GetAttribute("Project").Length == 0)
         {
-          string hintPath = ReferenceName(element, "HintPath", null);
+          string hintPath = HintPath(element);
           string name = include.Length > 0 ? include.Split(',')[0] : element.GetAttribute("AssemblyName");
           string path = hintPath != null ? ProjectPath(directory, hintPath)
             : Path.Combine(Path.GetDirectoryName(typeof (object).Assembly.Location), name + ".dll");
@@ -220,7 +206,6 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
             project.AddAssemblyReference(path);
         }
       }
-      return projectReferences;
     }
 
     private static string ProjectPath(string directory, string relativePath)
@@ -229,16 +214,16 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
     }
 
     /// <summary>
-    /// The value of an MSBuild child element, or of the attribute of a 2003 project file.
+    /// The attribute of a 2003 project file, or the child element of an MSBuild one; null if none.
     /// </summary>
-    private static string ReferenceName(XmlElement element, string name, string defaultValue)
+    private static string HintPath(XmlElement reference)
     {
-      if (element.GetAttribute(name).Length > 0)
-        return element.GetAttribute(name);
-      foreach (XmlNode child in element.ChildNodes)
-        if (child.LocalName == name)
+      if (reference.GetAttribute("HintPath").Length > 0)
+        return reference.GetAttribute("HintPath");
+      foreach (XmlNode child in reference.ChildNodes)
+        if (child.LocalName == "HintPath")
           return child.InnerText;
-      return defaultValue;
+      return null;
     }
 
     /// <summary>
