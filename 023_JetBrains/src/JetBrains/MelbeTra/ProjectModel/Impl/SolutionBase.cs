@@ -152,7 +152,7 @@ namespace JetBrains.MelbeTra.ProjectModel.Impl
 			GetComponents();
 			myIsOpened = true;
 			foreach (Component.IComponent component in GetComponents())
-				NotifyOpened(component);
+				Notify(component, true);
 			foreach (IProject project in GetAllProjects())
 				GetProjectComponents(project).AfterProjectOpened();
 		}
@@ -173,7 +173,7 @@ namespace JetBrains.MelbeTra.ProjectModel.Impl
 				projectComponents.BeforeProjectClosed();
 			myIsOpened = false;
 			foreach (Component.IComponent component in GetComponents())
-				NotifyClosing(component);
+				Notify(component, false);
 		}
 
 		internal bool IsOpened
@@ -181,31 +181,22 @@ namespace JetBrains.MelbeTra.ProjectModel.Impl
 			get { return myIsOpened; }
 		}
 
-		private void NotifyOpened(Component.IComponent component)
+		/// <summary>
+		/// One failing component is logged and does not stop the others.
+		/// </summary>
+		private static void Notify(Component.IComponent component, bool opened)
 		{
 			ISolutionComponent solComponent = component as ISolutionComponent;
 			try
 			{
-				if (solComponent != null)
+				if (solComponent != null && opened)
 					solComponent.AfterSolutionOpened();
-			}
-			catch (Exception ex)
-			{
-				Logger.LogException(new InternalErrorException("An exception has occurred during initialization of a solution component", ex));
-			}
-		}
-
-		private void NotifyClosing(Component.IComponent component)
-		{
-			ISolutionComponent solComponent = component as ISolutionComponent;
-			try
-			{
-				if (solComponent != null)
+				else if (solComponent != null)
 					solComponent.BeforeSolutionClosed();
 			}
 			catch (Exception ex)
 			{
-				Logger.LogException(new InternalErrorException("An exception has occurred during disposal of a solution component", ex));
+				Logger.LogException(new InternalErrorException("An exception has occurred during " + (opened ? "initialization" : "disposal") + " of a solution component", ex));
 			}
 		}
 
@@ -216,7 +207,7 @@ namespace JetBrains.MelbeTra.ProjectModel.Impl
 		{
 			base.InitializeComponent(component, configurationElement);
 			if (myIsOpened)
-				NotifyOpened(component);
+				Notify(component, true);
 		}
 
 		/// <summary>
@@ -225,7 +216,7 @@ namespace JetBrains.MelbeTra.ProjectModel.Impl
 		protected override void DisposeComponent(Component.IComponent component)
 		{
 			if (myIsOpened)
-				NotifyClosing(component);
+				Notify(component, false);
 			base.DisposeComponent(component);
 		}
 
