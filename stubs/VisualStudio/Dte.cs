@@ -20,6 +20,8 @@ namespace VisualStudio
     private readonly StatusBar myStatusBar;
     private readonly Hashtable myServices = new Hashtable();
     private readonly AddInCollection myAddIns = new AddInCollection();
+    private readonly RunningDocumentTable myRunningDocuments;
+    private readonly VsSolution myVsSolution;
     private Window myMainWindow;
     private Form myMainForm;
     private Window myActiveWindow;
@@ -41,8 +43,12 @@ namespace VisualStudio
       myCommandBars.Add("Tools");
       AddService(typeof (Microsoft.VisualStudio.Shell.Interop.SVsUIShell), new UIShell(this));
       AddService(typeof (Microsoft.VisualStudio.TextManager.Interop.SVsTextManager), new TextManager());
-      AddService(typeof (Microsoft.VisualStudio.Shell.Interop.SVsRunningDocumentTable), new RunningDocumentTable());
-      AddService(typeof (Microsoft.VisualStudio.Shell.Interop.SVsSolution), new VsSolution());
+      myRunningDocuments = new RunningDocumentTable(this);
+      myVsSolution = new VsSolution(this);
+      AddService(typeof (Microsoft.VisualStudio.Shell.Interop.SVsRunningDocumentTable), myRunningDocuments);
+      AddService(typeof (Microsoft.VisualStudio.Shell.Interop.SVsSolution), myVsSolution);
+      AddService(typeof (Microsoft.VisualStudio.Shell.Interop.SVsUIShellOpenDocument), new OpenDocument(this));
+      AddService(typeof (EnvDTE.IVsExtensibility), new ExtensibilityService(this));
       AddService(typeof (Microsoft.VisualStudio.Shell.Interop.SVsTrackProjectDocuments), new TrackProjectDocuments());
       AddService(typeof (Microsoft.VisualStudio.Shell.Interop.SVsTaskList), new TaskList());
     }
@@ -64,6 +70,29 @@ namespace VisualStudio
     internal Form MainWindowForm
     {
       get { return myMainForm; }
+    }
+
+    public RunningDocumentTable RunningDocuments
+    {
+      get { return myRunningDocuments; }
+    }
+
+    internal VsSolution VsSolution
+    {
+      get { return myVsSolution; }
+    }
+
+    internal Windows WindowList
+    {
+      get { return myWindows; }
+    }
+
+    /// <summary>
+    /// The document of the active window, if that is a document window.
+    /// </summary>
+    public EnvDTE.Document ActiveDocument
+    {
+      get { return myActiveWindow == null ? null : myActiveWindow.Document; }
     }
 
     /// <summary>

@@ -65,15 +65,9 @@ namespace VisualStudio
   public partial class TextManager
   {
     void global::System.Runtime.InteropServices.ComTypes.IConnectionPointContainer.EnumConnectionPoints(out global::System.Runtime.InteropServices.ComTypes.IEnumConnectionPoints @ppEnum) { throw new NotImplementedException(); }
-    int global::Microsoft.VisualStudio.TextManager.Interop.IVsTextManager.RegisterView(global::Microsoft.VisualStudio.TextManager.Interop.IVsTextView @pView, global::Microsoft.VisualStudio.TextManager.Interop.IVsTextBuffer @pBuffer) { throw new NotImplementedException(); }
-    int global::Microsoft.VisualStudio.TextManager.Interop.IVsTextManager.UnregisterView(global::Microsoft.VisualStudio.TextManager.Interop.IVsTextView @pView) { throw new NotImplementedException(); }
-    int global::Microsoft.VisualStudio.TextManager.Interop.IVsTextManager.EnumViews(global::Microsoft.VisualStudio.TextManager.Interop.IVsTextBuffer @pBuffer, out global::Microsoft.VisualStudio.TextManager.Interop.IVsEnumTextViews @ppEnum) { throw new NotImplementedException(); }
     int global::Microsoft.VisualStudio.TextManager.Interop.IVsTextManager.CreateSelectionAction(global::Microsoft.VisualStudio.TextManager.Interop.IVsTextBuffer @pBuffer, out global::Microsoft.VisualStudio.TextManager.Interop.IVsTextSelectionAction @ppAction) { throw new NotImplementedException(); }
     int global::Microsoft.VisualStudio.TextManager.Interop.IVsTextManager.MapFilenameToLanguageSID(string @pszFileName, out global::System.Guid @pguidLangSID) { throw new NotImplementedException(); }
-    int global::Microsoft.VisualStudio.TextManager.Interop.IVsTextManager.GetRegisteredMarkerTypeID(ref global::System.Guid @pguidMarker, out int @piMarkerTypeID) { throw new NotImplementedException(); }
     int global::Microsoft.VisualStudio.TextManager.Interop.IVsTextManager.GetMarkerTypeInterface(int @iMarkerTypeID, out global::Microsoft.VisualStudio.TextManager.Interop.IVsTextMarkerType @ppMarkerType) { throw new NotImplementedException(); }
-    int global::Microsoft.VisualStudio.TextManager.Interop.IVsTextManager.GetMarkerTypeCount(out int @piMarkerTypeCount) { throw new NotImplementedException(); }
-    int global::Microsoft.VisualStudio.TextManager.Interop.IVsTextManager.GetActiveView(int @fMustHaveFocus, global::Microsoft.VisualStudio.TextManager.Interop.IVsTextBuffer @pBuffer, out global::Microsoft.VisualStudio.TextManager.Interop.IVsTextView @ppView) { throw new NotImplementedException(); }
     int global::Microsoft.VisualStudio.TextManager.Interop.IVsTextManager.SetFileChangeAdvise(string @pszFileName, int @fStart) { throw new NotImplementedException(); }
     int global::Microsoft.VisualStudio.TextManager.Interop.IVsTextManager.SuspendFileChangeAdvise(string @pszFileName, int @fSuspend) { throw new NotImplementedException(); }
     int global::Microsoft.VisualStudio.TextManager.Interop.IVsTextManager.NavigateToPosition(global::Microsoft.VisualStudio.TextManager.Interop.IVsTextBuffer @pBuffer, ref global::System.Guid @guidDocViewType, int @iPos, int @iLen) { throw new NotImplementedException(); }
@@ -100,9 +94,7 @@ namespace VisualStudio
     int global::Microsoft.VisualStudio.Shell.Interop.IVsRunningDocumentTable.RegisterAndLockDocument(uint @grfRDTLockType, string @pszMkDocument, global::Microsoft.VisualStudio.Shell.Interop.IVsHierarchy @pHier, uint @itemid, global::System.IntPtr @punkDocData, out uint @pdwCookie) { throw new NotImplementedException(); }
     int global::Microsoft.VisualStudio.Shell.Interop.IVsRunningDocumentTable.LockDocument(uint @grfRDTLockType, uint @dwCookie) { throw new NotImplementedException(); }
     int global::Microsoft.VisualStudio.Shell.Interop.IVsRunningDocumentTable.UnlockDocument(uint @grfRDTLockType, uint @dwCookie) { throw new NotImplementedException(); }
-    int global::Microsoft.VisualStudio.Shell.Interop.IVsRunningDocumentTable.FindAndLockDocument(uint @dwRDTLockType, string @pszMkDocument, out global::Microsoft.VisualStudio.Shell.Interop.IVsHierarchy @ppHier, out uint @pitemid, out global::System.IntPtr @ppunkDocData, out uint @pdwCookie) { throw new NotImplementedException(); }
     int global::Microsoft.VisualStudio.Shell.Interop.IVsRunningDocumentTable.RenameDocument(string @pszMkDocumentOld, string @pszMkDocumentNew, global::System.IntPtr @pHier, uint @itemidNew) { throw new NotImplementedException(); }
-    int global::Microsoft.VisualStudio.Shell.Interop.IVsRunningDocumentTable.GetDocumentInfo(uint @docCookie, out uint @pgrfRDTFlags, out uint @pdwReadLocks, out uint @pdwEditLocks, out string @pbstrMkDocument, out global::Microsoft.VisualStudio.Shell.Interop.IVsHierarchy @ppHier, out uint @pitemid, out global::System.IntPtr @ppunkDocData) { throw new NotImplementedException(); }
     int global::Microsoft.VisualStudio.Shell.Interop.IVsRunningDocumentTable.NotifyDocumentChanged(uint @dwCookie, uint @grfDocChanged) { throw new NotImplementedException(); }
     int global::Microsoft.VisualStudio.Shell.Interop.IVsRunningDocumentTable.NotifyOnAfterSave(uint @dwCookie) { throw new NotImplementedException(); }
     int global::Microsoft.VisualStudio.Shell.Interop.IVsRunningDocumentTable.GetRunningDocumentsEnum(out global::Microsoft.VisualStudio.Shell.Interop.IEnumRunningDocuments @ppenum) { throw new NotImplementedException(); }
@@ -114,7 +106,6 @@ namespace VisualStudio
   }
   public partial class VsSolution
   {
-    int global::Microsoft.VisualStudio.Shell.Interop.IVsSolution.GetProjectEnum(uint @grfEnumFlags, ref global::System.Guid @rguidEnumOnlyThisType, out global::Microsoft.VisualStudio.Shell.Interop.IEnumHierarchies @ppenum) { throw new NotImplementedException(); }
     int global::Microsoft.VisualStudio.Shell.Interop.IVsSolution.CreateProject(ref global::System.Guid @rguidProjectType, string @lpszMoniker, string @lpszLocation, string @lpszName, uint @grfCreateFlags, ref global::System.Guid @iidProject, out global::System.IntPtr @ppProject) { throw new NotImplementedException(); }
     int global::Microsoft.VisualStudio.Shell.Interop.IVsSolution.GenerateUniqueProjectName(string @lpszRoot, out string @pbstrProjectName) { throw new NotImplementedException(); }
     int global::Microsoft.VisualStudio.Shell.Interop.IVsSolution.GetProjectOfGuid(ref global::System.Guid @rguidProjectID, out global::Microsoft.VisualStudio.Shell.Interop.IVsHierarchy @ppHierarchy) { throw new NotImplementedException(); }

@@ -2,8 +2,8 @@
 // IVs* interfaces of the Shell/TextManager interop packages): the UI shell with its tool windows,
 // the text manager with its preferences and events, the running document table, the solution, the
 // task list and the project-document tracker. Managed classes; the host keeps what it is handed
-// (sinks, providers, preferences) under cookies as the real host does. This host has no editor of
-// its own, so it opens no text views and raises no view events.
+// (sinks, providers, preferences) under cookies as the real host does. The editor's own objects
+// (buffers, views) are in Editor.cs, the open documents in Documents.cs.
 using System;
 using System.Collections;
 using System.Drawing;
@@ -185,12 +185,17 @@ namespace VisualStudio
   }
 
   /// <summary>
-  /// The text manager: the user's preferences per language and the editor's fonts, and the sinks
-  /// of its events (IVsTextManagerEvents) through its connection point.
+  /// The text manager: the user's preferences per language and the editor's fonts, the views of
+  /// the open documents (the last focused is the active one), the marker types registered by
+  /// GUID, and the sinks of its events (IVsTextManagerEvents) through its connection point.
   /// </summary>
   public partial class TextManager : IVsTextManager, ComTypes.IConnectionPointContainer
   {
+    private const int FIRST_REGISTERED_MARKER_TYPE = 100;
     private readonly Hashtable myLanguagePreferences = new Hashtable();
+    private readonly ArrayList myViews = new ArrayList();
+    private readonly ArrayList myMarkerTypes = new ArrayList();
+    private TextView myActiveView;
     private readonly ConnectionPoint myEvents;
     private readonly Font myFont = new Font(FontFamily.GenericMonospace, 10);
     private readonly Font myBoldFont;
@@ -237,6 +242,75 @@ namespace VisualStudio
       return 0;
     }
 
+    public int RegisterView(IVsTextView pView, IVsTextBuffer pBuffer)
+    {
+      TextView view = (TextView) pView;
+      myViews.Add(view);
+      view.GotFocus += new EventHandler(OnViewGotFocus);
+      foreach (IVsTextManagerEvents sink in myEvents.Sinks.All)
+        sink.OnRegisterView(pView);
+      return 0;
+    }
+
+    public int UnregisterView(IVsTextView pView)
+    {
+      foreach (IVsTextManagerEvents sink in myEvents.Sinks.All)
+        sink.OnUnregisterView(pView);
+      myViews.Remove(pView);
+      ((TextView) pView).GotFocus -= new EventHandler(OnViewGotFocus);
+      if (myActiveView == pView)
+        myActiveView = null;
+      return 0;
+    }
+
+    private void OnViewGotFocus(object sender, EventArgs e)
+    {
+      myActiveView = (TextView) sender;
+    }
+
+    /// <summary>
+    /// The last focused view (of the buffer, if one is given; with fMustHaveFocus, only if it
+    /// still has the focus).
+    /// </summary>
+    public int GetActiveView(int fMustHaveFocus, IVsTextBuffer pBuffer, out IVsTextView ppView)
+    {
+      ppView = null;
+      if (myActiveView != null && (pBuffer == null || myActiveView.Buffer == pBuffer) && (fMustHaveFocus == 0 || myActiveView.Focused))
+        ppView = myActiveView;
+      else if (fMustHaveFocus == 0)
+        foreach (TextView view in myViews)
+          if (pBuffer == null || view.Buffer == pBuffer)
+            ppView = view;
+      return ppView == null ? unchecked((int) 0x80004005) : 0;
+    }
+
+    public int EnumViews(IVsTextBuffer pBuffer, out IVsEnumTextViews ppEnum)
+    {
+      ArrayList views = new ArrayList();
+      foreach (TextView view in myViews)
+        if (pBuffer == null || view.Buffer == pBuffer)
+          views.Add(view);
+      ppEnum = new TextViewEnum(views);
+      return 0;
+    }
+
+    /// <summary>
+    /// The id of a marker type by its GUID, given on its first registration.
+    /// </summary>
+    public int GetRegisteredMarkerTypeID(ref Guid pguidMarker, out int piMarkerTypeID)
+    {
+      if (!myMarkerTypes.Contains(pguidMarker))
+        myMarkerTypes.Add(pguidMarker);
+      piMarkerTypeID = FIRST_REGISTERED_MARKER_TYPE + myMarkerTypes.IndexOf(pguidMarker);
+      return 0;
+    }
+
+    public int GetMarkerTypeCount(out int piMarkerTypeCount)
+    {
+      piMarkerTypeCount = FIRST_REGISTERED_MARKER_TYPE + myMarkerTypes.Count;
+      return 0;
+    }
+
     private LANGPREFERENCES GetLanguagePreferences(Guid language)
     {
       if (myLanguagePreferences.ContainsKey(language))
@@ -253,31 +327,53 @@ namespace VisualStudio
   }
 
   /// <summary>
-  /// The running document table: the documents open in the host and the sinks of its events.
-  /// This host opens no document editors, so the table holds none.
-  /// </summary>
-  public partial class RunningDocumentTable : IVsRunningDocumentTable
-  {
-    private readonly Sinks mySinks = new Sinks();
-
-    public int AdviseRunningDocTableEvents(IVsRunningDocTableEvents pSink, out uint pdwCookie)
-    {
-      pdwCookie = mySinks.Advise(pSink);
-      return 0;
-    }
-
-    public int UnadviseRunningDocTableEvents(uint dwCookie)
-    {
-      return mySinks.Unadvise(dwCookie);
-    }
-  }
-
-  /// <summary>
-  /// The solution service: the sinks of solution events.
+  /// The solution service: the hierarchies of the solution's projects, and the sinks of solution
+  /// events, told when the host's solution opens and closes.
   /// </summary>
   public partial class VsSolution : IVsSolution
   {
+    private readonly Dte myDte;
     private readonly Sinks mySinks = new Sinks();
+
+    public VsSolution(Dte dte)
+    {
+      myDte = dte;
+    }
+
+    public int GetProjectEnum(uint grfEnumFlags, ref Guid rguidEnumOnlyThisType, out IEnumHierarchies ppenum)
+    {
+      ArrayList hierarchies = new ArrayList();
+      foreach (Project project in myDte.Solution.Projects)
+        hierarchies.Add(project.Hierarchy);
+      ppenum = new HierarchyEnum(hierarchies);
+      return 0;
+    }
+
+    internal void RaiseAfterOpen()
+    {
+      foreach (IVsSolutionEvents sink in mySinks.All)
+      {
+        foreach (Project project in myDte.Solution.Projects)
+          sink.OnAfterOpenProject(project.Hierarchy, 0);
+        sink.OnAfterOpenSolution(null, 0);
+      }
+    }
+
+    internal void RaiseBeforeClose()
+    {
+      foreach (IVsSolutionEvents sink in mySinks.All)
+      {
+        sink.OnBeforeCloseSolution(null);
+        foreach (Project project in myDte.Solution.Projects)
+          sink.OnBeforeCloseProject(project.Hierarchy, 0);
+      }
+    }
+
+    internal void RaiseAfterClose()
+    {
+      foreach (IVsSolutionEvents sink in mySinks.All)
+        sink.OnAfterCloseSolution(null);
+    }
 
     public int AdviseSolutionEvents(IVsSolutionEvents pSink, out uint pdwCookie)
     {
@@ -348,6 +444,37 @@ namespace VisualStudio
       while (items.Next(1, item, fetched) == 0 && fetched[0] == 1)
         tasks.Add(item[0]);
       myTasks[dwProviderCookie] = tasks;
+      return 0;
+    }
+  }
+
+  public partial class TextViewEnum : IVsEnumTextViews
+  {
+    private readonly ArrayList myViews;
+    private int myNext;
+
+    public TextViewEnum(ArrayList views)
+    {
+      myViews = views;
+    }
+
+    public int Next(uint celt, IVsTextView[] rgelt, ref uint pceltFetched)
+    {
+      pceltFetched = 0;
+      while (pceltFetched < celt && myNext < myViews.Count)
+        rgelt[pceltFetched++] = (IVsTextView) myViews[myNext++];
+      return pceltFetched == celt ? 0 : 1;
+    }
+
+    public int GetCount(ref uint pCount)
+    {
+      pCount = (uint) myViews.Count;
+      return 0;
+    }
+
+    public int Reset()
+    {
+      myNext = 0;
       return 0;
     }
   }

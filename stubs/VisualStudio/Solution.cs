@@ -88,18 +88,26 @@ namespace VisualStudio
       myFullName = path;
       myIsOpen = true;
       myDte.EventsSource.SolutionEventsSource.RaiseOpened();
+      myDte.VsSolution.RaiseAfterOpen();
     }
 
+    /// <summary>
+    /// The open documents close first (unsaved changes are dropped, as nobody answers the prompt).
+    /// </summary>
     public void Close(bool SaveFirst)
     {
       if (!myIsOpen)
         return;
+      foreach (DocumentFrame document in myDte.RunningDocuments.Documents)
+        document.CloseFrame((uint) Microsoft.VisualStudio.Shell.Interop.__FRAMECLOSE.FRAMECLOSE_NoSave);
       myDte.EventsSource.SolutionEventsSource.RaiseBeforeClosing();
+      myDte.VsSolution.RaiseBeforeClose();
       myProjects.Clear();
       myGlobals = new Globals(this);
       myFullName = "";
       myIsOpen = false;
       myDte.EventsSource.SolutionEventsSource.RaiseAfterClosing();
+      myDte.VsSolution.RaiseAfterClose();
     }
 
     /// <summary>
@@ -200,11 +208,14 @@ namespace VisualStudio
     private readonly string myUniqueName;
     private readonly string myKind;
     private readonly ProjectItems myItems;
+    private readonly Hierarchy myHierarchy;
+    private readonly LangProject myLangProject;
     private string myName;
 
     /// <summary>
     /// Reads the project file's items: the Include of each item of an ItemGroup (MSBuild), or the
-    /// RelPath of each File (the older format). A project file that is missing gives no items.
+    /// RelPath of each File (the older format), and its references (Reference, ProjectReference).
+    /// A project file that is missing gives no items.
     /// </summary>
     public Project(Solution solution, string name, string fullName, string uniqueName, string kind)
     {
@@ -214,6 +225,8 @@ namespace VisualStudio
       myUniqueName = uniqueName;
       myKind = kind;
       myItems = new ProjectItems(this, null);
+      myHierarchy = new Hierarchy(this);
+      myLangProject = new LangProject(this);
       if (!File.Exists(fullName))
         return;
       XmlDocument document = new XmlDocument();
@@ -222,7 +235,9 @@ namespace VisualStudio
       foreach (XmlElement element in document.GetElementsByTagName("*"))
       {
         string relativePath = null;
-        if (element.ParentNode != null && element.ParentNode.LocalName == "ItemGroup" && element.HasAttribute("Include"))
+        if (element.LocalName == "Reference" || element.LocalName == "ProjectReference")
+          myLangProject.ReferenceList.Add(folder, element);
+        else if (element.ParentNode != null && element.ParentNode.LocalName == "ItemGroup" && element.HasAttribute("Include"))
           relativePath = element.GetAttribute("Include");
         else if (element.LocalName == "File" && element.HasAttribute("RelPath"))
           relativePath = element.GetAttribute("RelPath");
@@ -241,8 +256,9 @@ namespace VisualStudio
     public EnvDTE.DTE DTE { get { return mySolution.DTE; } }
     public EnvDTE.Projects Collection { get { return mySolution.Projects; } }
     public bool Saved { get { return true; } set { } }
-    public object Object { get { return null; } }
+    public object Object { get { return myLangProject; } }
     public EnvDTE.ProjectItem ParentProjectItem { get { return null; } }
+    public Hierarchy Hierarchy { get { return myHierarchy; } }
   }
 
   /// <summary>
@@ -359,8 +375,27 @@ namespace VisualStudio
     public string Kind { get { return myIsFolder ? Constants.vsProjectItemKindPhysicalFolder : Constants.vsProjectItemKindPhysicalFile; } }
     public EnvDTE.Project SubProject { get { return null; } }
     public object Object { get { return null; } }
-    public EnvDTE.Document Document { get { return null; } }
-    public bool Saved { get { return true; } set { } }
+    public bool Saved { get { return Document == null || Document.Saved; } set { } }
+
+    /// <summary>
+    /// The item's document while it is open.
+    /// </summary>
+    public EnvDTE.Document Document
+    {
+      get
+      {
+        DocumentFrame document = ((Dte) DTE).RunningDocuments.Find(myFullPath);
+        return document == null ? null : document.Document;
+      }
+    }
+
+    /// <summary>
+    /// Opens the file in the code editor and answers the document's window.
+    /// </summary>
+    public EnvDTE.Window Open(string ViewKind)
+    {
+      return ((Dte) DTE).RunningDocuments.Open(myFullPath).Window;
+    }
     public EnvDTE.FileCodeModel FileCodeModel { get { return null; } }
 
     /// <summary>
@@ -373,7 +408,7 @@ namespace VisualStudio
 
     public bool get_IsOpen(string ViewKind)
     {
-      return false;
+      return Document != null;
     }
   }
 

@@ -18,7 +18,6 @@ namespace VisualStudio
       public int LocaleID { get { throw new NotImplementedException(); } }
       public EnvDTE.WindowConfigurations WindowConfigurations { get { throw new NotImplementedException(); } }
       public EnvDTE.Documents Documents { get { throw new NotImplementedException(); } }
-      public EnvDTE.Document ActiveDocument { get { throw new NotImplementedException(); } }
       public EnvDTE.Globals Globals { get { throw new NotImplementedException(); } }
       public EnvDTE.ObjectExtenders ObjectExtenders { get { throw new NotImplementedException(); } }
       public EnvDTE.Find Find { get { throw new NotImplementedException(); } }
@@ -126,7 +125,6 @@ namespace VisualStudio
     public partial class ProjectItem
     {
       public bool SaveAs(string @NewFileName) { throw new NotImplementedException(); }
-      public EnvDTE.Window Open(string @ViewKind) { throw new NotImplementedException(); }
       public void Remove() { throw new NotImplementedException(); }
       public void ExpandView() { throw new NotImplementedException(); }
       public void Save(string @FileName) { throw new NotImplementedException(); }

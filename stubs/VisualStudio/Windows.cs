@@ -25,6 +25,11 @@ namespace VisualStudio
       myWindows.Add(window);
     }
 
+    internal void Remove(Window window)
+    {
+      myWindows.Remove(window);
+    }
+
     public int Count { get { return myWindows.Count; } }
     public EnvDTE.DTE DTE { get { return myDte; } }
     public EnvDTE.DTE Parent { get { return myDte; } }
@@ -59,7 +64,7 @@ namespace VisualStudio
 
     /// <summary>
     /// The object is the window's content: a form for the main window, the Output window's object
-    /// for it.
+    /// for it, the document's frame for a document window.
     /// </summary>
     public Window(Dte dte, string caption, string objectKind, object content)
     {
@@ -71,12 +76,12 @@ namespace VisualStudio
 
     public string Caption { get { return myCaption; } set { } }
     public string ObjectKind { get { return myObjectKind; } }
-    public EnvDTE.vsWindowType Type { get { return myObject is Form ? vsWindowType.vsWindowTypeMainWindow : vsWindowType.vsWindowTypeToolWindow; } }
+    public EnvDTE.vsWindowType Type { get { return myObject is Form ? vsWindowType.vsWindowTypeMainWindow : myObject is DocumentFrame ? vsWindowType.vsWindowTypeDocument : vsWindowType.vsWindowTypeToolWindow; } }
     public string Kind { get { return "Tool"; } }
     public object Object { get { return myObject is Form ? null : myObject; } }
     public EnvDTE.DTE DTE { get { return myDte; } }
     public EnvDTE.Windows Collection { get { return myDte.Windows; } }
-    public EnvDTE.Document Document { get { return null; } }
+    public EnvDTE.Document Document { get { return myObject is DocumentFrame ? ((DocumentFrame) myObject).Document : null; } }
 
     /// <summary>
     /// The handle of the window's form (the main window's); zero for a window without one.
@@ -85,7 +90,7 @@ namespace VisualStudio
     {
       get
       {
-        Control control = myObject as Control;
+        Control control = myObject is DocumentFrame ? ((DocumentFrame) myObject).View : myObject as Control;
         return control == null ? IntPtr.Zero : control.Handle;
       }
     }
@@ -96,8 +101,13 @@ namespace VisualStudio
       set { myVisible = value; }
     }
 
+    /// <summary>
+    /// A document window is shown (and its view focused); any window becomes the active one.
+    /// </summary>
     public void Activate()
     {
+      if (myObject is DocumentFrame)
+        ((DocumentFrame) myObject).Show();
       myDte.SetActiveWindow(this);
     }
 

@@ -1,11 +1,13 @@
 using System.Collections;
+using System.Reflection;
 using System.Windows.Forms;
 
 namespace JetBrains.MelbeTra.Tests
 {
   /// <summary>
   /// Plays the user at the host while a start runs: every modal window that opens (the licence
-  /// dialog, a message box) is answered Cancel, and its type is noted.
+  /// dialog, a message box) is answered Cancel, and its type is noted. The user's hand at a
+  /// window that is shown: typing into it and pressing keys.
   /// </summary>
   internal class HostUser : System.IDisposable
   {
@@ -35,6 +37,41 @@ namespace JetBrains.MelbeTra.Tests
     public void Dispose()
     {
       myTimer.Dispose();
+    }
+
+    /// <summary>
+    /// The visible window of this kind, if one is open.
+    /// </summary>
+    public static Form Find(System.Type formType)
+    {
+      foreach (Form form in Application.OpenForms)
+        if (formType.IsInstanceOfType(form) && form.Visible)
+          return form;
+      return null;
+    }
+
+    /// <summary>
+    /// Types the text into the window's text box, as the user does, replacing what it holds.
+    /// </summary>
+    public static void Type(Form form, string text)
+    {
+      foreach (Control control in form.Controls)
+        if (control is TextBox)
+        {
+          control.Focus();
+          control.Text = text;
+        }
+      Application.DoEvents();
+    }
+
+    /// <summary>
+    /// Presses the key on the control that has the window's focus.
+    /// </summary>
+    public static void Press(Form form, Keys key)
+    {
+      Control control = form.ActiveControl != null ? form.ActiveControl : form;
+      typeof (Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] {new KeyEventArgs(key)});
+      Application.DoEvents();
     }
   }
 }

@@ -9,8 +9,9 @@ namespace JetBrains.MelbeTra.ProjectModel.VS
 		/// <summary>
 		/// Mirrors the IDE project: builds the item tree, takes the library references (project
 		/// references come later, from PopulateReferencedProjectsFromVS, once every project exists),
-		/// listens to the IDE's reference events until Dispose, and notes the current output.
-		/// A subproject has the item holding it as parent; a top-level project has none.
+		/// listens to the IDE's reference events until Dispose, notes the current output, and joins
+		/// the solution's projects. A subproject has the item holding it as parent; a top-level
+		/// project has none.
 		/// </summary>
 		public VSProject(
 			VSProjectManager prjManager,
@@ -55,6 +56,7 @@ namespace JetBrains.MelbeTra.ProjectModel.VS
 			myLastOutputPath = GetOutputFilePath(GetActiveConfiguration(GetConfigurationManager(vsProject)));
 			if (myLastOutputPath != null)
 				myOutputAssemblyTimestamp = GetLastWriteTime(myLastOutputPath);
+			solution.AddProjectToSolution(this);
 		}
 
 		/// <summary>
