@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.IO;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using Microsoft.Win32;
 using NUnit.Framework;
 
@@ -22,6 +23,7 @@ namespace RegistrarTests
     private string myTempDir;
     private string mySuffix;
     private StringWriter myOutput;
+    private bool myPlacedRegAsm;
 
     private string VSRoot
     {
@@ -50,6 +52,51 @@ namespace RegistrarTests
       Registry.ClassesRoot.DeleteSubKeyTree(DTE_PROGID, false);
       Registry.ClassesRoot.DeleteSubKeyTree(@"CLSID\" + DTE_CLSID, false);
       Directory.Delete(myTempDir, true);
+      if (myPlacedRegAsm)
+        File.Delete(RegAsmPath);
+      myPlacedRegAsm = false;
+    }
+
+    /// <summary>
+    /// Where Registrar starts RegAsm: the runtime's folder.
+    /// </summary>
+    private static string RegAsmPath
+    {
+      get { return Path.Combine(RuntimeEnvironment.GetRuntimeDirectory(), "RegAsm.exe"); }
+    }
+
+    /// <summary>
+    /// Puts the stand-in RegAsm built beside the tests into the runtime's folder (removed again
+    /// after the test), unless one is there already; a folder that can't be written skips the test.
+    /// </summary>
+    private void PlaceRegAsm()
+    {
+      if (File.Exists(RegAsmPath))
+        return;
+      try
+      {
+        File.Copy(Path.Combine(myBinDir, "RegAsm.exe"), RegAsmPath);
+      }
+      catch (UnauthorizedAccessException)
+      {
+        Assert.Ignore("the runtime's folder " + RuntimeEnvironment.GetRuntimeDirectory() + " can't be written");
+      }
+      myPlacedRegAsm = true;
+    }
+
+    /// <summary>
+    /// The host as RegAsm registers a managed class (the stand-in's automation root under the
+    /// host's ProgID), so that uninstall can reach it.
+    /// </summary>
+    private void RegisterHost()
+    {
+      using (RegistryKey progId = Registry.ClassesRoot.CreateSubKey(DTE_PROGID + @"\CLSID"))
+        progId.SetValue(null, DTE_CLSID);
+      using (RegistryKey server = Registry.ClassesRoot.CreateSubKey(@"CLSID\" + DTE_CLSID + @"\InprocServer32"))
+      {
+        server.SetValue("Class", typeof (VisualStudio.Dte).FullName);
+        server.SetValue("CodeBase", new Uri(typeof (VisualStudio.Dte).Assembly.Location).AbsoluteUri);
+      }
     }
 
     /// <summary>
@@ -117,19 +164,46 @@ namespace RegistrarTests
     [Test]
     public void UninstallReachesTheHostThenFailsAtRegAsm()
     {
+      Assume.That(!File.Exists(RegAsmPath), "RegAsm is installed in the runtime's folder");
       Assert.AreEqual(0, Run("/setupVS"), myOutput.ToString());
-      using (RegistryKey progId = Registry.ClassesRoot.CreateSubKey(DTE_PROGID + @"\CLSID"))
-        progId.SetValue(null, DTE_CLSID);
-      using (RegistryKey server = Registry.ClassesRoot.CreateSubKey(@"CLSID\" + DTE_CLSID + @"\InprocServer32"))
-      {
-        server.SetValue("Class", typeof (VisualStudio.Dte).FullName);
-        server.SetValue("CodeBase", new Uri(typeof (VisualStudio.Dte).Assembly.Location).AbsoluteUri);
-      }
+      RegisterHost();
 
       Assert.Throws<Win32Exception>(delegate { Run("/uninstall"); });
       using (RegistryKey addIn = Registry.LocalMachine.OpenSubKey(VSRoot + @"\AddIns\MelbeTra"))
         Assert.AreEqual(0, addIn.GetValue("LoadBehavior"));
       StringAssert.DoesNotContain("bailing out", myOutput.ToString());
+    }
+
+    /// <summary>
+    /// RegAsm (stubs/RegAsm) where Registrar starts it: register writes the COM keys of both
+    /// assemblies' classes and the host's keys; uninstall removes both and the add-in's files.
+    /// </summary>
+    [Test]
+    public void RegisterThenUninstallWithRegAsm()
+    {
+      PlaceRegAsm();
+      RegisterHost();
+      string connectClass = @"CLSID\{A5EDD323-B991-4601-9E72-0E2D0E585C67}";
+      Assert.AreEqual(0, Run("/register"), myOutput.ToString());
+      Assert.AreEqual(0, Run("/copy"), myOutput.ToString());
+      using (RegistryKey server = Registry.ClassesRoot.OpenSubKey(connectClass + @"\InprocServer32"))
+      {
+        Assert.AreEqual("mscoree.dll", server.GetValue(null));
+        Assert.AreEqual("MelbeTra.Connect", server.GetValue("Class"));
+        Assert.AreEqual(new Uri(Path.Combine(myBinDir, "JetBrains.MelbeTra.dll")).AbsoluteUri, server.GetValue("CodeBase"));
+      }
+      using (RegistryKey progId = Registry.ClassesRoot.OpenSubKey(@"MelbeTra\CLSID"))
+        Assert.AreEqual("{A5EDD323-B991-4601-9E72-0E2D0E585C67}", progId.GetValue(null));
+      Assert.IsNotNull(Registry.ClassesRoot.OpenSubKey(@"MelbeTra.TextMarkerTypeProvider\CLSID"), "a class of the Services assembly");
+      Assert.IsNotNull(Registry.LocalMachine.OpenSubKey(VSRoot + @"\AddIns\MelbeTra"));
+
+      Assert.AreEqual(0, Run("/uninstall"), myOutput.ToString());
+      StringAssert.EndsWith("Deleting assemblies...done" + Environment.NewLine, myOutput.ToString());
+      Assert.IsNull(Registry.ClassesRoot.OpenSubKey(connectClass));
+      Assert.IsNull(Registry.ClassesRoot.OpenSubKey("MelbeTra"));
+      Assert.IsNull(Registry.ClassesRoot.OpenSubKey("MelbeTra.TextMarkerTypeProvider"));
+      Assert.IsNull(Registry.LocalMachine.OpenSubKey(VSRoot + @"\AddIns\MelbeTra"));
+      Assert.IsFalse(File.Exists(Path.Combine(Path.Combine(myTempDir, "PrivateAssemblies"), "JetBrains.MelbeTra.dll")));
     }
 
     [Test]
