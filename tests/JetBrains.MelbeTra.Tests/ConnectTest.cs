@@ -1,12 +1,15 @@
 using System;
+using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.Component;
+using JetBrains.MelbeTra.ProjectModel.Test;
 using JetBrains.MelbeTra.Resources;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Shell.VS;
+using JetBrains.MelbeTra.UI;
 using JetBrains.MelbeTra.Util;
 using Microsoft.Office.Core;
 using NUnit.Framework;
@@ -69,6 +72,11 @@ namespace JetBrains.MelbeTra.Tests
       }
     }
 
+    private static void SetComponent(Type type, object component)
+    {
+      typeof (ComponentContainer).GetMethod("SetInstance", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(MelbeTraShell.Instance, new object[] {type, component});
+    }
+
     /// <summary>
     /// The action manager as the shell makes it, over a test shell (whose start has no licence
     /// check), configured from the add-in's action XML.
@@ -82,7 +90,7 @@ namespace JetBrains.MelbeTra.Tests
       XmlDocument actions = new XmlDocument();
       actions.Load(ResourceLoader.GetFileAsStream("Actions.xml"));
       ((IXmlConfigurable) manager).ConfigureFromXml(actions.DocumentElement);
-      typeof (ComponentContainer).GetMethod("SetInstance", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(MelbeTraShell.Instance, new object[] {typeof (IActionManager), manager});
+      SetComponent(typeof (IActionManager), manager);
       // Configured above, so the container must not configure it again on its first lookup.
       object initialized = typeof (ComponentContainer).GetField("myInitializedComponents", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(MelbeTraShell.Instance);
       initialized.GetType().GetMethod("Add").Invoke(initialized, new object[] {manager});
@@ -124,6 +132,46 @@ namespace JetBrains.MelbeTra.Tests
       bool handled = false;
       connect.Exec("MelbeTra.GC", EnvDTE.vsCommandExecOption.vsCommandExecOptionDoDefault, ref varIn, ref varOut, ref handled);
       Assert.IsTrue(handled);
+    }
+
+    /// <summary>
+    /// DupCodeSearch's action, listed in the action XML, is a host command: Exec, with a solution of
+    /// three files open, runs the search under its progress window (the UI as in DupCodeSearch.Tests)
+    /// and writes the duplicate groups to c:\TEMP\DupCode.log (under Mono a path below the current folder).
+    /// </summary>
+    [Test]
+    public void HostCommandSearchesDuplicateCode()
+    {
+      CreateActionManager();
+      SetComponent(typeof (UIManager), new DupCodeSearch.Tests.HostUIManager());
+      string data = Path.Combine(TestContext.CurrentContext.TestDirectory, "ThreeFiles");
+      TestSolution solution = (TestSolution) MelbeTraShell.Instance.ProjectManager.CreateSolution(Path.Combine(data, "ThreeFiles.sln"));
+      TestProject project = (TestProject) solution.CreateProject("ThreeFiles");
+      foreach (string file in new string[] {"Orders.cs", "Invoices.cs", "OrderForm.cs"})
+        project.CreateProjectFile(Path.Combine(data, file));
+      solution.OpenSolution();
+
+      string oldDirectory = Environment.CurrentDirectory;
+      Environment.CurrentDirectory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "dupcode-" + Guid.NewGuid().ToString("N"))).FullName;
+      string log;
+      try
+      {
+        Directory.CreateDirectory("c:/TEMP");
+        object varIn = null, varOut = null;
+        bool handled = false;
+        ((EnvDTE.IDTCommandTarget) myAddIn.Object).Exec("MelbeTra.SearchDupCode", EnvDTE.vsCommandExecOption.vsCommandExecOptionDoDefault, ref varIn, ref varOut, ref handled);
+        Assert.IsTrue(handled);
+        log = File.ReadAllText(@"c:\TEMP\DupCode.log");
+      }
+      finally
+      {
+        Directory.Delete(Environment.CurrentDirectory, true);
+        Environment.CurrentDirectory = oldDirectory;
+        MelbeTraShell.Instance.ProjectManager.CloseSolution(solution);
+      }
+      StringAssert.StartsWith("found 2 duplicate groups", log);
+      StringAssert.Contains(Path.Combine(data, "Orders.cs") + " lines 9-14", log);
+      StringAssert.Contains(Path.Combine(data, "Invoices.cs") + " lines 13-18", log);
     }
 
     /// <summary>

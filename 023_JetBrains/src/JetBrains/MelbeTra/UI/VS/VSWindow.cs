@@ -18,7 +18,7 @@ namespace JetBrains.MelbeTra.UI.VS
 	/// <summary>
 	/// Implements IWindow in VS. 
 	/// </summary>
-	internal class VSWindow : IWindow, System.Windows.Forms.IWin32Window
+	internal class VSWindow : IWindow, System.Windows.Forms.IWin32Window, IDataProvider
 	{
 		protected DTE.Window myWindow;
 		/// <summary>
