@@ -1,4 +1,6 @@
+using System.IO;
 using System.Runtime.CompilerServices;
+using System.Xml;
 using JetBrains.MelbeTra.Progress;
 using JetBrains.MelbeTra.ProjectModel.Impl;
 using JetBrains.MelbeTra.Resources;
@@ -102,6 +104,7 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
       solution.SolutionBeforeOpened(startupVisitor);
       EventUtil.RaiseEventAndHandleExceptions(SolutionOpened, solution, startupVisitor);
       solution.Accept(startupVisitor);
+      solution.AfterSolutionOpened();
     }
 
     /// <summary>
@@ -111,7 +114,7 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
     {
       EventUtil.RaiseEventAndHandleExceptions(SolutionBeforeClose, solution);
 
-      solution.SolutionBeforeClosed();
+      solution.BeforeSolutionClosed();
     }
 
     internal void OnItemAdded(IProjectItem prjItem)
@@ -154,8 +157,72 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
       return myCurrentSolution;
     }
 
+    /// <summary>
+    /// Reads a .sln and its C# projects (MSBuild or Visual Studio .NET 2003 project files): each
+    /// project gets its compiled files and its assembly references (a test project has no project
+    /// references), then the solution is opened.
+    /// </summary>
     public override ISolution OpenSolution(string solutionFilePath)
     {
+      string directory = Path.GetDirectoryName(Path.GetFullPath(solutionFilePath));
+      TestSolution solution = (TestSolution) CreateSolution(solutionFilePath);
+      using (StreamReader reader = new StreamReader(solutionFilePath))
+      {
+        for (string line = reader.ReadLine(); line != null; line = reader.ReadLine())
+        {
+          // Project("{type}") = "Name", "Folder\Name.csproj", "{guid}"
+          string[] parts = line.Split('"');
+          if (!line.StartsWith("Project(") || parts.Length < 6 || !parts[5].ToLower().EndsWith(".csproj"))
+            continue;
+          string projectFilePath = Path.Combine(directory, parts[5].Replace('\\', Path.DirectorySeparatorChar));
+          ReadProjectFile((TestProject) solution.CreateProject(parts[3]), projectFilePath);
+        }
+      }
+      solution.OpenSolution();
+      return solution;
+    }
+
+    /// <summary>
+    /// Adds the files and assembly references of a project file. A reference is found by its hint
+    /// path, else in the runtime's folder.
+    /// </summary>
+    private static void ReadProjectFile(TestProject project, string projectFilePath)
+    {
+      string directory = Path.GetDirectoryName(projectFilePath);
+      XmlDocument document = new XmlDocument();
+      document.Load(projectFilePath);
+      foreach (XmlElement element in document.GetElementsByTagName("*"))
+      {
+        string include = element.GetAttribute("Include");
+        if (element.LocalName == "Compile" || (element.LocalName == "File" && element.GetAttribute("BuildAction") == "Compile"))
+          project.CreateProjectFile(ProjectPath(directory, element.LocalName == "File" ? element.GetAttribute("RelPath") : include));
+        else if (element.LocalName == "Reference" && element.GetAttribute("Project").Length == 0)
+        {
+          string hintPath = HintPath(element);
+          string name = include.Length > 0 ? include.Split(',')[0] : element.GetAttribute("AssemblyName");
+          string path = hintPath != null ? ProjectPath(directory, hintPath)
+            : Path.Combine(Path.GetDirectoryName(typeof (object).Assembly.Location), name + ".dll");
+          if (File.Exists(path) && name != "mscorlib")
+            project.AddAssemblyReference(path);
+        }
+      }
+    }
+
+    private static string ProjectPath(string directory, string relativePath)
+    {
+      return Path.GetFullPath(Path.Combine(directory, relativePath.Replace('\\', Path.DirectorySeparatorChar)));
+    }
+
+    /// <summary>
+    /// The attribute of a 2003 project file, or the child element of an MSBuild one; null if none.
+    /// </summary>
+    private static string HintPath(XmlElement reference)
+    {
+      if (reference.GetAttribute("HintPath").Length > 0)
+        return reference.GetAttribute("HintPath");
+      foreach (XmlNode child in reference.ChildNodes)
+        if (child.LocalName == "HintPath")
+          return child.InnerText;
       return null;
     }
 
@@ -168,6 +235,8 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
       myCurrentSolution.CloseSolution();
       myCurrentSolution.ItemAdded -= new ItemAddedEventHandler(myCurrentSolution_ItemAdded);
       myCurrentSolution.ProjectAdded -= new ProjectAddedEventHandler(myCurrentSolution_ProjectAdded);
+      // A closed solution's components are released, as the add-in's project manager does.
+      myCurrentSolution.Dispose();
       myCurrentSolution = null;
     }
 

@@ -53,6 +53,11 @@ namespace JetBrains.MelbeTra.Shell.VS
       get { return "ShellComponents"; }
     }
 
+    public override ProgramConfigurations ProgramConfiguration
+    {
+      get { return ProgramConfigurations.VS_ADDIN; }
+    }
+
     public override IWin32Window MainWindow
     {
       get
@@ -165,11 +170,6 @@ namespace JetBrains.MelbeTra.Shell.VS
     public override bool IsTestShell
     {
       get { return false; }
-    }
-
-    public override ProgramConfigurations ProgramConfiguration
-    {
-      get { return ProgramConfigurations.VS_ADDIN; }
     }
 
     public override bool IsInAutomationMode
