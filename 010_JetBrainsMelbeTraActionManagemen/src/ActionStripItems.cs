@@ -19,17 +19,7 @@ namespace JetBrains.MelbeTra.ActionManagement
       myAction = action;
       IActionGroup group = action as IActionGroup;
       if (group != null)
-      {
-        ActionBarManagerImpl manager = (ActionBarManagerImpl) ActionManager.Instance.ActionBarManager;
-        foreach (IActionBase child in group.Actions)
-        {
-          IActionBarItem item = manager.CreateItem(this, child);
-          if (item == null)
-            continue;
-          myItems.Add(item);
-          DropDownItems.Add((ToolStripItem) item);
-        }
-      }
+        AddItems(this, group, myItems, DropDownItems);
       Update(null);
     }
 
@@ -50,20 +40,45 @@ namespace JetBrains.MelbeTra.ActionManagement
     public void Update(IDataContext context)
     {
       myCurrentContext = context;
-      Enabled = context != null && myAction.Update(context);
-      ActionPresentation presentation = myAction.Presentation;
-      Available = presentation.Visible;
-      Image = presentation.Image;
-      Text = presentation.Text;
-      ToolTipText = presentation.Description;
+      ActionPresentation presentation = Update(this, myAction, context, myItems);
       CheckedActionPresentation checkedPresentation = presentation as CheckedActionPresentation;
       if (checkedPresentation != null)
         Checked = checkedPresentation.Checked;
       IExecutableAction executable = myAction as IExecutableAction;
       if (executable != null && !(myAction is IActionGroup))
         ShortcutKeyDisplayString = ActionManager.Instance.GetShortcutsString(executable).Replace("Control", "Ctrl");
-      foreach (IActionBarItem item in myItems)
+    }
+
+    /// <summary>
+    /// The items of the group's actions, under the parent.
+    /// </summary>
+    internal static void AddItems(IActionItemParent parent, IActionGroup group, List<IActionBarItem> items, ToolStripItemCollection collection)
+    {
+      ActionBarManagerImpl manager = (ActionBarManagerImpl) ActionManager.Instance.ActionBarManager;
+      foreach (IActionBase child in group.Actions)
+      {
+        IActionBarItem item = manager.CreateItem(parent, child);
+        if (item == null)
+          continue;
+        items.Add(item);
+        collection.Add((ToolStripItem) item);
+      }
+    }
+
+    /// <summary>
+    /// Updates the action (disabled with no context) and the item and its child items after it.
+    /// </summary>
+    internal static ActionPresentation Update(ToolStripItem toolStripItem, UpdatableAction action, IDataContext context, List<IActionBarItem> items)
+    {
+      toolStripItem.Enabled = context != null && action.Update(context);
+      ActionPresentation presentation = action.Presentation;
+      toolStripItem.Available = presentation.Visible;
+      toolStripItem.Image = presentation.Image;
+      toolStripItem.Text = presentation.Text;
+      toolStripItem.ToolTipText = presentation.Description;
+      foreach (IActionBarItem item in items)
         item.Update(context);
+      return presentation;
     }
 
     protected override void OnClick(EventArgs e)
@@ -88,15 +103,7 @@ namespace JetBrains.MelbeTra.ActionManagement
     public ActionStripSplitButton(IActionWithGroup action)
     {
       myAction = action;
-      ActionBarManagerImpl manager = (ActionBarManagerImpl) ActionManager.Instance.ActionBarManager;
-      foreach (IActionBase child in action.Actions)
-      {
-        IActionBarItem item = manager.CreateItem(this, child);
-        if (item == null)
-          continue;
-        myItems.Add(item);
-        DropDownItems.Add((ToolStripItem) item);
-      }
+      ActionStripMenuItem.AddItems(this, action, myItems, DropDownItems);
       Update(null);
     }
 
@@ -113,15 +120,8 @@ namespace JetBrains.MelbeTra.ActionManagement
     public void Update(IDataContext context)
     {
       myCurrentContext = context;
-      Enabled = context != null && myAction.Update(context);
-      ActionPresentation presentation = myAction.Presentation;
-      Available = presentation.Visible;
-      Image = presentation.Image;
-      Text = presentation.Text;
-      ToolTipText = presentation.Description;
+      ActionStripMenuItem.Update(this, (UpdatableAction) myAction, context, myItems);
       DisplayStyle = Image == null ? ToolStripItemDisplayStyle.Text : ToolStripItemDisplayStyle.Image;
-      foreach (IActionBarItem item in myItems)
-        item.Update(context);
     }
 
     /// <summary>
