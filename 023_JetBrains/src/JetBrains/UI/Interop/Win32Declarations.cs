@@ -45,7 +45,9 @@ namespace JetBrains.UI.Interop
 
     /// <summary>
     /// Makes the control a child of the parent control, or a window of its own with a zero
-    /// parent. Answers the handle of the parent before.
+    /// parent. Answers the handle of the parent before. A tab control holds only tab pages as its
+    /// controls; another control goes into its window alone (as a native window would, where
+    /// Windows Forms lets the window be moved so), keeping no parent control.
     /// </summary>
     public static IntPtr SetParent(IntPtr hWndChild, IntPtr hWndNewParent)
     {
@@ -53,9 +55,16 @@ namespace JetBrains.UI.Interop
       if (control == null)
         return IntPtr.Zero;
       IntPtr before = control.Parent != null ? control.Parent.Handle : IntPtr.Zero;
-      control.Parent = Control.FromHandle(hWndNewParent);
+      Control parent = Control.FromHandle(hWndNewParent);
+      if (parent is TabControl && !(control is TabPage) && ourSetWindowParent != null)
+        ourSetWindowParent.Invoke(null, new object[] {hWndChild, hWndNewParent});
+      else
+        control.Parent = parent;
       return before;
     }
+
+    private static readonly System.Reflection.MethodInfo ourSetWindowParent = typeof (Control).Assembly.GetType("System.Windows.Forms.XplatUI") == null ? null :
+      typeof (Control).Assembly.GetType("System.Windows.Forms.XplatUI").GetMethod("SetParent", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public);
 
     public static bool IsWindowVisible(IntPtr hWnd)
     {
@@ -312,7 +321,8 @@ namespace JetBrains.UI.Interop
     }
 
     /// <summary>
-    /// WM_SIZE lays the control out again and repaints it; WM_PAINT repaints it.
+    /// WM_SIZE lays the control out again and repaints it; WM_PAINT repaints it; any other message
+    /// goes to the control's own window procedure (a key message is handled as the key it names).
     /// </summary>
     public static IntPtr SendMessage(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam)
     {
@@ -326,7 +336,51 @@ namespace JetBrains.UI.Interop
       }
       else if (msg == Win32Constants.WM_PAINT)
         control.Update();
+      else
+      {
+        Message message = Message.Create(hWnd, msg, wParam, lParam);
+        object[] args = new object[] {message};
+        ourWndProc.Invoke(control, args);
+        return ((Message) args[0]).Result;
+      }
       return IntPtr.Zero;
+    }
+
+    private static readonly System.Reflection.MethodInfo ourWndProc = typeof (Control).GetMethod("WndProc",
+      System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, null, new Type[] {typeof (Message).MakeByRefType()}, null);
+
+    /// <summary>
+    /// Sends the message later, from the control's thread once its message loop runs again.
+    /// </summary>
+    public static bool PostMessage(IntPtr hWnd, uint msg, IntPtr wParam, IntPtr lParam)
+    {
+      Control control = Control.FromHandle(hWnd);
+      if (control == null)
+        return false;
+      control.BeginInvoke(new MethodInvoker(delegate { SendMessage(hWnd, (int) msg, wParam, lParam); }));
+      return true;
+    }
+
+    public const int GWL_WNDPROC = -4;
+    public const int WM_MOUSEMOVE = Win32Constants.WM_MOUSEMOVE;
+
+    public delegate IntPtr WndProcCallBack(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam);
+
+    /// <summary>
+    /// Windows Forms gives no way to put another window procedure in front of a control's, so
+    /// nothing is replaced; the previous procedure is reported as zero (the control's own).
+    /// </summary>
+    public static IntPtr SetWindowLong(IntPtr hWnd, int nIndex, WndProcCallBack dwNewLong)
+    {
+      return IntPtr.Zero;
+    }
+
+    /// <summary>
+    /// The control's own procedure (zero) is its Windows Forms window procedure.
+    /// </summary>
+    public static IntPtr CallWindowProc(IntPtr lpPrevWndFunc, IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam)
+    {
+      return SendMessage(hWnd, msg, wParam, lParam);
     }
 
     /// <summary>
