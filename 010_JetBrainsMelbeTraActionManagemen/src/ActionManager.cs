@@ -74,6 +74,14 @@ namespace JetBrains.MelbeTra.ActionManagement
 		public abstract MainMenu CreateMainMenu(IActionGroup group);
 
 		public abstract ActionBarManager ActionBarManager { get;  }
+
+		/// <summary>
+		/// A bar of the group's actions.
+		/// </summary>
+		public IActionBar CreateToolBar(IActionGroup group)
+		{
+			return ActionBarManager.CreateActionBar(group);
+		}
 		
 		public abstract IDataContext GetDataContext();
 		/// <summary>

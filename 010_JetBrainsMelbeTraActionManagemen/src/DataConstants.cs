@@ -15,6 +15,10 @@ namespace JetBrains.MelbeTra
     public static readonly DataConstant<IEditor> EDITOR = new DataConstant<IEditor>(Actions.DataConstants.EDITOR);
     public static readonly DataConstant<IDeclaredElement> DECLARED_ELEMENT = new DataConstant<IDeclaredElement>(Actions.DataConstants.PSI_DECLARED_ELEMENT);
     public static readonly DataConstant<IDeclaredElement> TYPE_OR_TYPE_MEMBER = new DataConstant<IDeclaredElement>(Actions.DataConstants.PSI_TYPE_OR_TYPE_MEMBER);
+    /// <summary>
+    /// The id of the tool whose window holds the focus.
+    /// </summary>
+    public static readonly DataConstant<string> TOOL_ID = new DataConstant<string>();
 
     private DataConstants()
     {

@@ -10,6 +10,7 @@ namespace JetBrains.MelbeTra.WindowManagement
 		/// corner zones then run 5 to 8 and ZONE_IN is 9.
 		/// </summary>
 		ZONE_OUT = 0,
+		NONE = ZONE_OUT,
 
 		ZONE_LEFT = (short) ESide.LEFT + 1,
 		ZONE_TOP = 2,

@@ -173,7 +173,7 @@ namespace JetBrains.MelbeTra.WindowManagement
     }
 
     protected TabbedLayout() {} // for clonability
-    public TabbedLayout (AbsoluteLayout[] tabs)
+    public TabbedLayout (params AbsoluteLayout[] tabs)
     {
       myTabs = tabs;
     }

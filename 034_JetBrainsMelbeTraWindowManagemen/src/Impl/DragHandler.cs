@@ -52,6 +52,10 @@ namespace JetBrains.MelbeTra.WindowManagement.Impl
       return true;
     }
 
+    public DragHandler() {
+      myWindowsHook = new WindowsHook( JetBrains.MelbeTra.UI.Hooks.HookType.WH_CALLWNDPROCRET, new WindowsHook.HookEventHandler( OnWndProcRet ) );
+    }
+
     public void Term() {
         myWindowsHook.Release();
     }

@@ -2,7 +2,6 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using JetBrains.MelbeTra.WindowManagement;
-using JetBrains.UI.CommonControls;
 
 namespace JetBrains.MelbeTra.WindowManagement.Impl
 {

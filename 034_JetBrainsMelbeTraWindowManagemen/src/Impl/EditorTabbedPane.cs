@@ -11,6 +11,10 @@ namespace JetBrains.MelbeTra.WindowManagement.Impl
   /// </summary>
   internal sealed class EditorTabbedPane : TabbedPane
   {
+    public EditorTabbedPane() : base(new ToolControl[0])
+    {
+    }
+
     /// <summary>
     /// Returning false keeps the page open; removal goes through the window manager so the layout
     /// stays in step.

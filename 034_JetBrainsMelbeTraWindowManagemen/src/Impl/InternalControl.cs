@@ -3,7 +3,6 @@ namespace JetBrains.MelbeTra.WindowManagement.Impl
   using System.Drawing;
   using System.Windows.Forms;
 
-  using JetBrains.MelbeTra.CommonControls.Bars;
 
   internal class InternalControl : InternalControlBase, IDropTarget
   {

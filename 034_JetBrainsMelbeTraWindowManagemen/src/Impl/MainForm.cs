@@ -6,13 +6,11 @@ using System.Windows.Forms;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Shell.Progress;
 using JetBrains.MelbeTra.Util;
-using JetBrains.MelbeTra.Util.ExecutionQueue;
-using JetBrains.Services;
-using JetBrains.MelbeTra.Controls;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.ActionManagement;
 
 using JetBrains.MelbeTra.CommonControls;
+using StatusBar = System.Windows.Forms.StatusBar;
 
 namespace JetBrains.MelbeTra.WindowManagement.Impl
 {

@@ -45,6 +45,7 @@ namespace JetBrains.MelbeTra.WindowManagement.Impl
 			CONTENT,
 			CONTAINER,
 			WRAPPER,
+			TAB = CONTENT,
 		}
 		protected EType myType;
 		public EType Type { get { return myType; } }

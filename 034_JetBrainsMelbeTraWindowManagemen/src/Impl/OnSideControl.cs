@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.WindowManagement;
 using JetBrains.UI.Interop;
-using JetBrains.UI.CommonControls;
 
 namespace JetBrains.MelbeTra.WindowManagement.Impl
 {

@@ -2,7 +2,6 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using JetBrains.MelbeTra.WindowManagement;
-using JetBrains.UI.DragDrop;
 
 namespace JetBrains.MelbeTra.WindowManagement.Impl
 {

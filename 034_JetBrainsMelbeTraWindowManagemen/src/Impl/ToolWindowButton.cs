@@ -7,7 +7,6 @@ using Microsoft.Win32;
 using JetBrains.MelbeTra.WindowManagement;
 using JetBrains.MelbeTra.WindowManagement.Controls;
 using JetBrains.MelbeTra.WindowManagement.Impl;
-using JetBrains.UI.DragDrop;
 using JetBrains.MelbeTra.CommonControls;
 
 namespace JetBrains.MelbeTra.WindowManagement.Impl

@@ -393,7 +393,7 @@ namespace JetBrains.MelbeTra.WindowManagement.Impl
       /// A context-menu request records the page under the mouse, and later TAB_STRIP_PAGE lookups
       /// return that recorded page.
       /// </summary>
-      public object GetData(IDataContext context, IDataConstant dataConstant)
+      public object GetData(IDataConstant dataConstant)
       {
         if (dataConstant == TabControlDataConstants.TAB_STRIP_CONTROL)
           return this;

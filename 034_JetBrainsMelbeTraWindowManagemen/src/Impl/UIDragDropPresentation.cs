@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 
 using JetBrains.MelbeTra.WindowManagement;
-using JetBrains.UI.DragDrop;
 
 namespace JetBrains.MelbeTra.WindowManagement.Impl
 {

@@ -431,6 +431,12 @@ namespace JetBrains.MelbeTra.WindowManagement.Test
       return "WindowManagerTest";
     }
 
+    public string GetContextMenuId(out System.Drawing.Point menuPosition)
+    {
+      menuPosition = System.Drawing.Point.Empty;
+      return GetContextMenuId(menuPosition);
+    }
+
     #endregion
 
     internal static DataConstant ToolIdConstant = new DataConstant(typeof(String));

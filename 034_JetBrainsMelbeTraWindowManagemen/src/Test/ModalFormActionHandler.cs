@@ -1,5 +1,6 @@
 using JetBrains.MelbeTra.ActionManagement;
 using JetBrains.MelbeTra.Shell;
+using JetBrains.MelbeTra.UI;
 
 namespace JetBrains.MelbeTra.WindowManagement.Test
 {

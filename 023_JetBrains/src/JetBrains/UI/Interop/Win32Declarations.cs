@@ -142,6 +142,11 @@ namespace JetBrains.UI.Interop
       return true;
     }
 
+    public static bool AnimateWindow(IntPtr hWnd, IntPtr time, IntPtr flags)
+    {
+      return AnimateWindow(hWnd, time.ToInt32(), flags);
+    }
+
     /// <summary>
     /// Shows the control (and activates it with AW_ACTIVATE) or hides it with AW_HIDE; the
     /// slide and direction flags only shape how it appears, so it appears at once.
@@ -256,12 +261,34 @@ namespace JetBrains.UI.Interop
       return ShowWindow(hWnd, (int) nCmdShow);
     }
 
+    public const int GWL_EXSTYLE = -20;
+    public const int WS_EX_LAYERED = 0x00080000;
+
     /// <summary>
-    /// Only GWL_HWNDPARENT is kept: it sets the owner form of a form.
+    /// GWL_EXSTYLE of a form: layered (WS_EX_LAYERED) while it is drawn with an opacity below one.
+    /// </summary>
+    public static int GetWindowLong(IntPtr hWnd, int nIndex)
+    {
+      Form form = Control.FromHandle(hWnd) as Form;
+      if (form == null || nIndex != GWL_EXSTYLE)
+        return 0;
+      return form.Opacity < 1.0 ? WS_EX_LAYERED : 0;
+    }
+
+    /// <summary>
+    /// GWL_HWNDPARENT sets the owner form of a form; a GWL_EXSTYLE without WS_EX_LAYERED makes a
+    /// form opaque again (with it, the form's Opacity says how it is drawn).
     /// </summary>
     public static IntPtr SetWindowLong(IntPtr hWnd, int nIndex, IntPtr dwNewLong)
     {
       Form form = Control.FromHandle(hWnd) as Form;
+      if (form != null && nIndex == GWL_EXSTYLE)
+      {
+        IntPtr style = (IntPtr) GetWindowLong(hWnd, nIndex);
+        if ((dwNewLong.ToInt64() & WS_EX_LAYERED) == 0)
+          form.Opacity = 1.0;
+        return style;
+      }
       if (form == null || nIndex != Win32Constants.GWL_HWNDPARENT)
         return IntPtr.Zero;
       IntPtr before = form.Owner != null ? form.Owner.Handle : IntPtr.Zero;
@@ -469,6 +496,150 @@ namespace JetBrains.UI.Interop
     public static IntPtr DispatchMessage(ref MSG msg)
     {
       return IntPtr.Zero;
+    }
+
+    public const int WM_KEYDOWN = 0x0100;
+    public const int WM_LBUTTONDOWN = 0x0201;
+    public const int WM_RBUTTONDOWN = 0x0204;
+    public const int VK_ESCAPE = 0x1B;
+
+    public const int PATINVERT = 0x005A0049;
+    public const uint BS_PATTERN = 3;
+
+    /// <summary>
+    /// A drawing context: the Graphics of a window (the screen for zero), its clip region and the
+    /// object selected into it.
+    /// </summary>
+    private class DeviceContext
+    {
+      public Graphics Graphics;
+      public IntPtr Window;
+      public IntPtr ClipRegion;
+      public IntPtr SelectedObject;
+    }
+
+    private static readonly Hashtable ourDeviceContexts = new Hashtable();
+    private static readonly Hashtable ourBrushes = new Hashtable();
+    private static int ourLastBrush;
+
+    /// <summary>
+    /// The drawing context of a window, or of the whole screen for zero; Graphics.FromHdc takes it.
+    /// </summary>
+    public static IntPtr GetDC(IntPtr hWnd)
+    {
+      DeviceContext dc = new DeviceContext();
+      dc.Graphics = Graphics.FromHwnd(hWnd);
+      dc.Window = hWnd;
+      IntPtr hdc = dc.Graphics.GetHdc();
+      ourDeviceContexts[hdc] = dc;
+      return hdc;
+    }
+
+    public static int ReleaseDC(IntPtr hWnd, IntPtr hDC)
+    {
+      DeviceContext dc = (DeviceContext) ourDeviceContexts[hDC];
+      if (dc == null)
+        return 0;
+      ourDeviceContexts.Remove(hDC);
+      dc.Graphics.ReleaseHdc(hDC);
+      dc.Graphics.Dispose();
+      return 1;
+    }
+
+    /// <summary>
+    /// Clips the context's drawing to the region (a handle Region.GetHrgn gave), or not at all for
+    /// zero. Answers SIMPLEREGION (2), or ERROR (0) for a context not made by GetDC.
+    /// </summary>
+    public static int SelectClipRgn(IntPtr hdc, IntPtr hrgn)
+    {
+      DeviceContext dc = (DeviceContext) ourDeviceContexts[hdc];
+      if (dc == null)
+        return 0;
+      dc.ClipRegion = hrgn;
+      return 2;
+    }
+
+    /// <summary>
+    /// The bounds of the clip region, or of the window (the screen) when there is none.
+    /// </summary>
+    public static int GetClipBox(IntPtr hdc, ref RECT rect)
+    {
+      DeviceContext dc = (DeviceContext) ourDeviceContexts[hdc];
+      if (dc == null)
+        return 0;
+      Rectangle bounds = DrawingArea(dc);
+      if (dc.ClipRegion != IntPtr.Zero)
+      {
+        using (Region region = Region.FromHrgn(dc.ClipRegion))
+          bounds = Rectangle.Round(region.GetBounds(dc.Graphics));
+      }
+      rect = RectangleToRECT(bounds);
+      return 2;
+    }
+
+    private static Rectangle DrawingArea(DeviceContext dc)
+    {
+      Control control = Control.FromHandle(dc.Window);
+      return control == null ? SystemInformation.VirtualScreen : control.ClientRectangle;
+    }
+
+    public static IntPtr SelectObject(IntPtr hdc, IntPtr hgdiobj)
+    {
+      DeviceContext dc = (DeviceContext) ourDeviceContexts[hdc];
+      if (dc == null)
+        return IntPtr.Zero;
+      IntPtr before = dc.SelectedObject;
+      dc.SelectedObject = hgdiobj;
+      return before;
+    }
+
+    /// <summary>
+    /// A brush made by CreateBrushIndirect is forgotten; any other handle is a region handle that
+    /// Region.GetHrgn gave, which is released.
+    /// </summary>
+    public static bool DeleteObject(IntPtr hObject)
+    {
+      if (ourBrushes.ContainsKey(hObject))
+      {
+        ourBrushes.Remove(hObject);
+        return true;
+      }
+      using (Region region = new Region())
+        region.ReleaseHrgn(hObject);
+      return true;
+    }
+
+    public static IntPtr CreateBrushIndirect(ref LOGBRUSH brush)
+    {
+      IntPtr handle = (IntPtr) (++ourLastBrush);
+      ourBrushes[handle] = brush;
+      return handle;
+    }
+
+    /// <summary>
+    /// PATINVERT inverts the screen under the rectangle, inside the clip region (Windows Forms'
+    /// reversible drawing, so that drawing the same place again gives the screen back); other
+    /// operations draw nothing.
+    /// </summary>
+    public static bool PatBlt(IntPtr hdc, int x, int y, int width, int height, int rop)
+    {
+      DeviceContext dc = (DeviceContext) ourDeviceContexts[hdc];
+      if (dc == null || rop != PATINVERT)
+        return false;
+      using (Region region = dc.ClipRegion == IntPtr.Zero ? new Region() : Region.FromHrgn(dc.ClipRegion))
+      {
+        region.Intersect(new Rectangle(x, y, width, height));
+        Control control = Control.FromHandle(dc.Window);
+        using (System.Drawing.Drawing2D.Matrix matrix = new System.Drawing.Drawing2D.Matrix())
+        {
+          foreach (RectangleF scan in region.GetRegionScans(matrix))
+          {
+            Rectangle r = Rectangle.Round(scan);
+            ControlPaint.FillReversibleRectangle(control == null ? r : control.RectangleToScreen(r), Color.Black);
+          }
+        }
+      }
+      return true;
     }
 
     /// <summary>

@@ -85,6 +85,27 @@ namespace JetBrains.UI.Interop
     public IntPtr dwExtraInfo;
   }
 
+  /// <summary>
+  /// What a WH_CALLWNDPROCRET hook gets: a message a window procedure has handled, and its result.
+  /// </summary>
+  [StructLayout(LayoutKind.Sequential)]
+  public struct CWPRETSTRUCT
+  {
+    public int lResult;
+    public int lParam;
+    public int wParam;
+    public int message;
+    public IntPtr hwnd;
+  }
+
+  [StructLayout(LayoutKind.Sequential)]
+  public struct LOGBRUSH
+  {
+    public uint lbStyle;
+    public uint lbColor;
+    public uint lbHatch;
+  }
+
   [StructLayout(LayoutKind.Sequential)]
   public struct MOUSEHOOKSTRUCTEX
   {

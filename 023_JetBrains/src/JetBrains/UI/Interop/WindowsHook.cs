@@ -16,7 +16,10 @@ namespace JetBrains.UI.Interop
   /// <summary>
   /// A hook on the input of this thread's windows, installed while the object lives. Windows Forms
   /// hands every message of the thread's loop to its message filters first, so the hook is one:
-  /// a WH_MOUSE hook sees the mouse messages; it never takes them away.
+  /// a WH_MOUSE hook sees the mouse messages; a WH_CALLWNDPROCRET hook sees each message the loop
+  /// hands to a window (lParam points to a CWPRETSTRUCT), a mouse button press after the
+  /// WM_MOUSEACTIVATE that the system sends the window under the mouse first; it never takes them
+  /// away.
   /// </summary>
   public class WindowsHook : IDisposable
   {
@@ -33,6 +36,11 @@ namespace JetBrains.UI.Interop
     public void Dispose()
     {
       Application.RemoveMessageFilter(myFilter);
+    }
+
+    public void Release()
+    {
+      Dispose();
     }
 
     private class Filter : IMessageFilter
@@ -69,7 +77,40 @@ namespace JetBrains.UI.Interop
             Marshal.FreeHGlobal(data);
           }
         }
+        else if (myHookType == HookType.WH_CALLWNDPROCRET)
+        {
+          if (m.Msg == WM_LBUTTONDOWN || m.Msg == WM_RBUTTONDOWN || m.Msg == WM_MBUTTONDOWN)
+            CallWndProcRet(WM_MOUSEACTIVATE, m.HWnd, IntPtr.Zero, (IntPtr) ((m.Msg << 16) | HTCLIENT));
+          CallWndProcRet(m.Msg, m.HWnd, m.WParam, m.LParam);
+        }
         return false;
+      }
+
+      private const int WM_MOUSEACTIVATE = 0x0021;
+      private const int WM_LBUTTONDOWN = 0x0201;
+      private const int WM_RBUTTONDOWN = 0x0204;
+      private const int WM_MBUTTONDOWN = 0x0207;
+      private const int HTCLIENT = 1;
+
+      private void CallWndProcRet(int message, IntPtr hwnd, IntPtr wParam, IntPtr lParam)
+      {
+        CWPRETSTRUCT ret = new CWPRETSTRUCT();
+        ret.message = message;
+        ret.hwnd = hwnd;
+        ret.wParam = (int) wParam.ToInt64();
+        ret.lParam = (int) lParam.ToInt64();
+        IntPtr data = Marshal.AllocHGlobal(Marshal.SizeOf(typeof (CWPRETSTRUCT)));
+        try
+        {
+          Marshal.StructureToPtr(ret, data, false);
+          HookEventArgs e = new HookEventArgs();
+          e.lParam = data;
+          myHandler(myHook, e);
+        }
+        finally
+        {
+          Marshal.FreeHGlobal(data);
+        }
       }
     }
   }
