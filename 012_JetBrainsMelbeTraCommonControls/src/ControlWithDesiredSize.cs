@@ -14,6 +14,14 @@ namespace JetBrains.MelbeTra.CommonControls
     public event PreferredSizeHandler DesiredSizeChanged;
 
     /// <summary>
+    /// A control sized by its content may take a transparent background (the tool controls do).
+    /// </summary>
+    protected ControlWithDesiredSize()
+    {
+      SetStyle(ControlStyles.SupportsTransparentBackColor, true);
+    }
+
+    /// <summary>
     /// Works the desired size out again and sets it (DesiredSize), which it returns.
     /// </summary>
     public abstract Size CalculateDesiredSize();

@@ -321,7 +321,11 @@ namespace JetBrains.MelbeTra.WindowManagement
       if (toolWindow.Holder == null)
         return;
       if (fake && !wasFake)
+      {
+        // The window is on the screen still, though emptying it may have flagged it hidden.
+        toolWindow.Hidden = false;
         toolWindow.Holder.HideWindow();
+      }
       else if (!fake && wasFake)
         toolWindow.Holder.ShowWindow();
     }

@@ -34,12 +34,28 @@ namespace JetBrains.MelbeTra.WindowManagement.Impl
       get { return (WindowManagerImpl) WindowManager.Instance; }
     }
 
+    /// <summary>
+    /// The frames, the floating windows and the main form go (out of the host's window).
+    /// </summary>
     public override void Dispose()
     {
+      foreach (ToolItem item in ToolItems.Items)
+      {
+        if (item.Frame != null)
+          item.Frame.Dispose();
+      }
       if (myMainForm != null)
       {
         FocusManager.Instance.RemoveListener(OnFocusChanged);
         myDragHandler.Term();
+        foreach (IToolWindow toolWindow in LayoutManager.ToolWindows)
+        {
+          FloatingToolWindow floating = toolWindow.Holder as FloatingToolWindow;
+          if (floating != null)
+            floating.Dispose();
+        }
+        if (myMainForm.Parent != null)
+          myMainForm.Parent.Controls.Remove(myMainForm);
         myMainForm.Dispose();
         myMainForm = null;
       }
