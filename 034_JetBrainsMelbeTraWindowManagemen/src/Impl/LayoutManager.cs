@@ -9,14 +9,15 @@ namespace JetBrains.MelbeTra.WindowManagement.Impl
   /// Knows the tool windows in the order they came and works out their layouts from their controls:
   /// a content's panel is a SingleToolContentLayout, a container's a ContainerLayout around what it
   /// holds, tabs a TabbedLayout and splits a SplittedLayout, inside the floating, on-side or editor
-  /// tab layout of the window's holder. The controls tell it of every change they make, and the
-  /// layouts are worked out again after one; in a batch that changes no layout (BeginLayout(false),
-  /// a part minimized or restored) the changes are not counted.
+  /// tab layout of the window's holder (where the holder is now, and how large). The controls tell
+  /// it of every change they make, and what the windows hold is worked out again after one; in a
+  /// batch that changes no layout (BeginLayout(false), a part minimized or restored) the changes
+  /// are not counted.
   /// </summary>
   internal class LayoutManager
   {
     private readonly ArrayList myToolWindows = new ArrayList();
-    private ToolWindowLayout[] myLayouts;
+    private Hashtable myInternalLayouts;
     private int myLayoutDepth;
     private bool myKeepLayouts;
 
@@ -35,7 +36,7 @@ namespace JetBrains.MelbeTra.WindowManagement.Impl
     private void OnChanged()
     {
       if (!myKeepLayouts)
-        myLayouts = null;
+        myInternalLayouts = null;
     }
 
     /// <summary>
@@ -132,20 +133,23 @@ namespace JetBrains.MelbeTra.WindowManagement.Impl
     {
       get
       {
-        if (myLayouts == null)
+        IToolWindow[] toolWindows = ToolWindows;
+        if (myInternalLayouts == null)
+          myInternalLayouts = new Hashtable();
+        foreach (IToolWindow toolWindow in toolWindows)
         {
-          ArrayList layouts = new ArrayList();
-          foreach (IToolWindow toolWindow in ToolWindows)
-            layouts.Add(GetToolWindowLayout(toolWindow));
-          myLayouts = (ToolWindowLayout[]) layouts.ToArray(typeof (ToolWindowLayout));
+          if (!myInternalLayouts.ContainsKey(toolWindow))
+            myInternalLayouts[toolWindow] = GetLayout((ToolControl) toolWindow);
         }
-        return myLayouts;
+        ToolWindowLayout[] layouts = new ToolWindowLayout[toolWindows.Length];
+        for (int i = 0; i < toolWindows.Length; i++)
+          layouts[i] = GetToolWindowLayout(toolWindows[i], (AbsoluteLayout) myInternalLayouts[toolWindows[i]]);
+        return layouts;
       }
     }
 
-    private static ToolWindowLayout GetToolWindowLayout(IToolWindow toolWindow)
+    private static ToolWindowLayout GetToolWindowLayout(IToolWindow toolWindow, AbsoluteLayout layout)
     {
-      AbsoluteLayout layout = GetLayout((ToolControl) toolWindow);
       FloatingToolWindow floating = toolWindow.Holder as FloatingToolWindow;
       if (floating != null)
         return new FloatingLayout(layout, floating.FloatingOpacity, floating.Location, floating.Size);
