@@ -820,6 +820,16 @@ namespace DevExpress.XtraTreeList
         #endregion
         #region OptionsSelection
         /// <summary>
+        /// The focused row is shown whole, not its focused cell (OptionsSelection.EnableAppearanceFocusedCell off).
+        /// </summary>
+        [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public bool FullRowSelect
+        {
+            get { return !OptionsSelection.EnableAppearanceFocusedCell; }
+            set { OptionsSelection.EnableAppearanceFocusedCell = !value; }
+        }
+
+        /// <summary>
         /// This API supports the .NET infrastructure.
         /// </summary>
         [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), Obsolete("You must use the OptionsSelection property instead")]

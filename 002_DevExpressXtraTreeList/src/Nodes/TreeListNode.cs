@@ -17,7 +17,7 @@ namespace DevExpress.XtraTreeList.Nodes {
 		TreeListNodes nodes;
 		bool expanded, hasChildren, visible = true;
 		int imageIndex = -1, selectImageIndex = -1, stateImageIndex = -1;
-		object tag;
+		object tag, data;
 		CheckState checkState = CheckState.Unchecked;
 		internal bool hasClones;
 		public TreeListNode(int id, TreeListNodes owner) {
@@ -74,6 +74,8 @@ namespace DevExpress.XtraTreeList.Nodes {
 		public int SelectImageIndex { get { return selectImageIndex; } set { if(selectImageIndex == value) return; selectImageIndex = value; Changed(NodeChangeTypeEnum.SelectImageIndex); } }
 		public int StateImageIndex { get { return stateImageIndex; } set { if(stateImageIndex == value) return; stateImageIndex = value; Changed(NodeChangeTypeEnum.StateImageIndex); } }
 		public object Tag { get { return tag; } set { tag = value; Changed(NodeChangeTypeEnum.Tag); } }
+		/// <summary>An object the program keeps with the node (no cell value, nothing redrawn).</summary>
+		public object Data { get { return data; } set { data = value; } }
 		public CheckState CheckState {
 			get { return checkState; }
 			set { if(checkState == value) return; checkState = value; if(TreeList != null) TreeList.InvalidateNode(this); }

@@ -1,6 +1,5 @@
 using JetBrains.dotTrace.Resources;
 using JetBrains.dotTrace.SnapShotTree;
-using JetBrains.UI.Icons;
 
 namespace JetBrains.dotTrace.Controls.CalleeTree
 {

@@ -1,7 +1,6 @@
 using JetBrains.dotTrace.Resources;
 using JetBrains.dotTrace.SnapshotManagement;
 using JetBrains.dotTrace.SnapShotTree;
-using JetBrains.UI.Icons;
 
 namespace JetBrains.dotTrace.Controls.CalleeTree
 {

@@ -12,8 +12,6 @@ using JetBrains.dotTrace.SnapShotTree;
 using JetBrains.dotTrace.Utils;
 using JetBrains.MelbeTra.UI.AbstractTreeBuilder;
 using JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree;
-using JetBrains.UI.Icons;
-using JetBrains.UI.Icons.Generator;
 using JetBrains.UI.RichText;
 
 
@@ -95,14 +93,14 @@ namespace JetBrains.dotTrace.Controls.CalleeTree
       {
         switch (FilterManager.Instance.SnapshotNodeFilter.Match(profNode))
         {
-          case FilterResult.Filtered:
+          case FilterResult.Excluded:
             textcolor = ProfilerColors.FilteredNode;
             threadColor = textcolor;
             ((DevExpressTreeNode)node).AddImage(IconsResources.ClockImage);
             myNodesWithClock.Add(node);
             shouldAnalyse = false;
             break;
-          case FilterResult.Invalid:
+          case FilterResult.PartiallyIncluded:
             textcolor = ProfilerColors.FilteredNode;
             threadColor = textcolor;
             break;

@@ -10,10 +10,8 @@ using JetBrains.dotTrace.SnapShotTree;
 using JetBrains.dotTrace.SourcePreview;
 using JetBrains.MelbeTra.ActionManagement;
 using JetBrains.dotTrace.Utils;
-using JetBrains.dotTrace.UI;
 using JetBrains.dotTrace.Utils.DevExpressHelper;
 using JetBrains.MelbeTra.UI.AbstractTreeBuilder;
-using JetBrains.dotTrace.Utils.DevExpressHelper.DevExpressTree;
 using JetBrains.dotTrace.Components.FilterManagement;
 using JetBrains.dotTrace.Components;
 using JetBrains.MelbeTra.Shell.Progress;
@@ -136,7 +134,7 @@ namespace JetBrains.dotTrace.Controls.CalleeTree
     private bool DevExpressNodeFilter(TreeListNode node)
     {
       // The cast assumes every tree row carries a SnapshotMetaNode as its Data.
-      return FilterManager.Instance.SnapshotNodeFilter.Match((SnapshotMetaNode)node.Data) == FilterResult.Match;
+      return FilterManager.Instance.SnapshotNodeFilter.Match((SnapshotMetaNode)node.Data) == FilterResult.Included;
     }
 
     private bool XPDevExpressNodeFilter(TreeListNode node)

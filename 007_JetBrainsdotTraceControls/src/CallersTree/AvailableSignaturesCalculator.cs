@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using JetBrains.dotTrace.SnapShotTree;
-using JetBrains.Util;
 
 
 namespace JetBrains.dotTrace.Controls.CallersTree

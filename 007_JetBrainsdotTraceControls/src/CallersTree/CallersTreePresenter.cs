@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using JetBrains.DataStructures;
-using JetBrains.DataStructures.Processing;
 using JetBrains.dotTrace.SnapShotTree;
 using JetBrains.dotTrace.Utils;
 using JetBrains.dotTrace.Resources;
@@ -11,7 +10,6 @@ using JetBrains.dotTrace.Controls.TreeViewWithFindModel;
 using JetBrains.MelbeTra.UI.AbstractTreeBuilder;
 using JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree;
 using JetBrains.UI.RichText;
-using JetBrains.UI.CommonControls.Images;
 using JetBrains.dotTrace.Controls.src.CallersTree;
 using Utils.TreeHelper;
 

@@ -1,6 +1,5 @@
 using System.Collections;
 using JetBrains.dotTrace.SnapShotTree;
-using JetBrains.UI.Doc;
 using System;
 using System.Collections.Generic;
 using JetBrains.dotTrace.Utils.AsyncTreeSupprot;
@@ -8,7 +7,6 @@ using JetBrains.MelbeTra.Shell.Progress;
 using JetBrains.MelbeTra.UI.AbstractTreeBuilder;
 using JetBrains.dotTrace.Controls.IconCreator;
 using JetBrains.dotTrace.Controls.src.CallersTree;
-using JetBrains.dotTrace.SSFunctionTree;
 
 namespace JetBrains.dotTrace.Controls.CallersTree
 {

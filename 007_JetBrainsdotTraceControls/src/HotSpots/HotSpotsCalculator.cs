@@ -76,19 +76,19 @@ namespace JetBrains.dotTrace.Controls.HotSpots
 			FilterProxy proxy = new FilterProxy(myFilter);
 			foreach (SnapshotMetaNode node in myHotSpotsCollection)
 			{
-				// With no filter every node counts as Hide, so only own time is used.
-				FilterResult match = FilterResult.Hide;
+				// With no filter every node counts as Included, so only own time is used.
+				FilterResult match = FilterResult.Included;
 				if (myFilter != null) match = myFilter.Match(node);
 				Hashtable table = new Hashtable();
 				foreach (SnapShotNode node0 in node.InnerNodes)
 				{
 					CalleeInfoTableForCallerCalleePair.Info info = new CalleeInfoTableForCallerCalleePair.Info();
 					info.Calls = node0.Data.NumberOfCalls; 
-					if (match == FilterResult.Allow) 
+					if (match == FilterResult.Excluded) 
 					{
 						info.Time = node0.Time;
 					}
-					else if (match == FilterResult.Hide)
+					else if (match == FilterResult.Included)
 					{
 						info.Time = node0.OwnTime;
 					}
@@ -139,13 +139,13 @@ namespace JetBrains.dotTrace.Controls.HotSpots
 		}
 
 		/// <summary>
-		/// A node the filter allows takes its full time and ends the walk below it, stepping
+		/// A node the filter excludes takes its full time and ends the walk below it, stepping
 		/// progress by the whole subtree. Any other node takes only its own time and the walk goes
 		/// on into its children.
 		/// </summary>
 		private void VisitSSN(SnapShotNode node, IProgressIndicator indicator)
 		{
-			if (myFilter != null && myFilter.Match(node) == FilterResult.Allow)
+			if (myFilter != null && myFilter.Match(node) == FilterResult.Excluded)
 			{
 				float time = node.Time;
 				// Repeated signatures add up into one container, so a recursive function is

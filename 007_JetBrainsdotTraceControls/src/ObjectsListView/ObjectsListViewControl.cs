@@ -589,7 +589,7 @@ namespace JetBrains.dotTrace.Controls.ObjectsListView
         private void OnDescriptionLinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             // The link's LinkData is used as the topic inside the help file in the install folder.
-            Help.ShowHelp(UIApplicationShell.Instance.MainWindow, Path.Combine(UIApplicationShell.Instance.InstallPath, "dotTrace.chm"), HelpNavigator.Topic, e.Link.LinkData);
+            Help.ShowHelp(Control.FromHandle(UIApplicationShell.Instance.MainWindow.Handle), Path.Combine(UIApplicationShell.Instance.InstallPath, "dotTrace.chm"), HelpNavigator.Topic, e.Link.LinkData);
         }
         private System.Windows.Forms.Timer MouseTimer;
         #region Fields and properties

@@ -1,5 +1,5 @@
 using System.Drawing;
-using JetBrains.MelbeTra.CommonControls;
+using JetBrains.MelbeTra.TabControl;
 using JetBrains.MelbeTra.ActionManagement;
 
 namespace JetBrains.dotTrace.Controls.PageManager

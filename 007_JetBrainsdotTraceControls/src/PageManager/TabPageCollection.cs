@@ -1,6 +1,6 @@
 using System.Collections;
 using System.Windows.Forms;
-using JetBrains.MelbeTra.CommonControls;
+using JetBrains.MelbeTra.TabControl;
 
 namespace JetBrains.dotTrace.Controls.PageManager
 {
@@ -37,7 +37,7 @@ namespace JetBrains.dotTrace.Controls.PageManager
 			value.TabPageCollection = this;
 			myManager.InternalTabControl.AddPage((ITabPage)value);
 			value.Enabled = true;
-			myManager.InternalTabControl.TabPageClosed += new TabPageClosedHandler(OnTabPageClosed);
+			myManager.InternalTabControl.TabPageRemoved += new TabPageEventHandler(OnTabPageClosed);
 			myManager.InternalTabControl.SelectedPage = (ITabPage)value;
 		}
 
@@ -58,7 +58,7 @@ namespace JetBrains.dotTrace.Controls.PageManager
 		{
 			get
 			{
-				return (TabPageControlBase)myManager.InternalTabControl.GetPage(index);
+				return (TabPageControlBase)myManager.InternalTabControl.Pages[index];
 			}
 		}
 

@@ -6,7 +6,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using JetBrains.MelbeTra.ActionManagement;
-using JetBrains.MelbeTra.CommonControls;
+using JetBrains.MelbeTra.TabControl;
 using JetBrains.MelbeTra.Shell.Progress;
 
 using JetBrains.dotTrace.Controls;
@@ -18,6 +18,7 @@ using JetBrains.dotTrace.Components.FilterManagement;
 using JetBrains.dotTrace.SnapShotTree;
 using JetBrains.dotTrace.SourcePreview;
 using JetBrains.dotTrace.Resources;
+using ControlUpdater = JetBrains.dotTrace.Utils.ControlUpdater;
 
 #endregion
 

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using JetBrains.dotTrace.Components;
 using JetBrains.dotTrace.Resources;
 using JetBrains.dotTrace.SourcePreview;
-using JetBrains.MelbeTra.CommonControls;
+using JetBrains.MelbeTra.TabControl;
 
 namespace JetBrains.dotTrace.Controls.PageManager
 {

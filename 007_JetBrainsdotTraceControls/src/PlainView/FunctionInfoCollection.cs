@@ -133,7 +133,7 @@ namespace JetBrains.dotTrace.Controls.PlainView
 			// A node rejected by the filter, or belonging to an atomic function, is not descended
 			// into. Its whole subtree counts as done for progress, and all of its time stays as
 			// own time. AtomicFunction must be set before recalculating.
-			if((mySnapshotNodeFilter == null || (mySnapshotNodeFilter.Match(node) != FilterResult.Fail)) && !myAtomicFunction.Contains(data.Signature))
+			if((mySnapshotNodeFilter == null || (mySnapshotNodeFilter.Match(node) != FilterResult.Excluded)) && !myAtomicFunction.Contains(data.Signature))
 			{
 				myCalculatedNodesNum ++;
 				// Progress advances only while below the total, so the indicator never passes its

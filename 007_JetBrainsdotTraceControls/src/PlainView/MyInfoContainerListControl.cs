@@ -12,6 +12,7 @@ using JetBrains.dotTrace.Controls.TreeViewWithFindModel;
 using JetBrains.MelbeTra.UI.AbstractTreeBuilder;
 using JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree;
 using JetBrains.MelbeTra.Util;
+using DevExpressTreeControl = JetBrains.dotTrace.Utils.DevExpressHelper.DevExpressTreeControl;
 
 namespace JetBrains.dotTrace.Controls.PlainView
 {

@@ -10,7 +10,6 @@ namespace JetBrains.dotTrace.Controls.PlainView
     using JetBrains.dotTrace.Utils.TestUtils;
     using global::Utils.TreeHelper;
     
-    using JetBrains.Util;
     
 
     public class XmlTreePresenter : IXMLTreePresenter

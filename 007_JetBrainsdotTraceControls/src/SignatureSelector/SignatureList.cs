@@ -6,7 +6,6 @@ using JetBrains.dotTrace.Utils.Agregations;
 using JetBrains.MelbeTra.Resources.Shell;
 using JetBrains.MelbeTra.UI.AbstractTreeBuilder;
 using JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree;
-using JetBrains.MelbeTra.UI.UIAppearance;
 using JetBrains.UI.RichText;
 
 namespace JetBrains.dotTrace.Controls.SignatureSelector

@@ -52,7 +52,7 @@ namespace JetBrains.dotTrace.Controls.src.TreeViewControlTest
       myShell = new ProfilerTestShell(new string[0]);
       // The snapshot is opened in the constructor, so every test in a fixture sees the same
       // CurrentSnapshot from SnapshotManager.Instance.
-      SnapshotManager.Instance.OpenSnapShot(Path.Combine(BaseTest.BaseTestPath, "TestSnapShot.jbprof"), true, NullProgressIndicator.INSTANCE);
+      SnapshotManager.Instance.OpenSnapShot(Path.Combine(Utils.TestUtils.BaseTest.BaseTestPath, "TestSnapShot.jbprof"), true, NullProgressIndicator.INSTANCE);
       myRootSnapShotNode = new SnapshotMetaNode(new SnapShotNode[] { SnapshotManager.Instance.CurrentSnapshot.RootNode });
       mySignatures = new AvaliableSignatures(myRootSnapShotNode);
       // The signature cache must be filled before FindSignature runs, since it enumerates

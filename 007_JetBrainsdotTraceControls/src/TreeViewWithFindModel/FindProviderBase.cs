@@ -3,8 +3,6 @@ using System.Collections;
 using JetBrains.dotTrace.Components;
 using JetBrains.MelbeTra.Shell.Progress;
 using JetBrains.dotTrace.SnapShotTree;
-using JetBrains.dotTrace.UI.DataManagement;
-using JetBrains.dotTrace.Utils.DevExpressHelper.DevExpressTree;
 using JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree;
 
 
@@ -30,9 +28,31 @@ namespace JetBrains.dotTrace.Controls.TreeViewWithFindModel
     public TaskWithProgress GetFindBySignatureTask(FunctionSignature signature)
     {
       this.mySignature =  signature;
-      return new TaskWithProgress(new TaskWithProgress.TaskMethod(this.FindBySignature));
+      return new TaskWithProgress(this.FindBySignature);
     }
     
+    /// <summary>
+    /// The task: the keys of the signature replace the marks, the paths to them are opened, and the first hit in
+    /// display order is focused.
+    /// </summary>
+    private object FindBySignature(IProgressIndicator progress)
+    {
+      IProfilerTreePresenter presenter = ParentTreeViewControl.DevExpressTreePresenter;
+      presenter.RemoveAllMarksKey();
+      foreach (object key in FindKeysBySignatureInternal(mySignature))
+      {
+        presenter.MarkKey(key);
+        FindAndExpandNodeWhatContain(key);
+      }
+      myCurrentFindedNodes = new ArrayList();
+      myCurrentFindedNodesPositionOnEnumeration = -1;
+      CreateSortedListOfFindedNode(ParentTreeViewControl.GetMarkedNodeContainer().Root);
+      ParentTreeViewControl.GetMarkedNodeContainer().RaiseMarkedNodesChanged();
+      if (myCurrentFindedNodes.Count > 0)
+        GotoNextFindedNode();
+      return null;
+    }
+
     protected abstract bool FindAndExpandNodeWhatContain(object key);
     protected bool FindAndExpandNodeWhatContainKeyWithParent(IHierarchicalNodeKey keynode)
     {

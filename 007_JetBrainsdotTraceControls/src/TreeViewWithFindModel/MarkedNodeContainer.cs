@@ -7,7 +7,6 @@ using JetBrains.dotTrace.Utils.DevExpressHelper;
 using JetBrains.MelbeTra.UI.AbstractTreeBuilder;
 using JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree;
 using JetBrains.UI.RichText;
-using JetBrains.MelbeTra.UI.UIAppearance;
 using DevExpressTreeControl = JetBrains.dotTrace.Utils.DevExpressHelper.DevExpressTreeControl;
 
 namespace JetBrains.dotTrace.Controls.TreeViewWithFindModel

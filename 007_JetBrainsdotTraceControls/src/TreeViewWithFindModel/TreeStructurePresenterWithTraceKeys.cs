@@ -3,6 +3,7 @@ using JetBrains.DataStructures;
 using JetBrains.MelbeTra.UI.AbstractTreeBuilder;
 using JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree;
 using JetBrains.MelbeTra.Util;
+using HashSet = JetBrains.DataStructures.HashSet;
 
 namespace JetBrains.dotTrace.Controls.TreeViewWithFindModel
 {

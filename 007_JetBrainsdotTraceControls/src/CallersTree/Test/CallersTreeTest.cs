@@ -5,7 +5,6 @@ using NUnit.Framework;
 using System.IO;
 using JetBrains.dotTrace.Components.FilterManagement;
 using JetBrains.dotTrace.Controls.TreeViewWithFindModel;
-using JetBrains.UI.CommonControls;
 using JetBrains.dotTrace.SnapShotTree;
 using JetBrains.dotTrace.SnapshotManagement;
 using JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree;

@@ -1,6 +1,5 @@
 using System.Collections;
 using JetBrains.dotTrace.SnapShotTree;
-using JetBrains.dotTrace.Utils.Actions;
 
 namespace JetBrains.dotTrace.Controls.TreeViewWithFindModel.TestFixture
 {

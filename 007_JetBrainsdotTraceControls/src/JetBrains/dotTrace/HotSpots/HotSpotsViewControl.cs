@@ -16,14 +16,11 @@ using JetBrains.dotTrace.Utils.AsyncTreeSupprot;
 using JetBrains.dotTrace.Utils.ControlHelper;
 using JetBrains.dotTrace.Utils.ControlUpdater;
 using JetBrains.dotTrace.Utils.DevExpressHelper;
-using JetBrains.dotTrace.CallTree;
 using JetBrains.dotTrace.Controls;
 using JetBrains.dotTrace.Controls.HotSpots;
 using JetBrains.dotTrace.Components.FilterManagement;
 
 using JetBrains.MelbeTra.Shell.Progress;
-using JetBrains.CommonControls;
-using JetBrains.UI.Controls;
 using Utils.TreeHelper;
 namespace JetBrains.dotTrace.HotSpots {
   /// <summary>

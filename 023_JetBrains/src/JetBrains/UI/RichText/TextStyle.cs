@@ -63,6 +63,22 @@ namespace JetBrains.UI.RichText
       myEffectColor = effectColor;
     }
 
+    /// <summary>
+    /// The same style in bold.
+    /// </summary>
+    public TextStyle GetBold()
+    {
+      return new TextStyle(myFontStyle | FontStyle.Bold, myForegroundColor, myBackgroundColor, myEffect, myEffectColor);
+    }
+
+    /// <summary>
+    /// The same style in another foreground colour.
+    /// </summary>
+    public TextStyle GetColor(Color foregroundColor)
+    {
+      return new TextStyle(myFontStyle, foregroundColor, myBackgroundColor, myEffect, myEffectColor);
+    }
+
     public FontStyle FontStyle
     {
       get { return myFontStyle; }

@@ -1,0 +1,147 @@
+using System.Collections;
+using System.Drawing;
+using DevExpress.XtraTreeList;
+using DevExpress.XtraTreeList.Columns;
+using DevExpress.XtraTreeList.Nodes;
+
+namespace JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree
+{
+  /// <summary>
+  /// A tree list a tree builder fills with DevExpressTreeNodes. It starts with one column, in which each node's images
+  /// and rich text are drawn; no column headers and no editing. After the builder has changed the nodes it raises
+  /// NodesReloaded.
+  /// </summary>
+  public class DevExpressTreeControl : TreeList, IAbstractTreeControl
+  {
+    private DevExpressTreeNode myRoot;
+    private bool myRootNodeVisible = true;
+    private AbstractTreeBuilder myTreeBuilder;
+
+    public event AbstractTreeNodeHandler NodeExpanding;
+
+    public DevExpressTreeControl()
+    {
+      TreeListColumn column = Columns.Add();
+      column.VisibleIndex = 0;
+      OptionsView.ShowColumns = false;
+      OptionsView.ShowHorzLines = false;
+      OptionsView.ShowVertLines = false;
+      OptionsView.AutoWidth = true;
+      OptionsBehavior.Editable = false;
+    }
+
+    public IAbstractTreeNode Root
+    {
+      get
+      {
+        if (myRoot == null)
+          myRoot = myRootNodeVisible ? (DevExpressTreeNode) AppendNode(null, null) : DevExpressTreeNode.CreateHiddenRoot(this);
+        return myRoot;
+      }
+    }
+
+    /// <summary>
+    /// A change drops the nodes; the builder makes them again on its next update.
+    /// </summary>
+    public bool RootNodeVisible
+    {
+      get { return myRootNodeVisible; }
+      set
+      {
+        if (myRootNodeVisible == value)
+          return;
+        myRootNodeVisible = value;
+        myRoot = null;
+        ClearNodes();
+      }
+    }
+
+    public AbstractTreeBuilder TreeBuilder
+    {
+      get { return myTreeBuilder; }
+      set { myTreeBuilder = value; }
+    }
+
+    public IAbstractTreeNode AddNode(IAbstractTreeNode parent)
+    {
+      TreeListNode parentNode = parent == myRoot && !myRootNodeVisible ? null : (TreeListNode) parent;
+      return (IAbstractTreeNode) AppendNode(null, parentNode);
+    }
+
+    public void RemoveNode(IAbstractTreeNode node)
+    {
+      DeleteNode((TreeListNode) node);
+    }
+
+    public void SetNodeIndex(IAbstractTreeNode node, int index)
+    {
+      SetNodeIndex((TreeListNode) node, index);
+    }
+
+    public void SetHasChildren(IAbstractTreeNode node, bool hasChildren)
+    {
+      ((TreeListNode) node).HasChildren = hasChildren;
+    }
+
+    public void SortChildren(IAbstractTreeNode parent, IComparer comparer)
+    {
+      ArrayList children = new ArrayList(parent.Children);
+      children.Sort(comparer);
+      for (int i = 0; i < children.Count; i++)
+        SetNodeIndex((TreeListNode) children[i], i);
+    }
+
+    void IAbstractTreeControl.EndUpdate()
+    {
+      EndUpdate();
+      RaiseNodesReloaded();
+    }
+
+    /// <summary>
+    /// The node at a point of the client area, or null.
+    /// </summary>
+    public IAbstractTreeNode GetNodeByCoords(Point point)
+    {
+      return CalcHitInfo(point).Node as IAbstractTreeNode;
+    }
+
+    protected override TreeListNode CreateNode(int nodeID, TreeListNodes owner)
+    {
+      return new DevExpressTreeNode(nodeID, owner);
+    }
+
+    protected override bool OnBeforeChangeExpanded(TreeListNode node, bool newVal)
+    {
+      if (newVal && NodeExpanding != null)
+        NodeExpanding((IAbstractTreeNode) node);
+      return base.OnBeforeChangeExpanded(node, newVal);
+    }
+
+    /// <summary>
+    /// Draws a node's images and rich text in the first column, where no handler has drawn the cell.
+    /// </summary>
+    protected override void RaiseCustomDrawNodeCell(CustomDrawNodeCellEventArgs e)
+    {
+      base.RaiseCustomDrawNodeCell(e);
+      DevExpressTreeNode node = e.Node as DevExpressTreeNode;
+      if (e.Handled || node == null || e.Column.VisibleIndex != 0)
+        return;
+      Rectangle bounds = e.Bounds;
+      e.Graphics.FillRectangle(new SolidBrush(e.Appearance.BackColor), bounds);
+      int x = bounds.X + 1;
+      foreach (Image image in node.Images)
+      {
+        if (image == null)
+          continue;
+        e.Graphics.DrawImage(image, x, bounds.Y + (bounds.Height - image.Height) / 2, image.Width, image.Height);
+        x += image.Width + 2;
+      }
+      if (node.RichText != null)
+      {
+        int textHeight = node.RichText.Font.Height;
+        node.RichText.Draw(e.Graphics, new Rectangle(x, bounds.Y + (bounds.Height - textHeight) / 2, bounds.Right - x, textHeight));
+      }
+      e.Handled = true;
+    }
+  }
+}

@@ -1,0 +1,87 @@
+using System.Collections;
+using System.Drawing;
+using DevExpress.XtraTreeList.Nodes;
+using JetBrains.UI.RichText;
+
+namespace JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree
+{
+  /// <summary>
+  /// A node of a DevExpressTreeControl: rich text after a row of images, drawn in the control's first column. The
+  /// control's hidden root (RootNodeVisible false) is a node of no tree list; its children are the list's top nodes,
+  /// whose Parent it is.
+  /// </summary>
+  public class DevExpressTreeNode : TreeListNode, IAbstractTreeNode, IPresentableTreeNode
+  {
+    private readonly ArrayList myImages = new ArrayList();
+    private RichText myRichText;
+    private DevExpressTreeControl myHiddenRootOf;
+
+    public DevExpressTreeNode(int id, TreeListNodes owner) : base(id, owner)
+    {
+    }
+
+    internal static DevExpressTreeNode CreateHiddenRoot(DevExpressTreeControl control)
+    {
+      DevExpressTreeNode root = new DevExpressTreeNode(-1, null);
+      root.myHiddenRootOf = control;
+      return root;
+    }
+
+    public RichText RichText
+    {
+      get { return myRichText; }
+      set
+      {
+        myRichText = value;
+        Invalidate();
+      }
+    }
+
+    public ICollection Images
+    {
+      get { return myImages; }
+    }
+
+    public void AddImage(Image image)
+    {
+      myImages.Add(image);
+      Invalidate();
+    }
+
+    public void ClearAll()
+    {
+      myImages.Clear();
+      myRichText = null;
+      Invalidate();
+    }
+
+    public new DevExpressTreeNode Parent
+    {
+      get
+      {
+        if (ParentNode != null)
+          return (DevExpressTreeNode) ParentNode;
+        DevExpressTreeControl control = TreeList as DevExpressTreeControl;
+        if (control == null || control.RootNodeVisible)
+          return null;
+        return (DevExpressTreeNode) control.Root;
+      }
+    }
+
+    IAbstractTreeNode IAbstractTreeNode.Parent
+    {
+      get { return Parent; }
+    }
+
+    public ICollection Children
+    {
+      get { return myHiddenRootOf != null ? myHiddenRootOf.Nodes : Nodes; }
+    }
+
+    private void Invalidate()
+    {
+      if (TreeList != null)
+        TreeList.InvalidateNode(this);
+    }
+  }
+}
