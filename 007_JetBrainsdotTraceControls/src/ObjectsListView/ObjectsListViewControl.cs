@@ -581,7 +581,11 @@ namespace JetBrains.dotTrace.Controls.ObjectsListView
             // not raised again.
             if (c.Tag != null && SelectedObject != c.Tag)
             {
-                SelectedObject = c.Tag;
+                // The clicked link gives up the focus before the selection takes its link area away (Mono's LinkLabel,
+                // losing the focus afterwards, would look for the link it had).
+                if (mySelectedObject is Control)
+                    ((Control) mySelectedObject).Focus();
+                BeginInvoke(new MethodInvoker(delegate { SelectedObject = c.Tag; }));
             }
         }
         private int MouseLastY = 0;

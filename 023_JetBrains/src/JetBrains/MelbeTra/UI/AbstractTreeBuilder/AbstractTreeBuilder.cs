@@ -71,7 +71,7 @@ namespace JetBrains.MelbeTra.UI.AbstractTreeBuilder
           myItems.Clear();
           myLoaded.Clear();
         }
-        UpdateSubtree(root, myStructure.Root);
+        Update(root, myStructure.Root);
         if (fresh && (!myControl.RootNodeVisible || myStructure.IsInitiallyExpanded(myStructure.Root)))
           Expand(root);
       }
@@ -85,6 +85,19 @@ namespace JetBrains.MelbeTra.UI.AbstractTreeBuilder
     /// Shows the item in the node again and brings the node's children (where made) up to date with the structure.
     /// </summary>
     public void UpdateSubtree(IAbstractTreeNode node, object item)
+    {
+      myControl.BeginUpdate();
+      try
+      {
+        Update(node, item);
+      }
+      finally
+      {
+        myControl.EndUpdate();
+      }
+    }
+
+    private void Update(IAbstractTreeNode node, object item)
     {
       Present(node, item);
       bool canHaveChildren = myStructure.CanHaveChildren(item);
@@ -159,7 +172,7 @@ namespace JetBrains.MelbeTra.UI.AbstractTreeBuilder
       {
         IAbstractTreeNode child = TakeEquivalent(oldNodes, childItem);
         if (child != null)
-          UpdateSubtree(child, childItem);
+          Update(child, childItem);
         else
         {
           child = myControl.AddNode(node);

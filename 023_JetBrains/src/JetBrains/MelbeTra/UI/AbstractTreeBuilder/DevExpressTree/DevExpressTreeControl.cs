@@ -7,9 +7,9 @@ using DevExpress.XtraTreeList.Nodes;
 namespace JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree
 {
   /// <summary>
-  /// A tree list a tree builder fills with DevExpressTreeNodes. It starts with one column, in which each node's images
-  /// and rich text are drawn; no column headers and no editing. After the builder has changed the nodes it raises
-  /// NodesReloaded.
+  /// A tree list a tree builder fills with DevExpressTreeNodes (the builder binds itself to it; a control shown before
+  /// its first update is filled then). It starts with one column, in which each node's images and rich text are drawn;
+  /// no column headers and no editing. After the builder has changed the nodes it raises NodesReloaded.
   /// </summary>
   public class DevExpressTreeControl : TreeList, IAbstractTreeControl
   {
@@ -94,7 +94,42 @@ namespace JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree
     void IAbstractTreeControl.EndUpdate()
     {
       EndUpdate();
+      FitTreeColumn();
       RaiseNodesReloaded();
+    }
+
+    /// <summary>
+    /// Without AutoWidth the first column is as wide as its widest open row (indent, images and text), which the
+    /// horizontal scroll bar then reaches.
+    /// </summary>
+    private void FitTreeColumn()
+    {
+      if (OptionsView.AutoWidth || Columns.Count == 0)
+        return;
+      int width = 0;
+      using (Bitmap bitmap = new Bitmap(1, 1))
+      using (Graphics g = Graphics.FromImage(bitmap))
+        foreach (TreeListNode node in Nodes)
+          width = System.Math.Max(width, RowWidth(g, node));
+      Columns[0].Width = width;
+    }
+
+    private int RowWidth(Graphics g, TreeListNode node)
+    {
+      int width = (node.Level + (OptionsView.ShowRoot ? 1 : 0)) * ViewInfo.LevelWidth + 16;
+      DevExpressTreeNode presentable = node as DevExpressTreeNode;
+      if (presentable != null)
+      {
+        foreach (Image image in presentable.Images)
+          if (image != null)
+            width += image.Width + 2;
+        if (presentable.RichText != null)
+          width += (int) System.Math.Ceiling(presentable.RichText.GetSize(g).Width);
+      }
+      if (node.Expanded)
+        foreach (TreeListNode child in node.Nodes)
+          width = System.Math.Max(width, RowWidth(g, child));
+      return width;
     }
 
     /// <summary>
@@ -105,9 +140,25 @@ namespace JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree
       return CalcHitInfo(point).Node as IAbstractTreeNode;
     }
 
+    /// <summary>
+    /// A control shown before its builder has filled it gets its nodes now.
+    /// </summary>
+    protected override void OnHandleCreated(System.EventArgs e)
+    {
+      base.OnHandleCreated(e);
+      if (myTreeBuilder != null && myTreeBuilder.ItemByNode(Root) == null)
+        myTreeBuilder.UpdateAll();
+    }
+
     protected override TreeListNode CreateNode(int nodeID, TreeListNodes owner)
     {
       return new DevExpressTreeNode(nodeID, owner);
+    }
+
+    protected override void OnAfterChangeExpanded(TreeListNode node, int prevIndex)
+    {
+      base.OnAfterChangeExpanded(node, prevIndex);
+      FitTreeColumn();
     }
 
     protected override bool OnBeforeChangeExpanded(TreeListNode node, bool newVal)
