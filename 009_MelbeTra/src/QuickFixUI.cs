@@ -108,7 +108,7 @@ namespace MelbeTra
               arr2[j, 1] = (QuickFixListForm.Action) templ3[j];
             }
             
-            object[] cparams = new object[]{templ1.ToArray(typeof(IListItemDescriptor)), arr2, templ4.ToArray(typeof(string)), templ5.ToArray(typeof(bool)), new QuickFixListForm.Action(HideBulbForm)};
+            object[] cparams = new object[]{typeof(QuickFixListForm), templ1.ToArray(typeof(IListItemDescriptor)), arr2, templ4.ToArray(typeof(string)), templ5.ToArray(typeof(bool)), new QuickFixListForm.Action(HideBulbForm)};
             
             myForm = UIManager.Instance.GetForm(typeof(BulbForm), cparams);
             

@@ -582,6 +582,16 @@ namespace VisualStudio
 
     #region Focus, painting, keys
 
+    /// <summary>
+    /// A view that changes size tells its sinks the new scroll ranges (the lines and columns it shows).
+    /// </summary>
+    protected override void OnSizeChanged(EventArgs e)
+    {
+      base.OnSizeChanged(e);
+      Scroll(SB_VERT, myFirstLine);
+      Scroll(SB_HORZ, myFirstColumn);
+    }
+
     protected override void OnGotFocus(EventArgs e)
     {
       base.OnGotFocus(e);
