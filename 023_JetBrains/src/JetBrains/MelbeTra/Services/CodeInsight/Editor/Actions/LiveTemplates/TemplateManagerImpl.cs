@@ -13,7 +13,7 @@ namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates
 	/// Keeps the snippet list and the IDs of removed built-in snippets, and saves both to XML so a
 	/// removal outlasts a reload of the built-in set.
 	/// </summary>
-	public class TemplateManagerImpl : TemplateManager, IShellComponent, IXmlExternalizableComponent
+	public class TemplateManagerImpl : TemplateManager, IShellComponent, IXmlExternalizableComponent, IXmlConfigurable
 	{
 		private ArrayList myTemplates = new ArrayList();
 		/// <summary>
