@@ -1,6 +1,7 @@
 using System.Collections;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.ProjectModel;
+using JetBrains.MelbeTra.Psi.CodeStyle;
 using JetBrains.MelbeTra.Psi.Resolve;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
@@ -80,10 +81,34 @@ namespace JetBrains.MelbeTra.Psi.Impl
       }
       if (!(reference is IQualifiableReference))
         return reference;
+      if (element is ITypeElement && ImportNamespace(reference.GetElement(), (ITypeElement) element) && Resolves(reference, element))
+        return reference;
       string name = GetQualifiedReferenceName(element);
       if (name == null || name == reference.GetName())
         return reference;
       return ReplaceReferenceElement(reference.GetElement(), name);
+    }
+
+    /// <summary>
+    /// As a doc comment binds to a type (DocCommentBlock.BuildTypeElementQualification): unless qualified
+    /// references are preferred, a using directive for the type's namespace goes to the file (to the innermost
+    /// namespace declaration with AddImportsToDeepestScope) where it is missing and conflicts with nothing.
+    /// Answers whether one was added.
+    /// </summary>
+    private static bool ImportNamespace(IElement element, ITypeElement type)
+    {
+      UsingsSettings settings = CodeStyleSettingsComponent.Instance.CodeStyleSettings.UsingsSettings;
+      INamespace ns = type.GetContainingNamespace();
+      if (settings.PreferQualifiedReference || ns == null || ns.QualifiedName == null || ns.QualifiedName.Length == 0)
+        return false;
+      ITypeAndNamespaceHolder scope = (ITypeAndNamespaceHolder) element.GetContainingElement(typeof (INamespaceDeclaration), false);
+      if (scope == null || !settings.AddImportsToDeepestScope)
+        scope = element.GetContainingFile();
+      IUsingDirective directive = element.GetManager().ElementFactory.CreateUsingDirective(ns.QualifiedName);
+      if (UsingUtil.CheckAlreadyExists(scope, directive) || UsingUtil.GetImportConflictsInternal(scope, ns, InProcessKey).Count > 0)
+        return false;
+      UsingUtil.AddImportTo(scope, directive);
+      return true;
     }
 
     /// <summary>

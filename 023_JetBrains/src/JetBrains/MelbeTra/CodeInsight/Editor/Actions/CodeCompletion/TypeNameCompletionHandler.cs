@@ -106,7 +106,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion {
           case DeclaredElementType.DELEGATE:
             // Private types are skipped, and internal types are skipped when they come from
             // another project; everything else is offered.
-            if (info.GetAccessRights() != AccessRights.PRIVATE && !(info.GetAccessRights() == AccessRights.INTERNAL && !project.Equals(info.ProjectItem.GetProject()))) {
+            if (info.GetAccessRights() != AccessRights.PRIVATE && !(info.GetAccessRights() == AccessRights.INTERNAL && (info.ProjectItem == null || !project.Equals(info.ProjectItem.GetProject())))) {
               LookupItemBase item = CodeCompletionResultItemFactory.CreateTypeNameCompletionItem(info, context);
               result.Add(item);
             }
