@@ -167,7 +167,8 @@ namespace JetBrains.MelbeTra.Psi.Impl
     /// </summary>
     public static IReference ShortenReference(IQualifiableReference reference)
     {
-      if (!reference.IsQualified())
+      // Only namespace and type qualifiers are dropped; an object qualifier (item.Price) is the expression's own.
+      if (!reference.IsQualified() || (reference.GetQualifier().GetKind() != QualifierKind.NAMESPACE && reference.GetQualifier().GetKind() != QualifierKind.TYPE))
         return reference;
       IDeclaredElement target = reference.Resolve();
       if (target == null)

@@ -1,0 +1,115 @@
+using System.Windows.Forms;
+using JetBrains.MelbeTra.Editor;
+using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Lookup;
+using NUnit.Framework;
+
+namespace JetBrains.MelbeTra.Tests
+{
+  /// <summary>
+  /// Completion and help, run by the host on a document open in its editor: the completion list's
+  /// items, the text after an item is picked, and the parameter info popup's overloads.
+  /// </summary>
+  [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
+  public class CompletionTest
+  {
+    private const string COUNTER = "namespace Shop\n{\n  public class Item\n  {\n    public int Price(int count) { return count * 10; }\n    public int Price(int count, int discount) { return count * 10 - discount; }\n  }\n\n  public class Counter\n  {\n    private int myCount;\n\n    public int Count() { return myCount; }\n\n    public void Run(int x, string name)\n    {\n      Item item = new Item();\n      item.Price(2);\n      int n = ;\n    }\n  }\n}\n";
+    private const string NAMES = "namespace Shop\n{\n  public class Names\n  {\n    public void Run()\n    {\n      Hashta\n    }\n  }\n}\n";
+
+    private HostUser myUser;
+    private AddInHost myHost;
+
+    [OneTimeSetUp]
+    public void SetUp()
+    {
+      myUser = new HostUser();
+      // The caches are built behind a progress window, which the user leaves to finish.
+      myUser.Answer(typeof (JetBrains.MelbeTra.Progress.ProgressWindow), delegate {});
+      myHost = new AddInHost("Counter.cs", COUNTER, "Names.cs", NAMES);
+    }
+
+    [OneTimeTearDown]
+    public void TearDown()
+    {
+      myHost.Dispose();
+      myUser.Dispose();
+    }
+
+    [TearDown]
+    public void CloseWindows()
+    {
+      Editing.CloseWindows();
+    }
+
+    /// <summary>
+    /// After a dot the list holds the members of the expression's type; VSCodeCompletion (the
+    /// host's Complete Word) runs the add-in's completion the same way.
+    /// </summary>
+    [Test]
+    public void CompleteCodeListsTheMembersAfterADot()
+    {
+      myHost.Open("Counter.cs", "Price(2)");
+      Assert.IsTrue(myHost.Exec("CompleteCode"));
+      string[] members = {"Equals", "GetHashCode", "GetType", "Price", "ToString"};
+      CollectionAssert.AreEqual(members, Editing.LookupItems());
+      LookupWindowManager.Instance.HideLookup();
+      Assert.IsTrue(myHost.Exec("VSCodeCompletion"));
+      CollectionAssert.AreEqual(members, Editing.LookupItems());
+    }
+
+    /// <summary>
+    /// Where an expression starts, the list holds the locals and parameters, the members, the types
+    /// and the keywords (of four letters or more when nothing is typed); Enter puts the item typed
+    /// for in the text.
+    /// </summary>
+    [Test]
+    public void CompleteCodeListsLocalsMembersAndKeywords()
+    {
+      IEditor editor = myHost.Open("Counter.cs", ";\n    }");
+      Assert.IsTrue(myHost.Exec("CompleteCode"));
+      CollectionAssert.IsSubsetOf(new string[] {"x", "name", "item", "myCount", "Count", "Counter", "this", "null", "string"}, Editing.LookupItems());
+      Editing.Type(myHost, editor, "my\n");
+      StringAssert.Contains("int n = myCount;", editor.Document.GetText());
+    }
+
+    [Test]
+    public void TypeNameCompleteCodeAddsTheUsing()
+    {
+      IEditor editor = myHost.Open("Names.cs", "\n    }\n  }");
+      Assert.IsTrue(myHost.Exec("TypeNameCompleteCode"));
+      CollectionAssert.AreEqual(new string[] {"Hashtable (in System.Collections)"}, Editing.LookupItems());
+      Editing.Type(myHost, editor, "\n");
+      // The engine writes its own line breaks as the host's (CR LF).
+      Assert.AreEqual("using System.Collections;\r\n\r\n" + NAMES.Replace("Hashta", "Hashtable"), editor.Document.GetText());
+    }
+
+    /// <summary>
+    /// The popup shows the overloads of the call at the caret, the first one active; ParameterInfo
+    /// again (and VSParameterInfo, the host's) goes to the next one, ShowPreviousSignature back.
+    /// ShowQuickHelp is never available (the first commit's action is empty).
+    /// </summary>
+    [Test]
+    public void ParameterInfoShowsTheOverloads()
+    {
+      myHost.Open("Counter.cs", "2);");
+      Assert.IsTrue(myHost.Exec("ParameterInfo"));
+      global::MelbeTra.ParameterInfoControl popup = ParameterInfoPopup();
+      Assert.AreEqual(2, popup.AvailableSignatures);
+      Assert.AreEqual(0, popup.ActiveSignature);
+      Assert.IsTrue(myHost.Exec("ParameterInfo"));
+      Assert.AreEqual(1, popup.ActiveSignature);
+      Assert.IsTrue(myHost.Exec("ShowPreviousSignature"));
+      Assert.AreEqual(0, popup.ActiveSignature);
+      Assert.IsTrue(myHost.Exec("VSParameterInfo"));
+      Assert.AreEqual(1, popup.ActiveSignature);
+      Assert.IsFalse(myHost.Exec("ShowQuickHelp"));
+    }
+
+    private static global::MelbeTra.ParameterInfoControl ParameterInfoPopup()
+    {
+      foreach (Form form in Application.OpenForms)
+        if (form.Visible && form.Controls.Count > 0 && form.Controls[0] is global::MelbeTra.ParameterInfoControl)
+          return (global::MelbeTra.ParameterInfoControl) form.Controls[0];
+      return null;
+    }
+  }
+}

@@ -1,0 +1,87 @@
+using System;
+using System.Collections;
+using System.Windows.Forms;
+using JetBrains.MelbeTra.CodeInsight.Highlighting;
+using JetBrains.MelbeTra.Editor;
+using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Lookup;
+
+namespace JetBrains.MelbeTra.Tests
+{
+  /// <summary>
+  /// The user at the host's editor for the code insight and editing commands: typing into the view
+  /// (through the editor's command filters), waiting as a user pauses, and reading the windows the
+  /// commands show.
+  /// </summary>
+  internal class Editing
+  {
+    /// <summary>
+    /// Types the text into the host's view of the editor's document, a character at a time; a line
+    /// break is the Enter key.
+    /// </summary>
+    public static void Type(AddInHost host, IEditor editor, string text)
+    {
+      VisualStudio.TextView view = host.Dte.RunningDocuments.Find(editor.Document.ProjectItem.Location).View;
+      foreach (char ch in text)
+        view.ExecCommand(ch == '\n' ? 3u : 1u, ch == '\n' ? null : (object) ch);
+      Application.DoEvents();
+    }
+
+    /// <summary>
+    /// Lets the host run (its timers: the highlighter, the light bulb) until the condition holds or
+    /// five seconds pass; answers the condition.
+    /// </summary>
+    public static bool Until(ConditionHandler condition)
+    {
+      DateTime end = DateTime.Now.AddSeconds(5);
+      while (!condition() && DateTime.Now < end)
+      {
+        Application.DoEvents();
+        System.Threading.Thread.Sleep(20);
+      }
+      return condition();
+    }
+
+    public delegate bool ConditionHandler();
+
+    /// <summary>
+    /// Waits until the highlighter has gone over the editor's document as it stands.
+    /// </summary>
+    public static void Highlighted(IEditor editor)
+    {
+      HighlightingManager manager = HighlightingManager.GetInstance(editor.Document.ProjectItem.GetSolution());
+      Until(delegate { return manager.IsEditorUpToDate(editor); });
+    }
+
+    /// <summary>
+    /// The texts of the items a list window shows.
+    /// </summary>
+    public static string[] Items(global::MelbeTra.ListForm list)
+    {
+      ArrayList items = new ArrayList();
+      for (int i = 0; i < list.ItemCount; i++)
+        items.Add(((global::MelbeTra.IListItemDescriptor) list.ElementByIndex(i)).RichText.Text);
+      return (string[]) items.ToArray(typeof (string));
+    }
+
+    /// <summary>
+    /// The items of the completion list the editor shows.
+    /// </summary>
+    public static string[] LookupItems()
+    {
+      return Items((global::MelbeTra.LookupForm) LookupWindowManager.Instance.CurrentLookupWindow);
+    }
+
+    /// <summary>
+    /// Closes the completion list and the list windows left open, as Escape does.
+    /// </summary>
+    public static void CloseWindows()
+    {
+      if (LookupWindowManager.Instance.CurrentLookupWindow != null)
+        LookupWindowManager.Instance.HideLookup();
+      foreach (Form form in new ArrayList(Application.OpenForms))
+        if (form is global::MelbeTra.ListForm && form.Visible)
+          HostUser.Press(form, Keys.Escape);
+      Application.DoEvents();
+    }
+  }
+}
