@@ -18,6 +18,7 @@ namespace VisualStudio
     private readonly Events myEvents = new Events();
     private readonly SelectedItems mySelectedItems;
     private readonly StatusBar myStatusBar;
+    private readonly UndoContext myUndoContext = new UndoContext();
     private readonly Hashtable myServices = new Hashtable();
     private readonly AddInCollection myAddIns = new AddInCollection();
     private readonly RunningDocumentTable myRunningDocuments;
@@ -51,6 +52,7 @@ namespace VisualStudio
       AddService(typeof (EnvDTE.IVsExtensibility), new ExtensibilityService(this));
       AddService(typeof (Microsoft.VisualStudio.Shell.Interop.SVsTrackProjectDocuments), new TrackProjectDocuments());
       AddService(typeof (Microsoft.VisualStudio.Shell.Interop.SVsTaskList), new TaskList());
+      AddService(typeof (Microsoft.VisualStudio.Shell.Interop.SVsQueryEditQuerySave), new QueryEditQuerySave());
     }
 
     /// <summary>
@@ -128,6 +130,7 @@ namespace VisualStudio
     internal Events EventsSource { get { return myEvents; } }
     public EnvDTE.SelectedItems SelectedItems { get { return mySelectedItems; } }
     public EnvDTE.StatusBar StatusBar { get { return myStatusBar; } }
+    public EnvDTE.UndoContext UndoContext { get { return myUndoContext; } }
     public EnvDTE.AddIns AddIns { get { throw new NotImplementedException(); } }
     public string Name { get { return "Microsoft Development Environment"; } }
     public string Version { get { return "7.10"; } }
@@ -417,5 +420,28 @@ namespace VisualStudio
     {
       return myItems.GetEnumerator();
     }
+  }
+
+  /// <summary>
+  /// The host's undo context, which groups the edits made while it is open into one undo step; the
+  /// stand-in's editor keeps no undo, so it only knows whether it is open.
+  /// </summary>
+  public partial class UndoContext : EnvDTE.UndoContext
+  {
+    private bool myIsOpen;
+
+    public void Open(string Name, bool Strict)
+    {
+      if (myIsOpen)
+        throw new InvalidOperationException("An undo context is already open");
+      myIsOpen = true;
+    }
+
+    public void Close()
+    {
+      myIsOpen = false;
+    }
+
+    public bool IsOpen { get { return myIsOpen; } }
   }
 }

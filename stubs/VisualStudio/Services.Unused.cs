@@ -174,4 +174,15 @@ namespace VisualStudio
     int global::Microsoft.VisualStudio.Shell.Interop.IVsTaskList.UnregisterCustomCategory(global::Microsoft.VisualStudio.Shell.Interop.VSTASKCATEGORY @catAssigned) { throw new NotImplementedException(); }
     int global::Microsoft.VisualStudio.Shell.Interop.IVsTaskList.AutoFilter2(ref global::System.Guid @guidCustomView) { throw new NotImplementedException(); }
   }
+  public partial class QueryEditQuerySave
+  {
+    int global::Microsoft.VisualStudio.Shell.Interop.IVsQueryEditQuerySave2.BeginQuerySaveBatch() { throw new NotImplementedException(); }
+    int global::Microsoft.VisualStudio.Shell.Interop.IVsQueryEditQuerySave2.EndQuerySaveBatch() { throw new NotImplementedException(); }
+    int global::Microsoft.VisualStudio.Shell.Interop.IVsQueryEditQuerySave2.DeclareReloadableFile(string @pszMkDocument, uint @rgf, global::Microsoft.VisualStudio.Shell.Interop.VSQEQS_FILE_ATTRIBUTE_DATA[] @pFileInfo) { throw new NotImplementedException(); }
+    int global::Microsoft.VisualStudio.Shell.Interop.IVsQueryEditQuerySave2.DeclareUnreloadableFile(string @pszMkDocument, uint @rgf, global::Microsoft.VisualStudio.Shell.Interop.VSQEQS_FILE_ATTRIBUTE_DATA[] @pFileInfo) { throw new NotImplementedException(); }
+    int global::Microsoft.VisualStudio.Shell.Interop.IVsQueryEditQuerySave2.OnAfterSaveUnreloadableFile(string @pszMkDocument, uint @rgf, global::Microsoft.VisualStudio.Shell.Interop.VSQEQS_FILE_ATTRIBUTE_DATA[] @pFileInfo) { throw new NotImplementedException(); }
+    int global::Microsoft.VisualStudio.Shell.Interop.IVsQueryEditQuerySave2.IsReloadable(string @pszMkDocument, out int @pbResult) { throw new NotImplementedException(); }
+    int global::Microsoft.VisualStudio.Shell.Interop.IVsQueryEditQuerySave2.QuerySaveFile(string @pszMkDocument, uint @rgf, global::Microsoft.VisualStudio.Shell.Interop.VSQEQS_FILE_ATTRIBUTE_DATA[] @pFileInfo, out uint @pdwQSResult) { throw new NotImplementedException(); }
+    int global::Microsoft.VisualStudio.Shell.Interop.IVsQueryEditQuerySave2.QuerySaveFiles(uint @rgfQuerySave, int @cFiles, string[] @rgpszMkDocuments, uint[] @rgrgf, global::Microsoft.VisualStudio.Shell.Interop.VSQEQS_FILE_ATTRIBUTE_DATA[] @rgFileInfo, out uint @pdwQSResult) { throw new NotImplementedException(); }
+  }
 }

@@ -407,6 +407,26 @@ namespace VisualStudio
   }
 
   /// <summary>
+  /// The host's check before files are edited: editing is allowed where every file on disk may
+  /// be written (none is read-only); nothing is checked out or reloaded.
+  /// </summary>
+  public partial class QueryEditQuerySave : IVsQueryEditQuerySave2
+  {
+    public int QueryEditFiles(uint rgfQueryEdit, int cFiles, string[] rgpszMkDocuments, uint[] rgrgf, VSQEQS_FILE_ATTRIBUTE_DATA[] rgFileInfo, out uint pfEditVerdict, out uint prgfMoreInfo)
+    {
+      pfEditVerdict = (uint) tagVSQueryEditResult.QER_EditOK;
+      prgfMoreInfo = 0;
+      for (int i = 0; i < cFiles; i++)
+        if (System.IO.File.Exists(rgpszMkDocuments[i]) && (System.IO.File.GetAttributes(rgpszMkDocuments[i]) & System.IO.FileAttributes.ReadOnly) != 0)
+        {
+          pfEditVerdict = (uint) tagVSQueryEditResult.QER_NoEdit_UserCanceled;
+          prgfMoreInfo = (uint) tagVSQueryEditResultFlags.QER_ReadOnlyNotUnderScc;
+        }
+      return 0;
+    }
+  }
+
+  /// <summary>
   /// The task list: the registered task providers and the tasks it read from each at its last
   /// refresh.
   /// </summary>

@@ -22,7 +22,6 @@ namespace VisualStudio
       public EnvDTE.ObjectExtenders ObjectExtenders { get { throw new NotImplementedException(); } }
       public EnvDTE.Find Find { get { throw new NotImplementedException(); } }
       public EnvDTE.ItemOperations ItemOperations { get { throw new NotImplementedException(); } }
-      public EnvDTE.UndoContext UndoContext { get { throw new NotImplementedException(); } }
       public EnvDTE.Macros Macros { get { throw new NotImplementedException(); } }
       public object ActiveSolutionProjects { get { throw new NotImplementedException(); } }
       public EnvDTE.DTE MacrosIDE { get { throw new NotImplementedException(); } }
@@ -199,4 +198,12 @@ namespace VisualStudio
       public bool ShowTextUpdates(bool @TextUpdates) { throw new NotImplementedException(); }
     }
 
+    public partial class UndoContext
+    {
+      public void SetAborted() { throw new NotImplementedException(); }
+      public EnvDTE.DTE DTE { get { throw new NotImplementedException(); } }
+      public EnvDTE.DTE Parent { get { throw new NotImplementedException(); } }
+      public bool IsStrict { get { throw new NotImplementedException(); } }
+      public bool IsAborted { get { throw new NotImplementedException(); } }
+    }
 }

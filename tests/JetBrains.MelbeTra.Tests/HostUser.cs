@@ -13,6 +13,9 @@ namespace JetBrains.MelbeTra.Tests
   {
     private readonly Timer myTimer = new Timer();
     private readonly ArrayList myCancelled = new ArrayList();
+    private readonly Hashtable myAnswers = new Hashtable();
+
+    public delegate void FormAnswer(Form form);
 
     public HostUser()
     {
@@ -20,7 +23,9 @@ namespace JetBrains.MelbeTra.Tests
       myTimer.Tick += delegate
       {
         foreach (Form form in new ArrayList(Application.OpenForms))
-          if (form.Modal)
+          if (form.Modal && myAnswers.Contains(form.GetType()))
+            ((FormAnswer) myAnswers[form.GetType()])(form);
+          else if (form.Modal)
           {
             myCancelled.Add(form.GetType().Name);
             form.DialogResult = DialogResult.Cancel;
@@ -32,6 +37,23 @@ namespace JetBrains.MelbeTra.Tests
     public ArrayList Cancelled
     {
       get { return myCancelled; }
+    }
+
+    /// <summary>
+    /// The user answers each modal window of this kind with the given hand (fills it in, presses
+    /// OK) instead of cancelling it; it is called at each look while the window stays open.
+    /// </summary>
+    public void Answer(System.Type formType, FormAnswer answer)
+    {
+      myAnswers[formType] = answer;
+    }
+
+    /// <summary>
+    /// The control that the window holds in the field of this name.
+    /// </summary>
+    public static Control Field(Form form, string name)
+    {
+      return (Control) form.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(form);
     }
 
     public void Dispose()
