@@ -14,6 +14,7 @@ namespace JetBrains.MelbeTra.Tests
     private readonly Timer myTimer = new Timer();
     private readonly ArrayList myCancelled = new ArrayList();
     private readonly Hashtable myAnswers = new Hashtable();
+    private readonly ArrayList myFaults = new ArrayList();
 
     public delegate void FormAnswer(Form form);
 
@@ -24,7 +25,15 @@ namespace JetBrains.MelbeTra.Tests
       {
         foreach (Form form in new ArrayList(Application.OpenForms))
           if (form.Modal && myAnswers.Contains(form.GetType()))
-            ((FormAnswer) myAnswers[form.GetType()])(form);
+            try
+            {
+              ((FormAnswer) myAnswers[form.GetType()])(form);
+            }
+            catch (System.Exception e)
+            {
+              myFaults.Add(e);
+              form.DialogResult = DialogResult.Cancel;
+            }
           else if (form.Modal)
           {
             myCancelled.Add(form.GetType().Name);
@@ -46,6 +55,14 @@ namespace JetBrains.MelbeTra.Tests
     public void Answer(System.Type formType, FormAnswer answer)
     {
       myAnswers[formType] = answer;
+    }
+
+    /// <summary>
+    /// What went wrong in the windows while they were answered (the window was then cancelled).
+    /// </summary>
+    public ArrayList Faults
+    {
+      get { return myFaults; }
     }
 
     /// <summary>

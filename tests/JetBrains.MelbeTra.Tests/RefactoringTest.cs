@@ -17,8 +17,35 @@ namespace JetBrains.MelbeTra.Tests
   [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
   public class RefactoringTest
   {
-    private const string ITEM = "namespace Shop\n{\n  public class Item\n  {\n    public int Price(int count)\n    {\n      int total = count * 10;\n      return total;\n    }\n  }\n}\n";
-    private const string BASKET = "namespace Shop\n{\n  public class Basket\n  {\n    private Item myItem = new Item();\n\n    public int Total()\n    {\n      return myItem.Price(2);\n    }\n  }\n}\n";
+    private const string ITEM = "namespace Shop\n{\n    public class Item\n    {\n        public int Price(int count)\n        {\n            return count * 10;\n        }\n    }\n}\n";
+    private const string BASKET = "namespace Shop\n{\n    public class Basket\n    {\n        private Item myItem = new Item();\n\n        public int Total()\n        {\n            return myItem.Price(2);\n        }\n    }\n}\n";
+    private const string ORDER = "namespace Shop\n{\n    public class Order\n    {\n        public int Count;\n    }\n}\n";
+    private const string CLERK = "namespace Shop\n{\n    public class Clerk\n    {\n        public Order Take()\n        {\n            return new Order();\n        }\n    }\n}\n";
+    private const string TILL = "namespace Shop\n{\n    public class Till\n    {\n        public int Sum(int a)\n        {\n            int total = a + 1;\n            return total * 2;\n        }\n    }\n}\n";
+    private const string SCALE = "namespace Shop\n{\n    public class Scale\n    {\n        public int Weigh(int x)\n        {\n            return x;\n        }\n\n        public int Tare(int x)\n        {\n            return 0;\n        }\n    }\n}\n";
+    private const string LEDGER = "namespace Shop\n{\n    public class Ledger\n    {\n        public int Post(int a, int b, int c)\n        {\n            return b - c;\n        }\n    }\n}\n";
+    private const string ACCOUNT = "namespace Shop\n{\n    public class Account\n    {\n        public int Close()\n        {\n            return new Ledger().Post(1, 2, 3);\n        }\n    }\n}\n";
+    private const string REPORT = "namespace Shop\n{\n    public class Report\n    {\n        public void Print(int n)\n        {\n            System.Console.WriteLine(n);\n            System.Console.WriteLine(n + 1);\n        }\n    }\n}\n";
+    private const string PRINTER = "namespace Shop\n{\n    public class Printer\n    {\n        public void Run()\n        {\n        }\n    }\n}\n";
+    private const string SCANNER = "namespace Shop\n{\n    public class Scanner\n    {\n        public int Scan()\n        {\n            return 1;\n        }\n    }\n}\n";
+    private const string STOCK = "namespace Shop\n{\n    public class Stock\n    {\n        public int myCount;\n    }\n}\n";
+    private const string DEPOT = "namespace Shop\n{\n    public class Depot\n    {\n        public int Fill(Stock stock)\n        {\n            stock.myCount = 5;\n            return stock.myCount;\n        }\n    }\n}\n";
+    private const string TAX = "namespace Shop\n{\n    public class Tax\n    {\n        public int Of(int price)\n        {\n            return price * 19 / 100;\n        }\n    }\n}\n";
+    private const string FEE = "namespace Shop\n{\n    public class Fee\n    {\n        public int Of(int n)\n        {\n            return n + 5 * 3;\n        }\n    }\n}\n";
+    private const string RATE = "namespace Shop\n{\n    public class Rate\n    {\n        public int Of(int n)\n        {\n            return n * 7;\n        }\n\n        public int Twice()\n        {\n            return Of(2);\n        }\n    }\n}\n";
+    private const string SUM = "namespace Shop\n{\n    public class Sum\n    {\n        public int Of(int a)\n        {\n            int x = a + 1;\n            return x * 2;\n        }\n    }\n}\n";
+    private const string CRATE = "namespace Shop\n{\n    public class Crate\n    {\n    }\n}\n";
+    private const string DOCK = "namespace Shop\n{\n    public class Dock\n    {\n        private Crate myCrate = new Crate();\n    }\n}\n";
+    private const string TAG = "namespace Shop\n{\n    public class Tag\n    {\n        public int Size;\n    }\n}\n";
+    private const string LAMP = "namespace Shop\n{\n    public class Lamp\n    {\n        public int GetWatts()\n        {\n            return 60;\n        }\n\n        public int Double()\n        {\n            return GetWatts() * 2;\n        }\n    }\n}\n";
+    private const string DOOR = "namespace Shop\n{\n    public class Door\n    {\n        public int Width\n        {\n            get { return 80; }\n        }\n\n        public int Double()\n        {\n            return Width * 2;\n        }\n    }\n}\n";
+    private const string PAYMENT = "namespace Shop\n{\n    public interface IPayment\n    {\n        int Amount();\n    }\n}\n";
+    private const string CASH = "namespace Shop\n{\n    public class Cash : IPayment\n    {\n        public int Amount()\n        {\n            return 1;\n        }\n    }\n}\n";
+    private const string VEHICLE = "namespace Shop\n{\n    public abstract class Vehicle\n    {\n        public abstract int Wheels();\n    }\n}\n";
+    private const string CAR = "namespace Shop\n{\n    public class Car : Vehicle\n    {\n        public override int Wheels()\n        {\n            return 4;\n        }\n    }\n}\n";
+    private const string MENU = "namespace Shop\n{\n    public class Menu\n    {\n        public void Open()\n        {\n        }\n\n        public void Close()\n        {\n        }\n    }\n}\n";
+    private const string WALLET = "namespace Shop\n{\n    public class Wallet\n    {\n        private Coin myCoin = new Coin();\n    }\n}\n";
+    private const string COIN = "namespace Shop\n{\n    public class Coin\n    {\n        public int Value()\n        {\n            return 1;\n        }\n    }\n}\n";
 
     private AddInHost myHost;
     private HostUser myUser;
@@ -26,7 +53,11 @@ namespace JetBrains.MelbeTra.Tests
     [OneTimeSetUp]
     public void SetUp()
     {
-      myHost = new AddInHost("Item.cs", ITEM, "Basket.cs", BASKET);
+      myHost = new AddInHost("Item.cs", ITEM, "Basket.cs", BASKET, "Order.cs", ORDER, "Clerk.cs", CLERK, "Till.cs", TILL, "Scale.cs", SCALE,
+        "Ledger.cs", LEDGER, "Account.cs", ACCOUNT, "Report.cs", REPORT, "Printer.cs", PRINTER, "Scanner.cs", SCANNER, "Stock.cs", STOCK,
+        "Depot.cs", DEPOT, "Tax.cs", TAX, "Fee.cs", FEE, "Rate.cs", RATE, "Sum.cs", SUM, "Crate.cs", CRATE, "Dock.cs", DOCK, "Tag.cs", TAG,
+        "Lamp.cs", LAMP, "Door.cs", DOOR, "Payment.cs", PAYMENT, "Cash.cs", CASH, "Vehicle.cs", VEHICLE, "Car.cs", CAR, "Menu.cs", MENU,
+        "Wallet.cs", WALLET, "Coin.cs", COIN);
     }
 
     [OneTimeTearDown]
@@ -45,6 +76,7 @@ namespace JetBrains.MelbeTra.Tests
     public void UserLeaves()
     {
       myUser.Dispose();
+      Assert.IsEmpty(myUser.Faults);
     }
 
     /// <summary>
@@ -92,6 +124,42 @@ namespace JetBrains.MelbeTra.Tests
       ((Button) HostUser.Field(form, "myOKButton")).PerformClick();
     }
 
+    /// <summary>
+    /// The user selects the text in the file open in the editor.
+    /// </summary>
+    private void Select(string file, string text)
+    {
+      JetBrains.MelbeTra.Editor.IEditor editor = myHost.Open(file, text);
+      int start = editor.Document.GetText().IndexOf(text);
+      editor.SelectionModel.SelectText(new JetBrains.MelbeTra.Util.TextRange(start, start + text.Length));
+    }
+
+    private static void OK(Form form)
+    {
+      ((Button) HostUser.Field(form, "myOKButton")).PerformClick();
+    }
+
+    private static void Click(Form form, string button)
+    {
+      ((Button) HostUser.Field(form, button)).PerformClick();
+    }
+
+    /// <summary>
+    /// The user types the text into the cell of the grid and presses Enter.
+    /// </summary>
+    private static void TypeInCell(SourceGrid2.GridVirtual grid, int row, int column, string text)
+    {
+      SourceGrid2.Position position = new SourceGrid2.Position(row, column);
+      grid.GetCell(position).StartEdit(position, "");
+      TypeAndEnter(grid.Controls[grid.Controls.Count - 1], text);
+    }
+
+    private static void TypeAndEnter(Control editor, string text)
+    {
+      editor.Text = text;
+      typeof (Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(editor, new object[] {new KeyEventArgs(Keys.Enter)});
+    }
+
     [Test]
     public void RenameMethodUsedInTwoFiles()
     {
@@ -100,6 +168,250 @@ namespace JetBrains.MelbeTra.Tests
       Assert.IsTrue(myHost.Exec("Rename"));
       StringAssert.Contains("public int Cost(int count)", Text("Item.cs"));
       StringAssert.Contains("return myItem.Cost(2);", Text("Basket.cs"));
+    }
+
+    [Test]
+    public void RenameClass()
+    {
+      myHost.Open("Order.cs", "Order");
+      myUser.Answer(typeof (global::MelbeTra.RenameDialog), delegate(Form form) { TypeAndOK(form, "myNameTextBox", "Purchase"); });
+      Assert.IsTrue(myHost.Exec("Rename"));
+      StringAssert.Contains("public class Purchase", Text("Order.cs"));
+      StringAssert.Contains("public Purchase Take()\n        {\n            return new Purchase();", Text("Clerk.cs"));
+    }
+
+    /// <summary>
+    /// A name that is no identifier: the dialog does not take it. A name that clashes with another
+    /// method of the class: the conflict browser lists the conflict, and the user declines.
+    /// </summary>
+    [Test]
+    public void RenameToANameThatIsNoIdentifierOrClashes()
+    {
+      myHost.Open("Scale.cs", "Weigh");
+      bool okEnabled = true;
+      myUser.Answer(typeof (global::MelbeTra.RenameDialog), delegate(Form form)
+      {
+        HostUser.Field(form, "myNameTextBox").Text = "1st";
+        okEnabled = HostUser.Field(form, "myOKButton").Enabled;
+        form.DialogResult = DialogResult.Cancel;
+      });
+      myHost.Exec("Rename");
+      Assert.IsFalse(okEnabled);
+
+      ArrayList conflicts = new ArrayList();
+      myUser.Answer(typeof (global::MelbeTra.RenameDialog), delegate(Form form) { TypeAndOK(form, "myNameTextBox", "Tare"); });
+      myUser.Answer(typeof (global::MelbeTra.ConflictBrowserForm), delegate(Form form)
+      {
+        foreach (Control control in form.Controls)
+          conflicts.Add(control.Text);
+        form.DialogResult = DialogResult.Cancel;
+      });
+      myHost.Exec("Rename");
+      CollectionAssert.IsNotEmpty(conflicts);
+      Assert.AreEqual(SCALE, Text("Scale.cs"));
+    }
+
+    /// <summary>
+    /// Reorder (c before b), remove (a) and add (string note, "x" at the calls) parameters.
+    /// </summary>
+    [Test]
+    public void ChangeSignature()
+    {
+      myHost.Open("Ledger.cs", "Post");
+      myUser.Answer(typeof (global::MelbeTra.ChangeSignatureDialog), delegate(Form form)
+      {
+        SourceGrid2.GridVirtual grid = (SourceGrid2.GridVirtual) HostUser.Field(form, "myGrid");
+        grid.SetFocusCell(new SourceGrid2.Position(3, 0));
+        Click(form, "myMoveUpButton");
+        grid.SetFocusCell(new SourceGrid2.Position(1, 0));
+        Click(form, "myRemoveButton");
+        Click(form, "myAddButton");
+        TypeAndEnter(grid.Controls[grid.Controls.Count - 1], "string");
+        TypeInCell(grid, 3, 1, "note");
+        TypeInCell(grid, 3, 3, "\"x\"");
+        OK(form);
+      });
+      Assert.IsTrue(myHost.Exec("ChangeSignature"));
+      StringAssert.Contains("public int Post(int c, int b, string note)", Text("Ledger.cs"));
+      StringAssert.Contains("return new Ledger().Post(3, 2, \"x\");", Text("Account.cs"));
+    }
+
+    [Test]
+    public void ExtractMethod()
+    {
+      Select("Report.cs", "System.Console.WriteLine(n);\n            System.Console.WriteLine(n + 1);");
+      myUser.Answer(typeof (global::MelbeTra.ExtractMethodDialog), delegate(Form form) { TypeAndOK(form, "myNameTextBox", "Show"); });
+      Assert.IsTrue(myHost.Exec("ExtractMethod"));
+      string text = Text("Report.cs");
+      StringAssert.Contains("Show(n);", text);
+      StringAssert.Contains("void Show(int n)", text);
+    }
+
+    [Test]
+    public void ExtractInterface()
+    {
+      myHost.Open("Printer.cs", "Printer");
+      myUser.Answer(typeof (global::MelbeTra.actionsUI.ExtractInterfaceDialog), delegate(Form form)
+      {
+        HostUser.Field(form, "myInterfaceNameTextBox").Text = "IPrinter";
+        Click(form, "mySelectAllButton");
+        OK(form);
+      });
+      Assert.IsTrue(myHost.Exec("ExtractInterface"));
+      StringAssert.Contains("public class Printer : IPrinter", Text("Printer.cs"));
+    }
+
+    [Test]
+    public void ExtractSuperclass()
+    {
+      myHost.Open("Scanner.cs", "Scanner");
+      myUser.Answer(typeof (global::MelbeTra.ExtractSuperclassDialog), delegate(Form form)
+      {
+        HostUser.Field(form, "myClassNameTextbox").Text = "Device";
+        Click(form, "mySelectAllButton");
+        OK(form);
+      });
+      Assert.IsTrue(myHost.Exec("ExtractSuperclass"));
+      StringAssert.Contains("public class Scanner : Device", Text("Scanner.cs"));
+    }
+
+    [Test]
+    public void EncapsulateField()
+    {
+      myHost.Open("Stock.cs", "myCount");
+      myUser.Answer(typeof (global::MelbeTra.EncapsulateFieldDialog), delegate(Form form) { TypeAndOK(form, "myNameTextbox", "Count"); });
+      Assert.IsTrue(myHost.Exec("EncapsulateField"));
+      StringAssert.Contains("Count", Text("Stock.cs"));
+      StringAssert.Contains("stock.Count = 5;\n            return stock.Count;", Text("Depot.cs"));
+    }
+
+    [Test]
+    public void IntroduceVariable()
+    {
+      Select("Tax.cs", "price * 19");
+      myUser.Answer(typeof (global::MelbeTra.IntroduceVariableDialog), delegate(Form form) { TypeAndOK(form, "myNameCombo", "gross"); });
+      Assert.IsTrue(myHost.Exec("IntroduceVariable"));
+      StringAssert.Contains("int gross = price * 19;\n            return gross / 100;", Text("Tax.cs"));
+    }
+
+    [Test]
+    public void IntroduceField()
+    {
+      Select("Fee.cs", "5 * 3");
+      myUser.Answer(typeof (global::MelbeTra.IntroduceFieldDialog), delegate(Form form) { TypeAndOK(form, "myNameCombo", "myExtra"); });
+      Assert.IsTrue(myHost.Exec("IntroduceField"));
+      string text = Text("Fee.cs");
+      StringAssert.Contains("myExtra = 5 * 3", text);
+      StringAssert.Contains("return n + myExtra;", text);
+    }
+
+    [Test]
+    public void IntroduceParameter()
+    {
+      Select("Rate.cs", "7");
+      myUser.Answer(typeof (global::StandardActions.IntroduceParameterDialog), delegate(Form form) { TypeAndOK(form, "myNameCombo", "factor"); });
+      Assert.IsTrue(myHost.Exec("IntroduceParameter"));
+      string text = Text("Rate.cs");
+      StringAssert.Contains("public int Of(int n, int factor)\n        {\n            return n * factor;", text);
+      StringAssert.Contains("return Of(2, 7);", text);
+    }
+
+    [Test]
+    public void InlineVariable()
+    {
+      myHost.Open("Sum.cs", "x * 2");
+      Assert.IsTrue(myHost.Exec("InlineVariable"));
+      StringAssert.Contains("return (a + 1) * 2;", Text("Sum.cs"));
+    }
+
+    [Test]
+    public void MoveTypeToAnotherNamespace()
+    {
+      myHost.Open("Crate.cs", "Crate");
+      myUser.Answer(typeof (global::MelbeTra.MoveRefactoringDialog), delegate(Form form) { TypeAndOK(form, "myNamespaceTextBox", "Shop.Storage"); });
+      Assert.IsTrue(myHost.Exec("Move"));
+      StringAssert.Contains("namespace Shop.Storage", Text("Crate.cs"));
+      Text("Dock.cs");
+    }
+
+    [Test]
+    public void CopyType()
+    {
+      myHost.Open("Tag.cs", "Tag");
+      myUser.Answer(typeof (global::MelbeTra.CopyTypeDialog), delegate(Form form) { TypeAndOK(form, "myNameTextBox", "Sticker"); });
+      Assert.IsTrue(myHost.Exec("CopyType"));
+      StringAssert.Contains("public class Sticker", Text("Sticker.cs"));
+      Assert.AreEqual(TAG, Text("Tag.cs"));
+    }
+
+    [Test]
+    public void FunctionToProperty()
+    {
+      myHost.Open("Lamp.cs", "GetWatts()\n");
+      myUser.Answer(typeof (global::MelbeTra.FunctionToPropertyDialog), delegate(Form form) { TypeAndOK(form, "myPropertyNameTextBox", "Watts"); });
+      Assert.IsTrue(myHost.Exec("FunctionToProperty"));
+      string text = Text("Lamp.cs");
+      StringAssert.Contains("public int Watts", text);
+      StringAssert.Contains("return Watts * 2;", text);
+    }
+
+    [Test]
+    public void PropertyToFunction()
+    {
+      myHost.Open("Door.cs", "Width\n");
+      myUser.Answer(typeof (global::StandardActions.PropertyToFunctionDialog), delegate(Form form) { TypeAndOK(form, "myGetterTextBox", "GetWidth"); });
+      Assert.IsTrue(myHost.Exec("PropertyToFunction"));
+      string text = Text("Door.cs");
+      StringAssert.Contains("public int GetWidth()", text);
+      StringAssert.Contains("return GetWidth() * 2;", text);
+    }
+
+    [Test]
+    public void ConvertInterfaceToAbstractClass()
+    {
+      myHost.Open("Payment.cs", "IPayment");
+      Assert.IsTrue(myHost.Exec("ConvertInterfaceToAbstractClass"));
+      StringAssert.Contains("public abstract class IPayment", Text("Payment.cs"));
+      StringAssert.Contains("public override int Amount()", Text("Cash.cs"));
+    }
+
+    [Test]
+    public void ConvertAbstractClassToInterface()
+    {
+      myHost.Open("Vehicle.cs", "Vehicle");
+      Assert.IsTrue(myHost.Exec("ConvertAbstractClassToInterface"));
+      StringAssert.Contains("public interface Vehicle", Text("Vehicle.cs"));
+      StringAssert.Contains("public int Wheels()", Text("Car.cs"));
+    }
+
+    [Test]
+    public void MoveMemberUpAndDown()
+    {
+      myHost.Open("Menu.cs", "Close");
+      Assert.IsTrue(myHost.Exec("MoveMemberUp"));
+      StringAssert.Contains("public void Close()\n        {\n        }\n\n        public void Open()", Text("Menu.cs"));
+      Assert.IsTrue(myHost.Exec("MoveMemberDown"));
+      Assert.AreEqual(MENU, Text("Menu.cs"));
+    }
+
+    [Test]
+    public void DelegateMembers()
+    {
+      myHost.Open("Wallet.cs", "  }\n}");
+      myUser.Answer(typeof (global::MelbeTra.GenerateListViewForm), delegate(Form form)
+      {
+        ((ListView) HostUser.Field(form, "myItems")).Items[0].Selected = true;
+        Click(form, "myBtOK");
+      });
+      myUser.Answer(typeof (global::MelbeTra.GenerateOverridableListViewForm), delegate(Form form)
+      {
+        foreach (TreeNode type in ((TreeView) HostUser.Field(form, "myTree")).Nodes)
+          foreach (TreeNode member in type.Nodes)
+            member.Checked = member.Text.StartsWith("Value");
+        OK(form);
+      });
+      Assert.IsTrue(myHost.Exec("DelegateMembers"));
+      StringAssert.Contains("public int Value()\n        {\n            return myCoin.Value();", Text("Wallet.cs"));
     }
   }
 }

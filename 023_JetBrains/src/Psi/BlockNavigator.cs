@@ -24,9 +24,9 @@ namespace JetBrains.MelbeTra.Psi
 
             if(curChild.parent is Psi.Impl.Tree.BlockStub)
             {
-                // A statement is accepted only in the role CSHARP_END of the block; any other role
-                // gives null.
-                if(curChild.parent.GetChildRole(curChild) != Psi.Impl.Tree.ChildRole.CSHARP_END)
+                // A statement is accepted only in the block's STATEMENT role; any other role gives
+                // null.
+                if(curChild.parent.GetChildRole(curChild) != Psi.Impl.Tree.BlockStub.STATEMENT)
                     return null;
                 curChild = curChild.parent;
             }

@@ -29,12 +29,12 @@ namespace JetBrains.MelbeTra.Psi
             {
                 // Several locals declared together share the same group, so each of them maps to
                 // the same statement.
-                if (el.parent.GetChildRole(el) != ChildRole.CSHARP_CONSTANT_DECLARATION) return null;
+                if (el.parent.GetChildRole(el) != Psi.Impl.Tree.MultipleLocalConstantDeclarationStub.DECLARATOR) return null;
                 el = el.parent;
             }else return null;
             if (el.parent is Psi.Impl.Tree.DeclarationStatementStub)
             {
-                if (el.parent.GetChildRole(el) != ChildRole.CSHARP_STATEMENT) return null;
+                if (el.parent.GetChildRole(el) != Psi.Impl.Tree.DeclarationStatementStub.DECL) return null;
                 el = el.parent;
             }else return null;
             return (IDeclarationStatement) el;            
@@ -59,12 +59,12 @@ namespace JetBrains.MelbeTra.Psi
             // and its variable declaration role.
             if (el.parent is Psi.Impl.Tree.MultipleLocalVariableDeclarationStub)
             {
-                if (el.parent.GetChildRole(el) != ChildRole.CSHARP_VARIABLE_DECLARATION) return null;
+                if (el.parent.GetChildRole(el) != Psi.Impl.Tree.MultipleLocalVariableDeclarationStub.DECLARATOR) return null;
                 el = el.parent;
             }else return null;
             if (el.parent is Psi.Impl.Tree.DeclarationStatementStub)
             {
-                if (el.parent.GetChildRole(el) != ChildRole.CSHARP_STATEMENT) return null;
+                if (el.parent.GetChildRole(el) != Psi.Impl.Tree.DeclarationStatementStub.DECL) return null;
                 el = el.parent;
             }else return null;
             return (IDeclarationStatement) el;            

@@ -192,7 +192,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 
         public override void RemoveParameterDeclaration(IParameterDeclaration param)
         {
-            SharedImplUtil.RemoveListItem(this, ChildRole.FUNCTION_PARAMETER_LIST, ChildRole.CSHARP_PARAMETER,
+            SharedImplUtil.RemoveListItem(this, PARAMS, ChildRole.CSHARP_PARAMETER,
                                           ChildRole.CSHARP_COMMA, param);
         }
 
@@ -205,7 +205,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         {
             return
                 (IParameterDeclaration)
-                SharedImplUtil.AddListItemAfter(this, ChildRole.FUNCTION_PARAMETER_LIST, ChildRole.CSHARP_PARAMETER,
+                SharedImplUtil.AddListItemAfter(this, PARAMS, ChildRole.CSHARP_PARAMETER,
                                                 ChildRole.CSHARP_COMMA, PARAMETER_NODE_TYPE, param, anchor);
         }
 
@@ -214,7 +214,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         {
             return
                 (IParameterDeclaration)
-                SharedImplUtil.AddListItemBefore(this, ChildRole.FUNCTION_PARAMETER_LIST, ChildRole.CSHARP_PARAMETER,
+                SharedImplUtil.AddListItemBefore(this, PARAMS, ChildRole.CSHARP_PARAMETER,
                                                  ChildRole.CSHARP_COMMA, PARAMETER_NODE_TYPE, param, anchor);
         }
 

@@ -40,7 +40,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     /// </summary>
     public static LeafElement CreateLeafElement(short type)
     {
-      string text = LexingService.GetKeywordTextByTokenType(type);
+      string text = LexingService.GetTokenReprByTokenType(type);
       if (text == null)
         text = "";
       char[] buffer = text.ToCharArray();

@@ -6,7 +6,7 @@ using JetBrains.MelbeTra.Util;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
-  internal partial class PropertyDeclaration : PropertyDeclarationStub, IProperty, IPropertyDeclaration, IPropertyDeclarationNode
+  internal partial class PropertyDeclaration : PropertyDeclarationStub, IProperty, IPropertyDeclaration, IPropertyDeclarationNode, IModifiersListOwnerNode
   {
     public const string GET = "get";
     public const string SET = "set";
