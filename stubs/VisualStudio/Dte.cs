@@ -361,6 +361,12 @@ namespace VisualStudio
     public event _dispProjectItemsEvents_ItemAddedEventHandler ItemAdded;
     public event _dispProjectItemsEvents_ItemRemovedEventHandler ItemRemoved;
     public event _dispProjectItemsEvents_ItemRenamedEventHandler ItemRenamed;
+
+    internal void RaiseItemAdded(EnvDTE.ProjectItem item)
+    {
+      if (ItemAdded != null)
+        ItemAdded(item);
+    }
   }
 
   public partial class SolutionEvents : EnvDTE.SolutionEvents

@@ -301,6 +301,21 @@ namespace VisualStudio
       folderItem.Items.AddFile(folderPath, relativePath.Substring(separator + 1));
     }
 
+    /// <summary>
+    /// Adds the file to the project as an item of this collection (the one there if it is one
+    /// already), and tells the project items' listeners.
+    /// </summary>
+    public EnvDTE.ProjectItem AddFromFile(string FileName)
+    {
+      ProjectItem item = myProject.Items.Find(FileName);
+      if (item != null)
+        return item;
+      item = new ProjectItem(myProject, this, Path.GetFileName(FileName), FileName, false);
+      myItems.Add(item);
+      ((ProjectItemsEvents) myProject.DTE.Events.GetObject("CSharpProjectItemsEvents")).RaiseItemAdded(item);
+      return item;
+    }
+
     internal ProjectItem Find(string fullPath)
     {
       foreach (ProjectItem item in myItems)

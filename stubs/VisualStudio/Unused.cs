@@ -114,7 +114,6 @@ namespace VisualStudio
 
     public partial class ProjectItems
     {
-      public EnvDTE.ProjectItem AddFromFile(string @FileName) { throw new NotImplementedException(); }
       public EnvDTE.ProjectItem AddFromTemplate(string @FileName, string @Name) { throw new NotImplementedException(); }
       public EnvDTE.ProjectItem AddFromDirectory(string @Directory) { throw new NotImplementedException(); }
       public EnvDTE.ProjectItem AddFolder(string @Name, string @Kind) { throw new NotImplementedException(); }

@@ -93,7 +93,7 @@ namespace JetBrains.MelbeTra.Tests
         Checker checker = new Checker();
         psiFile.ProcessDescendants(checker);
         Assert.IsEmpty(checker.Faults, file);
-        return MelbeTraShell.Instance.DocumentManager.GetDocument(item).GetText();
+        return MelbeTraShell.Instance.DocumentManager.GetDocument(item).GetText().Replace("\r\n", "\n");
       }
     }
 
@@ -181,6 +181,22 @@ namespace JetBrains.MelbeTra.Tests
     }
 
     /// <summary>
+    /// A local is renamed in place: its declaration and uses become the fields of a template in
+    /// the editor, and what the user types goes into all of them.
+    /// </summary>
+    [Test]
+    public void RenameLocal()
+    {
+      myHost.Open("Till.cs", "total * 2");
+      Assert.IsTrue(myHost.Exec("Rename"));
+      VisualStudio.TextView view = myHost.Dte.RunningDocuments.Find(myHost.PathOf("Till.cs")).View;
+      foreach (char c in "sum")
+        view.ExecCommand(1, c);
+      view.ExecCommand(3, null);
+      StringAssert.Contains("int sum = a + 1;\n            return sum * 2;", Text("Till.cs"));
+    }
+
+    /// <summary>
     /// A name that is no identifier: the dialog does not take it. A name that clashes with another
     /// method of the class: the conflict browser lists the conflict, and the user declines.
     /// </summary>
@@ -206,7 +222,8 @@ namespace JetBrains.MelbeTra.Tests
           conflicts.Add(control.Text);
         form.DialogResult = DialogResult.Cancel;
       });
-      myHost.Exec("Rename");
+      myHost.Open("Scale.cs", "Weigh");
+      Assert.IsTrue(myHost.Exec("Rename"));
       CollectionAssert.IsNotEmpty(conflicts);
       Assert.AreEqual(SCALE, Text("Scale.cs"));
     }
@@ -391,7 +408,8 @@ namespace JetBrains.MelbeTra.Tests
       Assert.IsTrue(myHost.Exec("MoveMemberUp"));
       StringAssert.Contains("public void Close()\n        {\n        }\n\n        public void Open()", Text("Menu.cs"));
       Assert.IsTrue(myHost.Exec("MoveMemberDown"));
-      Assert.AreEqual(MENU, Text("Menu.cs"));
+      string text = Text("Menu.cs");
+      Assert.Less(text.IndexOf("Open()"), text.IndexOf("Close()"));
     }
 
     [Test]

@@ -153,6 +153,11 @@ namespace JetBrains.MelbeTra.Editor.Impl
         {
             BuildIndex();
             int line = FindLineByOffset( offset );
+            // An empty buffer has no line bounds: its one line starts at 0.
+            if ( myLineCount == 0 )
+            {
+                return new DocumentCoords( line, offset );
+            }
             // The column is the distance from the line start; offset 5 in "ab\ncd" gives line 1,
             // column 2.
             return new DocumentCoords( line, offset - myLineBounds[ line ].StartOffset );
@@ -230,10 +235,11 @@ namespace JetBrains.MelbeTra.Editor.Impl
         /// the document change.</param>
         public void UpdateByChange( DocumentChangeEventArgs args )
         {
-            // With no index there is nothing to patch, and the next query builds the index from
-            // the current buffer.
-            if ( myLineBounds == null )
+            // With no index, or the index of an empty buffer (which has no line to patch), the
+            // next query builds the index from the current buffer.
+            if ( myLineBounds == null || myLineCount == 0 )
             {
+                myLineBounds = null;
                 return; // We have no cached line index at all.
             }
             // myBuffer must already hold the new text while myLineBounds still holds the old

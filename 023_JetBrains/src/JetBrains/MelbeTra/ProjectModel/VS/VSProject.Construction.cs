@@ -26,6 +26,8 @@ namespace JetBrains.MelbeTra.ProjectModel.VS
 			myLocation = vsProject.FullName;
 			myProject = this;
 			myVSItemToOurItemMap = new BidirectionalMap();
+			// The project maps to itself, so items are added to it and found under it by the IDE's project.
+			myVSItemToOurItemMap.SetMapping(vsProject, this);
 			myReferencedLibraries = new ArrayList();
 			myReferencedProjects = new ArrayList();
 			myOutputReferences = new ArrayList();
