@@ -73,7 +73,7 @@ namespace MelbeTra
 
         // The suggestion set is collected in a HashSet so duplicates between the two sources are
         // listed only once.
-        suggestions.Add(uniqueNames);
+        suggestions.AddAll(uniqueNames);
       }
 
       NameSuggestionsExpression nameSuggestionsExpression =

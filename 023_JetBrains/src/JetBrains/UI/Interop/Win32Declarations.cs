@@ -230,15 +230,19 @@ namespace JetBrains.UI.Interop
     }
 
     /// <summary>
-    /// Shows (any command but SW_HIDE) or hides the control. A form already shown is not activated again.
+    /// Shows (any command but SW_HIDE) or hides the control. A form already shown is not activated again;
+    /// with SW_SHOWNOACTIVATE it is shown disabled for the moment, since WinForms focuses a form it shows.
     /// </summary>
     public static bool ShowWindow(IntPtr hWnd, int nCmdShow)
     {
       Control control = Control.FromHandle(hWnd);
       if (control == null)
         return false;
-      bool wasVisible = control.Visible;
+      bool wasVisible = control.Visible, wasEnabled = control.Enabled;
+      if (nCmdShow == Win32Constants.SW_SHOWNOACTIVATE)
+        control.Enabled = false;
       control.Visible = nCmdShow != Win32Constants.SW_HIDE;
+      control.Enabled = wasEnabled;
       return wasVisible;
     }
 

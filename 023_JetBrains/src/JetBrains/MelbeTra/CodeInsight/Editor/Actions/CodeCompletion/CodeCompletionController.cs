@@ -40,7 +40,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion
     /// <summary>
     /// Static, so only one automatic popup can be pending across all editors.
     /// </summary>
-    private static Alarm ourAlarm;
+    private static Alarm ourAlarm = new Alarm();
     /// <summary>
     /// The editor whose caret is being watched while an automatic popup is pending.
     /// </summary>
