@@ -484,6 +484,7 @@ namespace VisualStudio
     private readonly ArrayList myFilters = new ArrayList();
     private object myFrame;
     private int myCaret;
+    private bool myTyping;
     private int myAnchor;
     private int myFirstLine;
     private int myFirstColumn;
@@ -528,7 +529,8 @@ namespace VisualStudio
 
     internal void Track(int position, int oldLength, int newLength)
     {
-      myCaret = TextBuffer.Track(myCaret, position, oldLength, newLength, false);
+      myCaret = TextBuffer.Track(myCaret, position, oldLength, newLength, myTyping);
+      myTyping = false;
       myAnchor = TextBuffer.Track(myAnchor, position, oldLength, newLength, false);
       Invalidate();
     }
@@ -800,8 +802,11 @@ namespace VisualStudio
 
     private void Type(int start, int length, string text)
     {
+      // The caret goes after the typed text and follows the edits that listeners make meanwhile.
+      myCaret = myAnchor = start + length;
+      myTyping = true;
       myBuffer.Replace(start, length, text);
-      MoveCaret(start + text.Length, false);
+      MoveCaret(myCaret, false);
     }
 
     #endregion

@@ -87,6 +87,7 @@ namespace JetBrains.MelbeTra.Tests
     {
       ISolution solution = MelbeTraShell.Instance.ProjectManager.GetCurrentSolution();
       IProjectItem item = solution.FindProjectItem(myHost.PathOf(file));
+      PsiManager.GetInstance(solution).CommitAllDocuments();
       using (ReadLockCookie.Create())
       {
         IFile psiFile = PsiManager.GetInstance(solution).GetPsiFile(item);

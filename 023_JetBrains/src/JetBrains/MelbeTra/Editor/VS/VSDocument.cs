@@ -228,8 +228,13 @@ namespace JetBrains.MelbeTra.Editor.VS
       VSEditor activeEditor = (VSEditor) VSEditorManager.GetInstance().GetActiveEditor(this);
 
       int cursorOffset = -1;
+      // The caret is read afresh: an edit made while a typed character is handled comes before
+      // the editor's state is refreshed.
       if (activeEditor != null)
+      {
+        activeEditor.RefreshState();
         cursorOffset = activeEditor.CaretModel.GetOffset();
+      }
 
       // The BSTR is native memory and is freed in finally even if the write throws.
       IntPtr bStr = Marshal.StringToBSTR(pszText);

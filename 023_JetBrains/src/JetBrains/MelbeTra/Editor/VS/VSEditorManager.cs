@@ -732,8 +732,9 @@ namespace JetBrains.MelbeTra.Editor.VS
     internal EditorActionHandler GetHandler(EditorActions action)
     {
       // The action enum is converted to short and then to int to index the handler table, which is
-      // sized by EditorActions.Count.
-      return myActionHandlers [(int) (short) action];
+      // sized by EditorActions.Count. An action nobody handles is the IDE's own, as a typed char is.
+      EditorActionHandler handler = myActionHandlers [(int) (short) action];
+      return handler != null ? handler : new EditorActionHandler (ExecuteEditorAction);
     }
 
     internal void SetHandler (EditorActions action, EditorActionHandler handler)
