@@ -122,7 +122,7 @@ namespace JetBrains.MelbeTra.Tests
     private static void TypeAndOK(Form form, string textBox, string text)
     {
       HostUser.Field(form, textBox).Text = text;
-      ((Button) HostUser.Field(form, "myOKButton")).PerformClick();
+      OK(form);
     }
 
     /// <summary>
@@ -219,13 +219,14 @@ namespace JetBrains.MelbeTra.Tests
       myUser.Answer(typeof (global::MelbeTra.RenameDialog), delegate(Form form) { TypeAndOK(form, "myNameTextBox", "Tare"); });
       myUser.Answer(typeof (global::MelbeTra.ConflictBrowserForm), delegate(Form form)
       {
-        foreach (Control control in form.Controls)
-          conflicts.Add(control.Text);
-        form.DialogResult = DialogResult.Cancel;
+        foreach (object conflict in ((ListBox) HostUser.Field(form, "myConflicts")).Items)
+          conflicts.Add(conflict.ToString());
+        Click(form, "myCancelButton");
       });
       myHost.Open("Scale.cs", "Weigh");
       Assert.IsTrue(myHost.Exec("Rename"));
-      CollectionAssert.IsNotEmpty(conflicts);
+      Assert.AreEqual(1, conflicts.Count);
+      StringAssert.Contains("Tare", (string) conflicts[0]);
       Assert.AreEqual(SCALE, Text("Scale.cs"));
     }
 
@@ -277,6 +278,7 @@ namespace JetBrains.MelbeTra.Tests
       });
       Assert.IsTrue(myHost.Exec("ExtractInterface"));
       StringAssert.Contains("public class Printer : IPrinter", Text("Printer.cs"));
+      StringAssert.Contains("void Run();", Text("IPrinter.cs"));
     }
 
     [Test]
@@ -291,6 +293,7 @@ namespace JetBrains.MelbeTra.Tests
       });
       Assert.IsTrue(myHost.Exec("ExtractSuperclass"));
       StringAssert.Contains("public class Scanner : Device", Text("Scanner.cs"));
+      StringAssert.Contains("int Scan()", Text("Device.cs"));
     }
 
     [Test]
