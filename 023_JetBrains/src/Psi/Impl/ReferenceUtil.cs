@@ -104,6 +104,8 @@ namespace JetBrains.MelbeTra.Psi.Impl
       ITypeAndNamespaceHolder scope = (ITypeAndNamespaceHolder) element.GetContainingElement(typeof (INamespaceDeclaration), false);
       if (scope == null || !settings.AddImportsToDeepestScope)
         scope = element.GetContainingFile();
+      if (scope == null)
+        return false;
       IUsingDirective directive = element.GetManager().ElementFactory.CreateUsingDirective(ns.QualifiedName);
       if (UsingUtil.CheckAlreadyExists(scope, directive) || UsingUtil.GetImportConflictsInternal(scope, ns, InProcessKey).Count > 0)
         return false;
