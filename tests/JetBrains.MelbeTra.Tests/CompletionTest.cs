@@ -12,7 +12,7 @@ namespace JetBrains.MelbeTra.Tests
   [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
   public class CompletionTest
   {
-    private const string COUNTER = "namespace Shop\n{\n  public class Item\n  {\n    public int Price(int count) { return count * 10; }\n    public int Price(int count, int discount) { return count * 10 - discount; }\n  }\n\n  public class Counter\n  {\n    private int myCount;\n\n    public int Count() { return myCount; }\n\n    public void Run(int x, string name)\n    {\n      Item item = new Item();\n      item.Price(2);\n      int n = ;\n    }\n  }\n}\n";
+    private const string COUNTER = "namespace Shop\n{\n  public class Item\n  {\n    public int Price(int count) { return count * 10; }\n    public int Price(int count, int discount) { return count * 10 - discount; }\n  }\n\n  public class Counter\n  {\n    private int myCount;\n\n    public int Count() { return myCount; }\n\n    public void Run(int x, string name)\n    {\n      Item item = new Item();\n      item.Price(2);\n      int n = ;\n      int m = ;\n    }\n  }\n}\n";
     private const string NAMES = "namespace Shop\n{\n  public class Names\n  {\n    public void Run()\n    {\n      Hashta\n    }\n  }\n}\n";
 
     private HostUser myUser;
@@ -64,11 +64,23 @@ namespace JetBrains.MelbeTra.Tests
     [Test]
     public void CompleteCodeListsLocalsMembersAndKeywords()
     {
-      IEditor editor = myHost.Open("Counter.cs", ";\n    }");
+      IEditor editor = myHost.Open("Counter.cs", ";\n      int m");
       Assert.IsTrue(myHost.Exec("CompleteCode"));
       CollectionAssert.IsSubsetOf(new string[] {"x", "name", "item", "myCount", "Count", "Counter", "this", "null", "string"}, Editing.LookupItems());
       Editing.Type(myHost, editor, "my\n");
       StringAssert.Contains("int n = myCount;", editor.Document.GetText());
+    }
+
+    /// <summary>
+    /// Only what has the type the place expects (int): the parameter, the local, the field and the
+    /// methods.
+    /// </summary>
+    [Test]
+    public void SmartCompleteCodeListsItemsOfTheExpectedType()
+    {
+      myHost.Open("Counter.cs", ";\n    }");
+      Assert.IsTrue(myHost.Exec("SmartCompleteCode"));
+      CollectionAssert.AreEqual(new string[] {"Count", "GetHashCode", "myCount", "n", "x"}, Editing.LookupItems());
     }
 
     [Test]
