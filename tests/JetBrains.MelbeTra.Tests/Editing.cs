@@ -64,6 +64,23 @@ namespace JetBrains.MelbeTra.Tests
     }
 
     /// <summary>
+    /// The visible list window of the class of this name (the add-in keeps most of them internal),
+    /// once it shows.
+    /// </summary>
+    public static global::MelbeTra.ListForm List(string className)
+    {
+      global::MelbeTra.ListForm list = null;
+      Until(delegate
+      {
+        foreach (Form form in Application.OpenForms)
+          if (form.Visible && form.GetType().Name == className)
+            list = (global::MelbeTra.ListForm) form;
+        return list != null;
+      });
+      return list;
+    }
+
+    /// <summary>
     /// The items of the completion list the editor shows.
     /// </summary>
     public static string[] LookupItems()

@@ -1,0 +1,116 @@
+using System.Collections;
+using JetBrains.MelbeTra.Editor;
+using NUnit.Framework;
+
+namespace JetBrains.MelbeTra.Tests
+{
+  /// <summary>
+  /// Quick fixes and intentions on files with faults the highlighter knows: its errors and warnings
+  /// in the editor, the light bulb's list at the caret (ShowIntentionActions) and a fix picked from
+  /// it, as the document's text shows.
+  /// </summary>
+  [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
+  public class QuickFixTest
+  {
+    private const string FAULTS = "namespace Shop\n{\n  public interface IThing\n  {\n    void Do();\n  }\n\n  public class Faults : IThing\n  {\n    public void Run(object o)\n    {\n      int count;\n      Hashtable table = null;\n      string s = null;\n      s = o;\n    }\n  }\n}\n";
+
+    // Without the unresolved type, whose import fix pops up on its own and goes first.
+    private const string FIXES = "namespace Shop\n{\n  public class Fixes\n  {\n    public void Run(object o)\n    {\n      int count;\n      string s = null;\n      s = o;\n    }\n  }\n}\n";
+
+    private HostUser myUser;
+    private AddInHost myHost;
+
+    [OneTimeSetUp]
+    public void SetUp()
+    {
+      myUser = new HostUser();
+      myUser.Answer(typeof (JetBrains.MelbeTra.Progress.ProgressWindow), delegate {});
+      myHost = new AddInHost("Faults.cs", FAULTS, "Unused.cs", FIXES, "Import.cs", FAULTS, "Cast.cs", FIXES);
+    }
+
+    [OneTimeTearDown]
+    public void TearDown()
+    {
+      myHost.Dispose();
+      myUser.Dispose();
+    }
+
+    [TearDown]
+    public void CloseWindows()
+    {
+      Editing.CloseWindows();
+    }
+
+    /// <summary>
+    /// The unresolved type, the interface member not implemented and the assignment that needs a
+    /// cast are errors; the locals never read are dead code.
+    /// </summary>
+    [Test]
+    public void HighlighterMarksTheErrorsAndWarnings()
+    {
+      IEditor editor = myHost.Open("Faults.cs", "count");
+      Editing.Highlighted(editor);
+      ArrayList found = new ArrayList();
+      foreach (IRangeHighlighter highlighter in editor.HighlightModel.GetAllHighlighters())
+        if (highlighter.HighlightInfoType <= HighlightInfoType.STRICT_WARNING || highlighter.HighlightInfoType == HighlightInfoType.DEADCODE)
+          found.Add(highlighter.HighlightInfoType + " " + editor.Document.GetText(highlighter.Range) + ": " + highlighter.ToolTipText);
+      found.Sort();
+      CollectionAssert.AreEqual(new string[]
+        {
+          "DEADCODE count: Local variable 'count' is never used",
+          "DEADCODE s: Local variable 's' is assigned but never accessed",
+          "DEADCODE table: Local variable 'table' is assigned but never accessed",
+          "ERROR Hashtable: Cannot resolve symbol 'Hashtable'",
+          "ERROR_UNDERLINED class Faults : IThing: Interface member 'void Do()' is not implemented",
+          "ERROR_UNDERLINED s = o: Cannot convert source type 'object' to target type 'string'"
+        }, found);
+    }
+
+    /// <summary>
+    /// The light bulb's list holds the fixes of the fault at the caret; Enter runs the one selected.
+    /// </summary>
+    [Test]
+    public void ShowIntentionActionsListsTheFixesAtTheCaretAndRunsOne()
+    {
+      IEditor editor = myHost.Open("Unused.cs", "count");
+      Editing.Highlighted(editor);
+      Assert.IsTrue(myHost.Exec("ShowIntentionActions"));
+      global::MelbeTra.ListForm list = Editing.List("QuickFixListForm");
+      CollectionAssert.AreEqual(new string[] {"Remove unused var: count"}, Editing.Items(list));
+      HostUser.Press(list, System.Windows.Forms.Keys.Enter);
+      StringAssert.DoesNotContain("count", editor.Document.GetText());
+    }
+
+    /// <summary>
+    /// ImportType is no command of its own (never available); the import fix of an unresolved type
+    /// runs it, and the using goes in.
+    /// </summary>
+    [Test]
+    public void ImportTypeAddsTheUsingOfAnUnresolvedType()
+    {
+      IEditor editor = myHost.Open("Import.cs", "Hashtable");
+      Assert.IsFalse(myHost.Exec("ImportType"));
+      Editing.Highlighted(editor);
+      Assert.IsTrue(myHost.Exec("ShowIntentionActions"));
+      StringAssert.StartsWith("using System.Collections;\r\n\r\nnamespace Shop", editor.Document.GetText());
+      StringAssert.Contains("      Hashtable table = null;", editor.Document.GetText());
+    }
+
+    /// <summary>
+    /// Cast is no command of its own either; the assignment's fixes cast the source or change the
+    /// variable's type, and the first casts.
+    /// </summary>
+    [Test]
+    public void CastFixCastsTheAssignedValue()
+    {
+      IEditor editor = myHost.Open("Cast.cs", "s = o");
+      Assert.IsFalse(myHost.Exec("Cast"));
+      Editing.Highlighted(editor);
+      Assert.IsTrue(myHost.Exec("ShowIntentionActions"));
+      global::MelbeTra.ListForm list = Editing.List("QuickFixListForm");
+      CollectionAssert.AreEqual(new string[] {"Cast in assignment: string", "Change type of s to object"}, Editing.Items(list));
+      HostUser.Press(list, System.Windows.Forms.Keys.Enter);
+      StringAssert.Contains("      s = (string)o;", editor.Document.GetText());
+    }
+  }
+}
