@@ -102,7 +102,7 @@ namespace JetBrains.MelbeTra.Tests
     [Test]
     public void ParameterInfoShowsTheOverloads()
     {
-      myHost.Open("Counter.cs", "2);");
+      IEditor editor = myHost.Open("Counter.cs", "2);");
       Assert.IsTrue(myHost.Exec("ParameterInfo"));
       global::MelbeTra.ParameterInfoControl popup = ParameterInfoPopup();
       Assert.AreEqual(2, popup.AvailableSignatures);
@@ -114,6 +114,8 @@ namespace JetBrains.MelbeTra.Tests
       Assert.IsTrue(myHost.Exec("VSParameterInfo"));
       Assert.AreEqual(1, popup.ActiveSignature);
       Assert.IsFalse(myHost.Exec("ShowQuickHelp"));
+      Editing.Escape(myHost, editor);
+      Assert.IsNull(ParameterInfoPopup());
     }
 
     private static global::MelbeTra.ParameterInfoControl ParameterInfoPopup()

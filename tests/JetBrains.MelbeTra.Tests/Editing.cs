@@ -23,6 +23,29 @@ namespace JetBrains.MelbeTra.Tests
       VisualStudio.TextView view = host.Dte.RunningDocuments.Find(editor.Document.ProjectItem.Location).View;
       foreach (char ch in text)
         view.ExecCommand(ch == '\n' ? 3u : 1u, ch == '\n' ? null : (object) ch);
+      Pause();
+    }
+
+    /// <summary>
+    /// Lets the host run a moment, as a user pauses: the requests typing leaves (the popups after
+    /// a dot or a parenthesis, due at once) run while their shell is there.
+    /// </summary>
+    public static void Pause()
+    {
+      DateTime end = DateTime.Now.AddMilliseconds(100);
+      while (DateTime.Now < end)
+      {
+        Application.DoEvents();
+        System.Threading.Thread.Sleep(10);
+      }
+    }
+
+    /// <summary>
+    /// Presses Escape in the host's view of the editor's document (closing the editor's popups).
+    /// </summary>
+    public static void Escape(AddInHost host, IEditor editor)
+    {
+      host.Dte.RunningDocuments.Find(editor.Document.ProjectItem.Location).View.ExecCommand(103, null);
       Application.DoEvents();
     }
 
@@ -98,7 +121,7 @@ namespace JetBrains.MelbeTra.Tests
       foreach (Form form in new ArrayList(Application.OpenForms))
         if (form is global::MelbeTra.ListForm && form.Visible)
           HostUser.Press(form, Keys.Escape);
-      Application.DoEvents();
+      Pause();
     }
   }
 }

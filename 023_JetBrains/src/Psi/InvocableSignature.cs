@@ -4,8 +4,8 @@ namespace JetBrains.MelbeTra.Psi
 {
   /// <summary>
   /// The name and the parameter list (types, ref/out kinds, params flags) of an invocable. Two
-  /// signatures are equal when their parameters are; the name and the return type take no part, so
-  /// a method's signature can be compared with a delegate's.
+  /// signatures are equal when their names and parameters are, as C# tells members apart (the
+  /// generators key members by signature); the return type takes no part.
   /// </summary>
   public class InvocableSignature
   {
@@ -70,7 +70,7 @@ namespace JetBrains.MelbeTra.Psi
     public override bool Equals(object obj)
     {
       InvocableSignature other = obj as InvocableSignature;
-      if (other == null || other.ParameterCount != ParameterCount)
+      if (other == null || other.myName != myName || other.ParameterCount != ParameterCount)
         return false;
       for (int i = 0; i < myTypes.Length; i++)
       {
@@ -84,7 +84,7 @@ namespace JetBrains.MelbeTra.Psi
 
     public override int GetHashCode()
     {
-      int hash = myTypes.Length;
+      int hash = myName.GetHashCode() + myTypes.Length;
       for (int i = 0; i < myKinds.Length; i++)
         hash = hash * 31 + (int) myKinds[i];
       return hash;

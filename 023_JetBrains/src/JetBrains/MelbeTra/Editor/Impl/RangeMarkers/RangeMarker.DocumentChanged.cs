@@ -7,8 +7,9 @@ namespace JetBrains.MelbeTra.Editor.Impl.RangeMarkers
         /// <summary>
         /// Moves the range along with a change of its document. A change before the range shifts
         /// it, one inside it resizes it, one after it leaves it alone; text inserted at an end is
-        /// taken in only when the marker is greedy to that side. A change that crosses an end of
-        /// the range invalidates the marker.
+        /// taken in only when the marker is greedy to that side, and text inserted at an empty
+        /// marker goes after it unless it is greedy (the templates mark a place so and then insert
+        /// there). A change that crosses an end of the range invalidates the marker.
         /// </summary>
         private void DocumentChanged( DocumentChangeEventArgs e )
         {
@@ -19,16 +20,9 @@ namespace JetBrains.MelbeTra.Editor.Impl.RangeMarkers
             int rangeEnd = myRange.EndOffset;
             bool insertion = e.OldLength == 0;
 
-            if ( oldEnd < rangeStart || ( oldEnd == rangeStart && !( insertion && myIsGreedyToLeft ) ) )
+            if ( oldEnd < rangeStart || ( oldEnd == rangeStart && !( insertion && ( myIsGreedyToLeft || rangeStart == rangeEnd ) ) ) )
             {
-                if ( insertion && rangeStart == rangeEnd && myIsGreedyToRight )
-                {
-                    myRange = new TextRange( rangeStart, rangeEnd + delta );
-                }
-                else
-                {
-                    myRange = new TextRange( rangeStart + delta, rangeEnd + delta );
-                }
+                myRange = new TextRange( rangeStart + delta, rangeEnd + delta );
             }
             else if ( start > rangeEnd || ( start == rangeEnd && !( insertion && myIsGreedyToRight ) ) )
             {
