@@ -13,6 +13,9 @@ namespace JetBrains.MelbeTra.Tests
   {
     private readonly Timer myTimer = new Timer();
     private readonly ArrayList myCancelled = new ArrayList();
+    private readonly Hashtable myAnswers = new Hashtable();
+
+    public delegate void Answer(Form form);
 
     public HostUser()
     {
@@ -20,7 +23,13 @@ namespace JetBrains.MelbeTra.Tests
       myTimer.Tick += delegate
       {
         foreach (Form form in new ArrayList(Application.OpenForms))
-          if (form.Modal)
+          if (form.Modal && myAnswers.ContainsKey(form.GetType()))
+          {
+            Answer answer = (Answer) myAnswers[form.GetType()];
+            myAnswers.Remove(form.GetType());
+            answer(form);
+          }
+          else if (form.Modal)
           {
             myCancelled.Add(form.GetType().Name);
             form.DialogResult = DialogResult.Cancel;
@@ -32,6 +41,14 @@ namespace JetBrains.MelbeTra.Tests
     public ArrayList Cancelled
     {
       get { return myCancelled; }
+    }
+
+    /// <summary>
+    /// The next modal window of this type is answered by the user's hand instead of Cancel.
+    /// </summary>
+    public void AnswerNext(System.Type formType, Answer answer)
+    {
+      myAnswers[formType] = answer;
     }
 
     public void Dispose()

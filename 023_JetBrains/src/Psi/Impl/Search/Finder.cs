@@ -314,8 +314,10 @@ namespace JetBrains.MelbeTra.Psi.Impl.Search {
         FilteringFindResultConsumer filteringConsumer = new FilteringFindResultConsumer(pattern, consumer);
   
         // Patterns are bit combinations, and only the combinations listed here do anything. Any
-        // other value leaves the cache created and disposed with no search.
-        switch(pattern) {
+        // other value leaves the cache created and disposed with no search. The add-in's modifiers
+        // ask for what this search does anyway (references only, of the element itself, in every
+        // indexed file of the domain), so they don't change the combination.
+        switch(pattern & ~(SearchPattern.SKIP_DERIVED | SearchPattern.SKIP_TEXT_OCCURENCES | SearchPattern.ALLINDEXED)) {
           case SearchPattern.FIND_USAGES:
             FindReferences(elements, searchDomain, consumer, pattern, pi);
             break;

@@ -8,7 +8,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
   /// A namespace declaration. Its declared element is the namespace of its qualified name; the
   /// using directives, nested namespaces and types it holds are the children of its body.
   /// </summary>
-  internal class NamespaceDeclaration : NamespaceDeclarationStub, INamespaceDeclaration
+  internal class NamespaceDeclaration : NamespaceDeclarationStub, INamespaceDeclaration, IDeclarationNode
   {
     public override void Accept(ElementVisitor visitor)
     {

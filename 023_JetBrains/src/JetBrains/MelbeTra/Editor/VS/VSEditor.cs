@@ -268,9 +268,6 @@ namespace JetBrains.MelbeTra.Editor.VS
   
     #region NativeMethods
 
-    [DllImport("user32.dll", ExactSpelling = true, EntryPoint = "ClientToScreen", CharSet = CharSet.Auto)]
-    private static extern bool ClientToScreen(IntPtr hWnd, ref POINT point);
-
     private static int ErrorStripeWidth
     {
       get { return SystemInformation.VerticalScrollBarWidth; }
@@ -660,8 +657,9 @@ namespace JetBrains.MelbeTra.Editor.VS
       {
         myTextView.GetPointOfLineColumn(docCoords.Line, docCoords.Column, point);
         IntPtr hwnd = myTextView.GetWindowHandle();
-        ClientToScreen(hwnd, ref point[0]);
-        return new Point(point[0].x, point[0].y);
+        POINTAPI screenPoint = new POINTAPI(point[0].x, point[0].y);
+        Win32Declarations.ClientToScreen(hwnd, ref screenPoint);
+        return new Point(screenPoint.x, screenPoint.y);
       }
       catch (Exception e)
       {

@@ -42,7 +42,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl
 
 		private static TextRange GetNameRange(IDeclaration declaration)
 		{
-			return ((IDeclarationNode)declaration).GetNameRange();
+			return ((IDeclarationNode)declaration.ToTreeNode()).GetNameRange();
 		}
 
 		public override void ProcessAfterInterior(IElement element)
