@@ -13,6 +13,8 @@ namespace MelbeTra
       HighlightingSettings settings = HighlightingSettingsManager.Instance.Settings;
       // Toggles a shared setting, which affects every editor and not just the current one.
       settings.HighlightingEnabled = ! settings.HighlightingEnabled;
+      // Handed back, so the solutions' highlighting starts or stops (and its markers go) at once.
+      HighlightingSettingsManager.Instance.Settings = settings;
     }
 
     public override bool IsAvailable(IDataContext context)

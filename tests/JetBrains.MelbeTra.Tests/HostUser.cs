@@ -90,5 +90,25 @@ namespace JetBrains.MelbeTra.Tests
       typeof (Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] {new KeyEventArgs(key)});
       Application.DoEvents();
     }
+    /// <summary>
+    /// Types the characters, one key press each, into the control that has the window's focus
+    /// (a list's quick search, the editor's text).
+    /// </summary>
+    public static void TypeKeys(Form form, string text)
+    {
+      Control control = form.ActiveControl != null ? form.ActiveControl : form;
+      foreach (char c in text)
+        typeof (Control).GetMethod("OnKeyPress", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] {new KeyPressEventArgs(c)});
+      Application.DoEvents();
+    }
+
+    /// <summary>
+    /// Presses the key on a window that sees its keys first (KeyPreview).
+    /// </summary>
+    public static void PressOnWindow(Form form, Keys key)
+    {
+      typeof (Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] {new KeyEventArgs(key)});
+      Application.DoEvents();
+    }
   }
 }

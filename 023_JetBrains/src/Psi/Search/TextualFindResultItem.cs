@@ -61,9 +61,9 @@ namespace JetBrains.MelbeTra.Psi.Search {
     }
 
     /// <summary>
-    /// A hit at a reference: the result range is the whole source line holding the reference, the
-    /// representation range is the reference inside that line, and the coordinates are the
-    /// reference's line and column (both from 0).
+    /// A hit at a reference: the result range is the reference's range in its file (where its
+    /// readers look the reference up), the representation range is the whole of it, and the
+    /// coordinates are the reference's line and column (both from 0).
     /// </summary>
     public TextualFindResultItem(IReference reference, IDeclaredElement target) {
       myTarget = target;
@@ -82,15 +82,10 @@ namespace JetBrains.MelbeTra.Psi.Search {
           lineStart = i + 1;
         }
       }
-      int lineEnd = text.IndexOf('\n', offset);
-      if (lineEnd < 0)
-        lineEnd = text.Length;
-      if (lineEnd > lineStart && text[lineEnd - 1] == '\r')
-        lineEnd--;
 
       myCoords = new DocumentCoords(line, offset - lineStart);
-      myResultRange = new TextRange(lineStart, Math.Max(lineStart, lineEnd));
-      myRepresentationRange = new TextRange(offset - lineStart, offset - lineStart + Math.Max(0, range.EndOffset - range.StartOffset));
+      myResultRange = new TextRange(offset, offset + Math.Max(0, range.EndOffset - range.StartOffset));
+      myRepresentationRange = new TextRange(0, myResultRange.Length);
     }
 
     /// <summary>

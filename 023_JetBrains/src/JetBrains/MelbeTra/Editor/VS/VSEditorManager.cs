@@ -808,6 +808,8 @@ namespace JetBrains.MelbeTra.Editor.VS
     public void ConfigureFromXml (System.Xml.XmlElement element)
     {
       System.Xml.XmlElement highlighters = element.SelectSingleNode (HIGHLIGHTERS) as System.Xml.XmlElement;
+      // The marker types get their ids from the host's text manager.
+      myTextMarkerTypeProvider.TextManager = (IVsTextManager) Shell.VS.VSConnectivity.GetServiceProvider().GetService (typeof (SVsTextManager));
       if (highlighters != null)
         myTextMarkerTypeProvider.ConfigureFromXml (highlighters, null);
     }
