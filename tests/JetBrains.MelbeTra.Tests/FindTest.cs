@@ -120,7 +120,7 @@ namespace JetBrains.MelbeTra.Tests
       myHost.Open("Shapes.cs", "Area();");
       using (HostUser user = new HostUser())
       {
-        user.AnswerNext(typeof (global::MelbeTra.FindMethodDialog), delegate(Form dialog)
+        user.Answer(typeof (global::MelbeTra.FindMethodDialog), delegate(Form dialog)
         {
           ((CheckBox) dialog.Controls.Find("checkBoxFindUsages", true)[0]).Checked = true;
           ((CheckBox) dialog.Controls.Find("checkBoxFindInheritors", true)[0]).Checked = false;

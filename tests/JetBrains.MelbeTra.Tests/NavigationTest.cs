@@ -212,7 +212,7 @@ namespace JetBrains.MelbeTra.Tests
       myHost.Open("Use.cs", "  }\n}");
       using (HostUser user = new HostUser())
       {
-        user.AnswerNext(typeof (global::MelbeTra.FileStructurePopupForm), delegate(Form popup)
+        user.Answer(typeof (global::MelbeTra.FileStructurePopupForm), delegate(Form popup)
         {
           foreach (Control control in popup.Controls)
             if (control is ListView)
