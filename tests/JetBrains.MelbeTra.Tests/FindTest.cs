@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.IDE.Search.FindResults;
 using JetBrains.MelbeTra.UI;
+using Microsoft.Office.Core;
 using NUnit.Framework;
 using MelbeTraShell = JetBrains.MelbeTra.Shell.Shell;
 
@@ -133,13 +134,29 @@ namespace JetBrains.MelbeTra.Tests
       CollectionAssert.AreEqual(new string[] {At("Shapes.cs", SHAPES, "Area() * 2")}, Occurrences());
     }
 
+    /// <summary>
+    /// A right click in the results opens their context menu (FindResults), which offers Find
+    /// Usages and Close Find Results; closing every window hides the tool window, which
+    /// ShowFindResults shows again.
+    /// </summary>
     [Test]
-    public void CloseFindResultsClosesTheWindowAndShowFindResultsShowsItAgain()
+    public void FindResultsMenuCloseFindResultsAndShowFindResults()
     {
       myHost.Open("Use.cs", "Shape shape");
       Assert.IsTrue(myHost.Exec("FindUsages"));
       IFindResultWindow window = UIManager.Instance.FindWindowsManager.CurrentWindow;
       Assert.IsNotNull(window);
+      CommandBar menu = ((CommandBars) myHost.Dte.CommandBars)["MelbeTra Find Results"];
+      menu.LastPopupX = -1;
+      foreach (Control control in window.Control.Controls)
+        if (control is TreeView)
+          typeof (Control).GetMethod("OnMouseUp", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(control, new object[] {new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0)});
+      Assert.AreEqual(Control.MousePosition.X, menu.LastPopupX);
+      ArrayList captions = new ArrayList();
+      foreach (CommandBarControl item in menu.Controls)
+        captions.Add(item.Caption);
+      CollectionAssert.AreEqual(new string[] {"Find Usages", "Close Find Results"}, captions);
+
       Assert.IsTrue(myHost.Exec("CloseFindResults"));
       Assert.AreNotSame(window, UIManager.Instance.FindWindowsManager.CurrentWindow);
       for (int i = 0; i < 5 && UIManager.Instance.FindWindowsManager.CurrentWindow != null; i++)
