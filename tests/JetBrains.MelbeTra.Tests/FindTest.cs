@@ -22,17 +22,31 @@ namespace JetBrains.MelbeTra.Tests
     private const string BROKEN = NavigationTest.BROKEN;
 
     private AddInHost myHost;
+    private HostUser myUser;
 
     [OneTimeSetUp]
     public void SetUp()
     {
       myHost = new AddInHost("Shapes.cs", SHAPES, "Use.cs", USE, "Broken.cs", BROKEN);
+      myUser = new HostUser();
     }
 
     [OneTimeTearDown]
     public void TearDown()
     {
+      myUser.Dispose();
       myHost.Dispose();
+    }
+
+    /// <summary>
+    /// No window came up that the test did not expect (such as a message that nothing was found).
+    /// </summary>
+    [TearDown]
+    public void NoWindowWasCancelled()
+    {
+      ArrayList cancelled = new ArrayList(myUser.Cancelled);
+      myUser.Cancelled.Clear();
+      CollectionAssert.IsEmpty(cancelled);
     }
 
     /// <summary>
@@ -119,18 +133,15 @@ namespace JetBrains.MelbeTra.Tests
     public void AdvancedFindUsagesSearchesTheScopeChosenInTheDialog()
     {
       myHost.Open("Shapes.cs", "Area();");
-      using (HostUser user = new HostUser())
+      myUser.Answer(typeof (global::MelbeTra.FindMethodDialog), delegate(Form dialog)
       {
-        user.Answer(typeof (global::MelbeTra.FindMethodDialog), delegate(Form dialog)
-        {
-          ((CheckBox) dialog.Controls.Find("checkBoxFindUsages", true)[0]).Checked = true;
-          ((CheckBox) dialog.Controls.Find("checkBoxFindInheritors", true)[0]).Checked = false;
-          ComboBox scope = (ComboBox) dialog.Controls.Find("comboBoxSearchScope", true)[0];
-          scope.SelectedIndex = scope.Items.IndexOf("Current file");
-          ((Button) dialog.Controls.Find("buttonFind", true)[0]).PerformClick();
-        });
-        Assert.IsTrue(myHost.Exec("AdvancedFindUsages"));
-      }
+        ((CheckBox) dialog.Controls.Find("checkBoxFindUsages", true)[0]).Checked = true;
+        ((CheckBox) dialog.Controls.Find("checkBoxFindInheritors", true)[0]).Checked = false;
+        ComboBox scope = (ComboBox) dialog.Controls.Find("comboBoxSearchScope", true)[0];
+        scope.SelectedIndex = scope.Items.IndexOf("Current file");
+        ((Button) dialog.Controls.Find("buttonFind", true)[0]).PerformClick();
+      });
+      Assert.IsTrue(myHost.Exec("AdvancedFindUsages"));
       CollectionAssert.AreEqual(new string[] {At("Shapes.cs", SHAPES, "Area() * 2")}, Occurrences());
     }
 

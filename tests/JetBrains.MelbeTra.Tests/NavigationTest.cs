@@ -22,17 +22,31 @@ namespace JetBrains.MelbeTra.Tests
     internal const string BROKEN = "namespace Geo\n{\n  public class Broken\n  {\n    public void Go()\n    {\n      Missing one = null;\n      int two = Unknown;\n    }\n  }\n}\n";
 
     private AddInHost myHost;
+    private HostUser myUser;
 
     [OneTimeSetUp]
     public void SetUp()
     {
       myHost = new AddInHost("Basket.cs", BASKET, "Item.cs", ITEM, "Shapes.cs", SHAPES, "Use.cs", USE, "Broken.cs", BROKEN);
+      myUser = new HostUser();
     }
 
     [OneTimeTearDown]
     public void TearDown()
     {
+      myUser.Dispose();
       myHost.Dispose();
+    }
+
+    /// <summary>
+    /// No window came up that the test did not expect (such as a message that nothing was found).
+    /// </summary>
+    [TearDown]
+    public void NoWindowWasCancelled()
+    {
+      ArrayList cancelled = new ArrayList(myUser.Cancelled);
+      myUser.Cancelled.Clear();
+      CollectionAssert.IsEmpty(cancelled);
     }
 
     private void AssertCaretAt(string file, int offset)
@@ -210,21 +224,18 @@ namespace JetBrains.MelbeTra.Tests
     {
       ArrayList listed = new ArrayList();
       myHost.Open("Use.cs", "  }\n}");
-      using (HostUser user = new HostUser())
+      myUser.Answer(typeof (global::MelbeTra.FileStructurePopupForm), delegate(Form popup)
       {
-        user.Answer(typeof (global::MelbeTra.FileStructurePopupForm), delegate(Form popup)
-        {
-          foreach (Control control in popup.Controls)
-            if (control is ListView)
-              foreach (ListViewItem item in ((ListView) control).Items)
-              {
-                listed.Add(item.Text);
-                item.Selected = item.Text.StartsWith("Run");
-              }
-          HostUser.PressOnWindow(popup, Keys.Enter);
-        });
-        Assert.IsTrue(myHost.Exec("FileStructurePopup"));
-      }
+        foreach (Control control in popup.Controls)
+          if (control is ListView)
+            foreach (ListViewItem item in ((ListView) control).Items)
+            {
+              listed.Add(item.Text);
+              item.Selected = item.Text.StartsWith("Run");
+            }
+        HostUser.PressOnWindow(popup, Keys.Enter);
+      });
+      Assert.IsTrue(myHost.Exec("FileStructurePopup"));
       CollectionAssert.AreEqual(new string[] {"...", "Run() : int"}, listed);
       AssertCaretAt("Use.cs", USE.IndexOf("Run"));
     }
