@@ -84,21 +84,18 @@ namespace JetBrains.MelbeTra.Tests
       Assert.IsTrue(myHost.Exec("GotoType"));
       System.Windows.Forms.Form popup = HostUser.Find(typeof (global::MelbeTra.GotoByNameForm));
       HostUser.Type(popup, "It");
-      global::MelbeTra.ListForm list = (global::MelbeTra.ListForm) HostUser.Find(typeof (global::MelbeTra.ByNameListForm));
-      ArrayList items = new ArrayList();
-      for (int i = 0; i < list.ItemCount; i++)
-        items.Add(((global::MelbeTra.IListItemDescriptor) list.ElementByIndex(i)).SearchText);
-      CollectionAssert.AreEqual(new string[] {"Item"}, items);
+      CollectionAssert.AreEqual(new string[] {"Item"}, Listed());
       HostUser.Press(popup, System.Windows.Forms.Keys.Enter);
       AssertCaretAt("Item.cs", ITEM.IndexOf("Item"));
     }
 
     /// <summary>
-    /// The search texts of the popup list that is shown.
+    /// The search texts of the popup list that is shown (a popup by name fills it on a timer).
     /// </summary>
     private static ArrayList Listed()
     {
       ArrayList items = new ArrayList();
+      AddInHost.WaitFor(delegate { return HostUser.Find(typeof (global::MelbeTra.ListForm)) != null; });
       global::MelbeTra.ListForm list = (global::MelbeTra.ListForm) HostUser.Find(typeof (global::MelbeTra.ListForm));
       for (int i = 0; i < list.ItemCount; i++)
         items.Add(((global::MelbeTra.IListItemDescriptor) list.ElementByIndex(i)).SearchText.Trim());
