@@ -1,5 +1,4 @@
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.Util;
 
 namespace JetBrains.MelbeTra.VB.Psi {
   /// <summary>
@@ -16,7 +15,7 @@ namespace JetBrains.MelbeTra.VB.Psi {
       CompositeElement element = (CompositeElement) param;
       if (element.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.AddHandlerStatementStub) {
         // Role 102 is the event expression slot; the handler expression passed here yields null.
-        if (element.parent.GetChildRole(element) != 102) {
+        if ((short) element.parent.GetChildRole(element) != 102) {
           return null;
         }
         element = element.parent;
@@ -34,7 +33,7 @@ namespace JetBrains.MelbeTra.VB.Psi {
       CompositeElement element = (CompositeElement) param;
       if (element.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.AddHandlerStatementStub) {
         // Role 104 is the handler expression slot, so the two lookups never both match one node.
-        if (element.parent.GetChildRole(element) != 104) {
+        if ((short) element.parent.GetChildRole(element) != 104) {
           return null;
         }
         element = element.parent;

@@ -1,5 +1,4 @@
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.Util;
 
 namespace JetBrains.MelbeTra.VB.Psi {
   public sealed class AttributeNavigator {
@@ -16,7 +15,7 @@ namespace JetBrains.MelbeTra.VB.Psi {
       CompositeElement element = (CompositeElement) param;
       if (element.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.AttributeStub) {
         // Role 30 is the type name slot; a reference name elsewhere in the attribute yields null.
-        if (element.parent.GetChildRole(element) != 30) {
+        if ((short) element.parent.GetChildRole(element) != 30) {
           return null;
         }
         element = element.parent;

@@ -1,5 +1,4 @@
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.Util;
 
 namespace JetBrains.MelbeTra.VB.Psi {
   public sealed class CatchStatementNavigator {
@@ -16,7 +15,7 @@ namespace JetBrains.MelbeTra.VB.Psi {
       CompositeElement element = (CompositeElement) param;
       if (element.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.CatchStatementStub) {
         // Role 102 is the catch variable slot.
-        if (element.parent.GetChildRole(element) != 102) {
+        if ((short) element.parent.GetChildRole(element) != 102) {
           return null;
         }
         element = element.parent;
@@ -35,7 +34,7 @@ namespace JetBrains.MelbeTra.VB.Psi {
       if (element.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.CatchStatementStub) {
         // Role 104 is the catch statement's expression slot, so the variable passed here yields
         // null.
-        if (element.parent.GetChildRole(element) != 104) {
+        if ((short) element.parent.GetChildRole(element) != 104) {
           return null;
         }
         element = element.parent;

@@ -1,5 +1,4 @@
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.Util;
 
 namespace JetBrains.MelbeTra.VB.Psi {
   /// <summary>
@@ -16,7 +15,7 @@ namespace JetBrains.MelbeTra.VB.Psi {
       CompositeElement element = (CompositeElement) param;
       if (element.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.ConcatenationExpressionStub) {
         // Role 23 is the left operand; the same node in the right slot yields null here.
-        if (element.parent.GetChildRole(element) != 23) {
+        if ((short) element.parent.GetChildRole(element) != 23) {
           return null;
         }
         element = element.parent;
@@ -35,7 +34,7 @@ namespace JetBrains.MelbeTra.VB.Psi {
       if (element.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.ConcatenationExpressionStub) {
         // Role 25 is the right operand, so each operand is matched by exactly one of the two
         // lookups.
-        if (element.parent.GetChildRole(element) != 25) {
+        if ((short) element.parent.GetChildRole(element) != 25) {
           return null;
         }
         element = element.parent;

@@ -31,7 +31,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       if (node.parent is IndexExpressionStub) {
         // Role 101 is the one IndexExpressionStub returns for this child. Any other role, such as
         // an argument, gives null.
-        if (node.parent.GetChildRole(node) != 101) return null;
+        if ((short) node.parent.GetChildRole(node) != 101) return null;
         node = node.parent;
       } else return null;
       return (IIndexExpression) node;

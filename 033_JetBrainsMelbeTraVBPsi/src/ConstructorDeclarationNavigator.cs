@@ -1,6 +1,6 @@
+using JetBrains.MelbeTra.Psi;
 namespace JetBrains.MelbeTra.VB.Psi
 {
-  using JetBrains.MelbeTra.Psi;
   using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
   using JetBrains.MelbeTra.VB.Psi.Impl.Tree;
   
@@ -24,7 +24,7 @@ namespace JetBrains.MelbeTra.VB.Psi
 
         if (node1.parent as ParameterListStub != null) {
             // Step one: the parameter must be in role 102 of a parameter list.
-            if (node1.parent.GetChildRole(node1) != 102)
+            if ((short) node1.parent.GetChildRole(node1) != 102)
                 return null;
             node1 = node1.parent;
         } else
@@ -33,7 +33,7 @@ namespace JetBrains.MelbeTra.VB.Psi
         if (node1.parent as ConstructorDeclarationStub != null) {
             // Step two: that list must be in role 33 of the constructor; a list held elsewhere
             // gives null.
-            if (node1.parent.GetChildRole(node1) != 33)
+            if ((short) node1.parent.GetChildRole(node1) != 33)
                 return null;
             node1 = node1.parent;
         } else

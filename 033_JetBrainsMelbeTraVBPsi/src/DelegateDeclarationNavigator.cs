@@ -1,5 +1,4 @@
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.Util;
 
 namespace JetBrains.MelbeTra.VB.Psi {
   public sealed class DelegateDeclarationNavigator {
@@ -16,7 +15,7 @@ namespace JetBrains.MelbeTra.VB.Psi {
       CompositeElement element = (CompositeElement) param;
       if (element.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.ParameterListStub) {
         // Role 102 is an entry inside a parameter list.
-        if (element.parent.GetChildRole(element) != 102) {
+        if ((short) element.parent.GetChildRole(element) != 102) {
           return null;
         }
         element = element.parent;
@@ -26,7 +25,7 @@ namespace JetBrains.MelbeTra.VB.Psi {
       }
       if (element.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.DelegateDeclarationStub) {
         // Role 33 requires the list to be the delegate's own parameter list.
-        if (element.parent.GetChildRole(element) != 33) {
+        if ((short) element.parent.GetChildRole(element) != 33) {
           return null;
         }
         element = element.parent;
@@ -47,7 +46,7 @@ namespace JetBrains.MelbeTra.VB.Psi {
       CompositeElement element = (CompositeElement) param;
       if (element.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.TypeParameterListStub) {
         // Role 103 is an entry inside a type parameter list.
-        if (element.parent.GetChildRole(element) != 103) {
+        if ((short) element.parent.GetChildRole(element) != 103) {
           return null;
         }
         element = element.parent;
@@ -57,7 +56,7 @@ namespace JetBrains.MelbeTra.VB.Psi {
       }
       if (element.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.DelegateDeclarationStub) {
         // Role 27 requires the list to be the delegate's type parameter list.
-        if (element.parent.GetChildRole(element) != 27) {
+        if ((short) element.parent.GetChildRole(element) != 27) {
           return null;
         }
         element = element.parent;

@@ -1,5 +1,4 @@
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.Util;
 
 namespace JetBrains.MelbeTra.VB.Psi {
   /// <summary>
@@ -16,7 +15,7 @@ namespace JetBrains.MelbeTra.VB.Psi {
       CompositeElement element = (CompositeElement) param;
       if (element.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.DictionaryAccessExpressionStub) {
         // Only role 101, the base, counts; the node in any other role of the access yields null.
-        if (element.parent.GetChildRole(element) != 101) {
+        if ((short) element.parent.GetChildRole(element) != 101) {
           return null;
         }
         element = element.parent;

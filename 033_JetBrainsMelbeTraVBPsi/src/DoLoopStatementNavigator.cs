@@ -1,6 +1,6 @@
+using JetBrains.MelbeTra.Psi;
 namespace JetBrains.MelbeTra.VB.Psi
 {
-  using JetBrains.MelbeTra.Psi;
   using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
   using JetBrains.MelbeTra.VB.Psi.Impl.Tree;
   
@@ -24,7 +24,7 @@ namespace JetBrains.MelbeTra.VB.Psi
         if (node1.parent as DoLoopStatementStub != null) {
             // Role 107 is the condition after Loop; a condition in the Do position has role 102
             // and gets null here.
-            if (node1.parent.GetChildRole(node1) != 107)
+            if ((short) node1.parent.GetChildRole(node1) != 107)
                 return null;
             node1 = node1.parent;
         } else
@@ -43,7 +43,7 @@ namespace JetBrains.MelbeTra.VB.Psi
         if (node1.parent as DoLoopStatementStub != null) {
             // Role 102 is the condition after Do, the counterpart of the 107 check for the
             // post-condition.
-            if (node1.parent.GetChildRole(node1) != 102)
+            if ((short) node1.parent.GetChildRole(node1) != 102)
                 return null;
             node1 = node1.parent;
         } else

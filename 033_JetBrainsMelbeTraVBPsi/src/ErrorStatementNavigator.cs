@@ -1,6 +1,6 @@
+using JetBrains.MelbeTra.Psi;
 namespace JetBrains.MelbeTra.VB.Psi
 {
-  using JetBrains.MelbeTra.Psi;
   using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
   using JetBrains.MelbeTra.VB.Psi.Impl.Tree;
   
@@ -23,7 +23,7 @@ namespace JetBrains.MelbeTra.VB.Psi
 
         if (node1.parent as ErrorStatementStub != null) {
             // Only the expression in role 102 is accepted; other children give null.
-            if (node1.parent.GetChildRole(node1) != 102)
+            if ((short) node1.parent.GetChildRole(node1) != 102)
                 return null;
             node1 = node1.parent;
         } else

@@ -23,7 +23,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       // A parent of any other type gives null, and so does a parent of this type where the child
       // holds a different role.
       if (node.parent is CaseClauseStub) {
-        if (node.parent.GetChildRole(node) != 102) return null;
+        if ((short) node.parent.GetChildRole(node) != 102) return null;
         node = node.parent;
       } else return null;
       return (ICaseClause) node;
@@ -35,7 +35,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       if (node.parent is CaseClauseStub) {
         // Role 105 marks the upper bound of a range clause, as opposed to role 102 used in
         // GetByExpression.
-        if (node.parent.GetChildRole(node) != 105) return null;
+        if ((short) node.parent.GetChildRole(node) != 105) return null;
         node = node.parent;
       } else return null;
       return (ICaseClause) node;
@@ -55,7 +55,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       if (param == null) return null;
       CompositeElement node = (CompositeElement) param;
       if (node.parent is LabelStatementStub) {
-        if (node.parent.GetChildRole(node) != 101) return null;
+        if ((short) node.parent.GetChildRole(node) != 101) return null;
         node = node.parent;
       } else return null;
       return (ILabelStatement) node;
@@ -72,7 +72,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       if (node.parent is EnumMemberDeclarationStub) {
         // 34 is the role EnumMemberDeclarationStub gives to its initializer. The literal must stay
         // in step with that class.
-        if (node.parent.GetChildRole(node) != 34) return null;
+        if ((short) node.parent.GetChildRole(node) != 34) return null;
         node = node.parent;
       } else return null;
       return (IEnumMemberDeclaration) node;
@@ -89,7 +89,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       if (node.parent is AdditiveExpressionStub) {
         // Roles 23 and 25 tell the left operand from the right one. A node in the operator slot
         // matches neither role, so both lookups return null for it.
-        if (node.parent.GetChildRole(node) != 23) return null;
+        if ((short) node.parent.GetChildRole(node) != 23) return null;
         node = node.parent;
       } else return null;
       return (IAdditiveExpression) node;
@@ -99,7 +99,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       if (param == null) return null;
       CompositeElement node = (CompositeElement) param;
       if (node.parent is AdditiveExpressionStub) {
-        if (node.parent.GetChildRole(node) != 25) return null;
+        if ((short) node.parent.GetChildRole(node) != 25) return null;
         node = node.parent;
       } else return null;
       return (IAdditiveExpression) node;
@@ -119,11 +119,11 @@ namespace JetBrains.MelbeTra.VB.Psi
       if (param == null) return null;
       CompositeElement node = (CompositeElement) param;
       if (node.parent is ParameterListStub) {
-        if (node.parent.GetChildRole(node) != 102) return null;
+        if ((short) node.parent.GetChildRole(node) != 102) return null;
         node = node.parent;
       } else return null;
       if (node.parent is FunctionDeclarationStub) {
-        if (node.parent.GetChildRole(node) != 33) return null;
+        if ((short) node.parent.GetChildRole(node) != 33) return null;
         node = node.parent;
       } else return null;
       return (IFunctionDeclaration) node;
@@ -132,13 +132,13 @@ namespace JetBrains.MelbeTra.VB.Psi
       if (param == null) return null;
       CompositeElement node = (CompositeElement) param;
       if (node.parent is TypeParameterListStub) {
-        if (node.parent.GetChildRole(node) != 103) return null;
+        if ((short) node.parent.GetChildRole(node) != 103) return null;
         node = node.parent;
       } else return null;
       if (node.parent is FunctionDeclarationStub) {
         // The type parameter list has to sit in role 27 of the function. Role 33 belongs to the
         // ordinary parameter list.
-        if (node.parent.GetChildRole(node) != 27) return null;
+        if ((short) node.parent.GetChildRole(node) != 27) return null;
         node = node.parent;
       } else return null;
       return (IFunctionDeclaration) node;
@@ -157,7 +157,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       if (param == null) return null;
       CompositeElement node = (CompositeElement) param;
       if (node.parent is ImportNamespaceClauseStub) {
-        if (node.parent.GetChildRole(node) != 101) return null;
+        if ((short) node.parent.GetChildRole(node) != 101) return null;
         node = node.parent;
       } else return null;
       return (IImportNamespaceClause) node;

@@ -1,5 +1,4 @@
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.Util;
 
 namespace JetBrains.MelbeTra.VB.Psi {
   public sealed class ExternalSubDeclarationNavigator {
@@ -17,7 +16,7 @@ namespace JetBrains.MelbeTra.VB.Psi {
       CompositeElement element = (CompositeElement) param;
       if (element.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.ParameterListStub) {
         // Role 102 is an entry inside a parameter list.
-        if (element.parent.GetChildRole(element) != 102) {
+        if ((short) element.parent.GetChildRole(element) != 102) {
           return null;
         }
         element = element.parent;
@@ -27,7 +26,7 @@ namespace JetBrains.MelbeTra.VB.Psi {
       }
       if (element.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.ExternalSubDeclarationStub) {
         // Role 33 requires the list to be the declaration's parameter list.
-        if (element.parent.GetChildRole(element) != 33) {
+        if ((short) element.parent.GetChildRole(element) != 33) {
           return null;
         }
         element = element.parent;

@@ -1,7 +1,6 @@
+using JetBrains.MelbeTra.Psi;
 namespace JetBrains.MelbeTra.VB.Psi
 {
-	using JetBrains.Util;
-	using JetBrains.MelbeTra.Psi;
 
 	/// <summary>
 	/// Base for visitors over the Visual Basic syntax tree. Every visit method forwards to the

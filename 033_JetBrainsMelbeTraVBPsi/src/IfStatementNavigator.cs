@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.MelbeTra.Psi.Util;
 using JetBrains.MelbeTra.VB;
 using JetBrains.MelbeTra.VB.Psi;
 using JetBrains.MelbeTra.VB.Psi.Impl.Tree;
@@ -54,7 +53,7 @@ namespace JetBrains.MelbeTra.VB.Psi
             {
                 // The condition must hold the EXPRESSION role; other expression children of the If
                 // statement are rejected.
-                if (ce.parent.GetChildRole(ce) !=  VBElementRole.EXPRESSION)
+                if ((short) ce.parent.GetChildRole(ce) !=  VBElementRole.EXPRESSION)
                 {
                     return null;
                 }

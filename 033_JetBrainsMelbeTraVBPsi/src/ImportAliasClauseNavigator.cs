@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.MelbeTra.Psi.Util;
 using JetBrains.MelbeTra.VB.Psi;
 using JetBrains.MelbeTra.VB.Psi.Impl.Tree;
 using MessageId=System.String;
@@ -54,7 +53,7 @@ namespace JetBrains.MelbeTra.VB.Psi
                 // A reference name that is a child of the alias clause but holds a different role,
                 // for example the alias itself if it has one, is rejected. Only the
                 // IMPORTED_SYMBOL role qualifies.
-                if (ce.parent.GetChildRole(ce) !=  VBElementRole.IMPORTED_SYMBOL)
+                if ((short) ce.parent.GetChildRole(ce) !=  VBElementRole.IMPORTED_SYMBOL)
                 {
                     return null;
                 }

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.MelbeTra.Psi.Util;
 using JetBrains.MelbeTra.VB.Psi;
 using JetBrains.MelbeTra.VB.Psi.Impl.Tree;
 using MessageId=System.String;

@@ -1,6 +1,6 @@
+using JetBrains.MelbeTra.Psi;
 namespace JetBrains.MelbeTra.VB.Psi
 {
-  using JetBrains.MelbeTra.Psi;
   using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
   using JetBrains.MelbeTra.VB.Psi.Impl.Tree;
   
@@ -23,7 +23,7 @@ namespace JetBrains.MelbeTra.VB.Psi
 
         if (node1.parent as IntegerDivisionExpressionStub != null) {
             // Role 23 is the left operand; for a \ b only a matches here.
-            if (node1.parent.GetChildRole(node1) != 23)
+            if ((short) node1.parent.GetChildRole(node1) != 23)
                 return null;
             node1 = node1.parent;
         } else
@@ -41,7 +41,7 @@ namespace JetBrains.MelbeTra.VB.Psi
 
         if (node1.parent as IntegerDivisionExpressionStub != null) {
             // Role 25 is the right operand; for a \ b only b matches here.
-            if (node1.parent.GetChildRole(node1) != 25)
+            if ((short) node1.parent.GetChildRole(node1) != 25)
                 return null;
             node1 = node1.parent;
         } else

@@ -1,5 +1,4 @@
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.Util;
 
 namespace JetBrains.MelbeTra.VB.Psi {
   public sealed class InvocationStatementNavigator {
@@ -16,7 +15,7 @@ namespace JetBrains.MelbeTra.VB.Psi {
       CompositeElement element = (CompositeElement) param;
       if (element.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.InvocationStatementStub) {
         // Role 102 is the statement's expression slot; any other role yields null.
-        if (element.parent.GetChildRole(element) != 102) {
+        if ((short) element.parent.GetChildRole(element) != 102) {
           return null;
         }
         element = element.parent;

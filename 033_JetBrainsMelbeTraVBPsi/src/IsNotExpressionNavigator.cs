@@ -1,5 +1,4 @@
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.Util;
 
 namespace JetBrains.MelbeTra.VB.Psi {
   public sealed class IsNotExpressionNavigator {
@@ -16,7 +15,7 @@ namespace JetBrains.MelbeTra.VB.Psi {
       CompositeElement element = (CompositeElement) param;
       if (element.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.IsNotExpressionStub) {
         // Role 23 is the left operand; the right operand passed here yields null.
-        if (element.parent.GetChildRole(element) != 23) {
+        if ((short) element.parent.GetChildRole(element) != 23) {
           return null;
         }
         element = element.parent;
@@ -34,7 +33,7 @@ namespace JetBrains.MelbeTra.VB.Psi {
       CompositeElement element = (CompositeElement) param;
       if (element.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.IsNotExpressionStub) {
         // Role 25 is the right operand, so each operand matches exactly one lookup.
-        if (element.parent.GetChildRole(element) != 25) {
+        if ((short) element.parent.GetChildRole(element) != 25) {
           return null;
         }
         element = element.parent;

@@ -30,7 +30,7 @@ namespace JetBrains.MelbeTra.VB.Psi
         // Role 23 is the left-hand side slot; an expression in the right-hand slot of the same
         // assignment is rejected here, so GetByLValue and GetByRValue never both return the owner
         // for one node.
-        if (node.parent.GetChildRole(node) != 23) return null;
+        if ((short) node.parent.GetChildRole(node) != 23) return null;
       
         node = node.parent;
       }
@@ -55,7 +55,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       if (node.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.AssignmentStatementStub)
       {
         // Role 25 is the right-hand slot, the partner of role 23 in GetByLValue.
-        if (node.parent.GetChildRole(node) != 25) return null;
+        if ((short) node.parent.GetChildRole(node) != 25) return null;
       
         node = node.parent;
       }
@@ -87,7 +87,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       {
         // Role 102 is reused by several parents for their first child slot, so the number only
         // means something together with the stub type tested just above.
-        if (node.parent.GetChildRole(node) != 102) return null;
+        if ((short) node.parent.GetChildRole(node) != 102) return null;
       
         node = node.parent;
       }
@@ -133,7 +133,7 @@ namespace JetBrains.MelbeTra.VB.Psi
         // constructor, 118 function, 121 property, 122 operator. Sub and function both take
         // IMethodDeclaration and differ only by role, so the wrong method returns null for a valid
         // method.
-        if (node.parent.GetChildRole(node) != 117) return null;
+        if ((short) node.parent.GetChildRole(node) != 117) return null;
       
         node = node.parent;
       }
@@ -155,7 +155,7 @@ namespace JetBrains.MelbeTra.VB.Psi
 
       if (node.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.InterfaceDeclarationStub)
       {
-        if (node.parent.GetChildRole(node) != 115) return null;
+        if ((short) node.parent.GetChildRole(node) != 115) return null;
       
         node = node.parent;
       }
@@ -178,7 +178,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       if (node.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.InterfaceDeclarationStub)
       {
         // Role 118 separates a Function from a Sub (role 116).
-        if (node.parent.GetChildRole(node) != 118) return null;
+        if ((short) node.parent.GetChildRole(node) != 118) return null;
       
         node = node.parent;
       }
@@ -200,7 +200,7 @@ namespace JetBrains.MelbeTra.VB.Psi
 
       if (node.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.InterfaceDeclarationStub)
       {
-        if (node.parent.GetChildRole(node) != 122) return null;
+        if ((short) node.parent.GetChildRole(node) != 122) return null;
       
         node = node.parent;
       }
@@ -222,7 +222,7 @@ namespace JetBrains.MelbeTra.VB.Psi
 
       if (node.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.InterfaceDeclarationStub)
       {
-        if (node.parent.GetChildRole(node) != 121) return null;
+        if ((short) node.parent.GetChildRole(node) != 121) return null;
       
         node = node.parent;
       }
@@ -245,7 +245,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       if (node.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.InterfaceDeclarationStub)
       {
         // Role 116 separates a Sub from a Function (role 118) with the same parameter type.
-        if (node.parent.GetChildRole(node) != 116) return null;
+        if ((short) node.parent.GetChildRole(node) != 116) return null;
       
         node = node.parent;
       }
@@ -267,7 +267,7 @@ namespace JetBrains.MelbeTra.VB.Psi
 
       if (node.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.InterfaceDeclarationStub)
       {
-        if (node.parent.GetChildRole(node) != 110) return null;
+        if ((short) node.parent.GetChildRole(node) != 110) return null;
       
         node = node.parent;
       }
@@ -291,7 +291,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       // TypeParameterListStub first, and both hops must match or the result is null.
       if (node.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.TypeParameterListStub)
       {
-        if (node.parent.GetChildRole(node) != 103) return null;
+        if ((short) node.parent.GetChildRole(node) != 103) return null;
       
         node = node.parent;
       }
@@ -304,7 +304,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       // interface under role 27, so a list owned by any other declaration yields null.
       if (node.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.InterfaceDeclarationStub)
       {
-        if (node.parent.GetChildRole(node) != 27) return null;
+        if ((short) node.parent.GetChildRole(node) != 27) return null;
       
         node = node.parent;
       }
@@ -343,7 +343,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       if (node.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.LogicalAndExpressionStub)
       {
         // Left operand slot; the same 23/25 pair as in assignments and logical Or.
-        if (node.parent.GetChildRole(node) != 23) return null;
+        if ((short) node.parent.GetChildRole(node) != 23) return null;
       
         node = node.parent;
       }
@@ -366,7 +366,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       if (node.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.LogicalAndExpressionStub)
       {
         // Right operand slot; a node is the left or right operand, never both.
-        if (node.parent.GetChildRole(node) != 25) return null;
+        if ((short) node.parent.GetChildRole(node) != 25) return null;
       
         node = node.parent;
       }
@@ -398,7 +398,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       {
         // For-statement slots: 102 loop variable, 105 start, 107 end, 109 step. A step expression
         // asked through GetByEndExpression yields null.
-        if (node.parent.GetChildRole(node) != 107) return null;
+        if ((short) node.parent.GetChildRole(node) != 107) return null;
       
         node = node.parent;
       }
@@ -422,7 +422,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       {
         // The loop variable is typed as IVBTreeNode because it may be a declaration or an
         // expression; only the role decides.
-        if (node.parent.GetChildRole(node) != 102) return null;
+        if ((short) node.parent.GetChildRole(node) != 102) return null;
       
         node = node.parent;
       }
@@ -444,7 +444,7 @@ namespace JetBrains.MelbeTra.VB.Psi
 
       if (node.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.ForStatementStub)
       {
-        if (node.parent.GetChildRole(node) != 105) return null;
+        if ((short) node.parent.GetChildRole(node) != 105) return null;
       
         node = node.parent;
       }
@@ -466,7 +466,7 @@ namespace JetBrains.MelbeTra.VB.Psi
 
       if (node.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.ForStatementStub)
       {
-        if (node.parent.GetChildRole(node) != 109) return null;
+        if ((short) node.parent.GetChildRole(node) != 109) return null;
       
         node = node.parent;
       }
@@ -505,7 +505,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       if (node.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.LogicalOrExpressionStub)
       {
         // Left operand of Or, mirroring the And navigator.
-        if (node.parent.GetChildRole(node) != 23) return null;
+        if ((short) node.parent.GetChildRole(node) != 23) return null;
       
         node = node.parent;
       }
@@ -527,7 +527,7 @@ namespace JetBrains.MelbeTra.VB.Psi
 
       if (node.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.LogicalOrExpressionStub)
       {
-        if (node.parent.GetChildRole(node) != 25) return null;
+        if ((short) node.parent.GetChildRole(node) != 25) return null;
       
         node = node.parent;
       }
@@ -558,7 +558,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       if (node.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElseIfStatementStub)
       {
         // Role 102 is the condition of the ElseIf; statements in its body never match.
-        if (node.parent.GetChildRole(node) != 102) return null;
+        if ((short) node.parent.GetChildRole(node) != 102) return null;
       
         node = node.parent;
       }
@@ -598,7 +598,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       {
         // Role 103 is the operand being converted; the target type node has another role and
         // yields null.
-        if (node.parent.GetChildRole(node) != 103) return null;
+        if ((short) node.parent.GetChildRole(node) != 103) return null;
       
         node = node.parent;
       }
@@ -637,7 +637,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       if (node.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.EventDeclarationStub)
       {
         // Role 111 is an accessor block inside a custom event.
-        if (node.parent.GetChildRole(node) != 111) return null;
+        if ((short) node.parent.GetChildRole(node) != 111) return null;
       
         node = node.parent;
       }
@@ -661,7 +661,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       // role 33 for the list in the event.
       if (node.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.ParameterListStub)
       {
-        if (node.parent.GetChildRole(node) != 102) return null;
+        if ((short) node.parent.GetChildRole(node) != 102) return null;
       
         node = node.parent;
       }
@@ -672,7 +672,7 @@ namespace JetBrains.MelbeTra.VB.Psi
 
       if (node.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.EventDeclarationStub)
       {
-        if (node.parent.GetChildRole(node) != 33) return null;
+        if ((short) node.parent.GetChildRole(node) != 33) return null;
       
         node = node.parent;
       }
@@ -696,7 +696,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       {
         // Role 30 is the event's As type reference; other reference names under the same event
         // yield null.
-        if (node.parent.GetChildRole(node) != 30) return null;
+        if ((short) node.parent.GetChildRole(node) != 30) return null;
       
         node = node.parent;
       }
@@ -718,7 +718,7 @@ namespace JetBrains.MelbeTra.VB.Psi
 
       if (node.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.TypeParameterListStub)
       {
-        if (node.parent.GetChildRole(node) != 103) return null;
+        if ((short) node.parent.GetChildRole(node) != 103) return null;
       
         node = node.parent;
       }
@@ -731,7 +731,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       // in the event declaration.
       if (node.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.EventDeclarationStub)
       {
-        if (node.parent.GetChildRole(node) != 27) return null;
+        if ((short) node.parent.GetChildRole(node) != 27) return null;
       
         node = node.parent;
       }

@@ -1,6 +1,6 @@
+using JetBrains.MelbeTra.Psi;
 namespace JetBrains.MelbeTra.VB.Psi
 {
-  using JetBrains.MelbeTra.Psi;
   using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
   using JetBrains.MelbeTra.VB.Psi.Impl.Tree;
   
@@ -26,7 +26,7 @@ namespace JetBrains.MelbeTra.VB.Psi
         if (node1.parent as LikeExpressionStub != null) {
             // Role 23 marks the left operand; a node under a Like expression in any other role
             // gets null.
-            if (node1.parent.GetChildRole(node1) != 23)
+            if ((short) node1.parent.GetChildRole(node1) != 23)
                 return null;
             node1 = node1.parent;
         } else
@@ -44,7 +44,7 @@ namespace JetBrains.MelbeTra.VB.Psi
         if (node1.parent as LikeExpressionStub != null) {
             // Role 25 marks the right operand, the same pair of numbers used by the other binary
             // navigators.
-            if (node1.parent.GetChildRole(node1) != 25)
+            if ((short) node1.parent.GetChildRole(node1) != 25)
                 return null;
             node1 = node1.parent;
         } else

@@ -1,8 +1,7 @@
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.VB.Psi.Impl.Tree;
-using JetBrains.Annotations;
+using JetBrains.MelbeTra.Util;
 
 namespace JetBrains.MelbeTra.VB.Psi
 {
@@ -27,7 +26,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       // GetByLeftExpr, and the reverse.
       if (element.parent is LogicalXorExpressionStub)
       {
-        if (element.parent.GetChildRole(element) != LEFT_EXPR_ROLE)
+        if ((short) element.parent.GetChildRole(element) != LEFT_EXPR_ROLE)
           return null;
         element = element.parent;
       }
@@ -41,7 +40,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       var element = (CompositeElement) param;
       if (element.parent is LogicalXorExpressionStub)
       {
-        if (element.parent.GetChildRole(element) != RIGHT_EXPR_ROLE)
+        if ((short) element.parent.GetChildRole(element) != RIGHT_EXPR_ROLE)
           return null;
         element = element.parent;
       }

@@ -1,8 +1,7 @@
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.VB.Psi.Impl.Tree;
-using JetBrains.Annotations;
+using JetBrains.MelbeTra.Util;
 
 namespace JetBrains.MelbeTra.VB.Psi
 {
@@ -31,7 +30,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       var element = (CompositeElement) param;
       if (element.parent is ModuleDeclarationStub)
       {
-        if (element.parent.GetChildRole(element) != CONSTRUCTOR_ROLE)
+        if ((short) element.parent.GetChildRole(element) != CONSTRUCTOR_ROLE)
           return null;
         element = element.parent;
       }
@@ -45,7 +44,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       var element = (CompositeElement) param;
       if (element.parent is ModuleDeclarationStub)
       {
-        if (element.parent.GetChildRole(element) != EVENT_ROLE)
+        if ((short) element.parent.GetChildRole(element) != EVENT_ROLE)
           return null;
         element = element.parent;
       }
@@ -63,7 +62,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       var element = (CompositeElement) param;
       if (element.parent is ModuleDeclarationStub)
       {
-        if (element.parent.GetChildRole(element) != FUNCTION_ROLE)
+        if ((short) element.parent.GetChildRole(element) != FUNCTION_ROLE)
           return null;
         element = element.parent;
       }
@@ -77,7 +76,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       var element = (CompositeElement) param;
       if (element.parent is ModuleDeclarationStub)
       {
-        if (element.parent.GetChildRole(element) != OPERATOR_ROLE)
+        if ((short) element.parent.GetChildRole(element) != OPERATOR_ROLE)
           return null;
         element = element.parent;
       }
@@ -91,7 +90,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       var element = (CompositeElement) param;
       if (element.parent is ModuleDeclarationStub)
       {
-        if (element.parent.GetChildRole(element) != PROPERTY_ROLE)
+        if ((short) element.parent.GetChildRole(element) != PROPERTY_ROLE)
           return null;
         element = element.parent;
       }
@@ -108,7 +107,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       var element = (CompositeElement) param;
       if (element.parent is ModuleDeclarationStub)
       {
-        if (element.parent.GetChildRole(element) != SUB_ROLE)
+        if ((short) element.parent.GetChildRole(element) != SUB_ROLE)
           return null;
         element = element.parent;
       }
@@ -125,7 +124,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       var element = (CompositeElement) param;
       if (element.parent is ModuleDeclarationStub)
       {
-        if (element.parent.GetChildRole(element) != TYPE_ROLE)
+        if ((short) element.parent.GetChildRole(element) != TYPE_ROLE)
           return null;
         element = element.parent;
       }

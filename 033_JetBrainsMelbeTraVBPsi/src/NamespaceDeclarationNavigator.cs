@@ -1,6 +1,6 @@
+using JetBrains.MelbeTra.Psi;
 namespace JetBrains.MelbeTra.VB.Psi
 {
-  using JetBrains.MelbeTra.Psi;
   using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
   using JetBrains.MelbeTra.VB.Psi.Impl.Tree;
   
@@ -24,7 +24,7 @@ namespace JetBrains.MelbeTra.VB.Psi
         if (node1.parent as NamespaceDeclarationStub != null) {
             // Only a child in role 105 qualifies; other children of the namespace declaration give
             // null.
-            if (node1.parent.GetChildRole(node1) != 105)
+            if ((short) node1.parent.GetChildRole(node1) != 105)
                 return null;
             node1 = node1.parent;
         } else

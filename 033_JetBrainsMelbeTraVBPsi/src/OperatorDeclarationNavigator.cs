@@ -1,8 +1,7 @@
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.VB.Psi.Impl.Tree;
-using JetBrains.Annotations;
+using JetBrains.MelbeTra.Util;
 
 namespace JetBrains.MelbeTra.VB.Psi
 {
@@ -25,7 +24,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       var element = (CompositeElement) param;
       if (element.parent is ParameterListStub)
       {
-        if (element.parent.GetChildRole(element) != PARAMETER_DECLARATION_ROLE)
+        if ((short) element.parent.GetChildRole(element) != PARAMETER_DECLARATION_ROLE)
           return null;
         element = element.parent;
       }
@@ -34,7 +33,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       // either level gives null rather than the list itself.
       if (element.parent is OperatorDeclarationStub)
       {
-        if (element.parent.GetChildRole(element) != PARAMETER_LIST_ROLE)
+        if ((short) element.parent.GetChildRole(element) != PARAMETER_LIST_ROLE)
           return null;
         element = element.parent;
       }

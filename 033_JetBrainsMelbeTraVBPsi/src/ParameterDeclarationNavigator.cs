@@ -1,6 +1,6 @@
+using JetBrains.MelbeTra.Psi;
 namespace JetBrains.MelbeTra.VB.Psi
 {
-  using JetBrains.MelbeTra.Psi;
   using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
   using JetBrains.MelbeTra.VB.Psi.Impl.Tree;
   
@@ -24,7 +24,7 @@ namespace JetBrains.MelbeTra.VB.Psi
         if (node1.parent as ParameterDeclarationStub != null) {
             // Only the child in role 34 counts as the default initializer; other expression
             // children of the declaration give null.
-            if (node1.parent.GetChildRole(node1) != 34)
+            if ((short) node1.parent.GetChildRole(node1) != 34)
                 return null;
             node1 = node1.parent;
         } else

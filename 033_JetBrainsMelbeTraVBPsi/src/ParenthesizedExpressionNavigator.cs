@@ -1,6 +1,6 @@
+using JetBrains.MelbeTra.Psi;
 namespace JetBrains.MelbeTra.VB.Psi
 {
-  using JetBrains.MelbeTra.Psi;
   using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
   using JetBrains.MelbeTra.VB.Psi.Impl.Tree;
   
@@ -24,7 +24,7 @@ namespace JetBrains.MelbeTra.VB.Psi
         if (node1.parent as ParenthesizedExpressionStub != null) {
             // Role 102 is the inner expression of the parentheses; any other child role gives
             // null.
-            if (node1.parent.GetChildRole(node1) != 102)
+            if ((short) node1.parent.GetChildRole(node1) != 102)
                 return null;
             node1 = node1.parent;
         } else

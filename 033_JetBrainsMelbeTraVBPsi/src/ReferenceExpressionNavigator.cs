@@ -1,5 +1,4 @@
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.Util;
 
 namespace JetBrains.MelbeTra.VB.Psi {
   public sealed class ReferenceExpressionNavigator {
@@ -17,7 +16,7 @@ namespace JetBrains.MelbeTra.VB.Psi {
       if (element.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.ReferenceExpressionStub) {
         // Role 21 is the qualifier slot; the node in any other role of the reference expression
         // yields null.
-        if (element.parent.GetChildRole(element) != 21) {
+        if ((short) element.parent.GetChildRole(element) != 21) {
           return null;
         }
         element = element.parent;

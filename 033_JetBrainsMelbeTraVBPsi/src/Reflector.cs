@@ -21,16 +21,16 @@ namespace JetBrains.MelbeTra.VB.Psi
 			}
 			// The cast assumes every node passed in is a CompositeElement. A node of another
 			// runtime type throws InvalidCastException here instead of returning null.
-			JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement tn = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement) param;
+			JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement tn = (JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement) param;
 			if (tn.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.PropertyDeclarationStub) 
 			{
 				// The parent type alone is not enough, because the same stub can hold several
 				// kinds of child. The role number picks out the one slot this lookup accepts.
-				if (tn.parent.GetChildRole(tn) != 111) 
+				if ((short) tn.parent.GetChildRole(tn) != 111) 
 				{
 					return null;
 				}
-				tn = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement) tn.parent;
+				tn = (JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement) tn.parent;
 			}
 			else 
 			{
@@ -49,14 +49,14 @@ namespace JetBrains.MelbeTra.VB.Psi
 			{
 				return null;
 			}
-			JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement tn = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement) param;
+			JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement tn = (JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement) param;
 			if (tn.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.ParameterListStub) 
 			{
-				if (tn.parent.GetChildRole(tn) != 102) 
+				if ((short) tn.parent.GetChildRole(tn) != 102) 
 				{
 					return null;
 				}
-				tn = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement) tn.parent;
+				tn = (JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement) tn.parent;
 			}
 			else 
 			{
@@ -66,11 +66,11 @@ namespace JetBrains.MelbeTra.VB.Psi
 			// the list sits.
 			if (tn.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.PropertyDeclarationStub) 
 			{
-				if (tn.parent.GetChildRole(tn) != 33) 
+				if ((short) tn.parent.GetChildRole(tn) != 33) 
 				{
 					return null;
 				}
-				tn = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement) tn.parent;
+				tn = (JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement) tn.parent;
 			}
 			else 
 			{
@@ -111,14 +111,14 @@ namespace JetBrains.MelbeTra.VB.Psi
 			{
 				return null;
 			}
-			JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement tn = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement) param;
+			JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement tn = (JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement) param;
 			if (tn.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.TryStatementStub) 
 			{
-				if (tn.parent.GetChildRole(tn) != 105) 
+				if ((short) tn.parent.GetChildRole(tn) != 105) 
 				{
 					return null;
 				}
-				tn = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement) tn.parent;
+				tn = (JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement) tn.parent;
 			}
 			else 
 			{
@@ -136,14 +136,14 @@ namespace JetBrains.MelbeTra.VB.Psi
 			{
 				return null;
 			}
-			JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement tn = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement) param;
+			JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement tn = (JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement) param;
 			if (tn.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.TryStatementStub) 
 			{
-				if (tn.parent.GetChildRole(tn) != 106) 
+				if ((short) tn.parent.GetChildRole(tn) != 106) 
 				{
 					return null;
 				}
-				tn = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement) tn.parent;
+				tn = (JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement) tn.parent;
 			}
 			else 
 			{
@@ -172,14 +172,14 @@ namespace JetBrains.MelbeTra.VB.Psi
 			{
 				return null;
 			}
-			JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement tn = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement) param;
+			JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement tn = (JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement) param;
 			if (tn.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.ForEachStatementStub) 
 			{
-				if (tn.parent.GetChildRole(tn) != 106) 
+				if ((short) tn.parent.GetChildRole(tn) != 106) 
 				{
 					return null;
 				}
-				tn = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement) tn.parent;
+				tn = (JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement) tn.parent;
 			}
 			else 
 			{
@@ -197,14 +197,14 @@ namespace JetBrains.MelbeTra.VB.Psi
 			{
 				return null;
 			}
-			JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement tn = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement) param;
+			JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement tn = (JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement) param;
 			if (tn.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.ForEachStatementStub) 
 			{
-				if (tn.parent.GetChildRole(tn) != 103) 
+				if ((short) tn.parent.GetChildRole(tn) != 103) 
 				{
 					return null;
 				}
-				tn = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement) tn.parent;
+				tn = (JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement) tn.parent;
 			}
 			else 
 			{
@@ -242,14 +242,14 @@ namespace JetBrains.MelbeTra.VB.Psi
 			{
 				return null;
 			}
-			JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement tn = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement) param;
+			JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement tn = (JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement) param;
 			if (tn.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.AddressOfExpressionStub) 
 			{
-				if (tn.parent.GetChildRole(tn) != 102) 
+				if ((short) tn.parent.GetChildRole(tn) != 102) 
 				{
 					return null;
 				}
-				tn = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement) tn.parent;
+				tn = (JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement) tn.parent;
 			}
 			else 
 			{
@@ -277,14 +277,14 @@ namespace JetBrains.MelbeTra.VB.Psi
 			{
 				return null;
 			}
-			JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement tn = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement) param;
+			JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement tn = (JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement) param;
 			if (tn.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.WithStatementStub) 
 			{
-				if (tn.parent.GetChildRole(tn) != 102) 
+				if ((short) tn.parent.GetChildRole(tn) != 102) 
 				{
 					return null;
 				}
-				tn = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement) tn.parent;
+				tn = (JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement) tn.parent;
 			}
 			else 
 			{
@@ -321,14 +321,14 @@ namespace JetBrains.MelbeTra.VB.Psi
 			{
 				return null;
 			}
-			JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement tn = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement) param;
+			JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement tn = (JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement) param;
 			if (tn.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.UsingStatementStub) 
 			{
-				if (tn.parent.GetChildRole(tn) != 102) 
+				if ((short) tn.parent.GetChildRole(tn) != 102) 
 				{
 					return null;
 				}
-				tn = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement) tn.parent;
+				tn = (JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement) tn.parent;
 			}
 			else 
 			{
@@ -356,14 +356,14 @@ namespace JetBrains.MelbeTra.VB.Psi
 			{
 				return null;
 			}
-			JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement tn = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement) param;
+			JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement tn = (JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement) param;
 			if (tn.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.WhileUntilConditionStub) 
 			{
-				if (tn.parent.GetChildRole(tn) != 103) 
+				if ((short) tn.parent.GetChildRole(tn) != 103) 
 				{
 					return null;
 				}
-				tn = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement) tn.parent;
+				tn = (JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement) tn.parent;
 			}
 			else 
 			{
@@ -401,14 +401,14 @@ namespace JetBrains.MelbeTra.VB.Psi
 			{
 				return null;
 			}
-			JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement tn = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement) param;
+			JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement tn = (JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement) param;
 			if (tn.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.ShiftExpressionStub) 
 			{
-				if (tn.parent.GetChildRole(tn) != 23) 
+				if ((short) tn.parent.GetChildRole(tn) != 23) 
 				{
 					return null;
 				}
-				tn = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement) tn.parent;
+				tn = (JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement) tn.parent;
 			}
 			else 
 			{
@@ -425,14 +425,14 @@ namespace JetBrains.MelbeTra.VB.Psi
 			{
 				return null;
 			}
-			JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement tn = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement) param;
+			JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement tn = (JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement) param;
 			if (tn.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.ShiftExpressionStub) 
 			{
-				if (tn.parent.GetChildRole(tn) != 25) 
+				if ((short) tn.parent.GetChildRole(tn) != 25) 
 				{
 					return null;
 				}
-				tn = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement) tn.parent;
+				tn = (JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement) tn.parent;
 			}
 			else 
 			{
@@ -459,14 +459,14 @@ namespace JetBrains.MelbeTra.VB.Psi
 			{
 				return null;
 			}
-			JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement tn = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement) param;
+			JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement tn = (JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement) param;
 			if (tn.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.ImplementsClauseStub) 
 			{
-				if (tn.parent.GetChildRole(tn) != 102) 
+				if ((short) tn.parent.GetChildRole(tn) != 102) 
 				{
 					return null;
 				}
-				tn = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement) tn.parent;
+				tn = (JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement) tn.parent;
 			}
 			else 
 			{
@@ -513,14 +513,14 @@ namespace JetBrains.MelbeTra.VB.Psi
 			{
 				return null;
 			}
-			JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement tn = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement) param;
+			JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement tn = (JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement) param;
 			if (tn.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.ModulusExpressionStub) 
 			{
-				if (tn.parent.GetChildRole(tn) != 23) 
+				if ((short) tn.parent.GetChildRole(tn) != 23) 
 				{
 					return null;
 				}
-				tn = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement) tn.parent;
+				tn = (JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement) tn.parent;
 			}
 			else 
 			{
@@ -537,14 +537,14 @@ namespace JetBrains.MelbeTra.VB.Psi
 			{
 				return null;
 			}
-			JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement tn = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement) param;
+			JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement tn = (JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement) param;
 			if (tn.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.ModulusExpressionStub) 
 			{
-				if (tn.parent.GetChildRole(tn) != 25) 
+				if ((short) tn.parent.GetChildRole(tn) != 25) 
 				{
 					return null;
 				}
-				tn = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement) tn.parent;
+				tn = (JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement) tn.parent;
 			}
 			else 
 			{
@@ -572,14 +572,14 @@ namespace JetBrains.MelbeTra.VB.Psi
 			{
 				return null;
 			}
-			JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement tn = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement) param;
+			JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement tn = (JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement) param;
 			if (tn.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.OnErrorStatementStub) 
 			{
-				if (tn.parent.GetChildRole(tn) != 104) 
+				if ((short) tn.parent.GetChildRole(tn) != 104) 
 				{
 					return null;
 				}
-				tn = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement) tn.parent;
+				tn = (JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement) tn.parent;
 			}
 			else 
 			{
@@ -606,14 +606,14 @@ namespace JetBrains.MelbeTra.VB.Psi
 			{
 				return null;
 			}
-			JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement tn = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement) param;
+			JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement tn = (JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement) param;
 			if (tn.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.EnumDeclarationStub) 
 			{
-				if (tn.parent.GetChildRole(tn) != 115) 
+				if ((short) tn.parent.GetChildRole(tn) != 115) 
 				{
 					return null;
 				}
-				tn = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement) tn.parent;
+				tn = (JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement) tn.parent;
 			}
 			else 
 			{

@@ -1,5 +1,4 @@
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.Util;
 
 namespace JetBrains.MelbeTra.VB.Psi {
   /// <summary>
@@ -24,7 +23,7 @@ namespace JetBrains.MelbeTra.VB.Psi {
       if (element.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.StructureDeclarationStub) {
         // Role 117 marks a constructor slot; a node of the right type found under any other role
         // of the same structure yields null.
-        if (element.parent.GetChildRole(element) != 117) {
+        if ((short) element.parent.GetChildRole(element) != 117) {
           return null;
         }
         element = element.parent;
@@ -42,7 +41,7 @@ namespace JetBrains.MelbeTra.VB.Psi {
       CompositeElement element = (CompositeElement) param;
       if (element.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.StructureDeclarationStub) {
         // Role 115 is the event slot of a structure.
-        if (element.parent.GetChildRole(element) != 115) {
+        if ((short) element.parent.GetChildRole(element) != 115) {
           return null;
         }
         element = element.parent;
@@ -63,7 +62,7 @@ namespace JetBrains.MelbeTra.VB.Psi {
       }
       CompositeElement element = (CompositeElement) param;
       if (element.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.StructureDeclarationStub) {
-        if (element.parent.GetChildRole(element) != 118) {
+        if ((short) element.parent.GetChildRole(element) != 118) {
           return null;
         }
         element = element.parent;
@@ -81,7 +80,7 @@ namespace JetBrains.MelbeTra.VB.Psi {
       CompositeElement element = (CompositeElement) param;
       if (element.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.StructureDeclarationStub) {
         // Role 122 is the operator slot.
-        if (element.parent.GetChildRole(element) != 122) {
+        if ((short) element.parent.GetChildRole(element) != 122) {
           return null;
         }
         element = element.parent;
@@ -99,7 +98,7 @@ namespace JetBrains.MelbeTra.VB.Psi {
       CompositeElement element = (CompositeElement) param;
       if (element.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.StructureDeclarationStub) {
         // Role 121 is the property slot.
-        if (element.parent.GetChildRole(element) != 121) {
+        if ((short) element.parent.GetChildRole(element) != 121) {
           return null;
         }
         element = element.parent;
@@ -117,7 +116,7 @@ namespace JetBrains.MelbeTra.VB.Psi {
       CompositeElement element = (CompositeElement) param;
       if (element.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.StructureDeclarationStub) {
         // Role 116 is the sub slot, so a function passed here gives null.
-        if (element.parent.GetChildRole(element) != 116) {
+        if ((short) element.parent.GetChildRole(element) != 116) {
           return null;
         }
         element = element.parent;
@@ -135,7 +134,7 @@ namespace JetBrains.MelbeTra.VB.Psi {
       CompositeElement element = (CompositeElement) param;
       if (element.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.StructureDeclarationStub) {
         // Role 110 accepts a nested type declaration placed directly in the structure.
-        if (element.parent.GetChildRole(element) != 110) {
+        if ((short) element.parent.GetChildRole(element) != 110) {
           return null;
         }
         element = element.parent;
@@ -157,7 +156,7 @@ namespace JetBrains.MelbeTra.VB.Psi {
       CompositeElement element = (CompositeElement) param;
       if (element.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.TypeParameterListStub) {
         // Role 103 is an entry inside a type parameter list.
-        if (element.parent.GetChildRole(element) != 103) {
+        if ((short) element.parent.GetChildRole(element) != 103) {
           return null;
         }
         element = element.parent;
@@ -168,7 +167,7 @@ namespace JetBrains.MelbeTra.VB.Psi {
       if (element.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.StructureDeclarationStub) {
         // Role 27 checks that the list is the structure's own type parameter list rather than a
         // list held elsewhere.
-        if (element.parent.GetChildRole(element) != 27) {
+        if ((short) element.parent.GetChildRole(element) != 27) {
           return null;
         }
         element = element.parent;

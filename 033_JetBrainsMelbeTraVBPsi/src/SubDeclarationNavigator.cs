@@ -1,6 +1,6 @@
+using JetBrains.MelbeTra.Psi;
 namespace JetBrains.MelbeTra.VB.Psi
 {
-  using JetBrains.MelbeTra.Psi;
   using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
   using JetBrains.MelbeTra.VB.Psi.Impl.Tree;
   
@@ -24,7 +24,7 @@ namespace JetBrains.MelbeTra.VB.Psi
 
         if (node1.parent as ParameterListStub != null) {
             // Step one: the parameter must be in role 102 of a parameter list.
-            if (node1.parent.GetChildRole(node1) != 102)
+            if ((short) node1.parent.GetChildRole(node1) != 102)
                 return null;
             node1 = node1.parent;
         } else
@@ -33,7 +33,7 @@ namespace JetBrains.MelbeTra.VB.Psi
         if (node1.parent as SubDeclarationStub != null) {
             // Step two: the list must be in role 33 of the Sub; the type-parameter list uses role
             // 27 instead.
-            if (node1.parent.GetChildRole(node1) != 33)
+            if ((short) node1.parent.GetChildRole(node1) != 33)
                 return null;
             node1 = node1.parent;
         } else
@@ -51,7 +51,7 @@ namespace JetBrains.MelbeTra.VB.Psi
 
         if (node1.parent as TypeParameterListStub != null) {
             // The type parameter must be in role 103 of its list.
-            if (node1.parent.GetChildRole(node1) != 103)
+            if ((short) node1.parent.GetChildRole(node1) != 103)
                 return null;
             node1 = node1.parent;
         } else
@@ -60,7 +60,7 @@ namespace JetBrains.MelbeTra.VB.Psi
         if (node1.parent as SubDeclarationStub != null) {
             // Role 27 marks the type-parameter list of the Sub, so an ordinary parameter list
             // (role 33) never matches here.
-            if (node1.parent.GetChildRole(node1) != 27)
+            if ((short) node1.parent.GetChildRole(node1) != 27)
                 return null;
             node1 = node1.parent;
         } else

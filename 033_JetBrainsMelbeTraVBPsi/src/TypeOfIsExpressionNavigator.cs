@@ -1,8 +1,7 @@
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.VB.Psi.Impl.Tree;
-using JetBrains.Annotations;
+using JetBrains.MelbeTra.Util;
 
 namespace JetBrains.MelbeTra.VB.Psi
 {
@@ -24,7 +23,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       // Null for a null argument, for a parent of another kind, or for a child in any other role.
       if (element.parent is TypeOfIsExpressionStub)
       {
-        if (element.parent.GetChildRole(element) != EXPRESSION_ROLE)
+        if ((short) element.parent.GetChildRole(element) != EXPRESSION_ROLE)
           return null;
         element = element.parent;
       }

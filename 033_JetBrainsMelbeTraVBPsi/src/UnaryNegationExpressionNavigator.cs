@@ -1,5 +1,4 @@
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.Util;
 
 namespace JetBrains.MelbeTra.VB.Psi {
   public sealed class UnaryNegationExpressionNavigator {
@@ -16,7 +15,7 @@ namespace JetBrains.MelbeTra.VB.Psi {
       CompositeElement element = (CompositeElement) param;
       if (element.parent is JetBrains.MelbeTra.VB.Psi.Impl.Tree.UnaryNegationExpressionStub) {
         // Role 23 is the operand slot, the same number concatenation uses for its left side.
-        if (element.parent.GetChildRole(element) != 23) {
+        if ((short) element.parent.GetChildRole(element) != 23) {
           return null;
         }
         element = element.parent;

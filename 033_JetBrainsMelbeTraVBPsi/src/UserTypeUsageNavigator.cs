@@ -1,6 +1,6 @@
+using JetBrains.MelbeTra.Psi;
 namespace JetBrains.MelbeTra.VB.Psi
 {
-  using JetBrains.MelbeTra.Psi;
   using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
   using JetBrains.MelbeTra.VB.Psi.Impl.Tree;
   
@@ -24,7 +24,7 @@ namespace JetBrains.MelbeTra.VB.Psi
         if (node1.parent as UserTypeUsageStub != null) {
             // Role 101 is the type-name slot, the same number used by the user-declared type usage
             // navigator.
-            if (node1.parent.GetChildRole(node1) != 101)
+            if ((short) node1.parent.GetChildRole(node1) != 101)
                 return null;
             node1 = node1.parent;
         } else

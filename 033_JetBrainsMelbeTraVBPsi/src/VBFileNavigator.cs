@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.MelbeTra.Psi.Util;
 using JetBrains.MelbeTra.VB.Psi;
 using JetBrains.MelbeTra.VB.Psi.Impl.Tree;
 using MessageId=System.String;
@@ -67,7 +66,7 @@ namespace JetBrains.MelbeTra.VB.Psi
                 // The role is compared against a literal number rather than a named VBElementRole
                 // constant. Changing the role numbering without changing this value would silently
                 // make this method return null.
-                if (ce.parent.GetChildRole(ce) !=  102)
+                if ((short) ce.parent.GetChildRole(ce) !=  102)
                 {
                     return null;
                 }
@@ -82,7 +81,7 @@ namespace JetBrains.MelbeTra.VB.Psi
             // IMPORT_DIRECTIVE role.
             if (ce.parent is ImportDirectivesSectionStub)
             {
-                if (ce.parent.GetChildRole(ce) !=  VBElementRole.IMPORT_DIRECTIVE)
+                if ((short) ce.parent.GetChildRole(ce) !=  VBElementRole.IMPORT_DIRECTIVE)
                 {
                     return null;
                 }
@@ -97,7 +96,7 @@ namespace JetBrains.MelbeTra.VB.Psi
             // the stub known to be the file.
             if (ce.parent is VBFileStub)
             {
-                if (ce.parent.GetChildRole(ce) !=  VBElementRole.VB_FILE_IMPORT_DIRECTIVES)
+                if ((short) ce.parent.GetChildRole(ce) !=  VBElementRole.VB_FILE_IMPORT_DIRECTIVES)
                 {
                     return null;
                 }
@@ -141,7 +140,7 @@ namespace JetBrains.MelbeTra.VB.Psi
             {
                 // The role check rejects children of the file that hold a different role, even
                 // when the parent is the file.
-                if (ce.parent.GetChildRole(ce) !=  VBElementRole.NAMESPACES_AND_TYPES)
+                if ((short) ce.parent.GetChildRole(ce) !=  VBElementRole.NAMESPACES_AND_TYPES)
                 {
                     return null;
                 }

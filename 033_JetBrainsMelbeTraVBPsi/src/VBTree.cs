@@ -1,18 +1,11 @@
-using JetBrains.MelbeTra.Daemon.Errors;
 using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
 using JetBrains.MelbeTra.Psi.Search;
-using JetBrains.MelbeTra.Psi.Services;
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.VB.Lexing;
 using JetBrains.MelbeTra.VB.Psi;
 using JetBrains.MelbeTra.VB.Psi.Impl;
-using JetBrains.MelbeTra.VB.Psi.Impl.Parsing;
 using JetBrains.MelbeTra.VB.Psi.Impl.Tree;
-using JetBrains.MelbeTra.VB.Psi.Parsing;
-using JetBrains.MelbeTra.VB.Psi.Search;
-using JetBrains.Text;
 
 namespace JetBrains.MelbeTra.VB.Psi
 {
@@ -39,7 +32,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       // here instead of returning null.
       CompositeElement element = (CompositeElement) param;
       if (element.parent is IsExpressionStub) {
-        if (element.parent.GetChildRole(element) != 23) return null;
+        if ((short) element.parent.GetChildRole(element) != 23) return null;
         element = element.parent;
       }
       else
@@ -59,7 +52,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       if (param == null) return null;
       CompositeElement element = (CompositeElement) param;
       if (element.parent is IsExpressionStub) {
-        if (element.parent.GetChildRole(element) != 25) return null;
+        if ((short) element.parent.GetChildRole(element) != 25) return null;
         element = element.parent;
       }
       else
@@ -89,7 +82,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       if (param == null) return null;
       CompositeElement element = (CompositeElement) param;
       if (element.parent is ClassDeclarationStub) {
-        if (element.parent.GetChildRole(element) != 119) return null;
+        if ((short) element.parent.GetChildRole(element) != 119) return null;
         element = element.parent;
       }
       else
@@ -105,7 +98,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       if (param == null) return null;
       CompositeElement element = (CompositeElement) param;
       if (element.parent is ClassDeclarationStub) {
-        if (element.parent.GetChildRole(element) != 117) return null;
+        if ((short) element.parent.GetChildRole(element) != 117) return null;
         element = element.parent;
       }
       else
@@ -126,7 +119,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       if (param == null) return null;
       CompositeElement element = (CompositeElement) param;
       if (element.parent is ClassDeclarationStub) {
-        if (element.parent.GetChildRole(element) != 120) return null;
+        if ((short) element.parent.GetChildRole(element) != 120) return null;
         element = element.parent;
       }
       else
@@ -143,7 +136,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       if (param == null) return null;
       CompositeElement element = (CompositeElement) param;
       if (element.parent is ClassDeclarationStub) {
-        if (element.parent.GetChildRole(element) != 124) return null;
+        if ((short) element.parent.GetChildRole(element) != 124) return null;
         element = element.parent;
       }
       else
@@ -160,7 +153,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       if (param == null) return null;
       CompositeElement element = (CompositeElement) param;
       if (element.parent is ClassDeclarationStub) {
-        if (element.parent.GetChildRole(element) != 123) return null;
+        if ((short) element.parent.GetChildRole(element) != 123) return null;
         element = element.parent;
       }
       else
@@ -177,7 +170,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       if (param == null) return null;
       CompositeElement element = (CompositeElement) param;
       if (element.parent is ClassDeclarationStub) {
-        if (element.parent.GetChildRole(element) != 118) return null;
+        if ((short) element.parent.GetChildRole(element) != 118) return null;
         element = element.parent;
       }
       else
@@ -194,7 +187,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       if (param == null) return null;
       CompositeElement element = (CompositeElement) param;
       if (element.parent is ClassDeclarationStub) {
-        if (element.parent.GetChildRole(element) != 112) return null;
+        if ((short) element.parent.GetChildRole(element) != 112) return null;
         element = element.parent;
       }
       else
@@ -215,13 +208,13 @@ namespace JetBrains.MelbeTra.VB.Psi
       if (param == null) return null;
       CompositeElement element = (CompositeElement) param;
       if (element.parent is TypeParameterListStub) {
-        if (element.parent.GetChildRole(element) != 103) return null;
+        if ((short) element.parent.GetChildRole(element) != 103) return null;
         element = element.parent;
       }
       else
         return null;
       if (element.parent is ClassDeclarationStub) {
-        if (element.parent.GetChildRole(element) != 27) return null;
+        if ((short) element.parent.GetChildRole(element) != 27) return null;
         element = element.parent;
       }
       else
@@ -261,7 +254,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       if (param == null) return null;
       CompositeElement element = (CompositeElement) param;
       if (element.parent is ReturnStatementStub) {
-        if (element.parent.GetChildRole(element) != 102) return null;
+        if ((short) element.parent.GetChildRole(element) != 102) return null;
         element = element.parent;
       }
       else
@@ -312,13 +305,13 @@ namespace JetBrains.MelbeTra.VB.Psi
       if (param == null) return null;
       CompositeElement element = (CompositeElement) param;
       if (element.parent is ParameterListStub) {
-        if (element.parent.GetChildRole(element) != 102) return null;
+        if ((short) element.parent.GetChildRole(element) != 102) return null;
         element = element.parent;
       }
       else
         return null;
       if (element.parent is AccessorDeclarationStub) {
-        if (element.parent.GetChildRole(element) != 33) return null;
+        if ((short) element.parent.GetChildRole(element) != 33) return null;
         element = element.parent;
       }
       else
@@ -345,7 +338,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       if (param == null) return null;
       CompositeElement element = (CompositeElement) param;
       if (element.parent is RemoveHandlerStatementStub) {
-        if (element.parent.GetChildRole(element) != 102) return null;
+        if ((short) element.parent.GetChildRole(element) != 102) return null;
         element = element.parent;
       }
       else
@@ -358,7 +351,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       if (param == null) return null;
       CompositeElement element = (CompositeElement) param;
       if (element.parent is RemoveHandlerStatementStub) {
-        if (element.parent.GetChildRole(element) != 104) return null;
+        if ((short) element.parent.GetChildRole(element) != 104) return null;
         element = element.parent;
       }
       else
@@ -386,7 +379,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       if (param == null) return null;
       CompositeElement element = (CompositeElement) param;
       if (element.parent is MultiplicativeExpressionStub) {
-        if (element.parent.GetChildRole(element) != 23) return null;
+        if ((short) element.parent.GetChildRole(element) != 23) return null;
         element = element.parent;
       }
       else
@@ -402,7 +395,7 @@ namespace JetBrains.MelbeTra.VB.Psi
       if (param == null) return null;
       CompositeElement element = (CompositeElement) param;
       if (element.parent is MultiplicativeExpressionStub) {
-        if (element.parent.GetChildRole(element) != 25) return null;
+        if ((short) element.parent.GetChildRole(element) != 25) return null;
         element = element.parent;
       }
       else

@@ -9,7 +9,7 @@ namespace JetBrains.MelbeTra.Lexing
   public class FilteringLexer : ILexer
   {
 		private ILexer lexer;
-    private TokenFilter Skip;
+    private TokenFilter mySkip;
 
     /// <summary>
     /// The filter is called on each token type, including the type past the end, so it must return
@@ -18,8 +18,21 @@ namespace JetBrains.MelbeTra.Lexing
     public FilteringLexer(ILexer lexer, TokenFilter Skip)
 		{
       this.lexer = lexer;
-      this.Skip = Skip;
+      this.mySkip = Skip;
 		}
+
+    /// <summary>
+    /// For a lexer whose subclass says in Skip which tokens it hides.
+    /// </summary>
+    protected FilteringLexer(ILexer lexer)
+    {
+      this.lexer = lexer;
+    }
+
+    protected virtual bool Skip(TokenNodeType tokenType)
+    {
+      return mySkip(tokenType);
+    }
 
     private void SkipFilteredTokens()
     {

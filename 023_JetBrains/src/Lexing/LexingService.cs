@@ -71,6 +71,14 @@ namespace JetBrains.MelbeTra.Lexing
     private static string[] ourTokenReprCache = new string[CSharpTokenType.PP_END + 1];
     public static string GetTokenReprByTokenType(short tokenType)
     {
+      // A token of another language is written as its language service writes it.
+      TokenNodeType nodeType = tokenType;
+      if (nodeType != null && nodeType.LanguageType != JetBrains.MelbeTra.ProjectModel.LanguageType.CSHARP)
+      {
+        Psi.LanguageService service = Psi.LanguageService.GetLanguageService(nodeType.LanguageType);
+        string repr = service == null ? null : service.GetTokenReprByTokenType(nodeType);
+        return repr == null ? nodeType.ToString() : repr;
+      }
       // A null slot means not computed yet; computed results are never null, so each type is
       // resolved once.
       if (ourTokenReprCache[tokenType] == null)

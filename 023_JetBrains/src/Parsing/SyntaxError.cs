@@ -25,7 +25,7 @@ namespace JetBrains.MelbeTra.Parsing
 			errorElement = TreeElementFactory.createErrorElement( details );
 		}
 
-		internal TreeElement ParsingResult
+		public TreeElement ParsingResult
 		{
 			get { return parsingResult; }
 			set { parsingResult = value; }

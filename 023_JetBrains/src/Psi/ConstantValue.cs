@@ -1103,6 +1103,76 @@ namespace JetBrains.MelbeTra.Psi
       return BAD_VALUE;
     }
 
+    #region The operators of VB that C# lacks
+
+    /// <summary>
+    /// VB's logical Xor of two booleans.
+    /// </summary>
+    public static ConstantValue operatorXor(ConstantValue operand1, ConstantValue operand2)
+    {
+      if (operand1.IsBadValue() || operand2.IsBadValue())
+        return BadValueConstant(operand1, operand2);
+      if (operand1.IsBoolean() && operand2.IsBoolean())
+        return new ConstantValue(Type.BOOL, operand1.BooleanValue() != operand2.BooleanValue());
+      return BAD_VALUE;
+    }
+
+    /// <summary>
+    /// VB's &amp;: both operands as text, Nothing as the empty string.
+    /// </summary>
+    public static ConstantValue operatorConcatenateStrings(ConstantValue operand1, ConstantValue operand2)
+    {
+      if (operand1.IsBadValue() || operand2.IsBadValue())
+        return BadValueConstant(operand1, operand2);
+      if (operand1.myType == Type.ENUM || operand2.myType == Type.ENUM)
+        return BAD_VALUE;
+      return new ConstantValue(Type.STRING, string.Concat(operand1.myObject, operand2.myObject));
+    }
+
+    /// <summary>
+    /// VB's \: integer division of the operands taken as integers.
+    /// </summary>
+    public static ConstantValue operatorVisualBasicIntegerDivide(ConstantValue operand1, ConstantValue operand2)
+    {
+      if (operand1.IsBadValue() || operand2.IsBadValue())
+        return BadValueConstant(operand1, operand2);
+      if (!operand1.IsNumber() || !operand2.IsNumber())
+        return BAD_VALUE;
+      if (!operand1.IsIntegerNumber() || !operand2.IsIntegerNumber())
+        return new ConstantValue(Type.LONG, (long) Math.Round(operand1.DoubleValue()) / (long) Math.Round(operand2.DoubleValue()));
+      return operatorDivide(operand1, operand2);
+    }
+
+    /// <summary>
+    /// VB's /: division in floating point unless an operand is Decimal.
+    /// </summary>
+    public static ConstantValue operatorVisualBasicDivide(ConstantValue operand1, ConstantValue operand2)
+    {
+      if (operand1.IsBadValue() || operand2.IsBadValue())
+        return BadValueConstant(operand1, operand2);
+      if (!operand1.IsNumber() || !operand2.IsNumber())
+        return BAD_VALUE;
+      if (operand1.myType == Type.DECIMAL || operand2.myType == Type.DECIMAL)
+        return new ConstantValue(Type.DECIMAL, operand1.DecimalValue() / operand2.DecimalValue());
+      if (operand1.myType == Type.FLOAT && operand2.myType == Type.FLOAT)
+        return new ConstantValue(Type.FLOAT, operand1.FloatValue() / operand2.FloatValue());
+      return new ConstantValue(Type.DOUBLE, operand1.DoubleValue() / operand2.DoubleValue());
+    }
+
+    /// <summary>
+    /// VB's ^: a Double power.
+    /// </summary>
+    public static ConstantValue operatorExponentiation(ConstantValue operand1, ConstantValue operand2)
+    {
+      if (operand1.IsBadValue() || operand2.IsBadValue())
+        return BadValueConstant(operand1, operand2);
+      if (!operand1.IsNumber() || !operand2.IsNumber())
+        return BAD_VALUE;
+      return new ConstantValue(Type.DOUBLE, Math.Pow(operand1.DoubleValue(), operand2.DoubleValue()));
+    }
+
+    #endregion
+
     /// <summary>
     /// The remainder takes the sign of the dividend, as in C#. A zero integer or decimal divisor
     /// throws just as division does.

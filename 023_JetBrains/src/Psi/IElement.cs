@@ -24,6 +24,11 @@ namespace JetBrains.MelbeTra.Psi
 		/// may be the match.
 		/// </summary>
 		IElement GetContainingElement(Type t, bool returnThis);
+		/// <summary>
+		/// The element's text and its range in the tree's text.
+		/// </summary>
+		string GetText();
+		TextRange GetTreeTextRange();
 		bool IsPhysical();
 		/// <summary>
 		/// Copy returns a new IElement.

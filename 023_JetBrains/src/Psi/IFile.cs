@@ -14,5 +14,9 @@ namespace JetBrains.MelbeTra.Psi
 		IFile ReParse(TextRange modifiedRange, string text);
 		
 		Lexing.CachingLexer CachingLexer { get; }
+		/// <summary>
+		/// The range in the document of a range of the tree's text.
+		/// </summary>
+		TextRange GetDocumentRange(TextRange treeRange);
 	}
 }

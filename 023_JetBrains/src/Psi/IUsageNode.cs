@@ -543,7 +543,7 @@ namespace JetBrains.MelbeTra.Psi {
     /// expects.
     /// </summary>
     public interface ITokenNode : ITreeNode {
-        short GetTokenType();
+        Lexing.TokenNodeType GetTokenType();
         ITokenNode GetNextToken();
         ITokenNode GetPrevToken();
     }
@@ -559,6 +559,10 @@ namespace JetBrains.MelbeTra.Psi {
         int GetStartOffset();
         int GetLength();
         TextRange GetRange();
+        /// <summary>
+        /// The range of the node in its tree's text, as the newer generation names GetRange.
+        /// </summary>
+        TextRange GetTreeTextRange();
         /// <summary>
         /// Appends the node's text to the given builder, so the text of many nodes can be collected
         /// without building one string per node.

@@ -24,13 +24,103 @@ namespace JetBrains.MelbeTra.Psi
 		private static LanguageService none = null;
 
         public abstract Lexing.ILexer CreateLexer(char[] buffer);
-		public abstract CachingLexer CreateCachingLexer(char[] buffer);
-		public abstract IParser CreateParser(ILexer lexer);
+		public virtual CachingLexer CreateCachingLexer(char[] buffer)
+		{
+			return new TokenBuffer(this, buffer).CreateLexer();
+		}
+		public virtual IParser CreateParser(ILexer lexer)
+		{
+			return CreateParser(lexer, null);
+		}
 		public abstract JetBrains.MelbeTra.ProjectModel.LanguageType LanguageType { get; }
 
-		public abstract bool SkipToken(short token);
-		public abstract bool SkipTokenExceptPreprocessor(short token);
-		public abstract bool OverloadableToken(short token);
+		public virtual bool SkipToken(short token)
+		{
+			return false;
+		}
+		public virtual bool SkipTokenExceptPreprocessor(short token)
+		{
+			return false;
+		}
+		public virtual bool OverloadableToken(short token)
+		{
+			return false;
+		}
+
+		// The members of the languages that register themselves with LanguageServiceManager.
+		public virtual IParser CreateParser(ILexer lexer, IProject project)
+		{
+			return CreateParser(lexer);
+		}
+		/// <summary>
+		/// The lexer the parser reads: without the tokens SkipToken names.
+		/// </summary>
+		public virtual ILexer CreateFilteringLexer(ILexer lexer)
+		{
+			return new FilteringLexer(lexer, new TokenFilter(SkipToken));
+		}
+		public virtual string GetTokenReprByTokenType(TokenNodeType token)
+		{
+			return LexingService.GetKeywordTextByTokenType(token);
+		}
+		/// <summary>
+		/// The token to put between two tokens that would run together, or null.
+		/// </summary>
+		public virtual ITokenNode GetSeparatorBetween(ITokenNode token1, ITokenNode token2)
+		{
+			return null;
+		}
+		public virtual string[] EnumerateParserCapabilities()
+		{
+			return new string[0];
+		}
+		public virtual ITreeNode ParseUsingCapability(string text, string capability, IProject project)
+		{
+			return null;
+		}
+		public virtual string[] GetDefines(IProject project)
+		{
+			return new string[0];
+		}
+		/// <summary>
+		/// Whether tree walks pass over the node (whitespace, comments, ...).
+		/// </summary>
+		public virtual bool FilteredNode(ITreeNode node)
+		{
+			ITokenNode token = node as ITokenNode;
+			return token != null && SkipToken(token.GetTokenType());
+		}
+
+		public virtual ExtensionsAPI.Caches2.IWordIndexLanguageProvider WordIndexLanguageProvider
+		{
+			get { return null; }
+		}
+		public virtual ExtensionsAPI.Caches2.ILanguageCacheProvider CacheProvider
+		{
+			get { return null; }
+		}
+		/// <summary>
+		/// The compiled element seen as a variable, or as an invocable, of this language; null when
+		/// it is none.
+		/// </summary>
+		public virtual IVariable ToValue(ICompiledElement declaredElement)
+		{
+			return declaredElement as IVariable;
+		}
+		public virtual IInvocable ToInvocable(ICompiledElement declaredElement)
+		{
+			return declaredElement as IInvocable;
+		}
+
+		/// <summary>
+		/// The services registered by LanguageServiceManager, by language.
+		/// </summary>
+		internal static readonly Hashtable ourRegisteredServices = new Hashtable();
+
+		internal static void BindExtension(string extension, LanguageService service)
+		{
+			languageExtensions[extension] = service;
+		}
 
 		protected LanguageService()
 		{}
@@ -54,7 +144,8 @@ namespace JetBrains.MelbeTra.Psi
 				case LanguageType.CSHARP:
 					return csharp;
 				default:
-					return none;
+					LanguageService registered = (LanguageService) ourRegisteredServices[type];
+					return registered != null ? registered : none;
 			}
 		}
 

@@ -54,6 +54,11 @@ namespace JetBrains.MelbeTra.Psi
     /// <summary>
     /// The assemblies the projects of the solution reference.
     /// </summary>
+    public static ISearchDomain CreateSearchDomain(IElement element)
+    {
+      return new LocalAccessibilityDomain(element.ToTreeNode());
+    }
+
     public static ISearchDomain CreateLibrariesDomain(ISolution solution)
     {
       ArrayList libraries = new ArrayList();

@@ -1,6 +1,6 @@
 using System.Text;
 using JetBrains.MelbeTra.Lexing;
-using JetBrains.MelbeTra.Psi.Parsing;
+using JetBrains.MelbeTra.Parsing;
 using JetBrains.MelbeTra.VB.Psi.Impl.Tree;
 
 

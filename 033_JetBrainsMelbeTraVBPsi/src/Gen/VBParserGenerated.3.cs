@@ -1,6 +1,6 @@
 using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.MelbeTra.Psi.Parsing;
+using JetBrains.MelbeTra.Parsing;
 
 
 namespace JetBrains.MelbeTra.VB.Psi.Gen
@@ -50,7 +50,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Gen
         // accepted so that a Do...Loop on a single-line If can be followed by its Else part.
         if (!(ReferenceEquals((curTokenType), null) || ReferenceEquals((curTokenType), JetBrains.MelbeTra.VB.Psi.Impl.Tree.TokenType.COLON) || ReferenceEquals((curTokenType), JetBrains.MelbeTra.VB.Psi.Impl.Tree.TokenType.ELSE_KEYWORD) || ReferenceEquals((curTokenType), JetBrains.MelbeTra.VB.Psi.Impl.Tree.TokenType.LINE_TERMINATOR)))
           {
-            throw new JetBrains.MelbeTra.Psi.Parsing.FollowsFailure(ErrorMessages.GetErrorMessage30());
+            throw new JetBrains.MelbeTra.Parsing.FollowsFailure(ErrorMessages.GetErrorMessage30());
           }
     }
       catch(SyntaxError e)
@@ -134,7 +134,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Gen
 
         if (!(ReferenceEquals((curTokenType), null) || ReferenceEquals((curTokenType), JetBrains.MelbeTra.VB.Psi.Impl.Tree.TokenType.LINE_TERMINATOR)))
           {
-            throw new JetBrains.MelbeTra.Psi.Parsing.FollowsFailure(ErrorMessages.GetErrorMessage31());
+            throw new JetBrains.MelbeTra.Parsing.FollowsFailure(ErrorMessages.GetErrorMessage31());
           }
     }
       catch(SyntaxError e)
@@ -217,7 +217,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Gen
         // follow each other directly with no separator.
         if (!(ReferenceEquals((curTokenType), null) || ReferenceEquals((curTokenType), JetBrains.MelbeTra.VB.Psi.Impl.Tree.TokenType.ELSEIF_KEYWORD) || ReferenceEquals((curTokenType), JetBrains.MelbeTra.VB.Psi.Impl.Tree.TokenType.ELSE_KEYWORD) || ReferenceEquals((curTokenType), JetBrains.MelbeTra.VB.Psi.Impl.Tree.TokenType.END_IF) || ReferenceEquals((curTokenType), JetBrains.MelbeTra.VB.Psi.Impl.Tree.TokenType.LINE_TERMINATOR)))
           {
-            throw new JetBrains.MelbeTra.Psi.Parsing.FollowsFailure(ErrorMessages.GetErrorMessage32());
+            throw new JetBrains.MelbeTra.Parsing.FollowsFailure(ErrorMessages.GetErrorMessage32());
           }
     }
       catch(SyntaxError e)
@@ -281,7 +281,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Gen
 
         if (!(ReferenceEquals((curTokenType), null) || ReferenceEquals((curTokenType), JetBrains.MelbeTra.VB.Psi.Impl.Tree.TokenType.LINE_TERMINATOR)))
           {
-            throw new JetBrains.MelbeTra.Psi.Parsing.FollowsFailure(ErrorMessages.GetErrorMessage33());
+            throw new JetBrains.MelbeTra.Parsing.FollowsFailure(ErrorMessages.GetErrorMessage33());
           }
     }
       catch(SyntaxError e)
@@ -349,7 +349,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Gen
 
         if (!(ReferenceEquals((curTokenType), null) || ReferenceEquals((curTokenType), JetBrains.MelbeTra.VB.Psi.Impl.Tree.TokenType.ELSEIF_KEYWORD) || ReferenceEquals((curTokenType), JetBrains.MelbeTra.VB.Psi.Impl.Tree.TokenType.ELSE_KEYWORD) || ReferenceEquals((curTokenType), JetBrains.MelbeTra.VB.Psi.Impl.Tree.TokenType.END_IF) || ReferenceEquals((curTokenType), JetBrains.MelbeTra.VB.Psi.Impl.Tree.TokenType.LINE_TERMINATOR)))
           {
-            throw new JetBrains.MelbeTra.Psi.Parsing.FollowsFailure(ErrorMessages.GetErrorMessage34());
+            throw new JetBrains.MelbeTra.Parsing.FollowsFailure(ErrorMessages.GetErrorMessage34());
           }
     }
       catch(SyntaxError e)
@@ -466,7 +466,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Gen
 
         if (!(ReferenceEquals((curTokenType), null) || ReferenceEquals((curTokenType), JetBrains.MelbeTra.VB.Psi.Impl.Tree.TokenType.LINE_TERMINATOR)))
           {
-            throw new JetBrains.MelbeTra.Psi.Parsing.FollowsFailure(ErrorMessages.GetErrorMessage36());
+            throw new JetBrains.MelbeTra.Parsing.FollowsFailure(ErrorMessages.GetErrorMessage36());
           }
     }
       catch(SyntaxError e)
@@ -541,7 +541,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Gen
 
         if (!(ReferenceEquals((curTokenType), null) || ReferenceEquals((curTokenType), JetBrains.MelbeTra.VB.Psi.Impl.Tree.TokenType.LINE_TERMINATOR)))
           {
-            throw new JetBrains.MelbeTra.Psi.Parsing.FollowsFailure(ErrorMessages.GetErrorMessage37());
+            throw new JetBrains.MelbeTra.Parsing.FollowsFailure(ErrorMessages.GetErrorMessage37());
           }
     }
       catch(SyntaxError e)
@@ -609,7 +609,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Gen
 
         if (!(ReferenceEquals((curTokenType), null) || ReferenceEquals((curTokenType), JetBrains.MelbeTra.VB.Psi.Impl.Tree.TokenType.LINE_TERMINATOR)))
           {
-            throw new JetBrains.MelbeTra.Psi.Parsing.FollowsFailure(ErrorMessages.GetErrorMessage38());
+            throw new JetBrains.MelbeTra.Parsing.FollowsFailure(ErrorMessages.GetErrorMessage38());
           }
     }
       catch(SyntaxError e)

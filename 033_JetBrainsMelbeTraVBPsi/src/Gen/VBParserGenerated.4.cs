@@ -2,7 +2,7 @@ using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.MelbeTra.Psi.Parsing;
+using JetBrains.MelbeTra.Parsing;
 using JetBrains.MelbeTra.VB.Psi.Impl.Tree;
 
 namespace JetBrains.MelbeTra.VB.Psi.Gen

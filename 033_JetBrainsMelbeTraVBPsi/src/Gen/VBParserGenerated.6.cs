@@ -3,7 +3,7 @@
 #region Using directives
 
 
-using JetBrains.MelbeTra.Psi.Parsing;
+using JetBrains.MelbeTra.Parsing;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
 using JetBrains.MelbeTra.VB.Psi.Impl.Tree;
 using JetBrains.MelbeTra.Lexing;
@@ -12,7 +12,7 @@ using JetBrains.MelbeTra.Lexing;
 
 namespace JetBrains.MelbeTra.VB.Psi.Gen
 {
-  using NodeType  = JetBrains.MelbeTra.Psi.NodeType;
+  using NodeType  = JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.NodeType;
 
   abstract partial class VBParserGenerated
   {

@@ -1,6 +1,6 @@
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.MelbeTra.Psi.Parsing;
+using JetBrains.MelbeTra.Parsing;
 using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.VB.Psi.Impl.Tree;
 

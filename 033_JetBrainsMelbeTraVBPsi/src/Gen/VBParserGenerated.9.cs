@@ -6,14 +6,12 @@ namespace JetBrains.MelbeTra.VB.Psi.Gen
   
   using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
   
-  using JetBrains.MelbeTra.Psi.Parsing;
+  using JetBrains.MelbeTra.Parsing;
   
   using JetBrains.MelbeTra.VB.Psi.Impl.Tree;
   
   internal abstract partial class VBParserGenerated
   {
-    protected ILexer myLexer;
-      
     public abstract void parseInnerBlock(CompositeElement result);
 
     /// <summary>

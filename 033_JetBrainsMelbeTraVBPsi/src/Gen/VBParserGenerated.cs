@@ -5,7 +5,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Gen
 using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.MelbeTra.Psi.Parsing;
+using JetBrains.MelbeTra.Parsing;
 using JetBrains.MelbeTra.VB.Psi.Impl.Tree;
 using ElementType = JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType;
 
@@ -15,14 +15,14 @@ abstract partial class VBParserGenerated
 {
   //Arguments
 
-  public virtual JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement parseArgumentList ()
+  public virtual JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement parseArgumentList ()
   {
     TokenNodeType tokenType;
-    JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement result = null;
-    JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement subTreeElement = null;
+    JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement result = null;
+    JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement subTreeElement = null;
     try
     {
-      result = JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElementFactory.CreateCompositeElement (ElementType.ARGUMENT_LIST);
+      result = JetBrains.MelbeTra.Psi.Impl.Tree.TreeElementFactory.CreateCompositeElement (ElementType.ARGUMENT_LIST);
       subTreeElement = match (TokenType.LPARENTH);
       result.AppendNewChild (subTreeElement);
       tokenType = myLexer.TokenType;
@@ -123,7 +123,7 @@ abstract partial class VBParserGenerated
 
       }
     }
-    catch (JetBrains.MelbeTra.Psi.Parsing.SyntaxError err)
+    catch (JetBrains.MelbeTra.Parsing.SyntaxError err)
     {
       // The inner rule's partial tree is grafted under this node, and this node becomes the
       // partial result passed up to the caller.
@@ -141,14 +141,14 @@ abstract partial class VBParserGenerated
   }
 
     //ArrayCreationExpr
-  public virtual JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement parseArrayBound ()
+  public virtual JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement parseArrayBound ()
   {
     TokenNodeType tokenType;
-    JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement result = null;
-    JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement subTreeElement = null;
+    JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement result = null;
+    JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement subTreeElement = null;
     try
     {
-      result = JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElementFactory.CreateCompositeElement (ElementType.ARRAY_BOUND);
+      result = JetBrains.MelbeTra.Psi.Impl.Tree.TreeElementFactory.CreateCompositeElement (ElementType.ARRAY_BOUND);
       subTreeElement = parseExpression ();
       result.AppendNewChild (subTreeElement);
       tokenType = myLexer.TokenType;
@@ -161,7 +161,7 @@ abstract partial class VBParserGenerated
         result.AppendNewChild (subTreeElement);
       }
     }
-    catch (JetBrains.MelbeTra.Psi.Parsing.SyntaxError err)
+    catch (JetBrains.MelbeTra.Parsing.SyntaxError err)
     {
       if (err.ParsingResult != null && result != null)
       {
@@ -176,16 +176,16 @@ abstract partial class VBParserGenerated
     return result;
   }
 
-  public virtual JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement parseArrayCreationExpression (
-    JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement keyword,
-    JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement typeusage)
+  public virtual JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement parseArrayCreationExpression (
+    JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement keyword,
+    JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement typeusage)
   {
     TokenNodeType tokenType;
-    JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement result = null;
-    JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement subTreeElement = null;
+    JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement result = null;
+    JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement subTreeElement = null;
     try
     {
-      result = JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElementFactory.CreateCompositeElement (ElementType.ARRAY_CREATION_EXPRESSION);
+      result = JetBrains.MelbeTra.Psi.Impl.Tree.TreeElementFactory.CreateCompositeElement (ElementType.ARRAY_CREATION_EXPRESSION);
       subTreeElement = keyword;
       result.AppendNewChild (subTreeElement);
       subTreeElement = typeusage;
@@ -201,7 +201,7 @@ abstract partial class VBParserGenerated
       subTreeElement = parseArrayElementInitializer ();
       result.AppendNewChild (subTreeElement);
     }
-    catch (JetBrains.MelbeTra.Psi.Parsing.SyntaxError err)
+    catch (JetBrains.MelbeTra.Parsing.SyntaxError err)
     {
       // The caller built keyword and typeusage before calling; if the failure came before they
       // were attached (no Parent yet), they are attached here so the tokens are not lost from the
@@ -230,14 +230,14 @@ abstract partial class VBParserGenerated
     return result;
   }
 
-  public virtual JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement parseArrayElementInitializer ()
+  public virtual JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement parseArrayElementInitializer ()
   {
     TokenNodeType tokenType;
-    JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement result = null;
-    JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement subTreeElement = null;
+    JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement result = null;
+    JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement subTreeElement = null;
     try
     {
-      result = JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElementFactory.CreateCompositeElement (ElementType.ARRAY_ELEMENT_INITIALIZER);
+      result = JetBrains.MelbeTra.Psi.Impl.Tree.TreeElementFactory.CreateCompositeElement (ElementType.ARRAY_ELEMENT_INITIALIZER);
       subTreeElement = match (TokenType.LBRACE);
       result.AppendNewChild (subTreeElement);
       tokenType = myLexer.TokenType;
@@ -260,7 +260,7 @@ abstract partial class VBParserGenerated
       subTreeElement = match (TokenType.RBRACE);
       result.AppendNewChild (subTreeElement);
     }
-    catch (JetBrains.MelbeTra.Psi.Parsing.SyntaxError err)
+    catch (JetBrains.MelbeTra.Parsing.SyntaxError err)
     {
       if (err.ParsingResult != null && result != null)
       {
@@ -275,11 +275,11 @@ abstract partial class VBParserGenerated
     return result;
   }
 
-  public virtual JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement parseArrayModifier ()
+  public virtual JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement parseArrayModifier ()
   {
     TokenNodeType tokenType;
-    JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement result = null;
-    JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement lpar = null;
+    JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement result = null;
+    JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement lpar = null;
     try
     {
       result = match (TokenType.LPARENTH);
@@ -308,7 +308,7 @@ abstract partial class VBParserGenerated
 
       }
     }
-    catch (JetBrains.MelbeTra.Psi.Parsing.SyntaxError err)
+    catch (JetBrains.MelbeTra.Parsing.SyntaxError err)
     {
       if (err.ParsingResult == null)
      {
@@ -319,14 +319,14 @@ abstract partial class VBParserGenerated
    return result;
   }
 
-  public virtual JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement parseArrayModifiersList ()
+  public virtual JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement parseArrayModifiersList ()
   {
     TokenNodeType tokenType;
     CompositeElement result = null;
-    JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement myArrayModifier = null;
+    JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement myArrayModifier = null;
     try
     {
-      result = JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElementFactory.CreateCompositeElement (ElementType.ARRAY_MODIFIERS_LIST);
+      result = JetBrains.MelbeTra.Psi.Impl.Tree.TreeElementFactory.CreateCompositeElement (ElementType.ARRAY_MODIFIERS_LIST);
       tokenType = myLexer.TokenType;
       if (tokenType == TokenType.LPARENTH)
       {
@@ -349,7 +349,7 @@ abstract partial class VBParserGenerated
 
       }
     }
-    catch (JetBrains.MelbeTra.Psi.Parsing.SyntaxError err)
+    catch (JetBrains.MelbeTra.Parsing.SyntaxError err)
     {
       if (err.ParsingResult != null && result != null)
       {
@@ -364,15 +364,15 @@ abstract partial class VBParserGenerated
     return result;
   }
 
-  public virtual JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement parseArrayRankModifier (
-    JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement lpar)
+  public virtual JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement parseArrayRankModifier (
+    JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement lpar)
   {
     TokenNodeType tokenType;
-    JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement result = null;
-    JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement subTreeElement = null;
+    JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement result = null;
+    JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement subTreeElement = null;
     try
     {
-      result = JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElementFactory.CreateCompositeElement (ElementType.ARRAY_RANK_MODIFIER);
+      result = JetBrains.MelbeTra.Psi.Impl.Tree.TreeElementFactory.CreateCompositeElement (ElementType.ARRAY_RANK_MODIFIER);
       subTreeElement = lpar;
       result.AppendNewChild (subTreeElement);
       tokenType = myLexer.TokenType;
@@ -386,7 +386,7 @@ abstract partial class VBParserGenerated
       subTreeElement = match (TokenType.RPARENTH);
       result.AppendNewChild (subTreeElement);
    }
-   catch (JetBrains.MelbeTra.Psi.Parsing.SyntaxError err)
+   catch (JetBrains.MelbeTra.Parsing.SyntaxError err)
    {
      // lpar was matched by parseArrayModifier; if the error happened before it was attached, it is
      // attached now so the "(" still appears in the recovered tree.
@@ -410,16 +410,16 @@ abstract partial class VBParserGenerated
    return result;
   }
 
-  public virtual JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement parseArraySizeModifier (
-    JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement lpar
+  public virtual JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement parseArraySizeModifier (
+    JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement lpar
     )
   {
     TokenNodeType tokenType;
-    JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement result = null;
-    JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement subTreeElement = null;
+    JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement result = null;
+    JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement subTreeElement = null;
     try
     {
-      result = JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElementFactory.CreateCompositeElement (ElementType.ARRAY_SIZE_MODIFIER);
+      result = JetBrains.MelbeTra.Psi.Impl.Tree.TreeElementFactory.CreateCompositeElement (ElementType.ARRAY_SIZE_MODIFIER);
       subTreeElement = lpar;
       result.AppendNewChild (subTreeElement);
       // At least one bound is required, since an empty "()" is sent to the rank modifier.
@@ -437,7 +437,7 @@ abstract partial class VBParserGenerated
       subTreeElement = match (TokenType.RPARENTH);
       result.AppendNewChild (subTreeElement);
     }
-    catch (JetBrains.MelbeTra.Psi.Parsing.SyntaxError err)
+    catch (JetBrains.MelbeTra.Parsing.SyntaxError err)
     {
       // Same recovery as in parseArrayRankModifier: the caller's "(" must end up in this node even
       // when the first bound fails.
@@ -469,7 +469,7 @@ abstract partial class VBParserGenerated
     CompositeElement result)
   {
     TokenNodeType tokenType;
-    JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement subTreeElement = null;
+    JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement subTreeElement = null;
     try
     {
       tokenType = myLexer.TokenType;
@@ -530,7 +530,7 @@ abstract partial class VBParserGenerated
 
       }
     }
-    catch (JetBrains.MelbeTra.Psi.Parsing.SyntaxError err)
+    catch (JetBrains.MelbeTra.Parsing.SyntaxError err)
     {
       // No partial tree is created here, so the error passes through unchanged.
       throw err;
@@ -538,15 +538,15 @@ abstract partial class VBParserGenerated
   }
 
 
-  public virtual JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement parseAssignmentStatement (
-    JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement expr)
+  public virtual JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement parseAssignmentStatement (
+    JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement expr)
   {
     TokenNodeType tokenType;
-    JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement result = null;
-    JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement subTreeElement = null;
+    JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement result = null;
+    JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement subTreeElement = null;
     try
     {
-      result = JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElementFactory.CreateCompositeElement (ElementType.ASSIGNMENT_STATEMENT);
+      result = JetBrains.MelbeTra.Psi.Impl.Tree.TreeElementFactory.CreateCompositeElement (ElementType.ASSIGNMENT_STATEMENT);
       subTreeElement = expr;
       result.AppendNewChild (subTreeElement);
       parseAssignmentOpSign (
@@ -568,7 +568,7 @@ abstract partial class VBParserGenerated
 
       }
     }
-    catch (JetBrains.MelbeTra.Psi.Parsing.SyntaxError err)
+    catch (JetBrains.MelbeTra.Parsing.SyntaxError err)
     {
       // expr comes from the caller; attach it if the error struck before it was appended, so the
       // left-hand side is kept.
@@ -606,13 +606,13 @@ abstract partial class VBParserGenerated
      /// statement (":", Else, line end, end of input or a follow token), so the next statement
      /// starts clean.
      /// </summary>
-     protected virtual JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement handleErrorInAssignmentStatement(
-         JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement result,
+     protected virtual JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement handleErrorInAssignmentStatement(
+         JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement result,
          SyntaxError error)
      {
          TokenNodeType tokenType;
-         JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement errorElem = 
-             JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElementFactory.CreateErrorElement(error.Message);
+         JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement errorElem = 
+             JetBrains.MelbeTra.Psi.Impl.Tree.TreeElementFactory.CreateErrorElement(error.Message);
          result.AppendNewChild(errorElem);
          tokenType = myLexer.TokenType;
          // A null token type means end of input; the loop also stops there, so it always
@@ -633,14 +633,14 @@ abstract partial class VBParserGenerated
     //parseAttribute
     /////////////////////
 
-    public virtual JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement parseAttribute ()
+    public virtual JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement parseAttribute ()
     {
         TokenNodeType tokenType;
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.CompositeElement result = null;
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement subTreeElement = null;
+        JetBrains.MelbeTra.Psi.Impl.Tree.CompositeElement result = null;
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement subTreeElement = null;
         try
         {
-            result = JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElementFactory.CreateCompositeElement(ElementType.ATTRIBUTE);
+            result = JetBrains.MelbeTra.Psi.Impl.Tree.TreeElementFactory.CreateCompositeElement(ElementType.ATTRIBUTE);
             tokenType = myLexer.TokenType;
             // An optional target prefix, as in "<Assembly: Foo>", must be followed by a colon
             // before the type name.
@@ -661,7 +661,7 @@ abstract partial class VBParserGenerated
                 result.AppendNewChild(subTreeElement);
             }
         }
-        catch (JetBrains.MelbeTra.Psi.Parsing.SyntaxError err)
+        catch (JetBrains.MelbeTra.Parsing.SyntaxError err)
         {
             if (err.ParsingResult != null && result != null)
             {

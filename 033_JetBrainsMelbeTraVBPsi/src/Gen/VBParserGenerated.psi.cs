@@ -1,25 +1,17 @@
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.MelbeTra.Psi.Parsing;
-using JetBrains.MelbeTra.Psi.Tree;
+using JetBrains.MelbeTra.Parsing;
 using JetBrains.MelbeTra.VB.Psi;
 using JetBrains.MelbeTra.VB.Psi.Impl;
 using JetBrains.MelbeTra.VB.Psi.Impl.Tree;
-using JetBrains.MelbeTra.VB.Psi.Impl.Tree.Expressions;
-using JetBrains.MelbeTra.VB.Psi.Impl.Tree.FunctionExpressions;
-using JetBrains.MelbeTra.VB.Psi.Parsing;
-using JetBrains.MelbeTra.VB.Psi.Tree;
-using JetBrains.MelbeTra.VB.Psi.Tree.Expressions;
+using JetBrains.MelbeTra.VB.Psi;
 
 namespace JetBrains.MelbeTra.VB.Psi.Gen
 {
 	using System;
 	
 	
-	using JetBrains.Interop.WinApi;
-	using JetBrains.ProjectModel;
-	using JetBrains.MelbeTra.DocumentModel;
 	using JetBrains.MelbeTra.Lexing;
 	
 	// MelbeTra disable RedundantStringFormatCall

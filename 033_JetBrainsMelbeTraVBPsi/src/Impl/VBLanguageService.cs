@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using JetBrains.MelbeTra.CacheBuilder;
 using JetBrains.MelbeTra.Component;
 using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.ProjectModel;
@@ -8,13 +7,10 @@ using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Caches2;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
 using JetBrains.MelbeTra.Psi.Impl;
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Shell;
-using JetBrains.MelbeTra.TextControl;
-using JetBrains.MelbeTra.Util.Finder;
 using JetBrains.MelbeTra.VB.Lexing;
-using JetBrains.MelbeTra.VB.Psi.Impl.Parsing;
 using JetBrains.MelbeTra.VB.Psi.Impl.Tree;
+using JetBrains.MelbeTra.VB.Psi.Impl.Parsing;
 using JetBrains.MelbeTra.Util;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl
@@ -190,7 +186,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl
     {
       IProperty prop = declaredElement as IProperty;
       if (prop != null)
-        return prop;
+        return prop as IInvocable;
       return null;
     }
 

@@ -118,7 +118,7 @@ namespace JetBrains.MelbeTra.Services.Tests.Parsing
     /// <summary>Node kinds of the tree, and its error elements in source order.</summary>
     private static void Collect(ITreeNode node, Hashtable kinds, ArrayList errors)
     {
-      kinds[((TreeElement) node).type] = node;
+      kinds[(short) ((TreeElement) node).type] = node;
       if (node is IErrorElementNode)
         errors.Add(node);
       for (ITreeNode child = node.FirstChild; child != null; child = child.NextSibling)
@@ -200,7 +200,7 @@ namespace JetBrains.MelbeTra.Services.Tests.Parsing
           case 2: node = parser.ParseMemberDeclaration(); break;
           default: node = parser.ParseStatement(); break;
         }
-        Assert.AreEqual(kinds[i], ((TreeElement) node).type, texts[i]);
+        Assert.AreEqual(kinds[i], (short) ((TreeElement) node).type, texts[i]);
         Assert.AreEqual(texts[i], node.GetText());
       }
     }

@@ -113,7 +113,7 @@ namespace JetBrains.MelbeTra.Psi.Impl
                 	// the inserted code, so a newline leaf is put after it first.
                 	if (prev is ICommentNode && !HasNewLineBefore(nodeFirst))
                 	{
-                        TreeChangeUtil.AddChildAfter(prev, new ITreeNode[] { TreeElementFactory.CreateLeafElement(2, newLine, 0, newLine.Length) });
+                        TreeChangeUtil.AddChildAfter(prev, new ITreeNode[] { TreeElementFactory.CreateLeafElement((short) 2, newLine, 0, newLine.Length) });
                 	}
 
                     CodeFormatter.Format(prev, nodeFirst, CodeFormatter.GENERATOR_PROFILE);
@@ -136,7 +136,7 @@ namespace JetBrains.MelbeTra.Psi.Impl
                 	// gets a line break before it.
                 	if (next is ICommentNode && !HasNewLineAfter(nodeLast))
                 	{
-                        TreeChangeUtil.AddChildBefore(next, new ITreeNode[] { TreeElementFactory.CreateLeafElement(2, newLine, 0, newLine.Length) });
+                        TreeChangeUtil.AddChildBefore(next, new ITreeNode[] { TreeElementFactory.CreateLeafElement((short) 2, newLine, 0, newLine.Length) });
                 	}
 
                     CodeFormatter.Format(nodeLast, next, CodeFormatter.GENERATOR_PROFILE);
@@ -156,14 +156,14 @@ namespace JetBrains.MelbeTra.Psi.Impl
                 ITreeNode prev = CodeFormatter.FindFormattingRangeToLeft(nodeFirst);
                 if (prev != null)
                 {
-                	LeafElement newLineElement = TreeElementFactory.CreateLeafElement(2, newLine, 0, newLine.Length);
+                	LeafElement newLineElement = TreeElementFactory.CreateLeafElement((short) 2, newLine, 0, newLine.Length);
                     // A source range that was preceded by whitespace gets a single space after the
                     // new line break. The real indent is set later by FormatInsertedNodes.
                     if (HasWhiteSpaceBefore(origin.First))
                     {
                         char[] space = new char[] { ' ' };
                         char[] indent = space;
-                        TreeChangeUtil.AddChildAfter(prev, new ITreeNode[] { newLineElement, TreeElementFactory.CreateLeafElement(1, indent, 0, indent.Length) });
+                        TreeChangeUtil.AddChildAfter(prev, new ITreeNode[] { newLineElement, TreeElementFactory.CreateLeafElement((short) 1, indent, 0, indent.Length) });
                     }
                     else
                     {
@@ -176,12 +176,12 @@ namespace JetBrains.MelbeTra.Psi.Impl
                 ITreeNode next = CodeFormatter.FindFormattingRangeToRight(nodeLast);
                 if (next != null)
                 {
-                	LeafElement newLineElement = TreeElementFactory.CreateLeafElement(2, newLine, 0, newLine.Length);
+                	LeafElement newLineElement = TreeElementFactory.CreateLeafElement((short) 2, newLine, 0, newLine.Length);
                     if (HasWhiteSpaceBefore(next))
                     {
                         char[] space = new char[] { ' ' };
                         char[] indent = space;
-                        TreeChangeUtil.AddChildBefore(next, new ITreeNode[] { newLineElement, TreeElementFactory.CreateLeafElement(1, indent, 0, indent.Length) });
+                        TreeChangeUtil.AddChildBefore(next, new ITreeNode[] { newLineElement, TreeElementFactory.CreateLeafElement((short) 1, indent, 0, indent.Length) });
                     }
                     else
                     {
@@ -572,19 +572,37 @@ namespace JetBrains.MelbeTra.Psi.Impl
         /// <summary>
         /// A tree node is also an element; these forms pick the tree node form for it.
         /// </summary>
-        public static ITreeNode AddChildAfter(ITreeNode parent, ITreeNode anchor, Tree.TreeElement child)
+        public static Tree.TreeElement AddChildAfter(ITreeNode parent, ITreeNode anchor, Tree.TreeElement child)
         {
-            return AddChildAfter(parent, anchor, (ITreeNode) child);
+            return (Tree.TreeElement) AddChildAfter(parent, anchor, (ITreeNode) child);
         }
 
-        public static ITreeNode AddChildBefore(ITreeNode anchor, Tree.TreeElement child)
+        public static Tree.TreeElement AddChildBefore(ITreeNode anchor, Tree.TreeElement child)
         {
-            return AddChildBefore(anchor, (ITreeNode) child);
+            return (Tree.TreeElement) AddChildBefore(anchor, (ITreeNode) child);
         }
 
-        public static ITreeNode ReplaceChild(ITreeNode oldChild, Tree.TreeElement newChild)
+        public static Tree.TreeElement ReplaceChild(ITreeNode oldChild, Tree.TreeElement newChild)
         {
-            return ReplaceChild(oldChild, (ITreeNode) newChild);
+            return (Tree.TreeElement) ReplaceChild(oldChild, (ITreeNode) newChild);
+        }
+
+        /// <summary>
+        /// For a node typed by an interface that is both a tree node and an element.
+        /// </summary>
+        public static Tree.TreeElement AddChildAfter<T>(ITreeNode parent, ITreeNode anchor, T child) where T : ITreeNode, IElement
+        {
+            return (Tree.TreeElement) AddChildAfter(parent, anchor, (ITreeNode) child);
+        }
+
+        public static Tree.TreeElement AddChildBefore<T>(ITreeNode anchor, T child) where T : ITreeNode, IElement
+        {
+            return (Tree.TreeElement) AddChildBefore(anchor, (ITreeNode) child);
+        }
+
+        public static Tree.TreeElement ReplaceChild<T>(ITreeNode oldChild, T newChild) where T : ITreeNode, IElement
+        {
+            return (Tree.TreeElement) ReplaceChild(oldChild, (ITreeNode) newChild);
         }
 
         public static void DeleteChild(ITreeNode child)

@@ -6,7 +6,7 @@ using JetBrains.MelbeTra.Psi.Impl.Caches;
 
 namespace JetBrains.MelbeTra.Psi.Impl {
 	
-	internal abstract class SearchDomainBase : ISearchDomain {
+	public abstract class SearchDomainBase : ISearchDomain {
 		public abstract bool ContainsElement(IElement element);
 		
 		/// <summary>
@@ -389,7 +389,7 @@ public override ISearchDomain Intersect(ISearchDomain otherDomain) {
 	/// Empty search domain: contains no elements; intersection 
 	/// with other domains is empty; union with other is
 	/// the original domain
-	internal class EmptySearchDomain : SearchDomainBase, IFiniteSearchDomain {
+	public class EmptySearchDomain : SearchDomainBase, IFiniteSearchDomain {
 		private EmptySearchDomain() {}
 		
 		public override bool ContainsElement(IElement element) {

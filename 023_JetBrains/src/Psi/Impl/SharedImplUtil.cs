@@ -15,7 +15,7 @@ using JetBrains.MelbeTra.ProjectModel.Impl;
 
 namespace JetBrains.MelbeTra.Psi.Impl
 {
-  internal sealed class SharedImplUtil {
+  public sealed class SharedImplUtil {
     public const string COCLASS_ATTRIBUTE = "System.Runtime.InteropServices.CoClassAttribute";
 
     private SharedImplUtil() {
@@ -24,6 +24,16 @@ namespace JetBrains.MelbeTra.Psi.Impl
     static DeclaredElementPresenter myInvocablePresenter = new DeclaredElementPresenter();
 
     public static readonly string MISSING_DECLARATION_NAME = "???";
+
+    /// <summary>
+    /// A letter or '_' first, letters, digits and '_' after.
+    /// </summary>
+    public static bool IsIdentifier(string name) {
+      if (name == null || name.Length == 0 || !(char.IsLetter(name[0]) || name[0] == '_')) return false;
+      foreach (char c in name)
+        if (!(char.IsLetterOrDigit(c) || c == '_')) return false;
+      return true;
+    }
 
     static SharedImplUtil() {
       myInvocablePresenter.ShowName = NameStyle.SHORT;

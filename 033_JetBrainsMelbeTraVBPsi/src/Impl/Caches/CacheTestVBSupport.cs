@@ -6,8 +6,6 @@ using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.Psi.Impl.Caches;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi.Caches;
-using JetBrains.MelbeTra.Psi.Shared.Impl.Caches;
-using JetBrains.MelbeTra.TestFramework;
 #pragma warning disable 0618
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Caches

@@ -1,21 +1,15 @@
 using System;
 using System.Collections;
 using System.Runtime.Serialization;
-using JetBrains.Util;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Resolve;
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.Psi.Impl.Caches;
-using JetBrains.MelbeTra.Psi.Impl.ReferenceResolveContexts;
 using JetBrains.MelbeTra.ProjectModel;
-using JetBrains.MelbeTra.Psi.VB;
-using JetBrains.MelbeTra.Psi.VB.Util;
-using JetBrains.MelbeTra.Psi.VB.Cache;
-using JetBrains.MelbeTra.Psi.VB.Tree;
+using JetBrains.MelbeTra.VB.Psi;
+using JetBrains.MelbeTra.VB.Psi;
 using JetBrains.MelbeTra.VB.Psi.Impl.Caches;
-using JetBrains.MelbeTra.VB.Psi.Resolve;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Caches
 {

@@ -2,7 +2,6 @@ using System;
 using System.Runtime.Serialization;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Impl.Caches;
-using JetBrains.MelbeTra.Psi.Shared.Impl.Caches;
 using JetBrains.MelbeTra.ProjectModel;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Caches

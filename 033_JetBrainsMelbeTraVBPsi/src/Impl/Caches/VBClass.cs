@@ -1,7 +1,6 @@
 using System;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Impl.Caches;
-using JetBrains.MelbeTra.Psi.Shared.Impl.Caches;
 using JetBrains.MelbeTra.ProjectModel;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Caches

@@ -8,8 +8,6 @@ using JetBrains.MelbeTra.Psi.Impl.Types;
 using JetBrains.MelbeTra.Psi.Resolve;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.VB.Impl.Resolve;
-using JetBrains.MelbeTra.VB.Psi.Impl.Constants;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Caches
 {

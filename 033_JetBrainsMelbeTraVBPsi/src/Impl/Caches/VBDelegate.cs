@@ -4,11 +4,7 @@ using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.Psi.Impl.Caches;
 using JetBrains.MelbeTra.Psi.Impl.Resolve;
 using JetBrains.MelbeTra.Psi.Resolve;
-using JetBrains.MelbeTra.Psi.VB.Symbols;
-using JetBrains.MelbeTra.Psi.VB.Symbols.Factories;
-using JetBrains.MelbeTra.VB.Util;
-using JetBrains.MelbeTra.Psi.VB;
-using JetBrains.MelbeTra.VB.Psi.Impl.Constants;
+using JetBrains.MelbeTra.VB.Psi;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Caches
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.Serialization;
-using JetBrains.MelbeTra.Psi.VB.Impl.Caches;
+using JetBrains.MelbeTra.VB.Psi.Impl.Caches;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Impl.Caches;
 

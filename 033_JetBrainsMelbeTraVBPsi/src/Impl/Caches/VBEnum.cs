@@ -1,11 +1,7 @@
 using System;
-using VB = JetBrains.MelbeTra.Psi.VB;
+using VB = JetBrains.MelbeTra.VB.Psi;
 using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.Psi.Impl.Caches;
-using JetBrains.MelbeTra.Psi.VB.Symbols;
-using JetBrains.MelbeTra.Psi.VB.Symbols.Factories;
-using JetBrains.MelbeTra.VB.Util;
-using JetBrains.MelbeTra.VB.Psi.Impl.Constants;
 using JetBrains.MelbeTra.Psi;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Caches

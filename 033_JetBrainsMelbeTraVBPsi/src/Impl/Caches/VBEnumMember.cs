@@ -1,10 +1,6 @@
 using System;
 using System.Runtime.Serialization;
 using JetBrains.MelbeTra.Psi.Impl.Resolve;
-using JetBrains.MelbeTra.Psi.VB.Symbols;
-using JetBrains.MelbeTra.Psi.VB.Symbols.Factories;
-using JetBrains.MelbeTra.VB.Util;
-using JetBrains.MelbeTra.VB.Psi.Impl.Constants;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Impl.Caches;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 using JetBrains.MelbeTra.Psi.Impl.Caches;
-using JetBrains.MelbeTra.Psi.VB.Impl.Caches;
+using JetBrains.MelbeTra.VB.Psi.Impl.Caches;
 using JetBrains.MelbeTra.Psi;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Caches

@@ -4,15 +4,10 @@ using System.Collections;
 using JetBrains.MelbeTra.Psi.Impl.Caches;
 using JetBrains.MelbeTra.Psi.Impl.Resolve;
 using JetBrains.MelbeTra.Psi.Resolve;
-using JetBrains.MelbeTra.Psi.VB.Symbols;
-using JetBrains.MelbeTra.Psi.VB.Symbols.Factories;
-using JetBrains.MelbeTra.Psi.VB.Util;
-using JetBrains.MelbeTra.VB.Util;
-using JetBrains.MelbeTra.VB.Psi.Impl.Constants;
 using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.VB;
-using JetBrains.MelbeTra.Psi.VB.Impl.Caches;
+using JetBrains.MelbeTra.VB.Psi;
+using JetBrains.MelbeTra.VB.Psi.Impl.Caches;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Caches
 {

@@ -2,14 +2,9 @@ using System;
 using System.Runtime.Serialization;
 using System.Collections;
 using JetBrains.MelbeTra.Psi.Impl.Caches;
-using JetBrains.MelbeTra.Psi.VB.Symbols;
-using JetBrains.MelbeTra.Psi.VB.Symbols.Factories;
-using JetBrains.MelbeTra.Psi.VB.Util;
-using JetBrains.MelbeTra.VB.Util;
-using JetBrains.MelbeTra.VB.Psi.Impl.Constants;
 using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.VB;
+using JetBrains.MelbeTra.VB.Psi;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Caches
 {

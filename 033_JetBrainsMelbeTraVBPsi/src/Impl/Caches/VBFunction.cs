@@ -4,7 +4,6 @@ using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.Psi.Impl.Caches;
 using JetBrains.MelbeTra.Psi.Resolve;
-using JetBrains.MelbeTra.Psi.Shared.Impl.Caches;
 using JetBrains.MelbeTra.ProjectModel;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Caches

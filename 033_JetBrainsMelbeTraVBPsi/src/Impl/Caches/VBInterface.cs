@@ -1,10 +1,6 @@
 using System;
 using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.Psi.Impl.Caches;
-using JetBrains.MelbeTra.Psi.VB.Symbols;
-using JetBrains.MelbeTra.Psi.VB.Symbols.Factories;
-using JetBrains.MelbeTra.VB.Util;
-using JetBrains.MelbeTra.VB.Psi.Impl.Constants;
 using JetBrains.MelbeTra.Psi;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Caches

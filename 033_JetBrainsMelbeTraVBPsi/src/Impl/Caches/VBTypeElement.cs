@@ -1,11 +1,9 @@
 using System;
 using System.Diagnostics;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.CSharp.Impl;
 using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.Psi.Impl.Caches;
 using JetBrains.MelbeTra.Psi.Resolve;
-using JetBrains.MelbeTra.Psi.Shared.Impl.Caches;
 using JetBrains.MelbeTra.ProjectModel;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Caches

@@ -4,7 +4,6 @@ using System.Xml;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.Psi.Impl.Caches;
-using JetBrains.MelbeTra.Psi.Shared.Impl.Caches;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Util;
 

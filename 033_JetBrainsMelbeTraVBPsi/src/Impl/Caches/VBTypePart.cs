@@ -3,14 +3,12 @@ using System.Runtime.Serialization;
 using System.Collections;
 using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.Psi.Impl.Caches;
-using JetBrains.MelbeTra.Psi.VB.Impl.Caches;
+using JetBrains.MelbeTra.VB.Psi.Impl.Caches;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Psi.Impl.Resolve;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.VB;
+using JetBrains.MelbeTra.VB.Psi;
 using JetBrains.MelbeTra.Psi.Caches;
-using JetBrains.MelbeTra.Psi.Shared.Impl.Caches;
-using JetBrains.MelbeTra.Psi.Tree;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Caches
 {

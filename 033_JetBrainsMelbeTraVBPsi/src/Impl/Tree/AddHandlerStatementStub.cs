@@ -1,7 +1,6 @@
 using System;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.MelbeTra.Psi.Util;
 using JetBrains.MelbeTra.Shell;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree

@@ -9,7 +9,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
   /// or MINUS token, then right operand. Every Set method keeps this order, so role lookup by
   /// position stays valid after edits.
   /// </summary>
-  internal class AdditiveExpressionStub : VBBinaryExpressionBase, IAdditiveExpressionNode
+  internal class AdditiveExpressionStub : VBBinaryExpressionBase, IAdditiveExpressionNode, IAdditiveExpression
   {
     /// <summary>
     /// Role ids returned by GetChildRole and passed to FindChildByRole. The three values must stay

@@ -1,7 +1,6 @@
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI;
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
 
@@ -12,7 +11,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
   /// expression. Child roles are assigned by node type, so the keyword and the operand are found by
   /// role rather than by position.
   /// </summary>
-  internal class AddressOfExpressionStub : VBExpressionBase, IAddressOfExpressionNode
+  internal class AddressOfExpressionStub : VBExpressionBase, IAddressOfExpressionNode, IAddressOfExpression
   {
     public const short VB_KEYWORD = 20;
     public const short EXPRESSION = 102;

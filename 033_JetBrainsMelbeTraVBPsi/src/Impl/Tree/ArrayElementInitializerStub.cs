@@ -6,6 +6,19 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
     /// initializers, and a closing brace.
     /// </summary>
     internal class ArrayElementInitializerStub : VBCompositeElement, IArrayElementInitializerNode, IVariableInitializerNode, IVBTreeNode, JetBrains.MelbeTra.Psi.ITreeNode, IArrayElementInitializer, IVariableInitializer, IVBElement, JetBrains.MelbeTra.Psi.IElement {
+      public virtual IVariableInitializerNode AddInitializerAfter(IVariableInitializerNode param, IVariableInitializerNode anchor) {
+        throw new System.NotImplementedException("AddInitializerAfter");
+      }
+
+      public virtual IVariableInitializerNode AddInitializerBefore(IVariableInitializerNode param, IVariableInitializerNode anchor) {
+        throw new System.NotImplementedException("AddInitializerBefore");
+      }
+
+      public virtual void RemoveInitializer(IVariableInitializerNode param) {
+        throw new System.NotImplementedException("RemoveInitializer");
+      }
+
+
             
             public const short VB_LBRACE = 9;
             
@@ -25,7 +38,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
                 // The array length must match the number of assignments below; adding an
                 // expression type means growing the array and adding a slot, or the set will hold
                 // a null entry.
-                JetBrains.MelbeTra.Psi.NodeType[] types = new JetBrains.MelbeTra.Psi.NodeType[31];
+                JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.NodeType[] types = new JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.NodeType[31];
                 types[0] = ElementType.ADDITIVE_EXPRESSION;
                 types[1] = ElementType.ADDRESS_OF_EXPRESSION;
                 types[2] = ElementType.ARRAY_CREATION_EXPRESSION;
@@ -79,7 +92,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
             /// nothing, such as whitespace, get role 0 and are never returned by the role-based
             /// properties.
             /// </summary>
-            public override short GetChildRole(JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement child) {
+            public override short GetChildRole(JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement child) {
                 // Type objects are compared by reference, so each node type must be a single
                 // shared instance.
                 if ((object)child.type == (object)TokenType.COMMA) {

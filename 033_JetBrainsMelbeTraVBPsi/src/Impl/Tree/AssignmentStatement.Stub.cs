@@ -25,7 +25,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
       visitor.VisitAssignmentStatementNode((IAssignmentStatementNode) this);
     }
 
-    public override short GetChildRole(JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement child)
+    public override short GetChildRole(JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement child)
     {
       // Any operator token is given role 24 at once, whatever its position among the children, so
       // OpSign can find it without walking past the target first.
@@ -52,7 +52,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
       // The walk below matches children in grammar order: target first, then one operator token,
       // then the value. A child is given a role only if every earlier slot matched, so 0 means
       // "not one of the three slots" or "the node is incomplete".
-      JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement nextFilteredChild1 = this.GetNextFilteredChild((JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement) null);
+      JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement nextFilteredChild1 = this.GetNextFilteredChild((JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement) null);
       if (nextFilteredChild1 == null)
         return (short) 0;
       // A node that is not a direct child never holds a role here, even if it sits inside the
@@ -63,7 +63,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
       // SetLValue does check the kind before it replaces this child.
       if (nextFilteredChild1 == child)
         return (short) 23;
-      JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement nextFilteredChild2 = this.GetNextFilteredChild(nextFilteredChild1);
+      JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement nextFilteredChild2 = this.GetNextFilteredChild(nextFilteredChild1);
       if (nextFilteredChild2 == null)
         return (short) 0;
       // Each operator branch tests the same kind twice. A matching operator either claims the
@@ -279,15 +279,15 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
       // so the look-up and the change happen under one lock.
       using (JetBrains.MelbeTra.Shell.WriteLockCookie.Create(this.IsPhysical()))
       {
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement nextFilteredChild = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement) null;
-        nextFilteredChild = this.GetNextFilteredChild((JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement) null);
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement nextFilteredChild = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement) null;
+        nextFilteredChild = this.GetNextFilteredChild((JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement) null);
         if (nextFilteredChild == null)
         {
           if (param == null)
             return (IPrimaryExpression) null;
           // When the node is empty, AddChildAfter with a null anchor places the target as the
           // first child.
-          JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement treeElement = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement) JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildAfter((JetBrains.MelbeTra.Psi.ITreeNode) this, (JetBrains.MelbeTra.Psi.ITreeNode) nextFilteredChild, (JetBrains.MelbeTra.Psi.ITreeNode) param);
+          JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement treeElement = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement) JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildAfter((JetBrains.MelbeTra.Psi.ITreeNode) this, (JetBrains.MelbeTra.Psi.ITreeNode) nextFilteredChild, (JetBrains.MelbeTra.Psi.ITreeNode) param);
           return (IPrimaryExpression) treeElement;
         }
         // This list of target kinds must stay in step with the list in SetRValue and
@@ -299,19 +299,19 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
           {
             // ReplaceChild returns the node that is now in the tree. Callers should use the return
             // value, not the argument they passed in.
-            JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement treeElement = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement) JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.ReplaceChild((JetBrains.MelbeTra.Psi.ITreeNode) nextFilteredChild, (JetBrains.MelbeTra.Psi.ITreeNode) param);
+            JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement treeElement = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement) JetBrains.MelbeTra.Psi.Impl.ModifyUtil.ReplaceChild((JetBrains.MelbeTra.Psi.ITreeNode) nextFilteredChild, (JetBrains.MelbeTra.Psi.ITreeNode) param);
             return (IPrimaryExpression) treeElement;
           }
           // Passing null removes the current target. The operator then becomes the first child,
           // and the role walk gives no roles until a target is set again.
-          JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.DeleteChild((JetBrains.MelbeTra.Psi.ITreeNode) nextFilteredChild);
+          JetBrains.MelbeTra.Psi.Impl.ModifyUtil.DeleteChild((JetBrains.MelbeTra.Psi.ITreeNode) nextFilteredChild);
           return (IPrimaryExpression) null;
         }
         // The first child is not a target, for example when it is the operator, so the new target
         // is inserted in front of it instead of replacing it.
         if (param == null)
           return (IPrimaryExpression) null;
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement treeElement1 = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement) JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildBefore((JetBrains.MelbeTra.Psi.ITreeNode) nextFilteredChild, (JetBrains.MelbeTra.Psi.ITreeNode) param);
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement treeElement1 = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement) JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildBefore((JetBrains.MelbeTra.Psi.ITreeNode) nextFilteredChild, (JetBrains.MelbeTra.Psi.ITreeNode) param);
         return (IPrimaryExpression) treeElement1;
       }
     }
@@ -323,28 +323,28 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     {
       using (JetBrains.MelbeTra.Shell.WriteLockCookie.Create(this.IsPhysical()))
       {
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement nextFilteredChild = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement) null;
-        nextFilteredChild = this.GetNextFilteredChild((JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement) null);
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement nextFilteredChild = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement) null;
+        nextFilteredChild = this.GetNextFilteredChild((JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement) null);
         if (nextFilteredChild == null)
         {
           if (param == null)
             return (IPrimaryExpressionNode) null;
-          JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement treeElement = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement) JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildAfter((JetBrains.MelbeTra.Psi.ITreeNode) this, (JetBrains.MelbeTra.Psi.ITreeNode) nextFilteredChild, (JetBrains.MelbeTra.Psi.ITreeNode) param);
+          JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement treeElement = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement) JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildAfter((JetBrains.MelbeTra.Psi.ITreeNode) this, (JetBrains.MelbeTra.Psi.ITreeNode) nextFilteredChild, (JetBrains.MelbeTra.Psi.ITreeNode) param);
           return (IPrimaryExpressionNode) treeElement;
         }
         if (nextFilteredChild.type == ElementType.OBJECT_CREATION_EXPRESSION || nextFilteredChild.type == ElementType.REFERENCE_EXPRESSION || (nextFilteredChild.type == ElementType.BUILT_IN_TYPE_NAME_EXPRESSION || nextFilteredChild.type == ElementType.CAST_EXPRESSION) || (nextFilteredChild.type == ElementType.INDEX_EXPRESSION || nextFilteredChild.type == ElementType.DICTIONARY_ACCESS_EXPRESSION || (nextFilteredChild.type == ElementType.GET_TYPE_EXPRESSION || nextFilteredChild.type == ElementType.PARENTHESIZED_EXPRESSION)) || (nextFilteredChild.type == ElementType.INSTANCE_EXPRESSION || nextFilteredChild.type == ElementType.ARRAY_CREATION_EXPRESSION || (nextFilteredChild.type == ElementType.LITERAL_EXPRESSION || nextFilteredChild.type == ElementType.NAMESPACE_PREFIX_EXPRESSION) || nextFilteredChild.type == ElementType.ADDRESS_OF_EXPRESSION))
         {
           if (param != null)
           {
-            JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement treeElement = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement) JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.ReplaceChild((JetBrains.MelbeTra.Psi.ITreeNode) nextFilteredChild, (JetBrains.MelbeTra.Psi.ITreeNode) param);
+            JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement treeElement = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement) JetBrains.MelbeTra.Psi.Impl.ModifyUtil.ReplaceChild((JetBrains.MelbeTra.Psi.ITreeNode) nextFilteredChild, (JetBrains.MelbeTra.Psi.ITreeNode) param);
             return (IPrimaryExpressionNode) treeElement;
           }
-          JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.DeleteChild((JetBrains.MelbeTra.Psi.ITreeNode) nextFilteredChild);
+          JetBrains.MelbeTra.Psi.Impl.ModifyUtil.DeleteChild((JetBrains.MelbeTra.Psi.ITreeNode) nextFilteredChild);
           return (IPrimaryExpressionNode) null;
         }
         if (param == null)
           return (IPrimaryExpressionNode) null;
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement treeElement1 = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement) JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildBefore((JetBrains.MelbeTra.Psi.ITreeNode) nextFilteredChild, (JetBrains.MelbeTra.Psi.ITreeNode) param);
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement treeElement1 = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement) JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildBefore((JetBrains.MelbeTra.Psi.ITreeNode) nextFilteredChild, (JetBrains.MelbeTra.Psi.ITreeNode) param);
         return (IPrimaryExpressionNode) treeElement1;
       }
     }
@@ -360,16 +360,16 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
       {
         // result stays null on every early exit, so a null return can mean either that nothing
         // changed or that the value was removed.
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement first = this.GetNextFilteredChild((JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement) null);
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement first = this.GetNextFilteredChild((JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement) null);
         IExpression result = (IExpression) null;
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement treeElement;
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement treeElement;
         if (first == null)
           return result;
         if (first.type == ElementType.OBJECT_CREATION_EXPRESSION || first.type == ElementType.REFERENCE_EXPRESSION || (first.type == ElementType.BUILT_IN_TYPE_NAME_EXPRESSION || first.type == ElementType.CAST_EXPRESSION) || (first.type == ElementType.INDEX_EXPRESSION || first.type == ElementType.DICTIONARY_ACCESS_EXPRESSION || (first.type == ElementType.GET_TYPE_EXPRESSION || first.type == ElementType.PARENTHESIZED_EXPRESSION)) || (first.type == ElementType.INSTANCE_EXPRESSION || first.type == ElementType.ARRAY_CREATION_EXPRESSION || (first.type == ElementType.LITERAL_EXPRESSION || first.type == ElementType.NAMESPACE_PREFIX_EXPRESSION) || first.type == ElementType.ADDRESS_OF_EXPRESSION))
           treeElement = first;
         else
           return result;
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement nextFilteredChild1 = this.GetNextFilteredChild(treeElement);
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement nextFilteredChild1 = this.GetNextFilteredChild(treeElement);
         if (nextFilteredChild1 == null)
           return result;
         // Calling GetNextFilteredChild again from the same anchor returns the same operator token,
@@ -477,7 +477,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         {
           if (param == null)
             return (IExpression) null;
-          JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement treeElement1 = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement) JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildAfter((JetBrains.MelbeTra.Psi.ITreeNode) this, (JetBrains.MelbeTra.Psi.ITreeNode) treeElement, (JetBrains.MelbeTra.Psi.ITreeNode) param);
+          JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement treeElement1 = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement) JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildAfter((JetBrains.MelbeTra.Psi.ITreeNode) this, (JetBrains.MelbeTra.Psi.ITreeNode) treeElement, (JetBrains.MelbeTra.Psi.ITreeNode) param);
           return (IExpression) treeElement1;
         }
         // This value-kind list holds the same kinds as the one in GetChildRole, in a different
@@ -486,18 +486,18 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         {
           if (param != null)
           {
-            JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement treeElement1 = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement) JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.ReplaceChild((JetBrains.MelbeTra.Psi.ITreeNode) nextFilteredChild1, (JetBrains.MelbeTra.Psi.ITreeNode) param);
+            JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement treeElement1 = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement) JetBrains.MelbeTra.Psi.Impl.ModifyUtil.ReplaceChild((JetBrains.MelbeTra.Psi.ITreeNode) nextFilteredChild1, (JetBrains.MelbeTra.Psi.ITreeNode) param);
             return (IExpression) treeElement1;
           }
           // Passing null deletes the current value and leaves the target and operator in place.
-          JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.DeleteChild((JetBrains.MelbeTra.Psi.ITreeNode) nextFilteredChild1);
+          JetBrains.MelbeTra.Psi.Impl.ModifyUtil.DeleteChild((JetBrains.MelbeTra.Psi.ITreeNode) nextFilteredChild1);
           return (IExpression) null;
         }
         // The child after the operator is not a known value kind. The new value is inserted before
         // it, and the old child stays, with role 0.
         if (param == null)
           return (IExpression) null;
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement treeElement2 = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement) JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildBefore((JetBrains.MelbeTra.Psi.ITreeNode) nextFilteredChild1, (JetBrains.MelbeTra.Psi.ITreeNode) param);
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement treeElement2 = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement) JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildBefore((JetBrains.MelbeTra.Psi.ITreeNode) nextFilteredChild1, (JetBrains.MelbeTra.Psi.ITreeNode) param);
         return (IExpression) treeElement2;
       }
     }
@@ -510,16 +510,16 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     {
       using (JetBrains.MelbeTra.Shell.WriteLockCookie.Create(this.IsPhysical()))
       {
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement first = this.GetNextFilteredChild((JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement) null);
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement first = this.GetNextFilteredChild((JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement) null);
         IExpressionNode result = (IExpressionNode) null;
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement treeElement;
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement treeElement;
         if (first == null)
           return result;
         if (first.type == ElementType.OBJECT_CREATION_EXPRESSION || first.type == ElementType.REFERENCE_EXPRESSION || (first.type == ElementType.BUILT_IN_TYPE_NAME_EXPRESSION || first.type == ElementType.CAST_EXPRESSION) || (first.type == ElementType.INDEX_EXPRESSION || first.type == ElementType.DICTIONARY_ACCESS_EXPRESSION || (first.type == ElementType.GET_TYPE_EXPRESSION || first.type == ElementType.PARENTHESIZED_EXPRESSION)) || (first.type == ElementType.INSTANCE_EXPRESSION || first.type == ElementType.ARRAY_CREATION_EXPRESSION || (first.type == ElementType.LITERAL_EXPRESSION || first.type == ElementType.NAMESPACE_PREFIX_EXPRESSION) || first.type == ElementType.ADDRESS_OF_EXPRESSION))
           treeElement = first;
         else
           return result;
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement nextFilteredChild1 = this.GetNextFilteredChild(treeElement);
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement nextFilteredChild1 = this.GetNextFilteredChild(treeElement);
         if (nextFilteredChild1 == null)
           return result;
         if (nextFilteredChild1.type == TokenType.EQ)
@@ -621,22 +621,22 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         {
           if (param == null)
             return (IExpressionNode) null;
-          JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement treeElement1 = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement) JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildAfter((JetBrains.MelbeTra.Psi.ITreeNode) this, (JetBrains.MelbeTra.Psi.ITreeNode) treeElement, (JetBrains.MelbeTra.Psi.ITreeNode) param);
+          JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement treeElement1 = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement) JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildAfter((JetBrains.MelbeTra.Psi.ITreeNode) this, (JetBrains.MelbeTra.Psi.ITreeNode) treeElement, (JetBrains.MelbeTra.Psi.ITreeNode) param);
           return (IExpressionNode) treeElement1;
         }
         if (nextFilteredChild1.type == ElementType.OBJECT_CREATION_EXPRESSION || nextFilteredChild1.type == ElementType.LOGICAL_XOR_EXPRESSION || (nextFilteredChild1.type == ElementType.UNARY_NEGATION_EXPRESSION || nextFilteredChild1.type == ElementType.INDEX_EXPRESSION) || (nextFilteredChild1.type == ElementType.CONCATENATION_EXPRESSION || nextFilteredChild1.type == ElementType.DICTIONARY_ACCESS_EXPRESSION || (nextFilteredChild1.type == ElementType.IS_EXPRESSION || nextFilteredChild1.type == ElementType.INTEGER_DIVISION_EXPRESSION)) || (nextFilteredChild1.type == ElementType.PARENTHESIZED_EXPRESSION || nextFilteredChild1.type == ElementType.MODULUS_EXPRESSION || (nextFilteredChild1.type == ElementType.LOGICAL_OR_EXPRESSION || nextFilteredChild1.type == ElementType.IS_NOT_EXPRESSION) || (nextFilteredChild1.type == ElementType.ADDRESS_OF_EXPRESSION || nextFilteredChild1.type == ElementType.RELATIONAL_EXPRESSION || (nextFilteredChild1.type == ElementType.MULTIPLICATIVE_EXPRESSION || nextFilteredChild1.type == ElementType.EXPONENTIATION_EXPRESSION) || (nextFilteredChild1.type == ElementType.LOGICAL_NOT_EXPRESSION || nextFilteredChild1.type == ElementType.REFERENCE_EXPRESSION || nextFilteredChild1.type == ElementType.TYPE_OF_IS_EXPRESSION)) || (nextFilteredChild1.type == ElementType.BUILT_IN_TYPE_NAME_EXPRESSION || nextFilteredChild1.type == ElementType.CAST_EXPRESSION || nextFilteredChild1.type == ElementType.LOGICAL_AND_EXPRESSION || (nextFilteredChild1.type == ElementType.GET_TYPE_EXPRESSION || nextFilteredChild1.type == ElementType.SHIFT_EXPRESSION) || (nextFilteredChild1.type == ElementType.INSTANCE_EXPRESSION || nextFilteredChild1.type == ElementType.ARRAY_CREATION_EXPRESSION || nextFilteredChild1.type == ElementType.LITERAL_EXPRESSION || nextFilteredChild1.type == ElementType.ADDITIVE_EXPRESSION || (nextFilteredChild1.type == ElementType.NAMESPACE_PREFIX_EXPRESSION || nextFilteredChild1.type == ElementType.LIKE_EXPRESSION)))))
         {
           if (param != null)
           {
-            JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement treeElement1 = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement) JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.ReplaceChild((JetBrains.MelbeTra.Psi.ITreeNode) nextFilteredChild1, (JetBrains.MelbeTra.Psi.ITreeNode) param);
+            JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement treeElement1 = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement) JetBrains.MelbeTra.Psi.Impl.ModifyUtil.ReplaceChild((JetBrains.MelbeTra.Psi.ITreeNode) nextFilteredChild1, (JetBrains.MelbeTra.Psi.ITreeNode) param);
             return (IExpressionNode) treeElement1;
           }
-          JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.DeleteChild((JetBrains.MelbeTra.Psi.ITreeNode) nextFilteredChild1);
+          JetBrains.MelbeTra.Psi.Impl.ModifyUtil.DeleteChild((JetBrains.MelbeTra.Psi.ITreeNode) nextFilteredChild1);
           return (IExpressionNode) null;
         }
         if (param == null)
           return (IExpressionNode) null;
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement treeElement2 = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement) JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildBefore((JetBrains.MelbeTra.Psi.ITreeNode) nextFilteredChild1, (JetBrains.MelbeTra.Psi.ITreeNode) param);
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement treeElement2 = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement) JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildBefore((JetBrains.MelbeTra.Psi.ITreeNode) nextFilteredChild1, (JetBrains.MelbeTra.Psi.ITreeNode) param);
         return (IExpressionNode) treeElement2;
       }
     }

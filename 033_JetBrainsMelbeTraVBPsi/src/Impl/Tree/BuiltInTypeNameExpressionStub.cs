@@ -7,7 +7,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     /// Expression node holding a single built-in type keyword, such as Integer or String, used
     /// where an expression is expected.
     /// </summary>
-    internal class BuiltInTypeNameExpressionStub : VBExpressionBase, IBuiltInTypeNameExpressionNode
+    internal class BuiltInTypeNameExpressionStub : VBExpressionBase, IBuiltInTypeNameExpressionNode, IBuiltInTypeNameExpression
     {
 
         // MelbeTra disable InconsistentNaming

@@ -1,5 +1,5 @@
+using JetBrains.MelbeTra.Psi;
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
-    using JetBrains.MelbeTra.Psi;
     using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
     using JetBrains.MelbeTra.Shell;
     
@@ -648,9 +648,9 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
                     // without an edit.
                     return null;
                 }
+                // Null whenever nothing was inserted or replaced, including after a deletion.
+                return result;
             }
-            // Null whenever nothing was inserted or replaced, including after a deletion.
-            return result;
         }
 
         /// <summary>
@@ -854,8 +854,8 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
                             || (firstChild.type == ElementType.UNARY_NEGATION_EXPRESSION)))) {
                     return null;
                 }
+                return result;
             }
-            return result;
         }
 
         /// <summary>
@@ -1176,8 +1176,8 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
                     // without an edit.
                     return null;
                 }
+                return result;
             }
-            return result;
         }
 
         /// <summary>
@@ -1485,8 +1485,8 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
                 else {
                     return null;
                 }
+                return result;
             }
-            return result;
         }
 
         /// <summary>

@@ -2,7 +2,7 @@ using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.VB.Psi;
-using JetBrains.Annotations;
+using JetBrains.MelbeTra.Util;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 {
@@ -10,8 +10,21 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
   /// Tree node for one Case line of a Select block. It holds the Case keyword, then either
   /// comma-separated clauses or Else, one or more line terminators, and then the statements block.
   /// </summary>
-  internal class CaseStatementStub : VBCompositeElement, ICaseStatementNode
+  internal class CaseStatementStub : VBCompositeElement, ICaseStatementNode, ICaseStatement
   {
+    public virtual ICaseClauseNode AddCaseClauseAfter(ICaseClauseNode param, ICaseClauseNode anchor) {
+      throw new System.NotImplementedException("AddCaseClauseAfter");
+    }
+
+    public virtual ICaseClauseNode AddCaseClauseBefore(ICaseClauseNode param, ICaseClauseNode anchor) {
+      throw new System.NotImplementedException("AddCaseClauseBefore");
+    }
+
+    public virtual void RemoveCaseClause(ICaseClauseNode param) {
+      throw new System.NotImplementedException("RemoveCaseClause");
+    }
+
+
     #region Node constants
 
     public const short CASE_KEYWORD = 101;

@@ -10,7 +10,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
   /// Tree node for a Visual Basic cast expression. Each child gets a role id from GetChildRole, and
   /// the typed accessors below look children up by that id.
   /// </summary>
-  internal class CastExpressionStub : VBExpressionBase, ICastExpressionNode {
+  internal class CastExpressionStub : VBExpressionBase, ICastExpressionNode, ICastExpression {
     #region Node types section
     /// <summary>
     /// Role ids returned by GetChildRole. Zero is never used here, so it means "no role".

@@ -1,6 +1,6 @@
+using JetBrains.MelbeTra.Psi;
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
-  using JetBrains.Annotations;
-  using JetBrains.MelbeTra.Psi;
+  using JetBrains.MelbeTra.Util;
   using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
   using JetBrains.MelbeTra.Shell;
   using JetBrains.MelbeTra.VB;
@@ -9,7 +9,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
   /// optional catch variable, optional When keyword with its filter expression, line terminators,
   /// then the body block. The setters below walk that order to find where a part sits or should go.
   /// </summary>
-  internal class CatchStatementStub: VBCompositeElement, ICatchStatementNode {
+  internal class CatchStatementStub: VBCompositeElement, ICatchStatementNode, ICatchStatement {
     /// <summary>
     /// Role numbers are returned by GetChildRole and looked up by FindChildByRole. Zero is the role
     /// for unrecognised children, so none of these may be zero.
@@ -299,7 +299,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
         // If nothing follows the variable, an empty error element is appended and becomes the
         // anchor. This happens even when param is null, and the expression is then added after
         // that element.
-        if (child == null) toReturn = anchor = (TreeElement) ModificationUtil.AddChildAfter(this, anchor, JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElementFactory.CreateErrorElement(string.Empty));
+        if (child == null) toReturn = anchor = (TreeElement) ModificationUtil.AddChildAfter(this, anchor, JetBrains.MelbeTra.Psi.Impl.Tree.TreeElementFactory.CreateErrorElement(string.Empty));
         else
         if (child.type == TokenType.WHEN_KEYWORD) {
           if (param != null) {
@@ -360,7 +360,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
           else return (IExpressionNode) toReturn;
         }
         child = this.GetNextFilteredChild(anchor);
-        if (child == null) toReturn = anchor = (TreeElement) ModificationUtil.AddChildAfter(this, anchor, JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElementFactory.CreateErrorElement(string.Empty));
+        if (child == null) toReturn = anchor = (TreeElement) ModificationUtil.AddChildAfter(this, anchor, JetBrains.MelbeTra.Psi.Impl.Tree.TreeElementFactory.CreateErrorElement(string.Empty));
         else
         if (child.type == TokenType.WHEN_KEYWORD) {
           if (param != null) {

@@ -4,7 +4,6 @@ using NUnit.Framework;
 
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.Util;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
   public partial class PsiGeneratedGetterTestUtil : PsiGetterTestUtil {

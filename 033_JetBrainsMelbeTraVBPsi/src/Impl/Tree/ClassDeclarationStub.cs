@@ -14,7 +14,7 @@ using JetBrains.MelbeTra.Shell;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 {
-  internal abstract class ClassDeclarationStub : TypeMemberOwnerDeclarationBase, IClassDeclarationNode
+  internal abstract class ClassDeclarationStub : TypeMemberOwnerDeclarationBase, IClassDeclarationNode, IClassDeclaration
   {
     #region Constants
     public const short VB_ATTRIBUTE_LIST = 31;

@@ -4,7 +4,7 @@ using JetBrains.MelbeTra.Shell;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 {
-  internal class ConcatenationExpressionStub : VBBinaryExpressionBase, IConcatenationExpressionNode
+  internal class ConcatenationExpressionStub : VBBinaryExpressionBase, IConcatenationExpressionNode, IConcatenationExpression
   {
     /// <summary>
     /// Role numbers are handed out by GetChildRole and looked up by the properties below; changing

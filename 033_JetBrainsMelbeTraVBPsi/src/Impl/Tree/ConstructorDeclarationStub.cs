@@ -1,4 +1,4 @@
-using JetBrains.Annotations;
+using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Resolve;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
@@ -12,8 +12,21 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
   /// its element or token type, and every accessor and setter finds children through those roles.
   /// </summary>
   internal abstract class ConstructorDeclarationStub :
-                           VBCachedDeclarationBase, IConstructorDeclarationNode
+                           VBCachedDeclarationBase, IConstructorDeclarationNode, IConstructorDeclaration
   {
+    public virtual IParameterDeclaration AddParameterDeclarationAfter(IParameterDeclaration param, IParameterDeclaration anchor) {
+      throw new System.NotImplementedException("AddParameterDeclarationAfter");
+    }
+
+    public virtual IParameterDeclaration AddParameterDeclarationBefore(IParameterDeclaration param, IParameterDeclaration anchor) {
+      throw new System.NotImplementedException("AddParameterDeclarationBefore");
+    }
+
+    public virtual void RemoveParameterDeclaration(IParameterDeclaration param) {
+      throw new System.NotImplementedException("RemoveParameterDeclaration");
+    }
+
+
     #region Auxiliary role constants
       /// <summary>
       /// Role numbers only have to be distinct within this node. GetChildRole maps child types onto

@@ -1,18 +1,16 @@
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.MelbeTra.Psi.Tree;
-using JetBrains.MelbeTra.VB.Parsing;
 using JetBrains.MelbeTra.Psi;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
 /// <summary>
 /// Continue statement node: the Continue keyword and the loop kind after it.
 /// </summary>
-internal class ContinueStatementStub : VBCompositeElement, IContinueStatementNode {
+internal class ContinueStatementStub : VBCompositeElement, IContinueStatementNode, IContinueStatement {
 public const short VB_KEYWORD = 20;
 
 public const short CONTINUE_KIND = 102;
 
-internal ContinueStatementStub() : base(JetBrains.MelbeTra.VB.Parsing.ElementType.CONTINUE_STATEMENT)
+internal ContinueStatementStub() : base(JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.CONTINUE_STATEMENT)
 
 						 {
 }
@@ -24,7 +22,7 @@ visitor.VisitContinueStatement(this);
 }
 
 
-public override void Accept(JetBrains.MelbeTra.Psi.Tree.TreeNodeVisitor visitor)
+public override void Accept(JetBrains.MelbeTra.VB.Psi.TreeNodeVisitor visitor)
 								     {
 visitor.VisitContinueStatementNode(this);
 }
@@ -34,7 +32,7 @@ visitor.VisitContinueStatementNode(this);
 /// While, Do and For all map to one role, 102, so ContinueKind returns whichever of them is
 /// present.
 /// </summary>
-public override short GetChildRole(JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement child)
+public override short GetChildRole(JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement child)
 																		   {
 if (child.type == TokenType.WHILE_KEYWORD)
   return 102;

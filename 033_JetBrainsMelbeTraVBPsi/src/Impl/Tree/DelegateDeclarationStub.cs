@@ -1,26 +1,42 @@
+using JetBrains.MelbeTra.Psi;
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
   using System;
 
-  using JetBrains.Util;
-  using JetBrains.VB.Common;
-  using JetBrains.VB.Common.Diagnostics;
-  using JetBrains.Lines;
-  using JetBrains.MelbeTra.Naming.Interfaces;
-  using JetBrains.MelbeTra.TreeBuilder;
-  using JetBrains.MelbeTra.Psi;
   using JetBrains.MelbeTra.Psi.Resolve;
-  using JetBrains.MelbeTra.Intentions.Util;
   using JetBrains.MelbeTra.Psi.ExtensionsAPI;
   using JetBrains.MelbeTra.Psi.ExtensionsAPI.Resolve;
   using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
   using JetBrains.MelbeTra.Shell;
-  using JetBrains.MelbeTra.VB.Psi.ExtensionsAPI.Resolve;
-  using JetBrains.MelbeTra.VB.Psi.ExtensionsAPI.Tree;
 
   /// <summary>
   ///   Implements: <c>IDelegateDeclaration</c>
   /// </summary>
-  internal abstract class DelegateDeclarationStub: VBCachedDeclarationBase, IDelegateDeclarationNode {
+  internal abstract class DelegateDeclarationStub: VBCachedDeclarationBase, IDelegateDeclarationNode, IDelegateDeclaration {
+    public virtual IParameterDeclaration AddParameterDeclarationAfter(IParameterDeclaration param, IParameterDeclaration anchor) {
+      throw new System.NotImplementedException("AddParameterDeclarationAfter");
+    }
+
+    public virtual IParameterDeclaration AddParameterDeclarationBefore(IParameterDeclaration param, IParameterDeclaration anchor) {
+      throw new System.NotImplementedException("AddParameterDeclarationBefore");
+    }
+
+    public virtual ITypeParameterDeclaration AddTypeParameterDeclarationAfter(ITypeParameterDeclaration param, ITypeParameterDeclaration anchor) {
+      throw new System.NotImplementedException("AddTypeParameterDeclarationAfter");
+    }
+
+    public virtual ITypeParameterDeclaration AddTypeParameterDeclarationBefore(ITypeParameterDeclaration param, ITypeParameterDeclaration anchor) {
+      throw new System.NotImplementedException("AddTypeParameterDeclarationBefore");
+    }
+
+    public virtual void RemoveParameterDeclaration(IParameterDeclaration param) {
+      throw new System.NotImplementedException("RemoveParameterDeclaration");
+    }
+
+    public virtual void RemoveTypeParameterDeclaration(ITypeParameterDeclaration param) {
+      throw new System.NotImplementedException("RemoveTypeParameterDeclaration");
+    }
+
+
     #region Constructors
 
     /// <summary>

@@ -1,9 +1,9 @@
+using JetBrains.MelbeTra.Psi;
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 {
   #region Using Directives
 
   using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-  using JetBrains.MelbeTra.Psi;
 
   #endregion
 

@@ -10,7 +10,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
   /// attribute list, the identifier, an optional '=' token, then an initializer expression. The
   /// setters below rely on that order to find where each child goes.
   /// </summary>
-  internal abstract class EnumMemberDeclarationStub : VBCachedDeclarationBase, IEnumMemberDeclarationNode
+  internal abstract class EnumMemberDeclarationStub : VBCachedDeclarationBase, IEnumMemberDeclarationNode, IEnumMemberDeclaration
   {
     public EnumMemberDeclarationStub() : base(ElementType.ENUM_MEMBER_DECLARATION) {}
 

@@ -1,15 +1,11 @@
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Shell;
-using JetBrains.MelbeTra.Psi.Tree;
-using JetBrains.MelbeTra.Psi.Text;
-using JetBrains.MelbeTra.Psi.Tree.Visitor;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.MelbeTra.VB.Psi.ControlFlow;
 #pragma warning disable 109
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 {
-  internal class ElseStatementStub : VBCompositeElement, IElseStatementNode
+  internal class ElseStatementStub : VBCompositeElement, IElseStatementNode, IElseStatement
   {
     #region Roles
     public const short ELSE_KEYWORD = 101;

@@ -1,8 +1,6 @@
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.MelbeTra.Psi.Tree;
-using JetBrains.MelbeTra.PsiGen.Util;
 using JetBrains.MelbeTra.Shell;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
@@ -11,8 +9,34 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 	/// Enum declaration node; children are expected in the order attributes, modifiers, Enum
 	/// keyword, name, As, base type, members, End Enum.
 	/// </summary>
-	internal abstract class EnumDeclarationStub : TypeMemberOwnerDeclarationBase, IEnumDeclarationNode
+	internal abstract class EnumDeclarationStub : TypeMemberOwnerDeclarationBase, IEnumDeclarationNode, IEnumDeclaration
 	{
+	  public virtual IEnumMemberDeclaration AddEnumMemberDeclarationAfter(IEnumMemberDeclaration param, IEnumMemberDeclaration anchor) {
+	    throw new System.NotImplementedException("AddEnumMemberDeclarationAfter");
+	  }
+
+	  public virtual IEnumMemberDeclaration AddEnumMemberDeclarationBefore(IEnumMemberDeclaration param, IEnumMemberDeclaration anchor) {
+	    throw new System.NotImplementedException("AddEnumMemberDeclarationBefore");
+	  }
+
+	  public virtual void RemoveEnumMemberDeclaration(IEnumMemberDeclaration param) {
+	    throw new System.NotImplementedException("RemoveEnumMemberDeclaration");
+	  }
+
+
+	  public virtual IEnumMemberDeclarationNode AddEnumMemberDeclarationsNodeAfter(IEnumMemberDeclarationNode param, IEnumMemberDeclarationNode anchor) {
+	    throw new System.NotImplementedException("AddEnumMemberDeclarationsNodeAfter");
+	  }
+
+	  public virtual IEnumMemberDeclarationNode AddEnumMemberDeclarationsNodeBefore(IEnumMemberDeclarationNode param, IEnumMemberDeclarationNode anchor) {
+	    throw new System.NotImplementedException("AddEnumMemberDeclarationsNodeBefore");
+	  }
+
+	  public virtual void RemoveEnumMemberDeclarationsNode(IEnumMemberDeclarationNode param) {
+	    throw new System.NotImplementedException("RemoveEnumMemberDeclarationsNode");
+	  }
+
+
 		public const short VB_ATTRIBUTE_LIST = 31;
 		public const short MODIFIERS_LIST = 102;
 		public const short ENUM_KEYWORD = 103;

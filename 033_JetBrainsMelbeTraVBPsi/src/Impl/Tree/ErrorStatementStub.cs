@@ -8,7 +8,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
   /// Tree node for a VB Error statement: the Error keyword followed by one optional expression
   /// child.
   /// </summary>
-  internal class ErrorStatementStub : VBCompositeElement, IErrorStatementNode
+  internal class ErrorStatementStub : VBCompositeElement, IErrorStatementNode, IErrorStatement
   {
     /// <summary>
     /// Role numbers are local to this node; 0 from GetChildRole means the child has no role.

@@ -12,8 +12,58 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     /// parameter list, then either a parameter list or As plus a type, then the implements clause.
     /// Each Set* method replaces, inserts or deletes one slot.
     /// </summary>
-    internal abstract class EventDeclarationStub : VBCachedDeclarationBase, IEventDeclarationNode
+    internal abstract class EventDeclarationStub : VBCachedDeclarationBase, IEventDeclarationNode, IEventDeclaration
     {
+      public virtual IAccessorDeclaration AddAccessorDeclarationAfter(IAccessorDeclaration param, IAccessorDeclaration anchor) {
+        throw new System.NotImplementedException("AddAccessorDeclarationAfter");
+      }
+
+      public virtual IAccessorDeclaration AddAccessorDeclarationBefore(IAccessorDeclaration param, IAccessorDeclaration anchor) {
+        throw new System.NotImplementedException("AddAccessorDeclarationBefore");
+      }
+
+      public virtual IParameterDeclaration AddParameterDeclarationAfter(IParameterDeclaration param, IParameterDeclaration anchor) {
+        throw new System.NotImplementedException("AddParameterDeclarationAfter");
+      }
+
+      public virtual IParameterDeclaration AddParameterDeclarationBefore(IParameterDeclaration param, IParameterDeclaration anchor) {
+        throw new System.NotImplementedException("AddParameterDeclarationBefore");
+      }
+
+      public virtual ITypeParameterDeclaration AddTypeParameterDeclarationAfter(ITypeParameterDeclaration param, ITypeParameterDeclaration anchor) {
+        throw new System.NotImplementedException("AddTypeParameterDeclarationAfter");
+      }
+
+      public virtual ITypeParameterDeclaration AddTypeParameterDeclarationBefore(ITypeParameterDeclaration param, ITypeParameterDeclaration anchor) {
+        throw new System.NotImplementedException("AddTypeParameterDeclarationBefore");
+      }
+
+      public virtual void RemoveAccessorDeclaration(IAccessorDeclaration param) {
+        throw new System.NotImplementedException("RemoveAccessorDeclaration");
+      }
+
+      public virtual void RemoveParameterDeclaration(IParameterDeclaration param) {
+        throw new System.NotImplementedException("RemoveParameterDeclaration");
+      }
+
+      public virtual void RemoveTypeParameterDeclaration(ITypeParameterDeclaration param) {
+        throw new System.NotImplementedException("RemoveTypeParameterDeclaration");
+      }
+
+
+      public virtual IAccessorDeclarationNode AddAccessorDeclarationsNodeAfter(IAccessorDeclarationNode param, IAccessorDeclarationNode anchor) {
+        throw new System.NotImplementedException("AddAccessorDeclarationsNodeAfter");
+      }
+
+      public virtual IAccessorDeclarationNode AddAccessorDeclarationsNodeBefore(IAccessorDeclarationNode param, IAccessorDeclarationNode anchor) {
+        throw new System.NotImplementedException("AddAccessorDeclarationsNodeBefore");
+      }
+
+      public virtual void RemoveAccessorDeclarationsNode(IAccessorDeclarationNode param) {
+        throw new System.NotImplementedException("RemoveAccessorDeclarationsNode");
+      }
+
+
         /// <summary>
         /// Role numbers used by FindChildByRole and FindChildrenByRole. Each must match the value
         /// GetChildRole returns for that child type, or the getters will find nothing.

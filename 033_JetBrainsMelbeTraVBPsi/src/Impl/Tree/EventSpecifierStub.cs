@@ -1,9 +1,7 @@
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
 using JetBrains.MelbeTra.Shell;
-using JetBrains.MelbeTra.VB.Psi.ExtensionsAPI;
-using JetBrains.MelbeTra.VB.Psi.Impl.Types;
-using JetBrains.MelbeTra.VB.Psi.Tree;
+using JetBrains.MelbeTra.VB.Psi;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 {

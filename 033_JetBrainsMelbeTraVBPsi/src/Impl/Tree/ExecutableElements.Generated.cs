@@ -1,11 +1,10 @@
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 {
-  using JetBrains.MelbeTra.VB.Psi.Impl.Tree.Element;
-  using JetBrains.MelbeTra.VB.Psi.Tree;
+  using JetBrains.MelbeTra.VB.Psi;
   using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
   using JetBrains.MelbeTra.Shell;
   using JetBrains.MelbeTra.VB;
-  using JetBrains.MelbeTra.Psi.VB.Tree;
+  using JetBrains.MelbeTra.VB.Psi;
   #pragma warning disable 1591
   
   
@@ -13,7 +12,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
   /// Tree node for a label statement whose only child with a role is the label declaration, stored
   /// under role 101.
   /// </summary>
-  internal class LabelStatementStub : VBCompositeElement, ILabelStatementNode {
+  internal class LabelStatementStub : VBCompositeElement, ILabelStatementNode, ILabelStatement {
     
     public const short DECLARATION = 101;
     

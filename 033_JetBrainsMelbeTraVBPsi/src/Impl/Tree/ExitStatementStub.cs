@@ -1,10 +1,6 @@
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.Tree;
-using JetBrains.MelbeTra.Psi.Text;
-using JetBrains.MelbeTra.Psi.Tree.Visitor;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.MelbeTra.VB.Psi.ControlFlow;
 #pragma warning disable 109
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 {
@@ -12,7 +8,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
   /// Tree node for an Exit statement: the Exit keyword followed by one keyword naming what is
   /// exited.
   /// </summary>
-  internal class ExitStatementStub : VBCompositeElement, IExitStatementNode
+  internal class ExitStatementStub : VBCompositeElement, IExitStatementNode, IExitStatement
   {
     #region Roles
     public const short VB_KEYWORD = 20;

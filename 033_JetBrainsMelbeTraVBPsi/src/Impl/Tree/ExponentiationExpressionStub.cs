@@ -1,8 +1,6 @@
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI;
-using JetBrains.MelbeTra.Psi.ExtensionsAPI.Impl;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.MelbeTra.Psi.VB.Parsing;
 using JetBrains.MelbeTra.Shell;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
@@ -12,7 +10,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
   /// XOR-typed sign token, right operand. Roles are assigned by walking that order, so a tree that
   /// breaks it simply yields fewer roles rather than an error.
   /// </summary>
-  internal class ExponentiationExpressionStub : VBBinaryExpressionBase, IExponentiationExpressionNode
+  internal class ExponentiationExpressionStub : VBBinaryExpressionBase, IExponentiationExpressionNode, IExponentiationExpression
   {
     /// <summary>
     /// Role ids are handed out by GetChildRole and looked up by FindChildByRole. They must stay

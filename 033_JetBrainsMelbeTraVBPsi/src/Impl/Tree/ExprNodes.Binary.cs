@@ -1,17 +1,16 @@
+using JetBrains.MelbeTra.Psi;
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 {
-  using JetBrains.MelbeTra.Psi;
   using JetBrains.MelbeTra.Psi.ExtensionsAPI;
   using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
   using JetBrains.MelbeTra.Shell;
-  using JetBrains.Util;
 
   /// <summary>
   /// Tree node for a Visual Basic shift expression whose children are, in order, a left operand,
   /// one LTLT or GTGT token and a right operand. Each setter walks the filtered children in that
   /// order and edits the tree in place, and GetChildRole assigns roles by that same order.
   /// </summary>
-  internal class ShiftExpressionStub : VBBinaryExpressionBase, IShiftExpressionNode
+  internal class ShiftExpressionStub : VBBinaryExpressionBase, IShiftExpressionNode, IShiftExpression
   {
     /// <summary>
     /// Role numbers returned by GetChildRole and looked up by FindChildByRole in the properties

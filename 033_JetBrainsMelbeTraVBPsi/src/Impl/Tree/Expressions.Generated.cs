@@ -1,11 +1,10 @@
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 {
-  using JetBrains.MelbeTra.VB.Psi.Impl.Tree.Element;
-  using JetBrains.MelbeTra.VB.Psi.Tree;
+  using JetBrains.MelbeTra.VB.Psi;
   using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
   using JetBrains.MelbeTra.Shell;
   using JetBrains.MelbeTra.VB;
-  using JetBrains.MelbeTra.Psi.VB.Tree;
+  using JetBrains.MelbeTra.VB.Psi;
   #pragma warning disable 1591
   
   

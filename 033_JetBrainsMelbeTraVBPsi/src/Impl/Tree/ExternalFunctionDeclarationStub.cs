@@ -11,8 +11,21 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 	/// Function keyword, name, library clause, optional alias clause, parameter list, then an
 	/// optional As keyword followed by an optional return attribute list and a type usage.
 	/// </summary>
-	internal class ExternalFunctionDeclarationStub : MethodDeclarationBase, IExternalFunctionDeclarationNode
+	internal class ExternalFunctionDeclarationStub : MethodDeclarationBase, IExternalFunctionDeclarationNode, IExternalFunctionDeclaration
 	{
+	  public virtual IParameterDeclaration AddParameterDeclarationAfter(IParameterDeclaration param, IParameterDeclaration anchor) {
+	    throw new System.NotImplementedException("AddParameterDeclarationAfter");
+	  }
+
+	  public virtual IParameterDeclaration AddParameterDeclarationBefore(IParameterDeclaration param, IParameterDeclaration anchor) {
+	    throw new System.NotImplementedException("AddParameterDeclarationBefore");
+	  }
+
+	  public virtual void RemoveParameterDeclaration(IParameterDeclaration param) {
+	    throw new System.NotImplementedException("RemoveParameterDeclaration");
+	  }
+
+
 		/// <summary>
 		/// Role numbers returned by GetChildRole and looked up by FindChildByRole. Each value must
 		/// stay unique within this node, and the literals in GetChildRole's positional walk must

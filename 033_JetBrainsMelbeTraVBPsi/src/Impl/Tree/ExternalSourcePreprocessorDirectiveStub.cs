@@ -1,19 +1,9 @@
-using JetBrains.CommonControls;
-using JetBrains.DocumentModel;
 using JetBrains.MelbeTra.Psi.Caches;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.MelbeTra.Psi.Modules;
 using JetBrains.MelbeTra.Psi.Search;
-using JetBrains.MelbeTra.Psi.Services;
-using JetBrains.MelbeTra.Psi.Tree;
-using JetBrains.MelbeTra.Psi.Util;
 using JetBrains.MelbeTra.Resources;
-using JetBrains.Util;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.VB.Parsing;
-using JetBrains.MelbeTra.Psi.VB.Resolve;
-using JetBrains.MelbeTra.Psi.VB.Transactions;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 {

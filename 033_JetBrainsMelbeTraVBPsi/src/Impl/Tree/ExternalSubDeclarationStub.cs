@@ -12,8 +12,21 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
   /// modifier list, charset modifier and alias clause may be absent; the setters walk this order to
   /// find where a part belongs.
   /// </summary>
-  internal class ExternalSubDeclarationStub : MethodDeclarationBase, IExternalSubDeclarationNode
+  internal class ExternalSubDeclarationStub : MethodDeclarationBase, IExternalSubDeclarationNode, IExternalSubDeclaration
   {
+    public virtual IParameterDeclaration AddParameterDeclarationAfter(IParameterDeclaration param, IParameterDeclaration anchor) {
+      throw new System.NotImplementedException("AddParameterDeclarationAfter");
+    }
+
+    public virtual IParameterDeclaration AddParameterDeclarationBefore(IParameterDeclaration param, IParameterDeclaration anchor) {
+      throw new System.NotImplementedException("AddParameterDeclarationBefore");
+    }
+
+    public virtual void RemoveParameterDeclaration(IParameterDeclaration param) {
+      throw new System.NotImplementedException("RemoveParameterDeclaration");
+    }
+
+
     public const short VB_ATTRIBUTE_LIST = 31;
     public const short MODIFIERS_LIST = 102;
     public const short DECLARE_KEYWORD = 103;

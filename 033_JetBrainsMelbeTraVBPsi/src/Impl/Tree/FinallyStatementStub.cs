@@ -9,7 +9,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     /// optional block. Children of any other type get role 0 and are not returned by the typed
     /// accessors.
     /// </summary>
-    internal class FinallyStatementStub : VBCompositeElement, IFinallyStatementNode
+    internal class FinallyStatementStub : VBCompositeElement, IFinallyStatementNode, IFinallyStatement
     {
         // MelbeTra disable InconsistentNaming
         new public const short VB_KEYWORD = 20;

@@ -3,7 +3,6 @@ using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Psi;
 
 
-using JetBrains.MelbeTra.VB.Parsing;
 using EmptyArrays=JetBrains.MelbeTra.Psi.EmptyArrays;
 
 
@@ -14,7 +13,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     /// and the typed accessors and setters locate children by those roles. The roles must stay in
     /// step with the child order the parser produces.
     /// </summary>
-    internal class ForEachStatementStub : VBCompositeElement, IForEachStatementNode
+    internal class ForEachStatementStub : VBCompositeElement, IForEachStatementNode, IForEachStatement
     {
     /// <summary>
     /// Role numbers returned by GetChildRole and passed to FindChildByRole. They are not

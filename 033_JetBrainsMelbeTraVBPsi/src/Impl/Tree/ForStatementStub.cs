@@ -1,7 +1,6 @@
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.Util;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 {
@@ -12,7 +11,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     /// terminators, and an optional Next clause. GetChildRole and every setter walk the children in
     /// this same order, so changing the order in one place means changing it in all of them.
     /// </summary>
-    internal class ForStatementStub : VBCompositeElement, IForStatementNode
+    internal class ForStatementStub : VBCompositeElement, IForStatementNode, IForStatement
   {
     /// <summary>
     /// Role numbers returned by GetChildRole and used by the getters below. GetChildRole returns 0

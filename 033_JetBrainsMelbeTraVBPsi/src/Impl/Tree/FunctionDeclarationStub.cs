@@ -1,7 +1,6 @@
 using System;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.MelbeTra.Psi.Util;
 using JetBrains.MelbeTra.Shell;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
@@ -13,7 +12,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
   /// terminators, block, line terminators, End Function. Role lookup and every setter walk the
   /// children in this order.
   /// </summary>
-  internal class FunctionDeclarationStub : MethodDeclarationBase, IFunctionDeclarationNode
+  internal class FunctionDeclarationStub : MethodDeclarationBase, IFunctionDeclarationNode, IFunctionDeclaration
   {
     /// <summary>
     /// Role numbers returned by GetChildRole and looked up by FindChildByRole. Each kind of child

@@ -1,9 +1,8 @@
+using JetBrains.MelbeTra.Psi;
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 {
     using System;
-    using JetBrains.MelbeTra.Psi;
     using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-    using JetBrains.MelbeTra.Psi.Tree;
     using JetBrains.MelbeTra.Shell;
 
     /// <summary>
@@ -25,7 +24,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     /// </remarks>
     /// <seealso cref="IGetTypeExpression"/>
     /// <seealso cref="IGetTypeExpressionNode"/>
-    internal class GetTypeExpressionStub : JetBrains.MelbeTra.VB.Psi.Impl.Tree.VBExpressionBase, IGetTypeExpressionNode
+    internal class GetTypeExpressionStub : JetBrains.MelbeTra.VB.Psi.Impl.Tree.VBExpressionBase, IGetTypeExpressionNode, IGetTypeExpression
     {
         /// <summary>
         /// Index of 'GetType' keyword token node, with or without surrounding whitespace according to 'parse and format settings'. Role value: <see cref="ElementType.GET_TYPE_KEYWORD"/>.
@@ -255,7 +254,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
                     
                     // The node AddChildAfter returns is kept as the result; it can differ from the
                     // param instance that was passed in.
-                    VB_LOCAL_ANCHOR = ((TreeElement)(JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildAfter(this, VB_LOCAL_ANCHOR, param)));
+                    VB_LOCAL_ANCHOR = ((TreeElement)(JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildAfter(this, VB_LOCAL_ANCHOR, param)));
                     VB_LOCAL_RESULT = VB_LOCAL_ANCHOR;
                 }
                 else
@@ -267,7 +266,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
                         {
                             // The replacement node is returned because ReplaceChild may insert a
                             // node other than param.
-                            VB_LOCAL_ANCHOR = ((TreeElement)(JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.ReplaceChild(VB_LOCAL_ITERATOR, param)));
+                            VB_LOCAL_ANCHOR = ((TreeElement)(JetBrains.MelbeTra.Psi.Impl.ModifyUtil.ReplaceChild(VB_LOCAL_ITERATOR, param)));
                             VB_LOCAL_RESULT = VB_LOCAL_ANCHOR;
                         }
                         else
@@ -275,7 +274,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
                             // Found before the delete, since the iterator is detached once it is
                             // removed. The result stays null after a removal.
                             VB_LOCAL_ANCHOR = this.GetNextFilteredChild(VB_LOCAL_ITERATOR);
-                            JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.DeleteChild(VB_LOCAL_ITERATOR);
+                            JetBrains.MelbeTra.Psi.Impl.ModifyUtil.DeleteChild(VB_LOCAL_ITERATOR);
                         }
                     }
                     else
@@ -287,7 +286,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
                         
                         // For "GetType()" the new type is inserted before ")", which gives
                         // GetType(T).
-                        VB_LOCAL_RESULT = ((TreeElement)(JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildBefore(VB_LOCAL_ITERATOR, param)));
+                        VB_LOCAL_RESULT = ((TreeElement)(JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildBefore(VB_LOCAL_ITERATOR, param)));
                         VB_LOCAL_ANCHOR = VB_LOCAL_ITERATOR;
                     }
                 }

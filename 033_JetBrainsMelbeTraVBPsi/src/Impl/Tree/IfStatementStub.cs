@@ -13,6 +13,55 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
   /// </summary>
   internal class IfStatementStub : VBCompositeElement, IIfStatementNode, IStatementNode, IVBTreeNode, ITreeNode, IIfStatement, IStatement, IVBElement, IElement
   {
+    public virtual JetBrains.MelbeTra.VB.Psi.IElseIfStatementNode AddElseIfStatementAfter(JetBrains.MelbeTra.VB.Psi.IElseIfStatementNode param, JetBrains.MelbeTra.VB.Psi.IElseIfStatementNode anchor) {
+      throw new System.NotImplementedException("AddElseIfStatementAfter");
+    }
+
+    public virtual JetBrains.MelbeTra.VB.Psi.IElseIfStatementNode AddElseIfStatementBefore(JetBrains.MelbeTra.VB.Psi.IElseIfStatementNode param, JetBrains.MelbeTra.VB.Psi.IElseIfStatementNode anchor) {
+      throw new System.NotImplementedException("AddElseIfStatementBefore");
+    }
+
+    public virtual JetBrains.MelbeTra.VB.Psi.IElseStatementNode AddElseStatementAfter(JetBrains.MelbeTra.VB.Psi.IElseStatementNode param, JetBrains.MelbeTra.VB.Psi.IElseStatementNode anchor) {
+      throw new System.NotImplementedException("AddElseStatementAfter");
+    }
+
+    public virtual JetBrains.MelbeTra.VB.Psi.IElseStatementNode AddElseStatementBefore(JetBrains.MelbeTra.VB.Psi.IElseStatementNode param, JetBrains.MelbeTra.VB.Psi.IElseStatementNode anchor) {
+      throw new System.NotImplementedException("AddElseStatementBefore");
+    }
+
+    public virtual JetBrains.MelbeTra.VB.Psi.IStatementNode AddElseStmtSeqAfter(JetBrains.MelbeTra.VB.Psi.IStatementNode param, JetBrains.MelbeTra.VB.Psi.IStatementNode anchor) {
+      throw new System.NotImplementedException("AddElseStmtSeqAfter");
+    }
+
+    public virtual JetBrains.MelbeTra.VB.Psi.IStatementNode AddElseStmtSeqBefore(JetBrains.MelbeTra.VB.Psi.IStatementNode param, JetBrains.MelbeTra.VB.Psi.IStatementNode anchor) {
+      throw new System.NotImplementedException("AddElseStmtSeqBefore");
+    }
+
+    public virtual JetBrains.MelbeTra.VB.Psi.IStatementNode AddIfStmtSeqAfter(JetBrains.MelbeTra.VB.Psi.IStatementNode param, JetBrains.MelbeTra.VB.Psi.IStatementNode anchor) {
+      throw new System.NotImplementedException("AddIfStmtSeqAfter");
+    }
+
+    public virtual JetBrains.MelbeTra.VB.Psi.IStatementNode AddIfStmtSeqBefore(JetBrains.MelbeTra.VB.Psi.IStatementNode param, JetBrains.MelbeTra.VB.Psi.IStatementNode anchor) {
+      throw new System.NotImplementedException("AddIfStmtSeqBefore");
+    }
+
+    public virtual void RemoveElseIfStatement(JetBrains.MelbeTra.VB.Psi.IElseIfStatementNode param) {
+      throw new System.NotImplementedException("RemoveElseIfStatement");
+    }
+
+    public virtual void RemoveElseStatement(JetBrains.MelbeTra.VB.Psi.IElseStatementNode param) {
+      throw new System.NotImplementedException("RemoveElseStatement");
+    }
+
+    public virtual void RemoveElseStmtSeq(JetBrains.MelbeTra.VB.Psi.IStatementNode param) {
+      throw new System.NotImplementedException("RemoveElseStmtSeq");
+    }
+
+    public virtual void RemoveIfStmtSeq(JetBrains.MelbeTra.VB.Psi.IStatementNode param) {
+      throw new System.NotImplementedException("RemoveIfStmtSeq");
+    }
+
+
     /// <summary>
     /// Role numbers returned by GetChildRole. They must stay distinct from one another and from 0,
     /// which GetChildRole returns for a child with no role.

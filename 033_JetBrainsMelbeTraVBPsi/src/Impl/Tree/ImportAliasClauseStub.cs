@@ -1,14 +1,8 @@
-using JetBrains.DocumentModel;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.MelbeTra.Psi.Tree;
-using JetBrains.Text;
-using JetBrains.TreeModels;
-using JetBrains.Util;
-using TokenType=JetBrains.MelbeTra.VB.Psi.Impl.Tokenization.TokenType;
-using ElementType=JetBrains.MelbeTra.VB.Psi.Impl.ElementType;
+using TokenType=JetBrains.MelbeTra.VB.Psi.Impl.Tree.TokenType;
+using ElementType=JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType;
 using Resolve=JetBrains.MelbeTra.Psi.Resolve;
-using Naming=JetBrains.MelbeTra.Psi.Naming;
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
     /// <summary>
     /// Import clause of the form alias = name; the alias identifier, the equals sign and the
@@ -38,7 +32,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
             /// A reference name child is given the type-usage role 30, and both ImportedSymbol and
             /// ImportedSymbolNode read that same child.
             /// </summary>
-            public override short GetChildRole(JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement child) {
+            public override short GetChildRole(JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement child) {
                 if ((object)child.type == (object)TokenType.EQ) {
                     return 2;
                 }
@@ -86,26 +80,26 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
                 // it on every return path, including the early ones.
                 JetBrains.MelbeTra.Shell.WriteLockCookie cookie = JetBrains.MelbeTra.Shell.WriteLockCookie.Create(base.IsPhysical());
                 try {
-                    JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement anchor = null;
+                    JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement anchor = null;
                     // Passing a null anchor yields the first filtered child.
-                    JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement current = this.GetNextFilteredChild(anchor);
-                    JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement result = null;
+                    JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement current = this.GetNextFilteredChild(anchor);
+                    JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement result = null;
                     if ((object)current == null) {
                         if (param == null) {
                             return null;
                         }
-                        result = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)(JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildAfter(this, anchor, param));
+                        result = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)(JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildAfter(this, anchor, param));
                     } else if ((object)current.type == (object)ElementType.V_B_IDENTIFIER) {
                         if (param != null) {
-                            result = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)(JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.ReplaceChild(current, param));
+                            result = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)(JetBrains.MelbeTra.Psi.Impl.ModifyUtil.ReplaceChild(current, param));
                         } else {
-                            JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.DeleteChild(current);
+                            JetBrains.MelbeTra.Psi.Impl.ModifyUtil.DeleteChild(current);
                         }
                     } else {
                         if (param == null) {
                             return null;
                         }
-                        result = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)(JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildBefore(current, param));
+                        result = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)(JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildBefore(current, param));
                     }
                     return ((IVBIdentifierNode)(result));
                 } finally {
@@ -121,8 +115,8 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
             public virtual IReferenceName SetImportedSymbol(IReferenceName param) {
                 JetBrains.MelbeTra.Shell.WriteLockCookie cookie = JetBrains.MelbeTra.Shell.WriteLockCookie.Create(base.IsPhysical());
                 try {
-                    JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement anchor = null;
-                    JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement current = this.GetNextFilteredChild(anchor);
+                    JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement anchor = null;
+                    JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement current = this.GetNextFilteredChild(anchor);
                     if ((object)current == null || (object)current.type != (object)ElementType.V_B_IDENTIFIER) {
                         return null;
                     }
@@ -133,18 +127,18 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
                     }
                     anchor = current;
                     current = this.GetNextFilteredChild(anchor);
-                    JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement result = null;
+                    JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement result = null;
                     if ((object)current == null) {
                         if (param == null) {
                             return null;
                         }
                         // The name is placed after the equals sign when nothing follows it.
-                        result = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)(JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildAfter(this, anchor, (JetBrains.MelbeTra.Psi.ITreeNode)param));
+                        result = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)(JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildAfter(this, anchor, (JetBrains.MelbeTra.Psi.ITreeNode)param));
                     } else if ((object)current.type == (object)ElementType.REFERENCE_NAME) {
                         if (param != null) {
-                            result = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)(JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.ReplaceChild(current, (JetBrains.MelbeTra.Psi.ITreeNode)param));
+                            result = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)(JetBrains.MelbeTra.Psi.Impl.ModifyUtil.ReplaceChild(current, (JetBrains.MelbeTra.Psi.ITreeNode)param));
                         } else {
-                            JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.DeleteChild(current);
+                            JetBrains.MelbeTra.Psi.Impl.ModifyUtil.DeleteChild(current);
                         }
                     } else {
                         if (param == null) {
@@ -152,7 +146,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
                         }
                         // When some other node follows the equals sign, param is inserted before
                         // that node and the node is kept.
-                        result = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)(JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildBefore(current, (JetBrains.MelbeTra.Psi.ITreeNode)param));
+                        result = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)(JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildBefore(current, (JetBrains.MelbeTra.Psi.ITreeNode)param));
                     }
                     return ((IReferenceName)(result));
                 } finally {
@@ -167,8 +161,8 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
             public virtual IReferenceNameNode SetImportedSymbolNode(IReferenceNameNode param) {
                 JetBrains.MelbeTra.Shell.WriteLockCookie cookie = JetBrains.MelbeTra.Shell.WriteLockCookie.Create(base.IsPhysical());
                 try {
-                    JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement anchor = null;
-                    JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement current = this.GetNextFilteredChild(anchor);
+                    JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement anchor = null;
+                    JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement current = this.GetNextFilteredChild(anchor);
                     if ((object)current == null || (object)current.type != (object)ElementType.V_B_IDENTIFIER) {
                         return null;
                     }
@@ -179,23 +173,23 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
                     }
                     anchor = current;
                     current = this.GetNextFilteredChild(anchor);
-                    JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement result = null;
+                    JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement result = null;
                     if ((object)current == null) {
                         if (param == null) {
                             return null;
                         }
-                        result = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)(JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildAfter(this, anchor, param));
+                        result = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)(JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildAfter(this, anchor, param));
                     } else if ((object)current.type == (object)ElementType.REFERENCE_NAME) {
                         if (param != null) {
-                            result = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)(JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.ReplaceChild(current, param));
+                            result = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)(JetBrains.MelbeTra.Psi.Impl.ModifyUtil.ReplaceChild(current, param));
                         } else {
-                            JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.DeleteChild(current);
+                            JetBrains.MelbeTra.Psi.Impl.ModifyUtil.DeleteChild(current);
                         }
                     } else {
                         if (param == null) {
                             return null;
                         }
-                        result = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)(JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildBefore(current, param));
+                        result = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)(JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildBefore(current, param));
                     }
                     return ((IReferenceNameNode)(result));
                 } finally {

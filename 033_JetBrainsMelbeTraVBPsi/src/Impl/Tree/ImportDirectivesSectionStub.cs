@@ -1,9 +1,8 @@
+using JetBrains.MelbeTra.Psi;
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 {
   using System;
-  using JetBrains.MelbeTra.Psi;
   using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-  using JetBrains.Util;
 
   internal class ImportDirectivesSectionStub: VBCompositeElement, IImportDirectivesSectionNode
   {

@@ -1,6 +1,6 @@
+using JetBrains.MelbeTra.Psi;
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 {
-  using JetBrains.MelbeTra.Psi;
 
   /// <summary>
   /// Built with the error element type, so an inactive branch is never read as a valid VB

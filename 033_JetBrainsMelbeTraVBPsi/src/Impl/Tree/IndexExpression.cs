@@ -1,8 +1,8 @@
+using JetBrains.MelbeTra.Psi;
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 {
   using System;
   using System.Globalization;
-  using JetBrains.MelbeTra.Psi;
   using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
 
   internal class IndexExpression : IndexExpressionStub

@@ -1,17 +1,15 @@
+using JetBrains.MelbeTra.Psi;
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 {
-  using JetBrains.MelbeTra.Psi;
   using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
   using JetBrains.MelbeTra.Shell;
-  using JetBrains.MelbeTra.VB.Psi.Parsing;
-  using JetBrains.MelbeTra.VB.Psi.Tree;
-  using JetBrains.MelbeTra.VB.Util;
+  using JetBrains.MelbeTra.VB.Psi;
 
   /// <summary>
   /// Index expression: a primary expression followed by an optional argument list, each found by
   /// child role.
   /// </summary>
-  internal abstract class IndexExpressionStub : VBExpressionBase, IIndexExpressionNode
+  internal abstract class IndexExpressionStub : VBExpressionBase, IIndexExpressionNode, IIndexExpression
   {
     public const short EXPRESSION = 101;
     public const short VB_ARGUMENT_LIST = 29;

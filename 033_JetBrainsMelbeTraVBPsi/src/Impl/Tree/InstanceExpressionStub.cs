@@ -1,14 +1,14 @@
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
 using JetBrains.MelbeTra.VB.Psi;
-using JetBrains.Annotations;
+using JetBrains.MelbeTra.Util;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 {
   /// <summary>
   /// Tree node for the Me, MyBase or MyClass keyword used as an expression.
   /// </summary>
-  internal class InstanceExpressionStub : VBExpressionBase, IInstanceExpressionNode
+  internal class InstanceExpressionStub : VBExpressionBase, IInstanceExpressionNode, IInstanceExpression
   {
     #region constants
 

@@ -1,10 +1,9 @@
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
 using JetBrains.MelbeTra.Shell;
-using JetBrains.Util;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
-	internal class IntegerDivisionExpressionStub : VBBinaryExpressionBase, IIntegerDivisionExpressionNode
+	internal class IntegerDivisionExpressionStub : VBBinaryExpressionBase, IIntegerDivisionExpressionNode, IIntegerDivisionExpression
 	{
 	
 		/// <summary>

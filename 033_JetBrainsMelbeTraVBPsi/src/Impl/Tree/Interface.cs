@@ -1,7 +1,6 @@
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
 using JetBrains.MelbeTra.Shell;
-using JetBrains.Util;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 {
@@ -108,7 +107,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
       return "IClassBaseClause";
     }
   }
-  internal class DictionaryAccessExpressionStub : VBExpressionBase, IDictionaryAccessExpressionNode
+  internal class DictionaryAccessExpressionStub : VBExpressionBase, IDictionaryAccessExpressionNode, IDictionaryAccessExpression
   {
     public const short BASE_EXPR = 101;
     public const short VB_EXCL = 11;

@@ -1,11 +1,7 @@
 using System;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.Tree;
-using JetBrains.MelbeTra.Psi.Text;
-using JetBrains.MelbeTra.Psi.Tree.Visitor;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.MelbeTra.VB.Psi.ControlFlow;
 #pragma warning disable 109
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 {

@@ -1,18 +1,210 @@
+using JetBrains.MelbeTra.Psi;
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 {
   using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-  using JetBrains.MelbeTra.Psi.VB;
-  using JetBrains.MelbeTra.Psi.Util;
-  using JetBrains.MelbeTra.Psi.Tree;
-  using JetBrains.MelbeTra.Psi;
+  using JetBrains.MelbeTra.VB.Psi;
   using JetBrains.MelbeTra.Shell;
 
   /// <summary>
   /// Abstract base for the interface-declaration node. Each child is given a role number in
   /// GetChildRole, and every accessor below looks children up by that role rather than by position.
   /// </summary>
-  internal abstract class InterfaceDeclarationStub : TypeMemberOwnerDeclarationBase, IInterfaceDeclarationNode
+  internal abstract class InterfaceDeclarationStub : TypeMemberOwnerDeclarationBase, IInterfaceDeclarationNode, IInterfaceDeclaration
   {
+    public virtual JetBrains.MelbeTra.VB.Psi.IConstructorDeclaration AddConstructorDeclarationAfter(JetBrains.MelbeTra.VB.Psi.IConstructorDeclaration param, JetBrains.MelbeTra.VB.Psi.IConstructorDeclaration anchor) {
+      throw new System.NotImplementedException("AddConstructorDeclarationAfter");
+    }
+
+    public virtual JetBrains.MelbeTra.VB.Psi.IConstructorDeclaration AddConstructorDeclarationBefore(JetBrains.MelbeTra.VB.Psi.IConstructorDeclaration param, JetBrains.MelbeTra.VB.Psi.IConstructorDeclaration anchor) {
+      throw new System.NotImplementedException("AddConstructorDeclarationBefore");
+    }
+
+    public virtual JetBrains.MelbeTra.VB.Psi.IEventDeclaration AddEventDeclarationAfter(JetBrains.MelbeTra.VB.Psi.IEventDeclaration param, JetBrains.MelbeTra.VB.Psi.IEventDeclaration anchor) {
+      throw new System.NotImplementedException("AddEventDeclarationAfter");
+    }
+
+    public virtual JetBrains.MelbeTra.VB.Psi.IEventDeclaration AddEventDeclarationBefore(JetBrains.MelbeTra.VB.Psi.IEventDeclaration param, JetBrains.MelbeTra.VB.Psi.IEventDeclaration anchor) {
+      throw new System.NotImplementedException("AddEventDeclarationBefore");
+    }
+
+    public virtual JetBrains.MelbeTra.VB.Psi.IMethodDeclaration AddFunctionDeclarationAfter(JetBrains.MelbeTra.VB.Psi.IMethodDeclaration param, JetBrains.MelbeTra.VB.Psi.IMethodDeclaration anchor) {
+      throw new System.NotImplementedException("AddFunctionDeclarationAfter");
+    }
+
+    public virtual JetBrains.MelbeTra.VB.Psi.IMethodDeclaration AddFunctionDeclarationBefore(JetBrains.MelbeTra.VB.Psi.IMethodDeclaration param, JetBrains.MelbeTra.VB.Psi.IMethodDeclaration anchor) {
+      throw new System.NotImplementedException("AddFunctionDeclarationBefore");
+    }
+
+    public virtual JetBrains.MelbeTra.VB.Psi.IOperatorDeclaration AddOperatorDeclarationAfter(JetBrains.MelbeTra.VB.Psi.IOperatorDeclaration param, JetBrains.MelbeTra.VB.Psi.IOperatorDeclaration anchor) {
+      throw new System.NotImplementedException("AddOperatorDeclarationAfter");
+    }
+
+    public virtual JetBrains.MelbeTra.VB.Psi.IOperatorDeclaration AddOperatorDeclarationBefore(JetBrains.MelbeTra.VB.Psi.IOperatorDeclaration param, JetBrains.MelbeTra.VB.Psi.IOperatorDeclaration anchor) {
+      throw new System.NotImplementedException("AddOperatorDeclarationBefore");
+    }
+
+    public virtual JetBrains.MelbeTra.VB.Psi.IPropertyDeclaration AddPropertyDeclarationAfter(JetBrains.MelbeTra.VB.Psi.IPropertyDeclaration param, JetBrains.MelbeTra.VB.Psi.IPropertyDeclaration anchor) {
+      throw new System.NotImplementedException("AddPropertyDeclarationAfter");
+    }
+
+    public virtual JetBrains.MelbeTra.VB.Psi.IPropertyDeclaration AddPropertyDeclarationBefore(JetBrains.MelbeTra.VB.Psi.IPropertyDeclaration param, JetBrains.MelbeTra.VB.Psi.IPropertyDeclaration anchor) {
+      throw new System.NotImplementedException("AddPropertyDeclarationBefore");
+    }
+
+    public virtual JetBrains.MelbeTra.VB.Psi.IMethodDeclaration AddSubDeclarationAfter(JetBrains.MelbeTra.VB.Psi.IMethodDeclaration param, JetBrains.MelbeTra.VB.Psi.IMethodDeclaration anchor) {
+      throw new System.NotImplementedException("AddSubDeclarationAfter");
+    }
+
+    public virtual JetBrains.MelbeTra.VB.Psi.IMethodDeclaration AddSubDeclarationBefore(JetBrains.MelbeTra.VB.Psi.IMethodDeclaration param, JetBrains.MelbeTra.VB.Psi.IMethodDeclaration anchor) {
+      throw new System.NotImplementedException("AddSubDeclarationBefore");
+    }
+
+    public virtual JetBrains.MelbeTra.VB.Psi.INamespaceMemberDeclaration AddTypeDeclarationAfter(JetBrains.MelbeTra.VB.Psi.INamespaceMemberDeclaration param, JetBrains.MelbeTra.VB.Psi.INamespaceMemberDeclaration anchor) {
+      throw new System.NotImplementedException("AddTypeDeclarationAfter");
+    }
+
+    public virtual JetBrains.MelbeTra.VB.Psi.INamespaceMemberDeclaration AddTypeDeclarationBefore(JetBrains.MelbeTra.VB.Psi.INamespaceMemberDeclaration param, JetBrains.MelbeTra.VB.Psi.INamespaceMemberDeclaration anchor) {
+      throw new System.NotImplementedException("AddTypeDeclarationBefore");
+    }
+
+    public virtual JetBrains.MelbeTra.VB.Psi.ITypeParameterDeclaration AddTypeParameterDeclarationAfter(JetBrains.MelbeTra.VB.Psi.ITypeParameterDeclaration param, JetBrains.MelbeTra.VB.Psi.ITypeParameterDeclaration anchor) {
+      throw new System.NotImplementedException("AddTypeParameterDeclarationAfter");
+    }
+
+    public virtual JetBrains.MelbeTra.VB.Psi.ITypeParameterDeclaration AddTypeParameterDeclarationBefore(JetBrains.MelbeTra.VB.Psi.ITypeParameterDeclaration param, JetBrains.MelbeTra.VB.Psi.ITypeParameterDeclaration anchor) {
+      throw new System.NotImplementedException("AddTypeParameterDeclarationBefore");
+    }
+
+    public virtual void RemoveConstructorDeclaration(JetBrains.MelbeTra.VB.Psi.IConstructorDeclaration param) {
+      throw new System.NotImplementedException("RemoveConstructorDeclaration");
+    }
+
+    public virtual void RemoveEventDeclaration(JetBrains.MelbeTra.VB.Psi.IEventDeclaration param) {
+      throw new System.NotImplementedException("RemoveEventDeclaration");
+    }
+
+    public virtual void RemoveFunctionDeclaration(JetBrains.MelbeTra.VB.Psi.IMethodDeclaration param) {
+      throw new System.NotImplementedException("RemoveFunctionDeclaration");
+    }
+
+    public virtual void RemoveOperatorDeclaration(JetBrains.MelbeTra.VB.Psi.IOperatorDeclaration param) {
+      throw new System.NotImplementedException("RemoveOperatorDeclaration");
+    }
+
+    public virtual void RemovePropertyDeclaration(JetBrains.MelbeTra.VB.Psi.IPropertyDeclaration param) {
+      throw new System.NotImplementedException("RemovePropertyDeclaration");
+    }
+
+    public virtual void RemoveSubDeclaration(JetBrains.MelbeTra.VB.Psi.IMethodDeclaration param) {
+      throw new System.NotImplementedException("RemoveSubDeclaration");
+    }
+
+    public virtual void RemoveTypeDeclaration(JetBrains.MelbeTra.VB.Psi.INamespaceMemberDeclaration param) {
+      throw new System.NotImplementedException("RemoveTypeDeclaration");
+    }
+
+    public virtual void RemoveTypeParameterDeclaration(JetBrains.MelbeTra.VB.Psi.ITypeParameterDeclaration param) {
+      throw new System.NotImplementedException("RemoveTypeParameterDeclaration");
+    }
+
+
+    public virtual JetBrains.MelbeTra.VB.Psi.IConstructorDeclarationNode AddConstructorDeclarationsNodeAfter(JetBrains.MelbeTra.VB.Psi.IConstructorDeclarationNode param, JetBrains.MelbeTra.VB.Psi.IConstructorDeclarationNode anchor) {
+      throw new System.NotImplementedException("AddConstructorDeclarationsNodeAfter");
+    }
+
+    public virtual JetBrains.MelbeTra.VB.Psi.IConstructorDeclarationNode AddConstructorDeclarationsNodeBefore(JetBrains.MelbeTra.VB.Psi.IConstructorDeclarationNode param, JetBrains.MelbeTra.VB.Psi.IConstructorDeclarationNode anchor) {
+      throw new System.NotImplementedException("AddConstructorDeclarationsNodeBefore");
+    }
+
+    public virtual JetBrains.MelbeTra.VB.Psi.IEventDeclarationNode AddEventDeclarationsNodeAfter(JetBrains.MelbeTra.VB.Psi.IEventDeclarationNode param, JetBrains.MelbeTra.VB.Psi.IEventDeclarationNode anchor) {
+      throw new System.NotImplementedException("AddEventDeclarationsNodeAfter");
+    }
+
+    public virtual JetBrains.MelbeTra.VB.Psi.IEventDeclarationNode AddEventDeclarationsNodeBefore(JetBrains.MelbeTra.VB.Psi.IEventDeclarationNode param, JetBrains.MelbeTra.VB.Psi.IEventDeclarationNode anchor) {
+      throw new System.NotImplementedException("AddEventDeclarationsNodeBefore");
+    }
+
+    public virtual JetBrains.MelbeTra.VB.Psi.IMethodDeclarationNode AddFunctionDeclarationsNodeAfter(JetBrains.MelbeTra.VB.Psi.IMethodDeclarationNode param, JetBrains.MelbeTra.VB.Psi.IMethodDeclarationNode anchor) {
+      throw new System.NotImplementedException("AddFunctionDeclarationsNodeAfter");
+    }
+
+    public virtual JetBrains.MelbeTra.VB.Psi.IMethodDeclarationNode AddFunctionDeclarationsNodeBefore(JetBrains.MelbeTra.VB.Psi.IMethodDeclarationNode param, JetBrains.MelbeTra.VB.Psi.IMethodDeclarationNode anchor) {
+      throw new System.NotImplementedException("AddFunctionDeclarationsNodeBefore");
+    }
+
+    public virtual JetBrains.MelbeTra.VB.Psi.IInterfaceBaseClauseNode AddInheritsClauseAfter(JetBrains.MelbeTra.VB.Psi.IInterfaceBaseClauseNode param, JetBrains.MelbeTra.VB.Psi.IInterfaceBaseClauseNode anchor) {
+      throw new System.NotImplementedException("AddInheritsClauseAfter");
+    }
+
+    public virtual JetBrains.MelbeTra.VB.Psi.IInterfaceBaseClauseNode AddInheritsClauseBefore(JetBrains.MelbeTra.VB.Psi.IInterfaceBaseClauseNode param, JetBrains.MelbeTra.VB.Psi.IInterfaceBaseClauseNode anchor) {
+      throw new System.NotImplementedException("AddInheritsClauseBefore");
+    }
+
+    public virtual JetBrains.MelbeTra.VB.Psi.IOperatorDeclarationNode AddOperatorDeclarationsNodeAfter(JetBrains.MelbeTra.VB.Psi.IOperatorDeclarationNode param, JetBrains.MelbeTra.VB.Psi.IOperatorDeclarationNode anchor) {
+      throw new System.NotImplementedException("AddOperatorDeclarationsNodeAfter");
+    }
+
+    public virtual JetBrains.MelbeTra.VB.Psi.IOperatorDeclarationNode AddOperatorDeclarationsNodeBefore(JetBrains.MelbeTra.VB.Psi.IOperatorDeclarationNode param, JetBrains.MelbeTra.VB.Psi.IOperatorDeclarationNode anchor) {
+      throw new System.NotImplementedException("AddOperatorDeclarationsNodeBefore");
+    }
+
+    public virtual JetBrains.MelbeTra.VB.Psi.IPropertyDeclarationNode AddPropertyDeclarationsNodeAfter(JetBrains.MelbeTra.VB.Psi.IPropertyDeclarationNode param, JetBrains.MelbeTra.VB.Psi.IPropertyDeclarationNode anchor) {
+      throw new System.NotImplementedException("AddPropertyDeclarationsNodeAfter");
+    }
+
+    public virtual JetBrains.MelbeTra.VB.Psi.IPropertyDeclarationNode AddPropertyDeclarationsNodeBefore(JetBrains.MelbeTra.VB.Psi.IPropertyDeclarationNode param, JetBrains.MelbeTra.VB.Psi.IPropertyDeclarationNode anchor) {
+      throw new System.NotImplementedException("AddPropertyDeclarationsNodeBefore");
+    }
+
+    public virtual JetBrains.MelbeTra.VB.Psi.IMethodDeclarationNode AddSubDeclarationsNodeAfter(JetBrains.MelbeTra.VB.Psi.IMethodDeclarationNode param, JetBrains.MelbeTra.VB.Psi.IMethodDeclarationNode anchor) {
+      throw new System.NotImplementedException("AddSubDeclarationsNodeAfter");
+    }
+
+    public virtual JetBrains.MelbeTra.VB.Psi.IMethodDeclarationNode AddSubDeclarationsNodeBefore(JetBrains.MelbeTra.VB.Psi.IMethodDeclarationNode param, JetBrains.MelbeTra.VB.Psi.IMethodDeclarationNode anchor) {
+      throw new System.NotImplementedException("AddSubDeclarationsNodeBefore");
+    }
+
+    public virtual JetBrains.MelbeTra.VB.Psi.INamespaceMemberDeclarationNode AddTypeDeclarationsNodeAfter(JetBrains.MelbeTra.VB.Psi.INamespaceMemberDeclarationNode param, JetBrains.MelbeTra.VB.Psi.INamespaceMemberDeclarationNode anchor) {
+      throw new System.NotImplementedException("AddTypeDeclarationsNodeAfter");
+    }
+
+    public virtual JetBrains.MelbeTra.VB.Psi.INamespaceMemberDeclarationNode AddTypeDeclarationsNodeBefore(JetBrains.MelbeTra.VB.Psi.INamespaceMemberDeclarationNode param, JetBrains.MelbeTra.VB.Psi.INamespaceMemberDeclarationNode anchor) {
+      throw new System.NotImplementedException("AddTypeDeclarationsNodeBefore");
+    }
+
+    public virtual void RemoveConstructorDeclarationsNode(JetBrains.MelbeTra.VB.Psi.IConstructorDeclarationNode param) {
+      throw new System.NotImplementedException("RemoveConstructorDeclarationsNode");
+    }
+
+    public virtual void RemoveEventDeclarationsNode(JetBrains.MelbeTra.VB.Psi.IEventDeclarationNode param) {
+      throw new System.NotImplementedException("RemoveEventDeclarationsNode");
+    }
+
+    public virtual void RemoveFunctionDeclarationsNode(JetBrains.MelbeTra.VB.Psi.IMethodDeclarationNode param) {
+      throw new System.NotImplementedException("RemoveFunctionDeclarationsNode");
+    }
+
+    public virtual void RemoveInheritsClause(JetBrains.MelbeTra.VB.Psi.IInterfaceBaseClauseNode param) {
+      throw new System.NotImplementedException("RemoveInheritsClause");
+    }
+
+    public virtual void RemoveOperatorDeclarationsNode(JetBrains.MelbeTra.VB.Psi.IOperatorDeclarationNode param) {
+      throw new System.NotImplementedException("RemoveOperatorDeclarationsNode");
+    }
+
+    public virtual void RemovePropertyDeclarationsNode(JetBrains.MelbeTra.VB.Psi.IPropertyDeclarationNode param) {
+      throw new System.NotImplementedException("RemovePropertyDeclarationsNode");
+    }
+
+    public virtual void RemoveSubDeclarationsNode(JetBrains.MelbeTra.VB.Psi.IMethodDeclarationNode param) {
+      throw new System.NotImplementedException("RemoveSubDeclarationsNode");
+    }
+
+    public virtual void RemoveTypeDeclarationsNode(JetBrains.MelbeTra.VB.Psi.INamespaceMemberDeclarationNode param) {
+      throw new System.NotImplementedException("RemoveTypeDeclarationsNode");
+    }
+
+
     public InterfaceDeclarationStub() : base(ElementType.INTERFACE_DECLARATION)
     {
     }

@@ -1,13 +1,11 @@
-using JetBrains.Util;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
 using JetBrains.MelbeTra.Psi.Impl.Tree;
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Shell;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 {
-  internal class IsExpressionStub : VBBinaryExpressionBase, IIsExpressionNode
+  internal class IsExpressionStub : VBBinaryExpressionBase, IIsExpressionNode, IIsExpression
   {
     /// <summary>
     /// Roles come from GetChildRole: 23 is VB_OP1 (left operand), 24 is VB_OP_SIGN (keyword) and 25

@@ -8,7 +8,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
   /// Tree node for "A IsNot B". Its children are expected in the order left operand, IsNot keyword,
   /// right operand, and the getters and setters find them by that order.
   /// </summary>
-  internal class IsNotExpressionStub: VBBinaryExpressionBase, IIsNotExpressionNode {
+  internal class IsNotExpressionStub: VBBinaryExpressionBase, IIsNotExpressionNode, IIsNotExpression {
     /// <summary>
     /// Role codes returned by GetChildRole and used with FindChildByRole. They identify the left
     /// operand, the IsNot keyword and the right operand. 0 means the child has no role.

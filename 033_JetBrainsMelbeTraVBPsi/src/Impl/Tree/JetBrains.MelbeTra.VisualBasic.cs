@@ -158,7 +158,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     }
   }
 
-  internal abstract class ConstantDeclarationStub : VBCachedDeclarationBase, IConstantDeclarationNode
+  internal abstract class ConstantDeclarationStub : VBCachedDeclarationBase, IConstantDeclarationNode, IConstantDeclaration
   {
     /// <summary>
     /// Role numbers used by GetChildRole and FindChildByRole; each child type must map to exactly

@@ -14,13 +14,34 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 	/// </summary>
 	internal class LabelDeclaration : JetBrains.MelbeTra.VB.Psi.Impl.Tree.LabelDeclarationStub, IResolveDeclaration
 	{
+		/// <summary>
+		/// A local is seen only inside the statement or block that holds it.
+		/// </summary>
+		public override ISearchDomain GetAccessibilityDomain()
+		{
+			ITreeNode holder = Parent;
+			while (holder != null && !(holder is IBlockNode) && !(holder is IStatementNode))
+				holder = holder.Parent;
+			return holder == null ? SearchDomainFactory.CreateSearchDomain((ITreeNode) this) : SearchDomainFactory.CreateSearchDomain(holder);
+		}
+
+		public override void Accept(DeclaredElementVisitor visitor)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		public override IValue ToValue(LanguageType language)
+		{
+			throw new System.NotImplementedException();
+		}
+
 		internal LabelDeclaration()
 		{
 		}
 
 		public override DeclaredElementType GetElementType()
 		{
-			return ResolveElementType.LABEL; 
+			return DeclaredElementType.LABEL; 
 		}
 
 		/// <summary>

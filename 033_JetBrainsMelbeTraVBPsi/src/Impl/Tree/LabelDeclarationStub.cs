@@ -4,19 +4,14 @@ using JetBrains.MelbeTra.Psi.ExtensionsAPI;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
 using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.Shell;
-using JetBrains.MelbeTra.VB.Stubs;
-using JetBrains.MelbeTra.VB.Behavior;
-using JetBrains.MelbeTra.VB.Parsing;
-using JetBrains.MelbeTra.Psi.VB;
-using JetBrains.MelbeTra.Psi.VB.Util;
-using JetBrains.MelbeTra.Psi.Tree;
+using JetBrains.MelbeTra.VB.Psi;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 {
 	/// <summary>
 	/// Label declaration node with a single child role for the label name.
 	/// </summary>
-	internal abstract class LabelDeclarationStub : VBNonCachedDeclarationBase, ILabelDeclarationNode
+	internal abstract class LabelDeclarationStub : VBNonCachedDeclarationBase, ILabelDeclarationNode, ILabelDeclaration
 	{
 		/// <summary>
 		/// Role id that GetChildRole assigns to the label name child, used by LabelName to find it.

@@ -1,9 +1,8 @@
 using JetBrains.MelbeTra.Psi;
 
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
 using JetBrains.MelbeTra.VB.Psi;
-using JetBrains.MelbeTra.VB.Psi.Tree;
+using JetBrains.MelbeTra.VB.Psi;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 {

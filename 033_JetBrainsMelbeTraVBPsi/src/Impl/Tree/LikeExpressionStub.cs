@@ -1,6 +1,6 @@
+using JetBrains.MelbeTra.Psi;
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 {
-  using JetBrains.MelbeTra.Psi;
   using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
   using JetBrains.MelbeTra.Shell;
   #pragma warning disable 612, 618
@@ -9,7 +9,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
   /// role comes from where it sits in that order, and that same order is what the setters below
   /// walk and edit.
   /// </summary>
-  internal class LikeExpressionStub : VBBinaryExpressionBase, ILikeExpressionNode
+  internal class LikeExpressionStub : VBBinaryExpressionBase, ILikeExpressionNode, ILikeExpression
   {
     public const short VB_OP1 = 23;
     public const short VB_OP_SIGN = 24;

@@ -4,7 +4,6 @@ using System.Globalization;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.Util;
 using JetBrains.MelbeTra.VB.Lexing;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree

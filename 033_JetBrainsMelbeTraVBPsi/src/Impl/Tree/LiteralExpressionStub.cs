@@ -4,16 +4,9 @@ using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
 using JetBrains.MelbeTra.Psi.Impl;
-using JetBrains.MelbeTra.Psi.Util;
 using JetBrains.MelbeTra.Shell;
-using JetBrains.MelbeTra.VB.Stubs;
-using JetBrains.MelbeTra.VB.Behavior;
 using JetBrains.MelbeTra.VB.Lexing;
-using JetBrains.MelbeTra.VB.Parsing;
-using JetBrains.MelbeTra.VB.Resolve;
-using JetBrains.MelbeTra.Psi.VB;
-using JetBrains.MelbeTra.Psi.VB.Util;
-using JetBrains.MelbeTra.Psi.Tree;
+using JetBrains.MelbeTra.VB.Psi;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 {
@@ -21,7 +14,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 	/// Literal expression node; every literal token kind maps to the same role, so Literal returns
 	/// whichever one is present.
 	/// </summary>
-	internal abstract class LiteralExpressionStub : VBExpressionBase, ILiteralExpressionNode
+	internal abstract class LiteralExpressionStub : VBExpressionBase, ILiteralExpressionNode, ILiteralExpression
 	{
 		public const short LITERAL = 101;
 

@@ -2,18 +2,11 @@ using System;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Resolve;
-using JetBrains.MelbeTra.Psi.Util;
-using JetBrains.MelbeTra.Psi.Tree;
-using JetBrains.MelbeTra.Psi.Text;
-using JetBrains.MelbeTra.Psi.Util.TreeTraversal;
-using JetBrains.MelbeTra.Psi.TreeBuilder;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
 using JetBrains.MelbeTra.Psi.CodeStyle;
-using JetBrains.MelbeTra.Psi.VB.Util;
-using JetBrains.MelbeTra.Psi.VB.Tree;
-using JetBrains.MelbeTra.Psi.VB.CodeStyle;
-using JetBrains.MelbeTra.Psi.VB.Tree.ControlFlow;
+using JetBrains.MelbeTra.VB.Psi;
+using JetBrains.MelbeTra.VB.Psi.CodeStyle;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 {
@@ -22,6 +15,19 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 	//
 	internal class LocalDeclarationListStub : VBCompositeElement, ILocalDeclarationListNode
 	{
+	  public virtual JetBrains.MelbeTra.VB.Psi.ILocalVariableDeclarationNode AddDeclarationAfter(JetBrains.MelbeTra.VB.Psi.ILocalVariableDeclarationNode param, JetBrains.MelbeTra.VB.Psi.ILocalVariableDeclarationNode anchor) {
+	    throw new System.NotImplementedException("AddDeclarationAfter");
+	  }
+
+	  public virtual JetBrains.MelbeTra.VB.Psi.ILocalVariableDeclarationNode AddDeclarationBefore(JetBrains.MelbeTra.VB.Psi.ILocalVariableDeclarationNode param, JetBrains.MelbeTra.VB.Psi.ILocalVariableDeclarationNode anchor) {
+	    throw new System.NotImplementedException("AddDeclarationBefore");
+	  }
+
+	  public virtual void RemoveDeclaration(JetBrains.MelbeTra.VB.Psi.ILocalVariableDeclarationNode param) {
+	    throw new System.NotImplementedException("RemoveDeclaration");
+	  }
+
+
 		/// <summary>
 		/// Role codes returned by GetChildRole and used by the FindChildByRole lookups below. Each
 		/// must be distinct, or two kinds of child would answer the same property.

@@ -1,6 +1,5 @@
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.Util;
 using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.Psi.Search;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Resolve;
@@ -13,13 +12,34 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 	/// </summary>
 	internal class LocalVariableDeclaration : LocalVariableDeclarationStub, IResolveDeclaration
 	{
+		/// <summary>
+		/// A local is seen only inside the statement or block that holds it.
+		/// </summary>
+		public override ISearchDomain GetAccessibilityDomain()
+		{
+			ITreeNode holder = Parent;
+			while (holder != null && !(holder is IBlockNode) && !(holder is IStatementNode))
+				holder = holder.Parent;
+			return holder == null ? SearchDomainFactory.CreateSearchDomain((ITreeNode) this) : SearchDomainFactory.CreateSearchDomain(holder);
+		}
+
+		public override void Accept(DeclaredElementVisitor visitor)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		public override IValue ToValue(LanguageType language)
+		{
+			throw new System.NotImplementedException();
+		}
+
 		internal LocalVariableDeclaration()
 		{
 		}
 
 		public override DeclaredElementType GetElementType()
 		{
-			return ResolveElementType.VARIABLE;
+			return DeclaredElementType.LOCAL_VARIABLE;
 		}
 	
 		public override string DeclaredName

@@ -4,19 +4,14 @@ using JetBrains.MelbeTra.Psi.ExtensionsAPI;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
 using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.Shell;
-using JetBrains.MelbeTra.VB.Stubs;
-using JetBrains.MelbeTra.VB.Behavior;
-using JetBrains.MelbeTra.VB.Parsing;
-using JetBrains.MelbeTra.Psi.VB;
-using JetBrains.MelbeTra.Psi.VB.Util;
-using JetBrains.MelbeTra.Psi.Tree;
+using JetBrains.MelbeTra.VB.Psi;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 {
 	/// <summary>
 	/// Local variable node with an identifier child followed by an optional array modifier list.
 	/// </summary>
-	internal abstract class LocalVariableDeclarationStub : VBNonCachedDeclarationBase, ILocalVariableDeclarationNode
+	internal abstract class LocalVariableDeclarationStub : VBNonCachedDeclarationBase, ILocalVariableDeclarationNode, ILocalVariableDeclaration
 	{
 		/// <summary>
 		/// Role ids from GetChildRole that the Name and ArrayModifiersList lookups depend on.

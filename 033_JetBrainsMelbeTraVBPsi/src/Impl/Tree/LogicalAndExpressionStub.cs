@@ -1,20 +1,19 @@
+using JetBrains.MelbeTra.Psi;
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 {
   using System;
 
-  using JetBrains.Util;
 
   using JetBrains.MelbeTra.Psi.ExtensionsAPI;
   using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
   using JetBrains.MelbeTra.Shell;
-  using JetBrains.MelbeTra.Psi;
 
   /// <summary>
   /// Tree node for a Visual Basic And / AndAlso expression. The children are expected in the order
   /// left operand, operator keyword, right operand, and the role constants below are used to tag
   /// them by position.
   /// </summary>
-  internal class LogicalAndExpressionStub: VBBinaryExpressionBase, ILogicalAndExpressionNode
+  internal class LogicalAndExpressionStub: VBBinaryExpressionBase, ILogicalAndExpressionNode, ILogicalAndExpression
   {
     /// <summary>
     /// The role values 23, 24 and 25 are what GetChildRole returns and what the getters pass to

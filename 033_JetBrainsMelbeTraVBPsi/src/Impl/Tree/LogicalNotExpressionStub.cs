@@ -1,11 +1,7 @@
 using System.IO;
-using JetBrains.MelbeTra.VB.Parser.Impl;
-using JetBrains.MelbeTra.VB.Parser;
-using JetBrains.Shell;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.VB.Psi;
-using JetBrains.MelbeTra.Psi.ExtensionsAPI.ParserSupport;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
@@ -13,7 +9,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
   /// Tree node for a Visual Basic "Not" expression: the Not keyword followed by one operand
   /// expression.
   /// </summary>
-  internal abstract class LogicalNotExpressionStub : JetBrains.MelbeTra.VB.Psi.Impl.Tree.VBExpressionBase, JetBrains.MelbeTra.VB.Psi.ILogicalNotExpressionNode {
+  internal abstract class LogicalNotExpressionStub : JetBrains.MelbeTra.VB.Psi.Impl.Tree.VBExpressionBase, JetBrains.MelbeTra.VB.Psi.ILogicalNotExpressionNode, ILogicalNotExpression {
     public LogicalNotExpressionStub(): base(ElementType.LOGICAL_NOT_EXPRESSION) {
     }
     
@@ -86,10 +82,10 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
       // belongs to a document.
       using (JetBrains.MelbeTra.Shell.WriteLockCookie.Create(IsPhysical()))
         {
-          JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement anchor = null;
+          JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement anchor = null;
           
           // This result is never read. The same call is made again before anything uses child.
-          JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement child = GetNextFilteredChild(anchor);
+          JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement child = GetNextFilteredChild(anchor);
           
           JetBrains.MelbeTra.VB.Psi.IExpression newChild = null;
           
@@ -110,22 +106,22 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
           // is nothing to remove, so the result is null.
           if (child == null) {
             if (param == null) return null;
-            newChild = (JetBrains.MelbeTra.VB.Psi.IExpression)(anchor = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildAfter(this, anchor, (JetBrains.MelbeTra.Psi.ITreeNode)param));
+            newChild = (JetBrains.MelbeTra.VB.Psi.IExpression)(anchor = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildAfter(this, anchor, (JetBrains.MelbeTra.Psi.ITreeNode)param));
           } else  
             if (((object)(child.type) == (object)(ElementType.ADDITIVE_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.ADDRESS_OF_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.ARRAY_CREATION_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.BUILT_IN_TYPE_NAME_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.CAST_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.CONCATENATION_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.DICTIONARY_ACCESS_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.EXPONENTIATION_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.GET_TYPE_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.INDEX_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.INSTANCE_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.INTEGER_DIVISION_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.IS_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.IS_NOT_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.LIKE_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.LITERAL_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.LOGICAL_AND_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.LOGICAL_NOT_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.LOGICAL_OR_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.LOGICAL_XOR_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.MODULUS_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.MULTIPLICATIVE_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.NAMESPACE_PREFIX_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.OBJECT_CREATION_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.PARENTHESIZED_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.REFERENCE_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.RELATIONAL_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.SHIFT_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.TYPE_OF_IS_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.UNARY_NEGATION_EXPRESSION))) {
               if (param != null) {
-                newChild = (JetBrains.MelbeTra.VB.Psi.IExpression)(anchor = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.ReplaceChild(child, (JetBrains.MelbeTra.Psi.ITreeNode)param));
+                newChild = (JetBrains.MelbeTra.VB.Psi.IExpression)(anchor = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)JetBrains.MelbeTra.Psi.Impl.ModifyUtil.ReplaceChild(child, (JetBrains.MelbeTra.Psi.ITreeNode)param));
               } else {
                 // Before deleting the old operand, the anchor moves past it so that it still
                 // points into the tree after the deletion.
                 anchor = GetNextFilteredChild(child);
-                JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.DeleteChild(child);
+                JetBrains.MelbeTra.Psi.Impl.ModifyUtil.DeleteChild(child);
               }
             } else {
               // The node after the keyword is not an operand. The new expression is put in front
               // of it, and that node is kept.
               if (param == null) return null;
-              newChild = (JetBrains.MelbeTra.VB.Psi.IExpression)(anchor = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildBefore(child, (JetBrains.MelbeTra.Psi.ITreeNode)param));
+              newChild = (JetBrains.MelbeTra.VB.Psi.IExpression)(anchor = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildBefore(child, (JetBrains.MelbeTra.Psi.ITreeNode)param));
               // This swap of anchor and child has no effect on the result. Both are local
               // variables.
               TreeElement temp = (anchor);
@@ -143,9 +139,9 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
     public virtual JetBrains.MelbeTra.VB.Psi.IExpressionNode SetExpressionNode(JetBrains.MelbeTra.VB.Psi.IExpressionNode param) {
       using (JetBrains.MelbeTra.Shell.WriteLockCookie.Create(IsPhysical()))
         {
-          JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement anchor = null;
+          JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement anchor = null;
           
-          JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement child = GetNextFilteredChild(anchor);
+          JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement child = GetNextFilteredChild(anchor);
           
           JetBrains.MelbeTra.VB.Psi.IExpressionNode newChild = null;
           
@@ -160,18 +156,18 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
           child = GetNextFilteredChild(anchor);
           if (child == null) {
             if (param == null) return null;
-            newChild = (JetBrains.MelbeTra.VB.Psi.IExpressionNode)(anchor = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildAfter(this, anchor, (JetBrains.MelbeTra.Psi.ITreeNode)param));
+            newChild = (JetBrains.MelbeTra.VB.Psi.IExpressionNode)(anchor = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildAfter(this, anchor, (JetBrains.MelbeTra.Psi.ITreeNode)param));
           } else  
             if (((object)(child.type) == (object)(ElementType.ADDITIVE_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.ADDRESS_OF_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.ARRAY_CREATION_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.BUILT_IN_TYPE_NAME_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.CAST_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.CONCATENATION_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.DICTIONARY_ACCESS_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.EXPONENTIATION_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.GET_TYPE_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.INDEX_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.INSTANCE_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.INTEGER_DIVISION_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.IS_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.IS_NOT_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.LIKE_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.LITERAL_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.LOGICAL_AND_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.LOGICAL_NOT_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.LOGICAL_OR_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.LOGICAL_XOR_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.MODULUS_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.MULTIPLICATIVE_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.NAMESPACE_PREFIX_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.OBJECT_CREATION_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.PARENTHESIZED_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.REFERENCE_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.RELATIONAL_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.SHIFT_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.TYPE_OF_IS_EXPRESSION)) || ((object)(child.type) == (object)(ElementType.UNARY_NEGATION_EXPRESSION))) {
               if (param != null) {
-                newChild = (JetBrains.MelbeTra.VB.Psi.IExpressionNode)(anchor = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.ReplaceChild(child, (JetBrains.MelbeTra.Psi.ITreeNode)param));
+                newChild = (JetBrains.MelbeTra.VB.Psi.IExpressionNode)(anchor = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)JetBrains.MelbeTra.Psi.Impl.ModifyUtil.ReplaceChild(child, (JetBrains.MelbeTra.Psi.ITreeNode)param));
               } else {
                 anchor = GetNextFilteredChild(child);
-                JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.DeleteChild(child);
+                JetBrains.MelbeTra.Psi.Impl.ModifyUtil.DeleteChild(child);
               }
             } else {
               if (param == null) return null;
-              newChild = (JetBrains.MelbeTra.VB.Psi.IExpressionNode)(anchor = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildBefore(child, (JetBrains.MelbeTra.Psi.ITreeNode)param));
+              newChild = (JetBrains.MelbeTra.VB.Psi.IExpressionNode)(anchor = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildBefore(child, (JetBrains.MelbeTra.Psi.ITreeNode)param));
               TreeElement temp = (anchor);
               (anchor) = (child);
               (child) = (temp);

@@ -4,7 +4,7 @@ using JetBrains.MelbeTra.Psi;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 {
-    internal class LogicalXorExpressionStub : VBBinaryExpressionBase, ILogicalXorExpressionNode
+    internal class LogicalXorExpressionStub : VBBinaryExpressionBase, ILogicalXorExpressionNode, ILogicalXorExpression
     {
         /// <summary>
         /// The role numbers are returned by GetChildRole and used as FindChildByRole keys. The

@@ -1,10 +1,6 @@
-using JetBrains.MelbeTra.VB.Parser.Impl;
-using JetBrains.MelbeTra.VB.Parser;
-using JetBrains.Shell;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.VB.Psi;
-using JetBrains.MelbeTra.Psi.ExtensionsAPI.ParserSupport;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
@@ -13,6 +9,27 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
   /// changed through the identifier child.
   /// </summary>
   internal class LoopControlVariableDeclaration : LoopControlVariableDeclarationStub, JetBrains.MelbeTra.Psi.ExtensionsAPI.Resolve.IResolveDeclaration {
+    /// <summary>
+    /// A local is seen only inside the statement or block that holds it.
+    /// </summary>
+    public override ISearchDomain GetAccessibilityDomain()
+    {
+      ITreeNode holder = Parent;
+      while (holder != null && !(holder is IBlockNode) && !(holder is IStatementNode))
+        holder = holder.Parent;
+      return holder == null ? SearchDomainFactory.CreateSearchDomain((ITreeNode) this) : SearchDomainFactory.CreateSearchDomain(holder);
+    }
+
+    public override void Accept(DeclaredElementVisitor visitor)
+    {
+      throw new System.NotImplementedException();
+    }
+
+    public override IValue ToValue(LanguageType language)
+    {
+      throw new System.NotImplementedException();
+    }
+
     
     internal LoopControlVariableDeclaration(): base() {
     }

@@ -1,12 +1,8 @@
 using System;
 using System.IO;
-using JetBrains.MelbeTra.VB.Parser.Impl;
-using JetBrains.MelbeTra.VB.Parser;
-using JetBrains.Shell;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.VB.Psi;
-using JetBrains.MelbeTra.Psi.ExtensionsAPI.ParserSupport;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
@@ -14,7 +10,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
   /// Declaration made of a name, an optional "As" keyword and a type. The Set methods expect the
   /// children in that order.
   /// </summary>
-  internal abstract class LoopControlVariableDeclarationStub : JetBrains.MelbeTra.VB.Psi.Impl.Tree.VBNonCachedDeclarationBase, JetBrains.MelbeTra.VB.Psi.ILoopControlVariableDeclarationNode {
+  internal abstract class LoopControlVariableDeclarationStub : JetBrains.MelbeTra.VB.Psi.Impl.Tree.VBNonCachedDeclarationBase, JetBrains.MelbeTra.VB.Psi.ILoopControlVariableDeclarationNode, ILoopControlVariableDeclaration {
     public LoopControlVariableDeclarationStub(): base(ElementType.LOOP_CONTROL_VARIABLE_DECLARATION) {
     }
     
@@ -77,29 +73,29 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
     public virtual JetBrains.MelbeTra.VB.Psi.IVBIdentifierNode SetName(JetBrains.MelbeTra.VB.Psi.IVBIdentifierNode param) {
       using (JetBrains.MelbeTra.Shell.WriteLockCookie.Create(IsPhysical()))
         {
-          JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement anchor = null;
+          JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement anchor = null;
           
-          JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement child = GetNextFilteredChild(anchor);
+          JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement child = GetNextFilteredChild(anchor);
           
           JetBrains.MelbeTra.VB.Psi.IVBIdentifierNode newChild = null;
           
           child = GetNextFilteredChild(anchor);
           if (child == null) {
             if (param == null) return null;
-            newChild = (JetBrains.MelbeTra.VB.Psi.IVBIdentifierNode)(anchor = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildAfter(this, anchor, (JetBrains.MelbeTra.Psi.ITreeNode)param));
+            newChild = (JetBrains.MelbeTra.VB.Psi.IVBIdentifierNode)(anchor = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildAfter(this, anchor, (JetBrains.MelbeTra.Psi.ITreeNode)param));
           } else  
             if (((object)(child.type) == (object)(ElementType.V_B_IDENTIFIER))) {
               if (param != null) {
-                newChild = (JetBrains.MelbeTra.VB.Psi.IVBIdentifierNode)(anchor = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.ReplaceChild(child, (JetBrains.MelbeTra.Psi.ITreeNode)param));
+                newChild = (JetBrains.MelbeTra.VB.Psi.IVBIdentifierNode)(anchor = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)JetBrains.MelbeTra.Psi.Impl.ModifyUtil.ReplaceChild(child, (JetBrains.MelbeTra.Psi.ITreeNode)param));
               } else {
                 anchor = GetNextFilteredChild(child);
-                JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.DeleteChild(child);
+                JetBrains.MelbeTra.Psi.Impl.ModifyUtil.DeleteChild(child);
               }
             } else {
               // The first child is not an identifier. The new name goes in front of it, so the
               // name ends up first.
               if (param == null) return null;
-              newChild = (JetBrains.MelbeTra.VB.Psi.IVBIdentifierNode)(anchor = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildBefore(child, (JetBrains.MelbeTra.Psi.ITreeNode)param));
+              newChild = (JetBrains.MelbeTra.VB.Psi.IVBIdentifierNode)(anchor = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildBefore(child, (JetBrains.MelbeTra.Psi.ITreeNode)param));
               TreeElement temp = (anchor);
               (anchor) = (child);
               (child) = (temp);
@@ -115,9 +111,9 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
     public virtual JetBrains.MelbeTra.VB.Psi.ITypeUsageNode SetType(JetBrains.MelbeTra.VB.Psi.ITypeUsageNode param) {
       using (JetBrains.MelbeTra.Shell.WriteLockCookie.Create(IsPhysical()))
         {
-          JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement anchor = null;
+          JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement anchor = null;
           
-          JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement child = GetNextFilteredChild(anchor);
+          JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement child = GetNextFilteredChild(anchor);
           
           JetBrains.MelbeTra.VB.Psi.ITypeUsageNode newChild = null;
           
@@ -141,20 +137,20 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
           // Nothing follows "As": the type is appended after the keyword.
           if (child == null) {
             if (param == null) return null;
-            newChild = (JetBrains.MelbeTra.VB.Psi.ITypeUsageNode)(anchor = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildAfter(this, anchor, (JetBrains.MelbeTra.Psi.ITreeNode)param));
+            newChild = (JetBrains.MelbeTra.VB.Psi.ITypeUsageNode)(anchor = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildAfter(this, anchor, (JetBrains.MelbeTra.Psi.ITreeNode)param));
           } else  
             if (((object)(child.type) == (object)(ElementType.USER_TYPE_USAGE)) || ((object)(child.type) == (object)(ElementType.PREDEFINED_TYPE_USAGE))) {
               if (param != null) {
-                newChild = (JetBrains.MelbeTra.VB.Psi.ITypeUsageNode)(anchor = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.ReplaceChild(child, (JetBrains.MelbeTra.Psi.ITreeNode)param));
+                newChild = (JetBrains.MelbeTra.VB.Psi.ITypeUsageNode)(anchor = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)JetBrains.MelbeTra.Psi.Impl.ModifyUtil.ReplaceChild(child, (JetBrains.MelbeTra.Psi.ITreeNode)param));
               } else {
                 // The anchor moves to the next node before the old type is deleted, so it does not
                 // point at a detached node.
                 anchor = GetNextFilteredChild(child);
-                JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.DeleteChild(child);
+                JetBrains.MelbeTra.Psi.Impl.ModifyUtil.DeleteChild(child);
               }
             } else {
               if (param == null) return null;
-              newChild = (JetBrains.MelbeTra.VB.Psi.ITypeUsageNode)(anchor = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildBefore(child, (JetBrains.MelbeTra.Psi.ITreeNode)param));
+              newChild = (JetBrains.MelbeTra.VB.Psi.ITypeUsageNode)(anchor = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildBefore(child, (JetBrains.MelbeTra.Psi.ITreeNode)param));
               TreeElement temp = (anchor);
               (anchor) = (child);
               (child) = (temp);

@@ -1,26 +1,12 @@
-using JetBrains.Build;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Resolve;
 using JetBrains.MelbeTra.VB.Psi;
 using JetBrains.MelbeTra.Actions;
-using JetBrains.MelbeTra.Daemon.SyntaxHighlighting;
-using JetBrains.MelbeTra.Daemon.SyntaxHighlighting.Daemon;
 using JetBrains.MelbeTra.ProjectModel;
-using JetBrains.Util;
-using JetBrains.MelbeTra.DocumentModel;
 using JetBrains.MelbeTra.Daemon;
-using JetBrains.MelbeTra.Daemon.ErrorStripes;
-using JetBrains.MelbeTra.Daemon.Stages;
-using JetBrains.MelbeTra.Daemon.UsageChecking;
-using JetBrains.MelbeTra.Refactorings.Common;
-using JetBrains.MelbeTra.Refactorings.Workflow;
-using JetBrains.MelbeTra.TreeBuilder;
-using JetBrains.MelbeTra.TreeBuilder.ExtensionsAPI;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.MelbeTra.VB.Parser;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.VB.Psi.Impl;
-using JetBrains.MelbeTra.VB.Resolve;
 using JetBrains.MelbeTra.VB;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {

@@ -22,7 +22,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
             /// this chain gets role 0 and silently drops out of Modifiers, so a new modifier
             /// keyword must be added here.
             /// </summary>
-            public override short GetChildRole(JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement child) {
+            public override short GetChildRole(JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement child) {
                 if ((object)child.type == (object)TokenType.NOTOVERRIDABLE_KEYWORD) {
                     return 35;
                 }

@@ -3,7 +3,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
   /// <summary>
   /// A node representing the IModulusExpression in the VB.NET tree.
   /// </summary>
-  internal class ModulusExpressionStub : VBBinaryExpressionBase, JetBrains.MelbeTra.VB.Tree.IModulusExpressionNode, JetBrains.MelbeTra.VB.Tree.IExpressionNode, JetBrains.MelbeTra.VB.Tree.IVariableInitializerNode, JetBrains.MelbeTra.VB.Tree.IVBBinaryExpressionNode, JetBrains.MelbeTra.VB.Tree.IVBTreeNode, JetBrains.MelbeTra.Psi.ITreeNode, VB.PsiInterfaces.Tree.IModulusExpression, VB.PsiInterfaces.Tree.IExpression, VB.PsiInterfaces.Tree.IVariableInitializer, VB.PsiInterfaces.Tree.IVBBinaryExpression, VB.PsiInterfaces.IVBElement, JetBrains.MelbeTra.Psi.IElement {
+  internal class ModulusExpressionStub : VBBinaryExpressionBase, JetBrains.MelbeTra.VB.Psi.IModulusExpressionNode, JetBrains.MelbeTra.VB.Psi.IExpressionNode, JetBrains.MelbeTra.VB.Psi.IVariableInitializerNode, JetBrains.MelbeTra.VB.Psi.IVBBinaryExpressionNode, JetBrains.MelbeTra.VB.Psi.IVBTreeNode, JetBrains.MelbeTra.Psi.ITreeNode, VB.Psi.IModulusExpression, VB.Psi.IExpression, VB.Psi.IVariableInitializer, VB.Psi.IVBBinaryExpression, VB.Psi.IVBElement, JetBrains.MelbeTra.Psi.IElement {
 
     // constants
     public const short VB_OP1 = 23;
@@ -11,18 +11,18 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
     public const short VB_OP2 = 25;
 
     // instance methods
-    internal ModulusExpressionStub() : base(VB.PsiInterfaces.Impl.Tree.ElementType.MODULUS_EXPRESSION) {
+    internal ModulusExpressionStub() : base(VB.Psi.Impl.Tree.ElementType.MODULUS_EXPRESSION) {
     }
 
-    public override void Accept(JetBrains.MelbeTra.Psi.Visitor.ElementVisitor visitor) {
+    public override void Accept(JetBrains.MelbeTra.VB.Psi.ElementVisitor visitor) {
       visitor.VisitModulusExpression(this);
     }
 
-    public override void Accept(JetBrains.MelbeTra.VB.TreeNodeVisitor visitor) {
+    public override void Accept(JetBrains.MelbeTra.VB.Psi.TreeNodeVisitor visitor) {
       visitor.VisitModulusExpressionNode(this);
     }
 
-    public override short GetChildRole(JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement child) {
+    public override short GetChildRole(JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement child) {
       // Any child whose type is the Mod keyword gets the operator role at once, before the walk
       // below and before the parent check, so its position among the children does not matter.
       if(child.type == TokenType.MOD_KEYWORD)
@@ -30,7 +30,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
       // Children are walked in filtered order and each is matched against the expected shape: left
       // operand, then the Mod keyword, then right operand. The first child that breaks this shape
       // ends the walk with role 0.
-      JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement currentChild = GetNextFilteredChild((JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)null);
+      JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement currentChild = GetNextFilteredChild((JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)null);
       // A node with no filtered children has no roles to hand out, so every query returns 0.
       if(currentChild == null)
         return 0;
@@ -42,7 +42,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
       // the lists in the setters; otherwise a child could be found by one and missed by the other.
       // A first child of any other type means the node has no left operand, and every child gets
       // role 0.
-      if(currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.ADDITIVE_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.ADDRESS_OF_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.ARRAY_CREATION_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.BUILT_IN_TYPE_NAME_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.CAST_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.CONCATENATION_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.DICTIONARY_ACCESS_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.EXPONENTIATION_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.GET_TYPE_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.INDEX_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.INSTANCE_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.INTEGER_DIVISION_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.IS_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.IS_NOT_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.LIKE_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.LITERAL_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.LOGICAL_AND_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.LOGICAL_NOT_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.LOGICAL_OR_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.LOGICAL_XOR_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.MODULUS_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.MULTIPLICATIVE_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.NAMESPACE_PREFIX_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.OBJECT_CREATION_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.PARENTHESIZED_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.REFERENCE_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.RELATIONAL_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.SHIFT_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.TYPE_OF_IS_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.UNARY_NEGATION_EXPRESSION) {
+      if(currentChild.type == VB.Psi.Impl.Tree.ElementType.ADDITIVE_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.ADDRESS_OF_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.ARRAY_CREATION_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.BUILT_IN_TYPE_NAME_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.CAST_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.CONCATENATION_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.DICTIONARY_ACCESS_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.EXPONENTIATION_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.GET_TYPE_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.INDEX_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.INSTANCE_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.INTEGER_DIVISION_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.IS_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.IS_NOT_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.LIKE_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.LITERAL_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.LOGICAL_AND_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.LOGICAL_NOT_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.LOGICAL_OR_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.LOGICAL_XOR_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.MODULUS_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.MULTIPLICATIVE_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.NAMESPACE_PREFIX_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.OBJECT_CREATION_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.PARENTHESIZED_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.REFERENCE_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.RELATIONAL_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.SHIFT_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.TYPE_OF_IS_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.UNARY_NEGATION_EXPRESSION) {
         // Identity, not equality, is checked, so only the exact node found in this slot gets the
         // left-operand role.
         if(currentChild == child)
@@ -70,7 +70,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
         return 0;
       // The right operand accepts the same element types as the left one, so nested forms such as
       // "a Mod (b Mod c)" or "a Mod b Mod c" are both handled.
-      if(currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.ADDITIVE_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.ADDRESS_OF_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.ARRAY_CREATION_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.BUILT_IN_TYPE_NAME_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.CAST_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.CONCATENATION_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.DICTIONARY_ACCESS_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.EXPONENTIATION_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.GET_TYPE_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.INDEX_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.INSTANCE_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.INTEGER_DIVISION_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.IS_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.IS_NOT_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.LIKE_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.LITERAL_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.LOGICAL_AND_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.LOGICAL_NOT_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.LOGICAL_OR_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.LOGICAL_XOR_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.MODULUS_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.MULTIPLICATIVE_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.NAMESPACE_PREFIX_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.OBJECT_CREATION_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.PARENTHESIZED_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.REFERENCE_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.RELATIONAL_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.SHIFT_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.TYPE_OF_IS_EXPRESSION || currentChild.type == VB.PsiInterfaces.Impl.Tree.ElementType.UNARY_NEGATION_EXPRESSION) {
+      if(currentChild.type == VB.Psi.Impl.Tree.ElementType.ADDITIVE_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.ADDRESS_OF_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.ARRAY_CREATION_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.BUILT_IN_TYPE_NAME_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.CAST_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.CONCATENATION_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.DICTIONARY_ACCESS_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.EXPONENTIATION_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.GET_TYPE_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.INDEX_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.INSTANCE_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.INTEGER_DIVISION_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.IS_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.IS_NOT_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.LIKE_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.LITERAL_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.LOGICAL_AND_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.LOGICAL_NOT_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.LOGICAL_OR_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.LOGICAL_XOR_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.MODULUS_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.MULTIPLICATIVE_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.NAMESPACE_PREFIX_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.OBJECT_CREATION_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.PARENTHESIZED_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.REFERENCE_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.RELATIONAL_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.SHIFT_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.TYPE_OF_IS_EXPRESSION || currentChild.type == VB.Psi.Impl.Tree.ElementType.UNARY_NEGATION_EXPRESSION) {
         if(currentChild == child)
           return VB_OP2;
         // Anything after the right operand never gets a role; the walk only checks that it exists
@@ -89,16 +89,16 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
     /// The getters rely on GetChildRole, so an operand of a type missing from the lists reads as
     /// null.
     /// </summary>
-    public VB.PsiInterfaces.Tree.IExpression LeftExpr { // property
-      get { return (VB.PsiInterfaces.Tree.IExpression)FindChildByRole(VB_OP1); }
+    public VB.Psi.IExpression LeftExpr { // property
+      get { return (VB.Psi.IExpression)FindChildByRole(VB_OP1); }
     }
 
     /// <summary>
     /// Same child as LeftExpr, seen through the node-side interface. Both views must resolve
     /// through the same role so they never disagree.
     /// </summary>
-    public JetBrains.MelbeTra.VB.Tree.IExpressionNode LeftExprNode { // property
-      get { return (JetBrains.MelbeTra.VB.Tree.IExpressionNode)FindChildByRole(VB_OP1); }
+    public JetBrains.MelbeTra.VB.Psi.IExpressionNode LeftExprNode { // property
+      get { return (JetBrains.MelbeTra.VB.Psi.IExpressionNode)FindChildByRole(VB_OP1); }
     }
 
     /// <summary>
@@ -113,15 +113,15 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
     /// Null unless a left operand and the Mod keyword come first, because the right-operand role is
     /// handed out only after those slots are matched.
     /// </summary>
-    public VB.PsiInterfaces.Tree.IExpression RightExpr { // property
-      get { return (VB.PsiInterfaces.Tree.IExpression)FindChildByRole(VB_OP2); }
+    public VB.Psi.IExpression RightExpr { // property
+      get { return (VB.Psi.IExpression)FindChildByRole(VB_OP2); }
     }
 
     /// <summary>
     /// Same child as RightExpr, seen through the node-side interface.
     /// </summary>
-    public JetBrains.MelbeTra.VB.Tree.IExpressionNode RightExprNode { // property
-      get { return (JetBrains.MelbeTra.VB.Tree.IExpressionNode)FindChildByRole(VB_OP2); }
+    public JetBrains.MelbeTra.VB.Psi.IExpressionNode RightExprNode { // property
+      get { return (JetBrains.MelbeTra.VB.Psi.IExpressionNode)FindChildByRole(VB_OP2); }
     }
 
     /// <summary>
@@ -129,35 +129,35 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
     /// that is now in the tree. All edits run under a write lock, and the lock tracks whether this
     /// node is physical.
     /// </summary>
-    public virtual VB.PsiInterfaces.Tree.IExpression SetLeftExpr(VB.PsiInterfaces.Tree.IExpression param) {
+    public virtual VB.Psi.IExpression SetLeftExpr(VB.Psi.IExpression param) {
       // The lock must be held while children are read as well as while they change. Otherwise the
       // anchor found here could be stale by the time it is modified.
       using(JetBrains.MelbeTra.Shell.WriteLockCookie cookie = JetBrains.MelbeTra.Shell.WriteLockCookie.Create(this.IsPhysical())) {
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement parent = null;
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement firstChild = GetNextFilteredChild(parent);
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement result = null;
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement parent = null;
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement firstChild = GetNextFilteredChild(parent);
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement result = null;
         // The first filtered child is the left-operand slot. There is nothing to skip before it,
         // so the walk starts from null.
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement anchor = GetNextFilteredChild(parent);
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement anchor = GetNextFilteredChild(parent);
         // With no children at all, the new operand becomes the only child. Passing null as the
         // anchor to AddChildAfter puts it at the front.
         if(anchor == null) {
           // Removing an operand that is not there does nothing and returns null.
           if(param == null)
             return null;
-          result = parent = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildAfter(this, parent, (JetBrains.MelbeTra.Psi.ITreeNode)param);
+          result = parent = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildAfter(this, parent, (JetBrains.MelbeTra.Psi.ITreeNode)param);
         }
-        else if(anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.OBJECT_CREATION_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.LOGICAL_XOR_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.UNARY_NEGATION_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.INDEX_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.CONCATENATION_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.DICTIONARY_ACCESS_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.IS_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.INTEGER_DIVISION_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.PARENTHESIZED_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.MODULUS_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.LOGICAL_OR_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.IS_NOT_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.ADDRESS_OF_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.RELATIONAL_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.MULTIPLICATIVE_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.EXPONENTIATION_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.LOGICAL_NOT_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.REFERENCE_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.TYPE_OF_IS_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.BUILT_IN_TYPE_NAME_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.CAST_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.LOGICAL_AND_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.GET_TYPE_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.SHIFT_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.INSTANCE_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.ARRAY_CREATION_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.LITERAL_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.ADDITIVE_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.NAMESPACE_PREFIX_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.LIKE_EXPRESSION) {
+        else if(anchor.type == VB.Psi.Impl.Tree.ElementType.OBJECT_CREATION_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.LOGICAL_XOR_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.UNARY_NEGATION_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.INDEX_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.CONCATENATION_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.DICTIONARY_ACCESS_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.IS_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.INTEGER_DIVISION_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.PARENTHESIZED_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.MODULUS_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.LOGICAL_OR_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.IS_NOT_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.ADDRESS_OF_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.RELATIONAL_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.MULTIPLICATIVE_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.EXPONENTIATION_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.LOGICAL_NOT_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.REFERENCE_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.TYPE_OF_IS_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.BUILT_IN_TYPE_NAME_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.CAST_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.LOGICAL_AND_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.GET_TYPE_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.SHIFT_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.INSTANCE_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.ARRAY_CREATION_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.LITERAL_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.ADDITIVE_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.NAMESPACE_PREFIX_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.LIKE_EXPRESSION) {
           // ReplaceChild returns the node actually placed in the tree, so callers must use the
           // returned node rather than param.
           if(param != null) {
-            result = parent = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.ReplaceChild(anchor, (JetBrains.MelbeTra.Psi.ITreeNode)param);
+            result = parent = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)JetBrains.MelbeTra.Psi.Impl.ModifyUtil.ReplaceChild(anchor, (JetBrains.MelbeTra.Psi.ITreeNode)param);
           }
           else {
             // The next sibling is read before the delete, while anchor is still attached to this
             // node.
             parent = GetNextFilteredChild(anchor);
-            JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.DeleteChild(anchor);
+            JetBrains.MelbeTra.Psi.Impl.ModifyUtil.DeleteChild(anchor);
           }
         }
         else {
@@ -168,11 +168,11 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
           // The first child is not an operand, so the new one is inserted before it to keep the
           // operand in front of the Mod keyword. For example, a tree holding only "Mod b" becomes
           // "x Mod b".
-          result = ((JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildBefore(anchor, (JetBrains.MelbeTra.Psi.ITreeNode)param));
+          result = ((JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildBefore(anchor, (JetBrains.MelbeTra.Psi.ITreeNode)param));
           parent = anchor;
         }
         // Null after a removal, otherwise the inserted or replacing node.
-        return (VB.PsiInterfaces.Tree.IExpression)result;
+        return (VB.Psi.IExpression)result;
       }
     }
     
@@ -180,33 +180,33 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
     /// Same steps as SetLeftExpr, for the node-side interface. Any change to one should be made to
     /// the other.
     /// </summary>
-    public virtual JetBrains.MelbeTra.VB.Tree.IExpressionNode SetLeftExprNode(JetBrains.MelbeTra.VB.Tree.IExpressionNode param) {
+    public virtual JetBrains.MelbeTra.VB.Psi.IExpressionNode SetLeftExprNode(JetBrains.MelbeTra.VB.Psi.IExpressionNode param) {
       using(JetBrains.MelbeTra.Shell.WriteLockCookie cookie = JetBrains.MelbeTra.Shell.WriteLockCookie.Create(this.IsPhysical())) {
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement parent = null;
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement firstChild = GetNextFilteredChild(parent);
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement result = null;
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement anchor = GetNextFilteredChild(parent);
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement parent = null;
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement firstChild = GetNextFilteredChild(parent);
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement result = null;
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement anchor = GetNextFilteredChild(parent);
         if(anchor == null) {
           if(param == null)
             return null;
-          result = parent = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildAfter(this, parent, (JetBrains.MelbeTra.Psi.ITreeNode)param);
+          result = parent = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildAfter(this, parent, (JetBrains.MelbeTra.Psi.ITreeNode)param);
         }
-        else if(anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.OBJECT_CREATION_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.LOGICAL_XOR_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.UNARY_NEGATION_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.INDEX_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.CONCATENATION_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.DICTIONARY_ACCESS_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.IS_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.INTEGER_DIVISION_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.PARENTHESIZED_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.MODULUS_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.LOGICAL_OR_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.IS_NOT_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.ADDRESS_OF_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.RELATIONAL_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.MULTIPLICATIVE_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.EXPONENTIATION_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.LOGICAL_NOT_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.REFERENCE_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.TYPE_OF_IS_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.BUILT_IN_TYPE_NAME_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.CAST_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.LOGICAL_AND_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.GET_TYPE_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.SHIFT_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.INSTANCE_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.ARRAY_CREATION_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.LITERAL_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.ADDITIVE_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.NAMESPACE_PREFIX_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.LIKE_EXPRESSION) {
+        else if(anchor.type == VB.Psi.Impl.Tree.ElementType.OBJECT_CREATION_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.LOGICAL_XOR_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.UNARY_NEGATION_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.INDEX_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.CONCATENATION_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.DICTIONARY_ACCESS_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.IS_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.INTEGER_DIVISION_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.PARENTHESIZED_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.MODULUS_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.LOGICAL_OR_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.IS_NOT_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.ADDRESS_OF_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.RELATIONAL_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.MULTIPLICATIVE_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.EXPONENTIATION_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.LOGICAL_NOT_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.REFERENCE_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.TYPE_OF_IS_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.BUILT_IN_TYPE_NAME_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.CAST_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.LOGICAL_AND_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.GET_TYPE_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.SHIFT_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.INSTANCE_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.ARRAY_CREATION_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.LITERAL_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.ADDITIVE_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.NAMESPACE_PREFIX_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.LIKE_EXPRESSION) {
           if(param != null) {
-            result = parent = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.ReplaceChild(anchor, (JetBrains.MelbeTra.Psi.ITreeNode)param);
+            result = parent = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)JetBrains.MelbeTra.Psi.Impl.ModifyUtil.ReplaceChild(anchor, (JetBrains.MelbeTra.Psi.ITreeNode)param);
           }
           else {
             parent = GetNextFilteredChild(anchor);
-            JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.DeleteChild(anchor);
+            JetBrains.MelbeTra.Psi.Impl.ModifyUtil.DeleteChild(anchor);
           }
         }
         else {
           if(param == null)
             return null;
-          result = ((JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildBefore(anchor, (JetBrains.MelbeTra.Psi.ITreeNode)param));
+          result = ((JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildBefore(anchor, (JetBrains.MelbeTra.Psi.ITreeNode)param));
           parent = anchor;
         }
-        return (JetBrains.MelbeTra.VB.Tree.IExpressionNode)result;
+        return (JetBrains.MelbeTra.VB.Psi.IExpressionNode)result;
       }
     }
     
@@ -215,49 +215,49 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
     /// either is missing, it returns null and leaves the tree as it is, so a right operand is never
     /// added to a node without an operator.
     /// </summary>
-    public virtual VB.PsiInterfaces.Tree.IExpression SetRightExpr(VB.PsiInterfaces.Tree.IExpression param) {
+    public virtual VB.Psi.IExpression SetRightExpr(VB.Psi.IExpression param) {
       using(JetBrains.MelbeTra.Shell.WriteLockCookie cookie = JetBrains.MelbeTra.Shell.WriteLockCookie.Create(this.IsPhysical())) {
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement parent = null;
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement firstChild = GetNextFilteredChild(parent);
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement result = null;
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement anchor = GetNextFilteredChild(parent);
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement parent = null;
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement firstChild = GetNextFilteredChild(parent);
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement result = null;
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement anchor = GetNextFilteredChild(parent);
         // An empty node cannot take a right operand; the left operand must be set first.
         if(anchor == null)
-          return (VB.PsiInterfaces.Tree.IExpression)result;
-        if(anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.OBJECT_CREATION_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.LOGICAL_XOR_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.UNARY_NEGATION_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.INDEX_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.CONCATENATION_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.DICTIONARY_ACCESS_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.IS_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.INTEGER_DIVISION_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.PARENTHESIZED_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.MODULUS_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.LOGICAL_OR_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.IS_NOT_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.ADDRESS_OF_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.RELATIONAL_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.MULTIPLICATIVE_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.EXPONENTIATION_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.LOGICAL_NOT_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.REFERENCE_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.TYPE_OF_IS_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.BUILT_IN_TYPE_NAME_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.CAST_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.LOGICAL_AND_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.GET_TYPE_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.SHIFT_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.INSTANCE_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.ARRAY_CREATION_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.LITERAL_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.ADDITIVE_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.NAMESPACE_PREFIX_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.LIKE_EXPRESSION)
+          return (VB.Psi.IExpression)result;
+        if(anchor.type == VB.Psi.Impl.Tree.ElementType.OBJECT_CREATION_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.LOGICAL_XOR_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.UNARY_NEGATION_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.INDEX_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.CONCATENATION_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.DICTIONARY_ACCESS_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.IS_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.INTEGER_DIVISION_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.PARENTHESIZED_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.MODULUS_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.LOGICAL_OR_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.IS_NOT_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.ADDRESS_OF_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.RELATIONAL_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.MULTIPLICATIVE_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.EXPONENTIATION_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.LOGICAL_NOT_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.REFERENCE_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.TYPE_OF_IS_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.BUILT_IN_TYPE_NAME_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.CAST_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.LOGICAL_AND_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.GET_TYPE_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.SHIFT_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.INSTANCE_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.ARRAY_CREATION_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.LITERAL_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.ADDITIVE_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.NAMESPACE_PREFIX_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.LIKE_EXPRESSION)
           parent = anchor;
         else
-          return (VB.PsiInterfaces.Tree.IExpression)result;
+          return (VB.Psi.IExpression)result;
         // The walk continues from the confirmed left operand, so the keyword is looked for only in
         // the slot directly after it.
         anchor = GetNextFilteredChild(parent);
         if(anchor == null)
-          return (VB.PsiInterfaces.Tree.IExpression)result;
+          return (VB.Psi.IExpression)result;
         // The right operand is placed only after a Mod keyword. A different token here means the
         // shape is not a Mod expression, and nothing is changed.
         if(anchor.type == TokenType.MOD_KEYWORD)
           parent = anchor;
         else
-          return (VB.PsiInterfaces.Tree.IExpression)result;
+          return (VB.Psi.IExpression)result;
         anchor = GetNextFilteredChild(parent);
         // No child follows the keyword, so the new operand is added right after it. For example,
         // "a Mod" becomes "a Mod b".
         if(anchor == null) {
           if(param == null)
             return null;
-          result = parent = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildAfter(this, parent, (JetBrains.MelbeTra.Psi.ITreeNode)param);
+          result = parent = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildAfter(this, parent, (JetBrains.MelbeTra.Psi.ITreeNode)param);
         }
-        else if(anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.OBJECT_CREATION_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.LOGICAL_XOR_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.UNARY_NEGATION_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.INDEX_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.CONCATENATION_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.DICTIONARY_ACCESS_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.IS_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.INTEGER_DIVISION_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.PARENTHESIZED_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.MODULUS_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.LOGICAL_OR_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.IS_NOT_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.ADDRESS_OF_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.RELATIONAL_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.MULTIPLICATIVE_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.EXPONENTIATION_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.LOGICAL_NOT_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.REFERENCE_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.TYPE_OF_IS_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.BUILT_IN_TYPE_NAME_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.CAST_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.LOGICAL_AND_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.GET_TYPE_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.SHIFT_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.INSTANCE_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.ARRAY_CREATION_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.LITERAL_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.ADDITIVE_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.NAMESPACE_PREFIX_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.LIKE_EXPRESSION) {
+        else if(anchor.type == VB.Psi.Impl.Tree.ElementType.OBJECT_CREATION_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.LOGICAL_XOR_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.UNARY_NEGATION_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.INDEX_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.CONCATENATION_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.DICTIONARY_ACCESS_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.IS_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.INTEGER_DIVISION_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.PARENTHESIZED_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.MODULUS_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.LOGICAL_OR_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.IS_NOT_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.ADDRESS_OF_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.RELATIONAL_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.MULTIPLICATIVE_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.EXPONENTIATION_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.LOGICAL_NOT_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.REFERENCE_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.TYPE_OF_IS_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.BUILT_IN_TYPE_NAME_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.CAST_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.LOGICAL_AND_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.GET_TYPE_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.SHIFT_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.INSTANCE_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.ARRAY_CREATION_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.LITERAL_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.ADDITIVE_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.NAMESPACE_PREFIX_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.LIKE_EXPRESSION) {
           // An existing right operand is swapped in place, which keeps its position after the
           // keyword.
           if(param != null) {
-            result = parent = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.ReplaceChild(anchor, (JetBrains.MelbeTra.Psi.ITreeNode)param);
+            result = parent = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)JetBrains.MelbeTra.Psi.Impl.ModifyUtil.ReplaceChild(anchor, (JetBrains.MelbeTra.Psi.ITreeNode)param);
           }
           else {
             // The following sibling is read before the delete, while anchor is still linked into
             // this node.
             parent = GetNextFilteredChild(anchor);
-            JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.DeleteChild(anchor);
+            JetBrains.MelbeTra.Psi.Impl.ModifyUtil.DeleteChild(anchor);
           }
         }
         else {
@@ -267,57 +267,57 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
             return null;
           // The new operand goes between the keyword and the unrecognised child, so it fills the
           // right-operand slot.
-          result = ((JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildBefore(anchor, (JetBrains.MelbeTra.Psi.ITreeNode)param));
+          result = ((JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildBefore(anchor, (JetBrains.MelbeTra.Psi.ITreeNode)param));
           parent = anchor;
         }
-        return (VB.PsiInterfaces.Tree.IExpression)result;
+        return (VB.Psi.IExpression)result;
       }
     }
     
     /// <summary>
     /// Same steps as SetRightExpr, for the node-side interface. The two must change together.
     /// </summary>
-    public virtual JetBrains.MelbeTra.VB.Tree.IExpressionNode SetRightExprNode(JetBrains.MelbeTra.VB.Tree.IExpressionNode param) {
+    public virtual JetBrains.MelbeTra.VB.Psi.IExpressionNode SetRightExprNode(JetBrains.MelbeTra.VB.Psi.IExpressionNode param) {
       using(JetBrains.MelbeTra.Shell.WriteLockCookie cookie = JetBrains.MelbeTra.Shell.WriteLockCookie.Create(this.IsPhysical())) {
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement parent = null;
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement firstChild = GetNextFilteredChild(parent);
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement result = null;
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement anchor = GetNextFilteredChild(parent);
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement parent = null;
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement firstChild = GetNextFilteredChild(parent);
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement result = null;
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement anchor = GetNextFilteredChild(parent);
         if(anchor == null)
-          return (JetBrains.MelbeTra.VB.Tree.IExpressionNode)result;
-        if(anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.OBJECT_CREATION_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.LOGICAL_XOR_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.UNARY_NEGATION_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.INDEX_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.CONCATENATION_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.DICTIONARY_ACCESS_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.IS_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.INTEGER_DIVISION_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.PARENTHESIZED_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.MODULUS_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.LOGICAL_OR_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.IS_NOT_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.ADDRESS_OF_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.RELATIONAL_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.MULTIPLICATIVE_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.EXPONENTIATION_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.LOGICAL_NOT_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.REFERENCE_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.TYPE_OF_IS_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.BUILT_IN_TYPE_NAME_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.CAST_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.LOGICAL_AND_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.GET_TYPE_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.SHIFT_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.INSTANCE_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.ARRAY_CREATION_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.LITERAL_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.ADDITIVE_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.NAMESPACE_PREFIX_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.LIKE_EXPRESSION)
+          return (JetBrains.MelbeTra.VB.Psi.IExpressionNode)result;
+        if(anchor.type == VB.Psi.Impl.Tree.ElementType.OBJECT_CREATION_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.LOGICAL_XOR_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.UNARY_NEGATION_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.INDEX_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.CONCATENATION_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.DICTIONARY_ACCESS_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.IS_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.INTEGER_DIVISION_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.PARENTHESIZED_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.MODULUS_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.LOGICAL_OR_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.IS_NOT_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.ADDRESS_OF_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.RELATIONAL_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.MULTIPLICATIVE_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.EXPONENTIATION_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.LOGICAL_NOT_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.REFERENCE_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.TYPE_OF_IS_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.BUILT_IN_TYPE_NAME_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.CAST_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.LOGICAL_AND_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.GET_TYPE_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.SHIFT_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.INSTANCE_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.ARRAY_CREATION_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.LITERAL_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.ADDITIVE_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.NAMESPACE_PREFIX_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.LIKE_EXPRESSION)
           parent = anchor;
         else
-          return (JetBrains.MelbeTra.VB.Tree.IExpressionNode)result;
+          return (JetBrains.MelbeTra.VB.Psi.IExpressionNode)result;
         anchor = GetNextFilteredChild(parent);
         if(anchor == null)
-          return (JetBrains.MelbeTra.VB.Tree.IExpressionNode)result;
+          return (JetBrains.MelbeTra.VB.Psi.IExpressionNode)result;
         if(anchor.type == TokenType.MOD_KEYWORD)
           parent = anchor;
         else
-          return (JetBrains.MelbeTra.VB.Tree.IExpressionNode)result;
+          return (JetBrains.MelbeTra.VB.Psi.IExpressionNode)result;
         anchor = GetNextFilteredChild(parent);
         if(anchor == null) {
           if(param == null)
             return null;
-          result = parent = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildAfter(this, parent, (JetBrains.MelbeTra.Psi.ITreeNode)param);
+          result = parent = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildAfter(this, parent, (JetBrains.MelbeTra.Psi.ITreeNode)param);
         }
-        else if(anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.OBJECT_CREATION_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.LOGICAL_XOR_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.UNARY_NEGATION_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.INDEX_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.CONCATENATION_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.DICTIONARY_ACCESS_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.IS_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.INTEGER_DIVISION_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.PARENTHESIZED_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.MODULUS_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.LOGICAL_OR_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.IS_NOT_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.ADDRESS_OF_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.RELATIONAL_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.MULTIPLICATIVE_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.EXPONENTIATION_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.LOGICAL_NOT_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.REFERENCE_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.TYPE_OF_IS_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.BUILT_IN_TYPE_NAME_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.CAST_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.LOGICAL_AND_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.GET_TYPE_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.SHIFT_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.INSTANCE_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.ARRAY_CREATION_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.LITERAL_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.ADDITIVE_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.NAMESPACE_PREFIX_EXPRESSION || anchor.type == VB.PsiInterfaces.Impl.Tree.ElementType.LIKE_EXPRESSION) {
+        else if(anchor.type == VB.Psi.Impl.Tree.ElementType.OBJECT_CREATION_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.LOGICAL_XOR_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.UNARY_NEGATION_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.INDEX_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.CONCATENATION_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.DICTIONARY_ACCESS_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.IS_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.INTEGER_DIVISION_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.PARENTHESIZED_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.MODULUS_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.LOGICAL_OR_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.IS_NOT_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.ADDRESS_OF_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.RELATIONAL_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.MULTIPLICATIVE_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.EXPONENTIATION_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.LOGICAL_NOT_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.REFERENCE_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.TYPE_OF_IS_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.BUILT_IN_TYPE_NAME_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.CAST_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.LOGICAL_AND_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.GET_TYPE_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.SHIFT_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.INSTANCE_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.ARRAY_CREATION_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.LITERAL_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.ADDITIVE_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.NAMESPACE_PREFIX_EXPRESSION || anchor.type == VB.Psi.Impl.Tree.ElementType.LIKE_EXPRESSION) {
           if(param != null) {
-            result = parent = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.ReplaceChild(anchor, (JetBrains.MelbeTra.Psi.ITreeNode)param);
+            result = parent = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)JetBrains.MelbeTra.Psi.Impl.ModifyUtil.ReplaceChild(anchor, (JetBrains.MelbeTra.Psi.ITreeNode)param);
           }
           else {
             parent = GetNextFilteredChild(anchor);
-            JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.DeleteChild(anchor);
+            JetBrains.MelbeTra.Psi.Impl.ModifyUtil.DeleteChild(anchor);
           }
         }
         else {
           if(param == null)
             return null;
-          result = ((JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildBefore(anchor, (JetBrains.MelbeTra.Psi.ITreeNode)param));
+          result = ((JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildBefore(anchor, (JetBrains.MelbeTra.Psi.ITreeNode)param));
           parent = anchor;
         }
-        return (JetBrains.MelbeTra.VB.Tree.IExpressionNode)result;
+        return (JetBrains.MelbeTra.VB.Psi.IExpressionNode)result;
       }
     }
     

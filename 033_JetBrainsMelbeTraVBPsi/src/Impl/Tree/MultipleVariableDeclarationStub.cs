@@ -1,8 +1,6 @@
 using System.Collections;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.MelbeTra.VB.Psi.Resolve;
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
 
@@ -15,6 +13,19 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
   /// </summary>
   internal class MultipleVariableDeclarationStub : VBCompositeElement, IMultipleVariableDeclarationNode
   {
+    public virtual IVariableDeclarationListNode AddDeclarationListAfter(IVariableDeclarationListNode param, IVariableDeclarationListNode anchor) {
+      throw new System.NotImplementedException("AddDeclarationListAfter");
+    }
+
+    public virtual IVariableDeclarationListNode AddDeclarationListBefore(IVariableDeclarationListNode param, IVariableDeclarationListNode anchor) {
+      throw new System.NotImplementedException("AddDeclarationListBefore");
+    }
+
+    public virtual void RemoveDeclarationList(IVariableDeclarationListNode param) {
+      throw new System.NotImplementedException("RemoveDeclarationList");
+    }
+
+
     public const short VB_ATTRIBUTE_LIST = 31;
     public const short MODIFIERS_LIST = 102;
     public const short DECLARATION_LIST = 103;

@@ -1,6 +1,6 @@
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 {
-  internal class MultiplicativeExpressionStub : VBBinaryExpressionBase, IMultiplicativeExpressionNode
+  internal class MultiplicativeExpressionStub : VBBinaryExpressionBase, IMultiplicativeExpressionNode, IMultiplicativeExpression
   {
     /// <summary>
     /// These role numbers are the keys used by GetChildRole and FindChildByRole. Changing one means
@@ -30,14 +30,14 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     /// then the sign token, then right operand. Any child outside that pattern gets role 0, and
     /// FindChildByRole then skips it.
     /// </summary>
-    public override short GetChildRole(JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement child)
+    public override short GetChildRole(JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement child)
     {
       // A sign token is classed as the operator from its type alone, before the walk. So an
       // asterisk or slash anywhere under this node reports VB_OP_SIGN, even if it sits out of
       // sequence.
       if (child.type == TokenType.ASTERISK) return VB_OP_SIGN;
       if (child.type == TokenType.DIV) return VB_OP_SIGN;
-      JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement castChild1 = GetNextFilteredChild(null);
+      JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement castChild1 = GetNextFilteredChild(null);
       if (castChild1 == null) return 0;
       // A node owned by another parent never matches a position here. It gets role 0 even when its
       // type would fit an operand slot.
@@ -145,8 +145,8 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     {
       using (JetBrains.MelbeTra.Shell.WriteLockCookie.Create(IsPhysical()))
       {
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement cur = null;
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement oldChild = GetNextFilteredChild(cur);
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement cur = null;
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement oldChild = GetNextFilteredChild(cur);
         IExpression retVal = null;
         // The first lookup from null gives the first filtered child. This repeat call returns that
         // same child again.
@@ -156,7 +156,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         if (oldChild == null)
         {
           if (null == param) return retVal;
-          retVal = (IExpression) (cur = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement) (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildAfter(this, cur, (JetBrains.MelbeTra.Psi.ITreeNode) param)));
+          retVal = (IExpression) (cur = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement) (JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildAfter(this, cur, (JetBrains.MelbeTra.Psi.ITreeNode) param)));
           return retVal;
         }
         else if (
@@ -196,13 +196,13 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
           if (param == null)
           {
             cur = GetNextFilteredChild(oldChild);
-            JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.DeleteChild(oldChild);
+            JetBrains.MelbeTra.Psi.Impl.ModifyUtil.DeleteChild(oldChild);
           }
           else
           {
             // The return value is the node now in the tree, as given back by ReplaceChild. Callers
             // should use it instead of the argument they passed in.
-            retVal = (IExpression) (cur = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement) (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.ReplaceChild(oldChild, (JetBrains.MelbeTra.Psi.ITreeNode) param)));
+            retVal = (IExpression) (cur = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement) (JetBrains.MelbeTra.Psi.Impl.ModifyUtil.ReplaceChild(oldChild, (JetBrains.MelbeTra.Psi.ITreeNode) param)));
           }
           return retVal;
         }
@@ -211,7 +211,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
           // When the first child is not an operand, such as a leading sign, the new operand is
           // inserted before it. Nothing is replaced in that case.
           if (null == param) return retVal;
-          retVal = (IExpression) (cur = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement) (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildBefore(oldChild, (JetBrains.MelbeTra.Psi.ITreeNode) param)));
+          retVal = (IExpression) (cur = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement) (JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildBefore(oldChild, (JetBrains.MelbeTra.Psi.ITreeNode) param)));
           // The value assigned to cur here is not read again before the method returns.
           cur = oldChild;
           return retVal;
@@ -227,14 +227,14 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     {
       using (JetBrains.MelbeTra.Shell.WriteLockCookie.Create(IsPhysical()))
       {
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement cur = null;
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement oldChild = GetNextFilteredChild(cur);
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement cur = null;
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement oldChild = GetNextFilteredChild(cur);
         IExpressionNode retVal = null;
         oldChild = GetNextFilteredChild(cur);
         if (oldChild == null)
         {
           if (null == param) return retVal;
-          retVal = (IExpressionNode) (cur = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement) (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildAfter(this, cur, (JetBrains.MelbeTra.Psi.ITreeNode) param)));
+          retVal = (IExpressionNode) (cur = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement) (JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildAfter(this, cur, (JetBrains.MelbeTra.Psi.ITreeNode) param)));
           return retVal;
         }
         else if (
@@ -272,18 +272,18 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
           if (param == null)
           {
             cur = GetNextFilteredChild(oldChild);
-            JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.DeleteChild(oldChild);
+            JetBrains.MelbeTra.Psi.Impl.ModifyUtil.DeleteChild(oldChild);
           }
           else
           {
-            retVal = (IExpressionNode) (cur = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement) (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.ReplaceChild(oldChild, (JetBrains.MelbeTra.Psi.ITreeNode) param)));
+            retVal = (IExpressionNode) (cur = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement) (JetBrains.MelbeTra.Psi.Impl.ModifyUtil.ReplaceChild(oldChild, (JetBrains.MelbeTra.Psi.ITreeNode) param)));
           }
           return retVal;
         }
         else
         {
           if (null == param) return retVal;
-          retVal = (IExpressionNode) (cur = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement) (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildBefore(oldChild, (JetBrains.MelbeTra.Psi.ITreeNode) param)));
+          retVal = (IExpressionNode) (cur = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement) (JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildBefore(oldChild, (JetBrains.MelbeTra.Psi.ITreeNode) param)));
           cur = oldChild;
           return retVal;
         }
@@ -299,8 +299,8 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     {
       using (JetBrains.MelbeTra.Shell.WriteLockCookie.Create(IsPhysical()))
       {
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement cur = null;
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement oldChild = GetNextFilteredChild(cur);
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement cur = null;
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement oldChild = GetNextFilteredChild(cur);
         IExpression retVal = null;
         oldChild = GetNextFilteredChild(cur);
         if (oldChild == null)
@@ -396,7 +396,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         if (oldChild == null)
         {
           if (null == param) return retVal;
-          retVal = (IExpression) (cur = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement) (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildAfter(this, cur, (JetBrains.MelbeTra.Psi.ITreeNode) param)));
+          retVal = (IExpression) (cur = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement) (JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildAfter(this, cur, (JetBrains.MelbeTra.Psi.ITreeNode) param)));
           return retVal;
         }
         else if (
@@ -435,11 +435,11 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
           if (param == null)
           {
             cur = GetNextFilteredChild(oldChild);
-            JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.DeleteChild(oldChild);
+            JetBrains.MelbeTra.Psi.Impl.ModifyUtil.DeleteChild(oldChild);
           }
           else
           {
-            retVal = (IExpression) (cur = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement) (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.ReplaceChild(oldChild, (JetBrains.MelbeTra.Psi.ITreeNode) param)));
+            retVal = (IExpression) (cur = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement) (JetBrains.MelbeTra.Psi.Impl.ModifyUtil.ReplaceChild(oldChild, (JetBrains.MelbeTra.Psi.ITreeNode) param)));
           }
           return retVal;
         }
@@ -448,7 +448,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
           if (null == param) return retVal;
           // When the child after the sign is not an operand, the new operand is inserted before
           // it. The existing child stays and now follows the operand.
-          retVal = (IExpression) (cur = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement) (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildBefore(oldChild, (JetBrains.MelbeTra.Psi.ITreeNode) param)));
+          retVal = (IExpression) (cur = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement) (JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildBefore(oldChild, (JetBrains.MelbeTra.Psi.ITreeNode) param)));
           cur = oldChild;
           return retVal;
         }
@@ -463,8 +463,8 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     {
       using (JetBrains.MelbeTra.Shell.WriteLockCookie.Create(IsPhysical()))
       {
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement cur = null;
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement oldChild = GetNextFilteredChild(cur);
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement cur = null;
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement oldChild = GetNextFilteredChild(cur);
         IExpressionNode retVal = null;
         oldChild = GetNextFilteredChild(cur);
         if (oldChild == null)
@@ -550,7 +550,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         if (oldChild == null)
         {
           if (null == param) return retVal;
-          retVal = (IExpressionNode) (cur = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement) (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildAfter(this, cur, (JetBrains.MelbeTra.Psi.ITreeNode) param)));
+          retVal = (IExpressionNode) (cur = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement) (JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildAfter(this, cur, (JetBrains.MelbeTra.Psi.ITreeNode) param)));
           return retVal;
         }
         else if (
@@ -588,18 +588,18 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
           if (param == null)
           {
             cur = GetNextFilteredChild(oldChild);
-            JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.DeleteChild(oldChild);
+            JetBrains.MelbeTra.Psi.Impl.ModifyUtil.DeleteChild(oldChild);
           }
           else
           {
-            retVal = (IExpressionNode) (cur = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement) (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.ReplaceChild(oldChild, (JetBrains.MelbeTra.Psi.ITreeNode) param)));
+            retVal = (IExpressionNode) (cur = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement) (JetBrains.MelbeTra.Psi.Impl.ModifyUtil.ReplaceChild(oldChild, (JetBrains.MelbeTra.Psi.ITreeNode) param)));
           }
           return retVal;
         }
         else
         {
           if (null == param) return retVal;
-          retVal = (IExpressionNode) (cur = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement) (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildBefore(oldChild, (JetBrains.MelbeTra.Psi.ITreeNode) param)));
+          retVal = (IExpressionNode) (cur = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement) (JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildBefore(oldChild, (JetBrains.MelbeTra.Psi.ITreeNode) param)));
           cur = oldChild;
           return retVal;
         }

@@ -1,11 +1,10 @@
+using JetBrains.MelbeTra.Psi;
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 {
-  using JetBrains.MelbeTra.Psi;
   using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
   using JetBrains.MelbeTra.Shell;
-  using JetBrains.Util;
 
-  internal class ElseIfStatementStub : VBCompositeElement, IElseIfStatementNode {
+  internal class ElseIfStatementStub : VBCompositeElement, IElseIfStatementNode, IElseIfStatement {
     public const short ELSEIF_KEYWORD = 101;
     public const short EXPRESSION = 102;
     public const short THEN_KEYWORD = 103;
@@ -302,6 +301,19 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
   }
 
   internal class NextClauseStub : VBCompositeElement, INextClauseNode {
+    public virtual IExpressionNode AddNextExpressionAfter(IExpressionNode param, IExpressionNode anchor) {
+      throw new System.NotImplementedException("AddNextExpressionAfter");
+    }
+
+    public virtual IExpressionNode AddNextExpressionBefore(IExpressionNode param, IExpressionNode anchor) {
+      throw new System.NotImplementedException("AddNextExpressionBefore");
+    }
+
+    public virtual void RemoveNextExpression(IExpressionNode param) {
+      throw new System.NotImplementedException("RemoveNextExpression");
+    }
+
+
     /// <summary>
     /// Role values 20, 5, 7, 8, 28 and 39 are shared role numbers and are reused by other node
     /// classes. Values from 101 upward are local to each class, so the same number can mean
@@ -364,6 +376,19 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
   }
 
   internal class ArgumentListStub : VBCompositeElement, IArgumentListNode {
+    public virtual IArgumentNode AddArgumentAfter(IArgumentNode param, IArgumentNode anchor) {
+      throw new System.NotImplementedException("AddArgumentAfter");
+    }
+
+    public virtual IArgumentNode AddArgumentBefore(IArgumentNode param, IArgumentNode anchor) {
+      throw new System.NotImplementedException("AddArgumentBefore");
+    }
+
+    public virtual void RemoveArgument(IArgumentNode param) {
+      throw new System.NotImplementedException("RemoveArgument");
+    }
+
+
     public const short VB_LPARENTH = 7;
     public const short VB_RPARENTH = 8;
     public const short VB_ARGUMENT = 28;

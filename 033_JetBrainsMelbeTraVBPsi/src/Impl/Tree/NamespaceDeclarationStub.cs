@@ -1,5 +1,4 @@
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.Util;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
 using JetBrains.MelbeTra.Shell;
 
@@ -11,8 +10,34 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     /// </summary>
     internal abstract class NamespaceDeclarationStub :
         VBCachedDeclarationBase,
-        INamespaceDeclarationNode
+        INamespaceDeclarationNode, INamespaceDeclaration
     {
+      public virtual INamespaceMemberDeclaration AddNamespacesAndTypeAfter(INamespaceMemberDeclaration param, INamespaceMemberDeclaration anchor) {
+        throw new System.NotImplementedException("AddNamespacesAndTypeAfter");
+      }
+
+      public virtual INamespaceMemberDeclaration AddNamespacesAndTypeBefore(INamespaceMemberDeclaration param, INamespaceMemberDeclaration anchor) {
+        throw new System.NotImplementedException("AddNamespacesAndTypeBefore");
+      }
+
+      public virtual void RemoveNamespacesAndType(INamespaceMemberDeclaration param) {
+        throw new System.NotImplementedException("RemoveNamespacesAndType");
+      }
+
+
+      public virtual INamespaceMemberDeclarationNode AddNamespacesAndTypesNodeAfter(INamespaceMemberDeclarationNode param, INamespaceMemberDeclarationNode anchor) {
+        throw new System.NotImplementedException("AddNamespacesAndTypesNodeAfter");
+      }
+
+      public virtual INamespaceMemberDeclarationNode AddNamespacesAndTypesNodeBefore(INamespaceMemberDeclarationNode param, INamespaceMemberDeclarationNode anchor) {
+        throw new System.NotImplementedException("AddNamespacesAndTypesNodeBefore");
+      }
+
+      public virtual void RemoveNamespacesAndTypesNode(INamespaceMemberDeclarationNode param) {
+        throw new System.NotImplementedException("RemoveNamespacesAndTypesNode");
+      }
+
+
         #region RoleNames
 
         /// <summary>

@@ -1,17 +1,13 @@
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.Tree;
-using JetBrains.MelbeTra.Psi.Text;
-using JetBrains.MelbeTra.Psi.Tree.Visitor;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.MelbeTra.VB.Psi.ControlFlow;
 #pragma warning disable 109
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 {
   /// <summary>
   /// Expression naming a namespace root by keyword rather than by identifier.
   /// </summary>
-  internal class NamespacePrefixExpressionStub : VBExpressionBase, INamespacePrefixExpressionNode
+  internal class NamespacePrefixExpressionStub : VBExpressionBase, INamespacePrefixExpressionNode, INamespacePrefixExpression
   {
     #region Roles
     public const short NAME = 101;

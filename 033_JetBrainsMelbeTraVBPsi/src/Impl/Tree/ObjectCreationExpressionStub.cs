@@ -7,7 +7,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
   using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
   using JetBrains.MelbeTra.Shell;
 
-  internal class ObjectCreationExpressionStub : VBExpressionBase, IObjectCreationExpressionNode
+  internal class ObjectCreationExpressionStub : VBExpressionBase, IObjectCreationExpressionNode, IObjectCreationExpression
   {
     public const short VB_KEYWORD = 20;
     public const short VB_TYPE_USAGE = 30;

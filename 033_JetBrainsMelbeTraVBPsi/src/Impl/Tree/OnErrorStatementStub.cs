@@ -1,18 +1,15 @@
 #pragma warning disable 108
 
+using JetBrains.MelbeTra.Psi;
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 {
-  using JetBrains.Diagnostics;
-  using JetBrains.MelbeTra.VB.Impl.Parsing;
   using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-  using JetBrains.MelbeTra.Psi.Tree;
-  using JetBrains.MelbeTra.Psi.VB.Tree;
-  using JetBrains.MelbeTra.Psi;
+  using JetBrains.MelbeTra.VB.Psi;
 
   /// <remarks>
   /// VbParser.g:4425:1: on_error_statement : 'On Error' ( 'GoTo' ( '-' '1' | '0' | expression ) | 'Resume' 'Next' ) ;
   /// </remarks>
-  internal class OnErrorStatementStub : VBCompositeElement, IOnErrorStatementNode
+  internal class OnErrorStatementStub : VBCompositeElement, IOnErrorStatementNode, IOnErrorStatement
   {
     /// <summary>
     /// Role numbers reported by GetChildRole; each property below finds its child by the matching

@@ -11,7 +11,20 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
 /// line terminators, the body block, then the End Operator token. GetChildRole and the Set* methods
 /// both walk children in this order, so a change to the order must be made in every one of them.
 /// </summary>
-abstract class OperatorDeclarationStub : VBCachedDeclarationBase, IOperatorDeclarationNode {
+abstract class OperatorDeclarationStub : VBCachedDeclarationBase, IOperatorDeclarationNode, IOperatorDeclaration {
+  public virtual IParameterDeclaration AddParameterDeclarationAfter(IParameterDeclaration param, IParameterDeclaration anchor) {
+    throw new System.NotImplementedException("AddParameterDeclarationAfter");
+  }
+
+  public virtual IParameterDeclaration AddParameterDeclarationBefore(IParameterDeclaration param, IParameterDeclaration anchor) {
+    throw new System.NotImplementedException("AddParameterDeclarationBefore");
+  }
+
+  public virtual void RemoveParameterDeclaration(IParameterDeclaration param) {
+    throw new System.NotImplementedException("RemoveParameterDeclaration");
+  }
+
+
   /// <summary>
   /// Role numbers are looked up by FindChildByRole. An attribute list takes this role only when it
   /// comes before the modifiers.

@@ -1,6 +1,4 @@
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.MelbeTra.Psi.Tree;
-using JetBrains.MelbeTra.VB.Parsing;
 using JetBrains.MelbeTra.Psi;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
@@ -8,17 +6,30 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
 /// Section node holding the file's Option statements and the line terminators between them.
 /// </summary>
 internal class OptionStatementsSectionStub : VBCompositeElement, IOptionStatementsSectionNode {
+  public virtual IOptionStatementNode AddOptionStatementAfter(IOptionStatementNode param, IOptionStatementNode anchor) {
+    throw new System.NotImplementedException("AddOptionStatementAfter");
+  }
+
+  public virtual IOptionStatementNode AddOptionStatementBefore(IOptionStatementNode param, IOptionStatementNode anchor) {
+    throw new System.NotImplementedException("AddOptionStatementBefore");
+  }
+
+  public virtual void RemoveOptionStatement(IOptionStatementNode param) {
+    throw new System.NotImplementedException("RemoveOptionStatement");
+  }
+
+
 public const short OPTION_STATEMENT = 101;
 
 public const short LINE_TERMINATOR = 102;
 
-internal OptionStatementsSectionStub() : base(JetBrains.MelbeTra.VB.Parsing.ElementType.OPTION_STATEMENTS_SECTION)
+internal OptionStatementsSectionStub() : base(JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.OPTION_STATEMENTS_SECTION)
 
 						 {
 }
 
 
-public override void Accept(JetBrains.MelbeTra.Psi.Tree.TreeNodeVisitor visitor)
+public override void Accept(JetBrains.MelbeTra.VB.Psi.TreeNodeVisitor visitor)
 								     {
 visitor.VisitOptionStatementsSectionNode(this);
 }
@@ -28,7 +39,7 @@ visitor.VisitOptionStatementsSectionNode(this);
 /// Roles depend only on the child's type, because the section has no fixed order to check; other
 /// children get 0.
 /// </summary>
-public override short GetChildRole(JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement child)
+public override short GetChildRole(JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement child)
 																		   {
 if (child.type == ElementType.OPTION_STATEMENT)
   return 101;
@@ -38,8 +49,8 @@ return 0;
 }
 
 
-										public JetBrains.MelbeTra.VB.Psi.Tree.IOptionStatementNode[] OptionStatements { get {
-return (JetBrains.MelbeTra.VB.Psi.Tree.IOptionStatementNode[])(this.FindChildrenByRole((short)101, JetBrains.MelbeTra.VB.Psi.Tree.EmptyArrays.EMPTY_IOptionStatementNode));
+										public JetBrains.MelbeTra.VB.Psi.IOptionStatementNode[] OptionStatements { get {
+return (JetBrains.MelbeTra.VB.Psi.IOptionStatementNode[])(this.FindChildrenByRole((short)101, JetBrains.MelbeTra.VB.Psi.EmptyArrays.EMPTY_IOptionStatementNode));
 }
 
 }

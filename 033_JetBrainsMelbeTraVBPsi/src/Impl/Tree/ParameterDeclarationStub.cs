@@ -14,7 +14,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
   /// order: attribute list, modifiers, name, array modifiers, As, type, "=", then initializer. It
   /// stops at the slot it owns and replaces, inserts or removes only that child.
   /// </summary>
-  internal abstract class ParameterDeclarationStub : VBCachedDeclarationBase, IParameterDeclarationNode
+  internal abstract class ParameterDeclarationStub : VBCachedDeclarationBase, IParameterDeclarationNode, IParameterDeclaration
   {
     /// <summary>
     /// Role ids are what GetChildRole hands out and what the Find*ByRole accessors look up. They

@@ -9,6 +9,19 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     /// </summary>
     internal class ParameterListStub : VBCompositeElement, IParameterListNode
     {
+      public virtual IParameterDeclarationNode AddParameterDeclarationAfter(IParameterDeclarationNode param, IParameterDeclarationNode anchor) {
+        throw new System.NotImplementedException("AddParameterDeclarationAfter");
+      }
+
+      public virtual IParameterDeclarationNode AddParameterDeclarationBefore(IParameterDeclarationNode param, IParameterDeclarationNode anchor) {
+        throw new System.NotImplementedException("AddParameterDeclarationBefore");
+      }
+
+      public virtual void RemoveParameterDeclaration(IParameterDeclarationNode param) {
+        throw new System.NotImplementedException("RemoveParameterDeclaration");
+      }
+
+
         // MelbeTra disable InconsistentNaming
         public new const short VB_LPARENTH = 7;
 

@@ -1,11 +1,8 @@
 using JetBrains.DataStructures;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Shell;
-using JetBrains.Text;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.MelbeTra.Psi.Impl.PsiModuleImpl;
-using JetBrains.MelbeTra.Psi.Parsing;
-using JetBrains.MelbeTra.Psi.Tree;
+using JetBrains.MelbeTra.Parsing;
 using JetBrains.MelbeTra.Util;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree

@@ -1,7 +1,5 @@
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.MelbeTra.VB.Psi.Resolve;
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Util;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree

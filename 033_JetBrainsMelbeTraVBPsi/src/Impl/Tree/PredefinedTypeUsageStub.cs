@@ -1,8 +1,6 @@
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.Transitional;
 using JetBrains.MelbeTra.Shell;
-using Microsoft.Contracts;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
   /// <summary>

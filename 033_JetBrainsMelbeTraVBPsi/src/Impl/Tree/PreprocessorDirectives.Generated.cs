@@ -1,10 +1,9 @@
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 {
-  using JetBrains.MelbeTra.VB.Psi.Impl.Tree.Element;
-  using JetBrains.MelbeTra.VB.Psi.Tree;
+  using JetBrains.MelbeTra.VB.Psi;
   using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
   using JetBrains.MelbeTra.VB;
-  using JetBrains.MelbeTra.Psi.VB.Tree;
+  using JetBrains.MelbeTra.VB.Psi;
   #pragma warning disable 1591
   
   

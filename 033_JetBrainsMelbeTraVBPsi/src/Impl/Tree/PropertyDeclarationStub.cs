@@ -12,6 +12,43 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
   /// A property declaration
   /// </summary>
   internal abstract class PropertyDeclarationStub : VBCachedDeclarationBase, IPropertyDeclarationNode, IPropertyDeclaration {
+    public virtual IAccessorDeclaration AddAccessorDeclarationAfter(IAccessorDeclaration param, IAccessorDeclaration anchor) {
+      throw new System.NotImplementedException("AddAccessorDeclarationAfter");
+    }
+
+    public virtual IAccessorDeclaration AddAccessorDeclarationBefore(IAccessorDeclaration param, IAccessorDeclaration anchor) {
+      throw new System.NotImplementedException("AddAccessorDeclarationBefore");
+    }
+
+    public virtual IParameterDeclaration AddParameterDeclarationAfter(IParameterDeclaration param, IParameterDeclaration anchor) {
+      throw new System.NotImplementedException("AddParameterDeclarationAfter");
+    }
+
+    public virtual IParameterDeclaration AddParameterDeclarationBefore(IParameterDeclaration param, IParameterDeclaration anchor) {
+      throw new System.NotImplementedException("AddParameterDeclarationBefore");
+    }
+
+    public virtual void RemoveAccessorDeclaration(IAccessorDeclaration param) {
+      throw new System.NotImplementedException("RemoveAccessorDeclaration");
+    }
+
+    public virtual void RemoveParameterDeclaration(IParameterDeclaration param) {
+      throw new System.NotImplementedException("RemoveParameterDeclaration");
+    }
+
+    public virtual IAccessorDeclarationNode AddAccessorDeclarationsNodeAfter(IAccessorDeclarationNode param, IAccessorDeclarationNode anchor) {
+      throw new System.NotImplementedException("AddAccessorDeclarationsNodeAfter");
+    }
+
+    public virtual IAccessorDeclarationNode AddAccessorDeclarationsNodeBefore(IAccessorDeclarationNode param, IAccessorDeclarationNode anchor) {
+      throw new System.NotImplementedException("AddAccessorDeclarationsNodeBefore");
+    }
+
+    public virtual void RemoveAccessorDeclarationsNode(IAccessorDeclarationNode param) {
+      throw new System.NotImplementedException("RemoveAccessorDeclarationsNode");
+    }
+
+
 
     public const short VB_ATTRIBUTE_LIST = 31;
     public const short MODIFIERS_LIST = 102;
@@ -45,7 +82,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
     /// positional walk below, because the same type serves both the leading attribute list and the
     /// return attribute list after As.
     /// </summary>
-    public override short GetChildRole(JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement child) {
+    public override short GetChildRole(JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement child) {
       if (child.type == ElementType.V_B_IDENTIFIER) return VB_NAME;
       if (child.type == ElementType.IMPLEMENTS_CLAUSE) return IMPLEMENTS_CLUSE;
       if (child.type == ElementType.ACCESSOR_DECLARATION) return ACCESSOR;
@@ -583,7 +620,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
         // placeholder, not param.
         firstChild = GetNextFilteredChild(lastChild);
         if (firstChild == null) {
-          newChild = lastChild = (TreeElement) ModificationUtil.AddChildAfter(this, lastChild, JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElementFactory.CreateErrorElement(String.Empty));
+          newChild = lastChild = (TreeElement) ModificationUtil.AddChildAfter(this, lastChild, JetBrains.MelbeTra.Psi.Impl.Tree.TreeElementFactory.CreateErrorElement(String.Empty));
         }
         else if (firstChild.type == TokenType.AS_KEYWORD) {
           if (param != null) {
@@ -618,7 +655,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
         // When a placeholder is added, the method returns the placeholder.
         firstChild = GetNextFilteredChild(lastChild);
         if (firstChild == null) {
-          newChild = lastChild = (TreeElement) ModificationUtil.AddChildAfter(this, lastChild, JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElementFactory.CreateErrorElement(String.Empty));
+          newChild = lastChild = (TreeElement) ModificationUtil.AddChildAfter(this, lastChild, JetBrains.MelbeTra.Psi.Impl.Tree.TreeElementFactory.CreateErrorElement(String.Empty));
         }
         else if (firstChild.type == ElementType.USER_TYPE_USAGE || firstChild.type == ElementType.PREDEFINED_TYPE_USAGE) {
           if (param != null) {
@@ -676,7 +713,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
         // deletes the As keyword.
         firstChild = GetNextFilteredChild(lastChild);
         if (firstChild == null) {
-          newChild = lastChild = (TreeElement) ModificationUtil.AddChildAfter(this, lastChild, JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElementFactory.CreateErrorElement(String.Empty));
+          newChild = lastChild = (TreeElement) ModificationUtil.AddChildAfter(this, lastChild, JetBrains.MelbeTra.Psi.Impl.Tree.TreeElementFactory.CreateErrorElement(String.Empty));
         }
         else if (firstChild.type == TokenType.AS_KEYWORD) {
           if (param != null) {
@@ -693,7 +730,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
         if (firstChild != null && firstChild.type == ElementType.ATTRIBUTE_LIST) {
           firstChild = GetNextFilteredChild(lastChild);
           if (firstChild == null) {
-            newChild = lastChild = (TreeElement) ModificationUtil.AddChildAfter(this, lastChild, JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElementFactory.CreateErrorElement(String.Empty));
+            newChild = lastChild = (TreeElement) ModificationUtil.AddChildAfter(this, lastChild, JetBrains.MelbeTra.Psi.Impl.Tree.TreeElementFactory.CreateErrorElement(String.Empty));
           }
           else if (firstChild.type == ElementType.ATTRIBUTE_LIST) {
             if (param != null) {

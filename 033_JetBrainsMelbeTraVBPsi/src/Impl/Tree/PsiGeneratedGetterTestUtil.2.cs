@@ -1,6 +1,5 @@
 using System;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.Tree;
 
 using NUnit.Framework;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;

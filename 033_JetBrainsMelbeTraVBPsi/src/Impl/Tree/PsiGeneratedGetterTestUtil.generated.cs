@@ -6,7 +6,6 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 
   using JetBrains.MelbeTra.Util;
 
-  using JetBrains.MelbeTra.Psi.Tree;
   using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
 
   /// <summary>
@@ -45,7 +44,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     /// Visits a catch variable declaration, then its As keyword, name and type one level deeper.
     /// Each child is passed with the getter name as its caller label.
     /// </summary>
-    internal static void TestCatchVariableDeclarationNode(int level, JetBrains.MelbeTra.Psi.VB.Tree.ICatchVariableDeclarationNode param, string caller)
+    internal static void TestCatchVariableDeclarationNode(int level, JetBrains.MelbeTra.VB.Psi.ICatchVariableDeclarationNode param, string caller)
     {
       // Every Test method starts with this guard. When CanVisitFurther returns false, nothing is
       // visited, neither this node nor its children.
@@ -64,11 +63,11 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         TestTokenNode(level + 1, element, "AsKeyword");
       }
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.IVBIdentifierNode element = param.Name;
+        JetBrains.MelbeTra.VB.Psi.IVBIdentifierNode element = param.Name;
         TestVBIdentifierNode(level + 1, element, "Name");
       }
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.ITypeUsageNode element = param.Type;
+        JetBrains.MelbeTra.VB.Psi.ITypeUsageNode element = param.Type;
         TestTypeUsageNode(level + 1, element, "Type");
       }
     }
@@ -76,7 +75,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     /// <summary>
     /// The charset modifier node has no child getters, so it only gets visited.
     /// </summary>
-    internal static void TestCharsetModifierNode(int level, JetBrains.MelbeTra.Psi.VB.Tree.ICharsetModifierNode param, string caller)
+    internal static void TestCharsetModifierNode(int level, JetBrains.MelbeTra.VB.Psi.ICharsetModifierNode param, string caller)
     {
       if (!CanVisitFurther(param))
       {
@@ -90,7 +89,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     /// Visits the Inherits keyword and the inherited type. The type goes through
     /// TestDeclaredTypeUsageNode, which dispatches on its concrete kind.
     /// </summary>
-    internal static void TestClassBaseClauseNode(int level, JetBrains.MelbeTra.Psi.VB.Tree.IClassBaseClauseNode param, string caller)
+    internal static void TestClassBaseClauseNode(int level, JetBrains.MelbeTra.VB.Psi.IClassBaseClauseNode param, string caller)
     {
       if (!CanVisitFurther(param))
       {
@@ -103,7 +102,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         TestTokenNode(level + 1, element, "InheritsKeyword");
       }
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.IDeclaredTypeUsageNode element = param.InheritsType;
+        JetBrains.MelbeTra.VB.Psi.IDeclaredTypeUsageNode element = param.InheritsType;
         TestDeclaredTypeUsageNode(level + 1, element, "InheritsType");
       }
     }
@@ -113,7 +112,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     /// getters, including the member lists. Then the same member lists are walked again through the
     /// IClassDeclaration view.
     /// </summary>
-    internal static void TestClassDeclarationNode(int level, JetBrains.MelbeTra.Psi.VB.Tree.IClassDeclarationNode param, string caller)
+    internal static void TestClassDeclarationNode(int level, JetBrains.MelbeTra.VB.Psi.IClassDeclarationNode param, string caller)
     {
       if (!CanVisitFurther(param))
       {
@@ -125,11 +124,11 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         // AttributeList, ModifierList and Name are reached through the ITypeDeclarationNode and
         // INamespaceMemberDeclarationNode interfaces. Each of these explicit casts throws if the
         // class node does not implement that interface.
-        JetBrains.MelbeTra.Psi.VB.Tree.IAttributeListNode element = ((JetBrains.MelbeTra.Psi.VB.Tree.ITypeDeclarationNode)param).AttributeList;
+        JetBrains.MelbeTra.VB.Psi.IAttributeListNode element = ((JetBrains.MelbeTra.VB.Psi.ITypeDeclarationNode)param).AttributeList;
         TestAttributeListNode(level + 1, element, "AttributeList");
       }
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.IClassBaseClauseNode element = param.BaseClause;
+        JetBrains.MelbeTra.VB.Psi.IClassBaseClauseNode element = param.BaseClause;
         TestClassBaseClauseNode(level + 1, element, "BaseClause");
       }
       {
@@ -139,8 +138,8 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
       {
         // Empty member lists are expected. The foreach loop simply makes no calls for them. Every
         // element in a list gets the same caller label.
-        JetBrains.MelbeTra.Psi.VB.Tree.IConstructorDeclarationNode[] list = param.ConstructorDeclarationsNode;
-        foreach (JetBrains.MelbeTra.Psi.VB.Tree.IConstructorDeclarationNode element in list)
+        JetBrains.MelbeTra.VB.Psi.IConstructorDeclarationNode[] list = param.ConstructorDeclarationsNode;
+        foreach (JetBrains.MelbeTra.VB.Psi.IConstructorDeclarationNode element in list)
         {
           TestConstructorDeclarationNode(level + 1, element, "ConstructorDeclarationsNode");
         }
@@ -150,8 +149,8 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         TestTokenNode(level + 1, element, "EndClass");
       }
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.IEventDeclarationNode[] list = param.EventDeclarationsNode;
-        foreach (JetBrains.MelbeTra.Psi.VB.Tree.IEventDeclarationNode element in list)
+        JetBrains.MelbeTra.VB.Psi.IEventDeclarationNode[] list = param.EventDeclarationsNode;
+        foreach (JetBrains.MelbeTra.VB.Psi.IEventDeclarationNode element in list)
         {
           TestEventDeclarationNode(level + 1, element, "EventDeclarationsNode");
         }
@@ -159,44 +158,44 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
       {
         // Function and Sub declarations are separate getters of the same element type, and both go
         // to TestMethodDeclarationNode.
-        JetBrains.MelbeTra.Psi.VB.Tree.IMethodDeclarationNode[] list = param.FunctionDeclarationsNode;
-        foreach (JetBrains.MelbeTra.Psi.VB.Tree.IMethodDeclarationNode element in list)
+        JetBrains.MelbeTra.VB.Psi.IMethodDeclarationNode[] list = param.FunctionDeclarationsNode;
+        foreach (JetBrains.MelbeTra.VB.Psi.IMethodDeclarationNode element in list)
         {
           TestMethodDeclarationNode(level + 1, element, "FunctionDeclarationsNode");
         }
       }
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.ITypeImplementsClauseNode[] list = param.ImplementsClauses;
-        foreach (JetBrains.MelbeTra.Psi.VB.Tree.ITypeImplementsClauseNode element in list)
+        JetBrains.MelbeTra.VB.Psi.ITypeImplementsClauseNode[] list = param.ImplementsClauses;
+        foreach (JetBrains.MelbeTra.VB.Psi.ITypeImplementsClauseNode element in list)
         {
           TestTypeImplementsClauseNode(level + 1, element, "ImplementsClauses");
         }
       }
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.IModifierListNode element = ((JetBrains.MelbeTra.Psi.VB.Tree.ITypeDeclarationNode)param).ModifierList;
+        JetBrains.MelbeTra.VB.Psi.IModifierListNode element = ((JetBrains.MelbeTra.VB.Psi.ITypeDeclarationNode)param).ModifierList;
         TestModifierListNode(level + 1, element, "ModifierList");
       }
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.IVBIdentifierNode element = ((JetBrains.MelbeTra.Psi.VB.Tree.INamespaceMemberDeclarationNode)param).Name;
+        JetBrains.MelbeTra.VB.Psi.IVBIdentifierNode element = ((JetBrains.MelbeTra.VB.Psi.INamespaceMemberDeclarationNode)param).Name;
         TestVBIdentifierNode(level + 1, element, "Name");
       }
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.IOperatorDeclarationNode[] list = param.OperatorDeclarationsNode;
-        foreach (JetBrains.MelbeTra.Psi.VB.Tree.IOperatorDeclarationNode element in list)
+        JetBrains.MelbeTra.VB.Psi.IOperatorDeclarationNode[] list = param.OperatorDeclarationsNode;
+        foreach (JetBrains.MelbeTra.VB.Psi.IOperatorDeclarationNode element in list)
         {
           TestOperatorDeclarationNode(level + 1, element, "OperatorDeclarationsNode");
         }
       }
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.IPropertyDeclarationNode[] list = param.PropertyDeclarationsNode;
-        foreach (JetBrains.MelbeTra.Psi.VB.Tree.IPropertyDeclarationNode element in list)
+        JetBrains.MelbeTra.VB.Psi.IPropertyDeclarationNode[] list = param.PropertyDeclarationsNode;
+        foreach (JetBrains.MelbeTra.VB.Psi.IPropertyDeclarationNode element in list)
         {
           TestPropertyDeclarationNode(level + 1, element, "PropertyDeclarationsNode");
         }
       }
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.IMethodDeclarationNode[] list = param.SubDeclarationsNode;
-        foreach (JetBrains.MelbeTra.Psi.VB.Tree.IMethodDeclarationNode element in list)
+        JetBrains.MelbeTra.VB.Psi.IMethodDeclarationNode[] list = param.SubDeclarationsNode;
+        foreach (JetBrains.MelbeTra.VB.Psi.IMethodDeclarationNode element in list)
         {
           TestMethodDeclarationNode(level + 1, element, "SubDeclarationsNode");
         }
@@ -204,83 +203,83 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
       {
         // Nested type declarations are checked through the general namespace member test, not a
         // class-specific one.
-        JetBrains.MelbeTra.Psi.VB.Tree.INamespaceMemberDeclarationNode[] list = param.TypeDeclarationsNode;
-        foreach (JetBrains.MelbeTra.Psi.VB.Tree.INamespaceMemberDeclarationNode element in list)
+        JetBrains.MelbeTra.VB.Psi.INamespaceMemberDeclarationNode[] list = param.TypeDeclarationsNode;
+        foreach (JetBrains.MelbeTra.VB.Psi.INamespaceMemberDeclarationNode element in list)
         {
           TestNamespaceMemberDeclarationNode(level + 1, element, "TypeDeclarationsNode");
         }
       }
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.ITypeParameterListNode element = param.TypeParameterList;
+        JetBrains.MelbeTra.VB.Psi.ITypeParameterListNode element = param.TypeParameterList;
         TestTypeParameterListNode(level + 1, element, "TypeParameterList");
       }
       {
         // lineTerminator is read through the _ITypeMemberOwnerDeclarationNode interface. The cast
         // throws InvalidCastException if the class node does not implement it.
-        JetBrains.MelbeTra.Psi.ITokenNode[] list = ((JetBrains.MelbeTra.Psi.VB.Tree._ITypeMemberOwnerDeclarationNode)param).lineTerminator;
+        JetBrains.MelbeTra.Psi.ITokenNode[] list = ((JetBrains.MelbeTra.VB.Psi._ITypeMemberOwnerDeclarationNode)param).lineTerminator;
         foreach (JetBrains.MelbeTra.Psi.ITokenNode element in list)
         {
           TestTokenNode(level + 1, element, "lineTerminator");
         }
       }
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.IConstructorDeclaration[] list = ((JetBrains.MelbeTra.Psi.VB.Tree.IClassDeclaration)param).ConstructorDeclarations;
-        foreach (JetBrains.MelbeTra.Psi.VB.Tree.IConstructorDeclaration element in list)
+        JetBrains.MelbeTra.VB.Psi.IConstructorDeclaration[] list = ((JetBrains.MelbeTra.VB.Psi.IClassDeclaration)param).ConstructorDeclarations;
+        foreach (JetBrains.MelbeTra.VB.Psi.IConstructorDeclaration element in list)
         {
           // This list comes from the IClassDeclaration view, while ConstructorDeclarationsNode
           // above comes from the node view. Walking both checks that each getter returns usable
           // children. The explicit cast throws InvalidCastException if an element does not also
           // implement the node interface, and that exception fails the test.
-          TestConstructorDeclarationNode(level + 1, (JetBrains.MelbeTra.Psi.VB.Tree.IConstructorDeclarationNode)element, "ConstructorDeclarations");
+          TestConstructorDeclarationNode(level + 1, (JetBrains.MelbeTra.VB.Psi.IConstructorDeclarationNode)element, "ConstructorDeclarations");
         }
       }
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.IEventDeclaration[] list = ((JetBrains.MelbeTra.Psi.VB.Tree.IClassDeclaration)param).EventDeclarations;
-        foreach (JetBrains.MelbeTra.Psi.VB.Tree.IEventDeclaration element in list)
+        JetBrains.MelbeTra.VB.Psi.IEventDeclaration[] list = ((JetBrains.MelbeTra.VB.Psi.IClassDeclaration)param).EventDeclarations;
+        foreach (JetBrains.MelbeTra.VB.Psi.IEventDeclaration element in list)
         {
-          TestEventDeclarationNode(level + 1, (JetBrains.MelbeTra.Psi.VB.Tree.IEventDeclarationNode)element, "EventDeclarations");
+          TestEventDeclarationNode(level + 1, (JetBrains.MelbeTra.VB.Psi.IEventDeclarationNode)element, "EventDeclarations");
         }
       }
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.IMethodDeclaration[] list = ((JetBrains.MelbeTra.Psi.VB.Tree.IClassDeclaration)param).FunctionDeclarations;
-        foreach (JetBrains.MelbeTra.Psi.VB.Tree.IMethodDeclaration element in list)
+        JetBrains.MelbeTra.VB.Psi.IMethodDeclaration[] list = ((JetBrains.MelbeTra.VB.Psi.IClassDeclaration)param).FunctionDeclarations;
+        foreach (JetBrains.MelbeTra.VB.Psi.IMethodDeclaration element in list)
         {
-          TestMethodDeclarationNode(level + 1, (JetBrains.MelbeTra.Psi.VB.Tree.IMethodDeclarationNode)element, "FunctionDeclarations");
+          TestMethodDeclarationNode(level + 1, (JetBrains.MelbeTra.VB.Psi.IMethodDeclarationNode)element, "FunctionDeclarations");
         }
       }
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.IOperatorDeclaration[] list = ((JetBrains.MelbeTra.Psi.VB.Tree.IClassDeclaration)param).OperatorDeclarations;
-        foreach (JetBrains.MelbeTra.Psi.VB.Tree.IOperatorDeclaration element in list)
+        JetBrains.MelbeTra.VB.Psi.IOperatorDeclaration[] list = ((JetBrains.MelbeTra.VB.Psi.IClassDeclaration)param).OperatorDeclarations;
+        foreach (JetBrains.MelbeTra.VB.Psi.IOperatorDeclaration element in list)
         {
-          TestOperatorDeclarationNode(level + 1, (JetBrains.MelbeTra.Psi.VB.Tree.IOperatorDeclarationNode)element, "OperatorDeclarations");
+          TestOperatorDeclarationNode(level + 1, (JetBrains.MelbeTra.VB.Psi.IOperatorDeclarationNode)element, "OperatorDeclarations");
         }
       }
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.IPropertyDeclaration[] list = ((JetBrains.MelbeTra.Psi.VB.Tree.IClassDeclaration)param).PropertyDeclarations;
-        foreach (JetBrains.MelbeTra.Psi.VB.Tree.IPropertyDeclaration element in list)
+        JetBrains.MelbeTra.VB.Psi.IPropertyDeclaration[] list = ((JetBrains.MelbeTra.VB.Psi.IClassDeclaration)param).PropertyDeclarations;
+        foreach (JetBrains.MelbeTra.VB.Psi.IPropertyDeclaration element in list)
         {
-          TestPropertyDeclarationNode(level + 1, (JetBrains.MelbeTra.Psi.VB.Tree.IPropertyDeclarationNode)element, "PropertyDeclarations");
+          TestPropertyDeclarationNode(level + 1, (JetBrains.MelbeTra.VB.Psi.IPropertyDeclarationNode)element, "PropertyDeclarations");
         }
       }
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.IMethodDeclaration[] list = ((JetBrains.MelbeTra.Psi.VB.Tree.IClassDeclaration)param).SubDeclarations;
-        foreach (JetBrains.MelbeTra.Psi.VB.Tree.IMethodDeclaration element in list)
+        JetBrains.MelbeTra.VB.Psi.IMethodDeclaration[] list = ((JetBrains.MelbeTra.VB.Psi.IClassDeclaration)param).SubDeclarations;
+        foreach (JetBrains.MelbeTra.VB.Psi.IMethodDeclaration element in list)
         {
-          TestMethodDeclarationNode(level + 1, (JetBrains.MelbeTra.Psi.VB.Tree.IMethodDeclarationNode)element, "SubDeclarations");
+          TestMethodDeclarationNode(level + 1, (JetBrains.MelbeTra.VB.Psi.IMethodDeclarationNode)element, "SubDeclarations");
         }
       }
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.INamespaceMemberDeclaration[] list = ((JetBrains.MelbeTra.Psi.VB.Tree.IClassDeclaration)param).TypeDeclarations;
-        foreach (JetBrains.MelbeTra.Psi.VB.Tree.INamespaceMemberDeclaration element in list)
+        JetBrains.MelbeTra.VB.Psi.INamespaceMemberDeclaration[] list = ((JetBrains.MelbeTra.VB.Psi.IClassDeclaration)param).TypeDeclarations;
+        foreach (JetBrains.MelbeTra.VB.Psi.INamespaceMemberDeclaration element in list)
         {
-          TestNamespaceMemberDeclarationNode(level + 1, (JetBrains.MelbeTra.Psi.VB.Tree.INamespaceMemberDeclarationNode)element, "TypeDeclarations");
+          TestNamespaceMemberDeclarationNode(level + 1, (JetBrains.MelbeTra.VB.Psi.INamespaceMemberDeclarationNode)element, "TypeDeclarations");
         }
       }
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.ITypeParameterDeclaration[] list = ((JetBrains.MelbeTra.Psi.VB.Tree.IClassDeclaration)param).TypeParameterDeclarations;
-        foreach (JetBrains.MelbeTra.Psi.VB.Tree.ITypeParameterDeclaration element in list)
+        JetBrains.MelbeTra.VB.Psi.ITypeParameterDeclaration[] list = ((JetBrains.MelbeTra.VB.Psi.IClassDeclaration)param).TypeParameterDeclarations;
+        foreach (JetBrains.MelbeTra.VB.Psi.ITypeParameterDeclaration element in list)
         {
-          TestTypeParameterDeclarationNode(level + 1, (JetBrains.MelbeTra.Psi.VB.Tree.ITypeParameterDeclarationNode)element, "TypeParameterDeclarations");
+          TestTypeParameterDeclarationNode(level + 1, (JetBrains.MelbeTra.VB.Psi.ITypeParameterDeclarationNode)element, "TypeParameterDeclarations");
         }
       }
     }
@@ -289,7 +288,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     /// Visits a concatenation expression through both getter families: the node getters of the
     /// binary expression and the expression getters.
     /// </summary>
-    internal static void TestConcatenationExpressionNode(int level, JetBrains.MelbeTra.Psi.VB.Tree.IConcatenationExpressionNode param, string caller)
+    internal static void TestConcatenationExpressionNode(int level, JetBrains.MelbeTra.VB.Psi.IConcatenationExpressionNode param, string caller)
     {
       if (!CanVisitFurther(param))
       {
@@ -300,15 +299,15 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
       {
         // The operands and operator sign are reached through IVBBinaryExpressionNode, the
         // interface that declares them.
-        JetBrains.MelbeTra.Psi.VB.Tree.IExpressionNode element = ((JetBrains.MelbeTra.Psi.VB.Tree.IVBBinaryExpressionNode)param).LeftExprNode;
+        JetBrains.MelbeTra.VB.Psi.IExpressionNode element = ((JetBrains.MelbeTra.VB.Psi.IVBBinaryExpressionNode)param).LeftExprNode;
         TestExpressionNode(level + 1, element, "LeftExprNode");
       }
       {
-        JetBrains.MelbeTra.Psi.ITokenNode element = ((JetBrains.MelbeTra.Psi.VB.Tree.IVBBinaryExpressionNode)param).OpSign;
+        JetBrains.MelbeTra.Psi.ITokenNode element = ((JetBrains.MelbeTra.VB.Psi.IVBBinaryExpressionNode)param).OpSign;
         TestTokenNode(level + 1, element, "OpSign");
       }
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.IExpressionNode element = ((JetBrains.MelbeTra.Psi.VB.Tree.IVBBinaryExpressionNode)param).RightExprNode;
+        JetBrains.MelbeTra.VB.Psi.IExpressionNode element = ((JetBrains.MelbeTra.VB.Psi.IVBBinaryExpressionNode)param).RightExprNode;
         TestExpressionNode(level + 1, element, "RightExprNode");
       }
       {
@@ -316,12 +315,12 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         // through IConcatenationExpression, so the same children are checked by both getter
         // families. The result is cast back to IExpressionNode to reuse the node test, and that
         // cast throws if an operand is not a node.
-        JetBrains.MelbeTra.Psi.VB.Tree.IExpression element = ((JetBrains.MelbeTra.Psi.VB.Tree.IVBBinaryExpression)(JetBrains.MelbeTra.Psi.VB.Tree.IConcatenationExpression)param).LeftExpr;
-        TestExpressionNode(level + 1, (JetBrains.MelbeTra.Psi.VB.Tree.IExpressionNode)element, "LeftExpr");
+        JetBrains.MelbeTra.VB.Psi.IExpression element = ((JetBrains.MelbeTra.VB.Psi.IVBBinaryExpression)(JetBrains.MelbeTra.VB.Psi.IConcatenationExpression)param).LeftExpr;
+        TestExpressionNode(level + 1, (JetBrains.MelbeTra.VB.Psi.IExpressionNode)element, "LeftExpr");
       }
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.IExpression element = ((JetBrains.MelbeTra.Psi.VB.Tree.IVBBinaryExpression)(JetBrains.MelbeTra.Psi.VB.Tree.IConcatenationExpression)param).RightExpr;
-        TestExpressionNode(level + 1, (JetBrains.MelbeTra.Psi.VB.Tree.IExpressionNode)element, "RightExpr");
+        JetBrains.MelbeTra.VB.Psi.IExpression element = ((JetBrains.MelbeTra.VB.Psi.IVBBinaryExpression)(JetBrains.MelbeTra.VB.Psi.IConcatenationExpression)param).RightExpr;
+        TestExpressionNode(level + 1, (JetBrains.MelbeTra.VB.Psi.IExpressionNode)element, "RightExpr");
       }
     }
 
@@ -329,7 +328,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     /// Visits a #Const directive. Sharp is read through IPreprocessorDirectiveNode, the interface
     /// shared by all preprocessor directives.
     /// </summary>
-    internal static void TestConstPreprocessorDirectiveNode(int level, JetBrains.MelbeTra.Psi.VB.Tree.IConstPreprocessorDirectiveNode param, string caller)
+    internal static void TestConstPreprocessorDirectiveNode(int level, JetBrains.MelbeTra.VB.Psi.IConstPreprocessorDirectiveNode param, string caller)
     {
       if (!CanVisitFurther(param))
       {
@@ -346,15 +345,15 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         TestTokenNode(level + 1, element, "EqSign");
       }
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.IExpressionNode element = param.Expression;
+        JetBrains.MelbeTra.VB.Psi.IExpressionNode element = param.Expression;
         TestExpressionNode(level + 1, element, "Expression");
       }
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.IVBIdentifierNode element = param.Name;
+        JetBrains.MelbeTra.VB.Psi.IVBIdentifierNode element = param.Name;
         TestVBIdentifierNode(level + 1, element, "Name");
       }
       {
-        JetBrains.MelbeTra.Psi.ITokenNode element = ((JetBrains.MelbeTra.Psi.VB.Tree.IPreprocessorDirectiveNode)param).Sharp;
+        JetBrains.MelbeTra.Psi.ITokenNode element = ((JetBrains.MelbeTra.VB.Psi.IPreprocessorDirectiveNode)param).Sharp;
         TestTokenNode(level + 1, element, "Sharp");
       }
     }
@@ -362,7 +361,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     /// <summary>
     /// Visits a constant declaration: its As keyword, equals sign, initializer, name and type.
     /// </summary>
-    internal static void TestConstantDeclarationNode(int level, JetBrains.MelbeTra.Psi.VB.Tree.IConstantDeclarationNode param, string caller)
+    internal static void TestConstantDeclarationNode(int level, JetBrains.MelbeTra.VB.Psi.IConstantDeclarationNode param, string caller)
     {
       if (!CanVisitFurther(param))
       {
@@ -379,15 +378,15 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         TestTokenNode(level + 1, element, "EqSign");
       }
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.IExpressionNode element = param.Initializer;
+        JetBrains.MelbeTra.VB.Psi.IExpressionNode element = param.Initializer;
         TestExpressionNode(level + 1, element, "Initializer");
       }
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.IVBIdentifierNode element = param.Name;
+        JetBrains.MelbeTra.VB.Psi.IVBIdentifierNode element = param.Name;
         TestVBIdentifierNode(level + 1, element, "Name");
       }
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.ITypeUsageNode element = param.Type;
+        JetBrains.MelbeTra.VB.Psi.ITypeUsageNode element = param.Type;
         TestTypeUsageNode(level + 1, element, "Type");
       }
     }
@@ -396,7 +395,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     /// Visits a constructor declaration. Its line terminators form a list, so each terminator is
     /// visited separately at the same child level.
     /// </summary>
-    internal static void TestConstructorDeclarationNode(int level, JetBrains.MelbeTra.Psi.VB.Tree.IConstructorDeclarationNode param, string caller)
+    internal static void TestConstructorDeclarationNode(int level, JetBrains.MelbeTra.VB.Psi.IConstructorDeclarationNode param, string caller)
     {
       if (!CanVisitFurther(param))
       {
@@ -405,11 +404,11 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 
       VisitElement(level, param, caller);
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.IAttributeListNode element = param.AttributeList;
+        JetBrains.MelbeTra.VB.Psi.IAttributeListNode element = param.AttributeList;
         TestAttributeListNode(level + 1, element, "AttributeList");
       }
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.IBlockNode element = param.Block;
+        JetBrains.MelbeTra.VB.Psi.IBlockNode element = param.Block;
         TestBlockNode(level + 1, element, "Block");
       }
       {
@@ -417,7 +416,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         TestTokenNode(level + 1, element, "EndSub");
       }
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.IModifierListNode element = param.ModifierList;
+        JetBrains.MelbeTra.VB.Psi.IModifierListNode element = param.ModifierList;
         TestModifierListNode(level + 1, element, "ModifierList");
       }
       {
@@ -425,7 +424,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         TestTokenNode(level + 1, element, "NewKeyword");
       }
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.IParameterListNode element = param.ParameterList;
+        JetBrains.MelbeTra.VB.Psi.IParameterListNode element = param.ParameterList;
         TestParameterListNode(level + 1, element, "ParameterList");
       }
       {
@@ -442,10 +441,10 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
       {
         // ParameterDeclarations from the IConstructorDeclaration view. Each element is cast to
         // IParameterDeclarationNode, and the cast throws if an element is not a node.
-        JetBrains.MelbeTra.Psi.VB.Tree.IParameterDeclaration[] list = ((JetBrains.MelbeTra.Psi.VB.Tree.IConstructorDeclaration)param).ParameterDeclarations;
-        foreach (JetBrains.MelbeTra.Psi.VB.Tree.IParameterDeclaration element in list)
+        JetBrains.MelbeTra.VB.Psi.IParameterDeclaration[] list = ((JetBrains.MelbeTra.VB.Psi.IConstructorDeclaration)param).ParameterDeclarations;
+        foreach (JetBrains.MelbeTra.VB.Psi.IParameterDeclaration element in list)
         {
-          TestParameterDeclarationNode(level + 1, (JetBrains.MelbeTra.Psi.VB.Tree.IParameterDeclarationNode)element, "ParameterDeclarations");
+          TestParameterDeclarationNode(level + 1, (JetBrains.MelbeTra.VB.Psi.IParameterDeclarationNode)element, "ParameterDeclarations");
         }
       }
     }
@@ -453,7 +452,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     /// <summary>
     /// Visits the Continue keyword and the token that names which loop kind is continued.
     /// </summary>
-    internal static void TestContinueStatementNode(int level, JetBrains.MelbeTra.Psi.VB.Tree.IContinueStatementNode param, string caller)
+    internal static void TestContinueStatementNode(int level, JetBrains.MelbeTra.VB.Psi.IContinueStatementNode param, string caller)
     {
       if (!CanVisitFurther(param))
       {
@@ -475,7 +474,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     /// A declared type usage is not visited as itself. It is forwarded whole to the test for its
     /// concrete kind.
     /// </summary>
-    internal static void TestDeclaredTypeUsageNode(int level, JetBrains.MelbeTra.Psi.VB.Tree.IDeclaredTypeUsageNode param, string caller)
+    internal static void TestDeclaredTypeUsageNode(int level, JetBrains.MelbeTra.VB.Psi.IDeclaredTypeUsageNode param, string caller)
     {
       if (!CanVisitFurther(param))
       {
@@ -484,17 +483,17 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 
       // Dispatches on the concrete kind before visiting. The branch passes the same level, not
       // level + 1, because it is the same node, and it returns so the node is not handled twice.
-      if (param is JetBrains.MelbeTra.Psi.VB.Tree.IUserDeclaredTypeUsageNode)
+      if (param is JetBrains.MelbeTra.VB.Psi.IUserDeclaredTypeUsageNode)
       {
-        TestUserDeclaredTypeUsageNode(level, (JetBrains.MelbeTra.Psi.VB.Tree.IUserDeclaredTypeUsageNode)param, caller);
+        TestUserDeclaredTypeUsageNode(level, (JetBrains.MelbeTra.VB.Psi.IUserDeclaredTypeUsageNode)param, caller);
         return;
       }
 
       // The user-declared check runs first, so a node that implements both interfaces goes only to
       // the user-declared test.
-      if (param is JetBrains.MelbeTra.Psi.VB.Tree.IPredefinedDeclaredTypeUsageNode)
+      if (param is JetBrains.MelbeTra.VB.Psi.IPredefinedDeclaredTypeUsageNode)
       {
-        TestPredefinedDeclaredTypeUsageNode(level, (JetBrains.MelbeTra.Psi.VB.Tree.IPredefinedDeclaredTypeUsageNode)param, caller);
+        TestPredefinedDeclaredTypeUsageNode(level, (JetBrains.MelbeTra.VB.Psi.IPredefinedDeclaredTypeUsageNode)param, caller);
         return;
       }
 
@@ -508,7 +507,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     /// Visits a delegate declaration. The Function, Sub and return-type getters are all walked,
     /// whichever form the delegate uses.
     /// </summary>
-    internal static void TestDelegateDeclarationNode(int level, JetBrains.MelbeTra.Psi.VB.Tree.IDelegateDeclarationNode param, string caller)
+    internal static void TestDelegateDeclarationNode(int level, JetBrains.MelbeTra.VB.Psi.IDelegateDeclarationNode param, string caller)
     {
       if (!CanVisitFurther(param))
       {
@@ -521,7 +520,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         TestTokenNode(level + 1, element, "AsKeyword");
       }
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.IAttributeListNode element = ((JetBrains.MelbeTra.Psi.VB.Tree.ITypeDeclarationNode)param).AttributeList;
+        JetBrains.MelbeTra.VB.Psi.IAttributeListNode element = ((JetBrains.MelbeTra.VB.Psi.ITypeDeclarationNode)param).AttributeList;
         TestAttributeListNode(level + 1, element, "AttributeList");
       }
       {
@@ -533,27 +532,27 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         TestTokenNode(level + 1, element, "FunctionKeyword");
       }
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.IHandlesOrImplementsClauseNode element = param.HandlesOrImplements;
+        JetBrains.MelbeTra.VB.Psi.IHandlesOrImplementsClauseNode element = param.HandlesOrImplements;
         TestHandlesOrImplementsClauseNode(level + 1, element, "HandlesOrImplements");
       }
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.IModifierListNode element = ((JetBrains.MelbeTra.Psi.VB.Tree.ITypeDeclarationNode)param).ModifierList;
+        JetBrains.MelbeTra.VB.Psi.IModifierListNode element = ((JetBrains.MelbeTra.VB.Psi.ITypeDeclarationNode)param).ModifierList;
         TestModifierListNode(level + 1, element, "ModifierList");
       }
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.IVBIdentifierNode element = ((JetBrains.MelbeTra.Psi.VB.Tree.INamespaceMemberDeclarationNode)param).Name;
+        JetBrains.MelbeTra.VB.Psi.IVBIdentifierNode element = ((JetBrains.MelbeTra.VB.Psi.INamespaceMemberDeclarationNode)param).Name;
         TestVBIdentifierNode(level + 1, element, "Name");
       }
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.IParameterListNode element = param.ParameterList;
+        JetBrains.MelbeTra.VB.Psi.IParameterListNode element = param.ParameterList;
         TestParameterListNode(level + 1, element, "ParameterList");
       }
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.IAttributeListNode element = param.ReturnAttributeList;
+        JetBrains.MelbeTra.VB.Psi.IAttributeListNode element = param.ReturnAttributeList;
         TestAttributeListNode(level + 1, element, "ReturnAttributeList");
       }
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.ITypeUsageNode element = param.ReturnType;
+        JetBrains.MelbeTra.VB.Psi.ITypeUsageNode element = param.ReturnType;
         TestTypeUsageNode(level + 1, element, "ReturnType");
       }
       {
@@ -561,24 +560,24 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         TestTokenNode(level + 1, element, "SubKeyword");
       }
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.ITypeParameterListNode element = param.TypeParameterList;
+        JetBrains.MelbeTra.VB.Psi.ITypeParameterListNode element = param.TypeParameterList;
         TestTypeParameterListNode(level + 1, element, "TypeParameterList");
       }
       {
         // ParameterDeclarations and TypeParameterDeclarations are reached only through the
         // IDelegateDeclaration view. The ParameterList and TypeParameterList nodes above are
         // visited separately.
-        JetBrains.MelbeTra.Psi.VB.Tree.IParameterDeclaration[] list = ((JetBrains.MelbeTra.Psi.VB.Tree.IDelegateDeclaration)param).ParameterDeclarations;
-        foreach (JetBrains.MelbeTra.Psi.VB.Tree.IParameterDeclaration element in list)
+        JetBrains.MelbeTra.VB.Psi.IParameterDeclaration[] list = ((JetBrains.MelbeTra.VB.Psi.IDelegateDeclaration)param).ParameterDeclarations;
+        foreach (JetBrains.MelbeTra.VB.Psi.IParameterDeclaration element in list)
         {
-          TestParameterDeclarationNode(level + 1, (JetBrains.MelbeTra.Psi.VB.Tree.IParameterDeclarationNode)element, "ParameterDeclarations");
+          TestParameterDeclarationNode(level + 1, (JetBrains.MelbeTra.VB.Psi.IParameterDeclarationNode)element, "ParameterDeclarations");
         }
       }
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.ITypeParameterDeclaration[] list = ((JetBrains.MelbeTra.Psi.VB.Tree.IDelegateDeclaration)param).TypeParameterDeclarations;
-        foreach (JetBrains.MelbeTra.Psi.VB.Tree.ITypeParameterDeclaration element in list)
+        JetBrains.MelbeTra.VB.Psi.ITypeParameterDeclaration[] list = ((JetBrains.MelbeTra.VB.Psi.IDelegateDeclaration)param).TypeParameterDeclarations;
+        foreach (JetBrains.MelbeTra.VB.Psi.ITypeParameterDeclaration element in list)
         {
-          TestTypeParameterDeclarationNode(level + 1, (JetBrains.MelbeTra.Psi.VB.Tree.ITypeParameterDeclarationNode)element, "TypeParameterDeclarations");
+          TestTypeParameterDeclarationNode(level + 1, (JetBrains.MelbeTra.VB.Psi.ITypeParameterDeclarationNode)element, "TypeParameterDeclarations");
         }
       }
     }
@@ -587,7 +586,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     /// Visits a dictionary access expression: the base expression, the exclamation sign and the
     /// identifier argument.
     /// </summary>
-    internal static void TestDictionaryAccessExpressionNode(int level, JetBrains.MelbeTra.Psi.VB.Tree.IDictionaryAccessExpressionNode param, string caller)
+    internal static void TestDictionaryAccessExpressionNode(int level, JetBrains.MelbeTra.VB.Psi.IDictionaryAccessExpressionNode param, string caller)
     {
       if (!CanVisitFurther(param))
       {
@@ -596,11 +595,11 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 
       VisitElement(level, param, caller);
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.IVBIdentifierNode element = param.Argument;
+        JetBrains.MelbeTra.VB.Psi.IVBIdentifierNode element = param.Argument;
         TestVBIdentifierNode(level + 1, element, "Argument");
       }
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.IPrimaryExpressionNode element = param.BaseExpressionNode;
+        JetBrains.MelbeTra.VB.Psi.IPrimaryExpressionNode element = param.BaseExpressionNode;
         TestPrimaryExpressionNode(level + 1, element, "BaseExpressionNode");
       }
       {
@@ -610,8 +609,8 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
       {
         // BaseExpression from the IDictionaryAccessExpression view repeats the BaseExpressionNode
         // check through the other getter family.
-        JetBrains.MelbeTra.Psi.VB.Tree.IPrimaryExpression element = ((JetBrains.MelbeTra.Psi.VB.Tree.IDictionaryAccessExpression)param).BaseExpression;
-        TestPrimaryExpressionNode(level + 1, (JetBrains.MelbeTra.Psi.VB.Tree.IPrimaryExpressionNode)element, "BaseExpression");
+        JetBrains.MelbeTra.VB.Psi.IPrimaryExpression element = ((JetBrains.MelbeTra.VB.Psi.IDictionaryAccessExpression)param).BaseExpression;
+        TestPrimaryExpressionNode(level + 1, (JetBrains.MelbeTra.VB.Psi.IPrimaryExpressionNode)element, "BaseExpression");
       }
     }
 
@@ -619,7 +618,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     /// Visits a Do loop. Block and lineTerminator come from ILoopStatementNode, the interface that
     /// declares them.
     /// </summary>
-    internal static void TestDoLoopStatementNode(int level, JetBrains.MelbeTra.Psi.VB.Tree.IDoLoopStatementNode param, string caller)
+    internal static void TestDoLoopStatementNode(int level, JetBrains.MelbeTra.VB.Psi.IDoLoopStatementNode param, string caller)
     {
       if (!CanVisitFurther(param))
       {
@@ -628,7 +627,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 
       VisitElement(level, param, caller);
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.IBlockNode element = ((JetBrains.MelbeTra.Psi.VB.Tree.ILoopStatementNode)param).Block;
+        JetBrains.MelbeTra.VB.Psi.IBlockNode element = ((JetBrains.MelbeTra.VB.Psi.ILoopStatementNode)param).Block;
         TestBlockNode(level + 1, element, "Block");
       }
       {
@@ -642,15 +641,15 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
       {
         // A Do loop's condition can sit before or after the body, so both getters are walked. Each
         // gets its own label so that a visit can be traced to the getter that produced it.
-        JetBrains.MelbeTra.Psi.VB.Tree.IWhileUntilConditionNode element = param.PostConditionNode;
+        JetBrains.MelbeTra.VB.Psi.IWhileUntilConditionNode element = param.PostConditionNode;
         TestWhileUntilConditionNode(level + 1, element, "PostConditionNode");
       }
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.IWhileUntilConditionNode element = param.PreConditionNode;
+        JetBrains.MelbeTra.VB.Psi.IWhileUntilConditionNode element = param.PreConditionNode;
         TestWhileUntilConditionNode(level + 1, element, "PreConditionNode");
       }
       {
-        JetBrains.MelbeTra.Psi.ITokenNode[] list = ((JetBrains.MelbeTra.Psi.VB.Tree.ILoopStatementNode)param).lineTerminator;
+        JetBrains.MelbeTra.Psi.ITokenNode[] list = ((JetBrains.MelbeTra.VB.Psi.ILoopStatementNode)param).lineTerminator;
         foreach (JetBrains.MelbeTra.Psi.ITokenNode element in list)
         {
           TestTokenNode(level + 1, element, "lineTerminator");
@@ -660,19 +659,19 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         // PostCondition and PreCondition come from the IDoLoopStatement view and are checked in
         // addition to the Node getters above. Each result is cast back to the node interface, and
         // the cast throws if the result is not a node.
-        JetBrains.MelbeTra.Psi.VB.Tree.IWhileUntilCondition element = ((JetBrains.MelbeTra.Psi.VB.Tree.IDoLoopStatement)param).PostCondition;
-        TestWhileUntilConditionNode(level + 1, (JetBrains.MelbeTra.Psi.VB.Tree.IWhileUntilConditionNode)element, "PostCondition");
+        JetBrains.MelbeTra.VB.Psi.IWhileUntilCondition element = ((JetBrains.MelbeTra.VB.Psi.IDoLoopStatement)param).PostCondition;
+        TestWhileUntilConditionNode(level + 1, (JetBrains.MelbeTra.VB.Psi.IWhileUntilConditionNode)element, "PostCondition");
       }
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.IWhileUntilCondition element = ((JetBrains.MelbeTra.Psi.VB.Tree.IDoLoopStatement)param).PreCondition;
-        TestWhileUntilConditionNode(level + 1, (JetBrains.MelbeTra.Psi.VB.Tree.IWhileUntilConditionNode)element, "PreCondition");
+        JetBrains.MelbeTra.VB.Psi.IWhileUntilCondition element = ((JetBrains.MelbeTra.VB.Psi.IDoLoopStatement)param).PreCondition;
+        TestWhileUntilConditionNode(level + 1, (JetBrains.MelbeTra.VB.Psi.IWhileUntilConditionNode)element, "PreCondition");
       }
     }
 
     /// <summary>
     /// Visits an #ElseIf directive with its condition expression and Then keyword.
     /// </summary>
-    internal static void TestElseIfPreprocessorDirectiveNode(int level, JetBrains.MelbeTra.Psi.VB.Tree.IElseIfPreprocessorDirectiveNode param, string caller)
+    internal static void TestElseIfPreprocessorDirectiveNode(int level, JetBrains.MelbeTra.VB.Psi.IElseIfPreprocessorDirectiveNode param, string caller)
     {
       if (!CanVisitFurther(param))
       {
@@ -685,11 +684,11 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         TestTokenNode(level + 1, element, "ElseIfKeyword");
       }
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.IExpressionNode element = param.Expression;
+        JetBrains.MelbeTra.VB.Psi.IExpressionNode element = param.Expression;
         TestExpressionNode(level + 1, element, "Expression");
       }
       {
-        JetBrains.MelbeTra.Psi.ITokenNode element = ((JetBrains.MelbeTra.Psi.VB.Tree.IPreprocessorDirectiveNode)param).Sharp;
+        JetBrains.MelbeTra.Psi.ITokenNode element = ((JetBrains.MelbeTra.VB.Psi.IPreprocessorDirectiveNode)param).Sharp;
         TestTokenNode(level + 1, element, "Sharp");
       }
       {
@@ -701,7 +700,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     /// <summary>
     /// Visits an ElseIf statement with its block, keyword, condition and line terminators.
     /// </summary>
-    internal static void TestElseIfStatementNode(int level, JetBrains.MelbeTra.Psi.VB.Tree.IElseIfStatementNode param, string caller)
+    internal static void TestElseIfStatementNode(int level, JetBrains.MelbeTra.VB.Psi.IElseIfStatementNode param, string caller)
     {
       if (!CanVisitFurther(param))
       {
@@ -710,7 +709,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 
       VisitElement(level, param, caller);
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.IBlockNode element = param.Block;
+        JetBrains.MelbeTra.VB.Psi.IBlockNode element = param.Block;
         TestBlockNode(level + 1, element, "Block");
       }
       {
@@ -718,7 +717,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         TestTokenNode(level + 1, element, "ElseIfKeyword");
       }
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.IExpressionNode element = param.ExpressionNode;
+        JetBrains.MelbeTra.VB.Psi.IExpressionNode element = param.ExpressionNode;
         TestExpressionNode(level + 1, element, "ExpressionNode");
       }
       {
@@ -735,15 +734,15 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
       {
         // Expression from the IElseIfStatement view is checked alongside ExpressionNode. The
         // result is cast to IExpressionNode, and the cast throws if it is not a node.
-        JetBrains.MelbeTra.Psi.VB.Tree.IExpression element = ((JetBrains.MelbeTra.Psi.VB.Tree.IElseIfStatement)param).Expression;
-        TestExpressionNode(level + 1, (JetBrains.MelbeTra.Psi.VB.Tree.IExpressionNode)element, "Expression");
+        JetBrains.MelbeTra.VB.Psi.IExpression element = ((JetBrains.MelbeTra.VB.Psi.IElseIfStatement)param).Expression;
+        TestExpressionNode(level + 1, (JetBrains.MelbeTra.VB.Psi.IExpressionNode)element, "Expression");
       }
     }
 
     /// <summary>
     /// Visits an #Else directive: the Else keyword and the shared Sharp token.
     /// </summary>
-    internal static void TestElsePreprocessorDirectiveNode(int level, JetBrains.MelbeTra.Psi.VB.Tree.IElsePreprocessorDirectiveNode param, string caller)
+    internal static void TestElsePreprocessorDirectiveNode(int level, JetBrains.MelbeTra.VB.Psi.IElsePreprocessorDirectiveNode param, string caller)
     {
       if (!CanVisitFurther(param))
       {
@@ -756,7 +755,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         TestTokenNode(level + 1, element, "ElseKeyword");
       }
       {
-        JetBrains.MelbeTra.Psi.ITokenNode element = ((JetBrains.MelbeTra.Psi.VB.Tree.IPreprocessorDirectiveNode)param).Sharp;
+        JetBrains.MelbeTra.Psi.ITokenNode element = ((JetBrains.MelbeTra.VB.Psi.IPreprocessorDirectiveNode)param).Sharp;
         TestTokenNode(level + 1, element, "Sharp");
       }
     }
@@ -764,7 +763,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     /// <summary>
     /// Visits an Else statement with its block and line terminators.
     /// </summary>
-    internal static void TestElseStatementNode(int level, JetBrains.MelbeTra.Psi.VB.Tree.IElseStatementNode param, string caller)
+    internal static void TestElseStatementNode(int level, JetBrains.MelbeTra.VB.Psi.IElseStatementNode param, string caller)
     {
       if (!CanVisitFurther(param))
       {
@@ -773,7 +772,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 
       VisitElement(level, param, caller);
       {
-        JetBrains.MelbeTra.Psi.VB.Tree.IBlockNode element = param.Block;
+        JetBrains.MelbeTra.VB.Psi.IBlockNode element = param.Block;
         TestBlockNode(level + 1, element, "Block");
       }
       {
@@ -792,7 +791,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     /// <summary>
     /// The empty argument node has no child getters, so it only gets visited.
     /// </summary>
-    internal static void TestEmptyArgumentNode(int level, JetBrains.MelbeTra.Psi.VB.Tree.IEmptyArgumentNode param, string caller)
+    internal static void TestEmptyArgumentNode(int level, JetBrains.MelbeTra.VB.Psi.IEmptyArgumentNode param, string caller)
     {
       if (!CanVisitFurther(param))
       {

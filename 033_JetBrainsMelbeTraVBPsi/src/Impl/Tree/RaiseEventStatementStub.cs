@@ -8,7 +8,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
   /// Tree node for a RaiseEvent statement: the RaiseEvent keyword followed by one primary
   /// expression.
   /// </summary>
-  internal class RaiseEventStatementStub : VBCompositeElement, IRaiseEventStatementNode
+  internal class RaiseEventStatementStub : VBCompositeElement, IRaiseEventStatementNode, IRaiseEventStatement
   {
     /// <summary>
     /// The keyword role is 20, not 101 as in the sibling nodes; roles only need to be distinct

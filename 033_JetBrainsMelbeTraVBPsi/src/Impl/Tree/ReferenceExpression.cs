@@ -1,26 +1,15 @@
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Caches;
-using JetBrains.MelbeTra.Psi.Directives;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI;
-using JetBrains.MelbeTra.Psi.ExtensionsAPI.Collections;
-using JetBrains.MelbeTra.Psi.ExtensionsAPI.Invocable.MemberInvocables;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Resolve;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.MelbeTra.Psi.Files;
 using JetBrains.MelbeTra.Psi.Resolve;
-using JetBrains.MelbeTra.Psi.Symbols;
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
-using JetBrains.MelbeTra.VB.Psi.Impl.Symbols.Caches;
-using JetBrains.MelbeTra.VB.Psi.Parsing;
-using JetBrains.MelbeTra.VB.Psi.Resolve;
-using JetBrains.MelbeTra.VB.Psi.Symbols;
 using JetBrains.MelbeTra.VB.Psi;
-using JetBrains.MelbeTra.VB.Psi.Impl.Symbols;
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 {
-    internal class ReferenceExpression : JetBrains.MelbeTra.VB.Psi.Impl.Tree.ReferenceExpressionStub, IReferenceExpression, _IReferenceExpression
+    internal class ReferenceExpression : JetBrains.MelbeTra.VB.Psi.Impl.Tree.ReferenceExpressionStub, IReferenceExpression, _IReferenceExpression, IReferenceExpressionNode
     {
         /// <summary>
         /// The constant value comes from the caller's external calculator, because only a resolved

@@ -1,9 +1,6 @@
-using JetBrains.MelbeTra.Interop;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI;
-using JetBrains.MelbeTra.Psi.ExtensionsAPI.Collections;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Shell;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {

@@ -2,7 +2,7 @@ using System;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
 using JetBrains.MelbeTra.VB.Psi;
-using JetBrains.MelbeTra.VB.Psi.Tree;
+using JetBrains.MelbeTra.VB.Psi;
 using JetBrains.MelbeTra.Shell;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
@@ -40,7 +40,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     /// Maps a child to its role by element type; any other child gets role 0, so role lookups never
     /// find it.
     /// </summary>
-    public override short GetChildRole(JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement child)
+    public override short GetChildRole(JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement child)
     {
       if (child.type == ElementType.V_B_IDENTIFIER)
         return VB_REFERENCE;
@@ -116,7 +116,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         // an anchor to insert after.
         if (firstIdentifier == null)
         {
-          last = current = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)ModificationUtil.AddChildAfter(this, current, TreeElementFactory.CreateErrorElement(String.Empty));
+          last = current = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)ModificationUtil.AddChildAfter(this, current, TreeElementFactory.CreateErrorElement(String.Empty));
         }
         else if (firstIdentifier.type == TokenType.DOT)
         {
@@ -144,7 +144,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
           {
             return null;
           }
-          last = current = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)ModificationUtil.AddChildAfter(this, current, (TreeElement)param);
+          last = current = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)ModificationUtil.AddChildAfter(this, current, (TreeElement)param);
         }
         else if (firstIdentifier.type == ElementType.V_B_IDENTIFIER)
         {
@@ -177,7 +177,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
           firstIdentifier = GetNextFilteredChild(current);
           if (firstIdentifier == null)
           {
-            last = current = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)ModificationUtil.AddChildAfter(this, current, TreeElementFactory.CreateErrorElement(String.Empty));
+            last = current = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)ModificationUtil.AddChildAfter(this, current, TreeElementFactory.CreateErrorElement(String.Empty));
           }
           else if (firstIdentifier.type == ElementType.TYPE_ARGUMENT_LIST)
           {
@@ -229,7 +229,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         {
           // Missing dot or identifier positions are filled with empty error elements so the new
           // list can be appended after them.
-          last = current = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)ModificationUtil.AddChildAfter(this, current, TreeElementFactory.CreateErrorElement(String.Empty));
+          last = current = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)ModificationUtil.AddChildAfter(this, current, TreeElementFactory.CreateErrorElement(String.Empty));
         }
         else if (firstIdentifier.type == TokenType.DOT)
         {
@@ -250,7 +250,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         firstIdentifier = GetNextFilteredChild(current);
         if (firstIdentifier == null)
         {
-          last = current = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)ModificationUtil.AddChildAfter(this, current, TreeElementFactory.CreateErrorElement(String.Empty));
+          last = current = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)ModificationUtil.AddChildAfter(this, current, TreeElementFactory.CreateErrorElement(String.Empty));
         }
         else if (firstIdentifier.type == ElementType.V_B_IDENTIFIER)
         {
@@ -277,13 +277,13 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
           {
             return null;
           }
-          last = current = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)ModificationUtil.AddChildAfter(this, current, (TreeElement)param);
+          last = current = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)ModificationUtil.AddChildAfter(this, current, (TreeElement)param);
         }
         else if (firstIdentifier.type == ElementType.TYPE_ARGUMENT_LIST)
         {
           if (param != null)
           {
-            last = current = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)ModificationUtil.ReplaceChild(firstIdentifier, (TreeElement)param);
+            last = current = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)ModificationUtil.ReplaceChild(firstIdentifier, (TreeElement)param);
           }
           else
           {

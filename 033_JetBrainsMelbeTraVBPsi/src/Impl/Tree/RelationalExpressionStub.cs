@@ -1,6 +1,6 @@
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 {
-  internal class RelationalExpressionStub : VBBinaryExpressionBase, IRelationalExpressionNode
+  internal class RelationalExpressionStub : VBBinaryExpressionBase, IRelationalExpressionNode, IRelationalExpression
   {
     /// <summary>
     /// The three role numbers must stay distinct and nonzero. GetChildRole returns 0 for "no role",
@@ -33,7 +33,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     }
 
 
-    public override short GetChildRole(JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement child)
+    public override short GetChildRole(JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement child)
     {
       // Any child whose token type is a comparison operator is given the operator role at once,
       // wherever it sits among the children. Only operands go through the positional walk below.
@@ -55,7 +55,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
       if (child.type == TokenType.GT ) {
         return VB_OP_SIGN;
       }
-      JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement cur = this.GetNextFilteredChild(null);
+      JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement cur = this.GetNextFilteredChild(null);
       // A node with no filtered children has no operands to match, so every non-operator child
       // gets role 0.
       if (cur == null) return 0;
@@ -180,35 +180,35 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
       // node belongs to a physical file. Every tree change below happens while the cookie is held.
       using (JetBrains.MelbeTra.Shell.WriteLockCookie.Create(this.IsPhysical()))
       {
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement cur = null;
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement cur = null;
         // Passing null gets the first filtered child, which for a well-formed node is the left
         // operand.
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement next = this.GetNextFilteredChild(cur);
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement newChild = null;
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement next = this.GetNextFilteredChild(cur);
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement newChild = null;
         // With no children at all, a non-null operand is added as the first child. A null operand
         // leaves the node empty and returns null.
         if (next == null) {
           if (param == null) return null;
-          newChild = cur = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement) JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildAfter(this, cur, (JetBrains.MelbeTra.Psi.ITreeNode) param);
+          newChild = cur = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement) JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildAfter(this, cur, (JetBrains.MelbeTra.Psi.ITreeNode) param);
         }
         else if (next.type == ElementType.OBJECT_CREATION_EXPRESSION || next.type == ElementType.LOGICAL_XOR_EXPRESSION || next.type == ElementType.UNARY_NEGATION_EXPRESSION || next.type == ElementType.INDEX_EXPRESSION || next.type == ElementType.CONCATENATION_EXPRESSION || next.type == ElementType.DICTIONARY_ACCESS_EXPRESSION || next.type == ElementType.IS_EXPRESSION || next.type == ElementType.INTEGER_DIVISION_EXPRESSION || next.type == ElementType.PARENTHESIZED_EXPRESSION || next.type == ElementType.MODULUS_EXPRESSION || next.type == ElementType.LOGICAL_OR_EXPRESSION || next.type == ElementType.IS_NOT_EXPRESSION || next.type == ElementType.ADDRESS_OF_EXPRESSION || next.type == ElementType.RELATIONAL_EXPRESSION || next.type == ElementType.MULTIPLICATIVE_EXPRESSION || next.type == ElementType.EXPONENTIATION_EXPRESSION || next.type == ElementType.LOGICAL_NOT_EXPRESSION || next.type == ElementType.REFERENCE_EXPRESSION || next.type == ElementType.TYPE_OF_IS_EXPRESSION || next.type == ElementType.BUILT_IN_TYPE_NAME_EXPRESSION || next.type == ElementType.CAST_EXPRESSION || next.type == ElementType.LOGICAL_AND_EXPRESSION || next.type == ElementType.GET_TYPE_EXPRESSION || next.type == ElementType.SHIFT_EXPRESSION || next.type == ElementType.INSTANCE_EXPRESSION || next.type == ElementType.ARRAY_CREATION_EXPRESSION || next.type == ElementType.LITERAL_EXPRESSION || next.type == ElementType.ADDITIVE_EXPRESSION || next.type == ElementType.NAMESPACE_PREFIX_EXPRESSION || next.type == ElementType.LIKE_EXPRESSION) {
           if (param != null) {
             // The returned node comes from ReplaceChild, not param itself, so callers should use
             // the return value to keep editing the tree.
-            newChild = cur = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement) JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.ReplaceChild(next, (JetBrains.MelbeTra.Psi.ITreeNode) param);
+            newChild = cur = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement) JetBrains.MelbeTra.Psi.Impl.ModifyUtil.ReplaceChild(next, (JetBrains.MelbeTra.Psi.ITreeNode) param);
           }
           else {
             // When param is null, the existing left operand is deleted. The method then returns
             // null, because newChild is never set on this path.
             cur = this.GetNextFilteredChild(next);
-            JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.DeleteChild(next);
+            JetBrains.MelbeTra.Psi.Impl.ModifyUtil.DeleteChild(next);
           }
         }
         else {
           // When the first child is not an expression, for example when the node begins with the
           // operator, a non-null operand is inserted before it, so the operand stays first.
           if (param == null) return null;
-          newChild = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement) JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildBefore(next, (JetBrains.MelbeTra.Psi.ITreeNode) param);
+          newChild = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement) JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildBefore(next, (JetBrains.MelbeTra.Psi.ITreeNode) param);
           cur = next;
         }
         return (IExpression) newChild;
@@ -224,25 +224,25 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     {
       using (JetBrains.MelbeTra.Shell.WriteLockCookie.Create(this.IsPhysical()))
       {
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement cur = null;
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement next = this.GetNextFilteredChild(cur);
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement newChild = null;
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement cur = null;
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement next = this.GetNextFilteredChild(cur);
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement newChild = null;
         if (next == null) {
           if (param == null) return null;
-          newChild = cur = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement) JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildAfter(this, cur, (JetBrains.MelbeTra.Psi.ITreeNode) param);
+          newChild = cur = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement) JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildAfter(this, cur, (JetBrains.MelbeTra.Psi.ITreeNode) param);
         }
         else if (next.type == ElementType.OBJECT_CREATION_EXPRESSION || next.type == ElementType.LOGICAL_XOR_EXPRESSION || next.type == ElementType.UNARY_NEGATION_EXPRESSION || next.type == ElementType.INDEX_EXPRESSION || next.type == ElementType.CONCATENATION_EXPRESSION || next.type == ElementType.DICTIONARY_ACCESS_EXPRESSION || next.type == ElementType.IS_EXPRESSION || next.type == ElementType.INTEGER_DIVISION_EXPRESSION || next.type == ElementType.PARENTHESIZED_EXPRESSION || next.type == ElementType.MODULUS_EXPRESSION || next.type == ElementType.LOGICAL_OR_EXPRESSION || next.type == ElementType.IS_NOT_EXPRESSION || next.type == ElementType.ADDRESS_OF_EXPRESSION || next.type == ElementType.RELATIONAL_EXPRESSION || next.type == ElementType.MULTIPLICATIVE_EXPRESSION || next.type == ElementType.EXPONENTIATION_EXPRESSION || next.type == ElementType.LOGICAL_NOT_EXPRESSION || next.type == ElementType.REFERENCE_EXPRESSION || next.type == ElementType.TYPE_OF_IS_EXPRESSION || next.type == ElementType.BUILT_IN_TYPE_NAME_EXPRESSION || next.type == ElementType.CAST_EXPRESSION || next.type == ElementType.LOGICAL_AND_EXPRESSION || next.type == ElementType.GET_TYPE_EXPRESSION || next.type == ElementType.SHIFT_EXPRESSION || next.type == ElementType.INSTANCE_EXPRESSION || next.type == ElementType.ARRAY_CREATION_EXPRESSION || next.type == ElementType.LITERAL_EXPRESSION || next.type == ElementType.ADDITIVE_EXPRESSION || next.type == ElementType.NAMESPACE_PREFIX_EXPRESSION || next.type == ElementType.LIKE_EXPRESSION) {
           if (param != null) {
-            newChild = cur = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement) JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.ReplaceChild(next, (JetBrains.MelbeTra.Psi.ITreeNode) param);
+            newChild = cur = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement) JetBrains.MelbeTra.Psi.Impl.ModifyUtil.ReplaceChild(next, (JetBrains.MelbeTra.Psi.ITreeNode) param);
           }
           else {
             cur = this.GetNextFilteredChild(next);
-            JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.DeleteChild(next);
+            JetBrains.MelbeTra.Psi.Impl.ModifyUtil.DeleteChild(next);
           }
         }
         else {
           if (param == null) return null;
-          newChild = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement) JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildBefore(next, (JetBrains.MelbeTra.Psi.ITreeNode) param);
+          newChild = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement) JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildBefore(next, (JetBrains.MelbeTra.Psi.ITreeNode) param);
           cur = next;
         }
         return (IExpressionNode) newChild;
@@ -256,9 +256,9 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
       // operator as well as the edit.
       using (JetBrains.MelbeTra.Shell.WriteLockCookie.Create(this.IsPhysical()))
       {
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement cur = null;
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement next = this.GetNextFilteredChild(cur);
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement newChild = null;
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement cur = null;
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement next = this.GetNextFilteredChild(cur);
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement newChild = null;
         // The right operand can only be placed after an existing left operand and operator. If
         // either is missing, nothing changes and null is returned, even when param is not null.
         if (next == null) return (IExpression) newChild;
@@ -323,26 +323,26 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         // this path changes nothing.
         if (next == null) {
           if (param == null) return null;
-          newChild = cur = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement) JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildAfter(this, cur, (JetBrains.MelbeTra.Psi.ITreeNode) param);
+          newChild = cur = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement) JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildAfter(this, cur, (JetBrains.MelbeTra.Psi.ITreeNode) param);
         }
         else if (next.type == ElementType.OBJECT_CREATION_EXPRESSION || next.type == ElementType.LOGICAL_XOR_EXPRESSION || next.type == ElementType.UNARY_NEGATION_EXPRESSION || next.type == ElementType.INDEX_EXPRESSION || next.type == ElementType.CONCATENATION_EXPRESSION || next.type == ElementType.DICTIONARY_ACCESS_EXPRESSION || next.type == ElementType.IS_EXPRESSION || next.type == ElementType.INTEGER_DIVISION_EXPRESSION || next.type == ElementType.PARENTHESIZED_EXPRESSION || next.type == ElementType.MODULUS_EXPRESSION || next.type == ElementType.LOGICAL_OR_EXPRESSION || next.type == ElementType.IS_NOT_EXPRESSION || next.type == ElementType.ADDRESS_OF_EXPRESSION || next.type == ElementType.RELATIONAL_EXPRESSION || next.type == ElementType.MULTIPLICATIVE_EXPRESSION || next.type == ElementType.EXPONENTIATION_EXPRESSION || next.type == ElementType.LOGICAL_NOT_EXPRESSION || next.type == ElementType.REFERENCE_EXPRESSION || next.type == ElementType.TYPE_OF_IS_EXPRESSION || next.type == ElementType.BUILT_IN_TYPE_NAME_EXPRESSION || next.type == ElementType.CAST_EXPRESSION || next.type == ElementType.LOGICAL_AND_EXPRESSION || next.type == ElementType.GET_TYPE_EXPRESSION || next.type == ElementType.SHIFT_EXPRESSION || next.type == ElementType.INSTANCE_EXPRESSION || next.type == ElementType.ARRAY_CREATION_EXPRESSION || next.type == ElementType.LITERAL_EXPRESSION || next.type == ElementType.ADDITIVE_EXPRESSION || next.type == ElementType.NAMESPACE_PREFIX_EXPRESSION || next.type == ElementType.LIKE_EXPRESSION) {
           if (param != null) {
             // An existing right operand is replaced in place. The returned node is the one now in
             // the tree, not param.
-            newChild = cur = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement) JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.ReplaceChild(next, (JetBrains.MelbeTra.Psi.ITreeNode) param);
+            newChild = cur = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement) JetBrains.MelbeTra.Psi.Impl.ModifyUtil.ReplaceChild(next, (JetBrains.MelbeTra.Psi.ITreeNode) param);
           }
           else {
             // A null param removes the right operand and returns null, which leaves the node with
             // only the left operand and the operator.
             cur = this.GetNextFilteredChild(next);
-            JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.DeleteChild(next);
+            JetBrains.MelbeTra.Psi.Impl.ModifyUtil.DeleteChild(next);
           }
         }
         else {
           // If something other than an expression follows the operator, the new operand is
           // inserted before it, so it stays right after the operator.
           if (param == null) return null;
-          newChild = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement) JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildBefore(next, (JetBrains.MelbeTra.Psi.ITreeNode) param);
+          newChild = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement) JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildBefore(next, (JetBrains.MelbeTra.Psi.ITreeNode) param);
           cur = next;
         }
         return (IExpression) newChild;
@@ -358,9 +358,9 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     {
       using (JetBrains.MelbeTra.Shell.WriteLockCookie.Create(this.IsPhysical()))
       {
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement cur = null;
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement next = this.GetNextFilteredChild(cur);
-        JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement newChild = null;
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement cur = null;
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement next = this.GetNextFilteredChild(cur);
+        JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement newChild = null;
         if (next == null) return (IExpressionNode) newChild;
         if (next.type == ElementType.OBJECT_CREATION_EXPRESSION || next.type == ElementType.LOGICAL_XOR_EXPRESSION || next.type == ElementType.UNARY_NEGATION_EXPRESSION || next.type == ElementType.INDEX_EXPRESSION || next.type == ElementType.CONCATENATION_EXPRESSION || next.type == ElementType.DICTIONARY_ACCESS_EXPRESSION || next.type == ElementType.IS_EXPRESSION || next.type == ElementType.INTEGER_DIVISION_EXPRESSION || next.type == ElementType.PARENTHESIZED_EXPRESSION || next.type == ElementType.MODULUS_EXPRESSION || next.type == ElementType.LOGICAL_OR_EXPRESSION || next.type == ElementType.IS_NOT_EXPRESSION || next.type == ElementType.ADDRESS_OF_EXPRESSION || next.type == ElementType.RELATIONAL_EXPRESSION || next.type == ElementType.MULTIPLICATIVE_EXPRESSION || next.type == ElementType.EXPONENTIATION_EXPRESSION || next.type == ElementType.LOGICAL_NOT_EXPRESSION || next.type == ElementType.REFERENCE_EXPRESSION || next.type == ElementType.TYPE_OF_IS_EXPRESSION || next.type == ElementType.BUILT_IN_TYPE_NAME_EXPRESSION || next.type == ElementType.CAST_EXPRESSION || next.type == ElementType.LOGICAL_AND_EXPRESSION || next.type == ElementType.GET_TYPE_EXPRESSION || next.type == ElementType.SHIFT_EXPRESSION || next.type == ElementType.INSTANCE_EXPRESSION || next.type == ElementType.ARRAY_CREATION_EXPRESSION || next.type == ElementType.LITERAL_EXPRESSION || next.type == ElementType.ADDITIVE_EXPRESSION || next.type == ElementType.NAMESPACE_PREFIX_EXPRESSION || next.type == ElementType.LIKE_EXPRESSION) {
           cur = next;
@@ -419,20 +419,20 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         next = this.GetNextFilteredChild(cur);
         if (next == null) {
           if (param == null) return null;
-          newChild = cur = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement) JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildAfter(this, cur, (JetBrains.MelbeTra.Psi.ITreeNode) param);
+          newChild = cur = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement) JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildAfter(this, cur, (JetBrains.MelbeTra.Psi.ITreeNode) param);
         }
         else if (next.type == ElementType.OBJECT_CREATION_EXPRESSION || next.type == ElementType.LOGICAL_XOR_EXPRESSION || next.type == ElementType.UNARY_NEGATION_EXPRESSION || next.type == ElementType.INDEX_EXPRESSION || next.type == ElementType.CONCATENATION_EXPRESSION || next.type == ElementType.DICTIONARY_ACCESS_EXPRESSION || next.type == ElementType.IS_EXPRESSION || next.type == ElementType.INTEGER_DIVISION_EXPRESSION || next.type == ElementType.PARENTHESIZED_EXPRESSION || next.type == ElementType.MODULUS_EXPRESSION || next.type == ElementType.LOGICAL_OR_EXPRESSION || next.type == ElementType.IS_NOT_EXPRESSION || next.type == ElementType.ADDRESS_OF_EXPRESSION || next.type == ElementType.RELATIONAL_EXPRESSION || next.type == ElementType.MULTIPLICATIVE_EXPRESSION || next.type == ElementType.EXPONENTIATION_EXPRESSION || next.type == ElementType.LOGICAL_NOT_EXPRESSION || next.type == ElementType.REFERENCE_EXPRESSION || next.type == ElementType.TYPE_OF_IS_EXPRESSION || next.type == ElementType.BUILT_IN_TYPE_NAME_EXPRESSION || next.type == ElementType.CAST_EXPRESSION || next.type == ElementType.LOGICAL_AND_EXPRESSION || next.type == ElementType.GET_TYPE_EXPRESSION || next.type == ElementType.SHIFT_EXPRESSION || next.type == ElementType.INSTANCE_EXPRESSION || next.type == ElementType.ARRAY_CREATION_EXPRESSION || next.type == ElementType.LITERAL_EXPRESSION || next.type == ElementType.ADDITIVE_EXPRESSION || next.type == ElementType.NAMESPACE_PREFIX_EXPRESSION || next.type == ElementType.LIKE_EXPRESSION) {
           if (param != null) {
-            newChild = cur = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement) JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.ReplaceChild(next, (JetBrains.MelbeTra.Psi.ITreeNode) param);
+            newChild = cur = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement) JetBrains.MelbeTra.Psi.Impl.ModifyUtil.ReplaceChild(next, (JetBrains.MelbeTra.Psi.ITreeNode) param);
           }
           else {
             cur = this.GetNextFilteredChild(next);
-            JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.DeleteChild(next);
+            JetBrains.MelbeTra.Psi.Impl.ModifyUtil.DeleteChild(next);
           }
         }
         else {
           if (param == null) return null;
-          newChild = (JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement) JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildBefore(next, (JetBrains.MelbeTra.Psi.ITreeNode) param);
+          newChild = (JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement) JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildBefore(next, (JetBrains.MelbeTra.Psi.ITreeNode) param);
           cur = next;
         }
         return (IExpressionNode) newChild;

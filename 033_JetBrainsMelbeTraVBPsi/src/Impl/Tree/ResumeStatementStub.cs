@@ -1,18 +1,15 @@
 #pragma warning disable 108
 
+using JetBrains.MelbeTra.Psi;
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 {
-  using JetBrains.Diagnostics;
-  using JetBrains.MelbeTra.VB.Impl.Parsing;
   using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-  using JetBrains.MelbeTra.Psi.Tree;
-  using JetBrains.MelbeTra.Psi.VB.Tree;
-  using JetBrains.MelbeTra.Psi;
+  using JetBrains.MelbeTra.VB.Psi;
 
   /// <remarks>
   /// VbParser.g:4440:1: resume_statement : 'Resume' ( 'Next' | label_name )? ;
   /// </remarks>
-  internal class ResumeStatementStub : VBCompositeElement, IResumeStatementNode
+  internal class ResumeStatementStub : VBCompositeElement, IResumeStatementNode, IResumeStatement
   {
     public const short RESUME_KEYWORD = 101;
     public const short NEXT_KEYWORD = 102;

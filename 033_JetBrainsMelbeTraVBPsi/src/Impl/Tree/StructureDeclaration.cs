@@ -1,6 +1,5 @@
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Resolve;
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Util;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree

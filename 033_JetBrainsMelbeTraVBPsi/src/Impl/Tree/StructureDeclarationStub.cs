@@ -6,6 +6,199 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 {
   internal abstract class StructureDeclarationStub : TypeMemberOwnerDeclarationBase, IStructureDeclarationNode, IStructureDeclaration
   {
+    public virtual IConstructorDeclaration AddConstructorDeclarationAfter(IConstructorDeclaration param, IConstructorDeclaration anchor) {
+      throw new System.NotImplementedException("AddConstructorDeclarationAfter");
+    }
+
+    public virtual IConstructorDeclaration AddConstructorDeclarationBefore(IConstructorDeclaration param, IConstructorDeclaration anchor) {
+      throw new System.NotImplementedException("AddConstructorDeclarationBefore");
+    }
+
+    public virtual IEventDeclaration AddEventDeclarationAfter(IEventDeclaration param, IEventDeclaration anchor) {
+      throw new System.NotImplementedException("AddEventDeclarationAfter");
+    }
+
+    public virtual IEventDeclaration AddEventDeclarationBefore(IEventDeclaration param, IEventDeclaration anchor) {
+      throw new System.NotImplementedException("AddEventDeclarationBefore");
+    }
+
+    public virtual IMethodDeclaration AddFunctionDeclarationAfter(IMethodDeclaration param, IMethodDeclaration anchor) {
+      throw new System.NotImplementedException("AddFunctionDeclarationAfter");
+    }
+
+    public virtual IMethodDeclaration AddFunctionDeclarationBefore(IMethodDeclaration param, IMethodDeclaration anchor) {
+      throw new System.NotImplementedException("AddFunctionDeclarationBefore");
+    }
+
+    public virtual IOperatorDeclaration AddOperatorDeclarationAfter(IOperatorDeclaration param, IOperatorDeclaration anchor) {
+      throw new System.NotImplementedException("AddOperatorDeclarationAfter");
+    }
+
+    public virtual IOperatorDeclaration AddOperatorDeclarationBefore(IOperatorDeclaration param, IOperatorDeclaration anchor) {
+      throw new System.NotImplementedException("AddOperatorDeclarationBefore");
+    }
+
+    public virtual IPropertyDeclaration AddPropertyDeclarationAfter(IPropertyDeclaration param, IPropertyDeclaration anchor) {
+      throw new System.NotImplementedException("AddPropertyDeclarationAfter");
+    }
+
+    public virtual IPropertyDeclaration AddPropertyDeclarationBefore(IPropertyDeclaration param, IPropertyDeclaration anchor) {
+      throw new System.NotImplementedException("AddPropertyDeclarationBefore");
+    }
+
+    public virtual IMethodDeclaration AddSubDeclarationAfter(IMethodDeclaration param, IMethodDeclaration anchor) {
+      throw new System.NotImplementedException("AddSubDeclarationAfter");
+    }
+
+    public virtual IMethodDeclaration AddSubDeclarationBefore(IMethodDeclaration param, IMethodDeclaration anchor) {
+      throw new System.NotImplementedException("AddSubDeclarationBefore");
+    }
+
+    public virtual INamespaceMemberDeclaration AddTypeDeclarationAfter(INamespaceMemberDeclaration param, INamespaceMemberDeclaration anchor) {
+      throw new System.NotImplementedException("AddTypeDeclarationAfter");
+    }
+
+    public virtual INamespaceMemberDeclaration AddTypeDeclarationBefore(INamespaceMemberDeclaration param, INamespaceMemberDeclaration anchor) {
+      throw new System.NotImplementedException("AddTypeDeclarationBefore");
+    }
+
+    public virtual ITypeParameterDeclaration AddTypeParameterDeclarationAfter(ITypeParameterDeclaration param, ITypeParameterDeclaration anchor) {
+      throw new System.NotImplementedException("AddTypeParameterDeclarationAfter");
+    }
+
+    public virtual ITypeParameterDeclaration AddTypeParameterDeclarationBefore(ITypeParameterDeclaration param, ITypeParameterDeclaration anchor) {
+      throw new System.NotImplementedException("AddTypeParameterDeclarationBefore");
+    }
+
+    public virtual void RemoveConstructorDeclaration(IConstructorDeclaration param) {
+      throw new System.NotImplementedException("RemoveConstructorDeclaration");
+    }
+
+    public virtual void RemoveEventDeclaration(IEventDeclaration param) {
+      throw new System.NotImplementedException("RemoveEventDeclaration");
+    }
+
+    public virtual void RemoveFunctionDeclaration(IMethodDeclaration param) {
+      throw new System.NotImplementedException("RemoveFunctionDeclaration");
+    }
+
+    public virtual void RemoveOperatorDeclaration(IOperatorDeclaration param) {
+      throw new System.NotImplementedException("RemoveOperatorDeclaration");
+    }
+
+    public virtual void RemovePropertyDeclaration(IPropertyDeclaration param) {
+      throw new System.NotImplementedException("RemovePropertyDeclaration");
+    }
+
+    public virtual void RemoveSubDeclaration(IMethodDeclaration param) {
+      throw new System.NotImplementedException("RemoveSubDeclaration");
+    }
+
+    public virtual void RemoveTypeDeclaration(INamespaceMemberDeclaration param) {
+      throw new System.NotImplementedException("RemoveTypeDeclaration");
+    }
+
+    public virtual void RemoveTypeParameterDeclaration(ITypeParameterDeclaration param) {
+      throw new System.NotImplementedException("RemoveTypeParameterDeclaration");
+    }
+
+    public virtual IConstructorDeclarationNode AddConstructorDeclarationsNodeAfter(IConstructorDeclarationNode param, IConstructorDeclarationNode anchor) {
+      throw new System.NotImplementedException("AddConstructorDeclarationsNodeAfter");
+    }
+
+    public virtual IConstructorDeclarationNode AddConstructorDeclarationsNodeBefore(IConstructorDeclarationNode param, IConstructorDeclarationNode anchor) {
+      throw new System.NotImplementedException("AddConstructorDeclarationsNodeBefore");
+    }
+
+    public virtual IEventDeclarationNode AddEventDeclarationsNodeAfter(IEventDeclarationNode param, IEventDeclarationNode anchor) {
+      throw new System.NotImplementedException("AddEventDeclarationsNodeAfter");
+    }
+
+    public virtual IEventDeclarationNode AddEventDeclarationsNodeBefore(IEventDeclarationNode param, IEventDeclarationNode anchor) {
+      throw new System.NotImplementedException("AddEventDeclarationsNodeBefore");
+    }
+
+    public virtual IMethodDeclarationNode AddFunctionDeclarationsNodeAfter(IMethodDeclarationNode param, IMethodDeclarationNode anchor) {
+      throw new System.NotImplementedException("AddFunctionDeclarationsNodeAfter");
+    }
+
+    public virtual IMethodDeclarationNode AddFunctionDeclarationsNodeBefore(IMethodDeclarationNode param, IMethodDeclarationNode anchor) {
+      throw new System.NotImplementedException("AddFunctionDeclarationsNodeBefore");
+    }
+
+    public virtual ITypeImplementsClauseNode AddImplementsClauseAfter(ITypeImplementsClauseNode param, ITypeImplementsClauseNode anchor) {
+      throw new System.NotImplementedException("AddImplementsClauseAfter");
+    }
+
+    public virtual ITypeImplementsClauseNode AddImplementsClauseBefore(ITypeImplementsClauseNode param, ITypeImplementsClauseNode anchor) {
+      throw new System.NotImplementedException("AddImplementsClauseBefore");
+    }
+
+    public virtual IOperatorDeclarationNode AddOperatorDeclarationsNodeAfter(IOperatorDeclarationNode param, IOperatorDeclarationNode anchor) {
+      throw new System.NotImplementedException("AddOperatorDeclarationsNodeAfter");
+    }
+
+    public virtual IOperatorDeclarationNode AddOperatorDeclarationsNodeBefore(IOperatorDeclarationNode param, IOperatorDeclarationNode anchor) {
+      throw new System.NotImplementedException("AddOperatorDeclarationsNodeBefore");
+    }
+
+    public virtual IPropertyDeclarationNode AddPropertyDeclarationsNodeAfter(IPropertyDeclarationNode param, IPropertyDeclarationNode anchor) {
+      throw new System.NotImplementedException("AddPropertyDeclarationsNodeAfter");
+    }
+
+    public virtual IPropertyDeclarationNode AddPropertyDeclarationsNodeBefore(IPropertyDeclarationNode param, IPropertyDeclarationNode anchor) {
+      throw new System.NotImplementedException("AddPropertyDeclarationsNodeBefore");
+    }
+
+    public virtual IMethodDeclarationNode AddSubDeclarationsNodeAfter(IMethodDeclarationNode param, IMethodDeclarationNode anchor) {
+      throw new System.NotImplementedException("AddSubDeclarationsNodeAfter");
+    }
+
+    public virtual IMethodDeclarationNode AddSubDeclarationsNodeBefore(IMethodDeclarationNode param, IMethodDeclarationNode anchor) {
+      throw new System.NotImplementedException("AddSubDeclarationsNodeBefore");
+    }
+
+    public virtual INamespaceMemberDeclarationNode AddTypeDeclarationsNodeAfter(INamespaceMemberDeclarationNode param, INamespaceMemberDeclarationNode anchor) {
+      throw new System.NotImplementedException("AddTypeDeclarationsNodeAfter");
+    }
+
+    public virtual INamespaceMemberDeclarationNode AddTypeDeclarationsNodeBefore(INamespaceMemberDeclarationNode param, INamespaceMemberDeclarationNode anchor) {
+      throw new System.NotImplementedException("AddTypeDeclarationsNodeBefore");
+    }
+
+    public virtual void RemoveConstructorDeclarationsNode(IConstructorDeclarationNode param) {
+      throw new System.NotImplementedException("RemoveConstructorDeclarationsNode");
+    }
+
+    public virtual void RemoveEventDeclarationsNode(IEventDeclarationNode param) {
+      throw new System.NotImplementedException("RemoveEventDeclarationsNode");
+    }
+
+    public virtual void RemoveFunctionDeclarationsNode(IMethodDeclarationNode param) {
+      throw new System.NotImplementedException("RemoveFunctionDeclarationsNode");
+    }
+
+    public virtual void RemoveImplementsClause(ITypeImplementsClauseNode param) {
+      throw new System.NotImplementedException("RemoveImplementsClause");
+    }
+
+    public virtual void RemoveOperatorDeclarationsNode(IOperatorDeclarationNode param) {
+      throw new System.NotImplementedException("RemoveOperatorDeclarationsNode");
+    }
+
+    public virtual void RemovePropertyDeclarationsNode(IPropertyDeclarationNode param) {
+      throw new System.NotImplementedException("RemovePropertyDeclarationsNode");
+    }
+
+    public virtual void RemoveSubDeclarationsNode(IMethodDeclarationNode param) {
+      throw new System.NotImplementedException("RemoveSubDeclarationsNode");
+    }
+
+    public virtual void RemoveTypeDeclarationsNode(INamespaceMemberDeclarationNode param) {
+      throw new System.NotImplementedException("RemoveTypeDeclarationsNode");
+    }
+
+
     /// <summary>
     /// Role ids are shorts. GetChildRole returns 0 for children with no role, so no constant here
     /// may be 0.

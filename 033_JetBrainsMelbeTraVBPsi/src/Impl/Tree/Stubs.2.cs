@@ -1,7 +1,7 @@
+using JetBrains.MelbeTra.Psi;
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 {
     using System;
-    using JetBrains.MelbeTra.Psi;
     using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
     using JetBrains.MelbeTra.Shell;
 
@@ -418,6 +418,19 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 
     internal class ArraySizeModifierStub : VBCompositeElement, IArraySizeModifierNode, IArrayModifierNode, IVBTreeNode, ITreeNode, IElement
     {
+      public virtual IArrayBoundNode AddArrayBoundAfter(IArrayBoundNode param, IArrayBoundNode anchor) {
+        throw new System.NotImplementedException("AddArrayBoundAfter");
+      }
+
+      public virtual IArrayBoundNode AddArrayBoundBefore(IArrayBoundNode param, IArrayBoundNode anchor) {
+        throw new System.NotImplementedException("AddArrayBoundBefore");
+      }
+
+      public virtual void RemoveArrayBound(IArrayBoundNode param) {
+        throw new System.NotImplementedException("RemoveArrayBound");
+      }
+
+
         public const short VB_LPARENTH = 7;
         public const short ARRAY_BOUND = 0x66;
         public const short VB_COMMA = 5;

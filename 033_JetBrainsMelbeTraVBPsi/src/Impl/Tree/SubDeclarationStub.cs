@@ -1,15 +1,12 @@
 using System;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.VB.Psi.Parsing.Tree;
-using JetBrains.MelbeTra.Psi.Text;
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Shell;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 {
   //SubDeclaration ::= AttributeList? ModifierList? 'Sub' Identifier TypeParameterList? ParameterList? (HandlesClause|ImplementsClause)? LineTerminator* Block LineTerminator* 'End Sub'
-  internal class SubDeclarationStub : MethodDeclarationBase, ISubDeclarationNode
+  internal class SubDeclarationStub : MethodDeclarationBase, ISubDeclarationNode, ISubDeclaration
   {
     /// <summary>
     /// Role ids for children. The values only need to be distinct within this node. The child

@@ -1,7 +1,7 @@
+using JetBrains.MelbeTra.Psi;
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 {
 	using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-	using JetBrains.MelbeTra.Psi;
 	
 	
 	internal class ThrowStatementStub : VBCompositeElement, IThrowStatementNode, IStatementNode, IVBTreeNode, JetBrains.MelbeTra.Psi.ITreeNode, IThrowStatement, IStatement, IVBElement, JetBrains.MelbeTra.Psi.IElement
@@ -122,7 +122,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 					}
 					else
 					{
-						newChild = anchor = ((JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)(JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildAfter(this, anchor, (JetBrains.MelbeTra.Psi.ITreeNode)param)));
+						newChild = anchor = ((JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)(JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildAfter(this, anchor, (JetBrains.MelbeTra.Psi.ITreeNode)param)));
 					}
 				}
 				else
@@ -165,7 +165,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 					{
 						if ((param != null))
 						{
-							newChild = anchor = ((JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)(JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.ReplaceChild(firstChild, (JetBrains.MelbeTra.Psi.ITreeNode)param)));
+							newChild = anchor = ((JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)(JetBrains.MelbeTra.Psi.Impl.ModifyUtil.ReplaceChild(firstChild, (JetBrains.MelbeTra.Psi.ITreeNode)param)));
 						}
 						else
 						{
@@ -173,7 +173,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 							// the deleted node can no longer serve as a position. Passing null
 							// removes the expression and returns null, since newChild stays unset.
 							anchor = GetNextFilteredChild(firstChild);
-							JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.DeleteChild(firstChild);
+							JetBrains.MelbeTra.Psi.Impl.ModifyUtil.DeleteChild(firstChild);
 						}
 					}
 					else
@@ -187,7 +187,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 						}
 						else
 						{
-							newChild = ((JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)(JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildBefore(firstChild, (JetBrains.MelbeTra.Psi.ITreeNode)param)));
+							newChild = ((JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)(JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildBefore(firstChild, (JetBrains.MelbeTra.Psi.ITreeNode)param)));
 							anchor = firstChild;
 						}
 					}
@@ -240,7 +240,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 					}
 					else
 					{
-						newChild = anchor = ((JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)(JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildAfter(this, anchor, param)));
+						newChild = anchor = ((JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)(JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildAfter(this, anchor, param)));
 					}
 				}
 				else
@@ -278,12 +278,12 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 					{
 						if ((param != null))
 						{
-							newChild = anchor = ((JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)(JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.ReplaceChild(firstChild, param)));
+							newChild = anchor = ((JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)(JetBrains.MelbeTra.Psi.Impl.ModifyUtil.ReplaceChild(firstChild, param)));
 						}
 						else
 						{
 							anchor = GetNextFilteredChild(firstChild);
-							JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.DeleteChild(firstChild);
+							JetBrains.MelbeTra.Psi.Impl.ModifyUtil.DeleteChild(firstChild);
 						}
 					}
 					else
@@ -294,7 +294,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 						}
 						else
 						{
-							newChild = ((JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)(JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildBefore(firstChild, param)));
+							newChild = ((JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)(JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildBefore(firstChild, param)));
 							anchor = firstChild;
 						}
 					}

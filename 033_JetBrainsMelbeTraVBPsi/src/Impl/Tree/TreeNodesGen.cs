@@ -134,8 +134,21 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     public override string ToString() { return "IIfPreprocessorDirective"; }
   }
 
-  internal class LocalDeclarationStatementStub : VBCompositeElement, ILocalDeclarationStatementNode
+  internal class LocalDeclarationStatementStub : VBCompositeElement, ILocalDeclarationStatementNode, ILocalDeclarationStatement
   {
+    public virtual JetBrains.MelbeTra.VB.Psi.ILocalDeclarationListNode AddDeclarationListAfter(JetBrains.MelbeTra.VB.Psi.ILocalDeclarationListNode param, JetBrains.MelbeTra.VB.Psi.ILocalDeclarationListNode anchor) {
+      throw new System.NotImplementedException("AddDeclarationListAfter");
+    }
+
+    public virtual JetBrains.MelbeTra.VB.Psi.ILocalDeclarationListNode AddDeclarationListBefore(JetBrains.MelbeTra.VB.Psi.ILocalDeclarationListNode param, JetBrains.MelbeTra.VB.Psi.ILocalDeclarationListNode anchor) {
+      throw new System.NotImplementedException("AddDeclarationListBefore");
+    }
+
+    public virtual void RemoveDeclarationList(JetBrains.MelbeTra.VB.Psi.ILocalDeclarationListNode param) {
+      throw new System.NotImplementedException("RemoveDeclarationList");
+    }
+
+
     internal LocalDeclarationStatementStub() : base(ElementType.LOCAL_DECLARATION_STATEMENT) { }
 
     public override void Accept(ElementVisitor visitor) { visitor.VisitLocalDeclarationStatement(this); }
@@ -169,8 +182,58 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     public override string ToString() { return "ILocalDeclarationStatement"; }
   }
 
-  internal class TryStatementStub : VBCompositeElement, ITryStatementNode
+  internal class TryStatementStub : VBCompositeElement, ITryStatementNode, ITryStatement
   {
+    public virtual ICatchStatement AddCatchStatementAfter(ICatchStatement param, ICatchStatement anchor) {
+      throw new System.NotImplementedException("AddCatchStatementAfter");
+    }
+
+    public virtual ICatchStatement AddCatchStatementBefore(ICatchStatement param, ICatchStatement anchor) {
+      throw new System.NotImplementedException("AddCatchStatementBefore");
+    }
+
+    public virtual IFinallyStatement AddFinallyStatementAfter(IFinallyStatement param, IFinallyStatement anchor) {
+      throw new System.NotImplementedException("AddFinallyStatementAfter");
+    }
+
+    public virtual IFinallyStatement AddFinallyStatementBefore(IFinallyStatement param, IFinallyStatement anchor) {
+      throw new System.NotImplementedException("AddFinallyStatementBefore");
+    }
+
+    public virtual void RemoveCatchStatement(ICatchStatement param) {
+      throw new System.NotImplementedException("RemoveCatchStatement");
+    }
+
+    public virtual void RemoveFinallyStatement(IFinallyStatement param) {
+      throw new System.NotImplementedException("RemoveFinallyStatement");
+    }
+
+
+    public virtual ICatchStatementNode AddCatchStatementsNodeAfter(ICatchStatementNode param, ICatchStatementNode anchor) {
+      throw new System.NotImplementedException("AddCatchStatementsNodeAfter");
+    }
+
+    public virtual ICatchStatementNode AddCatchStatementsNodeBefore(ICatchStatementNode param, ICatchStatementNode anchor) {
+      throw new System.NotImplementedException("AddCatchStatementsNodeBefore");
+    }
+
+    public virtual IFinallyStatementNode AddFinallyStatementsNodeAfter(IFinallyStatementNode param, IFinallyStatementNode anchor) {
+      throw new System.NotImplementedException("AddFinallyStatementsNodeAfter");
+    }
+
+    public virtual IFinallyStatementNode AddFinallyStatementsNodeBefore(IFinallyStatementNode param, IFinallyStatementNode anchor) {
+      throw new System.NotImplementedException("AddFinallyStatementsNodeBefore");
+    }
+
+    public virtual void RemoveCatchStatementsNode(ICatchStatementNode param) {
+      throw new System.NotImplementedException("RemoveCatchStatementsNode");
+    }
+
+    public virtual void RemoveFinallyStatementsNode(IFinallyStatementNode param) {
+      throw new System.NotImplementedException("RemoveFinallyStatementsNode");
+    }
+
+
     internal TryStatementStub() : base(ElementType.TRY_STATEMENT) { }
 
     public override void Accept(ElementVisitor visitor) { visitor.VisitTryStatement(this); }
@@ -274,7 +337,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     public override string ToString() { return "ITryStatement"; }
   }
 
-  internal class EndStatementStub : VBCompositeElement, IEndStatementNode
+  internal class EndStatementStub : VBCompositeElement, IEndStatementNode, IEndStatement
   {
     internal EndStatementStub() : base(ElementType.END_STATEMENT) { }
 

@@ -21,7 +21,7 @@ internal class TypeArgumentListStub : VBCompositeElement, ITypeArgumentListNode 
   /// Both predefined and user-declared type usages share one role, so TypeUsages returns them
   /// together, in order.
   /// </summary>
-  private static readonly NodeTypeSet CHILD_ROLE_0 = new NodeTypeSet(new JetBrains.MelbeTra.Psi.NodeType[] { ElementType.PREDEFINED_DECLARED_TYPE_USAGE, ElementType.USER_DECLARED_TYPE_USAGE }) ;
+  private static readonly NodeTypeSet CHILD_ROLE_0 = new NodeTypeSet(new JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.NodeType[] { ElementType.PREDEFINED_DECLARED_TYPE_USAGE, ElementType.USER_DECLARED_TYPE_USAGE }) ;
 
   internal TypeArgumentListStub()
       : base(ElementType.TYPE_ARGUMENT_LIST){

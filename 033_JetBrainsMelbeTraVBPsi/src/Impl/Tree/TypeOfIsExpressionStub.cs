@@ -8,7 +8,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     /// Children are classified by node type rather than position: GetChildRole maps each child to a
     /// role code, and the accessors look up children by that code.
     /// </summary>
-    internal class TypeOfIsExpressionStub:VBExpressionBase, ITypeOfIsExpressionNode
+    internal class TypeOfIsExpressionStub:VBExpressionBase, ITypeOfIsExpressionNode, ITypeOfIsExpression
     {
         /// <summary>
         /// Role codes returned by GetChildRole and used by FindChildByRole; each must stay
@@ -60,7 +60,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
             {
                 return EXPRESSION;
             }
-            return UNKNOWN;
+            return UNKNOWN_ROLE;
         }
 
 	#region ITypeOfIsExpression accessors

@@ -6,6 +6,19 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
     /// braces separated by commas.
     /// </summary>
     internal class TypeParameterConstraintListStub : VBCompositeElement, ITypeParameterConstraintListNode, IVBTreeNode, JetBrains.MelbeTra.Psi.ITreeNode, JetBrains.MelbeTra.Psi.IElement {
+      public virtual ITypeParameterConstraintNode AddConstraintAfter(ITypeParameterConstraintNode param, ITypeParameterConstraintNode anchor) {
+        throw new System.NotImplementedException("AddConstraintAfter");
+      }
+
+      public virtual ITypeParameterConstraintNode AddConstraintBefore(ITypeParameterConstraintNode param, ITypeParameterConstraintNode anchor) {
+        throw new System.NotImplementedException("AddConstraintBefore");
+      }
+
+      public virtual void RemoveConstraint(ITypeParameterConstraintNode param) {
+        throw new System.NotImplementedException("RemoveConstraint");
+      }
+
+
             
             public const short AS_KEYWORD = 101;
             
@@ -29,7 +42,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
             /// Constraint nodes get role 102 and the As keyword gets role 101; these values come
             /// from the constants declared above and must stay in step with them.
             /// </summary>
-            public override short GetChildRole(JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement child) {
+            public override short GetChildRole(JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement child) {
                 if ((object)child.type == (object)ElementType.TYPE_PARAMETER_CONSTRAINT) {
                     return 102;
                 }

@@ -1,13 +1,10 @@
 #pragma warning disable 108
 
+using JetBrains.MelbeTra.Psi;
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 {
-  using JetBrains.Diagnostics;
-  using JetBrains.MelbeTra.VB.Impl.Parsing;
   using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-  using JetBrains.MelbeTra.Psi.Tree;
-  using JetBrains.MelbeTra.Psi.VB.Tree;
-  using JetBrains.MelbeTra.Psi;
+  using JetBrains.MelbeTra.VB.Psi;
 
   /// <remarks>
   /// VbParser.g:2254:1: generic_type_constraint : ( type_usage | 'New' );

@@ -1,5 +1,4 @@
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Shell;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
@@ -8,7 +7,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 	// Generator type: PsiImpl
 	internal abstract class TypeParameterDeclarationStub
 		: VBCachedDeclarationBase
-		, ITypeParameterDeclarationNode
+		, ITypeParameterDeclarationNode, ITypeParameterDeclaration
 	{
 		/// <summary>
 		/// Role number for the identifier child, so Name finds it with FindChildByRole.

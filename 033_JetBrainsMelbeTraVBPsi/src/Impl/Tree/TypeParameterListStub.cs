@@ -15,6 +15,19 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     /// </summary>
     internal class TypeParameterListStub : JetBrains.MelbeTra.VB.Psi.Impl.Tree.VBCompositeElement, ITypeParameterListNode
     {
+      public virtual ITypeParameterDeclarationNode AddTypeParameterDeclarationAfter(ITypeParameterDeclarationNode param, ITypeParameterDeclarationNode anchor) {
+        throw new System.NotImplementedException("AddTypeParameterDeclarationAfter");
+      }
+
+      public virtual ITypeParameterDeclarationNode AddTypeParameterDeclarationBefore(ITypeParameterDeclarationNode param, ITypeParameterDeclarationNode anchor) {
+        throw new System.NotImplementedException("AddTypeParameterDeclarationBefore");
+      }
+
+      public virtual void RemoveTypeParameterDeclaration(ITypeParameterDeclarationNode param) {
+        throw new System.NotImplementedException("RemoveTypeParameterDeclaration");
+      }
+
+
         /// <summary>
         /// Role values are local to this node type: 7 and 20 match those in GetTypeExpressionStub,
         /// but 103 is also EXTERNALSOURCE in another node.

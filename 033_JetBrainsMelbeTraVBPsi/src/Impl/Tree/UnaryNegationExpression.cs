@@ -1,6 +1,5 @@
 using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.VB.Lexing;
 

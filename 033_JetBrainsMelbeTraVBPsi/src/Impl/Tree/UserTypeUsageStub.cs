@@ -8,7 +8,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
   /// Tree node for a reference to a user-defined type: a type name followed by an optional array
   /// modifiers list.
   /// </summary>
-  internal class UserTypeUsageStub : VBCompositeElement, IUserTypeUsageNode {
+  internal class UserTypeUsageStub : VBCompositeElement, IUserTypeUsageNode, IUserTypeUsage {
     /// <summary>
     /// Role numbers are what GetChildRole returns and FindChildByRole looks up, so navigators
     /// comparing against literal numbers must change with these values.
@@ -149,7 +149,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
   /// <summary>
   /// Tree node for a call statement: an optional Call keyword followed by one primary expression.
   /// </summary>
-  internal class InvocationStatementStub : VBCompositeElement, IInvocationStatementNode  {
+  internal class InvocationStatementStub : VBCompositeElement, IInvocationStatementNode, IInvocationStatement  {
     public const short VB_KEYWORD = 20;
     public const short EXPR = 102;
     /// <summary>

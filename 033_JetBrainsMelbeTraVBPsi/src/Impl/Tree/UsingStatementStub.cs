@@ -1,15 +1,13 @@
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.Transitional;
 using JetBrains.MelbeTra.Shell;
-using Microsoft.Contracts;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
   /// <summary>
   /// Tree node for a Using statement: the Using keyword, a variable declaration, line terminators,
   /// an optional block and End Using, each found by the role that GetChildRole assigns.
   /// </summary>
-  internal class UsingStatementStub : VBCompositeElement, IUsingStatementNode {
+  internal class UsingStatementStub : VBCompositeElement, IUsingStatementNode, IUsingStatement {
     public const short VB_KEYWORD = 20;
     public const short VAR_DECL = 102;
     public const short LINE_TERMINATOR = 103;

@@ -3,7 +3,6 @@ using JetBrains.MelbeTra.Psi.ExtensionsAPI;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Resolve;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
 using JetBrains.MelbeTra.Psi.Search;
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Psi.Impl.Search;
@@ -12,7 +11,15 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
   /// <summary>
   /// Declares a variable whose visibility is bounded by its enclosing using statement.
   /// </summary>
-  internal class UsingVariableDeclaration : UsingVariableDeclarationStub, IResolveDeclaration {
+  internal class UsingVariableDeclaration : UsingVariableDeclarationStub, IResolveDeclaration, IUsingVariableDeclaration {
+    public override void Accept(DeclaredElementVisitor visitor) {
+      throw new System.NotImplementedException();
+    }
+
+    public override IValue ToValue(JetBrains.MelbeTra.ProjectModel.LanguageType language) {
+      throw new System.NotImplementedException();
+    }
+
     internal UsingVariableDeclaration() {
     }
 
@@ -21,12 +28,12 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
     /// </summary>
     public override ISearchDomain GetAccessibilityDomain() {
       var stmt = UsingStatementNavigator.GetByVariableDeclaration(this);
-      if (stmt != null) return SearchDomainFactory.Instance.CreateSearchDomain(stmt);
+      if (stmt != null) return SearchDomainFactory.CreateSearchDomain(stmt);
       return EmptySearchDomain.Instance;
     }
 
     public override DeclaredElementType GetElementType() {
-      return VBDeclaredElementType.VARIABLE;
+      return DeclaredElementType.LOCAL_VARIABLE;
     }
 
     public override string DeclaredName { get { return VBImplUtil.DeclaredName(Name); } }

@@ -1,9 +1,8 @@
 using System;
-using JetBrains.Annotations;
+using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
 using JetBrains.MelbeTra.Psi.Impl;
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Psi.Search;
 using JetBrains.MelbeTra.Shell;
 
@@ -13,7 +12,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
   /// either an object-creation expression or a type usage followed by an equals sign and an
   /// initializer.
   /// </summary>
-  internal abstract class UsingVariableDeclarationStub : VBNonCachedDeclarationBase, IUsingVariableDeclarationNode {
+  internal abstract class UsingVariableDeclarationStub : VBNonCachedDeclarationBase, IUsingVariableDeclarationNode, IUsingVariableDeclaration {
     /// <summary>
     /// Role numbers; GetChildRole returns the same literals and the getters look children up by
     /// them, so all three places must change together.

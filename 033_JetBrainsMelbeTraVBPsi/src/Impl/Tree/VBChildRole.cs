@@ -7,6 +7,23 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 	/// Role numbers that tell composite nodes apart by the role their children play. The values are
 	/// shared and must stay unique.
 	/// </summary>
+	/// <summary>
+	/// The roles the navigators name by the part a child plays in its parent, with the numbers of
+	/// those parents' role tables.
+	/// </summary>
+	public sealed class VBElementRole
+	{
+		public const short EXPRESSION = 102;
+		public const short IMPORTED_SYMBOL = 30;
+		public const short IMPORT_DIRECTIVE = 101;
+		public const short VB_FILE_IMPORT_DIRECTIVES = 103;
+		public const short NAMESPACES_AND_TYPES = 107;
+
+		private VBElementRole()
+		{
+		}
+	}
+
 	public sealed class VBChildRole
 	{
         public const short NONE = 0;

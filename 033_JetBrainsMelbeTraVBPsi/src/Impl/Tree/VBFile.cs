@@ -1,5 +1,4 @@
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.MelbeTra.VB.Psi.Resolve;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Text;
-using JetBrains.MelbeTra.DocumentModel;
 using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Caches;
@@ -9,34 +8,18 @@ using JetBrains.MelbeTra.Psi.ExtensionsAPI;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Resolve;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
 using JetBrains.MelbeTra.Psi.Impl;
-using JetBrains.MelbeTra.Psi.Impl.Expressions.ConstantValues;
 using JetBrains.MelbeTra.Psi.Impl.Search;
 using JetBrains.MelbeTra.Psi.Impl.Tree;
 using JetBrains.MelbeTra.Psi.Resolve;
-using JetBrains.MelbeTra.Psi.Resolve.ExpressionType;
 using JetBrains.MelbeTra.Psi.Search;
-using JetBrains.MelbeTra.Psi.Tree;
-using JetBrains.MelbeTra.Psi.Visitors;
 using JetBrains.MelbeTra.Shell;
-using JetBrains.MelbeTra.Shell.Formatting.Helpers;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.VB.Lexing;
-using JetBrains.MelbeTra.VB.Parsing;
-using JetBrains.MelbeTra.VB.Psi.Impl.CodeStyle;
-using JetBrains.MelbeTra.VB.Psi.Impl.CodeStyle.Visitors;
-using JetBrains.MelbeTra.VB.Psi.Impl.Caches;
-using JetBrains.MelbeTra.VB.Psi.Impl.Expressions.ConstantValues;
-using JetBrains.MelbeTra.VB.Psi.Impl.Resolve;
-using JetBrains.MelbeTra.VB.Psi.Impl.Search;
-using JetBrains.MelbeTra.VB.Psi.Impl.Search.Locals;
-using JetBrains.MelbeTra.VB.Psi.Impl.Symbols.Constructed;
-using JetBrains.MelbeTra.VB.Psi.Parsing;
-using JetBrains.MelbeTra.VB.Psi.Resolve;
-using JetBrains.MelbeTra.VB.Psi.Search;
-using JetBrains.MelbeTra.VB.Psi.Tree;
+using JetBrains.MelbeTra.ProjectModel;
+using JetBrains.MelbeTra.VB.Psi;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
-  internal abstract class CatchVariableDeclarationStub : VBNonCachedDeclarationBase, ICatchVariableDeclarationNode {
+  internal abstract class CatchVariableDeclarationStub : VBNonCachedDeclarationBase, ICatchVariableDeclarationNode, ICatchVariableDeclaration {
     public const short VB_NAME = 37;
     public const short AS_KEYWORD = 102;
     /// <summary>
@@ -157,7 +140,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
   }
   
   
-  internal class CatchVariableDeclaration : CatchVariableDeclarationStub, IResolveDeclaration { // CatchVariableDeclarationStub
+  internal class CatchVariableDeclaration : CatchVariableDeclarationStub, IResolveDeclaration, ICatchVariableDeclaration { // CatchVariableDeclarationStub
     internal CatchVariableDeclaration() {}
 
     /// <summary>
@@ -166,12 +149,12 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
     /// </summary>
     public override ISearchDomain GetAccessibilityDomain() {
       ICatchStatement catchStatement = CatchStatementNavigator.GetByCatchVariable(this);
-      if (catchStatement != null) return SearchDomainFactory.Instance.CreateSearchDomain(catchStatement);
+      if (catchStatement != null) return SearchDomainFactory.CreateSearchDomain(catchStatement);
       return EmptySearchDomain.Instance;
     }
 
     public override DeclaredElementType GetElementType() {
-      return CLRDeclaredElementType.LOCAL_VARIABLE;
+      return DeclaredElementType.LOCAL_VARIABLE;
     }
 
     public override void Accept(DeclaredElementVisitor visitor) {
@@ -197,7 +180,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
     }
   }
   
-  internal class BlockStub : VBCompositeElement, IBlockNode {
+  internal class BlockStub : VBCompositeElement, IBlockNode, IBlock {
     public const short STATEMENT_TERMINATOR = 101;
     public const short STATEMENT = 103;
     private static readonly NodeTypeSet CHILD_ROLE_0 = new NodeTypeSet(ElementType.DO_LOOP_STATEMENT, ElementType.FOR_EACH_STATEMENT, ElementType.FOR_STATEMENT, ElementType.WHILE_STATEMENT);

@@ -1,16 +1,12 @@
+using JetBrains.MelbeTra.Psi;
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
     using System.Xml;
     using JetBrains.MelbeTra.ProjectModel;
-    using JetBrains.MelbeTra.Psi;
     using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-    using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.Processing;
     using JetBrains.MelbeTra.Psi.Impl;
     using JetBrains.MelbeTra.Psi.Search;
-    using JetBrains.MelbeTra.Psi.Util;
     using JetBrains.MelbeTra.Util;
-    using JetBrains.MelbeTra.VB.Psi.Impl.Reflection;
-    using JetBrains.MelbeTra.VB.Psi.Search;
-    using JetBrains.MelbeTra.VB.Psi.Tree;
+    using JetBrains.MelbeTra.VB.Psi;
     using JetBrains.MelbeTra.Psi.ExtensionsAPI.Resolve;
 
 

@@ -7,7 +7,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
 /// Composite node for a ReDim statement; its children are the ReDim keyword, an optional Preserve
 /// keyword, and one or more ReDim clauses separated by commas.
 /// </summary>
-internal class RedimStatementStub : VBCompositeElement, IRedimStatementNode {
+internal class RedimStatementStub : VBCompositeElement, IRedimStatementNode, IRedimStatement {
   public const short REDIM_KEYWORD    = 101 ;
   public const short PRESERVE_KEYWORD = 102 ;
   public const short REDIM_CLAUSE     = 103 ;

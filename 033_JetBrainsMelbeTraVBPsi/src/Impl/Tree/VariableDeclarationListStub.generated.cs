@@ -3,10 +3,8 @@ using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI;
-using JetBrains.MelbeTra.Psi.Tree;
-using JetBrains.MelbeTra.Psi.Util;
-using JetBrains.MelbeTra.Psi.VB;
-using JetBrains.MelbeTra.Psi.VB.Tree;
+using JetBrains.MelbeTra.VB.Psi;
+using JetBrains.MelbeTra.VB.Psi;
 using JetBrains.MelbeTra.Shell;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree

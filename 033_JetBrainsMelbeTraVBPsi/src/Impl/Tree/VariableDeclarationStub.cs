@@ -1,8 +1,7 @@
-using JetBrains.Annotations;
+using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
 using JetBrains.MelbeTra.Psi.Impl;
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Psi.Search;
 using JetBrains.MelbeTra.Shell;
 
@@ -11,7 +10,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
   /// Tree node for a plain variable declaration: an identifier optionally followed by an array
   /// modifiers list.
   /// </summary>
-  internal abstract class VariableDeclarationStub : VBCachedDeclarationBase, IVariableDeclarationNode {
+  internal abstract class VariableDeclarationStub : VBCachedDeclarationBase, IVariableDeclarationNode, IVariableDeclaration {
     public const short VB_NAME = 37;
     public const short VB_ARRAY_MODIFIERS_LIST = 36;
 

@@ -1,17 +1,10 @@
-using JetBrains.CommonControls;
-using JetBrains.DocumentModel;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Caches;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.MelbeTra.Psi.Modules;
 using JetBrains.MelbeTra.Psi.Search;
-using JetBrains.MelbeTra.Psi.Services;
-using JetBrains.MelbeTra.Psi.Tree;
-using JetBrains.MelbeTra.Psi.Util;
 using JetBrains.MelbeTra.Resources;
 using JetBrains.MelbeTra.Shell;
-using JetBrains.Util;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 {
@@ -19,7 +12,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
   /// Tree node for a While loop. Its children are expected in the order While keyword, condition
   /// expression, line terminators, block, then End While.
   /// </summary>
-  internal class WhileStatementStub : VBCompositeElement, IWhileStatementNode
+  internal class WhileStatementStub : VBCompositeElement, IWhileStatementNode, IWhileStatement
   {
     /// <summary>
     /// Role numbers for the children. They must stay distinct, and 0 means the child has no role.

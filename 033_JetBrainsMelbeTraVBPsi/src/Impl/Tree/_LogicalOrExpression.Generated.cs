@@ -1,17 +1,15 @@
+using JetBrains.MelbeTra.Psi;
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 {
-    using JetBrains.MelbeTra.Psi.Text;
-    using JetBrains.MelbeTra.Psi.Tree;
     using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
     using JetBrains.MelbeTra.Shell;
-    using JetBrains.MelbeTra.Psi;
     
     /// <summary>
     /// Node for a Visual Basic "Or" or "OrElse" expression. Its children run in the order left
     /// operand, operator keyword, right operand. The role constants below label those three slots
     /// for GetChildRole and FindChildByRole.
     /// </summary>
-    internal class LogicalOrExpressionStub : VBBinaryExpressionBase, ILogicalOrExpressionNode
+    internal class LogicalOrExpressionStub : VBBinaryExpressionBase, ILogicalOrExpressionNode, ILogicalOrExpression
     {
         /// <summary>
         /// The role numbers must stay distinct from each other and from 0, because 0 means "no

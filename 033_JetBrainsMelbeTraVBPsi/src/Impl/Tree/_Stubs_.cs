@@ -32,12 +32,12 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     {
     }
     
-    public override void Accept(JetBrains.MelbeTra.VB.Psi.Tree.ElementVisitor visitor)
+    public override void Accept(JetBrains.MelbeTra.VB.Psi.ElementVisitor visitor)
     {
       visitor.VisitWhileUntilCondition(this);
     }
     
-    public override void Accept(JetBrains.MelbeTra.Psi.TreeNodeVisitor visitor)
+    public override void Accept(JetBrains.MelbeTra.VB.Psi.TreeNodeVisitor visitor)
     {
       visitor.VisitWhileUntilConditionNode(this);
     }
@@ -47,7 +47,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     /// maps to 103. Everything else returns 0, which FindChildByRole never asks for, so whitespace,
     /// comments and unknown nodes cannot be returned as the keyword or the expression.
     /// </summary>
-    public override short GetChildRole(JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement child)
+    public override short GetChildRole(JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement child)
     {
       if ((child.type == JetBrains.MelbeTra.VB.Psi.Impl.Tree.TokenType.UNTIL_KEYWORD))
       {
@@ -67,19 +67,19 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     /// Expression and ExpressionNode look up the same child and differ only in the interface they
     /// cast to. Both return null when no child has role 103.
     /// </summary>
-    public JetBrains.MelbeTra.VB.Psi.Tree.IExpression Expression
+    public JetBrains.MelbeTra.VB.Psi.IExpression Expression
     {
       get
       {
-        return ((JetBrains.MelbeTra.VB.Psi.Tree.IExpression)(FindChildByRole(103)));
+        return ((JetBrains.MelbeTra.VB.Psi.IExpression)(FindChildByRole(103)));
       }
     }
     
-    public JetBrains.MelbeTra.VB.Psi.Tree.IExpressionNode ExpressionNode
+    public JetBrains.MelbeTra.VB.Psi.IExpressionNode ExpressionNode
     {
       get
       {
-        return ((JetBrains.MelbeTra.VB.Psi.Tree.IExpressionNode)(FindChildByRole(103)));
+        return ((JetBrains.MelbeTra.VB.Psi.IExpressionNode)(FindChildByRole(103)));
       }
     }
     
@@ -101,11 +101,11 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     /// node. The method returns null when nothing was inserted, and also when the first child is
     /// neither While nor Until, in which case the tree is left as it was.
     /// </summary>
-    public virtual JetBrains.MelbeTra.VB.Psi.Tree.IExpression SetExpression(JetBrains.MelbeTra.VB.Psi.Tree.IExpression param)
+    public virtual JetBrains.MelbeTra.VB.Psi.IExpression SetExpression(JetBrains.MelbeTra.VB.Psi.IExpression param)
     {
-    JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement anchor0;
-	JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement anchor1;
-	JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement anchor2;
+    JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement anchor0;
+	JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement anchor1;
+	JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement anchor2;
     // Every tree change below happens inside this cookie. The lock is requested according to
     // IsPhysical, so non-physical copies can be edited the same way.
     using (JetBrains.MelbeTra.Shell.WriteLockCookie.Create(this.IsPhysical()))
@@ -124,14 +124,14 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         // returns null, because anchor2 is still unset at this point.
         anchor1 = GetNextFilteredChild(anchor0);
         if ((anchor1 == null))
-          return ((JetBrains.MelbeTra.VB.Psi.Tree.IExpression)(anchor2));
+          return ((JetBrains.MelbeTra.VB.Psi.IExpression)(anchor2));
         if ((anchor1.type == JetBrains.MelbeTra.VB.Psi.Impl.Tree.TokenType.WHILE_KEYWORD))
         {
           anchor0 = anchor1;
         }
         else
         {
-          return ((JetBrains.MelbeTra.VB.Psi.Tree.IExpression)(anchor2));
+          return ((JetBrains.MelbeTra.VB.Psi.IExpression)(anchor2));
         }
         // This is the child right after the keyword, where the expression is expected to be.
         anchor1 = GetNextFilteredChild(anchor0);
@@ -141,7 +141,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         {
           if ((param == null))
             return null;
-          anchor2 = anchor0 = ((JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)(JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildAfter(this, anchor0, (JetBrains.MelbeTra.Psi.ITreeNode)param)));
+          anchor2 = anchor0 = ((JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)(JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildAfter(this, anchor0, (JetBrains.MelbeTra.Psi.ITreeNode)param)));
         }
       else
       if (((object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.OBJECT_CREATION_EXPRESSION) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.LOGICAL_XOR_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.UNARY_NEGATION_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.INDEX_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.CONCATENATION_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.DICTIONARY_ACCESS_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.IS_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.INTEGER_DIVISION_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.PARENTHESIZED_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.MODULUS_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.LOGICAL_OR_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.IS_NOT_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.ADDRESS_OF_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.RELATIONAL_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.MULTIPLICATIVE_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.EXPONENTIATION_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.LOGICAL_NOT_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.REFERENCE_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.TYPE_OF_IS_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.BUILT_IN_TYPE_NAME_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.CAST_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.LOGICAL_AND_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.GET_TYPE_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.SHIFT_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.INSTANCE_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.ARRAY_CREATION_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.LITERAL_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.ADDITIVE_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.NAMESPACE_PREFIX_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.LIKE_EXPRESSION)))))
@@ -150,14 +150,14 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
           // is kept.
           if ((param != null))
           {
-            anchor2 = anchor0 = ((JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)(JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.ReplaceChild(anchor1, (JetBrains.MelbeTra.Psi.ITreeNode)param)));
+            anchor2 = anchor0 = ((JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)(JetBrains.MelbeTra.Psi.Impl.ModifyUtil.ReplaceChild(anchor1, (JetBrains.MelbeTra.Psi.ITreeNode)param)));
           }
           else
           {
             // The following sibling is read before the delete, because after DeleteChild anchor1
             // is detached. The method then returns null, since anchor2 stays unset.
             anchor0 = GetNextFilteredChild(anchor1);
-            JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.DeleteChild(anchor1);
+            JetBrains.MelbeTra.Psi.Impl.ModifyUtil.DeleteChild(anchor1);
           }
         }
         else
@@ -167,11 +167,11 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
           // directly.
           if ((param == null))
             return null;
-          anchor2 = ((JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)(JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildBefore(anchor1, (JetBrains.MelbeTra.Psi.ITreeNode)param)));
+          anchor2 = ((JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)(JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildBefore(anchor1, (JetBrains.MelbeTra.Psi.ITreeNode)param)));
           // anchor0 and anchor1 are not read after this point. Only anchor2 is returned.
           anchor0 = anchor1;
         }
-        return ((JetBrains.MelbeTra.VB.Psi.Tree.IExpression)(anchor2));
+        return ((JetBrains.MelbeTra.VB.Psi.IExpression)(anchor2));
       }
       else
       {
@@ -180,43 +180,43 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         {
           anchor1 = GetNextFilteredChild(anchor0);
           if ((anchor1 == null))
-            return ((JetBrains.MelbeTra.VB.Psi.Tree.IExpression)(anchor2));
+            return ((JetBrains.MelbeTra.VB.Psi.IExpression)(anchor2));
           if ((anchor1.type == JetBrains.MelbeTra.VB.Psi.Impl.Tree.TokenType.UNTIL_KEYWORD))
           {
             anchor0 = anchor1;
           }
           else
           {
-            return ((JetBrains.MelbeTra.VB.Psi.Tree.IExpression)(anchor2));
+            return ((JetBrains.MelbeTra.VB.Psi.IExpression)(anchor2));
           }
           anchor1 = GetNextFilteredChild(anchor0);
           if ((anchor1 == null))
           {
             if ((param == null))
               return null;
-            anchor2 = anchor0 = ((JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)(JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildAfter(this, anchor0, (JetBrains.MelbeTra.Psi.ITreeNode)param)));
+            anchor2 = anchor0 = ((JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)(JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildAfter(this, anchor0, (JetBrains.MelbeTra.Psi.ITreeNode)param)));
           }
         else
         if (((object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.OBJECT_CREATION_EXPRESSION) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.LOGICAL_XOR_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.UNARY_NEGATION_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.INDEX_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.CONCATENATION_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.DICTIONARY_ACCESS_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.IS_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.INTEGER_DIVISION_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.PARENTHESIZED_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.MODULUS_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.LOGICAL_OR_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.IS_NOT_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.ADDRESS_OF_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.RELATIONAL_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.MULTIPLICATIVE_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.EXPONENTIATION_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.LOGICAL_NOT_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.REFERENCE_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.TYPE_OF_IS_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.BUILT_IN_TYPE_NAME_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.CAST_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.LOGICAL_AND_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.GET_TYPE_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.SHIFT_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.INSTANCE_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.ARRAY_CREATION_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.LITERAL_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.ADDITIVE_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.NAMESPACE_PREFIX_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.LIKE_EXPRESSION)))))
           {
             if ((param != null))
             {
-              anchor2 = anchor0 = ((JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)(JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.ReplaceChild(anchor1, (JetBrains.MelbeTra.Psi.ITreeNode)param)));
+              anchor2 = anchor0 = ((JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)(JetBrains.MelbeTra.Psi.Impl.ModifyUtil.ReplaceChild(anchor1, (JetBrains.MelbeTra.Psi.ITreeNode)param)));
             }
             else
             {
               anchor0 = GetNextFilteredChild(anchor1);
-              JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.DeleteChild(anchor1);
+              JetBrains.MelbeTra.Psi.Impl.ModifyUtil.DeleteChild(anchor1);
             }
           }
           else
           {
             if ((param == null))
               return null;
-            anchor2 = ((JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)(JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildBefore(anchor1, (JetBrains.MelbeTra.Psi.ITreeNode)param)));
+            anchor2 = ((JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)(JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildBefore(anchor1, (JetBrains.MelbeTra.Psi.ITreeNode)param)));
             anchor0 = anchor1;
           }
-          return ((JetBrains.MelbeTra.VB.Psi.Tree.IExpression)(anchor2));
+          return ((JetBrains.MelbeTra.VB.Psi.IExpression)(anchor2));
         }
         // The first child is neither While nor Until, so no change is made.
         return null;
@@ -229,11 +229,11 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     /// and the result is cast to IExpressionNode. Changes to either method need to be mirrored in
     /// the other.
     /// </summary>
-    public virtual JetBrains.MelbeTra.VB.Psi.Tree.IExpressionNode SetExpressionNode(JetBrains.MelbeTra.VB.Psi.Tree.IExpressionNode param)
+    public virtual JetBrains.MelbeTra.VB.Psi.IExpressionNode SetExpressionNode(JetBrains.MelbeTra.VB.Psi.IExpressionNode param)
     {
-    JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement anchor0;
-	JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement anchor1;
-	JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement anchor2;
+    JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement anchor0;
+	JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement anchor1;
+	JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement anchor2;
     // Every change is made under the write lock, the same as in SetExpression.
     using (JetBrains.MelbeTra.Shell.WriteLockCookie.Create(this.IsPhysical()))
     {
@@ -247,14 +247,14 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
       {
         anchor1 = GetNextFilteredChild(anchor0);
         if ((anchor1 == null))
-          return ((JetBrains.MelbeTra.VB.Psi.Tree.IExpressionNode)(anchor2));
+          return ((JetBrains.MelbeTra.VB.Psi.IExpressionNode)(anchor2));
         if ((anchor1.type == JetBrains.MelbeTra.VB.Psi.Impl.Tree.TokenType.WHILE_KEYWORD))
         {
           anchor0 = anchor1;
         }
         else
         {
-          return ((JetBrains.MelbeTra.VB.Psi.Tree.IExpressionNode)(anchor2));
+          return ((JetBrains.MelbeTra.VB.Psi.IExpressionNode)(anchor2));
         }
         anchor1 = GetNextFilteredChild(anchor0);
         // There is no child after the keyword, so param is appended. With a null param nothing
@@ -263,21 +263,21 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         {
           if ((param == null))
             return null;
-          anchor2 = anchor0 = ((JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)(JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildAfter(this, anchor0, param)));
+          anchor2 = anchor0 = ((JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)(JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildAfter(this, anchor0, param)));
         }
       else
       if (((object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.OBJECT_CREATION_EXPRESSION) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.LOGICAL_XOR_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.UNARY_NEGATION_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.INDEX_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.CONCATENATION_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.DICTIONARY_ACCESS_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.IS_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.INTEGER_DIVISION_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.PARENTHESIZED_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.MODULUS_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.LOGICAL_OR_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.IS_NOT_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.ADDRESS_OF_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.RELATIONAL_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.MULTIPLICATIVE_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.EXPONENTIATION_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.LOGICAL_NOT_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.REFERENCE_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.TYPE_OF_IS_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.BUILT_IN_TYPE_NAME_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.CAST_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.LOGICAL_AND_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.GET_TYPE_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.SHIFT_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.INSTANCE_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.ARRAY_CREATION_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.LITERAL_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.ADDITIVE_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.NAMESPACE_PREFIX_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.LIKE_EXPRESSION)))))
         {
           if ((param != null))
           {
-            anchor2 = anchor0 = ((JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)(JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.ReplaceChild(anchor1, param)));
+            anchor2 = anchor0 = ((JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)(JetBrains.MelbeTra.Psi.Impl.ModifyUtil.ReplaceChild(anchor1, param)));
           }
           else
           {
             // The next sibling is captured before anchor1 is deleted. The method returns null
             // after a removal.
             anchor0 = GetNextFilteredChild(anchor1);
-            JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.DeleteChild(anchor1);
+            JetBrains.MelbeTra.Psi.Impl.ModifyUtil.DeleteChild(anchor1);
           }
         }
         else
@@ -286,10 +286,10 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
           // null param leaves the tree unchanged.
           if ((param == null))
             return null;
-          anchor2 = ((JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)(JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildBefore(anchor1, param)));
+          anchor2 = ((JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)(JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildBefore(anchor1, param)));
           anchor0 = anchor1;
         }
-        return ((JetBrains.MelbeTra.VB.Psi.Tree.IExpressionNode)(anchor2));
+        return ((JetBrains.MelbeTra.VB.Psi.IExpressionNode)(anchor2));
       }
       else
       {
@@ -298,43 +298,43 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         {
           anchor1 = GetNextFilteredChild(anchor0);
           if ((anchor1 == null))
-            return ((JetBrains.MelbeTra.VB.Psi.Tree.IExpressionNode)(anchor2));
+            return ((JetBrains.MelbeTra.VB.Psi.IExpressionNode)(anchor2));
           if ((anchor1.type == JetBrains.MelbeTra.VB.Psi.Impl.Tree.TokenType.UNTIL_KEYWORD))
           {
             anchor0 = anchor1;
           }
           else
           {
-            return ((JetBrains.MelbeTra.VB.Psi.Tree.IExpressionNode)(anchor2));
+            return ((JetBrains.MelbeTra.VB.Psi.IExpressionNode)(anchor2));
           }
           anchor1 = GetNextFilteredChild(anchor0);
           if ((anchor1 == null))
           {
             if ((param == null))
               return null;
-            anchor2 = anchor0 = ((JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)(JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildAfter(this, anchor0, param)));
+            anchor2 = anchor0 = ((JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)(JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildAfter(this, anchor0, param)));
           }
         else
         if (((object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.OBJECT_CREATION_EXPRESSION) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.LOGICAL_XOR_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.UNARY_NEGATION_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.INDEX_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.CONCATENATION_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.DICTIONARY_ACCESS_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.IS_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.INTEGER_DIVISION_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.PARENTHESIZED_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.MODULUS_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.LOGICAL_OR_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.IS_NOT_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.ADDRESS_OF_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.RELATIONAL_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.MULTIPLICATIVE_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.EXPONENTIATION_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.LOGICAL_NOT_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.REFERENCE_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.TYPE_OF_IS_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.BUILT_IN_TYPE_NAME_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.CAST_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.LOGICAL_AND_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.GET_TYPE_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.SHIFT_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.INSTANCE_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.ARRAY_CREATION_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.LITERAL_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.ADDITIVE_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.NAMESPACE_PREFIX_EXPRESSION)) || (object.Equals(anchor1.type, JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.LIKE_EXPRESSION)))))
           {
             if ((param != null))
             {
-              anchor2 = anchor0 = ((JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)(JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.ReplaceChild(anchor1, param)));
+              anchor2 = anchor0 = ((JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)(JetBrains.MelbeTra.Psi.Impl.ModifyUtil.ReplaceChild(anchor1, param)));
             }
             else
             {
               anchor0 = GetNextFilteredChild(anchor1);
-              JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.DeleteChild(anchor1);
+              JetBrains.MelbeTra.Psi.Impl.ModifyUtil.DeleteChild(anchor1);
             }
           }
           else
           {
             if ((param == null))
               return null;
-            anchor2 = ((JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.TreeElement)(JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.ModificationUtil.AddChildBefore(anchor1, param)));
+            anchor2 = ((JetBrains.MelbeTra.Psi.Impl.Tree.TreeElement)(JetBrains.MelbeTra.Psi.Impl.ModifyUtil.AddChildBefore(anchor1, param)));
             anchor0 = anchor1;
           }
-          return ((JetBrains.MelbeTra.VB.Psi.Tree.IExpressionNode)(anchor2));
+          return ((JetBrains.MelbeTra.VB.Psi.IExpressionNode)(anchor2));
         }
         // The first child is neither keyword, so the tree is left unchanged and null is returned.
         return null;
@@ -357,7 +357,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     /// </summary>
     static WhileUntilConditionStub()
     {
-      JetBrains.MelbeTra.Psi.NodeType[] types = new JetBrains.MelbeTra.Psi.NodeType[] {
+      JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.NodeType[] types = new JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree.NodeType[] {
           /* 0 */ JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.ADDITIVE_EXPRESSION, 
           /* 1 */ JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.ADDRESS_OF_EXPRESSION, 
           /* 2 */ JetBrains.MelbeTra.VB.Psi.Impl.Tree.ElementType.ARRAY_CREATION_EXPRESSION, 
@@ -409,7 +409,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     /// Only the general tree visitor is overridden, so it calls VisitEmptyArgumentNode. No
     /// VB-specific visitor overload is declared in this class.
     /// </summary>
-    public override void Accept(JetBrains.MelbeTra.Psi.TreeNodeVisitor visitor)
+    public override void Accept(JetBrains.MelbeTra.VB.Psi.TreeNodeVisitor visitor)
     {
       visitor.VisitEmptyArgumentNode(this);
     }

@@ -1,9 +1,7 @@
+using JetBrains.MelbeTra.Psi;
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree 
 {
- using JetBrains.Util;
-  using JetBrains.MelbeTra.Psi.Tree;
   using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-  using JetBrains.MelbeTra.Psi;
   using JetBrains.MelbeTra.Shell;
 
 

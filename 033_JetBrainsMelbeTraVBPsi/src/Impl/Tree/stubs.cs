@@ -10,7 +10,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 	//========================================================================
 	#region AttributeStub
 
-	internal class AttributeStub : VBCompositeElement, IAttributeNode
+	internal class AttributeStub : VBCompositeElement, IAttributeNode, IAttribute
 	{
 		/// <summary>
 		/// TARGET shares the value 101 with EXPR in RedimClauseStub. Roles are compared only inside
@@ -801,7 +801,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 	/// A ReDim clause has a single child role, the expression. Any child whose type is not in
 	/// CHILD_ROLE_0 gets role 0.
 	/// </summary>
-	internal class RedimClauseStub : VBCompositeElement, IRedimClauseNode
+	internal class RedimClauseStub : VBCompositeElement, IRedimClauseNode, IRedimClause
 	{
 		public const short EXPR = 101;
 

@@ -6,6 +6,7 @@ namespace JetBrains.MelbeTra.ProjectModel
     public enum LanguageType : byte
     {
         UNKNOWN,
-        CSHARP
+        CSHARP,
+        VBASIC
     }
 }

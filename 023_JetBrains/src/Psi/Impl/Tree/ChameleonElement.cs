@@ -6,17 +6,37 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     using Tree;
     using JetBrains.MelbeTra.Parsing;
     using JetBrains.MelbeTra.Lexing;
+    using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
 
     /// <summary>
     /// Unparsed text of a block body, held as a leaf until the owning ChameleonBlock parses it.
     /// </summary>
-    internal class ChameleonElement : LeafElement
+    public class ChameleonElement : LeafElement
     {
         private const short ChameleonElementType = 136;
         private const short LBraceTokenType = 91;
 
         public ChameleonElement(char[] buffer, int startOffset, int endOffset) : base(ChameleonElementType, buffer, startOffset, endOffset)
         {
+        }
+
+        /// <summary>
+        /// The unparsed text of a construct of another language, whose parser the caller names.
+        /// </summary>
+        public ChameleonElement(NodeType type, char[] buffer, int startOffset, int endOffset) : base(type, buffer, startOffset, endOffset)
+        {
+        }
+
+        public delegate ITreeNode ParseChameleonElement(IParser parser);
+
+        /// <summary>
+        /// Parses the text with the parser of the element's language; parse picks the construct.
+        /// </summary>
+        public CompositeElement Parse(ParseChameleonElement parse)
+        {
+            LanguageService service = LanguageService.GetLanguageService(type.LanguageType);
+            char[] text = GetText().ToCharArray();
+            return (CompositeElement) parse(service.CreateParser(service.CreateCachingLexer(text)));
         }
 
 

@@ -14,8 +14,8 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree{
       Logger.Assert(startOffset < endOffset);
     }
     
-    public short GetTokenType() {
-      return type;
+    public Lexing.TokenNodeType GetTokenType() {
+      return (Lexing.TokenNodeType) type;
     }
 
     public override string ToString() {

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Text;
 using JetBrains.MelbeTra.Util;
+using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 
@@ -19,8 +20,8 @@ public abstract class CompositeElement : TreeElement {
     return new ChildEnumerator(this);
   }
 	
-	protected internal TreeElement firstChild = null;
-	protected internal TreeElement lastChild = null;
+	public TreeElement firstChild = null;
+	public TreeElement lastChild = null;
 
 	/// <summary>
 	/// Cached total text length of all children. -1 means stale or never computed. SubTreeChanged
@@ -29,6 +30,7 @@ public abstract class CompositeElement : TreeElement {
 	private int myLength = -1;
 		
 	protected CompositeElement(short type) : base(type) {}
+	protected CompositeElement(NodeType type) : base(type) {}
 		
 	/// <summary>
 	/// Computed lazily as the sum of the children's lengths and kept until SubTreeChanged. An
@@ -274,6 +276,17 @@ public abstract class CompositeElement : TreeElement {
       if (GetChildRole(child) == childRole) result.SetValue(child, i++);
     }
     return result;
+  }
+
+  /// <summary>
+  /// The forms that take the role as the number the newer generation's nodes use.
+  /// </summary>
+  public TreeElement FindChildByRole(short childRole) {
+    return FindChildByRole((ChildRole) childRole);
+  }
+
+  public Array FindChildrenByRole(short childRole, Array emptyArray) {
+    return FindChildrenByRole((ChildRole) childRole, emptyArray);
   }
 
   public ArrayList FindChildrenByRole(ChildRole childRole) {

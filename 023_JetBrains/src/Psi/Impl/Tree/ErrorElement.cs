@@ -3,8 +3,10 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
   /// <summary>
   /// Parse error node whose text is the description shown in ToString.
   /// </summary>
-  internal class ErrorElement : CompositeElement, IErrorElementNode
+  public class ErrorElement : CompositeElement, IErrorElementNode
   {
+    public static readonly ExtensionsAPI.Tree.CompositeNodeType NODE_TYPE = (ExtensionsAPI.Tree.CompositeNodeType) ExtensionsAPI.Tree.NodeType.Get(ElementType.ERROR_ELEMENT);
+
     private string myErrorDescription;
     internal ErrorElement(string description) : base(ElementType.ERROR_ELEMENT)
     {

@@ -14,7 +14,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
   {
     private PsiManager myManager;
     private TokenBuffer myTokenBuffer;
-    internal IProjectItem myProjectItem;
+    protected internal IProjectItem myProjectItem;
     private Hashtable myQualifiedNames;
 
     protected FileElement(short type) : base(type)
@@ -85,6 +85,14 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     }
 
     // The file members the parsed file gives.
+    /// <summary>
+    /// The tree holds the document's whole text, so its offsets are the document's.
+    /// </summary>
+    public TextRange GetDocumentRange(TextRange treeRange)
+    {
+      return treeRange;
+    }
+
     public abstract IProjectItem ProjectItem { get; }
     public abstract IProject GetProject();
     public abstract IFile ReParse(TextRange modifiedRange, string text);

@@ -10,6 +10,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     using System.Text;
     using JetBrains.MelbeTra.Util;
     using JetBrains.MelbeTra.Psi.Impl;
+    using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
 
     /// <summary>
     /// Node that owns a slice of a shared character buffer instead of copying its text; it has no
@@ -50,7 +51,11 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
             }
         }
 
-        protected LeafElement(short type, char[] buffer, int startOffset, int endOffset) : base(type)
+        protected LeafElement(short type, char[] buffer, int startOffset, int endOffset) : this(NodeType.Get(type), buffer, startOffset, endOffset)
+        {
+        }
+
+        protected LeafElement(NodeType type, char[] buffer, int startOffset, int endOffset) : base(type)
         {
             myBuffer = buffer;
             myOffset = startOffset;

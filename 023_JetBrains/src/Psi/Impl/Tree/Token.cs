@@ -18,9 +18,9 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         Logger.Assert(false, "Cannot create empty token. Type:" + type + " Start:" + startOffset + " End:" + endOffset);
     }
 
-    public short GetTokenType()
+    public Lexing.TokenNodeType GetTokenType()
     {
-      return type;
+      return (Lexing.TokenNodeType) type;
     }
 
     public override string ToString()

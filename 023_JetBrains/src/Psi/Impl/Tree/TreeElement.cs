@@ -3,6 +3,7 @@ using System.Text;
 
 using JetBrains.MelbeTra.Util;
 using System.Collections;
+using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   /// <summary>
@@ -12,14 +13,18 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   /// </summary>
   public abstract class TreeElement : DefaultUserDataHolderImpl, ITreeNode, IElement
   {
-    public readonly short type;
-    protected internal TreeElement prevSibling = null;
-    protected internal TreeElement nextSibling = null;
-    protected internal CompositeElement parent = null;
+    public readonly NodeType type;
+    public TreeElement prevSibling = null;
+    public TreeElement nextSibling = null;
+    public CompositeElement parent = null;
     protected TreeElement(short type)
     {
-      this.type = type;
+      this.type = NodeType.Get(type);
     }    
+    protected TreeElement(NodeType type)
+    {
+      this.type = type;
+    }
     #region Tree walking
     public ITreeNode Parent
     {
@@ -163,6 +168,52 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
     {
       return null;
     }
+
+    #region The newer generation's names, with offsets counted from this node
+    public virtual int GetTextLength()
+    {
+      return GetLength();
+    }
+    public JetBrains.MelbeTra.ProjectModel.IProject GetProject()
+    {
+      return GetContainingProject();
+    }
+    public NodeType GetNodeType()
+    {
+      return type;
+    }
+    public int GetTreeStartOffset()
+    {
+      return GetStartOffset();
+    }
+    public TextRange GetTreeTextRange()
+    {
+      return GetRange();
+    }
+    public virtual CharArrayRange GetTextAsCharArrayRange()
+    {
+      char[] text = GetText().ToCharArray();
+      return new CharArrayRange(text, 0, text.Length);
+    }
+    public virtual IChameleonNode FindChameleonWhichCoversRange(TextRange textRange)
+    {
+      return FindChameleonAt(textRange);
+    }
+    public virtual IElement FindElementAt(TextRange textRange)
+    {
+      int offset = 0;
+      return (IElement) FindElementAtInternal(textRange, ref offset);
+    }
+    /// <summary>
+    /// Adds the nodes at the offset to result and returns this node's length.
+    /// </summary>
+    public virtual int FindElementsAtInternal(int offset, ArrayList result)
+    {
+      int currOffset = 0;
+      FindElementsAtInternal(offset, ref currOffset, result);
+      return currOffset;
+    }
+    #endregion
     internal abstract ITreeNode FindElementAtInternal(TextRange textRange, ref int currOffset);
     internal abstract void FindElementsAtInternal(int offset, ref int currOffset, ArrayList result);
     /// <summary>

@@ -1,12 +1,15 @@
 using JetBrains.MelbeTra.Lexing;
+using JetBrains.MelbeTra.ProjectModel;
+using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
   /// <summary>
   /// Builds tree elements from type codes: leaves from token codes (identifiers, comments, doc
-  /// comments and plain tokens), composites from element codes and the error element.
+  /// comments and plain tokens), composites from element codes and the error element. The kinds of
+  /// the other languages make their own leaves and composites.
   /// </summary>
-  internal class TreeElementFactory
+  public class TreeElementFactory
   {
     private TreeElementFactory()
     {
@@ -17,6 +20,9 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     /// </summary>
     public static LeafElement CreateLeafElement(short type, char[] buffer, int startOffset, int endOffset)
     {
+      TokenNodeType nodeType = type;
+      if (nodeType != null && nodeType.LanguageType != LanguageType.CSHARP)
+        return nodeType.Create(buffer, startOffset, endOffset);
       switch (type)
       {
         case CSharpTokenType.IDENTIFIER:
@@ -67,6 +73,32 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     public static CompositeElement createErrorElement(string description)
     {
       return new ErrorElement(description);
+    }
+
+    public static CompositeElement CreateErrorElement(string description)
+    {
+      return new ErrorElement(description);
+    }
+
+    public static LeafElement CreateLeafElement(TokenNodeType type, char[] buffer, int startOffset, int endOffset)
+    {
+      return type.Create(buffer, startOffset, endOffset);
+    }
+
+    /// <summary>
+    /// A leaf of a token whose text is fixed, as its language service writes it.
+    /// </summary>
+    public static LeafElement CreateLeafElement(TokenNodeType type)
+    {
+      if (type.LanguageType == LanguageType.CSHARP)
+        return CreateLeafElement(type.Index);
+      char[] buffer = LanguageServiceManager.Instance.GetLanguageService(type.LanguageType).GetTokenReprByTokenType(type).ToCharArray();
+      return type.Create(buffer, 0, buffer.Length);
+    }
+
+    public static CompositeElement CreateCompositeElement(CompositeNodeType type)
+    {
+      return type.Create();
     }
   }
 }

@@ -1,11 +1,7 @@
 using JetBrains.MelbeTra.Editor;
-using JetBrains.MelbeTra.OptionPages.CodeStyle;
-using JetBrains.MelbeTra.OptionPages.CodeStyle.Impl;
-using JetBrains.MelbeTra.OptionsUI;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.CodeStyle;
-using JetBrains.MelbeTra.TextControl.Markup;
 using JetBrains.MelbeTra.VB.Lexing;
 using JetBrains.MelbeTra.VB.Psi;
 using JetBrains.MelbeTra.VB.Psi.CodeStyle;

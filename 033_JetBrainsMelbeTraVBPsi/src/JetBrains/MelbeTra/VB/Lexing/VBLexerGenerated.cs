@@ -3,7 +3,7 @@ using JetBrains.MelbeTra.Lexing;
 
 namespace JetBrains.MelbeTra.VB.Lexing
 {
-	public partial class VBLexerGenerated : IRawLexer, ILexer
+	public partial class VBLexerGenerated : IRawLexer
 	{
 		private const int YY_F = -1;
 		private const int YY_NO_STATE = -1;

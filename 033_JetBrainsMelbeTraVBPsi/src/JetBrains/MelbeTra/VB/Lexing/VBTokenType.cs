@@ -2,7 +2,6 @@ using System;
 using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.VB.Psi.Impl.Tree;
 

@@ -4,11 +4,9 @@ using System.Xml;
 
 using NUnit.Framework;
 
-using JetBrains.MelbeTra.CommonActions;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.CodeStyle;
-using JetBrains.MelbeTra.TestFramework;
 using JetBrains.MelbeTra.Util;
 
 using JetBrains.MelbeTra.VB.Psi;

@@ -3,12 +3,10 @@ using System.IO;
 using NUnit.Framework;
 
 using JetBrains.MelbeTra.Daemon.Impl;
-using JetBrains.MelbeTra.Daemon.Impl.CSharp;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.Shell.Test;
 
-using JetBrains.MelbeTra.VB.Parsing;
 
 
 namespace JetBrains.MelbeTra.VB.Test

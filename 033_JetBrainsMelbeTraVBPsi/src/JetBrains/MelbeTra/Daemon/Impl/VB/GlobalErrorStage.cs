@@ -1,7 +1,6 @@
 using JetBrains.MelbeTra.Daemon;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Shell.Progress;
-using JetBrains.MelbeTra.TextControl;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.VB.Psi;
 using System;

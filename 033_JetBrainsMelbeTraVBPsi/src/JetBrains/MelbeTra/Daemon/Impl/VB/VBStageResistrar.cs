@@ -1,12 +1,10 @@
 using JetBrains.MelbeTra.Component;
 using JetBrains.MelbeTra.Lexing;
-using JetBrains.MelbeTra.TextControl.Markup;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.VB.Lexing;
 using JetBrains.MelbeTra.Daemon;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.TextControl;
 
 namespace JetBrains.MelbeTra.Daemon.Impl.VB
 {

@@ -1,0 +1,35 @@
+using JetBrains.MelbeTra.ProjectModel;
+
+namespace JetBrains.MelbeTra.Psi
+{
+	/// <summary>
+	/// Where a language's service makes itself known: by language type and by file extension. The
+	/// engine finds it there through LanguageService.GetLanguageService and GetLanguageTypeByFileExtension.
+	/// </summary>
+	public class LanguageServiceManager
+	{
+		private static readonly LanguageServiceManager ourInstance = new LanguageServiceManager();
+
+		public static LanguageServiceManager Instance
+		{
+			get { return ourInstance; }
+		}
+
+		public void RegisterLanguageService(LanguageType type, LanguageService service)
+		{
+			lock (LanguageService.ourRegisteredServices)
+				LanguageService.ourRegisteredServices[type] = service;
+		}
+
+		public void BindExtension(string extension, LanguageService service)
+		{
+			lock (LanguageService.ourRegisteredServices)
+				LanguageService.BindExtension(extension, service);
+		}
+
+		public LanguageService GetLanguageService(LanguageType type)
+		{
+			return LanguageService.GetLanguageService(type);
+		}
+	}
+}
