@@ -123,7 +123,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Gen
       TokenType.IDENTIFIER, TokenType.GLOBAL_KEYWORD, TokenType.MY_KEYWORD));
 
     /// <summary>Start of a type parameter constraint.</summary>
-    public static readonly NodeTypeSet TokenBitset_32 = Union(TokenBitset_31, new NodeTypeSet(TokenType.NEW_KEYWORD));
+    public static readonly NodeTypeSet TokenBitset_32 = Union(TokenBitset_31, new NodeTypeSet(TokenType.NEW_KEYWORD, TokenType.CLASS_KEYWORD, TokenType.STRUCTURE_KEYWORD));
 
     /// <summary>What may follow a type parameter list: a parameter list, a result type, a clause or the line end.</summary>
     public static readonly NodeTypeSet TokenBitset_33 = Union(TokenBitset_11, new NodeTypeSet(

@@ -25,9 +25,9 @@ internal abstract partial class VBParserGenerated
                 current = parseDeclaredTypeUsage();
                 result.AppendNewChild( current );
             }
-            else if( tt == TokenType.NEW_KEYWORD )
+            else if( tt == TokenType.NEW_KEYWORD || tt == TokenType.CLASS_KEYWORD || tt == TokenType.STRUCTURE_KEYWORD )
             {
-                current = match( TokenType.NEW_KEYWORD );
+                current = match( tt );
                 result.AppendNewChild( current );
             }
             else

@@ -189,9 +189,14 @@ namespace JetBrains.MelbeTra.VB.Psi.Gen
         throw new UnexpectedToken(ErrorMessages.GetErrorMessage0());
     }
 
+    /// <summary>
+    /// Name [(Of T, ...)]: a parenthesis without Of opens the parameters, not type parameters.
+    /// </summary>
     public virtual void parseNameWithTypeParameterAux(CompositeElement result)
     {
-      parseNameWithTypeParameterAuxInternal(result);
+      result.AppendNewChild(parseVBIdentifier());
+      if (Current == TokenType.LPARENTH && Next == TokenType.OF_KEYWORD)
+        result.AppendNewChild(parseTypeParameterList());
     }
 
     public virtual void parseBody(CompositeElement result)
@@ -199,9 +204,12 @@ namespace JetBrains.MelbeTra.VB.Psi.Gen
       parseBodyInternal(result);
     }
 
+    /// <summary>
+    /// The operand of TypeOf: an expression above the comparisons, so that Is stays TypeOf's.
+    /// </summary>
     public virtual void parseTypeOfIsExpressionAux(CompositeElement result)
     {
-      parseTypeOfIsExpressionAuxInternal(result);
+      result.AppendNewChild(parseExpressionShift());
     }
 
     protected TreeElement matchregionPPDirective()

@@ -443,6 +443,55 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Parsing
       return name;
     }
 
+    /// <summary>
+    /// New Type(args) is an object creation; New Type(bounds) {...} and New Type {...} create
+    /// arrays: the brace after the parentheses decides.
+    /// </summary>
+    protected override TreeElement parseNewExpressionInternal()
+    {
+      TreeElement keyword = match(T.NEW_KEYWORD);
+      TreeElement typeUsage;
+      try
+      {
+        typeUsage = parseDeclaredTypeUsage();
+      }
+      catch (SyntaxError e)
+      {
+        CompositeElement result = TreeElementFactory.CreateCompositeElement(ElementType.OBJECT_CREATION_EXPRESSION);
+        result.AppendNewChild(keyword);
+        result.AppendNewChild(e.ParsingResult);
+        e.ParsingResult = result;
+        throw;
+      }
+      if (Current == T.LBRACE || (Current == T.LPARENTH && BraceAfterParentheses()))
+        return parseArrayCreationExpression(keyword, typeUsage);
+      return parseObjectCreationExpression(keyword, typeUsage);
+    }
+
+    private bool BraceAfterParentheses()
+    {
+      object state = myLexer.SaveState();
+      try
+      {
+        while (Current == T.LPARENTH)
+        {
+          int depth = 0;
+          do
+          {
+            if (Current == T.LPARENTH) depth++;
+            else if (Current == T.RPARENTH) depth--;
+            else if (Current == null || Current == T.LINE_TERMINATOR) return false;
+            myLexer.Advance();
+          } while (depth > 0);
+        }
+        return Current == T.LBRACE;
+      }
+      finally
+      {
+        myLexer.RestoreState(state);
+      }
+    }
+
     protected override bool expectlineTerminatorOrEOF()
     {
       TokenNodeType tokenType = Current;
