@@ -9,5 +9,11 @@ namespace JetBrains.MelbeTra.VB.Psi
         /// Dispatches to the visitor method for this node's concrete kind.
         /// </summary>
         void Accept(TreeNodeVisitor visitor);
+
+        /// <summary>
+        /// Both bases declare these; one name for callers of VB nodes.
+        /// </summary>
+        new string GetText();
+        new JetBrains.MelbeTra.Util.TextRange GetTreeTextRange();
     }
 }

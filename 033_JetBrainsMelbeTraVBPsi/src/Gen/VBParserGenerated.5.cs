@@ -24,7 +24,8 @@ namespace JetBrains.MelbeTra.VB.Psi.Gen
 	      result = TreeElementFactory.CreateCompositeElement(ElementType.LOGICAL_NOT_EXPRESSION);
 	      subExprMatcher1 = match(TokenType.NOT_KEYWORD);
 	      result.AppendNewChild(subExprMatcher1);
-	      subExprMatcher1 = parseExpression();
+	      // Not binds tighter than And, Or and Xor: its operand ends before them.
+	      subExprMatcher1 = parseExpressionLogNot();
 	      result.AppendNewChild(subExprMatcher1);
 	    }
 	    catch (SyntaxError e) {

@@ -506,6 +506,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Parsing
     {
       public int Start;
       public int End;
+      public bool Inactive;
       public TreeElement Node;
     }
 
@@ -578,10 +579,10 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Parsing
 
           if (!wasActive && inactiveStart >= 0)
           {
-            AddGroup(inactiveStart, i, null);
+            AddGroup(inactiveStart, i, true);
             inactiveStart = -1;
           }
-          AddGroup(i, end, null);
+          AddGroup(i, end, false);
           if (!active)
           {
             // The branch starts after the line end of the directive.
@@ -608,22 +609,23 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Parsing
       }
 
       if (inactiveStart >= 0 && inactiveStart < count)
-        AddGroup(inactiveStart, count, null);
+        AddGroup(inactiveStart, count, true);
 
       // The directive nodes are built once every group is known.
       foreach (Group group in myGroups)
-        if (group.Node == null)
-          group.Node = BuildDirective(group.Start, group.End);
+        group.Node = group.Inactive
+          ? Leaves(new InactivePreprocessorBranchElement(), group.Start, group.End)
+          : BuildDirective(group.Start, group.End);
     }
 
-    private void AddGroup(int start, int end, TreeElement node)
+    private void AddGroup(int start, int end, bool inactive)
     {
       if (start >= end)
         return;
       Group group = new Group();
       group.Start = start;
       group.End = end;
-      group.Node = node;
+      group.Inactive = inactive;
       myGroups.Add(group);
       for (int i = start; i < end; i++)
         myGroupOf[i] = myGroups.Count;
@@ -681,14 +683,11 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Parsing
 
     /// <summary>
     /// The directive node of the line [start, end): the directive rules of the generated parser
-    /// read the significant tokens, the hidden ones go back in afterwards. Unknown directives and
-    /// inactive branches become error-typed nodes holding their tokens.
+    /// read the significant tokens, the hidden ones go back in afterwards. An unknown directive
+    /// becomes an error element holding its tokens.
     /// </summary>
     private TreeElement BuildDirective(int start, int end)
     {
-      if (myTokens.Types[start] != T.SHARP)
-        return Leaves(new InactivePreprocessorBranchElement(), start, end);
-
       VBParser parser = new VBParser(myTokens, start, end);
       TreeElement node = null;
       try
@@ -730,6 +729,8 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Parsing
       }
       CompositeElement error = TreeElementFactory.CreateErrorElement(ParserResources.GetUnexpectedTokenMessage());
       error.AppendNewChild(sharp);
+      while (Current != null)
+        skip(error);
       return error;
     }
 
