@@ -43,13 +43,6 @@ namespace JetBrains.MelbeTra.Util
     public class NotNullAttribute : Attribute { }
 
     /// <summary>
-    /// Indicates that the value of the marked element may be null, so a caller checks it before use.
-    /// </summary>
-    [AttributeUsage(AttributeTargets.Method | AttributeTargets.Property | AttributeTargets.Field |
-        AttributeTargets.Parameter | AttributeTargets.Delegate)]
-    public class CanBeNullAttribute : Attribute { }
-
-    /// <summary>
     /// Indicates that the marked method or accessor changes no state, so its result may be used or dropped freely.
     /// </summary>
     [AttributeUsage(AttributeTargets.Method | AttributeTargets.Property)]
