@@ -162,7 +162,17 @@ namespace JetBrains.MelbeTra.VBPsi.Tests
       "  End Sub\n" +
       "End Module\n";
 
-    private static readonly VBLanguageService ourService = new VBLanguageService();
+    private static readonly VBLanguageService ourService = Register();
+
+    /// <summary>
+    /// The service registers .vb and VBASIC with the core, as the shell component does at start.
+    /// </summary>
+    private static VBLanguageService Register()
+    {
+      VBLanguageService service = new VBLanguageService();
+      service.Init();
+      return service;
+    }
 
     private static IVBParser Parser(string text)
     {

@@ -128,7 +128,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.CodeStyle
         minBlankLines = Math.Max(minBlankLines, FormatSettings.BLANK_LINES_INSIDE_REGION);
 
       //these cases have the highest priority -> return immediately
-      if (Child1.GetTextLength() == 0 || Child2.GetTextLength() == 0)
+      if (Child1.GetLength() == 0 || Child2.GetLength() == 0)
         return minBlankLines;
       // After a comment only the region minimum applies, so declaration rules cannot push a
       // comment away from what follows it.
@@ -299,9 +299,9 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.CodeStyle
     /// </summary>
     public override void VisitVBFileNode(IVBFileNode vBFileParam)
     {
-      if (Child1 is IOptionStatementsSectionNode && Child1.GetTextLength() == 0)
+      if (Child1 is IOptionStatementsSectionNode && Child1.GetLength() == 0)
         MakeHorizontalSpace(false, false);
-      else if (Child1 is IImportDirectivesSectionNode && Child1.GetTextLength() == 0)
+      else if (Child1 is IImportDirectivesSectionNode && Child1.GetLength() == 0)
         MakeHorizontalSpace(false, false);
       else
         MakeVerticalSpace();
@@ -1155,7 +1155,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.CodeStyle
       else if (Role2 == VBRoleDescriptor.ROLE_COMMENT)
       {
         // A comment with no text gets no space in front of it.
-        if (Child2.GetTextLength() > 0)
+        if (Child2.GetLength() > 0)
         {
           if (CalcLineTerminatorsBetween() > 0)
             MakeVerticalSpace();
@@ -1219,6 +1219,8 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.CodeStyle
     {
       if (Child1 == elseIfStatementParam.ElseIfKeyword || Child2 == elseIfStatementParam.ThenKeyword)
         MakeHorizontalSpace(true, true);
+      else if (Child2 is IBlockNode && CalcLineTerminatorsBetween() > 0)
+        MakeVerticalSpace();
       else if (Role2 == VBRoleDescriptor.ROLE_COMMENT)
         ProcessRegularStatement();
       else
@@ -1227,7 +1229,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.CodeStyle
 
     public override void VisitElseStatementNode(IElseStatementNode elseStatementParam)
     {
-      if (Role2 == VBRoleDescriptor.ROLE_COMMENT)
+      if (Role2 == VBRoleDescriptor.ROLE_COMMENT || (Child2 is IBlockNode && CalcLineTerminatorsBetween() > 0))
         ProcessRegularStatement();
       else
         MakeHorizontalSpace(true, true);

@@ -71,7 +71,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.CodeStyle
       {
         if (!myRole1Computed)
         {
-          myRole1 = Parent.GetChildRole((TreeElement) Child1);
+          myRole1 = VBRoleDescriptor.RoleOf(Child1);
           myRole1Computed = true;
         }
         return myRole1;
@@ -84,7 +84,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.CodeStyle
       {
         if (!myRole2Computed)
         {
-          myRole2 = Parent.GetChildRole((TreeElement) Child2);
+          myRole2 = VBRoleDescriptor.RoleOf(Child2);
           myRole2Computed = true;
         }
         return myRole2;
