@@ -115,6 +115,15 @@ namespace JetBrains.MelbeTra.Psi
 		/// <summary>
 		/// The services registered by LanguageServiceManager, by language.
 		/// </summary>
+		/// <summary>
+		/// The daemon stages the highlighter runs on a file of this language instead of the C#
+		/// ones; null for C#.
+		/// </summary>
+		public virtual Daemon.IDaemonStage[] DaemonStages
+		{
+			get { return null; }
+		}
+
 		internal static readonly Hashtable ourRegisteredServices = new Hashtable();
 
 		internal static void BindExtension(string extension, LanguageService service)

@@ -159,6 +159,14 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl
     {
       return StringUtil.EMPTY_ARRAY;
     }
+    /// <summary>
+    /// The highlighter runs these on a .vb file: syntax errors and inactive #If branches.
+    /// </summary>
+    public override JetBrains.MelbeTra.Daemon.IDaemonStage[] DaemonStages
+    {
+      get { return new JetBrains.MelbeTra.Daemon.IDaemonStage[] { new JetBrains.MelbeTra.Daemon.Impl.VB.GlobalErrorStage() }; }
+    }
+
     public override LanguageType LanguageType
     {
       get { return LanguageType.VBASIC; }

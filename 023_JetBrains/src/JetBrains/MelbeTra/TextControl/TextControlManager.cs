@@ -23,9 +23,12 @@ namespace JetBrains.MelbeTra.TextControl
       return CreateTextControl(document, TextControlScheme.SIMPLE_TEXT_CONTROL);
     }
 
+    /// <summary>
+    /// Colored by the syntax highlighting the document's language registered, if any.
+    /// </summary>
     public IWinFormTextControl CreateTextControl(IDocument document, TextControlScheme scheme)
     {
-      return CreateTextControl(document, scheme, null);
+      return CreateTextControl(document, scheme, SyntaxHighlightingProvider.ForDocument(document));
     }
 
     /// <summary>

@@ -1,6 +1,7 @@
 using JetBrains.MelbeTra.Component;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.ProjectModel;
+using JetBrains.MelbeTra.Psi;
 
 namespace JetBrains.MelbeTra.CodeInsight.Highlighting
 {
@@ -16,7 +17,8 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting
         public static bool IsHighlightingSupported(IProjectItem projectItem)
         {
             IProjectFile projectFile = projectItem as IProjectFile;
-            return projectFile != null && projectFile.LanguageType == LanguageType.CSHARP &&
+            return projectFile != null && (projectFile.LanguageType == LanguageType.CSHARP ||
+                   LanguageService.GetLanguageService(LanguageService.GetLanguageTypeByFileExtension(System.IO.Path.GetExtension(projectFile.Name))) != null) &&
                    !projectFile.GetProject().IsSpecialProject;
         }
 

@@ -65,10 +65,61 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl {
         /// last stage returns or one throws.
         /// </summary>
         public void DoHighlight(IFile file) {
+            LanguageService language = LanguageService.GetLanguageService(((Psi.Impl.Tree.TreeElement) file).GetNodeType().LanguageType);
+            Daemon.IDaemonStage[] languageStages = language == null ? null : language.DaemonStages;
+            if (languageStages != null) {
+                RunLanguageStages(file, languageStages);
+                return;
+            }
             using(new TemporaryPsiCache(file.GetManager())) {
                 foreach(IHighlightingStage stage in myStages) {
                     RunStage(stage, file);
                 }
+            }
+        }
+
+        /// <summary>
+        /// A file of another language gets its language's daemon stages; what they find goes
+        /// under the global error stage's key, as one whole-file pass.
+        /// </summary>
+        private void RunLanguageStages(IFile file, Daemon.IDaemonStage[] stages) {
+            Daemon.IDaemonProcess process = new LanguageDaemonProcess(file, this);
+            foreach (Daemon.IDaemonStage stage in stages) {
+                Daemon.IDaemonStageProcess stageProcess = stage.CreateProcess(process);
+                Daemon.DaemonStageProcessResult result = stageProcess == null ? null : stageProcess.Execute();
+                if (result != null && result.Highlightings != null)
+                    foreach (IHighlightInfo info in result.Highlightings)
+                        AddHighlightInfo(GlobalErrorStage.KEY, info);
+            }
+            OnLanguageStagesRun(file);
+        }
+
+        protected virtual void OnLanguageStagesRun(IFile file) {
+        }
+
+        private class LanguageDaemonProcess : Daemon.IDaemonProcess {
+            private readonly IFile myFile;
+            private readonly AbstractHighlighter myHighlighter;
+
+            public LanguageDaemonProcess(IFile file, AbstractHighlighter highlighter) {
+                myFile = file;
+                myHighlighter = highlighter;
+            }
+
+            public ProjectModel.IProjectFile ProjectFile {
+                get { return myFile.ProjectItem as ProjectModel.IProjectFile; }
+            }
+
+            public bool FullRehighlightingRequired {
+                get { return true; }
+            }
+
+            public object GetStage(Key key) {
+                return null;
+            }
+
+            public bool InterruptFlag {
+                get { return myHighlighter.InterruptFlag; }
             }
         }
 
@@ -331,6 +382,10 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl {
         /// After each stage that has a key, a commit for that key is queued right away, so results
         /// show stage by stage instead of after the whole pass.
         /// </summary>
+        protected override void OnLanguageStagesRun(IFile file) {
+            Invocator.BeginInvoke(new MethodInvoker(new Committer(this, GlobalErrorStage.KEY, new IElement[] { file }).Commit), null);
+        }
+
         public override void RunStage(IHighlightingStage stage, IFile file) {
             base.RunStage(stage, file);
             Key stageKey = stage.Key;

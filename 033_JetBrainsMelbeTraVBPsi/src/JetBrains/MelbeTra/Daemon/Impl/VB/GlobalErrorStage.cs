@@ -1,4 +1,7 @@
+using JetBrains.MelbeTra.CodeInsight;
 using JetBrains.MelbeTra.Daemon;
+using JetBrains.MelbeTra.Editor;
+using JetBrains.MelbeTra.Editor.RangeMarkers;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Shell.Progress;
 using JetBrains.MelbeTra.Util;
@@ -6,6 +9,7 @@ using JetBrains.MelbeTra.VB.Psi;
 using System;
 using System.Collections;
 using System.Drawing;
+using IHighlighting = JetBrains.MelbeTra.Daemon.Impl.VB.IVBHighlighting;
 
 namespace JetBrains.MelbeTra.Daemon.Impl.VB
 {
@@ -27,12 +31,13 @@ namespace JetBrains.MelbeTra.Daemon.Impl.VB
 
 		protected bool IsSupported(IDaemonProcess process)
 		{
-			var manager = PsiManager.GetInstance(process.Solution);
-
 			var projectFile = process.ProjectFile;
 			// A null project file or one that is not committed gives false before any PSI file is
 			// fetched.
-			if (projectFile == null || !manager.IsCommitted(projectFile))
+			if (projectFile == null)
+				return false;
+			var manager = PsiManager.GetInstance(projectFile.GetSolution());
+			if (!manager.IsCommitted(projectFile))
 				return false;
 
 			var psiFile = manager.GetPsiFile(projectFile);
@@ -54,7 +59,7 @@ namespace JetBrains.MelbeTra.Daemon.Impl.VB
 		/// <summary>
 		/// Ordered before the language-specific stage.
 		/// </summary>
-		public override Key[] StagesAfter { get { return new Key[] { LanguageSpecificDaemonStage.KEY}; } }
+		public override Key[] StagesAfter { get { return EMPTY_KEYS; } }
 
 		public override IDaemonStageProcess CreateProcess(IDaemonProcess process)
 		{
@@ -72,13 +77,12 @@ namespace JetBrains.MelbeTra.Daemon.Impl.VB
 		private bool myFullyRehighlighted = false;
 		protected ArrayList myRehighlightedRanges = new ArrayList();
 		protected ArrayList myHighlightingInfos = new ArrayList();
-		protected ArrayList myEmbeddedObjectInfos = new ArrayList();
 		private IVBFile myFile;
 
 		protected VBDaemonStageProcessBase(IDaemonProcess daemonProcess)
 		{
 			myDaemonProcess = daemonProcess;
-			myFile = (IVBFile) PsiManager.GetInstance(myDaemonProcess.Solution).GetPsiFile(myDaemonProcess.Document);
+			myFile = (IVBFile) PsiManager.PsiFile(myDaemonProcess.ProjectFile);
 		}
 
 		public IDaemonProcess DaemonProcess
@@ -101,15 +105,8 @@ namespace JetBrains.MelbeTra.Daemon.Impl.VB
 			// An empty list becomes null, not an empty array.
 			result.Highlightings = myHighlightingInfos.Count == 0
 															 ? null
-															 : (IHighlighting[]) myHighlightingInfos.
-																								 ToArray(typeof (IHighlighting));
-
-			result.EmbeddedObjects = myEmbeddedObjectInfos.Count == 0
-															 ? null
-															 : (EmbeddedObjectInfo[]) myEmbeddedObjectInfos.
-																								 ToArray(typeof (EmbeddedObjectInfo));
-
-			result.FullyRehighlighted = myFullyRehighlighted;
+															 : (IHighlightInfo[]) myHighlightingInfos.
+																								 ToArray(typeof (IHighlightInfo));
 
 			// Ranges are passed on only when the file has not been marked fully rehighlighted.
 			if (!myFullyRehighlighted)
@@ -137,7 +134,7 @@ namespace JetBrains.MelbeTra.Daemon.Impl.VB
 		{
 			// Highlightings with an invalid range, INFO severity, or a null or empty attribute id
 			// are dropped.
-			if (!error.Range.IsValid)
+			if (!error.OriginalRange.IsValid)
 				return;
 
 			var severity = error.Severity;
@@ -146,20 +143,10 @@ namespace JetBrains.MelbeTra.Daemon.Impl.VB
 				myHighlightingInfos.Add(error);
 		}
 
-		public void AddEmbeddedObject(EmbeddedObjectInfo embeddedObject)
-		{
-			myEmbeddedObjectInfos.Add(embeddedObject);
-		}
-
 		public void AddRehighlightedRange(TextRange range)
 		{
-			// Only the parts of the range that map into this daemon's own document are recorded.
-			DocumentRange[] documentRanges = myFile.GetIntersectingRanges(range);
-			foreach (DocumentRange documentRange in documentRanges)
-			{
-				if (documentRange.Document == DaemonProcess.Document)
-					myRehighlightedRanges.Add(documentRange.TextRange);
-			}
+			// The tree's offsets are the document's.
+			myRehighlightedRanges.Add(range);
 		}
 
 		public bool FullyRehighlighted
@@ -174,12 +161,15 @@ namespace JetBrains.MelbeTra.Daemon.Impl.VB
 		{
 		}
 
+		private int myFileLength;
+
 		public override void ProcessFile(IVBFile file)
 		{
+			myFileLength = file.ToTreeNode().GetLength();
 			ProcessNode(file.ToTreeNode());
 			// The whole document counts as rehighlighted, so old marks from earlier runs are
 			// replaced everywhere.
-			myRehighlightedRanges.Add(new TextRange(0, DaemonProcess.Document.GetTextLength()));
+			myRehighlightedRanges.Add(file.ToTreeNode().GetRange());
 		}
 
 		/// <summary>
@@ -191,23 +181,21 @@ namespace JetBrains.MelbeTra.Daemon.Impl.VB
 			var error = node as IErrorElementNode;
 			if (error != null)
 			{
-				DocumentRange documentRange = error.GetDocumentRange();
-				if (documentRange.IsValid)
+				TextRange range = node.GetRange();
+				if (range.IsValid)
 				{
 					// A zero-length error is widened to one character so it can be seen: forward
-					// when there is room, otherwise back. With text length 10 and error at 9, the
-					// range becomes 8..9.
-					if (documentRange.TextRange.Length == 0)
+					// when there is room, otherwise back.
+					if (range.Length == 0)
 					{
-						if (documentRange.TextRange.StartOffset < DaemonProcess.Document.GetTextLength()-1)
-							documentRange = new DocumentRange(documentRange.Document,
-								new TextRange(documentRange.TextRange.StartOffset, documentRange.TextRange.StartOffset + 1));
-						else
-							documentRange = new DocumentRange(documentRange.Document,
-								new TextRange(documentRange.TextRange.StartOffset-1, documentRange.TextRange.StartOffset));
+						int length = myFileLength;
+						if (range.StartOffset < length)
+							range = new TextRange(range.StartOffset, range.StartOffset + 1);
+						else if (range.StartOffset > 0)
+							range = new TextRange(range.StartOffset - 1, range.StartOffset);
 					}
 
-					AddHighlighting(new SyntaxError(error.ErrorDescription, documentRange));
+					AddHighlighting(new SyntaxErrorHighlighting(error.ErrorDescription, range));
 				}
 				
 				return;
@@ -226,16 +214,73 @@ namespace JetBrains.MelbeTra.Daemon.Impl.VB
 		}
 	}
 
-	public class InactivePreprocessorBranchWarningError : IHighlighting
+	/// <summary>
+	/// What a VB stage reports: a highlight of the core's with its severity and attribute.
+	/// </summary>
+	public interface IVBHighlighting : IHighlightInfo
+	{
+		string ToolTip { get; }
+		string AttributeId { get; }
+		Severity Severity { get; }
+	}
+
+	public enum Severity
+	{
+		INFO,
+		HINT,
+		SUGGESTION,
+		WARNING,
+		ERROR
+	}
+
+	/// <summary>
+	/// A highlight whose tooltip is its fixed text.
+	/// </summary>
+	public abstract class VBHighlightingBase : IVBHighlighting, IRangeMarkerTipProvider
+	{
+		private readonly TextRange myRange;
+		private readonly string myToolTip;
+
+		protected VBHighlightingBase(TextRange range, string toolTip)
+		{
+			myRange = range;
+			myToolTip = toolTip;
+		}
+
+		public TextRange OriginalRange { get { return myRange; } }
+		public string ToolTip { get { return myToolTip; } }
+		public IRangeMarkerTipProvider ToolTipProvider { get { return this; } }
+		public string GetTipText(IRangeMarker marker) { return myToolTip; }
+		public abstract HighlightInfoType Type { get; }
+		public abstract string AttributeId { get; }
+		public abstract Severity Severity { get; }
+	}
+
+	/// <summary>
+	/// An error element of the parser: its message, underlined as an error.
+	/// </summary>
+	public class SyntaxErrorHighlighting : VBHighlightingBase
+	{
+		public SyntaxErrorHighlighting(string message, TextRange range) : base(range, message)
+		{
+		}
+
+		public override HighlightInfoType Type { get { return HighlightInfoType.ERROR; } }
+		public override string AttributeId { get { return "MelbeTra Syntax Error"; } }
+		public override Severity Severity { get { return Severity.ERROR; } }
+	}
+
+	/// <summary>
+	/// The lines of an #If branch whose condition is false, shown as dead code.
+	/// </summary>
+	public class InactivePreprocessorBranchWarningError : VBHighlightingBase
 	{
 		private readonly IInactivePreprocessorBranchNode myNode;
-		private readonly DocumentRange myDocumentRange;
-		private const string MESSAGE = "Inactive preprocessor branch";
 
 		public InactivePreprocessorBranchWarningError(IInactivePreprocessorBranchNode node)
+			: base(((ITreeNode) node).GetRange(), "Inactive preprocessor branch")
 		{
 			myNode = node;
-			myDocumentRange = node.GetDocumentRange();
 		}
 
 		public IInactivePreprocessorBranchNode Node
@@ -243,25 +288,8 @@ namespace JetBrains.MelbeTra.Daemon.Impl.VB
 			get { return myNode; }
 		}
 
-		public string ToolTip { get { return MESSAGE; } }
-		public DocumentRange Range { get { return myDocumentRange; } }
-		public string AttributeId { get { return "MelbeTra Dead Code"; } }
-		public Severity Severity { get { return Severity.WARNING; } }
-
-		/// <summary>
-		/// Uses the obsolete-code overlap policy with the dead-code attribute, so the whole branch
-		/// shows as dead code.
-		/// </summary>
-		public OverlapResolvePolicy OverlapResolvePolicy { get { return OverlapResolvePolicy.OBSOLETE_CODE; } }
-
-		public Color ColorOnStripe
-		{
-			get { return Color.Empty; }
-		}
-
-		public int NavigationOffsetPatch
-		{
-			get { return 0; }
-		}
+		public override HighlightInfoType Type { get { return HighlightInfoType.DEADCODE; } }
+		public override string AttributeId { get { return "MelbeTra Dead Code"; } }
+		public override Severity Severity { get { return Severity.WARNING; } }
 	}
 }

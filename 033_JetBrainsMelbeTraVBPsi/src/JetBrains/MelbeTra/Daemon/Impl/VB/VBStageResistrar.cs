@@ -1,15 +1,19 @@
+using System.Drawing;
 using JetBrains.MelbeTra.Component;
+using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Lexing;
-using JetBrains.MelbeTra.Util;
-using JetBrains.MelbeTra.VB.Lexing;
-using JetBrains.MelbeTra.Daemon;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.TextControl;
+using JetBrains.MelbeTra.TextControl.Markup;
+using JetBrains.MelbeTra.Util;
+using JetBrains.MelbeTra.VB.Lexing;
 
 namespace JetBrains.MelbeTra.Daemon.Impl.VB
 {
 	/// <summary>
-	/// Only created in the add-in and test configurations.
+	/// Only created in the add-in and test configurations: registers the VB syntax highlighting
+	/// for the solution's text controls of .vb files.
 	/// </summary>
 	[SolutionComponentImplementation(ProgramConfigurations.VS_ADDIN | ProgramConfigurations.TEST)]
 	public class VBStageResistrar : ISolutionComponent
@@ -27,8 +31,6 @@ namespace JetBrains.MelbeTra.Daemon.Impl.VB
 
 		public void Init()
 		{
-			// With no highlighting provider for the solution, VB keyword highlighting is not
-			// registered.
 			SyntaxHighlightingProvider localInstance = SyntaxHighlightingProvider.GetInstance(mySolution);
 			if (localInstance != null)
 				localInstance.RegisterHighlighter(LanguageType.VBASIC, new VBSyntaxHighlighting(mySolution));
@@ -37,41 +39,147 @@ namespace JetBrains.MelbeTra.Daemon.Impl.VB
 		public void Dispose() {}
 	}
 
+	/// <summary>
+	/// Syntax highlighting of a solution's text controls.
+	/// </summary>
+	public abstract class SyntaxHighlightingBase : ISyntaxHighlighting
+	{
+		private readonly ISolution mySolution;
+
+		protected SyntaxHighlightingBase(ISolution solution)
+		{
+			mySolution = solution;
+		}
+
+		public ISolution Solution
+		{
+			get { return mySolution; }
+		}
+
+		/// <summary>
+		/// A change may join or split tokens up to the end: the rest of the document is painted
+		/// again.
+		/// </summary>
+		public virtual TextRange OnDocumentChange(ITextControl textControl, DocumentChangeEventArgs args)
+		{
+			return new TextRange(0, textControl.Document.GetTextLength());
+		}
+
+		public abstract TextRange GetAttributesForOffset(ITextControl textControl, int offset, out HighlighterAttributes attributes);
+	}
+
+	/// <summary>
+	/// The tokens of a text control's document, lexed again when the document changes.
+	/// </summary>
+	public class CachingLexerService
+	{
+		private static readonly CachingLexerService ourInstance = new CachingLexerService();
+		private readonly System.Collections.Hashtable myLexers = new System.Collections.Hashtable();
+
+		public static CachingLexerService GetInstance(ISolution solution)
+		{
+			return ourInstance;
+		}
+
+		public TokenArrayLexer GetCachingLexer(ITextControl textControl)
+		{
+			lock (myLexers)
+			{
+				IDocument document = textControl.Document;
+				TokenArrayLexer lexer = (TokenArrayLexer) myLexers[document];
+				if (lexer == null || lexer.Stamp != document.LastModificationStamp)
+					myLexers[document] = lexer = new TokenArrayLexer(new VBLexer(document.GetChars()), document.LastModificationStamp);
+				return lexer;
+			}
+		}
+	}
+
+	/// <summary>
+	/// All tokens of a text, found by offset.
+	/// </summary>
+	public class TokenArrayLexer
+	{
+		private readonly System.Collections.ArrayList myTypes = new System.Collections.ArrayList();
+		private readonly System.Collections.ArrayList myStarts = new System.Collections.ArrayList();
+		private readonly System.Collections.ArrayList myEnds = new System.Collections.ArrayList();
+		private readonly long myStamp;
+		private int myIndex;
+
+		public TokenArrayLexer(ILexer lexer, long stamp)
+		{
+			myStamp = stamp;
+			for (lexer.Start(); lexer.TokenType > 0; lexer.Advance())
+			{
+				myTypes.Add((TokenNodeType) lexer.TokenType);
+				myStarts.Add(lexer.TokenStart);
+				myEnds.Add(lexer.TokenEnd);
+			}
+		}
+
+		public long Stamp
+		{
+			get { return myStamp; }
+		}
+
+		/// <summary>
+		/// Moves to the token holding offset; false when no token does.
+		/// </summary>
+		public bool FindTokenAt(int offset)
+		{
+			int low = 0, high = myStarts.Count - 1;
+			while (low <= high)
+			{
+				int middle = (low + high) / 2;
+				if ((int) myEnds[middle] <= offset)
+					low = middle + 1;
+				else if ((int) myStarts[middle] > offset)
+					high = middle - 1;
+				else
+				{
+					myIndex = middle;
+					return true;
+				}
+			}
+			return false;
+		}
+
+		public TokenNodeType TokenType { get { return (TokenNodeType) myTypes[myIndex]; } }
+		public int TokenStart { get { return (int) myStarts[myIndex]; } }
+		public int TokenEnd { get { return (int) myEnds[myIndex]; } }
+	}
+
+	/// <summary>
+	/// Keywords, the two-word End tokens among them, in blue; comments in green.
+	/// </summary>
 	internal class VBSyntaxHighlighting : SyntaxHighlightingBase
 	{
-		private static readonly HighlighterAttributes ourKeywordAttribute =
-			new HighlighterAttributes(System.Drawing.FontStyle.Bold);
+		private static readonly HighlighterAttributes ourKeywordAttribute = new HighlighterAttributes(Color.Blue);
+		private static readonly HighlighterAttributes ourCommentAttribute = new HighlighterAttributes(Color.Green);
 
 		public VBSyntaxHighlighting(ISolution solution)
 			: base(solution)
 		{}
 
 		/// <summary>
-		/// Returns the range of the token at offset: bold for keywords and compound End tokens,
-		/// undefined for all other tokens.
+		/// The range of the token at offset, its last character included, and its attributes:
+		/// null for tokens drawn plain.
 		/// </summary>
-		public override TextRange GetAttributesForOffset(ITextControl textControl, int offset,
-			out HighlighterAttributes attributes)
+		public override TextRange GetAttributesForOffset(ITextControl textControl, int offset, out HighlighterAttributes attributes)
 		{
-			var lexer = CachingLexerService.GetInstance(Solution).GetCachingLexer(textControl);
+			TokenArrayLexer lexer = CachingLexerService.GetInstance(Solution).GetCachingLexer(textControl);
 			if (lexer.FindTokenAt(offset))
 			{
 				TokenNodeType tokenType = lexer.TokenType;
 				if (VBTokenType.KEYWORDS[tokenType] || VBTokenType.COMPOUND_END_TOKEN[tokenType])
 					attributes = ourKeywordAttribute;
+				else if (tokenType == VBTokenType.COMMENT)
+					attributes = ourCommentAttribute;
 				else
-					attributes = HighlighterAttributes.UNDEFINED;
-
-				return new TextRange(lexer.TokenStart, lexer.TokenEnd);
+					attributes = null;
+				return new TextRange(lexer.TokenStart, lexer.TokenEnd - 1);
 			}
-			else
-			{
-				// Any offset should fall inside some token; if none is found it asserts and
-				// returns an invalid range with undefined attributes.
-				Logger.Assert(false);
-				attributes = HighlighterAttributes.UNDEFINED;
-				return TextRange.InvalidRange;
-			}
+			attributes = null;
+			return new TextRange(offset, offset);
 		}
 	}
 }
