@@ -171,7 +171,6 @@ namespace MelbeTra.OptionsUI
 		/// </summary>
 		private void InitializeComponent()
 		{
-			System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(Options));
 			this.treeView = new DevExpress.XtraTreeList.TreeList();
 			this.treeListColumn = new DevExpress.XtraTreeList.Columns.TreeListColumn();
 			this.btnOK = new System.Windows.Forms.Button();
@@ -256,7 +255,7 @@ namespace MelbeTra.OptionsUI
 			this.Controls.Add(this.btnCancel);
 			this.Controls.Add(this.btnOK);
 			this.Controls.Add(this.treeView);
-			this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
+			// The form's icon was in Options.resx, which the first commit does not hold: the default icon.
 			this.MinimizeBox = false;
 			this.Name = "Options";
 			this.ShowInTaskbar = false;
