@@ -41,7 +41,7 @@ namespace JetBrains.MelbeTra.VB.Test
 	    // The test project holds exactly the one file passed to DoTestSolution, so the first
 	    // sub-item is the file under test; its name keys the matching .xml settings and .tmp
 	    // output.
-	    string file = Path.GetFileName(project.GetSubItems()[0].Location.FullPath); 
+	    string file = Path.GetFileName(project.GetSubItems()[0].Location); 
 	    XmlDocument doc = new XmlDocument();
 	    doc.LoadXml(new TextStreamReader(GetTestDataFilePath(file+".xml")).ReadToEnd());
 	    // SelectSingleNode returns null when the root element is not FormatSettings, and that null
@@ -54,11 +54,10 @@ namespace JetBrains.MelbeTra.VB.Test
 	    
 	    // The formatter edits the PSI tree in place; the cookie wraps those physical changes and
 	    // is disposed before the text is read back.
-	    using(PhysicalChangeCookie cookie = new PhysicalChangeCookie(manager))
 	    {
 		ICodeFormatter formatter = 
 		    CodeFormatterProvider.GetInstance(
-		    Solution).GetFormatter(fileNode.Language);
+		    Solution).GetFormatter(LanguageType.VBASIC);
 		// Formatting starts at offset 0 and covers the whole file.
 		formatter.FormatFile(fileNode, 0, GetFormatProfile(formatSettings));
 	    }

@@ -5,6 +5,7 @@ using NUnit.Framework;
 using JetBrains.MelbeTra.Daemon.Impl;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Impl;
+using JetBrains.MelbeTra.Parsing;
 using JetBrains.MelbeTra.Shell.Test;
 
 
@@ -27,7 +28,7 @@ namespace JetBrains.MelbeTra.VB.Test
 	    {
 		// The debug parse returns the tree even for bad input, so the testBad cases still get
 		// dumped and compared.
-		ITreeNode d = ParserService.ParseFileDebug(GetTestDataFilePath(testName));
+		ITreeNode d = ParserService.ParseFile(GetTestDataFilePath(testName));
 		string dump = DebugUtil.PsiToString(d);
 		// The dump covers tree structure; the text check below covers whitespace, comments and
 		// error nodes that must survive parsing.

@@ -6,6 +6,7 @@ using NUnit.Framework;
 using JetBrains.MelbeTra.Daemon.Impl;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Impl;
+using JetBrains.MelbeTra.Parsing;
 using JetBrains.MelbeTra.Shell.Test;
 using JetBrains.MelbeTra.Util;
 
@@ -26,17 +27,27 @@ namespace JetBrains.MelbeTra.VB.Test
 
 	    }
 	    
+	    private static bool HasErrorElements(ITreeNode node)
+	    {
+		if (node is IErrorElementNode)
+		    return true;
+		for (ITreeNode child = node.FirstChild; child != null; child = child.NextSibling)
+		    if (HasErrorElements(child))
+			return true;
+		return false;
+	    }
+
 	    [Test]
 	    public void testAllFiles()
 	    {
-		string[] files = Directory.GetFiles(TestDataPath,"*.vb");
+		string[] files = Directory.GetFiles(GetTestDataFilePath(""),"*.vb");
 		// An empty folder would otherwise pass with nothing checked.
 		if ( files.Length==0 )
 		    throw new Exception("no test data");
 		foreach (string file in files )
 		{
-		    ITreeNode tn = ParserService.ParseFileDebug(file);
-		    if ( DebugUtil.HasErrorElements(tn) )
+		    ITreeNode tn = ParserService.ParseFile(file);
+		    if ( HasErrorElements(tn) )
 			throw new Exception(new FileSystemPath(file).Name+" parsing failed");
 		}
 	    }
