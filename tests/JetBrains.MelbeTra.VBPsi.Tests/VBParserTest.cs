@@ -190,7 +190,7 @@ namespace JetBrains.MelbeTra.VBPsi.Tests
     {
       kinds[node.type.ToString()] = true;
       if (node is IErrorElementNode)
-        errors.Add(node.GetText());
+        errors.Add(node.GetTreeStartOffset() + " " + ((IErrorElementNode) node).ErrorDescription + ": '" + node.GetText() + "'");
       CompositeElement composite = node as CompositeElement;
       if (composite != null)
         for (TreeElement child = composite.firstChild; child != null; child = child.nextSibling)
@@ -324,6 +324,10 @@ namespace JetBrains.MelbeTra.VBPsi.Tests
       Assert.AreEqual(inactive, Inactive(text));
     }
 
+    /// <summary>
+    /// Each error element holds the parser's message at the place of the error, with what it
+    /// skipped; the members after it parse.
+    /// </summary>
     [Test]
     public void ErrorsStayLocalAndTheRestParses()
     {
@@ -343,7 +347,8 @@ namespace JetBrains.MelbeTra.VBPsi.Tests
         "End Class\n" +
         "#Bogus\n");
       Collect(file, kinds, errors);
-      Assert.AreEqual(3, errors.Count, string.Join(" | ", (string[]) errors.ToArray(typeof(string))));
+      Assert.AreEqual(new string[] {
+        "25 Expression expected: ''", "61 Identifier expected: 'As)'", "139 Unexpected token: '#Bogus'" }, errors.ToArray(typeof(string)));
       Assert.AreEqual(2, ((IClassDeclarationNode) ((IVBFileNode) file).NamespacesAndTypesNode[0]).SubDeclarationsNode.Length);
       Assert.IsTrue(kinds.ContainsKey("FUNCTION_DECLARATION"));
       Assert.IsTrue(kinds.ContainsKey("RETURN_STATEMENT"));
@@ -360,6 +365,9 @@ namespace JetBrains.MelbeTra.VBPsi.Tests
       Assert.AreEqual("SUB_DECLARATION", member.type.ToString());
       Assert.IsNull(member.parent);
       Assert.AreEqual("Private Sub F(ByVal a As Integer)\n  a = 1\nEnd Sub", member.GetText());
+      IFileNode file = JetBrains.MelbeTra.Parsing.ParserService.ParseFile("Module M\nEnd Module\n".ToCharArray(), JetBrains.MelbeTra.ProjectModel.LanguageType.VBASIC);
+      Assert.IsInstanceOf(typeof(IVBFile), file);
+      Assert.AreEqual("Module M\nEnd Module\n", file.GetText());
       IBlockNode block = Parser("a = 1\nb = 2\n").ParseBlock();
       Assert.AreEqual("a = 1\nb = 2\n", block.GetText());
     }

@@ -28,7 +28,9 @@ namespace JetBrains.MelbeTra.VB.Psi.Gen
     protected TreeElement match(TokenNodeType tokenType)
     {
       if (Current != tokenType)
-        throw new UnexpectedToken(ParserResources.GetExpectedMessage("'" + LexingService.GetTokenReprByTokenType(tokenType) + "'"));
+        throw new UnexpectedToken(ParserResources.GetExpectedMessage(tokenType == TokenType.IDENTIFIER
+          ? ParserResources.GetString("IDS_IDENTIFIER")
+          : "'" + LexingService.GetTokenReprByTokenType(tokenType) + "'"));
       return TakeToken();
     }
 
