@@ -71,8 +71,9 @@ namespace JetBrains.MelbeTra.Shell.Test
     }
 
     /// <summary>
-    /// No XML lists this shell's components, so the container finds no element for TypeOracleSettings;
-    /// it gets the TypeOracle element of the embedded VSShell.xml, as the add-in's shell gives it.
+    /// No XML lists this shell's components, so the container finds no element for TypeOracleSettings
+    /// and the template manager; they get the TypeOracle element of the embedded VSShell.xml and the
+    /// built-in templates (LiveTemplates.xml), as the add-in's shell gives them.
     /// </summary>
     protected override void InitializeComponent( JetBrains.MelbeTra.Component.IComponent component, XmlElement configurationElement )
     {
@@ -82,6 +83,13 @@ namespace JetBrains.MelbeTra.Shell.Test
         using( System.IO.Stream stream = Resources.ResourceLoader.GetFileAsStream( "VSShell.xml" ) )
           configuration.Load( stream );
         configurationElement = (XmlElement) configuration.SelectSingleNode( "VSShell/Configuration/TypeOracle" );
+      }
+      else if( component is TemplateManagerImpl && configurationElement == null )
+      {
+        XmlDocument templates = new XmlDocument();
+        using( System.IO.Stream stream = Resources.ResourceLoader.GetFileAsStream( "LiveTemplates.xml" ) )
+          templates.Load( stream );
+        configurationElement = templates.DocumentElement;
       }
       base.InitializeComponent( component, configurationElement );
     }
