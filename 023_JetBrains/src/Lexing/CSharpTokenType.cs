@@ -145,7 +145,8 @@ namespace JetBrains.MelbeTra.Lexing
     public const short MINUSMINUS           = 120;
     public const short LTLT                 = 121;
     /// <summary>
-    /// Code 123 is skipped between GTGT and PLUSEQ.
+    /// Code 123 is skipped between GTGT and PLUSEQ; the parser reads C# 2.0's contextual "partial"
+    /// as it (ContextualKeywordLexer.PARTIAL_KEYWORD).
     /// </summary>
     public const short GTGT                 = 122;
 

@@ -61,7 +61,7 @@ namespace JetBrains.MelbeTra.Parsing
       // it.
       filteringLexer.Start();
 
-      setLexer( filteringLexer );
+      setLexer( new ContextualKeywordLexer( filteringLexer ) );
     }
 
     void InsertMissingTokens( TreeElement result )
@@ -261,6 +261,8 @@ namespace JetBrains.MelbeTra.Parsing
               result.AppendNewChild( child );
 
               result.AppendNewChild( parseIdentifier() );
+              if (IsTypeArgumentListInExpression())
+                result.AppendNewChild( parseTypeArgumentList() );
             }
             break;
           case CSharpTokenType.LBRACKET:
@@ -447,6 +449,10 @@ namespace JetBrains.MelbeTra.Parsing
             parseMemberAccessAux( result );
             break;
                   
+          // anonymous-method-expression (C# 2.0)
+          case CSharpTokenType.DELEGATE_KEYWORD:
+            result = (CompositeElement) parseAnonymousMethodExpression();
+            break;
           // this-access
           case CSharpTokenType.THIS_KEYWORD:
             result = (CompositeElement) parseThisExpression();
@@ -547,8 +553,7 @@ namespace JetBrains.MelbeTra.Parsing
       case CSharpTokenType.USHORT_KEYWORD:
       case CSharpTokenType.VOID_KEYWORD:
       {
-        for( i = 1; LexingService.LookaheadToken( myLexer, i ) == CSharpTokenType.DOT &&
-                    LexingService.LookaheadToken( myLexer, i + 1 ) == CSharpTokenType.IDENTIFIER; i += 2 );
+        i = SkipQualifiedTypeName();
 
         return LexingService.LookaheadToken( myLexer, i ) == CSharpTokenType.IDENTIFIER;
       }
@@ -641,9 +646,7 @@ namespace JetBrains.MelbeTra.Parsing
       case CSharpTokenType.ULONG_KEYWORD:
       case CSharpTokenType.USHORT_KEYWORD:
         {
-          int i;
-          for( i = 1; LexingService.LookaheadToken( myLexer, i ) == CSharpTokenType.DOT &&
-                      LexingService.LookaheadToken( myLexer, i + 1 ) == CSharpTokenType.IDENTIFIER; i += 2 );
+          int i = SkipQualifiedTypeName();
 
           bool isIndexer = false;
           while(LexingService.LookaheadToken( myLexer, i ) == CSharpTokenType.ASTERISK)
@@ -742,6 +745,29 @@ namespace JetBrains.MelbeTra.Parsing
       }
       }
       return false;
+    }
+
+    /// <summary>
+    /// The position of the token after the type name that starts here: "Identifier { '.'
+    /// Identifier }", each name with the type arguments it may have (C# 2.0).
+    /// </summary>
+    int SkipQualifiedTypeName()
+    {
+      int i = 1;
+      while (true)
+      {
+        if (LexingService.LookaheadToken( myLexer, i ) == CSharpTokenType.LT &&
+            myLexer.TokenType == CSharpTokenType.IDENTIFIER)
+        {
+          int after = SkipTypeArgumentList( i );
+          if (after > 0)
+            i = after;
+        }
+        if (LexingService.LookaheadToken( myLexer, i ) != CSharpTokenType.DOT ||
+            LexingService.LookaheadToken( myLexer, i + 1 ) != CSharpTokenType.IDENTIFIER)
+          return i;
+        i += 2;
+      }
     }
 
     public override void parseDeclarationOrExpressionOrLabelStatement( CompositeElement result )
@@ -846,10 +872,19 @@ namespace JetBrains.MelbeTra.Parsing
         return false;
       }
 
-      for( i = 2, isEverythingComposedOfQualifiedIdent = true;
-           LexingService.LookaheadToken( myLexer, i ) == CSharpTokenType.DOT &&
-           LexingService.LookaheadToken( myLexer, i + 1 ) == CSharpTokenType.IDENTIFIER;
-           i += 2 ) {}
+      for( i = 2, isEverythingComposedOfQualifiedIdent = true; ; i += 2 )
+      {
+        // Type arguments make the contents a type, as the pointer stars below do.
+        int after = LexingService.LookaheadToken( myLexer, i ) == CSharpTokenType.LT ? SkipTypeArgumentList( i ) : -1;
+        if (after > 0)
+        {
+          isEverythingComposedOfQualifiedIdent = false;
+          i = after;
+        }
+        if (LexingService.LookaheadToken( myLexer, i ) != CSharpTokenType.DOT ||
+            LexingService.LookaheadToken( myLexer, i + 1 ) != CSharpTokenType.IDENTIFIER)
+          break;
+      }
 
       // Pointer stars make the contents a type, so any ')' or '[' that follows means a cast.
       while (LexingService.LookaheadToken( myLexer, i ) == CSharpTokenType.ASTERISK)
@@ -1079,6 +1114,7 @@ namespace JetBrains.MelbeTra.Parsing
       // error.
       if (cology is Identifier)
         cology = new SimpleReferenceName(id);
+      parseTypeArgumentListInTypeName(cology);
 
       while (myLexer.TokenType == CSharpTokenType.DOT)
       {
@@ -1086,9 +1122,31 @@ namespace JetBrains.MelbeTra.Parsing
           cology = parseReferenceNameInternal(cology);
         else
           throw NewUnexpectedToken(cology);
+        parseTypeArgumentListInTypeName(cology);
       }
 
       return cology;
+    }
+
+    /// <summary>
+    /// In a type name, '&lt;' after a name opens its type arguments (C# 2.0), as List&lt;int&gt;.
+    /// </summary>
+    void parseTypeArgumentListInTypeName( TreeElement name )
+    {
+      if (IsTypeArgumentListInType())
+      {
+        try
+        {
+          ((CompositeElement) name).AppendNewChild( parseTypeArgumentList() );
+        }
+        catch( SyntaxError e )
+        {
+          if (e.ParsingResult != null)
+            ((CompositeElement) name).AppendNewChild( e.ParsingResult );
+          e.ParsingResult = name;
+          throw e;
+        }
+      }
     }
 
     public override void parseOwnerQualificationAux( CompositeElement result )

@@ -311,6 +311,9 @@ namespace JetBrains.MelbeTra.Psi {
     public virtual void VisitUsingStatement(IUsingStatement usingStatementParam) {
       VisitElement(usingStatementParam);
     }
+    public virtual void VisitAnonymousMethodExpression(IAnonymousMethodExpression anonymousMethodExpressionParam) {
+      VisitElement(anonymousMethodExpressionParam);
+    }
     public virtual void VisitWhileStatement(IWhileStatement whileStatementParam) {
       VisitElement(whileStatementParam);
     }

@@ -333,12 +333,14 @@ internal abstract partial class CSharpParserGenerated
       result.AppendNewChild(child);
       child = parseIdentifier();
       result.AppendNewChild(child);
+      parseTypeParameterListOpt(result);
       child = match(CSharpTokenType.LPARENTH);
       result.AppendNewChild(child);
       child = parseFormalParameterList();
       result.AppendNewChild(child);
       child = match(CSharpTokenType.RPARENTH);
       result.AppendNewChild(child);
+      parseTypeParameterConstraintsClauses(result);
       child = match(CSharpTokenType.SEMICOLON);
       result.AppendNewChild(child);
       tokenType = myLexer.TokenType;

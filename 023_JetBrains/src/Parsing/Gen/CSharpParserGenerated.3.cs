@@ -574,7 +574,7 @@ internal abstract partial class CSharpParserGenerated {
         tokenType = myLexer.TokenType;
       }
       tokenType = myLexer.TokenType;
-     if (tokenType > 0 && tokenType != 91) throw new FollowsFailure(ErrorMessages.GetErrorMessage69());
+     if (tokenType > 0 && tokenType != 91 && !IsWhereKeyword()) throw new FollowsFailure(ErrorMessages.GetErrorMessage69());
     }
     catch (SyntaxError e) {
       if (e.ParsingResult != null && result != null) result.AppendNewChild(e.ParsingResult);

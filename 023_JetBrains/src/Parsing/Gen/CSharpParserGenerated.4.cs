@@ -346,12 +346,14 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
         p0 = t; result.AppendNewChild(p0);
         p0 = owner; result.AppendNewChild(p0);
         p0 = name; result.AppendNewChild(p0);
+        parseTypeParameterListOpt(result);
         p0 = match(CSharpTokenType.LPARENTH);
         result.AppendNewChild(p0);
         p0 = parseFormalParameterList();
         result.AppendNewChild(p0);
         p0 = match(CSharpTokenType.RPARENTH);
         result.AppendNewChild(p0);
+        parseTypeParameterConstraintsClauses(result);
       }
       catch(SyntaxError error)
       {
@@ -466,6 +468,10 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
             } else 
             if (NODE_TYPE == CSharpTokenType.UNSAFE_KEYWORD){
               p0 = match(CSharpTokenType.UNSAFE_KEYWORD);
+              result.AppendNewChild(p0);
+            } else 
+            if (NODE_TYPE == ContextualKeywordLexer.PARTIAL_KEYWORD){
+              p0 = match(ContextualKeywordLexer.PARTIAL_KEYWORD);
               result.AppendNewChild(p0);
             } else {
               if (result.firstChild == null) {result = null; }

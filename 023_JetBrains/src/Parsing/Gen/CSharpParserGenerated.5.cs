@@ -547,6 +547,8 @@ namespace JetBrains.MelbeTra.Parsing.Gen
 				{
 					treeElement = parseIdentifier();
 					compositeElement.AppendNewChild(treeElement);
+					if (IsTypeArgumentListInExpression())
+						compositeElement.AppendNewChild(parseTypeArgumentList());
 				}
 				else
 				{
@@ -1192,6 +1194,7 @@ namespace JetBrains.MelbeTra.Parsing.Gen
 				compositeElement.AppendNewChild(treeElement);
 				treeElement = parseIdentifier();
 				compositeElement.AppendNewChild(treeElement);
+				parseTypeParameterListOpt(compositeElement);
 				num = myLexer.TokenType;
 				// The base list is optional and is parsed only when token 104 is present.
 				if (num == 104)
@@ -1199,6 +1202,7 @@ namespace JetBrains.MelbeTra.Parsing.Gen
 					treeElement = parseExtendsList();
 					compositeElement.AppendNewChild(treeElement);
 				}
+				parseTypeParameterConstraintsClauses(compositeElement);
 				treeElement = parseClassBody();
 				compositeElement.AppendNewChild(treeElement);
 				num = myLexer.TokenType;

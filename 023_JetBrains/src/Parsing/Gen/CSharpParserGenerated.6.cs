@@ -175,7 +175,8 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
             type = myLexer.TokenType;
             if ((type == 97)
               || (type == 91)
-              || (type == 89)) {
+              || (type == 89)
+              || (type == 100)) {
               this.parseTheMPIDeclarationAux(result, attrs, mods, t, id);
             }
             else if ((type == 96) 
@@ -343,7 +344,7 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
       try {
         {
           type = myLexer.TokenType;
-          if (type == 89) {
+          if (type == 89 || type == 100) {
             node = parseMethodDeclaration(attrs, mods, t, owner, name);
             result.AppendNewChild(node);
           }
@@ -421,7 +422,7 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
               memberName = qualifier;
               type = myLexer.TokenType;
               if ((type == 91) 
-                    || (type == 89)) {
+                    || (type == 89) || (type == 100)) {
                    this.parseTheMPDeclarationAux(result, attrs, mods, t, owner, memberName);
               } 
               else if (type > 0 && TokenBitsets.TokenBitset_0[type]) {
@@ -440,7 +441,7 @@ namespace JetBrains.MelbeTra.Parsing.Gen {
                 ErrorMessages.GetErrorMessage128());
             }
           }
-          else if (type == 91 || type == 89) { 
+          else if (type == 91 || type == 89 || type == 100) { 
                    this.parseTheMPDeclarationAux(result, attrs, mods, t, null, id); 
           } 
           else {

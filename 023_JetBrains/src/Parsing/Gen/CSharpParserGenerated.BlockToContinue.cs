@@ -520,12 +520,14 @@ internal abstract partial class CSharpParserGenerated
       result.AppendNewChild(child);
       child = parseIdentifier();
       result.AppendNewChild(child);
+      parseTypeParameterListOpt(result);
       tokenType = myLexer.TokenType;
       if (tokenType == CSharpTokenType.COLON)
       {
         child = parseExtendsList();
         result.AppendNewChild(child);
       }
+      parseTypeParameterConstraintsClauses(result);
       child = parseClassBody();
       result.AppendNewChild(child);
       tokenType = myLexer.TokenType;

@@ -124,5 +124,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     PARAMS = 202,
     SIGNATURE = 203,
     VB_NAME = 204,
+    CSHARP_TYPE_ARGUMENT_LIST = 205,
+    CSHARP_TYPE_PARAMETER_LIST = 206,
   }
 }

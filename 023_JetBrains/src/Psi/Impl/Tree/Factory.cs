@@ -200,6 +200,16 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
           return new UsingNamespaceDirectiveStub();
         case ElementType.WHILE_STATEMENT:
           return new WhileStatementStub();
+        case ElementType.TYPE_ARGUMENT_LIST:
+          return new TypeArgumentList();
+        case ElementType.TYPE_PARAMETER_LIST:
+          return new TypeParameterList();
+        case ElementType.TYPE_PARAMETER_DECLARATION:
+          return new TypeParameterDeclaration();
+        case ElementType.TYPE_PARAMETER_CONSTRAINTS_CLAUSE:
+          return new TypeParameterConstraintsClause();
+        case ElementType.ANONYMOUS_METHOD_EXPRESSION:
+          return new AnonymousMethodExpression();
         case ElementType.FILE:
           return new File();
         case ElementType.NAMESPACE_DECLARATION:

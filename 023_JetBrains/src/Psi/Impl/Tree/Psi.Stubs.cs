@@ -41,9 +41,8 @@ using JetBrains.MelbeTra.Util;
 
     static ElementBitsets()
     {
-      // Each set is sized 287 so it can be indexed by any id up to LAST_TYPE, which is 286. An id
-      // of 287 or more would fall outside the set.
-      ARGUMENTS_OWNER_BIT_SET = BitArrayUtil.FromSet((short)287, new short[] {
+      // Each set is sized so it can be indexed by any id up to LAST_CSHARP20_TYPE.
+      ARGUMENTS_OWNER_BIT_SET = BitArrayUtil.FromSet((short)(ElementType.LAST_CSHARP20_TYPE + 1), new short[] {
           (short)171,
           (short)192,
           (short)200,
@@ -51,7 +50,7 @@ using JetBrains.MelbeTra.Util;
           (short)245});
       // Each number here is an ElementType constant. Renumbering ElementType without updating
       // these lists silently changes which set a node kind belongs to.
-      BINARY_EXPRESSION_BIT_SET = BitArrayUtil.FromSet((short)287, new short[] {
+      BINARY_EXPRESSION_BIT_SET = BitArrayUtil.FromSet((short)(ElementType.LAST_CSHARP20_TYPE + 1), new short[] {
           (short)164,
           (short)176,
           (short)177,
@@ -62,15 +61,15 @@ using JetBrains.MelbeTra.Util;
           (short)242,
           (short)256,
           (short)258});
-      CATCH_CLAUSE_BIT_SET = BitArrayUtil.FromSet((short)287, new short[] {
+      CATCH_CLAUSE_BIT_SET = BitArrayUtil.FromSet((short)(ElementType.LAST_CSHARP20_TYPE + 1), new short[] {
           (short)220,
           (short)260});
-      CREATION_EXPRESSION_BIT_SET = BitArrayUtil.FromSet((short)287, new short[] {
+      CREATION_EXPRESSION_BIT_SET = BitArrayUtil.FromSet((short)(ElementType.LAST_CSHARP20_TYPE + 1), new short[] {
           (short)167,
           (short)245});
       // Repeated ids such as 191 just set the same bit again, so duplicates in these lists do no
       // harm.
-      DECLARATION_BIT_SET = BitArrayUtil.FromSet((short)287, new short[] {
+      DECLARATION_BIT_SET = BitArrayUtil.FromSet((short)(ElementType.LAST_CSHARP20_TYPE + 1), new short[] {
           (short)163,
           (short)182,
           (short)186,
@@ -132,7 +131,7 @@ using JetBrains.MelbeTra.Util;
           (short)261,
           (short)261,
           (short)273});
-      DECLARATION_WITH_PARAMETERS_BIT_SET = BitArrayUtil.FromSet((short)287, new short[] {
+      DECLARATION_WITH_PARAMETERS_BIT_SET = BitArrayUtil.FromSet((short)(ElementType.LAST_CSHARP20_TYPE + 1), new short[] {
           (short)191,
           (short)194,
           (short)197,
@@ -141,7 +140,7 @@ using JetBrains.MelbeTra.Util;
           (short)259});
       // Both of the other expression sets below are subsets of this one, and every id in them must
       // also appear here.
-      EXPRESSION_BIT_SET = BitArrayUtil.FromSet((short)287, new short[] {
+      EXPRESSION_BIT_SET = BitArrayUtil.FromSet((short)(ElementType.LAST_CSHARP20_TYPE + 1), new short[] {
           (short)164,
           (short)167,
           (short)169,
@@ -174,20 +173,21 @@ using JetBrains.MelbeTra.Util;
           (short)272,
           (short)277,
           (short)278,
-          (short)279});
-      FUNCTION_DECLARATION_BIT_SET = BitArrayUtil.FromSet((short)287, new short[] {
+          (short)279,
+          ElementType.ANONYMOUS_METHOD_EXPRESSION});
+      FUNCTION_DECLARATION_BIT_SET = BitArrayUtil.FromSet((short)(ElementType.LAST_CSHARP20_TYPE + 1), new short[] {
           (short)163,
           (short)191,
           (short)194,
           (short)198,
           (short)235,
           (short)259});
-      MEMBER_OWNER_DECLARATION_BIT_SET = BitArrayUtil.FromSet((short)287, new short[] {
+      MEMBER_OWNER_DECLARATION_BIT_SET = BitArrayUtil.FromSet((short)(ElementType.LAST_CSHARP20_TYPE + 1), new short[] {
           (short)186,
           (short)204,
           (short)225,
           (short)261});
-      META_INFO_TARGET_DECLARATION_BIT_SET = BitArrayUtil.FromSet((short)287, new short[] {
+      META_INFO_TARGET_DECLARATION_BIT_SET = BitArrayUtil.FromSet((short)(ElementType.LAST_CSHARP20_TYPE + 1), new short[] {
           (short)186,
           (short)186,
           (short)190,
@@ -226,7 +226,7 @@ using JetBrains.MelbeTra.Util;
           (short)259,
           (short)261,
           (short)261});
-      MODIFIERS_OWNER_DECLARATION_BIT_SET = BitArrayUtil.FromSet((short)287, new short[] {
+      MODIFIERS_OWNER_DECLARATION_BIT_SET = BitArrayUtil.FromSet((short)(ElementType.LAST_CSHARP20_TYPE + 1), new short[] {
           (short)186,
           (short)190,
           (short)191,
@@ -250,22 +250,22 @@ using JetBrains.MelbeTra.Util;
           (short)261});
       // These ids are the list nodes that hold several declarations. The single declarations
       // inside them are grouped in MULTIPLE_DECLARATION_MEMBER_BIT_SET.
-      MULTIPLE_DECLARATION_BIT_SET = BitArrayUtil.FromSet((short)287, new short[] {
+      MULTIPLE_DECLARATION_BIT_SET = BitArrayUtil.FromSet((short)(ElementType.LAST_CSHARP20_TYPE + 1), new short[] {
           (short)237,
           (short)238,
           (short)239,
           (short)240,
           (short)241});
-      MULTIPLE_DECLARATION_MEMBER_BIT_SET = BitArrayUtil.FromSet((short)287, new short[] {
+      MULTIPLE_DECLARATION_MEMBER_BIT_SET = BitArrayUtil.FromSet((short)(ElementType.LAST_CSHARP20_TYPE + 1), new short[] {
           (short)190,
           (short)207,
           (short)211,
           (short)232,
           (short)233});
-      OPERATOR_DECLARATION_BIT_SET = BitArrayUtil.FromSet((short)287, new short[] {
+      OPERATOR_DECLARATION_BIT_SET = BitArrayUtil.FromSet((short)(ElementType.LAST_CSHARP20_TYPE + 1), new short[] {
           (short)194,
           (short)259});
-      PRIMARY_EXPRESSION_BIT_SET = BitArrayUtil.FromSet((short)287, new short[] {
+      PRIMARY_EXPRESSION_BIT_SET = BitArrayUtil.FromSet((short)(ElementType.LAST_CSHARP20_TYPE + 1), new short[] {
           (short)167,
           (short)175,
           (short)183,
@@ -280,9 +280,10 @@ using JetBrains.MelbeTra.Util;
           (short)268,
           (short)270,
           (short)277,
-          (short)279});
+          (short)279,
+          ElementType.ANONYMOUS_METHOD_EXPRESSION});
       // This set includes 201, EMPTY_STATEMENT, which is the node built by EmptyStatementStub.
-      STATEMENT_BIT_SET = BitArrayUtil.FromSet((short)287, new short[] {
+      STATEMENT_BIT_SET = BitArrayUtil.FromSet((short)(ElementType.LAST_CSHARP20_TYPE + 1), new short[] {
           (short)179,
           (short)180,
           (short)184,
@@ -308,19 +309,19 @@ using JetBrains.MelbeTra.Util;
           (short)281,
           (short)285,
           (short)286});
-      TYPE_AND_NAMESPACE_HOLDER_BIT_SET = BitArrayUtil.FromSet((short)287, new short[] {
+      TYPE_AND_NAMESPACE_HOLDER_BIT_SET = BitArrayUtil.FromSet((short)(ElementType.LAST_CSHARP20_TYPE + 1), new short[] {
           (short)212,
           (short)244});
-      TYPE_CONSTRUCTOR_BIT_SET = BitArrayUtil.FromSet((short)287, new short[] {
+      TYPE_CONSTRUCTOR_BIT_SET = BitArrayUtil.FromSet((short)(ElementType.LAST_CSHARP20_TYPE + 1), new short[] {
           (short)253,
           (short)276});
-      TYPE_DECLARATION_BIT_SET = BitArrayUtil.FromSet((short)287, new short[] {
+      TYPE_DECLARATION_BIT_SET = BitArrayUtil.FromSet((short)(ElementType.LAST_CSHARP20_TYPE + 1), new short[] {
           (short)186,
           (short)197,
           (short)204,
           (short)225,
           (short)261});
-      TYPE_MEMBER_DECLARATION_BIT_SET = BitArrayUtil.FromSet((short)287, new short[] {
+      TYPE_MEMBER_DECLARATION_BIT_SET = BitArrayUtil.FromSet((short)(ElementType.LAST_CSHARP20_TYPE + 1), new short[] {
           (short)186,
           (short)190,
           (short)191,
@@ -337,7 +338,7 @@ using JetBrains.MelbeTra.Util;
           (short)252,
           (short)259,
           (short)261});
-      UNARY_EXPRESSION_BIT_SET = BitArrayUtil.FromSet((short)287, new short[] {
+      UNARY_EXPRESSION_BIT_SET = BitArrayUtil.FromSet((short)(ElementType.LAST_CSHARP20_TYPE + 1), new short[] {
           (short)167,
           (short)175,
           (short)181,
@@ -357,10 +358,10 @@ using JetBrains.MelbeTra.Util;
           (short)277,
           (short)278,
           (short)279});
-      USING_DIRECTIVE_BIT_SET = BitArrayUtil.FromSet((short)287, new short[] {
+      USING_DIRECTIVE_BIT_SET = BitArrayUtil.FromSet((short)(ElementType.LAST_CSHARP20_TYPE + 1), new short[] {
           (short)282,
           (short)284});
-      VARIABLE_DECLARATION_BIT_SET = BitArrayUtil.FromSet((short)287, new short[] {
+      VARIABLE_DECLARATION_BIT_SET = BitArrayUtil.FromSet((short)(ElementType.LAST_CSHARP20_TYPE + 1), new short[] {
           (short)182,
           (short)190,
           (short)207,
@@ -371,7 +372,7 @@ using JetBrains.MelbeTra.Util;
           (short)247,
           (short)252,
           (short)273});
-      VARIABLE_INITIALIZER_BIT_SET = BitArrayUtil.FromSet((short)287, new short[] {
+      VARIABLE_INITIALIZER_BIT_SET = BitArrayUtil.FromSet((short)(ElementType.LAST_CSHARP20_TYPE + 1), new short[] {
           (short)168,
           (short)208,
           (short)274,
@@ -531,14 +532,24 @@ using JetBrains.MelbeTra.Util;
     public const short USING_STATEMENT = 285;
     public const short WHILE_STATEMENT = 286;
     /// <summary>
+    /// The C# 2.0 kinds: type arguments and type parameters of generics, their constraints, and
+    /// anonymous methods.
+    /// </summary>
+    public const short TYPE_ARGUMENT_LIST = 288;
+    public const short TYPE_PARAMETER_LIST = 289;
+    public const short TYPE_PARAMETER_DECLARATION = 290;
+    public const short TYPE_PARAMETER_CONSTRAINTS_CLAUSE = 291;
+    public const short ANONYMOUS_METHOD_EXPRESSION = 292;
+    /// <summary>
     /// FIRST_TYPE starts at 163, which leaves ERROR_ELEMENT outside the range.
     /// </summary>
     public const short FIRST_TYPE = 163;
     /// <summary>
-    /// LAST_TYPE must stay one less than the 287 size used by ElementBitsets, or the bit sets can't
-    /// hold the highest id.
+    /// LAST_TYPE is the last kind of C# 1.x; the C# 2.0 kinds follow DUMMY_HOLDER, up to
+    /// LAST_CSHARP20_TYPE, which the bit sets of ElementBitsets hold.
     /// </summary>
     public const short LAST_TYPE = 286;
+    public const short LAST_CSHARP20_TYPE = ANONYMOUS_METHOD_EXPRESSION;
     /// <summary>
     /// The holder of a node made apart from any file; it lies outside the parsed kinds.
     /// </summary>

@@ -51,7 +51,9 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 
     public override string GetName()
     {
-      return ResolveUtil.ReferenceName(GetText());
+      // The name alone, without the type arguments that may follow it (C# 2.0).
+      IIdentifierNode name = NameIdentifier;
+      return ResolveUtil.ReferenceName(name != null ? name.GetText() : GetText());
     }
 
     public override IResolveResult Resolve(ISymbolTable table, IAccessContext context)

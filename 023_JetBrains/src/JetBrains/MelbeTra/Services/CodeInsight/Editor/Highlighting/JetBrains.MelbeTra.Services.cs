@@ -740,6 +740,7 @@ namespace JetBrains.MelbeTra.Psi
         LABEL = 20,
         CONSTANT = 21,
         LOCAL_CONSTANT = 22,
+        TYPE_PARAMETER = 23,
     }
     public enum EntityKindForm
     {
