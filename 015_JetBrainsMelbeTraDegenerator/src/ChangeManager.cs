@@ -4,9 +4,9 @@ using System;
 
 using JetBrains.MelbeTra.Component;
 using JetBrains.MelbeTra.Degenerator.Changes;
+using IChange = JetBrains.MelbeTra.Degenerator.Changes.IChange;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.ProjectModel;
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Shell;
 
@@ -79,8 +79,8 @@ internal class ChangeManager : IShellComponent {
       // The queues are cleared so changes never carry over to the next file.
       myAtomicChanges.Clear();
       myChanges.Clear();
-      myFilesToRename.Add(file.Location.FullPath);
-      using (TextWriter writer = File.CreateText(file.Location.FullPath + DEGENERATOR_EXT)) {
+      myFilesToRename.Add(file.Location);
+      using (TextWriter writer = File.CreateText(file.Location + DEGENERATOR_EXT)) {
         writer.Write(((IElement) psiManager.GetPsiFile(file).ToTreeNode()).GetText());
       }
     }

@@ -11,7 +11,6 @@ using JetBrains.MelbeTra.Psi.CSharp;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Shell.Progress;
 using JetBrains.MelbeTra.Util;
-using JetBrains.MelbeTra.Psi.Tree;
 
 namespace JetBrains.MelbeTra.Degenerator {
   class Program : ILogEventListener{

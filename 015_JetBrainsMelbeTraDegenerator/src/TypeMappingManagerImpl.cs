@@ -6,7 +6,6 @@ using System.IO;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Caches;
-using JetBrains.MelbeTra.Psi.Util;
 using JetBrains.MelbeTra.ProjectModel;
 
 using JetBrains.MelbeTra.Component;

@@ -114,6 +114,14 @@ namespace JetBrains.MelbeTra.Util
     }
 
     /// <summary>
+    /// The same length, moved by delta.
+    /// </summary>
+    public TextRange Shift(int delta)
+    {
+      return new TextRange(myStartOffset + delta, myEndOffset + delta);
+    }
+
+    /// <summary>
     /// The whole range ends at or before the offset.
     /// </summary>
     public bool IsLeftTo(int offset)

@@ -40,5 +40,9 @@ namespace JetBrains.MelbeTra.Util.MetaData
     /// <summary>Returns S_FALSE and a null pointer when the owner has no attribute of that type.</summary>
     int GetCustomAttributeByName(uint tkObj, string szName, out IntPtr ppData, out int pcbData);
     void IsGlobal(uint pd, out uint pbGlobal);
+    /// <summary>IMetaDataImport2's: the type parameters of a generic type or method.</summary>
+    void EnumGenericParams(ref uint phEnum, uint tk, uint[] rGenericParams, int cMax, out int pcGenericParams);
+    void GetGenericParamProps(uint gp, out uint pulParamSeq, out uint pdwParamFlags, out uint ptOwner, out uint reserved,
+      char[] wzname, int cchName, out int pchName);
   }
 }

@@ -201,6 +201,14 @@ namespace CorMetaData
         : myReader.GetTypeDefinition((TypeDefinitionHandle) owner).GetGenericParameters()).Select(h => (EntityHandle) h), rGenericParams, cMax, out pcGenericParams);
     }
 
+    void IMetaDataImport.EnumGenericParams(ref uint phEnum, uint tk, uint[] rGenericParams, int cMax, out int pcGenericParams)
+    {
+      EntityHandle owner = MetadataTokens.EntityHandle((int) tk);
+      Enum(ref phEnum, () => (owner.Kind == HandleKind.MethodDefinition
+        ? myReader.GetMethodDefinition((MethodDefinitionHandle) owner).GetGenericParameters()
+        : myReader.GetTypeDefinition((TypeDefinitionHandle) owner).GetGenericParameters()).Select(h => (EntityHandle) h), rGenericParams, cMax, out pcGenericParams);
+    }
+
     public void EnumGenericParamConstraints(out uint phEnum, uint tk, uint[] rGenericParamConstraints, uint cMax, out uint pcGenericParamConstraints)
     {
       phEnum = 0;
@@ -502,6 +510,17 @@ namespace CorMetaData
       CopyName(myReader.GetString(parameter.Name), name, name.Length, out int length);
       ToBuilder(name, length, wzname);
       pchName = (uint) length;
+    }
+
+    public void GetGenericParamProps(uint gp, out uint pulParamSeq, out uint pdwParamFlags, out uint ptOwner, out uint reserved,
+      char[] wzname, int cchName, out int pchName)
+    {
+      GenericParameter parameter = myReader.GetGenericParameter(MetadataTokens.GenericParameterHandle(Row(gp)));
+      pulParamSeq = (uint) parameter.Index;
+      pdwParamFlags = (uint) parameter.Attributes;
+      ptOwner = Token(parameter.Parent);
+      reserved = 0;
+      CopyName(myReader.GetString(parameter.Name), wzname, cchName, out pchName);
     }
 
     public void GetGenericParamConstraintProps(uint gpc, out uint ptGenericParam, out uint ptkConstraintType)

@@ -1,3 +1,4 @@
+using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.CSharp;
 
 namespace JetBrains.MelbeTra.Degenerator.Changes

@@ -1,3 +1,4 @@
+using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.CSharp;
 using JetBrains.MelbeTra.Util;
 

@@ -118,7 +118,7 @@ namespace JetBrains.MelbeTra.Degenerator.Delegates
         private bool HasSameSignature(IDelegate type, IAnonymousMethodExpression declaration)
         {
             IParameter[] typeParameters = type.Parameters;
-            IAnonymousMethodParameterDeclaration[] methodParameters = declaration.ParameterDeclarations;
+            IParameterDeclaration[] methodParameters = declaration.ParameterDeclarations;
 
             if (typeParameters.Length != methodParameters.Length)
                 return false;

@@ -4,7 +4,6 @@ using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Psi.CSharp;
 using JetBrains.MelbeTra.Degenerator.FileChanges;
-using JetBrains.MelbeTra.Caches;
 using JetBrains.MelbeTra.Degenerator.FileProcessor;
 using JetBrains.MelbeTra.ProjectModel;
 

@@ -6,9 +6,6 @@ using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.CSharp;
 using JetBrains.MelbeTra.Degenerator.FileChanges;
 using JetBrains.MelbeTra.Util;
-using JetBrains.MelbeTra.Exceptions;
-using JetBrains.MelbeTra.Caches;
-using JetBrains.MelbeTra.Psi.CSharp.Util;
 
 namespace JetBrains.MelbeTra.Degenerator.Delegates
 {
@@ -209,7 +206,7 @@ namespace JetBrains.MelbeTra.Degenerator.Delegates
             // as a.x is left unchanged.
             if (expression.QualifierExpression==null)
             {
-                ReferenceChange(adapter, expression, expression.Reference.Resolve().DeclaredElement);   
+                ReferenceChange(adapter, expression, expression.Reference.Resolve());   
             }
         }
 
@@ -269,9 +266,9 @@ namespace JetBrains.MelbeTra.Degenerator.Delegates
                 myClasses = new List<ITypeElement>();
                 myClasses.Add(delegateClass);
                 // Collects the containing class and all of its super classes.
-                foreach (IDeclaredType declaration in MiscUtil.GetAllSuperClasses(delegateClass))
+                foreach (IClass declaration in MiscUtil.GetAllSuperClasses(delegateClass))
                 {
-                    myClasses.Add(declaration.GetTypeElement());
+                    myClasses.Add(declaration);
                 }
             }
 

@@ -3,7 +3,6 @@ using System.Linq;
 using JetBrains.MelbeTra.Degenerator.FileChanges;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.CSharp;
-using JetBrains.MelbeTra.Psi.CSharp.Util;
 using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Degenerator.FileProcessor;

@@ -1,11 +1,8 @@
 using System;
-using JetBrains.MelbeTra.Caches;
 using JetBrains.MelbeTra.Degenerator.FileChanges;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.CSharp;
-using JetBrains.MelbeTra.Psi.CSharp.Util;
 using JetBrains.MelbeTra.Util;
-using JetBrains.MelbeTra.Degenerator.Exceptions;
 using JetBrains.MelbeTra.Degenerator.FileProcessor;
 
 namespace JetBrains.MelbeTra.Degenerator.Delegates

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using JetBrains.MelbeTra.Util;
-using JetBrains.MelbeTra.Caches;
 using JetBrains.MelbeTra.Psi;
 
 namespace JetBrains.MelbeTra.Degenerator.FileChanges

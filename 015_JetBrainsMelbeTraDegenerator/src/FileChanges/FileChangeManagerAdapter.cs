@@ -46,7 +46,7 @@ namespace JetBrains.MelbeTra.Degenerator.FileChanges
 
         public void AppendInsertChangeBefore<T>(T element, string toInsert) where T : IElement
         {
-            AppendInsertChangeBefore(element.ToTreeNode(), toInsert, true);
+            AppendInsertChangeBeforeNode(element.ToTreeNode(), toInsert, true);
         }
 
         public void AppendInsertChangeBefore<T>(T element, string toInsert, bool isImportant) where T : IElement

@@ -44,7 +44,7 @@ namespace JetBrains.MelbeTra.Degenerator.FileProcessor
     public void ProcessFile(ICSharpFile file, PsiManager psiManager)
     {
       IProjectFile projectFile = file.ProjectItem;
-      string oldfileName = projectFile.Location.FullPath;
+      string oldfileName = projectFile.Location;
       string newFileName = oldfileName + EXT;
 
       myResolver.ProcessFile(file);

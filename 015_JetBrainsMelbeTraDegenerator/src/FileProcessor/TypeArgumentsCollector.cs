@@ -5,7 +5,6 @@ using JetBrains.MelbeTra.Psi.CSharp;
 using JetBrains.MelbeTra.Psi.Resolve;
 using JetBrains.MelbeTra.Degenerator.FileChanges;
 using JetBrains.MelbeTra.Degenerator.Delegates;
-using JetBrains.MelbeTra.Psi.Naming;
 using JetBrains.MelbeTra.Degenerator.TypeUtil;
 
 namespace JetBrains.MelbeTra.Degenerator.FileProcessor
@@ -57,7 +56,7 @@ namespace JetBrains.MelbeTra.Degenerator.FileProcessor
     {
       // Type names are renamed; namespaces whose using should be removed drop their using
       // directive, trying namespace imports before aliases.
-      IDeclaredElement declaredElement = name.Reference.Resolve().DeclaredElement;
+      IDeclaredElement declaredElement = name.Reference.Resolve();
       if (declaredElement is ITypeElement)
       {
         RenameTypeElement(declaredElement, name);
@@ -160,7 +159,7 @@ namespace JetBrains.MelbeTra.Degenerator.FileProcessor
         IReference reference = ((IReferenceExpression) name).Reference;
         // The cast assumes an invoked reference resolves to a type owner; an unresolved one
         // throws.
-        typeOwner = (ITypeOwner)reference.Resolve().DeclaredElement;
+        typeOwner = (ITypeOwner)reference.Resolve();
         if (typeOwner == null)
         {
           ThrowReferenceResolveError(reference);
@@ -173,7 +172,7 @@ namespace JetBrains.MelbeTra.Degenerator.FileProcessor
           // call's scalar type.
           if (TypeMappingManager.Instance.SpecialParameterNeeded(type, typeOwner))
           {
-            IDeclaredType declaredType = expression.Type().GetScalarType();
+            IDeclaredType declaredType = expression.Type().GetScalarType() as IDeclaredType;
             FileChangeUtil.ToArrayChange(myAdapter, expression, declaredType);
           }
         }
@@ -181,7 +180,7 @@ namespace JetBrains.MelbeTra.Degenerator.FileProcessor
       else if (name is IElementAccessExpression)
       {
         IReference reference = ((IElementAccessExpression)name).Reference;
-        typeOwner = (ITypeOwner)reference.Resolve().DeclaredElement;
+        typeOwner = (ITypeOwner)reference.Resolve();
         if (typeOwner == null)
         {
           ThrowReferenceResolveError(reference);
@@ -200,7 +199,7 @@ namespace JetBrains.MelbeTra.Degenerator.FileProcessor
     public override void VisitElementAccessExpression(IElementAccessExpression expression)
     {
       IReference reference = expression.Reference;
-      ITypeOwner typeOwner = (ITypeOwner)reference.Resolve().DeclaredElement;
+      ITypeOwner typeOwner = (ITypeOwner)reference.Resolve();
       if (typeOwner == null)
       {
         ThrowReferenceResolveError(reference);
@@ -248,15 +247,14 @@ namespace JetBrains.MelbeTra.Degenerator.FileProcessor
 
     public override void VisitReferenceExpression(IReferenceExpression expression)
     {
-      ResolveResult result = expression.Reference.Resolve();
-      IDeclaredElement element = result.DeclaredElement;
-      IExpressionType expressionType = expression.GetExpressionType();
+      IDeclaredElement element = expression.Reference.Resolve();
+      IType expressionType = expression.Type();
       // A bare method group, neither passed to a constructor nor invoked, is turned into an
       // explicit "new D(qualifier.Name)" using the mapped member name.
-      if (expressionType is MethodGroupType)
+      if (expressionType is IMethodType)
       {
         IObjectCreationExpression createExpression =
-            _ObjectCreationExpressionNavigator.GetByArgument(ArgumentNavigator.GetByValue(expression));
+            ObjectCreationExpressionNavigator.GetByArgument(ArgumentNavigator.GetByValue(expression));
         IInvocationExpression invokeExpression = InvocationExpressionNavigator.GetByInvokedExpression(expression);
         if (createExpression == null && invokeExpression == null)
         {
@@ -319,7 +317,7 @@ namespace JetBrains.MelbeTra.Degenerator.FileProcessor
     {
       CastChange change = FileChangeUtil.CastExpressionChange;
 
-      if ((expression.GetAccessType() & AccessType.WRITTEN) != 0)
+      if ((expression.GetAccessType() & ExpressionAccessType.Write) != 0)
       {
         IAssignmentExpression assignment = AssignmentExpressionNavigator.GetByDest(expression);
         if (assignment == null) return;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.CSharp;
 using JetBrains.MelbeTra.Degenerator.FileChanges;
 

@@ -27,7 +27,7 @@ public partial class PartialDeclarationCreator {
     // Counts every part, this one included, so the body collector knows how many other bodies to
     // wait for.
     int partialCount = elem.GetDeclarations().Length;
-    switch(elem.GetAccessRights()) {
+    switch(((IModifiersOwner) elem).GetAccessRights()) {
       case AccessRights.PUBLIC:
         myModifiers = " public "; break;
       case AccessRights.INTERNAL:

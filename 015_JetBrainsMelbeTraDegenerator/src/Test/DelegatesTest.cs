@@ -1,6 +1,5 @@
 using JetBrains.MelbeTra.Daemon;
 using JetBrains.MelbeTra.ProjectModel;
-using JetBrains.MelbeTra.TestFramework;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Psi;

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 
-using JetBrains.MelbeTra.TestFramework;
 using JetBrains.MelbeTra.Shell;
 
 using NUnit.Framework;

@@ -7,10 +7,8 @@ using JetBrains.MelbeTra.Daemon;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.CSharp;
 using JetBrains.MelbeTra.Psi.Resolve;
-using JetBrains.MelbeTra.Psi.Util;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.ProjectModel;
-using JetBrains.MelbeTra.TestFramework;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Shell.Test;
 
@@ -76,7 +74,7 @@ namespace JetBrains.MelbeTra.Degenerator.Test
         {
           Assert.IsNotNull(csfile, string.Format(
             "File {0} was not found or there unable to build tree", file));
-          this.ProcessPsiFile(csfile, projectFile.Location.FullPath);
+          this.ProcessPsiFile(csfile, projectFile.Location);
         }
       }
 

@@ -11,7 +11,7 @@ using JetBrains.MelbeTra.Psi.Impl.Tree;
 
 namespace JetBrains.MelbeTra.Parsing
 {
-  internal class CSharpParser : Parsing.Gen.CSharpParserGenerated, IParser
+  internal class CSharpParser : Parsing.Gen.CSharpParserGenerated, IParser, Psi.CSharp.ICSharpParser
   {
     bool myExpandBlocks = false;
     ILexer myOriginalLexer;

@@ -143,6 +143,12 @@ namespace JetBrains.MelbeTra.Psi {
     public virtual void VisitFile(IFile fileParam) {
       VisitElement(fileParam);
     }
+    /// <summary>
+    /// The newer name of the file's visit; it goes on to VisitFile.
+    /// </summary>
+    public virtual void VisitCSharpFile(CSharp.ICSharpFile fileParam) {
+      VisitFile(fileParam);
+    }
     public virtual void VisitForStatement(IForStatement forStatementParam) {
       VisitElement(forStatementParam);
     }

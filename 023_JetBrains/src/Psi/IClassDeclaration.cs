@@ -4,7 +4,7 @@ namespace JetBrains.MelbeTra.Psi
 	/// Element-level view of a class declaration. It adds editing of the base class and of the
 	/// implemented interfaces to the members it inherits.
 	/// </summary>
-	public interface IClassDeclaration : _IClassDeclaration, IMemberOwnerDeclaration, _IMemberOwnerDeclaration, ITypeDeclaration, _ITypeDeclaration, ITypeMemberDeclaration, _ITypeMemberDeclaration, IModifiersOwnerDeclaration, _IModifiersOwnerDeclaration, IMetaInfoTargetDeclaration, _IMetaInfoTargetDeclaration, IDeclaration, _IDeclaration, IElement, IModifiersOwner
+	public interface IClassDeclaration : CSharp.IClassLikeDeclaration, _IClassDeclaration, IMemberOwnerDeclaration, _IMemberOwnerDeclaration, ITypeDeclaration, _ITypeDeclaration, ITypeMemberDeclaration, _ITypeMemberDeclaration, IModifiersOwnerDeclaration, _IModifiersOwnerDeclaration, IMetaInfoTargetDeclaration, _IMetaInfoTargetDeclaration, IDeclaration, _IDeclaration, IElement, IModifiersOwner
 	{
 		/// <summary>
 		/// The base class is set through the declared class element, not through a tree node.

@@ -7,7 +7,7 @@ namespace JetBrains.MelbeTra.Psi
 	/// Base view of every code element, with navigation to the containing scopes and access to the
 	/// tree.
 	/// </summary>
-	public interface IElement
+	public interface IElement : CSharp.ICSharpElement
 	{
 		void Accept(ElementVisitor visitor);
 		PsiManager GetManager();

@@ -11,6 +11,12 @@ namespace JetBrains.MelbeTra.Psi
 		bool IsCompileTimeConstant();
 		ConstantValue CompileTimeConstantValue();
 		ExpressionAccessType GetAccessType();
+		/// <summary>
+		/// The type the expression is converted to where it stands: the parameter's for an
+		/// argument, the variable's for an initializer, the target's for an assigned value, ...;
+		/// its own type where nothing is expected of it.
+		/// </summary>
+		IType GetImplicitlyConvertedTo();
 		IExpression GetContainingExpression();
 		IStatement GetContainingStatement();
 		/// <summary>

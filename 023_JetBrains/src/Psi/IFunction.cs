@@ -6,5 +6,6 @@ namespace JetBrains.MelbeTra.Psi
 	public interface IFunction : IInvocable, IDeclaredElement
 	{
 		bool IsPredefined { get; }
+		bool IsStatic { get; }
 	}	
 }

@@ -13,6 +13,14 @@ namespace JetBrains.MelbeTra.Psi
 	}
 
 	/// <summary>
+	/// A declared element with a type: a variable, or a method or indexer by the type it returns.
+	/// </summary>
+	public interface ITypeOwner : IDeclaredElement
+	{
+		IType Type { get; }
+	}
+
+	/// <summary>
 	/// "&lt;int, string&gt;" after a name in a type or an expression.
 	/// </summary>
 	public interface ITypeArgumentListNode : ITreeNode

@@ -291,6 +291,10 @@ namespace JetBrains.MelbeTra.Psi {
     public interface IObjectCreationExpression : _IObjectCreationExpression, IArgumentsOwner, ICreationExpression {
         IReference ConstructorReference { get; }
         IReference TypeReference { get; }
+        /// <summary>
+        /// The name the created type is written as; null for a predefined type.
+        /// </summary>
+        IReferenceName TypeName { get; }
     }
     public interface IOperatorDeclaration : _IOperatorDeclaration, IDeclarationWithParameters, IFunctionDeclaration, ITypeMemberDeclaration {
         void SetReturnType(IType type);
@@ -320,7 +324,7 @@ namespace JetBrains.MelbeTra.Psi {
         bool IsParameterArray { get; }
         IInvocable ContainingInvocable { get; }
     }
-    public interface IParameterDeclaration : _IParameterDeclaration, IMetaInfoTargetDeclaration, IVariableDeclaration {
+    public interface IParameterDeclaration : CSharp.IRegularParameterDeclaration, _IParameterDeclaration, IMetaInfoTargetDeclaration, IVariableDeclaration {
         IParameterDeclaration ReplaceBy(IParameterDeclaration declaration);
     }
     public interface IParenthesizedExpression : IExpression {
@@ -416,6 +420,11 @@ namespace JetBrains.MelbeTra.Psi {
     }
     public interface IReferenceExpressionNode : _IReferenceExpressionNode, IPrimaryExpressionNode, IUnaryExpressionNode, IExpressionNode {
         ITokenNode Dot { get; }
+        IIdentifierNode NameIdentifier { get; }
+        /// <summary>
+        /// The type arguments after the name (C# 2.0); null when it has none.
+        /// </summary>
+        ITypeArgumentListNode TypeArgumentList { get; }
     }
     public interface IReferenceName : _IReferenceName, IElement {
         IReferenceName Qualifier { get; }
@@ -491,7 +500,7 @@ namespace JetBrains.MelbeTra.Psi {
         IConstantField[] Constants { get; }
         IField[] Fields { get; }
     }
-    public interface IStructDeclaration : _IStructDeclaration, IMemberOwnerDeclaration, ITypeMemberDeclaration {
+    public interface IStructDeclaration : CSharp.IClassLikeDeclaration, _IStructDeclaration, IMemberOwnerDeclaration, ITypeMemberDeclaration {
         void RemovePropertyDeclaration(IPropertyDeclaration param);
         void RemoveMethodDeclaration(IMethodDeclaration param);
         void RemoveConstantDeclaration(IConstantDeclaration param);
@@ -559,6 +568,11 @@ namespace JetBrains.MelbeTra.Psi {
         int GetStartOffset();
         int GetLength();
         TextRange GetRange();
+        /// <summary>
+        /// The newer names of GetRange and GetStartOffset.
+        /// </summary>
+        TextRange GetTreeTextRange();
+        int GetTreeStartOffset();
         /// <summary>
         /// Appends the node's text to the given builder, so the text of many nodes can be collected
         /// without building one string per node.
@@ -685,6 +699,16 @@ namespace JetBrains.MelbeTra.Psi {
         IEvent[] Events { get; }
 
         INamespace GetContainingNamespace();
+
+        /// <summary>
+        /// The type parameters of a generic type (C# 2.0); none for any other.
+        /// </summary>
+        ITypeParameter[] TypeParameters { get; }
+        /// <summary>
+        /// The name the runtime knows the type by: nested types after '+', generic ones with their
+        /// parameter count after '`', as System.Collections.Generic.List`1.
+        /// </summary>
+        string CLRName { get; }
     }
     public interface ITypeOracleResult {
         IType[] Types { get; }

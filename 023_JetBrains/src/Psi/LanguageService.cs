@@ -26,6 +26,14 @@ namespace JetBrains.MelbeTra.Psi
         public abstract Lexing.ILexer CreateLexer(char[] buffer);
 		public abstract CachingLexer CreateCachingLexer(char[] buffer);
 		public abstract IParser CreateParser(ILexer lexer);
+
+		/// <summary>
+		/// A parser for a file of the project; the C# parser needs nothing of the project.
+		/// </summary>
+		public virtual IParser CreateParser(ILexer lexer, IProject project)
+		{
+			return CreateParser(lexer);
+		}
 		public abstract JetBrains.MelbeTra.ProjectModel.LanguageType LanguageType { get; }
 
 		public abstract bool SkipToken(short token);

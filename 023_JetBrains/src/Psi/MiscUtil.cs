@@ -51,7 +51,7 @@ namespace JetBrains.MelbeTra.Psi {
 		/// Base classes from the nearest up, always ending with object; only the first class among
 		/// each type's supertypes is followed.
 		/// </summary>
-		internal static IClass[] GetAllSuperClasses(ITypeElement aClass) {
+		public static IClass[] GetAllSuperClasses(ITypeElement aClass) {
 			Logger.Assert(!(aClass is IInterface));
 			ISolution solution = aClass.GetManager().Solution;
 			IClass objectClass = (IClass) Predefined.GetInstance(solution).Type.Object.GetTypeElement();

@@ -75,7 +75,7 @@ namespace JetBrains.MelbeTra.Psi
   {
   }
 
-  public interface IClassDeclarationNode : _IClassDeclarationNode, IMemberOwnerDeclarationNode
+  public interface IClassDeclarationNode : CSharp.IClassLikeDeclarationNode, _IClassDeclarationNode, IMemberOwnerDeclarationNode
   {
   }
 
@@ -112,6 +112,7 @@ namespace JetBrains.MelbeTra.Psi
 
   public interface IConstructor : IFunction, IInvocable, ITypeMember, IDeclaredElement, IModifiersOwner
   {
+    new bool IsStatic { get; }
   }
 
   public interface IConstructorInitializerNode : _IConstructorInitializerNode, IArgumentsOwnerNode
@@ -235,7 +236,7 @@ namespace JetBrains.MelbeTra.Psi
   {
   }
 
-  public interface IInterfaceDeclarationNode : IMemberOwnerDeclarationNode
+  public interface IInterfaceDeclarationNode : CSharp.IClassLikeDeclarationNode, IMemberOwnerDeclarationNode
   {
     ITokenNode InterfaceKeyword { get; }
     IExtendsListNode ExtendedInterfaces { get; }
@@ -290,8 +291,9 @@ namespace JetBrains.MelbeTra.Psi
   {
   }
 
-  public interface IMethod : IOverridableMember, IFunction, IInvocable, ITypeMember, IDeclaredElement, IModifiersOwner
+  public interface IMethod : ITypeOwner, IOverridableMember, IFunction, IInvocable, ITypeMember, IDeclaredElement, IModifiersOwner
   {
+    new bool IsStatic { get; }
   }
 
   public interface IMethodDeclarationNode : _IMethodDeclarationNode, IDeclarationWithParametersNode, IFunctionDeclarationNode, IModifiersOwnerDeclarationNode, ITypeMemberDeclarationNode
@@ -377,6 +379,10 @@ namespace JetBrains.MelbeTra.Psi
 
   public interface IReferenceNameNode : ITreeNode
   {
+    /// <summary>
+    /// Replaces the type arguments after the name (C# 2.0); null removes them.
+    /// </summary>
+    ITypeArgumentListNode SetTypeArgumentList(ITypeArgumentListNode param);
   }
 
   public interface IRelationalExpression : IBinaryExpression, IExpression
@@ -407,7 +413,7 @@ namespace JetBrains.MelbeTra.Psi
   {
   }
 
-  public interface IStructDeclarationNode : IMemberOwnerDeclarationNode
+  public interface IStructDeclarationNode : CSharp.IClassLikeDeclarationNode, IMemberOwnerDeclarationNode
   {
     ITokenNode StructKeyword { get; }
     IExtendsListNode SetImplementedInterfacesList(IExtendsListNode param);
@@ -438,7 +444,7 @@ namespace JetBrains.MelbeTra.Psi
   {
   }
 
-  public interface ITypeMemberDeclaration : IDeclaration, IElement, IMetaInfoTargetDeclaration, IModifiersOwner, IModifiersOwnerDeclaration, _IDeclaration, _IMetaInfoTargetDeclaration, _IModifiersOwnerDeclaration, _ITypeMemberDeclaration
+  public interface ITypeMemberDeclaration : CSharp.IClassMemberDeclaration, IDeclaration, IElement, IMetaInfoTargetDeclaration, IModifiersOwner, IModifiersOwnerDeclaration, _IDeclaration, _IMetaInfoTargetDeclaration, _IModifiersOwnerDeclaration, _ITypeMemberDeclaration
   {
     IAttribute[] Attributes { get; }
   }

@@ -15,7 +15,7 @@ namespace JetBrains.MelbeTra.Psi {
     }
 
     public abstract IFinder Finder { get; }
-    public abstract IElementFactory ElementFactory { get; }
+    public abstract CSharp.ICSharpElementFactory ElementFactory { get; }
     public abstract Predefined Predefined { get; }
 
     /// <summary>
@@ -44,6 +44,25 @@ namespace JetBrains.MelbeTra.Psi {
     public abstract void FinishTemporaryChange();
 
     public abstract bool DoBulkOperation(BulkOperationHandler handler);
+
+    private Shell.WriteLockCookie myTransactionLock;
+    private bool myIsTransactionOpen;
+
+    /// <summary>
+    /// Start and commit bracket a transaction (PsiTransactionCookie): the tree edits made between
+    /// them are made under one write lock.
+    /// </summary>
+    public void StartTransaction() {
+      myTransactionLock = Shell.WriteLockCookie.Create(true);
+      myIsTransactionOpen = true;
+    }
+
+    public void CommitTransaction() {
+      if (!myIsTransactionOpen)
+        return;
+      myIsTransactionOpen = false;
+      myTransactionLock.Dispose();
+    }
 
     public abstract INamespace GetNamespace(string qname);
     

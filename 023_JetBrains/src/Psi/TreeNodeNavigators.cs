@@ -74,10 +74,10 @@ namespace JetBrains.MelbeTra.Psi
       // Null in gives null out. A non-composite expression makes the cast below throw.
       if (param == null) return null;
       Psi.Impl.Tree.CompositeElement r = (Psi.Impl.Tree.CompositeElement) param;
-      // Only an expression held directly by an argument in the CSHARP_EXPRESSION role has an
-      // owner. Any other parent gives null.
+      // Only an expression held directly by an argument in its value role has an owner. Any
+      // other parent gives null.
       if (r.parent is Psi.Impl.Tree.ArgumentStub) {
-        if (r.parent.GetChildRole(r) != Psi.Impl.Tree.ChildRole.CSHARP_EXPRESSION) return null;
+        if (r.parent.GetChildRole(r) != Psi.Impl.Tree.ArgumentStub.VALUE) return null;
         r = r.parent;
       } else return null;
       // r is the ArgumentStub parent at this point.

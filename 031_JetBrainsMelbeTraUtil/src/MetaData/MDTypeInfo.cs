@@ -211,6 +211,29 @@ namespace JetBrains.MelbeTra.Util.MetaData {
       return myProperties;
     }
 
+    /// <summary>
+    /// The names of a generic type's type parameters, in order; none for any other type.
+    /// </summary>
+    public string[] GetGenericParameterNames() {
+      if (IsNotImported) {
+        return new string[0];
+      }
+      uint e = 0;
+      uint[] parameters = new uint[64];
+      int c;
+      Info.Import.EnumGenericParams(ref e, Info.myMDToken, parameters, parameters.Length, out c);
+      Info.Import.CloseEnum(e);
+      string[] names = new string[c];
+      for (int i = 0; i < c; i++) {
+        uint sequence, flags, owner, reserved;
+        int length;
+        Info.Import.GetGenericParamProps(parameters[i], out sequence, out flags, out owner, out reserved,
+                                         MDInfo.NAME_BUFFER, MDInfo.NAME_BUFFER.Length, out length);
+        names[sequence] = MDInfo.GetName(length);
+      }
+      return names;
+    }
+
     public MDFieldInfo[] GetFields() {
       if (IsNotImported) {
         return MDFieldInfo.EMPTY_ARRAY;

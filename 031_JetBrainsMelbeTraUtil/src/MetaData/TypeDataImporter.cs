@@ -199,13 +199,14 @@ namespace JetBrains.MelbeTra.Util.MetaData
             return DecodeType(assembly, buffer, ref cursor);
           }
         // Generic signatures of later assemblies: a type parameter (0x13 VAR, 0x1e MVAR) carries
-        // its number; an instance (0x15 GENERICINST) carries CLASS or VALUETYPE, the generic type
-        // and its arguments, and stands for the generic type.
+        // its number and is named "!n" for the n-th of the type, "!!n" for the n-th of the
+        // method; an instance (0x15 GENERICINST) carries CLASS or VALUETYPE, the generic type and
+        // its arguments, and stands for the generic type.
         case 0x13:
         case 0x1e:
           {
-            SignatureUtil.DecodeInt(buffer, ref cursor);
-            return MDTypeInfo.UNRESOLVED_TYPE;
+            uint number = SignatureUtil.DecodeInt(buffer, ref cursor);
+            return new MDTypeInfo(((int) elementType == 0x13 ? "!" : "!!") + number);
           }
         case 0x15:
           {

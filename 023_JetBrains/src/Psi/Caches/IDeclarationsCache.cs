@@ -10,5 +10,9 @@ namespace JetBrains.MelbeTra.Psi.Caches
     string[] GetAllShortNames();
     IDeclaredElementInfo[] GetElementsByShortName(string shortName);
     IDeclaredElementInfo[] GetPossibleInheritors(string shortTypeName);
+    /// <summary>
+    /// The type of that runtime name (ITypeElement.CLRName); null when the scope has none.
+    /// </summary>
+    ITypeElement GetTypeElementByCLRName(string clrName);
   }
 }

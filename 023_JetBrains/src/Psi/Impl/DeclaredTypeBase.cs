@@ -39,6 +39,17 @@ namespace JetBrains.MelbeTra.Psi.Impl
 
     public abstract ITypeElement GetTypeElement();
 
+    public virtual ISubstitution GetSubstitution()
+    {
+      return Substitution.EMPTY;
+    }
+
+    public Psi.Resolve.IResolveResult Resolve()
+    {
+      ITypeElement element = GetTypeElement();
+      return new Resolve.ResolveResult(element, element == null ? ResolveErrorType.NOT_RESOLVED : ResolveErrorType.OK);
+    }
+
     public virtual string GetFullQualifiedName()
     {
       return myFullQualifiedName;

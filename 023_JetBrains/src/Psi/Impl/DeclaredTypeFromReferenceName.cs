@@ -36,6 +36,22 @@ namespace JetBrains.MelbeTra.Psi.Impl
 			return myTypeElement as ITypeElement;
 		}
 
+		/// <summary>
+		/// The type arguments written after the name, for the type parameters of the type it names.
+		/// </summary>
+		public override ISubstitution GetSubstitution()
+		{
+			ITypeElement element = GetTypeElement();
+			Tree.TypeArgumentList arguments = Tree.TypeArgumentList.Of((Tree.CompositeElement) myReferenceName);
+			if (element == null || arguments == null)
+				return Substitution.EMPTY;
+			ITypeUsageNode[] usages = arguments.TypeArguments;
+			IType[] types = new IType[usages.Length];
+			for (int i = 0; i < usages.Length; i++)
+				types[i] = TypeFactory.CreateType(usages[i]);
+			return new Substitution(element.TypeParameters, types);
+		}
+
 		public override string GetFullQualifiedName()
 		{
 			if(myFullQualifiedName == null)

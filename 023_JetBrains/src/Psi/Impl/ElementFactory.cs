@@ -13,7 +13,7 @@ using JetBrains.MelbeTra.Psi.Resolve;
 using JetBrains.MelbeTra.Lexing;
 namespace JetBrains.MelbeTra.Psi.Impl
 {
-  internal class ElementFactory : IElementFactory
+  internal class ElementFactory : CSharp.ICSharpElementFactory
   {
     const LanguageType myLanguageType = LanguageType.CSHARP;
 

@@ -357,7 +357,7 @@ namespace JetBrains.MelbeTra.Psi.Impl {
     }
 
     
-    public override IElementFactory ElementFactory {
+    public override CSharp.ICSharpElementFactory ElementFactory {
       get {
         return myElementFactory;
       }

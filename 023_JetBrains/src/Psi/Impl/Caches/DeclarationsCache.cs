@@ -46,6 +46,19 @@ namespace JetBrains.MelbeTra.Psi.Impl.Caches
 			return SymbolCache.GetInstance(myScope.Solution).GetElementsByShortName(myScope, shortName);
 		}
 
+	  /// <summary>
+	  /// Looked up by qualified name; a source type's qualified name has no parameter count.
+	  /// </summary>
+	  public ITypeElement GetTypeElementByCLRName(string clrName)
+	  {
+	    string name = clrName.Replace('+', '.');
+	    IDeclaredElementInfo info = this[name];
+	    int tick = name.LastIndexOf('`');
+	    if (info == null && tick > 0)
+	      info = this[name.Substring(0, tick)];
+	    return info == null ? null : info.GetDeclaredElement() as ITypeElement;
+	  }
+
 	  public IDeclaredElementInfo[] GetPossibleInheritors(string shortTypeName)
 	  {
 	    return SymbolCache.GetInstance(myScope.Solution).GetPossibleInheritors(myScope,

@@ -182,7 +182,31 @@ namespace JetBrains.MelbeTra.Psi.Impl.Reflection {
             return new Class(this, type);
         }
 
+        /// <summary>
+        /// "!n" names the n-th type parameter of the containing generic type, "!!n" the n-th of a
+        /// generic method (as the metadata reader writes them), with the array ranks, pointer or
+        /// reference marks after them.
+        /// </summary>
         protected IType ToType(string qualifiedName) {
+            if (qualifiedName.StartsWith("!")) {
+                int last = qualifiedName.Length - 1;
+                if (qualifiedName[last] == '&')
+                    return ToType(qualifiedName.Substring(0, last));
+                if (qualifiedName[last] == '*')
+                    return TypeFactory.CreatePointerType(ToType(qualifiedName.Substring(0, last)));
+                if (qualifiedName[last] == ']') {
+                    int bracket = qualifiedName.LastIndexOf('[');
+                    return TypeFactory.CreateArrayType(ToType(qualifiedName.Substring(0, bracket)), last - bracket);
+                }
+                bool ofMethod = qualifiedName.StartsWith("!!");
+                int index = int.Parse(qualifiedName.Substring(ofMethod ? 2 : 1));
+                ITypeElement owner = this as ITypeElement ?? GetContainingType();
+                if (!ofMethod && owner != null && index < owner.TypeParameters.Length)
+                    return TypeFactory.CreateType(owner.TypeParameters[index]);
+                // A generic method's type parameters are named by their position.
+                return TypeFactory.CreateType(new TypeParameter((IDeclaredElement) (this is IMethod ? this : myParent), index, "T" + index));
+            }
+
             // Metadata writes nested types as Outer+Inner, and C# writes Outer.Inner, so the name
             // is converted before the type is built.
             return TypeFactory.CreateTypeInternal(qualifiedName.Replace('+', '.'),

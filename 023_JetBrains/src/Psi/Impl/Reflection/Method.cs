@@ -51,6 +51,11 @@ namespace JetBrains.MelbeTra.Psi.Impl.Reflection
       }
     }
 
+    public IType Type
+    {
+      get { return ReturnType; }
+    }
+
     public InvocableSignature Signature
     {
       get

@@ -41,6 +41,15 @@ namespace JetBrains.MelbeTra.Psi.Impl.Reflection {
 		[NonSerialized]
         private IDeclaredType[] mySuperTypes;
 
+		/// <summary>
+		/// The names of a generic type's type parameters (C# 2.0), serialized as pool handles.
+		/// </summary>
+		[NonSerialized]
+		private string[] myTypeParameterNames;
+		private int[] myTypeParameterHandles;
+		[NonSerialized]
+		private ITypeParameter[] myTypeParameters;
+
         [NonSerialized]
         private ISymbolTable mySymbolTable = null;
 
@@ -61,6 +70,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Reflection {
 				for (int i = 0; i < interfaceList.Length; i++)
 					myInterfaces[i] = interfaceList[i].FullName;
 			}
+			myTypeParameterNames = typeInfo.GetGenericParameterNames();
             
             // This flag is lost: each branch below assigns the modifiers and does not combine
             // them.
@@ -89,6 +99,22 @@ namespace JetBrains.MelbeTra.Psi.Impl.Reflection {
         public string QualifiedName {
             // The stored name keeps + for nested types; it is converted only when read.
             get { return myQualifiedName.Replace('+', '.'); }
+        }
+
+        public string CLRName {
+            get { return myQualifiedName; }
+        }
+
+        public ITypeParameter[] TypeParameters {
+            get {
+                if (myTypeParameters == null) {
+                    string[] names = myTypeParameterNames == null ? new string[0] : myTypeParameterNames;
+                    myTypeParameters = new ITypeParameter[names.Length];
+                    for (int i = 0; i < names.Length; i++)
+                        myTypeParameters[i] = new TypeParameter((IDeclaredElement) this, i, names[i]);
+                }
+                return myTypeParameters;
+            }
         }
 				
 		public bool IsSubtypeOf(ITypeElement otherType) {
@@ -245,6 +271,11 @@ namespace JetBrains.MelbeTra.Psi.Impl.Reflection {
 				for (int i = 0; i < myInterfaceHandles.Length; i++)
 					myInterfaces[i] = context.StringPool.GetSymbol(myInterfaceHandles[i]);
             }
+			if (myTypeParameterHandles != null) {
+				myTypeParameterNames = new string[myTypeParameterHandles.Length];
+				for (int i = 0; i < myTypeParameterHandles.Length; i++)
+					myTypeParameterNames[i] = context.StringPool.GetSymbol(myTypeParameterHandles[i]);
+			}
         }
 
         public override void StoreStrings(SerializationContext context) {
@@ -260,6 +291,11 @@ namespace JetBrains.MelbeTra.Psi.Impl.Reflection {
 				myInterfaceHandles = new int[myInterfaces.Length];
 				for (int i = 0; i < myInterfaces.Length; i++)
 					myInterfaceHandles[i] = context.StringPool.GetCode(myInterfaces[i]);
+			}
+			if (myTypeParameterNames != null) {
+				myTypeParameterHandles = new int[myTypeParameterNames.Length];
+				for (int i = 0; i < myTypeParameterNames.Length; i++)
+					myTypeParameterHandles[i] = context.StringPool.GetCode(myTypeParameterNames[i]);
 			}
         }
 
@@ -281,6 +317,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Reflection {
             info.AddValue("P", myQualifiedNameHandle);
             info.AddValue("S", myInterfaceHandles);
             info.AddValue("N", myDecoration.ToInt());           
+            info.AddValue("TypeParameters", myTypeParameterHandles);
         }          
         
         protected TypeElement(SerializationInfo info, StreamingContext context)
@@ -289,6 +326,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Reflection {
             myQualifiedNameHandle = info.GetInt32("P");            
             myInterfaceHandles = (int[])info.GetValue("S", typeof(int[]));
             myDecoration = MemberDecoration.FromInt(info.GetInt32("N"));
+            myTypeParameterHandles = (int[])info.GetValue("TypeParameters", typeof(int[]));
         }
 
         public ISymbolTable GetSymbolTable() {

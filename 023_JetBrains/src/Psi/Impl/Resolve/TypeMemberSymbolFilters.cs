@@ -295,6 +295,11 @@ namespace JetBrains.MelbeTra.Psi.Impl.Resolve
         if (expression == null)
           continue; // ref or out parameter, each is error will be produced
 
+        // A parameter typed by a type parameter (C# 2.0), as T or T[], takes what the type
+        // argument is, which the filter does not know.
+        IDeclaredType scalarType = type.GetScalarType() as IDeclaredType;
+        if (scalarType != null && scalarType.GetTypeElement() is ITypeParameter) continue;
+
         if (!expression.IsAssignableTo(type)) return false;
       }
 

@@ -15,6 +15,14 @@ namespace JetBrains.MelbeTra.Psi.Impl.Special
       myDelegate = holder;
     }
 
+    /// <summary>
+    /// The type the method gives, its return type.
+    /// </summary>
+    public IType Type
+    {
+      get { return ReturnType; }
+    }
+
     public bool IsPredefined
     {
       get

@@ -686,6 +686,11 @@ namespace JetBrains.MelbeTra.Psi.Impl.Special
 		
 		public abstract IParameter[] Parameters { get; }
 		public abstract IType ReturnType { get; }
+
+		public IType Type
+		{
+			get { return ReturnType; }
+		}
 	}
 	
 	internal class ArrayIndexer : Indexer

@@ -48,6 +48,11 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 
     public bool IsPredefined { get { return false; } }
 
+    /// <summary>
+    /// An accessor is static when its property, indexer or event is.
+    /// </summary>
+    public bool IsStatic { get { return GetMyOwner().IsStatic; } }
+
     public IParameter[] Parameters { get { return new IParameter[0]; } }
 
     public int GetParameterIndex(IParameter parameter) {

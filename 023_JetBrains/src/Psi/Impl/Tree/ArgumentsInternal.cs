@@ -151,7 +151,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
       // The operand type list must match the one in AdditiveExpressionStub, or values accepted
       // there would get no role here.
       if(t == CSharpTokenType.REF_KEYWORD || t == CSharpTokenType.OUT_KEYWORD) return ChildRole.CSHARP_REF_DEFORMATOR;
-      else if(t == 164 || t == 167 || t == 169 || t == 170 || t == 175 || t == 176 || t == 177 || t == 178 || t == 181 || t == 183 || t == 187 || t == 188 || t == 189 || t == 200 || t == 206 || t == 226 || t == 227 || t == 231 || t == 242 || t == 245 || t == 248 || t == 249 || t == 254 || t == 256 || t == 258 || t == 264 || t == 268 || t == 269 || t == 270 || t == 272 || t == 277 || t == 278 || t == 279) return ChildRole.CSHARP_ARGUMENT_1;
+      else if(t == 164 || t == 167 || t == 169 || t == 170 || t == 175 || t == 176 || t == 177 || t == 178 || t == 181 || t == 183 || t == 187 || t == 188 || t == 189 || t == 200 || t == 206 || t == 226 || t == 227 || t == 231 || t == 242 || t == 245 || t == 248 || t == 249 || t == 254 || t == 256 || t == 258 || t == 264 || t == 268 || t == 269 || t == 270 || t == 272 || t == 277 || t == 278 || t == 279 || t == ElementType.ANONYMOUS_METHOD_EXPRESSION) return ChildRole.CSHARP_ARGUMENT_1;
       else return ChildRole.NONE;
     }
 

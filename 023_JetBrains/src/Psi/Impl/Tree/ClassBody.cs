@@ -18,6 +18,9 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         {
             // Assumes the parent is always the declaring type element; the cast throws otherwise.
             ResolveUtil.AddDeclarations(table, (ITypeElement)Parent, this, level);
+            // The type parameters of a generic type (C# 2.0) are types in its body.
+            foreach (ITypeParameter typeParameter in ((ITypeElement)Parent).TypeParameters)
+                table.AddSymbol(typeParameter, this, level);
         }
 
         public void AddDeclarationsBeforeElement(IWritableSymbolTable table, IElement element, int level)

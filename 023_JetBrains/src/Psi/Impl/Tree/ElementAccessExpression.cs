@@ -42,7 +42,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
       IIndexer indexer = this.Resolve() as IIndexer;
       if (indexer != null)
       {
-        return indexer.ReturnType;
+        return Substitution.Apply(indexer.ReturnType, Operand);
       }
       else
       {

@@ -74,6 +74,12 @@ internal abstract class ExpressionBase : CompositeElement, IExpression, IQualifi
 		return ConstantValue.BAD_VALUE;
 	}
 	
+  public IType GetImplicitlyConvertedTo() {
+    ExpectedTypes.ExpectedType[] expectedTypes = ExpectedTypes.ExpectedTypesUtil.GetExpectedTypes(this);
+    IType type = expectedTypes.Length > 0 ? expectedTypes[0].Constraint.GetDefaultType() : null;
+    return type != null ? type : Type();
+  }
+
 	public ExpressionAccessType GetAccessType() {
     // An argument's kind takes precedence over the enclosing expression: out means an out write,
     // ref means read and write, and everything else is a read.

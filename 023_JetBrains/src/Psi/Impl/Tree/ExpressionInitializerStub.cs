@@ -81,6 +81,8 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
           return ChildRole.EXPR;
         case CSharpElementType.UNSAFE_CODE_ADDRESS_OF_EXPRESSION:
           return ChildRole.EXPR;
+        case ElementType.ANONYMOUS_METHOD_EXPRESSION:
+          return ChildRole.EXPR;
       }
     }
 

@@ -11,7 +11,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
   /// The parsed C# file: the root the parser builds (ElementType.FILE) and the IFile the PSI
   /// manager hands out for a project item.
   /// </summary>
-  internal class File : FileStub, IFile, IFileNode, IScope
+  internal class File : FileStub, IFile, IFileNode, IScope, CSharp.ICSharpFile
   {
     #region IScope
 
@@ -46,12 +46,17 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 
     public override void Accept(ElementVisitor visitor)
     {
-      visitor.VisitFile(this);
+      visitor.VisitCSharpFile(this);
     }
 
     public override IProjectItem ProjectItem
     {
       get { return myProjectItem; }
+    }
+
+    IProjectFile CSharp.ICSharpFile.ProjectItem
+    {
+      get { return myProjectItem as IProjectFile; }
     }
 
     /// <summary>

@@ -140,6 +140,11 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 			get { return TypeFactory.CreateType(TypeUsage); }
 		}
 
+		public IType Type
+		{
+			get { return ReturnType; }
+		}
+
 		public void Accept(DeclaredElementVisitor visitor)
 		{
 			visitor.VisitIndexer(this);

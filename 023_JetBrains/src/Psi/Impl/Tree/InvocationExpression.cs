@@ -26,8 +26,12 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         return type.ReturnType;
       }
 
+      // A generic type's method gives its type parameters as the type it is called on has them.
       if (functionType is IMethodType)
-        return ((IMethodType)functionType).ReturnType;
+      {
+        IReferenceExpression reference = InvokedExpression as IReferenceExpression;
+        return Substitution.Apply(((IMethodType)functionType).ReturnType, reference == null ? null : reference.QualifierExpression);
+      }
 
       return GetManager().Predefined.Type.Unknown;
     }

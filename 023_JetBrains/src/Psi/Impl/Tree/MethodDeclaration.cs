@@ -72,11 +72,15 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         #region IScope Members
 
         /// <summary>
-        /// Only the parameters are added; locals of the body come from inner block scopes.
+        /// The parameters and type parameters are added; locals of the body come from inner block
+        /// scopes.
         /// </summary>
         public void AddGlobalDeclarations(IWritableSymbolTable table, Int32 level)
         {
             ResolveUtil.AddDeclarations(table, this, level);
+            // The type parameters of a generic method (C# 2.0) are types in its header and body.
+            foreach (ITypeParameter typeParameter in TypeParameterList.TypeParametersOf(this))
+                table.AddSymbol(typeParameter, this, level);
         }
 
         /// <summary>
@@ -98,6 +102,14 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         public IType ReturnType
         {
             get { return TypeFactory.CreateType(TypeUsage); }
+        }
+
+        /// <summary>
+        /// The type the method gives, its return type.
+        /// </summary>
+        public IType Type
+        {
+            get { return ReturnType; }
         }
 
         public bool IsPredefined

@@ -31,6 +31,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
         case 82:
         case 85:
         case 87:
+        case JetBrains.MelbeTra.Parsing.ContextualKeywordLexer.PARTIAL_KEYWORD:
           return MODIFIER;
       }
       return ChildRole.NONE;

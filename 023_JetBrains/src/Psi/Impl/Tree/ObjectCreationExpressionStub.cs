@@ -118,6 +118,11 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
       get { return ReferenceName == null ? null : ReferenceName.Reference; }
     }
 
+    public IReferenceName TypeName
+    {
+      get { return ReferenceName; }
+    }
+
     public IReference ConstructorReference
     {
       get

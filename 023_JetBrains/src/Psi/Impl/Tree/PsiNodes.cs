@@ -27,7 +27,8 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
     }
     public override IType Type() {
       IDeclaredElement element = this.Resolve();
-      if (element != null) return Psi.Impl.Resolve.ResolveUtil.GetType(element);
+      // A field or property of a generic type has its type parameters as the qualifier's type has them.
+      if (element != null) return Substitution.Apply(Psi.Impl.Resolve.ResolveUtil.GetType(element), ((IReferenceExpression) this).QualifierExpression);
       // An unresolved name has the predefined unknown type, never null.
       return Predefined.GetInstance(GetManager().Solution).Type.Unknown;
     }
@@ -38,6 +39,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
       return base.CompileTimeConstantValueInternal();
     }
     #region IReferenceExpression Members
+    public ITypeArgumentListNode TypeArgumentList { get { return Psi.Impl.Tree.TypeArgumentList.Of(this); } }
     public IReference Reference { get { return this; } }
     public virtual ReferenceType ReferenceType { get { return Psi.ReferenceType.REFERENCE_EXPRESSION; } }
     public IElement GetElement() { return this; }
@@ -55,6 +57,13 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
       // A missing symbol table yields the empty result instead of throwing.
       if (table == null) return Psi.Impl.Resolve.ResolveResult.EMPTY;
       string name = GetName();
+      // A name with type arguments (C# 2.0) names a generic type by its runtime name (List`1), or
+      // else a generic method by its name.
+      if (Psi.Impl.Tree.TypeArgumentList.Of(this) != null) {
+        string runtimeName = Psi.Impl.Tree.TypeArgumentList.RuntimeName(this, name);
+        Psi.Resolve.IResolveResult generic = Psi.Impl.Resolve.ResolveUtil.Filter(table, runtimeName, Psi.Impl.Resolve.ResolveUtil.ReferenceExpressionResolveFilters(this, context)).GetResolveResult(runtimeName);
+        if (generic.DeclaredElement != null) return generic;
+      }
       // Candidates are narrowed to this name by the same filters that CheckResolveResult applies.
       // This keeps resolution and error reporting consistent.
       table = Psi.Impl.Resolve.ResolveUtil.Filter(table, name, Psi.Impl.Resolve.ResolveUtil.ReferenceExpressionResolveFilters(this, context));
@@ -64,8 +73,11 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
     /// A reference expression carries exactly one name, so GetAllNames always returns a one-element
     /// array.
     /// </summary>
-    public bool HasMultipleNames { get { return false; } }
-    public string[] GetAllNames() { return new string[] {GetName()}; }
+    public bool HasMultipleNames { get { return Psi.Impl.Tree.TypeArgumentList.Of(this) != null; } }
+    public string[] GetAllNames() {
+      if (!HasMultipleNames) return new string[] {GetName()};
+      return new string[] {GetName(), Psi.Impl.Tree.TypeArgumentList.RuntimeName(this, GetName())};
+    }
     public ResolveErrorType CheckResolveResult(IDeclaredElement element, Psi.Resolve.IAccessContext context) {
       // When nothing resolved, the error recorded by SetResolveError is reported. It is OK by
       // default until one is set.

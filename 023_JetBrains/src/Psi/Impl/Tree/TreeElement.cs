@@ -386,6 +386,18 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
         return file.GetProject();
       return null;
     }
+    public JetBrains.MelbeTra.ProjectModel.IProject GetProject()
+    {
+      return GetContainingProject();
+    }
+    public TextRange GetTreeTextRange()
+    {
+      return GetRange();
+    }
+    public int GetTreeStartOffset()
+    {
+      return GetStartOffset();
+    }
     #endregion
     internal virtual ISearchDomain GetOwnAccessibilityDomain()
     {

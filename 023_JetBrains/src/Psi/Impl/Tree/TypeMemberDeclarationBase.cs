@@ -179,6 +179,25 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
       return SharedImplUtil.GetMembersByName((ITypeElement) this, name);
     }
 
+    public ITypeParameter[] TypeParameters
+    {
+      get { return TypeParameterList.TypeParametersOf(this); }
+    }
+
+    /// <summary>
+    /// Outer+Inner for a nested type, Name`2 for a generic one with two parameters.
+    /// </summary>
+    public string CLRName
+    {
+      get
+      {
+        ITypeElement containing = GetContainingType();
+        string name = containing != null ? containing.CLRName + "+" + ShortName : ((ITypeElement) this).QualifiedName;
+        int count = TypeParameters.Length;
+        return count > 0 ? name + "`" + count : name;
+      }
+    }
+
     public bool IsSubtypeOf(ITypeElement otherType)
     {
       return SharedImplUtil.IsSubtypeOfType((ITypeElement) this, otherType);
@@ -264,6 +283,31 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
           result[i] = declarations[i].DeclaredElement;
         return result;
       }
+    }
+
+    /// <summary>
+    /// The name, the first identifier among the declaration's own children.
+    /// </summary>
+    public IIdentifierNode NameIdentifier
+    {
+      get { return (IIdentifierNode) TypeParameterList.ChildOfType(this, CSharpTokenType.IDENTIFIER); }
+    }
+
+    /// <summary>
+    /// Declared with the "partial" modifier (C# 2.0).
+    /// </summary>
+    public bool IsPartial
+    {
+      get
+      {
+        IModifiersListNode modifiers = ((IModifiersOwnerDeclarationNode) this).ModifiersList;
+        return modifiers != null && modifiers.HasModifier(JetBrains.MelbeTra.Parsing.ContextualKeywordLexer.PARTIAL_KEYWORD);
+      }
+    }
+
+    public CSharp.IClassMemberDeclaration AddClassMemberDeclarationAfter(CSharp.IClassMemberDeclaration param, CSharp.IClassMemberDeclaration anchor)
+    {
+      return AddTypeMemberDeclarationAfter((ITypeMemberDeclaration) param, (ITypeMemberDeclaration) anchor);
     }
 
     /// <summary>

@@ -31,6 +31,24 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
       get { return (ITypeUsageNode[]) FindChildrenByRole(ChildRole.CSHARP_TYPE, new ITypeUsageNode[0]); }
     }
 
+    /// <summary>
+    /// The type arguments of a name in a type or an expression; null when it has none.
+    /// </summary>
+    internal static TypeArgumentList Of(CompositeElement name)
+    {
+      return (TypeArgumentList) TypeParameterList.ChildOfType(name, ElementType.TYPE_ARGUMENT_LIST);
+    }
+
+    /// <summary>
+    /// The name a generic type has at runtime, as List`1 for List&lt;int&gt;; the name as written
+    /// when there are no type arguments.
+    /// </summary>
+    internal static string RuntimeName(CompositeElement reference, string name)
+    {
+      TypeArgumentList arguments = Of(reference);
+      return arguments == null ? name : name + "`" + arguments.TypeArguments.Length;
+    }
+
     public override string ToString()
     {
       return "ITypeArgumentList";

@@ -103,10 +103,21 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
       return name != null ? ResolveUtil.ReferenceName(name.Name) : SharedImplUtil.MISSING_DECLARATION_NAME;
     }
 
+    /// <summary>
+    /// A name with type arguments (C# 2.0) is looked up by its runtime name, as List`1, and, for
+    /// a generic type of the sources, as written.
+    /// </summary>
+    private bool IsGeneric
+    {
+      get { return TypeArgumentList.Of(this) != null; }
+    }
+
     public bool HasMultipleNames
     {
       get
       {
+        if (IsGeneric)
+          return true;
         if (ContainingAttribute == null)
           return false;
         if (NameIdentifier == null)
@@ -121,6 +132,8 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     public string[] GetAllNames()
     {
       string name = GetName();
+      if (IsGeneric)
+        return new string[] {TypeArgumentList.RuntimeName(this, name), name};
       if (!HasMultipleNames)
         return new string[] {name};
 
@@ -146,7 +159,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     {
       if (original == null)
         return null;
-      if (!HasMultipleNames)
+      if (!HasMultipleNames || IsGeneric)
         return original;
       // The table is wrapped so that attribute names can match with their Attribute suffix.
       return new AttributeSymbolTableAdapter(original);
@@ -156,8 +169,17 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     {
       if (table == null)
         return ResolveResult.EMPTY;
+      if (IsGeneric)
+      {
+        IResolveResult generic = Resolve(table, context, TypeArgumentList.RuntimeName(this, GetName()));
+        if (generic.DeclaredElement != null)
+          return generic;
+      }
+      return Resolve(table, context, GetName());
+    }
 
-      string name = GetName();
+    private IResolveResult Resolve(ISymbolTable table, IAccessContext context, string name)
+    {
       // Inside an attribute, only attribute types qualify. Elsewhere, pre-imported elements are
       // also filtered.
       if (ContainingAttribute != null)
@@ -317,6 +339,20 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
       return (IFile)ResolveUtil.GetContainingElement(this, typeof(IFile));
     }
     #endregion
+
+    public ITypeArgumentListNode SetTypeArgumentList(ITypeArgumentListNode param)
+    {
+      using (WriteLockCookie.Create(IsPhysical()))
+      {
+        TreeElement old = TypeArgumentList.Of(this);
+        if (old == null)
+          return param == null ? null : (ITypeArgumentListNode) ModifyUtil.AddChildAfter(NameIdentifier, param);
+        if (param != null)
+          return (ITypeArgumentListNode) ModifyUtil.ReplaceChild(old, param);
+        ModifyUtil.DeleteChild(old);
+        return null;
+      }
+    }
 
     public IReferenceName ReplaceBy(IReferenceName name)
     {

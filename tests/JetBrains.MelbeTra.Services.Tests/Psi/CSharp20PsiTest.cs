@@ -1,0 +1,128 @@
+using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi.Caches;
+using JetBrains.MelbeTra.Psi.CSharp;
+using JetBrains.MelbeTra.Util;
+using NUnit.Framework;
+
+namespace JetBrains.MelbeTra.Services.Tests.Psi
+{
+  /// <summary>
+  /// Resolve and types of C# 2.0 code in a project: generic types of the sources and of mscorlib
+  /// with their type parameters, member types through the type arguments, anonymous methods and
+  /// partial classes.
+  /// </summary>
+  [TestFixture]
+  public class CSharp20PsiTest : PsiProjectTestBase
+  {
+    private const string GenericsSource =
+      "using System;\n" +
+      "using System.Collections.Generic;\n" +
+      "\n" +
+      "namespace Sample\n" +
+      "{\n" +
+      "  public delegate int Transform(int value);\n" +
+      "\n" +
+      "  public partial class Box<T>\n" +
+      "  {\n" +
+      "    public T Value;\n" +
+      "    public T Get() { return Value; }\n" +
+      "  }\n" +
+      "\n" +
+      "  class Use\n" +
+      "  {\n" +
+      "    static int Apply(Transform transform, int value) { return transform(value); }\n" +
+      "\n" +
+      "    void Run(List<int> list, Dictionary<string, List<int>> map, Box<string> box)\n" +
+      "    {\n" +
+      "      object[] all = new object[] { list[0], map[\"a\"], map[\"a\"][1], list.ToArray(), box.Value, box.Get() };\n" +
+      "      int twice = Apply(delegate(int x) { return x * 2; }, 3);\n" +
+      "    }\n" +
+      "  }\n" +
+      "}\n";
+
+    protected override string[] ExtraFiles
+    {
+      get { return new string[] {"Generics.cs", GenericsSource}; }
+    }
+
+    private ITreeNode Node(string text, int occurrence)
+    {
+      int start = OffsetOf(GenericsSource, text, occurrence);
+      return PsiFile("Generics.cs").ToTreeNode().FindNodeAt(new TextRange(start, start + text.Length));
+    }
+
+    /// <summary>The outermost element of the given kind spanning exactly the text.</summary>
+    private IElement Element(string text, System.Type kind)
+    {
+      IElement element = null;
+      for (ITreeNode node = Node(text, 0); node != null && node.GetText() == text; node = node.Parent)
+        if (kind.IsInstanceOfType(node.ToElement()))
+          element = node.ToElement();
+      Assert.IsNotNull(element, text);
+      return element;
+    }
+
+    private string TypeOf(string text)
+    {
+      return ((IExpression) Element(text, typeof (IExpression))).Type().GetLongPresentableName();
+    }
+
+    [Test]
+    public void GenericTypes_ResolveWithTheirTypeParameters_ByRuntimeName()
+    {
+      IReferenceName list = (IReferenceName) Element("List<int>", typeof (IReferenceName));
+      ITypeElement listType = (ITypeElement) list.Reference.Resolve();
+      ITypeElement box = (ITypeElement) ((IReferenceName) Element("Box<string>", typeof (IReferenceName))).Reference.Resolve();
+
+      Assert.AreEqual("System.Collections.Generic.List`1", listType.CLRName);
+      Assert.AreEqual("T", listType.TypeParameters[0].ShortName);
+      Assert.AreEqual(new string[] {"TKey", "TValue"}, new string[] {
+        ((ITypeElement) ((IReferenceName) Element("Dictionary<string, List<int>>", typeof (IReferenceName))).Reference.Resolve()).TypeParameters[0].ShortName,
+        ((ITypeElement) ((IReferenceName) Element("Dictionary<string, List<int>>", typeof (IReferenceName))).Reference.Resolve()).TypeParameters[1].ShortName});
+      Assert.AreEqual("Sample.Box`1", box.CLRName);
+      Assert.AreSame(listType, Manager.GetDeclarationsCache(DeclarationsCacheScope.SolutionScope(Solution, true)).GetTypeElementByCLRName("System.Collections.Generic.List`1"));
+      // Inside Box<T>, the field's type is Box's own type parameter.
+      ITypeOwner field = (ITypeOwner) box.GetMembers("Value")[0];
+      Assert.AreSame(box.TypeParameters[0], ((IDeclaredType) field.Type).Resolve().DeclaredElement);
+    }
+
+    [Test]
+    public void MemberTypes_TakeTheTypeArgumentsOfTheQualifier()
+    {
+      IIndexer indexer = (IIndexer) ((IElementAccessExpression) Element("list[0]", typeof (IElementAccessExpression))).Reference.Resolve();
+
+      Assert.IsInstanceOf(typeof (ITypeParameter), ((IDeclaredType) ((ITypeOwner) indexer).Type).GetTypeElement());
+      Assert.AreEqual("int", TypeOf("list[0]"));
+      Assert.AreEqual("System.Collections.Generic.List`1", TypeOf("map[\"a\"]"));
+      Assert.AreEqual("int", TypeOf("map[\"a\"][1]"));
+      Assert.AreEqual("int[]", TypeOf("list.ToArray()"));
+      Assert.AreEqual("string", TypeOf("box.Value"));
+      Assert.AreEqual("string", TypeOf("box.Get()"));
+    }
+
+    [Test]
+    public void AnonymousMethod_DeclaresItsParameters_AndConvertsToTheParameterDelegate()
+    {
+      IAnonymousMethodExpression method = (IAnonymousMethodExpression) Element("delegate(int x) { return x * 2; }", typeof (IAnonymousMethodExpression));
+      int at = OffsetOf(GenericsSource, "x * 2");
+      IReferenceExpression x = (IReferenceExpression) PsiFile("Generics.cs").ToTreeNode().FindNodeAt(new TextRange(at, at + 1)).Parent.ToElement();
+
+      Assert.AreSame(method.ParameterDeclarations[0].DeclaredElement, x.Reference.Resolve());
+      Assert.AreEqual("(int x)", ((IAnonymousMethodExpressionNode) method.ToTreeNode()).SignatureNode.GetText());
+      Assert.AreEqual("Sample.Transform", method.GetImplicitlyConvertedTo().GetLongPresentableName());
+      IInvocationExpression apply = (IInvocationExpression) Element("Apply(delegate(int x) { return x * 2; }, 3)", typeof (IInvocationExpression));
+      Assert.IsInstanceOf(typeof (IMethod), ((IReferenceExpression) apply.InvokedExpression).Reference.Resolve());
+    }
+
+    [Test]
+    public void PartialModifier_MarksTheClass()
+    {
+      IClassLikeDeclaration box = (IClassLikeDeclaration) Element("public partial class Box<T>\n  {\n    public T Value;\n    public T Get() { return Value; }\n  }", typeof (IClassLikeDeclaration));
+      IClassLikeDeclaration use = (IClassLikeDeclaration) Node("Use", 0).Parent.ToElement();
+
+      Assert.IsTrue(box.IsPartial);
+      Assert.IsFalse(use.IsPartial);
+      Assert.AreEqual("Box", ((IClassLikeDeclarationNode) box.ToTreeNode()).NameIdentifier.GetText());
+    }
+  }
+}
