@@ -118,9 +118,14 @@ namespace JetBrains.MelbeTra.Shell.Test
       get { return (IModelIconsManager)GetComponent(typeof(IModelIconsManager)); }
     }
 
+    /// <summary>
+    /// The engine's own assembly is loaded, as a started program loads its assembly list, so its
+    /// attributed components (solution components among them) register.
+    /// </summary>
     public override void Startup()
     {
       Logger.Init();
+      LoadAssemblies(typeof (TestShell).Assembly);
       
       Logger.AppendListener( myLogEventsListener );
       // The default listener is removed so that a failed Debug.Assert does not pop up a dialog.
@@ -129,6 +134,22 @@ namespace JetBrains.MelbeTra.Shell.Test
       if( !Debug.Listeners.Contains( myTraceListener ) )
         Debug.Listeners.Add( myTraceListener );
     }
+
+    /// <summary>
+    /// The first assemblies a test loads bring the shell components marked by attribute in them
+    /// (and in those loaded later) in beside the ones this shell sets.
+    /// </summary>
+    public override void LoadAssemblies( params System.Reflection.Assembly[] assemblies )
+    {
+      if( !myAttributedComponentsJoined )
+      {
+        myAttributedComponentsJoined = true;
+        InitializeComponents();
+      }
+      base.LoadAssemblies( assemblies );
+    }
+
+    private bool myAttributedComponentsJoined;
 
 
     public override void Shutdown()
