@@ -89,7 +89,7 @@ namespace JetBrains.MelbeTra.Degenerator.FileProcessor
 
     /// <summary>
     /// Deletes each original and moves its ".degen" copy into place; the solution must be closed
-    /// first so nothing still holds the files.
+    /// first so nothing still holds the files. A file without a copy is left as it is.
     /// </summary>
     public void AppendChanges()
     {
@@ -98,6 +98,13 @@ namespace JetBrains.MelbeTra.Degenerator.FileProcessor
       {
         Console.Out.WriteLine("Changed file: {0}", fileName);
         string newFileName = fileName + EXT;
+        // A part of a partial type waits for its other parts; when they were not processed
+        // (/file= names one part) no copy is written and the original stays.
+        if (!System.IO.File.Exists(newFileName))
+        {
+          Console.Out.WriteLine("Not changed (its partial type's other parts were not processed): {0}", fileName);
+          continue;
+        }
         System.IO.File.Delete(fileName);
         System.IO.File.Move(newFileName, fileName);
       }

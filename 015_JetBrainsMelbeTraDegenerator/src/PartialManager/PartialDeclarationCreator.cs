@@ -47,6 +47,7 @@ public partial class PartialDeclarationCreator {
     // Must run before any change reads the collected state, since the header and usings are built
     // from these fields.
     AppendPartialDeclarationInternal(decl);
+    myUsingsCopied = true;
     adapter.AppendOffsetAfterChange(myPasteChange);
     adapter.AppendOffsetAfterChange(new PutNonPatrialDeclarationAfterChange(decl, this, myPasteChange));
     adapter.AppendOffsetAfterChange(new PutUsingsAfterAction(decl, this, myPasteChange));
@@ -111,7 +112,6 @@ public partial class PartialDeclarationCreator {
 
   /// <summary>
   /// Walks out from the innermost namespace to the file, gathering every using on the way.
-  /// Duplicates across parts are kept as they are.
   /// </summary>
   public void CollectUsings(IClassLikeDeclaration declaration) {
     ICSharpElement elem = declaration;
@@ -119,7 +119,7 @@ public partial class PartialDeclarationCreator {
     while (nsDecl != null) {
       INamespaceDeclaration innsDecl = (INamespaceDeclaration) nsDecl;
       foreach(IUsingDirective usingDirective in innsDecl.Imports) {
-        myUsings.AppendLine(usingDirective.GetText());
+        CollectUsing(usingDirective);
       }
       elem = nsDecl;
       nsDecl = innsDecl.ContainingNamespace;
@@ -129,9 +129,26 @@ public partial class PartialDeclarationCreator {
     // the same file.
     ICSharpFile file = (ICSharpFile) elem.GetContainingFile();
     foreach(IUsingDirective usingDirective in file.Imports) {
-      myUsings.AppendLine(usingDirective.GetText());
+      CollectUsing(usingDirective);
     }
   }
+
+  /// <summary>
+  /// A using is copied once: not when the first part's file has it already (it keeps its own
+  /// usings), nor when it imports a namespace the mappings remove (System.Collections.Generic).
+  /// </summary>
+  private void CollectUsing(IUsingDirective usingDirective) {
+    string text = usingDirective.GetText();
+    string name = text.Substring("using".Length).TrimEnd(';').Trim();
+    if (myUsingTexts.Contains(text) || TypeMappingManager.Instance.RemoveNamespaceUsing(name))
+      return;
+    myUsingTexts.Add(text);
+    if (myUsingsCopied)
+      myUsings.AppendLine(text);
+  }
+
+  private readonly List<string> myUsingTexts = new List<string>();
+  private bool myUsingsCopied = false;
 
   /// <summary>
   /// Any other declaration kind leaves the previous value, or null if none was set.

@@ -59,7 +59,7 @@ namespace JetBrains.MelbeTra.Degenerator.Test
       AssemblyName sysName = new AssemblyName();
       sysName.Name = "System";
       // Adds a reference to System so types the samples use outside mscorlib resolve.
-      project.AddAssemblyReference(sysName);
+      project.AddAssemblyReference(Assembly.Load(sysName).Location);
 
       ISolution solution = project.GetSolution();
       // Commits documents so the syntax trees reflect the files just added.

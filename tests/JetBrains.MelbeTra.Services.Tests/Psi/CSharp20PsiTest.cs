@@ -1,3 +1,4 @@
+using System.Collections;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Caches;
 using JetBrains.MelbeTra.Psi.CSharp;
@@ -40,9 +41,21 @@ namespace JetBrains.MelbeTra.Services.Tests.Psi
       "  }\n" +
       "}\n";
 
+    private const string BoxPartSource =
+      "using System;\n" +
+      "\n" +
+      "namespace Sample\n" +
+      "{\n" +
+      "  public partial class Box<T> : IComparable\n" +
+      "  {\n" +
+      "    public int Count;\n" +
+      "    public int CompareTo(object other) { return Count - ((Box<T>) other).Count; }\n" +
+      "  }\n" +
+      "}\n";
+
     protected override string[] ExtraFiles
     {
-      get { return new string[] {"Generics.cs", GenericsSource}; }
+      get { return new string[] {"Generics.cs", GenericsSource, "BoxPart.cs", BoxPartSource}; }
     }
 
     private ITreeNode Node(string text, int occurrence)
@@ -123,6 +136,20 @@ namespace JetBrains.MelbeTra.Services.Tests.Psi
       Assert.IsTrue(box.IsPartial);
       Assert.IsFalse(use.IsPartial);
       Assert.AreEqual("Box", ((IClassLikeDeclarationNode) box.ToTreeNode()).NameIdentifier.GetText());
+    }
+
+    [Test]
+    public void PartialClass_IsDeclaredByAllItsParts_WithTheirMembersAndBaseTypes()
+    {
+      ITypeElement box = (ITypeElement) ((IReferenceName) Element("Box<string>", typeof (IReferenceName))).Reference.Resolve();
+
+      Assert.AreEqual(2, box.GetDeclarations().Length);
+      Assert.AreEqual(1, box.GetMembers("Count").Length);
+      Assert.AreEqual(1, box.GetMembers("Value").Length);
+      ArrayList superTypes = new ArrayList();
+      foreach (IDeclaredType superType in box.GetSuperTypes())
+        superTypes.Add(superType.GetLongPresentableName());
+      Assert.AreEqual(new string[] {"object", "System.IComparable"}, superTypes.ToArray(typeof (string)));
     }
   }
 }

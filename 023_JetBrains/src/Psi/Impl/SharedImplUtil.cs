@@ -67,8 +67,7 @@ namespace JetBrains.MelbeTra.Psi.Impl
           return ((Interface)typeElement).GetSuperTypesInternal();
         return typeElement.GetSuperTypes();
       }
-      // Only a single declaration is expected here; the first is used.
-      Logger.Assert(declarations.Length == 1);
+      // A single declaration, or the first part of a partial type (each part gives them all).
       return GetSuperTypes((ITypeDeclaration)declarations[0]);
     }
 

@@ -14,6 +14,10 @@ namespace JetBrains.MelbeTra.ProjectModel
 		/// Adds an existing project file to the solution.
 		/// </summary>
 		IProject AddProject(string projectFilePath);
+		/// <summary>
+		/// The same, read as a task of the executor.
+		/// </summary>
+		IProject AddProject(FileSystemPath projectFilePath, Shell.Progress.ITaskExecutor executor);
 
 		void RemoveProject(IProject project);
 		IProject[] GetAllProjects();

@@ -245,6 +245,21 @@ namespace JetBrains.MelbeTra.Psi.Impl.Caches
 		}
 
 		/// <summary>
+		/// The files declaring this entry: the main file and the other parts' files (the parts of
+		/// a partial type, C# 2.0).
+		/// </summary>
+		public IProjectItem[] GetDeclaringItems()
+		{
+			ArrayList items = new ArrayList();
+			items.Add(myProjectItem);
+			if (myOtherParts != null)
+				foreach (DictionaryEntry entry in myOtherParts)
+					if (((TypePart) entry.Value).IsDeclaration)
+						items.Add(entry.Key);
+			return (IProjectItem[]) items.ToArray(typeof (IProjectItem));
+		}
+
+		/// <summary>
 		/// The first known type for a file sticks. A later call with a different type is ignored,
 		/// and IsDeclaration is only ever set, never cleared.
 		/// </summary>

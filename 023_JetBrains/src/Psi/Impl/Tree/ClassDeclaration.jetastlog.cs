@@ -20,7 +20,20 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree{
     /// object base added; an empty or absent list gives the shared empty array.
     /// </summary>
     internal IDeclaredType[] GetSuperTypesInternal(){
-			IDeclaredTypeUsageNode[] inheritedTypeUsages = InheritedTypeUsages;
+      IDeclaration[] parts = GetDeclarations();
+      if (parts.Length < 2)
+        return GetSuperTypesInternal(this);
+      // A partial class (C# 2.0) has the base types written on all its parts.
+      ArrayList all = new ArrayList();
+      foreach (ClassDeclaration part in parts)
+        foreach (IDeclaredType type in GetSuperTypesInternal(part))
+          if (!all.Contains(type))
+            all.Add(type);
+      return (IDeclaredType[]) all.ToArray(typeof (IDeclaredType));
+    }
+
+    private static IDeclaredType[] GetSuperTypesInternal(ClassDeclaration part){
+			IDeclaredTypeUsageNode[] inheritedTypeUsages = part.InheritedTypeUsages;
       if (inheritedTypeUsages == null || inheritedTypeUsages.Length == 0)
         return EmptyArray.DECLARED_TYPE;
       IDeclaredType[] res = new IDeclaredType[inheritedTypeUsages.Length];

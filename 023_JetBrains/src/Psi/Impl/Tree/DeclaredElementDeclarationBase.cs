@@ -30,7 +30,7 @@ internal abstract class DeclaredElementDeclarationBase : CompositeElement {
   /// <summary>
   /// Always a one-element array containing this node, created once and then reused.
   /// </summary>
-  public IDeclaration[] GetDeclarations() {
+  public virtual IDeclaration[] GetDeclarations() {
     if(myDeclarations == null) {
       myDeclarations = new IDeclaration[] { (IDeclaration) this };
     }

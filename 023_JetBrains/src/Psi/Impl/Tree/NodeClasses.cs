@@ -117,8 +117,44 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     }
   }
 
-  internal class ForeachVariableDeclaration : ForeachVariableDeclarationStub, IForeachVariableDeclaration
+  /// <summary>
+  /// The iteration variable, a local variable whose scope is its foreach statement.
+  /// </summary>
+  internal class ForeachVariableDeclaration : ForeachVariableDeclarationStub, IForeachVariableDeclaration, ILocalVariable
   {
+    public IType Type
+    {
+      get { return TypeFactory.CreateType(TypeUsage); }
+    }
+
+    public bool IsReadable
+    {
+      get { return true; }
+    }
+
+    /// <summary>
+    /// C# does not let the loop assign its iteration variable.
+    /// </summary>
+    public bool IsWritable
+    {
+      get { return false; }
+    }
+
+    public void Accept(DeclaredElementVisitor visitor)
+    {
+      visitor.VisitLocalVariable(this);
+    }
+
+    public ISearchDomain GetAccessibilityDomain()
+    {
+      return new LocalAccessibilityDomain(GetContainingStatement().ToTreeNode());
+    }
+
+    public DeclaredElementType GetElementType()
+    {
+      return DeclaredElementType.LOCAL_VARIABLE;
+    }
+
     public override string DeclaredName
     {
       get { return SharedImplUtil.DeclaredName(Name); }

@@ -160,18 +160,49 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     }
 
     /// <summary>
-    /// The elements the type declares in its body; none for a type without one.
+    /// The elements the type declares in its body, in the bodies of all its parts for a partial
+    /// type; none for a type without one.
     /// </summary>
     public virtual ITypeMember[] GetMembers()
     {
-      IMemberOwnerDeclaration owner = this as IMemberOwnerDeclaration;
-      if (owner == null)
-        return new ITypeMember[0];
       ArrayList list = new ArrayList();
-      foreach (ITypeMemberDeclaration declaration in owner.MemberDeclarations)
-        if (declaration.DeclaredElement is ITypeMember)
-          list.Add(declaration.DeclaredElement);
+      foreach (IDeclaration part in GetDeclarations())
+      {
+        IMemberOwnerDeclaration owner = part as IMemberOwnerDeclaration;
+        if (owner == null)
+          continue;
+        foreach (ITypeMemberDeclaration declaration in owner.MemberDeclarations)
+          if (declaration.DeclaredElement is ITypeMember)
+            list.Add(declaration.DeclaredElement);
+      }
       return (ITypeMember[]) list.ToArray(typeof (ITypeMember));
+    }
+
+    /// <summary>
+    /// A partial type (C# 2.0) is declared by all its parts: the partial declarations of its name
+    /// in its namespace or type, in its project.
+    /// </summary>
+    public override IDeclaration[] GetDeclarations()
+    {
+      CSharp.IClassLikeDeclaration self = this as CSharp.IClassLikeDeclaration;
+      ProjectModel.IProject project = GetProject();
+      if (self == null || !self.IsPartial || project == null)
+        return base.GetDeclarations();
+      string qualifiedName = ((ITypeElement) this).QualifiedName;
+      Caches.SourceTrieData data = GetManager().GetDeclarationsCache(Psi.Caches.DeclarationsCacheScope.ProjectScope(project, false))[qualifiedName] as Caches.SourceTrieData;
+      if (data == null)
+        return base.GetDeclarations();
+      ArrayList parts = new ArrayList();
+      foreach (ProjectModel.IProjectItem item in data.GetDeclaringItems())
+      {
+        IFile file = PsiManager.PsiFile(item);
+        CSharp.IClassLikeDeclaration part = file == null ? null : ((IFileNode) file.ToTreeNode()).FindElementByQualifiedName(qualifiedName) as CSharp.IClassLikeDeclaration;
+        if (part != null && part.IsPartial && !parts.Contains(part))
+          parts.Add(part);
+      }
+      if (!parts.Contains(this))
+        parts.Add(this);
+      return (IDeclaration[]) parts.ToArray(typeof (IDeclaration));
     }
 
     public ITypeMember[] GetMembers(string name)

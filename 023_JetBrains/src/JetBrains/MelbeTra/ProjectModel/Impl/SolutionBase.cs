@@ -39,6 +39,28 @@ namespace JetBrains.MelbeTra.ProjectModel.Impl
 		public abstract IProject GetProject(string name);
 		public abstract IProject[] GetTopLevelProjects();
 		public abstract IProject AddProject(string projectFilePath);
+
+		public IProject AddProject(FileSystemPath projectFilePath, Shell.Progress.ITaskExecutor executor)
+		{
+			return (IProject) executor.ExecuteTaskNonCancelable(new AddProjectTask(this, projectFilePath.FullPath).Run, "Loading project " + projectFilePath.Name);
+		}
+
+		private class AddProjectTask
+		{
+			private readonly SolutionBase mySolution;
+			private readonly string myPath;
+
+			public AddProjectTask(SolutionBase solution, string path)
+			{
+				mySolution = solution;
+				myPath = path;
+			}
+
+			public object Run(Shell.Progress.IProgressIndicator progress)
+			{
+				return mySolution.AddProject(myPath);
+			}
+		}
 		public abstract void RemoveProject(IProject project);
 		public abstract string SolutionFilePath { get;}
 		public abstract string Name { get;}

@@ -186,7 +186,7 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
     /// Adds the files and assembly references of a project file. A reference is found by its hint
     /// path, else in the runtime's folder.
     /// </summary>
-    private static void ReadProjectFile(TestProject project, string projectFilePath)
+    internal static void ReadProjectFile(TestProject project, string projectFilePath)
     {
       string directory = Path.GetDirectoryName(projectFilePath);
       XmlDocument document = new XmlDocument();

@@ -121,9 +121,15 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
       return (IProject[]) myProjects.ToArray(typeof (IProject));
     }
 
+    /// <summary>
+    /// A project named after its file, with the files and references TestProjectManager reads from
+    /// it.
+    /// </summary>
     public override IProject AddProject(string projectFilePath)
     {
-      return null;
+      TestProject project = (TestProject) CreateProject(Path.GetFileNameWithoutExtension(projectFilePath));
+      TestProjectManager.ReadProjectFile(project, projectFilePath);
+      return project;
     }
 
     public override string SolutionFilePath

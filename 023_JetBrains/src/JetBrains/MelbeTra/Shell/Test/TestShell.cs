@@ -45,6 +45,21 @@ namespace JetBrains.MelbeTra.Shell.Test
 
     public TestShell()
     {
+      RegisterComponents();
+    }
+
+    /// <summary>
+    /// A test shell of a program whose assemblies the configuration assembly lists (a resource
+    /// as its shell names it), so their attributed components are found too.
+    /// </summary>
+    public TestShell(System.Reflection.Assembly configurationAssembly, string assembliesListResourceName)
+      : base(new CommandLine(new string[0]), configurationAssembly, assembliesListResourceName, null, null)
+    {
+      RegisterComponents();
+    }
+
+    private void RegisterComponents()
+    {
       // Handlers are attached so that raising these events never finds a null delegate.
       StartupEvent += DummyHandler;
       ShutdownEvent += DummyHandler;

@@ -20,7 +20,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     #region TreeChildren
     public override void Accept(ElementVisitor visitor)
     {
-      visitor.VisitElement(this);
+      visitor.VisitReferenceName(this);
     }
     
     public override void Accept(TreeNodeVisitor visitor)
