@@ -283,6 +283,17 @@ namespace JetBrains.MelbeTra.Degenerator.Delegates
                 FileChangeUtil.InDelegateThisChange(myAdapter, expression, myManager.myExternalClassInstanceName);
             }
 
+            public override void VisitReferenceExpression(IReferenceExpression expression)
+            {
+                // An instance member of the outer class named without a qualifier is reached
+                // through the outer-class instance field too.
+                if (expression.QualifierExpression != null)
+                    return;
+                ITypeMember member = expression.Reference.Resolve() as ITypeMember;
+                if (member != null && !(member is ITypeElement) && !member.IsStatic && myClasses.Contains(member.GetContainingType()))
+                    FileChangeUtil.InDelegateMembersChange(myAdapter, expression, myManager.myExternalClassInstanceName + ".");
+            }
+
             public bool InteriorShouldBeProcessed(IElement element)
             {
                 return true;

@@ -22,6 +22,7 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
 
     private ArrayList myProjectItems = new ArrayList();
     private ArrayList myReferencedLibraries = new ArrayList();
+    private ArrayList myProjectReferences = new ArrayList();
     /// <summary>
     /// With loadMscorLib set, mscorlib is the first assembly reference, so tests can resolve the
     /// core types.
@@ -52,7 +53,7 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
 
     public IProjectReference[] GetProjectReferences()
     {
-      return EmptyArrays.ProjectReferences;
+      return (IProjectReference[]) myProjectReferences.ToArray(typeof(IProjectReference));
     }
 
     public IAssemblyReference AddAssemblyReference(string fullPath)
@@ -70,9 +71,15 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
       return assemblyRef;
     }
 
+    /// <summary>
+    /// The referenced project's sources are seen from this one (a project file's ProjectReference).
+    /// </summary>
     public IProjectReference AddProjectReference(IProject projectToReference)
     {
-      return null;
+      IProjectReference reference = new ProjectReference(projectToReference);
+      myProjectReferences.Add(reference);
+      ((TestProjectManager) Shell.Shell.Instance.ProjectManager).OnReferenceAdded(this, reference);
+      return reference;
     }
 
     /// <summary>

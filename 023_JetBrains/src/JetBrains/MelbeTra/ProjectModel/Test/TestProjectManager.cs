@@ -1,3 +1,4 @@
+using System.Collections;
 using System.IO;
 using System.Runtime.CompilerServices;
 using System.Xml;
@@ -159,13 +160,14 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
 
     /// <summary>
     /// Reads a .sln and its C# projects (MSBuild or Visual Studio .NET 2003 project files): each
-    /// project gets its compiled files and its assembly references (a test project has no project
-    /// references), then the solution is opened.
+    /// project gets its compiled files, its assembly references and its references to the other
+    /// projects, then the solution is opened.
     /// </summary>
     public override ISolution OpenSolution(string solutionFilePath)
     {
       string directory = Path.GetDirectoryName(Path.GetFullPath(solutionFilePath));
       TestSolution solution = (TestSolution) CreateSolution(solutionFilePath);
+      Hashtable projects = new Hashtable();
       using (StreamReader reader = new StreamReader(solutionFilePath))
       {
         for (string line = reader.ReadLine(); line != null; line = reader.ReadLine())
@@ -175,9 +177,12 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
           if (!line.StartsWith("Project(") || parts.Length < 6 || !parts[5].ToLower().EndsWith(".csproj"))
             continue;
           string projectFilePath = Path.Combine(directory, parts[5].Replace('\\', Path.DirectorySeparatorChar));
-          ReadProjectFile((TestProject) solution.CreateProject(parts[3]), projectFilePath);
+          projects[solution.CreateProject(parts[3])] = projectFilePath;
         }
       }
+      // All projects first, so a project reference finds a project listed later.
+      foreach (DictionaryEntry project in projects)
+        ReadProjectFile((TestProject) project.Key, (string) project.Value);
       solution.OpenSolution();
       return solution;
     }
@@ -204,6 +209,14 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
             : Path.Combine(Path.GetDirectoryName(typeof (object).Assembly.Location), name + ".dll");
           if (File.Exists(path) && name != "mscorlib")
             project.AddAssemblyReference(path);
+        }
+        else if (element.LocalName == "ProjectReference" || element.GetAttribute("Project").Length > 0)
+        {
+          // A project of the solution, by its project file's name.
+          string name = include.Length > 0 ? Path.GetFileNameWithoutExtension(include.Replace('\\', '/')) : element.GetAttribute("Name");
+          foreach (IProject referenced in project.GetSolution().GetAllProjects())
+            if (referenced != project && referenced.Name == name)
+              project.AddProjectReference(referenced);
         }
       }
     }
