@@ -11,14 +11,15 @@ namespace Degenerator.Tests
 {
   /// <summary>
   /// Degenerator.exe run as a program on a C# 2.0 solution (Data/Sample: a partial class in two
-  /// files using List and Dictionary, a program with anonymous methods, Stack and List using it
-  /// from another project): what it writes parses as C# 1.x with no errors, mcs compiles it as
-  /// ISO-1 and the program prints what the C# 2.0 one prints.
+  /// files using List and Dictionary, a program with anonymous methods (one reading an outer
+  /// field, one changing a captured local), Stack, List, a foreach over a Dictionary's pairs, using
+  /// the class from another project): what it writes parses as C# 1.x with no errors, mcs compiles
+  /// it as ISO-1 and the program prints what the C# 2.0 one prints.
   /// </summary>
   [TestFixture]
   public class DegeneratorTest
   {
-    private const string Printed = "answer 42 42 40";
+    private const string Printed = "answer 42 42 40\ncalls 1";
     private string myFolder;
 
     [SetUp]
@@ -114,7 +115,7 @@ namespace Degenerator.Tests
       Assert.AreEqual(0, Run("mcs", "-langversion:ISO-1 -target:library -out:" + core + " Core/Inventory.cs Core/Inventory.Report.cs", out output), output);
       Assert.AreEqual(0, Run("mcs", "-langversion:ISO-1 -r:" + core + " -out:" + SampleFile("App.exe") + " App/Program.cs", out output), output);
       Assert.AreEqual(0, Run("mono", "App.exe", out output), output);
-      Assert.AreEqual(Printed, output.Trim());
+      Assert.AreEqual(Printed, output.Trim().Replace("\r", ""));
     }
 
     [Test]
@@ -147,6 +148,11 @@ namespace Degenerator.Tests
       StringAssert.Contains("((string[])names.ToArray(typeof(string)))", program);
       StringAssert.Contains("System.Collections.ArrayList counts = inventory.Counts();", program);
       StringAssert.Contains("return x + externalClass.myOffset;", program);
+      // A captured local is a field of the anonymous methods' class.
+      StringAssert.Contains("delegateClassInstance.calls = calls;", program);
+      StringAssert.Contains("public int calls;", program);
+      StringAssert.Contains("foreach (System.Collections.DictionaryEntry pair in map)", program);
+      StringAssert.Contains("((string)pair.Key) + \" \" + ((int)pair.Value)", program);
       StringAssert.DoesNotContain("Generic", program);
       // The parts of the partial class are one class in the first part's file.
       string inventory = File.ReadAllText(SampleFile("Core/Inventory.cs"));

@@ -289,6 +289,13 @@ namespace JetBrains.MelbeTra.Degenerator.Delegates
                 // through the outer-class instance field too.
                 if (expression.QualifierExpression != null)
                     return;
+                // A local or parameter of the method declared outside the anonymous method is
+                // captured: it becomes a field of the helper class (the body keeps its name).
+                IDeclaredElement element = expression.Reference.Resolve();
+                IType type = element is ILocalVariable ? ((ILocalVariable) element).Type : element is IParameter ? ((IParameter) element).Type : null;
+                IDeclaration[] declarations = type == null ? null : element.GetDeclarations();
+                if (declarations != null && declarations.Length > 0 && !myDelegateRange.Contains(declarations[0].GetTreeTextRange()) && !myManager.myFields.ContainsKey(element))
+                    myManager.myFields.Add(element, new DelegateField(element, type));
                 ITypeMember member = expression.Reference.Resolve() as ITypeMember;
                 if (member != null && !(member is ITypeElement) && !member.IsStatic && myClasses.Contains(member.GetContainingType()))
                     FileChangeUtil.InDelegateMembersChange(myAdapter, expression, myManager.myExternalClassInstanceName + ".");

@@ -20,7 +20,7 @@ namespace JetBrains.MelbeTra.Psi
 			CompositeElement el = (CompositeElement)param;
 
 			if (el.parent is ExpressionInitializerStub)
-				if (el.parent.GetChildRole(el) != ChildRole.CSHARP_ARGLIST_OR_DECL_QUOTE) return null;
+				if (el.parent.GetChildRole(el) != ExpressionInitializerStub.EXPR) return null;
 				else el = el.parent;
 			else return null;
 

@@ -32,11 +32,16 @@ namespace JetBrains.MelbeTra.Services.Tests.Psi
       "  class Use\n" +
       "  {\n" +
       "    static int Apply(Transform transform, int value) { return transform(value); }\n" +
+      "    Transform myField = delegate(int z) { return z; };\n" +
       "\n" +
       "    void Run(List<int> list, Dictionary<string, List<int>> map, Box<string> box)\n" +
       "    {\n" +
       "      object[] all = new object[] { list[0], map[\"a\"], map[\"a\"][1], list.ToArray(), box.Value, box.Get() };\n" +
       "      int twice = Apply(delegate(int x) { return x * 2; }, 3);\n" +
+      "      Transform local = delegate(int y) { return y; };\n" +
+      "      EventHandler handler = delegate(object sender, EventArgs e) { };\n" +
+      "      local = delegate(int w) { return w; };\n" +
+      "      foreach (KeyValuePair<string, List<int>> pair in map) { object key = pair.Key; }\n" +
       "    }\n" +
       "  }\n" +
       "}\n";
@@ -111,6 +116,8 @@ namespace JetBrains.MelbeTra.Services.Tests.Psi
       Assert.AreEqual("int[]", TypeOf("list.ToArray()"));
       Assert.AreEqual("string", TypeOf("box.Value"));
       Assert.AreEqual("string", TypeOf("box.Get()"));
+      // mscorlib also has a static class KeyValuePair; KeyValuePair<K, V> is KeyValuePair`2.
+      Assert.AreEqual("string", TypeOf("pair.Key"));
     }
 
     [Test]
@@ -123,6 +130,9 @@ namespace JetBrains.MelbeTra.Services.Tests.Psi
       Assert.AreSame(method.ParameterDeclarations[0].DeclaredElement, x.Reference.Resolve());
       Assert.AreEqual("(int x)", ((IAnonymousMethodExpressionNode) method.ToTreeNode()).SignatureNode.GetText());
       Assert.AreEqual("Sample.Transform", method.GetImplicitlyConvertedTo().GetLongPresentableName());
+      foreach (string other in new string[] {"delegate(int y) { return y; }", "delegate(int z) { return z; }", "delegate(int w) { return w; }"})
+        Assert.AreEqual("Sample.Transform", ((IExpression) Element(other, typeof (IAnonymousMethodExpression))).GetImplicitlyConvertedTo().GetLongPresentableName(), other);
+      Assert.AreEqual("System.EventHandler", ((IExpression) Element("delegate(object sender, EventArgs e) { }", typeof (IAnonymousMethodExpression))).GetImplicitlyConvertedTo().GetLongPresentableName());
       IInvocationExpression apply = (IInvocationExpression) Element("Apply(delegate(int x) { return x * 2; }, 3)", typeof (IInvocationExpression));
       Assert.IsInstanceOf(typeof (IMethod), ((IReferenceExpression) apply.InvokedExpression).Reference.Resolve());
     }

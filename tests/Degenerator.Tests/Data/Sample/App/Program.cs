@@ -33,6 +33,13 @@ namespace Sample.App
       List<int> counts = inventory.Counts();
       int apples = counts[0] + new Program().Shift(1);
       Console.WriteLine(all[0] + top + " " + apples + " " + inventory.CountOf("apples"));
+      int calls = 0;
+      EventHandler counted = delegate(object sender, EventArgs e) { calls++; };
+      counted(null, null);
+      Dictionary<string, int> map = new Dictionary<string, int>();
+      map["calls"] = calls;
+      foreach (KeyValuePair<string, int> pair in map)
+        Console.WriteLine(pair.Key + " " + pair.Value);
       return top == apples ? 0 : 1;
     }
   }

@@ -171,9 +171,15 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         return ResolveResult.EMPTY;
       if (IsGeneric)
       {
-        IResolveResult generic = Resolve(table, context, TypeArgumentList.RuntimeName(this, GetName()));
+        string runtimeName = TypeArgumentList.RuntimeName(this, GetName());
+        IResolveResult generic = Resolve(table, context, runtimeName);
         if (generic.DeclaredElement != null)
           return generic;
+        // The table holds both names: the type of the runtime name wins over a type of the plain
+        // one (KeyValuePair`2 and the static class KeyValuePair).
+        foreach (IDeclaredElementInfo candidate in generic.Candidates)
+          if (candidate.ShortName == runtimeName)
+            return new ResolveResult(candidate.GetDeclaredElement(), ResolveErrorType.OK);
       }
       return Resolve(table, context, GetName());
     }
