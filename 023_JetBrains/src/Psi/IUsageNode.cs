@@ -552,7 +552,7 @@ namespace JetBrains.MelbeTra.Psi {
     /// expects.
     /// </summary>
     public interface ITokenNode : ITreeNode {
-        short GetTokenType();
+        Lexing.TokenNodeType GetTokenType();
         ITokenNode GetNextToken();
         ITokenNode GetPrevToken();
     }
@@ -569,7 +569,7 @@ namespace JetBrains.MelbeTra.Psi {
         int GetLength();
         TextRange GetRange();
         /// <summary>
-        /// The newer names of GetRange and GetStartOffset.
+        /// The range of the node in its tree's text, as the newer generation names GetRange.
         /// </summary>
         TextRange GetTreeTextRange();
         int GetTreeStartOffset();

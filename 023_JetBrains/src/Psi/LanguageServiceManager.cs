@@ -2,16 +2,34 @@ using JetBrains.MelbeTra.ProjectModel;
 
 namespace JetBrains.MelbeTra.Psi
 {
-  /// <summary>
-  /// The language services by language: the one instance hands on LanguageService's own table.
-  /// </summary>
-  public class LanguageServiceManager
-  {
-    public static readonly LanguageServiceManager Instance = new LanguageServiceManager();
+	/// <summary>
+	/// Where a language's service makes itself known: by language type and by file extension. The
+	/// engine finds it there through LanguageService.GetLanguageService and GetLanguageTypeByFileExtension.
+	/// </summary>
+	public class LanguageServiceManager
+	{
+		private static readonly LanguageServiceManager ourInstance = new LanguageServiceManager();
 
-    public LanguageService GetLanguageService(LanguageType languageType)
-    {
-      return LanguageService.GetLanguageService(languageType);
-    }
-  }
+		public static LanguageServiceManager Instance
+		{
+			get { return ourInstance; }
+		}
+
+		public void RegisterLanguageService(LanguageType type, LanguageService service)
+		{
+			lock (LanguageService.ourRegisteredServices)
+				LanguageService.ourRegisteredServices[type] = service;
+		}
+
+		public void BindExtension(string extension, LanguageService service)
+		{
+			lock (LanguageService.ourRegisteredServices)
+				LanguageService.BindExtension(extension, service);
+		}
+
+		public LanguageService GetLanguageService(LanguageType type)
+		{
+			return LanguageService.GetLanguageService(type);
+		}
+	}
 }
