@@ -48,7 +48,7 @@ namespace JetBrains.MelbeTra.Services.Tests.Parsing
 
     private static void Collect(ITreeNode node, Hashtable kinds, ArrayList errors)
     {
-      kinds[((TreeElement) node).type] = node;
+      kinds[(short) ((TreeElement) node).type] = node;
       if (node is IErrorElementNode)
         errors.Add(((IErrorElementNode) node).ErrorDescription + " at " + node.GetStartOffset());
       for (ITreeNode child = node.FirstChild; child != null; child = child.NextSibling)
