@@ -7,10 +7,8 @@ using JetBrains.MelbeTra.Daemon;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.CSharp;
 using JetBrains.MelbeTra.Psi.Resolve;
-using JetBrains.MelbeTra.Psi.Util;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.ProjectModel;
-using JetBrains.MelbeTra.TestFramework;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Shell.Test;
 
@@ -61,7 +59,7 @@ namespace JetBrains.MelbeTra.Degenerator.Test
       AssemblyName sysName = new AssemblyName();
       sysName.Name = "System";
       // Adds a reference to System so types the samples use outside mscorlib resolve.
-      project.AddAssemblyReference(sysName);
+      project.AddAssemblyReference(Assembly.Load(sysName).Location);
 
       ISolution solution = project.GetSolution();
       // Commits documents so the syntax trees reflect the files just added.
@@ -76,7 +74,7 @@ namespace JetBrains.MelbeTra.Degenerator.Test
         {
           Assert.IsNotNull(csfile, string.Format(
             "File {0} was not found or there unable to build tree", file));
-          this.ProcessPsiFile(csfile, projectFile.Location.FullPath);
+          this.ProcessPsiFile(csfile, projectFile.Location);
         }
       }
 
