@@ -5,7 +5,8 @@ using System.Windows.Forms;
 using System.Xml;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.ProjectModel;
-using JetBrains.MelbeTra.UI.Browser;
+using JetBrains.MelbeTra.CommonControls.Browser;
+using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.XmlDoc;
 
@@ -20,7 +21,7 @@ namespace JetBrains.MelbeTra.TypeBrowser
 	{
 		readonly TypeBrowserControl myTypeBrowserControl;
    
-		private JetBrains.MelbeTra.UI.Browser.NavigableBrowser myBrowser = null;
+		private JetBrains.MelbeTra.CommonControls.Browser.NavigableBrowser myBrowser = null;
 		private IModule myModule = null;
 
 		/// <summary> 

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Drawing;
 using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi.Caches;
 using JetBrains.MelbeTra.UI;
 using JetBrains.UI.RichText;
 
@@ -53,7 +54,7 @@ namespace JetBrains.MelbeTra.TypeBrowser
     {
       get
       {
-        IDeclaredElement[] nestedElements;
+        IDeclaredElementInfo[] nestedElements;
         // The global namespace has no INamespace object to ask, so the cache is queried directly.
         if (Namespace == null)
           nestedElements = myCache.GetElementsAtQualifiedName(string.Empty);
@@ -68,15 +69,15 @@ namespace JetBrains.MelbeTra.TypeBrowser
           // Keyed by element kind, e.g. three classes and one enum give two groups holding 3 and 1
           // nodes.
           Hashtable elementTypeGroups = new Hashtable();
-          foreach (IDeclaredElement element in nestedElements)
+          foreach (IDeclaredElementInfo element in nestedElements)
           {
-            ITypeElement typeElement = element as ITypeElement;
+            ITypeElement typeElement = element.GetDeclaredElement() as ITypeElement;
             if (typeElement == null) // not a type
               continue;
             if (!ViewOptions.Instance.ShowAssemblyInternals && Builder.IsAssemblyInternal(typeElement))
               continue;
 
-            DeclaredElementType elementType = element.GetElementType();
+            DeclaredElementType elementType = typeElement.GetElementType();
             if (!elementTypeGroups.ContainsKey(elementType))
               elementTypeGroups[elementType] = new ArrayList();
             ((ArrayList) elementTypeGroups[elementType]).Add(new TypeNodeData(Builder, typeElement));
@@ -91,9 +92,9 @@ namespace JetBrains.MelbeTra.TypeBrowser
         }
         else
         {
-          foreach (IDeclaredElement element in nestedElements)
+          foreach (IDeclaredElementInfo element in nestedElements)
           {
-            ITypeElement typeElement = element as ITypeElement;
+            ITypeElement typeElement = element.GetDeclaredElement() as ITypeElement;
             if (typeElement == null) // not a type
               continue;
             if (!ViewOptions.Instance.ShowAssemblyInternals && Builder.IsAssemblyInternal(typeElement))

@@ -1,7 +1,6 @@
 using System;
 using JetBrains.MelbeTra.UI.PopupWindowManager;
 using JetBrains.MelbeTra.ProjectModel;
-using JetBrains.MelbeTra.ProjectModel.Properties.Managed;
 using JetBrains.MelbeTra.Psi;
 using System.Drawing;
 using System.Windows.Forms;

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Drawing;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.UI;
 using JetBrains.MelbeTra.UI.AbstractTreeBuilder;
 using JetBrains.MelbeTra.Util;
@@ -193,7 +194,7 @@ namespace JetBrains.MelbeTra.TypeBrowser
     /// </summary>
     public bool IsAssemblyInternal(ITypeMember member)
     {
-      if (member.Module is IAssembly)
+      if (SharedImplUtil.GetModule(member) is IAssembly)
       {
         AccessRights access = member.GetAccessRights(); 
         if (access == AccessRights.INTERNAL || access == AccessRights.INTERNAL_PROTECTED)
@@ -217,7 +218,7 @@ namespace JetBrains.MelbeTra.TypeBrowser
         return false;
       }
       
-      if (element.Module is IAssembly)
+      if (SharedImplUtil.GetModule(element) is IAssembly)
       {
         AccessRights access = member.GetAccessRights(); 
         if (access == AccessRights.INTERNAL || access == AccessRights.INTERNAL_PROTECTED)
@@ -466,7 +467,7 @@ namespace JetBrains.MelbeTra.TypeBrowser
           {
             IAccessor accessor = (IAccessor) typeMember;
 
-            if (accessor.OwnerMember != typeMember)
+            if (accessor.ContainingMember != typeMember)
             {
               continue;
             }
@@ -594,6 +595,12 @@ namespace JetBrains.MelbeTra.TypeBrowser
             break;
           case DeclaredElementType.PROPERTY :
             localName = "Properties";
+            break;
+          case DeclaredElementType.INDEXER :
+            localName = "Indexers";
+            break;
+          case DeclaredElementType.DESTRUCTOR :
+            localName = "Destructors";
             break;
           case DeclaredElementType.OPERATOR :
             localName = "Operators";

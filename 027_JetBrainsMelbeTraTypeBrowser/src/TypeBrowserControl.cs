@@ -10,6 +10,7 @@ using DevExpress.XtraTreeList.Nodes;
 using JetBrains.MelbeTra.ActionManagement;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.UI;
 using JetBrains.MelbeTra.UI.SpeedSearch;
 using JetBrains.MelbeTra.UI.PopupList;
@@ -200,7 +201,7 @@ namespace JetBrains.MelbeTra.TypeBrowser
       }
       else
       {
-        IModule module = declaredElement.Module;
+        IModule module = SharedImplUtil.GetModule(declaredElement);
 
         XmlNode node = declaredElement.GetXMLDoc(false);
         // Elements without XML documentation still get an empty member node carrying their

@@ -2,6 +2,7 @@ using System.Collections;
 
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.UI;
 using JetBrains.MelbeTra.UI.AbstractTreeBuilder;
 
@@ -33,7 +34,7 @@ namespace JetBrains.MelbeTra.TypeBrowser
     /// </summary>
     public IAbstractTreeNode NavigateToType(IAbstractTreeNode rootNode, ITypeElement element)
     {
-      IAbstractTreeNode moduleNode = NavigateToModule(rootNode, element.Module);
+      IAbstractTreeNode moduleNode = NavigateToModule(rootNode, SharedImplUtil.GetModule(element));
       if (moduleNode == null)
         return null;
       moduleNode.Expanded = true;

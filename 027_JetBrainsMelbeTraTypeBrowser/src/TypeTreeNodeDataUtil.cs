@@ -1,5 +1,6 @@
 using System.Collections;
 using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi.Caches;
 using JetBrains.MelbeTra.Util;
 
 namespace JetBrains.MelbeTra.TypeBrowser
@@ -23,9 +24,9 @@ namespace JetBrains.MelbeTra.TypeBrowser
       // holds at least one visible type.
       foreach (string shortName in cache.GetAllShortNames())
       {
-        foreach (IDeclaredElement element in cache.GetElementsByShortName(shortName))
+        foreach (IDeclaredElementInfo element in cache.GetElementsByShortName(shortName))
         {
-          ITypeElement typeElement = element as ITypeElement;
+          ITypeElement typeElement = element.GetDeclaredElement() as ITypeElement;
           if (typeElement == null) // not a type
             continue;
           // Applying the internals filter here keeps namespaces whose types are all internal out

@@ -10,7 +10,7 @@ using System.Windows.Forms;
 
 namespace AxSHDocVw
 {
-	public class AxWebBrowser : UserControl
+	public class AxWebBrowser : UserControl, System.ComponentModel.ISupportInitialize
 	{
 		private static readonly Regex ourTag = new Regex("<[^>]*>");
 		private TextBox myText = new TextBox();
@@ -33,6 +33,15 @@ namespace AxSHDocVw
 		{
 			get { return myOcxState; }
 			set { myOcxState = value; }
+		}
+
+		/// <summary>An ActiveX host's initialization brackets; this control has nothing to set up in them.</summary>
+		public void BeginInit()
+		{
+		}
+
+		public void EndInit()
+		{
 		}
 
 		public ContainerControl ContainingControl

@@ -10,6 +10,7 @@ namespace JetBrains.MelbeTra.Psi {
     QUALIFIED_EXCEPT_MEMBERS = 3,
     // The names the add-in uses for the same styles
     FULL = QUALIFIED,
+    WITHOUT_QUALIFICATION = SHORT,
     QUALIFIED_EVERYWHERE = QUALIFIED,
     NAMECONTAINER = SHORT,
     SHORT_NAME = SHORT,

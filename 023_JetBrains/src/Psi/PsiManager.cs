@@ -78,5 +78,17 @@ namespace JetBrains.MelbeTra.Psi {
 
     public abstract event PsiChangedEventHandler PsiChanged;
     public abstract event PsiFileCreatedEventHandler PsiFileCreated;
+
+    /// <summary>
+    /// Raised once the declarations cache has taken in a file's change (the file edited, added or removed).
+    /// </summary>
+    public event CachesChangedHandler CachesChanged;
+
+    internal void RaiseCachesChanged(IProjectItem projectItem) {
+      if (CachesChanged != null)
+        CachesChanged(projectItem as IProjectFile);
+    }
   }
+
+  public delegate void CachesChangedHandler(IProjectFile file);
 }

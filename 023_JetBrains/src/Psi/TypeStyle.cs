@@ -6,6 +6,7 @@ namespace JetBrains.MelbeTra.Psi {
     AFTER = 2,
     // The names the add-in uses for the same styles
     FULL = AFTER,
+    WITH_NAMESPACE = AFTER,
     LONG = AFTER,
     Short = AFTER
   }

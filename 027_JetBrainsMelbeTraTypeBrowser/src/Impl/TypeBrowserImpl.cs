@@ -1,6 +1,5 @@
 using JetBrains.MelbeTra.Component;
 using JetBrains.MelbeTra.ProjectModel;
-using JetBrains.MelbeTra.ProjectModel.Properties.Managed;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.UI;
 using JetBrains.MelbeTra.WindowManagement;

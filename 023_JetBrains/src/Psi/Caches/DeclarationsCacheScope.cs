@@ -63,6 +63,7 @@ namespace JetBrains.MelbeTra.Psi.Caches
       PROJECT_WITH_REFERENCED,
       PROJECT_NO_REFERENCED,
       LIBRARY_WITH_REFERENCED,
+      LIBRARY_NO_REFERENCED,
     }
 
     public static DeclarationsCacheScope SolutionScope(ISolution solution, bool includeLibraries)
@@ -93,7 +94,14 @@ namespace JetBrains.MelbeTra.Psi.Caches
 
     public static DeclarationsCacheScope LibraryScope(IAssembly library)
     {
-      DeclarationsCacheScope scope = new DeclarationsCacheScope(MyType.LIBRARY_WITH_REFERENCED);
+      return LibraryScope(library, true);
+    }
+
+    public static DeclarationsCacheScope LibraryScope(IAssembly library, bool includeReferenced)
+    {
+      DeclarationsCacheScope scope = new DeclarationsCacheScope(includeReferenced
+        ? MyType.LIBRARY_WITH_REFERENCED
+        : MyType.LIBRARY_NO_REFERENCED);
 
       scope.myModule = library;
 

@@ -3,8 +3,9 @@ namespace JetBrains.MelbeTra.ProjectModel
 	/// <summary>
 	/// An assembly as a module, with name and file location.
 	/// </summary>
-	public interface IAssembly : IModule
+	public interface IAssembly : IModule, IProjectModelElement
 	{				
+		new ISolution GetSolution();
 		string Name{get;}
 		string Location{get;}
 	}

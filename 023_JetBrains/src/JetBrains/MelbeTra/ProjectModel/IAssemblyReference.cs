@@ -9,5 +9,14 @@ namespace JetBrains.MelbeTra.ProjectModel
 	/// </summary>
 	public interface IAssemblyReference : IModuleReference
 	{
+		/// <summary>
+		/// Whether the caches found the assembly the reference names.
+		/// </summary>
+		bool IsResolved { get; }
+
+		/// <summary>
+		/// The assembly the reference names, as the caches found it; null where none was found.
+		/// </summary>
+		IAssembly ResolveReferencedAssembly();
 	}
 }

@@ -13,7 +13,7 @@ namespace JetBrains.MelbeTra.UI
     using JetBrains.MelbeTra.Resources;
     using JetBrains.MelbeTra.Settings;
 
-    internal partial class ModelIconsManager : IModelIconsManager, IShellComponent
+    public partial class ModelIconsManager : IModelIconsManager, IShellComponent
     {
         private const uint DRAW_EXTENSIONS_BIT = 0x80000000;
 
@@ -178,6 +178,41 @@ namespace JetBrains.MelbeTra.UI
         public Image GetImage(IDeclaredElement element, bool drawExtensions)
         {
             return GetImage(GetNodeType(element), drawExtensions);
+        }
+
+        /// <summary>
+        /// The shell's icons manager (the component of IModelIconsManager).
+        /// </summary>
+        public static ModelIconsManager Instance
+        {
+            get { return (ModelIconsManager) Shell.Instance.ModelIconsManager; }
+        }
+
+        public Image GetImage(IDeclaredElement element)
+        {
+            return GetImage(element, false);
+        }
+
+        private Image myDummyImage;
+
+        /// <summary>
+        /// A blank image as large as the symbols' images, for rows that show none but line up with those that do.
+        /// </summary>
+        public Image GetDummyImage()
+        {
+            if (myDummyImage == null)
+                myDummyImage = myTypicalSizeWithoutExtensions.IsEmpty ? new Bitmap(16, 16) : new Bitmap(myTypicalSizeWithoutExtensions.Width, myTypicalSizeWithoutExtensions.Height);
+            return myDummyImage;
+        }
+
+        /// <summary>
+        /// A file's image by its name; any other element of the project model (solution, project, folder, assembly,
+        /// reference) shows the folder image.
+        /// </summary>
+        public Image GetProjectModelElementImage(IProjectModelElement element)
+        {
+            IProjectFile file = element as IProjectFile;
+            return file != null ? GetFileImage(file.Location) : GetImage(NodeType.Directory);
         }
 
         public void Init()

@@ -9,7 +9,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Caches
     /// location.
     /// </summary>
     [Serializable]
-    internal class Assembly : JetBrains.MelbeTra.ProjectModel.IAssembly {
+    internal class Assembly : JetBrains.MelbeTra.Util.DefaultUserDataHolderImpl, JetBrains.MelbeTra.ProjectModel.IAssembly {
         private String myLocation;
         private String myStrongNameId;
         private bool myHasStrongName;
@@ -30,6 +30,11 @@ namespace JetBrains.MelbeTra.Psi.Impl.Caches
         }
 
         public ISolution GetSolution() { return mySolution; }
+
+        /// <summary>
+        /// An assembly is no part of the projects' walk: the visitor has nothing to visit in it.
+        /// </summary>
+        public void Accept(JetBrains.MelbeTra.ProjectModel.ProjectVisitor projectVisitor) { }
 
         public String Location {
             get { return myLocation; }

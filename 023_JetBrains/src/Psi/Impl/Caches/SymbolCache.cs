@@ -345,6 +345,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Caches {
         // do not linger next to the new ones.
         InvalidateProjectItem(projectItem);
         ValidateProjectItem(projectItem);
+        PsiManager.GetInstance(mySolution).RaiseCachesChanged(projectItem);
       }
     }
 
@@ -353,11 +354,13 @@ namespace JetBrains.MelbeTra.Psi.Impl.Caches {
     #region From ProjectModelListener Thread
     public override void OnItemRemoved(IProjectItem prjItem) {
       InvalidateProjectItem(prjItem);
+      PsiManager.GetInstance(mySolution).RaiseCachesChanged(prjItem);
     }
 
     public override void OnItemAdded(IProjectItem prjItem) {
       if (ProcessItem(prjItem)) {
         ValidateProjectItem(prjItem);
+        PsiManager.GetInstance(mySolution).RaiseCachesChanged(prjItem);
       }
     }
 
@@ -684,6 +687,8 @@ namespace JetBrains.MelbeTra.Psi.Impl.Caches {
             return Get(new SymbolCacheUtil.Predicate(SymbolCacheUtil.True), qualifiedName);
           case DeclarationsCacheScope.MyType.LIBRARY_WITH_REFERENCED:
             return Get(scope.Library, SymbolCacheUtil.ReferencedModules(scope.Library), qualifiedName);
+          case DeclarationsCacheScope.MyType.LIBRARY_NO_REFERENCED:
+            return Get(scope.Library, qualifiedName);
         }
         return null;
       }
@@ -716,6 +721,9 @@ namespace JetBrains.MelbeTra.Psi.Impl.Caches {
           GetAtQualifiedName(scope.Library,
             SymbolCacheUtil.ReferencedModules(scope.Library), at, consumer);
           break;
+        case DeclarationsCacheScope.MyType.LIBRARY_NO_REFERENCED:
+          GetAtQualifiedName(scope.Library, at, consumer);
+          break;
       }
       return GetInfos(consumer);
     }
@@ -743,6 +751,9 @@ namespace JetBrains.MelbeTra.Psi.Impl.Caches {
           GetAllByShortName(scope.Library,
             SymbolCacheUtil.ReferencedModules(scope.Library), consumer);
           break;
+        case DeclarationsCacheScope.MyType.LIBRARY_NO_REFERENCED:
+          GetAllByShortName(scope.Library, consumer);
+          break;
       }
       return GetInfos(consumer);
     }
@@ -769,6 +780,10 @@ namespace JetBrains.MelbeTra.Psi.Impl.Caches {
           switch (scope.Type) {
             case DeclarationsCacheScope.MyType.PROJECT_NO_REFERENCED:
               if (item.Module.Equals(scope.Project))
+                consumer.Add(item);
+              break;
+            case DeclarationsCacheScope.MyType.LIBRARY_NO_REFERENCED:
+              if (item.Module.Equals(scope.Library))
                 consumer.Add(item);
               break;
             case DeclarationsCacheScope.MyType.SOLUTION_NO_LIBRARIES:

@@ -128,5 +128,15 @@ namespace JetBrains.MelbeTra.ProjectModel.Impl
 		{
 			get { return true; }
 		}
+
+		public bool IsResolved
+		{
+			get { return ResolveReferencedAssembly() != null; }
+		}
+
+		public IAssembly ResolveReferencedAssembly()
+		{
+			return Psi.Impl.Caches.ModuleManager.GetInstance(mySolution).ResolvedAssembly(this);
+		}
 	}
 }

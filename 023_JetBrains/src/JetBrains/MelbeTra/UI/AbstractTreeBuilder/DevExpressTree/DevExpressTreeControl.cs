@@ -16,6 +16,7 @@ namespace JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree
     private DevExpressTreeNode myRoot;
     private bool myRootNodeVisible = true;
     private AbstractTreeBuilder myTreeBuilder;
+    private bool myCyclicScroll;
 
     public event AbstractTreeNodeHandler NodeExpanding;
 
@@ -54,6 +55,27 @@ namespace JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree
         myRoot = null;
         ClearNodes();
       }
+    }
+
+    /// <summary>
+    /// Whether Down on the last visible row goes to the first, and Up on the first to the last.
+    /// </summary>
+    public bool CyclicScroll
+    {
+      get { return myCyclicScroll; }
+      set { myCyclicScroll = value; }
+    }
+
+    protected override void OnKeyDown(System.Windows.Forms.KeyEventArgs e)
+    {
+      TreeListNode focused = FocusedNode;
+      base.OnKeyDown(e);
+      if (!myCyclicScroll || e.Modifiers != System.Windows.Forms.Keys.None || focused == null || FocusedNode != focused)
+        return;
+      if (e.KeyCode == System.Windows.Forms.Keys.Down && focused.NextVisibleNode == null)
+        MoveFirst();
+      else if (e.KeyCode == System.Windows.Forms.Keys.Up && focused.PrevVisibleNode == null)
+        MoveLastVisible();
     }
 
     public AbstractTreeBuilder TreeBuilder

@@ -673,6 +673,7 @@ namespace JetBrains.MelbeTra.Psi
         NONE = 5,
         PROTECTED_OR_INTERNAL = PROTECTED_INTERNAL,
         UNDEFINED = NONE,
+        INTERNAL_PROTECTED = PROTECTED_INTERNAL,
     }
     public enum AccessorKind
     {
@@ -741,6 +742,10 @@ namespace JetBrains.MelbeTra.Psi
         CONSTANT = 21,
         LOCAL_CONSTANT = 22,
         TYPE_PARAMETER = 23,
+        // The names the type browser uses
+        CONST = CONSTANT,
+        OPERATOR = SIGN_OPERATOR,
+        INTERFACE_MEMBER = ACCESSOR,
     }
     public enum EntityKindForm
     {

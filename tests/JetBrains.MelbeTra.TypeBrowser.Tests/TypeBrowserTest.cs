@@ -1,0 +1,288 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using System.Windows.Forms;
+using DevExpress.XtraTreeList.Nodes;
+using JetBrains.MelbeTra.ActionManagement;
+using JetBrains.MelbeTra.Actions;
+using JetBrains.MelbeTra.ProjectModel;
+using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi.Caches;
+using JetBrains.MelbeTra.Tests;
+using JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree;
+using JetBrains.MelbeTra.WindowManagement;
+using NUnit.Framework;
+using DataConstants = JetBrains.MelbeTra.DataConstants;
+using MelbeTraShell = JetBrains.MelbeTra.Shell.Shell;
+
+namespace JetBrains.MelbeTra.TypeBrowser.Tests
+{
+  /// <summary>
+  /// The newer type browser in the add-in, behind the licence check as tests/JetBrains.MelbeTra.Tests tries the
+  /// add-in's commands: the host has a solution of C# files open, the shell loads the newer assemblies of the add-in's
+  /// list, and the browser is opened through its host command ShowTypeBrowser.
+  /// </summary>
+  [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
+  public class TypeBrowserTest
+  {
+    private const string SHAPES =
+      "namespace Shapes\n{\n" +
+      "  /// <summary>A figure with an area.</summary>\n" +
+      "  public interface IShape\n  {\n    double Area();\n  }\n\n" +
+      "  public enum Kind\n  {\n    Round,\n    Angular\n  }\n\n" +
+      "  public class Circle : IShape\n  {\n    private double myRadius;\n\n" +
+      "    public Circle(double radius)\n    {\n      myRadius = radius;\n    }\n\n" +
+      "    /// <summary>The area inside the circle, as that of a <see cref=\"T:Shapes.Square\"/>.</summary>\n" +
+      "    /// <returns>Pi times the radius squared.</returns>\n" +
+      "    public double Area()\n    {\n      return 3.14 * myRadius * myRadius;\n    }\n\n" +
+      "    public double Radius\n    {\n      get { return myRadius; }\n    }\n  }\n\n" +
+      "  public class Square : IShape\n  {\n    public double Area()\n    {\n      return 1;\n    }\n  }\n}\n";
+
+    private AddInHost myHost;
+    private HostUser myUser;
+    private TypeBrowserControl myBrowser;
+    private SimpleTreeControl myTypes;
+    private SimpleTreeControl myMembers;
+
+    [SetUp]
+    public void SetUp()
+    {
+      myHost = new AddInHost("Shapes.cs", SHAPES);
+      // The tree-list control shows its trial notice once (a modal window), which the user closes.
+      myUser = new HostUser();
+      MelbeTraShell.Instance.LoadAssemblies(typeof (ActionManager).Assembly, typeof (TabControl.TabControlX).Assembly,
+        typeof (WindowManager).Assembly, typeof (TypeBrowser).Assembly);
+      // The add-in's action manager makes the newer actions host commands at the shell's start, after the loading.
+      object actionManager = MelbeTraShell.Instance.GetComponent(typeof (IActionManager));
+      actionManager.GetType().GetMethod("JoinNewerActions", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(actionManager, null);
+      // The add-in loads its list at its start, before a solution opens: the solution is opened again.
+      string solution = myHost.Dte.Solution.FullName;
+      myHost.Dte.Solution.Close(false);
+      myHost.Dte.Solution.Open(solution);
+
+      Assert.IsTrue(myHost.Exec("ShowTypeBrowser"));
+      myBrowser = (TypeBrowserControl) ((ToolContent) WindowManagerBase.Instance.FindToolItem(TypeBrowserDescriptor.ID).Tool).Control;
+      myTypes = (SimpleTreeControl) typeof (TypeBrowserControl).GetField("treeTypes", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(myBrowser);
+      myMembers = (SimpleTreeControl) typeof (TypeBrowserControl).GetField("treeMembers", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(myBrowser);
+    }
+
+    [TearDown]
+    public void TearDown()
+    {
+      myUser.Dispose();
+      myHost.Dispose();
+    }
+
+    private static ISolution Solution
+    {
+      get { return MelbeTraShell.Instance.ProjectManager.GetCurrentSolution(); }
+    }
+
+    private static ITypeElement Type(string name)
+    {
+      IDeclarationsCache cache = PsiManager.GetInstance(Solution).GetDeclarationsCache(DeclarationsCacheScope.SolutionScope(Solution, false));
+      return (ITypeElement) cache[name].GetDeclaredElement();
+    }
+
+    /// <summary>
+    /// The rows the tree shows, one a line, indented by their depth.
+    /// </summary>
+    private static string Rows(SimpleTreeControl tree)
+    {
+      StringBuilder rows = new StringBuilder();
+      for (TreeListNode node = tree.Nodes.Count > 0 ? tree.Nodes[0] : null; node != null; node = node.NextVisibleNode)
+        rows.Append(new string(' ', 2 * node.Level)).Append(((DevExpressTreeNode) node).RichText.Text).Append('\n');
+      return rows.ToString();
+    }
+
+    private static string Focused(SimpleTreeControl tree)
+    {
+      return tree.FocusedNode == null ? null : ((DevExpressTreeNode) tree.FocusedNode).RichText.Text;
+    }
+
+    private static TreeListNode Row(SimpleTreeControl tree, string text)
+    {
+      for (TreeListNode node = tree.Nodes[0]; node != null; node = node.NextVisibleNode)
+        if (((DevExpressTreeNode) node).RichText.Text == text)
+          return node;
+      throw new ArgumentException(text + " not shown:\n" + Rows(tree));
+    }
+
+    private static void Expand(SimpleTreeControl tree, string text)
+    {
+      Row(tree, text).Expanded = true;
+      Application.DoEvents();
+    }
+
+    /// <summary>
+    /// The text of the documentation pane, as its browser shows the page.
+    /// </summary>
+    private string Documentation
+    {
+      get { return Browser.Controls[0].Text.Replace("\r\n", "\n"); }
+    }
+
+    private AxSHDocVw.AxWebBrowser Browser
+    {
+      get { return (AxSHDocVw.AxWebBrowser) Find(myBrowser, typeof (AxSHDocVw.AxWebBrowser)); }
+    }
+
+    private static Control Find(Control parent, Type type)
+    {
+      foreach (Control child in parent.Controls)
+      {
+        Control found = type.IsInstanceOfType(child) ? child : Find(child, type);
+        if (found != null)
+          return found;
+      }
+      return null;
+    }
+
+    private static void Key(Control control, Keys key)
+    {
+      typeof (Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] {new KeyEventArgs(key)});
+      Application.DoEvents();
+    }
+
+    private static void Type(Control control, string text)
+    {
+      foreach (char c in text)
+        typeof (Control).GetMethod("OnKeyPress", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] {new KeyPressEventArgs(c)});
+      Application.DoEvents();
+    }
+
+    /// <summary>
+    /// The command shows the browser in the host's window: the solution's project and its library, the project's
+    /// namespace with its types grouped by kind; the type chosen shows its members grouped by kind.
+    /// </summary>
+    [Test]
+    public void CommandShowsTheSolutionsTypesAndTheirMembers()
+    {
+      Assert.AreSame(myHost.MainForm, myBrowser.TopLevelControl);
+      Assert.IsTrue(myBrowser.Visible);
+      Assert.AreEqual("Project\nmscorlib\n", Rows(myTypes));
+      Expand(myTypes, "Project");
+      Expand(myTypes, "Shapes");
+      Assert.AreEqual("Project\n  Shapes\n    Classes\n      Circle\n      Square\n    Enums\n      Kind\n    Interfaces\n      IShape\nmscorlib\n", Rows(myTypes));
+
+      myTypes.FocusedNode = Row(myTypes, "Circle");
+      Application.DoEvents();
+      Assert.AreEqual("Shapes.Circle\n  Constructors\n    Circle(double)\n  Fields\n    myRadius : double\n  Methods\n    Area() : double\n  Properties\n    Radius : double\n", Rows(myMembers));
+      Screenshot();
+    }
+
+    /// <summary>
+    /// Show (as the find results' library usages call it) goes to a member: its type is chosen, the member is
+    /// focused and its documentation shown, and the browser hands the member on as its context's declared element;
+    /// the documentation's link goes to the type it names.
+    /// </summary>
+    [Test]
+    public void ShowGoesToAMemberWithItsDocumentation()
+    {
+      IDeclaredElement area = Type("Shapes.Circle").GetMembers("Area")[0];
+      TypeBrowser.GetInstance(Solution).Show(area, true);
+      Application.DoEvents();
+      Assert.AreEqual("Circle", Focused(myTypes));
+      Assert.AreEqual("Area() : double", Focused(myMembers));
+      Assert.AreSame(area, myBrowser.GetData(DataConstants.DECLARED_ELEMENT));
+      StringAssert.Contains("The area inside the circle, as that of a Shapes.Square.", Documentation);
+      StringAssert.Contains("Returns:\nPi times the radius squared.", Documentation);
+
+      // A click on the link: the browser navigates to its address, as Internet Explorer gives it.
+      object none = null;
+      Browser.Navigate("cref://T:Shapes.Square/", ref none, ref none, ref none, ref none);
+      Application.DoEvents();
+      Assert.AreEqual("Square", Focused(myTypes));
+      Assert.AreEqual("Shapes.Square", Focused(myMembers));
+      Assert.AreSame(Type("Shapes.Square"), myBrowser.GetData(DataConstants.DECLARED_ELEMENT));
+    }
+
+    /// <summary>
+    /// Typing in a tree goes to the first row that starts with the text typed (in any case); Down goes to the next
+    /// match, Escape ends the search; past the last row Down goes round to the first.
+    /// </summary>
+    [Test]
+    public void SpeedSearchAndCyclicScrollInTheTree()
+    {
+      Expand(myTypes, "Project");
+      Expand(myTypes, "Shapes");
+      myTypes.Focus();
+      myTypes.FocusedNode = Row(myTypes, "Project");
+      Type(myTypes, "c");
+      Assert.AreEqual("Classes", Focused(myTypes));
+      Type(myTypes, "i");
+      Assert.AreEqual("Circle", Focused(myTypes));
+      Key(myTypes, Keys.Escape);
+      Type(myTypes, "s");
+      Assert.AreEqual("Square", Focused(myTypes), "a new search starts from the row focused");
+      Key(myTypes, Keys.Down);
+      Assert.AreEqual("Shapes", Focused(myTypes), "round to the next match");
+      Key(myTypes, Keys.Escape);
+
+      myTypes.FocusedNode = Row(myTypes, "mscorlib");
+      Key(myTypes, Keys.Down);
+      Assert.AreEqual("Project", Focused(myTypes));
+      Key(myTypes, Keys.Up);
+      Assert.AreEqual("mscorlib", Focused(myTypes));
+    }
+
+    /// <summary>
+    /// The toolbar's buttons turn the grouping by kind off (and on again) in both trees.
+    /// </summary>
+    [Test]
+    public void ToolbarTurnsTheGroupingOff()
+    {
+      Expand(myTypes, "Project");
+      Expand(myTypes, "Shapes");
+      myTypes.FocusedNode = Row(myTypes, "Square");
+      ToolBar toolBar = (ToolBar) Find(myBrowser, typeof (ToolBar));
+      MethodInfo click = typeof (ToolBar).GetMethod("OnButtonClick", BindingFlags.Instance | BindingFlags.NonPublic);
+      try
+      {
+        click.Invoke(toolBar, new object[] {new ToolBarButtonClickEventArgs(toolBar.Buttons[0])});
+        click.Invoke(toolBar, new object[] {new ToolBarButtonClickEventArgs(toolBar.Buttons[1])});
+        Application.DoEvents();
+        Assert.AreEqual("Project\n  Shapes\n    Circle\n    IShape\n    Kind\n    Square\nmscorlib\n", Rows(myTypes));
+        Assert.AreEqual("Square", Focused(myTypes), "the type shown before");
+        Assert.AreEqual("Shapes.Square\n  Area() : double\n", Rows(myMembers));
+      }
+      finally
+      {
+        click.Invoke(toolBar, new object[] {new ToolBarButtonClickEventArgs(toolBar.Buttons[0])});
+        click.Invoke(toolBar, new object[] {new ToolBarButtonClickEventArgs(toolBar.Buttons[1])});
+      }
+      Assert.AreEqual("Shapes.Square\n  Methods\n    Area() : double\n", Rows(myMembers));
+    }
+
+    /// <summary>
+    /// A file added to the project: once the caches have its types, the tree shows them.
+    /// </summary>
+    [Test]
+    public void FileAddedToTheProjectShowsItsTypes()
+    {
+      Expand(myTypes, "Project");
+      File.WriteAllText(myHost.PathOf("Figures.cs"), "namespace Figures\n{\n  public struct Point\n  {\n  }\n}\n");
+      myHost.Dte.Solution.Projects.Item(1).ProjectItems.AddFromFile(myHost.PathOf("Figures.cs"));
+      Application.DoEvents();
+      Expand(myTypes, "Figures");
+      Assert.AreEqual("Project\n  Figures\n    Structs\n      Point\n  Shapes\nmscorlib\n", Rows(myTypes));
+    }
+
+    /// <summary>
+    /// MELBETRA_SCREENSHOT=x.png takes the screen with the browser (ImageMagick's import).
+    /// </summary>
+    private static void Screenshot()
+    {
+      string shot = Environment.GetEnvironmentVariable("MELBETRA_SCREENSHOT");
+      if (shot == null)
+        return;
+      for (int i = 0; i < 20; i++)
+      {
+        Application.DoEvents();
+        System.Threading.Thread.Sleep(50);
+      }
+      System.Diagnostics.Process.Start("import", "-window root " + shot).WaitForExit();
+    }
+  }
+}
