@@ -119,7 +119,7 @@ namespace MelbeTra
 			// "B.cs:line 5"; the link range still covers the whole path.
 			int shortFileNameStart = lineText.LastIndexOf('\\', lineWord-1);
 			if (shortFileNameStart < fileNameStart) shortFileNameStart = fileNameStart-1;
-			info.LinkText = lineText.Substring(shortFileNameStart+1, currentOffset-shortFileNameStart-1);
+			info.LinkText = lineText.Substring(shortFileNameStart+1, linkEndOffset-shortFileNameStart-1);
 
 			info.LinkStartOffset = fileNameStart;
 			info.LinkEndOffset = linkEndOffset;

@@ -8,7 +8,7 @@ using System.Windows.Forms;
 
 namespace AxSHDocVw
 {
-	public class AxWebBrowser : UserControl
+	public class AxWebBrowser : UserControl, System.ComponentModel.ISupportInitialize
 	{
 		private static readonly Regex ourTag = new Regex("<[^>]*>");
 		private TextBox myText = new TextBox();
@@ -30,6 +30,15 @@ namespace AxSHDocVw
 		{
 			get { return myOcxState; }
 			set { myOcxState = value; }
+		}
+
+		/// <summary>The designer's initialisation brackets; the control needs none.</summary>
+		public void BeginInit()
+		{
+		}
+
+		public void EndInit()
+		{
 		}
 
 		public ContainerControl ContainingControl

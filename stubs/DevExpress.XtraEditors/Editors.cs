@@ -199,7 +199,7 @@ namespace DevExpress.XtraEditors.ViewInfo {
 
 namespace DevExpress.XtraEditors.Repository {
 	/// <summary>The settings of an editor kind; makes the view info, painter and editor control for a value.</summary>
-	public class RepositoryItem : Component {
+	public class RepositoryItem : Component, ISupportInitialize {
 		string name = string.Empty;
 		bool readOnly, autoHeight = true;
 		AppearanceObject appearance = new AppearanceObject();

@@ -325,6 +325,14 @@ namespace VisualStudio
     public EnvDTE.SolutionEvents SolutionEvents { get { return mySolutionEvents; } }
 
     internal SolutionEvents SolutionEventsSource { get { return mySolutionEvents; } }
+
+    /// <summary>
+    /// The item events of the project's language (Visual Basic's or C#'s).
+    /// </summary>
+    internal ProjectItemsEvents ItemsEventsOf(Project project)
+    {
+      return (ProjectItemsEvents) GetObject(string.Compare(project.Kind, "{F184B08F-C81C-45F6-A57F-5ABD9991F28F}", true) == 0 ? "VBProjectItemsEvents" : "CSharpProjectItemsEvents");
+    }
   }
 
   public partial class CommandEvents : EnvDTE.CommandEvents
@@ -358,6 +366,24 @@ namespace VisualStudio
     public event _dispProjectItemsEvents_ItemAddedEventHandler ItemAdded;
     public event _dispProjectItemsEvents_ItemRemovedEventHandler ItemRemoved;
     public event _dispProjectItemsEvents_ItemRenamedEventHandler ItemRenamed;
+
+    internal void RaiseItemAdded(ProjectItem item)
+    {
+      if (ItemAdded != null)
+        ItemAdded(item);
+    }
+
+    internal void RaiseItemRemoved(ProjectItem item)
+    {
+      if (ItemRemoved != null)
+        ItemRemoved(item);
+    }
+
+    internal void RaiseItemRenamed(ProjectItem item, string oldName)
+    {
+      if (ItemRenamed != null)
+        ItemRenamed(item, oldName);
+    }
   }
 
   public partial class SolutionEvents : EnvDTE.SolutionEvents
@@ -391,16 +417,58 @@ namespace VisualStudio
   }
 
   /// <summary>
-  /// The items selected in the host's solution explorer; this host selects none.
+  /// The items selected in the host's solution explorer: a tree of the solution's projects and
+  /// their items at the side of the main window.
   /// </summary>
   public partial class SelectedItems : EnvDTE.SelectedItems
   {
     private readonly Dte myDte;
     private readonly ArrayList myItems = new ArrayList();
+    private Window mySolutionExplorer;
+    private TreeView myTree;
 
     public SelectedItems(Dte dte)
     {
       myDte = dte;
+    }
+
+    /// <summary>
+    /// The user selects these projects and project items in the solution explorer, which takes
+    /// the focus and becomes the active window.
+    /// </summary>
+    public void Select(params object[] projectsOrItems)
+    {
+      if (myTree == null)
+      {
+        myTree = new TreeView();
+        myTree.Dock = DockStyle.Right;
+        myTree.Width = 160;
+        myTree.HideSelection = false;
+        if (myDte.MainWindowForm != null)
+          myDte.MainWindowForm.Controls.Add(myTree);
+        mySolutionExplorer = new Window(myDte, "Solution Explorer", Constants.vsWindowKindSolutionExplorer, myTree);
+        myDte.WindowList.Add(mySolutionExplorer);
+      }
+      myItems.Clear();
+      foreach (object item in projectsOrItems)
+        myItems.Add(new SelectedItem(this, item));
+      myTree.Nodes.Clear();
+      foreach (Project project in myDte.Solution.Projects)
+        AddNode(myTree.Nodes, project, project.Name, project.ProjectItems);
+      myTree.ExpandAll();
+      mySolutionExplorer.Activate();
+      myTree.Focus();
+    }
+
+    private void AddNode(TreeNodeCollection nodes, object item, string name, EnvDTE.ProjectItems subItems)
+    {
+      TreeNode node = nodes.Add(name);
+      node.Tag = item;
+      foreach (SelectedItem selected in myItems)
+        if (selected.Item == item)
+          myTree.SelectedNode = node;
+      foreach (ProjectItem subItem in subItems)
+        AddNode(node.Nodes, subItem, subItem.Name, subItem.ProjectItems);
     }
 
     public int Count { get { return myItems.Count; } }
@@ -417,5 +485,27 @@ namespace VisualStudio
     {
       return myItems.GetEnumerator();
     }
+  }
+
+  /// <summary>
+  /// A project or a project item selected in the solution explorer.
+  /// </summary>
+  public partial class SelectedItem : EnvDTE.SelectedItem
+  {
+    private readonly SelectedItems myCollection;
+    private readonly object myItem;
+
+    public SelectedItem(SelectedItems collection, object item)
+    {
+      myCollection = collection;
+      myItem = item;
+    }
+
+    internal object Item { get { return myItem; } }
+    public EnvDTE.SelectedItems Collection { get { return myCollection; } }
+    public EnvDTE.DTE DTE { get { return myCollection.DTE; } }
+    public EnvDTE.Project Project { get { return myItem as EnvDTE.Project; } }
+    public EnvDTE.ProjectItem ProjectItem { get { return myItem as EnvDTE.ProjectItem; } }
+    public string Name { get { return myItem is EnvDTE.Project ? ((EnvDTE.Project) myItem).Name : ((EnvDTE.ProjectItem) myItem).Name; } }
   }
 }

@@ -1,6 +1,8 @@
 // Stand-in for Visual Studio's solution model (EnvDTE.Solution, Projects, Project, ProjectItems,
 // ProjectItem, Globals): a solution read from a .sln file on disk, its projects read from their
-// project files (the files they compile and hold, in their folders), and the solution's globals.
+// project files (the files they compile and hold, in their folders, linked files in the folders
+// their Link names), files and folders added to a project, removed and renamed (the project file
+// written anew each time), and the solution's globals.
 using System;
 using System.Collections;
 using System.IO;
@@ -241,9 +243,46 @@ namespace VisualStudio
           relativePath = element.GetAttribute("Include");
         else if (element.LocalName == "File" && element.HasAttribute("RelPath"))
           relativePath = element.GetAttribute("RelPath");
-        if (relativePath != null && relativePath.IndexOf('*') < 0 && relativePath.IndexOf('$') < 0)
-          myItems.AddFile(folder, Solution.ToLocalPath(relativePath));
+        if (relativePath == null || relativePath.IndexOf('*') >= 0 || relativePath.IndexOf('$') >= 0)
+          continue;
+        XmlElement link = element["Link", element.NamespaceURI];
+        string path = Path.GetFullPath(Path.Combine(folder, Solution.ToLocalPath(relativePath)));
+        myItems.AddFile(folder, Solution.ToLocalPath(link == null ? relativePath : link.InnerText), link == null ? null : path);
       }
+    }
+
+    internal string Folder
+    {
+      get { return Path.GetDirectoryName(myFullName); }
+    }
+
+    /// <summary>
+    /// After a change of its items: the project file lists them anew (its other content stays),
+    /// and the add-ins are told.
+    /// </summary>
+    internal void Save()
+    {
+      XmlDocument document = new XmlDocument();
+      if (File.Exists(myFullName))
+        document.Load(myFullName);
+      else
+        document.AppendChild(document.CreateElement("Project"));
+      string ns = document.DocumentElement.NamespaceURI;
+      ArrayList elements = new ArrayList();
+      foreach (XmlNode node in document.SelectNodes("//*[@Include]"))
+        if (node.ParentNode.LocalName == "ItemGroup" && node.LocalName != "Reference" && node.LocalName != "ProjectReference")
+          elements.Add(node);
+      foreach (XmlNode element in elements)
+      {
+        XmlNode group = element.ParentNode;
+        group.RemoveChild(element);
+        if (group.SelectNodes("*").Count == 0)
+          group.ParentNode.RemoveChild(group);
+      }
+      XmlElement items = document.CreateElement("ItemGroup", ns);
+      myItems.Write(items, "");
+      document.DocumentElement.AppendChild(items);
+      document.Save(myFullName);
     }
 
     public string Name { get { return myName; } set { myName = value; } }
@@ -277,14 +316,15 @@ namespace VisualStudio
     }
 
     /// <summary>
-    /// "Sub\A.cs" makes (or reuses) the folder item Sub and puts A.cs in it.
+    /// "Sub\A.cs" makes (or reuses) the folder item Sub and puts A.cs in it; a linked file's own
+    /// path is given apart.
     /// </summary>
-    internal void AddFile(string folder, string relativePath)
+    internal void AddFile(string folder, string relativePath, string linkedPath)
     {
       int separator = relativePath.IndexOf(Path.DirectorySeparatorChar);
       if (separator < 0)
       {
-        myItems.Add(new ProjectItem(myProject, this, relativePath, Path.Combine(folder, relativePath), false));
+        myItems.Add(new ProjectItem(myProject, this, relativePath, linkedPath != null ? linkedPath : Path.Combine(folder, relativePath), false));
         return;
       }
       string folderName = relativePath.Substring(0, separator);
@@ -298,7 +338,90 @@ namespace VisualStudio
         folderItem = new ProjectItem(myProject, this, folderName, folderPath, true);
         myItems.Add(folderItem);
       }
-      folderItem.Items.AddFile(folderPath, relativePath.Substring(separator + 1));
+      folderItem.Items.AddFile(folderPath, relativePath.Substring(separator + 1), linkedPath);
+    }
+
+    /// <summary>
+    /// The folder where the items of this collection lie.
+    /// </summary>
+    private string Folder
+    {
+      get { return myParent == null ? myProject.Folder : myParent.get_FileNames(1); }
+    }
+
+    private ProjectItem Add(ProjectItem item)
+    {
+      myItems.Add(item);
+      myProject.Save();
+      ((Dte) myProject.DTE).EventsSource.ItemsEventsOf(myProject).RaiseItemAdded(item);
+      return item;
+    }
+
+    /// <summary>
+    /// The file joins the project here; a file outside this folder is linked.
+    /// </summary>
+    public EnvDTE.ProjectItem AddFromFile(string FileName)
+    {
+      string path = Path.GetFullPath(Solution.ToLocalPath(FileName));
+      return Add(new ProjectItem(myProject, this, Path.GetFileName(path), path, false));
+    }
+
+    /// <summary>
+    /// A folder on disk (made if missing) joins the project here.
+    /// </summary>
+    public EnvDTE.ProjectItem AddFolder(string Name, string Kind)
+    {
+      string path = Path.Combine(Folder, Name);
+      Directory.CreateDirectory(path);
+      return Add(new ProjectItem(myProject, this, Name, path, true));
+    }
+
+    internal void Remove(ProjectItem item)
+    {
+      myItems.Remove(item);
+      myProject.Save();
+      ((Dte) myProject.DTE).EventsSource.ItemsEventsOf(myProject).RaiseItemRemoved(item);
+    }
+
+    /// <summary>
+    /// The items as the project file lists them: a C# file compiled, another file held, a file
+    /// outside its folder with the Link that places it, an empty folder as such.
+    /// </summary>
+    internal void Write(XmlElement group, string place)
+    {
+      foreach (ProjectItem item in myItems)
+      {
+        string itemPlace = place + item.Name;
+        if (item.IsFolder)
+        {
+          if (item.Items.Count == 0)
+            Element(group, "Folder", itemPlace + "\\");
+          item.Items.Write(group, itemPlace + "\\");
+          continue;
+        }
+        string path = item.get_FileNames(1);
+        string relativePath = Relative(myProject.Folder, path);
+        XmlElement element = Element(group, path.EndsWith(".cs") ? "Compile" : "None", relativePath);
+        if (relativePath != itemPlace)
+          element.AppendChild(group.OwnerDocument.CreateElement("Link", group.NamespaceURI)).InnerText = itemPlace;
+      }
+    }
+
+    private static XmlElement Element(XmlElement group, string name, string include)
+    {
+      XmlElement element = group.OwnerDocument.CreateElement(name, group.NamespaceURI);
+      element.SetAttribute("Include", include);
+      group.AppendChild(element);
+      return element;
+    }
+
+    /// <summary>
+    /// The path from the folder, with backslashes as project files write it.
+    /// </summary>
+    private static string Relative(string folder, string path)
+    {
+      Uri relative = new Uri(folder + Path.DirectorySeparatorChar).MakeRelativeUri(new Uri(path));
+      return Uri.UnescapeDataString(relative.ToString()).Replace('/', '\\');
     }
 
     internal ProjectItem Find(string fullPath)
@@ -348,7 +471,7 @@ namespace VisualStudio
   {
     private readonly Project myProject;
     private readonly ProjectItems myCollection;
-    private readonly string myFullPath;
+    private string myFullPath;
     private readonly bool myIsFolder;
     private readonly ProjectItems myItems;
     private string myName;
@@ -366,7 +489,35 @@ namespace VisualStudio
     internal bool IsFolder { get { return myIsFolder; } }
     internal ProjectItems Items { get { return myItems; } }
 
-    public string Name { get { return myName; } set { myName = value; } }
+    /// <summary>
+    /// Renaming a file item renames its file on disk.
+    /// </summary>
+    public string Name
+    {
+      get { return myName; }
+      set
+      {
+        string oldName = myName;
+        if (!myIsFolder)
+        {
+          string path = Path.Combine(Path.GetDirectoryName(myFullPath), value);
+          File.Move(myFullPath, path);
+          myFullPath = path;
+        }
+        myName = value;
+        myProject.Save();
+        ((Dte) DTE).EventsSource.ItemsEventsOf(myProject).RaiseItemRenamed(this, oldName);
+      }
+    }
+
+    /// <summary>
+    /// The item leaves the project; its file stays on disk.
+    /// </summary>
+    public void Remove()
+    {
+      myCollection.Remove(this);
+    }
+
     public short FileCount { get { return 1; } }
     public EnvDTE.ProjectItems ProjectItems { get { return myItems; } }
     public EnvDTE.Project ContainingProject { get { return myProject; } }

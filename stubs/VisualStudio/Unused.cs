@@ -115,17 +115,14 @@ namespace VisualStudio
 
     public partial class ProjectItems
     {
-      public EnvDTE.ProjectItem AddFromFile(string @FileName) { throw new NotImplementedException(); }
       public EnvDTE.ProjectItem AddFromTemplate(string @FileName, string @Name) { throw new NotImplementedException(); }
       public EnvDTE.ProjectItem AddFromDirectory(string @Directory) { throw new NotImplementedException(); }
-      public EnvDTE.ProjectItem AddFolder(string @Name, string @Kind) { throw new NotImplementedException(); }
       public EnvDTE.ProjectItem AddFromFileCopy(string @FilePath) { throw new NotImplementedException(); }
     }
 
     public partial class ProjectItem
     {
       public bool SaveAs(string @NewFileName) { throw new NotImplementedException(); }
-      public void Remove() { throw new NotImplementedException(); }
       public void ExpandView() { throw new NotImplementedException(); }
       public void Save(string @FileName) { throw new NotImplementedException(); }
       public void Delete() { throw new NotImplementedException(); }
@@ -172,6 +169,12 @@ namespace VisualStudio
     public partial class SelectedItems
     {
       public EnvDTE.SelectionContainer SelectionContainer { get { throw new NotImplementedException(); } }
+    }
+
+    public partial class SelectedItem
+    {
+      public short InfoCount { get { throw new NotImplementedException(); } }
+      public object get_Info(short @Index) { throw new NotImplementedException(); }
     }
 
     public partial class OutputWindow

@@ -48,9 +48,12 @@ namespace VisualStudio
       throw new ArgumentException("No window " + index);
     }
 
+    /// <summary>
+    /// Over the windows open now: one may close while it is enumerated.
+    /// </summary>
     public IEnumerator GetEnumerator()
     {
-      return myWindows.GetEnumerator();
+      return ((ArrayList) myWindows.Clone()).GetEnumerator();
     }
   }
 
@@ -111,11 +114,16 @@ namespace VisualStudio
       myDte.SetActiveWindow(this);
     }
 
+    /// <summary>
+    /// A document window closes its document.
+    /// </summary>
     public void Close(vsSaveChanges SaveChanges)
     {
       Form form = myObject as Form;
       if (form != null)
         form.Close();
+      if (myObject is DocumentFrame)
+        ((DocumentFrame) myObject).Document.Close(SaveChanges);
       myVisible = false;
     }
   }

@@ -20,7 +20,12 @@ namespace JetBrains.MelbeTra.Tests
       myTimer.Tick += delegate
       {
         foreach (Form form in new ArrayList(Application.OpenForms))
-          if (form.Modal)
+          if (form.Modal && myAnswers[form.GetType()] != null && !myAnswered.Contains(form))
+          {
+            myAnswered.Add(form);
+            ((Answer) myAnswers[form.GetType()])(form);
+          }
+          else if (form.Modal)
           {
             myCancelled.Add(form.GetType().Name);
             form.DialogResult = DialogResult.Cancel;
@@ -32,6 +37,23 @@ namespace JetBrains.MelbeTra.Tests
     public ArrayList Cancelled
     {
       get { return myCancelled; }
+    }
+
+    /// <summary>
+    /// The user's answer to a modal window: fills it in and closes it.
+    /// </summary>
+    public delegate void Answer(Form form);
+
+    private readonly Hashtable myAnswers = new Hashtable();
+    private readonly ArrayList myAnswered = new ArrayList();
+
+    /// <summary>
+    /// Modal windows of this kind are answered so, once each; one still open afterwards (its answer
+    /// refused) is cancelled.
+    /// </summary>
+    public void AnswerWith(System.Type formType, Answer answer)
+    {
+      myAnswers[formType] = answer;
     }
 
     public void Dispose()
@@ -62,6 +84,22 @@ namespace JetBrains.MelbeTra.Tests
           control.Text = text;
         }
       Application.DoEvents();
+    }
+
+    /// <summary>
+    /// A control (or other member) of a window, by the name of the field that holds it; given a
+    /// type, its static field.
+    /// </summary>
+    public static object Field(object owner, string name)
+    {
+      System.Type ownerType = owner as System.Type;
+      for (System.Type type = ownerType != null ? ownerType : owner.GetType(); type != null; type = type.BaseType)
+      {
+        FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+        if (field != null)
+          return field.GetValue(ownerType != null ? null : owner);
+      }
+      throw new System.ArgumentException("No field " + name + " in " + owner.GetType());
     }
 
     /// <summary>

@@ -154,8 +154,8 @@ namespace JetBrains.MelbeTra.Editor.Impl
             BuildIndex();
             int line = FindLineByOffset( offset );
             // The column is the distance from the line start; offset 5 in "ab\ncd" gives line 1,
-            // column 2.
-            return new DocumentCoords( line, offset - myLineBounds[ line ].StartOffset );
+            // column 2. An empty buffer has no line bounds: its one offset is line 0, column 0.
+            return new DocumentCoords( line, myLineCount == 0 ? offset : offset - myLineBounds[ line ].StartOffset );
         }
 
         /// <summary>

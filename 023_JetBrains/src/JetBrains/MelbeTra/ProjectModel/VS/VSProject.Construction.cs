@@ -32,6 +32,9 @@ namespace JetBrains.MelbeTra.ProjectModel.VS
 			myLanguageType = IsCSharpProject(vsProject) ? LanguageType.CSHARP : LanguageType.UNKNOWN;
 			myDummyProject = new VSDummyProject(prjManager, this);
 			myIsValid = true;
+			// The project stands for itself in the map: items are added under it, and an added
+			// item's ancestors are looked up until one is known.
+			myVSItemToOurItemMap.SetMapping(vsProject, this);
 
 			BuildProjectTreeFromVs(vsProject.ProjectItems, this);
 			if (NeedToLoadReferencedAssemblies(vsProject))

@@ -1,0 +1,201 @@
+using System.Collections;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using DevExpress.XtraTreeList;
+using DevExpress.XtraTreeList.Nodes;
+using JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion;
+using JetBrains.MelbeTra.Component;
+using JetBrains.MelbeTra.Editor;
+using JetBrains.MelbeTra.Shell.VS;
+using NUnit.Framework;
+using MelbeTraShell = JetBrains.MelbeTra.Shell.Shell;
+
+namespace JetBrains.MelbeTra.Tests
+{
+  /// <summary>
+  /// The add-in's windows and settings: the commands that show the options, the tips, the tool
+  /// windows and the stack trace explorer, and that close documents, in one host whose shell keeps
+  /// its settings in a folder of its own; and the licence form of the start.
+  /// </summary>
+  [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
+  public class WindowCommandsTest
+  {
+    private const string BASKET = "namespace Shop\n{\n  public class Basket\n  {\n    private Item myItem = new Item();\n\n    public int Total()\n    {\n      return myItem.Price(2);\n    }\n  }\n}\n";
+    private const string ITEM = "namespace Shop\n{\n  public class Item\n  {\n    public int Price(int count)\n    {\n      return count * 10;\n    }\n  }\n}\n";
+
+    private readonly string mySettings = Path.Combine(Path.GetTempPath(), "MelbeTraSettings" + System.Guid.NewGuid().ToString("N"));
+    private AddInHost myHost;
+
+    [OneTimeSetUp]
+    public void SetUp()
+    {
+      myHost = new AddInHost(false, mySettings, "Basket.cs", BASKET, "Item.cs", ITEM);
+    }
+
+    [OneTimeTearDown]
+    public void TearDown()
+    {
+      myHost.Dispose();
+      if (Directory.Exists(mySettings))
+        Directory.Delete(mySettings, true);
+    }
+
+    /// <summary>
+    /// The options dialog lists its pages, each with its controls; a setting the user changes is
+    /// saved on OK and read back on the next start (after which the tests go on in that host).
+    /// </summary>
+    [Test]
+    public void ShowOptionsSavesAChangedSettingForTheNextStart()
+    {
+      ArrayList pages = new ArrayList();
+      using (HostUser user = new HostUser())
+      {
+        user.AnswerWith(typeof (global::MelbeTra.OptionsUI.Options), delegate(Form options)
+        {
+          TreeList tree = (TreeList) HostUser.Field(options, "treeView");
+          foreach (TreeListNode node in tree.Nodes)
+          {
+            tree.FocusedNode = node;
+            UserControl page = (UserControl) HostUser.Field(node.Tag, "myControl");
+            pages.Add(node.GetValue(0) + ":" + page.Visible + ":" + (page.Controls.Count > 0));
+            if ((string) node.GetValue(0) == "Code Completion")
+              ((CheckBox) HostUser.Field(page, "autoCompleteBasicCheckbox")).Checked = false;
+          }
+          ((Button) HostUser.Field(options, "btnOK")).PerformClick();
+        });
+        Assert.IsTrue(CodeCompletionController.Instance.AutoCompleteBasicCompletion, "the default");
+        Assert.IsTrue(myHost.Exec("ShowOptions"));
+        Assert.IsFalse(CodeCompletionController.Instance.AutoCompleteBasicCompletion);
+      }
+      CollectionAssert.AreEqual(new string[] {"Appearance:True:True", "Code Completion:True:True", "Warnings and Errors:True:True", "Live Templates:True:True", "Surround With:True:True", "Caches:True:True"}, pages);
+      myHost.Dispose();
+      myHost = new AddInHost(false, mySettings, "Basket.cs", BASKET, "Item.cs", ITEM);
+      Assert.IsFalse(CodeCompletionController.Instance.AutoCompleteBasicCompletion, "read back on the next start");
+    }
+
+    private static string BrowserText(Control window)
+    {
+      return ((Control) HostUser.Field(HostUser.Field(window, "myBrowser"), "myText")).Text;
+    }
+
+    /// <summary>
+    /// The tip form shows the tip due first (Goto Type needs the least work), and the next one on
+    /// the user's click.
+    /// </summary>
+    [Test]
+    public void ShowTipsShowsTheTipsInTurn()
+    {
+      Assert.IsTrue(myHost.Exec("ShowTips"));
+      Form tips = HostUser.Find(typeof (global::MelbeTra.TipsForm));
+      StringAssert.StartsWith("Goto Type", BrowserText(tips));
+      Assert.IsFalse(((Button) HostUser.Field(tips, "myPrevTipButton")).Enabled);
+      ((Button) HostUser.Field(tips, "myNextTipButton")).PerformClick();
+      StringAssert.StartsWith("Goto Declaration", BrowserText(tips));
+      tips.Close();
+    }
+
+    private static Form NantBuildWindow()
+    {
+      foreach (Form form in Application.OpenForms)
+        if (form.Text == "NAnt build" && form.Visible)
+          return form;
+      return null;
+    }
+
+    [Test]
+    public void ShowWindowsShowsTheNantBuildWindow()
+    {
+      Assert.IsNull(NantBuildWindow());
+      Assert.IsTrue(myHost.Exec("ShowWindows"));
+      Assert.IsNotNull(NantBuildWindow());
+      NantBuildWindow().Hide();
+    }
+
+    /// <summary>
+    /// The user pastes a stack trace into the explorer's dialog: its frames in the solution's
+    /// methods become links, and a click on one goes to the frame's line.
+    /// </summary>
+    [Test]
+    public void ExploreStackTraceLinksTheFramesToTheirLines()
+    {
+      string trace = "System.Exception: out of stock\r\n   at Shop.Item.Price(Int32 count) in c:\\src\\Item.cs:line 7\r\n" +
+        "   at Shop.Basket.Total() in c:\\src\\Basket.cs:line 9\r\n   at Shop.Other.Run() in c:\\src\\Other.cs:line 3\r\n";
+      Clipboard.SetText(trace);
+      using (HostUser user = new HostUser())
+      {
+        user.AnswerWith(typeof (global::MelbeTra.ExploreStackTraceForm), delegate(Form form)
+        {
+          Assert.AreEqual(trace, ((global::MelbeTra.ExploreStackTraceForm) form).TraceText, "pasted from the clipboard");
+          form.DialogResult = DialogResult.OK;
+        });
+        Assert.IsTrue(myHost.Exec("ExploreStackTrace"));
+      }
+      object explorer = ((IComponentContainer) MelbeTraShell.Instance).GetComponent(typeof (global::MelbeTra.Connect).Assembly.GetType("MelbeTra.StackTraceExplorer"));
+      LinkLabel page = (LinkLabel) HostUser.Field(HostUser.Field(explorer, "myBrowser"), "myLabel");
+      StringAssert.Contains("at Shop.Other.Run() in c:\\src\\Other.cs:line 3", page.Text);
+      ArrayList links = new ArrayList();
+      foreach (LinkLabel.Link link in page.Links)
+        links.Add(page.Text.Substring(link.Start, link.Length));
+      CollectionAssert.AreEqual(new string[] {"Item.cs:line 7", "Basket.cs:line 9"}, links);
+      typeof (LinkLabel).GetMethod("OnLinkClicked", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(page, new object[] {new LinkLabelLinkClickedEventArgs(page.Links[1])});
+      IEditor editor = MelbeTraShell.Instance.EditorManager.GetActiveEditor();
+      Assert.AreEqual(myHost.PathOf("Basket.cs"), editor.Document.ProjectItem.Location);
+      Assert.AreEqual(BASKET.IndexOf("      return myItem"), editor.CaretModel.GetOffset());
+    }
+
+    private bool IsOpen(string file)
+    {
+      return myHost.Dte.Solution.FindProjectItem(myHost.PathOf(file)).get_IsOpen(EnvDTE.Constants.vsViewKindCode);
+    }
+
+    /// <summary>
+    /// Close All But This leaves the active document open; Close All closes it too.
+    /// </summary>
+    [Test]
+    public void VSCloseAllButThisAndVSCloseAllCloseTheDocuments()
+    {
+      myHost.Open("Item.cs", "Price");
+      myHost.Open("Basket.cs", "Total");
+      Assert.IsTrue(myHost.Exec("VSCloseAllButThis"));
+      Assert.IsFalse(IsOpen("Item.cs"));
+      Assert.IsTrue(IsOpen("Basket.cs"));
+      Assert.IsTrue(myHost.Exec("VSCloseAll"));
+      Assert.IsFalse(IsOpen("Basket.cs"));
+      Assert.IsNull(myHost.Dte.ActiveDocument);
+    }
+  }
+
+  /// <summary>
+  /// The licence form as the add-in's start shows it (the licence information command shows it
+  /// only once the check has passed): a key the user makes up is refused, and the start with it.
+  /// </summary>
+  [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
+  public class LicenceFormTest
+  {
+    [Test]
+    public void StartRefusesAMadeUpKey()
+    {
+      VisualStudio.Dte dte = new VisualStudio.Dte();
+      dte.MainForm = new Form();
+      VisualStudio.AddIn addIn = new VisualStudio.AddIn(dte, "MelbeTra", "MelbeTra.Connect");
+      addIn.Object = new global::MelbeTra.Connect();
+      bool accepted = true;
+      using (HostUser user = new HostUser())
+      {
+        user.AnswerWith(typeof (JetBrains.MelbeTra.Shell.License.LicenseInformationForm), delegate(Form form)
+        {
+          ((RadioButton) HostUser.Field(form, "myUserLicenseRadio")).Checked = true;
+          ((TextBox) HostUser.Field(form, "myUserNameEdit")).Text = "Some User";
+          ((TextBox) HostUser.Field(form, "myLicenseKeyEdit")).Text = "QWERTYUIOPASDFGHJKLZXCVBNMqwertyuiopasdfghjklzxcvbnm1234567890";
+          accepted = ((Button) HostUser.Field(form, "myOkButton")).Enabled;
+        });
+        addIn.Connect(Extensibility.ext_ConnectMode.ext_cm_Startup);
+        Assert.IsFalse(accepted, "the key is refused");
+        CollectionAssert.AreEqual(new string[] {"LicenseInformationForm"}, user.Cancelled, "left by the user");
+      }
+      Assert.IsNull(MelbeTraShell.Instance, "the start refused");
+      Assert.IsNull(VSConnectivity.ApplicationObject);
+    }
+  }
+}
