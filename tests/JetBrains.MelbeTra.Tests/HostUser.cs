@@ -13,6 +13,9 @@ namespace JetBrains.MelbeTra.Tests
   {
     private readonly Timer myTimer = new Timer();
     private readonly ArrayList myCancelled = new ArrayList();
+    private readonly Hashtable myAnswers = new Hashtable();
+
+    public delegate void Answer(Form form);
 
     public HostUser()
     {
@@ -20,10 +23,11 @@ namespace JetBrains.MelbeTra.Tests
       myTimer.Tick += delegate
       {
         foreach (Form form in new ArrayList(Application.OpenForms))
-          if (form.Modal && myAnswers[form.GetType()] != null && !myAnswered.Contains(form))
+          if (form.Modal && myAnswers.ContainsKey(form.GetType()))
           {
-            myAnswered.Add(form);
-            ((Answer) myAnswers[form.GetType()])(form);
+            Answer answer = (Answer) myAnswers[form.GetType()];
+            myAnswers.Remove(form.GetType());
+            answer(form);
           }
           else if (form.Modal)
           {
@@ -40,18 +44,9 @@ namespace JetBrains.MelbeTra.Tests
     }
 
     /// <summary>
-    /// The user's answer to a modal window: fills it in and closes it.
+    /// The next modal window of this type is answered by the user's hand instead of Cancel.
     /// </summary>
-    public delegate void Answer(Form form);
-
-    private readonly Hashtable myAnswers = new Hashtable();
-    private readonly ArrayList myAnswered = new ArrayList();
-
-    /// <summary>
-    /// Modal windows of this kind are answered so, once each; one still open afterwards (its answer
-    /// refused) is cancelled.
-    /// </summary>
-    public void AnswerWith(System.Type formType, Answer answer)
+    public void AnswerNext(System.Type formType, Answer answer)
     {
       myAnswers[formType] = answer;
     }

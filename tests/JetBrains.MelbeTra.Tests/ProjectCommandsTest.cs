@@ -74,7 +74,7 @@ namespace JetBrains.MelbeTra.Tests
       ((VisualStudio.SelectedItems) myHost.Dte.SelectedItems).Select(file == null ? (object) project : myHost.Dte.Solution.FindProjectItem(myHost.PathOf(file)));
       using (HostUser user = new HostUser())
       {
-        user.AnswerWith(dialog, delegate(Form form)
+        user.AnswerNext(dialog, delegate(Form form)
         {
           answer(form);
           form.DialogResult = DialogResult.OK;

@@ -51,7 +51,7 @@ namespace JetBrains.MelbeTra.Tests
       ArrayList pages = new ArrayList();
       using (HostUser user = new HostUser())
       {
-        user.AnswerWith(typeof (global::MelbeTra.OptionsUI.Options), delegate(Form options)
+        user.AnswerNext(typeof (global::MelbeTra.OptionsUI.Options), delegate(Form options)
         {
           TreeList tree = (TreeList) HostUser.Field(options, "treeView");
           foreach (TreeListNode node in tree.Nodes)
@@ -124,7 +124,7 @@ namespace JetBrains.MelbeTra.Tests
       Clipboard.SetText(trace);
       using (HostUser user = new HostUser())
       {
-        user.AnswerWith(typeof (global::MelbeTra.ExploreStackTraceForm), delegate(Form form)
+        user.AnswerNext(typeof (global::MelbeTra.ExploreStackTraceForm), delegate(Form form)
         {
           Assert.AreEqual(trace, ((global::MelbeTra.ExploreStackTraceForm) form).TraceText, "pasted from the clipboard");
           form.DialogResult = DialogResult.OK;
@@ -183,7 +183,7 @@ namespace JetBrains.MelbeTra.Tests
       bool accepted = true;
       using (HostUser user = new HostUser())
       {
-        user.AnswerWith(typeof (JetBrains.MelbeTra.Shell.License.LicenseInformationForm), delegate(Form form)
+        user.AnswerNext(typeof (JetBrains.MelbeTra.Shell.License.LicenseInformationForm), delegate(Form form)
         {
           ((RadioButton) HostUser.Field(form, "myUserLicenseRadio")).Checked = true;
           ((TextBox) HostUser.Field(form, "myUserNameEdit")).Text = "Some User";
