@@ -10,6 +10,8 @@ namespace JetBrains.MelbeTra.Util
     public class CLRMemoryUsageTracker : IDisposable
     {
         private ManagementEventWatcher myWatcher;
+        private System.Threading.Timer myPollTimer;
+        private int myGen2Collections;
 
         public event EventHandler GC2Detected;
 
@@ -21,6 +23,10 @@ namespace JetBrains.MelbeTra.Util
 
         public CLRMemoryUsageTracker()
         {
+            // Off Windows there is no WMI: the runtime's own count of Gen2 collections is polled
+            // as often instead (see Start).
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+                return;
             string path = string.Format(ourPath,
                                         Environment.MachineName,
                                         Process.GetCurrentProcess().ProcessName);
@@ -47,13 +53,36 @@ namespace JetBrains.MelbeTra.Util
             }
         }
 
+        private void OnPoll(object state)
+        {
+            int collections = GC.CollectionCount(2);
+            if (collections > myGen2Collections)
+            {
+                myGen2Collections = collections;
+                OnGC2CollectionDetected(this, null);
+            }
+        }
+
         public void Start()
         {
+            if (myWatcher == null)
+            {
+                myGen2Collections = GC.CollectionCount(2);
+                myPollTimer = new System.Threading.Timer(new System.Threading.TimerCallback(OnPoll), null, 1000, 1000);
+                return;
+            }
             myWatcher.Start();
         }
 
         public void Stop()
         {
+            if (myWatcher == null)
+            {
+                if (myPollTimer != null)
+                    myPollTimer.Dispose();
+                myPollTimer = null;
+                return;
+            }
             myWatcher.Stop();
         }
 
@@ -62,8 +91,9 @@ namespace JetBrains.MelbeTra.Util
         /// </summary>
         public void Dispose()
         {
-            myWatcher.Stop();
-            myWatcher.Dispose();
+            Stop();
+            if (myWatcher != null)
+                myWatcher.Dispose();
         }
     }
 }
