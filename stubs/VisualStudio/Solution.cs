@@ -358,12 +358,14 @@ namespace VisualStudio
     }
 
     /// <summary>
-    /// The file joins the project here; a file outside this folder is linked.
+    /// The file joins the project here (the item there if it is one already); a file outside this
+    /// folder is linked.
     /// </summary>
     public EnvDTE.ProjectItem AddFromFile(string FileName)
     {
       string path = Path.GetFullPath(Solution.ToLocalPath(FileName));
-      return Add(new ProjectItem(myProject, this, Path.GetFileName(path), path, false));
+      ProjectItem item = myProject.Items.Find(path);
+      return item != null ? item : Add(new ProjectItem(myProject, this, Path.GetFileName(path), path, false));
     }
 
     /// <summary>

@@ -14,8 +14,9 @@ namespace JetBrains.MelbeTra.Tests
     private readonly Timer myTimer = new Timer();
     private readonly ArrayList myCancelled = new ArrayList();
     private readonly Hashtable myAnswers = new Hashtable();
+    private readonly ArrayList myFaults = new ArrayList();
 
-    public delegate void Answer(Form form);
+    public delegate void FormAnswer(Form form);
 
     public HostUser()
     {
@@ -23,12 +24,16 @@ namespace JetBrains.MelbeTra.Tests
       myTimer.Tick += delegate
       {
         foreach (Form form in new ArrayList(Application.OpenForms))
-          if (form.Modal && myAnswers.ContainsKey(form.GetType()))
-          {
-            Answer answer = (Answer) myAnswers[form.GetType()];
-            myAnswers.Remove(form.GetType());
-            answer(form);
-          }
+          if (form.Modal && myAnswers.Contains(form.GetType()))
+            try
+            {
+              ((FormAnswer) myAnswers[form.GetType()])(form);
+            }
+            catch (System.Exception e)
+            {
+              myFaults.Add(e);
+              form.DialogResult = DialogResult.Cancel;
+            }
           else if (form.Modal)
           {
             myCancelled.Add(form.GetType().Name);
@@ -44,11 +49,44 @@ namespace JetBrains.MelbeTra.Tests
     }
 
     /// <summary>
-    /// The next modal window of this type is answered by the user's hand instead of Cancel.
+    /// The user answers each modal window of this kind with the given hand (fills it in, presses
+    /// OK) instead of cancelling it; it is called at each look while the window stays open.
     /// </summary>
-    public void AnswerNext(System.Type formType, Answer answer)
+    public void Answer(System.Type formType, FormAnswer answer)
     {
       myAnswers[formType] = answer;
+    }
+
+    /// <summary>
+    /// What went wrong in the windows while they were answered (the window was then cancelled).
+    /// </summary>
+    public ArrayList Faults
+    {
+      get { return myFaults; }
+    }
+
+    /// <summary>
+    /// The control that the window holds in the field of this name.
+    /// </summary>
+    public static Control Field(Form form, string name)
+    {
+      return (Control) form.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(form);
+    }
+
+    /// <summary>
+    /// A member of a window or of anything it holds (its own or its base class's field); given a
+    /// type, its static field.
+    /// </summary>
+    public static object Member(object owner, string name)
+    {
+      System.Type ownerType = owner as System.Type;
+      for (System.Type type = ownerType != null ? ownerType : owner.GetType(); type != null; type = type.BaseType)
+      {
+        FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+        if (field != null)
+          return field.GetValue(ownerType != null ? null : owner);
+      }
+      throw new System.ArgumentException("No field " + name + " in " + owner.GetType());
     }
 
     public void Dispose()
@@ -79,22 +117,6 @@ namespace JetBrains.MelbeTra.Tests
           control.Text = text;
         }
       Application.DoEvents();
-    }
-
-    /// <summary>
-    /// A control (or other member) of a window, by the name of the field that holds it; given a
-    /// type, its static field.
-    /// </summary>
-    public static object Field(object owner, string name)
-    {
-      System.Type ownerType = owner as System.Type;
-      for (System.Type type = ownerType != null ? ownerType : owner.GetType(); type != null; type = type.BaseType)
-      {
-        FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
-        if (field != null)
-          return field.GetValue(ownerType != null ? null : owner);
-      }
-      throw new System.ArgumentException("No field " + name + " in " + owner.GetType());
     }
 
     /// <summary>

@@ -99,16 +99,17 @@ namespace JetBrains.MelbeTra.Tests
       ArrayList listed = new ArrayList();
       using (HostUser user = new HostUser())
       {
-        user.AnswerNext(typeof (global::MelbeTra.Connect).Assembly.GetType("MelbeTra.EditCommandListAction+CommandListEditorForm"), delegate(Form form)
+        user.Answer(typeof (global::MelbeTra.Connect).Assembly.GetType("MelbeTra.EditCommandListAction+CommandListEditorForm"), delegate(Form form)
         {
-          CheckedListBox list = (CheckedListBox) HostUser.Field(form, "myList");
+          CheckedListBox list = (CheckedListBox) HostUser.Member(form, "myList");
           listed.AddRange(list.Items);
           list.SetItemChecked(list.Items.IndexOf("MelbeTra.TestEditor"), true);
-          ((Button) HostUser.Field(form, "myRemoveButton")).PerformClick();
+          ((Button) HostUser.Member(form, "myRemoveButton")).PerformClick();
           Assert.IsFalse(list.Items.Contains("MelbeTra.TestEditor"), "gone from the list");
           form.DialogResult = DialogResult.OK;
         });
         Assert.IsTrue(myHost.Exec("EditCommandList"));
+        CollectionAssert.IsEmpty(user.Faults);
       }
       ArrayList sorted = new ArrayList(VSConnectivity.GetAllCommands());
       sorted.Sort();
@@ -130,7 +131,7 @@ namespace JetBrains.MelbeTra.Tests
 
       public object GetData(string dataID)
       {
-        return dataID == DataConstants.CONFIG_XML_ELEMENT ? myElement : null;
+        return dataID == JetBrains.MelbeTra.Actions.DataConstants.CONFIG_XML_ELEMENT ? myElement : null;
       }
     }
 

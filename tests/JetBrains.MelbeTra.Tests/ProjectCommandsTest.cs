@@ -68,25 +68,26 @@ namespace JetBrains.MelbeTra.Tests
     /// The user selects the project (or its file) in the solution explorer, runs the command and
     /// answers its dialog.
     /// </summary>
-    private void Run(string command, string file, System.Type dialog, HostUser.Answer answer)
+    private void Run(string command, string file, System.Type dialog, HostUser.FormAnswer answer)
     {
       EnvDTE.Project project = myHost.Dte.Solution.Projects.Item(1);
       ((VisualStudio.SelectedItems) myHost.Dte.SelectedItems).Select(file == null ? (object) project : myHost.Dte.Solution.FindProjectItem(myHost.PathOf(file)));
       using (HostUser user = new HostUser())
       {
-        user.AnswerNext(dialog, delegate(Form form)
+        user.Answer(dialog, delegate(Form form)
         {
           answer(form);
           form.DialogResult = DialogResult.OK;
         });
         Assert.IsTrue(myHost.Exec(command));
+        CollectionAssert.IsEmpty(user.Faults);
         CollectionAssert.IsEmpty(user.Cancelled);
       }
     }
 
     private static void Type(Form form, string field, string text)
     {
-      ((TextBox) HostUser.Field(form, field)).Text = text;
+      ((TextBox) HostUser.Member(form, field)).Text = text;
     }
 
     /// <summary>
@@ -172,7 +173,7 @@ namespace JetBrains.MelbeTra.Tests
       {
         Type(form, "myPathTextBox", Path.GetDirectoryName(fee));
         Type(form, "myProjectPathTextBox", "/Project/Fees");
-        ((CheckBox) HostUser.Field(form, "myTrackedCheckBox")).Checked = true;
+        ((CheckBox) HostUser.Member(form, "myTrackedCheckBox")).Checked = true;
       });
       File.Delete(charge);
       string levy = Write("Fees/Levy.cs", "class Levy {}\n");
@@ -195,24 +196,24 @@ namespace JetBrains.MelbeTra.Tests
     public void EditProjectPropertiesSavesTheBuildTargets()
     {
       string build = Write("shop.build", "<project name=\"shop\" default=\"compile\"><target name=\"compile\"/><target name=\"pack\"/></project>");
-      object nant = HostUser.Field(typeof (global::MelbeTra.NantBuildManager), "nantBuildCtl");
+      object nant = HostUser.Member(typeof (global::MelbeTra.NantBuildManager), "nantBuildCtl");
       nant.GetType().GetMethod("AddBuildFile", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(nant, new object[] {build});
       ArrayList targets = new ArrayList();
       Run("EditProjectProperties", null, typeof (global::MelbeTra.ProjectPropertiesForm), delegate(Form form)
       {
-        ComboBox before = (ComboBox) HostUser.Field(form, "myBeforeCombo");
+        ComboBox before = (ComboBox) HostUser.Member(form, "myBeforeCombo");
         foreach (object target in before.Items)
           targets.Add(target.ToString());
         before.SelectedIndex = 3;
-        ((ComboBox) HostUser.Field(form, "myAfterCombo")).SelectedIndex = 2;
-        ((Button) HostUser.Field(form, "myOKButton")).PerformClick();
+        ((ComboBox) HostUser.Member(form, "myAfterCombo")).SelectedIndex = 2;
+        ((Button) HostUser.Member(form, "myOKButton")).PerformClick();
       });
       CollectionAssert.AreEqual(new string[] {"<none>", "compile (shop.build)", "compile (shop.build)", "pack (shop.build)"}, targets);
       Assert.AreEqual("pack", global::MelbeTra.BuildManager.GetBeforeBuildAction("Project").Target.Name);
       Run("EditProjectProperties", null, typeof (global::MelbeTra.ProjectPropertiesForm), delegate(Form form)
       {
-        Assert.AreEqual("pack (shop.build)", ((ComboBox) HostUser.Field(form, "myBeforeCombo")).Text);
-        Assert.AreEqual("compile (shop.build)", ((ComboBox) HostUser.Field(form, "myAfterCombo")).Text);
+        Assert.AreEqual("pack (shop.build)", ((ComboBox) HostUser.Member(form, "myBeforeCombo")).Text);
+        Assert.AreEqual("compile (shop.build)", ((ComboBox) HostUser.Member(form, "myAfterCombo")).Text);
       });
     }
   }

@@ -51,21 +51,22 @@ namespace JetBrains.MelbeTra.Tests
       ArrayList pages = new ArrayList();
       using (HostUser user = new HostUser())
       {
-        user.AnswerNext(typeof (global::MelbeTra.OptionsUI.Options), delegate(Form options)
+        user.Answer(typeof (global::MelbeTra.OptionsUI.Options), delegate(Form options)
         {
-          TreeList tree = (TreeList) HostUser.Field(options, "treeView");
+          TreeList tree = (TreeList) HostUser.Member(options, "treeView");
           foreach (TreeListNode node in tree.Nodes)
           {
             tree.FocusedNode = node;
-            UserControl page = (UserControl) HostUser.Field(node.Tag, "myControl");
+            UserControl page = (UserControl) HostUser.Member(node.Tag, "myControl");
             pages.Add(node.GetValue(0) + ":" + page.Visible + ":" + (page.Controls.Count > 0));
             if ((string) node.GetValue(0) == "Code Completion")
-              ((CheckBox) HostUser.Field(page, "autoCompleteBasicCheckbox")).Checked = false;
+              ((CheckBox) HostUser.Member(page, "autoCompleteBasicCheckbox")).Checked = false;
           }
-          ((Button) HostUser.Field(options, "btnOK")).PerformClick();
+          ((Button) HostUser.Member(options, "btnOK")).PerformClick();
         });
         Assert.IsTrue(CodeCompletionController.Instance.AutoCompleteBasicCompletion, "the default");
         Assert.IsTrue(myHost.Exec("ShowOptions"));
+        CollectionAssert.IsEmpty(user.Faults);
         Assert.IsFalse(CodeCompletionController.Instance.AutoCompleteBasicCompletion);
       }
       CollectionAssert.AreEqual(new string[] {"Appearance:True:True", "Code Completion:True:True", "Warnings and Errors:True:True", "Live Templates:True:True", "Surround With:True:True", "Caches:True:True"}, pages);
@@ -76,7 +77,7 @@ namespace JetBrains.MelbeTra.Tests
 
     private static string BrowserText(Control window)
     {
-      return ((Control) HostUser.Field(HostUser.Field(window, "myBrowser"), "myText")).Text;
+      return ((Control) HostUser.Member(HostUser.Member(window, "myBrowser"), "myText")).Text;
     }
 
     /// <summary>
@@ -89,8 +90,8 @@ namespace JetBrains.MelbeTra.Tests
       Assert.IsTrue(myHost.Exec("ShowTips"));
       Form tips = HostUser.Find(typeof (global::MelbeTra.TipsForm));
       StringAssert.StartsWith("Goto Type", BrowserText(tips));
-      Assert.IsFalse(((Button) HostUser.Field(tips, "myPrevTipButton")).Enabled);
-      ((Button) HostUser.Field(tips, "myNextTipButton")).PerformClick();
+      Assert.IsFalse(((Button) HostUser.Member(tips, "myPrevTipButton")).Enabled);
+      ((Button) HostUser.Member(tips, "myNextTipButton")).PerformClick();
       StringAssert.StartsWith("Goto Declaration", BrowserText(tips));
       tips.Close();
     }
@@ -124,15 +125,16 @@ namespace JetBrains.MelbeTra.Tests
       Clipboard.SetText(trace);
       using (HostUser user = new HostUser())
       {
-        user.AnswerNext(typeof (global::MelbeTra.ExploreStackTraceForm), delegate(Form form)
+        user.Answer(typeof (global::MelbeTra.ExploreStackTraceForm), delegate(Form form)
         {
           Assert.AreEqual(trace, ((global::MelbeTra.ExploreStackTraceForm) form).TraceText, "pasted from the clipboard");
           form.DialogResult = DialogResult.OK;
         });
         Assert.IsTrue(myHost.Exec("ExploreStackTrace"));
+        CollectionAssert.IsEmpty(user.Faults);
       }
       object explorer = ((IComponentContainer) MelbeTraShell.Instance).GetComponent(typeof (global::MelbeTra.Connect).Assembly.GetType("MelbeTra.StackTraceExplorer"));
-      LinkLabel page = (LinkLabel) HostUser.Field(HostUser.Field(explorer, "myBrowser"), "myLabel");
+      LinkLabel page = (LinkLabel) HostUser.Member(HostUser.Member(explorer, "myBrowser"), "myLabel");
       StringAssert.Contains("at Shop.Other.Run() in c:\\src\\Other.cs:line 3", page.Text);
       ArrayList links = new ArrayList();
       foreach (LinkLabel.Link link in page.Links)
@@ -183,16 +185,17 @@ namespace JetBrains.MelbeTra.Tests
       bool accepted = true;
       using (HostUser user = new HostUser())
       {
-        user.AnswerNext(typeof (JetBrains.MelbeTra.Shell.License.LicenseInformationForm), delegate(Form form)
+        user.Answer(typeof (JetBrains.MelbeTra.Shell.License.LicenseInformationForm), delegate(Form form)
         {
-          ((RadioButton) HostUser.Field(form, "myUserLicenseRadio")).Checked = true;
-          ((TextBox) HostUser.Field(form, "myUserNameEdit")).Text = "Some User";
-          ((TextBox) HostUser.Field(form, "myLicenseKeyEdit")).Text = "QWERTYUIOPASDFGHJKLZXCVBNMqwertyuiopasdfghjklzxcvbnm1234567890";
-          accepted = ((Button) HostUser.Field(form, "myOkButton")).Enabled;
+          ((RadioButton) HostUser.Member(form, "myUserLicenseRadio")).Checked = true;
+          ((TextBox) HostUser.Member(form, "myUserNameEdit")).Text = "Some User";
+          ((TextBox) HostUser.Member(form, "myLicenseKeyEdit")).Text = "QWERTYUIOPASDFGHJKLZXCVBNMqwertyuiopasdfghjklzxcvbnm1234567890";
+          accepted = ((Button) HostUser.Member(form, "myOkButton")).Enabled;
+          ((Button) HostUser.Member(form, "myCancelButton")).PerformClick();
         });
         addIn.Connect(Extensibility.ext_ConnectMode.ext_cm_Startup);
         Assert.IsFalse(accepted, "the key is refused");
-        CollectionAssert.AreEqual(new string[] {"LicenseInformationForm"}, user.Cancelled, "left by the user");
+        CollectionAssert.IsEmpty(user.Faults);
       }
       Assert.IsNull(MelbeTraShell.Instance, "the start refused");
       Assert.IsNull(VSConnectivity.ApplicationObject);

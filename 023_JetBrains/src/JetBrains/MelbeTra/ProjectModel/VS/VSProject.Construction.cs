@@ -26,15 +26,14 @@ namespace JetBrains.MelbeTra.ProjectModel.VS
 			myLocation = vsProject.FullName;
 			myProject = this;
 			myVSItemToOurItemMap = new BidirectionalMap();
+			// The project maps to itself, so items are added to it and found under it by the IDE's project.
+			myVSItemToOurItemMap.SetMapping(vsProject, this);
 			myReferencedLibraries = new ArrayList();
 			myReferencedProjects = new ArrayList();
 			myOutputReferences = new ArrayList();
 			myLanguageType = IsCSharpProject(vsProject) ? LanguageType.CSHARP : LanguageType.UNKNOWN;
 			myDummyProject = new VSDummyProject(prjManager, this);
 			myIsValid = true;
-			// The project stands for itself in the map: items are added under it, and an added
-			// item's ancestors are looked up until one is known.
-			myVSItemToOurItemMap.SetMapping(vsProject, this);
 
 			BuildProjectTreeFromVs(vsProject.ProjectItems, this);
 			if (NeedToLoadReferencedAssemblies(vsProject))
