@@ -27,10 +27,20 @@ namespace JetBrains.MelbeTra.Tests
     private readonly string mySettings = Path.Combine(Path.GetTempPath(), "MelbeTraSettings" + System.Guid.NewGuid().ToString("N"));
     private AddInHost myHost;
 
+    /// <summary>
+    /// With the language the add-in's assembly list loads (VB, whose option pages the dialog
+    /// shows).
+    /// </summary>
+    private void Start()
+    {
+      myHost = new AddInHost(false, mySettings, "Basket.cs", BASKET, "Item.cs", ITEM);
+      MelbeTraShell.Instance.LoadAssemblies(typeof (JetBrains.MelbeTra.VB.Psi.Impl.VBLanguageService).Assembly);
+    }
+
     [OneTimeSetUp]
     public void SetUp()
     {
-      myHost = new AddInHost(false, mySettings, "Basket.cs", BASKET, "Item.cs", ITEM);
+      Start();
     }
 
     [OneTimeTearDown]
@@ -42,8 +52,9 @@ namespace JetBrains.MelbeTra.Tests
     }
 
     /// <summary>
-    /// The options dialog lists its pages, each with its controls; a setting the user changes is
-    /// saved on OK and read back on the next start (after which the tests go on in that host).
+    /// The options dialog lists its pages (the Visual Basic node holds three), each with its controls;
+    /// a setting the user changes is saved on OK and read back on the next start (after which the
+    /// tests go on in that host).
     /// </summary>
     [Test]
     public void ShowOptionsSavesAChangedSettingForTheNextStart()
@@ -54,11 +65,14 @@ namespace JetBrains.MelbeTra.Tests
         user.Answer(typeof (global::MelbeTra.OptionsUI.Options), delegate(Form options)
         {
           TreeList tree = (TreeList) HostUser.Member(options, "treeView");
-          foreach (TreeListNode node in tree.Nodes)
+          ArrayList nodes = new ArrayList(tree.Nodes);
+          for (int i = 0; i < nodes.Count; i++)
+            nodes.InsertRange(i + 1, ((TreeListNode) nodes[i]).Nodes);
+          foreach (TreeListNode node in nodes)
           {
             tree.FocusedNode = node;
             UserControl page = (UserControl) HostUser.Member(node.Tag, "myControl");
-            pages.Add(node.GetValue(0) + ":" + page.Visible + ":" + (page.Controls.Count > 0));
+            pages.Add(node.GetValue(0) + (page == null ? "" : ":" + (page.Visible && page.Controls.Count > 0)));
             if ((string) node.GetValue(0) == "Code Completion")
               ((CheckBox) HostUser.Member(page, "autoCompleteBasicCheckbox")).Checked = false;
           }
@@ -69,9 +83,9 @@ namespace JetBrains.MelbeTra.Tests
         CollectionAssert.IsEmpty(user.Faults);
         Assert.IsFalse(CodeCompletionController.Instance.AutoCompleteBasicCompletion);
       }
-      CollectionAssert.AreEqual(new string[] {"Appearance:True:True", "Code Completion:True:True", "Warnings and Errors:True:True", "Live Templates:True:True", "Surround With:True:True", "Caches:True:True"}, pages);
+      CollectionAssert.AreEqual(new string[] {"Appearance:True", "Code Completion:True", "Warnings and Errors:True", "Live Templates:True", "Surround With:True", "Caches:True", "Visual Basic", "Blank Lines:True", "Line Breaks and Wrapping:True", "Spaces:True"}, pages);
       myHost.Dispose();
-      myHost = new AddInHost(false, mySettings, "Basket.cs", BASKET, "Item.cs", ITEM);
+      Start();
       Assert.IsFalse(CodeCompletionController.Instance.AutoCompleteBasicCompletion, "read back on the next start");
     }
 

@@ -4,8 +4,7 @@ using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.MelbeTra.Psi.Impl.CodeStyle;
-using JetBrains.MelbeTra.Psi.Parsing;
+using JetBrains.MelbeTra.Parsing;
 using JetBrains.MelbeTra.VB.Lexing;
 using JetBrains.MelbeTra.VB.Psi.CodeStyle;
 using JetBrains.MelbeTra.Util;
@@ -72,7 +71,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.CodeStyle
       {
         if (!myRole1Computed)
         {
-          myRole1 = Parent.GetChildRole((TreeElement) Child1);
+          myRole1 = VBRoleDescriptor.RoleOf(Child1);
           myRole1Computed = true;
         }
         return myRole1;
@@ -85,7 +84,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.CodeStyle
       {
         if (!myRole2Computed)
         {
-          myRole2 = Parent.GetChildRole((TreeElement) Child2);
+          myRole2 = VBRoleDescriptor.RoleOf(Child2);
           myRole2Computed = true;
         }
         return myRole2;
