@@ -5,7 +5,7 @@ namespace MelbeTra
 	/// <summary>
 	/// One link: its offsets in the raw trace text and its 1-based target line and column.
 	/// </summary>
-	internal class LinkInfo
+	public class LinkInfo
 	{
 		public readonly int LinkStartOffset;
 		public readonly int LinkEndOffset;

@@ -1,7 +1,8 @@
 using System;
 using System.IO;
 using System.Text;
-using JetBrains.MelbeTra.Util;
+using JetBrains.MelbeTra.Util.Test;
+using MelbeTra;
 using NUnit.Framework;
 
 namespace JetBrains.MelbeTra.StackTraceExplorer {
