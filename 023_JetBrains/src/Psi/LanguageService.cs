@@ -148,14 +148,10 @@ namespace JetBrains.MelbeTra.Psi
 		//
 		public static LanguageService GetLanguageService(LanguageType type)
 		{
-			switch(type)
-			{
-				case LanguageType.CSHARP:
-					return csharp;
-				default:
-					LanguageService registered = (LanguageService) ourRegisteredServices[type];
-					return registered != null ? registered : none;
-			}
+			if (type == LanguageType.CSHARP)
+				return csharp;
+			LanguageService registered = (LanguageService) ourRegisteredServices[type];
+			return registered != null ? registered : none;
 		}
 
 		/// <summary>

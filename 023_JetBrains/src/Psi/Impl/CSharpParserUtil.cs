@@ -9,7 +9,7 @@ namespace JetBrains.MelbeTra.Psi.Impl
 {
 	internal sealed class CSharpParserUtil
 	{
-		private const LanguageType ourLanguageType = LanguageType.CSHARP;
+		private static readonly LanguageType ourLanguageType = LanguageType.CSHARP;
 
 		private CSharpParserUtil()
 		{

@@ -15,7 +15,7 @@ namespace JetBrains.MelbeTra.Psi.Impl
 {
   internal class ElementFactory : CSharp.ICSharpElementFactory
   {
-    const LanguageType myLanguageType = LanguageType.CSHARP;
+    static readonly LanguageType myLanguageType = LanguageType.CSHARP;
 
     PsiManagerImpl myPsiManager;
 

@@ -2,7 +2,7 @@ using System.Collections.ObjectModel;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Caches2;
-using JetBrains.MelbeTra.Psi.Parsing;
+using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.Util;
 
 namespace JetBrains.MelbeTra.XamlSupport

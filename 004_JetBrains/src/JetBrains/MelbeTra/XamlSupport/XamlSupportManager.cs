@@ -66,7 +66,7 @@ namespace JetBrains.MelbeTra.XamlSupport
 			
             // The generated path mirrors the XAML location under the intermediate directory, e.g.
             // Views/Main.xaml with obj\Debug becomes obj\Debug\Views\Main.g.cs.
-            FileSystemPath path = file.Location.ConvertToRelativePath(project.Location);
+            FileSystemPath path = new FileSystemPath(file.Location).ConvertToRelativePath(new FileSystemPath(project.Location).Directory);
             IManagedProjectConfiguration config =
                 BuildSettingsManager.GetInstance(project).ActiveConfiguration as IManagedProjectConfiguration;
             if (config == null)
@@ -131,7 +131,7 @@ namespace JetBrains.MelbeTra.XamlSupport
 
             // An unchanged location keeps the existing entry, so configuration changes only
             // recreate entries whose path moved.
-            if (generatedFile != null && generatedFile.Location == generatedFilePath)
+            if (generatedFile != null && new FileSystemPath(generatedFile.Location) == generatedFilePath)
             {
                 return;
             }

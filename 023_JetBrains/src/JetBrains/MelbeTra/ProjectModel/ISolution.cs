@@ -34,5 +34,11 @@ namespace JetBrains.MelbeTra.ProjectModel
 		/// Finds the item at the file location.
 		/// </summary>
 		IProjectItem FindProjectItem(string location);
+
+		/// <summary>
+		/// The provider whose changes (ProjectModelChange) the change manager hands on when the
+		/// solution's projects and items change.
+		/// </summary>
+		Shell.IChangeProvider ChangeProvider { get; }
 	}
 }

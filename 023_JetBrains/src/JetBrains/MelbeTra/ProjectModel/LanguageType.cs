@@ -1,12 +1,26 @@
 namespace JetBrains.MelbeTra.ProjectModel
 {
     /// <summary>
-    /// Language of a project or a file.
+    /// Language of a project or a file. One instance a language: C# and VB.NET here, and the types
+    /// that project file language services add (the newer code names it ProjectFileType, and
+    /// PsiLanguageType for the language of a file's PSI).
     /// </summary>
-    public enum LanguageType : byte
+    public class LanguageType
     {
-        UNKNOWN,
-        CSHARP,
-        VBASIC
+        public static readonly LanguageType UNKNOWN = new LanguageType("UNKNOWN");
+        public static readonly LanguageType CSHARP = new LanguageType("CSHARP");
+        public static readonly LanguageType VBASIC = new LanguageType("VBASIC");
+
+        private readonly string myName;
+
+        public LanguageType(string name)
+        {
+            myName = name;
+        }
+
+        public override string ToString()
+        {
+            return myName;
+        }
     }
 }

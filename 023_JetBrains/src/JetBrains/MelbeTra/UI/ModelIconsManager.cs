@@ -81,11 +81,10 @@ namespace JetBrains.MelbeTra.UI
         {
             string extension = Path.GetExtension(fileName);
             LanguageType type = JetBrains.MelbeTra.Psi.LanguageService.GetLanguageTypeByFileExtension(extension);
-            switch (type)
-            {
-                case LanguageType.CSHARP: return NodeType.CSharpFile;
-                default: return NodeType.UnknownFile;
-            }
+            // A class with one instance a language, no constant a switch could take.
+            if (type == LanguageType.CSHARP)
+                return NodeType.CSharpFile;
+            return NodeType.UnknownFile;
         }
 
         /// <summary>

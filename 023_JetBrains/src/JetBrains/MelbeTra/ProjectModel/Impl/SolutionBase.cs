@@ -286,11 +286,61 @@ namespace JetBrains.MelbeTra.ProjectModel.Impl
 			foreach (ProjectComponentContainer projectComponents in myProjectComponents.Values)
 				projectComponents.Dispose();
 			myProjectComponents.Clear();
+			if (myChangeManager != null)
+				myChangeManager.UnregisterChangeProvider(myChangeProvider);
 			base.Dispose();
 		}
 
 		private bool myIsOpened;
 		private Hashtable myProjectComponents = new Hashtable();
+		#endregion
+
+		#region Changes of the project model
+		public IChangeProvider ChangeProvider
+		{
+			get { return myChangeProvider; }
+		}
+
+		/// <summary>
+		/// The change manager of the shell, where there is one, hands the change on (the provider is
+		/// registered with it on the first change).
+		/// </summary>
+		protected void OnProjectModelChanged(ProjectModelChange change)
+		{
+			if (myChangeManager == null)
+			{
+				myChangeManager = ChangeManager.Instance;
+				if (myChangeManager == null)
+					return;
+				myChangeManager.RegisterChangeProvider(myChangeProvider);
+			}
+			myChangeManager.OnProviderChanged(myChangeProvider, change, new Shell.Progress.SimpleTaskExecutor());
+		}
+
+		/// <summary>
+		/// The change of the item as added, with the items inside it.
+		/// </summary>
+		protected static ProjectItemChange CreateAddedChange(IProjectItem item, int flags)
+		{
+			ProjectItemChange change = new ProjectItemChange(item, ProjectModelChange.ADDED | flags);
+			foreach (IProjectItem subItem in item.GetSubItems())
+				change.AddChild(CreateAddedChange(subItem, flags));
+			return change;
+		}
+
+		/// <summary>
+		/// The solution's changes start here; they depend on no other provider's.
+		/// </summary>
+		private class ProjectModelChangeProvider : IChangeProvider
+		{
+			public IChange Execute(IChangeMap changeMap)
+			{
+				return null;
+			}
+		}
+
+		private readonly ProjectModelChangeProvider myChangeProvider = new ProjectModelChangeProvider();
+		private ChangeManager myChangeManager;
 		#endregion
 
 		#region Overriden from ComponentContainer

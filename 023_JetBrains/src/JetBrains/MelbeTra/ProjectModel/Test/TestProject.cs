@@ -15,7 +15,7 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
   /// In-memory project used by the tests: files exist only in its own list, and most change
   /// operations do nothing or return null.
   /// </summary>
-  public class TestProject: DefaultUserDataHolderImpl, IProject
+  public class TestProject: ProjectFolderImpl, IProject
   {
     private string myName;
     private ISolution mySolution;
@@ -154,15 +154,18 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
     }
 
     /// <summary>
-    /// The project's location is its name; there is no file path behind it.
+    /// The project file it was read from (TestProjectManager.ReadProjectFile); a project made only
+    /// in memory has its name.
     /// </summary>
     public string Location
     {
       get
       {
-        return myName;
+        return myProjectFilePath != null ? myProjectFilePath : myName;
       }
     }
+
+    internal string myProjectFilePath;
     public void Remove()
     {
     }
@@ -219,6 +222,17 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
     public IProjectItem CreateProjectDirectory(string name)
     {
       return null;
+    }
+
+    public override IProjectFile DoCreateFile(FileSystemPath path)
+    {
+      return (IProjectFile) CreateProjectFile(path.FullPath);
+    }
+
+    internal void RemoveProjectItem(IProjectItem item)
+    {
+      myProjectItems.Remove(item);
+      EventUtil.RaiseEventAndHandleExceptions(ItemRemoved, item);
     }
 
     #endregion

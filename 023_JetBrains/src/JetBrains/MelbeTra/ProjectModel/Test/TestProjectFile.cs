@@ -1,4 +1,5 @@
 using EnvDTE;
+using JetBrains.MelbeTra.ProjectModel.Impl;
 using JetBrains.MelbeTra.Util;
 
 namespace JetBrains.MelbeTra.ProjectModel.Test
@@ -6,7 +7,7 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
   /// <summary>
   /// Leaf file node of the test project: it has no children, and rename and remove do nothing.
   /// </summary>
-  internal class TestProjectFile : DefaultUserDataHolderImpl, IProjectFile
+  internal class TestProjectFile : ProjectItemBase, IProjectFile
 	{
     private IProjectItem myParent;
     private string myLocation;
@@ -77,6 +78,11 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
     {
     }
 
+    public override void DoRemove()
+    {
+      ((TestProject) myParent).RemoveProjectItem(this);
+    }
+
     public IProjectItem GetSubItem(string name)
     {
       return null;
@@ -113,11 +119,14 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
 
     #region IProjectFile implementation
 
+    /// <summary>
+    /// The type a project file language service registers for the file's extension, else C#.
+    /// </summary>
     public LanguageType LanguageType
     {
       get
       {
-        return LanguageType.CSHARP;
+        return ProjectFileLanguageServiceManager.GetLanguageType(myLocation, LanguageType.CSHARP);
       }
     }    
 

@@ -188,11 +188,13 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
     }
 
     /// <summary>
-    /// Adds the files and assembly references of a project file. A reference is found by its hint
-    /// path, else in the runtime's folder.
+    /// Adds the compiled files, the files of a registered project file type and the assembly
+    /// references of a project file. A reference is found by its hint path, else in the runtime's
+    /// folder.
     /// </summary>
     internal static void ReadProjectFile(TestProject project, string projectFilePath)
     {
+      project.myProjectFilePath = projectFilePath;
       string directory = Path.GetDirectoryName(projectFilePath);
       XmlDocument document = new XmlDocument();
       document.Load(projectFilePath);
@@ -201,6 +203,9 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
         string include = element.GetAttribute("Include");
         if (element.LocalName == "Compile" || (element.LocalName == "File" && element.GetAttribute("BuildAction") == "Compile"))
           project.CreateProjectFile(ProjectPath(directory, element.LocalName == "File" ? element.GetAttribute("RelPath") : include));
+        // A file of a type that a project file language service gives (XAML pages, ...).
+        else if (include.Length > 0 && ProjectFileLanguageServiceManager.GetLanguageType(include, null) != null)
+          project.CreateProjectFile(ProjectPath(directory, include));
         else if (element.LocalName == "Reference" && element.GetAttribute("Project").Length == 0)
         {
           string hintPath = HintPath(element);

@@ -83,6 +83,7 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
       // The subscription comes before any file can be added, so item events reach solution
       // listeners.
       project.ItemAdded += new ItemAddedEventHandler(testProject_ItemAdded);
+      project.ItemRemoved += new ItemRemovedEventHandler(testProject_ItemRemoved);
       myProjects.Add(project);
       AddProjectComponents(project);
 
@@ -168,9 +169,20 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
 
     #region Implementation of ISolutionViewer
 
+    /// <summary>
+    /// Once the solution is open, the change provider tells the item added and the item removed.
+    /// </summary>
     private void testProject_ItemAdded(IProjectItem prjItem)
     {
       EventUtil.RaiseEventAndHandleExceptions(ItemAdded, prjItem);
+      if (IsOpened)
+        OnProjectModelChanged(CreateAddedChange(prjItem, 0));
+    }
+
+    private void testProject_ItemRemoved(IProjectItem prjItem)
+    {
+      if (IsOpened)
+        OnProjectModelChanged(new ProjectItemChange(prjItem, ProjectModelChange.REMOVED));
     }
 
     #endregion
@@ -193,6 +205,12 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
         new VisitSolutionAction(this, startupVisitor).Task,
         ResourcesMessages.GetLoadingSolution());
       AfterSolutionOpened();
+
+      // The change provider tells the opened solution: its projects and their items, added.
+      ProjectModelChange opening = new ProjectModelChange(this, ProjectModelChange.ADDED | ProjectModelChange.OPENING_SOLUTION);
+      foreach (IProject project in myProjects)
+        opening.AddChild(CreateAddedChange(project, ProjectModelChange.OPENING_SOLUTION));
+      OnProjectModelChanged(opening);
     }
 
     /// <summary>

@@ -12,15 +12,15 @@ namespace JetBrains.MelbeTra.ProjectModel.VS
     {
       get
       {
-        // Lowercased with the invariant culture so ".CS" also maps to C#; any other extension, or
-        // none, falls through to UNKNOWN.
+        // Lowercased with the invariant culture so ".CS" also maps to C#; any other extension is
+        // the type a project file language service registers for it, else UNKNOWN.
         switch (Path.GetExtension (Location).ToLower (CultureInfo.InvariantCulture))
         {
           case ".cs":
             return LanguageType.CSHARP;
         }
 
-        return LanguageType.UNKNOWN;
+        return ProjectFileLanguageServiceManager.GetLanguageType(Location, LanguageType.UNKNOWN);
       }
     }
   }

@@ -12,7 +12,7 @@ using CSharpParserConstants = JetBrains.MelbeTra.Lexing.CSharpTokenType;
 
 namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions {
   public abstract partial class KeywordCompletionUtil {
-    private const LanguageType ourLanguageType = LanguageType.CSHARP;
+    private static readonly LanguageType ourLanguageType = LanguageType.CSHARP;
     private const short ourFirstKeyword = CSharpParserConstants.ABSTRACT_KEYWORD;
     private const short ourLastKeyword = CSharpParserConstants.WHILE_KEYWORD;
     private static string[] ourKeywords;
