@@ -288,6 +288,7 @@ namespace JetBrains.MelbeTra.ProjectModel.Impl
 			myProjectComponents.Clear();
 			if (myChangeManager != null)
 				myChangeManager.UnregisterChangeProvider(myChangeProvider);
+			myChangeManager = null;
 			base.Dispose();
 		}
 
