@@ -9,7 +9,8 @@ using JetBrains.UI.RichText;
 namespace JetBrains.dotTrace.Utils.AsyncTreeSupprot
 {
   /// <summary>
-  /// A presenter over another that shows the "Loading..." items of a TreeStructureWithAsyncNodes itself.
+  /// A presenter over another that shows the "Loading..." items of a TreeStructureWithAsyncNodes itself; when the
+  /// children of an item come, its node is not shown again.
   /// </summary>
   public class TreePresenterWithAsyncNodes : ITreeStructurePresenter
   {
@@ -27,6 +28,14 @@ namespace JetBrains.dotTrace.Utils.AsyncTreeSupprot
       LoadingItem loading = item as LoadingItem;
       if (loading == null)
       {
+        // A node whose children have come (its child still shows them loading) stays as it is shown.
+        AbstractTreeBuilder builder = myControl.TreeBuilder;
+        foreach (IAbstractTreeNode child in node.Children)
+        {
+          LoadingItem childLoading = builder == null ? null : builder.ItemByNode(child) as LoadingItem;
+          if (childLoading != null && childLoading.Item == item)
+            return;
+        }
         myPresenter.UpdateNode(node, item);
         return;
       }

@@ -44,7 +44,8 @@ namespace JetBrains.dotTrace.Utils.AsyncTreeSupprot
         myKnown[item] = item;
         return children;
       }
-      if (!myAsynchronously || myKnown.Contains(item))
+      SynchronizationContext context = SynchronizationContext.Current;
+      if (!myAsynchronously || myKnown.Contains(item) || context == null)
       {
         myKnown[item] = item;
         return myStructure.GetChildren(item);
@@ -53,19 +54,18 @@ namespace JetBrains.dotTrace.Utils.AsyncTreeSupprot
       if (loading == null)
       {
         myLoading[item] = loading = new LoadingItem(item);
-        Thread thread = new Thread(delegate() { Load(loading); });
+        Thread thread = new Thread(delegate() { Load(loading, context); });
         thread.IsBackground = true;
         thread.Start();
       }
       return new object[] {loading};
     }
 
-    private void Load(LoadingItem loading)
+    private void Load(LoadingItem loading, SynchronizationContext context)
     {
       ITreeStructureWithAsyncNodes structure = myStructure as ITreeStructureWithAsyncNodes;
       ICollection children = structure != null ? structure.GetChildren(loading.Item, NullProgressIndicator.INSTANCE) : myStructure.GetChildren(loading.Item);
-      if (!myControl.IsDisposed && myControl.IsHandleCreated)
-        myControl.BeginInvoke(new ControlHelper.ActionWithoutParams(delegate { Loaded(loading, children); }));
+      context.Post(delegate { Loaded(loading, children); }, null);
     }
 
     /// <summary>
@@ -73,6 +73,8 @@ namespace JetBrains.dotTrace.Utils.AsyncTreeSupprot
     /// </summary>
     private void Loaded(LoadingItem loading, ICollection children)
     {
+      if (myControl.IsDisposed)
+        return;
       myLoading.Remove(loading.Item);
       myLoaded[loading.Item] = children;
       IAbstractTreeNode node = loading.Node == null ? null : loading.Node.Parent;

@@ -119,6 +119,7 @@ namespace JetBrains.MelbeTra.UI.AbstractTreeBuilder
     private void Present(IAbstractTreeNode node, object item)
     {
       myItems[node] = myStructure.SaveItem(item);
+      myControl.SetNodeItem(node, item);
       myPresenter.UpdateNode(node, item);
     }
 

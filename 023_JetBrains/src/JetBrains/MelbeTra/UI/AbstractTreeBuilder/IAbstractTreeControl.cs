@@ -20,6 +20,11 @@ namespace JetBrains.MelbeTra.UI.AbstractTreeBuilder
     AbstractTreeBuilder TreeBuilder { get; set; }
 
     IAbstractTreeNode AddNode(IAbstractTreeNode parent);
+
+    /// <summary>
+    /// Keeps the item a node shows with the node (before the presenter shows it there).
+    /// </summary>
+    void SetNodeItem(IAbstractTreeNode node, object item);
     void RemoveNode(IAbstractTreeNode node);
     void SetNodeIndex(IAbstractTreeNode node, int index);
 

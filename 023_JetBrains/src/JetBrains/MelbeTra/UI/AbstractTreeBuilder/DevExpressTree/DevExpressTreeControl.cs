@@ -68,6 +68,14 @@ namespace JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree
       return (IAbstractTreeNode) AppendNode(null, parentNode);
     }
 
+    /// <summary>
+    /// The item is the node's Data.
+    /// </summary>
+    public void SetNodeItem(IAbstractTreeNode node, object item)
+    {
+      ((TreeListNode) node).Data = item;
+    }
+
     public void RemoveNode(IAbstractTreeNode node)
     {
       DeleteNode((TreeListNode) node);
