@@ -1,23 +1,45 @@
 using System.Collections;
 using System.Drawing;
+using System.Windows.Forms;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Columns;
 using DevExpress.XtraTreeList.Nodes;
+using DevExpress.XtraTreeList.ViewInfo;
 
 namespace JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree
 {
+  public delegate void TreeNodeMouseHandler(MouseButtons button, Point point, DevExpressTreeNode node);
+
+  /// <summary>
+  /// Whether a node shows a check box, and its state.
+  /// </summary>
+  public delegate void GetTreeNodeCheckStateHandler(DevExpressTreeNode node, out CheckState state, out bool hasCheckBox);
+
+  /// <summary>
+  /// The user toggles the check boxes of the nodes (a click on one, or Space on the selected nodes).
+  /// </summary>
+  public delegate void ToggleTreeNodeCheckStateHandler(ICollection nodes);
+
   /// <summary>
   /// A tree list a tree builder fills with DevExpressTreeNodes (the builder binds itself to it; a control shown before
   /// its first update is filled then). It starts with one column, in which each node's images and rich text are drawn;
-  /// no column headers and no editing. After the builder has changed the nodes it raises NodesReloaded.
+  /// no column headers and no editing. After the builder has changed the nodes it raises NodesReloaded. A click or a
+  /// double click on a node is told with the node; nodes may show check boxes (OnGetTreeNodeCheckState), which the
+  /// user toggles; with CyclicScroll the arrow keys go round from the last row to the first and back.
   /// </summary>
   public class DevExpressTreeControl : TreeList, IAbstractTreeControl
   {
     private DevExpressTreeNode myRoot;
     private bool myRootNodeVisible = true;
     private AbstractTreeBuilder myTreeBuilder;
+    private bool myCyclicScroll;
+    private MouseButtons myPressedButton;
 
     public event AbstractTreeNodeHandler NodeExpanding;
+    public event TreeNodeMouseHandler NodeClick;
+    public event TreeNodeMouseHandler NodeDoubleClick;
+    public event GetTreeNodeCheckStateHandler OnGetTreeNodeCheckState;
+    public event ToggleTreeNodeCheckStateHandler OnToggleTreeNodeCheckState;
 
     public DevExpressTreeControl()
     {
@@ -54,6 +76,12 @@ namespace JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree
         myRoot = null;
         ClearNodes();
       }
+    }
+
+    public bool CyclicScroll
+    {
+      get { return myCyclicScroll; }
+      set { myCyclicScroll = value; }
     }
 
     public AbstractTreeBuilder TreeBuilder
@@ -158,6 +186,91 @@ namespace JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree
         myTreeBuilder.UpdateAll();
     }
 
+    private const int CHECK_BOX_SIZE = 13;
+
+    private static Rectangle CheckBoxBounds(Rectangle cell)
+    {
+      return new Rectangle(cell.X + 1, cell.Y + (cell.Height - CHECK_BOX_SIZE) / 2, CHECK_BOX_SIZE, CHECK_BOX_SIZE);
+    }
+
+    private bool HasCheckBox(DevExpressTreeNode node, out CheckState state)
+    {
+      bool hasCheckBox = false;
+      state = CheckState.Unchecked;
+      if (OnGetTreeNodeCheckState != null)
+        OnGetTreeNodeCheckState(node, out state, out hasCheckBox);
+      return hasCheckBox;
+    }
+
+    private void ToggleCheckBoxes(ICollection nodes)
+    {
+      if (OnToggleTreeNodeCheckState != null && nodes.Count > 0)
+        OnToggleTreeNodeCheckState(nodes);
+    }
+
+    protected override void OnMouseDown(MouseEventArgs e)
+    {
+      myPressedButton = e.Button;
+      DevExpressTreeNode node = CalcHitInfo(new Point(e.X, e.Y)).Node as DevExpressTreeNode;
+      CheckState state;
+      RowInfo row = node == null ? null : ViewInfo.RowsInfo[node];
+      if (e.Button == MouseButtons.Left && row != null && row.Cells.Count > 0 && HasCheckBox(node, out state)
+          && CheckBoxBounds(((CellInfo) row.Cells[0]).Bounds).Contains(e.X, e.Y))
+      {
+        ToggleCheckBoxes(new object[] {node});
+        return;
+      }
+      base.OnMouseDown(e);
+    }
+
+    protected override void OnMouseUp(MouseEventArgs e)
+    {
+      base.OnMouseUp(e);
+      DevExpressTreeNode node = CalcHitInfo(new Point(e.X, e.Y)).Node as DevExpressTreeNode;
+      if (node != null && NodeClick != null)
+        NodeClick(e.Button, new Point(e.X, e.Y), node);
+    }
+
+    protected override void OnDoubleClick(System.EventArgs e)
+    {
+      base.OnDoubleClick(e);
+      Point point = PointToClient(MousePosition);
+      DevExpressTreeNode node = CalcHitInfo(point).Node as DevExpressTreeNode;
+      if (node != null && NodeDoubleClick != null)
+        NodeDoubleClick(myPressedButton, point, node);
+    }
+
+    protected override void OnKeyDown(KeyEventArgs e)
+    {
+      if (e.KeyCode == Keys.Space && OnToggleTreeNodeCheckState != null)
+      {
+        ArrayList nodes = new ArrayList();
+        foreach (TreeListNode node in Selection)
+          nodes.Add(node);
+        if (nodes.Count == 0 && FocusedNode != null)
+          nodes.Add(FocusedNode);
+        ToggleCheckBoxes(nodes);
+        e.Handled = true;
+        return;
+      }
+      if (myCyclicScroll && FocusedNode != null && e.Modifiers == Keys.None)
+      {
+        if (e.KeyCode == Keys.Down && FocusedNode.NextVisibleNode == null)
+        {
+          MoveFirst();
+          e.Handled = true;
+          return;
+        }
+        if (e.KeyCode == Keys.Up && FocusedNode.PrevVisibleNode == null)
+        {
+          MoveLastVisible();
+          e.Handled = true;
+          return;
+        }
+      }
+      base.OnKeyDown(e);
+    }
+
     protected override TreeListNode CreateNode(int nodeID, TreeListNodes owner)
     {
       return new DevExpressTreeNode(nodeID, owner);
@@ -181,13 +294,21 @@ namespace JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree
     /// </summary>
     protected override void RaiseCustomDrawNodeCell(CustomDrawNodeCellEventArgs e)
     {
-      base.RaiseCustomDrawNodeCell(e);
       DevExpressTreeNode node = e.Node as DevExpressTreeNode;
+      if (node != null && !node.RowBackColor.IsEmpty && !node.Selected && node != FocusedNode)
+        e.Appearance.BackColor = node.RowBackColor;
+      base.RaiseCustomDrawNodeCell(e);
       if (e.Handled || node == null || e.Column.VisibleIndex != 0)
         return;
       Rectangle bounds = e.Bounds;
       e.Graphics.FillRectangle(new SolidBrush(e.Appearance.BackColor), bounds);
       int x = bounds.X + 1;
+      CheckState state;
+      if (HasCheckBox(node, out state))
+      {
+        ControlPaint.DrawCheckBox(e.Graphics, CheckBoxBounds(bounds), state == CheckState.Checked ? ButtonState.Checked : state == CheckState.Indeterminate ? ButtonState.Checked | ButtonState.Inactive : ButtonState.Normal);
+        x += CHECK_BOX_SIZE + 3;
+      }
       foreach (Image image in node.Images)
       {
         if (image == null)
