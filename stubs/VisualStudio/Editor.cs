@@ -484,6 +484,7 @@ namespace VisualStudio
     private readonly ArrayList myFilters = new ArrayList();
     private object myFrame;
     private int myCaret;
+    private bool myTyping;
     private int myAnchor;
     private int myFirstLine;
     private int myFirstColumn;
@@ -528,7 +529,8 @@ namespace VisualStudio
 
     internal void Track(int position, int oldLength, int newLength)
     {
-      myCaret = TextBuffer.Track(myCaret, position, oldLength, newLength, false);
+      myCaret = TextBuffer.Track(myCaret, position, oldLength, newLength, myTyping);
+      myTyping = false;
       myAnchor = TextBuffer.Track(myAnchor, position, oldLength, newLength, false);
       Invalidate();
     }
@@ -581,6 +583,16 @@ namespace VisualStudio
     }
 
     #region Focus, painting, keys
+
+    /// <summary>
+    /// A view that changes size tells its sinks the new scroll ranges (the lines and columns it shows).
+    /// </summary>
+    protected override void OnSizeChanged(EventArgs e)
+    {
+      base.OnSizeChanged(e);
+      Scroll(SB_VERT, myFirstLine);
+      Scroll(SB_HORZ, myFirstColumn);
+    }
 
     protected override void OnGotFocus(EventArgs e)
     {
@@ -800,8 +812,11 @@ namespace VisualStudio
 
     private void Type(int start, int length, string text)
     {
+      // The caret goes after the typed text and follows the edits that listeners make meanwhile.
+      myCaret = myAnchor = start + length;
+      myTyping = true;
       myBuffer.Replace(start, length, text);
-      MoveCaret(start + text.Length, false);
+      MoveCaret(myCaret, false);
     }
 
     #endregion

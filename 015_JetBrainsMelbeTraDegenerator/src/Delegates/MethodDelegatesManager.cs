@@ -6,9 +6,6 @@ using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.CSharp;
 using JetBrains.MelbeTra.Degenerator.FileChanges;
 using JetBrains.MelbeTra.Util;
-using JetBrains.MelbeTra.Exceptions;
-using JetBrains.MelbeTra.Caches;
-using JetBrains.MelbeTra.Psi.CSharp.Util;
 
 namespace JetBrains.MelbeTra.Degenerator.Delegates
 {
@@ -209,7 +206,7 @@ namespace JetBrains.MelbeTra.Degenerator.Delegates
             // as a.x is left unchanged.
             if (expression.QualifierExpression==null)
             {
-                ReferenceChange(adapter, expression, expression.Reference.Resolve().DeclaredElement);   
+                ReferenceChange(adapter, expression, expression.Reference.Resolve());   
             }
         }
 
@@ -269,9 +266,9 @@ namespace JetBrains.MelbeTra.Degenerator.Delegates
                 myClasses = new List<ITypeElement>();
                 myClasses.Add(delegateClass);
                 // Collects the containing class and all of its super classes.
-                foreach (IDeclaredType declaration in MiscUtil.GetAllSuperClasses(delegateClass))
+                foreach (IClass declaration in MiscUtil.GetAllSuperClasses(delegateClass))
                 {
-                    myClasses.Add(declaration.GetTypeElement());
+                    myClasses.Add(declaration);
                 }
             }
 
@@ -284,6 +281,24 @@ namespace JetBrains.MelbeTra.Degenerator.Delegates
             public override void VisitThisExpression(IThisExpression expression)
             {
                 FileChangeUtil.InDelegateThisChange(myAdapter, expression, myManager.myExternalClassInstanceName);
+            }
+
+            public override void VisitReferenceExpression(IReferenceExpression expression)
+            {
+                // An instance member of the outer class named without a qualifier is reached
+                // through the outer-class instance field too.
+                if (expression.QualifierExpression != null)
+                    return;
+                // A local or parameter of the method declared outside the anonymous method is
+                // captured: it becomes a field of the helper class (the body keeps its name).
+                IDeclaredElement element = expression.Reference.Resolve();
+                IType type = element is ILocalVariable ? ((ILocalVariable) element).Type : element is IParameter ? ((IParameter) element).Type : null;
+                IDeclaration[] declarations = type == null ? null : element.GetDeclarations();
+                if (declarations != null && declarations.Length > 0 && !myDelegateRange.Contains(declarations[0].GetTreeTextRange()) && !myManager.myFields.ContainsKey(element))
+                    myManager.myFields.Add(element, new DelegateField(element, type));
+                ITypeMember member = expression.Reference.Resolve() as ITypeMember;
+                if (member != null && !(member is ITypeElement) && !member.IsStatic && myClasses.Contains(member.GetContainingType()))
+                    FileChangeUtil.InDelegateMembersChange(myAdapter, expression, myManager.myExternalClassInstanceName + ".");
             }
 
             public bool InteriorShouldBeProcessed(IElement element)

@@ -3,9 +3,7 @@ using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
-using JetBrains.MelbeTra.Psi.Parsing;
-using JetBrains.Util;
-using JetBrains.Text;
+using JetBrains.MelbeTra.Parsing;
 using JetBrains.MelbeTra.VB.Psi.Impl.Tree;
 
 namespace JetBrains.MelbeTra.VB.Psi.Gen
@@ -26,7 +24,8 @@ namespace JetBrains.MelbeTra.VB.Psi.Gen
 	      result = TreeElementFactory.CreateCompositeElement(ElementType.LOGICAL_NOT_EXPRESSION);
 	      subExprMatcher1 = match(TokenType.NOT_KEYWORD);
 	      result.AppendNewChild(subExprMatcher1);
-	      subExprMatcher1 = parseExpression();
+	      // Not binds tighter than And, Or and Xor: its operand ends before them.
+	      subExprMatcher1 = parseExpressionLogNot();
 	      result.AppendNewChild(subExprMatcher1);
 	    }
 	    catch (SyntaxError e) {

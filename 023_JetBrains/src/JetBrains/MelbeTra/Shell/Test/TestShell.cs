@@ -45,6 +45,21 @@ namespace JetBrains.MelbeTra.Shell.Test
 
     public TestShell()
     {
+      RegisterComponents();
+    }
+
+    /// <summary>
+    /// A test shell of a program whose assemblies the configuration assembly lists (a resource
+    /// as its shell names it), so their attributed components are found too.
+    /// </summary>
+    public TestShell(System.Reflection.Assembly configurationAssembly, string assembliesListResourceName)
+      : base(new CommandLine(new string[0]), configurationAssembly, assembliesListResourceName, null, null)
+    {
+      RegisterComponents();
+    }
+
+    private void RegisterComponents()
+    {
       // Handlers are attached so that raising these events never finds a null delegate.
       StartupEvent += DummyHandler;
       ShutdownEvent += DummyHandler;
@@ -71,8 +86,9 @@ namespace JetBrains.MelbeTra.Shell.Test
     }
 
     /// <summary>
-    /// No XML lists this shell's components, so the container finds no element for TypeOracleSettings;
-    /// it gets the TypeOracle element of the embedded VSShell.xml, as the add-in's shell gives it.
+    /// No XML lists this shell's components, so the container finds no element for TypeOracleSettings
+    /// and the template manager; they get the TypeOracle element of the embedded VSShell.xml and the
+    /// built-in templates (LiveTemplates.xml), as the add-in's shell gives them.
     /// </summary>
     protected override void InitializeComponent( JetBrains.MelbeTra.Component.IComponent component, XmlElement configurationElement )
     {
@@ -82,6 +98,13 @@ namespace JetBrains.MelbeTra.Shell.Test
         using( System.IO.Stream stream = Resources.ResourceLoader.GetFileAsStream( "VSShell.xml" ) )
           configuration.Load( stream );
         configurationElement = (XmlElement) configuration.SelectSingleNode( "VSShell/Configuration/TypeOracle" );
+      }
+      else if( component is TemplateManagerImpl && configurationElement == null )
+      {
+        XmlDocument templates = new XmlDocument();
+        using( System.IO.Stream stream = Resources.ResourceLoader.GetFileAsStream( "LiveTemplates.xml" ) )
+          templates.Load( stream );
+        configurationElement = templates.DocumentElement;
       }
       base.InitializeComponent( component, configurationElement );
     }
