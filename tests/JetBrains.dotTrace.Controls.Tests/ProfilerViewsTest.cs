@@ -156,32 +156,32 @@ namespace JetBrains.dotTrace.Controls.Tests
     /// </summary>
     private static void ChooseFromMenu(Control control, string menuId, string item)
     {
-      IDataContext context = new DataContextImpl(control, new DataRuleCollection());
-      IActionContextMenu menu = ActionManager.Instance.ActionBarManager.CreateActionContextMenu(menuId);
-      menu.Update(context);
-      bool found = false;
-      foreach (ToolStripMenuItem menuItem in ((ContextMenuStrip) menu.Control).Items)
-        if (menuItem.Text == item)
-        {
-          Assert.IsTrue(menuItem.Enabled, item);
-          menuItem.PerformClick();
-          found = true;
-        }
-      menu.Dispose();
-      Application.DoEvents();
-      Assert.IsTrue(found, item);
+      Assert.IsTrue(InMenu(control, menuId, item, true), item);
     }
 
     private static bool IsEnabled(Control control, string menuId, string item)
+    {
+      return InMenu(control, menuId, item, false);
+    }
+
+    /// <summary>
+    /// Whether the item of the menu the control shows on a right click is enabled; it is clicked if so and asked for.
+    /// </summary>
+    private static bool InMenu(Control control, string menuId, string item, bool click)
     {
       IDataContext context = new DataContextImpl(control, new DataRuleCollection());
       IActionContextMenu menu = ActionManager.Instance.ActionBarManager.CreateActionContextMenu(menuId);
       menu.Update(context);
       bool enabled = false;
       foreach (ToolStripMenuItem menuItem in ((ContextMenuStrip) menu.Control).Items)
-        if (menuItem.Text == item)
-          enabled = menuItem.Enabled;
+        if (menuItem.Text == item && menuItem.Enabled)
+        {
+          enabled = true;
+          if (click)
+            menuItem.PerformClick();
+        }
       menu.Dispose();
+      Application.DoEvents();
       return enabled;
     }
 
