@@ -404,7 +404,9 @@ namespace JetBrains.dotTrace.Controls.Tests
           foreach (Form form in new ArrayList(Application.OpenForms))
             if (form != myForm)
             {
-              shown.Add(form.Text);
+              // Mono's message box keeps its text in a field of its own.
+              System.Reflection.FieldInfo text = form.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+              shown.Add(form.Text + ": " + (text == null ? null : text.GetValue(form)));
               form.Close();
             }
         };
@@ -413,7 +415,7 @@ namespace JetBrains.dotTrace.Controls.Tests
       }
       File.Delete(other);
 
-      Assert.AreEqual(new[] {"Cannot open snapshot"}, shown);
+      Assert.AreEqual(new[] {"Cannot open snapshot: File format was not recognized"}, shown);
       Assert.AreSame(current, SnapshotManager.Instance.CurrentSnapshot, "the snapshot shown stays the current one");
     }
   }
