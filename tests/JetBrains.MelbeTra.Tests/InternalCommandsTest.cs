@@ -86,7 +86,8 @@ namespace JetBrains.MelbeTra.Tests
     {
       myHost.Dte.StatusBar.Text = "Ready";
       Assert.IsTrue(myHost.Exec("GC"));
-      Assert.AreEqual("", myHost.Dte.StatusBar.Text);
+      // In internal mode the memory tracker may already have reported the collection.
+      StringAssert.IsMatch("^(|.* : full garbage collection detected)$", myHost.Dte.StatusBar.Text);
     }
 
     /// <summary>
