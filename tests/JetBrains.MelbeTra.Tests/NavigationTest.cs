@@ -82,6 +82,7 @@ namespace JetBrains.MelbeTra.Tests
     {
       myHost.Open("Basket.cs", "Total");
       Assert.IsTrue(myHost.Exec("GotoType"));
+      AddInHost.WaitFor(delegate { return HostUser.Find(typeof (global::MelbeTra.GotoByNameForm)) != null; });
       System.Windows.Forms.Form popup = HostUser.Find(typeof (global::MelbeTra.GotoByNameForm));
       HostUser.Type(popup, "It");
       CollectionAssert.AreEqual(new string[] {"Item"}, Listed());
@@ -107,6 +108,7 @@ namespace JetBrains.MelbeTra.Tests
     {
       myHost.Open("Use.cs", "Run");
       Assert.IsTrue(myHost.Exec("GotoFile"));
+      AddInHost.WaitFor(delegate { return HostUser.Find(typeof (global::MelbeTra.GotoByNameForm)) != null; });
       Form popup = HostUser.Find(typeof (global::MelbeTra.GotoByNameForm));
       HostUser.Type(popup, "Sha");
       CollectionAssert.AreEqual(new string[] {"Shapes.cs"}, Listed());
