@@ -35,7 +35,7 @@ namespace AxSHDocVw
 			set { myOcxState = value; }
 		}
 
-		/// <summary>An ActiveX host's initialization brackets; this control has nothing to set up in them.</summary>
+		/// <summary>The designer's initialisation brackets; the control needs none.</summary>
 		public void BeginInit()
 		{
 		}

@@ -40,5 +40,11 @@ namespace JetBrains.MelbeTra.ProjectModel
 		/// solution can make no project.
 		/// </summary>
 		IProject SolutionProject { get; }
+
+		/// <summary>
+		/// The provider whose changes (ProjectModelChange) the change manager hands on when the
+		/// solution's projects and items change.
+		/// </summary>
+		Shell.IChangeProvider ChangeProvider { get; }
 	}
 }
