@@ -325,7 +325,7 @@ namespace DevExpress.XtraTreeList {
 			if(topVisibleNode == nodeRemoved)
 				this.NullTopVisibleNode();
 			if(FocusedNode == null) return;
-			if(FocusedNode == nodeRemoved) {
+			if(FocusedNode == nodeRemoved || FocusedNode.HasAsParent(nodeRemoved)) {
 				// The focused index is cleared before focus is reassigned, so the index is
 				// recomputed for the new node.
 				if(AllNodesCount > 0)

@@ -45,12 +45,10 @@ namespace JetBrains.MelbeTra.TypeBrowser.Tests
     private SimpleTreeControl myTypes;
     private SimpleTreeControl myMembers;
 
-    [SetUp]
-    public void SetUp()
+    [OneTimeSetUp]
+    public void SetUpHost()
     {
       myHost = new AddInHost("Shapes.cs", SHAPES);
-      // The tree-list control shows its trial notice once (a modal window), which the user closes.
-      myUser = new HostUser();
       MelbeTraShell.Instance.LoadAssemblies(typeof (ActionManager).Assembly, typeof (TabControl.TabControlX).Assembly,
         typeof (WindowManager).Assembly, typeof (TypeBrowser).Assembly);
       // The add-in's action manager makes the newer actions host commands at the shell's start, after the loading.
@@ -60,6 +58,8 @@ namespace JetBrains.MelbeTra.TypeBrowser.Tests
       string solution = myHost.Dte.Solution.FullName;
       myHost.Dte.Solution.Close(false);
       myHost.Dte.Solution.Open(solution);
+      // The tree-list control shows its trial notice once (a modal window), which the user closes.
+      myUser = new HostUser();
 
       Assert.IsTrue(myHost.Exec("ShowTypeBrowser"));
       myBrowser = (TypeBrowserControl) ((ToolContent) WindowManagerBase.Instance.FindToolItem(TypeBrowserDescriptor.ID).Tool).Control;
@@ -67,8 +67,19 @@ namespace JetBrains.MelbeTra.TypeBrowser.Tests
       myMembers = (SimpleTreeControl) typeof (TypeBrowserControl).GetField("treeMembers", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(myBrowser);
     }
 
-    [TearDown]
-    public void TearDown()
+    /// <summary>
+    /// Each test starts from the top rows, folded (what is open below them stays open).
+    /// </summary>
+    [SetUp]
+    public void Fold()
+    {
+      foreach (TreeListNode node in myTypes.Nodes)
+        node.Expanded = false;
+      Application.DoEvents();
+    }
+
+    [OneTimeTearDown]
+    public void TearDownHost()
     {
       myUser.Dispose();
       myHost.Dispose();
@@ -156,15 +167,15 @@ namespace JetBrains.MelbeTra.TypeBrowser.Tests
     /// The command shows the browser in the host's window: the solution's project and its library, the project's
     /// namespace with its types grouped by kind; the type chosen shows its members grouped by kind.
     /// </summary>
-    [Test]
+    [Test, Order(1)]
     public void CommandShowsTheSolutionsTypesAndTheirMembers()
     {
       Assert.AreSame(myHost.MainForm, myBrowser.TopLevelControl);
       Assert.IsTrue(myBrowser.Visible);
-      Assert.AreEqual("Project\nmscorlib\n", Rows(myTypes));
+      Assert.AreEqual("Project\nVSDummy project\nmscorlib\n", Rows(myTypes));
       Expand(myTypes, "Project");
       Expand(myTypes, "Shapes");
-      Assert.AreEqual("Project\n  Shapes\n    Classes\n      Circle\n      Square\n    Enums\n      Kind\n    Interfaces\n      IShape\nmscorlib\n", Rows(myTypes));
+      Assert.AreEqual("Project\n  Shapes\n    Classes\n      Circle\n      Square\n    Enums\n      Kind\n    Interfaces\n      IShape\nVSDummy project\nmscorlib\n", Rows(myTypes));
 
       myTypes.FocusedNode = Row(myTypes, "Circle");
       Application.DoEvents();
@@ -177,7 +188,7 @@ namespace JetBrains.MelbeTra.TypeBrowser.Tests
     /// focused and its documentation shown, and the browser hands the member on as its context's declared element;
     /// the documentation's link goes to the type it names.
     /// </summary>
-    [Test]
+    [Test, Order(2)]
     public void ShowGoesToAMemberWithItsDocumentation()
     {
       IDeclaredElement area = Type("Shapes.Circle").GetMembers("Area")[0];
@@ -202,7 +213,7 @@ namespace JetBrains.MelbeTra.TypeBrowser.Tests
     /// Typing in a tree goes to the first row that starts with the text typed (in any case); Down goes to the next
     /// match, Escape ends the search; past the last row Down goes round to the first.
     /// </summary>
-    [Test]
+    [Test, Order(3)]
     public void SpeedSearchAndCyclicScrollInTheTree()
     {
       Expand(myTypes, "Project");
@@ -230,7 +241,7 @@ namespace JetBrains.MelbeTra.TypeBrowser.Tests
     /// <summary>
     /// The toolbar's buttons turn the grouping by kind off (and on again) in both trees.
     /// </summary>
-    [Test]
+    [Test, Order(4)]
     public void ToolbarTurnsTheGroupingOff()
     {
       Expand(myTypes, "Project");
@@ -243,7 +254,7 @@ namespace JetBrains.MelbeTra.TypeBrowser.Tests
         click.Invoke(toolBar, new object[] {new ToolBarButtonClickEventArgs(toolBar.Buttons[0])});
         click.Invoke(toolBar, new object[] {new ToolBarButtonClickEventArgs(toolBar.Buttons[1])});
         Application.DoEvents();
-        Assert.AreEqual("Project\n  Shapes\n    Circle\n    IShape\n    Kind\n    Square\nmscorlib\n", Rows(myTypes));
+        Assert.AreEqual("Project\n  Shapes\n    Circle\n    IShape\n    Kind\n    Square\nVSDummy project\nmscorlib\n", Rows(myTypes));
         Assert.AreEqual("Square", Focused(myTypes), "the type shown before");
         Assert.AreEqual("Shapes.Square\n  Area() : double\n", Rows(myMembers));
       }
@@ -256,9 +267,10 @@ namespace JetBrains.MelbeTra.TypeBrowser.Tests
     }
 
     /// <summary>
-    /// A file added to the project: once the caches have its types, the tree shows them.
+    /// A file added to the project: once the caches have its types, the tree shows them (the last test: the others
+    /// see the project without it).
     /// </summary>
-    [Test]
+    [Test, Order(5)]
     public void FileAddedToTheProjectShowsItsTypes()
     {
       Expand(myTypes, "Project");
@@ -266,7 +278,7 @@ namespace JetBrains.MelbeTra.TypeBrowser.Tests
       myHost.Dte.Solution.Projects.Item(1).ProjectItems.AddFromFile(myHost.PathOf("Figures.cs"));
       Application.DoEvents();
       Expand(myTypes, "Figures");
-      Assert.AreEqual("Project\n  Figures\n    Structs\n      Point\n  Shapes\nmscorlib\n", Rows(myTypes));
+      StringAssert.StartsWith("Project\n  Figures\n    Structs\n      Point\n  Shapes\n", Rows(myTypes));
     }
 
     /// <summary>

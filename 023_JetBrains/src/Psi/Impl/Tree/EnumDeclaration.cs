@@ -4,7 +4,7 @@ using JetBrains.MelbeTra.Psi.Impl.Special;
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
 
-  internal class EnumDeclaration : EnumDeclarationStub, IEnum
+  internal class EnumDeclaration : EnumDeclarationStub, IEnum, IModifiersListOwnerNode
   {
     /// <summary>
     /// With no written base type an enum is int. A base type that is not integral yields the

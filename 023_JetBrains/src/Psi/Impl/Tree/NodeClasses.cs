@@ -336,7 +336,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
   {
   }
 
-  internal class StructDeclaration : StructDeclarationStub, IStruct, IStructDeclaration, IStructDeclarationNode
+  internal class StructDeclaration : StructDeclarationStub, IStruct, IStructDeclaration, IStructDeclarationNode, IModifiersListOwnerNode
   {
     // ---------- IStruct: the struct as a declared element
 
