@@ -160,23 +160,73 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     }
 
     /// <summary>
-    /// The elements the type declares in its body; none for a type without one.
+    /// The elements the type declares in its body, in the bodies of all its parts for a partial
+    /// type; none for a type without one.
     /// </summary>
     public virtual ITypeMember[] GetMembers()
     {
-      IMemberOwnerDeclaration owner = this as IMemberOwnerDeclaration;
-      if (owner == null)
-        return new ITypeMember[0];
       ArrayList list = new ArrayList();
-      foreach (ITypeMemberDeclaration declaration in owner.MemberDeclarations)
-        if (declaration.DeclaredElement is ITypeMember)
-          list.Add(declaration.DeclaredElement);
+      foreach (IDeclaration part in GetDeclarations())
+      {
+        IMemberOwnerDeclaration owner = part as IMemberOwnerDeclaration;
+        if (owner == null)
+          continue;
+        foreach (ITypeMemberDeclaration declaration in owner.MemberDeclarations)
+          if (declaration.DeclaredElement is ITypeMember)
+            list.Add(declaration.DeclaredElement);
+      }
       return (ITypeMember[]) list.ToArray(typeof (ITypeMember));
+    }
+
+    /// <summary>
+    /// A partial type (C# 2.0) is declared by all its parts: the partial declarations of its name
+    /// in its namespace or type, in its project.
+    /// </summary>
+    public override IDeclaration[] GetDeclarations()
+    {
+      CSharp.IClassLikeDeclaration self = this as CSharp.IClassLikeDeclaration;
+      ProjectModel.IProject project = GetProject();
+      if (self == null || !self.IsPartial || project == null)
+        return base.GetDeclarations();
+      string qualifiedName = ((ITypeElement) this).QualifiedName;
+      Caches.SourceTrieData data = GetManager().GetDeclarationsCache(Psi.Caches.DeclarationsCacheScope.ProjectScope(project, false))[qualifiedName] as Caches.SourceTrieData;
+      if (data == null)
+        return base.GetDeclarations();
+      ArrayList parts = new ArrayList();
+      foreach (ProjectModel.IProjectItem item in data.GetDeclaringItems())
+      {
+        IFile file = PsiManager.PsiFile(item);
+        CSharp.IClassLikeDeclaration part = file == null ? null : ((IFileNode) file.ToTreeNode()).FindElementByQualifiedName(qualifiedName) as CSharp.IClassLikeDeclaration;
+        if (part != null && part.IsPartial && !parts.Contains(part))
+          parts.Add(part);
+      }
+      if (!parts.Contains(this))
+        parts.Add(this);
+      return (IDeclaration[]) parts.ToArray(typeof (IDeclaration));
     }
 
     public ITypeMember[] GetMembers(string name)
     {
       return SharedImplUtil.GetMembersByName((ITypeElement) this, name);
+    }
+
+    public ITypeParameter[] TypeParameters
+    {
+      get { return TypeParameterList.TypeParametersOf(this); }
+    }
+
+    /// <summary>
+    /// Outer+Inner for a nested type, Name`2 for a generic one with two parameters.
+    /// </summary>
+    public string CLRName
+    {
+      get
+      {
+        ITypeElement containing = GetContainingType();
+        string name = containing != null ? containing.CLRName + "+" + ShortName : ((ITypeElement) this).QualifiedName;
+        int count = TypeParameters.Length;
+        return count > 0 ? name + "`" + count : name;
+      }
     }
 
     public bool IsSubtypeOf(ITypeElement otherType)
@@ -264,6 +314,31 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
           result[i] = declarations[i].DeclaredElement;
         return result;
       }
+    }
+
+    /// <summary>
+    /// The name, the first identifier among the declaration's own children.
+    /// </summary>
+    public IIdentifierNode NameIdentifier
+    {
+      get { return (IIdentifierNode) TypeParameterList.ChildOfType(this, CSharpTokenType.IDENTIFIER); }
+    }
+
+    /// <summary>
+    /// Declared with the "partial" modifier (C# 2.0).
+    /// </summary>
+    public bool IsPartial
+    {
+      get
+      {
+        IModifiersListNode modifiers = ((IModifiersOwnerDeclarationNode) this).ModifiersList;
+        return modifiers != null && modifiers.HasModifier(JetBrains.MelbeTra.Parsing.ContextualKeywordLexer.PARTIAL_KEYWORD);
+      }
+    }
+
+    public CSharp.IClassMemberDeclaration AddClassMemberDeclarationAfter(CSharp.IClassMemberDeclaration param, CSharp.IClassMemberDeclaration anchor)
+    {
+      return AddTypeMemberDeclarationAfter((ITypeMemberDeclaration) param, (ITypeMemberDeclaration) anchor);
     }
 
     /// <summary>
