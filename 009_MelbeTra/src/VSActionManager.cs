@@ -987,6 +987,7 @@ namespace MelbeTra
         if (executable != null && GetActionByID(executable.Id) == null)
           RegisterAction(executable.Id, new NewerActionCommand(executable));
       }
+      newer.AddDataRule(JetBrains.MelbeTra.DataConstants.REFERENCE, new ActionManagement.DataRule(new CurrentContextDatum(this, null).GetReference));
     }
 
     private void JoinDataConstant(NewerActionManager newer, ActionManagement.IDataConstant constant, string id)
@@ -1011,6 +1012,14 @@ namespace MelbeTra
       public object GetData(ActionManagement.IDataContext context)
       {
         return myManager.GetCurrentContext().GetData(myId);
+      }
+
+      /// <summary>
+      /// The reference at the caret of the current context's editor.
+      /// </summary>
+      public object GetReference(ActionManagement.IDataContext context)
+      {
+        return DataContextUtil.GetSourceReference(myManager.GetCurrentContext());
       }
     }
 

@@ -233,6 +233,7 @@ namespace JetBrains.MelbeTra.ActionManagement
     protected void UpdateToolbars(IDataContext dataContext)
     {
       myActionBarManager.Update(dataContext);
+      LocalToolBarWithAction.UpdateAll();
     }
 
     internal IDataContext GetLocalContext(Control control)

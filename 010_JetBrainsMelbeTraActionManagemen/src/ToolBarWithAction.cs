@@ -222,9 +222,43 @@ namespace JetBrains.MelbeTra.ActionManagement
         private Control myContextControl;
         #endregion 
 
+        /// <summary>
+        /// The local toolbars not disposed yet, which the action manager updates with its others.
+        /// </summary>
+        private static readonly ArrayList ourToolBars = new ArrayList();
+
         public LocalToolBarWithAction( IInternalActionGroupBase actionGroup, Control contextControl) : base(actionGroup)
         {
             myContextControl = contextControl;
+            ourToolBars.Add( this );
+            UpdateLocal();
+        }
+
+        /// <summary>
+        /// Its buttons are updated, and run, in the context of its control.
+        /// </summary>
+        private void UpdateLocal()
+        {
+            Update( ActionManagerBase.Instance.GetLocalContext( myContextControl ) );
+        }
+
+        internal static void UpdateAll()
+        {
+            foreach( LocalToolBarWithAction toolBar in ourToolBars.ToArray() )
+                toolBar.UpdateLocal();
+        }
+
+        protected override void OnButtonClick( ToolBarButtonClickEventArgs e )
+        {
+            UpdateLocal();
+            base.OnButtonClick( e );
+        }
+
+        protected override void Dispose( bool disposing )
+        {
+            if( disposing )
+                ourToolBars.Remove( this );
+            base.Dispose( disposing );
         }
 
         #region Properties

@@ -6,6 +6,7 @@ namespace JetBrains.MelbeTra.TypeHierarchy
 	using JetBrains.MelbeTra.CommonControls;
 	using JetBrains.MelbeTra.Psi;
 	using JetBrains.MelbeTra.UI;
+	using JetBrains.MelbeTra.UI.Fonts;
 	using JetBrains.MelbeTra.TypeHierarchy.TreeStructure;
   using JetBrains.MelbeTra.UI.AbstractTreeBuilder;
 

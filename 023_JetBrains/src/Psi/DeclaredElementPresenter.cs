@@ -48,6 +48,7 @@ namespace JetBrains.MelbeTra.Psi
     public bool ShowExplicitInterfaceQualification = false;
     public MemberContainerStyle ShowMemberContainer = MemberContainerStyle.NONE;
     public TypeContainerStyle ShowTypeContainer = TypeContainerStyle.NONE;
+    public TypeParameterStyle ShowTypeParameters = TypeParameterStyle.NONE;
     public NamespaceContainerStyle ShowNamespaceContainer = NamespaceContainerStyle.NONE;
     public ParameterContainerStyle ShowParameterContainer = ParameterContainerStyle.NONE;
     /// <summary>
@@ -323,6 +324,8 @@ namespace JetBrains.MelbeTra.Psi
 
     private string NameOf(IDeclaredElement element)
     {
+      if (element is ITypeElement && ShowTypeParameters != TypeParameterStyle.NONE)
+        return TypeNameOf((ITypeElement) element);
       if (ShowName == NameStyle.SHORT)
         return element.ShortName;
       if (element is ITypeElement)
@@ -337,6 +340,29 @@ namespace JetBrains.MelbeTra.Psi
           return container.QualifiedName + "." + element.ShortName;
       }
       return element.ShortName;
+    }
+
+    /// <summary>
+    /// A type's name with its type parameters; under FULL a qualified name is written from the outermost type's, each
+    /// generic type with its own.
+    /// </summary>
+    private string TypeNameOf(ITypeElement type)
+    {
+      string name;
+      ITypeElement container = type.GetContainingType();
+      if (ShowName == NameStyle.SHORT)
+        name = type.ShortName;
+      else if (container != null && ShowTypeParameters == TypeParameterStyle.FULL)
+        name = TypeNameOf(container) + "." + type.ShortName;
+      else
+        name = type.QualifiedName;
+      ITypeParameter[] parameters = type.TypeParameters;
+      if (parameters == null || parameters.Length == 0)
+        return name;
+      string[] names = new string[parameters.Length];
+      for (int i = 0; i < parameters.Length; i++)
+        names[i] = parameters[i].ShortName;
+      return name + "<" + string.Join(NoSpaceAfterComma ? "," : ", ", names) + ">";
     }
 
     private void AppendParameters(StringBuilder text, IInvocable invocable, DeclaredElementPresenterMarking marking)
@@ -420,7 +446,13 @@ namespace JetBrains.MelbeTra.Psi
         if (ShowTypeContainer == TypeContainerStyle.NONE)
           return null;
         ITypeElement containingType = element.GetContainingType();
-        if (containingType != null)
+        if (containingType != null && ShowTypeContainer == TypeContainerStyle.NAMESPACE)
+        {
+          container = ((ITypeElement) element).GetContainingNamespace().QualifiedName;
+          if (container.Length == 0)
+            return null;
+        }
+        else if (containingType != null)
           container = containingType.QualifiedName;
         else
         {

@@ -13,6 +13,9 @@ namespace JetBrains.MelbeTra.Psi {
     QUALIFIED_EVERYWHERE = QUALIFIED,
     NAMECONTAINER = SHORT,
     SHORT_NAME = SHORT,
-    EscapedName = SHORT
+    EscapedName = SHORT,
+    // ... and the newer code's
+    FQN = QUALIFIED,
+    NAME = SHORT
   }
 }

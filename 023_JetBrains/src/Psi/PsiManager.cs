@@ -78,5 +78,27 @@ namespace JetBrains.MelbeTra.Psi {
 
     public abstract event PsiChangedEventHandler PsiChanged;
     public abstract event PsiFileCreatedEventHandler PsiFileCreated;
+
+    /// <summary>
+    /// Raised after the caches have taken in a change of the PSI, with the file changed (null for a change of the
+    /// solution's make-up).
+    /// </summary>
+    public event CachesChangedHandler CachesChanged;
+
+    protected void OnCachesChanged(IProjectFile file) {
+      if (CachesChanged != null)
+        CachesChanged(file);
+    }
+
+    /// <summary>
+    /// The caches are built while the solution opens and follow each change of the PSI on the thread that makes it, so
+    /// once the documents are committed they hold what the documents say.
+    /// </summary>
+    public virtual bool WaitForCaches() {
+      CommitAllDocuments();
+      return true;
+    }
   }
+
+  public delegate void CachesChangedHandler(IProjectFile file);
 }

@@ -39,7 +39,7 @@ namespace JetBrains.MelbeTra.TypeHierarchy.Actions
 			    IReference reference = context.GetData( DataConstants.REFERENCE ) as IReference;
 			    if( reference is object )
 			    {
-				    IDeclaredElement declaredElement = reference.Resolve().DeclaredElement;
+				    IDeclaredElement declaredElement = reference.Resolve();
 				    if (declaredElement is ITypeElement) {
 					    typeElement = (ITypeElement) declaredElement;
 				    }

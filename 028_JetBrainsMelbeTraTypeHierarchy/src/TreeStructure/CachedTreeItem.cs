@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Drawing;
+using JetBrains.MelbeTra.CommonControls;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.UI.AbstractTreeBuilder;
 using JetBrains.MelbeTra.Util;

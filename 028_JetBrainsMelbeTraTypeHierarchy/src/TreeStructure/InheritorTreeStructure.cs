@@ -4,7 +4,7 @@ namespace JetBrains.MelbeTra.TypeHierarchy.TreeStructure
 	using JetBrains.MelbeTra.Psi;
 	using JetBrains.MelbeTra.ProjectModel;
 	using JetBrains.MelbeTra.Psi.Search;
-	using JetBrains.MelbeTra.Shell.Progress;
+	using JetBrains.MelbeTra.Progress;
 
 	/// <summary>
 	/// Lists the immediate inheritors of a type, searched across the whole solution.
@@ -37,7 +37,7 @@ namespace JetBrains.MelbeTra.TypeHierarchy.TreeStructure
 				// fails on the next line.
 				PsiManager manager = element.GetManager() as PsiManager;
 				ISolution solution = manager.Solution;
-				ArrayList found_elements = new ArrayList(manager.Finder.FindImmediateInheritors(element, SearchDomainFactory.Instance.CreateSearchDomain(solution, true), NullProgressIndicator.INSTANCE));
+				ArrayList found_elements = new ArrayList(manager.Finder.FindImmediateInheritors(element, SearchDomainFactory.CreateSearchDomain(solution, true), NullProgressIndicator.INSTANCE));
 				
 				foreach(ITypeElement found_element in found_elements)
 				{
@@ -57,7 +57,7 @@ namespace JetBrains.MelbeTra.TypeHierarchy.TreeStructure
 			FindResultConsumer consumer = new FindResultConsumer();
 			// Runs the same full search as GetChildrenInternal; only whether anything was found is
 			// used.
-			manager.Finder.FindImmediateInheritors(item.TypeElement, SearchDomainFactory.Instance.CreateSearchDomain(solution, true), consumer, NullProgressIndicator.INSTANCE);
+			manager.Finder.FindImmediateInheritors(item.TypeElement, SearchDomainFactory.CreateSearchDomain(solution, true), consumer, NullProgressIndicator.INSTANCE);
 			return consumer.FoundAccurence;
 		}
 
@@ -79,6 +79,11 @@ namespace JetBrains.MelbeTra.TypeHierarchy.TreeStructure
 				objects.Add(item);
 				myFoundAccurence = true;
 				return true;
+			}
+
+			object[] IFindResultConsumer.GetResults()
+			{
+				return objects.ToArray();
 			}
 
 			public bool FoundAccurence

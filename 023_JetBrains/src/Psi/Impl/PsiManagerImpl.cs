@@ -281,6 +281,8 @@ namespace JetBrains.MelbeTra.Psi.Impl {
           Logger.LogException(e);
         } 
       }
+      IFile file = elementContainingChanges == null ? null : elementContainingChanges.GetContainingFile();
+      OnCachesChanged(file == null ? null : file.ProjectItem as IProjectFile);
     }
 
     public void CommitChangesFromPSI(IProjectItem projectItem, IElement elementContainingChanges, TextRange modifiedRange, string insertedText) {

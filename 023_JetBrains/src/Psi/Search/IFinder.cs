@@ -29,6 +29,7 @@ namespace JetBrains.MelbeTra.Psi.Search {
     /// </summary>
     IDeclaredElement[] FindBaseElements(IDeclaredElement declaredElement);
     ITypeElement[]     FindImmediateInheritors(ITypeElement typeElement, ISearchDomain searchDomain, IProgressIndicator pi);
+    void               FindImmediateInheritors(ITypeElement typeElement, ISearchDomain searchDomain, IFindResultConsumer consumer, IProgressIndicator pi);
   }
 
   /// <summary>

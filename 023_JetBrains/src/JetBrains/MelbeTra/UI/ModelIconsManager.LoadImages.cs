@@ -4,7 +4,7 @@ namespace JetBrains.MelbeTra.UI
 	using System.Collections;
 	using System.Drawing;
 
-	internal partial class ModelIconsManager
+	public partial class ModelIconsManager
 	{
 		/// <summary>
 		/// Loads the base image of each symbol and file kind into the cache under its node type,

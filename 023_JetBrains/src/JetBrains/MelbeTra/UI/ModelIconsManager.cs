@@ -13,8 +13,16 @@ namespace JetBrains.MelbeTra.UI
     using JetBrains.MelbeTra.Resources;
     using JetBrains.MelbeTra.Settings;
 
-    internal partial class ModelIconsManager : IModelIconsManager, IShellComponent
+    public partial class ModelIconsManager : IModelIconsManager, IShellComponent
     {
+        /// <summary>
+        /// The shell's icons manager.
+        /// </summary>
+        public static ModelIconsManager Instance
+        {
+            get { return (ModelIconsManager) Shell.Instance.ModelIconsManager; }
+        }
+
         private const uint DRAW_EXTENSIONS_BIT = 0x80000000;
 
         private Size myTypicalSize;
@@ -178,6 +186,14 @@ namespace JetBrains.MelbeTra.UI
         public Image GetImage(IDeclaredElement element, bool drawExtensions)
         {
             return GetImage(GetNodeType(element), drawExtensions);
+        }
+
+        /// <summary>
+        /// With the marks of its access rights and modifiers.
+        /// </summary>
+        public Image GetImage(IDeclaredElement element)
+        {
+            return GetImage(element, true);
         }
 
         public void Init()

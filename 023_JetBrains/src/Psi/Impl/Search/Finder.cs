@@ -588,5 +588,9 @@ namespace JetBrains.MelbeTra.Psi.Impl.Search {
       helper.FindInheritors();
       return (consumer.GetTypeElements());
     }
+
+    public void FindImmediateInheritors(ITypeElement typeElement, ISearchDomain searchDomain, IFindResultConsumer consumer, IProgressIndicator pi) {
+      new InheritorsSearchHelper(typeElement, consumer, searchDomain, true).FindInheritors();
+    }
   }
 }

@@ -8,7 +8,8 @@ namespace JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree
 {
   /// <summary>
   /// A tree list a tree builder fills with DevExpressTreeNodes (the builder binds itself to it; a control shown before
-  /// its first update is filled then). It starts with one column, in which each node's images and rich text are drawn;
+  /// its first update is filled then). It starts with one column, in which each node's images and rich text are drawn
+  /// (an image's tip shown while the mouse is over it);
   /// no column headers and no editing. After the builder has changed the nodes it raises NodesReloaded.
   /// </summary>
   public class DevExpressTreeControl : TreeList, IAbstractTreeControl
@@ -16,6 +17,8 @@ namespace JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree
     private DevExpressTreeNode myRoot;
     private bool myRootNodeVisible = true;
     private AbstractTreeBuilder myTreeBuilder;
+    private readonly Hashtable myImageBounds = new Hashtable();
+    private readonly System.Windows.Forms.ToolTip myToolTip = new System.Windows.Forms.ToolTip();
 
     public event AbstractTreeNodeHandler NodeExpanding;
 
@@ -70,6 +73,7 @@ namespace JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree
 
     public void RemoveNode(IAbstractTreeNode node)
     {
+      myImageBounds.Remove(node);
       DeleteNode((TreeListNode) node);
     }
 
@@ -121,6 +125,9 @@ namespace JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree
       if (presentable != null)
       {
         foreach (Image image in presentable.Images)
+          if (image != null)
+            width += image.Width + 2;
+        foreach (Image image in presentable.RightImages)
           if (image != null)
             width += image.Width + 2;
         if (presentable.RichText != null)
@@ -180,19 +187,46 @@ namespace JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree
       Rectangle bounds = e.Bounds;
       e.Graphics.FillRectangle(new SolidBrush(e.Appearance.BackColor), bounds);
       int x = bounds.X + 1;
-      foreach (Image image in node.Images)
-      {
-        if (image == null)
-          continue;
-        e.Graphics.DrawImage(image, x, bounds.Y + (bounds.Height - image.Height) / 2, image.Width, image.Height);
-        x += image.Width + 2;
-      }
+      ArrayList imageBounds = new ArrayList();
+      DrawImages(e.Graphics, node.Images, bounds, ref x, imageBounds);
       if (node.RichText != null)
       {
         int textHeight = node.RichText.Font.Height;
         node.RichText.Draw(e.Graphics, new Rectangle(x, bounds.Y + (bounds.Height - textHeight) / 2, bounds.Right - x, textHeight));
+        x += (int) System.Math.Ceiling(node.RichText.GetSize(e.Graphics).Width) + 2;
       }
+      DrawImages(e.Graphics, node.RightImages, bounds, ref x, imageBounds);
+      myImageBounds[node] = imageBounds;
       e.Handled = true;
+    }
+
+    private static void DrawImages(Graphics g, ICollection images, Rectangle bounds, ref int x, ArrayList imageBounds)
+    {
+      foreach (Image image in images)
+      {
+        if (image == null)
+          continue;
+        Rectangle rectangle = new Rectangle(x, bounds.Y + (bounds.Height - image.Height) / 2, image.Width, image.Height);
+        g.DrawImage(image, rectangle);
+        imageBounds.Add(new DictionaryEntry(rectangle, image));
+        x += image.Width + 2;
+      }
+    }
+
+    /// <summary>
+    /// The tip of the image under the mouse, as last drawn.
+    /// </summary>
+    protected override void OnMouseMove(System.Windows.Forms.MouseEventArgs e)
+    {
+      base.OnMouseMove(e);
+      DevExpressTreeNode node = GetNodeByCoords(e.Location) as DevExpressTreeNode;
+      string tip = null;
+      if (node != null && myImageBounds.ContainsKey(node))
+        foreach (DictionaryEntry entry in (ArrayList) myImageBounds[node])
+          if (((Rectangle) entry.Key).Contains(e.Location))
+            tip = node.GetToolTip((Image) entry.Value);
+      if (tip != myToolTip.GetToolTip(this))
+        myToolTip.SetToolTip(this, tip);
     }
   }
 }

@@ -1,18 +1,21 @@
 using System.Collections;
 using System.Drawing;
 using DevExpress.XtraTreeList.Nodes;
+using JetBrains.MelbeTra.CommonControls;
 using JetBrains.UI.RichText;
 
 namespace JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree
 {
   /// <summary>
-  /// A node of a DevExpressTreeControl: rich text after a row of images, drawn in the control's first column. The
+  /// A node of a DevExpressTreeControl: rich text between rows of images, drawn in the control's first column. The
   /// control's hidden root (RootNodeVisible false) is a node of no tree list; its children are the list's top nodes,
   /// whose Parent it is.
   /// </summary>
   public class DevExpressTreeNode : TreeListNode, IAbstractTreeNode, IPresentableTreeNode
   {
     private readonly ArrayList myImages = new ArrayList();
+    private readonly ArrayList myRightImages = new ArrayList();
+    private readonly Hashtable myToolTips = new Hashtable();
     private RichText myRichText;
     private DevExpressTreeControl myHiddenRootOf;
 
@@ -42,15 +45,41 @@ namespace JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree
       get { return myImages; }
     }
 
+    /// <summary>
+    /// The images after the text.
+    /// </summary>
+    public ICollection RightImages
+    {
+      get { return myRightImages; }
+    }
+
     public void AddImage(Image image)
     {
       myImages.Add(image);
       Invalidate();
     }
 
+    public void AddImage(ImagePlacement placement, Image image, string toolTip)
+    {
+      (placement == ImagePlacement.RIGHT ? myRightImages : myImages).Add(image);
+      if (image != null && toolTip != null)
+        myToolTips[image] = toolTip;
+      Invalidate();
+    }
+
+    /// <summary>
+    /// The tip of an image of this node, or null.
+    /// </summary>
+    public string GetToolTip(Image image)
+    {
+      return (string) myToolTips[image];
+    }
+
     public void ClearAll()
     {
       myImages.Clear();
+      myRightImages.Clear();
+      myToolTips.Clear();
       myRichText = null;
       Invalidate();
     }
