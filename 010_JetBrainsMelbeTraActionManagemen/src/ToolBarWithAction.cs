@@ -235,7 +235,7 @@ namespace JetBrains.MelbeTra.ActionManagement
         }
 
         /// <summary>
-        /// Its buttons are updated, and run, in the context of its control.
+        /// Its buttons are updated, and run, in the context of its control (again after a click, which may change it).
         /// </summary>
         private void UpdateLocal()
         {
@@ -252,6 +252,7 @@ namespace JetBrains.MelbeTra.ActionManagement
         {
             UpdateLocal();
             base.OnButtonClick( e );
+            UpdateLocal();
         }
 
         protected override void Dispose( bool disposing )

@@ -30,7 +30,7 @@ namespace JetBrains.MelbeTra.CommonControls
 
     public string Text
     {
-      get { return myText; }
+      get { return myText == null ? "" : myText; }
       set
       {
         myText = value;
