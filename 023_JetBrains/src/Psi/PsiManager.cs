@@ -80,13 +80,23 @@ namespace JetBrains.MelbeTra.Psi {
     public abstract event PsiFileCreatedEventHandler PsiFileCreated;
 
     /// <summary>
-    /// Raised once the declarations cache has taken in a file's change (the file edited, added or removed).
+    /// Raised after the caches have taken in a change of the PSI, with the file changed (null for a change of the
+    /// solution's make-up).
     /// </summary>
     public event CachesChangedHandler CachesChanged;
 
-    internal void RaiseCachesChanged(IProjectItem projectItem) {
+    protected internal void OnCachesChanged(IProjectFile file) {
       if (CachesChanged != null)
-        CachesChanged(projectItem as IProjectFile);
+        CachesChanged(file);
+    }
+
+    /// <summary>
+    /// The caches are built while the solution opens and follow each change of the PSI on the thread that makes it, so
+    /// once the documents are committed they hold what the documents say.
+    /// </summary>
+    public virtual bool WaitForCaches() {
+      CommitAllDocuments();
+      return true;
     }
   }
 

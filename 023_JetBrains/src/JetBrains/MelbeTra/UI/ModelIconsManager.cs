@@ -15,6 +15,14 @@ namespace JetBrains.MelbeTra.UI
 
     public partial class ModelIconsManager : IModelIconsManager, IShellComponent
     {
+        /// <summary>
+        /// The shell's icons manager.
+        /// </summary>
+        public static ModelIconsManager Instance
+        {
+            get { return (ModelIconsManager) Shell.Instance.ModelIconsManager; }
+        }
+
         private const uint DRAW_EXTENSIONS_BIT = 0x80000000;
 
         private Size myTypicalSize;
@@ -180,16 +188,11 @@ namespace JetBrains.MelbeTra.UI
         }
 
         /// <summary>
-        /// The shell's icons manager (the component of IModelIconsManager).
+        /// With the marks of its access rights and modifiers.
         /// </summary>
-        public static ModelIconsManager Instance
-        {
-            get { return (ModelIconsManager) Shell.Instance.ModelIconsManager; }
-        }
-
         public Image GetImage(IDeclaredElement element)
         {
-            return GetImage(element, false);
+            return GetImage(element, true);
         }
 
         private Image myDummyImage;

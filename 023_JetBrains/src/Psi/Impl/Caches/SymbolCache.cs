@@ -345,7 +345,6 @@ namespace JetBrains.MelbeTra.Psi.Impl.Caches {
         // do not linger next to the new ones.
         InvalidateProjectItem(projectItem);
         ValidateProjectItem(projectItem);
-        PsiManager.GetInstance(mySolution).RaiseCachesChanged(projectItem);
       }
     }
 
@@ -354,13 +353,13 @@ namespace JetBrains.MelbeTra.Psi.Impl.Caches {
     #region From ProjectModelListener Thread
     public override void OnItemRemoved(IProjectItem prjItem) {
       InvalidateProjectItem(prjItem);
-      PsiManager.GetInstance(mySolution).RaiseCachesChanged(prjItem);
+      PsiManager.GetInstance(mySolution).OnCachesChanged(prjItem as IProjectFile);
     }
 
     public override void OnItemAdded(IProjectItem prjItem) {
       if (ProcessItem(prjItem)) {
         ValidateProjectItem(prjItem);
-        PsiManager.GetInstance(mySolution).RaiseCachesChanged(prjItem);
+        PsiManager.GetInstance(mySolution).OnCachesChanged(prjItem as IProjectFile);
       }
     }
 
