@@ -4,7 +4,6 @@ using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.TextControl;
 using JetBrains.MelbeTra.Util;
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Editor;
 
 namespace JetBrains.MelbeTra.PsiViewer

@@ -9,7 +9,6 @@ using JetBrains.MelbeTra.UI.AbstractTreeBuilder;
 using JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Nodes;
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Psi;
 
@@ -175,7 +174,7 @@ namespace JetBrains.MelbeTra.PsiViewer {
       get { return true; }
     }
 
-    public System.Collections.IEnumerable GetChildren( object element ) 
+    public System.Collections.ICollection GetChildren( object element ) 
     {
 		  if(element == myDummyRoot) {
 			  return myActualRoot == null ? new object[0] : new object[] { myActualRoot };
@@ -185,7 +184,7 @@ namespace JetBrains.MelbeTra.PsiViewer {
         ArrayList r = new ArrayList();
 			  for(ITreeNode ch = ((ITreeNode)element).FirstChild; ch != null ; ch = ch.NextSibling) {
           // Error nodes are kept even with whitespace hidden, so parse errors stay visible.
-          if (myShowWhitespaces || ch is IErrorElementNode || langg==null || !langg.IsFilteredNode(ch))
+          if (myShowWhitespaces || ch is IErrorElementNode || langg==null || !langg.FilteredNode(ch))
             r.Add(ch);
 			  }
         return r;
@@ -204,6 +203,7 @@ namespace JetBrains.MelbeTra.PsiViewer {
   }
 }
 
+#if false // a repeat of the core's (029 src/MelbeTra/ProductInformation.cs), which is built; nothing reads it
 namespace MelbeTra
 {
     internal class ProductInformation {
@@ -215,8 +215,22 @@ namespace MelbeTra
         public const string FileVersion = "2.5.376.1";
     }
 }
+#endif
 
 namespace JetBrains.MelbeTra.PsiViewer {
   class PsiTreePresenter : ITreeStructurePresenter {
+    /// <summary>
+    /// A node shows its item's ToString (a syntax node's kind and text, a declared element's name).
+    /// </summary>
+    public void UpdateNode(IAbstractTreeNode node, object item) {
+      IPresentableTreeNode presentable = node as IPresentableTreeNode;
+      if (presentable == null)
+        return;
+      presentable.ClearAll();
+      presentable.RichText = new JetBrains.UI.RichText.RichText(item == null ? "" : item.ToString(), new JetBrains.UI.RichText.RichTextParameters());
+    }
+
+    public void DisposeNode(IAbstractTreeNode node) {
+    }
   }
 }

@@ -10,7 +10,6 @@ using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.UI.AbstractTreeBuilder;
 using JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree;
-using JetBrains.MelbeTra.DocumentModel;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Editor;
 
@@ -80,7 +79,7 @@ namespace JetBrains.MelbeTra.PsiViewer
 				HandleBindDocument();
 				NavigateFromSource();
 			}
-			JetBrains.MelbeTra.Shell.WindowUtil.ShowDialog(this, JetBrains.MelbeTra.Shell.UIApplicationShell.Instance.MainWindow);
+			JetBrains.MelbeTra.UI.WindowUtil.ShowDialog(this, JetBrains.MelbeTra.UI.UIManager.Instance.GetMainWindow());
 		}
 
 		/// <summary>
@@ -364,8 +363,38 @@ namespace JetBrains.MelbeTra.PsiViewer
 			myTreeViewBuilder.UpdateAll();
 		}
 
+		/// <summary>
+		/// Focuses the node of the element at the editor's selection, opening the nodes on the way; where that
+		/// element is not shown (a hidden whitespace), its nearest shown ancestor's.
+		/// </summary>
 		private void NavigateFromSource()
 		{
+			ITreeNode element = myModel.FindElementInEditor() as ITreeNode;
+			IAbstractTreeNode node = element == null ? null : FindNode(treeViewPsi.Root, element);
+			if (node != null)
+			{
+				treeViewPsi.FocusedNode = (TreeListNode) node;
+			}
+		}
+
+		private IAbstractTreeNode FindNode(IAbstractTreeNode parent, ITreeNode element)
+		{
+			foreach (IAbstractTreeNode child in parent.Children)
+			{
+				ITreeNode item = myTreeViewBuilder.ItemByNode(child) as ITreeNode;
+				if (item == null || !item.Contains(element))
+				{
+					continue;
+				}
+				if (item == element)
+				{
+					return child;
+				}
+				child.Expanded = true;
+				IAbstractTreeNode found = FindNode(child, element);
+				return found != null ? found : child;
+			}
+			return null;
 		}
 
 		private void NavigateFromTree()

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using JetBrains.MelbeTra.EditorManager;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.Tree;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.UI;
 using JetBrains.MelbeTra.UI.AbstractTreeBuilder;
@@ -68,7 +67,7 @@ namespace JetBrains.MelbeTra.PsiViewer
             {
                 ITreeNode root = languageService.ParseUsingCapability(text, capability, (IProject)null);
                 if (root != null)
-                    psi = root;
+                    psi = root.ToElement();
             }
             catch (Exception e)
             {
@@ -159,7 +158,7 @@ namespace JetBrains.MelbeTra.PsiViewer
             ITreeNode node = myPsiTreeRoot as ITreeNode;
             if (node == null)
                 return null;
-            return node.FindElementAt(r);
+            return node.FindNodeAt(r);
         }
 
         public void Dispose()
@@ -181,7 +180,7 @@ namespace JetBrains.MelbeTra.PsiViewer
                 if (Editor == null)
                     return;
                 Editor.Select(new TextRange(treeStartOffset,
-                    treeStartOffset + node.GetTextLength()));
+                    treeStartOffset + node.GetLength()));
             }
         }
 

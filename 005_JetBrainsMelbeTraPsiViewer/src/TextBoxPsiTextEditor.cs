@@ -3,7 +3,6 @@ using System.Windows.Forms;
 
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.TextControl;
-using JetBrains.MelbeTra.DocumentManager;
 
 namespace JetBrains.MelbeTra.PsiViewer
 {

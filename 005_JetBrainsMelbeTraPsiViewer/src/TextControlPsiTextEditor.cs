@@ -1,7 +1,6 @@
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.TextControl;
-using JetBrains.MelbeTra.DocumentManager;
 
 namespace JetBrains.MelbeTra.PsiViewer
 {

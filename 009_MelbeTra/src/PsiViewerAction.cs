@@ -3,7 +3,7 @@ using System;
 
 using JetBrains.MelbeTra.Actions;
 
-using PsiViewer;
+using JetBrains.MelbeTra.PsiViewer;
 
 using DI=DevExpress.XtraTreeList.Nodes;
 using DC=DevExpress;
@@ -37,7 +37,7 @@ namespace MelbeTra
 		{
 			// The using block disposes the form once the dialog closes, so a new form is built on
 			// every call.
-			using(PsiViewerForm form = new PsiViewerForm())
+			using(PsiViewerForm form = new PsiViewerForm(new PsiViewerModel((JetBrains.MelbeTra.ProjectModel.ISolution) invocationContext.GetData("solution"))))
 			{
 				form.ShowDialog(false);
 			}		

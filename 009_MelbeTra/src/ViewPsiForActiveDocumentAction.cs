@@ -1,6 +1,6 @@
 using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.Editor;
-using PsiViewer;
+using JetBrains.MelbeTra.PsiViewer;
 
 namespace MelbeTra
 {
@@ -21,9 +21,9 @@ namespace MelbeTra
 
     public override void Execute(IDataContext invocationContext)
     {
-      // The viewer is modal and is disposed when it closes. Execute does not read the data
-      // context.
-      using (PsiViewerForm form = new PsiViewerForm())
+      // The viewer is modal and is disposed when it closes. Its model is the context's
+      // solution.
+      using (PsiViewerForm form = new PsiViewerForm(new PsiViewerModel((JetBrains.MelbeTra.ProjectModel.ISolution) invocationContext.GetData("solution"))))
       {
         form.ShowDialog(true);
       }

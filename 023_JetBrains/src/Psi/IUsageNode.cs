@@ -600,6 +600,10 @@ namespace JetBrains.MelbeTra.Psi {
         ITreeNode FindNextNode(TreeNodePredicate predicate);
         ITreeNode FindPrevNode(TreeNodePredicate predicate);
         bool Contains(ITreeNode other);
+        /// <summary>
+        /// The language of the node's kind.
+        /// </summary>
+        JetBrains.MelbeTra.ProjectModel.LanguageType Language { get; }
         IElement ToElement();
         void Accept(TreeNodeVisitor visitor);
         bool IsValid();

@@ -74,9 +74,12 @@ namespace JetBrains.MelbeTra.Psi
 		{
 			return new string[0];
 		}
+		/// <summary>
+		/// A null capability parses the text as a whole file; the others are the language's own.
+		/// </summary>
 		public virtual ITreeNode ParseUsingCapability(string text, string capability, IProject project)
 		{
-			return null;
+			return capability == null ? ParserService.ParseFile(text.ToCharArray(), LanguageType) : null;
 		}
 		public virtual string[] GetDefines(IProject project)
 		{

@@ -31,5 +31,22 @@ namespace JetBrains.MelbeTra.Psi
 		{
 			return LanguageService.GetLanguageService(type);
 		}
+
+		/// <summary>
+		/// C#'s service, then those registered.
+		/// </summary>
+		public System.Collections.ICollection LanguageServices
+		{
+			get
+			{
+				System.Collections.ArrayList services = new System.Collections.ArrayList();
+				services.Add(LanguageService.GetLanguageService(LanguageType.CSHARP));
+				lock (LanguageService.ourRegisteredServices)
+					foreach (LanguageService service in LanguageService.ourRegisteredServices.Values)
+						if (!services.Contains(service))
+							services.Add(service);
+				return services;
+			}
+		}
 	}
 }

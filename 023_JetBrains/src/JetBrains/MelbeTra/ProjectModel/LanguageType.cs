@@ -8,14 +8,28 @@ namespace JetBrains.MelbeTra.ProjectModel
     public class LanguageType
     {
         public static readonly LanguageType UNKNOWN = new LanguageType("UNKNOWN");
-        public static readonly LanguageType CSHARP = new LanguageType("CSHARP");
-        public static readonly LanguageType VBASIC = new LanguageType("VBASIC");
+        public static readonly LanguageType CSHARP = new LanguageType("CSHARP", "C#");
+        public static readonly LanguageType VBASIC = new LanguageType("VBASIC", "VB.NET");
 
         private readonly string myName;
+        private readonly string myPresentableName;
 
-        public LanguageType(string name)
+        public LanguageType(string name) : this(name, name)
+        {
+        }
+
+        public LanguageType(string name, string presentableName)
         {
             myName = name;
+            myPresentableName = presentableName;
+        }
+
+        /// <summary>
+        /// The name a user reads (a language list shows it).
+        /// </summary>
+        public string PresentableName
+        {
+            get { return myPresentableName; }
         }
 
         public override string ToString()

@@ -71,6 +71,20 @@ namespace JetBrains.MelbeTra.ProjectModel
 			}
 		}
 
+		public static ProjectFileLanguageServiceManager Instance
+		{
+			get { return (ProjectFileLanguageServiceManager) Shell.Shell.Instance.GetComponent(typeof (ProjectFileLanguageServiceManager)); }
+		}
+
+		/// <summary>
+		/// The language of the PSI of a file of this type: the type itself (one LanguageType names both); a type
+		/// with no PSI has no language service.
+		/// </summary>
+		public LanguageType GetPsiLanguageType(LanguageType fileType)
+		{
+			return fileType;
+		}
+
 		/// <summary>
 		/// The file type that a registered service gives a file of this name, else the one given.
 		/// </summary>
@@ -80,6 +94,19 @@ namespace JetBrains.MelbeTra.ProjectModel
 				: (ProjectFileLanguageServiceManager) Shell.Shell.Instance.GetComponent(typeof (ProjectFileLanguageServiceManager));
 			IProjectFileLanguageService service = manager == null ? null : (IProjectFileLanguageService) manager.myServices[Path.GetExtension(fileName)];
 			return service == null ? otherwise : service.LanguageType;
+		}
+	}
+
+	/// <summary>
+	/// The file types by extension: a project file language service's, else the PSI language's.
+	/// </summary>
+	public class ProjectFileTypeRegistry
+	{
+		public static readonly ProjectFileTypeRegistry Instance = new ProjectFileTypeRegistry();
+
+		public LanguageType this[string extension]
+		{
+			get { return ProjectFileLanguageServiceManager.GetLanguageType(extension, Psi.LanguageService.GetLanguageTypeByFileExtension(extension)); }
 		}
 	}
 }

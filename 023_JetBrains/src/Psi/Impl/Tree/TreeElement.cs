@@ -126,6 +126,10 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
     {
       return (IElement) this;
     }
+    public JetBrains.MelbeTra.ProjectModel.LanguageType Language
+    {
+      get { return type.LanguageType; }
+    }
     public override string ToString()
     {
       return StringUtil.ShortName(GetType().FullName);
