@@ -110,12 +110,20 @@ namespace JetBrains.MelbeTra.TextControl
     #region Positions
 
     /// <summary>
+    /// An empty document has no line; its one place, offset 0, starts the first.
+    /// </summary>
+    private int GetLineStartOffset(int line)
+    {
+      return myDocument.GetLineCount() == 0 ? 0 : myDocument.GetLineStartOffset(line);
+    }
+
+    /// <summary>
     /// The line's text without its line break.
     /// </summary>
     private string GetLineText(int line)
     {
-      int end = line + 1 < myDocument.GetLineCount() ? myDocument.GetLineStartOffset(line + 1) : myDocument.GetTextLength();
-      return myDocument.GetText(new TextRange(myDocument.GetLineStartOffset(line), end)).TrimEnd('\r', '\n');
+      int end = line + 1 < myDocument.GetLineCount() ? GetLineStartOffset(line + 1) : myDocument.GetTextLength();
+      return myDocument.GetText(new TextRange(GetLineStartOffset(line), end)).TrimEnd('\r', '\n');
     }
 
     private static int ToVisualColumn(string lineText, int column)
@@ -153,7 +161,7 @@ namespace JetBrains.MelbeTra.TextControl
     public int GetOffsetFromVisualPosition(VisualPosition visualPos)
     {
       DocumentCoords coords = GetCoordsFromVisualPosition(visualPos);
-      return myDocument.GetLineStartOffset(coords.Line) + coords.Column;
+      return GetLineStartOffset(coords.Line) + coords.Column;
     }
 
     public DocumentCoords GetCoordsFromVisualPosition(VisualPosition visualPos)
@@ -516,10 +524,10 @@ namespace JetBrains.MelbeTra.TextControl
           MoveTo(GetOffsetFromVisualPosition(new VisualPosition(visual.VisualLine + VisibleLineCount, visual.VisualColumn)), TextControlScrollType.MakeVisible);
           break;
         case Keys.Home:
-          MoveTo(myDocument.GetLineStartOffset(coords.Line), TextControlScrollType.MakeVisible);
+          MoveTo(GetLineStartOffset(coords.Line), TextControlScrollType.MakeVisible);
           break;
         case Keys.End:
-          MoveTo(myDocument.GetLineStartOffset(coords.Line) + GetLineText(coords.Line).Length, TextControlScrollType.MakeVisible);
+          MoveTo(GetLineStartOffset(coords.Line) + GetLineText(coords.Line).Length, TextControlScrollType.MakeVisible);
           break;
         case Keys.Back:
           Delete(HasSelection ? mySelection : new TextRange(myCaretOffset - 1, myCaretOffset));
