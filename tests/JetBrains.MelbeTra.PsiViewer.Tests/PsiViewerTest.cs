@@ -146,6 +146,32 @@ namespace JetBrains.MelbeTra.PsiViewer.Tests
     }
 
     /// <summary>
+    /// A language with parser capabilities (VB.NET, loaded with the add-in's list): its Create menu lists them after
+    /// File, and a capability parses the text as that construct.
+    /// </summary>
+    [Test]
+    public void PsiViewerParsesTheTextAsTheCapabilityPicked()
+    {
+      MelbeTraShell.Instance.LoadAssemblies(typeof (JetBrains.MelbeTra.VB.Psi.Impl.VBLanguageService).Assembly);
+      InViewer("PsiViewer", delegate(Form form)
+      {
+        DevExpress.XtraEditors.ComboBoxEdit language = (DevExpress.XtraEditors.ComboBoxEdit) HostUser.Member(form, "comboBoxLanguage");
+        foreach (object item in language.Properties.Items)
+          if ((string) item == "VB.NET")
+            language.SelectedItem = item;
+        Text(form).Document.InsertText(0, "count = count + 1");
+        Create(form, 2);
+        Menu.MenuItemCollection items = ((ContextMenu) HostUser.Member(form, "psiContextMenu")).MenuItems;
+        Assert.AreEqual(new string[] {"File", "Member Declaration", "Statement", "Expression"},
+          new string[] {items[0].Text, items[1].Text, items[2].Text, items[3].Text});
+        Tree(form).Nodes[0].ExpandAll();
+        StringAssert.StartsWith("IAssignmentStatement\n  IReferenceExpression\n    IVBIdentifier\n" +
+          "      VBToken(0,5)(type:IDENTIFIER, text:count)\n  VBToken(6,1)(type:EQ, text:=)\n  IAdditiveExpression\n",
+          Dump(Tree(form).Nodes[0].Nodes, ""));
+      });
+    }
+
+    /// <summary>
     /// Find... in the viewer: the dialog focuses the first node below the focused one whose text holds what is
     /// typed (in any case unless Match case) and selects its text in the viewer's text.
     /// </summary>
