@@ -134,7 +134,7 @@ namespace JetBrains.MelbeTra.PsiViewer.Tests
           "            Token(15,3)(type:INT_KEYWORD, text:int)\n        IFieldDeclaration\n" +
           "          Identifier(19,7)(type:IDENTIFIER, text:myCount)\n        Token(26,1)(type:SEMICOLON, text:;)\n" +
           "      Token(28,1)(type:RBRACE, text:})\n", Dump(Tree(form).Nodes[0].Nodes, ""));
-        Screenshot();
+        HostUser.Screenshot();
 
         ((DevExpress.XtraEditors.CheckEdit) HostUser.Member(form, "checkBoxShowWhitespaces")).Checked = true;
         Tree(form).Nodes[0].ExpandAll();
@@ -223,22 +223,6 @@ namespace JetBrains.MelbeTra.PsiViewer.Tests
       {
         Assert.AreEqual("Class(qualifiedName:Shop.Item)", Focused(form));
       });
-    }
-
-    /// <summary>
-    /// MELBETRA_SCREENSHOT=x.png takes the screen with the viewer (ImageMagick's import).
-    /// </summary>
-    private static void Screenshot()
-    {
-      string shot = Environment.GetEnvironmentVariable("MELBETRA_SCREENSHOT");
-      if (shot == null)
-        return;
-      for (int i = 0; i < 20; i++)
-      {
-        Application.DoEvents();
-        System.Threading.Thread.Sleep(50);
-      }
-      System.Diagnostics.Process.Start("import", "-window root " + shot).WaitForExit();
     }
   }
 }

@@ -57,29 +57,13 @@ namespace JetBrains.MelbeTra.StackTraceExplorer.Tests
         Assert.AreEqual(2, page.Links.Count);
         Assert.AreEqual("c:\\src\\Item.cs:line 7", page.Text.Substring(page.Links[0].Start, page.Links[0].Length));
         Assert.AreEqual("c:\\src\\Basket.cs:line 9", page.Text.Substring(page.Links[1].Start, page.Links[1].Length));
-        Screenshot();
+        HostUser.Screenshot();
 
         typeof (LinkLabel).GetMethod("OnLinkClicked", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(page, new object[] {new LinkLabelLinkClickedEventArgs(page.Links[1])});
         IEditor editor = MelbeTraShell.Instance.EditorManager.GetActiveEditor();
         Assert.AreEqual(host.PathOf("Basket.cs"), editor.Document.ProjectItem.Location);
         Assert.AreEqual(BASKET.IndexOf("      return myItem"), editor.CaretModel.GetOffset());
       }
-    }
-
-    /// <summary>
-    /// MELBETRA_SCREENSHOT=x.png takes the screen with the tool (ImageMagick's import).
-    /// </summary>
-    private static void Screenshot()
-    {
-      string shot = Environment.GetEnvironmentVariable("MELBETRA_SCREENSHOT");
-      if (shot == null)
-        return;
-      for (int i = 0; i < 20; i++)
-      {
-        Application.DoEvents();
-        System.Threading.Thread.Sleep(50);
-      }
-      System.Diagnostics.Process.Start("import", "-window root " + shot).WaitForExit();
     }
   }
 }

@@ -149,5 +149,21 @@ namespace JetBrains.MelbeTra.Tests
       typeof (Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] {new KeyEventArgs(key)});
       Application.DoEvents();
     }
+
+    /// <summary>
+    /// MELBETRA_SCREENSHOT=x.png takes the screen with what is shown (ImageMagick's import).
+    /// </summary>
+    public static void Screenshot()
+    {
+      string shot = System.Environment.GetEnvironmentVariable("MELBETRA_SCREENSHOT");
+      if (shot == null)
+        return;
+      for (int i = 0; i < 20; i++)
+      {
+        Application.DoEvents();
+        System.Threading.Thread.Sleep(50);
+      }
+      System.Diagnostics.Process.Start("import", "-window root " + shot).WaitForExit();
+    }
   }
 }
