@@ -10,14 +10,14 @@ using JetBrains.MelbeTra.TextControl;
 using JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree;
 using JetBrains.MelbeTra.Util;
 using NUnit.Framework;
-using MelbeTraShell = JetBrains.MelbeTra.Shell.Shell;
 
 namespace JetBrains.MelbeTra.PsiViewer.Tests
 {
   /// <summary>
   /// The PSI viewer in the add-in, behind the licence check as tests/JetBrains.MelbeTra.Tests tries the add-in's
   /// commands: the host in internal mode (where the add-in registers PsiViewer and ViewPsiForActiveDocument) with a
-  /// solution open; each command opens the viewer's modal form, which the hand works in and closes.
+  /// solution open, the shell loading the newer assemblies of the add-in's list that the viewer meets (its own, the
+  /// action manager, VB.NET); each command opens the viewer's modal form, which the hand works in and closes.
   /// </summary>
   [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
   public class PsiViewerTest
@@ -29,7 +29,8 @@ namespace JetBrains.MelbeTra.PsiViewer.Tests
     [OneTimeSetUp]
     public void SetUp()
     {
-      myHost = new AddInHost(true, null, "Item.cs", ITEM);
+      myHost = new AddInHost(true, null, new Assembly[] {typeof (ActionManager).Assembly, typeof (PsiViewerForm).Assembly,
+        typeof (JetBrains.MelbeTra.VB.Psi.Impl.VBLanguageService).Assembly}, new string[] {"Item.cs", ITEM});
     }
 
     [OneTimeTearDown]
@@ -146,13 +147,12 @@ namespace JetBrains.MelbeTra.PsiViewer.Tests
     }
 
     /// <summary>
-    /// A language with parser capabilities (VB.NET, loaded with the add-in's list): its Create menu lists them after
+    /// A language with parser capabilities (VB.NET): its Create menu lists them after
     /// File, and a capability parses the text as that construct.
     /// </summary>
     [Test]
     public void PsiViewerParsesTheTextAsTheCapabilityPicked()
     {
-      MelbeTraShell.Instance.LoadAssemblies(typeof (JetBrains.MelbeTra.VB.Psi.Impl.VBLanguageService).Assembly);
       InViewer("PsiViewer", delegate(Form form)
       {
         DevExpress.XtraEditors.ComboBoxEdit language = (DevExpress.XtraEditors.ComboBoxEdit) HostUser.Member(form, "comboBoxLanguage");
@@ -215,9 +215,6 @@ namespace JetBrains.MelbeTra.PsiViewer.Tests
     [Test]
     public void GoToPsiViewerFocusesTheNodeAtTheCaret()
     {
-      MelbeTraShell.Instance.LoadAssemblies(typeof (ActionManager).Assembly, typeof (PsiViewerForm).Assembly);
-      object actionManager = MelbeTraShell.Instance.GetComponent(typeof (JetBrains.MelbeTra.Actions.IActionManager));
-      actionManager.GetType().GetMethod("JoinNewerActions", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(actionManager, null);
       myHost.Open("Item.cs", "Item\n");
       InViewer("GoToPsiViewer", delegate(Form form)
       {
