@@ -180,7 +180,7 @@ namespace JetBrains.MelbeTra.TypeBrowser.Tests
       myTypes.FocusedNode = Row(myTypes, "Circle");
       Application.DoEvents();
       Assert.AreEqual("Shapes.Circle\n  Constructors\n    Circle(double)\n  Fields\n    myRadius : double\n  Methods\n    Area() : double\n  Properties\n    Radius : double\n", Rows(myMembers));
-      Screenshot();
+      HostUser.Screenshot();
     }
 
     /// <summary>
@@ -279,22 +279,6 @@ namespace JetBrains.MelbeTra.TypeBrowser.Tests
       Application.DoEvents();
       Expand(myTypes, "Figures");
       StringAssert.StartsWith("Project\n  Figures\n    Structs\n      Point\n  Shapes\n", Rows(myTypes));
-    }
-
-    /// <summary>
-    /// MELBETRA_SCREENSHOT=x.png takes the screen with the browser (ImageMagick's import).
-    /// </summary>
-    private static void Screenshot()
-    {
-      string shot = Environment.GetEnvironmentVariable("MELBETRA_SCREENSHOT");
-      if (shot == null)
-        return;
-      for (int i = 0; i < 20; i++)
-      {
-        Application.DoEvents();
-        System.Threading.Thread.Sleep(50);
-      }
-      System.Diagnostics.Process.Start("import", "-window root " + shot).WaitForExit();
     }
   }
 }
