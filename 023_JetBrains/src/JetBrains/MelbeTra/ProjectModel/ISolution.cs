@@ -36,6 +36,12 @@ namespace JetBrains.MelbeTra.ProjectModel
 		IProjectItem FindProjectItem(string location);
 
 		/// <summary>
+		/// The project of the solution's own files, beside those of its projects; null where the
+		/// solution can make no project.
+		/// </summary>
+		IProject SolutionProject { get; }
+
+		/// <summary>
 		/// The provider whose changes (ProjectModelChange) the change manager hands on when the
 		/// solution's projects and items change.
 		/// </summary>
