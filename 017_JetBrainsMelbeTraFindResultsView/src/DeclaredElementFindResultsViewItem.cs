@@ -7,11 +7,11 @@ using JetBrains.MelbeTra.Psi.CSharp;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.UI;
 using JetBrains.MelbeTra.Util;
+using JetBrains.MelbeTra.UI.Fonts;
 using JetBrains.UI.RichText;
 using JetBrains.MelbeTra.CommonControls;
 using System.IO;
 using JetBrains.MelbeTra.ProjectModel;
-using JetBrains.MelbeTra.CodeInsight.Services.Util;
 
 
 namespace JetBrains.MelbeTra.FindResultsView
@@ -32,7 +32,7 @@ namespace JetBrains.MelbeTra.FindResultsView
     private readonly Alarm myAlarm = new Alarm();
 
     private static readonly RichTextParameters ourParameters =
-      new RichTextParameters(CommonControls.FontsManager.Instance.ListFont);
+      new RichTextParameters(FontsManager.Instance.ListFont);
 
     private readonly IElementPointer myDeclaredElement;
     private RichText myFullRichText, myShortRichText, myFullInvalidRichText, myShortInvalidRichText;
@@ -54,7 +54,7 @@ namespace JetBrains.MelbeTra.FindResultsView
     public DeclaredElementFindResultsViewItem(IDeclaredElement declaredElement)
     {
       Logger.Assert(declaredElement != null, "declaredElement != null");
-      myDeclaredElement = PsiManager.CreateElementPointer(declaredElement);
+      myDeclaredElement = ElementPointerFactory.CreatePointer(declaredElement);
 
       BuildTexts(declaredElement);
 
@@ -74,12 +74,12 @@ namespace JetBrains.MelbeTra.FindResultsView
         // nested type is grouped by its containing type, not by a member.
         if (typeMember != null && typeElement == null)
         {
-          myTypeMember = PsiManager.CreateElementPointer(typeMember.DeclaredElement);
+          myTypeMember = ElementPointerFactory.CreatePointer(typeMember.DeclaredElement);
         }
 
         if (isLocal)
         {
-          IProjectFile file = declarations[0].GetContainingFile().ProjectItem;
+          IProjectFile file = (IProjectFile) declarations[0].GetContainingFile().ProjectItem;
           // The document stays subscribed until CheckIsValid finds the element gone, or until
           // Dispose runs.
           myDocument = DocumentManager.GetInstance(file.GetSolution()).GetDocument(file);
@@ -90,15 +90,15 @@ namespace JetBrains.MelbeTra.FindResultsView
 
       if (typeElement != null)
       {
-        myNamespace = PsiManager.CreateElementPointer(typeElement.GetContainingNamespace());
+        myNamespace = ElementPointerFactory.CreatePointer(typeElement.GetContainingNamespace());
       }
       else
       {
         ITypeElement containingTypeElement = declaredElement.GetContainingType();
         if (containingTypeElement != null)
         {
-          myTypeElement = PsiManager.CreateElementPointer(containingTypeElement);
-          myNamespace = PsiManager.CreateElementPointer(containingTypeElement.GetContainingNamespace());
+          myTypeElement = ElementPointerFactory.CreatePointer(containingTypeElement);
+          myNamespace = ElementPointerFactory.CreatePointer(containingTypeElement.GetContainingNamespace());
         }
       }
 
@@ -107,29 +107,25 @@ namespace JetBrains.MelbeTra.FindResultsView
       // these is found, myFile stays null.
       if (declarations.Length > 0)
       {
-        myFile = ActionUtil.GetPresentableProjectPath(declarations[0].GetContainingFile().ProjectItem);
+        myFile = declarations[0].GetContainingFile().ProjectItem.GetPresentableProjectPath();
       }
       else
       {
-        IDeclaration[] typeElementDeclarations = myTypeElement == null ? null : myTypeElement.FindDeclaredElement().GetDeclarations();
+        IDeclaration[] typeElementDeclarations = myTypeElement == null ? null : myTypeElement.DeclaredElement.GetDeclarations();
         if (typeElementDeclarations != null && typeElementDeclarations.Length > 0)
         {
-          myFile = ActionUtil.GetPresentableProjectPath(typeElementDeclarations[0].GetContainingFile().ProjectItem);
+          myFile = typeElementDeclarations[0].GetContainingFile().ProjectItem.GetPresentableProjectPath();
         }
         else
         {
           ICompiledElement compiledElement = declaredElement as ICompiledElement;
           if (compiledElement != null)
           {
-            IModule module = compiledElement.Module;
+            IModule module = compiledElement.GetContainingModule();
             IAssembly assembly = module as IAssembly;
             if (assembly != null)
             {
-              IAssemblyFile[] files = assembly.GetFiles();
-              if (files.Length > 0)
-              {
-                myFile = files[0].Location.FullPath;
-              }
+              myFile = assembly.Location;
             }
           }
         }
@@ -152,7 +148,7 @@ namespace JetBrains.MelbeTra.FindResultsView
       // Every edit restarts the 100 ms wait, so a burst of typing leads to only one validity
       // check.
       myAlarm.CancelAllRequests();
-      myAlarm.AddRequest(CheckIsValid, 100);
+      myAlarm.AddRequest(new AlarmRequest(CheckIsValid), 100);
     }
 
     private void CheckIsValid()
@@ -162,7 +158,7 @@ namespace JetBrains.MelbeTra.FindResultsView
         // The documents are committed before the pointer is resolved, so the check runs against
         // the text that was just edited.
         myManager.CommitAllDocuments();
-        if (myDeclaredElement.FindDeclaredElement() == null)
+        if (myDeclaredElement.DeclaredElement == null)
         {
           // Once the element has gone, the item stops watching the document. The item never
           // becomes valid again through this path.
@@ -222,7 +218,7 @@ namespace JetBrains.MelbeTra.FindResultsView
 
     private void Validate()
     {
-        bool valid = myDeclaredElement.FindDeclaredElement() != null;
+        bool valid = myDeclaredElement.DeclaredElement != null;
         // PresentationChanged is raised only when the validity actually flips.
         if (myIsValid == valid)
         {
@@ -254,7 +250,7 @@ namespace JetBrains.MelbeTra.FindResultsView
 
     public void Navigate(bool transferFocus)
     {
-      IDeclaredElement declaredElement = myDeclaredElement.FindDeclaredElement();
+      IDeclaredElement declaredElement = myDeclaredElement.DeclaredElement;
       if (declaredElement != null)
       {
         FindResultsUtil.Navigate(declaredElement, transferFocus);
@@ -302,7 +298,7 @@ namespace JetBrains.MelbeTra.FindResultsView
     {
       get
       {
-        return myTypeMember == null ? null : (ITypeMember)myTypeMember.FindDeclaredElement();
+        return myTypeMember == null ? null : (ITypeMember)myTypeMember.DeclaredElement;
       }
     }
 
@@ -310,7 +306,7 @@ namespace JetBrains.MelbeTra.FindResultsView
     {
       get
       {
-        return myTypeElement == null ? null : (ITypeElement)myTypeElement.FindDeclaredElement();
+        return myTypeElement == null ? null : (ITypeElement)myTypeElement.DeclaredElement;
       }
     }
 
@@ -318,7 +314,7 @@ namespace JetBrains.MelbeTra.FindResultsView
     {
       get
       {
-        return myNamespace == null ? null : (INamespace)myNamespace.FindDeclaredElement();
+        return myNamespace == null ? null : (INamespace)myNamespace.DeclaredElement;
       }
     }
 

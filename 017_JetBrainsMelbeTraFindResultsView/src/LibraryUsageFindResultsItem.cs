@@ -2,8 +2,11 @@ using System;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi.Search;
+using IParametersOwner = JetBrains.MelbeTra.Psi.IInvocable;
+using LibraryUsage = JetBrains.MelbeTra.Psi.Search.LibraryUsageFindResultItem;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.TypeBrowser;
+using JetBrains.MelbeTra.UI.Fonts;
 using JetBrains.UI.RichText;
 
 namespace JetBrains.MelbeTra.FindResultsView
@@ -18,7 +21,7 @@ namespace JetBrains.MelbeTra.FindResultsView
     /// <summary>
     /// The same font parameters are used for every item, so all library rows render alike.
     /// </summary>
-    private static readonly RichTextParameters ourParameters = new RichTextParameters(CommonControls.FontsManager.Instance.ListFont);
+    private static readonly RichTextParameters ourParameters = new RichTextParameters(FontsManager.Instance.ListFont);
 
     private readonly LibraryUsage[] myLibraryUsages;
     private readonly RichText myText;
@@ -44,7 +47,7 @@ namespace JetBrains.MelbeTra.FindResultsView
     /// </summary>
     private TextRange GetBoldRange(DeclaredElementPresenterMarking marking, LibraryUsage libraryUsage)
     {
-      IParameter parameter = libraryUsage.FoundUsage as IParameter;
+      IParameter parameter = libraryUsage.CompiledElement as IParameter;
       if (parameter != null)
       {
         // This relies on PresentedElement already being the parameter's owner, which the
@@ -54,7 +57,7 @@ namespace JetBrains.MelbeTra.FindResultsView
         return marking.ParameterRanges[index].ScalarTypeRange;
       }
 
-      ITypeOwner typeOwner = libraryUsage.FoundUsage as ITypeOwner;
+      ITypeOwner typeOwner = libraryUsage.CompiledElement as ITypeOwner;
       if (typeOwner != null)
         return marking.ScalarTypeRange;
       else
@@ -77,7 +80,7 @@ namespace JetBrains.MelbeTra.FindResultsView
       // the parameter's position among the others.
       if (FoundUsage is IParameter)
       {
-        myPresentedElement = ((IParameter) FoundUsage).ContainingParametersOwner;
+        myPresentedElement = ((IParameter) FoundUsage).ContainingInvocable;
       }
       else
       {
@@ -98,9 +101,9 @@ namespace JetBrains.MelbeTra.FindResultsView
 
       // The first file of the containing assembly is taken as the item's file. If the assembly has
       // no files, the indexing throws.
-      IAssembly assembly = myLibraryUsages[0].FoundUsage.Module as IAssembly;
+      IAssembly assembly = myLibraryUsages[0].CompiledElement.GetContainingModule() as IAssembly;
       Logger.Assert(assembly != null, "assembly != null");
-      myFile = assembly.GetFiles()[0].Location.FullPath;
+      myFile = assembly.Location;
     }
 
     public FindResultsViewItemPresentation GetPresentation(ItemPresentationContext context)
@@ -110,7 +113,7 @@ namespace JetBrains.MelbeTra.FindResultsView
 
     private IDeclaredElement FoundUsage
     {
-      get { return myLibraryUsages[0].FoundUsage; }
+      get { return myLibraryUsages[0].CompiledElement; }
     }
 
     private string myFile;
@@ -230,8 +233,8 @@ namespace JetBrains.MelbeTra.FindResultsView
     {
       LibraryUsageFindResultsItem libraryUsageFindResultsItem = obj as LibraryUsageFindResultsItem;
       Logger.Assert(libraryUsageFindResultsItem != null, "libraryUsageFindResultsItem != null");
-      string thisName = DeclaredElementPresenter.QUALIFIED_NAME_PRESENTER.Format(myLibraryUsages[0].FoundUsage);
-      string thatName = DeclaredElementPresenter.QUALIFIED_NAME_PRESENTER.Format(libraryUsageFindResultsItem.myLibraryUsages[0].FoundUsage);
+      string thisName = DeclaredElementPresenter.QUALIFIED_NAME_PRESENTER.Format(myLibraryUsages[0].CompiledElement);
+      string thatName = DeclaredElementPresenter.QUALIFIED_NAME_PRESENTER.Format(libraryUsageFindResultsItem.myLibraryUsages[0].CompiledElement);
       return thisName.CompareTo(thatName);
     }
 

@@ -4,13 +4,13 @@ using System.Drawing;
 using System.IO;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Util;
-using JetBrains.MelbeTra.CodeInsight.Services.Util;
 using JetBrains.MelbeTra.Component;
 using JetBrains.MelbeTra.CommonControls;
 using JetBrains.MelbeTra.EditorManager;
 using JetBrains.MelbeTra.FindResultsView.Impl;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.CSharp;
+using JetBrains.MelbeTra.UI.Fonts;
 using JetBrains.UI.RichText;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Editor.RangeMarkers;
@@ -49,7 +49,7 @@ namespace JetBrains.MelbeTra.FindResultsView
 
       myIsRead = isRead;
       myIsWrite = isWrite;
-      myFile = ActionUtil.GetPresentableProjectPath(projectFile);
+      myFile = projectFile.GetPresentableProjectPath();
       myProjectFile = projectFile;
 
       IFile file = PsiManager.GetInstance(projectFile.GetSolution()).GetPsiFile(projectFile);
@@ -112,7 +112,7 @@ namespace JetBrains.MelbeTra.FindResultsView
       myProjectFile = projectFile;
       myIsWrite = isWrite;
       myIsRead = isRead;
-      myFile = ActionUtil.GetPresentableProjectPath(projectFile);
+      myFile = projectFile.GetPresentableProjectPath();
 
       SetRangeMarkers(ranges);
 
@@ -138,7 +138,7 @@ namespace JetBrains.MelbeTra.FindResultsView
       myProjectFile = projectFile;
       myIsWrite = isWrite;
       myIsRead = isRead;
-      myFile = ActionUtil.GetPresentableProjectPath(projectFile);
+      myFile = projectFile.GetPresentableProjectPath();
 
       myRangeMarkers = rangeMarkers;
       myRanges = ranges;
@@ -274,7 +274,7 @@ namespace JetBrains.MelbeTra.FindResultsView
         // highlighted and the caret moves without leaving the results.
         if (transferFocus)
         {
-          textControl.CaretModel.MoveTo(myRangeMarkers[0].Range.StartOffset);
+          textControl.CaretModel.MoveToOffset(myRangeMarkers[0].Range.StartOffset);
           textControl.ScrollingModel.ScrollToCaret(TextControlScrollType.MakeVisibleAndMoveCaret);
           textControl.WindowModel.Focus();
         }
@@ -296,7 +296,7 @@ namespace JetBrains.MelbeTra.FindResultsView
             highlightingManager.SetHighlighters(myDocument, (TextRange[]) allRanges.ToArray(typeof (TextRange)));
           }
 
-          textControl.CaretModel.MoveTo(myRangeMarkers[0].Range.StartOffset);
+          textControl.CaretModel.MoveToOffset(myRangeMarkers[0].Range.StartOffset);
           textControl.ScrollingModel.ScrollToCaret(TextControlScrollType.MakeVisibleAndMoveCaret);
         }
       }

@@ -56,7 +56,7 @@ namespace JetBrains.MelbeTra.FindResultsView.Impl
     {
       get
       {
-        return ModelIconsManager.Instance.GetImage(NodeType.OPENED_FOLDER);
+        return ModelIconsManager.Instance.GetImage(NodeType.Directory);
       }
     }
   }

@@ -75,7 +75,7 @@ namespace JetBrains.MelbeTra.FindResultsView.Impl
     {
       get
       {
-        return ModelIconsManager.Instance.GetImage(NodeType.UR_FILE);
+        return ModelIconsManager.Instance.GetImage(NodeType.UnknownFile);
       }
     }
   }

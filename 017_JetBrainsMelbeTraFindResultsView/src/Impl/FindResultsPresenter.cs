@@ -5,7 +5,6 @@ using System.Windows.Forms;
 
 using JetBrains.MelbeTra.UI.AbstractTreeBuilder;
 using JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree;
-using JetBrains.Util;
 using JetBrains.MelbeTra.Util;
 using JetBrains.UI.RichText;
 
@@ -70,7 +69,7 @@ namespace JetBrains.MelbeTra.FindResultsView.Impl
         FindResultsViewItemPresentation presentation = itemNode.Item.GetPresentation(myView.GetContext(item));
         presentableNode.RichText = presentation.Text;
         if (presentation.Image != null)
-          presentableNode.AddImage(presentation.Image, null);
+          presentableNode.AddImage(presentation.Image);
         
         // Read-write is tested first because an item that is both would otherwise get only the
         // read icon.

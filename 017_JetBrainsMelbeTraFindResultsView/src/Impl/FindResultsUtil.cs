@@ -21,7 +21,7 @@ namespace JetBrains.MelbeTra.FindResultsView.Impl
           IDeclaration[] declarations = declaredElement.GetDeclarations();
           if (declarations.Length == 1)
           {
-            DocumentRange range = declarations[0].GetNameDocumentRange();
+            DocumentRange range = new DocumentRange((ProjectModel.IProjectFile) declarations[0].GetContainingFile().ProjectItem, ((IDeclarationNode) declarations[0].ToTreeNode()).GetNameRange());
             if (range.IsValid)
             {
               OccurenceHighlightingManager owner = (OccurenceHighlightingManager)declaredElement.GetManager().Solution.GetComponent(typeof(OccurenceHighlightingManager));

@@ -11,13 +11,11 @@ using JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree;
 using JetBrains.UI.RichText;
 using JetBrains.MelbeTra.Navigation;
 using JetBrains.MelbeTra.Shell;
-using JetBrains.Util;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.TextControl;
 using JetBrains.MelbeTra.Editor;
 
-using IContext=JetBrains.Util.IContext;
 
 namespace JetBrains.MelbeTra.FindResultsView.Impl
 {

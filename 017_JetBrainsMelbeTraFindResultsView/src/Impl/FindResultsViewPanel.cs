@@ -12,9 +12,7 @@ using JetBrains.MelbeTra.UI.AbstractTreeBuilder;
 using JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree;
 using JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTreeBuilder;
 using JetBrains.MelbeTra.Util;
-using JetBrains.MelbeTra.FindResultsView.Resources;
 using JetBrains.MelbeTra.Resources;
-using DevExpress.Utils.Frames;
 using DevExpress.Utils;
 using DevExpress.XtraTreeList;
 
@@ -24,7 +22,7 @@ namespace JetBrains.MelbeTra.FindResultsView.Impl
   public class FindResultsViewPanel : UserControl, INavigateOccurenceProvider
   {
     private FindResultsView myView;
-    private TreeControlWithCheckBoxes myTreeList;
+    private DevExpressTreeControl myTreeList;
     private Panel panel1;
     private Label label1;
     private ComboBox myGroupingCombo;
@@ -214,7 +212,7 @@ namespace JetBrains.MelbeTra.FindResultsView.Impl
 
     private void InitializeComponent()
     {
-      myTreeList = new TreeControlWithCheckBoxes();
+      myTreeList = new DevExpressTreeControl();
       panel1 = new System.Windows.Forms.Panel();
       panel3 = new System.Windows.Forms.Panel();
       myFilterToolbar = new System.Windows.Forms.ToolBar();
@@ -477,7 +475,7 @@ namespace JetBrains.MelbeTra.FindResultsView.Impl
 
     #region ToolbarButtons
 
-    public TreeControlWithCheckBoxes TreeList
+    public DevExpressTreeControl TreeList
     {
       get { return myTreeList; }
     }

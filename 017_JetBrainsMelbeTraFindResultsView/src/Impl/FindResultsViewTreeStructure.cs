@@ -152,7 +152,7 @@ namespace JetBrains.MelbeTra.FindResultsView.Impl
             for (int i = 0; i < mySections.Length; i++)
             {
                 FindResultsViewSection section = mySections[i];
-                if (section.DisplayMode == FindResultsViewDisplayMode.List)
+                if (section.DisplayMode == FindResultsItemsDisplayMode.List)
                 {
                     groupingNodes[i] = new ListSectionNode(section, i);
                 }

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Drawing;
 using JetBrains.MelbeTra.CommonControls;
 using JetBrains.MelbeTra.Util;
+using JetBrains.MelbeTra.UI.Fonts;
 using JetBrains.UI.RichText;
 
 

@@ -93,7 +93,7 @@ internal class TreeSectionNode : SectionNode {
 
   private static ITypeMember GetMember(ItemNode node) {
     ITypeMember member = node.Item.TypeMember;
-    if (member == null || member.IsSynthetic())
+    if (member == null)
       return null;
     return member;
   }
@@ -109,7 +109,7 @@ internal class TreeSectionNode : SectionNode {
       if (member != null)
         type = member.GetContainingType();
     }
-    if (type == null || type.IsSynthetic())
+    if (type == null)
       return null;
     return type;
   }
@@ -257,11 +257,11 @@ internal class TypeMemberNode : GroupingNodeBase {
   private readonly System.Drawing.Image myImage;
 
   public ITypeMember TypeMember {
-    get { return myTypeMember.FindDeclaredElement() as ITypeMember; }
+    get { return myTypeMember.DeclaredElement as ITypeMember; }
   }
 
   public TypeMemberNode(ITypeMember typeMember, bool showTypeQualifier, bool showNamespaceQualifier) {
-    myTypeMember = PsiManager.CreateElementPointer(typeMember);
+    myTypeMember = ElementPointerFactory.CreatePointer(typeMember);
     DeclaredElementPresenter presenter = new DeclaredElementPresenter();
     presenter.ShowEntityKind = EntityKindForm.NONE;
     presenter.ShowName = showTypeQualifier ? NameStyle.QUALIFIED : NameStyle.SHORT;
@@ -316,7 +316,7 @@ internal class TypeNode : GroupingNodeBase {
   public ITypeElement TypeElement {
     get {
       using (ReadLockCookie.Create())
-      return myTypeElement.FindDeclaredElement() as ITypeElement;
+      return myTypeElement.DeclaredElement as ITypeElement;
     }
   }
 
@@ -325,7 +325,7 @@ internal class TypeNode : GroupingNodeBase {
   }
 
   public TypeNode(ITypeElement typeElement, bool showFullName) {
-    myTypeElement = PsiManager.CreateElementPointer(typeElement);
+    myTypeElement = ElementPointerFactory.CreatePointer(typeElement);
     myClrName = typeElement.CLRName;
     if (typeElement.GetContainingType() == null)
       // Not a nested class
@@ -403,7 +403,7 @@ internal class TreeStateMemento {
   }
 
   private object GetNodeID(JetBrains.MelbeTra.UI.AbstractTreeBuilder.IAbstractTreeNode node) {
-    return myBuilder.ItemByNode(node) as FindResultsView.IFindResultsViewNode;
+    return myBuilder.ItemByNode(node) as IFindResultsViewNode;
   }
 
   public void Restore(JetBrains.MelbeTra.UI.AbstractTreeBuilder.IAbstractTreeNode root, bool structureCouldChange) {

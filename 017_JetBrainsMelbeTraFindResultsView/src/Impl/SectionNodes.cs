@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Collections;
 using JetBrains.MelbeTra.CommonControls;
 using JetBrains.MelbeTra.UI;
+using JetBrains.MelbeTra.UI.Fonts;
 using JetBrains.UI.RichText;
 
 

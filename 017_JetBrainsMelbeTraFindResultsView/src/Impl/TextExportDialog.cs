@@ -8,9 +8,9 @@ namespace JetBrains.MelbeTra.FindResultsView.Impl
 	/// </summary>
 	internal class TextExportDialog : System.Windows.Forms.Form
 	{
-		private readonly FindResultsView.ItemPresentationContext myContext;
-		private readonly FindResultsView.IFindResultsItemsProvider myProvider;
-		private readonly FindResultsView.FindResultsViewTreeStructure myStructure;
+		private readonly ItemPresentationContext myContext;
+		private readonly IFindResultsItemsProvider myProvider;
+		private readonly FindResultsViewTreeStructure myStructure;
 		private System.Windows.Forms.Label label1;
 		private System.Windows.Forms.Label label2;
 		private System.Windows.Forms.TextBox myFileNameTextbox;
@@ -21,7 +21,7 @@ namespace JetBrains.MelbeTra.FindResultsView.Impl
 		private System.Windows.Forms.Button mySaveToFileButton;
 
 		private System.ComponentModel.Container components = null;
-		public TextExportDialog(FindResultsView.FindResultsViewTreeStructure structure, FindResultsView.IFindResultsItemsProvider provider, FindResultsView.ItemPresentationContext context)
+		public TextExportDialog(FindResultsViewTreeStructure structure, IFindResultsItemsProvider provider, ItemPresentationContext context)
 		{
 			this.InitializeComponent();
 
@@ -49,18 +49,18 @@ namespace JetBrains.MelbeTra.FindResultsView.Impl
 		private string GenerateNodeText(object node, int level)
 		{
 			string value = "";
-			FindResultsView.IFindResultsViewNode inode = node as FindResultsView.IFindResultsViewNode;
+			IFindResultsViewNode inode = node as IFindResultsViewNode;
 			if (inode != null)
 			{
 				for (int i = 0; i < level; i++)
 					value += "  ";
 
-				FindResultsView.Impl.ItemNode iNode = inode as FindResultsView.Impl.ItemNode;
+				ItemNode iNode = inode as ItemNode;
 				if (iNode != null)
 					value += iNode.Item.GetPresentation(myContext).Text.Text;
 				else
 				{
-					FindResultsView.IGroupingNode gn = inode as FindResultsView.IGroupingNode;
+					IGroupingNode gn = inode as IGroupingNode;
 					if (gn != null)
 						value += gn.Text.Text;
 				}
@@ -230,7 +230,7 @@ namespace JetBrains.MelbeTra.FindResultsView.Impl
 				}
 				catch (Exception)
 				{
-					JetBrains.MelbeTra.Shell.WindowUtil.ShowMessageBox("Error when trying to save results to file.", "I/O error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+					JetBrains.MelbeTra.UI.WindowUtil.ShowMessageBox("Error when trying to save results to file.", "I/O error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
 				}
 				finally
 				{
@@ -241,7 +241,7 @@ namespace JetBrains.MelbeTra.FindResultsView.Impl
 			}
 			catch (Exception)
 			{
-				JetBrains.MelbeTra.Shell.WindowUtil.ShowMessageBox("Error opening file.", "I/O error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+				JetBrains.MelbeTra.UI.WindowUtil.ShowMessageBox("Error opening file.", "I/O error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
 			}
 		}
 

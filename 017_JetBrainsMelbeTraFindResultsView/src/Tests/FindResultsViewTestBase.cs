@@ -5,7 +5,6 @@ using JetBrains.MelbeTra.TestFramework;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Editor;
-using JetBrains.MelbeTra.CodeInsight.Services;
 
 namespace JetBrains.MelbeTra.FindResultsView.Tests
 {

@@ -2,7 +2,6 @@ using System;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Caches;
-using JetBrains.MelbeTra.Psi.Util;
 using JetBrains.MelbeTra.TestFramework;
 using NUnit.Framework;
 

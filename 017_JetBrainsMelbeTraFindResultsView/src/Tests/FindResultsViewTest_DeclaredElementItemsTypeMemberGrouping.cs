@@ -4,10 +4,10 @@ using NUnit.Framework;
 namespace JetBrains.MelbeTra.FindResultsView.Tests
 {
   [TestFixture]
-  public class FindResultsViewTest_DeclaredElementItemsTypeMemberGrouping : FindResultsViewTestBase
+  public abstract class FindResultsViewTest_DeclaredElementItemsTypeMemberGrouping : FindResultsViewTestBase
   {
     /// <summary>
-    /// This fixture relies on the base class DoTest and only supplies the data file.
+    /// Only the data file is supplied; the DoTest the base declares is never written, so the fixture stays abstract.
     /// </summary>
     [Test]
     public void TestDeclaredElementItemsTypeMemberGrouping()

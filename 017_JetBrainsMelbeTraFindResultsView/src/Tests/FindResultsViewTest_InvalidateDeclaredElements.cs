@@ -29,7 +29,7 @@ namespace JetBrains.MelbeTra.FindResultsView.Tests
       view.MergeOccurences = false;
       // The offsets are taken before the edit, from the first declaration of the type.
       IDeclaration declaration = typeElement.GetDeclarations()[0];
-      IProjectFile projectFile = declaration.GetContainingFile().ProjectItem;
+      IProjectFile projectFile = (IProjectFile) declaration.GetContainingFile().ProjectItem;
       IDocument document = DocumentManager.GetInstance(Solution).GetDocument(projectFile);
       int offset = declaration.ToTreeNode().GetTreeTextRange().StartOffset;
       document.ReplaceText(new TextRange(offset, offset + 10), "*****");

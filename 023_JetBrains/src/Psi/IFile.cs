@@ -18,5 +18,10 @@ namespace JetBrains.MelbeTra.Psi
 		/// The range in the document of a range of the tree's text.
 		/// </summary>
 		TextRange GetDocumentRange(TextRange treeRange);
+		/// <summary>
+		/// The range in the tree of a range of the file's document.
+		/// </summary>
+		TextRange Translate(DocumentRange documentRange);
+		IElement FindElementAt(TextRange textRange);
 	}
 }

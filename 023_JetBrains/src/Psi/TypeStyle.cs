@@ -8,6 +8,7 @@ namespace JetBrains.MelbeTra.Psi {
     FULL = AFTER,
     WITH_NAMESPACE = AFTER,
     LONG = AFTER,
-    Short = AFTER
+    Short = AFTER,
+    WITH_ACCESS_RIGHTS = AFTER
   }
 }

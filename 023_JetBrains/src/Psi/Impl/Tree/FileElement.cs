@@ -93,6 +93,11 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
       return treeRange;
     }
 
+    public TextRange Translate(DocumentRange documentRange)
+    {
+      return documentRange.TextRange;
+    }
+
     public abstract IProjectItem ProjectItem { get; }
     public abstract IProject GetProject();
     public abstract IFile ReParse(TextRange modifiedRange, string text);

@@ -55,6 +55,14 @@ namespace JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree
       OptionsBehavior.Editable = false;
     }
 
+    /// <summary>
+    /// The mouse button last pressed over the tree.
+    /// </summary>
+    public MouseButtons MouseButton
+    {
+      get { return myPressedButton; }
+    }
+
     public IAbstractTreeNode Root
     {
       get
