@@ -121,6 +121,14 @@ namespace JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree
       get { return myHiddenRootOf != null ? myHiddenRootOf.Nodes : Nodes; }
     }
 
+    /// <summary>
+    /// The hidden root belongs to its control too, though the list holds no node for it.
+    /// </summary>
+    public new DevExpress.XtraTreeList.TreeList TreeList
+    {
+      get { return myHiddenRootOf != null ? myHiddenRootOf : base.TreeList; }
+    }
+
     private void Invalidate()
     {
       if (TreeList != null)
