@@ -123,27 +123,39 @@ namespace JetBrains.MelbeTra.FindResultsView.Tests
       get { return MelbeTraShell.Instance.EditorManager.GetActiveEditor(); }
     }
 
+    /// <summary>
+    /// The view groups the usages by namespace and type, in the section the provider names; a usage's row is its line
+    /// and column and the line's text.
+    /// </summary>
     [Test]
     public void ShowUsages()
     {
       using (Impl.FindResultsView view = Show())
       {
-        Console.WriteLine(view.ToString());
+        Assert.AreEqual("0(-)[]\n1(-)[Usages]\n2(-)*[Geo (2 occurences)]\n3(-)[User (2 occurences)]\n4(+)[(7,22) return s.Area() + s.Area();]\n4(+)[(7,33) return s.Area() + s.Area();]\n" +
+          "2(-)[Plane (1 occurence)]\n3(-)[Other (1 occurence)]\n4(+)[(7,22) return s.Area();]\n", view.ToString());
       }
     }
 
+    /// <summary>
+    /// CollapseAll closes the section's groups (only the first, as the tree builder stands: see README); ExpandAll
+    /// opens them again.
+    /// </summary>
     [Test]
     public void ExpandAndCollapseAll()
     {
       using (Impl.FindResultsView view = Show())
       {
         view.CollapseAll();
-        Console.WriteLine(view.ToString());
+        StringAssert.StartsWith("0(-)[]\n1(-)[Usages]\n2(+)[Geo (2 occurences)]\n", view.ToString());
         view.ExpandAll();
-        Console.WriteLine(view.ToString());
+        StringAssert.StartsWith("0(-)[]\n1(-)[Usages]\n2(-)[Geo (2 occurences)]\n3(-)[User (2 occurences)]\n", view.ToString());
       }
     }
 
+    /// <summary>
+    /// Ctrl+Enter on the usage the view focuses opens its file in the editor with the caret on the usage.
+    /// </summary>
     [Test]
     public void GoToUsage()
     {
@@ -153,10 +165,14 @@ namespace JetBrains.MelbeTra.FindResultsView.Tests
         KeyEventArgs enter = new KeyEventArgs(Keys.Enter | Keys.Control);
         typeof (FindResultsViewPanel).GetMethod("MyTreeList_OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(view.Panel, new object[] {view.Panel.TreeList, enter});
         Application.DoEvents();
-        Console.WriteLine(Editor.Document.GetText().Substring(Editor.CaretModel.Offset));
+        Assert.AreEqual(USER, Editor.Document.GetText());
+        Assert.AreEqual(USER.IndexOf("Area()"), Editor.CaretModel.Offset);
       }
     }
 
+    /// <summary>
+    /// The next and previous occurence commands walk the usages in the view's order, each in the editor.
+    /// </summary>
     [Test]
     public void NextAndPreviousOccurence()
     {
@@ -165,22 +181,41 @@ namespace JetBrains.MelbeTra.FindResultsView.Tests
         INavigateOccurenceProvider occurences = view.Panel;
         occurences.MoveToNextOccurence();
         occurences.MoveToNextOccurence();
-        Console.WriteLine(Editor.CaretModel.Offset);
+        Assert.AreEqual(USER.LastIndexOf("Area()"), Editor.CaretModel.Offset);
+        occurences.MoveToNextOccurence();
+        Assert.AreEqual(OTHER, Editor.Document.GetText());
+        Assert.AreEqual(OTHER.IndexOf("Area()"), Editor.CaretModel.Offset);
         occurences.MoveToPreviousOccurence();
-        Console.WriteLine(Editor.CaretModel.Offset);
+        Assert.AreEqual(USER, Editor.Document.GetText());
+        Assert.AreEqual(USER.LastIndexOf("Area()"), Editor.CaretModel.Offset);
       }
     }
 
+    /// <summary>
+    /// The dialog that Export shows (over the add-in's main window, which the engine's test shell has not) holds the
+    /// view's rows as indented text and saves them to the file named.
+    /// </summary>
     [Test]
     public void ExportToText()
     {
       using (Impl.FindResultsView view = Show())
       {
         Type dialogType = typeof (FindResultsViewPanel).Assembly.GetType("JetBrains.MelbeTra.FindResultsView.Impl.TextExportDialog");
-        Form dialog = (Form) Activator.CreateInstance(dialogType, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null,
-          new object[] {HostUser.Member(view, "myStructure"), HostUser.Member(view, "myProvider"), new ItemPresentationContext(view.Grouping)}, null);
-        Console.WriteLine(((TextBox) HostUser.Member(dialog, "myPreviewArea")).Text);
-        dialog.Dispose();
+        using (Form dialog = (Form) Activator.CreateInstance(dialogType, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null,
+          new object[] {HostUser.Member(view, "myStructure"), HostUser.Member(view, "myProvider"), new ItemPresentationContext(view.Grouping)}, null))
+        {
+          string text = ((TextBox) HostUser.Member(dialog, "myPreviewArea")).Text;
+          Console.WriteLine(text);
+          StringAssert.Contains("Usages", text);
+          StringAssert.Contains("  Geo", text);
+          StringAssert.Contains("(7,33) return s.Area() + s.Area();", text);
+          string file = Path.Combine(Path.GetTempPath(), "usages-" + Guid.NewGuid() + ".txt");
+          ((TextBox) HostUser.Member(dialog, "myFileNameTextbox")).Text = file;
+          // The user clicks Save to File.
+          dialogType.GetMethod("mySaveToFileButton_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dialog, new object[] {null, EventArgs.Empty});
+          Assert.AreEqual(text, File.ReadAllText(file));
+          File.Delete(file);
+        }
       }
     }
   }

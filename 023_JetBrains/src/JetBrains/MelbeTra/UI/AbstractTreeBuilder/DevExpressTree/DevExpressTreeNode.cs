@@ -94,7 +94,7 @@ namespace JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree
       myImages.Clear();
       myRightImages.Clear();
       myToolTips.Clear();
-      myRichText = null;
+      myRichText = new RichText(string.Empty, new RichTextParameters());
       Invalidate();
     }
 
@@ -104,7 +104,7 @@ namespace JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree
       {
         if (ParentNode != null)
           return (DevExpressTreeNode) ParentNode;
-        DevExpressTreeControl control = TreeList as DevExpressTreeControl;
+        DevExpressTreeControl control = base.TreeList as DevExpressTreeControl;
         if (control == null || control.RootNodeVisible)
           return null;
         return (DevExpressTreeNode) control.Root;
@@ -131,8 +131,8 @@ namespace JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree
 
     private void Invalidate()
     {
-      if (TreeList != null)
-        TreeList.InvalidateNode(this);
+      if (base.TreeList != null)
+        base.TreeList.InvalidateNode(this);
     }
   }
 }
