@@ -9,7 +9,6 @@ using JetBrains.MelbeTra.Psi;
 using TextControlTextControlScrollType=JetBrains.MelbeTra.TextControl.TextControlScrollType;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Editor.Impl;
-using JetBrains.MelbeTra.Editor.EditorActions;
 using JetBrains.MelbeTra.TextControl;
 using JetBrains.MelbeTra.TestFramework;
 using JetBrains.MelbeTra.Util;

@@ -87,7 +87,7 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp
 
       // Include filtered tokens before the left brace
       ITokenNode prevToken = lBraceNode.GetPrevToken();
-      LanguageService languageService = prevToken.LanguageService;
+      LanguageService languageService = LanguageService.GetLanguageService(ProjectModel.LanguageType.CSHARP);
       // Walks back over filtered tokens such as whitespace and comments so the reparsed range also
       // swallows the gap before the brace.
       for (; prevToken != null && languageService.FilteredNode(prevToken); prevToken = prevToken.GetPrevToken())
@@ -128,7 +128,7 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp
 
       // Searches the new file by the offset saved before reparsing, since the old nodes are no
       // longer valid.
-      IElement node2 = psiFile.FindTokenAt(treeStartOffset);
+      IElement node2 = ((ICSharpFile) psiFile).FindTokenAt(treeStartOffset) as IElement;
       // We now get something inside the block -> go up the tree to find the type we wanted
       node2 = node2 != null ? node2.GetContainingElement(bracesParent.GetType(), true) : null;
       if (node2 != null)

@@ -56,7 +56,7 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp {
         if (!myIsSelectedRangeCached) {
           myIsSelectedRangeCached = true;
           
-          if (PsiFile != null && TextControl.SelectionModel.HasSelection()) {
+          if (PsiFile != null && TextControl.SelectionModel.HasSelection) {
             var range = PsiFile.Translate(new DocumentRange(Document, TextControl.SelectionModel.Range));
             myCachedSelectedRange = (range.IsValid) ? range : TextRange.InvalidRange;
           }

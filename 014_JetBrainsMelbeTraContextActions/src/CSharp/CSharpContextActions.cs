@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Reflection;
 using JetBrains.MelbeTra.Component;
 using JetBrains.MelbeTra.Daemon;
@@ -57,11 +58,11 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp {
     Type[] myActions = new Type[0];
 
     public void Init() {
-      Shell.Shell.Instance.RegisterTypeLoadingHandler(this, typeof(CSharpContextActionAttribute));
+      Shell.Shell.Instance.RegisterTypeLoadingHandler(this);
     }
 
     public void Dispose() {
-      Shell.Shell.Instance.UnregisterTypeLoadingHandler(this, typeof(CSharpContextActionAttribute));
+      Shell.Shell.Instance.UnregisterTypeLoadingHandler(this);
     }
 
     class TypeNameSorter: IComparer {
@@ -72,7 +73,11 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp {
       }
     }
 
-    void ITypeLoadingHandler.TypesLoaded(Assembly[] assemblies, Type[] types) {
+    Type[] ITypeLoadingHandler.AttributeTypes {
+      get { return new Type[] { typeof(CSharpContextActionAttribute) }; }
+    }
+
+    void ITypeLoadingHandler.TypesLoaded(ICollection<Assembly> assemblies, ICollection<Type> types) {
       // Every type is validated before any is added, so one bad type rejects the whole batch with
       // an exception.
       foreach (Type type in types) {
@@ -102,7 +107,7 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp {
       myActions = (Type[])actionTypes.ToArray(typeof (Type));
     }
 
-    void ITypeLoadingHandler.TypesUnloaded(Assembly[] assemblies, Type[] types) {
+    void ITypeLoadingHandler.TypesUnloaded(ICollection<Assembly> assemblies, ICollection<Type> types) {
       ArrayList actionTypes = new ArrayList(myActions);
       foreach (Type type in types) {
         actionTypes.Remove(type);

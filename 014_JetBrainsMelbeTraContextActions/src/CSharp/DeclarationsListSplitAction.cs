@@ -1,7 +1,8 @@
 using JetBrains.MelbeTra.ContextActions.CSharp;
 using JetBrains.MelbeTra.Daemon;
+using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.CSharp;
-using JetBrains.MelbeTra.Psi.CSharp.Impl;
+using JetBrains.MelbeTra.Psi.Impl;
 
 namespace JetBrains.MelbeTra.ContextActions.CSharp {
   [CSharpContextAction]

@@ -46,7 +46,7 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp
       if (invokedExpression.Reference.GetName() != "Equals")
         return false;
 
-      IMethod method = invokedExpression.Reference.Resolve().DeclaredElement as IMethod;
+      IMethod method = invokedExpression.Reference.Resolve() as IMethod;
 
       // The resolved method must pass the instance-Equals check, not the static one.
       if (method == null || !EqualsUtil.CheckInstanceEquals(method))

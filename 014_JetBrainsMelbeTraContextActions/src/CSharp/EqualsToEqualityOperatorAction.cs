@@ -49,7 +49,7 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp
       if (invokedExpression.Reference.GetName() != "Equals")
         return false;
 
-      IMethod method = invokedExpression.Reference.Resolve().DeclaredElement as IMethod;
+      IMethod method = invokedExpression.Reference.Resolve() as IMethod;
 
       if (method == null)
         return false;

@@ -4,7 +4,7 @@ using JetBrains.MelbeTra.Daemon;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.CSharp;
-using JetBrains.MelbeTra.Psi.CSharp.Impl;
+using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.Psi.Resolve;
 using JetBrains.MelbeTra.Resources;
 using JetBrains.MelbeTra.TextControl;
@@ -99,7 +99,7 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp
       ArrayList items = new ArrayList();
 
       // Only supermembers declared in interfaces count; base-class members are ignored.
-      foreach (OverridableMemberInstance memberInstance in overridableMember.GetImmediateSuperMembers(false))
+      foreach (OverridableMemberInstance memberInstance in OverridableMemberInstance.GetImmediateSuperMembers(overridableMember, false))
       {
         ITypeElement containingType = memberInstance.Member.GetContainingType();
         if (containingType is IInterface)
@@ -124,11 +124,11 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp
       // The substitution keeps generic arguments, so an `IFoo<int>` member is qualified as
       // `IFoo<int>`, not as the open type.
       IDeclaredType superType = TypeFactory.CreateType(ownerClass, substitution);
-      IUserTypeUsageNode usageNode = (IUserTypeUsageNode) CSharpParserUtil.TypeUsage(superType);
+      IDeclaredTypeUsageNode usageNode = CSharpParserUtil.DeclaredTypeUsage(superType, ownerDecl.ToTreeNode());
 
       // The member is made private here, as the explicit form carries no public modifier.
       ownerDecl.SetAccessRights(AccessRights.PRIVATE);
-      ownerDecl.SetInterfaceQualificationReference(usageNode.ScalarTypeName);
+      ownerDecl.SetInterfaceQualificationReference(usageNode.Qualification);
 
       if (ownerDecl is IMethodDeclaration)
       {

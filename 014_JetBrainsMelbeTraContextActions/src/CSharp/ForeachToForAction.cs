@@ -1,12 +1,9 @@
 using JetBrains.MelbeTra.Daemon;
-using JetBrains.MelbeTra.DocumentModel;
-using JetBrains.MelbeTra.LiveTemplates;
-using JetBrains.MelbeTra.LiveTemplates.Macros;
+using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.CSharp;
-using JetBrains.MelbeTra.Psi.CSharp.Impl;
-using JetBrains.MelbeTra.Psi.CSharp.Formatting;
+using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.TextControl;
 using JetBrains.MelbeTra.Util;
@@ -77,7 +74,7 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp
 
     private bool Inherits(ITypeElement type, ITypeElement @base)
     {
-      return type == @base || type.IsDescendantOf(@base);
+      return type == @base || type.IsSubtypeOf(@base);
     }
 
     /// <summary>
@@ -103,13 +100,13 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp
       // completes.
       if (Shell.Shell.Instance.IsTestShell)
       {
-        ITemplateSession templateSession =
-          TemplateManager.Instance.ExecuteOver(Solution, new TemplateFieldInfo[] {fieldInfo}, TextRange.InvalidRange, TextControl, FieldsBasedTemplateResultContext.EscapeAction.Complete);
+        ITemplateResult templateSession =
+          TemplateManager.Instance.ExecuteOver(new TemplateFieldInfo[] {fieldInfo}, TextRange.InvalidRange, TextControl);
         while (templateSession.CurrentField != null)
           templateSession.GoToNextHotspot();
       }
       else
-        LiveTemplatesController.Instance.ExecuteTemplateOver(Solution, TextControl, TextRange.InvalidRange, FieldsBasedTemplateResultContext.EscapeAction.Complete, fieldInfo);
+        LiveTemplatesController.Instance.ExecuteTemplateOver(TextControl, TextRange.InvalidRange, fieldInfo);
 
       return new object[0];
     }

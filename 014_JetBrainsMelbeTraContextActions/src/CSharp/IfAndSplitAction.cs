@@ -6,7 +6,6 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp
 
   using JetBrains.MelbeTra.Psi;
   using JetBrains.MelbeTra.Psi.CSharp;
-  using JetBrains.MelbeTra.Psi.CSharp.Util;
 
   using JetBrains.MelbeTra.Util;
 

@@ -1,5 +1,5 @@
 using System;
-using JetBrains.MelbeTra.CodeInsight.Services.Util;
+using JetBrains.MelbeTra.CodeInsight;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.CSharp;
 using JetBrains.MelbeTra.Psi.ControlFlow2;

@@ -3,21 +3,19 @@ using System.Collections;
 using System.Collections.Generic;
 using JetBrains.MelbeTra.ContextActions.CSharp.UI;
 using JetBrains.MelbeTra.Editor;
+using JetBrains.MelbeTra.CodeInsight;
 using JetBrains.MelbeTra.CodeInsight.Generate;
 using JetBrains.MelbeTra.EditorManager;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.CSharp;
 using JetBrains.MelbeTra.Psi.CSharp.Util;
-using JetBrains.MelbeTra.Psi.CSharp.CodeStyle;
 using JetBrains.MelbeTra.Psi.Resolve;
 using JetBrains.MelbeTra.TextControl;
 using TextControlTextControlScrollType=JetBrains.MelbeTra.TextControl.TextControlScrollType;
-using TextControlPopupWindowContext=JetBrains.MelbeTra.UI.PopupWindowManager.TextControlPopupWindowContext;
-using TextControlPositionProvider=JetBrains.MelbeTra.UI.PopupWindowManager.TextControlPositionProvider;
 using JetBrains.MelbeTra.UI;
 using JetBrains.MelbeTra.UI.PopupList;
-using JetBrains.MelbeTra.UI.PopupWindowManager;
+using JetBrains.MelbeTra.UI.PopupManager;
 using JetBrains.MelbeTra.Util;
 
 
@@ -60,7 +58,7 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp
     /// </summary>
     protected override bool IsAvailableInternal()
     {
-      ITypeMemberDeclaration declaration = FindMemberDeclaration();
+      ITypeMemberDeclaration declaration = (ITypeMemberDeclaration) FindMemberDeclaration();
       if( declaration == null )
         return false;
       IOverridableMember member = FindOverridableMember( declaration );
@@ -95,7 +93,7 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp
       // result.
       if( param != null && param is ITypeElement[] && param.Length > 0 ) {
         IClassMemberDeclaration declaration = FindMemberDeclaration();
-        IOverridableMember member = FindOverridableMember(declaration);
+        IOverridableMember member = FindOverridableMember((ITypeMemberDeclaration) declaration);
         ITypeElement baseType = member.GetContainingType();
         ITypeElement[] selelectedTypeElements = (ITypeElement[])param;
         GenerateChangePerformer changePerformer = CreateTreeStructure(selelectedTypeElements, baseType, member, declaration);
@@ -119,7 +117,7 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp
       }
       
       IClassMemberDeclaration declaration = FindMemberDeclaration();
-      IOverridableMember member = FindOverridableMember( declaration );
+      IOverridableMember member = FindOverridableMember( (ITypeMemberDeclaration) declaration );
       ITypeElement baseType = member.GetContainingType();
       
       ITypeElement[] inheritors = Util.ImplementAbstractMember.FindInheritors(baseType, CreateTaskExecutor());
@@ -136,7 +134,7 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp
       if (!Shell.Shell.Instance.IsTestShell)
       {
         IPopupListProvider popupItemsProvider = new PopupListProvider(new ImplementationDelegate(delegate(ITypeElement element) { ExecuteAgain(new ITypeElement[]{element}); }), (ITypeElement[])filteredInheritors.ToArray(typeof(ITypeElement)) );
-        IPositionProvider positionProvider = new TextControlPositionProvider( new TextControlPopupWindowContext(TextControl), RelativePosition.BELOW, TextControl.CaretModel.Offset, true );
+        IPositionProvider positionProvider = new EditorPositionProvider( new EditorView(TextControl), RelativeEditorPosition.Bottom, TextControl.CaretModel.Offset, true );
         MultipleAlternativesProcessor.Run( popupItemsProvider, positionProvider, "No places were found to implement this member");
         needContinue = false;
         return new object[0];
@@ -288,12 +286,8 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp
         foreach( DictionaryEntry entry in myGenerateManagers ) {
           // The template runs only if the document could be made writable. Files that cannot be
           // made writable are skipped quietly.
-          ModificationCookie cookie=manager.GetDocument((IProjectFile)entry.Key).EnsureWritable();
-          using (cookie)
-          {
-            if (cookie.EnsureWritableResult == EnsureWritableResult.SUCCESS)
-              GenerateTemplateManager.DoExecuteTemplate((GenerateTemplateManager)entry.Value);
-          }
+          if (Shell.Shell.Instance.DocumentManager.EnsureWritable(manager.GetDocument((IProjectFile)entry.Key)) == JetBrains.MelbeTra.Editor.EnsureWritableResult.SUCCESS)
+            GenerateTemplateManager.DoExecuteTemplate((GenerateTemplateManager)entry.Value);
         }
       }
     }

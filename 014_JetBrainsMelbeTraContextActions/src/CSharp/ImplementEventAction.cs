@@ -68,8 +68,7 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp
       // The template runs only if the document can be made writable; otherwise nothing more
       // happens.
       if(data.Length == 1)
-        using(ModificationCookie cookie = Document.EnsureWritable())
-          if(cookie.EnsureWritableResult == EnsureWritableResult.SUCCESS)
+        if(Shell.Shell.Instance.DocumentManager.EnsureWritable(Document) == JetBrains.MelbeTra.Editor.EnsureWritableResult.SUCCESS)
           {
             GenerateTemplateManager gen = (GenerateTemplateManager) data[0];
             GenerateTemplateManager.DoExecuteTemplate(gen);

@@ -1,13 +1,13 @@
 using System;
 using System.Collections;
 using System.Windows.Forms;
-using JetBrains.MelbeTra.Navigation;
+using IDE;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.CSharp;
-using JetBrains.MelbeTra.UI.PopupWindowManager;
-using JetBrains.MelbeTra.UsageHightlighting;
+using JetBrains.MelbeTra.Services.CodeInsight.Editor.Highlighting;
+using JetBrains.MelbeTra.UI;
+using JetBrains.UI.RichText;
 using JetBrains.MelbeTra.TextControl;
-using JetBrains.MelbeTra.CommonControls;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Util;
 
@@ -47,7 +47,7 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp
         // the usage under the caret picks the matching type.
         if (typeReferences[i].GetTreeTextRange().Contains(TreeOffset))
         {
-          return decl.SuperTypes[i];
+          return TypeFactory.CreateType(typeReferences[i]);
         }
       }
       return null;
@@ -67,7 +67,7 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp
 
         if (overridable != null)
         {
-          foreach (OverridableMemberInstance t in overridable.GetImmediateSuperMembers(false))
+          foreach (OverridableMemberInstance t in OverridableMemberInstance.GetImmediateSuperMembers(overridable, false))
           {
             ITypeElement storedType = t.Member.GetContainingType();
             if(storedType != null)
@@ -78,7 +78,7 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp
               // declared in a type further up or down the hierarchy than the selected type still
               // counts.
               if (substituted != objectType)
-                if (declaredType.IsSubtypeOf(substituted) || substituted.IsSubtypeOf(declaredType))
+                if (declaredType.IsImplicitlyConvertibleTo(substituted) || substituted.IsImplicitlyConvertibleTo(declaredType))
                   foundMembers.Add(overridable);
             }
           }
@@ -105,7 +105,7 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp
     protected override void ExecuteInternal()
     {
       ArrayList members = GetMembersToNavigate();
-      UsageHighlightingManager usageHighlighting = UsageHighlightingManager.Instance;
+      TextHighlightingManager usageHighlighting = TextHighlightingManager.Instance;
       ArrayList usages = new ArrayList();
       ITextControl tc = TextControl;
       IDocument doc = Document;
@@ -118,27 +118,23 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp
             // The first declaration found in this file is the one the caret moves to.
             if(typeMember == null) typeMember = member;
 
-            usages.Add(new UsageHighlightingEntry(declaration.GetNameDocumentRange(),
-                                                  UsageHighlightingType.Read));
+            usages.Add(new HighlightingEntry(declaration.GetNameRange(),
+                                                  HighlightingType.Read));
           }
 
       // Only declarations in the current document count; overriding members declared elsewhere
       // give the "not found" tip.
       if (usages.Count == 0)
       {
-        TipControl tip = new TipControl("No implementations were found in this file", null);
-        IPopupWindow win = PopupWindowManager.Instance.ShowPopupWindow(tip, new TextControlPositionProvider
-                                                                              (new TextControlPopupWindowContext(tc),
-                                                                               RelativePosition.AroundBottomLeft,
-                                                                               tc.CaretModel.Offset, true), HideFlags.All);
-        win.ShowWindow();
+        UIManager.Instance.ShowToolTip(new RichText("No implementations were found in this file", new RichTextParameters()), tc,
+                                       tc.GetScreenPositionFromOffset(tc.CaretModel.Offset), RelativeToolTipPosition.BottomLeft);
       } else  if(usages.Count == 1)
       {
-        Navigator.Navigate(typeMember, true, true);
+        IDE.NavigationUtil.NavigateToElement(typeMember);
       } else
       {
-        Navigator.Navigate(typeMember, true, true);
-        usageHighlighting.Highlight(tc, (UsageHighlightingEntry[]) usages.ToArray(typeof(UsageHighlightingEntry)), false);
+        IDE.NavigationUtil.NavigateToElement(typeMember);
+        usageHighlighting.Highlight(tc, (HighlightingEntry[]) usages.ToArray(typeof(HighlightingEntry)));
       }
     }
 

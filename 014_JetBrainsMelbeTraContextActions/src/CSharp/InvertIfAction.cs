@@ -5,7 +5,6 @@ using JetBrains.MelbeTra;
 using JetBrains.MelbeTra.CodeInsight;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.CSharp;
-using JetBrains.MelbeTra.LiveTemplates;
 using JetBrains.MelbeTra.Psi.ControlFlow2;
 using JetBrains.MelbeTra.Psi.ControlFlow2.CSharp;
 using JetBrains.MelbeTra.Shell;
@@ -408,7 +407,7 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp
                     IFunction func = ifStatement.GetContainingTypeMemberDeclaration().DeclaredElement as IFunction;
                     // The then body is flattened after "if (!c) return;" only when the containing
                     // member returns void; otherwise this falls through to DefaultInvert.
-                    if (func != null && func.Type == PsiManager.Predefined.Type.Void)
+                    if (func != null && func.ReturnType == PsiManager.Predefined.Type.Void)
                     {
                         newIf.SetThen(PsiManager.ElementFactory.CreateStatement("return;"));
                         AddAllStatementsAfter(block, ifStatement, newIf);
@@ -479,7 +478,7 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp
                 // This assumes the then part is a block; callers either set "return;" or
                 // "continue;" beforehand, or use a then branch that is a block.
                 IBlock newIfBlock = (IBlock)newIf.Then;
-                newIfBlock.AddStatementsRangeAfter(elseRange, null);
+                newIfBlock.AddStatementsRangeAfter(elseRange, (IStatement) null);
             }
         }
 

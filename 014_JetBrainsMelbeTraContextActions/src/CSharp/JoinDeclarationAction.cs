@@ -4,9 +4,9 @@ using JetBrains.MelbeTra.Daemon;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.CSharp;
+using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.Resources;
 using JetBrains.MelbeTra.TextControl;
-using JetBrains.MelbeTra.DocumentModel;
 using JetBrains.MelbeTra.Psi.Resolve;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Psi.Search;
@@ -73,12 +73,12 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp
             IBlock block = BlockNavigator.GetByStatement(assi);
             // Searches the variable's project files for references, with no progress reporting.
             IReference[] references = PsiManager.Finder.FindReferences(variable,
-                                                                       SearchDomainFactory.Instance.CreateSearchDomain(
-                                                                           variable.GetProjectFiles()),
+                                                                       SearchDomainFactory.CreateSearchDomain(
+                                                                           variable.GetDeclarations()[0].GetContainingFile().ProjectItem),
                                                                        NullProgressIndicator.INSTANCE);
             foreach (IReference reference in references)
             {
-                TextRange refTextRange = reference.GetTreeTextRange();
+                TextRange refTextRange = reference.GetRange();
                 // A use before the assignment would come before the merged declaration.
                 if (refTextRange.IsLeftTo(startOffset))
                 {
@@ -120,7 +120,7 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp
             {
                 return false;
             }
-            IDeclaredElement variable = refExpr.Reference.Resolve().DeclaredElement;
+            IDeclaredElement variable = refExpr.Reference.Resolve();
 
             if (FindSuitableLocalVariableDeclaration(variable) == null)            
             {
@@ -162,9 +162,31 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp
             {
                 return null;
             }
-            IDeclaredElement variable = refExpr.Reference.Resolve().DeclaredElement;
+            IDeclaredElement variable = refExpr.Reference.Resolve();
 
             return FindSuitableLocalVariableDeclaration(variable);
+        }
+
+        /// <summary>
+        /// "int x; ... x = 5;" becomes "... int x = 5;": the assignment under the caret turns into
+        /// the variable's declaration with the assigned value, and the declaration without a value
+        /// goes (the variable alone leaves a declaration of several, "int x, y;").
+        /// </summary>
+        protected override void ExecuteInternal()
+        {
+            IAssignmentExpression expr = FindAssignmentExpression();
+            ILocalVariableDeclaration decl = FindDeclaration(expr);
+            IExpressionStatement assignment = ExpressionStatementNavigator.GetByExpression(expr);
+
+            MultipleDeclarationUtil.ExtractDeclaration((IMultipleDeclarationMemberNode) decl.ToTreeNode());
+            IDeclarationStatement declarationStatement = DeclarationStatementNavigator.GetByVariableDeclaration(decl);
+            string declarationText = declarationStatement.GetText();
+            string type = declarationText.Substring(0, decl.GetTreeStartOffset() - declarationStatement.GetTreeStartOffset()).Trim();
+
+            IStatement joined = PsiManager.ElementFactory.CreateStatement(type + " $0 = $1;", decl.DeclaredName, expr.Source);
+            joined = assignment.ReplaceBy(joined);
+            BlockNavigator.GetByStatement(declarationStatement).RemoveStatement(declarationStatement);
+            FormatWithDefaultProfile(joined);
         }
 
         public override string Text

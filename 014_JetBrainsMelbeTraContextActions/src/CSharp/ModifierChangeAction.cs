@@ -5,11 +5,11 @@ using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.CSharp;
 using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
+using JetBrains.MelbeTra.Psi.Impl.Tree;
 using JetBrains.MelbeTra.Resources;
 using JetBrains.MelbeTra.TextControl;
 using System.Collections;
 using System.Windows.Forms;
-using JetBrains.MelbeTra.DocumentModel;
 
 namespace JetBrains.MelbeTra.ContextActions.CSharp
 {
@@ -60,7 +60,7 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp
         private const string INTERNAL = "To internal";
         private const string PRIVATE = "To private";
 
-        private static NodeTypeSet ourModifiers = NodeTypeSet.ToNodeTypeSet(CSharpTokenType.PUBLIC_KEYWORD,
+        private static NodeTypeSet ourModifiers = new NodeTypeSet(CSharpTokenType.PUBLIC_KEYWORD,
                                                                 CSharpTokenType.PRIVATE_KEYWORD,
                                                                 CSharpTokenType.PROTECTED_KEYWORD,
                                                                 CSharpTokenType.INTERNAL_KEYWORD);
@@ -72,7 +72,7 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp
 
         private IModifiersListOwnerNode FindModifiersListNode()
         {
-            IElement element = SelectedElement;
+            IElement element = (IElement) SelectedElement;
             if (element == null)
             {
                 return null;
@@ -85,7 +85,7 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp
             }
             // A caret just after the keyword may rest on a token the language service filters out.
             // Stepping back one token reaches the keyword.
-            if (t.LanguageService.FilteredNode(t))
+            if (LanguageService.GetLanguageService(LanguageType.CSHARP).FilteredNode(t))
             {
                 t = t.GetPrevToken();
             }
@@ -99,7 +99,7 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp
                 return null;
             }
            
-            return (IModifiersListOwnerNode) t.GetContainingElement(typeof (IModifiersListOwnerNode), true);
+            return (IModifiersListOwnerNode) t.ToElement().GetContainingElement(typeof (IModifiersListOwnerNode), true);
         }
 
         /// <summary>

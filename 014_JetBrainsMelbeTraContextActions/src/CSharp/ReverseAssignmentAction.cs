@@ -1,6 +1,7 @@
 using System.Collections;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.CSharp;
+using JetBrains.MelbeTra.Util;
 
 namespace JetBrains.MelbeTra.ContextActions.CSharp
 {

@@ -1,5 +1,7 @@
+using System.Text;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.CSharp;
+using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.Util;
 
 namespace JetBrains.MelbeTra.ContextActions.CSharp
@@ -37,6 +39,56 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp
       // Invalid when the name does not come before the initializer.
       if (! textRangeBetweenOperands.IsValid) return false;
       return textRangeBetweenOperands.Contains(TreeOffset);
+    }
+
+    /// <summary>
+    /// "int x = 5;" becomes "int x; x = 5;": a declaration statement's declarator under the caret
+    /// goes into a declaration of its own (those before and after it keep theirs, so every value
+    /// is still computed in order), loses its value, and an assignment of the value follows the
+    /// statement. A for loop's declarations go before the loop, which assigns their values:
+    /// "for (int i = 0; ...)" becomes "int i; for (i = 0; ...)".
+    /// </summary>
+    protected override void ExecuteInternal()
+    {
+      ILocalVariableDeclaration decl = FindLocalVariableDeclaration();
+      IDeclarationStatement declarationStatement = DeclarationStatementNavigator.GetByVariableDeclaration(decl);
+      if (declarationStatement != null)
+      {
+        MultipleDeclarationUtil.ExtractDeclaration((IMultipleDeclarationMemberNode) decl.ToTreeNode());
+        IExpression value = ((IExpressionInitializer) decl.Initial).Value;
+        IStatement assignment = PsiManager.ElementFactory.CreateStatement("$0 = $1;", decl.DeclaredName, value);
+        decl.SetInitial(null);
+        declarationStatement = DeclarationStatementNavigator.GetByVariableDeclaration(decl);
+        FormatWithDefaultProfile(BlockNavigator.GetByStatement(declarationStatement).AddStatementAfter(assignment, declarationStatement));
+        return;
+      }
+
+      IForStatement forStatement = ForStatementNavigator.GetByInitializerDeclaration(decl);
+      IMultipleDeclarationNode declarationNode = ((IMultipleDeclarationMemberNode) decl.ToTreeNode()).MultipleDeclaration;
+      IMultipleDeclarationMemberNode[] declarators = declarationNode.Declarators;
+      string text = forStatement.GetText();
+      int start = forStatement.GetTreeStartOffset();
+      TextRange declarationRange = declarationNode.GetTreeTextRange();
+      StringBuilder declaration = new StringBuilder(text.Substring(declarationRange.StartOffset - start, declarators[0].GetTreeStartOffset() - declarationRange.StartOffset).Trim());
+      StringBuilder assignments = new StringBuilder();
+      for (int i = 0; i < declarators.Length; i++)
+      {
+        ILocalVariableDeclaration declarator = (ILocalVariableDeclaration) declarators[i].ToElement();
+        declaration.Append(i == 0 ? " " : ", ").Append(declarator.DeclaredName);
+        if (declarator.Initial != null)
+          assignments.Append(assignments.Length == 0 ? "" : ", ").Append(declarator.DeclaredName).Append(" = ").Append(declarator.Initial.GetText());
+      }
+      string newFor = text.Substring(0, declarationRange.StartOffset - start) + assignments + text.Substring(declarationRange.EndOffset - start);
+      IBlock block = BlockNavigator.GetByStatement(forStatement);
+      IStatement result;
+      if (block != null)
+      {
+        FormatWithDefaultProfile(block.AddStatementBefore(PsiManager.ElementFactory.CreateStatement(declaration + ";", new object[0]), forStatement));
+        result = forStatement.ReplaceBy(PsiManager.ElementFactory.CreateStatement(newFor, new object[0]));
+      }
+      else
+        result = forStatement.ReplaceBy(PsiManager.ElementFactory.CreateStatement("{" + declaration + ";" + newFor + "}", new object[0]));
+      FormatWithDefaultProfile(result);
     }
 
     ILocalVariableDeclaration FindLocalVariableDeclaration()

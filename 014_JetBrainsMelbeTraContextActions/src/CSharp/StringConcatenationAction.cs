@@ -28,7 +28,7 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp
 
     private IAdditiveExpression GetBiggestExpression()
     {
-      IElement expression = SelectedElement;
+      IElement expression = (IElement) SelectedElement;
       if (expression == null) return null;
       IAdditiveExpression additiveExpression = (IAdditiveExpression)
         expression.GetContainingElement(typeof (IAdditiveExpression), true);
@@ -142,7 +142,7 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp
         expr = invocation.InvokedExpression as IReferenceExpression;
         if (expr != null)
         {
-          IMethod declaredMethod = expr.Reference.Resolve().DeclaredElement as IMethod;
+          IMethod declaredMethod = expr.Reference.Resolve() as IMethod;
           reformatMethod = StringConcatenationPredefined.GetInstance(Solution).GetFormattingMethod(declaredMethod);
         }
       }

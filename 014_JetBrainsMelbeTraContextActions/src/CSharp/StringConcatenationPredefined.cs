@@ -76,7 +76,7 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp
       Logger.Assert(type != null, "Type not found!");
       // Subclasses of the mapped type also qualify, but the format method is looked up on the
       // mapped base type.
-      if (! methodType.IsDescendantOf(type)) return  null;
+      if (! methodType.IsSubtypeOf(type)) return  null;
       foreach (string methodName in data.Methods)
       {
         if (methodName == method.ShortName)

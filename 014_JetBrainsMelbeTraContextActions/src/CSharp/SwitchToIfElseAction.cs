@@ -4,6 +4,7 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp {
   using JetBrains.MelbeTra.ContextActions.CSharp.Util;
   using JetBrains.MelbeTra.Psi.ControlFlow2.CSharp;
   using JetBrains.MelbeTra.Psi.CSharp;
+  using JetBrains.MelbeTra.Psi;
   using JetBrains.MelbeTra.Util;
 
   /// <summary>
@@ -39,7 +40,7 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp {
       // express.
       if (block == null || stmts.Length == 0 || !(stmts[0] is ISwitchLabelStatement))
         return false;
-      if (switchStmt.Condition == null || switchStmt.Condition.Type().IsUnknown)
+      if (switchStmt.Condition == null || switchStmt.Condition.Type().Equals(PsiManager.Predefined.Type.Unknown))
         return false;
 
       if (ControlFlowGraf == null)
@@ -116,7 +117,7 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp {
 
       public void AddBody(IBlock/*!!*/ block) {
         if (myStatementsRange != null) {
-          block.AddStatementsRangeAfter(myStatementsRange, null);
+          block.AddStatementsRangeAfter(myStatementsRange, (IStatement) null);
         }
       }
 

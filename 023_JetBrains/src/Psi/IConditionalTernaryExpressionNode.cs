@@ -8,5 +8,11 @@ namespace JetBrains.MelbeTra.Psi
 	{
 		ITokenNode Colon    { get; }
 		ITokenNode Question { get; }
+		/// <summary>
+		/// The three operands as nodes; null where the text lacks one.
+		/// </summary>
+		IExpressionNode ConditionOperandNode { get; }
+		IExpressionNode ThenResultNode { get; }
+		IExpressionNode ElseResultNode { get; }
 	}
 }

@@ -11,6 +11,10 @@ namespace JetBrains.MelbeTra.Psi
 		string DeclaredName { get; }
 		void SetName(string name);
 		IDeclaredElement DeclaredElement { get; }
+		/// <summary>
+		/// The range of the declared name in the tree's text.
+		/// </summary>
+		Util.TextRange GetNameRange();
 		
 		XmlNode GetXMLDoc(bool inherit);
 		XmlNode GetXMLDescriptionSummary(bool inherit);

@@ -7,5 +7,10 @@ namespace JetBrains.MelbeTra.Psi
 	{
 		IAccessor Adder { get; }
 		IAccessor Remover { get; }
+		/// <summary>
+		/// The raise accessor, which C# does not declare and the engine does not read from metadata:
+		/// null.
+		/// </summary>
+		IAccessor Raiser { get; }
 	}
 }

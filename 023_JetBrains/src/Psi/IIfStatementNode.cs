@@ -9,5 +9,9 @@ namespace JetBrains.MelbeTra.Psi
 		ITokenNode IfKeyword { get; }
 		ITokenNode LPar           { get; }
 		ITokenNode RPar           { get; }
+		/// <summary>
+		/// The statement run when the condition holds, as a node.
+		/// </summary>
+		IStatementNode ThenNode { get; }
 	}	
 }

@@ -58,6 +58,7 @@ namespace JetBrains.MelbeTra.Psi {
     /// </summary>
     public interface ILocalVariableDeclarationNode : IMultipleDeclarationMemberNode {
         new ITokenNode AssignmentSign { get; }
+        IIdentifierNode NameIdentifier { get; }
         new ITypeUsageNode TypeUsage { get; }
     }
     public interface ILockStatement : IStatement {
@@ -113,6 +114,16 @@ namespace JetBrains.MelbeTra.Psi {
     }
     public interface IMethodDeclaration : _IMethodDeclaration, IDeclarationWithParameters, IFunctionDeclaration, ITypeMemberDeclaration {
         void SetReturnType(IType type);
+        /// <summary>
+        /// The "where T : ..." clauses of a generic method (C# 2.0).
+        /// </summary>
+        ITypeParameterConstraintsClause[] TypeParameterConstraintsClauses { get; }
+        void RemoveTypeParameterConstraintsClause(ITypeParameterConstraintsClause clause);
+    }
+    /// <summary>
+    /// "where T : class, IComparable, new()".
+    /// </summary>
+    public interface ITypeParameterConstraintsClause : IElement {
     }
     public interface IMethodType : IType {
         IType ReturnType { get; }

@@ -44,6 +44,10 @@ namespace JetBrains.MelbeTra.Psi {
     public abstract IDeclaredType ICollection { get; }
     public abstract IDeclaredType ISerializable { get; }
     public abstract IDeclaredType IList { get; }
+    /// <summary>
+    /// IList&lt;T&gt; (C# 2.0); a type of no element where the runtime has none.
+    /// </summary>
+    public abstract IDeclaredType GenericIList { get; }
     public abstract IDeclaredType IDisposable { get; }
     public abstract IDeclaredType IAsyncResult { get; }
     public abstract IDeclaredType AsyncCallback { get; }

@@ -186,6 +186,7 @@ namespace JetBrains.MelbeTra.Psi
 
   public interface IEventDeclarationNode : _IEventDeclarationNode, IMultipleDeclarationMemberNode, ITypeMemberDeclarationNode, IModifiersOwnerDeclarationNode
   {
+    IIdentifierNode NameIdentifier { get; }
   }
 
   public interface IExpressionInitializerNode : IVariableInitializerNode

@@ -64,6 +64,26 @@ namespace JetBrains.MelbeTra.Psi {
       myTransactionLock.Dispose();
     }
 
+    /// <summary>
+    /// Runs the handler as a transaction (StartTransaction, CommitTransaction): its tree edits are
+    /// made under one write lock. An exception thrown by the handler fails the transaction, and the
+    /// result tells why.
+    /// </summary>
+    public TransactionResult DoTransaction(PsiTransactionHandler handler, params object[] parameters) {
+      StartTransaction();
+      try {
+        handler(parameters);
+        return new TransactionResult(null);
+      }
+      catch (System.Exception e) {
+        Util.Logger.LogException(e);
+        return new TransactionResult(e.ToString());
+      }
+      finally {
+        CommitTransaction();
+      }
+    }
+
     public abstract INamespace GetNamespace(string qname);
     
     /// <summary>
@@ -78,5 +98,27 @@ namespace JetBrains.MelbeTra.Psi {
 
     public abstract event PsiChangedEventHandler PsiChanged;
     public abstract event PsiFileCreatedEventHandler PsiFileCreated;
+  }
+
+  public delegate void PsiTransactionHandler(object[] parameters);
+
+  /// <summary>
+  /// How a transaction (PsiManager.DoTransaction) ended: Succeded, or FailureDescription says why
+  /// not.
+  /// </summary>
+  public class TransactionResult {
+    private readonly string myFailureDescription;
+
+    public TransactionResult(string failureDescription) {
+      myFailureDescription = failureDescription;
+    }
+
+    public bool Succeded {
+      get { return myFailureDescription == null; }
+    }
+
+    public string FailureDescription {
+      get { return myFailureDescription; }
+    }
   }
 }

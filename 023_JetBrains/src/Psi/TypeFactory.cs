@@ -64,6 +64,16 @@ namespace JetBrains.MelbeTra.Psi {
       return declaredType;
     }
 
+    /// <summary>
+    /// The type with its type parameters standing for the substitution's types (IFoo&lt;int&gt;);
+    /// for a type with none, the type itself.
+    /// </summary>
+    public static IDeclaredType CreateType(ITypeElement typeElement, ISubstitution substitution) {
+      if (substitution == null || typeElement.TypeParameters.Length == 0)
+        return CreateType(typeElement);
+      return new SubstitutedDeclaredType(typeElement, substitution);
+    }
+
     public static IType CreateType(string typeStr, PsiManager manager) {
       ITypeUsageNode typeUsage = TypeUsage(typeStr, manager);
       if (typeUsage != null) {

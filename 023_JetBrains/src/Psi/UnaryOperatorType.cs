@@ -7,6 +7,9 @@ namespace JetBrains.MelbeTra.Psi {
     EXCL = 3,
     TILDE = 4,
     PLUSPLUS = 5,
-    MINUSMINUS = 6
+    MINUSMINUS = 6,
+    // The names the newer code gives the logical negation "!"
+    NOT = EXCL,
+    LOGICAL_NEGATION = EXCL
   }
 }

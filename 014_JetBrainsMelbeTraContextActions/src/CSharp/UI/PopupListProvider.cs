@@ -136,7 +136,7 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp.UI
 			ITypeElement elem = item as ITypeElement;
 			// The first line shows the short name with parameter types; the location shows the
 			// fully qualified containers.
-			return elem == null ? null : new PopupListItemDescriptor(ModelIconsManager.Instance.GetImage(elem, true),
+			return elem == null ? null : new PopupListItemDescriptor(JetBrains.MelbeTra.Shell.Shell.Instance.ModelIconsManager.GetImage(elem, true),
 				RichTextBuilder.EntityWithLocation( FirstPresenter.Format(elem), SecondPresenter.Format(elem) ));
 		}
 

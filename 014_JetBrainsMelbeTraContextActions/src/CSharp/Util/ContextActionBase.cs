@@ -73,8 +73,7 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp {
     }
 
     protected void FormatWithDefaultProfile(IElement root) {
-      ICodeFormatter formatter = CodeFormatterProvider.GetInstance(Solution).GetFormatter(root.Language);
-      formatter.Format(root, formatter.DefaultProfile);
+      CodeFormatter.Format(root.ToTreeNode());
     }
 
     protected void SetCaretToTreeOffset(int offset) {
@@ -87,7 +86,7 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp {
       // the mapping is invalid, for example for text with no place in the document.
       DocumentRange docRange = file.GetDocumentRange(new TextRange(offset));
       if (docRange.IsValid) {
-        myProvider.TextControl.CaretModel.MoveTo(docRange.TextRange.StartOffset);
+        myProvider.TextControl.CaretModel.MoveTo(docRange.TextRange.StartOffset, TextControlScrollType.MakeVisible);
       }
     }
     #endregion
@@ -263,7 +262,7 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp {
                 // shell the failure is thrown instead, so tests fail.
                 if (!Shell.Shell.Instance.IsTestShell)
                 {
-                  Shell.WindowUtil.ShowMessageBox(
+                  JetBrains.MelbeTra.UI.WindowUtil.ShowMessageBox(
                     string.Format("Context Action '{0}' failed to modify file.", caption),
                     "Context Action",
                     System.Windows.Forms.MessageBoxButtons.OK,

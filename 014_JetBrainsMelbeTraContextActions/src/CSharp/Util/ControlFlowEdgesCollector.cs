@@ -1,4 +1,5 @@
 using System.Collections;
+using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.CSharp;
 using JetBrains.MelbeTra.Psi.ControlFlow2;
 using JetBrains.MelbeTra.Psi.ControlFlow2.CSharp;

@@ -64,7 +64,7 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp.Util
       if (TypeFactory.CreateType(method.GetContainingType()) == manager.Predefined.Type.Object) 
         return true;
       // The root super members are checked so overrides at any depth trace back to object.Equals.
-      foreach(OverridableMemberInstance member in method.GetRootSuperMembers(false))
+      foreach(OverridableMemberInstance member in OverridableMemberInstance.GetRootSuperMembers(method, false))
       {
         IOverridableMember m = member.Member;
         if (TypeFactory.CreateType(m.GetContainingType()) == manager.Predefined.Type.Object) 

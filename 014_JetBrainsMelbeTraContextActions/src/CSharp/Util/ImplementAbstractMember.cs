@@ -4,6 +4,7 @@ using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.CSharp;
 using JetBrains.MelbeTra.Psi.CSharp.Util;
 using JetBrains.MelbeTra.Psi.CodeStyle;
+using JetBrains.MelbeTra.CodeInsight;
 using JetBrains.MelbeTra.Psi.Resolve;
 using JetBrains.MelbeTra.Psi.Search;
 using JetBrains.MelbeTra.ProjectModel;
@@ -83,7 +84,7 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp.Util
     {
       foreach (ITypeElement inh in myMembersToImplement)
       {
-        ISubstitution substitution = inh.GetAncestorSubstitution(myBaseType);
+        ISubstitution substitution = TypeElementUtil.GetAncestorSubstitution(inh, myBaseType);
         ProcessNewDeclaration(myBaseType, myMember, GetClassMemberToImplement(inh), substitution);
       }
     }
@@ -99,8 +100,8 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp.Util
 
     protected IClassMemberDeclaration ImplementMember(ITypeElement baseType, ITypeElement inheritType, IOverridableMember member, IClassMemberDeclaration memberDeclaration)
     {
-      ISubstitution substitution = inheritType.GetAncestorSubstitution(baseType);
-      IClassMemberDeclaration newDecl = OverridesUtil.OverridableMemberDeclaration(member, substitution, inheritType);
+      ISubstitution substitution = TypeElementUtil.GetAncestorSubstitution(inheritType, baseType);
+      IClassMemberDeclaration newDecl = (IClassMemberDeclaration) OverridesUtil.OverridableMemberDeclaration(member, inheritType);
 
       // The declarations of both types are passed so the new member can be placed relative to the
       // existing member declaration in the right part of a multi-part type.
@@ -114,11 +115,10 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp.Util
       // Modifiers are set before the body is generated, and formatting runs last so it covers the
       // generated body.
       SetOverridableModifiers(newDecl, member);
-      IProjectFile file = newDecl.GetContainingFile().ProjectItem;
+      IProjectFile file = (IProjectFile) newDecl.GetContainingFile().ProjectItem;
       ISolution solution = file.GetSolution();
       GenerateBody(baseType, newDecl, file, solution, substitution);
-      ICodeFormatter codeFormatter = CodeFormatterProvider.GetInstance(solution).GetFormatter(newDecl.Language);
-      codeFormatter.Format(newDecl, codeFormatter.GeneratorProfile);
+      CodeFormatter.Format(newDecl.ToTreeNode(), CodeFormatter.GENERATOR_PROFILE);
     }
 
     protected abstract void GenerateBody(ITypeElement baseType, IClassMemberDeclaration newDecl, IProjectFile projectFile, ISolution solution, ISubstitution substitution);
@@ -137,7 +137,7 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp.Util
         _executor.ExecuteTask(delegate(IProgressIndicator progress)
         {
           PsiManager manager = element.GetManager();
-          manager.Finder.FindInheritors(element, SearchDomainFactory.Instance.CreateSearchDomain(manager.Solution, false), consumer, progress);
+          manager.Finder.FindInheritors(element, SearchDomainFactory.CreateSearchDomain(manager.Solution, false), consumer, progress);
           return null;
         }, "Searching implementations...", out cancelled);
       }
@@ -153,7 +153,7 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp.Util
       if ((child == null) ^ (bs == null))
         return false;
       if (child != null)
-        return child.GetSignature(EmptySubstitution.INSTANCE).Equals(bs.GetSignature(sbs));
+        return new InvocableSignature(child).Equals(new InvocableSignature(bs));
       return true;
     }
 
@@ -165,8 +165,8 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp.Util
         IProperty inhProp = (IProperty) inhMember;
         IProperty baseProp = (IProperty) baseMember.Member;
         return
-          CheckSignature(inhProp.Getter(true), baseProp.Getter(true), baseMember.Substitution) ||
-          CheckSignature(inhProp.Setter(true), baseProp.Setter(true), baseMember.Substitution);
+          CheckSignature(inhProp.Getter, baseProp.Getter, baseMember.Substitution) ||
+          CheckSignature(inhProp.Setter, baseProp.Setter, baseMember.Substitution);
       }
       if (inhMember is IEvent && baseMember.Member is IEvent)
       {
@@ -194,7 +194,7 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp.Util
         if (inhMember == null) continue;
         // An override anywhere in the type counts as implemented, whether or not it matches
         // exactly.
-        if (inhMember.Overrides(member)) return true;
+        if (member.Member.IsSuperMemberFor(inhMember, false)) return true;
         // If a class doesn't inherit a protected member, the containing class becomes abstract, even if one of the members
         // in the inheritance hierarchy has an identical signature.
         // Anyway, being over-protective is better than getting compilation error.
@@ -203,14 +203,14 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp.Util
       }
 
       // Hides a super class member that overrides the interface member.
-      foreach (OverridableMemberInstance sup in member.Member.GetImmediateSuperMembers(true))
+      foreach (OverridableMemberInstance sup in OverridableMemberInstance.GetImmediateSuperMembers(member.Member, true))
       {
         ITypeElement supType = sup.Member.GetContainingType();
         // Only an interface member reached from a class is skipped, since a class does not
         // implement an interface member just by inheriting from the interface.
         if (!(type is IClass) || !(supType is IInterface))
         {
-          if (type.IsDescendantOf(supType)) return true;
+          if (type.IsSubtypeOf(supType)) return true;
         }
       }
 
@@ -242,7 +242,7 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp.Util
       }
 
       bool retval = false;
-      foreach (IDeclaredType ssT in nextElement.GetSuperTypes())
+      foreach (IDeclaredType ssT in nextElement.GetTypeElement().GetSuperTypes())
         if (CheckForQuasiPseudoImplementation(ssT, member, visited))
         {
           retval = true;
@@ -265,7 +265,7 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp.Util
       {
         if ((te is IClass) || (te is IStruct))
         {
-          OverridableMemberInstance instance = new OverridableMemberInstance(member, te.GetAncestorSubstitution(containingType));
+          OverridableMemberInstance instance = new OverridableMemberInstance(member, TypeElementUtil.GetAncestorSubstitution(te, containingType));
           if (!HasImplementationOrHides(instance, te, containingType))
             inh.Add(te);
         }

@@ -13,6 +13,12 @@ namespace JetBrains.MelbeTra.Psi.CSharp
   /// </summary>
   public interface ICSharpElement
   {
+    IElement GetContainingElement(System.Type t, bool returnThis);
+    bool IsValid();
+    /// <summary>
+    /// The element's range in its file's document; invalid for an element of no document.
+    /// </summary>
+    DocumentRange GetDocumentRange();
     void Accept(ElementVisitor visitor);
     IFile GetContainingFile();
     string GetText();
@@ -30,9 +36,28 @@ namespace JetBrains.MelbeTra.Psi.CSharp
     /// The project file the tree was parsed from; null for a file made apart from any project.
     /// </summary>
     new IProjectFile ProjectItem { get; }
+
+    /// <summary>
+    /// The range in the file's document of a range of the tree's text (the same offsets: the tree
+    /// holds the document's whole text); invalid for a file of no document.
+    /// </summary>
+    new DocumentRange GetDocumentRange(TextRange treeRange);
+
+    /// <summary>
+    /// The range in the tree's text of a range of the file's document; invalid for another
+    /// document's range.
+    /// </summary>
+    TextRange Translate(DocumentRange documentRange);
+
+    ITokenNode FindTokenAt(int offset);
+
+    /// <summary>
+    /// The innermost element that holds the range.
+    /// </summary>
+    IElement FindElementAt(TextRange range);
   }
 
-  public interface IClassMemberDeclaration : IElement
+  public interface IClassMemberDeclaration : IModifiersOwnerDeclaration
   {
   }
 

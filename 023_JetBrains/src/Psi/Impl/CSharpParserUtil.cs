@@ -7,7 +7,7 @@ using JetBrains.MelbeTra.Psi.Impl.Tree;
 
 namespace JetBrains.MelbeTra.Psi.Impl
 {
-	internal sealed class CSharpParserUtil
+	public sealed class CSharpParserUtil
 	{
 		private const LanguageType ourLanguageType = LanguageType.CSHARP;
 
@@ -70,6 +70,20 @@ namespace JetBrains.MelbeTra.Psi.Impl
 			}
 
 			return (IReferenceNameNode) CreateDummyHolder(referenceNameNode, manager);
+		}
+
+		/// <summary>
+		/// The "Qualifier." before the name of an explicit interface member, holding the qualifier
+		/// node given.
+		/// </summary>
+		public static IOwnerQualificationNode OwnerQualification(IReferenceNameNode qualifier, PsiManager manager)
+		{
+			IMethodDeclarationNode methodDeclarationNode = CreateParser("void " + qualifier.GetText() + "._();").ParseMemberDeclaration() as IMethodDeclarationNode;
+			if (methodDeclarationNode == null || methodDeclarationNode.InterfaceQualification == null)
+				return null;
+			IOwnerQualificationNode ownerQualificationNode = methodDeclarationNode.InterfaceQualification;
+			ownerQualificationNode.SetQualifier(qualifier);
+			return (IOwnerQualificationNode) CreateDummyHolder(ownerQualificationNode, manager);
 		}
 
 		public static IDeclaredTypeUsageNode DeclaredTypeUsage(string declaredTypeUsage, PsiManager manager)

@@ -682,6 +682,18 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
       }
     }
 
+    public IExpressionNode ConditionOperandNode {
+      get { return ConditionOperand != null ? (IExpressionNode) ConditionOperand.ToTreeNode() : null; }
+    }
+
+    public IExpressionNode ThenResultNode {
+      get { return ThenResult != null ? (IExpressionNode) ThenResult.ToTreeNode() : null; }
+    }
+
+    public IExpressionNode ElseResultNode {
+      get { return ElseResult != null ? (IExpressionNode) ElseResult.ToTreeNode() : null; }
+    }
+
     public IExpression ConditionOperand {
       get {
         return (IExpression) this.FindChildByRole(ChildRole.CSHARP_OP1);

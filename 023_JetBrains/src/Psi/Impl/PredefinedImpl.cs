@@ -188,6 +188,7 @@ namespace JetBrains.MelbeTra.Psi.Impl
         CreateReferenceType (TypeFactory.ICLONEABLE);
         CreateReferenceType (TypeFactory.ICOLLECTION);
         CreateReferenceType (TypeFactory.ILIST);
+        CreateReferenceType (GENERIC_ILIST);
         CreateReferenceType (TypeFactory.ISERIALIZABLE);
         CreateReferenceType (TypeFactory.ATTRIBUTE);
         CreateReferenceType (TypeFactory.DELEGATE);
@@ -492,6 +493,16 @@ namespace JetBrains.MelbeTra.Psi.Impl
         get
         {
           return GetPredefinedType (TypeFactory.ILIST);
+        }
+      }
+
+      private const string GENERIC_ILIST = "System.Collections.Generic.IList`1";
+
+      public override IDeclaredType GenericIList
+      {
+        get
+        {
+          return GetPredefinedType (GENERIC_ILIST);
         }
       }
 

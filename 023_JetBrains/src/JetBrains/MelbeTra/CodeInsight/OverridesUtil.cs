@@ -188,6 +188,46 @@ namespace JetBrains.MelbeTra.CodeInsight
       return false;
     }
 
+    /// <summary>
+    /// Gives each body of the overriding declaration a call of the member it overrides: base.M(a,
+    /// b), base.P and base.P = value, base[i], base.E += value and base.E -= value, returned where
+    /// the body returns a value.
+    /// </summary>
+    public static void AddCallToBase(ITypeMemberDeclaration declaration, ISubstitution substitution)
+    {
+      IElementFactory factory = declaration.GetManager().ElementFactory;
+      string name = declaration.DeclaredName;
+      string arguments = "";
+      if (declaration is IDeclarationWithParameters)
+        foreach (IParameterDeclaration parameter in ((IDeclarationWithParameters) declaration).ParameterDeclarations)
+        {
+          ParameterKind kind = ((IParameter) parameter.DeclaredElement).Kind;
+          arguments += (arguments.Length > 0 ? ", " : "") + (kind == ParameterKind.OUTPUT ? "out " : kind == ParameterKind.REFERENCE ? "ref " : "") + parameter.DeclaredName;
+        }
+      if (declaration is IFunctionDeclaration)
+      {
+        IFunction function = (IFunction) declaration.DeclaredElement;
+        AddStatement(factory, (IFunctionDeclaration) declaration, function.ReturnType, "base." + name + "(" + arguments + ")");
+        return;
+      }
+      string target = declaration is IIndexerDeclaration ? "base[" + arguments + "]" : "base." + name;
+      IAccessorDeclaration[] accessors = declaration is IPropertyDeclaration ? ((IPropertyDeclaration) declaration).AccessorDeclarations
+        : declaration is IIndexerDeclaration ? ((IIndexerDeclaration) declaration).AccessorDeclarations : ((IEventDeclaration) declaration).AccessorDeclarations;
+      foreach (IAccessorDeclaration accessor in accessors)
+      {
+        IAccessor element = (IAccessor) accessor.DeclaredElement;
+        string call = element.Kind == AccessorKind.ADDER ? target + " += value" : element.Kind == AccessorKind.REMOVER ? target + " -= value" : element.Kind == AccessorKind.SETTER ? target + " = value" : target;
+        AddStatement(factory, accessor, element.ReturnType, call);
+      }
+    }
+
+    private static void AddStatement(IElementFactory factory, IFunctionDeclaration function, IType returnType, string call)
+    {
+      bool isVoid = returnType == null || returnType.Equals(Predefined.GetInstance(function.GetManager().Solution).Type.Void);
+      IBlock body = function.SetBody(factory.CreateEmptyBlock());
+      body.AddStatementAfter(factory.CreateStatement((isVoid ? "" : "return ") + call + ";", new object[0]), null);
+    }
+
     public static bool KeepXmlDocs
     {
       get { return GlobalSettingsProvider.Instance.GetBoolean(KEEP_XML_DOCS); }

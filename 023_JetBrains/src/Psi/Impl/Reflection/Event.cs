@@ -96,6 +96,11 @@ namespace JetBrains.MelbeTra.Psi.Impl.Reflection
 			get { return myAdder; }
 		}
 
+		public IAccessor Raiser
+		{
+			get { return null; }
+		}
+
 		public IAccessor Remover
 		{
 			get { return myRemover; }

@@ -7,8 +7,18 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
   /// An event can share one declaration with others, such as event E a, b;. Modifiers and type
   /// belong to that shared declaration.
   /// </summary>
-  internal class EventDeclaration : EventDeclarationStub, IEvent, IEventDeclaration, IEventDeclarationNode, IMultipleDeclarationMemberNode
+  internal class EventDeclaration : EventDeclarationStub, IEvent, IEventDeclaration, IEventDeclarationNode, IMultipleDeclarationMemberNode, IInterfaceQualificationOwner
   {
+    public IReferenceNameNode InterfaceQualificationReference
+    {
+      get { return InterfaceQualification != null ? InterfaceQualification.Qualifier : null; }
+    }
+
+    public void SetInterfaceQualificationReference(IReferenceNameNode qualifier)
+    {
+      SetInterfaceQualification(CSharpParserUtil.OwnerQualification(qualifier, GetManager()));
+    }
+
     public override void Accept(ElementVisitor visitor)
     {
       visitor.VisitEventDeclaration(this);
@@ -190,6 +200,11 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
       }
     }
 
+    public IIdentifierNode NameIdentifier
+    {
+      get { return NameInternal as IIdentifierNode; }
+    }
+
     public override void SetName(string name)
     {
       SharedImplUtil.ReplaceIdentifier(NameInternal, name);
@@ -252,6 +267,11 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         }
         return null;
       }
+    }
+
+    public IAccessor Raiser
+    {
+      get { return null; }
     }
 
     public IAccessor Remover

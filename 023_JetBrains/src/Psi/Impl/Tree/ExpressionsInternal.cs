@@ -29,6 +29,16 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     {
     }
 
+    public IExpressionNode LeftOperandNode
+    {
+      get { IExpression operand = ((IBinaryExpression) this).LeftOperand; return operand != null ? (IExpressionNode) operand.ToTreeNode() : null; }
+    }
+
+    public IExpressionNode RightOperandNode
+    {
+      get { IExpression operand = ((IBinaryExpression) this).RightOperand; return operand != null ? (IExpressionNode) operand.ToTreeNode() : null; }
+    }
+
     private IReference[] myCachedReferences = null;
     private string myCachedName = null;
 

@@ -59,6 +59,26 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
       get { return myProjectItem as IProjectFile; }
     }
 
+    DocumentRange CSharp.ICSharpFile.GetDocumentRange(TextRange treeRange)
+    {
+      IProjectFile projectFile = myProjectItem as IProjectFile;
+      return projectFile == null ? DocumentRange.InvalidRange : new DocumentRange(projectFile, GetDocumentRange(treeRange));
+    }
+
+    TextRange CSharp.ICSharpFile.Translate(DocumentRange documentRange)
+    {
+      IProjectFile projectFile = myProjectItem as IProjectFile;
+      if (projectFile == null || documentRange.Document != new DocumentRange(projectFile, 0).Document)
+        return TextRange.InvalidRange;
+      return documentRange.TextRange;
+    }
+
+    IElement CSharp.ICSharpFile.FindElementAt(TextRange range)
+    {
+      ITreeNode node = FindNodeAt(range);
+      return node != null ? node.ToElement() : null;
+    }
+
     /// <summary>
     /// The project of the file's project item; a temporary file made for a project has none and
     /// keeps the project itself.

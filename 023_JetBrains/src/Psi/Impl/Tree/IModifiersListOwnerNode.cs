@@ -1,7 +1,7 @@
 
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
-  internal interface IModifiersListOwnerNode : ITreeNode
+  public interface IModifiersListOwnerNode : ITreeNode, IElement
   {
     IModifiersListNode ModifiersList { get; }
     /// <summary>

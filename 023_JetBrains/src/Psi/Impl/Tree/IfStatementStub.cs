@@ -749,6 +749,10 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
       }
     }
 
+    public IStatementNode ThenNode {
+      get { return Then != null ? (IStatementNode) Then.ToTreeNode() : null; }
+    }
+
     public IStatement Then {
       get {
         return (IStatement) FindChildByRole(CSHARP_THEN);

@@ -14,8 +14,18 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 	/// <summary>
 	/// Indexer node that is also its own declared element, with a fixed short name of "this".
 	/// </summary>
-	internal class IndexerDeclaration: IndexerDeclarationStub, IIndexer, IScope, IModifiersListOwnerNode, IIndexerDeclaration, IIndexerDeclarationNode, IDocCommentBlockOwnerNode
+	internal class IndexerDeclaration: IndexerDeclarationStub, IIndexer, IScope, IModifiersListOwnerNode, IIndexerDeclaration, IIndexerDeclarationNode, IDocCommentBlockOwnerNode, IInterfaceQualificationOwner
 	{
+    public IReferenceNameNode InterfaceQualificationReference
+    {
+      get { return InterfaceQualification != null ? InterfaceQualification.Qualifier : null; }
+    }
+
+    public void SetInterfaceQualificationReference(IReferenceNameNode qualifier)
+    {
+      SetInterfaceQualification(CSharpParserUtil.OwnerQualification(qualifier, GetManager()));
+    }
+
 		private const string THIS = "this";
 
 		public IAccessor Getter

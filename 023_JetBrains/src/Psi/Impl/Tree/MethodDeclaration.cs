@@ -8,7 +8,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     /// Method declaration node, which also serves as the declared method element and as a scope for
     /// its parameters.
     /// </summary>
-    internal class MethodDeclaration : MethodDeclarationStub, IMethod, IFunction, IInvocable, IOverridableMember,
+    internal class MethodDeclaration : MethodDeclarationStub, IInterfaceQualificationOwner, IMethod, IFunction, IInvocable, IOverridableMember,
                                        ITypeMember, IDeclaredElement, IScope, IMethodDeclaration, _IMethodDeclaration,
                                        IDeclarationWithParameters, IFunctionDeclaration, ITypeMemberDeclaration,
                                        _ITypeMemberDeclaration, IModifiersOwnerDeclaration,
@@ -22,6 +22,33 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
                                        IDeclarationNode, _IDeclarationNode, IModifiersListOwnerNode, ILocalScope,
                                        IDocCommentBlockOwnerNode, ITreeNode
     {
+    public ITypeParameterConstraintsClause[] TypeParameterConstraintsClauses
+    {
+      get
+      {
+        System.Collections.ArrayList clauses = new System.Collections.ArrayList();
+        for (TreeElement child = firstChild; child != null; child = child.nextSibling)
+          if (child is ITypeParameterConstraintsClause)
+            clauses.Add(child);
+        return (ITypeParameterConstraintsClause[]) clauses.ToArray(typeof (ITypeParameterConstraintsClause));
+      }
+    }
+
+    public void RemoveTypeParameterConstraintsClause(ITypeParameterConstraintsClause clause)
+    {
+      ModifyUtil.DeleteChild(clause.ToTreeNode());
+    }
+
+    public IReferenceNameNode InterfaceQualificationReference
+    {
+      get { return InterfaceQualification != null ? InterfaceQualification.Qualifier : null; }
+    }
+
+    public void SetInterfaceQualificationReference(IReferenceNameNode qualifier)
+    {
+      SetInterfaceQualification(CSharpParserUtil.OwnerQualification(qualifier, GetManager()));
+    }
+
         private const int PARAMETER_NODE_TYPE = 96;
 
         #region Overridden methods

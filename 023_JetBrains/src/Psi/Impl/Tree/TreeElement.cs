@@ -493,6 +493,15 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
     /// <summary>
     /// t must be an IElement type; with returnThis false the search starts at the parent.
     /// </summary>
+    /// <summary>
+    /// The range in the document of the file the element is in.
+    /// </summary>
+    public DocumentRange GetDocumentRange()
+    {
+      CSharp.ICSharpFile file = GetContainingFile() as CSharp.ICSharpFile;
+      return file == null ? DocumentRange.InvalidRange : file.GetDocumentRange(GetTreeTextRange());
+    }
+
     public IElement GetContainingElement(Type t, bool returnThis)
     {
       Logger.Assert(ourIElementType.IsAssignableFrom(t));

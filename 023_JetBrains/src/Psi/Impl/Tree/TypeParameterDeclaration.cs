@@ -111,7 +111,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
   /// <summary>
   /// "where T : class, IComparable, new()".
   /// </summary>
-  internal class TypeParameterConstraintsClause : CompositeElement
+  internal class TypeParameterConstraintsClause : CompositeElement, ITypeParameterConstraintsClause
   {
     public TypeParameterConstraintsClause() : base(ElementType.TYPE_PARAMETER_CONSTRAINTS_CLAUSE)
     {

@@ -669,6 +669,13 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   /// sign (type 98) and an initializer of type 168, 208, 274 or 280.
   /// </summary>
   internal abstract class LocalVariableDeclarationStub: LocalVariableDeclarationBase, ILocalVariableDeclarationNode {
+    /// <summary>
+    /// The variable's name, its first identifier.
+    /// </summary>
+    public IIdentifierNode NameIdentifier {
+      get { return (IIdentifierNode) TypeParameterList.ChildOfType(this, Lexing.CSharpTokenType.IDENTIFIER); }
+    }
+
     public const ChildRole CSHARP_NAME = ChildRole.CSHARP_NAME;
     public const ChildRole ASSN_SIGN = (ChildRole) 36;
     public const ChildRole CSHARP_INITIALIZER = ChildRole.CSHARP_INITIALIZER;

@@ -1,6 +1,6 @@
 namespace JetBrains.MelbeTra.Shell.Progress
 {
-  public interface IProgressIndicator
+  public interface IProgressIndicator : JetBrains.MelbeTra.Progress.IProgressIndicator
   {
     /// <summary>
     /// The overload without a count starts progress with no known total.

@@ -6,8 +6,18 @@ using JetBrains.MelbeTra.Util;
 
 namespace JetBrains.MelbeTra.Psi.Impl.Tree
 {
-  internal partial class PropertyDeclaration : PropertyDeclarationStub, IProperty, IPropertyDeclaration, IPropertyDeclarationNode, IModifiersListOwnerNode
+  internal partial class PropertyDeclaration : PropertyDeclarationStub, IProperty, IPropertyDeclaration, IPropertyDeclarationNode, IModifiersListOwnerNode, IInterfaceQualificationOwner
   {
+    public IReferenceNameNode InterfaceQualificationReference
+    {
+      get { return InterfaceQualification != null ? InterfaceQualification.Qualifier : null; }
+    }
+
+    public void SetInterfaceQualificationReference(IReferenceNameNode qualifier)
+    {
+      SetInterfaceQualification(CSharpParserUtil.OwnerQualification(qualifier, GetManager()));
+    }
+
     public const string GET = "get";
     public const string SET = "set";
 

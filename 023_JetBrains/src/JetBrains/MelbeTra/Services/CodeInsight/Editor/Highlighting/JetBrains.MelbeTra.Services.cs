@@ -673,6 +673,11 @@ namespace JetBrains.MelbeTra.Psi
         NONE = 5,
         PROTECTED_OR_INTERNAL = PROTECTED_INTERNAL,
         UNDEFINED = NONE,
+        /// <summary>
+        /// The runtime's family-and-assembly access, which C# source cannot write: no element of
+        /// the engine has it.
+        /// </summary>
+        PROTECTED_AND_INTERNAL = 6,
     }
     public enum AccessorKind
     {
@@ -916,6 +921,11 @@ namespace JetBrains.MelbeTra.Psi
     public interface IBinaryExpressionNode : ITreeNode
     {
         ITokenNode OperationSign { get; }
+        /// <summary>
+        /// The operands as nodes; null where the text lacks one.
+        /// </summary>
+        IExpressionNode LeftOperandNode { get; }
+        IExpressionNode RightOperandNode { get; }
     }
     public interface IBlock : _IBlock, IStatement, _IStatement, IElement
     {
