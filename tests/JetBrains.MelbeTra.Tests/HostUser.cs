@@ -73,6 +73,22 @@ namespace JetBrains.MelbeTra.Tests
       return (Control) form.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(form);
     }
 
+    /// <summary>
+    /// A member of a window or of anything it holds (its own or its base class's field); given a
+    /// type, its static field.
+    /// </summary>
+    public static object Member(object owner, string name)
+    {
+      System.Type ownerType = owner as System.Type;
+      for (System.Type type = ownerType != null ? ownerType : owner.GetType(); type != null; type = type.BaseType)
+      {
+        FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+        if (field != null)
+          return field.GetValue(ownerType != null ? null : owner);
+      }
+      throw new System.ArgumentException("No field " + name + " in " + owner.GetType());
+    }
+
     public void Dispose()
     {
       myTimer.Dispose();
