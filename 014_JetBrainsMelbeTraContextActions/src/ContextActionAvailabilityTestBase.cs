@@ -5,6 +5,7 @@ using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.TextControl;
 using NUnit.Framework;
 using JetBrains.MelbeTra.Daemon;
+using JetBrains.MelbeTra.TestFramework;
 
 namespace JetBrains.MelbeTra.ContextActions
 {

@@ -66,7 +66,7 @@ namespace JetBrains.MelbeTra.ContextActions
     protected void DoTestOneFile(string file, params string[] additional_files)
     {
       string fileOut = CreateTempFile(file);
-      myWriter = File.CreateText(fileOut);
+      myWriter = System.IO.File.CreateText(fileOut);
 
       base.DoTestOneFile(file, additional_files);
 
@@ -77,7 +77,7 @@ namespace JetBrains.MelbeTra.ContextActions
       if (GetNamedPosition("ignore_check").Count == 0)
         Check(file, "Found members differs");
       else
-        File.Delete(fileOut);
+        System.IO.File.Delete(fileOut);
     }
   }
 

@@ -37,6 +37,14 @@ public abstract class BaseTestWithSingleProject : BaseTestWithProject
     DoTest(project);
   }
 
+  /// <summary>
+  /// A file of the test project by its name.
+  /// </summary>
+  protected IProjectFile GetProjectFile(string name)
+  {
+    return (IProjectFile) Solution.GetProject(TestProjectName).GetSubItem(name);
+  }
+
   protected void DoTestOneFileSolution(string filePath)
   {
     DoTestSolution(new string[]{filePath});

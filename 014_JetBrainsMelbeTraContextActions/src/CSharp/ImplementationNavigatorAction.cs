@@ -130,10 +130,10 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp
                                        tc.GetScreenPositionFromOffset(tc.CaretModel.Offset), RelativeToolTipPosition.BottomLeft);
       } else  if(usages.Count == 1)
       {
-        IDE.NavigationUtil.NavigateToElement(typeMember);
+        global::IDE.NavigationUtil.NavigateToElement(typeMember);
       } else
       {
-        IDE.NavigationUtil.NavigateToElement(typeMember);
+        global::IDE.NavigationUtil.NavigateToElement(typeMember);
         usageHighlighting.Highlight(tc, (HighlightingEntry[]) usages.ToArray(typeof(HighlightingEntry)));
       }
     }

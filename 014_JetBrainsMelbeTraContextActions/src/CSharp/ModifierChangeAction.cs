@@ -60,10 +60,10 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp
         private const string INTERNAL = "To internal";
         private const string PRIVATE = "To private";
 
-        private static NodeTypeSet ourModifiers = new NodeTypeSet(CSharpTokenType.PUBLIC_KEYWORD,
-                                                                CSharpTokenType.PRIVATE_KEYWORD,
-                                                                CSharpTokenType.PROTECTED_KEYWORD,
-                                                                CSharpTokenType.INTERNAL_KEYWORD);
+        private static NodeTypeSet ourModifiers = new NodeTypeSet(NodeType.Get(CSharpTokenType.PUBLIC_KEYWORD),
+                                                                NodeType.Get(CSharpTokenType.PRIVATE_KEYWORD),
+                                                                NodeType.Get(CSharpTokenType.PROTECTED_KEYWORD),
+                                                                NodeType.Get(CSharpTokenType.INTERNAL_KEYWORD));
 
 
         public ModifierChangeAction(ICSharpContextActionDataProvider provider) : base(provider)

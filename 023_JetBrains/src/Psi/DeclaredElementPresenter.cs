@@ -30,6 +30,15 @@ namespace JetBrains.MelbeTra.Psi
     public TypeStyle ShowType = TypeStyle.NONE;
     public bool ShowAccessRights = false;
     public bool ShowStatic = false;
+    /// <summary>
+    /// The newer name of ShowStatic: the modifiers shown beside the access rights.
+    /// </summary>
+    public bool ShowModifiers
+    {
+      get { return ShowStatic; }
+      set { ShowStatic = value; }
+    }
+    public TypeParameterStyle ShowTypeParameters = TypeParameterStyle.NONE;
     public bool ShowParameterTypes = false;
     public bool ShowParameterNames = false;
     public bool ShowParametersForDelegates = false;
@@ -145,6 +154,14 @@ namespace JetBrains.MelbeTra.Psi
         if (ShowNameInQuotes)
           name = "'" + name + "'";
         marking.nameRange = Append(text, name);
+        ITypeElement typeElement = element as ITypeElement;
+        if (ShowTypeParameters == TypeParameterStyle.Brackets && typeElement != null && typeElement.TypeParameters.Length > 0)
+        {
+          string[] names = new string[typeElement.TypeParameters.Length];
+          for (int i = 0; i < names.Length; i++)
+            names[i] = typeElement.TypeParameters[i].ShortName;
+          text.Append("<" + string.Join(",", names) + ">");
+        }
       }
 
       IInvocable invocable = element as IInvocable;

@@ -18,5 +18,7 @@ namespace JetBrains.MelbeTra.Psi
 		/// The range in the document of a range of the tree's text.
 		/// </summary>
 		TextRange GetDocumentRange(TextRange treeRange);
+
+		ITokenNode FindTokenAt(int offset);
 	}
 }

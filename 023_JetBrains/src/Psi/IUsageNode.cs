@@ -566,6 +566,10 @@ namespace JetBrains.MelbeTra.Psi {
         Lexing.TokenNodeType GetTokenType();
         ITokenNode GetNextToken();
         ITokenNode GetPrevToken();
+        /// <summary>
+        /// The nearest element of the type that holds the token.
+        /// </summary>
+        IElement GetContainingElement(System.Type t, bool returnThis);
     }
     public interface ITopLevelDeclarationsRange {
         IDeclaration[] Declarations { get; }

@@ -13,6 +13,7 @@ namespace JetBrains.MelbeTra.Psi {
     QUALIFIED_EVERYWHERE = QUALIFIED,
     NAMECONTAINER = SHORT,
     SHORT_NAME = SHORT,
-    EscapedName = SHORT
+    EscapedName = SHORT,
+    FQN = QUALIFIED
   }
 }

@@ -7,6 +7,7 @@ namespace JetBrains.MelbeTra.Psi {
     // The names the add-in uses for the same styles
     FULL = AFTER,
     LONG = AFTER,
-    Short = AFTER
+    Short = AFTER,
+    QualifiedNonDelegateType = BEFORE
   }
 }

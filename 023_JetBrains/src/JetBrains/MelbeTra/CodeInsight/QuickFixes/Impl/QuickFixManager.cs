@@ -1,5 +1,9 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using JetBrains.MelbeTra.Daemon;
+using JetBrains.MelbeTra.TextControl;
 using System.Drawing;
 using System.Xml;
 using JetBrains.MelbeTra.Component;
@@ -76,7 +80,7 @@ namespace JetBrains.MelbeTra.CodeInsight.QuickFixes.Impl
   /// Watches the active editor and, through a delayed alarm, shows or hides the quick-fix UI for
   /// errors near the caret.
   /// </summary>
-  internal class QuickFixManager : IShellComponent, IXmlExternalizableComponent, IActiveEditorTracker
+  internal class QuickFixManager : IShellComponent, IXmlExternalizableComponent, IActiveEditorTracker, ITypeLoadingHandler
   {
     internal static QuickFixManager Instance
     {
@@ -92,7 +96,49 @@ namespace JetBrains.MelbeTra.CodeInsight.QuickFixes.Impl
     public void Init()
     {
       ActiveEditorTrackerManager.GetInstance().RegisterTracker(this);
+      Shell.Shell.Instance.RegisterTypeLoadingHandler(this);
     }
+
+    #region Context actions
+
+    /// <summary>
+    /// The [ContextAction] types of the loaded assemblies; one of each is made for the text control
+    /// at the caret, and those available go on the list after the quick fixes of the errors there.
+    /// </summary>
+    private ArrayList myContextActionTypes = new ArrayList();
+
+    public Type[] AttributeTypes
+    {
+      get { return new Type[] {typeof (ContextActionAttribute)}; }
+    }
+
+    public void TypesLoaded(ICollection<Assembly> assemblies, ICollection<Type> types)
+    {
+      foreach (Type type in types)
+        myContextActionTypes.Add(type);
+    }
+
+    public void TypesUnloaded(ICollection<Assembly> assemblies, ICollection<Type> types)
+    {
+      foreach (Type type in types)
+        myContextActionTypes.Remove(type);
+    }
+
+    private void AddContextActions(IEditor editor, ArrayList quickFixes)
+    {
+      ITextControl textControl = editor as ITextControl;
+      ISolution solution = editor.Document.ProjectItem == null ? null : editor.Document.ProjectItem.GetSolution();
+      if (textControl == null || solution == null)
+        return;
+      foreach (Type type in myContextActionTypes)
+      {
+        IContextAction action = (IContextAction) Activator.CreateInstance(type, new object[] {solution, textControl});
+        if (action.IsAvailable())
+          quickFixes.Add(new ContextActionQuickFix(action, solution, textControl));
+      }
+    }
+
+    #endregion
 
     public void OnShellStartup()
     {
@@ -187,10 +233,12 @@ namespace JetBrains.MelbeTra.CodeInsight.QuickFixes.Impl
       popupRange = TextRange.InvalidRange;
 
       ErrorEnumeration errorEnumeration = new ErrorEnumeration(editor);
-      if (errorEnumeration.IsEmpty)
-        return ourEmptyArray;
-
       ArrayList resultList = new ArrayList();
+      if (errorEnumeration.IsEmpty)
+      {
+        AddContextActions(editor, resultList);
+        return (IQuickFix[]) resultList.ToArray(typeof(IQuickFix));
+      }
       VisibleArea visibleArea = editor.ScrollingModel.VisibleArea;
 
       bool showPopup = myExternalizer.ShowPopup;
@@ -257,7 +305,8 @@ namespace JetBrains.MelbeTra.CodeInsight.QuickFixes.Impl
 
       if (popupQuickFix != null)
         return new IQuickFix[] {popupQuickFix};
-      else if (resultList.Count > 0)
+      AddContextActions(editor, resultList);
+      if (resultList.Count > 0)
         return (IQuickFix[]) resultList.ToArray(typeof(IQuickFix));
       else
         return ourEmptyArray;
@@ -378,6 +427,7 @@ namespace JetBrains.MelbeTra.CodeInsight.QuickFixes.Impl
 
     public void Dispose()
     {
+      Shell.Shell.Instance.UnregisterTypeLoadingHandler(this);
       myAlarm.CancelAllRequests();
     }
 
