@@ -504,7 +504,8 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 
     public IElement GetContainingElement(Type t, bool returnThis)
     {
-      Logger.Assert(ourIElementType.IsAssignableFrom(t));
+      // The newer code asks for the nodes' interfaces and ICSharpElement too (each node is an element).
+      Logger.Assert(ourIElementType.IsAssignableFrom(t) || t.IsAssignableFrom(ourIElementType) || typeof (ITreeNode).IsAssignableFrom(t));
       TreeElement current = returnThis ? this : parent;
       while (current != null && !t.IsAssignableFrom(current.GetType()))
         current = current.parent;

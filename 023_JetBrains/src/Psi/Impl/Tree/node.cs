@@ -825,9 +825,8 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
             // The existing sign is kept, and the initializer goes after it.
             anchor = next;
           } else {
-            anchor = GetNextFilteredChild(next);
-            // Removing the initializer also removes its sign. The anchor moves to whatever
-            // followed the sign.
+            // Removing the initializer also removes its sign. The anchor stays on the name, so
+            // the initializer that followed the sign comes next and goes below.
             ModifyUtil.DeleteChild(next);
           }
         }
