@@ -14,6 +14,8 @@ namespace JetBrains.MelbeTra.Psi {
     NAMECONTAINER = SHORT,
     SHORT_NAME = SHORT,
     EscapedName = SHORT,
-    FQN = QUALIFIED
+    // ... and the newer code's
+    FQN = QUALIFIED,
+    NAME = SHORT
   }
 }

@@ -1,10 +1,14 @@
-namespace JetBrains.MelbeTra.Psi
-{
+namespace JetBrains.MelbeTra.Psi {
+
   /// <summary>
-  /// Whether DeclaredElementPresenter shows a generic type's parameters after its name, as List&lt;T&gt;.
+  /// Whether a type's name is written with its type parameters: SHOW after the name ("A.B.Foo&lt;T, U&gt;"), FULL
+  /// after each generic type of a qualified name ("A.Outer&lt;T&gt;.Inner&lt;U&gt;").
   /// </summary>
   public enum TypeParameterStyle : int {
     NONE = 0,
-    Brackets = 1
+    SHOW = 1,
+    FULL = 2,
+    // ... and the fixtures' name of SHOW
+    Brackets = SHOW
   }
 }
