@@ -21,7 +21,7 @@ namespace JetBrains.MelbeTra.ContextActions.Tests
     private const string EQUALITY = "namespace Shop\n{\n  public class Equality\n  {\n    public bool Run(string s, string t, object o)\n    {\n      bool a = s == t;\n      bool b = object.Equals(s, t);\n      bool c = Equals(o);\n      return a | b | c;\n    }\n  }\n}\n";
     private const string CONDITIONS = "namespace Shop\n{\n  public class Conditions\n  {\n    public int Run(int a, bool f)\n    {\n      int r;\n      if (a > 0) r = 1; else r = 2;\n      r = f ? 3 : 4;\n      if (f) { r = 5; }\n      if (a < 0) { r = 6; } else { r = 7; }\n      switch (a) { case 1: r = 8; break; default: r = 9; break; }\n      return r;\n    }\n  }\n}\n";
     private const string STATEMENTS = "namespace Shop\n{\n  public class Statements\n  {\n    public string Run(int[] items, string name)\n    {\n      int sum = 0;\n      foreach (int item in items) sum += item;\n      int x = 0;\n      sum = x;\n      return \"Name \" + name + \" has \" + sum;\n    }\n  }\n}\n";
-    private const string MEMBERS = "namespace Shop\n{\n  public interface IThing\n  {\n    void Do();\n  }\n\n  public abstract class Base\n  {\n    public abstract void Run();\n    public virtual void Show() {}\n  }\n\n  public class Derived : Base, IThing\n  {\n    public void Do() {}\n    public override void Run() {}\n    public override void Show() {}\n    internal int Count() { return 0; }\n  }\n}\n";
+    private const string MEMBERS = "namespace Shop\n{\n  public interface IThing\n  {\n    void Do();\n  }\n\n  public abstract class Base\n  {\n    public abstract void Run();\n    public virtual void Show() {}\n  }\n\n  public class Derived : Base, IThing\n  {\n    public void Do() {}\n    public override void Run() {}\n    public override void Show() {}\n    internal int Count() { return 0; }\n  }\n\n  public class Other : Base\n  {\n  }\n}\n";
 
     private HostUser myUser;
     private AddInHost myHost;
@@ -137,7 +137,8 @@ namespace JetBrains.MelbeTra.ContextActions.Tests
 
     /// <summary>
     /// A member's access changes; on a base type in the list of a class, the caret goes to the first
-    /// member of the class that overrides one of it.
+    /// member of the class that overrides one of it; an abstract member is implemented in the class
+    /// that lacks it.
     /// </summary>
     [Test]
     public void MemberAccessAndOverridingMembers()
@@ -146,6 +147,8 @@ namespace JetBrains.MelbeTra.ContextActions.Tests
       StringAssert.Contains("public int Count() { return 0; }", editor.Document.GetText());
       Apply("Members.cs", "Base, IThing", "Navigate to overriding members");
       StringAssert.StartsWith("Run() {}", editor.Document.GetText().Substring(editor.CaretModel.GetOffset()));
+      Apply("Members.cs", "Run();", "Implement member");
+      StringAssert.IsMatch(@"class Other : Base\s+\{\s+public override void Run\(\)\s+\{\s+throw new System.NotImplementedException\(\);", editor.Document.GetText());
     }
 
     /// <summary>
