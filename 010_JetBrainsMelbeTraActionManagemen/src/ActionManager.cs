@@ -73,6 +73,14 @@ namespace JetBrains.MelbeTra.ActionManagement
 		/// </summary>
 		public abstract MainMenu CreateMainMenu(IActionGroup group);
 
+		/// <summary>
+		/// Drops a toolbar made by CreateLocalToolBar: it leaves its group.
+		/// </summary>
+		public void RemoveToolBar(ToolBar toolBar)
+		{
+			toolBar.Dispose();
+		}
+
 		public abstract ActionBarManager ActionBarManager { get;  }
 
 		/// <summary>
@@ -81,6 +89,14 @@ namespace JetBrains.MelbeTra.ActionManagement
 		public IActionBar CreateToolBar(IActionGroup group)
 		{
 			return ActionBarManager.CreateActionBar(group);
+		}
+
+		/// <summary>
+		/// A toolbar of the group's actions for the window of a tool, the control.
+		/// </summary>
+		public ToolBar CreateLocalToolBar(IActionGroup group, Control contextControl)
+		{
+			return new LocalToolBarWithAction((IInternalActionGroupBase) group, contextControl);
 		}
 		
 		public abstract IDataContext GetDataContext();

@@ -53,6 +53,11 @@ namespace DevExpress.Utils.Controls {
 }
 
 namespace DevExpress.Utils {
+	/// <summary>The keys that press an editor's button; Empty: none.</summary>
+	public class KeyShortcut {
+		public static readonly KeyShortcut Empty = new KeyShortcut();
+	}
+
 	public enum ToolTipIconType { None, Application, Asterisk, Error, Exclamation, Hand, Information, Question, Warning, WindowsLogo }
 	public enum ToolTipLocation { Default, BottomLeft, BottomCenter, BottomRight, TopLeft, TopCenter, TopRight }
 

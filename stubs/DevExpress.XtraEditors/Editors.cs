@@ -57,9 +57,15 @@ namespace DevExpress.XtraEditors.Controls {
 	}
 
 	public class EditorButton {
-		ButtonPredefines kind; object tag; string caption = string.Empty; bool visible = true;
+		ButtonPredefines kind; object tag; string caption = string.Empty; bool visible = true; Image image;
 		public EditorButton() { }
 		public EditorButton(ButtonPredefines kind) { this.kind = kind; }
+		/// <summary>Kind, caption, visibility and image are kept; a Glyph button shows its image.</summary>
+		public EditorButton(ButtonPredefines kind, string caption, int width, bool enabled, bool visible, bool isLeft, HorzAlignment imageAlignment,
+			Image image, KeyShortcut shortcut, ViewStyle appearance, string toolTip) {
+			this.kind = kind; this.caption = caption; this.visible = visible; this.image = image;
+		}
+		public Image Image { get { return image; } }
 		public ButtonPredefines Kind { get { return kind; } set { kind = value; } }
 		public object Tag { get { return tag; } set { tag = value; } }
 		public string Caption { get { return caption; } set { caption = value; } }

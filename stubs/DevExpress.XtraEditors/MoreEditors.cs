@@ -185,6 +185,7 @@ namespace DevExpress.XtraEditors {
 				Button b = new Button();
 				b.FlatStyle = FlatStyle.Flat;
 				b.Text = eb.Kind == ButtonPredefines.Combo ? "v" : eb.Kind == ButtonPredefines.Ellipsis ? "..." : eb.Caption;
+				b.Image = eb.Image;
 				b.Width = 18; b.Dock = DockStyle.Left;
 				EditorButton button = eb;
 				b.Click += delegate { OnButtonClick(button); };

@@ -1,6 +1,7 @@
 using JetBrains.MelbeTra.ActionManagement;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Shell;
+using JetBrains.MelbeTra.UI;
 using JetBrains.MelbeTra.Vcs.SCI;
 
 

@@ -94,7 +94,7 @@ namespace JetBrains.MelbeTra.Vcs.Commit
         return (CommitNode) myPathToNode[path];
       }
 
-      IProjectItem projectItem = mySolution.FindProjectItemByLocation(path);
+      IProjectItem projectItem = mySolution.FindProjectItem(path.FullPath);
       if (projectItem != null)
       {
         return Add(projectItem);
@@ -108,9 +108,9 @@ namespace JetBrains.MelbeTra.Vcs.Commit
 
     private CommitNode Add(IProjectItem projectItem)
     {
-      if (myPathToNode.ContainsKey(projectItem.Location))
+      if (myPathToNode.ContainsKey(new FileSystemPath(projectItem.Location)))
       {
-        return (CommitNode)myPathToNode[projectItem.Location];
+        return (CommitNode)myPathToNode[new FileSystemPath(projectItem.Location)];
       }
 
       // The solution's own project maps to the single root node rather than getting a separate
@@ -122,17 +122,17 @@ namespace JetBrains.MelbeTra.Vcs.Commit
 
       CommitNode parent = null;
       // Top-level items with no parent folder attach directly to the solution node.
-      if (projectItem.ParentFolder == null)
+      if (projectItem.GetParent() == null)
       {
         parent = mySolutionNode;
       }
       else 
       {
-        parent = Add(projectItem.ParentFolder);
+        parent = Add(projectItem.GetParent());
       }
 
       ProjectItemCommitNode itemNode = new ProjectItemCommitNode(this, parent, projectItem);
-      myPathToNode[projectItem.Location] = itemNode;
+      myPathToNode[new FileSystemPath(projectItem.Location)] = itemNode;
       return itemNode;
     }
 
@@ -421,7 +421,7 @@ namespace JetBrains.MelbeTra.Vcs.Commit
         }
         else
         {
-          treeNode.AddImage(new Bitmap(1, ModelIconsManager.Instance.TypicalImageSize.Height));
+          treeNode.AddImage(new Bitmap(1, Shell.Shell.Instance.ModelIconsManager.TypicalImageSize.Height));
         }
       }
 
@@ -453,7 +453,7 @@ namespace JetBrains.MelbeTra.Vcs.Commit
 
     public override Image Image
     {
-      get { return ModelIconsManager.Instance.GetProjectModelElementImage(mySolution); }
+      get { return Shell.Shell.Instance.ModelIconsManager.GetFileImage(mySolution.SolutionFilePath); }
     }
   }
 
@@ -479,7 +479,7 @@ namespace JetBrains.MelbeTra.Vcs.Commit
 
     public override Image Image
     {
-      get { return ModelIconsManager.Instance.GetFileImage(myPath.FullPath); }
+      get { return Shell.Shell.Instance.ModelIconsManager.GetFileImage(myPath.FullPath); }
     }
   }
 
@@ -500,12 +500,12 @@ namespace JetBrains.MelbeTra.Vcs.Commit
 
     public override FileSystemPath FullPath
     {
-      get { return myProjectItem.Location; }
+      get { return new FileSystemPath(myProjectItem.Location); }
     }
 
     public override Image Image
     {
-      get { return ModelIconsManager.Instance.GetProjectModelElementImage(myProjectItem); }
+      get { return Shell.Shell.Instance.ModelIconsManager.GetFileImage(myProjectItem.Location); }
     }
   }
 

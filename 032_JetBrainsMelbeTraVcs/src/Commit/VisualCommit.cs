@@ -11,7 +11,6 @@ using JetBrains.MelbeTra.ActionManagement;
 using JetBrains.MelbeTra.DocumentManagers;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Resources;
-using JetBrains.MelbeTra.Shell.Icons;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Vcs.CommonUI;
 using JetBrains.MelbeTra.Vcs.SCI;
@@ -182,7 +181,7 @@ namespace JetBrains.MelbeTra.Vcs.Commit
           // Separators in the group are not executable actions and are skipped.
           if (action == null)
             continue;        
-          ActionShortcut[] shortcuts = mgr.GetShortcuts(action);
+          ActionShortcut[] shortcuts = new System.Collections.Generic.List<ActionShortcut>(mgr.GetShortcuts(action)).ToArray();
           if (shortcuts != null)
             foreach(ActionShortcut shortcut in shortcuts)
               mgr.RemoveShortcut(shortcut, action);
@@ -292,7 +291,7 @@ namespace JetBrains.MelbeTra.Vcs.Commit
 
     private Bitmap GetImage(string name)
     {
-      return ResourceLoader.GetImage(name, Assembly.GetExecutingAssembly());
+      return (Bitmap) ResourceLoader.GetImage(name, Assembly.GetExecutingAssembly());
     }
 
     /// <summary>

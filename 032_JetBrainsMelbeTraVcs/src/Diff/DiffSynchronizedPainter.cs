@@ -1,3 +1,4 @@
+using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.TextControl;
 using JetBrains.MelbeTra.TextControl.Graphics;
 using JetBrains.MelbeTra.Util;

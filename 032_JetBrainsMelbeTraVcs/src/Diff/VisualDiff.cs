@@ -83,8 +83,8 @@ namespace JetBrains.MelbeTra.Vcs.Diff {
       myOldDocument.DocumentChanged += new DocumentChangedEventHandler(OnDocumentChanged);
       myNewDocument.DocumentChanged += new DocumentChangedEventHandler(OnDocumentChanged);
 
-      myOldEditor.ScrollingModel.VisibleAreaChanged += new VisibleAreaChangedHandler(OnVisualAreaChanged);
-      myNewEditor.ScrollingModel.VisibleAreaChanged += new VisibleAreaChangedHandler(OnVisualAreaChanged);
+      myOldEditor.ScrollingModel.VisibleAreaChanged += new VisibleAreaChangedEventHandler(OnVisualAreaChanged);
+      myNewEditor.ScrollingModel.VisibleAreaChanged += new VisibleAreaChangedEventHandler(OnVisualAreaChanged);
 
       // Called once by hand after the editors exist, because the layout reads the old editor's
       // screen position and visible height.
@@ -105,15 +105,15 @@ namespace JetBrains.MelbeTra.Vcs.Diff {
     /// Keeps the other pane's top within the range CalcPairViewportRange allows for the pane that
     /// just moved.
     /// </summary>
-    private void OnVisualAreaChanged(VisibleAreaChange change) {
+    private void OnVisualAreaChanged(object sender, VisibleAreaChangedEventArgs change) {
       if (myInVisualAreaChanged) {
         return;
       }
       myInVisualAreaChanged = true;
 
-      DiffSide side = change.TextControl == myOldEditor ? DiffSide.OLD : DiffSide.NEW;
+      DiffSide side = sender == myOldEditor ? DiffSide.OLD : DiffSide.NEW;
       TextRange viewport = CalcPairViewportRange(side);
-      ITextControl pairEditor = change.TextControl == myOldEditor ? myNewEditor : myOldEditor;
+      ITextControl pairEditor = sender == myOldEditor ? myNewEditor : myOldEditor;
       ITextControl pairVisibleArea = pairEditor;
 
       Rect area = pairVisibleArea.ScrollingModel.GetVisibleArea();
@@ -130,7 +130,7 @@ namespace JetBrains.MelbeTra.Vcs.Diff {
 
       // The horizontal position is copied from the editor that scrolled, so both panes share the
       // same left edge.
-      pairVisibleArea.ScrollingModel.ScrollTo(new JetBrains.MelbeTra.TextControl.Graphics.Point(change.TextControl.ScrollingModel.GetVisibleArea().Left, new Y(newPos)));
+      pairVisibleArea.ScrollingModel.ScrollTo(new JetBrains.MelbeTra.TextControl.Graphics.Point(((ITextControl) sender).ScrollingModel.GetVisibleArea().Left, new Y(newPos)));
 
       mySyncMarker.Refresh();
 

@@ -22,5 +22,19 @@ namespace JetBrains.MelbeTra.Vcs.SCI
     /// The manager acts as its own change provider.
     /// </summary>
     public IChangeProvider ChangeProvider { get { return this; } }
+
+    /// <summary>
+    /// The change manager's call: the change processor's steps, one after another.
+    /// </summary>
+    public IChange Execute(IChangeMap changeMap)
+    {
+      IChangeProcessor processor = GetChangeProcessor();
+      int timeEstimate;
+      processor.ExecuteFast(changeMap, out timeEstimate);
+      System.Collections.Hashtable temporaryData = new System.Collections.Hashtable();
+      foreach (IChangeUnit changeUnit in processor.ComputeChangeUnits(changeMap))
+        processor.ProcessChangeUnit(changeUnit, temporaryData);
+      return processor.FinishProcessingChanges(changeMap);
+    }
   }
 }

@@ -33,7 +33,7 @@ namespace JetBrains.MelbeTra.Vcs.SCI
       if (Shell.Shell.Instance.IsTestShell) 
       {
         // read Vcs Id from special file in the correspondent directory
-        string vcsXml = Path.Combine(mySolution.SolutionFilePath.Directory.FullPath, "vcs.xml");
+        string vcsXml = Path.Combine(new FileSystemPath(mySolution.SolutionFilePath).Directory.FullPath, "vcs.xml");
         if (File.Exists(vcsXml)) 
         {
           XmlDocument doc = new XmlDocument();

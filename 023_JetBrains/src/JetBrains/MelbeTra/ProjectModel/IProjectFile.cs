@@ -8,5 +8,10 @@ namespace JetBrains.MelbeTra.ProjectModel
 	public interface IProjectFile: IProjectItem
 	{
 		LanguageType LanguageType { get; }
+
+		/// <summary>
+		/// False while the file on disk is read-only.
+		/// </summary>
+		bool IsWritable { get; }
 	}
 }

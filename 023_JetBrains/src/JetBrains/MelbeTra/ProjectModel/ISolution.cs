@@ -34,5 +34,17 @@ namespace JetBrains.MelbeTra.ProjectModel
 		/// Finds the item at the file location.
 		/// </summary>
 		IProjectItem FindProjectItem(string location);
+
+		/// <summary>
+		/// The project of the solution's own files, beside those of its projects; null where the
+		/// solution can make no project.
+		/// </summary>
+		IProject SolutionProject { get; }
+
+		/// <summary>
+		/// Raised before files of the solution are made writable for an edit (the document
+		/// manager's EnsureWritable), so that a version control can check them out.
+		/// </summary>
+		event BeforeMadeWritableEventHandler MakingWritable;
 	}
 }

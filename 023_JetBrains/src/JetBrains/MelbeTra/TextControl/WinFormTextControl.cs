@@ -41,7 +41,7 @@ namespace JetBrains.MelbeTra.TextControl
       ForeColor = scheme.Attributes.ForeColor;
       BackColor = scheme.Attributes.BackColor;
       Cursor = Cursors.IBeam;
-      using (Graphics graphics = CreateGraphics())
+      using (System.Drawing.Graphics graphics = CreateGraphics())
         myCharWidth = graphics.MeasureString("MMMMMMMMMM", Font, int.MaxValue, StringFormat.GenericTypographic).Width/10;
       Document = document;
     }
@@ -578,7 +578,7 @@ namespace JetBrains.MelbeTra.TextControl
     /// </summary>
     protected override void OnPaint(PaintEventArgs e)
     {
-      Graphics graphics = e.Graphics;
+      System.Drawing.Graphics graphics = e.Graphics;
       graphics.Clear(BackColor);
       IRangeHighlighter[] highlighters = myMarkupModel.GetAllHighlighters();
       int lineHeight = GetLineHeight();
@@ -594,7 +594,7 @@ namespace JetBrains.MelbeTra.TextControl
       }
     }
 
-    private void PaintLine(Graphics graphics, int line, int y, IRangeHighlighter[] highlighters)
+    private void PaintLine(System.Drawing.Graphics graphics, int line, int y, IRangeHighlighter[] highlighters)
     {
       int lineStart = myDocument.GetLineStartOffset(line);
       string text = GetLineText(line);

@@ -284,12 +284,23 @@ namespace JetBrains.MelbeTra.Editor.Test
 
 	public EnsureWritableResult EnsureWritable(IDocument document)
 	{
-	  return EnsureWritableResult.SUCCESS;
+	  return EnsureWritable(new IDocument[] {document});
 	}
 
 	public EnsureWritableResult EnsureWritable(IDocument[] documents)
 	{
+	  JetBrains.MelbeTra.ProjectModel.Impl.SolutionBase.BeforeMadeWritable(documents);
 	  return EnsureWritableResult.SUCCESS;
+	}
+
+	/// <summary>
+	/// Writes each changed document to its file.
+	/// </summary>
+	public void SaveAll()
+	{
+	  foreach (JetBrains.MelbeTra.Editor.Impl.DocumentImpl document in myProjectItemToDocumentManager.Values)
+		if (document.Dirty)
+		  document.SaveAs(document.ProjectItem.Location);
 	}
 
 	#endregion

@@ -374,6 +374,7 @@ namespace JetBrains.MelbeTra.Editor.VS
     /// </summary>
     public EnsureWritableResult EnsureWritable(IDocument[] documents)
     {
+      ProjectModel.Impl.SolutionBase.BeforeMadeWritable(documents);
       // Stamps are taken before opening, since opening in an editor can reload and change text.
       long[] stampsBefore = new long[documents.Length];
       for(int i = 0; i < stampsBefore.Length; ++ i)

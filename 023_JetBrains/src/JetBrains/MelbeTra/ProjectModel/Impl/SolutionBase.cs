@@ -69,6 +69,42 @@ namespace JetBrains.MelbeTra.ProjectModel.Impl
 		#endregion
 
 		#region Other methods
+		private IProject mySolutionProject;
+
+		/// <summary>
+		/// Made on first use, a project named after the solution.
+		/// </summary>
+		public IProject SolutionProject
+		{
+			get
+			{
+				if (mySolutionProject == null)
+					mySolutionProject = CreateProject(Name);
+				return mySolutionProject;
+			}
+		}
+
+		public event BeforeMadeWritableEventHandler MakingWritable;
+
+		/// <summary>
+		/// Tells each solution of the documents' files that those files are to be made writable.
+		/// </summary>
+		internal static void BeforeMadeWritable(Editor.IDocument[] documents)
+		{
+			Hashtable filesBySolution = new Hashtable();
+			foreach (Editor.IDocument document in documents)
+			{
+				SolutionBase solution = document.ProjectItem == null ? null : document.ProjectItem.GetSolution() as SolutionBase;
+				if (solution == null || solution.MakingWritable == null)
+					continue;
+				if (!filesBySolution.ContainsKey(solution))
+					filesBySolution[solution] = new ArrayList();
+				((ArrayList) filesBySolution[solution]).Add(document.ProjectItem);
+			}
+			foreach (DictionaryEntry entry in filesBySolution)
+				((SolutionBase) entry.Key).MakingWritable(new BeforeMadeWritableEventArgs((IProjectItem[]) ((ArrayList) entry.Value).ToArray(typeof (IProjectItem))));
+		}
+
 		public ISolution GetSolution()
 		{
 			return this;

@@ -68,6 +68,11 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
       }
     }
 
+    public bool IsWritable
+    {
+      get { return (System.IO.File.GetAttributes(myLocation) & System.IO.FileAttributes.ReadOnly) == 0; }
+    }
+
     public ProjectItemType GetKind()
     {
       return ProjectItemType.PHYSICAL_FILE;

@@ -8,6 +8,11 @@ namespace JetBrains.MelbeTra.ProjectModel.VS
   {
     public VSProjectFile (VSProjectItem parent, string name): base (parent, name) {}
 
+    public bool IsWritable
+    {
+      get { return (File.GetAttributes(Location) & FileAttributes.ReadOnly) == 0; }
+    }
+
     public LanguageType LanguageType
     {
       get

@@ -11,6 +11,8 @@ namespace JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree
   /// its first update is filled then). It starts with one column, in which each node's images and rich text are drawn;
   /// no column headers and no editing. After the builder has changed the nodes it raises NodesReloaded.
   /// </summary>
+  public delegate void TreeNodeClickHandler(System.Windows.Forms.MouseButtons button, Point point, DevExpressTreeNode node);
+
   public class DevExpressTreeControl : TreeList, IAbstractTreeControl
   {
     private DevExpressTreeNode myRoot;
@@ -18,6 +20,11 @@ namespace JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree
     private AbstractTreeBuilder myTreeBuilder;
 
     public event AbstractTreeNodeHandler NodeExpanding;
+
+    /// <summary>
+    /// A mouse button released over a node.
+    /// </summary>
+    public event TreeNodeClickHandler NodeClick;
 
     public DevExpressTreeControl()
     {
@@ -150,6 +157,14 @@ namespace JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree
         myTreeBuilder.UpdateAll();
     }
 
+    protected override void OnMouseUp(System.Windows.Forms.MouseEventArgs e)
+    {
+      base.OnMouseUp(e);
+      DevExpressTreeNode node = CalcHitInfo(new Point(e.X, e.Y)).Node as DevExpressTreeNode;
+      if (node != null && NodeClick != null)
+        NodeClick(e.Button, new Point(e.X, e.Y), node);
+    }
+
     protected override TreeListNode CreateNode(int nodeID, TreeListNodes owner)
     {
       return new DevExpressTreeNode(nodeID, owner);
@@ -178,7 +193,8 @@ namespace JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree
       if (e.Handled || node == null || e.Column.VisibleIndex != 0)
         return;
       Rectangle bounds = e.Bounds;
-      e.Graphics.FillRectangle(new SolidBrush(e.Appearance.BackColor), bounds);
+      bool colored = !node.RowBackColor.IsEmpty && !Selection.Contains(node);
+      e.Graphics.FillRectangle(new SolidBrush(colored ? node.RowBackColor : e.Appearance.BackColor), bounds);
       int x = bounds.X + 1;
       foreach (Image image in node.Images)
       {

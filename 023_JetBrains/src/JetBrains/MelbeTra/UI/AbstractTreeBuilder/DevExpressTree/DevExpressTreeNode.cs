@@ -14,6 +14,7 @@ namespace JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree
   {
     private readonly ArrayList myImages = new ArrayList();
     private RichText myRichText;
+    private Color myRowBackColor = Color.Empty;
     private DevExpressTreeControl myHiddenRootOf;
 
     public DevExpressTreeNode(int id, TreeListNodes owner) : base(id, owner)
@@ -33,6 +34,19 @@ namespace JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree
       set
       {
         myRichText = value;
+        Invalidate();
+      }
+    }
+
+    /// <summary>
+    /// The background of the node's row where it is not selected; Empty: the control's.
+    /// </summary>
+    public Color RowBackColor
+    {
+      get { return myRowBackColor; }
+      set
+      {
+        myRowBackColor = value;
         Invalidate();
       }
     }
