@@ -158,6 +158,8 @@ namespace JetBrains.MelbeTra.Vcs.Commit
       treeListLocal.TopVisibleNodeIndexChanged += OnLocalTopVisibleNodeIndexChanged;
       treeListLocal.SelectionChanged += OnLocalSelectionChanged;
       treeListLocal.FocusedNodeChanged += OnFocusedNodeChanged;
+      myRepositoryTreeBuilder.UpdateAll();
+      myLocalTreeBuilder.UpdateAll();
 
       myInProgress = false;           // done with initial events
     }

@@ -100,6 +100,12 @@ namespace JetBrains.MelbeTra.Vcs.Commit
         return Add(projectItem);
       }
 
+      // The solution's folder is the solution node (where the solution has no project of its own files).
+      if (path.Equals(new FileSystemPath(mySolution.SolutionFilePath).Directory))
+      {
+        return mySolutionNode;
+      }
+
       CommitNode parent = Add(path.Directory);
       FileCommitNode fileCommitNode = new FileCommitNode(this, parent, path);
       myPathToNode[path] = fileCommitNode;

@@ -80,9 +80,9 @@ namespace JetBrains.MelbeTra.Vcs.SCI
       if (element == null) 
         return;
 
-      // A missing attribute leaves the current id unchanged.
+      // A missing attribute (read as empty) leaves the current id unchanged.
       string id = XmlUtil.ReadAttribute(element, "id");
-      if (id != null)
+      if (id != null && id.Length > 0)
         myId = new VcsId(id);
     }
 

@@ -11,7 +11,7 @@ namespace JetBrains.MelbeTra.Vcs.Diff.Test
   /// text stored under the test name.
   /// </summary>
   [TestFixture]
-  public class DiffTest : BaseTest
+  public class DiffTest : Shell.Test.BaseTest
   {
     protected override string RelativeTestDataPath
     {

@@ -11,7 +11,7 @@ namespace JetBrains.MelbeTra.Vcs.Diff.Test
   /// Diffs an .old and a .new data file line by line, then word by word within each changed line.
   /// </summary>
   [TestFixture]
-  public class DocumentDiffTest : BaseTest
+  public class DocumentDiffTest : Shell.Test.BaseTest
   {
     override protected string RelativeTestDataPath
     {
