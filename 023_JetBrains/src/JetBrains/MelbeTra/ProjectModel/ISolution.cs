@@ -46,5 +46,11 @@ namespace JetBrains.MelbeTra.ProjectModel
 		/// manager's EnsureWritable), so that a version control can check them out.
 		/// </summary>
 		event BeforeMadeWritableEventHandler MakingWritable;
+
+		/// <summary>
+		/// The provider whose changes (ProjectModelChange) the change manager hands on when the
+		/// solution's projects and items change.
+		/// </summary>
+		Shell.IChangeProvider ChangeProvider { get; }
 	}
 }

@@ -39,7 +39,7 @@ namespace JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree
     }
 
     /// <summary>
-    /// The background of the node's row where it is not selected; Empty: the control's.
+    /// The background of the node's row while it is not selected (empty: the list's).
     /// </summary>
     public Color RowBackColor
     {
