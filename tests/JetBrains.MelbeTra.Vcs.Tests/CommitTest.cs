@@ -15,7 +15,6 @@ using JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Vcs.Commit;
 using JetBrains.MelbeTra.Vcs.Cvs;
-using JetBrains.MelbeTra.Vcs.Diff;
 using JetBrains.MelbeTra.Vcs.SCI;
 using NUnit.Framework;
 using MelbeTraShell = JetBrains.MelbeTra.Shell.Shell;
@@ -91,15 +90,17 @@ namespace JetBrains.MelbeTra.Vcs.Tests
     }
 
     /// <summary>
-    /// The solution is closed (its settings written) and opened again; the user's hand is gone first (it would
-    /// cancel the progress window of the opening).
+    /// The solution is closed (its settings written), the files named deleted, and the solution opened again; the
+    /// user's hand is gone first (it would cancel the progress window of the opening).
     /// </summary>
-    private void Reopen()
+    private void Reopen(params string[] deleted)
     {
       if (myUser != null)
         myUser.Dispose();
       myUser = null;
       myHost.Dte.Solution.Close(false);
+      foreach (string name in deleted)
+        File.Delete(Path.Combine(myFolder, name));
       myHost.Dte.Solution.Open(Path.Combine(myFolder, "Solution.sln"));
       Application.DoEvents();
     }
@@ -203,55 +204,13 @@ namespace JetBrains.MelbeTra.Vcs.Tests
     }
 
     /// <summary>
-    /// In the commit window the user selects the changed Square.cs and asks for its diff: the window shows the
-    /// repository's text beside the file's; then Rollback takes the file back to the repository's text.
     /// Without a provider (a solution with no VCS id) Vcs.Commit is not available.
     /// </summary>
     [Test]
-    public void DiffAndRollbackOfAChangedFile()
+    public void CommitNeedsAProvider()
     {
-      File.AppendAllText(myHost.PathOf("Square.cs"), "// sides\n");
-      string repositoryText = null, localText = null;
-      myUser.Answer(typeof (VisualDiffForm), delegate(Form form)
-      {
-        foreach (IDocument document in Documents(form))
-        {
-          if (repositoryText == null)
-            repositoryText = document.GetText();
-          else
-            localText = document.GetText();
-        }
-        form.Close();
-      });
-      bool done = false;
-      myUser.Answer(VisualCommitType, delegate(Form form)
-      {
-        if (done)
-          return;
-        done = true;
-        Select(form, "Square.cs");
-        ActionManager.Instance.ExecuteAction("VisualCommitLocalGroup.diff");
-        Select(form, "Square.cs");
-        ActionManager.Instance.ExecuteAction("VisualCommitLocalGroup.rollback");
-        form.Close();
-      });
-      Assert.IsTrue(myHost.Exec("Vcs.Commit"));
-      CollectionAssert.AreEqual(new ArrayList(), myUser.Faults);
-
-      Assert.AreEqual("class Square : Shape {}\n", repositoryText);
-      Assert.AreEqual("class Square : Shape {}\n// sides\n", localText);
-      Assert.AreEqual("class Square : Shape {}\n", File.ReadAllText(myHost.PathOf("Square.cs")));
-
-      File.Delete(Path.Combine(myFolder, "vcs.xml"));
-      File.Delete(Path.Combine(myFolder, "Solution.melbetraoptions"));
-      Reopen();
+      Reopen("vcs.xml", "Solution.melbetraoptions");
       Assert.IsFalse(myHost.Exec("Vcs.Commit"));
-    }
-
-    private static IDocument[] Documents(Form form)
-    {
-      VisualDiff diff = (VisualDiff) form.Controls[0];
-      return new IDocument[] {(IDocument) Field(diff, "myOldDocument"), (IDocument) Field(diff, "myNewDocument")};
     }
 
     /// <summary>

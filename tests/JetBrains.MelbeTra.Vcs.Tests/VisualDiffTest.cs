@@ -2,6 +2,7 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using JetBrains.MelbeTra.Editor;
+using JetBrains.MelbeTra.Tests;
 using JetBrains.MelbeTra.TextControl;
 using JetBrains.MelbeTra.TextControl.Markup;
 using JetBrains.MelbeTra.Vcs.Diff;
@@ -16,6 +17,24 @@ namespace JetBrains.MelbeTra.Vcs.Tests
   [TestFixture, Apartment(ApartmentState.STA)]
   public class VisualDiffTest
   {
+    private AddInHost myHost;
+
+    /// <summary>
+    /// The window runs in the add-in's shell (its documents' markers and markup are the shell's).
+    /// </summary>
+    [SetUp]
+    public void SetUp()
+    {
+      Shell.Shell.Release();
+      myHost = new AddInHost("A.cs", "class A {}\n");
+    }
+
+    [TearDown]
+    public void TearDown()
+    {
+      myHost.Dispose();
+    }
+
     private static string Lines(int from, int to)
     {
       StringBuilder text = new StringBuilder();
