@@ -81,18 +81,6 @@ namespace JetBrains.MelbeTra.Vcs.Tests
         Assert.IsNotNull(Find(local, "new", AreaType.EXACT_RANGE), "changed word");
         Assert.IsNull(Find(local, "int field20;", AreaType.LINES_IN_RANGE), "equal lines are not marked");
 
-        // MELBETRA_SCREENSHOT=x.png takes the screen with the window (ImageMagick's import).
-        string shot = System.Environment.GetEnvironmentVariable("MELBETRA_SCREENSHOT");
-        if (shot != null)
-        {
-          for (int i = 0; i < 10; i++)
-          {
-            Application.DoEvents();
-            Thread.Sleep(50);
-          }
-          System.Diagnostics.Process.Start("import", "-window root " + shot).WaitForExit();
-        }
-
         ITextControl localControl = null, repositoryControl = null;
         foreach (Control control in AllControls(form))
           if (control is ITextControl)
