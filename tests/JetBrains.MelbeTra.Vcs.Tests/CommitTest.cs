@@ -53,10 +53,10 @@ namespace JetBrains.MelbeTra.Vcs.Tests
     {
       MelbeTraShell.Release();
       AddInHost.Configuration = ProgramConfigurations.VS_ADDIN;
-      AddInHost.Assemblies = new System.Reflection.Assembly[] {
+      myHost = new AddInHost(new System.Reflection.Assembly[] {
         typeof (ActionManager).Assembly, typeof (TabControl.TabControlX).Assembly,
-        typeof (WindowManagement.WindowManager).Assembly, typeof (VcsManager).Assembly, typeof (CvsVcsFactory).Assembly};
-      myHost = new AddInHost("Shapes.cs", "class Shape {}\n", "Square.cs", "class Square : Shape {}\n", "Circle.cs", "class Circle : Shape {}\n");
+        typeof (WindowManagement.WindowManager).Assembly, typeof (VcsManager).Assembly, typeof (CvsVcsFactory).Assembly},
+        "Shapes.cs", "class Shape {}\n", "Square.cs", "class Square : Shape {}\n", "Circle.cs", "class Circle : Shape {}\n");
       myFolder = Path.GetDirectoryName(Path.GetDirectoryName(myHost.PathOf("Shapes.cs")));
 
       // The solution's folder becomes a working copy of a new repository, as a checkout leaves it.
@@ -86,7 +86,6 @@ namespace JetBrains.MelbeTra.Vcs.Tests
       if (Directory.Exists(myRepository))
         Directory.Delete(myRepository, true);
       AddInHost.Configuration = ProgramConfigurations.TEST;
-      AddInHost.Assemblies = new System.Reflection.Assembly[0];
     }
 
     /// <summary>

@@ -10,9 +10,13 @@ namespace JetBrains.MelbeTra.Psi {
     QUALIFIED_EXCEPT_MEMBERS = 3,
     // The names the add-in uses for the same styles
     FULL = QUALIFIED,
+    WITHOUT_QUALIFICATION = SHORT,
     QUALIFIED_EVERYWHERE = QUALIFIED,
     NAMECONTAINER = SHORT,
     SHORT_NAME = SHORT,
-    EscapedName = SHORT
+    EscapedName = SHORT,
+    // ... and the newer code's
+    FQN = QUALIFIED,
+    NAME = SHORT
   }
 }

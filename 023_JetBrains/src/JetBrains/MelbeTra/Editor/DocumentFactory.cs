@@ -34,5 +34,10 @@ namespace JetBrains.MelbeTra.Editor
 
       return new DocumentImpl(new FileInfo(path));
     }
+
+    public /* nullable */ IDocument CreateDocumentFromFile(JetBrains.MelbeTra.Util.FileSystemPath path)
+    {
+      return CreateDocumentFromFile(path.FullPath);
+    }
   }
 }

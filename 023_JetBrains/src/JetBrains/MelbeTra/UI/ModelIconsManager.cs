@@ -13,8 +13,16 @@ namespace JetBrains.MelbeTra.UI
     using JetBrains.MelbeTra.Resources;
     using JetBrains.MelbeTra.Settings;
 
-    internal partial class ModelIconsManager : IModelIconsManager, IShellComponent
+    public partial class ModelIconsManager : IModelIconsManager, IShellComponent
     {
+        /// <summary>
+        /// The shell's icons manager.
+        /// </summary>
+        public static ModelIconsManager Instance
+        {
+            get { return (ModelIconsManager) Shell.Instance.ModelIconsManager; }
+        }
+
         private const uint DRAW_EXTENSIONS_BIT = 0x80000000;
 
         private Size myTypicalSize;
@@ -177,6 +185,36 @@ namespace JetBrains.MelbeTra.UI
         public Image GetImage(IDeclaredElement element, bool drawExtensions)
         {
             return GetImage(GetNodeType(element), drawExtensions);
+        }
+
+        /// <summary>
+        /// With the marks of its access rights and modifiers.
+        /// </summary>
+        public Image GetImage(IDeclaredElement element)
+        {
+            return GetImage(element, true);
+        }
+
+        private Image myDummyImage;
+
+        /// <summary>
+        /// A blank image as large as the symbols' images, for rows that show none but line up with those that do.
+        /// </summary>
+        public Image GetDummyImage()
+        {
+            if (myDummyImage == null)
+                myDummyImage = myTypicalSizeWithoutExtensions.IsEmpty ? new Bitmap(16, 16) : new Bitmap(myTypicalSizeWithoutExtensions.Width, myTypicalSizeWithoutExtensions.Height);
+            return myDummyImage;
+        }
+
+        /// <summary>
+        /// A file's image by its name; any other element of the project model (solution, project, folder, assembly,
+        /// reference) shows the folder image.
+        /// </summary>
+        public Image GetProjectModelElementImage(IProjectModelElement element)
+        {
+            IProjectFile file = element as IProjectFile;
+            return file != null ? GetFileImage(file.Location) : GetImage(NodeType.Directory);
         }
 
         public void Init()
