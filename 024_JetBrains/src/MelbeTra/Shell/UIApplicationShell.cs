@@ -5,6 +5,7 @@ namespace JetBrains.MelbeTra.Shell
   using System.IO;
   using System.Windows.Forms;
 
+  using JetBrains.MelbeTra.Shell.PluginSupport;
   using JetBrains.MelbeTra.Util;
   using JetBrains.UI.Shell;
 
@@ -60,6 +61,9 @@ namespace JetBrains.MelbeTra.Shell
       InitializeComponents();
       myLicenseCheckComponent = new LicenseCheckComponent(this);
       myLicenseCheckComponent.CheckLicense();
+      PluginManager plugins = (PluginManager) GetComponent(typeof (PluginManager));
+      if (plugins != null)
+        plugins.LoadPlugins();
       Startup();
     }
 
