@@ -678,6 +678,7 @@ namespace JetBrains.MelbeTra.Psi
         /// the engine has it.
         /// </summary>
         PROTECTED_AND_INTERNAL = 6,
+        INTERNAL_PROTECTED = PROTECTED_INTERNAL,
     }
     public enum AccessorKind
     {
@@ -746,6 +747,10 @@ namespace JetBrains.MelbeTra.Psi
         CONSTANT = 21,
         LOCAL_CONSTANT = 22,
         TYPE_PARAMETER = 23,
+        // The names the type browser uses
+        CONST = CONSTANT,
+        OPERATOR = SIGN_OPERATOR,
+        INTERFACE_MEMBER = ACCESSOR,
     }
     public enum EntityKindForm
     {
