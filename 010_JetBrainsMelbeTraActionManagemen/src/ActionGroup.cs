@@ -6,7 +6,7 @@ namespace JetBrains.MelbeTra.ActionManagement
   /// An ordered group of actions, groups and separators: a submenu when it is a popup, else its
   /// actions stand in the menu that holds it. A group without handlers is available.
   /// </summary>
-  public class ActionGroup : UpdatableAction, IActionGroup
+  public class ActionGroup : UpdatableAction, IActionGroup, IInternalActionGroupBase
   {
     private readonly bool myIsPopup;
     private readonly List<IActionBase> myActions = new List<IActionBase>();
@@ -93,6 +93,17 @@ namespace JetBrains.MelbeTra.ActionManagement
         return;
       if (ContentsChanged != null)
         ContentsChanged(this, oldContents, new IActionBase[0], new IActionBase[] {action});
+    }
+
+    /// <summary>
+    /// A button for each action of the group, in its order.
+    /// </summary>
+    ToolBarButtonWithAction[] IInternalActionGroupBase.CreateToolbarButtons()
+    {
+      ToolBarButtonWithAction[] buttons = new ToolBarButtonWithAction[myActions.Count];
+      for (int i = 0; i < buttons.Length; i++)
+        buttons[i] = new ToolBarButtonWithAction((ActionBase) myActions[i]);
+      return buttons;
     }
   }
 }

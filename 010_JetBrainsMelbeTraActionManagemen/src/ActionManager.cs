@@ -82,6 +82,14 @@ namespace JetBrains.MelbeTra.ActionManagement
 		{
 			return ActionBarManager.CreateActionBar(group);
 		}
+
+		/// <summary>
+		/// A toolbar of the group's actions for the window of a tool, the control.
+		/// </summary>
+		public ToolBar CreateLocalToolBar(IActionGroup group, Control contextControl)
+		{
+			return new LocalToolBarWithAction((IInternalActionGroupBase) group, contextControl);
+		}
 		
 		public abstract IDataContext GetDataContext();
 		/// <summary>

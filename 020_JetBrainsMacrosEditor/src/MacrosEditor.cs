@@ -7,7 +7,6 @@ using System.Windows.Forms;
 
 using JetBrains.MelbeTra.ActionManagement;
 using JetBrains.MelbeTra.Component;
-using JetBrains.MelbeTra.Daemon.Impl;
 using JetBrains.MelbeTra.TextControl;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.WindowManagement;
@@ -18,6 +17,8 @@ using DevExpress.XtraTab;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.TextControl.Markup;
+using StatusBar = System.Windows.Forms.StatusBar;
+using CaretChange = JetBrains.MelbeTra.Editor.CaretMovedEventArgs;
 
 namespace JetBrains.MacrosEditor
 {
@@ -375,8 +376,8 @@ namespace JetBrains.MacrosEditor
 
 		private void CaretModel_CaretMoved(CaretChange caretChange)
 		{
-			myRowStatusBarPanel.Text = "ROW " + caretChange.NewVisualPosition.Row.ToString();
-			myColStatusBarPanel.Text = "COL " + caretChange.NewVisualPosition.Column.ToString();
+			myRowStatusBarPanel.Text = "ROW " + caretChange.NewVisualPosition.VisualLine.ToString();
+			myColStatusBarPanel.Text = "COL " + caretChange.NewVisualPosition.VisualColumn.ToString();
 		}
 
 		private void Macros_MacrosPropertiesChanged(string oldName, string oldDescription)

@@ -276,7 +276,7 @@ namespace JetBrains.MacrosEditor
             handler.Path = ( (MacrosInfo)myMap[name] ).Path;
             action.AddHandler( handler );
             // Accepts forms such as "Ctrl+Alt+N" or the chord "Ctrl+K, Ctrl+M".
-            ActionShortcut actionShortcut = ActionShortcut.ParseKeyboardShortcut( shortcut );
+            ActionShortcut actionShortcut = ShortcutUtil.BindingsToShortcut( shortcut );
             ActionManager.Instance.AddShortcut( actionShortcut, action );
             ( (MacrosInfo)myMap[name] ).Action = action;
             ( (MacrosInfo)myMap[name] ).Shortcut = actionShortcut;

@@ -4,7 +4,6 @@ using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using JetBrains.MelbeTra.ActionManagement;
 using JetBrains.MelbeTra.Component;
-using JetBrains.MelbeTra.DocumentManager;
 using JetBrains.MelbeTra.Daemon;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.TextControl;
@@ -163,7 +162,7 @@ namespace JetBrains.MacrosEditor
 		    myEditor = macrosEditor;
 			ToolContent toolContent = new ToolContent( "MacrosEditorTool", true, null, macrosEditor );
             toolContent.ToolClosing += HandleToolClosing;
-			OnSideLayout layout = new OnSideLayout( ESide.Right, new SingleToolContentLayout( toolContent.Id ), 1, new Point( 500, 100 ), new Size( 300, 400 ) );
+			OnSideLayout layout = new OnSideLayout( ESide.RIGHT, new SingleToolContentLayout( toolContent.Id ), 1, new Point( 500, 100 ), new Size( 300, 400 ) );
 			WindowManager.Instance.AddTool( toolContent, layout );
 		}
 

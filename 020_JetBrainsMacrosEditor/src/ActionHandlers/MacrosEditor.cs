@@ -2,23 +2,17 @@ using System;
 using System.IO;
 
 using JetBrains.MelbeTra.ActionManagement;
-using JetBrains.MelbeTra.Daemon.Impl;
-using JetBrains.MelbeTra.DocumentManager;
-using JetBrains.MelbeTra.DocumentModel;
 using JetBrains.MelbeTra.EditorManager;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Resources;
 using JetBrains.MelbeTra.Shell;
-using JetBrains.MelbeTra.Shell.Actions;
 using JetBrains.MelbeTra.Shell.Progress;
 using JetBrains.MelbeTra.TextControl;
-using JetBrains.MelbeTra.TextControl.DocumentMarkup;
 using JetBrains.MelbeTra.UI.PopupWindowManager;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.WindowManagement;
 using JetBrains.MacrosEditor.CodeStructure;
-using JetBrains.MacrosEditor.Interfaces;
 using DevExpress.XtraEditors;
 
 

@@ -3,7 +3,6 @@ using System.Xml.Serialization;
 
 using JetBrains.MacrosEditor.CodeStructure;
 using JetBrains.MelbeTra.Daemon;
-using JetBrains.MelbeTra.Daemon.Impl;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.EditorManager;
 using JetBrains.MelbeTra.ProjectModel;

@@ -11,11 +11,13 @@ using JetBrains.MelbeTra.Editor;
 
 namespace JetBrains.MacrosEditor.CodeStructure
 {
+#if false // the same delegates are built from MacrosEvents.cs
 	public delegate void SolutionChangedHandler(Macros sender);
 	public delegate void ClassAddedExternallyHandler(string name);
 	public delegate void SolutionCodeChangedExternallyHandler();
 	public delegate void MacrosPropertiesChangedHandler(string oldName, string oldDescription);
 	public delegate void ClassAddedHandler(ClassCode info);
+#endif
 	
 	//This class represents a macros to be used in the macros generator
 	public partial class Macros : IEnumerable

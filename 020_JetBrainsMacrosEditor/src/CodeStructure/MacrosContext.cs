@@ -1,16 +1,12 @@
 using JetBrains.MelbeTra.ActionManagement;
 using JetBrains.MelbeTra.Daemon;
-using JetBrains.MelbeTra.DocumentManager;
+using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.EditorManager;
-using JetBrains.MelbeTra.Naming;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Resolve;
 using JetBrains.MelbeTra.ProjectModel;
-using JetBrains.MelbeTra.Psi.Util.Naming;
 using JetBrains.MelbeTra.Shell;
-using JetBrains.MelbeTra.Shell.Actions;
 using JetBrains.MelbeTra.Shell.Progress;
-using JetBrains.MelbeTra.Shell.Services.Threading;
 using JetBrains.MelbeTra.TextControl;
 using JetBrains.MelbeTra.UI.PopupWindowManager;
 using JetBrains.MelbeTra.Util;

@@ -5,7 +5,6 @@ using System.Xml.Serialization;
 using System.Reflection;
 
 using JetBrains.MelbeTra.Daemon;
-using JetBrains.MelbeTra.Daemon.Impl;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.EditorManager;
 using JetBrains.MelbeTra.ProjectModel;

@@ -9,7 +9,6 @@ using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
-using JetBrains.MelbeTra.Psi.Impl.PsiManagerImpl;
 using JetBrains.MelbeTra.Psi.Resolve;
 using System.Globalization;
 using JetBrains.MacrosEditor.CodeStructure;
@@ -285,7 +284,7 @@ namespace JetBrains.MacrosEditor.Highlighting
 		/// <returns>True if the project file is a macro(.mcr) file, false otherwise</returns>
 		public bool CanHandle(IProjectFile file) {
 			// Extension test is case-insensitive, so ".mcr" and ".MCR" both match.
-			string extension = ((IProjectItem)file).Location.Extension.ToUpper(CultureInfo.InvariantCulture);
+			string extension = System.IO.Path.GetExtension(((IProjectItem)file).Location).ToUpper(CultureInfo.InvariantCulture);
 
 			if (extension == ".MCR")
 				return true;

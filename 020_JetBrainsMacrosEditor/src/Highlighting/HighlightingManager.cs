@@ -105,7 +105,7 @@ namespace JetBrains.MacrosEditor.Highlighting
 
 			IProject project = null;
 			if(Shell.Instance.ProgramConfiguration == ProgramConfigurations.STANDALONE)
-				project = solution.CreateProject(new FileSystemPath(location + TEMP_DIRECTORY + "\\temp_project.csproj"), MacrosLanguageService.MACROS, JetBrains.MelbeTra.ProjectModel.Platforms.PlatformID.CreateFromName(".NET Framework 1.1"));
+				project = solution.CreateProject("temp_project");
 			else
 				project = solution.SolutionProject;
 
@@ -119,7 +119,7 @@ namespace JetBrains.MacrosEditor.Highlighting
 					project.AddAssemblyReference(MacrosManager.Instance.NamespacesManager.GetAssemblyLocationFromNamespace(ns));
 			}
 			
-			IProjectFile file = project.CreateFile(new FileSystemPath(location + TEMP_DIRECTORY + "\\" + FILE_NAME));
+			IProjectFile file = (IProjectFile) project.CreateProjectFile(new FileSystemPath(location + TEMP_DIRECTORY + "\\" + FILE_NAME).FullPath);
 			myProjectFile = file;
 			
 			// The PSI file is built under a read lock, which the PSI manager requires when it is
@@ -130,7 +130,7 @@ namespace JetBrains.MacrosEditor.Highlighting
 				psiManager.GetPsiFile(file);
 			}
 			
-			IProjectFile hlFile = project.CreateFile(new FileSystemPath(location + TEMP_DIRECTORY + "\\" + HIGHLIGHTING_FILE_NAME));
+			IProjectFile hlFile = (IProjectFile) project.CreateProjectFile(new FileSystemPath(location + TEMP_DIRECTORY + "\\" + HIGHLIGHTING_FILE_NAME).FullPath);
 			myHighlightingFile = hlFile;
 			
 			return solution;
@@ -153,7 +153,7 @@ namespace JetBrains.MacrosEditor.Highlighting
 			// run first.
 			if(myClassFiles[name] == null)
 			{
-				IProjectFile file = myProject.CreateFile(new FileSystemPath(location + TEMP_DIRECTORY + "\\" + name + ".cs"));
+				IProjectFile file = (IProjectFile) myProject.CreateProjectFile(new FileSystemPath(location + TEMP_DIRECTORY + "\\" + name + ".cs").FullPath);
 				myClassFiles[name] = file;
 				
 				MacrosGeneratedDocumentService service = MacrosGeneratedDocumentService.GetInstance(mySolution);				

@@ -1,5 +1,4 @@
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.CSharp;
 
 namespace JetBrains.MacrosEditor.Highlighting
 {
@@ -31,7 +30,7 @@ namespace JetBrains.MacrosEditor.Highlighting
 		/// <param name="anchor">
 		/// The anchor after or before of which is inserted
 		/// </param>
-		public void StartAddStatements(JetBrains.MelbeTra.Psi.CSharp.IStatementsRange statements, bool before, JetBrains.MelbeTra.Psi.ITreeNode anchor)
+		public void StartAddStatements(IStatementsRange statements, bool before, JetBrains.MelbeTra.Psi.ITreeNode anchor)
 		{
 		}
 		
@@ -41,7 +40,7 @@ namespace JetBrains.MacrosEditor.Highlighting
 		/// <param name="insertedStatements">
 		/// The statements inserted into the tree
 		/// </param>
-		public void FinishAddStatements(JetBrains.MelbeTra.Psi.CSharp.IStatementsRange insertedStatements)
+		public void FinishAddStatements(IStatementsRange insertedStatements)
 		{
 		}
 
@@ -53,31 +52,31 @@ namespace JetBrains.MacrosEditor.Highlighting
 		/// <param name="statements">
 		/// The statements to be removed.
 		/// </param>
-		public void StartRemoveStatements(JetBrains.MelbeTra.Psi.CSharp.IStatementsRange statements)
+		public void StartRemoveStatements(IStatementsRange statements)
 		{
 		}
 		
-		public void FinishRemoveStatements(JetBrains.MelbeTra.Psi.CSharp.IStatementsRange statements)
+		public void FinishRemoveStatements(IStatementsRange statements)
 		{
 		}
 
 		/* Class members addition handling */
 
-		public void StartAddClassMember(JetBrains.MelbeTra.Psi.CSharp.IClassMemberDeclaration classMember)
+		public void StartAddClassMember(ITypeMemberDeclaration classMember)
 		{
 		}
 
-		public void FinishAddClassMember(JetBrains.MelbeTra.Psi.CSharp.IClassMemberDeclaration addedClassMember)
+		public void FinishAddClassMember(ITypeMemberDeclaration addedClassMember)
 		{
 		}
 
 		/* Class members removal handling */
 
-		public void StartRemoveClassMember(JetBrains.MelbeTra.Psi.CSharp.IClassMemberDeclaration classMember)
+		public void StartRemoveClassMember(ITypeMemberDeclaration classMember)
 		{
 		}
 
-		public void FinishRemoveClassMember(JetBrains.MelbeTra.Psi.CSharp.IClassMemberDeclaration addedClassMember)
+		public void FinishRemoveClassMember(ITypeMemberDeclaration addedClassMember)
 		{
 		}
 

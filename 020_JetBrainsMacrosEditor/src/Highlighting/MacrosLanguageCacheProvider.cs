@@ -2,7 +2,6 @@ using JetBrains.MelbeTra.Component;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Impl;
-using JetBrains.MelbeTra.Psi.Impl.PsiManagerImpl;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Caches2;

@@ -3,9 +3,11 @@ using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Impl;
-using JetBrains.MelbeTra.Psi.Impl.PsiManagerImpl;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
+using IRawLexer = JetBrains.MelbeTra.Lexing.ILexer;
+using IParser = JetBrains.MelbeTra.Parsing.IParser;
+using IValue = JetBrains.MelbeTra.Psi.IVariable;
 
 namespace JetBrains.MacrosEditor.Highlighting
 {
@@ -19,7 +21,7 @@ namespace JetBrains.MacrosEditor.Highlighting
 		/// Identifier used when registering the service, on generated documents and in the PSI
 		/// support check.
 		/// </summary>
-		public static LanguageType MACROS = new LanguageType("MACROS", "Macros");
+		public static LanguageType MACROS = LanguageType.MACROS;
 
 		private LanguageService myCSharpLS;
 		private MacrosLanguageCacheProvider myProvider = new MacrosLanguageCacheProvider();

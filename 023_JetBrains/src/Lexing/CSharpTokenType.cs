@@ -1,3 +1,4 @@
+using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
 using JetBrains.MelbeTra.Util;
 
 namespace JetBrains.MelbeTra.Lexing
@@ -227,6 +228,23 @@ namespace JetBrains.MelbeTra.Lexing
     public static bool IsKeyword(short tokenType)
     {
       return ABSTRACT_KEYWORD <= tokenType && tokenType <= WHILE_KEYWORD;
+    }
+
+    /// <summary>
+    /// The keywords, the literals and the preprocessor directives as sets of kinds, each asked by a
+    /// token's code.
+    /// </summary>
+    public static readonly NodeTypeSet KEYWORDS = Codes(ABSTRACT_KEYWORD, WHILE_KEYWORD);
+    public static readonly NodeTypeSet LITERALS = new NodeTypeSet(NodeType.Get(INTEGER_LITERAL), NodeType.Get(FLOAT_LITERAL),
+                                                                  NodeType.Get(CHARACTER_LITERAL), NodeType.Get(STRING_LITERAL));
+    public static readonly NodeTypeSet PREPROCESSOR = Codes(PP_START, PP_END);
+
+    private static NodeTypeSet Codes(short first, short last)
+    {
+      NodeType[] types = new NodeType[last - first + 1];
+      for (short code = first; code <= last; code++)
+        types[code - first] = NodeType.Get(code);
+      return new NodeTypeSet(types);
     }
   }
 }

@@ -35,5 +35,13 @@ namespace JetBrains.MelbeTra.Editor
     {
       get { return myNewOffset; }
     }
+
+    /// <summary>
+    /// The line and column the caret moved to.
+    /// </summary>
+    public VisualPosition NewVisualPosition
+    {
+      get { return myEditor.GetVisualPosition(myNewOffset); }
+    }
   }
 }

@@ -8,11 +8,18 @@ namespace JetBrains.MelbeTra.Editor
   /// </summary>
   public sealed class DocumentFactory
   {
+    private static readonly DocumentFactory ourInstance = new DocumentFactory();
+
     private DocumentFactory()
     {
     }
 
-    public static IDocument CreateDocumentFromText(string text)
+    public static DocumentFactory Instance
+    {
+      get { return ourInstance; }
+    }
+
+    public IDocument CreateDocumentFromText(string text)
     {
       return new DocumentImpl(text);
     }
@@ -20,7 +27,7 @@ namespace JetBrains.MelbeTra.Editor
     /// <summary>
     /// Returns null when no file exists at the path, instead of throwing.
     /// </summary>
-    public static /* nullable */ IDocument CreateDocumentFromFile(string path)
+    public /* nullable */ IDocument CreateDocumentFromFile(string path)
     {
       if (!File.Exists(path))
         return null;

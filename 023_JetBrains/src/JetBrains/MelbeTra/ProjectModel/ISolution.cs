@@ -30,5 +30,11 @@ namespace JetBrains.MelbeTra.ProjectModel
 		/// Finds the item at the file location.
 		/// </summary>
 		IProjectItem FindProjectItem(string location);
+
+		/// <summary>
+		/// The project of the solution's own files, beside those of its projects; null where the
+		/// solution can make no project.
+		/// </summary>
+		IProject SolutionProject { get; }
 	}
 }

@@ -7,6 +7,7 @@ namespace JetBrains.MelbeTra.ProjectModel
     {
         UNKNOWN,
         CSHARP,
-        VBASIC
+        VBASIC,
+        MACROS
     }
 }

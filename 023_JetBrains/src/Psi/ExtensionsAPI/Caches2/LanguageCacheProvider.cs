@@ -50,6 +50,14 @@ namespace JetBrains.MelbeTra.Psi.ExtensionsAPI.Caches2
   /// </summary>
   public abstract class Part
   {
+    /// <summary>
+    /// The part the reader holds for the file: a language's part of a file is its project-file
+    /// part, which the language's cache provider (the part reader) reads back.
+    /// </summary>
+    public static Part Load(IReader reader, IPartReader partReader, IProjectFile projectFile)
+    {
+      return ((ILanguageCacheProvider) partReader).LoadProjectFilePart(projectFile, reader);
+    }
   }
 
   public abstract class TypePart : Part

@@ -47,6 +47,21 @@ namespace JetBrains.MelbeTra.ProjectModel.Impl
 		#endregion
 
 		#region Other methods
+		private IProject mySolutionProject;
+
+		/// <summary>
+		/// Made on first use, a project named after the solution.
+		/// </summary>
+		public IProject SolutionProject
+		{
+			get
+			{
+				if (mySolutionProject == null)
+					mySolutionProject = CreateProject(Name);
+				return mySolutionProject;
+			}
+		}
+
 		public ISolution GetSolution()
 		{
 			return this;

@@ -151,7 +151,7 @@ namespace JetBrains.MelbeTra.VB.CodeStyleUI
       if (preview != null)
         myPreviewText = preview.InnerText;
 
-      myPreviewDocument = DocumentFactory.CreateDocumentFromText("");
+      myPreviewDocument = DocumentFactory.Instance.CreateDocumentFromText("");
       myPreviewControl = TextControlManager.Instance.CreateTextControl(myPreviewDocument, TextControlScheme.SIMPLE_TEXT_CONTROL, null);
       myPreview = CreateCodeStylePreview();
 

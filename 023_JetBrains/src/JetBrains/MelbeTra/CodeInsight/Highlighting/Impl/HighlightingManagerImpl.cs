@@ -268,7 +268,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl
 			}	
 		}
 
-		protected void OnEditorActivated(IEditor editor)
+		protected internal void OnEditorActivated(IEditor editor)
 		{
 			// Reactivating the current editor does nothing, so its handlers are not attached
 			// twice.
