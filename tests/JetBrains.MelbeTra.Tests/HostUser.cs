@@ -73,6 +73,22 @@ namespace JetBrains.MelbeTra.Tests
       return (Control) form.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(form);
     }
 
+    /// <summary>
+    /// A member of a window or of anything it holds (its own or its base class's field); given a
+    /// type, its static field.
+    /// </summary>
+    public static object Member(object owner, string name)
+    {
+      System.Type ownerType = owner as System.Type;
+      for (System.Type type = ownerType != null ? ownerType : owner.GetType(); type != null; type = type.BaseType)
+      {
+        FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+        if (field != null)
+          return field.GetValue(ownerType != null ? null : owner);
+      }
+      throw new System.ArgumentException("No field " + name + " in " + owner.GetType());
+    }
+
     public void Dispose()
     {
       myTimer.Dispose();
@@ -110,6 +126,27 @@ namespace JetBrains.MelbeTra.Tests
     {
       Control control = form.ActiveControl != null ? form.ActiveControl : form;
       typeof (Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] {new KeyEventArgs(key)});
+      Application.DoEvents();
+    }
+
+    /// <summary>
+    /// Types the characters, one key press each, into the control that has the window's focus
+    /// (a list's quick search).
+    /// </summary>
+    public static void TypeKeys(Form form, string text)
+    {
+      Control control = form.ActiveControl != null ? form.ActiveControl : form;
+      foreach (char c in text)
+        typeof (Control).GetMethod("OnKeyPress", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] {new KeyPressEventArgs(c)});
+      Application.DoEvents();
+    }
+
+    /// <summary>
+    /// Presses the key on a window that sees its keys first (KeyPreview).
+    /// </summary>
+    public static void PressOnWindow(Form form, Keys key)
+    {
+      typeof (Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] {new KeyEventArgs(key)});
       Application.DoEvents();
     }
   }

@@ -581,7 +581,11 @@ namespace JetBrains.dotTrace.Controls.ObjectsListView
             // not raised again.
             if (c.Tag != null && SelectedObject != c.Tag)
             {
-                SelectedObject = c.Tag;
+                // The clicked link gives up the focus before the selection takes its link area away (Mono's LinkLabel,
+                // losing the focus afterwards, would look for the link it had).
+                if (mySelectedObject is Control)
+                    ((Control) mySelectedObject).Focus();
+                BeginInvoke(new MethodInvoker(delegate { SelectedObject = c.Tag; }));
             }
         }
         private int MouseLastY = 0;
@@ -589,7 +593,7 @@ namespace JetBrains.dotTrace.Controls.ObjectsListView
         private void OnDescriptionLinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             // The link's LinkData is used as the topic inside the help file in the install folder.
-            Help.ShowHelp(UIApplicationShell.Instance.MainWindow, Path.Combine(UIApplicationShell.Instance.InstallPath, "dotTrace.chm"), HelpNavigator.Topic, e.Link.LinkData);
+            Help.ShowHelp(Control.FromHandle(UIApplicationShell.Instance.MainWindow.Handle), Path.Combine(UIApplicationShell.Instance.InstallPath, "dotTrace.chm"), HelpNavigator.Topic, e.Link.LinkData);
         }
         private System.Windows.Forms.Timer MouseTimer;
         #region Fields and properties

@@ -21,7 +21,7 @@ namespace JetBrains.MacrosEditor.Highlighting
 		/// Identifier used when registering the service, on generated documents and in the PSI
 		/// support check.
 		/// </summary>
-		public static LanguageType MACROS = LanguageType.MACROS;
+		public static LanguageType MACROS = new LanguageType("MACROS", "Macros");
 
 		private LanguageService myCSharpLS;
 		private MacrosLanguageCacheProvider myProvider = new MacrosLanguageCacheProvider();

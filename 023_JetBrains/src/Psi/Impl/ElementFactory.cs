@@ -13,9 +13,9 @@ using JetBrains.MelbeTra.Psi.Resolve;
 using JetBrains.MelbeTra.Lexing;
 namespace JetBrains.MelbeTra.Psi.Impl
 {
-  internal class ElementFactory : IElementFactory
+  internal class ElementFactory : CSharp.ICSharpElementFactory
   {
-    const LanguageType myLanguageType = LanguageType.CSHARP;
+    static readonly LanguageType myLanguageType = LanguageType.CSHARP;
 
     PsiManagerImpl myPsiManager;
 

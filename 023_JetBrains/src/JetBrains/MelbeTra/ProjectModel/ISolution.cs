@@ -14,6 +14,10 @@ namespace JetBrains.MelbeTra.ProjectModel
 		/// Adds an existing project file to the solution.
 		/// </summary>
 		IProject AddProject(string projectFilePath);
+		/// <summary>
+		/// The same, read as a task of the executor.
+		/// </summary>
+		IProject AddProject(FileSystemPath projectFilePath, Shell.Progress.ITaskExecutor executor);
 
 		void RemoveProject(IProject project);
 		IProject[] GetAllProjects();
@@ -36,5 +40,11 @@ namespace JetBrains.MelbeTra.ProjectModel
 		/// solution can make no project.
 		/// </summary>
 		IProject SolutionProject { get; }
+
+		/// <summary>
+		/// The provider whose changes (ProjectModelChange) the change manager hands on when the
+		/// solution's projects and items change.
+		/// </summary>
+		Shell.IChangeProvider ChangeProvider { get; }
 	}
 }

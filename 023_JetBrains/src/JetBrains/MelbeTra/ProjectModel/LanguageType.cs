@@ -1,13 +1,37 @@
 namespace JetBrains.MelbeTra.ProjectModel
 {
     /// <summary>
-    /// Language of a project or a file.
+    /// Language of a project or a file. One instance a language: C# and VB.NET here, and the types
+    /// that project file language services add (the newer code names it ProjectFileType, and
+    /// PsiLanguageType for the language of a file's PSI).
     /// </summary>
-    public enum LanguageType : byte
+    public class LanguageType
     {
-        UNKNOWN,
-        CSHARP,
-        VBASIC,
-        MACROS
+        public static readonly LanguageType UNKNOWN = new LanguageType("UNKNOWN");
+        public static readonly LanguageType CSHARP = new LanguageType("CSHARP");
+        public static readonly LanguageType VBASIC = new LanguageType("VBASIC");
+
+        private readonly string myName;
+        private readonly string myPresentableName;
+
+        public LanguageType(string name) : this(name, name)
+        {
+        }
+
+        public LanguageType(string name, string presentableName)
+        {
+            myName = name;
+            myPresentableName = presentableName;
+        }
+
+        public string PresentableName
+        {
+            get { return myPresentableName; }
+        }
+
+        public override string ToString()
+        {
+            return myName;
+        }
     }
 }

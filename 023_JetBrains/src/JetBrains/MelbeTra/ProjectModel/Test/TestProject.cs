@@ -15,13 +15,14 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
   /// In-memory project used by the tests: files exist only in its own list, and most change
   /// operations do nothing or return null.
   /// </summary>
-  public class TestProject: DefaultUserDataHolderImpl, IProject
+  public class TestProject: ProjectFolderImpl, IProject
   {
     private string myName;
     private ISolution mySolution;
 
     private ArrayList myProjectItems = new ArrayList();
     private ArrayList myReferencedLibraries = new ArrayList();
+    private ArrayList myProjectReferences = new ArrayList();
     /// <summary>
     /// With loadMscorLib set, mscorlib is the first assembly reference, so tests can resolve the
     /// core types.
@@ -52,7 +53,7 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
 
     public IProjectReference[] GetProjectReferences()
     {
-      return EmptyArrays.ProjectReferences;
+      return (IProjectReference[]) myProjectReferences.ToArray(typeof(IProjectReference));
     }
 
     public IAssemblyReference AddAssemblyReference(string fullPath)
@@ -70,9 +71,15 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
       return assemblyRef;
     }
 
+    /// <summary>
+    /// The referenced project's sources are seen from this one (a project file's ProjectReference).
+    /// </summary>
     public IProjectReference AddProjectReference(IProject projectToReference)
     {
-      return null;
+      IProjectReference reference = new ProjectReference(projectToReference);
+      myProjectReferences.Add(reference);
+      ((TestProjectManager) Shell.Shell.Instance.ProjectManager).OnReferenceAdded(this, reference);
+      return reference;
     }
 
     /// <summary>
@@ -147,15 +154,18 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
     }
 
     /// <summary>
-    /// The project's location is its name; there is no file path behind it.
+    /// The project file it was read from (TestProjectManager.ReadProjectFile); a project made only
+    /// in memory has its name.
     /// </summary>
     public string Location
     {
       get
       {
-        return myName;
+        return myProjectFilePath != null ? myProjectFilePath : myName;
       }
     }
+
+    internal string myProjectFilePath;
     public void Remove()
     {
     }
@@ -212,6 +222,17 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
     public IProjectItem CreateProjectDirectory(string name)
     {
       return null;
+    }
+
+    public override IProjectFile DoCreateFile(FileSystemPath path)
+    {
+      return (IProjectFile) CreateProjectFile(path.FullPath);
+    }
+
+    internal void RemoveProjectItem(IProjectItem item)
+    {
+      myProjectItems.Remove(item);
+      EventUtil.RaiseEventAndHandleExceptions(ItemRemoved, item);
     }
 
     #endregion
