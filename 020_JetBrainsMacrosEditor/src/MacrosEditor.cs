@@ -321,6 +321,9 @@ namespace JetBrains.MacrosEditor
 			// panel and splitter are placed before the fill-docked output panel takes the
 			// remaining space.
 			myRightPanel.Controls.AddRange(new Control[] {myOutputPanel, myHorizontalSplitter, myCodePanel});
+
+			// From its creation on, so that the code of a macro opened first reaches the code box.
+			CheckEventSubsciption();
 		}
 
 		private void SubscribeToMacrosEvents()

@@ -255,9 +255,12 @@ namespace JetBrains.MacrosEditor
             Assert( name );
             MacrosInfo info = (MacrosInfo)myMap[name];
             // Both the shortcut and the action are removed before the entry itself, while the info
-            // still holds them.
-            ActionManager.Instance.RemoveShortcut( info.Shortcut, info.Action );
-            ActionManager.Instance.RemoveAction( info.Action );
+            // still holds them; a macro without a hotkey has neither.
+            if( info.Shortcut != null && info.Action != null )
+            {
+                ActionManager.Instance.RemoveShortcut( info.Shortcut, info.Action );
+                ActionManager.Instance.RemoveAction( info.Action );
+            }
             myMap.Remove(name);
         }
         /// <summary>

@@ -104,9 +104,11 @@ namespace JetBrains.MacrosEditor
     private void ourRunner_CompilationErrors(System.CodeDom.Compiler.CompilerErrorCollection errors, bool fatal)
     {
       string errorText="";
+      // The lines of the code box follow those of the generated head (usings, context class, class head).
+      int headLines = MacrosManager.Instance.Macros.MainSourceCode.Substring(0, MacrosManager.Instance.Macros.BeforeSourceCodeLength).Split('\n').Length-1;
 
       foreach (System.CodeDom.Compiler.CompilerError e in errors)
-        errorText += e.ErrorNumber+" in ("+(e.Line-16-MacrosManager.Instance.Macros.ReferencedNamespaces.Count).ToString()+", "+
+        errorText += e.ErrorNumber+" in ("+(e.Line-headLines).ToString()+", "+
           e.Column+") "+e.ErrorText;
       
       // Non-fatal errors are collected into the text but never shown and do not raise RunFailed.

@@ -304,7 +304,7 @@ namespace DevExpress.XtraTab {
 		public IEnumerator GetEnumerator() { return owner.Inner.TabPages.GetEnumerator(); }
 	}
 	/// <summary>A tab control: a WinForms TabControl inside; SelectedPageChanged reports the page switch.</summary>
-	public class XtraTabControl : Control {
+	public class XtraTabControl : Control, ISupportInitialize {
 		TabControl inner = new TabControl();
 		XtraTabPageCollection pages;
 		UserLookAndFeel lookAndFeel;
@@ -323,6 +323,8 @@ namespace DevExpress.XtraTab {
 		public object Images { get { return inner.ImageList; } set { inner.ImageList = value as ImageList; } }
 		public XtraTabPage SelectedTabPage { get { return (XtraTabPage)inner.SelectedTab; } set { inner.SelectedTab = value; } }
 		public int SelectedTabPageIndex { get { return inner.SelectedIndex; } set { inner.SelectedIndex = value; } }
+		public void BeginInit() { }
+		public void EndInit() { }
 		void OnSelectedPageChanged() {
 			XtraTabPage page = SelectedTabPage;
 			if(page == lastPage) return;

@@ -919,14 +919,16 @@ namespace JetBrains.MacrosEditor.CodeStructure
 			myClasses.Clear();
 			myClassesList.Clear();
 			mySourceCode = "";
-			// The reference lists of this instance are not cleared here. myLastCompileTime and
-			// myFilePath are kept as well.
+			// The reference lists of this instance are not cleared here. myLastCompileTime is kept
+			// as well; the file path goes, so that a run of the next macro does not save it over
+			// the file of this one.
 			MacrosManager.Instance.NamespacesManager.Reset();
 			
 			myName = GenerateMacrosName();
 			myGuid = System.Guid.NewGuid().ToString();
 			myDescription = "";
 			myPath = null;
+			myFilePath = null;
 
 			myLastChangeTime = DateTime.MinValue;
 		}

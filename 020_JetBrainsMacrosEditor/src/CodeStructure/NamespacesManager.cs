@@ -53,6 +53,7 @@ namespace JetBrains.MacrosEditor.CodeStructure {
 			myDefaultNamespaces.Add("JetBrains.MelbeTra");
 			myDefaultNamespaces.Add("JetBrains.MelbeTra.ActionManagement");
 			myDefaultNamespaces.Add("JetBrains.MelbeTra.EditorManager");
+			myDefaultNamespaces.Add("JetBrains.MelbeTra.Editor");
 			myDefaultNamespaces.Add("JetBrains.MelbeTra.ProjectModel");
 			myDefaultNamespaces.Add("JetBrains.MelbeTra.Psi");
 			myDefaultNamespaces.Add("JetBrains.MelbeTra.Psi.Resolve");

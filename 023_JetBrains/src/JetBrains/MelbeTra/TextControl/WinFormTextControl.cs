@@ -114,6 +114,9 @@ namespace JetBrains.MelbeTra.TextControl
     /// </summary>
     private string GetLineText(int line)
     {
+      // An empty document has no line bounds; its one line is empty.
+      if (myDocument.GetLineCount() == 0)
+        return "";
       int end = line + 1 < myDocument.GetLineCount() ? myDocument.GetLineStartOffset(line + 1) : myDocument.GetTextLength();
       return myDocument.GetText(new TextRange(myDocument.GetLineStartOffset(line), end)).TrimEnd('\r', '\n');
     }

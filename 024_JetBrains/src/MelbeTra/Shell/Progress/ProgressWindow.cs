@@ -67,7 +67,9 @@ namespace JetBrains.MelbeTra.Shell.Progress
         {
             InitializeComponent();
 
-            Text = UIApplicationShell.Instance.Descriptor.ProductName;
+            // The title is the product's; the engine's own shell (TestShell) names none.
+            if (Shell.Instance is UIApplicationShell)
+              Text = UIApplicationShell.Instance.Descriptor.ProductName;
 
             // The handle must exist before any worker thread calls InvokeRequired or BeginInvoke
             // on this form.
