@@ -8,8 +8,8 @@ namespace JetBrains.MelbeTra.ProjectModel
     public class LanguageType
     {
         public static readonly LanguageType UNKNOWN = new LanguageType("UNKNOWN");
-        public static readonly LanguageType CSHARP = new LanguageType("CSHARP");
-        public static readonly LanguageType VBASIC = new LanguageType("VBASIC");
+        public static readonly LanguageType CSHARP = new LanguageType("CSHARP", "C#");
+        public static readonly LanguageType VBASIC = new LanguageType("VBASIC", "VB.NET");
 
         private readonly string myName;
         private readonly string myPresentableName;
@@ -24,6 +24,9 @@ namespace JetBrains.MelbeTra.ProjectModel
             myPresentableName = presentableName;
         }
 
+        /// <summary>
+        /// The name a user reads (a language list shows it).
+        /// </summary>
         public string PresentableName
         {
             get { return myPresentableName; }
