@@ -233,22 +233,6 @@ namespace JetBrains.MacrosEditor.Tests
       CodeBox.Document.InsertText(CodeBox.Document.GetTextLength(), code);
     }
 
-    private static void Shot()
-    {
-      string shot = Environment.GetEnvironmentVariable("MELBETRA_SCREENSHOT");
-      if (shot == null)
-        return;
-      // MELBETRA_SCREENSHOT=x.png takes the screen (ImageMagick's import) while the window goes on.
-      System.Diagnostics.Process import = null;
-      for (int i = 0; i < 100 && (import == null || !import.HasExited); i++)
-      {
-        Application.DoEvents();
-        Thread.Sleep(50);
-        if (i == 40)
-          import = System.Diagnostics.Process.Start("import", "-window root " + shot);
-      }
-    }
-
     /// <summary>
     /// The editor's command is there once a solution is open; the tool window it opens lists the
     /// macros the user has, and Edit on one shows its code in the code box.
@@ -266,7 +250,7 @@ namespace JetBrains.MacrosEditor.Tests
       Assert.IsTrue(Exec("MelbeTra.MacrosEditor.Open"));
       Assert.AreEqual("Output.Write(\"hello\");", CodeBox.Document.GetText());
       Assert.AreEqual("says hello", MacrosManager.Instance.Macros.Description);
-      Shot();
+      HostUser.Screenshot();
     }
 
     private static string ErrorBoxText

@@ -98,6 +98,8 @@ namespace JetBrains.MelbeTra.Services.Tests.Lexing
       ArrayList missing = new ArrayList();
       foreach (FieldInfo field in typeof(CSharpTokenType).GetFields(BindingFlags.Public | BindingFlags.Static))
       {
+        if (field.FieldType != typeof(short))
+          continue;
         short type = (short) field.GetValue(null);
         if (type >= CSharpTokenType.CSHARP_TOKEN_FIRST && type <= CSharpTokenType.CSHARP_TOKEN_LAST && !seen.ContainsKey(type))
           missing.Add(field.Name);
