@@ -85,7 +85,7 @@ namespace JetBrains.MelbeTra.Psi {
     /// </summary>
     public event CachesChangedHandler CachesChanged;
 
-    protected void OnCachesChanged(IProjectFile file) {
+    protected internal void OnCachesChanged(IProjectFile file) {
       if (CachesChanged != null)
         CachesChanged(file);
     }

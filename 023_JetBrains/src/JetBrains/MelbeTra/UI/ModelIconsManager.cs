@@ -195,6 +195,28 @@ namespace JetBrains.MelbeTra.UI
             return GetImage(element, true);
         }
 
+        private Image myDummyImage;
+
+        /// <summary>
+        /// A blank image as large as the symbols' images, for rows that show none but line up with those that do.
+        /// </summary>
+        public Image GetDummyImage()
+        {
+            if (myDummyImage == null)
+                myDummyImage = myTypicalSizeWithoutExtensions.IsEmpty ? new Bitmap(16, 16) : new Bitmap(myTypicalSizeWithoutExtensions.Width, myTypicalSizeWithoutExtensions.Height);
+            return myDummyImage;
+        }
+
+        /// <summary>
+        /// A file's image by its name; any other element of the project model (solution, project, folder, assembly,
+        /// reference) shows the folder image.
+        /// </summary>
+        public Image GetProjectModelElementImage(IProjectModelElement element)
+        {
+            IProjectFile file = element as IProjectFile;
+            return file != null ? GetFileImage(file.Location) : GetImage(NodeType.Directory);
+        }
+
         public void Init()
         { }
 
