@@ -301,6 +301,35 @@ namespace JetBrains.MacrosEditor.Tests
       Assert.AreEqual("", ErrorBoxText);
     }
 
+    /// <summary>
+    /// The user answers the next file dialog with the file: its name typed, then Save or Open pressed.
+    /// </summary>
+    private void AnswerFileDialog(string path)
+    {
+      myUser.Answer(typeof (Form).Assembly.GetType("System.Windows.Forms.CommonDialog+DialogForm", true), delegate(Form form)
+      {
+        object dialog = HostUser.Member(form, "owner");
+        ((ComboBox) HostUser.Member(dialog, "fileNameComboBox")).Text = path;
+        ((Button) HostUser.Member(dialog, "openSaveButton")).PerformClick();
+      });
+    }
+
+    /// <summary>
+    /// Save writes the new macro, its code with it, to the file the user names.
+    /// </summary>
+    [Test]
+    public void SaveWritesTheMacroToTheChosenFile()
+    {
+      ShowEditor();
+      Exec("MelbeTra.MacrosEditor.New");
+      TypeCode("Output.Write(\"saved\");");
+      string path = Path.Combine(myFolder, "Saved.mcr");
+      AnswerFileDialog(path);
+      Assert.IsTrue(Exec("MelbeTra.MacrosEditor.Save"));
+      Assert.IsTrue(File.Exists(path));
+      StringAssert.Contains("<main>Output.Write(\"saved\");</main>", File.ReadAllText(path));
+    }
+
     private static Type EditorType(string name)
     {
       return typeof (MacrosManager).Assembly.GetType(name, true);
