@@ -33,7 +33,7 @@ namespace JetBrains.MelbeTra.Vcs.SCI
       if (Shell.Shell.Instance.IsTestShell) 
       {
         // read Vcs Id from special file in the correspondent directory
-        string vcsXml = Path.Combine(mySolution.SolutionFilePath.Directory.FullPath, "vcs.xml");
+        string vcsXml = Path.Combine(new FileSystemPath(mySolution.SolutionFilePath).Directory.FullPath, "vcs.xml");
         if (File.Exists(vcsXml)) 
         {
           XmlDocument doc = new XmlDocument();
@@ -80,9 +80,9 @@ namespace JetBrains.MelbeTra.Vcs.SCI
       if (element == null) 
         return;
 
-      // A missing attribute leaves the current id unchanged.
+      // A missing attribute (read as empty) leaves the current id unchanged.
       string id = XmlUtil.ReadAttribute(element, "id");
-      if (id != null)
+      if (id != null && id.Length > 0)
         myId = new VcsId(id);
     }
 
