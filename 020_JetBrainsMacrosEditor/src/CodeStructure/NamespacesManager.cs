@@ -5,7 +5,6 @@ using System.Xml.Serialization;
 using System.Reflection;
 
 using JetBrains.MelbeTra.Daemon;
-using JetBrains.MelbeTra.Daemon.Impl;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.EditorManager;
 using JetBrains.MelbeTra.ProjectModel;
@@ -54,6 +53,7 @@ namespace JetBrains.MacrosEditor.CodeStructure {
 			myDefaultNamespaces.Add("JetBrains.MelbeTra");
 			myDefaultNamespaces.Add("JetBrains.MelbeTra.ActionManagement");
 			myDefaultNamespaces.Add("JetBrains.MelbeTra.EditorManager");
+			myDefaultNamespaces.Add("JetBrains.MelbeTra.Editor");
 			myDefaultNamespaces.Add("JetBrains.MelbeTra.ProjectModel");
 			myDefaultNamespaces.Add("JetBrains.MelbeTra.Psi");
 			myDefaultNamespaces.Add("JetBrains.MelbeTra.Psi.Resolve");
