@@ -11,11 +11,13 @@ using JetBrains.MelbeTra.Editor;
 
 namespace JetBrains.MacrosEditor.CodeStructure
 {
+#if false // the same delegates are built from MacrosEvents.cs
 	public delegate void SolutionChangedHandler(Macros sender);
 	public delegate void ClassAddedExternallyHandler(string name);
 	public delegate void SolutionCodeChangedExternallyHandler();
 	public delegate void MacrosPropertiesChangedHandler(string oldName, string oldDescription);
 	public delegate void ClassAddedHandler(ClassCode info);
+#endif
 	
 	//This class represents a macros to be used in the macros generator
 	public partial class Macros : IEnumerable
@@ -917,14 +919,16 @@ namespace JetBrains.MacrosEditor.CodeStructure
 			myClasses.Clear();
 			myClassesList.Clear();
 			mySourceCode = "";
-			// The reference lists of this instance are not cleared here. myLastCompileTime and
-			// myFilePath are kept as well.
+			// The reference lists of this instance are not cleared here. myLastCompileTime is kept
+			// as well; the file path goes, so that a run of the next macro does not save it over
+			// the file of this one.
 			MacrosManager.Instance.NamespacesManager.Reset();
 			
 			myName = GenerateMacrosName();
 			myGuid = System.Guid.NewGuid().ToString();
 			myDescription = "";
 			myPath = null;
+			myFilePath = null;
 
 			myLastChangeTime = DateTime.MinValue;
 		}
