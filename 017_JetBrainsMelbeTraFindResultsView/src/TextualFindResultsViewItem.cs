@@ -52,7 +52,7 @@ namespace JetBrains.MelbeTra.FindResultsView
       myFile = projectFile.GetPresentableProjectPath();
       myProjectFile = projectFile;
 
-      IFile file = PsiManager.GetInstance(projectFile.GetSolution()).GetPsiFile(projectFile);
+      ICSharpFile file = PsiManager.GetInstance(projectFile.GetSolution()).GetPsiFile(projectFile) as ICSharpFile;
       if (file != null)
       {
         // The document range is translated into PSI coordinates before the element lookup; an

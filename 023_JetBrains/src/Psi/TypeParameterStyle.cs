@@ -7,6 +7,8 @@ namespace JetBrains.MelbeTra.Psi {
   public enum TypeParameterStyle : int {
     NONE = 0,
     SHOW = 1,
-    FULL = 2
+    FULL = 2,
+    // ... and the fixtures' name of SHOW
+    Brackets = SHOW
   }
 }

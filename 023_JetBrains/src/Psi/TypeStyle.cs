@@ -9,6 +9,7 @@ namespace JetBrains.MelbeTra.Psi {
     WITH_NAMESPACE = AFTER,
     LONG = AFTER,
     Short = AFTER,
-    WITH_ACCESS_RIGHTS = AFTER
+    WITH_ACCESS_RIGHTS = AFTER,
+    QualifiedNonDelegateType = BEFORE
   }
 }

@@ -497,9 +497,19 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
     /// <summary>
     /// t must be an IElement type; with returnThis false the search starts at the parent.
     /// </summary>
+    /// <summary>
+    /// The range in the document of the file the element is in.
+    /// </summary>
+    public DocumentRange GetDocumentRange()
+    {
+      CSharp.ICSharpFile file = GetContainingFile() as CSharp.ICSharpFile;
+      return file == null ? DocumentRange.InvalidRange : file.GetDocumentRange(GetTreeTextRange());
+    }
+
     public IElement GetContainingElement(Type t, bool returnThis)
     {
-      Logger.Assert(ourIElementType.IsAssignableFrom(t));
+      // The newer code asks for the nodes' interfaces and ICSharpElement too (each node is an element).
+      Logger.Assert(ourIElementType.IsAssignableFrom(t) || t.IsAssignableFrom(ourIElementType) || typeof (ITreeNode).IsAssignableFrom(t));
       TreeElement current = returnThis ? this : parent;
       while (current != null && !t.IsAssignableFrom(current.GetType()))
         current = current.parent;

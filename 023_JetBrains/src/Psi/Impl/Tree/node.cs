@@ -669,6 +669,13 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
   /// sign (type 98) and an initializer of type 168, 208, 274 or 280.
   /// </summary>
   internal abstract class LocalVariableDeclarationStub: LocalVariableDeclarationBase, ILocalVariableDeclarationNode {
+    /// <summary>
+    /// The variable's name, its first identifier.
+    /// </summary>
+    public IIdentifierNode NameIdentifier {
+      get { return (IIdentifierNode) TypeParameterList.ChildOfType(this, Lexing.CSharpTokenType.IDENTIFIER); }
+    }
+
     public const ChildRole CSHARP_NAME = ChildRole.CSHARP_NAME;
     public const ChildRole ASSN_SIGN = (ChildRole) 36;
     public const ChildRole CSHARP_INITIALIZER = ChildRole.CSHARP_INITIALIZER;
@@ -818,9 +825,8 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
             // The existing sign is kept, and the initializer goes after it.
             anchor = next;
           } else {
-            anchor = GetNextFilteredChild(next);
-            // Removing the initializer also removes its sign. The anchor moves to whatever
-            // followed the sign.
+            // Removing the initializer also removes its sign. The anchor stays on the name, so
+            // the initializer that followed the sign comes next and goes below.
             ModifyUtil.DeleteChild(next);
           }
         }
