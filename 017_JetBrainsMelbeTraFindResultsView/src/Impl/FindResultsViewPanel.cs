@@ -825,7 +825,7 @@ namespace JetBrains.MelbeTra.FindResultsView.Impl
     /// </summary>
     [ActionHandler("FindResultsView.ExpandAll", "FindResultsView.CollapseAll",
       "FindResultsView.RerunSearch", "FindResultsView.ExportToText", "FindResultsView.GoToUsage",
-      "FindResultsView.HighlightUsage")]
+      "FindResultsView.HighlightUsage", "GotoNextOccurence", "GotoPreviousOccurence")]
     private class DummyHandler : IActionHandler
     {
       public bool Update(IDataContext context, ActionPresentation presentation, DelegateUpdate nextUpdate)
