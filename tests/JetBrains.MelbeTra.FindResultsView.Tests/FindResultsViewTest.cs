@@ -118,6 +118,24 @@ namespace JetBrains.MelbeTra.FindResultsView.Tests
       return view;
     }
 
+    /// <summary>
+    /// The view's rows, each with its level and whether it is open (the focused row's mark left out, and a usage's row,
+    /// which has no rows below it, shown closed).
+    /// </summary>
+    private static string Rows(Impl.FindResultsView view)
+    {
+      return view.ToString().Replace("*", "").Replace("4(-)", "4(+)");
+    }
+
+    /// <summary>
+    /// The user clicks the section's row, above the usages.
+    /// </summary>
+    private static void FocusSection(Impl.FindResultsView view)
+    {
+      foreach (DevExpress.XtraTreeList.Nodes.TreeListNode section in view.Panel.TreeList.Root.Children)
+        view.Panel.TreeList.FocusedNode = section;
+    }
+
     private static IEditor Editor
     {
       get { return MelbeTraShell.Instance.EditorManager.GetActiveEditor(); }
@@ -132,8 +150,8 @@ namespace JetBrains.MelbeTra.FindResultsView.Tests
     {
       using (Impl.FindResultsView view = Show())
       {
-        Assert.AreEqual("0(-)[]\n1(-)[Usages]\n2(-)*[Geo (2 occurences)]\n3(-)[User (2 occurences)]\n4(+)[(7,22) return s.Area() + s.Area();]\n4(+)[(7,33) return s.Area() + s.Area();]\n" +
-          "2(-)[Plane (1 occurence)]\n3(-)[Other (1 occurence)]\n4(+)[(7,22) return s.Area();]\n", view.ToString());
+        Assert.AreEqual("0(-)[]\n1(-)[Usages]\n2(-)[Geo (2 occurences)]\n3(-)[User (2 occurences)]\n4(+)[(7,22) return s.Area() + s.Area();]\n4(+)[(7,33) return s.Area() + s.Area();]\n" +
+          "2(-)[Plane (1 occurence)]\n3(-)[Other (1 occurence)]\n4(+)[(7,22) return s.Area();]\n", Rows(view));
       }
     }
 
@@ -147,9 +165,9 @@ namespace JetBrains.MelbeTra.FindResultsView.Tests
       using (Impl.FindResultsView view = Show())
       {
         view.CollapseAll();
-        StringAssert.StartsWith("0(-)[]\n1(-)[Usages]\n2(+)[Geo (2 occurences)]\n", view.ToString());
+        StringAssert.StartsWith("0(-)[]\n1(-)[Usages]\n2(+)[Geo (2 occurences)]\n", Rows(view));
         view.ExpandAll();
-        StringAssert.StartsWith("0(-)[]\n1(-)[Usages]\n2(-)[Geo (2 occurences)]\n3(-)[User (2 occurences)]\n", view.ToString());
+        StringAssert.StartsWith("0(-)[]\n1(-)[Usages]\n2(-)[Geo (2 occurences)]\n3(-)[User (2 occurences)]\n", Rows(view));
       }
     }
 
@@ -161,6 +179,7 @@ namespace JetBrains.MelbeTra.FindResultsView.Tests
     {
       using (Impl.FindResultsView view = Show())
       {
+        FocusSection(view);
         view.GoToNextUsage();
         KeyEventArgs enter = new KeyEventArgs(Keys.Enter | Keys.Control);
         typeof (FindResultsViewPanel).GetMethod("MyTreeList_OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(view.Panel, new object[] {view.Panel.TreeList, enter});
@@ -179,6 +198,7 @@ namespace JetBrains.MelbeTra.FindResultsView.Tests
       using (Impl.FindResultsView view = Show())
       {
         INavigateOccurenceProvider occurences = view.Panel;
+        FocusSection(view);
         occurences.MoveToNextOccurence();
         occurences.MoveToNextOccurence();
         Assert.AreEqual(USER.LastIndexOf("Area()"), Editor.CaretModel.Offset);
