@@ -10,11 +10,28 @@ namespace JetBrains.MelbeTra.Psi
     public static readonly PsiConfiguration Instance = new PsiConfiguration();
 
     private bool mySymbolCacheSynchronous = true;
+    private bool myPersistCaches = true;
+    private bool mySymbolCacheEnabled = true;
 
     public bool SymbolCacheSynchronous
     {
       get { return mySymbolCacheSynchronous; }
       set { mySymbolCacheSynchronous = value; }
+    }
+
+    /// <summary>
+    /// False: the solution's caches are neither read from disk when it opens nor written when it closes.
+    /// </summary>
+    public bool PersistCaches
+    {
+      get { return myPersistCaches; }
+      set { myPersistCaches = value; }
+    }
+
+    public bool SymbolCacheEnabled
+    {
+      get { return mySymbolCacheEnabled; }
+      set { mySymbolCacheEnabled = value; }
     }
   }
 }

@@ -37,6 +37,15 @@ namespace JetBrains.MelbeTra.Shell
 
     public abstract IWin32Window MainWindow { get; }
 
+    /// <summary>
+    /// True on the first start after an install that asks for one-time setup; a shell whose installer
+    /// asks for it says so.
+    /// </summary>
+    public virtual bool IsOneTimeInitializationRequired
+    {
+      get { return false; }
+    }
+
     public virtual string InstallPath
     {
       get { return Path.GetDirectoryName(myDescriptor.ConfigurationAssembly.Location); }

@@ -64,6 +64,18 @@ namespace JetBrains.MelbeTra.Shell
       VSConnectivity.Init(applicationObject, addInInstance);
       Init(ShellType.VSNET);
     }
+
+    /// <summary>
+    /// The shell of another add-in in the host (JetBrains.VSAddin.AbstractAddIn): the same shell, with
+    /// the add-in's product, licence and assembly list.
+    /// </summary>
+    public static void InitVSModel(_DTE applicationObject, AddIn addInInstance, ApplicationDescriptor descriptor)
+    {
+      VSConnectivity.Init(applicationObject, addInInstance);
+      if (ourInstance != null)
+        ourInstance.Dispose();
+      ourInstance = new VSShell(descriptor);
+    }
     
     public static void Release()
     {

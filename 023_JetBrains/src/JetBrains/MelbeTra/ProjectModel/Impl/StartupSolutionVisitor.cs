@@ -9,7 +9,7 @@ namespace JetBrains.MelbeTra.ProjectModel.Impl
         public override void VisitSolution(ISolution solution)
         {
             IShell shell = Shell.Shell.Instance;
-            bool persistCaches = !(shell is TestShell) || ((TestShell)shell).PersistCaches;
+            bool persistCaches = Psi.PsiConfiguration.Instance.PersistCaches && (!(shell is TestShell) || ((TestShell)shell).PersistCaches);
 
             int totalTime = (persistCaches ? 1 : 0) + 3 + 4 + (persistCaches ? 1 : 0);
 

@@ -37,6 +37,10 @@ namespace JetBrains.MelbeTra.Shell.VS
     {
     }
 
+    public VSShell(ApplicationDescriptor descriptor) : base(new string[0], descriptor)
+    {
+    }
+
     private static ApplicationDescriptor CreateDescriptor()
     {
       ApplicationDescriptor descriptor = new ApplicationDescriptor(typeof (VSShell).Assembly, ASSEMBLIES_RESOURCE, null, PRODUCT_NAME, PRODUCT_NAME);

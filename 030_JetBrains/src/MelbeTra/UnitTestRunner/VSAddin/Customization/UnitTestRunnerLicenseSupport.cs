@@ -2,6 +2,7 @@ using System;
 using JetBrains.License;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Shell.License;
+using JetBrains.MelbeTra.UI;
 
 namespace JetBrains.MelbeTra.UnitTestRunner.VSAddin.Customization
 {
@@ -24,6 +25,34 @@ namespace JetBrains.MelbeTra.UnitTestRunner.VSAddin.Customization
     {
       return shell.IsOneTimeInitializationRequired ||
         (DateTime.Now - myInstallDate).Days > REGISTRATION_FREE_PERIOD;
+    }
+
+    /// <summary>
+    /// The key the descriptor names, the one the registration form checks against.
+    /// </summary>
+    public override string DefaultLicensePublicKey
+    {
+      get { return Descriptor.LicensePublicKey; }
+    }
+
+    public override string ProductGuid
+    {
+      get { return typeof(UnitTestRunnerAddIn).GUID.ToString("B").ToUpper(); }
+    }
+
+    public override int AppVersion
+    {
+      get { return GetType().Assembly.GetName().Version.Major; }
+    }
+
+    public override int ProductId
+    {
+      get { return 0; }
+    }
+
+    public override string ProductFamily
+    {
+      get { return Descriptor.RegistryProductName; }
     }
 
     public override LicenseData RequestLicenceFromUser()
