@@ -981,6 +981,8 @@ namespace MelbeTra
       JoinDataConstant(newer, JetBrains.MelbeTra.DataConstants.EDITOR, JetBrains.MelbeTra.DataConstants.EDITOR.Id);
       JoinDataConstant(newer, JetBrains.MelbeTra.DataConstants.DECLARED_ELEMENT, JetBrains.MelbeTra.DataConstants.DECLARED_ELEMENT.Id);
       JoinDataConstant(newer, JetBrains.MelbeTra.DataConstants.TYPE_OR_TYPE_MEMBER, JetBrains.MelbeTra.DataConstants.TYPE_OR_TYPE_MEMBER.Id);
+      JoinDataConstant(newer, JetBrains.MelbeTra.DataConstants.TEXT_CONTROL, JetBrains.MelbeTra.DataConstants.TEXT_CONTROL.Id);
+      JoinDataConstant(newer, JetBrains.MelbeTra.DataConstants.PROJECT_MODEL_ELEMENTS, JetBrains.MelbeTra.DataConstants.PROJECT_MODEL_ELEMENTS.Id);
       foreach (ActionManagement.IActionBase action in ((ActionManagement.ActionManagerBase) newer).GetAllActions())
       {
         ActionManagement.IExecutableAction executable = action as ActionManagement.IExecutableAction;

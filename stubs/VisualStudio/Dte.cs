@@ -290,6 +290,7 @@ namespace VisualStudio
     private readonly Hashtable myCommandEvents = new Hashtable();
     private readonly BuildEvents myBuildEvents = new BuildEvents();
     private readonly SolutionEvents mySolutionEvents = new SolutionEvents();
+    private readonly TextEditorEvents myTextEditorEvents = new TextEditorEvents();
     private readonly Hashtable myProjectItemsEvents = new Hashtable();
 
     /// <summary>
@@ -323,6 +324,16 @@ namespace VisualStudio
     {
       return (CommandEvents) myCommandEvents[guid + ":" + id];
     }
+
+    /// <summary>
+    /// The editor's events, of every document (the filter is not read).
+    /// </summary>
+    public EnvDTE.TextEditorEvents get_TextEditorEvents(EnvDTE.TextDocument TextDocumentFilter)
+    {
+      return myTextEditorEvents;
+    }
+
+    internal TextEditorEvents TextEditorEventsSource { get { return myTextEditorEvents; } }
 
     public EnvDTE.BuildEvents BuildEvents { get { return myBuildEvents; } }
     public EnvDTE.SolutionEvents SolutionEvents { get { return mySolutionEvents; } }
@@ -362,6 +373,20 @@ namespace VisualStudio
     public event _dispBuildEvents_OnBuildDoneEventHandler OnBuildDone;
     public event _dispBuildEvents_OnBuildProjConfigBeginEventHandler OnBuildProjConfigBegin;
     public event _dispBuildEvents_OnBuildProjConfigDoneEventHandler OnBuildProjConfigDone;
+  }
+
+  /// <summary>
+  /// Told after each edit of a document's text: the points where the changed text starts and ends.
+  /// </summary>
+  public class TextEditorEvents : EnvDTE.TextEditorEvents
+  {
+    public event _dispTextEditorEvents_LineChangedEventHandler LineChanged;
+
+    internal void RaiseLineChanged(string text, int start, int end)
+    {
+      if (LineChanged != null)
+        LineChanged(new TextPoint(text, start), new TextPoint(text, end), 0);
+    }
   }
 
   public class ProjectItemsEvents : EnvDTE.ProjectItemsEvents

@@ -157,6 +157,15 @@ namespace VisualStudio
         view.Track(position, oldLength, text.Length);
       foreach (IVsTextStreamEvents sink in myStreamEvents.Sinks.All)
         sink.OnChangeStreamText(position, oldLength, text.Length, 1);
+      foreach (TextView view in myViews)
+      {
+        DocumentFrame frame = view.Frame as DocumentFrame;
+        if (frame != null)
+        {
+          frame.Dte.EventsSource.TextEditorEventsSource.RaiseLineChanged(Text, position, position + text.Length);
+          break;
+        }
+      }
     }
 
     /// <summary>
@@ -509,6 +518,7 @@ namespace VisualStudio
     /// </summary>
     public object Frame
     {
+      get { return myFrame; }
       set { myFrame = value; }
     }
 

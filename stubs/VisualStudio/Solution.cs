@@ -549,7 +549,19 @@ namespace VisualStudio
     {
       return ((Dte) DTE).RunningDocuments.Open(myFullPath).Window;
     }
-    public EnvDTE.FileCodeModel FileCodeModel { get { return null; } }
+    /// <summary>
+    /// The code model of a C# file (of the editor's text while it is open); none for other files.
+    /// </summary>
+    public EnvDTE.FileCodeModel FileCodeModel
+    {
+      get
+      {
+        if (!myFullPath.EndsWith(".cs", StringComparison.OrdinalIgnoreCase))
+          return null;
+        DocumentFrame document = ((Dte) DTE).RunningDocuments.Find(myFullPath);
+        return new FileCodeModel(document == null ? File.ReadAllText(myFullPath) : document.Buffer.Text);
+      }
+    }
 
     /// <summary>
     /// The item's file; index 1 is its only file.

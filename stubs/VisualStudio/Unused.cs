@@ -150,7 +150,6 @@ namespace VisualStudio
       public EnvDTE.ProjectItemsEvents SolutionItemsEvents { get { throw new NotImplementedException(); } }
       public EnvDTE.ProjectItemsEvents MiscFilesEvents { get { throw new NotImplementedException(); } }
       public EnvDTE.DebuggerEvents DebuggerEvents { get { throw new NotImplementedException(); } }
-      public EnvDTE.TextEditorEvents get_TextEditorEvents(EnvDTE.TextDocument @TextDocumentFilter) { throw new NotImplementedException(); }
     }
 
     public partial class CommandEvents

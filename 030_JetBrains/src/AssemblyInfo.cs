@@ -1,0 +1,3 @@
+using JetBrains.MelbeTra.ActionManagement;
+
+[assembly: ActionsXml("JetBrains.MelbeTra.UnitTestRunner.Actions.xml")]
