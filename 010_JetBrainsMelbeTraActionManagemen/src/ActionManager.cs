@@ -73,6 +73,14 @@ namespace JetBrains.MelbeTra.ActionManagement
 		/// </summary>
 		public abstract MainMenu CreateMainMenu(IActionGroup group);
 
+		/// <summary>
+		/// Drops a toolbar made by CreateLocalToolBar: it leaves its group.
+		/// </summary>
+		public void RemoveToolBar(ToolBar toolBar)
+		{
+			toolBar.Dispose();
+		}
+
 		public abstract ActionBarManager ActionBarManager { get;  }
 
 		/// <summary>

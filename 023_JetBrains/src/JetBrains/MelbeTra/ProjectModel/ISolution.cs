@@ -42,6 +42,12 @@ namespace JetBrains.MelbeTra.ProjectModel
 		IProject SolutionProject { get; }
 
 		/// <summary>
+		/// Raised before files of the solution are made writable for an edit (the document
+		/// manager's EnsureWritable), so that a version control can check them out.
+		/// </summary>
+		event BeforeMadeWritableEventHandler MakingWritable;
+
+		/// <summary>
 		/// The provider whose changes (ProjectModelChange) the change manager hands on when the
 		/// solution's projects and items change.
 		/// </summary>
