@@ -111,6 +111,11 @@ namespace JetBrains.MelbeTra.UnitTestRunner.Tests
       {
         IEditor editor = host.Open("CartTest.cs", "AddsItem");
         CollectionAssert.AreEquivalent(new string[] {"6: Test fixture Shop.Tests.CartTest", "9: Test Shop.Tests.CartTest.AddsItem"}, Marks(editor.Document));
+        // The user adds a test in the editor: the host tells the changed line, and the marks are made again.
+        VisualStudio.TextBuffer buffer = host.Dte.RunningDocuments.Find(host.PathOf("CartTest.cs")).Buffer;
+        buffer.Replace(buffer.Text.IndexOf("    private int Helper"), 0, "    [Test]\n    public void RemovesItem()\n    {\n    }\n\n");
+        CollectionAssert.AreEquivalent(new string[] {"6: Test fixture Shop.Tests.CartTest", "9: Test Shop.Tests.CartTest.AddsItem",
+          "15: Test Shop.Tests.CartTest.RemovesItem"}, Marks(editor.Document));
       }
     }
 
