@@ -48,6 +48,7 @@ namespace JetBrains.MelbeTra.UnitTestRunner.Tests
         user.Answer(typeof (JetBrains.MelbeTra.Shell.License.LicenseInformationForm), delegate(Form form)
         {
           title = form.Text;
+          HostUser.Screenshot();
           form.DialogResult = DialogResult.Cancel;
         });
         addIn.Connect(Extensibility.ext_ConnectMode.ext_cm_Startup);
@@ -116,6 +117,7 @@ namespace JetBrains.MelbeTra.UnitTestRunner.Tests
         buffer.Replace(buffer.Text.IndexOf("    private int Helper"), 0, "    [Test]\n    public void RemovesItem()\n    {\n    }\n\n");
         CollectionAssert.AreEquivalent(new string[] {"6: Test fixture Shop.Tests.CartTest", "9: Test Shop.Tests.CartTest.AddsItem",
           "15: Test Shop.Tests.CartTest.RemovesItem"}, Marks(editor.Document));
+        HostUser.Screenshot();
       }
     }
 
