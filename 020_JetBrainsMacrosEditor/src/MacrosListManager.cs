@@ -255,9 +255,12 @@ namespace JetBrains.MacrosEditor
             Assert( name );
             MacrosInfo info = (MacrosInfo)myMap[name];
             // Both the shortcut and the action are removed before the entry itself, while the info
-            // still holds them.
-            ActionManager.Instance.RemoveShortcut( info.Shortcut, info.Action );
-            ActionManager.Instance.RemoveAction( info.Action );
+            // still holds them; a macro without a hotkey has neither.
+            if( info.Shortcut != null && info.Action != null )
+            {
+                ActionManager.Instance.RemoveShortcut( info.Shortcut, info.Action );
+                ActionManager.Instance.RemoveAction( info.Action );
+            }
             myMap.Remove(name);
         }
         /// <summary>
@@ -276,7 +279,7 @@ namespace JetBrains.MacrosEditor
             handler.Path = ( (MacrosInfo)myMap[name] ).Path;
             action.AddHandler( handler );
             // Accepts forms such as "Ctrl+Alt+N" or the chord "Ctrl+K, Ctrl+M".
-            ActionShortcut actionShortcut = ActionShortcut.ParseKeyboardShortcut( shortcut );
+            ActionShortcut actionShortcut = ShortcutUtil.BindingsToShortcut( shortcut );
             ActionManager.Instance.AddShortcut( actionShortcut, action );
             ( (MacrosInfo)myMap[name] ).Action = action;
             ( (MacrosInfo)myMap[name] ).Shortcut = actionShortcut;

@@ -3,9 +3,11 @@ using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Impl;
-using JetBrains.MelbeTra.Psi.Impl.PsiManagerImpl;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Util;
+using IRawLexer = JetBrains.MelbeTra.Lexing.ILexer;
+using IParser = JetBrains.MelbeTra.Parsing.IParser;
+using IValue = JetBrains.MelbeTra.Psi.IVariable;
 
 namespace JetBrains.MacrosEditor.Highlighting
 {
