@@ -30,6 +30,14 @@ namespace JetBrains.MelbeTra.Psi
     public TypeStyle ShowType = TypeStyle.NONE;
     public bool ShowAccessRights = false;
     public bool ShowStatic = false;
+    /// <summary>
+    /// The newer name of ShowStatic: the modifiers shown beside the access rights.
+    /// </summary>
+    public bool ShowModifiers
+    {
+      get { return ShowStatic; }
+      set { ShowStatic = value; }
+    }
     public bool ShowParameterTypes = false;
     public bool ShowParameterNames = false;
     public bool ShowParametersForDelegates = false;
