@@ -94,7 +94,7 @@ namespace JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree
       myImages.Clear();
       myRightImages.Clear();
       myToolTips.Clear();
-      myRichText = null;
+      myRichText = new RichText(string.Empty, new RichTextParameters());
       Invalidate();
     }
 
@@ -104,7 +104,7 @@ namespace JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree
       {
         if (ParentNode != null)
           return (DevExpressTreeNode) ParentNode;
-        DevExpressTreeControl control = TreeList as DevExpressTreeControl;
+        DevExpressTreeControl control = base.TreeList as DevExpressTreeControl;
         if (control == null || control.RootNodeVisible)
           return null;
         return (DevExpressTreeNode) control.Root;
@@ -121,10 +121,18 @@ namespace JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree
       get { return myHiddenRootOf != null ? myHiddenRootOf.Nodes : Nodes; }
     }
 
+    /// <summary>
+    /// The hidden root belongs to its control too, though the list holds no node for it.
+    /// </summary>
+    public new DevExpress.XtraTreeList.TreeList TreeList
+    {
+      get { return myHiddenRootOf != null ? myHiddenRootOf : base.TreeList; }
+    }
+
     private void Invalidate()
     {
-      if (TreeList != null)
-        TreeList.InvalidateNode(this);
+      if (base.TreeList != null)
+        base.TreeList.InvalidateNode(this);
     }
   }
 }
