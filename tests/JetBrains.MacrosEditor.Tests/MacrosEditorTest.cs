@@ -167,32 +167,21 @@ namespace JetBrains.MacrosEditor.Tests
       Assert.IsTrue(condition(), "waited a minute: " + Status + ": " + ErrorBoxText + " cancelled " + string.Join(",", (string[]) myUser.Cancelled.ToArray(typeof (string))));
     }
 
-    private static object Field(object owner, string name)
-    {
-      for (Type type = owner.GetType(); type != null; type = type.BaseType)
-      {
-        FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-        if (field != null)
-          return field.GetValue(owner);
-      }
-      throw new MissingFieldException(owner.GetType().Name, name);
-    }
-
     private static IWinFormTextControl CodeBox
     {
-      get { return (IWinFormTextControl) Field(MacrosManager.Instance.Editor, "codeBox"); }
+      get { return (IWinFormTextControl) HostUser.Member(MacrosManager.Instance.Editor, "codeBox"); }
     }
 
     private static ListView MacrosList
     {
-      get { return (ListView) Field(Field(MacrosManager.Instance.Editor, "myListControl"), "myMacrosList"); }
+      get { return (ListView) HostUser.Member(HostUser.Member(MacrosManager.Instance.Editor, "myListControl"), "myMacrosList"); }
     }
 
     private static string Output
     {
       get
       {
-        foreach (TextBox pane in ((System.Collections.Hashtable) Field(WindowManager.Instance, "myPanes")).Values)
+        foreach (TextBox pane in ((System.Collections.Hashtable) HostUser.Member(WindowManager.Instance, "myPanes")).Values)
           return pane.Text;
         return null;
       }
@@ -255,12 +244,12 @@ namespace JetBrains.MacrosEditor.Tests
 
     private static string ErrorBoxText
     {
-      get { return ((IWinFormTextControl) Field(MacrosManager.Instance.Editor, "errorTextControl")).Document.GetText(); }
+      get { return ((IWinFormTextControl) HostUser.Member(MacrosManager.Instance.Editor, "errorTextControl")).Document.GetText(); }
     }
 
     private static string Status
     {
-      get { return ((StatusBarPanel) Field(MacrosManager.Instance.Editor, "myReadyStatusBarPanel")).Text; }
+      get { return ((StatusBarPanel) HostUser.Member(MacrosManager.Instance.Editor, "myReadyStatusBarPanel")).Text; }
     }
 
     /// <summary>
@@ -351,7 +340,7 @@ namespace JetBrains.MacrosEditor.Tests
         form.DialogResult = DialogResult.OK;
       });
       Assert.IsTrue(Exec("MelbeTra.MacrosEditor.AddClass"));
-      DevExpress.XtraTab.XtraTabControl tabs = (DevExpress.XtraTab.XtraTabControl) Field(MacrosManager.Instance.Editor, "myCodeTabControl");
+      DevExpress.XtraTab.XtraTabControl tabs = (DevExpress.XtraTab.XtraTabControl) HostUser.Member(MacrosManager.Instance.Editor, "myCodeTabControl");
       Assert.AreEqual("Greeter", tabs.SelectedTabPage.Text);
       JetBrains.MelbeTra.Editor.IDocument classDocument = MacrosManager.Instance.Macros["Greeter"].AssociatedCodeDocument;
       Assert.AreEqual("public class Greeter\n{\n}\n", classDocument.GetText());

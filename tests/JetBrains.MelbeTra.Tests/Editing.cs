@@ -50,29 +50,12 @@ namespace JetBrains.MelbeTra.Tests
     }
 
     /// <summary>
-    /// Lets the host run (its timers: the highlighter, the light bulb) until the condition holds or
-    /// five seconds pass; answers the condition.
-    /// </summary>
-    public static bool Until(ConditionHandler condition)
-    {
-      DateTime end = DateTime.Now.AddSeconds(5);
-      while (!condition() && DateTime.Now < end)
-      {
-        Application.DoEvents();
-        System.Threading.Thread.Sleep(20);
-      }
-      return condition();
-    }
-
-    public delegate bool ConditionHandler();
-
-    /// <summary>
     /// Waits until the highlighter has gone over the editor's document as it stands.
     /// </summary>
     public static void Highlighted(IEditor editor)
     {
       HighlightingManager manager = HighlightingManager.GetInstance(editor.Document.ProjectItem.GetSolution());
-      Until(delegate { return manager.IsEditorUpToDate(editor); });
+      AddInHost.WaitFor(delegate { return manager.IsEditorUpToDate(editor); });
     }
 
     /// <summary>
@@ -93,7 +76,7 @@ namespace JetBrains.MelbeTra.Tests
     public static global::MelbeTra.ListForm List(string className)
     {
       global::MelbeTra.ListForm list = null;
-      Until(delegate
+      AddInHost.WaitFor(delegate
       {
         foreach (Form form in Application.OpenForms)
           if (form.Visible && form.GetType().Name == className)

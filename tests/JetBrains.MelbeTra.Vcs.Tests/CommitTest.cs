@@ -109,17 +109,12 @@ namespace JetBrains.MelbeTra.Vcs.Tests
       get { return MelbeTraShell.Instance.ProjectManager.GetSolutions()[0]; }
     }
 
-    private static object Field(object target, string name)
-    {
-      return target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(target);
-    }
-
     /// <summary>
     /// The node of the local tree whose text is the name (the user's click on it selects it alone).
     /// </summary>
     private static TreeListNode Select(Form visualCommit, string name)
     {
-      SimpleTreeControl tree = (SimpleTreeControl) Field(Field(visualCommit, "panelTrees"), "treeListLocal");
+      SimpleTreeControl tree = (SimpleTreeControl) HostUser.Member(HostUser.Member(visualCommit, "panelTrees"), "treeListLocal");
       foreach (DevExpressTreeNode node in Nodes(tree.Nodes))
         if (node.RichText != null && node.RichText.Text == name)
         {
@@ -144,7 +139,7 @@ namespace JetBrains.MelbeTra.Vcs.Tests
     private static ArrayList Names(Form visualCommit)
     {
       ArrayList names = new ArrayList();
-      SimpleTreeControl tree = (SimpleTreeControl) Field(Field(visualCommit, "panelTrees"), "treeListLocal");
+      SimpleTreeControl tree = (SimpleTreeControl) HostUser.Member(HostUser.Member(visualCommit, "panelTrees"), "treeListLocal");
       foreach (DevExpressTreeNode node in Nodes(tree.Nodes))
         if (node.RichText != null)
           names.Add(node.RichText.Text);
@@ -177,8 +172,8 @@ namespace JetBrains.MelbeTra.Vcs.Tests
         listed = Names(form);
         Select(form, "Shapes.cs");
         ActionManager.Instance.ExecuteAction("VisualCommitLocalGroup.exclude");
-        ((TextBox) Field(form, "textBoxDescription")).Text = "Square and triangle";
-        ((Button) Field(form, "buttonCommitAll")).PerformClick();
+        ((TextBox) HostUser.Member(form, "textBoxDescription")).Text = "Square and triangle";
+        ((Button) HostUser.Member(form, "buttonCommitAll")).PerformClick();
       });
       Assert.IsTrue(myHost.Exec("Vcs.Commit"));
       CollectionAssert.AreEqual(new ArrayList(), myUser.Faults);

@@ -296,7 +296,7 @@ namespace JetBrains.MelbeTra.Degenerator.Delegates
                 IDeclaration[] declarations = type == null ? null : element.GetDeclarations();
                 if (declarations != null && declarations.Length > 0 && !myDelegateRange.Contains(declarations[0].GetTreeTextRange()) && !myManager.myFields.ContainsKey(element))
                     myManager.myFields.Add(element, new DelegateField(element, type));
-                ITypeMember member = expression.Reference.Resolve() as ITypeMember;
+                ITypeMember member = element as ITypeMember;
                 if (member != null && !(member is ITypeElement) && !member.IsStatic && myClasses.Contains(member.GetContainingType()))
                     FileChangeUtil.InDelegateMembersChange(myAdapter, expression, myManager.myExternalClassInstanceName + ".");
             }

@@ -114,9 +114,10 @@ namespace JetBrains.MelbeTra.Vcs.Commit
 
     private CommitNode Add(IProjectItem projectItem)
     {
-      if (myPathToNode.ContainsKey(new FileSystemPath(projectItem.Location)))
+      FileSystemPath path = new FileSystemPath(projectItem.Location);
+      if (myPathToNode.ContainsKey(path))
       {
-        return (CommitNode)myPathToNode[new FileSystemPath(projectItem.Location)];
+        return (CommitNode)myPathToNode[path];
       }
 
       // The solution's own project maps to the single root node rather than getting a separate
@@ -138,7 +139,7 @@ namespace JetBrains.MelbeTra.Vcs.Commit
       }
 
       ProjectItemCommitNode itemNode = new ProjectItemCommitNode(this, parent, projectItem);
-      myPathToNode[new FileSystemPath(projectItem.Location)] = itemNode;
+      myPathToNode[path] = itemNode;
       return itemNode;
     }
 

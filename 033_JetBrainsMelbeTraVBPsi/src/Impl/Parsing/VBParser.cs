@@ -20,7 +20,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Parsing
   /// </summary>
   internal class VBParser : VBParserGenerated, IVBParser
   {
-    private static readonly NodeTypeSet ourHidden = new NodeTypeSet(T.WHITE_SPACE, T.LINE_CONTINUATION, T.REM_KEYWORD, T.COMMENT);
+    private static readonly NodeTypeSet ourHidden = VBLanguageService.WHITESPACE_OR_COMMENT;
 
     private readonly TokenList myTokens;
 
@@ -837,10 +837,6 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Parsing
         return null;
       }
       catch (InvalidCastException)
-      {
-        return null;
-      }
-      catch (OverflowException)
       {
         return null;
       }

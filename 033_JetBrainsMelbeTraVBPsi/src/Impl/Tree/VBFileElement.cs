@@ -74,27 +74,27 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 
         public override IUsingDirective[] Imports
         {
-            get { return new IUsingDirective[0]; }
+            get { return JetBrains.MelbeTra.Psi.EmptyArrays.EMPTY_IUsingDirective; }
         }
 
         public override ITypeDeclaration[] TypeDeclarations
         {
-            get { return new ITypeDeclaration[0]; }
+            get { return JetBrains.MelbeTra.Psi.EmptyArrays.EMPTY_ITypeDeclaration; }
         }
 
         public override INamespaceDeclaration[] NamespaceDeclarations
         {
-            get { return new INamespaceDeclaration[0]; }
+            get { return JetBrains.MelbeTra.Psi.EmptyArrays.EMPTY_INamespaceDeclaration; }
         }
 
         public INamespaceDeclarationNode[] NamespaceDeclarationNodes
         {
-            get { return new INamespaceDeclarationNode[0]; }
+            get { return JetBrains.MelbeTra.Psi.EmptyArrays.EMPTY_INamespaceDeclarationNode; }
         }
 
         public IAttributeSectionNode[] Sections
         {
-            get { return new IAttributeSectionNode[0]; }
+            get { return JetBrains.MelbeTra.Psi.EmptyArrays.EMPTY_IAttributeSectionNode; }
         }
 
         public IElement FindElementByQualifiedName(string fullyQualifiedName)
@@ -104,7 +104,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 
         public INamespaceDeclaration[] FindByQualifiedName(string qualifiedName)
         {
-            return new INamespaceDeclaration[0];
+            return JetBrains.MelbeTra.Psi.EmptyArrays.EMPTY_INamespaceDeclaration;
         }
 
         public override IUsingDirective AddImportBefore(IUsingDirective param, IUsingDirective anchor)
