@@ -37,8 +37,14 @@ namespace MelbeTra
 			if (idSeparator < 0) return;
 			url = url.Substring(idSeparator+1);
 			int linkIndex = int.Parse(url);
-			LinkInfo linkInfo = myLinks[linkIndex];
+			Navigate(myLinks[linkIndex]);
+		}
 
+		/// <summary>
+		/// Opens the link's file at its line and column.
+		/// </summary>
+		public static void Navigate(LinkInfo linkInfo)
+		{
 			IEditor editor = Shell.Instance.EditorManager.OpenEditor( linkInfo.TargetFile.Location );
 			if (editor == null) return;
 

@@ -990,12 +990,20 @@ namespace MelbeTra
         if (executable != null && GetActionByID(executable.Id) == null)
           RegisterAction(executable.Id, new NewerActionCommand(executable));
       }
-      newer.AddDataRule(JetBrains.MelbeTra.DataConstants.REFERENCE, new ActionManagement.DataRule(new CurrentContextDatum(this, null).GetReference));
+      newer.AddDataRule(JetBrains.MelbeTra.DataConstants.REFERENCE, new ActionManagement.DataRule(GetCurrentReference));
     }
 
     private void JoinDataConstant(NewerActionManager newer, ActionManagement.IDataConstant constant, string id)
     {
       newer.AddDataRule(constant, new ActionManagement.DataRule(new CurrentContextDatum(this, id).GetData));
+    }
+
+    /// <summary>
+    /// The reference at the caret of the current context's editor (the older context has no string id for it).
+    /// </summary>
+    private object GetCurrentReference(ActionManagement.IDataContext context)
+    {
+      return DataContextUtil.GetSourceReference(GetCurrentContext());
     }
 
     /// <summary>
@@ -1015,14 +1023,6 @@ namespace MelbeTra
       public object GetData(ActionManagement.IDataContext context)
       {
         return myManager.GetCurrentContext().GetData(myId);
-      }
-
-      /// <summary>
-      /// The reference at the caret of the current context's editor.
-      /// </summary>
-      public object GetReference(ActionManagement.IDataContext context)
-      {
-        return DataContextUtil.GetSourceReference(myManager.GetCurrentContext());
       }
     }
 

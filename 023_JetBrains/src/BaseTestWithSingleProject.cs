@@ -38,11 +38,11 @@ public abstract class BaseTestWithSingleProject : BaseTestWithProject
   }
 
   /// <summary>
-  /// A file of the test project by its name.
+  /// The file of the test project with the file's name.
   /// </summary>
-  protected IProjectFile GetProjectFile(string name)
+  public IProjectFile GetProjectFile(string fileName)
   {
-    return (IProjectFile) Solution.GetProject(TestProjectName).GetSubItem(name);
+    return (IProjectFile) Solution.GetProject(TestProjectName).GetSubItem(Path.GetFileName(fileName));
   }
 
   protected void DoTestOneFileSolution(string filePath)

@@ -1,5 +1,5 @@
 using System.Runtime.CompilerServices;
 
-// The add-in's older explorer (009 ExploreStackTraceAction, HyperlinkNavigator, its parser fixture) uses the trace parser
-// and the links built here.
+// The add-in's older explorer (009 ExploreStackTraceAction, its parser fixture) uses the trace parser, the links and
+// HyperlinkNavigator built here.
 [assembly: InternalsVisibleTo("JetBrains.MelbeTra")]

@@ -116,9 +116,6 @@ namespace JetBrains.MelbeTra.Psi
 		}
 
 		/// <summary>
-		/// The services registered by LanguageServiceManager, by language.
-		/// </summary>
-		/// <summary>
 		/// The daemon stages the highlighter runs on a file of this language instead of the C#
 		/// ones; null for C#.
 		/// </summary>
@@ -127,11 +124,15 @@ namespace JetBrains.MelbeTra.Psi
 			get { return null; }
 		}
 
+		/// <summary>
+		/// The services registered by LanguageServiceManager, by language.
+		/// </summary>
 		internal static readonly Hashtable ourRegisteredServices = new Hashtable();
 
 		internal static void BindExtension(string extension, LanguageService service)
 		{
-			languageExtensions[extension] = service;
+			lock (languageExtensions)
+				languageExtensions[extension] = service;
 		}
 
 		protected LanguageService()

@@ -23,8 +23,7 @@ namespace JetBrains.MelbeTra.Psi
 
 		public void BindExtension(string extension, LanguageService service)
 		{
-			lock (LanguageService.ourRegisteredServices)
-				LanguageService.BindExtension(extension, service);
+			LanguageService.BindExtension(extension, service);
 		}
 
 		public LanguageService GetLanguageService(LanguageType type)

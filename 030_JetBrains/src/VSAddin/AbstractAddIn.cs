@@ -114,8 +114,9 @@ namespace JetBrains.VSAddin
       if (neededText != vsCommandStatusTextWanted.vsCommandStatusTextWantedNone)
         return;
       UIStatus uiStatus = UIStatus.Unhandled;
-      if (!myIsStartupInProgress && ActionManager != null)
-        uiStatus = ActionManager.GetActionUIStatusInCurrentContext(GetActionID(commandName));
+      IActionManager actionManager = ActionManager;
+      if (!myIsStartupInProgress && actionManager != null)
+        uiStatus = actionManager.GetActionUIStatusInCurrentContext(GetActionID(commandName));
       status |= vsCommandStatus.vsCommandStatusSupported;
       if ((uiStatus & UIStatus.Unhandled) == UIStatus.Unhandled)
         status |= vsCommandStatus.vsCommandStatusInvisible | vsCommandStatus.vsCommandStatusUnsupported;
@@ -126,8 +127,9 @@ namespace JetBrains.VSAddin
     public void Exec(string commandName, vsCommandExecOption executeOption, ref object varIn, ref object varOut, ref bool handled)
     {
       handled = false;
-      if (executeOption == vsCommandExecOption.vsCommandExecOptionDoDefault && ActionManager != null)
-        handled = ActionManager.ExecuteActionInCurrentContext(GetActionID(commandName));
+      IActionManager actionManager = ActionManager;
+      if (executeOption == vsCommandExecOption.vsCommandExecOptionDoDefault && actionManager != null)
+        handled = actionManager.ExecuteActionInCurrentContext(GetActionID(commandName));
     }
   }
 }

@@ -2,6 +2,7 @@ using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.ExtensionsAPI.Tree;
 using JetBrains.MelbeTra.VB.Lexing;
+using JetBrains.MelbeTra.VB.Psi.Gen;
 using JetBrains.MelbeTra.VB.Psi.Impl.Tree;
 
 namespace JetBrains.MelbeTra.VB.Psi.Impl.CodeStyle
@@ -39,9 +40,6 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.CodeStyle
     public const short ROLE_ARRAY_RANK_LPAR = 23;
     public const short ROLE_IMPLEMENTS = 24;
 
-    private static readonly NodeTypeSet ourComparisons = new NodeTypeSet(
-      VBTokenType.EQ, VBTokenType.NE, VBTokenType.LT, VBTokenType.GT, VBTokenType.LE, VBTokenType.GE);
-
     private static readonly NodeTypeSet ourOperatorParents = new NodeTypeSet(
       ElementType.RELATIONAL_EXPRESSION, ElementType.ASSIGNMENT_STATEMENT, ElementType.CASE_CLAUSE);
 
@@ -58,11 +56,11 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.CodeStyle
       {
         TokenNodeType type = token.GetTokenType();
         if (type == VBTokenType.COMMA) return ROLE_COMMA;
-        if (ourOperatorParents[parent] && (ourComparisons[type] || IsAssignment(type))) return ROLE_RELOP;
-        if (type == VBTokenType.EQ || IsAssignment(type)) return ROLE_ASSIGNMENT;
+        if (ourOperatorParents[parent] && (TokenBitsets.TokenBitset_15[type] || TokenBitsets.TokenBitset_29[type])) return ROLE_RELOP;
+        if (TokenBitsets.TokenBitset_29[type]) return ROLE_ASSIGNMENT;
         if (type == VBTokenType.LT) return parent == ElementType.ATTRIBUTE_LIST ? ROLE_LT : ROLE_RELOP;
         if (type == VBTokenType.GT) return parent == ElementType.ATTRIBUTE_LIST ? ROLE_GT : ROLE_RELOP;
-        if (ourComparisons[type]) return ROLE_RELOP;
+        if (TokenBitsets.TokenBitset_15[type]) return ROLE_RELOP;
         if (type == VBTokenType.LPARENTH) return ROLE_LPAR;
         if (type == VBTokenType.RPARENTH) return ROLE_RPAR;
         if (type == VBTokenType.LBRACE) return ROLE_LBRACE;
@@ -86,12 +84,6 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.CodeStyle
       if (kind == ElementType.IMPLEMENTS_CLAUSE || kind == ElementType.HANDLES_CLAUSE) return ROLE_IMPLEMENTS;
       if (kind == ElementType.NEXT_CLAUSE) return ROLE_END_BLOCK;
       return ROLE_NONE;
-    }
-
-    private static bool IsAssignment(TokenNodeType type)
-    {
-      string name = type.ToString();
-      return name.EndsWith("EQ") && name != "EQ";
     }
   }
 }

@@ -1,6 +1,4 @@
 using System.Collections;
-using System.IO;
-using JetBrains.MelbeTra.ProjectModel;
 
 namespace JetBrains.MelbeTra.TestFramework
 {
@@ -55,14 +53,6 @@ namespace JetBrains.MelbeTra.TestFramework
         movements.Add(new CaretMovement((CaretPosition) source.Current, (CaretPosition) target.Current));
       }
       return (CaretMovement[]) movements.ToArray(typeof (CaretMovement));
-    }
-
-    /// <summary>
-    /// The item of the solution's project with the file's name.
-    /// </summary>
-    public IProjectItem GetProjectFile(string fileName)
-    {
-      return Solution.GetProject(TestProjectName).GetSubItem(Path.GetFileName(fileName));
     }
 
     /// <summary>

@@ -1,6 +1,5 @@
 using System.Drawing;
 using JetBrains.MelbeTra.Component;
-using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.WindowManagement;
 using MelbeTra;
@@ -48,16 +47,8 @@ namespace JetBrains.MelbeTra.StackTraceExplorer {
       myControl = null;
     }
 
-    /// <summary>
-    /// Link lines and columns count from one, the editor's from zero.
-    /// </summary>
     private static void OnLinkClicked(object sender, LinkClickedEventArgs args) {
-      LinkInfo link = args.Link;
-      IEditor editor = Shell.Shell.Instance.EditorManager.OpenEditor(link.TargetFile.Location);
-      if (editor == null)
-        return;
-      editor.CaretModel.MoveToOffset(editor.Document.GetOffsetByCoords(new DocumentCoords(link.TargetLine - 1, link.TargetColumn - 1)));
-      editor.ScrollToCaret(ScrollType.MoveToMiddle);
+      HyperlinkNavigator.Navigate(args.Link);
     }
   }
 }

@@ -75,77 +75,27 @@ namespace JetBrains.MelbeTra.Daemon.Impl.VB
 	{
 		private static readonly CachingLexerService ourInstance = new CachingLexerService();
 		private readonly System.Collections.Hashtable myLexers = new System.Collections.Hashtable();
+		private readonly System.Collections.Hashtable myStamps = new System.Collections.Hashtable();
 
 		public static CachingLexerService GetInstance(ISolution solution)
 		{
 			return ourInstance;
 		}
 
-		public TokenArrayLexer GetCachingLexer(ITextControl textControl)
+		public CachingLexer GetCachingLexer(ITextControl textControl)
 		{
 			lock (myLexers)
 			{
 				IDocument document = textControl.Document;
-				TokenArrayLexer lexer = (TokenArrayLexer) myLexers[document];
-				if (lexer == null || lexer.Stamp != document.LastModificationStamp)
-					myLexers[document] = lexer = new TokenArrayLexer(new VBLexer(document.GetChars()), document.LastModificationStamp);
+				CachingLexer lexer = (CachingLexer) myLexers[document];
+				if (lexer == null || !myStamps[document].Equals(document.LastModificationStamp))
+				{
+					myLexers[document] = lexer = LanguageServiceManager.Instance.GetLanguageService(LanguageType.VBASIC).CreateCachingLexer(document.GetChars());
+					myStamps[document] = document.LastModificationStamp;
+				}
 				return lexer;
 			}
 		}
-	}
-
-	/// <summary>
-	/// All tokens of a text, found by offset.
-	/// </summary>
-	public class TokenArrayLexer
-	{
-		private readonly System.Collections.ArrayList myTypes = new System.Collections.ArrayList();
-		private readonly System.Collections.ArrayList myStarts = new System.Collections.ArrayList();
-		private readonly System.Collections.ArrayList myEnds = new System.Collections.ArrayList();
-		private readonly long myStamp;
-		private int myIndex;
-
-		public TokenArrayLexer(ILexer lexer, long stamp)
-		{
-			myStamp = stamp;
-			for (lexer.Start(); lexer.TokenType > 0; lexer.Advance())
-			{
-				myTypes.Add((TokenNodeType) lexer.TokenType);
-				myStarts.Add(lexer.TokenStart);
-				myEnds.Add(lexer.TokenEnd);
-			}
-		}
-
-		public long Stamp
-		{
-			get { return myStamp; }
-		}
-
-		/// <summary>
-		/// Moves to the token holding offset; false when no token does.
-		/// </summary>
-		public bool FindTokenAt(int offset)
-		{
-			int low = 0, high = myStarts.Count - 1;
-			while (low <= high)
-			{
-				int middle = (low + high) / 2;
-				if ((int) myEnds[middle] <= offset)
-					low = middle + 1;
-				else if ((int) myStarts[middle] > offset)
-					high = middle - 1;
-				else
-				{
-					myIndex = middle;
-					return true;
-				}
-			}
-			return false;
-		}
-
-		public TokenNodeType TokenType { get { return (TokenNodeType) myTypes[myIndex]; } }
-		public int TokenStart { get { return (int) myStarts[myIndex]; } }
-		public int TokenEnd { get { return (int) myEnds[myIndex]; } }
 	}
 
 	/// <summary>
@@ -166,7 +116,7 @@ namespace JetBrains.MelbeTra.Daemon.Impl.VB
 		/// </summary>
 		public override TextRange GetAttributesForOffset(ITextControl textControl, int offset, out HighlighterAttributes attributes)
 		{
-			TokenArrayLexer lexer = CachingLexerService.GetInstance(Solution).GetCachingLexer(textControl);
+			CachingLexer lexer = CachingLexerService.GetInstance(Solution).GetCachingLexer(textControl);
 			if (lexer.FindTokenAt(offset))
 			{
 				TokenNodeType tokenType = lexer.TokenType;
