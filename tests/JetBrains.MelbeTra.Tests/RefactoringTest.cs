@@ -47,6 +47,8 @@ namespace JetBrains.MelbeTra.Tests
     private const string WALLET = "namespace Shop\n{\n    public class Wallet\n    {\n        private Coin myCoin = new Coin();\n    }\n}\n";
     private const string COIN = "namespace Shop\n{\n    public class Coin\n    {\n        public int Value()\n        {\n            return 1;\n        }\n    }\n}\n";
 
+    private const string SHELF = "namespace Shop\n{\n    public class Shelf\n    {\n        private Box myBox = new Box();\n    }\n\n    public class Box\n    {\n    }\n}\n";
+
     private AddInHost myHost;
     private HostUser myUser;
 
@@ -57,7 +59,7 @@ namespace JetBrains.MelbeTra.Tests
         "Ledger.cs", LEDGER, "Account.cs", ACCOUNT, "Report.cs", REPORT, "Printer.cs", PRINTER, "Scanner.cs", SCANNER, "Stock.cs", STOCK,
         "Depot.cs", DEPOT, "Tax.cs", TAX, "Fee.cs", FEE, "Rate.cs", RATE, "Sum.cs", SUM, "Crate.cs", CRATE, "Dock.cs", DOCK, "Tag.cs", TAG,
         "Lamp.cs", LAMP, "Door.cs", DOOR, "Payment.cs", PAYMENT, "Cash.cs", CASH, "Vehicle.cs", VEHICLE, "Car.cs", CAR, "Menu.cs", MENU,
-        "Wallet.cs", WALLET, "Coin.cs", COIN);
+        "Wallet.cs", WALLET, "Coin.cs", COIN, "Shelf.cs", SHELF);
     }
 
     [OneTimeTearDown]
@@ -356,6 +358,20 @@ namespace JetBrains.MelbeTra.Tests
     }
 
     [Test]
+    public void MoveTypeToAnotherFile()
+    {
+      myHost.Open("Shelf.cs", "Box\n");
+      myUser.Answer(typeof (global::MelbeTra.MoveRefactoringDialog), delegate(Form form)
+      {
+        ((RadioButton) HostUser.Field(form, "myExtractRadio")).Checked = true;
+        TypeAndOK(form, "myFileNameTextBox", "Carton.cs");
+      });
+      Assert.IsTrue(myHost.Exec("Move"));
+      Assert.AreEqual("namespace Shop\n{\n    public class Box\n    {\n    }\n}", Text("Carton.cs"));
+      Assert.AreEqual("namespace Shop\n{\n    public class Shelf\n    {\n        private Box myBox = new Box();\n    }\n}\n", Text("Shelf.cs"));
+    }
+
+    [Test]
     public void CopyType()
     {
       myHost.Open("Tag.cs", "Tag");
@@ -410,10 +426,9 @@ namespace JetBrains.MelbeTra.Tests
     {
       myHost.Open("Menu.cs", "Close");
       Assert.IsTrue(myHost.Exec("MoveMemberUp"));
-      StringAssert.Contains("public void Close()\n        {\n        }\n\n        public void Open()", Text("Menu.cs"));
+      Assert.AreEqual(MENU.Replace("Open", "Shut").Replace("Close", "Open").Replace("Shut", "Close"), Text("Menu.cs"));
       Assert.IsTrue(myHost.Exec("MoveMemberDown"));
-      string text = Text("Menu.cs");
-      Assert.Less(text.IndexOf("Open()"), text.IndexOf("Close()"));
+      Assert.AreEqual(MENU, Text("Menu.cs"));
     }
 
     [Test]

@@ -862,8 +862,8 @@ namespace JetBrains.MelbeTra.Psi.CodeStyle
                     }
                 }
                 int blankLines = 1;
-                // Blank lines are not kept right after an opening brace or after a closing brace.
-                if (Role1 != ChildRole.CSHARP_LBRACE && Role1 != ChildRole.CSHARP_RBRACE)
+                // Blank lines are not kept right after an opening brace or before a closing brace.
+                if (Role1 != ChildRole.CSHARP_LBRACE && Role2 != ChildRole.CSHARP_RBRACE)
                 {
                     blankLines += inCode ? FormatSettings.KEEP_BLANK_LINES_IN_CODE : FormatSettings.KEEP_BLANK_LINES_IN_DECLARATIONS;
                 }

@@ -12,6 +12,11 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 
   internal class ForStatement : ForStatementStub, IForStatement, IForStatementNode
   {
+    public override void Accept(TreeNodeVisitor visitor)
+    {
+      visitor.VisitForStatementNode(this);
+    }
+
     // The initializer holds either one multiple local variable declaration or a list of
     // expressions; the iterator part holds only expressions.
 
