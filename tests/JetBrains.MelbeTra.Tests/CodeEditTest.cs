@@ -218,7 +218,7 @@ namespace JetBrains.MelbeTra.Tests
       Editing.Type(myHost, editor, "\n");
       StringAssert.Contains("for (int i = 0; i < UPPER; i++)", editor.Document.GetText());
       Editing.Type(myHost, editor, "j\nx\n");
-      StringAssert.Contains("    public void Go()\n    {\n        for (int j = 0; j < x; j++)\n        {\n            \n        }\n", editor.Document.GetText());
+      Assert.AreEqual(BODY.Replace("Body", "Template").Replace("    {\n      \n", "    {\n        for (int j = 0; j < x; j++)\n        {\n            \n        }\n"), editor.Document.GetText().Replace("\r\n", "\n"));
       // The character that held the end's place while the template was laid out is gone again.
       foreach (string line in editor.Document.GetText().Split('\n'))
         Assert.AreNotEqual("a", line.Trim());

@@ -197,9 +197,8 @@ namespace JetBrains.MelbeTra.Psi.Impl {
             TreeChangeUtil.ReplaceChildRange(parent, first, newElement.ToTreeNode());
           }
         }
-        // Reattaches the buffer, which now matches the new text, so the next reparse can be
-        // incremental.
-        cachedFile.GetPsiFile().TokenBuffer = tokenBuffer;
+        // The buffer now holds the temporary text, which the rollback does not take back out, so
+        // it is not reattached: the next reparse lexes the tree's text, the next commit the document.
       }
       else {
         Shell.Shell.Instance.DocumentManager.GetDocument(projectItem).ReplaceText(modifiedRange, text);
