@@ -1,12 +1,11 @@
 using System;
 
-using JetBrains.MelbeTra.CodeInsight.CodeCompletion;
+using JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.CSharp.Completion;
+using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.Psi.Resolve;
-using JetBrains.MelbeTra.Psi.Symbols;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
 using JetBrains.MelbeTra.ProjectModel;
-using JetBrains.MelbeTra.Psi.CSharp.Tree;
 using JetBrains.MelbeTra.TestFramework;
 
 namespace JetBrains.MelbeTra.PerformanceTests

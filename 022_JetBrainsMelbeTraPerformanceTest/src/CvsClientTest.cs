@@ -20,7 +20,7 @@ namespace JetBrains.MelbeTra.PerformanceTests
     protected override void Run(IProject testProject)
     {
       ISolution solution;
-      string solutionDirectory = testProject.GetSolution().SolutionFilePath.Directory.FullPath;
+      string solutionDirectory = Path.GetDirectoryName(testProject.GetSolution().SolutionFilePath);
       FileSystemPath path = new FileSystemPath(Path.Combine(solutionDirectory, "MelbeTra.sln"));
       solution = SolutionManager.Instance.OpenSolution(path, new SimpleTaskExecutor());
       SolutionManager.Instance.CloseSolution(solution);

@@ -1,7 +1,6 @@
 using System;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Caches;
-using JetBrains.MelbeTra.Psi.Descriptions;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.TestFramework;
 

@@ -62,7 +62,7 @@ namespace JetBrains.MelbeTra.PerformanceTests
             // plain usage searches.
             if (element is IOverridableMember)
             {
-                searchPattern |= SearchPattern.FIND_OVERRIDERS;
+                searchPattern |= SearchPattern.FIND_IMPLEMENTING_MEMBERS;
             }
 
             // Scope is the element's accessibility domain, so a private member searches less than

@@ -41,7 +41,7 @@ namespace JetBrains.MelbeTra.PerformanceTests
                     for (ITokenNode token = file.FindTokenAt(0) as ITokenNode; token != null; token = token.GetNextToken())
                     {
                         int t = Environment.TickCount;
-                        JetBrains.MelbeTra.CodeInsight.CodeCompletion.KeywordCompletionUtil.Suggest(token, 0, null);
+                        JetBrains.MelbeTra.CodeInsight.Editor.Actions.KeywordCompletionUtil.Suggest(token, 0);
                         
                         myOwner.Ticks += Environment.TickCount - t;
                     }

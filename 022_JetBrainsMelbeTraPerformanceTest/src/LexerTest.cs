@@ -58,7 +58,7 @@ namespace JetBrains.MelbeTra.PerformanceTests
 
       public override void VisitProjectFile(IProjectFile projectItem)
       {
-        String fileName = projectItem.Location.FullPath;
+        String fileName = projectItem.Location;
         // The file is read outside TestFile, so disk input is never part of the timed work.
         char[] buffer = new TextStreamReader(fileName).ReadToEnd().ToCharArray();
         for (int i = 0; i < myRepeats; i++)

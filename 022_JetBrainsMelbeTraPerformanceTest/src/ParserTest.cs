@@ -26,7 +26,7 @@ namespace JetBrains.MelbeTra.PerformanceTests
            
             public override void VisitProjectFile(IProjectFile projectItem)
             {
-                string filePath = projectItem.Location.FullPath;
+                string filePath = projectItem.Location;
                 // Parses raw text from disk, so it does not depend on PSI caches.
                 char[] buffer = new TextStreamReader(filePath).ReadToEnd().ToCharArray();
                 
@@ -44,7 +44,7 @@ namespace JetBrains.MelbeTra.PerformanceTests
 
             protected virtual void ParseFile(char[] buffer, IProject project)
             {
-                JetBrains.MelbeTra.Parsing.ParserService.ParseFileDebug(buffer, LanguageType.CSHARP, project);
+                JetBrains.MelbeTra.Parsing.ParserService.ParseFile(buffer, LanguageType.CSHARP);
             }
         }
     }

@@ -54,31 +54,31 @@ namespace JetBrains.MelbeTra.PerformanceTests
 				// Results not matched below, including success, only add to the total count.
 				switch (resolveError)
 				{
-                    case ResolveErrorType.TOO_LARGE_ACCESS_MODIFIER:
+                    case ResolveErrorType.ACCESS_RIGHTS:
 						++myAccessRightsErrorCounter;
 						break;
 					case ResolveErrorType.INCORRECT_INVOCABLE_USE:
 						++myIncorrectInvocableUseErrorCounter;
 						break;
-					case ResolveErrorType.INCORRECT_PARAMETERS_NUMBER:
+					case ResolveErrorType.INCORRECT_PARAMETER_NUMBER:
 						++myParameterNumberErrorCounter;
 						break;
-					case ResolveErrorType.PARAMETERS_MISMATCH:
+					case ResolveErrorType.INCORRECT_PARAMETER_TYPE:
 						++myParameterTypeErrorCounter;
 						break;
-					case ResolveErrorType.RETURN_TYPE_MISMATCH:
+					case ResolveErrorType.INCORRECT_RETURN_TYPE:
 						++myReturnTypeErrorCounter;
 						break;
 					case ResolveErrorType.NOT_INVOCABLE:
 						++myNotInvocableErrorCounter;
 						break;
-					case ResolveErrorType.UNRESOLVED:
+					case ResolveErrorType.NOT_RESOLVED:
 						++myUnresolvedReferenceCounter;
 						break;
-					case ResolveErrorType.NON_STATIC_IN_STATIC_CONTEXT:
+					case ResolveErrorType.STATIC_PROBLEM:
 						++myStaticErrorCounter;
 						break;
-					case ResolveErrorType.NAMESPACE_OR_TYPE_EXPECTED:
+					case ResolveErrorType.TYPE_OR_NAMESPACE_EXPECTED:
 						++myTypeOrNamespaceExpectedErrorCounter;
 						break;
 				}

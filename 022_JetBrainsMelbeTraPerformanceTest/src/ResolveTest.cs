@@ -3,7 +3,6 @@ namespace JetBrains.MelbeTra.PerformanceTests {
 
 	using JetBrains.MelbeTra.Psi;
 	using JetBrains.MelbeTra.Psi.Resolve;
-	using JetBrains.MelbeTra.Psi.Resolve.Filters;
 	using JetBrains.MelbeTra.Util;
 	using JetBrains.MelbeTra.Editor;
 	using JetBrains.MelbeTra.ProjectModel;
@@ -49,7 +48,7 @@ namespace JetBrains.MelbeTra.PerformanceTests {
             // Tokens are skipped, and children are visited before the element itself, so
             // references are resolved from the leaves up.
             if (!(child is ITokenNode))
-              VisitElement(child);
+              VisitElement((IElement) child);
           }
 
             IReference[] references = element.GetReferences();
@@ -57,7 +56,7 @@ namespace JetBrains.MelbeTra.PerformanceTests {
             {
               myReferenceCounter++;
               // A reference counts as unresolved when it resolves to no declared element.
-              if (reference.Resolve().DeclaredElement == null)
+              if (reference.Resolve() == null)
                 myUnresolvedReferenceCounter++;
             }
         }

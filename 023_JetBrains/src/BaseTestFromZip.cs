@@ -11,6 +11,17 @@ public abstract class BaseTestFromZip : BaseTestWithEditor
 	private String myTempDirPath;
 	private ArrayList myFiles = new ArrayList();
 
+	/// <summary>
+	/// The folder the archive is unpacked to, for the run.
+	/// </summary>
+	protected String TempDirPath
+	{
+		get
+		{
+			return myTempDirPath;
+		}
+	}
+
 	protected override String LocalTestDataPath
 	{
 		get
@@ -48,8 +59,17 @@ public abstract class BaseTestFromZip : BaseTestWithEditor
 		CollectFiles(myTempDirPath);
 		// The archive must unpack to "test.sln" at its root. Every .cs file under the directory,
 		// at any depth, is passed along.
-		DoTestSolution(Path.Combine(myTempDirPath, "test.sln"), (String[])myFiles.ToArray(typeof(String)), libraries);
+		DoTestSolution((String[])myFiles.ToArray(typeof(String)), libraries, true);
 		Directory.Delete(myTempDirPath, true);
+	}
+
+	/// <summary>
+	/// One project of the files and libraries; a test that opens the unpacked solution itself does so
+	/// here. The engine's test projects always reference mscorlib.
+	/// </summary>
+	protected virtual void DoTestSolution(String[] fileSet, String[] libraries, bool referenceMsCorLib)
+	{
+		DoTestSolution(Path.Combine(myTempDirPath, "test.sln"), fileSet, libraries);
 	}
 
 	private void CollectFiles(String dir)

@@ -5,7 +5,7 @@ using JetBrains.MelbeTra.ProjectModel.Test;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Caches;
 
-namespace PerformanceTest
+namespace JetBrains.MelbeTra.TestFramework
 {
 	public abstract class BasePerformanceTest : BaseTestFromZip
 	{
@@ -15,7 +15,17 @@ namespace PerformanceTest
 		/// </summary>
 		private int myTicks = 0;
 
-		protected abstract void Run(TestProject testProject);
+		/// <summary>
+		/// The older fixtures take the TestProject, the newer ones the IProject.
+		/// </summary>
+		protected virtual void Run(TestProject testProject)
+		{
+			Run((IProject) testProject);
+		}
+
+		protected virtual void Run(IProject testProject)
+		{
+		}
 
 		public int Ticks
 		{
@@ -60,6 +70,26 @@ namespace PerformanceTest
 			if (info != null)
 			{
 				return info.GetDeclaredElement() as ITypeElement;
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// The first item of the project, at any depth, with the name.
+		/// </summary>
+		protected IProjectItem FindItemByName(IProjectItem folder, String name)
+		{
+			foreach (IProjectItem item in folder.GetSubItems())
+			{
+				if (item.Name == name)
+				{
+					return item;
+				}
+				IProjectItem found = FindItemByName(item, name);
+				if (found != null)
+				{
+					return found;
+				}
 			}
 			return null;
 		}

@@ -1,5 +1,6 @@
 using System;
 using System.Xml;
+using JetBrains.MelbeTra.TestFramework;
 
 namespace PerformanceTest
 {

@@ -5,7 +5,7 @@ using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.ProjectModel.Test;
 using JetBrains.MelbeTra.CodeInsight.QuickFixes.Impl;
 using JetBrains.MelbeTra.Util;
-using PerformanceTest;
+using JetBrains.MelbeTra.TestFramework;
 
 namespace JetBrains.MelbeTra.CodeInsight.QuickFixes.Test
 {
