@@ -5,6 +5,8 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Xml;
+using JetBrains.MelbeTra.CodeInsight;
+using JetBrains.MelbeTra.Daemon;
 using JetBrains.MelbeTra.PerformanceTests;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi;
@@ -36,7 +38,9 @@ namespace JetBrains.MelbeTra.PerformanceTest.Tests
       "public class User\n{\n  private int myCount;\n" +
       "  public static void Use(Element element, Psi.IDeclaredElement declared)\n  {\n" +
       "    element.GetManager();\n    element.Dispose();\n    string name = declared.ShortName;\n" +
-      "    myCount = 1;\n    Missing missing = null;\n  }\n}\n";
+      "    myCount = 1;\n    Missing missing = null;\n  }\n" +
+      "  private static void Pointers(int value, int other)\n  {\n    System.Console.WriteLine(*&value);\n" +
+      "    unsafe\n    {\n      System.Console.WriteLine(&other);\n    }\n  }\n}\n";
 
     private string myDirectory;
     private PerformanceTestRunner myRunner;
@@ -166,6 +170,76 @@ namespace JetBrains.MelbeTra.PerformanceTest.Tests
         ISolution solution = SolutionManager.Instance.CurrentSolution;
         IProject project = solution.GetProject("TestProject");
         Opened = new string[] {project.Name + "/" + project.GetSubItems()[0].Name};
+      }
+    }
+  
+    /// <summary>
+    /// The highlighting fixture runs a daemon pass with every stage on each file: the unresolved
+    /// type, the field used from a static method, the private method never called, the pointer
+    /// operation outside an unsafe context (the one in the unsafe block is fine) and the local never
+    /// read are marked.
+    /// </summary>
+    [Test]
+    public void HighlightingFixtureMarksTheFaultsOfTheFile()
+    {
+      Highlighting test = new Highlighting();
+      myRunner.RunTest(test);
+      string[] marks = test.Found.Cast<string>().Where(mark => mark.IndexOf("IdentifierHighlighterStage") < 0).ToArray();
+      Assert.AreEqual(new string[]
+        {
+          "UnusedMembersStage DEADCODE myCount", "UnusedMembersStage DEADCODE Pointers",
+          "GlobalErrorStage IMPLEMENTS GetManager", "GlobalErrorStage IMPLEMENTS Dispose",
+          "TypeMemberErrorStage DEADCODE name", "TypeMemberErrorStage ERROR_UNDERLINED myCount",
+          "TypeMemberErrorStage ERROR Missing", "TypeMemberErrorStage DEADCODE missing",
+          "UnsafeContextCheckingStage ERROR_UNDERLINED &value",
+        }, marks);
+      Assert.That(test.Found, Has.Member("TypeMemberIdentifierHighlighterStage FIELD myCount"));
+      Assert.That(test.Found, Has.Member("GlobalIdentifierHighlighterStage TYPE IElement"));
+    }
+
+    private class Highlighting : RealErrorHighlightingTest
+    {
+      public readonly ArrayList Found = new ArrayList();
+
+      protected override IDaemonStage[] Stages
+      {
+        get { return base.Stages.Select(stage => (IDaemonStage) new RecordingStage(stage, Found)).ToArray(); }
+      }
+    }
+
+    /// <summary>
+    /// Hands on to the stage, and notes what its process found: the stage, the kind and the text.
+    /// </summary>
+    private class RecordingStage : IDaemonStage, IDaemonStageProcess
+    {
+      private readonly IDaemonStage myStage;
+      private readonly ArrayList myFound;
+      private IDaemonStageProcess myProcess;
+
+      public RecordingStage(IDaemonStage stage, ArrayList found)
+      {
+        myStage = stage;
+        myFound = found;
+      }
+
+      public JetBrains.MelbeTra.Util.Key Key { get { return myStage.Key; } }
+      public JetBrains.MelbeTra.Util.Key[] StagesBefore { get { return myStage.StagesBefore; } }
+      public JetBrains.MelbeTra.Util.Key[] StagesAfter { get { return myStage.StagesAfter; } }
+      public bool CanProduceErrors { get { return myStage.CanProduceErrors; } }
+
+      public IDaemonStageProcess CreateProcess(IDaemonProcess process)
+      {
+        myProcess = myStage.CreateProcess(process);
+        return myProcess == null ? null : this;
+      }
+
+      public DaemonStageProcessResult Execute()
+      {
+        DaemonStageProcessResult result = myProcess.Execute();
+        if (result != null && result.Highlightings != null)
+          foreach (IHighlightInfo info in result.Highlightings)
+            myFound.Add(myStage.GetType().Name + " " + info.Type + " " + SOURCE.Substring(info.OriginalRange.StartOffset, info.OriginalRange.Length));
+        return result;
       }
     }
   }
