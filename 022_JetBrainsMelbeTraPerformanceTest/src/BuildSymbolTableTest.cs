@@ -90,7 +90,7 @@ namespace JetBrains.MelbeTra.PerformanceTests
             if (reference1 != null)
             {
               int ourTime = Environment.TickCount;
-              SymbolTable table = reference1.GetCompletionSymbolTable();
+              ISymbolTable table = reference1.GetCompletionSymbolTable();
               // Asking for names with an empty prefix makes the table produce its whole name set,
               // so the table's full content is included in the time.
               table.Names("");

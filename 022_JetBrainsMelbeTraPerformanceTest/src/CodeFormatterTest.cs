@@ -1,7 +1,7 @@
 using System;
 
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.CSharp.CodeStyle;
+using JetBrains.MelbeTra.Psi.CodeStyle;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.TestFramework;
 using JetBrains.MelbeTra.Util;
@@ -43,15 +43,14 @@ namespace JetBrains.MelbeTra.PerformanceTests
 
         // Prints each file name, which shows in the log which file was being formatted.
         Console.Out.WriteLine(projectItem.Name);
-        IFile copy = (IFile)file.Copy(null);
-        CSharpCodeFormatter formatter = CSharpCodeFormatter.GetInstance(psiManager.Solution);
+        IFile copy = (IFile)file.Copy();
         int ourTicks = 0;
         // Formatting is done inside a temporary-change scope held by this cookie. Only the
         // FormatFile call is timed.
         using (new TemporaryChangeCookie(psiManager))
         {
           ourTicks = Environment.TickCount;
-          formatter.FormatFile(copy, -1, formatter.GeneratorProfile);
+          CodeFormatter.FormatFile((IFileNode) copy.ToTreeNode(), -1, CodeFormatter.GENERATOR_PROFILE);
           ourTicks = Environment.TickCount - ourTicks;
         }
 

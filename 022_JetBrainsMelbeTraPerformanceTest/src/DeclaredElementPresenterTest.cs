@@ -41,10 +41,10 @@ namespace JetBrains.MelbeTra.PerformanceTests
 			{
 				foreach (string name in cache.GetAllShortNames())
 				{
-					IDeclaredElement[] elements = cache.GetElementsByShortName(name);
-					foreach (IDeclaredElement declaredElement in elements)
+					IDeclaredElementInfo[] elements = cache.GetElementsByShortName(name);
+					foreach (IDeclaredElementInfo declaredElement in elements)
 					{
-						presenter.Format(declaredElement);
+						presenter.Format(declaredElement.GetDeclaredElement());
 					}
 
 					// Items counts elements across all passes, so dividing by COUNT gives the

@@ -2,7 +2,7 @@ using System;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.CSharp;
-using JetBrains.MelbeTra.Psi.CSharp.Util;
+using JetBrains.MelbeTra.CodeInsight.Editor.Actions;
 using JetBrains.MelbeTra.TestFramework;
 
 namespace JetBrains.MelbeTra.PerformanceTests
@@ -30,8 +30,8 @@ namespace JetBrains.MelbeTra.PerformanceTests
                 PsiManager psiManager = PsiManager.GetInstance(projectItem.GetSolution());
                 // Only files whose path contains both "services" and "psi", case-insensitive, are
                 // processed.
-                if (projectItem.Location.FullPath.ToLower().IndexOf("services") >= 0 &&
-                    projectItem.Location.FullPath.ToLower().IndexOf("psi") >= 0)
+                if (projectItem.Location.ToLower().IndexOf("services") >= 0 &&
+                    projectItem.Location.ToLower().IndexOf("psi") >= 0)
                 {
                     ICSharpFile psiFile = psiManager.GetPsiFile(projectItem) as ICSharpFile;
                     
@@ -44,7 +44,7 @@ namespace JetBrains.MelbeTra.PerformanceTests
                             using (new PhysicalChangeCookie(psiManager))
                             {
                                 t = Environment.TickCount;
-                                OptimizeUsings2.Optimize(psiFile, true, true, false, Shell.Progress.NullProgressIndicator.INSTANCE);
+                                OptimizeUsings.Optimize(psiFile, true, true);
                                 t = Environment.TickCount - t;
                             }
                             

@@ -13,6 +13,7 @@ namespace JetBrains.MelbeTra.Psi {
     // The names the add-in uses for the same styles
     QUALIFIED = AFTER,
     NAMECONTAINER = AFTER,
-    IS_CONTAINING_MEMBER_OVERLOADED = AFTER
+    IS_CONTAINING_MEMBER_OVERLOADED = AFTER,
+    FULL = AFTER_IN_PARENTHESIS_WITH_KIND
   }
 }

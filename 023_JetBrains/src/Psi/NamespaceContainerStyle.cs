@@ -10,6 +10,7 @@ namespace JetBrains.MelbeTra.Psi {
     // The names the add-in uses for the same styles
     ALWAYS = AFTER,
     QUALIFIED = AFTER,
-    BRACE_1 = AFTER_IN_PARENTHESIS
+    BRACE_1 = AFTER_IN_PARENTHESIS,
+    FULL = AFTER
   }
 }

@@ -9,6 +9,7 @@ namespace JetBrains.MelbeTra.Psi {
     AFTER_IN_PARENTHESIS = 2,
     // The names the add-in uses for the same styles
     STANDALONE_PARENTHESES = AFTER_IN_PARENTHESIS,
-    Brackets = AFTER_IN_PARENTHESIS
+    Brackets = AFTER_IN_PARENTHESIS,
+    FULL = AFTER
   }
 }

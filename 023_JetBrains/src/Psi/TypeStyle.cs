@@ -10,6 +10,7 @@ namespace JetBrains.MelbeTra.Psi {
     LONG = AFTER,
     Short = AFTER,
     WITH_ACCESS_RIGHTS = AFTER,
-    QualifiedNonDelegateType = BEFORE
+    QualifiedNonDelegateType = BEFORE,
+    NAME = AFTER
   }
 }
