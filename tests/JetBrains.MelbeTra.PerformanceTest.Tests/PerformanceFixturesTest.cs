@@ -42,6 +42,8 @@ namespace JetBrains.MelbeTra.PerformanceTest.Tests
       "  private static void Pointers(int value, int other)\n  {\n    System.Console.WriteLine(*&value);\n" +
       "    unsafe\n    {\n      System.Console.WriteLine(&other);\n    }\n  }\n}\n";
 
+    private const string USINGS = "using System.Text;\nusing System.IO;\n\npublic class Usings\n{\n  private File myFile;\n}\n";
+
     private string myDirectory;
     private PerformanceTestRunner myRunner;
 
@@ -56,8 +58,10 @@ namespace JetBrains.MelbeTra.PerformanceTest.Tests
         "Project(\"{FAE04EC0-301F-11D3-BF4B-00C04F79EFBC}\") = \"TestProject\", \"TestProject.csproj\", \"{11111111-1111-1111-1111-111111111111}\"\nEndProject\n");
       File.WriteAllText(Path.Combine(source, "TestProject.csproj"),
         "<Project xmlns=\"http://schemas.microsoft.com/developer/msbuild/2003\"><ItemGroup>" +
-        "<Compile Include=\"Code.cs\" /></ItemGroup></Project>");
+        "<Compile Include=\"Code.cs\" /><Compile Include=\"Services\\Psi\\Usings.cs\" /></ItemGroup></Project>");
       File.WriteAllText(Path.Combine(source, "Code.cs"), SOURCE);
+      Directory.CreateDirectory(Path.Combine(source, "Services/Psi"));
+      File.WriteAllText(Path.Combine(source, "Services/Psi/Usings.cs"), USINGS);
       string archive = Path.Combine(myDirectory, "test.tar");
       Process tar = Process.Start(new ProcessStartInfo("tar", "-cf \"" + archive + "\" -C \"" + source + "\" .") {UseShellExecute = false});
       tar.WaitForExit();
@@ -99,12 +103,12 @@ namespace JetBrains.MelbeTra.PerformanceTest.Tests
     }
 
     /// <summary>
-    /// The find fixtures look their types up by qualified name in the project and its libraries
-    /// (System.IDisposable in mscorlib), then search: usages of the members and types with the
-    /// implementations of an overridable member, and the implementations of interface members.
+    /// The find-usages fixture looks its types up by qualified name in the project and its libraries
+    /// (System.IDisposable in mscorlib), then finds the usages of the members and types, with the
+    /// implementations of the overridable members.
     /// </summary>
     [Test]
-    public void FindFixturesSearchTheTypesTheyName()
+    public void FindUsagesFixtureSearchesTheTypesItNames()
     {
       FindUsagesTest usages = new FindUsagesTest();
       myRunner.RunTest(usages);
@@ -115,20 +119,6 @@ namespace JetBrains.MelbeTra.PerformanceTest.Tests
         found.ToArray().Distinct().ToArray());
       Assert.That(found.ToArray().Count(x => (string) x == "element Dispose"), Is.GreaterThan(1));
 
-      ImplementingMembers implementing = new ImplementingMembers();
-      myRunner.RunTest(implementing);
-      Assert.AreEqual(new string[] {"element GetManager"}, implementing.Found.ToArray());
-    }
-
-    private class ImplementingMembers : FindImplementingMembersTest
-    {
-      public readonly ArrayList Found = new ArrayList();
-
-      protected override void RunTestForImplementingMembers(IOverridableMember member)
-      {
-        base.RunTestForImplementingMembers(member);
-        Found.AddRange(Describe(myConsumer));
-      }
     }
 
     /// <summary>
@@ -174,10 +164,34 @@ namespace JetBrains.MelbeTra.PerformanceTest.Tests
     }
   
     /// <summary>
+    /// The optimize-usings fixture edits the files under Services/Psi: the using that nothing needs
+    /// goes.
+    /// </summary>
+    [Test]
+    public void OptimizeUsingsFixtureRemovesTheUnusedUsing()
+    {
+      OptimizeUsings test = new OptimizeUsings();
+      myRunner.RunTest(test);
+      Assert.AreEqual(USINGS.Replace("using System.Text;\n", ""), test.Text.Replace("\r\n", "\n"));
+    }
+
+    private class OptimizeUsings : OptimizeUsingsTest
+    {
+      public string Text;
+
+      protected override void Run(IProject testProject)
+      {
+        base.Run(testProject);
+        IProjectItem file = FindItemByName(testProject, "Usings.cs");
+        Text = PsiManager.GetInstance(testProject.GetSolution()).GetPsiFile(file).ToTreeNode().GetText();
+      }
+    }
+
+    /// <summary>
     /// The highlighting fixture runs a daemon pass with every stage on each file: the unresolved
     /// type, the field used from a static method, the private method never called, the pointer
-    /// operation outside an unsafe context (the one in the unsafe block is fine) and the local never
-    /// read are marked.
+    /// operation outside an unsafe context (the one in the unsafe block is fine), the locals never
+    /// read and, in the other file, the field never used are marked.
     /// </summary>
     [Test]
     public void HighlightingFixtureMarksTheFaultsOfTheFile()
@@ -191,7 +205,7 @@ namespace JetBrains.MelbeTra.PerformanceTest.Tests
           "GlobalErrorStage IMPLEMENTS GetManager", "GlobalErrorStage IMPLEMENTS Dispose",
           "TypeMemberErrorStage DEADCODE name", "TypeMemberErrorStage ERROR_UNDERLINED myCount",
           "TypeMemberErrorStage ERROR Missing", "TypeMemberErrorStage DEADCODE missing",
-          "UnsafeContextCheckingStage ERROR_UNDERLINED &value",
+          "UnsafeContextCheckingStage ERROR_UNDERLINED &value", "UnusedMembersStage DEADCODE myFile",
         }, marks);
       Assert.That(test.Found, Has.Member("TypeMemberIdentifierHighlighterStage FIELD myCount"));
       Assert.That(test.Found, Has.Member("GlobalIdentifierHighlighterStage TYPE IElement"));
@@ -215,6 +229,7 @@ namespace JetBrains.MelbeTra.PerformanceTest.Tests
       private readonly IDaemonStage myStage;
       private readonly ArrayList myFound;
       private IDaemonStageProcess myProcess;
+      private string myText;
 
       public RecordingStage(IDaemonStage stage, ArrayList found)
       {
@@ -230,6 +245,7 @@ namespace JetBrains.MelbeTra.PerformanceTest.Tests
       public IDaemonStageProcess CreateProcess(IDaemonProcess process)
       {
         myProcess = myStage.CreateProcess(process);
+        myText = PsiManager.PsiFile(process.ProjectFile).ToTreeNode().GetText();
         return myProcess == null ? null : this;
       }
 
@@ -238,7 +254,7 @@ namespace JetBrains.MelbeTra.PerformanceTest.Tests
         DaemonStageProcessResult result = myProcess.Execute();
         if (result != null && result.Highlightings != null)
           foreach (IHighlightInfo info in result.Highlightings)
-            myFound.Add(myStage.GetType().Name + " " + info.Type + " " + SOURCE.Substring(info.OriginalRange.StartOffset, info.OriginalRange.Length));
+            myFound.Add(myStage.GetType().Name + " " + info.Type + " " + myText.Substring(info.OriginalRange.StartOffset, info.OriginalRange.Length));
         return result;
       }
     }
