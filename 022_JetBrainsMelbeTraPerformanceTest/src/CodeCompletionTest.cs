@@ -1,6 +1,6 @@
 using System;
 
-using JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion;
+using JetBrains.MelbeTra.CodeInsight.CodeCompletion;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Resolve;

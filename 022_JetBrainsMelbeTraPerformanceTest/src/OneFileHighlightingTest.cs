@@ -1,8 +1,8 @@
 using System;
 using System.Collections;
 using JetBrains.MelbeTra.Daemon;
-using JetBrains.MelbeTra.Daemon.Impl;
 using JetBrains.MelbeTra.Daemon.CSharp;
+using JetBrains.MelbeTra.Daemon.Impl;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi;

@@ -2,8 +2,8 @@ namespace JetBrains.MelbeTra.PerformanceTests {
   using System;
   using System.Collections.Generic;
 
-  using JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion;
-  using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Lookup;
+  using JetBrains.MelbeTra.CodeInsight.CodeCompletion;
+  using JetBrains.MelbeTra.CodeInsight.Services.Lookup;
   using JetBrains.MelbeTra.Editor;
   using JetBrains.MelbeTra.ProjectModel;
   using JetBrains.MelbeTra.Psi;

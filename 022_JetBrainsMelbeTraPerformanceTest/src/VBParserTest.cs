@@ -5,7 +5,8 @@ namespace JetBrains.MelbeTra.PerformanceTests {
 	using JetBrains.MelbeTra.Util;
 	using JetBrains.MelbeTra.ProjectModel;
 	using JetBrains.MelbeTra.Psi;
-	using JetBrains.MelbeTra.Parsing;
+	using JetBrains.MelbeTra.Psi.Parsing;
+	using JetBrains.MelbeTra.Psi.Transactions;
 	using JetBrains.MelbeTra.TestFramework;
 
 	public class VBParserTest : BasePerformanceTest {
