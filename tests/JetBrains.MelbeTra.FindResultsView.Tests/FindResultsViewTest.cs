@@ -6,6 +6,8 @@ using JetBrains.MelbeTra.ActionManagement;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.FindResultsView.Impl;
 using JetBrains.MelbeTra.ProjectModel;
+using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi.Caches;
 using JetBrains.MelbeTra.Tests;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.WindowManagement;
@@ -67,6 +69,10 @@ namespace JetBrains.MelbeTra.FindResultsView.Tests
     private class UsagesProvider : IFindResultsItemsProvider
     {
       private readonly FindResultsViewTest myTest;
+      /// <summary>
+      /// The member a search hands with each usage, or null: the one the file's text names.
+      /// </summary>
+      public ITypeMember Member;
 
       public UsagesProvider(FindResultsViewTest test)
       {
@@ -86,7 +92,8 @@ namespace JetBrains.MelbeTra.FindResultsView.Tests
           IProjectFile projectFile = (IProjectFile) myTest.Solution.FindProjectItem(myTest.myHost.PathOf(file));
           string text = File.ReadAllText(myTest.myHost.PathOf(file));
           for (int offset = text.IndexOf("Area()"); offset >= 0; offset = text.IndexOf("Area()", offset + 1))
-            items.Add(new TextualFindResultsViewItem(projectFile, new TextRange(offset, offset + 4), true, false));
+            items.Add(Member == null ? new TextualFindResultsViewItem(projectFile, new TextRange(offset, offset + 4), true, false)
+              : new TextualFindResultsViewItem(new TextRange(offset, offset + 4), Member, Member.GetContainingType(), null, true, false, projectFile));
         }
         return new FindResultsViewSection[] {new FindResultsViewSection("Usages", FindResultsItemsDisplayMode.Tree, (IFindResultsViewItem[]) items.ToArray(typeof (IFindResultsViewItem)))};
       }
@@ -110,9 +117,14 @@ namespace JetBrains.MelbeTra.FindResultsView.Tests
 
     private Impl.FindResultsView Show()
     {
-      Impl.FindResultsView view = (Impl.FindResultsView) FindResultsViewManager.GetInstance(Solution).ShowResults(new UsagesProvider(this));
+      return Show(new UsagesProvider(this), Grouping.NAMESPACES_TYPES);
+    }
+
+    private Impl.FindResultsView Show(UsagesProvider provider, Grouping grouping)
+    {
+      Impl.FindResultsView view = (Impl.FindResultsView) FindResultsViewManager.GetInstance(Solution).ShowResults(provider);
       view.MergeOccurences = false;
-      view.Grouping = Grouping.NAMESPACES_TYPES;
+      view.Grouping = grouping;
       view.ExpandAll();
       Application.DoEvents();
       return view;
@@ -156,8 +168,7 @@ namespace JetBrains.MelbeTra.FindResultsView.Tests
     }
 
     /// <summary>
-    /// CollapseAll closes the section's groups (only the first, as the tree builder stands: see README); ExpandAll
-    /// opens them again.
+    /// CollapseAll closes the section's groups, also the one that holds the focused usage; ExpandAll opens them again.
     /// </summary>
     [Test]
     public void ExpandAndCollapseAll()
@@ -166,8 +177,36 @@ namespace JetBrains.MelbeTra.FindResultsView.Tests
       {
         view.CollapseAll();
         StringAssert.StartsWith("0(-)[]\n1(-)[Usages]\n2(+)[Geo (2 occurences)]\n", Rows(view));
+        StringAssert.Contains("\n2(+)[Plane (1 occurence)]\n", Rows(view));
         view.ExpandAll();
         StringAssert.StartsWith("0(-)[]\n1(-)[Usages]\n2(-)[Geo (2 occurences)]\n3(-)[User (2 occurences)]\n", Rows(view));
+      }
+    }
+
+    /// <summary>
+    /// The grouping combo names the grouping that the view's rows stand in.
+    /// </summary>
+    [Test]
+    public void GroupingCombo()
+    {
+      using (Impl.FindResultsView view = Show(new UsagesProvider(this), Grouping.FILES))
+        Assert.AreEqual("Files", ((ComboBox) HostUser.Member(view.Panel, "myGroupingCombo")).Text);
+    }
+
+    /// <summary>
+    /// A usage whose member the compiler makes (Shape's implicit constructor) stands under its type, with no row for
+    /// the member.
+    /// </summary>
+    [Test]
+    public void SyntheticMemberHasNoRow()
+    {
+      UsagesProvider provider = new UsagesProvider(this);
+      ITypeElement shape = PsiManager.GetInstance(Solution).GetDeclarationsCache(DeclarationsCacheScope.SolutionScope(Solution, false)).GetTypeElementByCLRName("Geo.Shape");
+      provider.Member = ((IClass) shape).Constructors[0];
+      using (Impl.FindResultsView view = Show(provider, Grouping.TYPES_MEMBERS))
+      {
+        StringAssert.StartsWith("0(-)[]\n1(-)[Usages]\n2(-)[Geo.Shape (3 occurences)]\n3(", Rows(view));
+        StringAssert.DoesNotContain("\n4(", Rows(view));
       }
     }
 

@@ -74,6 +74,7 @@ namespace JetBrains.MelbeTra.FindResultsView.Impl
           
           // Saved even when no results are loaded yet.
           SaveGroupingSetting();
+          myPanel.Grouping = value;
         }
       }
     }
@@ -494,9 +495,10 @@ namespace JetBrains.MelbeTra.FindResultsView.Impl
     {
       if (myTreeBuilder.ItemByNode(node) == data)
       {
-        // Climbs until the parent is expanded, so the focused node is one the user can see.
-        while(node.Parent != null && !node.Parent.Expanded)
-          node = node.Parent;
+        // Climbs to the topmost collapsed ancestor, so the focused node is one the user can see.
+        for(IAbstractTreeNode parent = node.Parent; parent != null; parent = parent.Parent)
+          if (!parent.Expanded)
+            node = parent;
 
         myPanel.TreeList.FocusedNode = (DevExpressTreeNode)node;
         return true;

@@ -93,7 +93,7 @@ internal class TreeSectionNode : SectionNode {
 
   private static ITypeMember GetMember(ItemNode node) {
     ITypeMember member = node.Item.TypeMember;
-    if (member == null)
+    if (member == null || member.IsSynthetic())
       return null;
     return member;
   }
@@ -109,7 +109,7 @@ internal class TreeSectionNode : SectionNode {
       if (member != null)
         type = member.GetContainingType();
     }
-    if (type == null)
+    if (type == null || type.IsSynthetic())
       return null;
     return type;
   }

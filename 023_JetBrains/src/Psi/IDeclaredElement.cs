@@ -25,5 +25,11 @@ namespace JetBrains.MelbeTra.Psi
 		/// Check IsValid before using an element that may no longer be current.
 		/// </summary>
 		bool IsValid();
+
+		/// <summary>
+		/// True for an element the compiler makes and the source does not declare (a default constructor, a
+		/// delegate's methods, a predefined operator or indexer, a setter's value).
+		/// </summary>
+		bool IsSynthetic();
 	}
 }

@@ -99,6 +99,8 @@ namespace JetBrains.MelbeTra.Psi.Impl
       return true;
     }
 
+    public bool IsSynthetic() { return false; }
+
     /// <summary>
     /// Returns the first XML doc found among the declarations, in the order the cache gives them,
     /// or null if there is none.

@@ -228,6 +228,8 @@ namespace JetBrains.MelbeTra.Psi.Impl.Reflection {
             return myParent != null && myParent.IsValid();
         }
 
+        public bool IsSynthetic() { return false; }
+
         public virtual void Restore(SerializationContext context, Element parent) {
             myParent = parent;
         }       

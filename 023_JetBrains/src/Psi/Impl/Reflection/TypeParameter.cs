@@ -34,6 +34,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Reflection
     public XmlNode GetXMLDoc(bool inherit) { return null; }
     public XmlNode GetXMLDescriptionSummary(bool inherit) { return null; }
     public bool IsValid() { return myOwner.IsValid(); }
+    public bool IsSynthetic() { return false; }
 
     public bool IsSubtypeOf(ITypeElement otherType) { return SharedImplUtil.IsSubtypeOfType(this, otherType); }
     public IDeclaredType[] GetSuperTypes() { return new IDeclaredType[] {GetManager().Predefined.Type.Object}; }

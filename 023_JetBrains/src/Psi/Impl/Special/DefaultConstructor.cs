@@ -85,6 +85,8 @@ namespace JetBrains.MelbeTra.Psi.Impl.Special
 			return true;
     }
 
+    public bool IsSynthetic() { return true; }
+
     public XmlNode GetXMLDoc(bool inherit)
     {
       return null;

@@ -119,6 +119,8 @@ namespace JetBrains.MelbeTra.Psi.Impl.Special
       return myDelegate.IsValid();
     }
 
+    public bool IsSynthetic() { return true; }
+
     public XmlNode GetXMLDoc(bool inherit)
     {
       return null;

@@ -72,6 +72,8 @@ namespace JetBrains.MelbeTra.Psi.Impl.Special
 			return true;
 		}
 
+		public bool IsSynthetic() { return true; }
+
 		public XmlNode GetXMLDoc(bool inherit)
 		{
 			return null;
@@ -640,6 +642,8 @@ namespace JetBrains.MelbeTra.Psi.Impl.Special
 			return true;
 		}
 
+		public bool IsSynthetic() { return true; }
+
 		public XmlNode GetXMLDoc(bool inherit)
 		{
 			return null;
@@ -1001,6 +1005,8 @@ namespace JetBrains.MelbeTra.Psi.Impl.Special
 			return true;
 		}
 
+		public bool IsSynthetic() { return true; }
+
 		public XmlNode GetXMLDoc(bool inherit)
 		{
 			return null;
@@ -1249,6 +1255,8 @@ namespace JetBrains.MelbeTra.Psi.Impl.Special
 		{
 			return true;
 		}
+
+		public bool IsSynthetic() { return true; }
 
 		public XmlNode GetXMLDoc(bool inherit)
 		{

@@ -140,6 +140,8 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
       return declaration == null ? null : declaration.DeclaredElement;
     }
 
+    public bool IsSynthetic() { return false; }
+
     public XmlNode GetXMLDoc(bool inherit)
     {
       return null;

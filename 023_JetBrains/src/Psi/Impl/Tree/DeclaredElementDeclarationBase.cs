@@ -57,6 +57,8 @@ internal abstract class DeclaredElementDeclarationBase : CompositeElement {
     else return null;
   }
 
+  public bool IsSynthetic() { return false; }
+
   /// <summary>
   /// Documentation comes first from this declaration's source, or from the whole multiple
   /// declaration when it is part of one. Only when none is found and inherit is set are the
