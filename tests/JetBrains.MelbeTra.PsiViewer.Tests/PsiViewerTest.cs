@@ -120,8 +120,8 @@ namespace JetBrains.MelbeTra.PsiViewer.Tests
     }
 
     /// <summary>
-    /// PsiViewer (the add-in's command, 005's form): the tree of the C# typed into the viewer, without whitespace
-    /// until Show whitespaces is checked.
+    /// PsiViewer (the add-in's command, 005's form): the tree of the C# typed into the viewer, its file at the top (the
+    /// structure's dummy root is hidden), without whitespace until Show whitespaces is checked.
     /// </summary>
     [Test]
     public void PsiViewerShowsTheTreeOfTheTypedText()
@@ -134,12 +134,12 @@ namespace JetBrains.MelbeTra.PsiViewer.Tests
           "      IMultipleFieldDeclaration\n        ITypeUsage\n          IPredefinedTypeReference\n" +
           "            Token(15,3)(type:INT_KEYWORD, text:int)\n        IFieldDeclaration\n" +
           "          Identifier(19,7)(type:IDENTIFIER, text:myCount)\n        Token(26,1)(type:SEMICOLON, text:;)\n" +
-          "      Token(28,1)(type:RBRACE, text:})\n", Dump(Tree(form).Nodes[0].Nodes, ""));
+          "      Token(28,1)(type:RBRACE, text:})\n", Dump(Tree(form).Nodes, ""));
         HostUser.Screenshot();
 
         ((DevExpress.XtraEditors.CheckEdit) HostUser.Member(form, "checkBoxShowWhitespaces")).Checked = true;
         Tree(form).Nodes[0].ExpandAll();
-        string tree = Dump(Tree(form).Nodes[0].Nodes, "");
+        string tree = Dump(Tree(form).Nodes, "");
         StringAssert.Contains("\n    Token(0,5)(type:CLASS_KEYWORD, text:class)\n    Whitespace(5,1)(type:WHITE_SPACE, text: )\n" +
           "    Identifier(6,4)", tree);
         StringAssert.Contains("\n      Whitespace(13,2)(type:WHITE_SPACE, text:  )\n      IMultipleFieldDeclaration\n", tree);
@@ -167,7 +167,7 @@ namespace JetBrains.MelbeTra.PsiViewer.Tests
         Tree(form).Nodes[0].ExpandAll();
         StringAssert.StartsWith("IAssignmentStatement\n  IReferenceExpression\n    IVBIdentifier\n" +
           "      VBToken(0,5)(type:IDENTIFIER, text:count)\n  VBToken(6,1)(type:EQ, text:=)\n  IAdditiveExpression\n",
-          Dump(Tree(form).Nodes[0].Nodes, ""));
+          Dump(Tree(form).Nodes, ""));
       });
     }
 

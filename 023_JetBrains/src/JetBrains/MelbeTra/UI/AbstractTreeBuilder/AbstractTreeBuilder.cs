@@ -30,12 +30,13 @@ namespace JetBrains.MelbeTra.UI.AbstractTreeBuilder
     }
 
     /// <summary>
-    /// The same, showing the root item's node or not.
+    /// The same, hiding the root item's node or not; a root that the control hides stays hidden.
     /// </summary>
     public AbstractTreeBuilder(IAbstractTreeControl control, IAbstractTreeStructure structure, ITreeStructurePresenter presenter, bool rootVisible)
       : this(control, structure, presenter)
     {
-      myControl.RootNodeVisible = rootVisible;
+      if (!rootVisible)
+        myControl.RootNodeVisible = false;
     }
 
     /// <summary>
