@@ -19,7 +19,7 @@ namespace JetBrains.MelbeTra.PerformanceTest.Tests
   /// <summary>
   /// The performance fixtures run as their runner runs them: a shell for the run, the source archive
   /// unpacked by the configured command, the fixture's job on the test project. The archive is a small
-  /// C# solution written here (test.sln, one project, one file).
+  /// C# solution written here (test.sln, one project, a file of code and one of usings under Services/Psi).
   /// </summary>
   [TestFixture]
   public class PerformanceFixturesTest
@@ -118,7 +118,6 @@ namespace JetBrains.MelbeTra.PerformanceTest.Tests
       Assert.AreEqual(new string[] {"element Dispose", "element GetManager", "reference IDeclaredElement", "reference IEditor"},
         found.ToArray().Distinct().ToArray());
       Assert.That(found.ToArray().Count(x => (string) x == "element Dispose"), Is.GreaterThan(1));
-
     }
 
     /// <summary>
@@ -162,7 +161,7 @@ namespace JetBrains.MelbeTra.PerformanceTest.Tests
         Opened = new string[] {project.Name + "/" + project.GetSubItems()[0].Name};
       }
     }
-  
+
     /// <summary>
     /// The optimize-usings fixture edits the files under Services/Psi: the using that nothing needs
     /// goes.
@@ -194,7 +193,7 @@ namespace JetBrains.MelbeTra.PerformanceTest.Tests
     /// read and, in the other file, the field never used are marked.
     /// </summary>
     [Test]
-    public void HighlightingFixtureMarksTheFaultsOfTheFile()
+    public void HighlightingFixtureMarksTheFaultsOfEachFile()
     {
       Highlighting test = new Highlighting();
       myRunner.RunTest(test);
