@@ -1,7 +1,6 @@
 using System;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Caches;
-using JetBrains.MelbeTra.Psi.Descriptions;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.TestFramework;
 
@@ -42,10 +41,10 @@ namespace JetBrains.MelbeTra.PerformanceTests
 			{
 				foreach (string name in cache.GetAllShortNames())
 				{
-					IDeclaredElement[] elements = cache.GetElementsByShortName(name);
-					foreach (IDeclaredElement declaredElement in elements)
+					IDeclaredElementInfo[] elements = cache.GetElementsByShortName(name);
+					foreach (IDeclaredElementInfo declaredElement in elements)
 					{
-						presenter.Format(declaredElement);
+						presenter.Format(declaredElement.GetDeclaredElement());
 					}
 
 					// Items counts elements across all passes, so dividing by COUNT gives the
