@@ -1,12 +1,11 @@
 using System;
 
-using JetBrains.MelbeTra.CodeInsight.CodeCompletion;
+using JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion;
 using JetBrains.MelbeTra.Psi;
-using JetBrains.MelbeTra.Psi.CSharp.Completion;
+using JetBrains.MelbeTra.Psi.Impl;
 using JetBrains.MelbeTra.Psi.Resolve;
-using JetBrains.MelbeTra.Psi.Symbols;
+using JetBrains.MelbeTra.Psi.Impl.Resolve;
 using JetBrains.MelbeTra.ProjectModel;
-using JetBrains.MelbeTra.Psi.CSharp.Tree;
 using JetBrains.MelbeTra.TestFramework;
 
 namespace JetBrains.MelbeTra.PerformanceTests
@@ -91,7 +90,7 @@ namespace JetBrains.MelbeTra.PerformanceTests
             if (reference1 != null)
             {
               int ourTime = Environment.TickCount;
-              SymbolTable table = reference1.GetCompletionSymbolTable();
+              ISymbolTable table = reference1.GetCompletionSymbolTable();
               // Asking for names with an empty prefix makes the table produce its whole name set,
               // so the table's full content is included in the time.
               table.Names("");
