@@ -128,7 +128,7 @@ namespace JetBrains.MelbeTra.ContextActions.Tests
     public void LoopAssignmentAndFormatString()
     {
       IEditor editor = Apply("Statements.cs", "foreach", "Convert to for");
-      StringAssert.IsMatch(@"for \(int i = 0; i < items.Length; i\+\+\) \{\s+int item = items\[i\];\s+sum \+= item;", editor.Document.GetText());
+      StringAssert.IsMatch(@"for \(int i = 0; i < items.Length; i\+\+\)\s+\{\s+int item = items\[i\];\s+sum \+= item;", editor.Document.GetText());
       Apply("Statements.cs", "= x", "Reverse assignment");
       StringAssert.Contains("x = sum;", editor.Document.GetText());
       Apply("Statements.cs", "\"Name", "Use format string");
