@@ -35,7 +35,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
     {
       // A sign token gets its role from its type alone, before the parent check and the walk, so
       // the walk below only decides roles for other children.
-      if (child.type == CSharpTokenType.AND)
+      if (child.type == CSharpTokenType.ANDAND)
         return ChildRole.CSHARP_OP_SIGN;
       TreeElement firstChild = this.GetNextFilteredChild((TreeElement)null);
       // Children of other nodes, and any child of an empty node, get NONE.
@@ -58,7 +58,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
         return ChildRole.NONE;
       }
 
-      if (firstChild.type == CSharpTokenType.AND)
+      if (firstChild.type == CSharpTokenType.ANDAND)
       {
         if (firstChild == child)
           return ChildRole.CSHARP_OP_SIGN;
@@ -231,7 +231,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
         firstChild = GetNextFilteredChild(anchor);
         if (firstChild==null) return (IExpression)ret;
         
-        if (firstChild.type == CSharpTokenType.AND) anchor = firstChild;
+        if (firstChild.type == CSharpTokenType.ANDAND) anchor = firstChild;
         else return (IExpression)ret;
         
         firstChild = GetNextFilteredChild(anchor);
@@ -329,7 +329,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
     public override ChildRole GetChildRole(TreeElement child)
     {
       // The OR token is classified by type before the walk, as in the "and" node.
-      if (child.type == CSharpTokenType.OR)
+      if (child.type == CSharpTokenType.OROR)
         return ChildRole.CSHARP_OP_SIGN;
       TreeElement firstChild = this.GetNextFilteredChild((TreeElement)null);
       if (firstChild == null || child.parent != this)
@@ -349,7 +349,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
         return ChildRole.NONE;
       }
 
-      if (firstChild.type == CSharpTokenType.OR)
+      if (firstChild.type == CSharpTokenType.OROR)
       {
         if (firstChild == child)
           return ChildRole.CSHARP_OP_SIGN;
@@ -511,7 +511,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
         firstChild = GetNextFilteredChild(anchor);
         if (firstChild==null) return (IExpression)ret;
         
-        if (firstChild.type == CSharpTokenType.OR) anchor = firstChild;
+        if (firstChild.type == CSharpTokenType.OROR) anchor = firstChild;
         else return (IExpression)ret;
         
         firstChild = GetNextFilteredChild(anchor);

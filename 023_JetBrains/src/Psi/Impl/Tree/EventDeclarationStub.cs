@@ -137,7 +137,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
             return new IAttribute[0];
           // A parent of the right type is not enough: this node must also hold the MEMBER role
           // there, otherwise the parent's attributes belong to another construct.
-          if (multi.parent.GetChildRole(multi) != ChildRole.MEMBER) return new IAttribute[0];
+          if (multi.parent.GetChildRole(multi) != MultipleEventDeclarationStub.DECLARATOR) return new IAttribute[0];
           multi = multi.parent;
         }
 
@@ -176,7 +176,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         {
           if (!(multi.parent is MultipleEventDeclarationStub))
             return null;
-          if (multi.parent.GetChildRole(multi) != ChildRole.MEMBER) return null;
+          if (multi.parent.GetChildRole(multi) != MultipleEventDeclarationStub.DECLARATOR) return null;
           multi = multi.parent;
         }
 
@@ -204,7 +204,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         {
           if (!(multi.parent is MultipleEventDeclarationStub))
             return null;
-          if (multi.parent.GetChildRole(multi) != ChildRole.MEMBER) return null;
+          if (multi.parent.GetChildRole(multi) != MultipleEventDeclarationStub.DECLARATOR) return null;
           multi = multi.parent;
         }
 
@@ -230,7 +230,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         {
           if (!(multi.parent is MultipleEventDeclarationStub))
             return new ITokenNode[0];
-          if (multi.parent.GetChildRole(multi) != ChildRole.MEMBER) return new ITokenNode[0];
+          if (multi.parent.GetChildRole(multi) != MultipleEventDeclarationStub.DECLARATOR) return new ITokenNode[0];
           multi = multi.parent;
         }
 
@@ -252,7 +252,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         {
           if (!(multi.parent is MultipleEventDeclarationStub))
             return null;
-          if (multi.parent.GetChildRole(multi) != ChildRole.MEMBER) return null;
+          if (multi.parent.GetChildRole(multi) != MultipleEventDeclarationStub.DECLARATOR) return null;
           multi = multi.parent;
         }
 
@@ -278,7 +278,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         {
           if (!(multi.parent is MultipleEventDeclarationStub))
             return null;
-          if (multi.parent.GetChildRole(multi) != ChildRole.MEMBER) return null;
+          if (multi.parent.GetChildRole(multi) != MultipleEventDeclarationStub.DECLARATOR) return null;
           multi = multi.parent;
         }
 
