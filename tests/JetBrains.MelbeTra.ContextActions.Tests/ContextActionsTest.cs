@@ -23,6 +23,8 @@ namespace JetBrains.MelbeTra.ContextActions.Tests
     private const string STATEMENTS = "namespace Shop\n{\n  public class Statements\n  {\n    public string Run(int[] items, string name)\n    {\n      int sum = 0;\n      foreach (int item in items) sum += item;\n      int x = 0;\n      sum = x;\n      return \"Name \" + name + \" has \" + sum;\n    }\n  }\n}\n";
     private const string MEMBERS = "namespace Shop\n{\n  public interface IThing\n  {\n    void Do();\n  }\n\n  public abstract class Base\n  {\n    public abstract void Run();\n    public virtual void Show() {}\n  }\n\n  public class Derived : Base, IThing\n  {\n    public void Do() {}\n    public override void Run() {}\n    public override void Show() {}\n    internal int Count() { return 0; }\n  }\n\n  public class Other : Base\n  {\n  }\n}\n";
 
+    private const string SHAPES = "namespace Shop\n{\n  public interface IShape\n  {\n    int Area();\n  }\n\n  public class Square : IShape\n  {\n    public event System.EventHandler Changed;\n\n    public int Area()\n    {\n      return 1;\n    }\n\n    public int Run(bool a, bool b)\n    {\n      int r = 0;\n      if (a && b) r = 1;\n      return r;\n    }\n  }\n}\n";
+
     private HostUser myUser;
     private AddInHost myHost;
 
@@ -31,7 +33,7 @@ namespace JetBrains.MelbeTra.ContextActions.Tests
     {
       myUser = new HostUser();
       myUser.Answer(typeof (JetBrains.MelbeTra.Progress.ProgressWindow), delegate {});
-      myHost = new AddInHost("Declarations.cs", DECLARATIONS, "Equality.cs", EQUALITY, "Conditions.cs", CONDITIONS, "Statements.cs", STATEMENTS, "Members.cs", MEMBERS);
+      myHost = new AddInHost("Declarations.cs", DECLARATIONS, "Equality.cs", EQUALITY, "Conditions.cs", CONDITIONS, "Statements.cs", STATEMENTS, "Members.cs", MEMBERS, "Shapes.cs", SHAPES);
       JetBrains.MelbeTra.Shell.Shell.Instance.LoadAssemblies(typeof (CSharpContextActionTable).Assembly);
     }
 
@@ -149,6 +151,22 @@ namespace JetBrains.MelbeTra.ContextActions.Tests
       StringAssert.StartsWith("Run() {}", editor.Document.GetText().Substring(editor.CaretModel.GetOffset()));
       Apply("Members.cs", "Run();", "Implement member");
       StringAssert.IsMatch(@"class Other : Base\s+\{\s+public override void Run\(\)\s+\{\s+throw new System.NotImplementedException\(\);", editor.Document.GetText());
+    }
+
+    /// <summary>
+    /// An if on a &amp;&amp; b becomes an if on a around an if on b; a field-like event gets its add
+    /// and remove accessors; a public member implementing an interface's becomes its explicit
+    /// implementation, with no access modifier.
+    /// </summary>
+    [Test]
+    public void SplitIfEventAccessorsAndExplicitImplementation()
+    {
+      IEditor editor = Apply("Shapes.cs", "&& b", "Split into 2 if's");
+      StringAssert.Contains("if (a) if (b) r = 1;", editor.Document.GetText());
+      Apply("Shapes.cs", "Changed;", "Create custom event implementation");
+      StringAssert.IsMatch(@"event System.EventHandler Changed\s+\{\s+add \{ throw new System.NotImplementedException\(\); \}\s+remove \{ throw new System.NotImplementedException\(\); \}\s+\}", editor.Document.GetText());
+      Apply("Shapes.cs", "Area()\n    {", "To explicit implementation");
+      StringAssert.IsMatch(@"\}\s+int Shop.IShape.Area\(\)\s+\{\s+return 1;", editor.Document.GetText());
     }
 
     /// <summary>

@@ -17,6 +17,9 @@ namespace JetBrains.MelbeTra.Tests
     // Without the unresolved type, whose import fix pops up on its own and goes first.
     private const string FIXES = "namespace Shop\n{\n  public class Fixes\n  {\n    public void Run(object o)\n    {\n      int count;\n      string s = null;\n      s = o;\n    }\n  }\n}\n";
 
+    // A condition of && and || and a field-like event, where the highlighter once stopped half-way.
+    private const string CONDITIONS = "namespace Shop\n{\n  public class Conditions\n  {\n    public event System.EventHandler Changed;\n\n    public void Run(bool a, bool b)\n    {\n      int count;\n      if (a && b || a) Changed(this, null);\n    }\n  }\n}\n";
+
     private HostUser myUser;
     private AddInHost myHost;
 
@@ -25,7 +28,7 @@ namespace JetBrains.MelbeTra.Tests
     {
       myUser = new HostUser();
       myUser.Answer(typeof (JetBrains.MelbeTra.Progress.ProgressWindow), delegate {});
-      myHost = new AddInHost("Faults.cs", FAULTS, "Unused.cs", FIXES, "Import.cs", FAULTS, "Cast.cs", FIXES);
+      myHost = new AddInHost("Faults.cs", FAULTS, "Unused.cs", FIXES, "Import.cs", FAULTS, "Cast.cs", FIXES, "Conditions.cs", CONDITIONS);
     }
 
     [OneTimeTearDown]
@@ -111,6 +114,19 @@ namespace JetBrains.MelbeTra.Tests
       CollectionAssert.AreEqual(new string[] {"Cast in assignment: string", "Change type of s to object"}, Editing.Items(list));
       HostUser.Press(list, System.Windows.Forms.Keys.Enter);
       StringAssert.Contains("      s = (string)o;", editor.Document.GetText());
+    }
+
+    /// <summary>
+    /// A file with a conditional and, a conditional or and an event is highlighted to the end, so
+    /// the light bulb offers the fix of its unused local.
+    /// </summary>
+    [Test]
+    public void FixesOfferedInAFileWithConditionsAndEvents()
+    {
+      IEditor editor = myHost.Open("Conditions.cs", "count");
+      Editing.Highlighted(editor);
+      Assert.IsTrue(myHost.Exec("ShowIntentionActions"));
+      CollectionAssert.AreEqual(new string[] {"Remove unused var: count"}, Editing.Items(Editing.List("QuickFixListForm")));
     }
   }
 }

@@ -126,9 +126,9 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp
       IDeclaredType superType = TypeFactory.CreateType(ownerClass, substitution);
       IDeclaredTypeUsageNode usageNode = CSharpParserUtil.DeclaredTypeUsage(superType, ownerDecl.ToTreeNode());
 
-      // The member is made private here, as the explicit form carries no public modifier.
-      ownerDecl.SetAccessRights(AccessRights.PRIVATE);
+      // The member is made private once it is explicit, as the explicit form carries no modifier.
       ownerDecl.SetInterfaceQualificationReference(usageNode.Qualification);
+      ownerDecl.SetAccessRights(AccessRights.PRIVATE);
 
       if (ownerDecl is IMethodDeclaration)
       {

@@ -58,8 +58,8 @@ namespace JetBrains.MelbeTra.Psi {
 		/// decide whether private or internal are spelled out.
 		/// </summary>
 		public static void SetAccessRights(IElement element, AccessRights rights) {
-			// Interface members never carry an access modifier.
-			if (element.GetContainingTypeDeclaration() is IInterfaceDeclaration)
+			// Interface members and explicit implementations of them never carry an access modifier.
+			if (element.GetContainingTypeDeclaration() is IInterfaceDeclaration || element is IOverridableMember && ((IOverridableMember) element).QualifyingInterfaceType != null)
 				rights = AccessRights.NONE;
 			else if (rights == GetDefaultAccessRights(element)) {
 				var settings = CodeStyle.CodeStyleSettingsComponent.Instance.CodeStyleSettings.FormatSettings;

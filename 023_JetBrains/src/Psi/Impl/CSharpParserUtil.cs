@@ -81,9 +81,10 @@ namespace JetBrains.MelbeTra.Psi.Impl
 			IMethodDeclarationNode methodDeclarationNode = CreateParser("void " + qualifier.GetText() + "._();").ParseMemberDeclaration() as IMethodDeclarationNode;
 			if (methodDeclarationNode == null || methodDeclarationNode.InterfaceQualification == null)
 				return null;
-			IOwnerQualificationNode ownerQualificationNode = methodDeclarationNode.InterfaceQualification;
+			// Held by the manager first: the qualifier is set through a change of the tree.
+			IOwnerQualificationNode ownerQualificationNode = ((IMethodDeclarationNode) CreateDummyHolder(methodDeclarationNode, manager)).InterfaceQualification;
 			ownerQualificationNode.SetQualifier(qualifier);
-			return (IOwnerQualificationNode) CreateDummyHolder(ownerQualificationNode, manager);
+			return ownerQualificationNode;
 		}
 
 		public static IDeclaredTypeUsageNode DeclaredTypeUsage(string declaredTypeUsage, PsiManager manager)

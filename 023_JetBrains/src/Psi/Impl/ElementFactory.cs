@@ -449,7 +449,7 @@ namespace JetBrains.MelbeTra.Psi.Impl
         {
           // Both accessors are always declared so that index 0 is the adder and index 1 is the
           // remover.
-          string str = withBody ? "event D e() { add {} remove {} }" : "event D e() { add; remove; }";
+          string str = withBody ? "event D e { add {} remove {} }" : "event D e { add; remove; }";
           IEventDeclaration eventDecl = (IEventDeclaration)CreateTypeMemberDeclaration(str);
           return eventDecl != null ? eventDecl.AccessorDeclarations[0] : null;
         }
@@ -462,7 +462,7 @@ namespace JetBrains.MelbeTra.Psi.Impl
         }
       case AccessorKind.REMOVER:
         {
-          string str = withBody ? "event D e() { add {} remove {} }" : "event D e() { add; remove; }";
+          string str = withBody ? "event D e { add {} remove {} }" : "event D e { add; remove; }";
           IEventDeclaration eventDecl = (IEventDeclaration)CreateTypeMemberDeclaration(str);
           return eventDecl != null ? eventDecl.AccessorDeclarations[1] : null;
         }

@@ -211,9 +211,9 @@ namespace JetBrains.MelbeTra.Psi.Impl
       {
         if (type is IInterface)
         {
-          // Interface members count only when the searching member has access NONE and the
-          // interface is not already explicitly implemented lower down.
-          if (!ignore.Contains(type) && member.GetAccessRights() == AccessRights.NONE)
+          // Interface members count only when the searching member is public (an implicit
+          // implementation) and the interface is not already explicitly implemented lower down.
+          if (!ignore.Contains(type) && member.GetAccessRights() == AccessRights.PUBLIC)
             results.Add(m);
         }
         else if (m.QualifyingInterfaceType != null)

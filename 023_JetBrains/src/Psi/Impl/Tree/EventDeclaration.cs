@@ -1,3 +1,4 @@
+using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.Psi.Impl.Resolve;
 
 using System;
@@ -304,6 +305,44 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
       {
         return true;
       }
+    }
+
+    public override IAccessorDeclaration AddAccessorDeclarationBefore(IAccessorDeclaration param, IAccessorDeclaration anchor)
+    {
+      using (Shell.WriteLockCookie.Create(IsPhysical()))
+      {
+        // i.e. add to the end
+        ITreeNode before = anchor != null ? anchor.ToTreeNode() : (ITreeNode) AccessorBraces().RBrace;
+        return (IAccessorDeclaration) ModifyUtil.AddChildBefore(before, param.ToTreeNode()).ToElement();
+      }
+    }
+
+    public override IAccessorDeclaration AddAccessorDeclarationAfter(IAccessorDeclaration param, IAccessorDeclaration anchor)
+    {
+      using (Shell.WriteLockCookie.Create(IsPhysical()))
+      {
+        // i.e. add to the beginning
+        ITreeNode after = anchor != null ? anchor.ToTreeNode() : (ITreeNode) AccessorBraces().LBrace;
+        return (IAccessorDeclaration) ModifyUtil.AddChildAfter(after, param.ToTreeNode()).ToElement();
+      }
+    }
+
+    /// <summary>
+    /// A field-like event gets the braces of its accessors after its name, in a declaration of its
+    /// own, whose semicolon goes.
+    /// </summary>
+    private IEventDeclarationNode AccessorBraces()
+    {
+      if (LBrace == null)
+      {
+        MultipleDeclarationUtil.ExtractDeclaration(this);
+        ITreeNode lbrace = ModifyUtil.AddChildAfter(NameIdentifier, TreeElementFactory.CreateLeafElement(CSharpTokenType.LBRACE));
+        ModifyUtil.AddChildAfter(lbrace, TreeElementFactory.CreateLeafElement(CSharpTokenType.RBRACE));
+        ITokenNode semicolon = ((IMultipleEventDeclarationNode) MultipleDeclaration).Semicolon;
+        if (semicolon != null)
+          ModifyUtil.DeleteChild(semicolon);
+      }
+      return this;
     }
 
     public IOverridableMember[] GetImmediateSuperMembers(bool searchQuasi)

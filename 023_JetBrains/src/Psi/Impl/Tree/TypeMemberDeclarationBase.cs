@@ -41,7 +41,8 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 
     public virtual void SetAccessRights(AccessRights rights)
     {
-      ModifiersUtil.SetAccessRightsModifiers(ModifiersOwner, rights);
+      // Under the rules of where the member stands: none in an interface or an explicit implementation.
+      AccessUtil.SetAccessRights(this, rights);
     }
 
     public virtual bool IsAbstract
