@@ -15,6 +15,7 @@ namespace JetBrains.MelbeTra.Tests
     private readonly ArrayList myCancelled = new ArrayList();
     private readonly Hashtable myAnswers = new Hashtable();
     private readonly ArrayList myFaults = new ArrayList();
+    private readonly ArrayList myAnswering = new ArrayList();
 
     public delegate void FormAnswer(Form form);
 
@@ -25,15 +26,14 @@ namespace JetBrains.MelbeTra.Tests
       {
         foreach (Form form in new ArrayList(Application.OpenForms))
           if (form.Modal && myAnswers.Contains(form.GetType()))
-            try
+          {
+            // Answered after the tick: Mono fires no tick while one runs, so a window the answer opens would wait.
+            if (!myAnswering.Contains(form))
             {
-              ((FormAnswer) myAnswers[form.GetType()])(form);
+              myAnswering.Add(form);
+              form.BeginInvoke(new MethodInvoker(delegate { Answer(form); }));
             }
-            catch (System.Exception e)
-            {
-              myFaults.Add(e);
-              form.DialogResult = DialogResult.Cancel;
-            }
+          }
           else if (form.Modal)
           {
             myCancelled.Add(form.GetType().Name);
@@ -41,6 +41,24 @@ namespace JetBrains.MelbeTra.Tests
           }
       };
       myTimer.Start();
+    }
+
+    private void Answer(Form form)
+    {
+      try
+      {
+        if (!form.IsDisposed && form.Modal)
+          ((FormAnswer) myAnswers[form.GetType()])(form);
+      }
+      catch (System.Exception e)
+      {
+        myFaults.Add(e);
+        form.DialogResult = DialogResult.Cancel;
+      }
+      finally
+      {
+        myAnswering.Remove(form);
+      }
     }
 
     public ArrayList Cancelled

@@ -198,6 +198,61 @@ namespace JetBrains.MelbeTra.Vcs.Tests
     }
 
     /// <summary>
+    /// The user selects the changed Square.cs in the commit window and rolls it back: the file has its committed
+    /// text again and the window's list no longer holds it; Shapes.cs, changed too, stays listed and changed.
+    /// </summary>
+    [Test]
+    public void RollbackRestoresTheCommittedText()
+    {
+      File.AppendAllText(myHost.PathOf("Square.cs"), "// sides\n");
+      File.AppendAllText(myHost.PathOf("Shapes.cs"), "// work in progress\n");
+      ArrayList listed = null;
+      myUser.Answer(VisualCommitType, delegate(Form form)
+      {
+        Select(form, "Square.cs");
+        ActionManager.Instance.ExecuteAction("VisualCommitLocalGroup.rollback");
+        listed = Names(form);
+        form.Close();
+      });
+      Assert.IsTrue(myHost.Exec("Vcs.Commit"));
+      CollectionAssert.AreEqual(new ArrayList(), myUser.Faults);
+
+      Assert.AreEqual("class Square : Shape {}\n", File.ReadAllText(myHost.PathOf("Square.cs")));
+      CollectionAssert.DoesNotContain(listed, "Square.cs");
+      CollectionAssert.Contains(listed, "Shapes.cs");
+      StringAssert.Contains("M Project/Shapes.cs", Cvs(myFolder, "-n", "-q", "update"));
+    }
+
+    /// <summary>
+    /// The user selects the changed Square.cs in the commit window and asks for its diff: the diff window shows
+    /// the text as last updated from the repository beside the file's text now.
+    /// </summary>
+    [Test]
+    public void DiffShowsTheCommittedTextBesideTheLocal()
+    {
+      File.AppendAllText(myHost.PathOf("Square.cs"), "// sides\n");
+      Thread.Sleep(1000); // the file manager's watcher notes the change; the commit window hands it to the document
+      string[] texts = null;
+      myUser.Answer(typeof (Diff.VisualDiffForm), delegate(Form form)
+      {
+        HostUser.Screenshot();
+        Diff.VisualDiff diff = (Diff.VisualDiff) form.Controls[0];
+        texts = new string[] {((IDocument) HostUser.Member(diff, "myOldDocument")).GetText(), ((IDocument) HostUser.Member(diff, "myNewDocument")).GetText()};
+        form.Close();
+      });
+      myUser.Answer(VisualCommitType, delegate(Form form)
+      {
+        Select(form, "Square.cs");
+        ActionManager.Instance.ExecuteAction("VisualCommitLocalGroup.diff");
+        form.Close();
+      });
+      Assert.IsTrue(myHost.Exec("Vcs.Commit"));
+      CollectionAssert.AreEqual(new ArrayList(), myUser.Faults);
+
+      CollectionAssert.AreEqual(new string[] {"class Square : Shape {}\n", "class Square : Shape {}\n// sides\n"}, texts);
+    }
+
+    /// <summary>
     /// Without a provider (a solution with no VCS id) Vcs.Commit is not available.
     /// </summary>
     [Test]
