@@ -224,14 +224,15 @@ namespace JetBrains.MelbeTra.Vcs.Tests
     }
 
     /// <summary>
-    /// The user selects the changed Square.cs in the commit window and asks for its diff: the diff window shows
-    /// the text as last updated from the repository beside the file's text now.
+    /// The user selects Square.cs, changed while the solution was closed, in the commit window and asks for its
+    /// diff: the diff window shows the text as last updated from the repository beside the file's text now.
     /// </summary>
     [Test]
     public void DiffShowsTheCommittedTextBesideTheLocal()
     {
       File.AppendAllText(myHost.PathOf("Square.cs"), "// sides\n");
-      Thread.Sleep(1000); // the file manager's watcher notes the change; the commit window hands it to the document
+      Reopen();
+      myUser = new HostUser();
       string[] texts = null;
       myUser.Answer(typeof (Diff.VisualDiffForm), delegate(Form form)
       {
