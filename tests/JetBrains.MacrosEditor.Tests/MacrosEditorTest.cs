@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Security;
 using System.Threading;
@@ -25,8 +26,8 @@ using MelbeTraShell = JetBrains.MelbeTra.Shell.Shell;
 namespace JetBrains.MacrosEditor.Tests
 {
   /// <summary>
-  /// The macros editor in the add-in, behind the licence check as the window manager's tests do it:
-  /// the engine's test shell loads the newer assemblies and this one, the add-in's action manager
+  /// The macros editor in the add-in, behind the licence check as the add-in's tests do it: the
+  /// add-in's test shell (AddInHost.HostShell) loads the newer assemblies and this one, the add-in's action manager
   /// makes their actions host commands, and the host's main window holds the main form. A solution
   /// is open (the context holds it, as an editor of one of its files would give it). One start for
   /// the fixture: the editor, once shown, stays open for the tests that follow, as in one session.
@@ -40,23 +41,6 @@ namespace JetBrains.MacrosEditor.Tests
     private HostUser myUser;
     private string myFolder;
     private ISolution mySolution;
-
-    /// <summary>
-    /// The engine's shell where the add-in's UI shell would run; it queues work to the window's
-    /// thread as that one does.
-    /// </summary>
-    private class HostTestShell : JetBrains.MelbeTra.Shell.Test.TestShell
-    {
-      public HostTestShell()
-      {
-        Invocator.Initialize();
-      }
-
-      public override bool IsWriteAccessAllowed
-      {
-        get { return false; }
-      }
-    }
 
     [OneTimeSetUp]
     public void SetUp()
@@ -76,11 +60,31 @@ namespace JetBrains.MacrosEditor.Tests
       myAddIn = new VisualStudio.AddIn(myDte, "MelbeTra", "MelbeTra.Connect");
       myAddIn.Object = new global::MelbeTra.Connect();
 
-      new HostTestShell();
       VSConnectivity.Init(myDte, myAddIn);
-      MelbeTraShell.Instance.LoadAssemblies(typeof (ActionManager).Assembly, typeof (MelbeTra.TabControl.TabControlX).Assembly,
-        typeof (WindowManager).Assembly, typeof (MacrosManager).Assembly);
-
+      // The add-in's test shell with the components the engine's test shell has (its own solution model, documents and
+      // editors), as the add-in's configuration names them, and the add-in's action manager.
+      XmlDocument configuration = AddInHost.HostShell.ShellConfiguration();
+      string engine = " RangeMarkersManager CodeCompletionController CodeStyleSettingsComponent HighlightingSettingsManager TemplateManager" +
+        " IParameterInfoPopupController ITypeOracleSettings CommandProcessor SystemLibrariesContainer ElementPointerManager IModelIconsManager FontsManager" +
+        " GlobalSettingsProvider IProjectManager IDocumentManager IEditorManager ";
+      foreach (XmlElement component in configuration.SelectNodes("//ShellComponents/Component").Cast<XmlElement>().ToList())
+      {
+        string name = component["interface"].GetAttribute("type");
+        if (engine.IndexOf(" " + name.Substring(name.LastIndexOf('.') + 1) + " ") < 0)
+          component.ParentNode.RemoveChild(component);
+      }
+      string[] managers = {"ProjectModel.IProjectManager", "ProjectModel.Test.TestProjectManager", "Editor.IDocumentManager",
+        "Editor.Test.TestDocumentManager", "Editor.IEditorManager", "Editor.Test.TestEditorManager", "Shell.CommandProcessor",
+        "Shell.Test.TestCommandProcessor", "CodeInsight.Editor.Actions.IParameterInfoPopupController",
+        "CodeInsight.Editor.Actions.Test.TestParameterInfoPopupController"};
+      for (int i = 0; i < managers.Length; i += 2)
+      {
+        XmlElement implementation = (XmlElement) configuration.SelectSingleNode("//Component[interface/@type='JetBrains.MelbeTra." + managers[i] + "']/implementation");
+        implementation.SetAttribute("type", "JetBrains.MelbeTra." + managers[i + 1]);
+        implementation.SetAttribute("assembly", "JetBrains.MelbeTra.Services");
+      }
+      new AddInHost.HostShell(false, null, new Assembly[] {typeof (ActionManager).Assembly, typeof (MelbeTra.TabControl.TabControlX).Assembly,
+        typeof (WindowManager).Assembly, typeof (MacrosManager).Assembly}, configuration);
       Type type = typeof (global::MelbeTra.Connect).Assembly.GetType("MelbeTra.VSActionManager");
       IActionManager manager = (IActionManager) Activator.CreateInstance(type, new object[] {MelbeTraShell.Instance});
       XmlDocument actions = new XmlDocument();
@@ -96,10 +100,8 @@ namespace JetBrains.MacrosEditor.Tests
     public void TearDown()
     {
       myUser.Dispose();
-      ((IDisposable) WindowManager.Instance).Dispose();
-      ((IDisposable) ActionManager.Instance).Dispose();
+      // The shell's release disposes its components, the window and action managers among them.
       MelbeTraShell.Release();
-      Invocator.Terminate();
       VSConnectivity.Clear();
       myHostForm.Dispose();
       Directory.Delete(myFolder, true);

@@ -67,9 +67,7 @@ namespace JetBrains.MelbeTra.Shell.Progress
         {
             InitializeComponent();
 
-            // The title is the product's; the engine's own shell (TestShell) names none.
-            if (Shell.Instance is UIApplicationShell)
-              Text = UIApplicationShell.Instance.Descriptor.ProductName;
+            Text = UIApplicationShell.Instance.Descriptor.ProductName;
 
             // The handle must exist before any worker thread calls InvokeRequired or BeginInvoke
             // on this form.
