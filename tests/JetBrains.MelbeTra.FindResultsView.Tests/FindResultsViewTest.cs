@@ -212,30 +212,30 @@ namespace JetBrains.MelbeTra.FindResultsView.Tests
     }
 
     /// <summary>
-    /// The dialog that Export shows (over the add-in's main window, which the engine's test shell has not) holds the
-    /// view's rows as indented text and saves them to the file named.
+    /// Export shows, over the host's main window, a dialog that holds the view's rows as indented text and saves them to the
+    /// file named.
     /// </summary>
     [Test]
     public void ExportToText()
     {
       using (Impl.FindResultsView view = Show())
       {
-        Type dialogType = typeof (FindResultsViewPanel).Assembly.GetType("JetBrains.MelbeTra.FindResultsView.Impl.TextExportDialog");
-        using (Form dialog = (Form) Activator.CreateInstance(dialogType, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null,
-          new object[] {HostUser.Member(view, "myStructure"), HostUser.Member(view, "myProvider"), new ItemPresentationContext(view.Grouping)}, null))
+        string text = null;
+        string file = Path.Combine(Path.GetTempPath(), "usages-" + Guid.NewGuid() + ".txt");
+        myUser.Answer(typeof (FindResultsViewPanel).Assembly.GetType("JetBrains.MelbeTra.FindResultsView.Impl.TextExportDialog"), delegate(Form dialog)
         {
-          string text = ((TextBox) HostUser.Member(dialog, "myPreviewArea")).Text;
-          Console.WriteLine(text);
-          StringAssert.Contains("Usages", text);
-          StringAssert.Contains("  Geo", text);
-          StringAssert.Contains("(7,33) return s.Area() + s.Area();", text);
-          string file = Path.Combine(Path.GetTempPath(), "usages-" + Guid.NewGuid() + ".txt");
+          text = ((TextBox) HostUser.Member(dialog, "myPreviewArea")).Text;
           ((TextBox) HostUser.Member(dialog, "myFileNameTextbox")).Text = file;
-          // The user clicks Save to File.
-          dialogType.GetMethod("mySaveToFileButton_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dialog, new object[] {null, EventArgs.Empty});
-          Assert.AreEqual(text, File.ReadAllText(file));
-          File.Delete(file);
-        }
+          // The user clicks Save to File, then Close.
+          ((Button) HostUser.Member(dialog, "mySaveToFileButton")).PerformClick();
+          ((Button) HostUser.Member(dialog, "myCloseButton")).PerformClick();
+        });
+        view.Export();
+        StringAssert.Contains("Usages", text);
+        StringAssert.Contains("  Geo", text);
+        StringAssert.Contains("(7,33) return s.Area() + s.Area();", text);
+        Assert.AreEqual(text, File.ReadAllText(file));
+        File.Delete(file);
       }
     }
   }
