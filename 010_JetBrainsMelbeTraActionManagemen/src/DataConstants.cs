@@ -26,6 +26,10 @@ namespace JetBrains.MelbeTra
     /// The id of the tool whose window holds the focus.
     /// </summary>
     public static readonly DataConstant<string> TOOL_ID = new DataConstant<string>();
+    /// <summary>
+    /// Present (any object) where the solution explorer's tree is the context.
+    /// </summary>
+    public static readonly DataConstant<object> SOLUTION_EXPLORER = new DataConstant<object>();
 
     private DataConstants()
     {

@@ -54,7 +54,8 @@ namespace JetBrains.MelbeTra.SolutionExplorer
 			if (ModelElement is IProjectFolder && SolutionExplorer.GetInstance(solution).ShowNonProjectFiles)
 			{
 				IProject project = ((IProjectElement) ModelElement).GetProject();
-				string path = ((IProjectItem) ModelElement).Location.FullPath;
+				// A project's location is its file; its items stand in the directory holding it.
+				string path = ModelElement is IProject ? Path.GetDirectoryName(((IProjectItem) ModelElement).Location) : ((IProjectItem) ModelElement).Location;
 
 				// Directory.GetDirectories and GetFiles throw if the folder is missing on disk.
 				// Nothing here catches that.

@@ -15,7 +15,7 @@ namespace JetBrains.MelbeTra.SolutionExplorer
     public override string Name
     {
       // Shown under the reference's own name.
-      get { return ModelElement.Name; }
+      get { return ((IModuleReference) ModelElement).Name; }
     }
 
     public override bool CanHaveChildren

@@ -157,9 +157,9 @@ namespace JetBrains.MelbeTra.SolutionExplorer
 				// RemoveAllDirectoryListeners only clears them when the option is switched or the
 				// solution closes.
 				if (delta.IsAdded)
-					AddDirectoryListening(((IProject) delta.ProjectModelElement).Location);
+					AddDirectoryListening(new FileSystemPath(((IProject) delta.ProjectModelElement).Location).Directory);
 				else if (delta.IsRemoved)
-					RemoveDirectoryListening(((IProject) delta.ProjectModelElement).Location);
+					RemoveDirectoryListening(new FileSystemPath(((IProject) delta.ProjectModelElement).Location).Directory);
 			}
 
 			foreach (ProjectModelChange child in delta.GetChildren())
@@ -195,7 +195,7 @@ namespace JetBrains.MelbeTra.SolutionExplorer
 		void AddAllProjectDirectoriesListening()
 		{
 			foreach (IProject project in mySolution.GetAllProjects())
-				AddDirectoryListening(project.Location);
+				AddDirectoryListening(new FileSystemPath(project.Location).Directory);
 		}
 
 		#region ISolutionComponent implementation
@@ -218,7 +218,7 @@ namespace JetBrains.MelbeTra.SolutionExplorer
 				// The tool window is created only in UI hosts or internal mode. In other hosts the
 				// tree is built but never docked.
 				myToolContent = new ToolContent("SolutionExplorer", false, null, myExplorer);
-				ToolWindowLayout layout = new OnSideLayout(ESide.Left, new SingleToolContentLayout(myToolContent.Id), 1, new Point(500, 100), new Size(100, 400));
+				ToolWindowLayout layout = new OnSideLayout(ESide.LEFT, new SingleToolContentLayout(myToolContent.Id), 1, new Point(500, 100), new Size(100, 400));
 				WindowManager.Instance.AddTool(myToolContent, layout);
 			}
 

@@ -26,10 +26,10 @@ namespace JetBrains.MelbeTra.SolutionExplorer
       // Subscribed for the life of the tree with no matching unsubscribe here, so the tree keeps
       // this provider alive.
       myPopupWindowContext.SolutionTreeControl.FocusedNodeChanged += new FocusedNodeChangedEventHandler(SolutionTreeControl_OnFocusedNodeChanged);
-      myPopupWindowContext.Scroll += new ViewScrollingHandler(MyPopupWindowContext_OnScroll);
+      myPopupWindowContext.Scroll += new EventHandler(MyPopupWindowContext_OnScroll);
     }
 
-    private void MyPopupWindowContext_OnScroll(IPopupWindowContext sender)
+    private void MyPopupWindowContext_OnScroll(object sender, EventArgs e)
     {
       InvokePositionChanged();
     }

@@ -11,6 +11,9 @@ namespace JetBrains.MelbeTra.Vcs.SCI
     CONFLICT,
     ADDED,
     DELETED,
-    EXTERNALLY_DELETED
+    EXTERNALLY_DELETED,
+    // The names the solution explorer uses for an item with no change
+    NORMAL = UP_TO_DATE,
+    Unchanged = UP_TO_DATE
   }
 }

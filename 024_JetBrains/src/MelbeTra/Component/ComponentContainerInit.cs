@@ -47,8 +47,9 @@ namespace JetBrains.MelbeTra.Component
     VSADDIN_UT = VS_ADDIN | TEST,
     /// <summary>The product itself, the add-in.</summary>
     MELBETRA = VS_ADDIN,
-    /// <summary>Where a user sees windows: the add-in and a standalone program.</summary>
-    UI_FEATURES = VS_ADDIN | STANDALONE,
+    /// <summary>Where a user sees windows: the add-in, a standalone program and the tests (the VCS settings of
+    /// VSADDIN_UT and the solution explorer of HOST_SOLUTION ask for the VCS manager of this set).</summary>
+    UI_FEATURES = VS_ADDIN | STANDALONE | TEST,
     /// <summary>Where tool windows live in an environment: the add-in and a standalone program.</summary>
     HAS_ENVIRONMENT = VS_ADDIN | STANDALONE,
     /// <summary>The program is its own host, with its own windows: a standalone program.</summary>

@@ -7,7 +7,7 @@ namespace JetBrains.MelbeTra.ProjectModel
 	/// <summary>
 	/// A project: its references, its language and its output.
 	/// </summary>
-	public interface IProject : IProjectItem, IModule, ISessionPersistence
+	public interface IProject : IProjectFolder, IModule, ISessionPersistence
 	{		
 		IAssemblyReference[] GetAssemblyReferences();
 		IProjectReference[]  GetProjectReferences();
@@ -34,5 +34,13 @@ namespace JetBrains.MelbeTra.ProjectModel
 		/// The project component of the given type (see IProjectComponent), or null.
 		/// </summary>
 		IComponent GetComponent(Type componentType);
+		/// <summary>
+		/// The assembly references and the project references together.
+		/// </summary>
+		System.Collections.ICollection GetModuleReferences();
+		/// <summary>
+		/// The item of this project at the path on disk, or null.
+		/// </summary>
+		IProjectItem FindProjectItemByLocation(FileSystemPath location);
 	}
 }

@@ -123,6 +123,32 @@ namespace JetBrains.MelbeTra.ProjectModel
       return visitor.FileCount;
     }
 
+    /// <summary>
+    /// IProject.GetModuleReferences of each project: its assembly references, then its project references.
+    /// </summary>
+    public static ICollection GetModuleReferences(IProject project)
+    {
+      ArrayList references = new ArrayList(project.GetAssemblyReferences());
+      references.AddRange(project.GetProjectReferences());
+      return references;
+    }
+
+    /// <summary>
+    /// IProject.FindProjectItemByLocation of each project: the item, or one below it, at the path on disk.
+    /// </summary>
+    public static IProjectItem FindProjectItemByLocation(IProjectItem item, FileSystemPath location)
+    {
+      if (new FileSystemPath(item.Location) == location)
+        return item;
+      foreach (IProjectItem subItem in item.GetSubItems())
+      {
+        IProjectItem found = FindProjectItemByLocation(subItem, location);
+        if (found != null)
+          return found;
+      }
+      return null;
+    }
+
     #endregion
 
     private class OurFileCountingVisitor : RecursiveProjectVisitor

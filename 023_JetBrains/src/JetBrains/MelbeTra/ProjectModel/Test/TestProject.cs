@@ -56,6 +56,16 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
       return (IProjectReference[]) myProjectReferences.ToArray(typeof(IProjectReference));
     }
 
+    public ICollection GetModuleReferences()
+    {
+      return ProjectUtil.GetModuleReferences(this);
+    }
+
+    public IProjectItem FindProjectItemByLocation(FileSystemPath location)
+    {
+      return ProjectUtil.FindProjectItemByLocation(this, location);
+    }
+
     public IAssemblyReference AddAssemblyReference(string fullPath)
     {
       IAssemblyReference assemblyRef = new AssemblyReference(this, fullPath);      

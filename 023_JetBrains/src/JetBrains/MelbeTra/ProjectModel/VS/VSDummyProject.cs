@@ -31,6 +31,16 @@ namespace JetBrains.MelbeTra.ProjectModel.VS
 			return EmptyArrays.ProjectReferences;
 		}
 
+		public System.Collections.ICollection GetModuleReferences()
+		{
+			return ProjectUtil.GetModuleReferences(this);
+		}
+
+		public IProjectItem FindProjectItemByLocation(FileSystemPath location)
+		{
+			return ProjectUtil.FindProjectItemByLocation(this, location);
+		}
+
 		public override string Location
 		{
 			get

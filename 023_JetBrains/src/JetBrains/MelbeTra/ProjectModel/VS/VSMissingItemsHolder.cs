@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using JetBrains.MelbeTra.Util;
 
 namespace JetBrains.MelbeTra.ProjectModel.VS
 {
@@ -38,6 +39,16 @@ namespace JetBrains.MelbeTra.ProjectModel.VS
         public IProjectReference[] GetProjectReferences()
         {
             return EmptyArrays.ProjectReferences;
+        }
+
+        public System.Collections.ICollection GetModuleReferences()
+        {
+            return ProjectUtil.GetModuleReferences(this);
+        }
+
+        public IProjectItem FindProjectItemByLocation(FileSystemPath location)
+        {
+            return ProjectUtil.FindProjectItemByLocation(this, location);
         }
 
         public override IProjectItem GetParent()

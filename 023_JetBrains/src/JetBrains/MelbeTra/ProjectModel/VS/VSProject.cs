@@ -403,6 +403,16 @@ namespace JetBrains.MelbeTra.ProjectModel.VS
 			return references;
 		}
 
+		public System.Collections.ICollection GetModuleReferences()
+		{
+			return ProjectUtil.GetModuleReferences(this);
+		}
+
+		public IProjectItem FindProjectItemByLocation(FileSystemPath location)
+		{
+			return ProjectUtil.FindProjectItemByLocation(this, location);
+		}
+
 		public override void Accept(ProjectVisitor visitor)
 		{
 			visitor.VisitProject(this);

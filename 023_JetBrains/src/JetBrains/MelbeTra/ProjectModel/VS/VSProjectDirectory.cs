@@ -3,7 +3,7 @@ namespace JetBrains.MelbeTra.ProjectModel.VS
 	/// <summary>
 	/// Folder item; the base keeps sub-items and resolves its location from the parent.
 	/// </summary>
-	internal class VSProjectDirectory : VSProjectItem
+	internal class VSProjectDirectory : VSProjectItem, IProjectFolder
 	{
 		public VSProjectDirectory(VSProjectItem parent, string name) : base( parent, name )
 		{

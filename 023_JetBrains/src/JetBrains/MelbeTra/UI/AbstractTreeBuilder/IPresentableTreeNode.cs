@@ -7,7 +7,7 @@ namespace JetBrains.MelbeTra.UI.AbstractTreeBuilder
   /// <summary>
   /// A node that shows rich text between rows of images.
   /// </summary>
-  public interface IPresentableTreeNode
+  public interface IPresentableTreeNode : IAbstractTreeNode
   {
     RichText RichText { get; set; }
     void AddImage(Image image);
