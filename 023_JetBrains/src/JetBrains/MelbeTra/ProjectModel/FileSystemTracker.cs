@@ -103,7 +103,7 @@ namespace JetBrains.MelbeTra.ProjectModel
         changeManager.RegisterChangeProvider(myChangeProvider);
         myChangeManager = changeManager;
       }
-      changeManager.OnProviderChanged(myChangeProvider, new FileSystemChange(), executor);
+      changeManager.OnProviderChanged(myChangeProvider, new FileSystemChange(), new SimpleTaskExecutor());
     }
 
     private static object CommitExternalChanges(IProgressIndicator progress)
