@@ -167,5 +167,105 @@ namespace JetBrains.MelbeTra.SolutionExplorer.Tests
       Assert.AreEqual(myHost.PathOf("Figures/Circle.cs"), myHost.Dte.ActiveDocument.FullName);
       Assert.AreEqual(1, myHost.Dte.RunningDocuments.Documents.Count, "the folder opened nothing");
     }
+
+    /// <summary>
+    /// The explorer hands its selection to the commands of its context: the project items selected (a References
+    /// node is none), the item focused, the solution; nothing once the solution has closed (Valid).
+    /// </summary>
+    [Test, Order(3)]
+    public void SelectionIsTheContextOfTheCommands()
+    {
+      Expand("Project");
+      myTree.Selection.Set(new TreeListNode[] {Row("References"), Row("Square.cs"), Row("Figures")});
+      myTree.FocusedNode = Row("Figures");
+      IProjectModelElement[] elements = (IProjectModelElement[]) Data(DataConstants.PROJECT_MODEL_ELEMENTS);
+      Assert.AreEqual(new string[] {"Square.cs", "Figures"}, Array.ConvertAll(elements, delegate(IProjectModelElement e) { return ((IProjectItem) e).Name; }));
+      Assert.AreEqual("Figures", ((IProjectItem) Data(DataConstants.PROJECT_MODEL_ELEMENT)).Name);
+      Assert.AreSame(Solution, Data(DataConstants.SOLUTION));
+      Assert.IsNotNull(Data(DataConstants.SOLUTION_EXPLORER));
+      myTree.FocusedNode = Row("References");
+      Assert.IsNull(Data(DataConstants.PROJECT_MODEL_ELEMENT));
+
+      SolutionExplorer explorer = SolutionExplorer.GetInstance(Solution);
+      ((ISolutionComponent) explorer).BeforeSolutionClosed();
+      try
+      {
+        Assert.IsFalse(explorer.Valid);
+        Assert.IsNull(Data(DataConstants.SOLUTION));
+      }
+      finally
+      {
+        ((ISolutionComponent) explorer).AfterSolutionOpened();
+        myExplorer = ((ToolContent) WindowManagerBase.Instance.FindToolItem(SolutionExplorerDescriptor.ID).Tool).Control;
+        myTree = (SimpleTreeControl) myExplorer.GetType().GetProperty("SolutionTree").GetValue(myExplorer, null);
+      }
+    }
+
+    /// <summary>
+    /// Typing in the tree goes to the next row that starts with the text; a References node is never one.
+    /// </summary>
+    [Test, Order(4)]
+    public void SpeedSearchPassesOverTheReferences()
+    {
+      Expand("Project");
+      myTree.Focus();
+      myTree.FocusedNode = Row("Project");
+      Type(myTree, "re");
+      Assert.AreEqual("Rect.cs", Focused);
+      Raise(myTree, "OnKeyDown", new KeyEventArgs(Keys.Escape));
+    }
+
+    /// <summary>
+    /// A file added to the project and one removed from it: the tree follows the project model at once.
+    /// </summary>
+    [Test, Order(5)]
+    public void FileAddedToTheProjectAppears()
+    {
+      File.WriteAllText(myHost.PathOf("Figures/Triangle.cs"), "class Triangle {}\n");
+      EnvDTE.ProjectItems figures = myHost.Dte.Solution.Projects.Item(1).ProjectItems.Item("Figures").ProjectItems;
+      figures.AddFromFile(myHost.PathOf("Figures/Triangle.cs"));
+      Application.DoEvents();
+      Expand("Project");
+      Expand("Figures");
+      StringAssert.Contains("    Figures\n      Circle.cs\n      Triangle.cs\n    Rect.cs\n", Rows);
+
+      figures.Item("Circle.cs").Remove();
+      Application.DoEvents();
+      StringAssert.Contains("    Figures\n      Triangle.cs\n    Rect.cs\n", Rows);
+    }
+
+    /// <summary>
+    /// The toolbar's button shows the files and folders on disk that the project does not hold (Notes.txt, Circle.cs
+    /// removed from the project above; the project file is the project), folders first, by name; a file made on disk shows once
+    /// the program is active again (the main form synchronizes with the file system); the button again hides them.
+    /// </summary>
+    [Test, Order(6)]
+    public void ShowsTheFilesOnDiskThatNoProjectHolds()
+    {
+      ToolBar toolBar = (ToolBar) myExplorer.Controls[0].Controls[0].Controls[0];
+      MethodInfo click = typeof (ToolBar).GetMethod("OnButtonClick", BindingFlags.Instance | BindingFlags.NonPublic);
+      toolBar.Buttons[0].Pushed = true;
+      click.Invoke(toolBar, new object[] {new ToolBarButtonClickEventArgs(toolBar.Buttons[0])});
+      Application.DoEvents();
+      Expand("Project");
+      Expand("Figures");
+      StringAssert.Contains("    Figures\n      Circle.cs\n      Triangle.cs\n    Notes.txt\n    Rect.cs\n    Square.cs\n  VSDummy", Rows);
+
+      File.WriteAllText(myHost.PathOf("Later.txt"), "");
+      Form mainForm = myExplorer.FindForm();
+      AddInHost.WaitFor(delegate
+      {
+        Message activated = Message.Create(mainForm.Handle, 28, (IntPtr) 1, IntPtr.Zero);
+        typeof (Form).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(mainForm, new object[] {activated});
+        Application.DoEvents();
+        return Rows.Contains("    Later.txt\n");
+      });
+      StringAssert.Contains("    Later.txt\n    Notes.txt\n", Rows);
+
+      toolBar.Buttons[0].Pushed = false;
+      click.Invoke(toolBar, new object[] {new ToolBarButtonClickEventArgs(toolBar.Buttons[0])});
+      Application.DoEvents();
+      StringAssert.Contains("    Figures\n      Triangle.cs\n    Rect.cs\n    Square.cs\n  VSDummy", Rows);
+    }
   }
 }

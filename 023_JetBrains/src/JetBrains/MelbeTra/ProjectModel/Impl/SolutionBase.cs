@@ -342,7 +342,7 @@ namespace JetBrains.MelbeTra.ProjectModel.Impl
 		/// The change manager of the shell, where there is one, hands the change on (the provider is
 		/// registered with it on the first change).
 		/// </summary>
-		protected void OnProjectModelChanged(ProjectModelChange change)
+		protected internal void OnProjectModelChanged(ProjectModelChange change)
 		{
 			if (myChangeManager == null)
 			{
@@ -357,7 +357,7 @@ namespace JetBrains.MelbeTra.ProjectModel.Impl
 		/// <summary>
 		/// The change of the item as added, with the items inside it.
 		/// </summary>
-		protected static ProjectItemChange CreateAddedChange(IProjectItem item, int flags)
+		protected internal static ProjectItemChange CreateAddedChange(IProjectItem item, int flags)
 		{
 			ProjectItemChange change = new ProjectItemChange(item, ProjectModelChange.ADDED | flags);
 			foreach (IProjectItem subItem in item.GetSubItems())

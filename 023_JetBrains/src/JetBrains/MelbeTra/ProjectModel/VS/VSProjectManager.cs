@@ -287,6 +287,8 @@ namespace JetBrains.MelbeTra.ProjectModel.VS
             return;
 
           EventUtil.RaiseEventAndHandleExceptions(ItemAdded, new object[] { ourItem });
+          // The solution's change provider tells the item added, as the engine's own solution does.
+          ((SolutionBase) ourProject.GetSolution()).OnProjectModelChanged(SolutionBase.CreateAddedChange(ourItem, 0));
         }
       }
       catch (Exception e)
@@ -314,6 +316,7 @@ namespace JetBrains.MelbeTra.ProjectModel.VS
           RaiseOurItemRemovedEvent(ourItem);
 
           ourProject.OnVsProjectItemRemoved(ProjectItem);
+          ((SolutionBase) ourProject.GetSolution()).OnProjectModelChanged(new ProjectItemChange(ourItem, ProjectModelChange.REMOVED));
         }
       }
       catch (Exception e)
