@@ -268,4 +268,36 @@ namespace JetBrains.MelbeTra.SolutionExplorer.Tests
       StringAssert.Contains("    Figures\n      Triangle.cs\n    Rect.cs\n    Square.cs\n  VSDummy", Rows);
     }
   }
+  /// <summary>
+  /// The add-in (VS_ADDIN) leaves the solution to the host's own explorer: its shell, loading the assembly, makes the
+  /// tool's host command ActivateTool.SolutionExplorer, which stays disabled, and no explorer for the host's solution.
+  /// </summary>
+  [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
+  public class SolutionExplorerInTheAddInTest
+  {
+    [Test]
+    public void TheAddInHasTheToolsCommandAndTheHostsExplorer()
+    {
+      AddInHost.Configuration = Component.ProgramConfigurations.VS_ADDIN;
+      AddInHost host = new AddInHost(new Assembly[] {typeof (ActionManager).Assembly, typeof (TabControl.TabControlX).Assembly,
+        typeof (WindowManager).Assembly, typeof (VcsManager).Assembly, typeof (SolutionExplorer).Assembly}, "Square.cs", "class Square {}\n");
+      try
+      {
+        // The add-in's action manager makes the newer actions host commands at the shell's start, after the loading.
+        object actionManager = MelbeTraShell.Instance.GetComponent(typeof (Actions.IActionManager));
+        actionManager.GetType().GetMethod("JoinNewerActions", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(actionManager, null);
+        EnvDTE.vsCommandStatus status = 0;
+        object text = null;
+        object addIn = ((VisualStudio.AddIn) HostUser.Member(host, "myAddIn")).Object;
+        ((EnvDTE.IDTCommandTarget) addIn).QueryStatus("MelbeTra.ActivateTool.SolutionExplorer", EnvDTE.vsCommandStatusTextWanted.vsCommandStatusTextWantedNone, ref status, ref text);
+        Assert.AreEqual(EnvDTE.vsCommandStatus.vsCommandStatusSupported, status);
+        Assert.IsNull(MelbeTraShell.Instance.ProjectManager.GetCurrentSolution().GetComponent(typeof (SolutionExplorer)));
+      }
+      finally
+      {
+        host.Dispose();
+        AddInHost.Configuration = Component.ProgramConfigurations.TEST;
+      }
+    }
+  }
 }
