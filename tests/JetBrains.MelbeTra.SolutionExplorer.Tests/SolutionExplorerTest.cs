@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Reflection;
-using System.Text;
 using System.Windows.Forms;
 using DevExpress.XtraTreeList.Nodes;
 using JetBrains.MelbeTra.ActionManagement;
@@ -78,49 +77,14 @@ namespace JetBrains.MelbeTra.SolutionExplorer.Tests
       get { return MelbeTraShell.Instance.ProjectManager.GetCurrentSolution(); }
     }
 
-    /// <summary>
-    /// The rows the tree shows, one a line, indented by their depth.
-    /// </summary>
     private string Rows
     {
-      get
-      {
-        StringBuilder rows = new StringBuilder();
-        for (TreeListNode node = myTree.Nodes[0]; node != null; node = node.NextVisibleNode)
-          rows.Append(new string(' ', 2 * node.Level)).Append(((DevExpressTreeNode) node).RichText.Text).Append('\n');
-        return rows.ToString();
-      }
-    }
-
-    private TreeListNode Row(string text)
-    {
-      for (TreeListNode node = myTree.Nodes[0]; node != null; node = node.NextVisibleNode)
-        if (((DevExpressTreeNode) node).RichText.Text == text)
-          return node;
-      throw new ArgumentException(text + " not shown:\n" + Rows);
-    }
-
-    private void Expand(string text)
-    {
-      Row(text).Expanded = true;
-      Application.DoEvents();
-    }
-
-    private string Focused
-    {
-      get { return myTree.FocusedNode == null ? null : ((DevExpressTreeNode) myTree.FocusedNode).RichText.Text; }
+      get { return TreeRows.Rows(myTree); }
     }
 
     private object Data(IDataConstant constant)
     {
       return ((IDataProvider) myExplorer).GetData(constant);
-    }
-
-    private static void Type(Control control, string text)
-    {
-      foreach (char c in text)
-        typeof (Control).GetMethod("OnKeyPress", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] {new KeyPressEventArgs(c)});
-      Application.DoEvents();
     }
 
     private static void Raise(Control control, string method, EventArgs e)
@@ -139,9 +103,9 @@ namespace JetBrains.MelbeTra.SolutionExplorer.Tests
       Assert.AreSame(myHost.MainForm, myExplorer.TopLevelControl);
       Assert.IsTrue(myExplorer.Visible);
       Assert.AreEqual("Solution 'Solution'\n  Project\n  VSDummy project (Unknown language)\n", Rows);
-      Expand("Project");
-      Expand("References");
-      Expand("Figures");
+      TreeRows.Expand(myTree, "Project");
+      TreeRows.Expand(myTree, "References");
+      TreeRows.Expand(myTree, "Figures");
       Assert.AreEqual("Solution 'Solution'\n  Project\n    References\n      mscorlib\n    Figures\n      Circle.cs\n    Rect.cs\n    Square.cs\n" +
         "  VSDummy project (Unknown language)\n", Rows);
       HostUser.Screenshot();
@@ -153,11 +117,11 @@ namespace JetBrains.MelbeTra.SolutionExplorer.Tests
     [Test, Order(2)]
     public void DoubleClickOpensTheFile()
     {
-      Expand("Project");
-      Expand("Figures");
+      TreeRows.Expand(myTree, "Project");
+      TreeRows.Expand(myTree, "Figures");
       foreach (string row in new string[] {"Circle.cs", "Figures"})
       {
-        Rectangle bounds = myTree.ViewInfo.RowsInfo[Row(row)].DataRect;
+        Rectangle bounds = myTree.ViewInfo.RowsInfo[TreeRows.Row(myTree, row)].DataRect;
         Point point = new Point(bounds.Left + 20, bounds.Top + bounds.Height / 2);
         Cursor.Position = myTree.PointToScreen(point);
         Raise(myTree, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 2, point.X, point.Y, 0));
@@ -175,15 +139,15 @@ namespace JetBrains.MelbeTra.SolutionExplorer.Tests
     [Test, Order(3)]
     public void SelectionIsTheContextOfTheCommands()
     {
-      Expand("Project");
-      myTree.Selection.Set(new TreeListNode[] {Row("References"), Row("Square.cs"), Row("Figures")});
-      myTree.FocusedNode = Row("Figures");
+      TreeRows.Expand(myTree, "Project");
+      myTree.Selection.Set(new TreeListNode[] {TreeRows.Row(myTree, "References"), TreeRows.Row(myTree, "Square.cs"), TreeRows.Row(myTree, "Figures")});
+      myTree.FocusedNode = TreeRows.Row(myTree, "Figures");
       IProjectModelElement[] elements = (IProjectModelElement[]) Data(DataConstants.PROJECT_MODEL_ELEMENTS);
       Assert.AreEqual(new string[] {"Square.cs", "Figures"}, Array.ConvertAll(elements, delegate(IProjectModelElement e) { return ((IProjectItem) e).Name; }));
       Assert.AreEqual("Figures", ((IProjectItem) Data(DataConstants.PROJECT_MODEL_ELEMENT)).Name);
       Assert.AreSame(Solution, Data(DataConstants.SOLUTION));
       Assert.IsNotNull(Data(DataConstants.SOLUTION_EXPLORER));
-      myTree.FocusedNode = Row("References");
+      myTree.FocusedNode = TreeRows.Row(myTree, "References");
       Assert.IsNull(Data(DataConstants.PROJECT_MODEL_ELEMENT));
 
       SolutionExplorer explorer = SolutionExplorer.GetInstance(Solution);
@@ -207,12 +171,12 @@ namespace JetBrains.MelbeTra.SolutionExplorer.Tests
     [Test, Order(4)]
     public void SpeedSearchPassesOverTheReferences()
     {
-      Expand("Project");
+      TreeRows.Expand(myTree, "Project");
       myTree.Focus();
-      myTree.FocusedNode = Row("Project");
-      Type(myTree, "re");
-      Assert.AreEqual("Rect.cs", Focused);
-      Raise(myTree, "OnKeyDown", new KeyEventArgs(Keys.Escape));
+      myTree.FocusedNode = TreeRows.Row(myTree, "Project");
+      TreeRows.Type(myTree, "re");
+      Assert.AreEqual("Rect.cs", TreeRows.Focused(myTree));
+      TreeRows.Key(myTree, Keys.Escape);
     }
 
     /// <summary>
@@ -225,8 +189,8 @@ namespace JetBrains.MelbeTra.SolutionExplorer.Tests
       EnvDTE.ProjectItems figures = myHost.Dte.Solution.Projects.Item(1).ProjectItems.Item("Figures").ProjectItems;
       figures.AddFromFile(myHost.PathOf("Figures/Triangle.cs"));
       Application.DoEvents();
-      Expand("Project");
-      Expand("Figures");
+      TreeRows.Expand(myTree, "Project");
+      TreeRows.Expand(myTree, "Figures");
       StringAssert.Contains("    Figures\n      Circle.cs\n      Triangle.cs\n    Rect.cs\n", Rows);
 
       figures.Item("Circle.cs").Remove();
@@ -247,8 +211,8 @@ namespace JetBrains.MelbeTra.SolutionExplorer.Tests
       toolBar.Buttons[0].Pushed = true;
       click.Invoke(toolBar, new object[] {new ToolBarButtonClickEventArgs(toolBar.Buttons[0])});
       Application.DoEvents();
-      Expand("Project");
-      Expand("Figures");
+      TreeRows.Expand(myTree, "Project");
+      TreeRows.Expand(myTree, "Figures");
       StringAssert.Contains("    Figures\n      Circle.cs\n      Triangle.cs\n    Notes.txt\n    Rect.cs\n    Square.cs\n  VSDummy", Rows);
 
       File.WriteAllText(myHost.PathOf("Later.txt"), "");

@@ -10,6 +10,7 @@ using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Caches;
 using JetBrains.MelbeTra.Tests;
+using static JetBrains.MelbeTra.Tests.TreeRows;
 using JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree;
 using JetBrains.MelbeTra.WindowManagement;
 using NUnit.Framework;
@@ -97,36 +98,6 @@ namespace JetBrains.MelbeTra.TypeBrowser.Tests
     }
 
     /// <summary>
-    /// The rows the tree shows, one a line, indented by their depth.
-    /// </summary>
-    private static string Rows(SimpleTreeControl tree)
-    {
-      StringBuilder rows = new StringBuilder();
-      for (TreeListNode node = tree.Nodes.Count > 0 ? tree.Nodes[0] : null; node != null; node = node.NextVisibleNode)
-        rows.Append(new string(' ', 2 * node.Level)).Append(((DevExpressTreeNode) node).RichText.Text).Append('\n');
-      return rows.ToString();
-    }
-
-    private static string Focused(SimpleTreeControl tree)
-    {
-      return tree.FocusedNode == null ? null : ((DevExpressTreeNode) tree.FocusedNode).RichText.Text;
-    }
-
-    private static TreeListNode Row(SimpleTreeControl tree, string text)
-    {
-      for (TreeListNode node = tree.Nodes[0]; node != null; node = node.NextVisibleNode)
-        if (((DevExpressTreeNode) node).RichText.Text == text)
-          return node;
-      throw new ArgumentException(text + " not shown:\n" + Rows(tree));
-    }
-
-    private static void Expand(SimpleTreeControl tree, string text)
-    {
-      Row(tree, text).Expanded = true;
-      Application.DoEvents();
-    }
-
-    /// <summary>
     /// The text of the documentation pane, as its browser shows the page.
     /// </summary>
     private string Documentation
@@ -148,19 +119,6 @@ namespace JetBrains.MelbeTra.TypeBrowser.Tests
           return found;
       }
       return null;
-    }
-
-    private static void Key(Control control, Keys key)
-    {
-      typeof (Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] {new KeyEventArgs(key)});
-      Application.DoEvents();
-    }
-
-    private static void Type(Control control, string text)
-    {
-      foreach (char c in text)
-        typeof (Control).GetMethod("OnKeyPress", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] {new KeyPressEventArgs(c)});
-      Application.DoEvents();
     }
 
     /// <summary>
@@ -220,12 +178,12 @@ namespace JetBrains.MelbeTra.TypeBrowser.Tests
       Expand(myTypes, "Shapes");
       myTypes.Focus();
       myTypes.FocusedNode = Row(myTypes, "Project");
-      Type(myTypes, "c");
+      TreeRows.Type(myTypes, "c");
       Assert.AreEqual("Classes", Focused(myTypes));
-      Type(myTypes, "i");
+      TreeRows.Type(myTypes, "i");
       Assert.AreEqual("Circle", Focused(myTypes));
       Key(myTypes, Keys.Escape);
-      Type(myTypes, "s");
+      TreeRows.Type(myTypes, "s");
       Assert.AreEqual("Square", Focused(myTypes), "a new search starts from the row focused");
       Key(myTypes, Keys.Down);
       Assert.AreEqual("Shapes", Focused(myTypes), "round to the next match");
