@@ -53,7 +53,7 @@ namespace JetBrains.MelbeTra.Services.Tests.ProjectModel
       Assert.AreEqual("System.dll", Path.GetFileName(old.GetAssemblyReferences()[old.GetAssemblyReferences().Length - 1].Location));
       Assert.IsNotNull(PsiManager.GetInstance(solution).GetPsiFile(shapes.GetSubItem("Square.cs")));
 
-      // The component of VSADDIN_UT is made under the test shell, the one of UI_FEATURES is not.
+      // The component of VSADDIN_UT is made under the test shell, the one of HOST_WITH_UI is not.
       Assert.IsNotNull(solution.GetComponent(typeof (NewerComponent)));
       Assert.IsNull(solution.GetComponent(typeof (UiComponent)));
       Assert.AreNotSame(shapes.GetComponent(typeof (LoggingProjectComponent)), old.GetComponent(typeof (LoggingProjectComponent)));
@@ -125,7 +125,7 @@ namespace JetBrains.MelbeTra.Services.Tests.ProjectModel
     public event ComponentEventHandler ContentsChanged;
   }
 
-  [SolutionComponentInterface(ProgramConfigurations.UI_FEATURES)]
+  [SolutionComponentInterface(ProgramConfigurations.HOST_WITH_UI)]
   [SolutionComponentImplementation]
   public class UiComponent : ISolutionComponent
   {
