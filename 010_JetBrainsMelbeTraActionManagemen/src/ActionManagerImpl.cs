@@ -88,9 +88,7 @@ namespace JetBrains.MelbeTra.ActionManagement
         return;
 
       IDataContext ctx = this.GetDataContext();
-      // A shell that is no UI application (the engine's own, holding the add-in's components) has no main window.
-      UIApplicationShell shell = Shell.Shell.Instance as UIApplicationShell;
-      Form mainWindow = shell == null ? null : shell.MainWindow as Form;
+      Form mainWindow = UIApplicationShell.Instance.MainWindow as Form;
       if (mainWindow != null)
       {
         MainMenuWithAction mainMenu = mainWindow.Menu as MainMenuWithAction;
