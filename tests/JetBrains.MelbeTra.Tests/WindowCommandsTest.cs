@@ -15,7 +15,7 @@ namespace JetBrains.MelbeTra.Tests
 {
   /// <summary>
   /// The add-in's windows and settings: the commands that show the options, the tips, the tool
-  /// windows and the stack trace explorer, and that close documents, in one host whose shell keeps
+  /// windows, the stack trace explorer and the licence information, and that close documents, in one host whose shell keeps
   /// its settings in a folder of its own; and the licence form of the start.
   /// </summary>
   [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
@@ -108,6 +108,27 @@ namespace JetBrains.MelbeTra.Tests
       ((Button) HostUser.Member(tips, "myNextTipButton")).PerformClick();
       StringAssert.StartsWith("Goto Declaration", BrowserText(tips));
       tips.Close();
+    }
+
+    /// <summary>
+    /// The licence information command shows the licence form over the host's main window: with no licence stored,
+    /// and no evaluation begun, its fields are blank.
+    /// </summary>
+    [Test]
+    public void ShowLicenseInformationShowsTheLicenceForm()
+    {
+      string info = null;
+      using (HostUser user = new HostUser())
+      {
+        user.Answer(typeof (JetBrains.MelbeTra.Shell.License.LicenseInfoForm), delegate(Form form)
+        {
+          info = ((TextBox) HostUser.Member(form, "myTextBoxLicenseInfo")).Text;
+          form.Close();
+        });
+        Assert.IsTrue(myHost.Exec("ShowLicenseInformation"));
+        CollectionAssert.IsEmpty(user.Faults);
+      }
+      Assert.AreEqual("User Name: \r\nLicense Key: \r\nExpiration Date: ", info);
     }
 
     private static Form NantBuildWindow()
