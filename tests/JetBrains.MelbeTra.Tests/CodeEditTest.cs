@@ -16,6 +16,7 @@ namespace JetBrains.MelbeTra.Tests
   {
     private const string USINGS = "using System;\nusing System.Collections;\nusing System.IO;\n\nnamespace Shop\n{\n  public class Usings\n  {\n    public Hashtable Table() { return null; }\n  }\n}\n";
     private const string FORMAT = "namespace Shop{\npublic class Format{public int Twice(int x){return x*2;}}}\n";
+    private const string EACH = "namespace Shop{\npublic class Each{public void Run(int[] items){foreach(int item in items){Run(items);}}}}\n";
     private const string BASES = "namespace Shop\n{\n  public abstract class Base\n  {\n    public abstract void Run();\n    public virtual int Size() { return 0; }\n  }\n\n  public interface IThing\n  {\n    void Do();\n  }\n}\n";
     private const string WIDGET = "namespace Shop\n{\n  public class Widget : Base, IThing\n  {\n    private int myCount;\n    private string myName;\n  }\n}\n";
     private const string BODY = "namespace Shop\n{\n  public class Body\n  {\n    public int Twice(int x)\n    {\n      Go();\n      return x * 2;\n    }\n\n    public void Go()\n    {\n      \n    }\n  }\n}\n";
@@ -30,7 +31,7 @@ namespace JetBrains.MelbeTra.Tests
       myUser = new HostUser();
       myUser.Answer(typeof (JetBrains.MelbeTra.Progress.ProgressWindow), delegate {});
       myUser.Answer(typeof (JetBrains.MelbeTra.Progress.SyncProgressWindow), delegate {});
-      myHost = new AddInHost("Usings.cs", USINGS, "Format.cs", FORMAT, "Bases.cs", BASES,
+      myHost = new AddInHost("Usings.cs", USINGS, "Format.cs", FORMAT, "Each.cs", EACH, "Bases.cs", BASES,
         "Constructor.cs", WIDGET.Replace("Widget", "Constructor"), "Properties.cs", WIDGET.Replace("Widget", "Properties"),
         "Overrides.cs", WIDGET.Replace("Widget", "Overrides"), "Implement.cs", WIDGET.Replace("Widget", "Implement"),
         "Strings.resx", STRINGS, "Surround.cs", BODY.Replace("Body", "Surround"), "Template.cs", BODY.Replace("Body", "Template"),
@@ -78,6 +79,18 @@ namespace JetBrains.MelbeTra.Tests
       myUser.Answer(typeof (global::MelbeTra.ReFormatCodeDialog), new HostUser.FormAnswer(Accept));
       Assert.IsTrue(myHost.Exec("ReFormatCode"));
       Assert.AreEqual("namespace Shop\n{\n    public class Format\n    {\n        public int Twice(int x)\n        {\n            return x * 2;\n        }\n    }\n}", editor.Document.GetText().Replace("\r\n", "\n"));
+    }
+
+    /// <summary>
+    /// A foreach is laid out as a statement: a space before its parenthesis, its braces on lines of their own.
+    /// </summary>
+    [Test]
+    public void ReFormatCodeLaysOutAForeachLoop()
+    {
+      IEditor editor = myHost.Open("Each.cs", "Run");
+      myUser.Answer(typeof (global::MelbeTra.ReFormatCodeDialog), new HostUser.FormAnswer(Accept));
+      Assert.IsTrue(myHost.Exec("ReFormatCode"));
+      Assert.AreEqual("namespace Shop\n{\n    public class Each\n    {\n        public void Run(int[] items)\n        {\n            foreach (int item in items)\n            {\n                Run(items);\n            }\n        }\n    }\n}", editor.Document.GetText().Replace("\r\n", "\n"));
     }
 
     /// <summary>

@@ -20,6 +20,10 @@ namespace JetBrains.MelbeTra.Tests
     // A condition of && and || and a field-like event, where the highlighter once stopped half-way.
     private const string CONDITIONS = "namespace Shop\n{\n  public class Conditions\n  {\n    public event System.EventHandler Changed;\n\n    public void Run(bool a, bool b)\n    {\n      int count;\n      if (a && b || a) Changed(this, null);\n    }\n  }\n}\n";
 
+    // A for loop that assigns its variable, one that never ends; a foreach loop whose body assigns a local.
+    private const string FOR = "namespace Shop\n{\n  public class For\n  {\n    public int Count()\n    {\n      int total;\n      for (total = 0; total < 3; total++)\n      {\n      }\n      return total;\n    }\n\n    public int Spin()\n    {\n      for (;;)\n      {\n      }\n      return 0;\n    }\n  }\n}\n";
+    private const string FOREACH = "namespace Shop\n{\n  public class Foreach\n  {\n    public void Run(int[] items)\n    {\n      int last;\n      foreach (int item in items)\n        last = item;\n    }\n  }\n}\n";
+
     private HostUser myUser;
     private AddInHost myHost;
 
@@ -28,7 +32,8 @@ namespace JetBrains.MelbeTra.Tests
     {
       myUser = new HostUser();
       myUser.Answer(typeof (JetBrains.MelbeTra.Progress.ProgressWindow), delegate {});
-      myHost = new AddInHost("Faults.cs", FAULTS, "Unused.cs", FIXES, "Import.cs", FAULTS, "Cast.cs", FIXES, "Conditions.cs", CONDITIONS);
+      myHost = new AddInHost("Faults.cs", FAULTS, "Unused.cs", FIXES, "Import.cs", FAULTS, "Cast.cs", FIXES, "Conditions.cs", CONDITIONS,
+        "For.cs", FOR, "Foreach.cs", FOREACH);
     }
 
     [OneTimeTearDown]
@@ -48,16 +53,22 @@ namespace JetBrains.MelbeTra.Tests
     /// The unresolved type, the interface member not implemented and the assignment that needs a
     /// cast are errors; the locals never read are dead code.
     /// </summary>
-    [Test]
-    public void HighlighterMarksTheErrorsAndWarnings()
+    private ArrayList Warnings(string file, string caret)
     {
-      IEditor editor = myHost.Open("Faults.cs", "count");
+      IEditor editor = myHost.Open(file, caret);
       Editing.Highlighted(editor);
       ArrayList found = new ArrayList();
       foreach (IRangeHighlighter highlighter in editor.HighlightModel.GetAllHighlighters())
         if (highlighter.HighlightInfoType <= HighlightInfoType.STRICT_WARNING || highlighter.HighlightInfoType == HighlightInfoType.DEADCODE)
           found.Add(highlighter.HighlightInfoType + " " + editor.Document.GetText(highlighter.Range) + ": " + highlighter.ToolTipText);
       found.Sort();
+      return found;
+    }
+
+    [Test]
+    public void HighlighterMarksTheErrorsAndWarnings()
+    {
+      ArrayList found = Warnings("Faults.cs", "count");
       CollectionAssert.AreEqual(new string[]
         {
           "DEADCODE count: Local variable 'count' is never used",
@@ -67,6 +78,25 @@ namespace JetBrains.MelbeTra.Tests
           "ERROR_UNDERLINED class Faults : IThing: Interface member 'void Do()' is not implemented",
           "ERROR_UNDERLINED s = o: Cannot convert source type 'object' to target type 'string'"
         }, found);
+    }
+
+    /// <summary>
+    /// The for loop's initializer assigns its variable; the code after a loop with no condition is
+    /// never reached.
+    /// </summary>
+    [Test]
+    public void HighlighterFollowsTheForLoop()
+    {
+      CollectionAssert.AreEqual(new string[] {"DEADCODE return 0;: Code is unreachable"}, Warnings("For.cs", "total"));
+    }
+
+    /// <summary>
+    /// The foreach body reads the iteration variable and assigns the local, which is never read.
+    /// </summary>
+    [Test]
+    public void HighlighterFollowsTheForeachLoop()
+    {
+      CollectionAssert.AreEqual(new string[] {"DEADCODE last: Local variable 'last' is assigned but never accessed"}, Warnings("Foreach.cs", "last"));
     }
 
     /// <summary>

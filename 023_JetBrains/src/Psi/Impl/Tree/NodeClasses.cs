@@ -12,6 +12,11 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 
   internal class ForStatement : ForStatementStub, IForStatement, IForStatementNode
   {
+    public override void Accept(ElementVisitor visitor)
+    {
+      visitor.VisitForStatement(this);
+    }
+
     public override void Accept(TreeNodeVisitor visitor)
     {
       visitor.VisitForStatementNode(this);
@@ -113,6 +118,16 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 
   internal class ForeachStatement : ForeachStatementStub, IForeachStatement, IForeachStatementNode
   {
+    public override void Accept(ElementVisitor visitor)
+    {
+      visitor.VisitForeachStatement(this);
+    }
+
+    public override void Accept(TreeNodeVisitor visitor)
+    {
+      visitor.VisitForeachStatementNode(this);
+    }
+
     public string IteratorName
     {
       get
