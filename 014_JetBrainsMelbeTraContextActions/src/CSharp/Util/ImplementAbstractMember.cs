@@ -100,7 +100,6 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp.Util
 
     protected IClassMemberDeclaration ImplementMember(ITypeElement baseType, ITypeElement inheritType, IOverridableMember member, IClassMemberDeclaration memberDeclaration)
     {
-      ISubstitution substitution = TypeElementUtil.GetAncestorSubstitution(inheritType, baseType);
       IClassMemberDeclaration newDecl = (IClassMemberDeclaration) OverridesUtil.OverridableMemberDeclaration(member, inheritType);
 
       // The declarations of both types are passed so the new member can be placed relative to the
