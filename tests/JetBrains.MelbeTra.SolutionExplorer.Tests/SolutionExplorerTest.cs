@@ -50,6 +50,14 @@ namespace JetBrains.MelbeTra.SolutionExplorer.Tests
       myUser = new HostUser();
       myUser.Answer(typeof (Progress.ProgressWindow), delegate { });
       myHost.Dte.Solution.Open(solution);
+      FindExplorer();
+    }
+
+    /// <summary>
+    /// The explorer's tool window and its tree, as the solution open shows them.
+    /// </summary>
+    private void FindExplorer()
+    {
       myExplorer = ((ToolContent) WindowManagerBase.Instance.FindToolItem(SolutionExplorerDescriptor.ID).Tool).Control;
       myTree = (SimpleTreeControl) myExplorer.GetType().GetProperty("SolutionTree").GetValue(myExplorer, null);
     }
@@ -160,8 +168,7 @@ namespace JetBrains.MelbeTra.SolutionExplorer.Tests
       finally
       {
         ((ISolutionComponent) explorer).AfterSolutionOpened();
-        myExplorer = ((ToolContent) WindowManagerBase.Instance.FindToolItem(SolutionExplorerDescriptor.ID).Tool).Control;
-        myTree = (SimpleTreeControl) myExplorer.GetType().GetProperty("SolutionTree").GetValue(myExplorer, null);
+        FindExplorer();
       }
     }
 
