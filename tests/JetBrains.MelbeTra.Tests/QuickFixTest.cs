@@ -50,8 +50,8 @@ namespace JetBrains.MelbeTra.Tests
     }
 
     /// <summary>
-    /// The unresolved type, the interface member not implemented and the assignment that needs a
-    /// cast are errors; the locals never read are dead code.
+    /// The errors, warnings and dead code the highlighter marks in the file opened (the caret before the text), each
+    /// as its kind, its text and its tooltip, sorted.
     /// </summary>
     private ArrayList Warnings(string file, string caret)
     {
@@ -65,6 +65,10 @@ namespace JetBrains.MelbeTra.Tests
       return found;
     }
 
+    /// <summary>
+    /// The unresolved type, the interface member not implemented and the assignment that needs a
+    /// cast are errors; the locals never read are dead code.
+    /// </summary>
     [Test]
     public void HighlighterMarksTheErrorsAndWarnings()
     {
