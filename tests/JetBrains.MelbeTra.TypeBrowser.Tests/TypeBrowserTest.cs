@@ -5,7 +5,6 @@ using System.Text;
 using System.Windows.Forms;
 using DevExpress.XtraTreeList.Nodes;
 using JetBrains.MelbeTra.ActionManagement;
-using JetBrains.MelbeTra.Actions;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Caches;
@@ -49,16 +48,8 @@ namespace JetBrains.MelbeTra.TypeBrowser.Tests
     [OneTimeSetUp]
     public void SetUpHost()
     {
-      myHost = new AddInHost("Shapes.cs", SHAPES);
-      MelbeTraShell.Instance.LoadAssemblies(typeof (ActionManager).Assembly, typeof (TabControl.TabControlX).Assembly,
-        typeof (WindowManager).Assembly, typeof (TypeBrowser).Assembly);
-      // The add-in's action manager makes the newer actions host commands at the shell's start, after the loading.
-      object actionManager = MelbeTraShell.Instance.GetComponent(typeof (IActionManager));
-      actionManager.GetType().GetMethod("JoinNewerActions", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(actionManager, null);
-      // The add-in loads its list at its start, before a solution opens: the solution is opened again.
-      string solution = myHost.Dte.Solution.FullName;
-      myHost.Dte.Solution.Close(false);
-      myHost.Dte.Solution.Open(solution);
+      myHost = new AddInHost(new Assembly[] {typeof (ActionManager).Assembly, typeof (TabControl.TabControlX).Assembly,
+        typeof (WindowManager).Assembly, typeof (TypeBrowser).Assembly}, "Shapes.cs", SHAPES);
       // The tree-list control shows its trial notice once (a modal window), which the user closes.
       myUser = new HostUser();
 
