@@ -254,9 +254,6 @@ namespace JetBrains.MelbeTra.SolutionExplorer.Tests
         typeof (WindowManager).Assembly, typeof (VcsManager).Assembly, typeof (SolutionExplorer).Assembly}, "Square.cs", "class Square {}\n");
       try
       {
-        // The add-in's action manager makes the newer actions host commands at the shell's start, after the loading.
-        object actionManager = MelbeTraShell.Instance.GetComponent(typeof (Actions.IActionManager));
-        actionManager.GetType().GetMethod("JoinNewerActions", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(actionManager, null);
         EnvDTE.vsCommandStatus status = 0;
         object text = null;
         object addIn = ((VisualStudio.AddIn) HostUser.Member(host, "myAddIn")).Object;
