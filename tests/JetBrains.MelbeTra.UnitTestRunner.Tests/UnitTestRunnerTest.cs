@@ -18,23 +18,11 @@ using MelbeTraShell = JetBrains.MelbeTra.Shell.Shell;
 namespace JetBrains.MelbeTra.UnitTestRunner.Tests
 {
   /// <summary>
-  /// The unit test runner add-in: its own start in the host, which stops at the licence check; and, behind the check
-  /// as tests/JetBrains.MelbeTra.Tests tries the add-in's commands, its components and commands in the add-in's shell
-  /// with the assemblies of its list loaded, over a solution whose project references NUnit.
+  /// The unit test runner add-in: its own start in the host, which stops at the licence check.
   /// </summary>
   [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
   public class UnitTestRunnerTest
   {
-    private const string TESTS =
-      "using NUnit.Framework;\n\n" +
-      "namespace Shop.Tests\n{\n" +
-      "  [TestFixture]\n" +
-      "  public class CartTest\n  {\n" +
-      "    [Test]\n" +
-      "    public void AddsItem()\n    {\n      Assert.AreEqual(1, 1);\n    }\n\n" +
-      "    private int Helper()\n    {\n      return 0;\n    }\n  }\n\n" +
-      "  public class Cart\n  {\n    public int Count()\n    {\n      return 0;\n    }\n  }\n}\n";
-
     [Test]
     public void StartWithoutLicenceIsRefused()
     {
@@ -58,32 +46,57 @@ namespace JetBrains.MelbeTra.UnitTestRunner.Tests
       Assert.IsNull(MelbeTraShell.Instance, "the start refused");
       Assert.IsNull(VSConnectivity.ApplicationObject);
     }
+  }
 
-    private AddInHost OpenHost()
+  /// <summary>
+  /// The unit test runner add-in behind the licence check, as tests/JetBrains.MelbeTra.Tests tries the add-in's commands:
+  /// its components and commands in the add-in's shell with the assemblies of its list loaded, over a solution whose
+  /// project references NUnit. One host for the fixture, as the other add-in tests share theirs; the test that edits
+  /// the file comes last.
+  /// </summary>
+  [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
+  public class UnitTestRunnerInTheAddInTest
+  {
+    private const string TESTS =
+      "using NUnit.Framework;\n\n" +
+      "namespace Shop.Tests\n{\n" +
+      "  [TestFixture]\n" +
+      "  public class CartTest\n  {\n" +
+      "    [Test]\n" +
+      "    public void AddsItem()\n    {\n      Assert.AreEqual(1, 1);\n    }\n\n" +
+      "    private int Helper()\n    {\n      return 0;\n    }\n  }\n\n" +
+      "  public class Cart\n  {\n    public int Count()\n    {\n      return 0;\n    }\n  }\n}\n";
+
+    private AddInHost myHost;
+
+    [OneTimeSetUp]
+    public void OpenHost()
     {
-      AddInHost host = new AddInHost(new Assembly[] {typeof (ActionManager).Assembly, typeof (WindowManager).Assembly, typeof (UnitTestRunnerAddIn).Assembly},
+      myHost = new AddInHost(new Assembly[] {typeof (ActionManager).Assembly, typeof (WindowManager).Assembly, typeof (UnitTestRunnerAddIn).Assembly},
         "CartTest.cs", TESTS);
       // The project references NUnit: the host opens the solution again with the reference.
       string nunit = typeof (TestAttribute).Assembly.Location;
-      string project = Path.Combine(Path.GetDirectoryName(host.PathOf("CartTest.cs")), "Project.csproj");
+      string project = Path.Combine(Path.GetDirectoryName(myHost.PathOf("CartTest.cs")), "Project.csproj");
       File.WriteAllText(project, "<Project><ItemGroup><Compile Include=\"CartTest.cs\"/><Reference Include=\"nunit.framework\"><HintPath>" + nunit + "</HintPath></Reference></ItemGroup></Project>");
-      string solution = host.Dte.Solution.FullName;
-      host.Dte.Solution.Close(false);
-      host.Dte.Solution.Open(solution);
-      return host;
+      string solution = myHost.Dte.Solution.FullName;
+      myHost.Dte.Solution.Close(false);
+      myHost.Dte.Solution.Open(solution);
+    }
+
+    [OneTimeTearDown]
+    public void CloseHost()
+    {
+      myHost.Dispose();
     }
 
     /// <summary>
     /// ConfigurationComponent, a component of every configuration, turns off the persisted caches at the shell's start.
     /// </summary>
-    [Test]
+    [Test, Order(1)]
     public void ShellStartTurnsOffPersistedCaches()
     {
-      using (AddInHost host = OpenHost())
-      {
-        Assert.IsFalse(PsiConfiguration.Instance.PersistCaches);
-        Assert.IsFalse(PsiConfiguration.Instance.SymbolCacheEnabled);
-      }
+      Assert.IsFalse(PsiConfiguration.Instance.PersistCaches);
+      Assert.IsFalse(PsiConfiguration.Instance.SymbolCacheEnabled);
     }
 
     private static string[] Marks(IDocument document)
@@ -105,20 +118,17 @@ namespace JetBrains.MelbeTra.UnitTestRunner.Tests
     /// The gutter marks: a file opened in the editor gets a mark at the declaration line of each test class and test
     /// method (the class's [TestFixture], the method's [Test]); an edit that adds a test marks it too.
     /// </summary>
-    [Test]
+    [Test, Order(3)]
     public void OpenedFileMarksItsTests()
     {
-      using (AddInHost host = OpenHost())
-      {
-        IEditor editor = host.Open("CartTest.cs", "AddsItem");
-        CollectionAssert.AreEquivalent(new string[] {"6: Test fixture Shop.Tests.CartTest", "9: Test Shop.Tests.CartTest.AddsItem"}, Marks(editor.Document));
-        // The user adds a test in the editor: the host tells the changed line, and the marks are made again.
-        VisualStudio.TextBuffer buffer = host.Dte.RunningDocuments.Find(host.PathOf("CartTest.cs")).Buffer;
-        buffer.Replace(buffer.Text.IndexOf("    private int Helper"), 0, "    [Test]\n    public void RemovesItem()\n    {\n    }\n\n");
-        CollectionAssert.AreEquivalent(new string[] {"6: Test fixture Shop.Tests.CartTest", "9: Test Shop.Tests.CartTest.AddsItem",
-          "15: Test Shop.Tests.CartTest.RemovesItem"}, Marks(editor.Document));
-        HostUser.Screenshot();
-      }
+      IEditor editor = myHost.Open("CartTest.cs", "AddsItem");
+      CollectionAssert.AreEquivalent(new string[] {"6: Test fixture Shop.Tests.CartTest", "9: Test Shop.Tests.CartTest.AddsItem"}, Marks(editor.Document));
+      // The user adds a test in the editor: the host tells the changed line, and the marks are made again.
+      VisualStudio.TextBuffer buffer = myHost.Dte.RunningDocuments.Find(myHost.PathOf("CartTest.cs")).Buffer;
+      buffer.Replace(buffer.Text.IndexOf("    private int Helper"), 0, "    [Test]\n    public void RemovesItem()\n    {\n    }\n\n");
+      CollectionAssert.AreEquivalent(new string[] {"6: Test fixture Shop.Tests.CartTest", "9: Test Shop.Tests.CartTest.AddsItem",
+        "15: Test Shop.Tests.CartTest.RemovesItem"}, Marks(editor.Document));
+      HostUser.Screenshot();
     }
 
     private static bool Enabled(AddInHost host, string command)
@@ -133,18 +143,15 @@ namespace JetBrains.MelbeTra.UnitTestRunner.Tests
     /// <summary>
     /// Run and Debug, with an editor open, are there for the test method or test class under the caret only.
     /// </summary>
-    [Test]
+    [Test, Order(2)]
     public void RunIsEnabledOnTheTestUnderTheCaret()
     {
-      using (AddInHost host = OpenHost())
-      {
-        host.Open("CartTest.cs", "Assert.AreEqual");
-        Assert.IsTrue(Enabled(host, "UnitTestRunner.Run"), "in a test method");
-        host.Open("CartTest.cs", "Helper");
-        Assert.IsTrue(Enabled(host, "UnitTestRunner.Debug"), "in a test class");
-        host.Open("CartTest.cs", "Count");
-        Assert.IsFalse(Enabled(host, "UnitTestRunner.Run"), "in a class that is no test");
-      }
+      myHost.Open("CartTest.cs", "Assert.AreEqual");
+      Assert.IsTrue(Enabled(myHost, "UnitTestRunner.Run"), "in a test method");
+      myHost.Open("CartTest.cs", "Helper");
+      Assert.IsTrue(Enabled(myHost, "UnitTestRunner.Debug"), "in a test class");
+      myHost.Open("CartTest.cs", "Count");
+      Assert.IsFalse(Enabled(myHost, "UnitTestRunner.Run"), "in a class that is no test");
     }
   }
 }
