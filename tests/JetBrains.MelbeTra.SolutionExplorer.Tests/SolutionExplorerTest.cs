@@ -50,6 +50,14 @@ namespace JetBrains.MelbeTra.SolutionExplorer.Tests
       myUser = new HostUser();
       myUser.Answer(typeof (Progress.ProgressWindow), delegate { });
       myHost.Dte.Solution.Open(solution);
+      FindExplorer();
+    }
+
+    /// <summary>
+    /// The explorer's tool window and its tree, as the solution open shows them.
+    /// </summary>
+    private void FindExplorer()
+    {
       myExplorer = ((ToolContent) WindowManagerBase.Instance.FindToolItem(SolutionExplorerDescriptor.ID).Tool).Control;
       myTree = (SimpleTreeControl) myExplorer.GetType().GetProperty("SolutionTree").GetValue(myExplorer, null);
     }
@@ -160,8 +168,7 @@ namespace JetBrains.MelbeTra.SolutionExplorer.Tests
       finally
       {
         ((ISolutionComponent) explorer).AfterSolutionOpened();
-        myExplorer = ((ToolContent) WindowManagerBase.Instance.FindToolItem(SolutionExplorerDescriptor.ID).Tool).Control;
-        myTree = (SimpleTreeControl) myExplorer.GetType().GetProperty("SolutionTree").GetValue(myExplorer, null);
+        FindExplorer();
       }
     }
 
@@ -247,9 +254,6 @@ namespace JetBrains.MelbeTra.SolutionExplorer.Tests
         typeof (WindowManager).Assembly, typeof (VcsManager).Assembly, typeof (SolutionExplorer).Assembly}, "Square.cs", "class Square {}\n");
       try
       {
-        // The add-in's action manager makes the newer actions host commands at the shell's start, after the loading.
-        object actionManager = MelbeTraShell.Instance.GetComponent(typeof (Actions.IActionManager));
-        actionManager.GetType().GetMethod("JoinNewerActions", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(actionManager, null);
         EnvDTE.vsCommandStatus status = 0;
         object text = null;
         object addIn = ((VisualStudio.AddIn) HostUser.Member(host, "myAddIn")).Object;
