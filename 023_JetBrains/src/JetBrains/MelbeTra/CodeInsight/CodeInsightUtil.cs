@@ -79,17 +79,17 @@ namespace JetBrains.MelbeTra.CodeInsight {
     }
 
     /// <summary>
-    /// Two nodes are equivalent when they have the same runtime type and their references resolve
-    /// pairwise to equal elements. Leaves must also match by text, and inner nodes by their
-    /// non-whitespace, non-comment children in order.
-    /// </summary>
-    /// <summary>
     /// Whether the two expressions are the same code, as FindOccurences compares them.
     /// </summary>
     public static bool AreExpressionsEquivalent(Psi.IExpression expression1, Psi.IExpression expression2) {
       return expression1 != null && expression2 != null && AreNodesEquivalent(expression1.ToTreeNode(), expression2.ToTreeNode());
     }
 
+    /// <summary>
+    /// Two nodes are equivalent when they have the same runtime type and their references resolve
+    /// pairwise to equal elements. Leaves must also match by text, and inner nodes by their
+    /// non-whitespace, non-comment children in order.
+    /// </summary>
     private static bool AreNodesEquivalent(Psi.ITreeNode node1, Psi.ITreeNode node2) {
       // process only identical types
       if (!node1.GetType().Equals(node2.GetType()))

@@ -495,9 +495,6 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
     }
 
     /// <summary>
-    /// t must be an IElement type; with returnThis false the search starts at the parent.
-    /// </summary>
-    /// <summary>
     /// The range in the document of the file the element is in.
     /// </summary>
     public DocumentRange GetDocumentRange()
@@ -506,6 +503,9 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
       return file == null ? DocumentRange.InvalidRange : file.GetDocumentRange(GetTreeTextRange());
     }
 
+    /// <summary>
+    /// t must be an IElement type; with returnThis false the search starts at the parent.
+    /// </summary>
     public IElement GetContainingElement(Type t, bool returnThis)
     {
       // The newer code asks for the nodes' interfaces and ICSharpElement too (each node is an element).
