@@ -46,9 +46,10 @@ namespace JetBrains.MelbeTra.Psi.ControlFlow2.CSharp
         work.AddRange(Successors(instruction));
       }
       foreach (Node node in myNodes)
-        foreach (IInstruction successor in Successors(node.Instruction))
-          if (node == myLastNodes[node.Instruction] && successor != null)
-            node.Connect((Node) myFirstNodes[successor], this);
+        if (node == myLastNodes[node.Instruction])
+          foreach (IInstruction successor in Successors(node.Instruction))
+            if (successor != null)
+              node.Connect((Node) myFirstNodes[successor], this);
 
       ArrayList elements = new ArrayList(myNodes);
       elements.AddRange(BuildStatements());
