@@ -673,7 +673,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
     /// The variable's name, its first identifier.
     /// </summary>
     public IIdentifierNode NameIdentifier {
-      get { return (IIdentifierNode) TypeParameterList.ChildOfType(this, Lexing.CSharpTokenType.IDENTIFIER); }
+      get { return NameInternal; }
     }
 
     public const ChildRole CSHARP_NAME = ChildRole.CSHARP_NAME;
