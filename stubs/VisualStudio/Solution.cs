@@ -1,8 +1,9 @@
 // Stand-in for Visual Studio's solution model (EnvDTE.Solution, Projects, Project, ProjectItems,
-// ProjectItem, Globals): a solution read from a .sln file on disk, its projects read from their
-// project files (the files they compile and hold, in their folders, linked files in the folders
-// their Link names), files and folders added to a project, removed and renamed (the project file
-// written anew each time), and the solution's globals.
+// ProjectItem, Globals, ConfigurationManager, Configuration, OutputGroups, OutputGroup): a solution
+// read from a .sln file on disk, its projects read from their project files (the files they compile
+// and hold, in their folders, linked files in the folders their Link names; the file a build writes),
+// files and folders added to a project, removed and renamed (the project file written anew each
+// time), and the solution's globals.
 using System;
 using System.Collections;
 using System.IO;
@@ -213,10 +214,13 @@ namespace VisualStudio
     private readonly Hierarchy myHierarchy;
     private readonly LangProject myLangProject;
     private string myName;
+    private string myOutputPath = "bin\\Debug\\";
+    private string myAssemblyName;
 
     /// <summary>
     /// Reads the project file's items: the Include of each item of an ItemGroup (MSBuild), or the
-    /// RelPath of each File (the older format), and its references (Reference, ProjectReference).
+    /// RelPath of each File (the older format), and its references (Reference, ProjectReference);
+    /// and where a build writes the project's assembly (OutputPath, AssemblyName).
     /// A project file that is missing gives no items.
     /// </summary>
     public Project(Solution solution, string name, string fullName, string uniqueName, string kind)
@@ -229,6 +233,7 @@ namespace VisualStudio
       myItems = new ProjectItems(this, null);
       myHierarchy = new Hierarchy(this);
       myLangProject = new LangProject(this);
+      myAssemblyName = name;
       if (!File.Exists(fullName))
         return;
       XmlDocument document = new XmlDocument();
@@ -243,6 +248,10 @@ namespace VisualStudio
           relativePath = element.GetAttribute("Include");
         else if (element.LocalName == "File" && element.HasAttribute("RelPath"))
           relativePath = element.GetAttribute("RelPath");
+        else if (element.LocalName == "OutputPath")
+          myOutputPath = element.InnerText;
+        else if (element.LocalName == "AssemblyName")
+          myAssemblyName = element.InnerText;
         if (relativePath == null || relativePath.IndexOf('*') >= 0 || relativePath.IndexOf('$') >= 0)
           continue;
         XmlElement link = element["Link", element.NamespaceURI];
@@ -298,6 +307,79 @@ namespace VisualStudio
     public object Object { get { return myLangProject; } }
     public EnvDTE.ProjectItem ParentProjectItem { get { return null; } }
     public Hierarchy Hierarchy { get { return myHierarchy; } }
+
+    /// <summary>
+    /// One configuration, whose built output is the file a build of the project writes: AssemblyName
+    /// (the project's name where it names none) and .dll in OutputPath (bin\Debug\).
+    /// </summary>
+    public EnvDTE.ConfigurationManager ConfigurationManager
+    {
+      get { return new ConfigurationManager(Path.Combine(Path.Combine(Folder, Solution.ToLocalPath(myOutputPath)), myAssemblyName + ".dll")); }
+    }
+  }
+
+  /// <summary>
+  /// A project's configurations: the active one alone.
+  /// </summary>
+  public partial class ConfigurationManager : EnvDTE.ConfigurationManager
+  {
+    private readonly Configuration myActive;
+
+    public ConfigurationManager(string outputFile)
+    {
+      myActive = new Configuration(outputFile);
+    }
+
+    public EnvDTE.Configuration ActiveConfiguration { get { return myActive; } }
+  }
+
+  /// <summary>
+  /// A configuration whose one output group, Built, is the project's assembly.
+  /// </summary>
+  public partial class Configuration : EnvDTE.Configuration
+  {
+    private readonly OutputGroups myOutputGroups;
+
+    public Configuration(string outputFile)
+    {
+      myOutputGroups = new OutputGroups(new OutputGroup(outputFile));
+    }
+
+    public EnvDTE.OutputGroups OutputGroups { get { return myOutputGroups; } }
+  }
+
+  public partial class OutputGroups : EnvDTE.OutputGroups
+  {
+    private readonly OutputGroup myGroup;
+
+    public OutputGroups(OutputGroup group)
+    {
+      myGroup = group;
+    }
+
+    public int Count { get { return 1; } }
+
+    public IEnumerator GetEnumerator()
+    {
+      return new object[] {myGroup}.GetEnumerator();
+    }
+  }
+
+  /// <summary>
+  /// The group Built, of one file, given by its URL as the host gives the files of an output group.
+  /// </summary>
+  public partial class OutputGroup : EnvDTE.OutputGroup
+  {
+    private readonly string myFile;
+
+    public OutputGroup(string file)
+    {
+      myFile = file;
+    }
+
+    public string CanonicalName { get { return "Built"; } }
+    public int FileCount { get { return 1; } }
+    public object FileURLs { get { return new object[] {new Uri(myFile).AbsoluteUri}; } }
   }
 
   /// <summary>

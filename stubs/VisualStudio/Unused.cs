@@ -27,7 +27,6 @@ namespace VisualStudio
       public EnvDTE.DTE MacrosIDE { get { throw new NotImplementedException(); } }
       public EnvDTE.ContextAttributes ContextAttributes { get { throw new NotImplementedException(); } }
       public EnvDTE.SourceControl SourceControl { get { throw new NotImplementedException(); } }
-      public EnvDTE.Debugger Debugger { get { throw new NotImplementedException(); } }
       public string Edition { get { throw new NotImplementedException(); } }
     }
 
@@ -107,7 +106,6 @@ namespace VisualStudio
       public object get_Extender(string @ExtenderName) { throw new NotImplementedException(); }
       public object ExtenderNames { get { throw new NotImplementedException(); } }
       public string ExtenderCATID { get { throw new NotImplementedException(); } }
-      public EnvDTE.ConfigurationManager ConfigurationManager { get { throw new NotImplementedException(); } }
       public EnvDTE.Globals Globals { get { throw new NotImplementedException(); } }
       public EnvDTE.CodeModel CodeModel { get { throw new NotImplementedException(); } }
     }
@@ -207,5 +205,107 @@ namespace VisualStudio
       public EnvDTE.DTE Parent { get { throw new NotImplementedException(); } }
       public bool IsStrict { get { throw new NotImplementedException(); } }
       public bool IsAborted { get { throw new NotImplementedException(); } }
+    }
+
+    public partial class ConfigurationManager
+    {
+      public EnvDTE.Configurations AddConfigurationRow(string @NewName, string @ExistingName, bool @Propagate) { throw new NotImplementedException(); }
+      public EnvDTE.Configurations AddPlatform(string @NewName, string @ExistingName, bool @Propagate) { throw new NotImplementedException(); }
+      public EnvDTE.Configurations ConfigurationRow(string @Name) { throw new NotImplementedException(); }
+      public void DeleteConfigurationRow(string @Name) { throw new NotImplementedException(); }
+      public void DeletePlatform(string @Name) { throw new NotImplementedException(); }
+      public System.Collections.IEnumerator GetEnumerator() { throw new NotImplementedException(); }
+      public EnvDTE.Configuration Item(object @index, string @Platform) { throw new NotImplementedException(); }
+      public EnvDTE.Configurations Platform(string @Name) { throw new NotImplementedException(); }
+      public object ConfigurationRowNames { get { throw new NotImplementedException(); } }
+      public int Count { get { throw new NotImplementedException(); } }
+      public EnvDTE.DTE DTE { get { throw new NotImplementedException(); } }
+      public object Parent { get { throw new NotImplementedException(); } }
+      public object PlatformNames { get { throw new NotImplementedException(); } }
+      public object SupportedPlatforms { get { throw new NotImplementedException(); } }
+    }
+
+    public partial class Configuration
+    {
+      public EnvDTE.ConfigurationManager Collection { get { throw new NotImplementedException(); } }
+      public string ConfigurationName { get { throw new NotImplementedException(); } }
+      public EnvDTE.DTE DTE { get { throw new NotImplementedException(); } }
+      public object get_Extender(string @ExtenderName) { throw new NotImplementedException(); }
+      public string ExtenderCATID { get { throw new NotImplementedException(); } }
+      public object ExtenderNames { get { throw new NotImplementedException(); } }
+      public bool IsBuildable { get { throw new NotImplementedException(); } }
+      public bool IsDeployable { get { throw new NotImplementedException(); } }
+      public bool IsRunable { get { throw new NotImplementedException(); } }
+      public object Object { get { throw new NotImplementedException(); } }
+      public object Owner { get { throw new NotImplementedException(); } }
+      public string PlatformName { get { throw new NotImplementedException(); } }
+      public EnvDTE.Properties Properties { get { throw new NotImplementedException(); } }
+      public EnvDTE.vsConfigurationType Type { get { throw new NotImplementedException(); } }
+    }
+
+    public partial class OutputGroups
+    {
+      public EnvDTE.OutputGroup Item(object @index) { throw new NotImplementedException(); }
+      public EnvDTE.DTE DTE { get { throw new NotImplementedException(); } }
+      public EnvDTE.Configuration Parent { get { throw new NotImplementedException(); } }
+    }
+
+    public partial class OutputGroup
+    {
+      public EnvDTE.OutputGroups Collection { get { throw new NotImplementedException(); } }
+      public string Description { get { throw new NotImplementedException(); } }
+      public string DisplayName { get { throw new NotImplementedException(); } }
+      public EnvDTE.DTE DTE { get { throw new NotImplementedException(); } }
+      public object FileNames { get { throw new NotImplementedException(); } }
+    }
+
+    public partial class Debugger
+    {
+      public void Break(bool @WaitForBreakMode) { throw new NotImplementedException(); }
+      public void DetachAll() { throw new NotImplementedException(); }
+      public void ExecuteStatement(string @Statement, int @Timeout, bool @TreatAsExpression) { throw new NotImplementedException(); }
+      public EnvDTE.Expression GetExpression(string @ExpressionText, bool @UseAutoExpandRules, int @Timeout) { throw new NotImplementedException(); }
+      public void Go(bool @WaitForBreakOrEnd) { throw new NotImplementedException(); }
+      public void RunToCursor(bool @WaitForBreakOrEnd) { throw new NotImplementedException(); }
+      public void SetNextStatement() { throw new NotImplementedException(); }
+      public void StepInto(bool @WaitForBreakOrEnd) { throw new NotImplementedException(); }
+      public void StepOut(bool @WaitForBreakOrEnd) { throw new NotImplementedException(); }
+      public void StepOver(bool @WaitForBreakOrEnd) { throw new NotImplementedException(); }
+      public void Stop(bool @WaitForDesignMode) { throw new NotImplementedException(); }
+      public void TerminateAll() { throw new NotImplementedException(); }
+      public EnvDTE.Breakpoints AllBreakpointsLastHit { get { throw new NotImplementedException(); } }
+      public EnvDTE.Breakpoint BreakpointLastHit { get { throw new NotImplementedException(); } }
+      public EnvDTE.Breakpoints Breakpoints { get { throw new NotImplementedException(); } }
+      public EnvDTE.dbgDebugMode CurrentMode { get { throw new NotImplementedException(); } }
+      public EnvDTE.Process CurrentProcess { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
+      public EnvDTE.Program CurrentProgram { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
+      public EnvDTE.StackFrame CurrentStackFrame { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
+      public EnvDTE.Thread CurrentThread { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
+      public EnvDTE.Processes DebuggedProcesses { get { throw new NotImplementedException(); } }
+      public EnvDTE.DTE DTE { get { throw new NotImplementedException(); } }
+      public bool HexDisplayMode { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
+      public bool HexInputMode { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
+      public EnvDTE.Languages Languages { get { throw new NotImplementedException(); } }
+      public EnvDTE.dbgEventReason LastBreakReason { get { throw new NotImplementedException(); } }
+      public EnvDTE.DTE Parent { get { throw new NotImplementedException(); } }
+    }
+
+    public partial class Processes
+    {
+      public EnvDTE.Process Item(object @index) { throw new NotImplementedException(); }
+      public EnvDTE.DTE DTE { get { throw new NotImplementedException(); } }
+      public EnvDTE.Debugger Parent { get { throw new NotImplementedException(); } }
+    }
+
+    public partial class Process
+    {
+      public void Break(bool @WaitForBreakMode) { throw new NotImplementedException(); }
+      public void Detach(bool @WaitForBreakOrEnd) { throw new NotImplementedException(); }
+      public void Terminate(bool @WaitForBreakOrEnd) { throw new NotImplementedException(); }
+      public EnvDTE.Processes Collection { get { throw new NotImplementedException(); } }
+      public EnvDTE.DTE DTE { get { throw new NotImplementedException(); } }
+      public string Name { get { throw new NotImplementedException(); } }
+      public EnvDTE.Debugger Parent { get { throw new NotImplementedException(); } }
+      public EnvDTE.Programs Programs { get { throw new NotImplementedException(); } }
     }
 }
