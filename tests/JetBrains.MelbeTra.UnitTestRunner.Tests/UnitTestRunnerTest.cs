@@ -67,17 +67,26 @@ namespace JetBrains.MelbeTra.UnitTestRunner.Tests
       "    private int Helper()\n    {\n      return 0;\n    }\n  }\n\n" +
       "  public class Cart\n  {\n    public int Count()\n    {\n      return 0;\n    }\n  }\n}\n";
 
+    private const string PRICE_TESTS =
+      "using NUnit.Framework;\n\n" +
+      "namespace Shop.Tests\n{\n" +
+      "  [TestFixture]\n" +
+      "  public class PriceTest\n  {\n" +
+      "    [Test]\n    public void AddsTax()\n    {\n      Assert.AreEqual(12, 10 + 2);\n    }\n\n" +
+      "    [Test]\n    public void Rounds()\n    {\n      Assert.AreEqual(3, 2, \"rounded down\");\n    }\n\n" +
+      "    [Test, Ignore(\"no currencies yet\")]\n    public void Converts()\n    {\n    }\n  }\n}\n";
+
     private AddInHost myHost;
 
     [OneTimeSetUp]
     public void OpenHost()
     {
       myHost = new AddInHost(new Assembly[] {typeof (ActionManager).Assembly, typeof (WindowManager).Assembly, typeof (UnitTestRunnerAddIn).Assembly},
-        "CartTest.cs", TESTS);
+        "CartTest.cs", TESTS, "PriceTest.cs", PRICE_TESTS);
       // The project references NUnit: the host opens the solution again with the reference.
       string nunit = typeof (TestAttribute).Assembly.Location;
       string project = Path.Combine(Path.GetDirectoryName(myHost.PathOf("CartTest.cs")), "Project.csproj");
-      File.WriteAllText(project, "<Project><ItemGroup><Compile Include=\"CartTest.cs\"/><Reference Include=\"nunit.framework\"><HintPath>" + nunit + "</HintPath></Reference></ItemGroup></Project>");
+      File.WriteAllText(project, "<Project><ItemGroup><Compile Include=\"CartTest.cs\"/><Compile Include=\"PriceTest.cs\"/><Reference Include=\"nunit.framework\"><HintPath>" + nunit + "</HintPath></Reference></ItemGroup></Project>");
       string solution = myHost.Dte.Solution.FullName;
       myHost.Dte.Solution.Close(false);
       myHost.Dte.Solution.Open(solution);
@@ -152,6 +161,131 @@ namespace JetBrains.MelbeTra.UnitTestRunner.Tests
       Assert.IsTrue(Enabled(myHost, "UnitTestRunner.Debug"), "in a test class");
       myHost.Open("CartTest.cs", "Count");
       Assert.IsFalse(Enabled(myHost, "UnitTestRunner.Run"), "in a class that is no test");
+    }
+
+    /// <summary>
+    /// The project built as its host builds it, where it is not: its files compiled against NUnit into its output
+    /// (bin/Debug/Project.dll, which the host gives as the project's built assembly), NUnit beside it.
+    /// </summary>
+    private void Build()
+    {
+      string output = myHost.PathOf("bin/Debug/Project.dll");
+      if (File.Exists(output))
+        return;
+      string nunit = typeof (TestAttribute).Assembly.Location;
+      Directory.CreateDirectory(Path.GetDirectoryName(output));
+      File.Copy(nunit, Path.Combine(Path.GetDirectoryName(output), "nunit.framework.dll"), true);
+      System.Diagnostics.Process mcs = System.Diagnostics.Process.Start("mcs", "-target:library -r:\"" + nunit + "\" -out:\"" + output + "\" \"" +
+        myHost.PathOf("CartTest.cs") + "\" \"" + myHost.PathOf("PriceTest.cs") + "\"");
+      mcs.WaitForExit();
+      Assert.AreEqual(0, mcs.ExitCode);
+    }
+
+    /// <summary>
+    /// What the window UnitTestRunner shows: a line for each test (name | result | message), then the line below.
+    /// </summary>
+    private static string[] Window()
+    {
+      Control control = WindowManager.Instance.GetToolWindowFrame("UnitTestRunner").Content.Control;
+      ArrayList lines = new ArrayList();
+      foreach (ListViewItem item in ((ListView) control.Controls[0]).Items)
+        lines.Add(item.SubItems[0].Text + " | " + item.SubItems[1].Text + " | " + item.SubItems[2].Text);
+      lines.Add(control.Controls[1].Text);
+      return (string[]) lines.ToArray(typeof (string));
+    }
+
+    /// <summary>
+    /// Run on a test method: the console runner runs that test of the built project alone; the window lists it.
+    /// </summary>
+    [Test, Order(2)]
+    public void RunOnATestMethodShowsItsResult()
+    {
+      Build();
+      myHost.Open("CartTest.cs", "Assert.AreEqual");
+      Assert.IsTrue(myHost.Exec("UnitTestRunner.Run"));
+      CollectionAssert.AreEqual(new string[] {"Shop.Tests.CartTest.AddsItem | passed | ", "Tests: 1, passed: 1, failed: 0, ignored: 0"}, Window());
+    }
+
+    /// <summary>
+    /// Run on a fixture: each of its tests with its result, the failure's message and the reason it is ignored.
+    /// </summary>
+    [Test, Order(2)]
+    public void RunOnAFixtureShowsEachTestAndTheFailure()
+    {
+      Build();
+      myHost.Open("PriceTest.cs", "public class PriceTest");
+      Assert.IsTrue(myHost.Exec("UnitTestRunner.Run"));
+      string[] window = Window();
+      HostUser.Screenshot();
+      Assert.AreEqual(4, window.Length);
+      Assert.AreEqual("Shop.Tests.PriceTest.AddsTax | passed | ", window[0]);
+      Assert.AreEqual("Shop.Tests.PriceTest.Converts | ignored | no currencies yet", window[1]);
+      Assert.AreEqual("Shop.Tests.PriceTest.Rounds | failed | rounded down Expected: 3 But was: 2", window[2]);
+      Assert.AreEqual("Tests: 3, passed: 1, failed: 1, ignored: 1", window[3]);
+    }
+
+    /// <summary>
+    /// Run with the project selected in the solution explorer: all its tests.
+    /// </summary>
+    [Test, Order(2)]
+    public void RunOnASelectedProjectRunsAllItsTests()
+    {
+      Build();
+      ((VisualStudio.SelectedItems) myHost.Dte.SelectedItems).Select(myHost.Dte.Solution.Projects.Item(1));
+      Assert.IsTrue(myHost.Exec("UnitTestRunner.Run"));
+      Assert.AreEqual("Tests: 4, passed: 2, failed: 1, ignored: 1", Window()[4]);
+    }
+
+    /// <summary>
+    /// Debug: the runner's process goes to the host's debugger (this host has none and says so), and the run goes on.
+    /// </summary>
+    [Test, Order(2)]
+    public void DebugOnATestMethodHandsTheRunnerToTheDebugger()
+    {
+      Build();
+      myHost.Open("CartTest.cs", "Assert.AreEqual");
+      TextWriter console = Console.Out;
+      StringWriter output = new StringWriter();
+      Console.SetOut(output);
+      try
+      {
+        Assert.IsTrue(myHost.Exec("UnitTestRunner.Debug"));
+      }
+      finally
+      {
+        Console.SetOut(console);
+      }
+      StringAssert.Contains("host: Debugger.Attach to process", output.ToString());
+      CollectionAssert.AreEqual(new string[] {"Shop.Tests.CartTest.AddsItem | passed | ", "Tests: 1, passed: 1, failed: 0, ignored: 0"}, Window());
+    }
+
+    /// <summary>
+    /// After a run, ActivateUnitTestRunner shows the window again once it is hidden.
+    /// </summary>
+    [Test, Order(2)]
+    public void ActivateUnitTestRunnerShowsTheWindowAfterARun()
+    {
+      Build();
+      myHost.Open("CartTest.cs", "Assert.AreEqual");
+      Assert.IsTrue(myHost.Exec("UnitTestRunner.Run"));
+      IToolWindowFrame frame = WindowManager.Instance.GetToolWindowFrame("UnitTestRunner");
+      frame.Hide();
+      Assert.IsFalse(frame.Content.Control.Visible);
+      Assert.IsTrue(Enabled(myHost, "ActivateUnitTestRunner"));
+      Assert.IsTrue(myHost.Exec("ActivateUnitTestRunner"));
+      Assert.IsTrue(frame.Content.Control.Visible);
+    }
+
+    /// <summary>
+    /// Run on a project that has not been built: the window says so.
+    /// </summary>
+    [Test, Order(2)]
+    public void RunOnAProjectNotBuiltSaysSo()
+    {
+      File.Delete(myHost.PathOf("bin/Debug/Project.dll"));
+      myHost.Open("CartTest.cs", "Assert.AreEqual");
+      Assert.IsTrue(myHost.Exec("UnitTestRunner.Run"));
+      CollectionAssert.AreEqual(new string[] {"The project Project is not built."}, Window());
     }
   }
 }
