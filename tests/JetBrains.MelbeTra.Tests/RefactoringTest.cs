@@ -137,6 +137,14 @@ namespace JetBrains.MelbeTra.Tests
       editor.SelectionModel.SelectText(new JetBrains.MelbeTra.Util.TextRange(start, start + text.Length));
     }
 
+    /// <summary>
+    /// The text of the file in the host's buffer, as the host's editor shows it.
+    /// </summary>
+    private string HostText(string file)
+    {
+      return myHost.Dte.RunningDocuments.Find(myHost.PathOf(file)).Buffer.Text.Replace("\r\n", "\n");
+    }
+
     private static void OK(Form form)
     {
       ((Button) HostUser.Field(form, "myOKButton")).PerformClick();
@@ -367,7 +375,8 @@ namespace JetBrains.MelbeTra.Tests
         TypeAndOK(form, "myFileNameTextBox", "Carton.cs");
       });
       Assert.IsTrue(myHost.Exec("Move"));
-      Assert.AreEqual("namespace Shop\n{\n    public class Box\n    {\n    }\n}", Text("Carton.cs"));
+      Assert.AreEqual("namespace Shop\n{\n    public class Box\n    {\n    }\n}", HostText("Carton.cs"));
+      Text("Carton.cs");
       Assert.AreEqual("namespace Shop\n{\n    public class Shelf\n    {\n        private Box myBox = new Box();\n    }\n}\n", Text("Shelf.cs"));
     }
 
@@ -378,6 +387,7 @@ namespace JetBrains.MelbeTra.Tests
       myUser.Answer(typeof (global::MelbeTra.CopyTypeDialog), delegate(Form form) { TypeAndOK(form, "myNameTextBox", "Sticker"); });
       Assert.IsTrue(myHost.Exec("CopyType"));
       StringAssert.Contains("public class Sticker", Text("Sticker.cs"));
+      Assert.AreEqual(Text("Sticker.cs"), HostText("Sticker.cs"));
       Assert.AreEqual(TAG, Text("Tag.cs"));
     }
 

@@ -37,7 +37,12 @@ namespace JetBrains.MelbeTra.Services.Refactoring.Util
       {
         return null;
       }
-      return folder.CreateProjectFile(location) as IProjectFile;
+      IProjectFile newFile = folder.CreateProjectFile(location) as IProjectFile;
+      // Opened in the host's editor, as every file a refactoring edits is before it is changed: the
+      // text written into the new file's document then goes to the host's buffer, not to a copy of
+      // the file that the host's buffer replaces when it opens.
+      Shell.Shell.Instance.EditorManager.OpenEditor(location);
+      return newFile;
     }
   }
 }
