@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Diagnostics;
 using System.Windows.Forms;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi;
@@ -145,6 +146,29 @@ namespace JetBrains.MelbeTra.Tests
       return myHost.Dte.RunningDocuments.Find(myHost.PathOf(file)).Buffer.Text.Replace("\r\n", "\n");
     }
 
+    /// <summary>
+    /// The user saves the files (open in the host's editor), and mcs compiles them as C# 1.x.
+    /// </summary>
+    private void Compiles(params string[] files)
+    {
+      string arguments = "-langversion:ISO-1 -target:library -out:\"" + myHost.PathOf("Compiled.dll") + "\"";
+      foreach (string file in files)
+      {
+        myHost.Dte.RunningDocuments.Find(myHost.PathOf(file)).Document.Save(null);
+        arguments += " \"" + myHost.PathOf(file) + "\"";
+      }
+      ProcessStartInfo info = new ProcessStartInfo("mcs", arguments);
+      info.UseShellExecute = false;
+      info.RedirectStandardOutput = true;
+      info.RedirectStandardError = true;
+      using (Process mcs = Process.Start(info))
+      {
+        string output = mcs.StandardError.ReadToEnd() + mcs.StandardOutput.ReadToEnd();
+        mcs.WaitForExit();
+        Assert.AreEqual(0, mcs.ExitCode, output);
+      }
+    }
+
     private static void OK(Form form)
     {
       ((Button) HostUser.Field(form, "myOKButton")).PerformClick();
@@ -288,7 +312,9 @@ namespace JetBrains.MelbeTra.Tests
       });
       Assert.IsTrue(myHost.Exec("ExtractInterface"));
       StringAssert.Contains("public class Printer : IPrinter", Text("Printer.cs"));
-      StringAssert.Contains("void Run();", Text("IPrinter.cs"));
+      myHost.Open("IPrinter.cs", "void Run");
+      Assert.AreEqual("namespace Shop\n{\n    public interface IPrinter\n    {\n        void Run();\n    }\n}", HostText("IPrinter.cs"));
+      Compiles("Printer.cs", "IPrinter.cs");
     }
 
     [Test]
