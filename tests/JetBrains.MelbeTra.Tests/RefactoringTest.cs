@@ -30,6 +30,8 @@ namespace JetBrains.MelbeTra.Tests
     private const string PRINTER = "namespace Shop\n{\n    public class Printer\n    {\n        public void Run()\n        {\n        }\n    }\n}\n";
     private const string SCANNER = "namespace Shop\n{\n    public class Scanner\n    {\n        public int Scan()\n        {\n            return 1;\n        }\n    }\n}\n";
     private const string STOCK = "namespace Shop\n{\n    public class Stock\n    {\n        public int myCount;\n    }\n}\n";
+    private const string COUNTER = "namespace Shop\n{\n    public class Counter\n    {\n        public static int ourTotal;\n    }\n}\n";
+    private const string GATE = "namespace Shop\n{\n    public class Gate\n    {\n        public int Pass()\n        {\n            Counter.ourTotal = 1;\n            return Counter.ourTotal;\n        }\n    }\n}\n";
     private const string DEPOT = "namespace Shop\n{\n    public class Depot\n    {\n        public int Fill(Stock stock)\n        {\n            stock.myCount = 5;\n            return stock.myCount;\n        }\n    }\n}\n";
     private const string TAX = "namespace Shop\n{\n    public class Tax\n    {\n        public int Of(int price)\n        {\n            return price * 19 / 100;\n        }\n    }\n}\n";
     private const string FEE = "namespace Shop\n{\n    public class Fee\n    {\n        public int Of(int n)\n        {\n            return n + 5 * 3;\n        }\n    }\n}\n";
@@ -60,7 +62,7 @@ namespace JetBrains.MelbeTra.Tests
         "Ledger.cs", LEDGER, "Account.cs", ACCOUNT, "Report.cs", REPORT, "Printer.cs", PRINTER, "Scanner.cs", SCANNER, "Stock.cs", STOCK,
         "Depot.cs", DEPOT, "Tax.cs", TAX, "Fee.cs", FEE, "Rate.cs", RATE, "Sum.cs", SUM, "Crate.cs", CRATE, "Dock.cs", DOCK, "Tag.cs", TAG,
         "Lamp.cs", LAMP, "Door.cs", DOOR, "Payment.cs", PAYMENT, "Cash.cs", CASH, "Vehicle.cs", VEHICLE, "Car.cs", CAR, "Menu.cs", MENU,
-        "Wallet.cs", WALLET, "Coin.cs", COIN, "Shelf.cs", SHELF);
+        "Wallet.cs", WALLET, "Coin.cs", COIN, "Shelf.cs", SHELF, "Counter.cs", COUNTER, "Gate.cs", GATE);
     }
 
     [OneTimeTearDown]
@@ -338,8 +340,16 @@ namespace JetBrains.MelbeTra.Tests
       myHost.Open("Stock.cs", "myCount");
       myUser.Answer(typeof (global::MelbeTra.EncapsulateFieldDialog), delegate(Form form) { TypeAndOK(form, "myNameTextbox", "Count"); });
       Assert.IsTrue(myHost.Exec("EncapsulateField"));
-      StringAssert.Contains("Count", Text("Stock.cs"));
+      StringAssert.Contains("get { return myCount; }\n            set { myCount = value; }", Text("Stock.cs"));
       StringAssert.Contains("stock.Count = 5;\n            return stock.Count;", Text("Depot.cs"));
+      Compiles("Stock.cs", "Depot.cs");
+
+      myHost.Open("Counter.cs", "ourTotal");
+      myUser.Answer(typeof (global::MelbeTra.EncapsulateFieldDialog), delegate(Form form) { TypeAndOK(form, "myNameTextbox", "Total"); });
+      Assert.IsTrue(myHost.Exec("EncapsulateField"));
+      StringAssert.Contains("public static int Total\n        {\n            get { return Shop.Counter.ourTotal; }", Text("Counter.cs"));
+      StringAssert.Contains("Shop.Counter.Total = 1;\n            return Shop.Counter.Total;", Text("Gate.cs"));
+      Compiles("Counter.cs", "Gate.cs");
     }
 
     [Test]

@@ -230,8 +230,8 @@ namespace JetBrains.MelbeTra.Psi.Impl
     }
 
     /// <summary>
-    /// "A.B.Foo" for a type or namespace, "A.B.Foo.Bar" for a type member; null for local
-    /// elements, which no qualification reaches.
+    /// "A.B.Foo" for a type or namespace, "A.B.Foo.Bar" for a static type member; null for local
+    /// elements and instance members, which no qualification by name reaches.
     /// </summary>
     private static string GetQualifiedReferenceName(IDeclaredElement element)
     {
@@ -239,7 +239,7 @@ namespace JetBrains.MelbeTra.Psi.Impl
         return ((ITypeElement) element).QualifiedName;
       if (element is INamespace)
         return ((INamespace) element).QualifiedName;
-      if (element is ITypeMember && element.GetContainingType() != null)
+      if (element is ITypeMember && ((ITypeMember) element).IsStatic && element.GetContainingType() != null)
         return element.GetContainingType().QualifiedName + "." + element.ShortName;
       return null;
     }
