@@ -135,8 +135,8 @@ namespace MelbeTra
     }
 
     /// <summary>
-    /// Rebuilt on every read and keeps only None, out and ref parameters, so the return value and
-    /// other transfer types never get a row. Indices match this filtered list, not the model's full
+    /// Rebuilt on every read and keeps only by-value (InParameter), out and ref parameters, so the
+    /// return value and other transfer types never get a row. Indices match this filtered list, not the model's full
     /// list.
     /// </summary>
     public IExtractMethodParameter[] Parameters
@@ -148,7 +148,7 @@ namespace MelbeTra
         {
           switch (param.TransferType)
           {
-            case TransferType.None:
+            case TransferType.InParameter:
             case TransferType.OutVariable:
             case TransferType.RefVariable:
               parameters.Add(param);
@@ -277,7 +277,7 @@ namespace MelbeTra
     {
       switch (transferType)
       {
-        case TransferType.None:
+        case TransferType.InParameter:
           return "<none>";
         case TransferType.OutVariable:
           return "out";

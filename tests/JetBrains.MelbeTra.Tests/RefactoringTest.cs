@@ -26,7 +26,7 @@ namespace JetBrains.MelbeTra.Tests
     private const string SCALE = "namespace Shop\n{\n    public class Scale\n    {\n        public int Weigh(int x)\n        {\n            return x;\n        }\n\n        public int Tare(int x)\n        {\n            return 0;\n        }\n    }\n}\n";
     private const string LEDGER = "namespace Shop\n{\n    public class Ledger\n    {\n        public int Post(int a, int b, int c)\n        {\n            return b - c;\n        }\n    }\n}\n";
     private const string ACCOUNT = "namespace Shop\n{\n    public class Account\n    {\n        public int Close()\n        {\n            return new Ledger().Post(1, 2, 3);\n        }\n    }\n}\n";
-    private const string REPORT = "namespace Shop\n{\n    public class Report\n    {\n        public void Print(int n)\n        {\n            System.Console.WriteLine(n);\n            System.Console.WriteLine(n + 1);\n        }\n    }\n}\n";
+    private const string REPORT = "namespace Shop\n{\n    public class Report\n    {\n        public int Print(int a, int b)\n        {\n            int c;\n            c = a * b;\n            return c;\n        }\n    }\n}\n";
     private const string PRINTER = "namespace Shop\n{\n    public class Printer\n    {\n        public void Run()\n        {\n        }\n    }\n}\n";
     private const string SCANNER = "namespace Shop\n{\n    public class Scanner\n    {\n        public int Scan()\n        {\n            return 1;\n        }\n    }\n}\n";
     private const string STOCK = "namespace Shop\n{\n    public class Stock\n    {\n        public int myCount;\n    }\n}\n";
@@ -171,6 +171,18 @@ namespace JetBrains.MelbeTra.Tests
       }
     }
 
+    /// <summary>
+    /// The grid's rows below its header as the user reads them, a line a row: its cells but the first.
+    /// </summary>
+    private static string Rows(SourceGrid2.GridVirtual grid)
+    {
+      string rows = "";
+      for (int row = 1; row < grid.RowsCount; row++)
+        for (int column = 1; column < grid.ColumnsCount; column++)
+          rows += grid.GetCell(new SourceGrid2.Position(row, column)).GetValue(new SourceGrid2.Position(row, column)) + (column < grid.ColumnsCount - 1 ? " " : "\n");
+      return rows;
+    }
+
     private static void OK(Form form)
     {
       ((Button) HostUser.Field(form, "myOKButton")).PerformClick();
@@ -291,15 +303,34 @@ namespace JetBrains.MelbeTra.Tests
       StringAssert.Contains("return new Ledger().Post(3, 2, \"x\");", Text("Account.cs"));
     }
 
+    /// <summary>
+    /// The grid lists the parameters by value (a, b), not the return value (c); once the user takes
+    /// no return value, c is an out parameter in the grid too. The name typed into the grid is the
+    /// new method's.
+    /// </summary>
     [Test]
     public void ExtractMethod()
     {
-      Select("Report.cs", "System.Console.WriteLine(n);\n            System.Console.WriteLine(n + 1);");
-      myUser.Answer(typeof (global::MelbeTra.ExtractMethodDialog), delegate(Form form) { TypeAndOK(form, "myNameTextBox", "Show"); });
+      Select("Report.cs", "c = a * b;");
+      string returned = null, outParameter = null;
+      myUser.Answer(typeof (global::MelbeTra.ExtractMethodDialog), delegate(Form form)
+      {
+        SourceGrid2.GridVirtual grid = (SourceGrid2.GridVirtual) HostUser.Field(form, "myGrid");
+        returned = Rows(grid);
+        ((ComboBox) HostUser.Field(form, "myReturnValueCombo")).SelectedItem = global::MelbeTra.ExtractMethodDialog.NO_RETURN_VALUE;
+        outParameter = Rows(grid);
+        TypeInCell(grid, 2, 3, "y");
+        HostUser.Field(form, "myNameTextBox").Text = "Show";
+        HostUser.Screenshot();
+        OK(form);
+      });
       Assert.IsTrue(myHost.Exec("ExtractMethod"));
+      Assert.AreEqual("<none> int a\n<none> int b\n", returned);
+      Assert.AreEqual("<none> int a\n<none> int b\nout int c\n", outParameter);
       string text = Text("Report.cs");
-      StringAssert.Contains("Show(n);", text);
-      StringAssert.Contains("void Show(int n)", text);
+      StringAssert.Contains("Show(a, b, out c);", text);
+      StringAssert.Contains("void Show(int a, int y, out int c)", text);
+      StringAssert.Contains("c = a * y;", text);
     }
 
     [Test]
