@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Diagnostics;
 using System.Windows.Forms;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi;
@@ -25,10 +26,12 @@ namespace JetBrains.MelbeTra.Tests
     private const string SCALE = "namespace Shop\n{\n    public class Scale\n    {\n        public int Weigh(int x)\n        {\n            return x;\n        }\n\n        public int Tare(int x)\n        {\n            return 0;\n        }\n    }\n}\n";
     private const string LEDGER = "namespace Shop\n{\n    public class Ledger\n    {\n        public int Post(int a, int b, int c)\n        {\n            return b - c;\n        }\n    }\n}\n";
     private const string ACCOUNT = "namespace Shop\n{\n    public class Account\n    {\n        public int Close()\n        {\n            return new Ledger().Post(1, 2, 3);\n        }\n    }\n}\n";
-    private const string REPORT = "namespace Shop\n{\n    public class Report\n    {\n        public void Print(int n)\n        {\n            System.Console.WriteLine(n);\n            System.Console.WriteLine(n + 1);\n        }\n    }\n}\n";
+    private const string REPORT = "namespace Shop\n{\n    public class Report\n    {\n        public int Print(int a, int b)\n        {\n            int c;\n            c = a * b;\n            return c;\n        }\n    }\n}\n";
     private const string PRINTER = "namespace Shop\n{\n    public class Printer\n    {\n        public void Run()\n        {\n        }\n    }\n}\n";
     private const string SCANNER = "namespace Shop\n{\n    public class Scanner\n    {\n        public int Scan()\n        {\n            return 1;\n        }\n    }\n}\n";
     private const string STOCK = "namespace Shop\n{\n    public class Stock\n    {\n        public int myCount;\n    }\n}\n";
+    private const string COUNTER = "namespace Shop\n{\n    public class Counter\n    {\n        public static int ourTotal;\n    }\n}\n";
+    private const string GATE = "namespace Shop\n{\n    public class Gate\n    {\n        public int Pass()\n        {\n            Counter.ourTotal = 1;\n            return Counter.ourTotal;\n        }\n    }\n}\n";
     private const string DEPOT = "namespace Shop\n{\n    public class Depot\n    {\n        public int Fill(Stock stock)\n        {\n            stock.myCount = 5;\n            return stock.myCount;\n        }\n    }\n}\n";
     private const string TAX = "namespace Shop\n{\n    public class Tax\n    {\n        public int Of(int price)\n        {\n            return price * 19 / 100;\n        }\n    }\n}\n";
     private const string FEE = "namespace Shop\n{\n    public class Fee\n    {\n        public int Of(int n)\n        {\n            return n + 5 * 3;\n        }\n    }\n}\n";
@@ -59,7 +62,7 @@ namespace JetBrains.MelbeTra.Tests
         "Ledger.cs", LEDGER, "Account.cs", ACCOUNT, "Report.cs", REPORT, "Printer.cs", PRINTER, "Scanner.cs", SCANNER, "Stock.cs", STOCK,
         "Depot.cs", DEPOT, "Tax.cs", TAX, "Fee.cs", FEE, "Rate.cs", RATE, "Sum.cs", SUM, "Crate.cs", CRATE, "Dock.cs", DOCK, "Tag.cs", TAG,
         "Lamp.cs", LAMP, "Door.cs", DOOR, "Payment.cs", PAYMENT, "Cash.cs", CASH, "Vehicle.cs", VEHICLE, "Car.cs", CAR, "Menu.cs", MENU,
-        "Wallet.cs", WALLET, "Coin.cs", COIN, "Shelf.cs", SHELF);
+        "Wallet.cs", WALLET, "Coin.cs", COIN, "Shelf.cs", SHELF, "Counter.cs", COUNTER, "Gate.cs", GATE);
     }
 
     [OneTimeTearDown]
@@ -135,6 +138,49 @@ namespace JetBrains.MelbeTra.Tests
       JetBrains.MelbeTra.Editor.IEditor editor = myHost.Open(file, text);
       int start = editor.Document.GetText().IndexOf(text);
       editor.SelectionModel.SelectText(new JetBrains.MelbeTra.Util.TextRange(start, start + text.Length));
+    }
+
+    /// <summary>
+    /// The text of the file in the host's buffer, as the host's editor shows it.
+    /// </summary>
+    private string HostText(string file)
+    {
+      return myHost.Dte.RunningDocuments.Find(myHost.PathOf(file)).Buffer.Text.Replace("\r\n", "\n");
+    }
+
+    /// <summary>
+    /// The user saves the files (open in the host's editor), and mcs compiles them as C# 1.x.
+    /// </summary>
+    private void Compiles(params string[] files)
+    {
+      string arguments = "-langversion:ISO-1 -target:library -out:\"" + myHost.PathOf("Compiled.dll") + "\"";
+      foreach (string file in files)
+      {
+        myHost.Dte.RunningDocuments.Find(myHost.PathOf(file)).Document.Save(null);
+        arguments += " \"" + myHost.PathOf(file) + "\"";
+      }
+      ProcessStartInfo info = new ProcessStartInfo("mcs", arguments);
+      info.UseShellExecute = false;
+      info.RedirectStandardOutput = true;
+      info.RedirectStandardError = true;
+      using (Process mcs = Process.Start(info))
+      {
+        string output = mcs.StandardError.ReadToEnd() + mcs.StandardOutput.ReadToEnd();
+        mcs.WaitForExit();
+        Assert.AreEqual(0, mcs.ExitCode, output);
+      }
+    }
+
+    /// <summary>
+    /// The grid's rows below its header as the user reads them, a line a row: its cells but the first.
+    /// </summary>
+    private static string Rows(SourceGrid2.GridVirtual grid)
+    {
+      string rows = "";
+      for (int row = 1; row < grid.RowsCount; row++)
+        for (int column = 1; column < grid.ColumnsCount; column++)
+          rows += grid.GetCell(new SourceGrid2.Position(row, column)).GetValue(new SourceGrid2.Position(row, column)) + (column < grid.ColumnsCount - 1 ? " " : "\n");
+      return rows;
     }
 
     private static void OK(Form form)
@@ -257,15 +303,34 @@ namespace JetBrains.MelbeTra.Tests
       StringAssert.Contains("return new Ledger().Post(3, 2, \"x\");", Text("Account.cs"));
     }
 
+    /// <summary>
+    /// The grid lists the parameters by value (a, b), not the return value (c); once the user takes
+    /// no return value, c is an out parameter in the grid too. The name typed into the grid is the
+    /// new method's.
+    /// </summary>
     [Test]
     public void ExtractMethod()
     {
-      Select("Report.cs", "System.Console.WriteLine(n);\n            System.Console.WriteLine(n + 1);");
-      myUser.Answer(typeof (global::MelbeTra.ExtractMethodDialog), delegate(Form form) { TypeAndOK(form, "myNameTextBox", "Show"); });
+      Select("Report.cs", "c = a * b;");
+      string returned = null, outParameter = null;
+      myUser.Answer(typeof (global::MelbeTra.ExtractMethodDialog), delegate(Form form)
+      {
+        SourceGrid2.GridVirtual grid = (SourceGrid2.GridVirtual) HostUser.Field(form, "myGrid");
+        returned = Rows(grid);
+        ((ComboBox) HostUser.Field(form, "myReturnValueCombo")).SelectedItem = global::MelbeTra.ExtractMethodDialog.NO_RETURN_VALUE;
+        outParameter = Rows(grid);
+        TypeInCell(grid, 2, 3, "y");
+        HostUser.Field(form, "myNameTextBox").Text = "Show";
+        HostUser.Screenshot();
+        OK(form);
+      });
       Assert.IsTrue(myHost.Exec("ExtractMethod"));
+      Assert.AreEqual("<none> int a\n<none> int b\n", returned);
+      Assert.AreEqual("<none> int a\n<none> int b\nout int c\n", outParameter);
       string text = Text("Report.cs");
-      StringAssert.Contains("Show(n);", text);
-      StringAssert.Contains("void Show(int n)", text);
+      StringAssert.Contains("Show(a, b, out c);", text);
+      StringAssert.Contains("void Show(int a, int y, out int c)", text);
+      StringAssert.Contains("c = a * y;", text);
     }
 
     [Test]
@@ -280,7 +345,9 @@ namespace JetBrains.MelbeTra.Tests
       });
       Assert.IsTrue(myHost.Exec("ExtractInterface"));
       StringAssert.Contains("public class Printer : IPrinter", Text("Printer.cs"));
-      StringAssert.Contains("void Run();", Text("IPrinter.cs"));
+      myHost.Open("IPrinter.cs", "void Run");
+      Assert.AreEqual("namespace Shop\n{\n    public interface IPrinter\n    {\n        void Run();\n    }\n}", HostText("IPrinter.cs"));
+      Compiles("Printer.cs", "IPrinter.cs");
     }
 
     [Test]
@@ -304,8 +371,16 @@ namespace JetBrains.MelbeTra.Tests
       myHost.Open("Stock.cs", "myCount");
       myUser.Answer(typeof (global::MelbeTra.EncapsulateFieldDialog), delegate(Form form) { TypeAndOK(form, "myNameTextbox", "Count"); });
       Assert.IsTrue(myHost.Exec("EncapsulateField"));
-      StringAssert.Contains("Count", Text("Stock.cs"));
+      StringAssert.Contains("get { return myCount; }\n            set { myCount = value; }", Text("Stock.cs"));
       StringAssert.Contains("stock.Count = 5;\n            return stock.Count;", Text("Depot.cs"));
+      Compiles("Stock.cs", "Depot.cs");
+
+      myHost.Open("Counter.cs", "ourTotal");
+      myUser.Answer(typeof (global::MelbeTra.EncapsulateFieldDialog), delegate(Form form) { TypeAndOK(form, "myNameTextbox", "Total"); });
+      Assert.IsTrue(myHost.Exec("EncapsulateField"));
+      StringAssert.Contains("public static int Total\n        {\n            get { return Shop.Counter.ourTotal; }", Text("Counter.cs"));
+      StringAssert.Contains("Shop.Counter.Total = 1;\n            return Shop.Counter.Total;", Text("Gate.cs"));
+      Compiles("Counter.cs", "Gate.cs");
     }
 
     [Test]
@@ -367,7 +442,8 @@ namespace JetBrains.MelbeTra.Tests
         TypeAndOK(form, "myFileNameTextBox", "Carton.cs");
       });
       Assert.IsTrue(myHost.Exec("Move"));
-      Assert.AreEqual("namespace Shop\n{\n    public class Box\n    {\n    }\n}", Text("Carton.cs"));
+      Assert.AreEqual("namespace Shop\n{\n    public class Box\n    {\n    }\n}", HostText("Carton.cs"));
+      Text("Carton.cs");
       Assert.AreEqual("namespace Shop\n{\n    public class Shelf\n    {\n        private Box myBox = new Box();\n    }\n}\n", Text("Shelf.cs"));
     }
 
@@ -378,6 +454,7 @@ namespace JetBrains.MelbeTra.Tests
       myUser.Answer(typeof (global::MelbeTra.CopyTypeDialog), delegate(Form form) { TypeAndOK(form, "myNameTextBox", "Sticker"); });
       Assert.IsTrue(myHost.Exec("CopyType"));
       StringAssert.Contains("public class Sticker", Text("Sticker.cs"));
+      Assert.AreEqual(Text("Sticker.cs"), HostText("Sticker.cs"));
       Assert.AreEqual(TAG, Text("Tag.cs"));
     }
 
