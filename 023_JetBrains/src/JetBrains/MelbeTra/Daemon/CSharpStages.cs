@@ -10,7 +10,8 @@ namespace JetBrains.MelbeTra.Daemon.CSharp.Stages
 {
 	/// <summary>
 	/// A C# daemon stage: one of the engine's highlighting stages, run on a DaemonProcess's file. The
-	/// resolver and the usage checking go first; the later stages read what they found.
+	/// resolver and the usage checking go first; the later stages read what they found, each after the
+	/// one before it in the editor's highlighting (HighlightingController).
 	/// </summary>
 	public abstract class CSharpDaemonStage : IDaemonStage
 	{
@@ -76,6 +77,7 @@ namespace JetBrains.MelbeTra.Daemon.CSharp.Stages
 		}
 	}
 
+	[DaemonStage]
 	public class SmartResolverStage : CSharpDaemonStage
 	{
 		public static readonly Key KEY = new Key("SmartResolverStage");
@@ -90,6 +92,7 @@ namespace JetBrains.MelbeTra.Daemon.CSharp.Stages
 		}
 	}
 
+	[DaemonStage]
 	public class TypeMemberUsageCheckingStage : CSharpDaemonStage
 	{
 		public static readonly Key KEY = new Key("TypeMemberUsageCheckingStage");
@@ -104,11 +107,12 @@ namespace JetBrains.MelbeTra.Daemon.CSharp.Stages
 		}
 	}
 
+	[DaemonStage]
 	public class UnusedMembersStage : CSharpDaemonStage
 	{
 		public static readonly Key KEY = UnusedVariablesStage.KEY;
 
-		public UnusedMembersStage() : base(KEY, new Key[] {TypeMemberUsageCheckingStage.KEY}, true)
+		public UnusedMembersStage() : base(KEY, new Key[] {TypeMemberIdentifierHighlighterStage.KEY}, true)
 		{
 		}
 
@@ -118,11 +122,12 @@ namespace JetBrains.MelbeTra.Daemon.CSharp.Stages
 		}
 	}
 
+	[DaemonStage]
 	public class GlobalErrorStage : CSharpDaemonStage
 	{
 		public static readonly Key KEY = CodeInsight.Highlighting.Impl.GlobalErrorStage.KEY;
 
-		public GlobalErrorStage() : base(KEY, new Key[] {TypeMemberUsageCheckingStage.KEY}, true)
+		public GlobalErrorStage() : base(KEY, new Key[] {UnusedMembersStage.KEY}, true)
 		{
 		}
 
@@ -132,11 +137,12 @@ namespace JetBrains.MelbeTra.Daemon.CSharp.Stages
 		}
 	}
 
+	[DaemonStage]
 	public class TypeMemberErrorStage : CSharpDaemonStage
 	{
 		public static readonly Key KEY = CodeInsight.Highlighting.Impl.TypeMemberErrorStage.KEY;
 
-		public TypeMemberErrorStage() : base(KEY, new Key[] {TypeMemberUsageCheckingStage.KEY}, true)
+		public TypeMemberErrorStage() : base(KEY, new Key[] {GlobalErrorStage.KEY}, true)
 		{
 		}
 
@@ -146,6 +152,7 @@ namespace JetBrains.MelbeTra.Daemon.CSharp.Stages
 		}
 	}
 
+	[DaemonStage]
 	public class GlobalIdentifierHighlighterStage : CSharpDaemonStage
 	{
 		public static readonly Key KEY = GlobalIdentifierHighlighter.KEY;
@@ -160,11 +167,12 @@ namespace JetBrains.MelbeTra.Daemon.CSharp.Stages
 		}
 	}
 
+	[DaemonStage]
 	public class TypeMemberIdentifierHighlighterStage : CSharpDaemonStage
 	{
 		public static readonly Key KEY = TypeMemberIdentifierHighlighter.KEY;
 
-		public TypeMemberIdentifierHighlighterStage() : base(KEY, new Key[] {TypeMemberUsageCheckingStage.KEY}, false)
+		public TypeMemberIdentifierHighlighterStage() : base(KEY, new Key[] {GlobalIdentifierHighlighterStage.KEY}, false)
 		{
 		}
 
@@ -178,11 +186,12 @@ namespace JetBrains.MelbeTra.Daemon.CSharp.Stages
 	/// Marks the pointer operations and fixed statements that stand outside an unsafe context: an
 	/// unsafe statement, or a declaration with the unsafe modifier, around them.
 	/// </summary>
+	[DaemonStage]
 	public class UnsafeContextCheckingStage : CSharpDaemonStage
 	{
 		public static readonly Key KEY = new Key("UnsafeContextCheckingStage");
 
-		public UnsafeContextCheckingStage() : base(KEY, new Key[0], true)
+		public UnsafeContextCheckingStage() : base(KEY, new Key[] {TypeMemberErrorStage.KEY}, true)
 		{
 		}
 

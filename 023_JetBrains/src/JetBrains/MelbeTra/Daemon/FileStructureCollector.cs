@@ -8,6 +8,7 @@ namespace JetBrains.MelbeTra.Daemon.CSharp.Stages
 	/// The stage that collects the member declarations of a file which an incremental pass must
 	/// look at again.
 	/// </summary>
+	[DaemonStage]
 	public class FileStructureCollectorStage : IDaemonStage
 	{
 		public static readonly Key KEY = new Key("FileStructureCollectorStage");
