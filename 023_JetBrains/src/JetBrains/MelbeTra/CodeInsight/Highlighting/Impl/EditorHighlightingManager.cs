@@ -199,7 +199,10 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl
 
     public void RemoveCurrentHighlighting()
     {
-      foreach (var key in AllKeys)
+      var keys = new ArrayList(AllKeys);
+      foreach (Daemon.IDaemonStage stage in Daemon.Impl.DaemonStageManager.Instance.Stages)
+        keys.Add(stage.Key);
+      foreach (Key key in keys)
       {
         var list = (ArrayList)myEditor.Document.GetData(key);
         if (list != null)

@@ -75,7 +75,14 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl {
                 foreach(IHighlightingStage stage in myStages) {
                     RunStage(stage, file);
                 }
+                RunDaemonStages(file);
             }
+        }
+
+        /// <summary>
+        /// After the C# stages, a pass that is an IDaemonProcess runs the daemon stages here.
+        /// </summary>
+        protected virtual void RunDaemonStages(IFile file) {
         }
 
         /// <summary>
@@ -384,6 +391,21 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl {
         /// </summary>
         protected override void OnLanguageStagesRun(IFile file) {
             Invocator.BeginInvoke(new MethodInvoker(new Committer(this, GlobalErrorStage.KEY, new IElement[] { file }).Commit), null);
+        }
+
+        /// <summary>
+        /// The daemon stages of the loaded assemblies that this pass does not run itself run on the
+        /// file; what each finds is committed under its key, for the whole file.
+        /// </summary>
+        protected override void RunDaemonStages(IFile file) {
+            foreach (Daemon.IDaemonStage stage in Daemon.Impl.DaemonStageManager.Instance.Stages) {
+                Daemon.IDaemonStageProcess process = GetStage(stage.Key) == null ? stage.CreateProcess(this) : null;
+                Daemon.DaemonStageProcessResult result = process == null ? null : process.Execute();
+                if (result == null)
+                    continue;
+                myHighlightInfosHashtable[stage.Key] = new ArrayList(result.Highlightings == null ? new IHighlightInfo[0] : result.Highlightings);
+                Invocator.BeginInvoke(new MethodInvoker(new Committer(this, stage.Key, new IElement[] { file }).Commit), null);
+            }
         }
 
         public override void RunStage(IHighlightingStage stage, IFile file) {
