@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Xml;
 using NUnit.Framework;
@@ -61,22 +60,7 @@ namespace JetBrains.MelbeTra.FrameworkInfo.Tests
       File.WriteAllText(Path.Combine(folder11, "Broken.dll"), "not an assembly");
       myMissingFolder = Path.Combine(myFolder, "nowhere");
 
-      using (new PlatformSetting("Standard 2.0", folder20))
-      using (new PlatformSetting("Standard 1.1", folder11 + Path.PathSeparator + myMissingFolder))
-      {
-        ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + Path.Combine(TestContext.CurrentContext.TestDirectory, "FrameworkInfoReader.exe") + "\"");
-        info.WorkingDirectory = myFolder;
-        info.UseShellExecute = false;
-        info.RedirectStandardOutput = true;
-        info.RedirectStandardError = true;
-        using (Process process = Process.Start(info))
-        {
-          System.Threading.Tasks.Task<string> error = process.StandardError.ReadToEndAsync();
-          myOutput = process.StandardOutput.ReadToEnd() + error.Result;
-          process.WaitForExit();
-          Assert.AreEqual(0, process.ExitCode, myOutput);
-        }
-      }
+      myOutput = TestFrameworks.RunReader(myFolder, folder20, folder11 + Path.PathSeparator + myMissingFolder);
     }
 
     [OneTimeTearDown]

@@ -1,8 +1,10 @@
 using System;
 using System.CodeDom.Compiler;
+using System.Diagnostics;
 using System.IO;
 using Microsoft.CSharp;
 using Microsoft.Win32;
+using NUnit.Framework;
 
 namespace JetBrains.MelbeTra.FrameworkInfo.Tests
 {
@@ -60,6 +62,32 @@ namespace Fw
       if (results.Errors.HasErrors)
         throw new InvalidOperationException(results.Errors[0].ToString());
       return folder;
+    }
+
+    /// <summary>
+    /// Runs FrameworkInfoReader.exe in the folder with the Standard platform's 2.0 and 1.1 pointed at
+    /// the folders given; returns what it printed. It writes framework20.xml, framework11.xml and
+    /// frameworkDiff.xml there.
+    /// </summary>
+    public static string RunReader(string folder, string folders20, string folders11)
+    {
+      using (new PlatformSetting("Standard 2.0", folders20))
+      using (new PlatformSetting("Standard 1.1", folders11))
+      {
+        ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + Path.Combine(TestContext.CurrentContext.TestDirectory, "FrameworkInfoReader.exe") + "\"");
+        info.WorkingDirectory = folder;
+        info.UseShellExecute = false;
+        info.RedirectStandardOutput = true;
+        info.RedirectStandardError = true;
+        using (Process process = Process.Start(info))
+        {
+          System.Threading.Tasks.Task<string> error = process.StandardError.ReadToEndAsync();
+          string output = process.StandardOutput.ReadToEnd() + error.Result;
+          process.WaitForExit();
+          Assert.AreEqual(0, process.ExitCode, output);
+          return output;
+        }
+      }
     }
   }
 
