@@ -76,7 +76,7 @@ namespace JetBrains.MelbeTra.VBPsi.Tests
     {
       settings.NEW_LINE = "\n";
       TreeElement file = VBParserTest.ParseFile(text);
-      VBCodeFormatter.GetInstance(null).Format(file, new VBFormatProfile(settings, CodeFormatProfile.ProfileOptions.FORMAT));
+      VBCodeFormatter.GetInstance(null).Format(file, new VBFormatProfile(settings, VBFormatProfile.ProfileOptions.FORMAT));
       return file.GetText();
     }
 

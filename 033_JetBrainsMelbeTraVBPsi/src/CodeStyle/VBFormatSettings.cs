@@ -1,5 +1,6 @@
 using System;
 using System.Xml;
+using JetBrains.MelbeTra.Psi.CodeStyle;
 using JetBrains.MelbeTra.Util;
 
 namespace JetBrains.MelbeTra.VB.Psi.CodeStyle
@@ -104,53 +105,29 @@ namespace JetBrains.MelbeTra.VB.Psi.CodeStyle
   }
 
   /// <summary>
-  /// What a formatting run does: lay out (FORMAT) or only indent, and whether line breaks the
-  /// user wrote are dropped.
+  /// A formatting run of the VB formatter: the core's profile (its options: FORMAT or only indent,
+  /// whether line breaks the user wrote are dropped) with the VB settings.
   /// </summary>
-  public abstract class CodeFormatProfile
+  public class VBFormatProfile : CodeFormatter.FormatProfile
   {
-    [Flags]
-    public enum ProfileOptions : uint
+    /// <summary>
+    /// The core's profile options, under the name the VB callers give them.
+    /// </summary>
+    public abstract class ProfileOptions
     {
-      NONE = 0,
-      FORMAT = 1,
-      DECORATE_MODIFIERS = 2,
-      DONT_KEEP_LINEBREAKS = 4
+      public const CodeFormatter.ProfileOptions NONE = CodeFormatter.ProfileOptions.NONE;
+      public const CodeFormatter.ProfileOptions FORMAT = CodeFormatter.ProfileOptions.FORMAT;
+      public const CodeFormatter.ProfileOptions DECORATE_MODIFIERS = CodeFormatter.ProfileOptions.DECORATE_MODIFIERS;
     }
 
-    private readonly ProfileOptions myOptions;
-
-    protected CodeFormatProfile(ProfileOptions options)
-    {
-      myOptions = options;
-    }
-
-    public bool Format
-    {
-      get { return (myOptions & ProfileOptions.FORMAT) != 0; }
-    }
-
-    public bool DecorateModifiers
-    {
-      get { return (myOptions & ProfileOptions.DECORATE_MODIFIERS) != 0; }
-    }
-
-    public bool DontKeepLinebreaks
-    {
-      get { return (myOptions & ProfileOptions.DONT_KEEP_LINEBREAKS) != 0; }
-    }
-  }
-
-  public class VBFormatProfile : CodeFormatProfile
-  {
     private readonly VBFormatSettings mySettings;
 
-    public VBFormatProfile(VBFormatSettings settings, ProfileOptions options) : base(options)
+    public VBFormatProfile(VBFormatSettings settings, CodeFormatter.ProfileOptions options) : base(null, options)
     {
       mySettings = settings;
     }
 
-    public VBFormatSettings Settings
+    public new VBFormatSettings Settings
     {
       get { return mySettings; }
     }
