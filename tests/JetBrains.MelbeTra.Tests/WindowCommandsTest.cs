@@ -52,7 +52,7 @@ namespace JetBrains.MelbeTra.Tests
     }
 
     /// <summary>
-    /// The options dialog lists its pages (the Visual Basic node holds three), each with its controls;
+    /// The options dialog lists its pages (the Visual Basic node holds four), each with its controls;
     /// a setting the user changes is saved on OK and read back on the next start (after which the
     /// tests go on in that host).
     /// </summary>
@@ -83,7 +83,7 @@ namespace JetBrains.MelbeTra.Tests
         CollectionAssert.IsEmpty(user.Faults);
         Assert.IsFalse(CodeCompletionController.Instance.AutoCompleteBasicCompletion);
       }
-      CollectionAssert.AreEqual(new string[] {"Appearance:True", "Code Completion:True", "Warnings and Errors:True", "Live Templates:True", "Surround With:True", "Caches:True", "Visual Basic", "Blank Lines:True", "Line Breaks and Wrapping:True", "Spaces:True"}, pages);
+      CollectionAssert.AreEqual(new string[] {"Appearance:True", "Code Completion:True", "Warnings and Errors:True", "Live Templates:True", "Surround With:True", "Caches:True", "Visual Basic", "Blank Lines:True", "Line Breaks and Wrapping:True", "Spaces:True", "Other:True"}, pages);
       myHost.Dispose();
       Start();
       Assert.IsFalse(CodeCompletionController.Instance.AutoCompleteBasicCompletion, "read back on the next start");

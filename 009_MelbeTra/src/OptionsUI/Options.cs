@@ -1,6 +1,7 @@
 namespace MelbeTra.OptionsUI
 {
 	using System;
+	using System.Collections;
 	using System.Xml;
 	using System.Windows.Forms;
 	using System.Drawing;
@@ -16,8 +17,9 @@ namespace MelbeTra.OptionsUI
     using DevExpress.XtraTreeList.Nodes;
     using DevExpress.XtraTreeList.Columns;
     using DevExpress.Utils;
+	using JetBrains.MelbeTra.OptionsUI;
 	
-	public class Options : Form
+	public class Options : Form, IOptionsUI
 	{
 		private TreeList treeView;
 		private DevExpress.XtraTreeList.Columns.TreeListColumn treeListColumn;
@@ -28,7 +30,7 @@ namespace MelbeTra.OptionsUI
 		private Label placeHolder;
         private class PageData
 		{
-            public PageData(OptionPageInfo page)
+            public PageData(OptionPageInfo page, IOptionsUI optionsUI)
 			{
                 myPage = page;
 
@@ -37,6 +39,14 @@ namespace MelbeTra.OptionsUI
                 Type type = ReflectionUtil.GetType(myPage.element);
                 if (type != null)
                     myControl = ReflectionUtil.CreateInstance(type) as UserControl;
+                // A page of the newer kind ([OptionsPage]) is made with the dialog, which it asks
+                // for the other pages.
+                myAttribute = type == null ? null : (OptionsPageAttribute) Attribute.GetCustomAttribute(type, typeof (OptionsPageAttribute));
+                if (myAttribute != null)
+                {
+                    myOptionsPage = (IOptionsPage) Activator.CreateInstance(type, new object[] {optionsUI});
+                    myControl = myOptionsPage.Control as UserControl;
+                }
 
                 XmlAttribute bitmapAttribute = myPage.element.Attributes["image"];
                 if (bitmapAttribute != null)
@@ -56,7 +66,17 @@ namespace MelbeTra.OptionsUI
 			public bool Skipped
 			{
 				get { XmlAttribute attr = myPage.element.Attributes["skip"];
-					return attr != null && ((XmlNode)attr).Value == "yes"; }
+					return attr != null && ((XmlNode)attr).Value == "yes" || myAttribute != null && !myAttribute.Selectable; }
+			}
+
+			public string Id
+			{
+				get { return myAttribute.Id; }
+			}
+
+			public IOptionsPage OptionsPage
+			{
+				get { return myOptionsPage; }
 			}
 			
 			public Image Image
@@ -67,6 +87,8 @@ namespace MelbeTra.OptionsUI
 			private OptionPageInfo myPage;
             private UserControl myControl = null;
 			private Image myImage = null;
+			private OptionsPageAttribute myAttribute;
+			private IOptionsPage myOptionsPage;
             public OptionPageInfo[] ChildPagesInfo
             {
                 get { return myPage.children; }
@@ -74,7 +96,9 @@ namespace MelbeTra.OptionsUI
 		}
 
 		private UserControl myCurrentPage = null;
+		private IOptionsPage myCurrentOptionsPage = null;
 		private ImageList myImageList = new ImageList();
+		private Hashtable myOptionsPages = new Hashtable();
 		
 		public Options()
 		{
@@ -102,6 +126,12 @@ namespace MelbeTra.OptionsUI
                     maxHeight = Math.Max(maxHeight, page.Control.Size.Height);
                 }
             }
+            foreach (IOptionsPage page in myOptionsPages.Values)
+                if (page.Control != null)
+                {
+                    maxWidth = Math.Max(maxWidth, page.Control.Size.Width);
+                    maxHeight = Math.Max(maxHeight, page.Control.Size.Height);
+                }
             MinimumSize = new Size(maxWidth + formSizeDiffWidth,
                                     maxHeight + formSizeDiffHeight);
             Size = MinimumSize; //resize to its minimum
@@ -117,8 +147,22 @@ namespace MelbeTra.OptionsUI
                     page.Control.Size = placeHolder.Size;
                 }
             }
+            foreach (IOptionsPage page in myOptionsPages.Values)
+            {
+                page.InitializeUI();
+                if (page.Control != null)
+                {
+                    page.Control.Anchor = AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right | AnchorStyles.Top;
+                    page.Control.Size = placeHolder.Size;
+                }
+            }
             
             treeView.FullExpand();
+        }
+
+        public IOptionsPage GetPage(string id)
+        {
+            return (IOptionsPage) myOptionsPages[id];
         }
 
         protected override void OnVisibleChanged(EventArgs e)
@@ -277,6 +321,8 @@ namespace MelbeTra.OptionsUI
 			        optionPage.OnActivated(false);
                 myCurrentPage = null;
 			}
+			if (myCurrentOptionsPage != null)
+				myCurrentOptionsPage.OnActivated(false);
 			
 		    Options.PageData tempData = treeView.FocusedNode == null? null: (Options.PageData)treeView.FocusedNode.Tag;
 			// A page marked skip="yes" is never shown itself; the first child of the focused node
@@ -285,6 +331,9 @@ namespace MelbeTra.OptionsUI
                 tempData = (PageData)treeView.FocusedNode.Nodes[0].Tag;
 
 			myCurrentPage = tempData == null? null: tempData.Control;
+			myCurrentOptionsPage = tempData == null? null: tempData.OptionsPage;
+			if (myCurrentOptionsPage != null)
+				myCurrentOptionsPage.OnActivated(true);
 			if (myCurrentPage != null)
 			{
 				myCurrentPage.Show();
@@ -307,7 +356,7 @@ namespace MelbeTra.OptionsUI
 			foreach (TreeListNode node in nodes)
 			{
 				Options.PageData tempData = node.Tag as Options.PageData;
-				if (tempData != null && tempData.Control != null)
+				if (tempData != null && tempData.Control != null && tempData.OptionsPage == null)
 				    ((IOptionPage)tempData.Control).OnOk();
 				// Parents are applied before their children, depth first.
 				OnOk(node.Nodes);
@@ -316,9 +365,18 @@ namespace MelbeTra.OptionsUI
 		
 		private void btnOK_Click(object sender, System.EventArgs e)
 		{
+			// The newer pages are validated first: one that fails keeps the dialog open.
+			foreach (IOptionsPage page in myOptionsPages.Values)
+				if (!page.ValidatePage())
+				{
+					DialogResult = DialogResult.None;
+					return;
+				}
 			// Pages apply their values before the shell and solution settings are written, so the
 			// saved XML holds them.
 			OnOk(treeView.Nodes);
+			foreach (IOptionsPage page in myOptionsPages.Values)
+				page.OnOk();
 
 			IShell shell = JetBrains.MelbeTra.Shell.Shell.Instance;
 			if (shell != null)
@@ -340,7 +398,12 @@ namespace MelbeTra.OptionsUI
                 // internal mode.
                 if (pageInfo.element.Attributes["internal"] == null || Shell.Instance.IsInternalMode)
                 {
-                    Options.PageData pageData = new Options.PageData(pageInfo);
+                    Options.PageData pageData = new Options.PageData(pageInfo, this);
+                    if (pageData.OptionsPage != null)
+                        myOptionsPages[pageData.Id] = pageData.OptionsPage;
+                    // A page shown by its first child in its place is not listed when it has none.
+                    if (pageData.Skipped && (pageData.ChildPagesInfo == null || pageData.ChildPagesInfo.Length == 0))
+                        continue;
 
                     TreeListNode node = treeView.AppendNode(new object[] { pageData.Name }, parentNode);
                     node.Tag = pageData;

@@ -91,9 +91,9 @@ namespace JetBrains.MelbeTra.VB.Psi.CodeStyle
   }
 
   /// <summary>
-  /// The VB part of the code style: its format settings.
+  /// The VB part of the code style (the core's CodeStyleSettings.Get gives it): its format settings.
   /// </summary>
-  public class VBCodeStyleSettings
+  public class VBCodeStyleSettings : ICloneable
   {
     private VBFormatSettings myFormatSettings = new VBFormatSettings();
 
@@ -101,6 +101,16 @@ namespace JetBrains.MelbeTra.VB.Psi.CodeStyle
     {
       get { return myFormatSettings; }
       set { myFormatSettings = value; }
+    }
+
+    /// <summary>
+    /// With a copy of the format settings.
+    /// </summary>
+    public object Clone()
+    {
+      VBCodeStyleSettings clone = (VBCodeStyleSettings) MemberwiseClone();
+      clone.myFormatSettings = (VBFormatSettings) myFormatSettings.Clone();
+      return clone;
     }
   }
 

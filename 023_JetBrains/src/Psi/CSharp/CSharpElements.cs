@@ -28,6 +28,10 @@ namespace JetBrains.MelbeTra.Psi.CSharp
     TextRange GetTreeTextRange();
     int GetTreeStartOffset();
     IProject GetProject();
+    /// <summary>
+    /// The token of the element's tree at an offset of its text (ITreeNode.FindTokenAt).
+    /// </summary>
+    ITokenNode FindTokenAt(int offset);
   }
 
   public interface ICSharpFile : IFile

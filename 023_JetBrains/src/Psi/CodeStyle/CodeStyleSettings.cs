@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Component;
@@ -85,6 +86,8 @@ namespace JetBrains.MelbeTra.Psi.CodeStyle
 
 		private UsingsSettings myUsingsSettings = new UsingsSettings();
 
+		private Hashtable myLanguageSettings = new Hashtable();
+
 		[ReflectionUtil.Externalizable]
 		public string DefaultExceptionName
 		{
@@ -133,6 +136,20 @@ namespace JetBrains.MelbeTra.Psi.CodeStyle
 		{
 			get { return myUsingsSettings; }
 			set { myUsingsSettings = value; }
+		}
+
+		/// <summary>
+		/// The code style of another language, by the type of its settings (made on first use).
+		/// </summary>
+		public object Get(Type type)
+		{
+			object settings = myLanguageSettings[type];
+			if (settings == null)
+			{
+				settings = Activator.CreateInstance(type);
+				myLanguageSettings[type] = settings;
+			}
+			return settings;
 		}
 		
 		/// <summary>
@@ -194,11 +211,15 @@ namespace JetBrains.MelbeTra.Psi.CodeStyle
 		/// <summary>
 		/// This is a shallow copy: the clone shares its NameSettings, FormatSettings and
 		/// UsingsSettings objects with the original, so changing them through one object also
-		/// changes the other.
+		/// changes the other. The other languages' settings (Get) are copied.
 		/// </summary>
 		public object Clone()
 		{
-			return MemberwiseClone();
+			CodeStyleSettings clone = (CodeStyleSettings) MemberwiseClone();
+			clone.myLanguageSettings = new Hashtable();
+			foreach (DictionaryEntry entry in myLanguageSettings)
+				clone.myLanguageSettings[entry.Key] = ((ICloneable) entry.Value).Clone();
+			return clone;
 		}
 	}
 
