@@ -494,8 +494,9 @@ namespace JetBrains.MelbeTra.Tests
     {
       myHost.Open("Vehicle.cs", "Vehicle");
       Assert.IsTrue(myHost.Exec("ConvertAbstractClassToInterface"));
-      StringAssert.Contains("public interface Vehicle", Text("Vehicle.cs"));
+      Assert.AreEqual("namespace Shop\n{\n    public interface Vehicle\n    {\n        int Wheels();\n    }\n}\n", Text("Vehicle.cs"));
       StringAssert.Contains("public int Wheels()", Text("Car.cs"));
+      Compiles("Vehicle.cs", "Car.cs");
     }
 
     [Test]

@@ -369,7 +369,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
             lBrace = lBrace.NextSibling;
           inserted = lBrace != null ? ModifyUtil.AddChildAfter(lBrace, node) : ModifyUtil.AddChild(body, node);
         }
-        return Declarator(param, inserted);
+        return InBody(Declarator(param, inserted));
       }
     }
 
@@ -392,7 +392,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
             rBrace = rBrace.PrevSibling;
           inserted = rBrace != null ? ModifyUtil.AddChildBefore(rBrace, node) : ModifyUtil.AddChild(body, node);
         }
-        return Declarator(param, inserted);
+        return InBody(Declarator(param, inserted));
       }
     }
 
@@ -662,6 +662,20 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
       if (node is IMultipleDeclarationMemberNode && node.Parent is IMultipleDeclarationNode)
         return node.Parent;
       return node;
+    }
+
+    /// <summary>
+    /// The inserted member as its place allows: in an interface, without the access modifier and
+    /// abstract that it may have had in a class.
+    /// </summary>
+    private ITypeMemberDeclaration InBody(ITypeMemberDeclaration member)
+    {
+      if (this is IInterfaceDeclaration)
+      {
+        member.SetAccessRights(AccessRights.NONE);
+        member.SetAbstract(false);
+      }
+      return member;
     }
 
     /// <summary>

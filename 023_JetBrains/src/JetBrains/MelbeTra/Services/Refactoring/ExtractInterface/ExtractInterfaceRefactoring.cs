@@ -171,9 +171,9 @@ namespace JetBrains.MelbeTra.Services.Refactoring.ExtractInterface
 
 			foreach (IOverridableMember overridableMember in myMembers)
 			{
-				// Source members are copied, given no body, and stripped of their access modifier,
-				// abstract, override and virtual, which are not allowed in interface members. Compiled
-				// members have no declaration, so one is generated from their signature.
+				// Source members are copied, given no body, and stripped of abstract, override and
+				// virtual, which are not allowed in interface members. Compiled members have no
+				// declaration, so one is generated from their signature.
 				if (overridableMember.GetDeclarations().Length > 0)
 				{
 					ITypeMemberDeclaration memberDeclaration = (ITypeMemberDeclaration)overridableMember.GetDeclarations()[0];
@@ -181,7 +181,6 @@ namespace JetBrains.MelbeTra.Services.Refactoring.ExtractInterface
 					PsiUtil.KillBody(memberDeclaration);
 
 					ITypeMemberDeclaration newMemberDeclaration = interfaceDeclaration.AddTypeMemberDeclarationBefore(memberDeclaration, null);
-					newMemberDeclaration.SetAccessRights(AccessRights.NONE);
 					newMemberDeclaration.SetAbstract(false);
 					newMemberDeclaration.SetOverride(false);
 					newMemberDeclaration.SetVirtual(false);
