@@ -777,19 +777,6 @@ namespace DevExpress.XtraTreeList {
 			}
 			if(selectedCount > 1) RefreshRowsInfo();
 		}
-		bool DoSort(TreeListNodes nodes) {
-			if(lockSort != 0) return false;
-			if(SortedColumns.Count == 0) return false;
-			BeginUpdate();
-			try {
-				SortNodes(nodes);
-				focusedRowIndex = GetVisibleIndexByNode(focusedNode);
-				MakeNodeVisible(FocusedNode);
-			} finally {
-				EndUpdate();
-			}
-			return true;
-		}
 		/// <summary>
 		/// Children are sorted before their own level, recursively down the whole tree.
 		/// </summary>

@@ -295,22 +295,6 @@ namespace DevExpress.XtraTreeList {
 			if(style == null) style = this.Styles["Row"];
 			return style;
 		}
-		internal ViewStyle GetWidestRowStyle() {
-			ViewStyle widestRowStyle = null;
-			int maxWidth = 0;
-			for(int i = 0; i < TreeListStylesInfo.RowStyleIds.Length; i ++) {
-				ViewStyle style = this.ViewStylesInfo.GetStyle(TreeListStylesInfo.RowStyleIds[i]);
-				if(style == null) continue;
-				// Measures a fixed sample with each row font; the widest font wins, and the first
-				// non-null style is taken even if its width is 0.
-				int width = Convert.ToInt32(this.ViewInfo.Graphics.MeasureString("Wg", style.Font, 100).Width);
-				if(width > maxWidth || widestRowStyle == null) {
-					widestRowStyle = style;
-					maxWidth = width;
-				}
-			}
-			return widestRowStyle;
-		}
 		internal void FillViewStyles(Hashtable viewStyles) {
 			if(IsLoading) return;
 			viewStyles.Clear();

@@ -445,8 +445,6 @@ namespace DevExpress.XtraTreeList {
 		public DevExpress.XtraTreeList.Painter.TreeListPainter Painter { get { return painter; } }
 		[Browsable(false)]
 		public TreeListState State { get { return handler.State; } }
-		public bool IsSetOption(ViewOptionsFlags option) { return (ViewOptions & option) != 0; }
-		public bool IsSetOption(BehaviorOptionsFlags option) { return (BehaviorOptions & option) != 0; }
 		public bool IsSetOption(PrintOptionsFlags option) { return (PrintOptions & option) != 0; }
 		public bool IsSetOption(MenuOptionsFlags option) { return (MenuOptions & option) != 0; }
 		#endregion

@@ -19,9 +19,9 @@ using DevExpress.XtraTreeList.ViewInfo;
 
 namespace DevExpress.XtraTreeList {
 	/// <summary>
-	/// The part of the control no folder holds: its fields, the property block between the data
-	/// properties and the appearance properties, the events with their Raise methods, painting,
-	/// and the old flag/style surface kept live on top of the Options*/Appearance objects.
+	/// The part of the control no folder holds: its fields, the events with the Raise methods no
+	/// first-commit file writes, the hooks the other parts call, and the old flag/style surface
+	/// kept live on top of the Options*/Appearance objects.
 	/// </summary>
 	public partial class TreeList {
 		#region fields
@@ -61,11 +61,11 @@ namespace DevExpress.XtraTreeList {
 		object rootValue;
 		int deletingNodeID;
 		TreeListColumn pressedColumn, sizedColumn;
-		TreeListNode pressedNode, currentSetFocus, focusedNode, topVisibleNode, focusedNodeCandidate;
+		TreeListNode pressedNode, currentSetFocus, focusedNode, topVisibleNode;
 		object columnsImageList, selectImageList, stateImageList;
 		int lockUpdate, lockScrollUpdate, lockSort, lockListChanged, lockUpdateDataSource, lockUnbound, lockReloadNodes, lockDelete,
-			lockRefresh, lockDeserializing, lockExpandCollapse, closingEditor, focusedNodeChangedCounter, lockInit;
-		bool lockRaiseCellValueChangedEvent, isFocusedNodeDataModified, refreshFired, canFilterNodes, bestFitVisibleOnly, treeListDisposing, mouseIn;
+			lockRefresh, lockDeserializing, lockExpandCollapse, closingEditor;
+		bool lockRaiseCellValueChangedEvent, isFocusedNodeDataModified, refreshFired, canFilterNodes, bestFitVisibleOnly, mouseIn;
 		string keyFieldName, parentFieldName, imageIndexFieldName, previewFieldName, incrementalText, layoutVersion;
 		BorderStyles borderStyle;
 		ShowButtonModeEnum showButtonMode;
@@ -90,29 +90,12 @@ namespace DevExpress.XtraTreeList {
 
 		#region properties
 		void UpdateElementsLookAndFeel() { elementsLookAndFeel.ParentLookAndFeel = lookAndFeel; }
-		void OnLookAndFeel_StyleChanged(object sender, EventArgs e) {
-			UpdateElementsLookAndFeel();
-			viewInfo.RC.NeedsRestore = true;
-			LayoutChanged();
-		}
 
 		internal static int GetImageCount(object images) { ImageList il = images as ImageList; return il == null ? 0 : il.Images.Count; }
 		protected internal TreeListPrinter Printer { get { return printer; } }
 		protected internal VisibleColumnsList VisibleColumns;
 		protected internal VisibleColumnsList SortedColumns;
 		protected internal bool IsInitialized { get { return !IsLoading; } }
-		/// <summary>A data source set before the control had a binding context is bound once it gets one.</summary>
-		protected override void OnBindingContextChanged(EventArgs e) {
-			base.OnBindingContextChanged(e);
-			if(DataSource != null && !IsLoading) UpdateDataSource(true);
-		}
-		public override bool IsLoading { get { return base.IsLoading || lockInit != 0; } }
-		public override void BeginInit() { base.BeginInit(); lockInit++; }
-		public override void EndInit() { lockInit--; base.EndInit(); }
-		protected override void OnLoaded() {
-			base.OnLoaded();
-			OnLoadedCore();
-		}
 		protected virtual void OnLoadedCore() {
 			if(IsLoading) return;
 			BeginUpdate();
@@ -126,47 +109,12 @@ namespace DevExpress.XtraTreeList {
 			finally { EndUpdate(); }
 		}
 
-		public TreeListOptionsPrint OptionsPrint { get { return optionsPrint; } }
-		public TreeListOptionsMenu OptionsMenu { get { return optionsMenu; } }
 		internal void SetPressedColumn(TreeListColumn column) { pressedColumn = column; }
 		internal void SetSizedColumn(TreeListColumn column) { sizedColumn = column; }
 		internal void SetPressedNode(TreeListNode node) { pressedNode = node; }
 		protected internal object DXAccessible { get { return null; } }
-		protected internal virtual bool CanFocusNode(TreeListNode oldNode, TreeListNode node) {
-			isFocusedNodeDataModified = !CheckValidateFocusNode();
-			if(isFocusedNodeDataModified) {
-				if(ContainerHelper.AllowHideException) throw new HideException();
-				return false;
-			}
-			bool allow = true;
-			RaiseBeforeFocusNode(oldNode, node, ref allow);
-			return allow;
-		}
 		protected internal virtual string GetNodeDisplayText(TreeListNode node, TreeListColumn column) {
-			return column.Format.GetDisplayText(InternalGetNodeDisplayValue(node, column));
-		}
-		/// <summary>The value a cell shows: its data, or what a GetNodeDisplayValue handler puts in its place.</summary>
-		protected internal virtual object InternalGetNodeDisplayValue(TreeListNode node, TreeListColumn column) {
-			object value = node[column];
-			GetNodeDisplayValueEventHandler h = (GetNodeDisplayValueEventHandler)Events[getNodeDisplayValue];
-			if(h == null) return value;
-			GetNodeDisplayValueEventArgs e = new GetNodeDisplayValueEventArgs(column, node, value);
-			h(this, e);
-			return e.Value;
-		}
-		protected internal bool ExistsCompareNodeValuesHandler { get { return Events[compareNodeValues] != null; } }
-		protected internal int InternalGetCompareResult(CompareNodeValuesEventArgs e) { RaiseCompareNodeValues(e); return e.Result; }
-		protected internal void InternalNodeChanged(TreeListNode node, NodeChangeTypeEnum change) {
-			NodeChangedEventHandler h = (NodeChangedEventHandler)Events[nodeChanged];
-			if(h != null) h(this, new NodeChangedEventArgs(node, change));
-			if(IsLockUpdate) return;
-			if(change == NodeChangeTypeEnum.HasChildren) { ResetNodesCounters(); LayoutChanged(); }
-			else if(change != NodeChangeTypeEnum.Tag) InvalidateNode(node);
-		}
-		protected internal int InternalCalcNodeDragImageIndex(CalcNodeDragImageIndexEventArgs args) {
-			CalcNodeDragImageIndexEventHandler h = (CalcNodeDragImageIndexEventHandler)Events[calcNodeDragImageIndex];
-			if(h != null) h(this, args);
-			return args.ImageIndex;
+			return column.Format.GetDisplayText(InternalGetNodeValue(node, column));
 		}
 		internal int InternalCalcNodeHeight(TreeListNode node, int height) {
 			CalcNodeHeightEventHandler h = (CalcNodeHeightEventHandler)Events[calcNodeHeight];
@@ -175,26 +123,6 @@ namespace DevExpress.XtraTreeList {
 			h(this, e);
 			return e.NodeHeight;
 		}
-		internal int InternalGetStateImage(TreeListNode node) {
-			GetStateImageEventHandler h = (GetStateImageEventHandler)Events[getStateImage];
-			if(h == null) return node.StateImageIndex;
-			GetStateImageEventArgs e = new GetStateImageEventArgs(node, node.StateImageIndex);
-			h(this, e);
-			return e.NodeImageIndex;
-		}
-		internal int InternalGetSelectImage(TreeListNode node, bool focused) {
-			int index = focused ? node.SelectImageIndex : node.ImageIndex;
-			GetSelectImageEventHandler h = (GetSelectImageEventHandler)Events[getSelectImage];
-			if(h == null) return index;
-			GetSelectImageEventArgs e = new GetSelectImageEventArgs(node, index, focused);
-			h(this, e);
-			return e.NodeImageIndex;
-		}
-		/// <summary>The widest of the row styles, for best fit.</summary>
-		protected internal ViewStyle GetWidestRowStyle() { return viewInfo.RC.OddRowStyle; }
-		/// <summary>Flags that are set: read from the options objects.</summary>
-		protected internal bool IsSetOption(ViewOptionsFlags flag) { return (ViewOptionsCore & flag) != 0; }
-		protected internal bool IsSetOption(BehaviorOptionsFlags flag) { return (BehaviorOptionsCore & flag) != 0; }
 		void PerformFilteringNodes() {
 			FilterNodeEventHandler h = (FilterNodeEventHandler)Events[filterNode];
 			if(h == null) return;
@@ -209,30 +137,6 @@ namespace DevExpress.XtraTreeList {
 				treeList.RaiseFilterNodeEvent(e);
 			}
 		}
-		protected virtual void OnColumnAdded(TreeListColumn column) {
-			if(column.VisibleIndex >= 0 && !VisibleColumns.Contains(column)) VisibleColumns.Add(column);
-		}
-		protected virtual void OnColumnRemoved(TreeListColumn column) {
-			VisibleColumns.Remove(column);
-			SortedColumns.Remove(column);
-			if(focusedCellIndex >= VisibleColumns.Count) focusedCellIndex = VisibleColumns.Count - 1;
-		}
-		protected virtual void Columns_Changed(object sender, CollectionChangeEventArgs e) {
-			TreeListColumn column = e.Element as TreeListColumn;
-			if(column != null) {
-				if(e.Action == CollectionChangeAction.Add) OnColumnAdded(column);
-				else if(e.Action == CollectionChangeAction.Remove) OnColumnRemoved(column);
-			}
-			else VisibleColumns.Clear();
-			if(column != null && e.Action == CollectionChangeAction.Add) SetColumnHandle(column);
-			NormalizeVisibleColumnIndices();
-			if(focusedCellIndex < 0 && VisibleColumns.Count > 0) focusedCellIndex = 0;
-			LayoutChanged();
-		}
-		protected internal virtual void InternalColumnChanged(TreeListColumn column) {
-			LayoutChanged();
-			RaiseColumnChanged(column);
-		}
 		protected internal virtual void InternalColumnWidthChanged(TreeListColumn column) {
 			LayoutChanged();
 			RaiseColumnWidthChanged(column);
@@ -242,11 +146,6 @@ namespace DevExpress.XtraTreeList {
 			RecalcSortColumns(column, (Control.ModifierKeys & Keys.Shift) == 0);
 			DoSort(Nodes, true);
 			LayoutChanged();
-		}
-		protected override void OnPaint(PaintEventArgs e) {
-			UpdateLayout();
-			if(!ViewInfo.IsValid) ViewInfo.CalcViewInfo();
-			Painter.DoDraw(ViewInfo, new DXPaintEventArgs(e));
 		}
 		protected override void OnPaintBackground(PaintEventArgs e) { }
 		#endregion
@@ -293,17 +192,6 @@ namespace DevExpress.XtraTreeList {
 				if(OptionsSelection.EnableAppearanceFocusedCell) f |= SelectionOptionsFlags.EnableAppearanceFocusedCell;
 				return f;
 			}
-		}
-		/// <summary>The old menu flags, read from and written to OptionsMenu.</summary>
-		[Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
-		public MenuOptionsFlags MenuOptions {
-			get {
-				MenuOptionsFlags f = MenuOptionsFlags.None;
-				if(OptionsMenu.EnableColumnMenu) f |= MenuOptionsFlags.EnableColumnMenu;
-				if(OptionsMenu.EnableFooterMenu) f |= MenuOptionsFlags.EnableFooterMenu;
-				return f;
-			}
-			set { OptionsMenu.ConvertFromFlags(value); }
 		}
 		#endregion
 
@@ -399,17 +287,27 @@ namespace DevExpress.XtraTreeList {
 			try { h(this, new FocusedNodeChangedEventArgs(oldNode, node)); }
 			finally { focusedNodeChangedCounter--; }
 		}
-		protected internal virtual void RaiseCellValueChanged(CellValueChangedEventArgs e) { CellValueChangedEventHandler h = (CellValueChangedEventHandler)Events[cellValueChanged]; if(h != null) h(this, e); }
-		protected internal virtual void RaiseCellValueChanging(CellValueChangedEventArgs e) { CellValueChangedEventHandler h = (CellValueChangedEventHandler)Events[cellValueChanging]; if(h != null) h(this, e); }
-		protected internal virtual void RaiseColumnChanged(TreeListColumn column) { ColumnChangedEventHandler h = (ColumnChangedEventHandler)Events[columnChanged]; if(h != null) h(this, new ColumnChangedEventArgs(column)); }
-		protected internal virtual void RaiseColumnWidthChanged(TreeListColumn column) { ColumnChangedEventHandler h = (ColumnChangedEventHandler)Events[columnWidthChanged]; if(h != null) h(this, new ColumnChangedEventArgs(column)); }
-		protected internal virtual void RaiseCreateCustomNode(CreateCustomNodeEventArgs e) { CreateCustomNodeEventHandler h = (CreateCustomNodeEventHandler)Events[createCustomNode]; if(h != null) h(this, e); }
-		protected internal virtual void RaiseGetCustomNodeCellEdit(GetCustomNodeCellEditEventArgs e, ref RepositoryItem item) {
-			GetCustomNodeCellEditEventHandler h = (GetCustomNodeCellEditEventHandler)Events[customNodeCellEdit];
+		/// <summary>The older name of the GetCustomNodeCellEdit event's key.</summary>
+		static object getCustomNodeCellEdit { get { return customNodeCellEdit; } }
+		protected virtual void RaiseNodeChanged(NodeChangedEventArgs e) { NodeChangedEventHandler h = (NodeChangedEventHandler)Events[nodeChanged]; if(h != null) h(this, e); }
+		protected virtual void RaiseCalcNodeDragImageIndex(CalcNodeDragImageIndexEventArgs e) { CalcNodeDragImageIndexEventHandler h = (CalcNodeDragImageIndexEventHandler)Events[calcNodeDragImageIndex]; if(h != null) h(this, e); }
+		protected virtual void RaiseGetStateImage(TreeListNode node, ref int imageIndex) {
+			GetStateImageEventHandler h = (GetStateImageEventHandler)Events[getStateImage];
 			if(h == null) return;
-			h(this, e);
-			if(e.RepositoryItem != null) item = e.RepositoryItem;
+			GetStateImageEventArgs e = new GetStateImageEventArgs(node, imageIndex); h(this, e); imageIndex = e.NodeImageIndex;
 		}
+		protected virtual void RaiseGetSelectImage(TreeListNode node, bool focused, ref int imageIndex) {
+			GetSelectImageEventHandler h = (GetSelectImageEventHandler)Events[getSelectImage];
+			if(h == null) return;
+			GetSelectImageEventArgs e = new GetSelectImageEventArgs(node, imageIndex, focused); h(this, e); imageIndex = e.NodeImageIndex;
+		}
+		/// <summary>What a GetNodeDisplayValue handler puts in the place of a cell's data.</summary>
+		protected virtual void RaiseGetNodeDisplayValue(GetNodeDisplayValueEventArgs e, ref object value) {
+			GetNodeDisplayValueEventHandler h = (GetNodeDisplayValueEventHandler)Events[getNodeDisplayValue];
+			if(h == null) return;
+			h(this, e); value = e.Value;
+		}
+		protected internal virtual void RaiseColumnWidthChanged(TreeListColumn column) { ColumnChangedEventHandler h = (ColumnChangedEventHandler)Events[columnWidthChanged]; if(h != null) h(this, new ColumnChangedEventArgs(column)); }
 		protected internal virtual AppearanceObject RaiseGetCustomNodeCellStyle(GetCustomNodeCellStyleEventArgs e) {
 			GetCustomNodeCellStyleEventHandler h = (GetCustomNodeCellStyleEventHandler)Events[nodeCellStyle];
 			if(h != null) h(this, e);
@@ -429,38 +327,15 @@ namespace DevExpress.XtraTreeList {
 			h(this, e);
 			value = e.CustomValue;
 		}
-		protected internal virtual void RaiseGetPreviewText(TreeListNode node, ref string text) {
-			GetPreviewTextEventHandler h = (GetPreviewTextEventHandler)Events[getPreviewText];
-			if(h == null) return;
-			GetPreviewTextEventArgs e = new GetPreviewTextEventArgs(node, text); h(this, e); text = e.PreviewText;
-		}
 		protected internal virtual void RaiseGetPrintPreviewText(TreeListNode node, ref string text) {
 			GetPreviewTextEventHandler h = (GetPreviewTextEventHandler)Events[getPrintPreviewText];
 			if(h == null) return;
 			GetPreviewTextEventArgs e = new GetPreviewTextEventArgs(node, text); h(this, e); text = e.PreviewText;
 		}
-		protected internal virtual void RaiseShowingEditor(ref bool cancel) {
-			CancelEventHandler h = (CancelEventHandler)Events[showingEditor];
-			if(h == null) return;
-			CancelEventArgs e = new CancelEventArgs(cancel);
-			h(this, e);
-			cancel = e.Cancel;
-		}
-		protected internal virtual void RaiseShownEditor() { EventHandler h = (EventHandler)Events[shownEditor]; if(h != null) h(this, EventArgs.Empty); }
-		protected internal virtual void RaiseHiddenEditor() { EventHandler h = (EventHandler)Events[hiddenEditor]; if(h != null) h(this, EventArgs.Empty); }
 		protected internal virtual void RaiseSelectionChanged() { EventHandler h = (EventHandler)Events[selectionChanged]; if(h != null) h(this, EventArgs.Empty); }
 		protected internal virtual void RaiseStateChanged() { EventHandler h = (EventHandler)Events[stateChanged]; if(h != null) h(this, EventArgs.Empty); }
-		protected internal virtual void RaiseColumnButtonClick() { EventHandler h = (EventHandler)Events[columnButtonClick]; if(h != null) h(this, EventArgs.Empty); }
 		protected internal virtual void RaiseStateImageClick(NodeClickEventArgs e) { NodeClickEventHandler h = (NodeClickEventHandler)Events[stateImageClick]; if(h != null) h(this, e); }
 		protected internal virtual void RaiseSelectImageClick(NodeClickEventArgs e) { NodeClickEventHandler h = (NodeClickEventHandler)Events[selectImageClick]; if(h != null) h(this, e); }
-		protected internal virtual void RaiseValidateNode(ValidateNodeEventArgs e) { ValidateNodeEventHandler h = (ValidateNodeEventHandler)Events[validateNode]; if(h != null) h(this, e); }
-		/// <summary>With no handler the error is shown to the user, as for an invalid editor value.</summary>
-		protected internal virtual void RaiseInvalidNodeException(InvalidNodeExceptionEventArgs e) {
-			InvalidNodeExceptionEventHandler h = (InvalidNodeExceptionEventHandler)Events[invalidNodeException];
-			if(h != null) h(this, e);
-			if(e.ExceptionMode == ExceptionMode.ThrowException) throw e.Exception;
-			if(e.ExceptionMode == ExceptionMode.DisplayError) MessageBox.Show(this, e.ErrorText, e.WindowCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
-		}
 		#endregion
 	}
 
@@ -470,9 +345,6 @@ namespace DevExpress.XtraTreeList {
 		void AfterSort();
 	}
 
-	/// <summary>Old flags of the selection options (kept for converting old designer code).</summary>
-	[Flags]
-	public enum SelectionOptionsFlags { None = 0, InvertSelection = 1, EnableAppearanceFocusedRow = 2, EnableAppearanceFocusedCell = 4 }
 }
 namespace DevExpress.XtraTreeList {
 	public partial class TreeList {

@@ -239,6 +239,7 @@ namespace DevExpress.XtraTreeList.ViewInfo {
 		TreeList treeList;
 		public TreeListViewStylesInfo(TreeList treeList) { this.treeList = treeList; }
 		ViewStyle Get(string name) { return treeList.GetStyleByName(name); }
+		public ViewStyle GetStyle(int styleId) { return Get(TreeListStylesInfo.DefaultStyleNames[styleId]); }
 		public ViewStyle TreeLine { get { return Get("TreeLine"); } }
 		public ViewStyle Row { get { return Get("Row"); } }
 		public ViewStyle Empty { get { return Get("Empty"); } }

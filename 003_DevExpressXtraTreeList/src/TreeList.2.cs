@@ -420,7 +420,7 @@ namespace DevExpress.XtraTreeList {
 			DesignHelper.FireChanged(this, IsLoading, IsDesignMode, GetService(typeof(IComponentChangeService)) as IComponentChangeService);
 		}
 		#endregion
-#if XTRATREELIST3_REPEATS // repeats of 002 TreeList members (and 003-only enum layouts the callers do not fit); 002 is built
+#if XTRATREELIST3_REPEATS // repeats of 002 TreeList members; 002 is built
 		#region Painting
 		#region Paint Appearance
 		[XtraSerializableProperty(), Category("Appearance"), DefaultValue(LineStyle.Percent50)]

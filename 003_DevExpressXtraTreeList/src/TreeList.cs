@@ -25,7 +25,7 @@ using DevExpress.XtraTreeList.Scrolling;
 using DevExpress.XtraTreeList.Dragging;
 using DevExpress.XtraEditors.Container;
 namespace DevExpress.XtraTreeList {
-#if XTRATREELIST3_REPEATS // repeats of 002 TreeList members (and 003-only enum layouts the callers do not fit); 002 is built
+#if XTRATREELIST3_REPEATS_OF_001 // 003's layouts of types that 001 holds with the members the callers name; 001's are built
 	#region public enum ViewOptions
 	///<exclude/>
 	[Flags]
@@ -56,6 +56,7 @@ namespace DevExpress.XtraTreeList {
 		EnableColumnSize = 1024
 	}
 	#endregion
+#endif
 	#region public enum SelectionOptions
 	///<exclude/>
 	[Flags]
@@ -73,9 +74,12 @@ namespace DevExpress.XtraTreeList {
 		///<exclude/>
 		UseBandsWhenCustomizing = 16,
 		///<exclude/>
-		EnableAlphaBlend = 32
+		EnableAlphaBlend = 32,
+		// The flags TreeListOptionsSelection converts.
+		InvertSelection = 64, EnableAppearanceFocusedRow = 128, EnableAppearanceFocusedCell = 256
 	}
 	#endregion
+#if XTRATREELIST3_REPEATS_OF_001 // 003's layouts of types that 001 holds with the members the callers name; 001's are built
 	#region public enum BehaviorOptions
 	///<exclude/>
 	[Flags]
@@ -131,6 +135,7 @@ namespace DevExpress.XtraTreeList {
 		MenuColumnColumnSorting = 2
 	}
 	#endregion
+#endif
 	#region public enum ImageIndexFields
 	///<exclude/>
 	[Flags]
@@ -147,6 +152,7 @@ namespace DevExpress.XtraTreeList {
 		ImageIndex3 = 8
 	}
 	#endregion
+#if XTRATREELIST3_REPEATS_OF_001 // 003's layouts of types that 001 holds with the members the callers name; 001's are built
 	///<exclude/>
 	public enum LineStyle {
 		///<exclude/>
@@ -183,11 +189,13 @@ namespace DevExpress.XtraTreeList {
 	]
 	public partial class TreeList :
 		EditorContainer, IPrintable,  IXtraSerializable, INavigatableControl, IToolTipControlClient, IAppearanceOwner, ISupportLookAndFeel, IDXManagerPopupMenu {
-#if XTRATREELIST3_REPEATS // repeats of 002 TreeList members (and 003-only enum layouts the callers do not fit); 002 is built
 		int focusedNodeChangedCounter = 0;
+#if XTRATREELIST3_REPEATS // repeats of 002 TreeList members; 002 is built
 		Point contextMenuPoint = DragWindow.InvisiblePoint;
+#endif
 		TreeListNode focusedNodeCandidate = null;
 		#region Init
+#if XTRATREELIST3_REPEATS // repeats of 002 TreeList members; 002 is built
 		///<exclude/>
 		public TreeList() : base() {
 			appearance = new TreeListAppearanceCollection(this);
@@ -392,7 +400,9 @@ namespace DevExpress.XtraTreeList {
 				EndUpdate();
 			}
 		}
+#endif
 		bool treeListDisposing;
+#if XTRATREELIST3_REPEATS // repeats of 002 TreeList members; 002 is built
 		///<exclude/>
 		protected override void Dispose(bool disposing) {
 			// This flag is set before any teardown, so code reached from the calls below can read
@@ -441,7 +451,9 @@ namespace DevExpress.XtraTreeList {
 			}
 			base.Dispose(disposing);
 		}
+#endif
 		#endregion
+#if XTRATREELIST3_REPEATS // repeats of 002 TreeList members; 002 is built
 		///<exclude/>
 		public static void About() {
 			DevExpress.Utils.About.AboutForm.Show(typeof(DevExpress.XtraTreeList.TreeList), DevExpress.Utils.About.ProductKind.XtraTreeList);
@@ -449,7 +461,7 @@ namespace DevExpress.XtraTreeList {
 
 #endif
 		#region Properties
-#if XTRATREELIST3_REPEATS // repeats of 002 TreeList members (and 003-only enum layouts the callers do not fit); 002 is built
+#if XTRATREELIST3_REPEATS // repeats of 002 TreeList members; 002 is built
 		///<exclude/>
 		[DefaultValue(null),
 		TypeConverter("System.Windows.Forms.Design.DataSourceConverter, System.Design"),
@@ -665,6 +677,7 @@ namespace DevExpress.XtraTreeList {
 			}
 		}
 		bool ShouldSerializeOptionsPrint() { return OptionsPrint.ShouldSerializeCore(this); }
+#endif
 		///<exclude/>
 		[XtraSerializableProperty(XtraSerializationVisibility.Collection, XtraSerializationFlags.Cloneable), 
 		Category("Options"),
@@ -686,7 +699,6 @@ namespace DevExpress.XtraTreeList {
 		Category("Options"),
 		DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public TreeListOptionsMenu OptionsMenu { get { return optionsMenu; } }
-#endif
 		///<exclude/>
 		[DefaultValue(XtraEditors.Controls.BorderStyles.Default),
 		Category("Appearance"),

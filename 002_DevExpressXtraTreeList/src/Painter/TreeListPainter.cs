@@ -40,6 +40,8 @@ namespace DevExpress.XtraTreeList.Painter {
 		protected TreeList TreeList { get { return paintLink.TreeList; } }
 		public virtual ObjectPainter Header { get { return paintLink.ElementPainters.Header; } }
 		public virtual ObjectPainter FooterCell { get { return paintLink.ElementPainters.FooterCell; } }
+		/// <summary>Nothing is kept to update: the element painters are read from the look and feel at each paint.</summary>
+		public virtual void UpdateElementPainters() { }
 		public virtual void DoDraw(TreeListViewInfo viewInfo, DXPaintEventArgs e) {
 			using(GraphicsCache cache = new GraphicsCache(e)) {
 				DrawEmptyArea(viewInfo, cache);

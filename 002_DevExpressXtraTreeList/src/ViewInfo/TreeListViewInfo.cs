@@ -347,7 +347,7 @@ namespace DevExpress.XtraTreeList.ViewInfo {
 			if(cell.EditorViewInfo == null) cell.CreateViewInfo();
 			BaseEditViewInfo vi = cell.EditorViewInfo;
 			vi.Format.Assign(column.Format);
-			vi.EditValue = treeList.InternalGetNodeDisplayValue(node, column);
+			vi.EditValue = treeList.InternalGetNodeValue(node, column);
 			vi.ErrorIconText = treeList.GetColumnError(column, node);
 			UpdateRowCellPaintAppearance(cell);
 			vi.PaintAppearance = cell.PaintAppearance;

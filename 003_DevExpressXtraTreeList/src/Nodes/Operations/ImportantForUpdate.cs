@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using DevExpress.Utils;
 namespace DevExpress.XtraTreeList.Nodes.Operations {
-#if XTRATREELIST3_REPEATS // repeats of 001's TreeListOperationFindNodeCloneByID, FindNodeByFieldVal, BoundSynchronizeNodesID; 001 is built
+#if XTRATREELIST3_REPEATS_OF_001 // repeats of 001's TreeListOperationFindNodeCloneByID, FindNodeByFieldVal, BoundSynchronizeNodesID; 001 is built
 	/// <summary>
 	/// Finds a node by ID while ignoring nodeParent and its whole subtree, so a match inside that
 	/// branch is never returned.
