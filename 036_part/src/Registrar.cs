@@ -464,7 +464,7 @@ public class Registrar
 				try
 				{
 					// "A.dll" gives "A.pdb" in the same directory as its assembly.
-					string pdbFileName = Path.GetFileNameWithoutExtension( fileName ) + ".pdb";
+					string pdbFileName = Path.ChangeExtension( fileName, ".pdb" );
 					string srcAssemblyPath = Path.Combine( programDir, fileName );
 					string srcSymbolPath = Path.Combine( programDir, pdbFileName );
 					string dstAssemblyPath = Path.Combine( targetDir, fileName );
@@ -472,6 +472,8 @@ public class Registrar
 
 					if ( ourDoCopy )
 					{
+						// A file in a subfolder (plugins/Cvs/A.dll) gets its folder.
+						Directory.CreateDirectory( Path.GetDirectoryName( dstAssemblyPath ) );
 						File.Copy( srcAssemblyPath, dstAssemblyPath, true );
 						// A missing symbol file is skipped. The assembly itself must exist, or the
 						// copy fails.
@@ -484,6 +486,10 @@ public class Registrar
 							File.Delete( dstAssemblyPath );
 						if ( File.Exists( dstSymbolPath ) )
 							File.Delete( dstSymbolPath );
+						// The subfolders the file leaves empty go too (plugins/Cvs, then plugins).
+						for ( string dir = Path.GetDirectoryName( fileName ); dir != ""; dir = Path.GetDirectoryName( dir ) )
+							if ( Directory.Exists( Path.Combine( targetDir, dir ) ) && Directory.GetFileSystemEntries( Path.Combine( targetDir, dir ) ).Length == 0 )
+								Directory.Delete( Path.Combine( targetDir, dir ) );
 					}
 				}
 				catch ( Exception e )

@@ -1,8 +1,10 @@
 using System;
+using System.Collections;
 using System.ComponentModel;
 using System.IO;
 using System.Reflection;
 using System.Runtime.InteropServices;
+using System.Xml;
 using Microsoft.Win32;
 using NUnit.Framework;
 
@@ -127,14 +129,32 @@ namespace RegistrarTests
       }
     }
 
+    /// <summary>
+    /// What /copy puts into a fresh folder is the add-in whole: loaded from that folder alone (a new domain
+    /// probing only it, and the host's own assemblies), Connect's assembly, the assembly list's, DupCodeSearch and the
+    /// CVS plug-in load and all their types resolve.
+    /// </summary>
     [Test]
-    public void CopyPutsBothAssembliesAndSymbolsIntoTargetDir()
+    public void CopyInstallsWhatTheAddInLoads()
     {
       string target = Path.Combine(myTempDir, "target");
       Directory.CreateDirectory(target);
       Assert.AreEqual(0, Run("/copy", "/targetdir=" + target), myOutput.ToString());
-      foreach (string file in new string[] {"JetBrains.MelbeTra.dll", "JetBrains.MelbeTra.pdb", "JetBrains.MelbeTra.Services.dll", "JetBrains.MelbeTra.Services.pdb"})
+      foreach (string file in new string[] {"JetBrains.MelbeTra.pdb", "JetBrains.MelbeTra.Services.pdb"})
         Assert.IsTrue(File.Exists(Path.Combine(target, file)), file);
+
+      AppDomainSetup setup = new AppDomainSetup();
+      setup.ApplicationBase = target;
+      AppDomain domain = AppDomain.CreateDomain("installed add-in", null, setup);
+      try
+      {
+        AddInLoader loader = (AddInLoader) domain.CreateInstanceFromAndUnwrap(typeof (AddInLoader).Assembly.Location, typeof (AddInLoader).FullName);
+        Assert.AreEqual("", loader.Load(myBinDir));
+      }
+      finally
+      {
+        AppDomain.Unload(domain);
+      }
     }
 
     [Test]
@@ -176,7 +196,7 @@ namespace RegistrarTests
 
     /// <summary>
     /// RegAsm (stubs/RegAsm) where Registrar starts it: register writes the COM keys of both
-    /// assemblies' classes and the host's keys; uninstall removes both and the add-in's files.
+    /// assemblies' classes and the host's keys; uninstall removes both and the add-in's files, leaving its folder empty.
     /// </summary>
     [Test]
     public void RegisterThenUninstallWithRegAsm()
@@ -203,7 +223,7 @@ namespace RegistrarTests
       Assert.IsNull(Registry.ClassesRoot.OpenSubKey("MelbeTra"));
       Assert.IsNull(Registry.ClassesRoot.OpenSubKey("MelbeTra.TextMarkerTypeProvider"));
       Assert.IsNull(Registry.LocalMachine.OpenSubKey(VSRoot + @"\AddIns\MelbeTra"));
-      Assert.IsFalse(File.Exists(Path.Combine(Path.Combine(myTempDir, "PrivateAssemblies"), "JetBrains.MelbeTra.dll")));
+      Assert.IsEmpty(Directory.GetFileSystemEntries(Path.Combine(myTempDir, "PrivateAssemblies")));
     }
 
     [Test]
@@ -220,6 +240,49 @@ namespace RegistrarTests
       Assert.AreEqual(-1, Run("/bogus"));
       StringAssert.Contains("Warning: unknown command-line argument /bogus", myOutput.ToString());
       StringAssert.Contains("Failed to retrieve registry key " + VSRoot, myOutput.ToString());
+    }
+  }
+
+  /// <summary>
+  /// Runs in the domain of the installed folder: loads the add-in as the host and its shell do (Connect's assembly, the
+  /// shell's assembly list by name, DupCodeSearch by name, the plug-in from its file) and resolves their types. Gives
+  /// what failed, if anything.
+  /// </summary>
+  public class AddInLoader : MarshalByRefObject
+  {
+    /// <summary>
+    /// What the host holds itself (the Visual Studio interop assemblies and office.dll): taken from its folder.
+    /// </summary>
+    private static readonly string[] HOST_ASSEMBLIES = {"Microsoft.VisualStudio.Interop", "Microsoft.VisualStudio.Imaging.Interop.14.0.DesignTime", "office"};
+
+    public string Load(string hostDir)
+    {
+      AppDomain.CurrentDomain.AssemblyResolve += delegate(object sender, ResolveEventArgs args)
+      {
+        string name = new AssemblyName(args.Name).Name;
+        return Array.IndexOf(HOST_ASSEMBLIES, name) < 0 ? null : Assembly.LoadFrom(Path.Combine(hostDir, name + ".dll"));
+      };
+      ArrayList assemblies = new ArrayList();
+      assemblies.Add(Assembly.Load("JetBrains.MelbeTra"));
+      XmlDocument list = new XmlDocument();
+      list.Load(Assembly.Load("JetBrains.MelbeTra.Services").GetManifestResourceStream("JetBrains.resources.AllAssemblies.xml"));
+      foreach (XmlElement element in list.SelectNodes("Assemblies/Assembly"))
+        assemblies.Add(Assembly.Load(element.GetAttribute("name")));
+      assemblies.Add(Assembly.Load("DupCodeSearch"));
+      assemblies.Add(Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "plugins/Cvs/JetBrains.MelbeTra.Vcs.Cvs.dll")));
+      string failures = "";
+      foreach (Assembly assembly in assemblies)
+      {
+        try
+        {
+          assembly.GetTypes();
+        }
+        catch (ReflectionTypeLoadException e)
+        {
+          failures += assembly.GetName().Name + ": " + e.LoaderExceptions[0].Message + "\n";
+        }
+      }
+      return failures;
     }
   }
 }
