@@ -17,6 +17,7 @@ namespace JetBrains.MelbeTra.Psi {
     EscapedName = SHORT,
     // ... and the newer code's
     FQN = QUALIFIED,
-    NAME = SHORT
+    NAME = SHORT,
+    SIMPLE = SHORT
   }
 }

@@ -12,6 +12,7 @@ namespace JetBrains.MelbeTra.Psi {
     ALWAYS = AFTER,
     QUALIFIED = AFTER,
     BRACE_1 = AFTER_IN_PARENTHESIS,
-    FULL = AFTER
+    FULL = AFTER,
+    FQ = QUALIFIED
   }
 }

@@ -366,4 +366,11 @@ namespace JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree
         myToolTip.SetToolTip(this, tip);
     }
   }
+
+  /// <summary>
+  /// The name the newer dialogs (014's ImplementAbstractMemberPanel) give the tree with check boxes.
+  /// </summary>
+  public class TreeControlWithCheckBoxes : DevExpressTreeControl
+  {
+  }
 }
