@@ -78,7 +78,8 @@ namespace MelbeTra
 			UpdateState(this, EventArgs.Empty);
 		}
 
-		public string FilePath { get { return myPathTextBox.Text; } }
+		/// <summary>None once the dialog is cancelled.</summary>
+		public string FilePath { get { return DialogResult == DialogResult.Cancel ? null : myPathTextBox.Text; } }
 		public string ProjectPath { get { return myProjectPathTextBox.Text; } }
 		public bool IsRecursively { get { return myRecursiveCheckBox.Checked; } }
 		public bool IsTracked { get { return myTrackedCheckBox.Checked; } }

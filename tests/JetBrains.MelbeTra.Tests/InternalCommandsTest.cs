@@ -121,6 +121,64 @@ namespace JetBrains.MelbeTra.Tests
       Assert.IsNotNull(VSConnectivity.GetCommandByName("MelbeTra.GC"));
     }
 
+    /// <summary>
+    /// The host's QueryStatus of the add-in's command shows it checked.
+    /// </summary>
+    private bool Checked(string command)
+    {
+      EnvDTE.vsCommandStatus status = 0;
+      object text = null;
+      ((EnvDTE.IDTCommandTarget) myHost.Dte.AddInsList.Find("MelbeTra").Object).QueryStatus("MelbeTra." + command, EnvDTE.vsCommandStatusTextWanted.vsCommandStatusTextWantedNone, ref status, ref text);
+      return (status & EnvDTE.vsCommandStatus.vsCommandStatusLatched) != 0;
+    }
+
+    /// <summary>
+    /// The switch of the solution's persistent caches, on at the start. Off: reopened, the solution stores no caches,
+    /// and the command shows unchecked. On again: its dialog cancelled (a folder typed in) changes nothing; a folder
+    /// chosen gets the caches (a folder of the solution's own, with its check file and the components' folders),
+    /// now and when the solution opens, and the command shows checked.
+    /// </summary>
+    [Test]
+    public void PersistenceFlagStoresTheCachesInTheFolderChosen()
+    {
+      string root = Path.GetDirectoryName(Path.GetDirectoryName(myHost.PathOf("Item.cs")));
+      string chosen = Path.Combine(root, "caches");
+      Directory.CreateDirectory(chosen);
+      try
+      {
+        Assert.IsTrue(Checked("PersistenceFlag"));
+        Assert.IsTrue(myHost.Exec("PersistenceFlag"));
+        Assert.IsFalse(Checked("PersistenceFlag"));
+        Directory.Delete(Path.Combine(root, "_MelbeTra.Solution"), true);
+        myHost.Dte.Solution.Open(Path.Combine(root, "Solution.sln"));
+        Assert.IsFalse(Directory.Exists(Path.Combine(root, "_MelbeTra.Solution")), "stored while off");
+
+        foreach (DialogResult answer in new DialogResult[] {DialogResult.Cancel, DialogResult.OK})
+          using (HostUser user = new HostUser())
+          {
+            user.Answer(typeof (global::MelbeTra.AddToProjectForm), delegate(Form form)
+            {
+              ((TextBox) HostUser.Member(form, "myPathTextBox")).Text = chosen;
+              form.DialogResult = answer;
+            });
+            Assert.IsTrue(myHost.Exec("PersistenceFlag"));
+            Assert.AreEqual(answer == DialogResult.OK, Checked("PersistenceFlag"));
+            Assert.AreEqual(answer == DialogResult.OK ? 1 : 0, Directory.GetDirectories(chosen).Length);
+          }
+        string caches = Directory.GetDirectories(chosen)[0];
+        StringAssert.EndsWith("Solution", caches);
+        Assert.IsTrue(File.Exists(Path.Combine(caches, "__cachecheck")));
+        Directory.Delete(caches, true);
+        myHost.Dte.Solution.Open(Path.Combine(root, "Solution.sln"));
+        Assert.IsTrue(File.Exists(Path.Combine(caches, "__cachecheck")), "stored at the open");
+        Assert.Greater(Directory.GetDirectories(caches).Length, 1);
+      }
+      finally
+      {
+        JetBrains.MelbeTra.Psi.PsiConfiguration.Instance.PersistCaches = true;
+      }
+    }
+
     private class Configuration : IDataProvider
     {
       private readonly XmlElement myElement;
