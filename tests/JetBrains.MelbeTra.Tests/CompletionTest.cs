@@ -12,7 +12,7 @@ namespace JetBrains.MelbeTra.Tests
   [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
   public class CompletionTest
   {
-    private const string COUNTER = "namespace Shop\n{\n  public class Item\n  {\n    public int Price(int count) { return count * 10; }\n    public int Price(int count, int discount) { return count * 10 - discount; }\n  }\n\n  public class Counter\n  {\n    private int myCount;\n\n    public int Count() { return myCount; }\n\n    public void Run(int x, string name)\n    {\n      Item item = new Item();\n      item.Price(2);\n      int n = ;\n      int m = ;\n    }\n  }\n}\n";
+    private const string COUNTER = "namespace Shop\n{\n  public class Item\n  {\n    public int Price(int count) { return count * 10; }\n    public int Price(int count, int discount) { return count * 10 - discount; }\n  }\n\n  public class Counter\n  {\n    private int myCount;\n\n    public int Count() { return myCount; }\n\n    public void Run(int x, string name)\n    {\n      Item item = new Item();\n      item.Price(2);\n      Diet diet = Diet.Meat;\n      int n = ;\n      int m = ;\n    }\n  }\n\n  public enum Diet { Meat, Plants = 4 }\n}\n";
     private const string NAMES = "namespace Shop\n{\n  public class Names\n  {\n    public void Run()\n    {\n      Hashta\n    }\n  }\n}\n";
 
     private HostUser myUser;
@@ -41,8 +41,8 @@ namespace JetBrains.MelbeTra.Tests
     }
 
     /// <summary>
-    /// After a dot the list holds the members of the expression's type; VSCodeCompletion (the
-    /// host's Complete Word) runs the add-in's completion the same way.
+    /// After a dot the list holds the members of the expression's type (an enum's: its members);
+    /// VSCodeCompletion (the host's Complete Word) runs the add-in's completion the same way.
     /// </summary>
     [Test]
     public void CompleteCodeListsTheMembersAfterADot()
@@ -54,6 +54,10 @@ namespace JetBrains.MelbeTra.Tests
       LookupWindowManager.Instance.HideLookup();
       Assert.IsTrue(myHost.Exec("VSCodeCompletion"));
       CollectionAssert.AreEqual(members, Editing.LookupItems());
+      LookupWindowManager.Instance.HideLookup();
+      myHost.Open("Counter.cs", "Meat;");
+      Assert.IsTrue(myHost.Exec("CompleteCode"));
+      CollectionAssert.IsSubsetOf(new string[] {"Meat", "Plants"}, Editing.LookupItems());
     }
 
     /// <summary>

@@ -30,7 +30,7 @@ namespace JetBrains.MelbeTra.TypeBrowser.Tests
       "namespace Shapes\n{\n" +
       "  /// <summary>A figure with an area.</summary>\n" +
       "  public interface IShape\n  {\n    double Area();\n  }\n\n" +
-      "  public enum Kind\n  {\n    Round,\n    Angular\n  }\n\n" +
+      "  public enum Kind\n  {\n    Round,\n    Angular = 4\n  }\n\n" +
       "  public class Circle : IShape\n  {\n    private double myRadius;\n\n" +
       "    public Circle(double radius)\n    {\n      myRadius = radius;\n    }\n\n" +
       "    /// <summary>The area inside the circle, as that of a <see cref=\"T:Shapes.Square\"/>.</summary>\n" +
@@ -129,6 +129,9 @@ namespace JetBrains.MelbeTra.TypeBrowser.Tests
       myTypes.FocusedNode = Row(myTypes, "Circle");
       Application.DoEvents();
       Assert.AreEqual("Shapes.Circle\n  Constructors\n    Circle(double)\n  Fields\n    myRadius : double\n  Methods\n    Area() : double\n  Properties\n    Radius : double\n", Rows(myMembers));
+      myTypes.FocusedNode = Row(myTypes, "Kind");
+      Application.DoEvents();
+      StringAssert.StartsWith("Shapes.Kind\n  Enum Members\n    Angular : Kind\n    Round : Kind\n  Operators\n", Rows(myMembers));
       HostUser.Screenshot();
     }
 
