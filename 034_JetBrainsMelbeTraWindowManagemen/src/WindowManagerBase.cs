@@ -367,11 +367,20 @@ namespace JetBrains.MelbeTra.WindowManagement
       }
     }
 
+    /// <summary>
+    /// An editor tab hidden leaves the tab control, which disposes it with the pad of its tool's frame: the tool and
+    /// the tab's button go with it, as when the tab is closed.
+    /// </summary>
     public override void HideTool(ToolBase tool)
     {
       IToolWindow toolWindow = GetToolWindow(FindToolItem(tool.Id).ToolControl);
       if (toolWindow != null && toolWindow.Holder != null)
         toolWindow.Holder.HideWindow();
+      if (toolWindow != null && ((Control) toolWindow).IsDisposed)
+      {
+        RemoveTool(tool);
+        TakeOut(toolWindow);
+      }
     }
 
     public override void ActivateTool(ToolBase tool)

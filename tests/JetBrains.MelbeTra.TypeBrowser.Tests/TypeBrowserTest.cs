@@ -52,7 +52,11 @@ namespace JetBrains.MelbeTra.TypeBrowser.Tests
         typeof (WindowManager).Assembly, typeof (TypeBrowser).Assembly}, "Shapes.cs", SHAPES);
       // The tree-list control shows its trial notice once (a modal window), which the user closes.
       myUser = new HostUser();
+      ShowBrowser();
+    }
 
+    private void ShowBrowser()
+    {
       Assert.IsTrue(myHost.Exec("ShowTypeBrowser"));
       myBrowser = (TypeBrowserControl) ((ToolContent) WindowManagerBase.Instance.FindToolItem(TypeBrowserDescriptor.ID).Tool).Control;
       myTypes = (SimpleTreeControl) typeof (TypeBrowserControl).GetField("treeTypes", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(myBrowser);
@@ -219,7 +223,7 @@ namespace JetBrains.MelbeTra.TypeBrowser.Tests
     }
 
     /// <summary>
-    /// A file added to the project: once the caches have its types, the tree shows them (the last test: the others
+    /// A file added to the project: once the caches have its types, the tree shows them (after the others, which
     /// see the project without it).
     /// </summary>
     [Test, Order(5)]
@@ -231,6 +235,24 @@ namespace JetBrains.MelbeTra.TypeBrowser.Tests
       Application.DoEvents();
       Expand(myTypes, "Figures");
       StringAssert.StartsWith("Project\n  Figures\n    Structs\n      Point\n  Shapes\n", Rows(myTypes));
+    }
+
+    /// <summary>
+    /// The solution closed (the browser goes with it) and opened again: the command shows the browser anew, listing
+    /// the types (the last test).
+    /// </summary>
+    [Test, Order(6)]
+    public void BrowserShowsTheTypesOfTheSolutionOpenedAgain()
+    {
+      string solution = myHost.Dte.Solution.FullName;
+      myHost.Dte.Solution.Close(false);
+      // The user leaves the solution's progress window alone.
+      myUser.Answer(typeof (Progress.ProgressWindow), delegate { });
+      myHost.Dte.Solution.Open(solution);
+      ShowBrowser();
+      Expand(myTypes, "Project");
+      Expand(myTypes, "Shapes");
+      StringAssert.Contains("\n  Shapes\n    Classes\n      Circle\n      Square\n", Rows(myTypes));
     }
   }
 }
