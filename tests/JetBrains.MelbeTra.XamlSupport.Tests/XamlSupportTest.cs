@@ -78,7 +78,7 @@ namespace JetBrains.MelbeTra.XamlSupport.Tests
     /// The .xaml file joins the project with the file type of its language service; when the solution
     /// opens, the generated code file of the page, under obj/Debug as the page lies under the project,
     /// becomes an item of the project (its part of the page's class is read with the project), and goes
-    /// when the page leaves it. A page added to the open solution gets none (only a move or the opening
+    /// when the page leaves it, its part out of the caches. A page added to the open solution gets none (only a move or the opening
     /// makes one).
     /// </summary>
     [Test]
@@ -96,12 +96,7 @@ namespace JetBrains.MelbeTra.XamlSupport.Tests
       Assert.IsNotNull(generated, "generated file of the page");
       Assert.AreEqual(new FileSystemPath(Path.Combine(myDirectory, "Viewer/obj/Debug/Views/Main.g.cs")), new FileSystemPath(generated.Location));
       // The page's class is declared by both parts, the code-behind and the generated code.
-      PsiManager psi = PsiManager.GetInstance(solution);
-      IDeclaredElementInfo[] infos = psi.GetDeclarationsCache(DeclarationsCacheScope.SolutionScope(solution, false)).GetElementsByShortName("Main");
-      ArrayList parts = new ArrayList();
-      foreach (IDeclaration declaration in ((ITypeElement) infos[0].GetDeclaredElement()).GetDeclarations())
-        parts.Add(declaration.GetContainingFile().ProjectItem.Name);
-      CollectionAssert.AreEquivalent(new string[] {"Main.xaml.cs", "Main.g.cs"}, parts);
+      CollectionAssert.AreEquivalent(new string[] {"Main.xaml.cs", "Main.g.cs"}, PartsOfMain(solution));
 
       project.CreateProjectFile(Path.Combine(myDirectory, "Viewer/Views/Other.xaml"));
       DoEvents();
@@ -111,7 +106,21 @@ namespace JetBrains.MelbeTra.XamlSupport.Tests
       DoEvents();
       Assert.IsNull(Find(project, "Main.xaml"));
       Assert.IsNull(Find(project, "Main.g.cs"));
+      CollectionAssert.AreEquivalent(new string[] {"Main.xaml.cs"}, PartsOfMain(solution), "the caches let the generated part go");
       SolutionManager.Instance.CloseSolution(solution);
+    }
+
+    /// <summary>
+    /// The files whose parts declare the page's class, as the caches have it.
+    /// </summary>
+    private static ArrayList PartsOfMain(ISolution solution)
+    {
+      PsiManager psi = PsiManager.GetInstance(solution);
+      IDeclaredElementInfo[] infos = psi.GetDeclarationsCache(DeclarationsCacheScope.SolutionScope(solution, false)).GetElementsByShortName("Main");
+      ArrayList parts = new ArrayList();
+      foreach (IDeclaration declaration in ((ITypeElement) infos[0].GetDeclaredElement()).GetDeclarations())
+        parts.Add(declaration.GetContainingFile().ProjectItem.Name);
+      return parts;
     }
   }
 

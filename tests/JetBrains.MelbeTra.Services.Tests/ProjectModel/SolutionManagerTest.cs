@@ -3,7 +3,9 @@ using System.Text;
 using System.Xml;
 using JetBrains.MelbeTra.Component;
 using JetBrains.MelbeTra.ProjectModel;
+using JetBrains.MelbeTra.ProjectModel.Impl;
 using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi.Caches;
 using JetBrains.MelbeTra.Shell.Progress;
 using JetBrains.MelbeTra.Util;
 using NUnit.Framework;
@@ -74,6 +76,20 @@ namespace JetBrains.MelbeTra.Services.Tests.ProjectModel
       Assert.That(log.IndexOf("older.BeforeSolutionClosed;"), Is.GreaterThan(log.IndexOf("Old.BeforeProjectClosed;")), log);
       Assert.That(log.IndexOf("newer.Dispose;"), Is.GreaterThan(log.IndexOf("newer.BeforeSolutionClosed;")), log);
       Assert.IsNull(SolutionManager.Instance.CurrentSolution);
+    }
+
+    /// <summary>
+    /// A file that leaves its project takes its class out of the caches.
+    /// </summary>
+    [Test]
+    public void RemovedFilesClassIsNoLongerFound()
+    {
+      ISolution solution = SolutionManager.Instance.OpenSolution(new FileSystemPath(mySolutionPath), new SimpleTaskExecutor());
+      IDeclarationsCache cache = PsiManager.GetInstance(solution).GetDeclarationsCache(DeclarationsCacheScope.SolutionScope(solution, false));
+      Assert.IsNotNull(cache.GetTypeElementByCLRName("Sample.Square"));
+      ((ProjectItemBase) solution.GetProject("Shapes").GetSubItem("Square.cs")).DoRemove();
+      Assert.IsNull(cache.GetTypeElementByCLRName("Sample.Square"));
+      SolutionManager.Instance.CloseSolution(solution);
     }
 
     [Test]

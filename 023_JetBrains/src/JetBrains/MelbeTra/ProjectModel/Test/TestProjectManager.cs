@@ -31,13 +31,14 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
     }
 
     /// <summary>
-    /// Only these six listener handlers are wired. Removal, rename, move, external-change and
-    /// output-change events reach no listener through this method.
+    /// Only these seven listener handlers are wired. Project removal, rename, move, external-change
+    /// and output-change events reach no listener through this method.
     /// </summary>
     public override void AddListener(ProjectEventListener listener)
     {
       ProjectAdded += new ProjectAddedEventHandler(listener.OnProjectAdded);
       ItemAdded += new ItemAddedEventHandler(listener.OnItemAdded);
+      ItemRemoved += new ItemRemovedEventHandler(listener.OnItemRemoved);
       ReferenceAdded += new ReferenceAddedEventHandler(listener.OnReferenceAdded);
       ReferenceRemoved += new ReferenceRemovedEventHandler(listener.OnReferenceRemoved);
       SolutionOpened += new SolutionOpenedEventHandler(listener.OnSolutionOpened);
@@ -52,6 +53,7 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
     {
       ProjectAdded -= new ProjectAddedEventHandler(listener.OnProjectAdded);
       ItemAdded -= new ItemAddedEventHandler(listener.OnItemAdded);
+      ItemRemoved -= new ItemRemovedEventHandler(listener.OnItemRemoved);
       ReferenceAdded -= new ReferenceAddedEventHandler(listener.OnReferenceAdded);
       ReferenceRemoved -= new ReferenceRemovedEventHandler(listener.OnReferenceRemoved);
       SolutionOpened -= new SolutionOpenedEventHandler(listener.OnSolutionOpened);
@@ -148,12 +150,13 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
 
     /// <summary>
     /// The manager subscribes to the new solution so its item and project events reach this
-    /// manager's listeners. CloseSolution removes both subscriptions.
+    /// manager's listeners. CloseSolution removes the subscriptions.
     /// </summary>
     public override ISolution CreateSolution(string solutionFilePath)
     {
       myCurrentSolution = new TestSolution(solutionFilePath);
       myCurrentSolution.ItemAdded += new ItemAddedEventHandler(myCurrentSolution_ItemAdded);
+      myCurrentSolution.ItemRemoved += new ItemRemovedEventHandler(myCurrentSolution_ItemRemoved);
       myCurrentSolution.ProjectAdded += new ProjectAddedEventHandler(myCurrentSolution_ProjectAdded);
       return myCurrentSolution;
     }
@@ -252,6 +255,7 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
     {
       myCurrentSolution.CloseSolution();
       myCurrentSolution.ItemAdded -= new ItemAddedEventHandler(myCurrentSolution_ItemAdded);
+      myCurrentSolution.ItemRemoved -= new ItemRemovedEventHandler(myCurrentSolution_ItemRemoved);
       myCurrentSolution.ProjectAdded -= new ProjectAddedEventHandler(myCurrentSolution_ProjectAdded);
       // A closed solution's components are released, as the add-in's project manager does.
       myCurrentSolution.Dispose();
@@ -268,6 +272,11 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
     private void myCurrentSolution_ItemAdded(IProjectItem prjItem)
     {
       EventUtil.RaiseEventAndHandleExceptions(ItemAdded, prjItem);
+    }
+
+    private void myCurrentSolution_ItemRemoved(IProjectItem prjItem)
+    {
+      EventUtil.RaiseEventAndHandleExceptions(ItemRemoved, prjItem);
     }
 
     #endregion

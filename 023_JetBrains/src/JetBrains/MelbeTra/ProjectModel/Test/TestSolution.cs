@@ -165,6 +165,8 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
 
     public event ItemAddedEventHandler ItemAdded;
 
+    public event ItemRemovedEventHandler ItemRemoved;
+
     #endregion
 
     #region Implementation of ISolutionViewer
@@ -181,6 +183,7 @@ namespace JetBrains.MelbeTra.ProjectModel.Test
 
     private void testProject_ItemRemoved(IProjectItem prjItem)
     {
+      EventUtil.RaiseEventAndHandleExceptions(ItemRemoved, prjItem);
       if (IsOpened)
         OnProjectModelChanged(new ProjectItemChange(prjItem, ProjectModelChange.REMOVED));
     }
