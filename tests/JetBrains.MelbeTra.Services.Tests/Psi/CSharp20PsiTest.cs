@@ -9,8 +9,8 @@ namespace JetBrains.MelbeTra.Services.Tests.Psi
 {
   /// <summary>
   /// Resolve and types of C# 2.0 code in a project: generic types of the sources and of mscorlib
-  /// with their type parameters, member types through the type arguments, anonymous methods and
-  /// partial classes.
+  /// with their type parameters (a generic delegate's in its signature), member types through the
+  /// type arguments, anonymous methods and partial classes.
   /// </summary>
   [TestFixture]
   public class CSharp20PsiTest : PsiProjectTestBase
@@ -22,6 +22,8 @@ namespace JetBrains.MelbeTra.Services.Tests.Psi
       "namespace Sample\n" +
       "{\n" +
       "  public delegate int Transform(int value);\n" +
+      "  public delegate bool Filter<T>(T item);\n" +
+      "  public delegate T Echo<T>(T value);\n" +
       "\n" +
       "  public partial class Box<T>\n" +
       "  {\n" +
@@ -102,6 +104,11 @@ namespace JetBrains.MelbeTra.Services.Tests.Psi
       // Inside Box<T>, the field's type is Box's own type parameter.
       ITypeOwner field = (ITypeOwner) box.GetMembers("Value")[0];
       Assert.AreSame(box.TypeParameters[0], ((IDeclaredType) field.Type).Resolve().DeclaredElement);
+      // A generic delegate's signature names the delegate's own type parameter.
+      IDelegate echo = (IDelegate) Node("Echo", 0).Parent.ToElement(), filter = (IDelegate) Node("Filter", 0).Parent.ToElement();
+      Assert.AreSame(echo.TypeParameters[0], ((IDeclaredType) echo.ReturnType).Resolve().DeclaredElement);
+      Assert.AreSame(echo.TypeParameters[0], ((IDeclaredType) echo.Parameters[0].Type).Resolve().DeclaredElement);
+      Assert.AreSame(filter.TypeParameters[0], ((IDeclaredType) filter.Parameters[0].Type).Resolve().DeclaredElement);
     }
 
     [Test]

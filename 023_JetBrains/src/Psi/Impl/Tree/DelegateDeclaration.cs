@@ -14,7 +14,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 		IModifiersOwnerDeclaration, _IModifiersOwnerDeclaration, IMetaInfoTargetDeclaration, _IMetaInfoTargetDeclaration, IDeclaration, _IDeclaration, IElement, IModifiersOwner,
 		IDelegateDeclarationNode, _IDelegateDeclarationNode, IDeclarationWithParametersNode, ITypeDeclarationNode, _ITypeDeclarationNode, IModifiersOwnerDeclarationNode,
 		_IModifiersOwnerDeclarationNode, IDocCommentBlockOwnerNode, ITypeMemberDeclarationNode, _ITypeMemberDeclarationNode, IMetaInfoTargetDeclarationNode,
-		_IMetaInfoTargetDeclarationNode, IDeclarationNode, _IDeclarationNode, ITreeNode {
+		_IMetaInfoTargetDeclarationNode, IDeclarationNode, _IDeclarationNode, ITreeNode, IScope {
 		private ITypeMember[] myMembers;
 
 		public override void Accept(ElementVisitor visitor) {
@@ -202,6 +202,20 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 			return (IParameterDeclaration)
 				SharedImplUtil.AddListItemBefore(this, ChildRole.CSHARP_PARAMETER_DECLARATIONS,
 					ChildRole.CSHARP_PARAMETER, ChildRole.CSHARP_COMMA, CSharpTokenType.COMMA, param, anchor);
+		}
+
+		/// <summary>
+		/// The type parameters of a generic delegate (C# 2.0) are types in its signature.
+		/// </summary>
+		public void AddGlobalDeclarations(IWritableSymbolTable table, int level) {
+			foreach (ITypeParameter typeParameter in TypeParameters)
+				table.AddSymbol(typeParameter, this, level);
+		}
+
+		public void AddDeclarationsBeforeElement(IWritableSymbolTable table, IElement element, int level) {
+		}
+
+		public void AddDeclarationsAfterElement(IWritableSymbolTable table, IElement element, int level) {
 		}
 
 		/// <summary>
