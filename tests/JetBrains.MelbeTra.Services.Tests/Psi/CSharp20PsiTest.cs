@@ -1,4 +1,5 @@
 using System.Collections;
+using JetBrains.MelbeTra.Progress;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Caches;
 using JetBrains.MelbeTra.Psi.CSharp;
@@ -10,7 +11,7 @@ namespace JetBrains.MelbeTra.Services.Tests.Psi
   /// <summary>
   /// Resolve and types of C# 2.0 code in a project: generic types of the sources and of mscorlib
   /// with their type parameters (a generic delegate's in its signature), member types through the
-  /// type arguments, anonymous methods and partial classes.
+  /// type arguments, anonymous methods and partial classes (two parts of one in a file).
   /// </summary>
   [TestFixture]
   public class CSharp20PsiTest : PsiProjectTestBase
@@ -25,6 +26,16 @@ namespace JetBrains.MelbeTra.Services.Tests.Psi
       "  public delegate bool Filter<T>(T item);\n" +
       "  public delegate T Echo<T>(T value);\n" +
       "\n" +
+      "  public partial class Shelf<TBook>\n" +
+      "  {\n" +
+      "    public int Size;\n" +
+      "  }\n" +
+      "\n" +
+      "  public partial class Shelf<TBook>\n" +
+      "  {\n" +
+      "    public int Find(Filter<TBook> filter) { return 0; }\n" +
+      "  }\n" +
+      "\n" +
       "  public partial class Box<T>\n" +
       "  {\n" +
       "    public T Value;\n" +
@@ -36,7 +47,7 @@ namespace JetBrains.MelbeTra.Services.Tests.Psi
       "    static int Apply(Transform transform, int value) { return transform(value); }\n" +
       "    Transform myField = delegate(int z) { return z; };\n" +
       "\n" +
-      "    void Run(List<int> list, Dictionary<string, List<int>> map, Box<string> box)\n" +
+      "    void Run(List<int> list, Dictionary<string, List<int>> map, Box<string> box, Shelf<string> shelf, int min)\n" +
       "    {\n" +
       "      object[] all = new object[] { list[0], map[\"a\"], map[\"a\"][1], list.ToArray(), box.Value, box.Get() };\n" +
       "      int twice = Apply(delegate(int x) { return x * 2; }, 3);\n" +
@@ -44,6 +55,7 @@ namespace JetBrains.MelbeTra.Services.Tests.Psi
       "      EventHandler handler = delegate(object sender, EventArgs e) { };\n" +
       "      local = delegate(int w) { return w; };\n" +
       "      foreach (KeyValuePair<string, List<int>> pair in map) { object key = pair.Key; }\n" +
+      "      shelf.Find(delegate(string title) { return title.Length > min; });\n" +
       "    }\n" +
       "  }\n" +
       "}\n";
@@ -142,6 +154,12 @@ namespace JetBrains.MelbeTra.Services.Tests.Psi
       Assert.AreEqual("System.EventHandler", ((IExpression) Element("delegate(object sender, EventArgs e) { }", typeof (IAnonymousMethodExpression))).GetImplicitlyConvertedTo().GetLongPresentableName());
       IInvocationExpression apply = (IInvocationExpression) Element("Apply(delegate(int x) { return x * 2; }, 3)", typeof (IInvocationExpression));
       Assert.IsInstanceOf(typeof (IMethod), ((IReferenceExpression) apply.InvokedExpression).Reference.Resolve());
+      // Find(Filter<TBook>), declared in the second part of Shelf<TBook> in the file, takes one for a Shelf<string>.
+      IInvocationExpression find = (IInvocationExpression) Element("shelf.Find(delegate(string title) { return title.Length > min; })", typeof (IInvocationExpression));
+      IDeclaredElement found = ((IReferenceExpression) find.InvokedExpression).Reference.Resolve();
+      Assert.IsInstanceOf(typeof (IMethod), found);
+      IReference[] usages = Manager.Finder.FindReferences(found, SearchDomainFactory.CreateSearchDomain(Solution, false), NullProgressIndicator.INSTANCE);
+      Assert.AreEqual(OffsetOf(GenericsSource, "Find(delegate"), usages[0].GetRange().StartOffset);
     }
 
     [Test]

@@ -197,9 +197,14 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
       foreach (ProjectModel.IProjectItem item in data.GetDeclaringItems())
       {
         IFile file = PsiManager.PsiFile(item);
-        CSharp.IClassLikeDeclaration part = file == null ? null : ((IFileNode) file.ToTreeNode()).FindElementByQualifiedName(qualifiedName) as CSharp.IClassLikeDeclaration;
-        if (part != null && part.IsPartial && !parts.Contains(part))
-          parts.Add(part);
+        IElement first = file == null ? null : ((IFileNode) file.ToTreeNode()).FindElementByQualifiedName(qualifiedName);
+        // The file's first part, and the parts after it in the same body.
+        for (ITreeNode node = first == null ? null : first.ToTreeNode(); node != null; node = node.NextSibling)
+        {
+          CSharp.IClassLikeDeclaration part = node as CSharp.IClassLikeDeclaration;
+          if (part != null && part.IsPartial && ((ITypeElement) part).QualifiedName == qualifiedName && !parts.Contains(part))
+            parts.Add(part);
+        }
       }
       if (!parts.Contains(this))
         parts.Add(this);
