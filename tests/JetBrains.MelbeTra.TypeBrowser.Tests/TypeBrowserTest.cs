@@ -30,7 +30,7 @@ namespace JetBrains.MelbeTra.TypeBrowser.Tests
       "namespace Shapes\n{\n" +
       "  /// <summary>A figure with an area.</summary>\n" +
       "  public interface IShape\n  {\n    double Area();\n  }\n\n" +
-      "  public enum Kind\n  {\n    Round,\n    Angular\n  }\n\n" +
+      "  public enum Kind\n  {\n    Round,\n    Angular = 4\n  }\n\n" +
       "  public class Circle : IShape\n  {\n    private double myRadius;\n\n" +
       "    public Circle(double radius)\n    {\n      myRadius = radius;\n    }\n\n" +
       "    /// <summary>The area inside the circle, as that of a <see cref=\"T:Shapes.Square\"/>.</summary>\n" +
@@ -52,7 +52,11 @@ namespace JetBrains.MelbeTra.TypeBrowser.Tests
         typeof (WindowManager).Assembly, typeof (TypeBrowser).Assembly}, "Shapes.cs", SHAPES);
       // The tree-list control shows its trial notice once (a modal window), which the user closes.
       myUser = new HostUser();
+      ShowBrowser();
+    }
 
+    private void ShowBrowser()
+    {
       Assert.IsTrue(myHost.Exec("ShowTypeBrowser"));
       myBrowser = (TypeBrowserControl) ((ToolContent) WindowManagerBase.Instance.FindToolItem(TypeBrowserDescriptor.ID).Tool).Control;
       myTypes = (SimpleTreeControl) typeof (TypeBrowserControl).GetField("treeTypes", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(myBrowser);
@@ -129,6 +133,9 @@ namespace JetBrains.MelbeTra.TypeBrowser.Tests
       myTypes.FocusedNode = Row(myTypes, "Circle");
       Application.DoEvents();
       Assert.AreEqual("Shapes.Circle\n  Constructors\n    Circle(double)\n  Fields\n    myRadius : double\n  Methods\n    Area() : double\n  Properties\n    Radius : double\n", Rows(myMembers));
+      myTypes.FocusedNode = Row(myTypes, "Kind");
+      Application.DoEvents();
+      StringAssert.StartsWith("Shapes.Kind\n  Enum Members\n    Angular : Kind\n    Round : Kind\n  Operators\n", Rows(myMembers));
       HostUser.Screenshot();
     }
 
@@ -216,7 +223,7 @@ namespace JetBrains.MelbeTra.TypeBrowser.Tests
     }
 
     /// <summary>
-    /// A file added to the project: once the caches have its types, the tree shows them (the last test: the others
+    /// A file added to the project: once the caches have its types, the tree shows them (after the others, which
     /// see the project without it).
     /// </summary>
     [Test, Order(5)]
@@ -228,6 +235,24 @@ namespace JetBrains.MelbeTra.TypeBrowser.Tests
       Application.DoEvents();
       Expand(myTypes, "Figures");
       StringAssert.StartsWith("Project\n  Figures\n    Structs\n      Point\n  Shapes\n", Rows(myTypes));
+    }
+
+    /// <summary>
+    /// The solution closed (the browser goes with it) and opened again: the command shows the browser anew, listing
+    /// the types (the last test).
+    /// </summary>
+    [Test, Order(6)]
+    public void BrowserShowsTheTypesOfTheSolutionOpenedAgain()
+    {
+      string solution = myHost.Dte.Solution.FullName;
+      myHost.Dte.Solution.Close(false);
+      // The user leaves the solution's progress window alone.
+      myUser.Answer(typeof (Progress.ProgressWindow), delegate { });
+      myHost.Dte.Solution.Open(solution);
+      ShowBrowser();
+      Expand(myTypes, "Project");
+      Expand(myTypes, "Shapes");
+      StringAssert.Contains("\n  Shapes\n    Classes\n      Circle\n      Square\n", Rows(myTypes));
     }
   }
 }
