@@ -3,6 +3,7 @@ using System.Runtime.InteropServices;
 using System.Text;
 
 using JetBrains.MelbeTra.Util;
+using JetBrains.MelbeTra.Util.MetaData;
 
 namespace JetBrains.MelbeTra.Metadata.Access
 {

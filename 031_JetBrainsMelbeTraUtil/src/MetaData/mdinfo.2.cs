@@ -70,6 +70,7 @@ namespace JetBrains.MelbeTra.Util.MetaData
     tdNestedFamORAssem  = 0x00000007, // Class is nested with family or assembly visibility.
 
     tdVisibilityMask    = 0x00000007, // Use this mask to retrieve the type visibility information.
+    tdNestedMask        = 0x00000006, // The visibility bits that only nested types use.
     /// <summary>
     /// Layout values occupy bits 3 and 4; for example 0x00000109 masked gives 0x8, sequential
     /// layout.

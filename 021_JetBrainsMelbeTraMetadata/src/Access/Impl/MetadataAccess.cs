@@ -4,6 +4,7 @@ using System.Text;
 
 using JetBrains.MelbeTra.Metadata.Access;
 using JetBrains.MelbeTra.Util;
+using JetBrains.MelbeTra.Util.MetaData;
 
 namespace JetBrains.MelbeTra.Metadata.Access.Impl
 {

@@ -3,6 +3,7 @@ using System.Runtime.CompilerServices;
 using JetBrains.MelbeTra.Metadata.Access;
 using JetBrains.MelbeTra.Metadata.Reader.API;
 using JetBrains.MelbeTra.Util;
+using CorFieldAttr = JetBrains.MelbeTra.Util.MetaData.CorFieldAttr;
 
 namespace JetBrains.MelbeTra.Metadata.Reader.Impl
 {

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using JetBrains.MelbeTra.Metadata.Access;
 using JetBrains.MelbeTra.Metadata.Reader.API;
 using JetBrains.MelbeTra.Util;
+using JetBrains.MelbeTra.Util.MetaData;
 
 namespace JetBrains.MelbeTra.Metadata.Reader.Impl
 {

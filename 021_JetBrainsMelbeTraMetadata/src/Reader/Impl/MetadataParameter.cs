@@ -1,6 +1,7 @@
 using JetBrains.MelbeTra.Metadata.Access;
 using JetBrains.MelbeTra.Metadata.Reader.API;
 using JetBrains.MelbeTra.Util;
+using JetBrains.MelbeTra.Util.MetaData;
 
 namespace JetBrains.MelbeTra.Metadata.Reader.Impl
 {
