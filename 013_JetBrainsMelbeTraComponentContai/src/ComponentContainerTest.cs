@@ -10,7 +10,7 @@ using NUnit.Framework;
 namespace JetBrains.MelbeTra.ComponentContainerTests
 {
     [TestFixture]
-    public class ComponentContainerTest : Shell.Test.BaseTest
+    public class ComponentContainerTest : BaseTest
     {
         [Test]
         public void TestInitialLoad()

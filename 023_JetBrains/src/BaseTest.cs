@@ -28,6 +28,19 @@ public abstract class BaseTest
   }
 
   /// <summary>
+  /// The fixture's test data folder and a test's gold file there, as the newer fixtures name them.
+  /// </summary>
+  protected string TestDataPath
+  {
+    get { return GetTestDirectory().FullName; }
+  }
+
+  protected virtual string GetGoldTestDataPath(string fileName)
+  {
+    return GetFullTestName(fileName + ".gold");
+  }
+
+  /// <summary>
   /// The static constructor runs once per test process, before any derived test uses
   /// Shell.Instance, so every test runs against the unit-test shell model.
   /// </summary>

@@ -6,12 +6,14 @@ using NUnit.Framework;
 
 namespace JetBrains.MelbeTra.Vcs.Diff.Test
 {
+  using BaseTest = JetBrains.MelbeTra.Shell.Test.BaseTest;
+
   /// <summary>
   /// Each test diffs two small int sequences and compares the printed fragments with the expected
   /// text stored under the test name.
   /// </summary>
   [TestFixture]
-  public class DiffTest : Shell.Test.BaseTest
+  public class DiffTest : BaseTest
   {
     protected override string RelativeTestDataPath
     {

@@ -7,11 +7,13 @@ using NUnit.Framework;
 
 namespace JetBrains.MelbeTra.Vcs.Diff.Test
 {
+  using BaseTest = JetBrains.MelbeTra.Shell.Test.BaseTest;
+
   /// <summary>
   /// Diffs an .old and a .new data file line by line, then word by word within each changed line.
   /// </summary>
   [TestFixture]
-  public class DocumentDiffTest : Shell.Test.BaseTest
+  public class DocumentDiffTest : BaseTest
   {
     override protected string RelativeTestDataPath
     {

@@ -1,35 +1,14 @@
-using NUnit.Framework;
-
 namespace JetBrains.MelbeTra.Shell.Test
 {
   /// <summary>
-  /// A test over a started test shell. The shell is made once per test process, so the assemblies it
-  /// has loaded and the containers registered with it live across tests; the program's own assembly
-  /// is loaded into it, as a started program loads its assembly list.
+  /// The newer fixtures' name of the one test base, the core's BaseTest, which starts and ends the test shell.
+  /// Their Check of three strings takes the output before the failure's description.
   /// </summary>
-  public abstract class BaseTest : BaseTestNoShell
+  public abstract class BaseTest : global::BaseTest
   {
-    static BaseTest()
+    protected new void Check(string testName, string contents, string failureDescription)
     {
-      Shell.InitUnitTestModel();
-      Shell.Instance.Startup();
-      Shell.Instance.LoadAssemblies(typeof (BaseTest).Assembly);
-    }
-
-    /// <summary>
-    /// A fixture without test data reads from the base test data folder.
-    /// </summary>
-    protected override string RelativeTestDataPath
-    {
-      get { return ""; }
-    }
-
-    public override void TearDown()
-    {
-      TestShell testShell = Shell.Instance as TestShell;
-      if (testShell != null)
-        testShell.TearDown();
-      base.TearDown();
+      base.Check(testName, failureDescription, contents);
     }
   }
 }
