@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using JetBrains.MelbeTra.Util;
 
@@ -39,14 +38,7 @@ namespace JetBrains.MelbeTra.ProjectModel.VS
 			if (NeedToLoadReferencedAssemblies(vsProject))
 				PopulateReferencedLibrariesFromVS(true);
 
-			VSLangProj.VSProject vsprj = null;
-			try
-			{
-				vsprj = vsProject.Object as VSLangProj.VSProject;
-			}
-			catch (NotImplementedException)
-			{
-			}
+			VSLangProj.VSProject vsprj = vsProject.Object as VSLangProj.VSProject;
 			if (vsprj != null)
 			{
 				myReferenceEvents = vsprj.Events.ReferencesEvents;

@@ -88,10 +88,17 @@ namespace JetBrains.MelbeTra.Shell.Test
     /// <summary>
     /// No XML lists this shell's components, so the container finds no element for TypeOracleSettings
     /// and the template manager; they get the TypeOracle element of the embedded VSShell.xml and the
-    /// built-in templates (LiveTemplates.xml), as the add-in's shell gives them.
+    /// built-in templates (LiveTemplates.xml), as the add-in's shell gives them. With no host, the
+    /// completion controller reads no saved settings (their first reading saves the host's completion
+    /// settings), as the engine's own container gave a test shell's components none.
     /// </summary>
     protected override void InitializeComponent( JetBrains.MelbeTra.Component.IComponent component, XmlElement configurationElement )
     {
+      if( component is CodeCompletionController && VS.VSConnectivity.ApplicationObject == null )
+      {
+        component.Init();
+        return;
+      }
       if( component is TypeOracleSettings )
       {
         XmlDocument configuration = new XmlDocument();

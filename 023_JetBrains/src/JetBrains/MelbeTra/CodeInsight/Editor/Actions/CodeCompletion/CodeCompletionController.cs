@@ -845,13 +845,13 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion
     /// <summary>
     /// On first load, before any host settings have been saved, the host's current flags are
     /// captured and the host lists are switched off. The in-memory copies are then reset to true,
-    /// so the flags saved just before are overwritten. The host is left alone in the test shell.
+    /// so the flags saved just before are overwritten.
     /// </summary>
     public void ReadFromXml(XmlElement element)
     {
       ReflectionUtil.ReadSimpleXml(element, this);
 
-      if (!myHaveSavedVSSettings && !Shell.Shell.Instance.IsTestShell)
+      if (!myHaveSavedVSSettings)
       {
         // The container reads saved settings before Init, so the host's text manager is taken here.
         myTextManager = (IVsTextManager)VSConnectivity.GetService(typeof(SVsTextManager));
