@@ -1,11 +1,10 @@
 using JetBrains.MelbeTra.Shell.Progress;
-using MelbeTraShell = JetBrains.MelbeTra.Shell.Shell;
 
 namespace JetBrains.dotTrace.Utils
 {
   /// <summary>
   /// Runs a profiler task under the core's progress window (shown at once, or after a while when the appearance is
-  /// delayed). In a test shell, which has no application window, the task runs without one.
+  /// delayed).
   /// </summary>
   public class ProfilerProgressWindow
   {
@@ -18,8 +17,6 @@ namespace JetBrains.dotTrace.Utils
 
     public object ExecuteTaskNonCancelable(TaskWithProgress task, string taskName)
     {
-      if (MelbeTraShell.Instance == null || MelbeTraShell.Instance.IsTestShell)
-        return new SimpleTaskExecutor().ExecuteTaskNonCancelable(task, taskName);
       using (ProgressWindow window = new ProgressWindow(myDelayAppearance))
         return window.ExecuteTaskNonCancelable(task, taskName);
     }
