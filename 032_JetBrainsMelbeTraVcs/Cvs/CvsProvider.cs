@@ -1,6 +1,6 @@
-// Stand-in for the product's CVS plug-in (absent from the code base): the factory that 032's VcsFactoryManager
-// creates a solution's provider with under the id "cvs", and the provider, which runs the cvs client (Debian's
-// cvs package) in the solution's folder, a CVS working copy.
+// The product's CVS plug-in: the factory that 032's VcsFactoryManager creates a solution's provider with under the
+// id "cvs", and the provider, which runs the cvs client (Debian's cvs package) in the solution's folder, a CVS
+// working copy.
 using System;
 using System.Collections;
 using System.Diagnostics;
