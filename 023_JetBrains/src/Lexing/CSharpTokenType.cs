@@ -166,6 +166,17 @@ namespace JetBrains.MelbeTra.Lexing
     
     public const short BAD_CHARACTER        = 135;
 
+    // The names SmartBracketInsert and the completion context give the same tokens
+    public const short WHITESPACE           = WHITE_SPACE;
+    public const short CHARACTER            = CHARACTER_LITERAL;
+    public const short STRING               = STRING_LITERAL;
+    public const short L_PAREN              = LPARENTH;
+    public const short R_PAREN              = RPARENTH;
+    public const short L_BRACE              = LBRACE;
+    public const short R_BRACE              = RBRACE;
+    public const short L_BRACKET            = LBRACKET;
+    public const short R_BRACKET            = RBRACKET;
+
     /// <summary>
     /// Marks a token whose contents are lexed lazily.
     /// </summary>

@@ -44,7 +44,9 @@ namespace JetBrains.MelbeTra.Psi.CodeStyle
     DO_NOT_TOUCH,
     ALWAYS_ADD,
     ALWAYS_REMOVE,
-    ONLY_FOR_MULTILINE
+    ONLY_FOR_MULTILINE,
+    // The name SmartBracketInsert gives it
+    DO_NOT_CHANGE = DO_NOT_TOUCH
   }
 
   /// <summary>
@@ -54,7 +56,9 @@ namespace JetBrains.MelbeTra.Psi.CodeStyle
   {
     DO_NOT_TOUCH,
     JOIN,
-    SEPARATE
+    SEPARATE,
+    // The name SmartBracketInsert gives it
+    DO_NOT_CHANGE = DO_NOT_TOUCH
   }
 
   /// <summary>

@@ -554,6 +554,39 @@ using JetBrains.MelbeTra.Util;
     /// The holder of a node made apart from any file; it lies outside the parsed kinds.
     /// </summary>
     public const short DUMMY_HOLDER = 287;
+    // The names ShiftExpressionStub gives the same kinds
+    public const short ADD_EXPR = ADDITIVE_EXPRESSION;
+    public const short AND_EXPR = BITWISE_AND_EXPRESSION;
+    public const short ARRAY_CREATION_EXPR = ARRAY_CREATION_EXPRESSION;
+    public const short ASSIGNMENT_EXPR = ASSIGNMENT_EXPRESSION;
+    public const short AS_EXPR = AS_EXPRESSION;
+    public const short BASE_ACCESS_EXPR = BASE_EXPRESSION;
+    public const short CAST_EXPR = CAST_EXPRESSION;
+    public const short CHECKED_EXPR = CHECKED_EXPRESSION;
+    public const short CONDITIONAL_AND_EXPR = CONDITIONAL_AND_EXPRESSION;
+    public const short CONDITIONAL_OR_EXPR = CONDITIONAL_OR_EXPRESSION;
+    public const short CONDITION_EXPR = CONDITIONAL_TERNARY_EXPRESSION;
+    public const short ELEMENT_ACCESS_EXPR = ELEMENT_ACCESS_EXPRESSION;
+    public const short EQUATION_EXPR = EQUALITY_EXPRESSION;
+    public const short INVOCATION_EXPR = INVOCATION_EXPRESSION;
+    public const short IS_EXPR = IS_EXPRESSION;
+    public const short MULTIPLICATIVE_EXPR = MULTIPLICATIVE_EXPRESSION;
+    public const short OBJECT_CREATION_EXPR = OBJECT_CREATION_EXPRESSION;
+    public const short OR_EXPR = BITWISE_INCLUSIVE_OR_EXPRESSION;
+    public const short PARENTHESIZED_EXPR = PARENTHESIZED_EXPRESSION;
+    public const short POINTER_MEMBER_ACCESS_EXPR = UNSAFE_CODE_POINTER_ACCESS_EXPRESSION;
+    public const short POSTFIX_OPERATOR_EXPR = POSTFIX_OPERATOR_EXPRESSION;
+    public const short PREFIX_OPERATOR_EXPR = UNARY_OPERATOR_EXPRESSION;
+    public const short REFERENCE_EXPR = REFERENCE_EXPRESSION;
+    public const short RELATIONAL_EXPR = RELATIONAL_EXPRESSION;
+    public const short SHIFT_EXPR = SHIFT_EXPRESSION;
+    public const short SIZEOF_EXPR = UNSAFE_CODE_SIZE_OF_EXPRESSION;
+    public const short STACKALLOC_EXPR = UNSAFE_CODE_STACK_ALLOC_INITIALIZER;
+    public const short THIS_ACCESS_EXPR = THIS_EXPRESSION;
+    public const short TYPEOF_EXPR = TYPEOF_EXPRESSION;
+    public const short UNARY_EXPR = UNARY_OPERATOR_EXPRESSION;
+    public const short UNCHECKED_EXPR = UNCHECKED_EXPRESSION;
+    public const short XOR_EXPR = BITWISE_EXCLUSIVE_OR_EXPRESSION;
   }
 }
 

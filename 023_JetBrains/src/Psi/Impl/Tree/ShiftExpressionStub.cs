@@ -10,7 +10,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
     /// against these same ElementType values.
     /// </summary>
     internal ShiftExpressionStub()
-      : base(ElementType.SHIFT_EXPRESSION) {
+      : base(ElementType.SHIFT_EXPR) {
     }
 
     #region implementaion of IShiftExpression
@@ -60,39 +60,39 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 
       // This expression list is repeated in every walk below. Adding a new expression element type
       // means updating all five copies, or that operand stops being recognised.
-      if (nextChild.type == ElementType.ADDITIVE_EXPRESSION ||
-          nextChild.type == ElementType.BITWISE_AND_EXPRESSION ||
-          nextChild.type == ElementType.ARRAY_CREATION_EXPRESSION ||
-          nextChild.type == ElementType.ASSIGNMENT_EXPRESSION ||
-          nextChild.type == ElementType.AS_EXPRESSION ||
-          nextChild.type == ElementType.BASE_EXPRESSION ||
-          nextChild.type == ElementType.CAST_EXPRESSION ||
-          nextChild.type == ElementType.CHECKED_EXPRESSION ||
-          nextChild.type == ElementType.CONDITIONAL_AND_EXPRESSION ||
-          nextChild.type == ElementType.CONDITIONAL_OR_EXPRESSION ||
-          nextChild.type == ElementType.CONDITIONAL_TERNARY_EXPRESSION ||
-          nextChild.type == ElementType.ELEMENT_ACCESS_EXPRESSION ||
-          nextChild.type == ElementType.EQUALITY_EXPRESSION ||
-          nextChild.type == ElementType.INVOCATION_EXPRESSION ||
-          nextChild.type == ElementType.IS_EXPRESSION ||
+      if (nextChild.type == ElementType.ADD_EXPR ||
+          nextChild.type == ElementType.AND_EXPR ||
+          nextChild.type == ElementType.ARRAY_CREATION_EXPR ||
+          nextChild.type == ElementType.ASSIGNMENT_EXPR ||
+          nextChild.type == ElementType.AS_EXPR ||
+          nextChild.type == ElementType.BASE_ACCESS_EXPR ||
+          nextChild.type == ElementType.CAST_EXPR ||
+          nextChild.type == ElementType.CHECKED_EXPR ||
+          nextChild.type == ElementType.CONDITIONAL_AND_EXPR ||
+          nextChild.type == ElementType.CONDITIONAL_OR_EXPR ||
+          nextChild.type == ElementType.CONDITION_EXPR ||
+          nextChild.type == ElementType.ELEMENT_ACCESS_EXPR ||
+          nextChild.type == ElementType.EQUATION_EXPR ||
+          nextChild.type == ElementType.INVOCATION_EXPR ||
+          nextChild.type == ElementType.IS_EXPR ||
           nextChild.type == ElementType.LITERAL_EXPRESSION ||
-          nextChild.type == ElementType.MULTIPLICATIVE_EXPRESSION ||
-          nextChild.type == ElementType.OBJECT_CREATION_EXPRESSION ||
-          nextChild.type == ElementType.BITWISE_INCLUSIVE_OR_EXPRESSION ||
-          nextChild.type == ElementType.PARENTHESIZED_EXPRESSION ||
-          nextChild.type == ElementType.UNSAFE_CODE_POINTER_ACCESS_EXPRESSION ||
-          nextChild.type == ElementType.POSTFIX_OPERATOR_EXPRESSION ||
-          nextChild.type == ElementType.UNARY_OPERATOR_EXPRESSION ||
-          nextChild.type == ElementType.REFERENCE_EXPRESSION ||
-          nextChild.type == ElementType.RELATIONAL_EXPRESSION ||
-          nextChild.type == ElementType.SHIFT_EXPRESSION ||
-          nextChild.type == ElementType.UNSAFE_CODE_SIZE_OF_EXPRESSION ||
-          nextChild.type == ElementType.UNSAFE_CODE_STACK_ALLOC_INITIALIZER ||
-          nextChild.type == ElementType.THIS_EXPRESSION ||
-          nextChild.type == ElementType.TYPEOF_EXPRESSION ||
-          nextChild.type == ElementType.UNARY_OPERATOR_EXPRESSION ||
-          nextChild.type == ElementType.UNCHECKED_EXPRESSION ||
-          nextChild.type == ElementType.BITWISE_EXCLUSIVE_OR_EXPRESSION) {
+          nextChild.type == ElementType.MULTIPLICATIVE_EXPR ||
+          nextChild.type == ElementType.OBJECT_CREATION_EXPR ||
+          nextChild.type == ElementType.OR_EXPR ||
+          nextChild.type == ElementType.PARENTHESIZED_EXPR ||
+          nextChild.type == ElementType.POINTER_MEMBER_ACCESS_EXPR ||
+          nextChild.type == ElementType.POSTFIX_OPERATOR_EXPR ||
+          nextChild.type == ElementType.PREFIX_OPERATOR_EXPR ||
+          nextChild.type == ElementType.REFERENCE_EXPR ||
+          nextChild.type == ElementType.RELATIONAL_EXPR ||
+          nextChild.type == ElementType.SHIFT_EXPR ||
+          nextChild.type == ElementType.SIZEOF_EXPR ||
+          nextChild.type == ElementType.STACKALLOC_EXPR ||
+          nextChild.type == ElementType.THIS_ACCESS_EXPR ||
+          nextChild.type == ElementType.TYPEOF_EXPR ||
+          nextChild.type == ElementType.UNARY_EXPR ||
+          nextChild.type == ElementType.UNCHECKED_EXPR ||
+          nextChild.type == ElementType.XOR_EXPR) {
         // The left operand is only ever the first filtered child, and only when that child is an
         // expression.
         if (child == nextChild)
@@ -132,39 +132,39 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 
       // The right operand must directly follow the sign. A node with only "a <<" yields NONE for
       // every later child.
-      if (nextChild.type == ElementType.ADDITIVE_EXPRESSION ||
-          nextChild.type == ElementType.BITWISE_AND_EXPRESSION ||
-          nextChild.type == ElementType.ARRAY_CREATION_EXPRESSION ||
-          nextChild.type == ElementType.ASSIGNMENT_EXPRESSION ||
-          nextChild.type == ElementType.AS_EXPRESSION ||
-          nextChild.type == ElementType.BASE_EXPRESSION ||
-          nextChild.type == ElementType.CAST_EXPRESSION ||
-          nextChild.type == ElementType.CHECKED_EXPRESSION ||
-          nextChild.type == ElementType.CONDITIONAL_AND_EXPRESSION ||
-          nextChild.type == ElementType.CONDITIONAL_OR_EXPRESSION ||
-          nextChild.type == ElementType.CONDITIONAL_TERNARY_EXPRESSION ||
-          nextChild.type == ElementType.ELEMENT_ACCESS_EXPRESSION ||
-          nextChild.type == ElementType.EQUALITY_EXPRESSION ||
-          nextChild.type == ElementType.INVOCATION_EXPRESSION ||
-          nextChild.type == ElementType.IS_EXPRESSION ||
+      if (nextChild.type == ElementType.ADD_EXPR ||
+          nextChild.type == ElementType.AND_EXPR ||
+          nextChild.type == ElementType.ARRAY_CREATION_EXPR ||
+          nextChild.type == ElementType.ASSIGNMENT_EXPR ||
+          nextChild.type == ElementType.AS_EXPR ||
+          nextChild.type == ElementType.BASE_ACCESS_EXPR ||
+          nextChild.type == ElementType.CAST_EXPR ||
+          nextChild.type == ElementType.CHECKED_EXPR ||
+          nextChild.type == ElementType.CONDITIONAL_AND_EXPR ||
+          nextChild.type == ElementType.CONDITIONAL_OR_EXPR ||
+          nextChild.type == ElementType.CONDITION_EXPR ||
+          nextChild.type == ElementType.ELEMENT_ACCESS_EXPR ||
+          nextChild.type == ElementType.EQUATION_EXPR ||
+          nextChild.type == ElementType.INVOCATION_EXPR ||
+          nextChild.type == ElementType.IS_EXPR ||
           nextChild.type == ElementType.LITERAL_EXPRESSION ||
-          nextChild.type == ElementType.MULTIPLICATIVE_EXPRESSION ||
-          nextChild.type == ElementType.OBJECT_CREATION_EXPRESSION ||
-          nextChild.type == ElementType.BITWISE_INCLUSIVE_OR_EXPRESSION ||
-          nextChild.type == ElementType.PARENTHESIZED_EXPRESSION ||
-          nextChild.type == ElementType.UNSAFE_CODE_POINTER_ACCESS_EXPRESSION ||
-          nextChild.type == ElementType.POSTFIX_OPERATOR_EXPRESSION ||
-          nextChild.type == ElementType.UNARY_OPERATOR_EXPRESSION ||
-          nextChild.type == ElementType.REFERENCE_EXPRESSION ||
-          nextChild.type == ElementType.RELATIONAL_EXPRESSION ||
-          nextChild.type == ElementType.SHIFT_EXPRESSION ||
-          nextChild.type == ElementType.UNSAFE_CODE_SIZE_OF_EXPRESSION ||
-          nextChild.type == ElementType.UNSAFE_CODE_STACK_ALLOC_INITIALIZER ||
-          nextChild.type == ElementType.THIS_EXPRESSION ||
-          nextChild.type == ElementType.TYPEOF_EXPRESSION ||
-          nextChild.type == ElementType.UNARY_OPERATOR_EXPRESSION ||
-          nextChild.type == ElementType.UNCHECKED_EXPRESSION ||
-          nextChild.type == ElementType.BITWISE_EXCLUSIVE_OR_EXPRESSION) {
+          nextChild.type == ElementType.MULTIPLICATIVE_EXPR ||
+          nextChild.type == ElementType.OBJECT_CREATION_EXPR ||
+          nextChild.type == ElementType.OR_EXPR ||
+          nextChild.type == ElementType.PARENTHESIZED_EXPR ||
+          nextChild.type == ElementType.POINTER_MEMBER_ACCESS_EXPR ||
+          nextChild.type == ElementType.POSTFIX_OPERATOR_EXPR ||
+          nextChild.type == ElementType.PREFIX_OPERATOR_EXPR ||
+          nextChild.type == ElementType.REFERENCE_EXPR ||
+          nextChild.type == ElementType.RELATIONAL_EXPR ||
+          nextChild.type == ElementType.SHIFT_EXPR ||
+          nextChild.type == ElementType.SIZEOF_EXPR ||
+          nextChild.type == ElementType.STACKALLOC_EXPR ||
+          nextChild.type == ElementType.THIS_ACCESS_EXPR ||
+          nextChild.type == ElementType.TYPEOF_EXPR ||
+          nextChild.type == ElementType.UNARY_EXPR ||
+          nextChild.type == ElementType.UNCHECKED_EXPR ||
+          nextChild.type == ElementType.XOR_EXPR) {
         if (child == nextChild)
           return ChildRole.CSHARP_OP2;
         nextChild = GetNextFilteredChild(nextChild);
@@ -215,39 +215,39 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
         // therefore the left operand.
         if (nextChild == null) {
           firstChild  = anchor = (TreeElement)ModifyUtil.AddChildAfter(this, anchor, param);
-        } else if (nextChild.type == ElementType.ADDITIVE_EXPRESSION ||
-                 nextChild.type == ElementType.BITWISE_AND_EXPRESSION ||
-                 nextChild.type == ElementType.ARRAY_CREATION_EXPRESSION ||
-                 nextChild.type == ElementType.ASSIGNMENT_EXPRESSION ||
-                 nextChild.type == ElementType.AS_EXPRESSION ||
-                 nextChild.type == ElementType.BASE_EXPRESSION ||
-                 nextChild.type == ElementType.CAST_EXPRESSION ||
-                 nextChild.type == ElementType.CHECKED_EXPRESSION ||
-                 nextChild.type == ElementType.CONDITIONAL_AND_EXPRESSION ||
-                 nextChild.type == ElementType.CONDITIONAL_OR_EXPRESSION ||
-                 nextChild.type == ElementType.CONDITIONAL_TERNARY_EXPRESSION ||
-                 nextChild.type == ElementType.ELEMENT_ACCESS_EXPRESSION ||
-                 nextChild.type == ElementType.EQUALITY_EXPRESSION ||
-                 nextChild.type == ElementType.INVOCATION_EXPRESSION ||
-                 nextChild.type == ElementType.IS_EXPRESSION ||
+        } else if (nextChild.type == ElementType.ADD_EXPR ||
+                 nextChild.type == ElementType.AND_EXPR ||
+                 nextChild.type == ElementType.ARRAY_CREATION_EXPR ||
+                 nextChild.type == ElementType.ASSIGNMENT_EXPR ||
+                 nextChild.type == ElementType.AS_EXPR ||
+                 nextChild.type == ElementType.BASE_ACCESS_EXPR ||
+                 nextChild.type == ElementType.CAST_EXPR ||
+                 nextChild.type == ElementType.CHECKED_EXPR ||
+                 nextChild.type == ElementType.CONDITIONAL_AND_EXPR ||
+                 nextChild.type == ElementType.CONDITIONAL_OR_EXPR ||
+                 nextChild.type == ElementType.CONDITION_EXPR ||
+                 nextChild.type == ElementType.ELEMENT_ACCESS_EXPR ||
+                 nextChild.type == ElementType.EQUATION_EXPR ||
+                 nextChild.type == ElementType.INVOCATION_EXPR ||
+                 nextChild.type == ElementType.IS_EXPR ||
                  nextChild.type == ElementType.LITERAL_EXPRESSION ||
-                 nextChild.type == ElementType.MULTIPLICATIVE_EXPRESSION ||
-                 nextChild.type == ElementType.OBJECT_CREATION_EXPRESSION ||
-                 nextChild.type == ElementType.BITWISE_INCLUSIVE_OR_EXPRESSION ||
-                 nextChild.type == ElementType.PARENTHESIZED_EXPRESSION ||
-                 nextChild.type == ElementType.UNSAFE_CODE_POINTER_ACCESS_EXPRESSION ||
-                 nextChild.type == ElementType.POSTFIX_OPERATOR_EXPRESSION ||
-                 nextChild.type == ElementType.UNARY_OPERATOR_EXPRESSION ||
-                 nextChild.type == ElementType.REFERENCE_EXPRESSION ||
-                 nextChild.type == ElementType.RELATIONAL_EXPRESSION ||
-                 nextChild.type == ElementType.SHIFT_EXPRESSION ||
-                 nextChild.type == ElementType.UNSAFE_CODE_SIZE_OF_EXPRESSION ||
-                 nextChild.type == ElementType.UNSAFE_CODE_STACK_ALLOC_INITIALIZER ||
-                 nextChild.type == ElementType.THIS_EXPRESSION ||
-                 nextChild.type == ElementType.TYPEOF_EXPRESSION ||
-                 nextChild.type == ElementType.UNARY_OPERATOR_EXPRESSION ||
-                 nextChild.type == ElementType.UNCHECKED_EXPRESSION ||
-                 nextChild.type == ElementType.BITWISE_EXCLUSIVE_OR_EXPRESSION)
+                 nextChild.type == ElementType.MULTIPLICATIVE_EXPR ||
+                 nextChild.type == ElementType.OBJECT_CREATION_EXPR ||
+                 nextChild.type == ElementType.OR_EXPR ||
+                 nextChild.type == ElementType.PARENTHESIZED_EXPR ||
+                 nextChild.type == ElementType.POINTER_MEMBER_ACCESS_EXPR ||
+                 nextChild.type == ElementType.POSTFIX_OPERATOR_EXPR ||
+                 nextChild.type == ElementType.PREFIX_OPERATOR_EXPR ||
+                 nextChild.type == ElementType.REFERENCE_EXPR ||
+                 nextChild.type == ElementType.RELATIONAL_EXPR ||
+                 nextChild.type == ElementType.SHIFT_EXPR ||
+                 nextChild.type == ElementType.SIZEOF_EXPR ||
+                 nextChild.type == ElementType.STACKALLOC_EXPR ||
+                 nextChild.type == ElementType.THIS_ACCESS_EXPR ||
+                 nextChild.type == ElementType.TYPEOF_EXPR ||
+                 nextChild.type == ElementType.UNARY_EXPR ||
+                 nextChild.type == ElementType.UNCHECKED_EXPR ||
+                 nextChild.type == ElementType.XOR_EXPR)
          {
            // Passing null removes the existing left operand instead of replacing it. Nothing is
            // inserted in its place, so the method returns null.
@@ -285,39 +285,39 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
         // An empty node has no left operand to anchor on, so nothing is added.
         if (nextChild == null)
           return (IExpression)firstChild;
-        if (nextChild.type == ElementType.ADDITIVE_EXPRESSION ||
-          nextChild.type == ElementType.BITWISE_AND_EXPRESSION ||
-          nextChild.type == ElementType.ARRAY_CREATION_EXPRESSION ||
-          nextChild.type == ElementType.ASSIGNMENT_EXPRESSION ||
-          nextChild.type == ElementType.AS_EXPRESSION ||
-          nextChild.type == ElementType.BASE_EXPRESSION ||
-          nextChild.type == ElementType.CAST_EXPRESSION ||
-          nextChild.type == ElementType.CHECKED_EXPRESSION ||
-          nextChild.type == ElementType.CONDITIONAL_AND_EXPRESSION ||
-          nextChild.type == ElementType.CONDITIONAL_OR_EXPRESSION ||
-          nextChild.type == ElementType.CONDITIONAL_TERNARY_EXPRESSION ||
-          nextChild.type == ElementType.ELEMENT_ACCESS_EXPRESSION ||
-          nextChild.type == ElementType.EQUALITY_EXPRESSION ||
-          nextChild.type == ElementType.INVOCATION_EXPRESSION ||
-          nextChild.type == ElementType.IS_EXPRESSION ||
+        if (nextChild.type == ElementType.ADD_EXPR ||
+          nextChild.type == ElementType.AND_EXPR ||
+          nextChild.type == ElementType.ARRAY_CREATION_EXPR ||
+          nextChild.type == ElementType.ASSIGNMENT_EXPR ||
+          nextChild.type == ElementType.AS_EXPR ||
+          nextChild.type == ElementType.BASE_ACCESS_EXPR ||
+          nextChild.type == ElementType.CAST_EXPR ||
+          nextChild.type == ElementType.CHECKED_EXPR ||
+          nextChild.type == ElementType.CONDITIONAL_AND_EXPR ||
+          nextChild.type == ElementType.CONDITIONAL_OR_EXPR ||
+          nextChild.type == ElementType.CONDITION_EXPR ||
+          nextChild.type == ElementType.ELEMENT_ACCESS_EXPR ||
+          nextChild.type == ElementType.EQUATION_EXPR ||
+          nextChild.type == ElementType.INVOCATION_EXPR ||
+          nextChild.type == ElementType.IS_EXPR ||
           nextChild.type == ElementType.LITERAL_EXPRESSION ||
-          nextChild.type == ElementType.MULTIPLICATIVE_EXPRESSION ||
-          nextChild.type == ElementType.OBJECT_CREATION_EXPRESSION ||
-          nextChild.type == ElementType.BITWISE_INCLUSIVE_OR_EXPRESSION ||
-          nextChild.type == ElementType.PARENTHESIZED_EXPRESSION ||
-          nextChild.type == ElementType.UNSAFE_CODE_POINTER_ACCESS_EXPRESSION ||
-          nextChild.type == ElementType.POSTFIX_OPERATOR_EXPRESSION ||
-          nextChild.type == ElementType.UNARY_OPERATOR_EXPRESSION ||
-          nextChild.type == ElementType.REFERENCE_EXPRESSION ||
-          nextChild.type == ElementType.RELATIONAL_EXPRESSION ||
-          nextChild.type == ElementType.SHIFT_EXPRESSION ||
-          nextChild.type == ElementType.UNSAFE_CODE_SIZE_OF_EXPRESSION ||
-          nextChild.type == ElementType.UNSAFE_CODE_STACK_ALLOC_INITIALIZER ||
-          nextChild.type == ElementType.THIS_EXPRESSION ||
-          nextChild.type == ElementType.TYPEOF_EXPRESSION ||
-          nextChild.type == ElementType.UNARY_OPERATOR_EXPRESSION ||
-          nextChild.type == ElementType.UNCHECKED_EXPRESSION ||
-          nextChild.type == ElementType.BITWISE_EXCLUSIVE_OR_EXPRESSION) {
+          nextChild.type == ElementType.MULTIPLICATIVE_EXPR ||
+          nextChild.type == ElementType.OBJECT_CREATION_EXPR ||
+          nextChild.type == ElementType.OR_EXPR ||
+          nextChild.type == ElementType.PARENTHESIZED_EXPR ||
+          nextChild.type == ElementType.POINTER_MEMBER_ACCESS_EXPR ||
+          nextChild.type == ElementType.POSTFIX_OPERATOR_EXPR ||
+          nextChild.type == ElementType.PREFIX_OPERATOR_EXPR ||
+          nextChild.type == ElementType.REFERENCE_EXPR ||
+          nextChild.type == ElementType.RELATIONAL_EXPR ||
+          nextChild.type == ElementType.SHIFT_EXPR ||
+          nextChild.type == ElementType.SIZEOF_EXPR ||
+          nextChild.type == ElementType.STACKALLOC_EXPR ||
+          nextChild.type == ElementType.THIS_ACCESS_EXPR ||
+          nextChild.type == ElementType.TYPEOF_EXPR ||
+          nextChild.type == ElementType.UNARY_EXPR ||
+          nextChild.type == ElementType.UNCHECKED_EXPR ||
+          nextChild.type == ElementType.XOR_EXPR) {
           // The left operand becomes the anchor, and the sign is searched for after it.
           anchor = nextChild;
         } else {
@@ -355,39 +355,39 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
         // example "a <<" becomes "a << b".
         if (nextChild == null) {
           firstChild = anchor = (TreeElement) ModifyUtil.AddChildAfter(this, anchor, param);
-        } else if (nextChild.type == ElementType.ADDITIVE_EXPRESSION ||
-        nextChild.type == ElementType.BITWISE_AND_EXPRESSION ||
-        nextChild.type == ElementType.ARRAY_CREATION_EXPRESSION ||
-        nextChild.type == ElementType.ASSIGNMENT_EXPRESSION ||
-        nextChild.type == ElementType.AS_EXPRESSION ||
-        nextChild.type == ElementType.BASE_EXPRESSION ||
-        nextChild.type == ElementType.CAST_EXPRESSION ||
-        nextChild.type == ElementType.CHECKED_EXPRESSION ||
-        nextChild.type == ElementType.CONDITIONAL_AND_EXPRESSION ||
-        nextChild.type == ElementType.CONDITIONAL_OR_EXPRESSION ||
-        nextChild.type == ElementType.CONDITIONAL_TERNARY_EXPRESSION ||
-        nextChild.type == ElementType.ELEMENT_ACCESS_EXPRESSION ||
-        nextChild.type == ElementType.EQUALITY_EXPRESSION ||
-        nextChild.type == ElementType.INVOCATION_EXPRESSION ||
-        nextChild.type == ElementType.IS_EXPRESSION ||
+        } else if (nextChild.type == ElementType.ADD_EXPR ||
+        nextChild.type == ElementType.AND_EXPR ||
+        nextChild.type == ElementType.ARRAY_CREATION_EXPR ||
+        nextChild.type == ElementType.ASSIGNMENT_EXPR ||
+        nextChild.type == ElementType.AS_EXPR ||
+        nextChild.type == ElementType.BASE_ACCESS_EXPR ||
+        nextChild.type == ElementType.CAST_EXPR ||
+        nextChild.type == ElementType.CHECKED_EXPR ||
+        nextChild.type == ElementType.CONDITIONAL_AND_EXPR ||
+        nextChild.type == ElementType.CONDITIONAL_OR_EXPR ||
+        nextChild.type == ElementType.CONDITION_EXPR ||
+        nextChild.type == ElementType.ELEMENT_ACCESS_EXPR ||
+        nextChild.type == ElementType.EQUATION_EXPR ||
+        nextChild.type == ElementType.INVOCATION_EXPR ||
+        nextChild.type == ElementType.IS_EXPR ||
         nextChild.type == ElementType.LITERAL_EXPRESSION ||
-        nextChild.type == ElementType.MULTIPLICATIVE_EXPRESSION ||
-        nextChild.type == ElementType.OBJECT_CREATION_EXPRESSION ||
-        nextChild.type == ElementType.BITWISE_INCLUSIVE_OR_EXPRESSION ||
-        nextChild.type == ElementType.PARENTHESIZED_EXPRESSION ||
-        nextChild.type == ElementType.UNSAFE_CODE_POINTER_ACCESS_EXPRESSION ||
-        nextChild.type == ElementType.POSTFIX_OPERATOR_EXPRESSION ||
-        nextChild.type == ElementType.UNARY_OPERATOR_EXPRESSION ||
-        nextChild.type == ElementType.REFERENCE_EXPRESSION ||
-        nextChild.type == ElementType.RELATIONAL_EXPRESSION ||
-        nextChild.type == ElementType.SHIFT_EXPRESSION ||
-        nextChild.type == ElementType.UNSAFE_CODE_SIZE_OF_EXPRESSION ||
-        nextChild.type == ElementType.UNSAFE_CODE_STACK_ALLOC_INITIALIZER ||
-        nextChild.type == ElementType.THIS_EXPRESSION ||
-        nextChild.type == ElementType.TYPEOF_EXPRESSION ||
-        nextChild.type == ElementType.UNARY_OPERATOR_EXPRESSION ||
-        nextChild.type == ElementType.UNCHECKED_EXPRESSION ||
-        nextChild.type == ElementType.BITWISE_EXCLUSIVE_OR_EXPRESSION)
+        nextChild.type == ElementType.MULTIPLICATIVE_EXPR ||
+        nextChild.type == ElementType.OBJECT_CREATION_EXPR ||
+        nextChild.type == ElementType.OR_EXPR ||
+        nextChild.type == ElementType.PARENTHESIZED_EXPR ||
+        nextChild.type == ElementType.POINTER_MEMBER_ACCESS_EXPR ||
+        nextChild.type == ElementType.POSTFIX_OPERATOR_EXPR ||
+        nextChild.type == ElementType.PREFIX_OPERATOR_EXPR ||
+        nextChild.type == ElementType.REFERENCE_EXPR ||
+        nextChild.type == ElementType.RELATIONAL_EXPR ||
+        nextChild.type == ElementType.SHIFT_EXPR ||
+        nextChild.type == ElementType.SIZEOF_EXPR ||
+        nextChild.type == ElementType.STACKALLOC_EXPR ||
+        nextChild.type == ElementType.THIS_ACCESS_EXPR ||
+        nextChild.type == ElementType.TYPEOF_EXPR ||
+        nextChild.type == ElementType.UNARY_EXPR ||
+        nextChild.type == ElementType.UNCHECKED_EXPR ||
+        nextChild.type == ElementType.XOR_EXPR)
         {
           // Null removes the current right operand, leaving "a <<" and a null result.
           if (param != null)

@@ -184,7 +184,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor
       int startPos = editor.CaretModel.GetOffset() - 1;
       if (!cachingLexer.FindTokenAt(startPos) ||
           cachingLexer.TokenStart != startPos ||
-          cachingLexer.TokenType != CSharpTokenType.LBRACE)
+          cachingLexer.TokenType != CSharpTokenType.L_BRACE)
         return;    // no caching token under cursor
 
       if (NeedAutoinsertCloseBracket(cachingLexer))
@@ -231,7 +231,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor
       // assert we're on L_BRACE
       int insertOffset = cachingLexer.TokenEnd;
       int lBraceOffset = insertOffset - 1;
-      Logger.Assert(cachingLexer.TokenType == CSharpTokenType.LBRACE);
+      Logger.Assert(cachingLexer.TokenType == CSharpTokenType.L_BRACE);
 
       // if we need rbrace
       if (!NeedAutoinsertCloseBracket(cachingLexer))
@@ -248,7 +248,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor
       int bestInsertionPos = lBraceOffset+2;
 
       ITokenNode lBrace = fileNode.FindTokenAt(lBraceOffset+1);
-      Logger.Assert(lBrace != null && lBrace.GetTokenType() == CSharpTokenType.RBRACE);
+      Logger.Assert(lBrace != null && lBrace.GetTokenType() == CSharpTokenType.R_BRACE);
       if (lBrace.Parent is IArrayInitializerNode)
       {
         //-------- calculate best insertion position (for array initializer case) --------
@@ -341,16 +341,16 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor
         return;    // no caching token under cursor
 
       // only for L_BRACKET or L_PAREN
-      if (cachingLexer.TokenType != CSharpTokenType.LBRACKET && cachingLexer.TokenType != CSharpTokenType.LPARENTH)
+      if (cachingLexer.TokenType != CSharpTokenType.L_BRACKET && cachingLexer.TokenType != CSharpTokenType.L_PAREN)
         return;
 
       // insert only if followed by whitespace, comment, delimiter or closing bracket
       short nextTokenType = LexingService.LookaheadToken(cachingLexer, 1);
-      if (nextTokenType >= 0 && nextTokenType != CSharpTokenType.WHITE_SPACE &&
+      if (nextTokenType >= 0 && nextTokenType != CSharpTokenType.WHITESPACE &&
         nextTokenType != CSharpTokenType.NEW_LINE && nextTokenType != CSharpTokenType.C_STYLE_COMMENT &&
         nextTokenType != CSharpTokenType.END_OF_LINE_COMMENT && nextTokenType != 95 && nextTokenType != 96 &&
-        nextTokenType != CSharpTokenType.RBRACKET && nextTokenType != CSharpTokenType.RBRACE &&
-        nextTokenType != CSharpTokenType.RPARENTH
+        nextTokenType != CSharpTokenType.R_BRACKET && nextTokenType != CSharpTokenType.R_BRACE &&
+        nextTokenType != CSharpTokenType.R_PAREN
       )
         return;
 
@@ -374,14 +374,14 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor
         return false;
 
       short tokenType = cachingLexer.TokenType;
-      if (tokenType != CSharpTokenType.WHITE_SPACE && tokenType != CSharpTokenType.NEW_LINE)
+      if (tokenType != CSharpTokenType.WHITESPACE && tokenType != CSharpTokenType.NEW_LINE)
         return false;
-      while (tokenType == CSharpTokenType.WHITE_SPACE || tokenType == CSharpTokenType.NEW_LINE)        
+      while (tokenType == CSharpTokenType.WHITESPACE || tokenType == CSharpTokenType.NEW_LINE)        
       {
         cachingLexer.Advance(-1);
         tokenType = cachingLexer.TokenType;
       }
-      if (tokenType != CSharpTokenType.LBRACE)
+      if (tokenType != CSharpTokenType.L_BRACE)
         return false;
 
       do
@@ -389,8 +389,8 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor
         cachingLexer.Advance();
         tokenType = cachingLexer.TokenType;
       }
-      while (tokenType == CSharpTokenType.WHITE_SPACE || tokenType == CSharpTokenType.NEW_LINE);
-      if (tokenType != CSharpTokenType.RBRACE)
+      while (tokenType == CSharpTokenType.WHITESPACE || tokenType == CSharpTokenType.NEW_LINE);
+      if (tokenType != CSharpTokenType.R_BRACE)
         return false;
 
       pos = cachingLexer.TokenEnd;
@@ -418,14 +418,14 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor
 
       short startTokenType = cachingLexer.TokenType;
       // determine is characters in buffer correspond to char actually typed
-      if (charTyped == ')' && startTokenType != CSharpTokenType.RPARENTH ||
-        charTyped == ']' && startTokenType != CSharpTokenType.RBRACKET ||
-        charTyped == '}' && startTokenType != CSharpTokenType.RBRACE)
+      if (charTyped == ')' && startTokenType != CSharpTokenType.R_PAREN ||
+        charTyped == ']' && startTokenType != CSharpTokenType.R_BRACKET ||
+        charTyped == '}' && startTokenType != CSharpTokenType.R_BRACE)
         return false;
 
       BracketUtil.BracketMatchStack matchStack = new BracketUtil.BracketMatchStack();
 
-      short startingBracketType = charTyped == ']' ? CSharpTokenType.LBRACKET : charTyped == ')' ? CSharpTokenType.LPARENTH : CSharpTokenType.LBRACE;
+      short startingBracketType = charTyped == ']' ? CSharpTokenType.L_BRACKET : charTyped == ')' ? CSharpTokenType.L_PAREN : CSharpTokenType.L_BRACE;
       short tokenType;
       object bestState = null;
       cachingLexer.Advance(-1);
@@ -466,14 +466,14 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor
     {
       char[] charBuffer = cachingLexer.Buffer;
       int startPos = editor.CaretModel.GetOffset();
-      short bracketTokenType = charTyped == '\'' ? CSharpTokenType.CHARACTER_LITERAL : CSharpTokenType.STRING_LITERAL;
+      short bracketTokenType = charTyped == '\'' ? CSharpTokenType.CHARACTER : CSharpTokenType.STRING;
 
       if (!cachingLexer.FindTokenAt(startPos))
         return false;
       short startTokenType = cachingLexer.TokenType;
 
       // if the starting token is that type of we inseted, don't process it
-      if (bracketTokenType == CSharpTokenType.CHARACTER_LITERAL || charBuffer[cachingLexer.TokenStart] != '@')
+      if (bracketTokenType == CSharpTokenType.CHARACTER || charBuffer[cachingLexer.TokenStart] != '@')
       {
         int quoteCounter = startPos - 1;
         while (quoteCounter >= 0 && charBuffer[quoteCounter] == '\\')
@@ -501,14 +501,14 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor
         startTokenType != CSharpTokenType.END_OF_LINE_COMMENT &&
         startTokenType != CSharpTokenType.C_STYLE_COMMENT &&
         startTokenType != CSharpTokenType.NEW_LINE &&
-        startTokenType != CSharpTokenType.WHITE_SPACE &&
+        startTokenType != CSharpTokenType.WHITESPACE &&
         startTokenType != 96 &&
-        startTokenType != CSharpTokenType.RBRACE &&
-        startTokenType != CSharpTokenType.RBRACKET &&
-        startTokenType != CSharpTokenType.RPARENTH &&
+        startTokenType != CSharpTokenType.R_BRACE &&
+        startTokenType != CSharpTokenType.R_BRACKET &&
+        startTokenType != CSharpTokenType.R_PAREN &&
         startTokenType != 95 &&
-        startTokenType != CSharpTokenType.STRING_LITERAL &&
-        startTokenType != CSharpTokenType.CHARACTER_LITERAL)
+        startTokenType != CSharpTokenType.STRING &&
+        startTokenType != CSharpTokenType.CHARACTER)
         return false;
 
       myOldCharTypedHandler(editor, charTyped);
@@ -523,7 +523,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor
       if (cachingLexer.TokenStart != startPos)
       {
         // compensate @ symbols
-        if (!(bracketTokenType == CSharpTokenType.STRING_LITERAL &&
+        if (!(bracketTokenType == CSharpTokenType.STRING &&
           cachingLexer.TokenStart == startPos - 1 &&
           charBuffer[cachingLexer.TokenStart] == '@'))
           return true;
@@ -536,7 +536,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor
         if (tokenType == 135)
         {
           if (cachingLexer.Buffer[cachingLexer.TokenStart] == charTyped ||
-            bracketTokenType == CSharpTokenType.STRING_LITERAL && cachingLexer.Buffer[cachingLexer.TokenStart] == '@')
+            bracketTokenType == CSharpTokenType.STRING && cachingLexer.Buffer[cachingLexer.TokenStart] == '@')
           {
             needInsertion = true;
             break;
@@ -578,9 +578,9 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor
         return false;
 
       // check is on L_BRACE
-      if (cachingLexer.TokenType == CSharpTokenType.WHITE_SPACE)
+      if (cachingLexer.TokenType == CSharpTokenType.WHITESPACE)
         cachingLexer.Advance(-1);
-      if (cachingLexer.TokenType != CSharpTokenType.LBRACE)
+      if (cachingLexer.TokenType != CSharpTokenType.L_BRACE)
         return false;
 
       int lBraceOffset = cachingLexer.TokenStart;
@@ -594,7 +594,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor
           insertedRBrace = AutoinsertRBrace(editor, cachingLexer);
           cachingLexer = GetCachingLexer(editor);
           cachingLexer.FindTokenAt(lBraceOffset);
-          Logger.Assert(cachingLexer.TokenType == CSharpTokenType.LBRACE);
+          Logger.Assert(cachingLexer.TokenType == CSharpTokenType.L_BRACE);
         }
 
         // check whether matching brace is at the same line
@@ -616,11 +616,11 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor
         ITokenNode lBrace = fileNode.FindTokenAt(lBraceOffset);
         if (lBrace == null)
           return false;
-        Logger.Assert(lBrace.GetTokenType() == CSharpTokenType.LBRACE);
+        Logger.Assert(lBrace.GetTokenType() == CSharpTokenType.L_BRACE);
         ITokenNode rBrace = fileNode.FindTokenAt(rBracePos);
         if (rBrace == null)
           return false;
-        Logger.Assert(rBrace.GetTokenType() == CSharpTokenType.RBRACE);
+        Logger.Assert(rBrace.GetTokenType() == CSharpTokenType.R_BRACE);
 
         //-------- determine how to split block by first newline --------
         ITokenNode firstToken = lBrace.GetNextToken();
@@ -648,13 +648,13 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor
         versionIndependentSettings.PLACE_EMPTY_BRACES_TOGETHER = false;
         versionIndependentSettings.INDENT_FIRST_COLUMN_COMMENT = true;
         versionIndependentSettings.KEEP_USER_LINEBREAKS = true;
-        versionIndependentSettings.FORCE_ATTRIBUTE_STYLE = ForceAttributeStyle.DO_NOT_TOUCH;
-        versionIndependentSettings.FORCE_FIXED_BRACES_STYLE = ForceBraceStyle.DO_NOT_TOUCH;
-        versionIndependentSettings.FORCE_FOR_BRACES_STYLE = ForceBraceStyle.DO_NOT_TOUCH;
-        versionIndependentSettings.FORCE_FOREACH_BRACES_STYLE = ForceBraceStyle.DO_NOT_TOUCH;
-        versionIndependentSettings.FORCE_IFELSE_BRACES_STYLE = ForceBraceStyle.DO_NOT_TOUCH;
-        versionIndependentSettings.FORCE_USING_BRACES_STYLE = ForceBraceStyle.DO_NOT_TOUCH;
-        versionIndependentSettings.FORCE_WHILE_BRACES_STYLE = ForceBraceStyle.DO_NOT_TOUCH;
+        versionIndependentSettings.FORCE_ATTRIBUTE_STYLE = ForceAttributeStyle.DO_NOT_CHANGE;
+        versionIndependentSettings.FORCE_FIXED_BRACES_STYLE = ForceBraceStyle.DO_NOT_CHANGE;
+        versionIndependentSettings.FORCE_FOR_BRACES_STYLE = ForceBraceStyle.DO_NOT_CHANGE;
+        versionIndependentSettings.FORCE_FOREACH_BRACES_STYLE = ForceBraceStyle.DO_NOT_CHANGE;
+        versionIndependentSettings.FORCE_IFELSE_BRACES_STYLE = ForceBraceStyle.DO_NOT_CHANGE;
+        versionIndependentSettings.FORCE_USING_BRACES_STYLE = ForceBraceStyle.DO_NOT_CHANGE;
+        versionIndependentSettings.FORCE_WHILE_BRACES_STYLE = ForceBraceStyle.DO_NOT_CHANGE;
 
         CodeFormatter.FormatProfile formatProfile = new CodeFormatter.FormatProfile(versionIndependentSettings, CodeFormatter.ProfileOptions.FORMAT);
 
@@ -755,7 +755,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor
         commandProcessor.BeginCommand("Smart backspace");
 
         // try process single quote cases
-        if (cachingLexer.TokenType == CSharpTokenType.STRING_LITERAL)
+        if (cachingLexer.TokenType == CSharpTokenType.STRING)
         {
           // find the upper bounds of token and compary what was typed into editor with max token length
           if (curPos == cachingLexer.TokenEnd - 1)
@@ -778,9 +778,9 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor
         cachingLexer.Advance(-1);
         short bracketStart = cachingLexer.TokenType;
         if (
-          bracketStart == CSharpTokenType.LBRACE && bracketEnd == CSharpTokenType.RBRACE ||
-          bracketStart == CSharpTokenType.LBRACKET && bracketEnd == CSharpTokenType.RBRACKET ||
-          bracketStart == CSharpTokenType.LPARENTH && bracketEnd == CSharpTokenType.RPARENTH
+          bracketStart == CSharpTokenType.L_BRACE && bracketEnd == CSharpTokenType.R_BRACE ||
+          bracketStart == CSharpTokenType.L_BRACKET && bracketEnd == CSharpTokenType.R_BRACKET ||
+          bracketStart == CSharpTokenType.L_PAREN && bracketEnd == CSharpTokenType.R_PAREN
         )
         {
           BracketUtil.BracketMatchStack matchStack = new BracketUtil.BracketMatchStack();

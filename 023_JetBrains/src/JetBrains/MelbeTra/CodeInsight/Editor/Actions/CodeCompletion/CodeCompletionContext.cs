@@ -249,7 +249,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion {
       int caretOffset = myEditor.CaretModel.GetOffset();
 
       if (beforeBase != null) {
-        while (beforeBase.GetTokenType() == CSharpTokenType.WHITE_SPACE) beforeBase = beforeBase.GetNextToken();
+        while (beforeBase.GetTokenType() == CSharpTokenType.WHITESPACE) beforeBase = beforeBase.GetNextToken();
         if (beforeBase.GetTokenType() == CSharpTokenType.LPARENTH || beforeBase.GetTokenType() == CSharpTokenType.LT) {
           InvocationContext invocContext = InvocationContext.CreateInvocationContext(beforeBase);
           if (invocContext != null) {
