@@ -8,11 +8,8 @@ using JetBrains.MelbeTra.Util;
 namespace JetBrains.dotTrace.Utils.TestUtils
 {
   /// <summary>
-  /// The shell of the profiler's tests: a UI application's shell, as the profiler's own is (its views ask it for the
-  /// product, the main window and the install folder), the current shell from its making on, started as the engine's
-  /// test shell is, without StartShell, which holds the licence check: the core's attributed components join at the
-  /// first LoadAssemblies. A test shell (a logged exception fails the test) on one thread, with no main window of its
-  /// own. The command line is the tests' and has no use in it.
+  /// The shell of the profiler's tests: a UI application's shell, as the profiler's own is, started as the engine's
+  /// test shell is (no StartShell, which holds the licence check); a test shell on one thread, with no main window.
   /// </summary>
   public class ProfilerTestShell : UIApplicationShell
   {
@@ -56,12 +53,6 @@ namespace JetBrains.dotTrace.Utils.TestUtils
     public override bool IsInAutomationMode
     {
       get { return false; }
-    }
-
-    public override void Dispose()
-    {
-      base.Dispose();
-      Logger.RemoveListener(myLogEventsListener);
     }
 
     #region Locks: one thread, as the engine's test shell has them
