@@ -182,8 +182,8 @@ namespace DevExpress.XtraTreeList {
 		/// </summary>
 		void CheckFocusedNode(TreeListNode node) {
 			if(FocusedNode == node) {
-				focusedRowIndex = GetVisibleIndexByNode(node);
 				ExpandToRoot(node);
+				focusedRowIndex = GetVisibleIndexByNode(node);
 			}
 		}
 		internal void SynchronizeNodesID(int indexFrom, int step) {
@@ -238,6 +238,7 @@ namespace DevExpress.XtraTreeList {
 				if(fNode == node) return fNode;
 				int rCount = RowCount;
 				fNode = ExpandToLast(node.Nodes);
+				if(fNode == null) fNode = node;
 				// Expanding inserted rows above the old focus position. Shifting by the growth in
 				// RowCount moves the focus onto the deepest last node.
 				FocusedRowIndex += (RowCount - rCount);
