@@ -372,8 +372,8 @@ namespace DevExpress.XtraTreeList {
 				foreach(ColumnWidthInfo columnInfo in ColumnWidthes) {
 					RepositoryItem ri = InternalGetCustomNodeCellEdit(columnInfo.Column, node);
 					BaseEditViewInfo editInfo = ri.CreateViewInfo();
-					if(columnInfo.Column.Style != null) vs = columnInfo.Column.Style;
-					editInfo.Style = InternalGetCustomNodeCellStyle(columnInfo.Column, node, vs);
+					ViewStyle cellStyle = columnInfo.Column.Style != null ? columnInfo.Column.Style : vs;
+					editInfo.Style = InternalGetCustomNodeCellStyle(columnInfo.Column, node, cellStyle);
 					editInfo.EditValue = node[columnInfo.Column];
 					IHeightAdaptable ad = editInfo as IHeightAdaptable;
 					if(ad != null)
