@@ -60,11 +60,11 @@ namespace DevExpress.XtraTreeList.ViewInfo {
 			treeLineSelectionBrush = GetTreeLineBrush(vs, SelectedRowStyle, EmptyStyle.BackColor, style, isIndentAsRowStyle);
 		}
 		/// <summary>
-		/// Solid returns the style's own ForeBrush rather than a new brush, so DestroyBrushes will
-		/// also dispose that style brush.
+		/// Solid returns a new brush of the style's fore color rather than the style's own ForeBrush,
+		/// so DestroyBrushes disposes only brushes created here.
 		/// </summary>
 		protected internal virtual Brush GetTreeLineBrush(ViewStyle foreStyle, ViewStyle backStyle, Color canvasBkColor, LineStyle lineStyle, bool isIndentAsRowStyle) {
-			if(lineStyle == LineStyle.Solid) return foreStyle.ForeBrush;
+			if(lineStyle == LineStyle.Solid) return new SolidBrush(foreStyle.ForeColor);
 			// None yields a transparent brush so callers can still draw without a null check.
 			if(lineStyle == LineStyle.None) return new SolidBrush(Color.Empty);
 			// Other LineStyle values are cast straight to HatchStyle, so their numbers must stay
