@@ -405,8 +405,11 @@ namespace DevExpress.XtraTreeList {
             // recursively.
             if(riseEvent && !lockRaiseCellValueChangedEvent) {
                 lockRaiseCellValueChangedEvent = true;
-                RaiseCellValueChanged(new CellValueChangedEventArgs(column, FocusedNode, value));
-                lockRaiseCellValueChangedEvent = false;
+                try {
+                    RaiseCellValueChanged(new CellValueChangedEventArgs(column, FocusedNode, value));
+                } finally {
+                    lockRaiseCellValueChangedEvent = false;
+                }
             }
         }
         protected internal DataColumnInfo GetDataColumnInfo(string columnName) {
@@ -632,10 +635,11 @@ namespace DevExpress.XtraTreeList {
                 if(OptionsBehavior.AutoFocusNewNode)
                     FocusedNode = node;
             }
-            // If any node already names the new row's parent value as its parent, the whole tree
+            // If any node already names the new row's key value as its parent, the whole tree
             // is rebuilt, because rows loaded earlier may need to be reparented under the new
             // item.
-            if(parentValue != null && FindNodeByParentID(parentValue) != null)
+            object keyValue = this.Data.GetValue(index, KeyFieldName);
+            if(keyValue != null && FindNodeByParentID(keyValue) != null)
                 ReloadNodes();
         }
         protected internal virtual void OnItemDeleted(int index) {
