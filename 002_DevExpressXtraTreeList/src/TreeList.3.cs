@@ -296,7 +296,7 @@ namespace DevExpress.XtraTreeList {
 				if(stream != null)
 					serializer.Serialize(stream, xmlSerializationHelper);
 			} 
-			catch {} 
+			catch { throw; } 
 			finally { if(stream is System.IO.FileStream) ((System.IO.FileStream)stream).Close(); }
 		}
 		protected virtual void ImportFromXmlCore(XmlSerializer serializer, object path) {
