@@ -347,7 +347,7 @@ namespace DevExpress.XtraTreeList {
 			return nodeToRemove.ParentNode;
 		}
 		bool IsDeletingFocusedNode(TreeListNode nodeToRemove) {
-			return nodeToRemove == null;
+			return nodeToRemove == FocusedNode;
 		}
 		/// <summary>
 		/// Keeps the data-source position in step with a deletion. When the focused row goes, the
@@ -434,6 +434,7 @@ namespace DevExpress.XtraTreeList {
 				// deepest last node. The focus then moves by the number of rows this added, so it
 				// lands on that node.
 				res = ExpandToLast(node.Nodes);
+				if(res == null) res = node;
 				FocusedRowIndex += RowCount - countBefore;
 			}
 			return res;
