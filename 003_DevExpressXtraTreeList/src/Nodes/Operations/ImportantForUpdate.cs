@@ -44,8 +44,8 @@ namespace DevExpress.XtraTreeList.Nodes.Operations {
 	}
 	public class TreeListOperationBoundSynchronizeNodesID: TreeListOperationSynchronizeNodesID {
 		int indexTo;
-		public TreeListOperationBoundSynchronizeNodesID(int indexFrom, int step, int indexTo) : base(indexFrom, step) {
-			this.indexTo = indexTo;
+		public TreeListOperationBoundSynchronizeNodesID(int indexFrom, int step, int indexTo) : base(Math.Min(indexFrom, indexTo), step) {
+			this.indexTo = Math.Max(indexFrom, indexTo);
 			if(indexTo < indexFrom) {
 				int x = indexFrom;
 				indexFrom = indexTo;
