@@ -209,10 +209,9 @@ namespace JetBrains.MelbeTra.XamlSupport
             IProjectFile file = (IProjectFile) changeDelta.ProjectItem;
             if (file.GetProject() == myProject)
             {
-                // Only moves, or additions seen while the solution opens, create entries for this
-                // project's files; other additions are not acted on.
+                // Moves and additions create entries for this project's files.
                 if (changeDelta.IsMoved ||
-                    changeDelta.IsAdded && changeDelta.IsOpeningSolution)
+                    changeDelta.IsAdded)
                 {
                     if (onModelAdded == null)
                     {
