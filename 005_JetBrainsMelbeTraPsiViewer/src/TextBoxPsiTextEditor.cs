@@ -61,9 +61,9 @@ namespace JetBrains.MelbeTra.PsiViewer
 
         public void Select(TextRange tr)
         {
-            int startLineNum = GetLineNumByOffset(GetText(), tr.StartOffset);
-            int endLineNum = GetLineNumByOffset(GetText(), tr.StartOffset + tr.Length);
-            // The reverse of GetSelection. Offset 3 in "ab\ncd" has one '\n' at or before it, so
+            int startLineNum = GetLineNumByOffset(GetText(), tr.StartOffset - 1);
+            int endLineNum = GetLineNumByOffset(GetText(), tr.StartOffset + tr.Length - 1);
+            // The reverse of GetSelection. Offset 3 in "ab\ncd" has one '\n' before it, so
             // the TextBox selection starts at 4.
             myTextBox.Select(tr.StartOffset + startLineNum, tr.Length + endLineNum - startLineNum);
             myTextBox.ScrollToCaret();
