@@ -174,6 +174,8 @@ namespace JetBrains.MelbeTra.TabControl.Old
             myUpdateSuspended = false;
             // Run after the suspend flag clears, otherwise UpdateTabSize would return at once.
             UpdateTabSize(pos, tabCaption.DesiredSize.Width);
+            if(TabPageAdded != null)
+                TabPageAdded(this, tabPage);
             return pos;
         }
 
