@@ -565,6 +565,7 @@ namespace JetBrains.MelbeTra.TabControl
 
             foreach (TabPageX page in tabPages)
             {
+                mySelectedList.Remove(page.Page);
                 RaisePageRemoved(page.Page);
                 page.Dispose();
             }
