@@ -28,6 +28,7 @@ namespace JetBrains.dotTrace.Controls.CalleeTree.Test
     /// Writes the tree under three filter settings into one temp file, separated by "&lt;end of
     /// data&gt;", and compares it with the gold file.
     /// </summary>
+    [Test]
     public void CalleeTreeSimpleTest()
     {
       // Invariant culture keeps the percent and millisecond formatting stable across machines, so
