@@ -231,6 +231,7 @@ namespace JetBrains.dotTrace.Controls.ObjectsListView
                 bodyDescriptionCtrl = legendNode.DescriptionCtrl;
                 bodyDescriptionCtrl.Width = myLegendPanel.ClientSize.Width;
                 bodyDescriptionCtrl.Height = (int)(bodyDescriptionCtrl.CreateGraphics().MeasureString(bodyDescriptionCtrl.Text, bodyDescriptionCtrl.Font, bodyDescriptionCtrl.Width).Height + 0.5);
+                bodyDescriptionCtrl.LinkClicked -= new LinkLabelLinkClickedEventHandler(OnDescriptionLinkClicked);
                 bodyDescriptionCtrl.LinkClicked += new LinkLabelLinkClickedEventHandler(OnDescriptionLinkClicked);
 
                 bodyDescriptionCtrl.MouseDown += new MouseEventHandler(this.myLegendPanel_MouseDown);
@@ -555,7 +556,8 @@ namespace JetBrains.dotTrace.Controls.ObjectsListView
         private void OnObjectsCollectionChanged(object sender, EventArgs e)
         {
             //Remove all links and description
-            foreach (ObjectsTreeNode node in Objects.GetNodesCollection())
+            if (myShownObjects != null)
+            foreach (ObjectsTreeNode node in myShownObjects.GetNodesCollection())
             {
                 if (node.Legends != null)
                     foreach (LegendNode legendNode in node.Legends)
@@ -567,6 +569,7 @@ namespace JetBrains.dotTrace.Controls.ObjectsListView
                 myLegendPanel.Controls.Remove(node.DescriptionCtrl);
                 Controls.Remove(node.LinkCtrl);
             }
+            myShownObjects = Objects;
 
             //Update links
             int y = UpdateLinkLabels(Objects, myViews.Location.X + mySX, myViews.Location.Y + myViews.Height + myNormalDY);
@@ -669,6 +672,7 @@ namespace JetBrains.dotTrace.Controls.ObjectsListView
         #endregion
         #region Private fields
         private ObjectsTreeNode myObjects;
+        private ObjectsTreeNode myShownObjects;
         #endregion
     }
 }
