@@ -140,16 +140,18 @@ namespace JetBrains.dotTrace.Controls.TreeViewWithFindModel.TestFixture
 			TaskWithProgress taskWithProgress = provider.GetFindBySignatureTask(CreateFunctionSignature("9765"));
 			taskWithProgress.Invoke (NullProgressIndicator.INSTANCE);
 
-			// The result of object.Equals is discarded, so these lines assert nothing.
-			object.Equals ("9765", myDevExpressTreeControl.FocusedNode.Tag);
+			// Each find must focus the node whose Tag is the searched item.
+			Assert.AreEqual ("9765", myDevExpressTreeControl.FocusedNode.Tag);
 		
 			taskWithProgress = provider.GetFindBySignatureTask(CreateFunctionSignature("921"));
 			taskWithProgress.Invoke (NullProgressIndicator.INSTANCE);
 
-			object.Equals ("921", myDevExpressTreeControl.FocusedNode.Tag);
+			Assert.AreEqual ("921", myDevExpressTreeControl.FocusedNode.Tag);
 
 			int markedNodes = myMarkedNodeContainer.GetMarkedNodes().Count;
 			int existedNodes = myTreePresenter.GetExistedMarkedNodes().Count;
+			Assert.Greater (markedNodes, 0);
+			Assert.Greater (existedNodes, 0);
 		}
 
 		private static FunctionSignature CreateFunctionSignature(string s)
