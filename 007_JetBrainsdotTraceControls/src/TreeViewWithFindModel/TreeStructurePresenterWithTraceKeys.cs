@@ -96,11 +96,13 @@ namespace JetBrains.dotTrace.Controls.TreeViewWithFindModel
     }
 
     /// <summary>
-    /// Only the node side is removed; the key goes with it in the two-way map.
+    /// Only the node side is removed; the key goes with it in the two-way map. The node also
+    /// leaves the marked-node set.
     /// </summary>
     public override void DisposeNode(IAbstractTreeNode node)
     {
       myNodeAndKey.RemoveLeft(node);
+      myMarkedDevExpressNodes.Remove(node);
       DisposeNodeCustom(node);
     }
     #endregion
