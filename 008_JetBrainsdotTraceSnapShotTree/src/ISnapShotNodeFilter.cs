@@ -23,6 +23,8 @@ namespace JetBrains.dotTrace.SnapShotTree
     public bool Match ( SnapShotNode node )
     {
       int patternLength = myPattern.Length;
+      if ( node.Data.Signature == null )
+        return false;
       String[] tmp = node.Data.Signature.QualifiedClassName.Split ( '.' );
 
       int tmpCount = tmp.Length;
