@@ -72,6 +72,8 @@ namespace JetBrains.dotTrace.SnapShotTree
 
 			ICollection nodes = GetNodesBySignature ( fs );
 			ArrayList outCol = new ArrayList();
+			if ( nodes == null )
+				return outCol;
 
 			foreach ( SnapShotNode node in nodes )
 			{
