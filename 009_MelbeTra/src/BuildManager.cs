@@ -208,27 +208,27 @@ namespace MelbeTra
 			XmlElement afterCommandNode = xmlDoc.CreateElement(AFTER_COMMAND_TAG);
 			buildManagerNode.AppendChild(afterCommandNode);
 
-			// Cleared entries hold null values and would fail this cast, since foreach casts each
+			// Cleared entries hold null values, which pass the cast that foreach applies to each
 			// value. A null value is never written out.
 			foreach ( BeforeBuildAction a in beforeBuildActions.Values )
 			{
-				a.Serialize(xmlDoc, beforeActionsNode);
+				if (a != null) a.Serialize(xmlDoc, beforeActionsNode);
 			}
 
 
 			foreach ( AfterBuildAction a in afterBuildActions.Values )
 			{
-				a.Serialize(xmlDoc, afterActionsNode);
+				if (a != null) a.Serialize(xmlDoc, afterActionsNode);
 			}
 
 			foreach( CommandAction a in beforeCommandActions.Values)
 			{
-				a.Serialize(xmlDoc, beforeCommandNode);
+				if (a != null) a.Serialize(xmlDoc, beforeCommandNode);
 			}
 
 			foreach( CommandAction a in afterCommandActions.Values)
 			{
-				a.Serialize(xmlDoc, afterCommandNode);
+				if (a != null) a.Serialize(xmlDoc, afterCommandNode);
 			}
 	
 		}
