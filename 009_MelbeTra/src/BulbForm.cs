@@ -90,12 +90,12 @@ namespace MelbeTra
         if(MouseOver || DrawBorder)
         {
           // The fill and border are inset by one pixel on each side so the outline stays inside
-          // the clip area.
-          Rectangle rect = new Rectangle(e.ClipRectangle.X + 1, e.ClipRectangle.Y + 1, e.ClipRectangle.Width - 2, e.ClipRectangle.Height - 2);
+          // the button.
+          Rectangle rect = new Rectangle(ClientRectangle.X + 1, ClientRectangle.Y + 1, ClientRectangle.Width - 2, ClientRectangle.Height - 2);
           using(Brush fillBrush = new SolidBrush(System.Drawing.SystemColors.Window))
             e.Graphics.FillRectangle(fillBrush, rect);
           Image img = ResourceLoader.GetImage("lamp.gif");
-          e.Graphics.DrawImage( img, e.ClipRectangle.X + myImageOffset.X, e.ClipRectangle.Y + myImageOffset.Y);
+          e.Graphics.DrawImage( img, ClientRectangle.X + myImageOffset.X, ClientRectangle.Y + myImageOffset.Y);
           using(Brush brush = new SolidBrush(c))
           using(Pen pen = new Pen(brush))
           {
@@ -103,7 +103,7 @@ namespace MelbeTra
             
             // Small downward triangle in the right third of the button; with a 36x24 area it
             // starts at (24, 6) and is 8 pixels wide and 4 high.
-            Point p = new Point(e.ClipRectangle.X + (e.ClipRectangle.Width * 2) / 3, e.ClipRectangle.Y + e.ClipRectangle.Height / 4);
+            Point p = new Point(ClientRectangle.X + (ClientRectangle.Width * 2) / 3, ClientRectangle.Y + ClientRectangle.Height / 4);
             Point[] points = new Point[] { p, new Point(p.X + 8, p.Y), new Point(p.X + 4, p.Y + 4) };
             e.Graphics.FillPolygon(brush, points);
           }
@@ -111,7 +111,7 @@ namespace MelbeTra
         else
         {
           Image img = ResourceLoader.GetImage("lamp.gif");
-          e.Graphics.DrawImage( img, e.ClipRectangle.X + myImageOffset.X, e.ClipRectangle.Y + myImageOffset.Y);
+          e.Graphics.DrawImage( img, ClientRectangle.X + myImageOffset.X, ClientRectangle.Y + myImageOffset.Y);
         }
       }
 
