@@ -529,7 +529,7 @@ namespace MelbeTra {
         myChangeSignatureModel.Remove(currentIndex);
         UpdateUI();
         if (currentIndex > 0 || myChangeSignatureModel.ChangeSignatureParameters.Length > 0)
-          if (currentIndex == myChangeSignatureModel.ChangeSignatureParameters.Length - 1) 
+          if (currentIndex == myChangeSignatureModel.ChangeSignatureParameters.Length) 
             SetCurrentRowIndex(currentIndex - 1);
         UpdateUI(false);
       }
