@@ -92,14 +92,14 @@ namespace MelbeTra
     
     private void CodeEditorPsiTextEditor_DocumentChanged(DocumentChangeEventArgs args)
     {
-      TextChanged();
+      if (TextChanged != null) TextChanged();
     }
 
     private void Editor_EditorOpened(IEditor editor)
     {
       BindEditor(editor);
       // Raised after rebinding so listeners re-read the new document's text.
-      TextChanged();
+      if (TextChanged != null) TextChanged();
     }
 
     private void Editor_EditorClosing(IEditor editor)
@@ -112,7 +112,7 @@ namespace MelbeTra
     private void Editor_EditorActivated(IEditor editor)
     {
       BindEditor(editor);
-      TextChanged();
+      if (TextChanged != null) TextChanged();
     }
 	}
 }
