@@ -35,7 +35,7 @@ namespace MelbeTra.DataGridStyles
     protected override bool IsInputChar(char charCode)
     {
       KeysConverter converter = new KeysConverter();
-      Keys key = (Keys) converter.ConvertFrom(charCode);
+      Keys key = (Keys) charCode;
       if (key == Keys.Left || key == Keys.Right)
         return true;
       if (key == Keys.Enter)
