@@ -106,7 +106,7 @@ namespace MelbeTra
             IListItemDescriptor[] result = GetListItems(myActiveDescriptor, out index, filter);
             // Defaults to the first row when the current element was filtered out.
             index = 0;
-            for (int i = 0; i < myInnerElements.Length; i++)
+            for (int i = 0; myInnerElements != null && i < myInnerElements.Length; i++)
             {
                 if (myInnerElements[i] == tmpCurrent)
                 {
