@@ -192,15 +192,24 @@ namespace MelbeTra.FindResults
     }
 
     /// <summary>
-    /// Reuses the selected tab for a new window. The previous window's entry in myWindows is not
-    /// removed, and its title is not changed.
+    /// Reuses the selected tab for a new window. The previous window is closed and its entry in
+    /// myWindows removed; the page's title is not changed.
     /// </summary>
     private TabPage FillPanel (string title, IFindResultWindow window)
     {
       if (findResultsTabs.SelectedTab != null)
       {
         TabPage page = findResultsTabs.SelectedTab;
+        IFindResultWindow oldWindow = page.Tag as IFindResultWindow;
+        if (oldWindow != null)
+        {
+          oldWindow.NotifyLostFocus();
+          oldWindow.NotifyClose();
+          myWindows.Remove(oldWindow);
+        }
         page.Controls.Clear();
+        if (oldWindow != null && oldWindow.Control != null)
+          oldWindow.Control.Dispose();
 
         myWindows[window] = page;
         page.Tag = window;
@@ -323,7 +332,7 @@ namespace MelbeTra.FindResults
     private void menuItem1_Click(object sender, System.EventArgs e)
     {
       if (findResultsTabs.SelectedTab != null)
-        findResultsTabs.TabPages.Remove(findResultsTabs.SelectedTab);
+        CloseWindow((IFindResultWindow) findResultsTabs.SelectedTab.Tag);
     }
 
     private void closeAllTabsMenuItem_Click(object sender, System.EventArgs e)
@@ -376,9 +385,10 @@ namespace MelbeTra.FindResults
 
         if (page != null)
         {
-          // The menu is placed at the point where the click landed but anchored to the selected
-          // tab, not to the tab that was hit.
-          tabContextMenu.Show (findResultsTabs.SelectedTab, p);
+          // The tab that was hit is selected so the menu acts on it, and the menu is placed at the
+          // point where the click landed.
+          findResultsTabs.SelectedTab = page;
+          tabContextMenu.Show (findResultsTabs, p);
         }
       }
     }
