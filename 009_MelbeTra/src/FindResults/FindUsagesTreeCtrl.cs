@@ -652,7 +652,7 @@ namespace MelbeTra.FindResults
 				}
 			}
 
-			if (myTreeBuilder != null)
+			if (updateGroupings && myTreeBuilder != null)
 				myTreeBuilder.Dispose();	
 
 			Grouping grouping = this.GetGrouping();
@@ -1039,6 +1039,9 @@ namespace MelbeTra.FindResults
 				myTreeBuilder.Dispose();
 			if (myNodeFactory != null)
 				myNodeFactory.Dispose();
+
+			JetBrains.MelbeTra.Shell.Shell.Instance.ShutdownEvent -= new JetBrains.MelbeTra.Shell.ShutdownEventHandler(OnShellShutdown);
+			JetBrains.MelbeTra.Shell.Shell.Instance.ProjectManager.SolutionBeforeClose -= new JetBrains.MelbeTra.ProjectModel.SolutionBeforeCloseEventHandler(BeforeSolutionClosed);
 
 			SaveSettings();
 		}

@@ -48,7 +48,7 @@ namespace MelbeTra.FindResults.Views.Builders {
             myInitializedGroups.Clear();
             myFilters.Clear();
             myGroupings.Clear();
-            myOccurenceNodes.Clear();
+            ReleaseOccurenceNodes();
 
             myTreeStructure = new PermanentTreeStructure();
 
@@ -84,8 +84,8 @@ namespace MelbeTra.FindResults.Views.Builders {
 
             OccurenceNode occurenceNode = node as OccurenceNode;
             if (occurenceNode != null) {
-                // Change events are forwarded as TreeStructureChanged until Dispose unsubscribes
-                // the node.
+                // Change events are forwarded as TreeStructureChanged until Dispose or a fresh tree
+                // unsubscribes the node.
                 occurenceNode.Changed += new EventHandler(occurenceNode_Changed);
 
                 myOccurenceNodes.Add(occurenceNode);
@@ -180,6 +180,16 @@ namespace MelbeTra.FindResults.Views.Builders {
             myTypeGroupingProvider.Dispose();
             myTypeMembersGroupingProvider.Dispose();
 
+            ReleaseOccurenceNodes();
+        }
+
+        #endregion
+
+        /// <summary>
+        /// Stops forwarding the change events of the nodes added so far, so a node added again to a
+        /// fresh tree is subscribed once.
+        /// </summary>
+        void ReleaseOccurenceNodes() {
             // Removing a newly created delegate works because delegates with the same target and
             // method compare equal.
             foreach (object node in myOccurenceNodes) {
@@ -194,8 +204,6 @@ namespace MelbeTra.FindResults.Views.Builders {
 
             myOccurenceNodes.Clear();
         }
-
-        #endregion
 
         void InvokeSelectionChanged() {
             if (SelectionChanged != null) {
