@@ -196,16 +196,22 @@ namespace MelbeTra.FindResults.Views {
           // The composite leaves the tree and the line map only when its last occurrence goes, so
           // a later usage on that line starts a new composite.
           if (composite.Occurences.Count == 0) {
-            myTreeStructure.Remove(myBuilder.TreeStructure.GetParent(composite), composite);
+            InvokeTreeStructureChanged(new TreeStructureChangedEventArgs(
+              composite, TreeStructureChange.NODE_REMOVED));
+            myTreeStructure.Remove(myTreeStructure.GetParent(composite), composite);
             myCompositesList.Remove(composite);
             int line = occurence.Coords.Line;
             string location = occurence.Location;
             ProjectLine key = new ProjectLine(location, line);
             myLinesToComposites.Remove(key);
+          } else {
+            InvokeTreeStructureChanged(new TreeStructureChangedEventArgs(
+              composite, TreeStructureChange.NODE_UPDATED));
           }
           return;
         }
       }
+      InvokeTreeStructureChanged(new TreeStructureChangedEventArgs(node, TreeStructureChange.NODE_REMOVED));
       myTreeStructure.Remove(myBuilder.TreeStructure.GetParent(node), node);
     }
 
