@@ -241,7 +241,8 @@ namespace MelbeTra.FindResults.Views
       if (node is LibraryUsageNode)
       {
         IDeclaredElement declaredElement = ((LibraryUsageNode) node).PresentedElement;
-        IDE.NavigationUtil.NavigateIntoElement(declaredElement);
+        if (declaredElement != null)
+          IDE.NavigationUtil.NavigateIntoElement(declaredElement);
       }
       if (node is SmartElementNode && ((SmartElementNode) node).IsGrouping)
         return;
