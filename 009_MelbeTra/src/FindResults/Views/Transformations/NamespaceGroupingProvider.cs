@@ -27,7 +27,7 @@ namespace MelbeTra.FindResults.Views.Transformations
 
             if( element is INamespaceDeclaration )
             {
-                return TreeNodeActionType.IGNORE_SUBTREE;
+                return TreeNodeActionType.ACCEPT;
             }
 
             if( element is IFunctionDeclaration )
