@@ -209,6 +209,9 @@ namespace MelbeTra.FindResults.Views.Transformations
 		/// </summary>
 		private void HandleRemoveNode(object node)
 		{
+			if (node is FileNode)
+				myFileNodes.Remove(((FileNode) node).File);
+
 			if (node is IOccurenceNode)
 			{
 				myRootNode.Usages --;
