@@ -204,6 +204,7 @@ namespace MelbeTra.IntegrationTests
 			private MyLogEventListener myLogEventListener;
 			private XmlElement myConfigElement;
 			private int myTimeout;
+			private System.Threading.Timer myTimer;
 
 			public CompletionNotifier(MyLogEventListener listener, XmlElement configElement)
 			{
@@ -221,6 +222,7 @@ namespace MelbeTra.IntegrationTests
 				{
 					myTimeout = DEFAULT_TIMEOUT;
 				}
+				myTimer = new System.Threading.Timer(new System.Threading.TimerCallback(OnTimeout), null, myTimeout, System.Threading.Timeout.Infinite);
 			}
 			
 			private void SendMail()
@@ -256,6 +258,7 @@ namespace MelbeTra.IntegrationTests
 			
 			public void NotifyCompletion()
 			{
+				myTimer.Dispose();
 				SendMail();
 			}
 			
@@ -351,7 +354,7 @@ namespace MelbeTra.IntegrationTests
 			// The test data root is resolved against the config file's folder, so a relative path
 			// in the config works.
 			Uri u = new Uri(testDataRoot.BaseURI);
-			string testDataPath = Path.Combine(Path.GetDirectoryName(u.AbsolutePath), testDataRoot.InnerText);
+			string testDataPath = Path.Combine(Path.GetDirectoryName(u.LocalPath), testDataRoot.InnerText);
 
 			XmlElement tests = (XmlElement)configXmlFile.SelectSingleNode(TESTS_TAG);
 			// No Tests element means run every type marked as a fixture; otherwise run only the
