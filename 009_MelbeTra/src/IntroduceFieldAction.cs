@@ -118,14 +118,15 @@ namespace MelbeTra
       Logger.Assert(refactoring != null, "refactoring != null");
 
       IntroduceFieldDialog dialog = new IntroduceFieldDialog(refactoring);
-      // Occurrences stay highlighted while the dialog is open, and they are cleared only in
-      // Execute.
+      // Occurrences stay highlighted while the dialog is open, and they are cleared in
+      // Execute, or here when the dialog is not accepted.
       HighlightOccurences(refactoring.Occurences);
       if (dialog.ShowDialog(UIManager.Instance.GetMainWindow()) == DialogResult.OK)
       {
         myRefactoring = refactoring;
         return true;
       }
+      UnhighlightOccurences();
       return false;
     }
 
