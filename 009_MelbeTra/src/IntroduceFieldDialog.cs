@@ -231,6 +231,7 @@ namespace MelbeTra
 			this.myNameCombo.Size = new System.Drawing.Size(272, 21);
 			this.myNameCombo.TabIndex = 1;
 			this.myNameCombo.SelectedIndexChanged += new System.EventHandler(this.myNameCombo_SelectedIndexChanged);
+			this.myNameCombo.TextChanged += new System.EventHandler(this.myNameCombo_SelectedIndexChanged);
 			// 
 			// label3
 			// 
