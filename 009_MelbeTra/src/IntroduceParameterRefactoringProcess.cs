@@ -115,8 +115,7 @@ namespace MelbeTra
                 // above has set the refactoring.
                 Logger.Assert(refactoring != null, "refactoring != null");
                 IntroduceParameterDialog dlg = new IntroduceParameterDialog(refactoring);
-                // Highlights are left in place when the dialog is cancelled. They are only removed
-                // in Execute.
+                // Highlights are removed when the dialog is cancelled, and otherwise in Execute.
                 HighlightOccurences(refactoring.Expressions);
                 if (dlg.ShowDialog(UIManager.Instance.GetMainWindow()) == DialogResult.OK)
                 {
@@ -126,6 +125,7 @@ namespace MelbeTra
 
                     return true;
                 }
+                UnhighlightOccurences();
             }
             catch (RefactoringException exception)
             {
