@@ -88,6 +88,7 @@ namespace MelbeTra
                         {
                             // Cleared on cancel so GetConflictSearcher returns null and nothing
                             // stale can execute.
+                            UnhighlightOccurences();
                             myIntroduceVariableRefactoring = null;
                             return false;
                         }
