@@ -499,6 +499,7 @@ namespace MelbeTra
             finally
             {
                 g.ReleaseHdc(dc);
+                g.Dispose();
             }
         }
 
@@ -542,6 +543,7 @@ namespace MelbeTra
             finally
             {
                 g.ReleaseHdc(dc);
+                g.Dispose();
             }
         }
 
@@ -594,6 +596,7 @@ namespace MelbeTra
                         finally
                         {
                             g.ReleaseHdc(dc);
+                            g.Dispose();
                         }
                     }
                 }
@@ -624,6 +627,7 @@ namespace MelbeTra
             finally
             {
                 g.ReleaseHdc(dc);
+                g.Dispose();
             }
         }
 
