@@ -250,7 +250,7 @@ namespace MelbeTra {
     }
     public virtual void HandleMouseUp(MouseEventArgs e) {
       int index = this.IndexFromCoords(e.X, e.Y);
-      if (index >= 0 || index < this.ItemCount)
+      if (index >= 0 && index < this.ItemCount)
         this.SelectedIndex = index;
     }
     public virtual void HandleMouseDown(MouseEventArgs e) {      
