@@ -18,7 +18,7 @@ namespace MelbeTra.LiveTemplates
       {
         public DummyControl()
         {
-          Visible = false;
+          Size = new System.Drawing.Size(0, 0);
           // Focus and Select only move focus to a control that has the Selectable style, so this
           // line lets RemoveFocus work.
           SetStyle(ControlStyles.Selectable, true);
