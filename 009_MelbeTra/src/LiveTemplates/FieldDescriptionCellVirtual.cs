@@ -105,6 +105,7 @@ namespace MelbeTra.LiveTemplates
       finally
       {
         graphics.ReleaseHdc(hdc);
+        graphics.Dispose();
       }
     }
 
@@ -198,6 +199,7 @@ namespace MelbeTra.LiveTemplates
         finally
         {
           graphics.ReleaseHdc(hdc);
+          graphics.Dispose();
         }
       }
 
