@@ -42,6 +42,8 @@ namespace MelbeTra.LiveTemplates {
         myOrder.Add(field);
       }
 
+      EvaluateVariables();
+
       myTextEditor.BeginHighlight();
       try {
         UpdateHighlightedVariables();
