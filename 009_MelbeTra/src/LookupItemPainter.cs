@@ -240,9 +240,9 @@ namespace MelbeTra {
         text.Draw(hDC, content);
         if (!myLeftAlign) {
           int typeWidth = typetext.GetSize(hDC).ToSize().Width;
-          int x = boundRect.Width - typeWidth;
+          int x = boundRect.Right - typeWidth;
           content.X = x;
-          content.Width = x - typeWidth;
+          content.Width = typeWidth;
         } else {
           int maxNameWidth = myMaxWidth;
           // The type column starts one gap past the widest name, matching the width computed in
