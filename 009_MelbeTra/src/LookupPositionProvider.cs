@@ -32,10 +32,9 @@ namespace MelbeTra {
     public Point GetPosition(ref Size size) {
       Point result = myEditorPositionProvider.GetPosition(ref size);
 
-      // An empty point is treated as no position, and later editor position changes are no longer
-      // forwarded.
+      // An empty point is treated as no position and is returned as is.
       if (result == Point.Empty) {
-        myEditorPositionProvider.PositionChanged -= EditorProviderPositionChanged;
+        return result;
       }
 
       // Moves the popup left by the icon width so the name text, not the icon, lines up with the
