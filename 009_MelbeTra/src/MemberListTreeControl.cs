@@ -260,7 +260,8 @@ namespace MelbeTra
 		}
 
 		/// <summary>
-		/// A checkbox change applies to every selected member, not only the edited row.
+		/// A checkbox change applies to every selected member, not only the edited row; the
+		/// make-abstract box only to those whose own box is enabled (see OnGetCustomNodeCellEdit).
 		/// </summary>
 		private void OnCellValueChanged(object sender, CellValueChangedEventArgs e)
 		{
@@ -278,7 +279,8 @@ namespace MelbeTra
 					break;
 				case 2:
 					foreach (IMemberInfo infoMember in selectedMembers)
-						infoMember.MakeAbstract = (bool) e.Value;
+						if (infoMember.Included && infoMember.CanHaveAbstract && infoMember.CanChangeAbstract)
+							infoMember.MakeAbstract = (bool) e.Value;
 					break;
 			}
 		}
