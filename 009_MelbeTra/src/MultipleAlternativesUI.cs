@@ -128,7 +128,8 @@ namespace MelbeTra
 
     internal static void ActivateEditor(MultipleUIContext context)
     {
-      context.Editor.Activate();
+      if (context.Editor != null)
+        context.Editor.Activate();
     }
 
     #region private
