@@ -324,11 +324,16 @@ namespace MelbeTra.OptionsUI
 			if (myCurrentOptionsPage != null)
 				myCurrentOptionsPage.OnActivated(false);
 			
-		    Options.PageData tempData = treeView.FocusedNode == null? null: (Options.PageData)treeView.FocusedNode.Tag;
-			// A page marked skip="yes" is never shown itself; the first child of the focused node
-			// is shown in its place, so a skipped page must have at least one child.
+		    TreeListNode tempNode = treeView.FocusedNode;
+		    Options.PageData tempData = tempNode == null? null: (Options.PageData)tempNode.Tag;
+			// A page marked skip="yes" is never shown itself; its first child is shown in its
+			// place, descending further while that child is skipped too, so a skipped page must
+			// have at least one child.
 			while (tempData != null && tempData.Skipped)
-                tempData = (PageData)treeView.FocusedNode.Nodes[0].Tag;
+			{
+                tempNode = tempNode.Nodes[0];
+                tempData = (PageData)tempNode.Tag;
+			}
 
 			myCurrentPage = tempData == null? null: tempData.Control;
 			myCurrentOptionsPage = tempData == null? null: tempData.OptionsPage;
