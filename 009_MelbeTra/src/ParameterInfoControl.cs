@@ -150,13 +150,16 @@ namespace MelbeTra
 	    private void SignatureClick(object sender, EventArgs e)
 	    {
 	        InvocableControl control = (InvocableControl) sender;
-	        // Maps the clicked row to its array position. That counts disabled rows too, unlike
-	        // the enabled-only index ExtendSignature compares with.
+	        // Maps the clicked row to its position among the enabled rows, matching the
+	        // enabled-only index ExtendSignature compares with.
+	        int enabledIndex = -1;
 	        for (int index = 0; index < myInvocableControls.Length; index++)
 	        {
 	            InvocableControl ctrl = myInvocableControls[index];
+	            if (ctrl.IsEnabled)
+	                ++enabledIndex;
 	            if (ctrl == control)
-	                myActiveSignature = index;
+	                myActiveSignature = enabledIndex;
 	        }
 
 	        ExtendSignature();
