@@ -234,7 +234,7 @@ namespace MelbeTra
             controller.Detached -= this.ControllerDetached;
 
             // Rebuilds the stack without the detached controller, which need not be on top.
-            // Popping and pushing reverses the order twice, so the rest keep their order.
+            // Popping and pushing reverses the order and the copy reverses it back, so the rest keep their order.
             Stack tmp = myControllers;
             myControllers = new Stack();
             while(tmp.Count > 0)
@@ -245,6 +245,7 @@ namespace MelbeTra
                     myControllers.Push(o);
                 }
             }
+            myControllers = new Stack(myControllers);
         }
 
         #region IShellComponent Members
