@@ -29,7 +29,7 @@ namespace MelbeTra
 			{
 				XmlElement myNode = xmlDoc.CreateElement("ProjectDirectory");
 				myNode.SetAttribute("dirPath", dirPath);
-				myNode.SetAttribute("projectPath", ProjectUtil.ProjectPathAsString(projectPath));
+				myNode.SetAttribute("projectPath", ProjectUtil.ProjectPathAsString(projectItem != null ? ProjectUtil.GetProjectPath(projectItem) : projectPath));
 
 				parent.AppendChild(myNode);
 			}
@@ -404,7 +404,7 @@ namespace MelbeTra
 		/// <param name="recurse"></param>        
 		private static void AddDirToProject(String dirPath, IProjectItem dirItem, bool recurse, bool track, Regex excludeMask)
 		{
-			// The exclude mask matches the folder name only at this point, but the full path in
+			// The exclude mask matches the folder name, both at this point and in
 			// the loop below.
 			if (excludeMask!=null && excludeMask.IsMatch(Path.GetFileName(dirPath)))
 			{
@@ -429,7 +429,7 @@ namespace MelbeTra
 				String[] dirs = Directory.GetDirectories(dirPath);
 				foreach(String d in dirs)
 				{
-					if (excludeMask==null || !excludeMask.IsMatch(d) )
+					if (excludeMask==null || !excludeMask.IsMatch(Path.GetFileName(d)) )
 					{
 						IProjectItem subDir = dirItem.CreateProjectDirectory(Path.GetFileName(d));
 						AddDirToProject(d, subDir, recurse, false, excludeMask);
