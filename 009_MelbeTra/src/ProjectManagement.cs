@@ -152,14 +152,14 @@ namespace MelbeTra
         }
 
         /// <summary>
-        /// File.Create overwrites an existing file of the same name with an empty one. The stream
+        /// Creating the file fails if a file of the same name already exists. The stream
         /// is closed before the project and editor open the file. The file type argument is not
         /// used.
         /// </summary>
         private void AddNewFile( JetBrains.MelbeTra.ProjectModel.IProjectItem parent, string newFilePath, string newFileName, string newFileType )
         {
             string newFileFullPath = Path.Combine( newFilePath, newFileName );
-            FileStream temp = File.Create( newFileFullPath );
+            FileStream temp = new FileStream( newFileFullPath, FileMode.CreateNew );
             temp.Close();
 
             parent.CreateProjectFile( newFileFullPath );
