@@ -62,6 +62,7 @@ namespace MelbeTra
 				// !! using this instaed of Show() is very important to prevent stealing focus
         WindowUtil.ShowNoActivate(myForm);
         // Activating the form (for example by clicking it) applies the quick fixes.
+        myForm.Activated -= OnFormActivated;
         myForm.Activated += OnFormActivated;
         if(firstShow2)
         {
@@ -117,6 +118,7 @@ namespace MelbeTra
             MultipleAlternativesUI.PositionForm(myForm, ctxt.ScreenPoint, muic);
 
             WindowUtil.ShowNoActivate(myForm);
+            myForm.Activated -= OnFormActivated;
             myForm.Activated += OnFormActivated;
 
             if (firstShow1)
