@@ -186,14 +186,22 @@ namespace MelbeTra
       try
       {
         psiManager.StartTemporaryChange();
-        if(options.OptimizeUsings || options.ShortenReferences)
-          OptimizeUsings.Optimize(file, options.OptimizeUsings, options.ShortenReferences);
+        int pos;
+        string text;
+        try
+        {
+          if(options.OptimizeUsings || options.ShortenReferences)
+            OptimizeUsings.Optimize(file, options.OptimizeUsings, options.ShortenReferences);
 
-        // The caret offset is passed in so the formatter can return where it should land. A
-        // negative result leaves the caret where it was.
-        int pos = CodeFormatter.FormatFile((IFileNode) ((IElement) file).ToTreeNode(), editor.CaretModel.GetOffset(), GetFormatProfile(options));
-        string text = ((IElement) file).ToTreeNode().GetText();
-        psiManager.FinishTemporaryChange();
+          // The caret offset is passed in so the formatter can return where it should land. A
+          // negative result leaves the caret where it was.
+          pos = CodeFormatter.FormatFile((IFileNode) ((IElement) file).ToTreeNode(), editor.CaretModel.GetOffset(), GetFormatProfile(options));
+          text = ((IElement) file).ToTreeNode().GetText();
+        }
+        finally
+        {
+          psiManager.FinishTemporaryChange();
+        }
 
         // Skipping an identical replace avoids an empty edit in the undo history.
         if (doc.GetText() != text)
