@@ -160,7 +160,8 @@ namespace MelbeTra
 
     public override bool HandleKeyDown(KeyEventArgs e)
     {
-      char ch = System.Convert.ToChar(e.KeyValue);
+      char ch = (e.KeyCode >= Keys.A && e.KeyCode <= Keys.Z) || (e.KeyCode >= Keys.D0 && e.KeyCode <= Keys.D9)
+        ? System.Convert.ToChar(e.KeyValue) : '\0';
       // Letters, digits and left/right arrows are used up here so they do not reach the list's own
       // handling.
       if (char.IsLetterOrDigit(ch) || e.KeyCode == Keys.Left || e.KeyCode == Keys.Right)
