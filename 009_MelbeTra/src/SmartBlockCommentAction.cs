@@ -152,10 +152,13 @@ namespace MelbeTra
         }
         else
         {
-          // These inserts run outside a write lock cookie, unlike the other branches.
-          editor.Document.InsertText (selection.EndOffset, "*/");
-          editor.Document.InsertText (selection.StartOffset, "/*");
-          editor.CaretModel.MoveToOffset(selection.EndOffset + 2);
+          using (WriteLockCookie.Create())
+          {
+            // The end is inserted before the start so the offsets of the start stay valid.
+            editor.Document.InsertText (selection.EndOffset, "*/");
+            editor.Document.InsertText (selection.StartOffset, "/*");
+            editor.CaretModel.MoveToOffset(selection.EndOffset + 2);
+          }
         }
       }
       finally
