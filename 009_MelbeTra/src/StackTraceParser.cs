@@ -172,8 +172,7 @@ namespace MelbeTra
 			SkipWhiteSpaces(myText, ref newOffset);
 			if (newOffset == offset)
 			{
-				offsetAfterAt = -1;
-				return false;
+				return FindAt(offset, out offsetBeforeAt, out offsetAfterAt);
 			}
 			offsetAfterAt = newOffset;
 
