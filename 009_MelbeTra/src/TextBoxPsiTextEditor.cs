@@ -74,8 +74,8 @@ namespace MelbeTra
     {
       // Counts line breaks in GetText() and adds them back. For example, offset 3 in "ab\ncd"
       // becomes TextBox position 4.
-      int line = GetLineNumByOffset(GetText(), tr.StartOffset);
-      int endLine = GetLineNumByOffset(GetText(), tr.StartOffset + tr.Length);
+      int line = GetLineNumByOffset(GetText(), tr.StartOffset - 1);
+      int endLine = GetLineNumByOffset(GetText(), tr.StartOffset + tr.Length - 1);
       myTextBox.Select(tr.StartOffset + line, tr.Length + endLine - line);
       myTextBox.ScrollToCaret();
     }
@@ -86,7 +86,9 @@ namespace MelbeTra
     private void myTextBox_TextChanged(object sender, EventArgs e)
     {
       myCachedText = null;
-      TextChanged();
+      TextChangeHandler handler = TextChanged;
+      if (handler != null)
+        handler();
     }
 	}
 }
