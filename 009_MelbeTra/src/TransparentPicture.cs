@@ -19,7 +19,7 @@ namespace MelbeTra
     {
         
         [DllImport("user32.dll")]
-        static extern int LoadBitmap(int hInstance, int iBitmapIndex);
+        static extern IntPtr LoadBitmap(IntPtr hInstance, IntPtr iBitmapIndex);
 
 
         [DllImport("oleaut32.dll", CharSet = CharSet.Unicode)]
@@ -87,24 +87,24 @@ namespace MelbeTra
         /// goes through unchanged, with no colour remapped.
         /// </summary>
         public static stdole.IPictureDisp GetTransparentIPictureDispFromDLLResource(
-            int iDLLHandle,
+            IntPtr iDLLHandle,
             int iResourceIndex)
         {
             //retrieves resource from a DLL as IPictureDisp
             //source of system resource, i.e msaccess.exe -> 5126
             //has the advantage of resizing better than the procedure GetTransparentIPictureDispFromCommandBarControl()
 
-            int iBitmapHandle = 0;
+            IntPtr iBitmapHandle = IntPtr.Zero;
             stdole.IPictureDisp objTransparentIPictureDisp = null;
 
-            if (iDLLHandle != 0)
+            if (iDLLHandle != IntPtr.Zero)
             {
-                iBitmapHandle = LoadBitmap(iDLLHandle, iResourceIndex);
+                iBitmapHandle = LoadBitmap(iDLLHandle, new IntPtr(iResourceIndex));
 
-                if (iBitmapHandle != 0)
+                if (iBitmapHandle != IntPtr.Zero)
                 {
                     objTransparentIPictureDisp =
-                        GetTransparentIPictureDispFromBitmapHandle(new IntPtr(iBitmapHandle));
+                        GetTransparentIPictureDispFromBitmapHandle(iBitmapHandle);
                 }
             }
 
