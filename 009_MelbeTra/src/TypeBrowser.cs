@@ -135,8 +135,8 @@ namespace MelbeTra {
           return null;
 		  }
 			// Walks the tree one name segment at a time, expanding each match so the lazy builder
-			// creates its children. Stops matching at the first segment not found but does not
-			// select the node.
+			// creates its children. Stops matching at the first segment not found and selects the
+			// last node matched.
 			set {
 				string[] items = StringUtil.FullySplitFQName(value);
 				TreeNode lastNode = null;
@@ -153,6 +153,7 @@ namespace MelbeTra {
 						}
 					}
 				}
+				myTypesTree.SelectedNode = lastNode;
 			}
 		}
 		
