@@ -110,17 +110,16 @@ namespace MelbeTra
 					break;
 				}
 			}
-			// A single choice disables the combo. Nothing here enables it again when later lists
-			// have more types.
-			if (myTypeCombo.Items.Count == 1)
-				myTypeCombo.Enabled = false;
+			// A single choice disables the combo; other counts enable it again.
+			myTypeCombo.Enabled = myTypeCombo.Items.Count != 1;
 		}
 
 		private void PopulateNamesCombo()
 		{
-			// Text the user typed is kept unless it equals the first suggestion, which
-			// SelectedIndex = 0 already shows.
+			// Text the user typed is kept unless it equals the earlier or the new first
+			// suggestion; SelectedIndex = 0 already shows the new one.
 			string currentName = myNameCombo.Text;
+			string previousFirstName = myNameCombo.Items.Count > 0 ? myNameCombo.Items[0].ToString() : "";
 			myNameCombo.Items.Clear();
 			if (mySuggester.Names == null)
 				return;
@@ -132,7 +131,7 @@ namespace MelbeTra
 			if (myNameCombo.Items.Count > 0)
 			{
 				myNameCombo.SelectedIndex = 0;
-				if (myNameCombo.Items[0].ToString().Equals(currentName))
+				if (myNameCombo.Items[0].ToString().Equals(currentName) || previousFirstName.Equals(currentName))
 					currentName = "";
 			}
 			
