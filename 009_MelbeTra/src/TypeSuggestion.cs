@@ -23,6 +23,10 @@ namespace MelbeTra
         public TypeSuggestion( string typeName, Psi.ITreeNode context )
         {
             Psi.ITypeUsageNode typeUsageNode = CreateTypeUsageNode(typeName, context);
+            if ( typeUsageNode == null )
+            {
+                return;
+            }
             typeUsageNode.SetResolveContextForDummyContainer(context);
             Psi.IReferenceNameNode refName = typeUsageNode.Qualification;
             Psi.IReferenceName refNameElem = (Psi.IReferenceName)refName.ToElement();
