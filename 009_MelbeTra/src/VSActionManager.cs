@@ -253,9 +253,9 @@ namespace MelbeTra
       if (beforeString != "")
       {
         CommandBarControl beforeControl = FindControlInCommandBar(commandBar, ReplaceMnemonics(beforeString));
-        // A control found by name yields its index shifted by one; if the name is not found the
+        // A control found by name yields its index; if the name is not found the
         // element falls back to the default position.
-        if (beforeControl != null) position = beforeControl.Index - 1;
+        if (beforeControl != null) position = beforeControl.Index;
       }
       else if (afterString != "")
       {
@@ -473,9 +473,14 @@ namespace MelbeTra
           }
         }
       }
-      else if (delete)
+      else if (commandBar == null && delete)
       {
         AddCommandBar(element, null, 0, toplevel, out commandBar, out control);
+      }
+      else if (commandBar != null && element.Name == POPUP_TAG && element.GetAttribute(ACTION_ID_TAG) != string.Empty)
+      {
+        // A bar found from an earlier load is the one ShowPopupMenu opens.
+        myMenuIDToCommandBarMap[element.GetAttribute(ACTION_ID_TAG)] = commandBar;
       }
 
 
