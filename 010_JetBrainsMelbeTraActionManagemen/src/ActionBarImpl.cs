@@ -321,8 +321,8 @@ namespace JetBrains.MelbeTra.ActionManagement
         private IActionBarItem CreateItem(IActionBase action)
         {
             var result = myManager.CreateItem(this, action);
-            // The cast yields null when the manager returns null, so the Font assignment then
-            // throws.
+            // A null result means no factory could make an item; the caller skips it.
+            if (result == null) return null;
             var resultAsItem = ((ToolStripItem) result);
             resultAsItem.Font = Font;
 
