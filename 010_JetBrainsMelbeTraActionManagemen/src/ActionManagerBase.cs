@@ -672,6 +672,8 @@ namespace JetBrains.MelbeTra.ActionManagement
           }
         }
       }
+      else if (position == "before" || position == "after")
+        position = "last";
 
       switch (position)
       {
