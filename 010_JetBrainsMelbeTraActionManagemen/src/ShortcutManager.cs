@@ -325,8 +325,8 @@ namespace JetBrains.MelbeTra.ActionManagement
           break;
 
         case WinApi.WM_XBUTTONDOWN:
-          // Bit 32 of wParam is the XBUTTON2 flag. Without it, the message is treated as XButton1.
-          MouseButtons xbutton = ((int) m.WParam & 32) != 0 ? MouseButtons.XButton2 : MouseButtons.XButton1;
+          // The high word of wParam names the button: 2 is XButton2, otherwise it is XButton1.
+          MouseButtons xbutton = (((int) m.WParam >> 16) & 0xffff) == 2 ? MouseButtons.XButton2 : MouseButtons.XButton1;
           ProcessMouseClick(xbutton, m.LParam, ref dispatchFurther, ref hardFlushMessages);
           break;
       }
