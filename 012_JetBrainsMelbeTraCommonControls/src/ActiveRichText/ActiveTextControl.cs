@@ -33,9 +33,9 @@ namespace JetBrains.MelbeTra.CommonControls.ActiveRichText
     {
       base.OnPaint(e);
 
-      // Passes Bounds rather than the clip rectangle, so the text is always laid out for the whole
+      // Passes the client rectangle rather than the clip rectangle, so the text is always laid out for the whole
       // control.
-      myActiveText.Paint(new PaintEventArgs(e.Graphics, Bounds));
+      myActiveText.Paint(new PaintEventArgs(e.Graphics, ClientRectangle));
     }
 
     protected override void OnClick(EventArgs e)
