@@ -30,6 +30,8 @@ namespace JetBrains.MelbeTra.CommonControls.Browser
       {
         lock (myLock)
         {
+          if (Document == null)
+            return Size.Empty;
           HtmlElement body = Document.Body;
           if (body == null)
             return Size.Empty;
