@@ -236,6 +236,8 @@ namespace JetBrains.MelbeTra.CommonControls.Browser
       {
         mshtml.IHTMLSelectionObject selection = myBrowser.myDocument.selection;
         mshtml.IHTMLTxtRange range = selection.createRange() as mshtml.IHTMLTxtRange;
+        if (range == null || range.text == null)
+          return;
 
         // This copies the plain text of the current selection.
         Clipboard.SetDataObject(range.text);
