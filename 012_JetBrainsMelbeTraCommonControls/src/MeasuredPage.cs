@@ -69,11 +69,11 @@ namespace JetBrains.MelbeTra.CommonControls
       }
       // Ceiling rounds fractional text size up so the text is never clipped.
       Size textSize = Size.Ceiling(richText.GetSize(g));
-      // Images sit side by side: widths add, heights add to text height. Example: text 50x13,
+      // Images sit side by side: widths add, the taller of text and images sets the height. Example: text 50x13,
       // images 16x16 and 16x16, padding 4 all round, right image 10: 50+32+8+10=100 wide,
-      // 13+16+8=37 high.
+      // max(13,16)+8=24 high.
       mySize = new Size(textSize.Width + imagesWidth + padding.Horizontal + rightImageSize,
-        textSize.Height + imagesHeight + padding.Vertical);
+        Math.Max(textSize.Height, imagesHeight) + padding.Vertical);
     }
   }
 }
