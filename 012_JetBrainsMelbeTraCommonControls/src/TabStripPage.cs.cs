@@ -74,12 +74,13 @@ namespace JetBrains.MelbeTra.CommonControls
     }
 
     /// <summary>
-    /// Assumes the page is already in a strip: myTabStrip is dereferenced without a null check.
+    /// Notifies the owning strip, if any, that the page has changed.
     /// </summary>
     protected override void UpdateItem ()
     {
       base.UpdateItem();
-      myTabStrip.NotifyNodeChanged();
+      if (myTabStrip != null)
+        myTabStrip.NotifyNodeChanged();
     }
 
     // props
