@@ -193,12 +193,11 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp
             {
                 ILiteralExpression literalExpression = (ILiteralExpression)expression;
                 ILiteralExpressionNode literalNode = (ILiteralExpressionNode)literalExpression.ToTreeNode();
-                // These literals are returned as new expressions and are not written into the
-                // tree, unlike the other cases.
+                // These literals are replaced in the tree by their opposite, like the other cases.
                 if ((literalNode.Literal.GetText()) == "true")
-                    return SafeCreateExpression("false");
+                    return expression.ReplaceBy(SafeCreateExpression("false"));
                 else if ((literalNode.Literal.GetText()) == "false")
-                    return SafeCreateExpression("true");
+                    return expression.ReplaceBy(SafeCreateExpression("true"));
             }
             // This is the fallback for every other form, including method calls, identifiers and
             // unmatched operators, which are wrapped in a logical negation.
