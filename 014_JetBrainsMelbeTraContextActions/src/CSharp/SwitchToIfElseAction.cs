@@ -197,6 +197,9 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp {
       }
 
       public bool ControlFlowCheck(ICSharpControlFlowGraf/*!!*/ graf) {
+        // A chain needs at least one non-default section to open it with an if.
+        if (myCases.Count == 0)
+          return false;
         foreach (CaseInfo inf in this) {
           if (!inf.ControlFlowCheck(graf))
             return false;
