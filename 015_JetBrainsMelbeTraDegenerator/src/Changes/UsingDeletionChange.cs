@@ -15,7 +15,7 @@ namespace JetBrains.MelbeTra.Degenerator.Changes
             // A using directive at file level is removed from the file. Otherwise it is removed
             // from the enclosing namespace.
             ICSharpFile containingFile = (ICSharpFile)Element.GetContainingElement(typeof(ICSharpFile), false);
-            if (containingFile != null) {
+            if (containingFile != null && Element.GetContainingElement(typeof(INamespaceDeclaration), false) == null) {
                 containingFile.RemoveImport(Element);
                 return;
             }
