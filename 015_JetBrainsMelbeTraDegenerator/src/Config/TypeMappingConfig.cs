@@ -202,15 +202,14 @@ namespace JetBrains.MelbeTra.Degenerator.Config
                 {
                     if (parameters != null && info.Parameters != null)
                     {
-                        // An entry with a different arity is skipped. However, the first
-                        // same-arity entry whose types differ ends the search with null instead of
-                        // trying later entries.
+                        // An entry with a different arity is skipped. A same-arity entry whose
+                        // types differ is skipped as well, and later entries are tried.
                         if (parameters.Length != info.Parameters.Length)
                             continue;
                         if (CheckParameters(parameters, info))
                             return info;
                         else
-                            return null;
+                            continue;
                     }
 					return info;
                 }
