@@ -67,7 +67,7 @@ namespace JetBrains.MelbeTra.Degenerator.FileChanges
             // replaces the first.
             myAdapterRunInfos[adapter] = item;
             // The handler is never removed after the commit, so later updates will find no entry
-            // and throw in the indexer.
+            // and are ignored.
             adapter.WaitUpdated += WaitChanged;
         }
 
@@ -75,9 +75,10 @@ namespace JetBrains.MelbeTra.Degenerator.FileChanges
         {            
             // Commit only when nothing is pending, so the output file is written with all changes
             // applied.
-            if (!adapter.NeedWaitChanges)
+            Item item;
+            if (!adapter.NeedWaitChanges && myAdapterRunInfos.TryGetValue(adapter, out item))
             {
-                myAdapterRunInfos[adapter].CommitChanges(adapter);
+                item.CommitChanges(adapter);
                 myAdapterRunInfos.Remove(adapter);
             }
         }
