@@ -172,6 +172,13 @@ namespace JetBrains.MelbeTra.Degenerator.FileChanges
                     i = newI;
                 }
             }
+            // Rewrites ending exactly at endOffset are closed first, so inserts there fall outside
+            // them.
+            while (listToJoin.Count > 0 && listToJoin.Peek().Change.EndOffset == endOffset)
+            {
+                StackItem item = listToJoin.Pop();
+                sb = item.Builder.Append(item.Change.Apply(sb));
+            }
             // An insert recorded after the last node sits exactly at endOffset, which the loop
             // never reaches, so it is emitted here.
             while (insertEnumerator.IsValid)
