@@ -31,8 +31,8 @@ namespace JetBrains.MelbeTra.Degenerator.FileProcessor
     private delegate void CastChange(FileChangeManagerAdapter adapter,IExpression expression,IType type);
 
     /// <summary>
-    /// Without delegate managers, any function or field declaration would fail the dictionary
-    /// lookup in ProcessBeforeInterior.
+    /// Without delegate managers, no function or field declaration gets a delegate manager in
+    /// ProcessBeforeInterior.
     /// </summary>
     public TypeArgumentsCollector(FileChangeManagerAdapter adapter) 
       : this(adapter, new Dictionary<IElement, DelegatesManager>(), "none")
@@ -366,10 +366,9 @@ namespace JetBrains.MelbeTra.Degenerator.FileProcessor
       if (element is IFunctionDeclaration)
       {
         IFunctionDeclaration function = element as IFunctionDeclaration;
-        // Every function and field declaration must have an entry in the managers dictionary, or
-        // this throws.
-        myDelegatesManager = myDelegateManagers[function];
-        if (!myDelegatesManager.IsNotEmpty)
+        // A function or field declaration without an entry in the managers dictionary gets no
+        // delegate manager.
+        if (!myDelegateManagers.TryGetValue(function, out myDelegatesManager) || !myDelegatesManager.IsNotEmpty)
         {
           myDelegatesManager = null;
         }
@@ -381,8 +380,7 @@ namespace JetBrains.MelbeTra.Degenerator.FileProcessor
       else if (element is IFieldDeclaration)
       {
         IFieldDeclaration fieldDeclaration = element as IFieldDeclaration;
-        myDelegatesManager = myDelegateManagers[fieldDeclaration];
-        if (!myDelegatesManager.IsNotEmpty)
+        if (!myDelegateManagers.TryGetValue(fieldDeclaration, out myDelegatesManager) || !myDelegatesManager.IsNotEmpty)
         {
           myDelegatesManager = null;
           return;
