@@ -38,6 +38,9 @@ public abstract class TypeMappingManager {
       ITypeElement tmptype = cookie.DeclaredType.GetTypeElement();
       if (tmptype.TypeParameters.Length > 0) {
         tmptype = Instance.MapType(tmptype);
+        if (tmptype == null) {
+          return null;
+        }
         IType mappedType = cookie.CreateType(TypeFactory.CreateType(tmptype));
         return mappedType;
       }
