@@ -184,25 +184,23 @@ namespace JetBrains.MelbeTra.FindResultsView
         myShortRichText = new RichText(name, ourParameters);
       }
 
-      // The red "INVALID " prefix is cloned before the short name is appended, so the full and
+      // The red "INVALID " prefix is cloned before either name is appended, so the full and
       // short invalid texts each keep their own copy.
       RichText fullInvalidRichText = new RichText("INVALID ",
         new RichTextParameters(FontsManager.Instance.ListFont, 
         new TextStyle(FontStyle.Regular, Color.Red, Color.Transparent)));
+      RichText shortInvalidRichText = (RichText)(fullInvalidRichText.Clone());
       fullInvalidRichText.Append(myFullRichText);
       myFullInvalidRichText = fullInvalidRichText;
 
-      fullInvalidRichText = (RichText)(fullInvalidRichText.Clone());
-      fullInvalidRichText.Append(myShortRichText);
-      myShortInvalidRichText = fullInvalidRichText;
+      shortInvalidRichText.Append(myShortRichText);
+      myShortInvalidRichText = shortInvalidRichText;
     }
 
     private void CachesChanged(IProjectFile file)
     {
-      // The handler detaches on the first cache change, so validity is rechecked only once for
-      // non-local elements.
-      myManager.CachesChanged -= CachesChanged;
-      myUnsubscribeFromCaches = false;
+      // The handler stays attached until Validate finds the element gone, so validity is
+      // rechecked on every cache change for non-local elements.
 
       // Outside tests, validation is queued onto the invocator. In the test shell it runs at once,
       // so the result can be checked right away.
@@ -226,6 +224,11 @@ namespace JetBrains.MelbeTra.FindResultsView
         }
 
         myIsValid = valid;
+        if (!valid && myUnsubscribeFromCaches)
+        {
+          myManager.CachesChanged -= CachesChanged;
+          myUnsubscribeFromCaches = false;
+        }
         if (PresentationChanged != null)
         {
           PresentationChanged(this);
