@@ -412,6 +412,10 @@ namespace JetBrains.MelbeTra.FindResultsView.Impl
     public void Dispose()
     {
       DisconnectItems();
+      if (myProvider != null)
+      {
+        myProvider.CanRerunSearchChanged -= new EventHandler(MyProvider_OnCanRerunSearchChanged);
+      }
       myProvider = null;
       myTreeBuilder = null;
       if (myPanel != null)
