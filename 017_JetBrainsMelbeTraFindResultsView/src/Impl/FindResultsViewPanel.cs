@@ -529,12 +529,18 @@ namespace JetBrains.MelbeTra.FindResultsView.Impl
         if (value)
         {
           if (myShowWriteUsages.Pushed)
+          {
             myShowAllUsages.Pushed = true;
+            myShowWriteUsages.Pushed = false;
+          }
         }
         else
         {
           if (myShowAllUsages.Pushed)
+          {
             myShowWriteUsages.Pushed = true;
+            myShowAllUsages.Pushed = false;
+          }
         }
       }
     }
@@ -550,12 +556,18 @@ namespace JetBrains.MelbeTra.FindResultsView.Impl
         if (value)
         {
           if (myShowReadUsages.Pushed)
+          {
             myShowAllUsages.Pushed = true;
+            myShowReadUsages.Pushed = false;
+          }
         }
         else
         {
           if (myShowAllUsages.Pushed)
+          {
             myShowReadUsages.Pushed = true;
+            myShowAllUsages.Pushed = false;
+          }
         }
       }
     }
