@@ -443,9 +443,9 @@ internal class TreeStateMemento {
   }
 
   private bool CheckSelectionPath(JetBrains.MelbeTra.UI.AbstractTreeBuilder.IAbstractTreeNode node, ref int currentSelectionDepth) {
-    // mySelectedNodePath is set only when a focused node was saved; if none was, this line throws
-    // on null.
-    if (currentSelectionDepth == mySelectedNodePath.Length)
+    // mySelectedNodePath is set only when a focused node was saved; if none was, there is nothing
+    // to focus.
+    if (mySelectedNodePath == null || currentSelectionDepth == mySelectedNodePath.Length)
       return false;
     int selDepth = GetSelectionDepth(node);
     // Focus moves only to nodes deeper along the saved path than any matched so far. For example,
