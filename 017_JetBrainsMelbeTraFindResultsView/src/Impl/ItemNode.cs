@@ -27,7 +27,7 @@ namespace JetBrains.MelbeTra.FindResultsView.Impl
 
         /// <summary>
         /// Equal when group names match and the items compare as equal, so distinct item objects
-        /// with the same position are one node. GetHashCode is not overridden.
+        /// with the same position are one node. GetHashCode uses the group name only.
         /// </summary>
         public override bool Equals(object obj)
         {
@@ -40,6 +40,12 @@ namespace JetBrains.MelbeTra.FindResultsView.Impl
                 return item.CompareTo(myItem)==0;
             }
             return false;
+        }
+
+        public override int GetHashCode()
+        {
+            object groupName = myItem.GroupName;
+            return groupName == null ? 0 : groupName.GetHashCode();
         }
 
         public void Navigate(bool transferFocus)
