@@ -129,7 +129,7 @@ namespace JetBrains.MelbeTra.FindResultsView.Impl
 			// myBrowseButton
 			// 
 			this.myBrowseButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-			this.myBrowseButton.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+			this.myBrowseButton.DialogResult = System.Windows.Forms.DialogResult.None;
 			this.myBrowseButton.Location = new System.Drawing.Point(528, 8);
 			this.myBrowseButton.Name = "myBrowseButton";
 			this.myBrowseButton.TabIndex = 2;
