@@ -102,7 +102,7 @@ namespace JetBrains.MacrosEditor.ActionHandlers {
 	class RunActionHandler : IActionHandler {
 
 		public bool Update(IDataContext context, ActionPresentation presentation, DelegateUpdate nextUpdate) {
-			return true;
+			return (MacrosManager.Instance.Editor != null && MacrosManager.Instance.Macros != null);
 		}
 
 		public void Execute(IDataContext context, DelegateExecute nextExecute) {
