@@ -73,11 +73,11 @@ namespace JetBrains.MacrosEditor.CodeStructure {
 			StringCollection ns = new StringCollection();
 			indicator.Start(assemblies.Length);
 			foreach (Assembly assembly in assemblies) {
-				AssemblyEntry e = new AssemblyEntry();
-				e.Name = assembly.GetName().Name;
-				e.Location = assembly.Location;
-				e.Assembly = assembly;
 				try {
+					AssemblyEntry e = new AssemblyEntry();
+					e.Name = assembly.GetName().Name;
+					e.Location = assembly.Location;
+					e.Assembly = assembly;
 					// GetTypes can throw for an assembly whose dependencies fail to load. The
 					// exception is logged and the scan moves on to the next assembly.
 					Type[] types = assembly.GetTypes();
@@ -259,6 +259,7 @@ namespace JetBrains.MacrosEditor.CodeStructure {
 				}
 
 				myNameMap.Remove(assemblyName);
+				myAddedAssemblyLocations.Remove(e.Location);
 			}
 		}
 
