@@ -52,9 +52,9 @@ namespace JetBrains.MacrosEditor.Highlighting
 					ClassCode code = MacrosManager.Instance.Macros.CurrentClassCode;
 
 					if (code.ClassCodeRange.Intersects(range)) {
-						// Unlike the main-source branch, the range is not clipped to the class
+						// Like the main-source branch, the range is clipped to the class
 						// range before being shifted.
-						TextRange intersection = range;
+						TextRange intersection = range.Intersect(code.ClassCodeRange);
 						intersection =
 							new TextRange(intersection.StartOffset - code.ClassCodeRange.StartOffset,
 							intersection.EndOffset - code.ClassCodeRange.StartOffset);
@@ -248,8 +248,8 @@ namespace JetBrains.MacrosEditor.Highlighting
 
 			try {
 
-				// A new document is created on every call; only one per class name is allowed, and
-				// a repeat raises an error.
+				// A new document is created on every call; only one per class name is kept, and
+				// a repeat returns the stored one.
 				if (MacrosManager.Instance.Macros.CurrentClassCode == null) {
 					result = DocumentFactory.Instance.CreateDocumentFromText(MacrosManager.Instance.Macros.MainSourceCode);
 					this.myMainGeneratedDocument = result;
@@ -262,7 +262,7 @@ namespace JetBrains.MacrosEditor.Highlighting
 						MacrosManager.Instance.Macros.CurrentClassCode.ClassCodeChanged += new ClassCodeChangedHandler(this.CurrentClassCode_ClassCodeChanged);
 					}
 					else {
-						throw new InternalErrorException("Cannot add a generated document for existent class");
+						result = (IDocument)this.myClassGeneratedDocuments[MacrosManager.Instance.Macros.CurrentClassCode.ClassName];
 					}
 				}
 			}
