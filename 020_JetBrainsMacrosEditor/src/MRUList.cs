@@ -150,7 +150,7 @@ namespace JetBrains.MacrosEditor
           newActions.Add(ia);
           cnt++;
         }
-        newActions.Sort(new ActionsComparer(myMRUCollection));
+        newActions.Sort(new ActionsComparer(CountsByActionKey()));
         foreach(IExecutableAction ia in newActions)
         {
           list.AddAction(ia);
@@ -169,6 +169,17 @@ namespace JetBrains.MacrosEditor
     {
       OpenMacros(path);
     }
+
+    private Hashtable CountsByActionKey()
+    {
+      Hashtable counts = new Hashtable();
+      foreach(DictionaryEntry de in myMRUIndex)
+      {
+        if(myMRUCollection.Contains(de.Key))
+          counts["MRUItem"+de.Value]=myMRUCollection[de.Key];
+      }
+      return counts;
+    }
     public void OpenMacros(string path)
     {
       IActionGroup list = (IActionGroup)ActionManager.Instance.GetAction("MacrosEditor.MRUList");
@@ -184,7 +195,7 @@ namespace JetBrains.MacrosEditor
           list.RemoveAction(ia);
         }
 
-        newItems.Sort(new ActionsComparer(myMRUCollection));
+        newItems.Sort(new ActionsComparer(CountsByActionKey()));
 
         foreach(IExecutableAction ia in newItems)
         {
@@ -201,11 +212,11 @@ namespace JetBrains.MacrosEditor
       int index = -1;
       string removePath=null;
 
-      // With the menu full the first action, the highest count after sorting, is dropped and its
+      // With the menu full the last action, the lowest count after sorting, is dropped and its
       // id suffix reused for the new item.
       if(actions.Count>=MAX_ITEMS)
       {
-        IExecutableAction iea = (IExecutableAction)actions[0];
+        IExecutableAction iea = (IExecutableAction)actions[actions.Count-1];
 
         // The suffix is parsed from the text after MacrosEditor.MRUItem; for MacrosEditor.MRUItem2
         // this gives index 2.
@@ -220,7 +231,7 @@ namespace JetBrains.MacrosEditor
           }
         }
 
-        actions.RemoveAt(0);
+        actions.RemoveAt(actions.Count-1);
       }
       
       string itemName = "MacrosEditor.MRUItem";
@@ -233,13 +244,18 @@ namespace JetBrains.MacrosEditor
       presentation.Text=path;
       IExecutableAction newAction = ActionManager.Instance.CreateAction(itemName,presentation);
       MRUListActionHandler handler = new MRUListActionHandler(path);
+      handler.MRUAction+=new MRUActionHandler(handler_MRUAction);
       newAction.AddHandler(handler);
 
       if(removePath!=null)
+      {
         myMRUCollection.Remove(removePath);
+        myMRUIndex.Remove(removePath);
+      }
 
       // A new path starts at count 1 and is added after the existing items without a re-sort.
       myMRUCollection.Add(path,1);
+      myMRUIndex[path] = index!=-1 ? index : actions.Count;
       actions.Add(newAction);
 
       foreach(IExecutableAction ia in actions)
