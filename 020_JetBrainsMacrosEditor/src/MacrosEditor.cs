@@ -640,9 +640,10 @@ namespace JetBrains.MacrosEditor
 
 		private void HandleMacrosCodeChangedExternally()
 		{
-			// The source is inserted at offset 0 without clearing the document first, so any
-			// existing text remains after the inserted code.
-			codeDocument.InsertText(0, MacrosManager.Instance.Macros.SourceCode);
+			// The document is cleared first, so the inserted source replaces any existing text.
+			string source = MacrosManager.Instance.Macros.SourceCode;
+			codeDocument.DeleteText(new TextRange(0, codeDocument.GetTextLength()));
+			codeDocument.InsertText(0, source);
 			((MacrosEditorSyntaxHighlighting) mySolutionHighlighting).Update(codeDocument.GetChars());
 		}
 
