@@ -164,9 +164,16 @@ namespace JetBrains.MacrosEditor
                         filePath   = reader.Value;
                         reader.MoveToAttribute( HOTKEY );
                         hotkey     = reader.Value;
-                        // An item whose file no longer exists makes AddItem throw. The outer catch
-                        // then ends the whole restore, so later items are not loaded.
-                        AddItem( name, filePath, hotkey == "" ? null : hotkey );
+                        // An item whose file no longer exists makes AddItem throw. That item is
+                        // logged and skipped, and later items are still loaded.
+                        try
+                        {
+                            AddItem( name, filePath, hotkey == "" ? null : hotkey );
+                        }
+                        catch( Exception ex )
+                        {
+                            Logger.LogExceptionSilently(ex);
+                        }
                         
                     }
                 }    
@@ -271,8 +278,9 @@ namespace JetBrains.MacrosEditor
         public void Assign( string shortcut, string name )
         {
             Assert( name );
-            // The command id is built from the name, so assigning twice to one macro creates the
-            // same command id again without removing the earlier action.
+            // The command id is built from the name, so any earlier action and shortcut of this
+            // macro are removed before the command id is created again.
+            Resign( name );
             string command = ACTION_COMMON_PREFIX + name.Replace( ' ', 'Z' );
             IExecutableAction action = ActionManager.Instance.CreateAction( command, ActionPresentation.Empty );
             ShortcutActionHandler handler = new ShortcutActionHandler();
