@@ -273,7 +273,7 @@ namespace JetBrains.MacrosEditor
             {
                 // The macro open in the editor is renamed in memory only. The list entry follows
                 // through the properties-changed event handled by the list manager.
-                if (myMacros.Name == oldName)
+                if (myMacros != null && myMacros.Name == oldName)
                 {
                     Instance.Macros.Name = newName;
                     return;
@@ -360,10 +360,11 @@ namespace JetBrains.MacrosEditor
 		/// </summary>
 		private void HandleEditorClosed()
         {
-            if( Instance.Macros.Changed )
+            if( Instance.Macros != null && Instance.Macros.Changed )
                 Instance.SaveMacros();
             myListManager.Uninit();
-            myHighlightingManager.UnInit();
+            if( myHighlightingManager != null )
+                myHighlightingManager.UnInit();
         }
         #endregion
 	}
