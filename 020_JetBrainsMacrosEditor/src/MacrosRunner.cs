@@ -123,13 +123,17 @@ namespace JetBrains.MacrosEditor
 
     private void ourRunner_CompilationFinished()
     {
-      // With a sync control the run is marshalled to its thread only when InvokeRequired; if the
-      // handler already runs on that thread, Run is not called.
+      // With a sync control the run is marshalled to its thread when InvokeRequired; when it is
+      // not (the control has no handle yet), the run is queued on the shell invocator as well.
       if(ourControl != null)
       {
         if(ourControl.InvokeRequired)
         {
           ourControl.BeginInvoke(new RunHandler(Run));    
+        }
+        else
+        {
+          Invocator.QueueAction(new JetBrains.MelbeTra.Shell.Action(Run),ModalityState.EMPTY);
         }
       }
       else
