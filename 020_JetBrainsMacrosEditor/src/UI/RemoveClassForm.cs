@@ -61,7 +61,7 @@ namespace JetBrains.MacrosEditor.UI
       // 
       // myOkButton
       // 
-      this.myOkButton.DialogResult = System.Windows.Forms.DialogResult.OK;
+      this.myOkButton.DialogResult = System.Windows.Forms.DialogResult.None;
       this.myOkButton.Location = new System.Drawing.Point(134, 246);
       this.myOkButton.Name = "myOkButton";
       this.myOkButton.Size = new System.Drawing.Size(75, 23);
