@@ -44,6 +44,7 @@ namespace JetBrains.MelbeTra.Metadata.Access.Impl
       myImport.CountEnum( enumHandle, out int cTypeDefs);
       rgtkTypeDefs = new uint[cTypeDefs];
       myImport.EnumTypeDefs( ref enumHandle, rgtkTypeDefs, cTypeDefs, out _);
+      myImport.CloseEnum( enumHandle);
       return BuildTokens( rgtkTypeDefs);
     }
 
@@ -86,8 +87,12 @@ namespace JetBrains.MelbeTra.Metadata.Access.Impl
       // enumerator rather than continuing the first one.
       myImport2.EnumGenericParams( out uint enumHandle, ownerToken.Value, rgtkGenericParam, 0, out _);
       myImport.CountEnum( enumHandle, out int cGenericParams);
+      uint firstHandle = enumHandle;
       rgtkGenericParam = new uint[cGenericParams];
       myImport2.EnumGenericParams( out enumHandle, ownerToken.Value, rgtkGenericParam, cGenericParams, out _);
+      myImport.CloseEnum( enumHandle);
+      if ( firstHandle != enumHandle)
+        myImport.CloseEnum( firstHandle);
       return BuildTokens( rgtkGenericParam);
     }
 
@@ -102,8 +107,12 @@ namespace JetBrains.MelbeTra.Metadata.Access.Impl
       uint[] rgtkConstraints = new uint[0];
       myImport2.EnumGenericParamConstraints( out uint enumHandle, gpToken.Value, rgtkConstraints, 0, out _);
       myImport.CountEnum( enumHandle, out int cConstraints);
+      uint firstHandle = enumHandle;
       rgtkConstraints = new uint[cConstraints];
       myImport2.EnumGenericParamConstraints( out enumHandle, gpToken.Value, rgtkConstraints, (uint) cConstraints, out _);
+      myImport.CloseEnum( enumHandle);
+      if ( firstHandle != enumHandle)
+        myImport.CloseEnum( firstHandle);
       // Each constraint row is resolved through its properties to the constrained type's token.
       // Index i matches the enumeration order.
       MetadataToken[] constraints = new MetadataToken[cConstraints];
@@ -145,6 +154,7 @@ namespace JetBrains.MelbeTra.Metadata.Access.Impl
       myImport.CountEnum( enumHandle, out int cFields);
       rgtkFields = new uint[cFields];
       myImport.EnumFields( ref enumHandle, typeToken.Value, rgtkFields, cFields, out _);
+      myImport.CloseEnum( enumHandle);
       return BuildTokens( rgtkFields);
     }
 
@@ -170,6 +180,7 @@ namespace JetBrains.MelbeTra.Metadata.Access.Impl
       myImport.CountEnum( enumHandle, out int cMethods);
       rgtkMethods = new uint[cMethods];
       myImport.EnumMethods( ref enumHandle, typeToken.Value, rgtkMethods, cMethods, out _);
+      myImport.CloseEnum( enumHandle);
       return BuildTokens( rgtkMethods);
     }
 
@@ -195,6 +206,7 @@ namespace JetBrains.MelbeTra.Metadata.Access.Impl
       myImport.CountEnum( enumHandle, out int cParams);
       rgtkParams = new uint[cParams];
       myImport.EnumParams( ref enumHandle, methodToken.Value, rgtkParams, cParams, out _);
+      myImport.CloseEnum( enumHandle);
       return BuildTokens( rgtkParams);
     }
 
@@ -298,6 +310,7 @@ namespace JetBrains.MelbeTra.Metadata.Access.Impl
       myImport.CountEnum( enumHandle, out int cCustomAttributes);
       rgtkCustomAttributes = new uint[cCustomAttributes];
       myImport.EnumCustomAttributes( ref enumHandle, ownerToken.Value, 0, rgtkCustomAttributes, cCustomAttributes, out _);
+      myImport.CloseEnum( enumHandle);
       return BuildTokens( rgtkCustomAttributes);
     }
 
