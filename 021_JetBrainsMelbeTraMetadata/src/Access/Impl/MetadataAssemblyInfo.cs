@@ -169,7 +169,9 @@ namespace JetBrains.MelbeTra.Metadata.Access.Impl
       byte[] publicKeyBytes = new byte[pcbPublicKey];
       Marshal.Copy(ppbPublicKey, publicKeyBytes, 0, publicKeyBytes.Length);
       
-      byte[] hash = ourHashAlgorithm.ComputeHash (publicKeyBytes);
+      byte[] hash;
+      lock (ourHashAlgorithm)
+        hash = ourHashAlgorithm.ComputeHash (publicKeyBytes);
       byte[] res = new byte[8];
 
       Logger.Assert (hash.Length >= res.Length);
