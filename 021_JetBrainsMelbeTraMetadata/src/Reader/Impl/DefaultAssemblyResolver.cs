@@ -41,9 +41,9 @@ namespace JetBrains.MelbeTra.Metadata.Reader.Impl
 
       // A cached path is reopened and rechecked. If the name no longer matches, the entry is
       // dropped and the full search runs. If the file cannot be opened, the entry stays.
-      if (myPathCache.ContainsKey(nameToResolve))
+      if (myPathCache.ContainsKey(nameToResolve.FullName))
       {
-        string cachedPath = (string) myPathCache[nameToResolve];
+        string cachedPath = (string) myPathCache[nameToResolve.FullName];
         IMetadataAccess cachedFile = MetadataProvider.GetFromFile(cachedPath);
 
         if (cachedFile != null)
@@ -55,7 +55,7 @@ namespace JetBrains.MelbeTra.Metadata.Reader.Impl
             return cachedFile;
           }
           else
-            myPathCache.Remove(nameToResolve);
+            myPathCache.Remove(nameToResolve.FullName);
         }
       }
 
@@ -83,8 +83,8 @@ namespace JetBrains.MelbeTra.Metadata.Reader.Impl
               assemblyLocation = candidateName;
               result = candidate;
 
-              // The entry is stored under the name read from the file.
-              myPathCache[candidateAssemblyName] = candidateName;
+              // The entry is stored under the full name that was requested.
+              myPathCache[nameToResolve.FullName] = candidateName;
 
               Logger.LogMessage("DefaultAssemblyResolver: better candidate name {0}", candidateName);
             }
