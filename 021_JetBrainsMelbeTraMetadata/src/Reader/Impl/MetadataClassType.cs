@@ -111,7 +111,25 @@ namespace JetBrains.MelbeTra.Metadata.Reader.Impl
         return false;
       }
 
-      return myType.Equals(classType.Type) && myArguments.Equals(classType.Arguments);
+      return myType.Equals(classType.Type) && ArgumentsEqual(myArguments, classType.Arguments);
+    }
+
+    private static bool ArgumentsEqual(IMetadataType[] left, IMetadataType[] right)
+    {
+      if (right == null || left.Length != right.Length)
+      {
+        return false;
+      }
+
+      for (int j = 0; j < left.Length; j++)
+      {
+        if (!Equals(left[j], right[j]))
+        {
+          return false;
+        }
+      }
+
+      return true;
     }
 
     #endregion
