@@ -116,6 +116,7 @@ namespace JetBrains.MelbeTra.Metadata.Reader.Impl
 
               string name;
               ElementType type;
+              IMetadataTypeInfo enumType = null;
 
               // 0x51 marks a boxed object; the real element type byte follows the name rather than
               // coming before it.
@@ -145,6 +146,14 @@ namespace JetBrains.MelbeTra.Metadata.Reader.Impl
                   else
                     type = (ElementType) typeFlagOrBoxedObject;
                 }
+                // An enum kind byte is followed by the enum type name before the member name.
+                if (type == ElementType.Enum)
+                {
+                  string enumTypeName = (string) LiteralValueDecoder.ReadLiteralValue(ElementType.String, blob);
+                  enumType = myAssembly.GetTypeInfoFromQualifiedName(enumTypeName, true);
+                  if (enumType == null)
+                    throw new CannotHandleUnresolvedTypeException();
+                }
                 //read name
                 name = (string) LiteralValueDecoder.ReadLiteralValue(ElementType.String, blob);
               }
@@ -168,7 +177,9 @@ namespace JetBrains.MelbeTra.Metadata.Reader.Impl
 
               object value;
               if (array)
-                value = ReadArray(myAssembly.Loader.GetWellKnownType(type), blob);
+                value = ReadArray(enumType ?? myAssembly.Loader.GetWellKnownType(type), blob);
+              else if (enumType != null)
+                value = ReadElem(blob, enumType);
               else
                 value = LiteralValueDecoder.ReadLiteralValue(type, blob);
               data.SetValue(value);
@@ -236,6 +247,9 @@ namespace JetBrains.MelbeTra.Metadata.Reader.Impl
         throw new CannotHandleUnresolvedTypeException();
       
       uint numElem = blob.ReadUInt32();
+      // A count of all ones encodes a null array.
+      if (numElem == 0xFFFFFFFF)
+        return null;
       // The array is capped at 65536 slots to bound allocation from an oversized count, but every
       // element is still read so the blob position stays correct; for example, a count of 70000
       // reads 70000 values and keeps the first 65536.
