@@ -66,7 +66,9 @@ namespace JetBrains.MelbeTra.Metadata.Reader.Tests {
 					continue;
 				}
 				XmlElement nextTypeElement = SerializeType(nextType);
-				typesElement.AppendChild(nextTypeElement);
+				if (nextTypeElement != null) {
+					typesElement.AppendChild(nextTypeElement);
+				}
 			}
 			element.AppendChild(typesElement);
 
