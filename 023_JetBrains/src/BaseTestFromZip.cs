@@ -56,6 +56,7 @@ public abstract class BaseTestFromZip : BaseTestWithEditor
 		}
 		process.WaitForExit();
 
+		myFiles.Clear();
 		CollectFiles(myTempDirPath);
 		// The archive must unpack to "test.sln" at its root. Every .cs file under the directory,
 		// at any depth, is passed along.
