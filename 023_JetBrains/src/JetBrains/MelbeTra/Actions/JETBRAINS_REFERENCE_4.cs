@@ -437,7 +437,7 @@ using JetBrains.MelbeTra.Psi;
 						if (elementItem.ElementInfo.ShortName.EndsWith("Attribute")) 
 						{
 							IClass elementClass = (IClass) elementItem.ElementInfo.GetDeclaredElement();
-							IClass superClass = elementClass.GetSuperClass();
+							IClass superClass = elementClass != null ? elementClass.GetSuperClass() : null;
 							// Only classes derived directly from the Attribute type are swapped
 							// for attribute items; classes derived indirectly keep their plain
 							// items.
