@@ -39,7 +39,7 @@ namespace JetBrains.MelbeTra.CodeInsight
         }
 
         // Other value types, such as user structs, use the parameterless constructor.
-        if (declaredType.IsValueType())
+        if (declaredType.IsValueType() && !declaredType.Equals(predefinedType.Void))
           return factory.CreateExpression("new $0()", declaredType);
 
         if (declaredType.Equals(predefinedType.Void))
