@@ -166,8 +166,9 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion
       
       method.SetAccessRights(Psi.AccessRights.PRIVATE);
       // Mirrors the enclosing member, so a static context gets a static method;
-      // typeMemberDeclaration must not be null here.
-      method.SetStatic(typeMemberDeclaration.IsStatic);
+      // without an enclosing member the static modifier is left unset.
+      if (typeMemberDeclaration != null)
+        method.SetStatic(typeMemberDeclaration.IsStatic);
 
       foreach (IParameter p in d.Parameters) {
         IParameterDeclaration parameter = manager.ElementFactory.CreateParameterDeclaration(p.Kind, 
