@@ -37,9 +37,10 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion {
 				}
 
 				if (constraintTypes != null) {
-					// The whole array is added as one entry, while the loop below expects IType
+					// Each type is added as its own entry, as the loop below expects IType
 					// items.
-					types.Add(constraintTypes);
+					foreach (IType constraintType in constraintTypes)
+						types.Add(constraintType);
 				}
 			}
 
