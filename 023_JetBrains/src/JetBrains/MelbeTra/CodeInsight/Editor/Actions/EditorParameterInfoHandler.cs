@@ -370,6 +370,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions
 
     public void AfterShowWindow(IWindow window)
     {
+      myIsShowingWindow = false;
     }
 
     private void EditorManager_EditorLostFocus(IEditor editor)
