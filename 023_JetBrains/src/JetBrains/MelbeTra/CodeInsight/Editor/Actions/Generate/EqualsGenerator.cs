@@ -791,7 +791,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions.Generate
             decl += "if ( !$" + counter + ".Equals($1.$" + counter + ") ) return false;";
           }
           else {
-            decl += "if ( $" + counter + " != null ? !$" + counter + ".Equals($1.$" + counter + ") : $" + counter + " != null ) return false;";
+            decl += "if ( $" + counter + " != null ? !$" + counter + ".Equals($1.$" + counter + ") : $1.$" + counter + " != null ) return false;";
           }
           pars.Add(Escape(field.ShortName));
           counter++;
