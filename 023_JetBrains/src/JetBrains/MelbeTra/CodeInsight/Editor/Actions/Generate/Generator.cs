@@ -262,7 +262,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions.Generate {
       offset = intoken.GetStartOffset();
 
       // Keeps the insertion point past the body's start offset.
-      if (offset == typeDeclarationBodyStartOffset)
+      if (offset == typeDeclarationBodyStartOffset && intoken.GetTokenType() != CSharpTokenType.LBRACE)
         offset++;
 
       int startOffset = typeDeclarationNode.GetStartOffset();
