@@ -66,9 +66,9 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions.Generate
 
       if (overridable != null)
       {
-        // Only members without an access modifier or with an explicit interface qualifier are
-        // matched, alongside public ones reported as NONE by the model.
-        if (overridable.GetAccessRights() == AccessRights.NONE || overridable.QualifyingInterfaceType != null)
+        // Public members, members without an access modifier and members with an explicit
+        // interface qualifier are matched.
+        if (overridable.GetAccessRights() == AccessRights.NONE || overridable.GetAccessRights() == AccessRights.PUBLIC || overridable.QualifyingInterfaceType != null)
         {
           IDeclaredType qualifyingInterfaceType = overridable.QualifyingInterfaceType;
           IInterface qualifyingInterface = qualifyingInterfaceType == null ? null : qualifyingInterfaceType.GetTypeElement() as IInterface;
