@@ -221,7 +221,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions.Generate
               block = accessor.SetBody(emptyBlock);
               // An indexer has no name, so the base call is base[args] with square brackets.
               AddBody(member, ((IFunction)accessor.DeclaredElement).ReturnType, indexerDeclaration, block, '[', ']',
-                string.Empty, string.Empty);
+                string.Empty, ((IAccessor)accessor.DeclaredElement).Kind == AccessorKind.SETTER ? " = value" : string.Empty);
             }
             break;
 
