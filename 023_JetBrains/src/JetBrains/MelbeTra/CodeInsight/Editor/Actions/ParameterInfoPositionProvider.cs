@@ -21,9 +21,6 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions
 		{
 			this.myEditorPositionProvider = new EditorPositionProvider(new EditorView(editor), relativeEditorPosition | RelativeEditorPosition.ChooseToFit, offset, true);
 			this.myEditorPositionProvider.PositionChanged += new System.EventHandler(this.EditorProviderPositionChanged);
-		
-			// Each new lookup window triggers a check so the hints can get out of its way.
-			LookupWindowManager.Instance.LookupWindowShown += new System.EventHandler(this.LookupShown);
 		}
 
 		public void MoveOnTop()
@@ -81,7 +78,27 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions
 			return position;
 		}
 
-		public event System.EventHandler PositionChanged;
+		System.EventHandler myPositionChanged;
+		public event System.EventHandler PositionChanged
+		{
+			add
+			{
+				if (myPositionChanged == null)
+				{
+					// Each new lookup window triggers a check so the hints can get out of its way.
+					LookupWindowManager.Instance.LookupWindowShown += new System.EventHandler(this.LookupShown);
+				}
+				myPositionChanged += value;
+			}
+			remove
+			{
+				myPositionChanged -= value;
+				if (myPositionChanged == null)
+				{
+					LookupWindowManager.Instance.LookupWindowShown -= new System.EventHandler(this.LookupShown);
+				}
+			}
+		}
 		public IView View
 		{
 			get { return myEditorPositionProvider.View; }
@@ -89,9 +106,9 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions
 	
 		void InvokePositionChanged()
 		{
-			if (PositionChanged != null)
+			if (myPositionChanged != null)
 			{
-				PositionChanged(this, System.EventArgs.Empty);
+				myPositionChanged(this, System.EventArgs.Empty);
 			}
 		}
 	}
