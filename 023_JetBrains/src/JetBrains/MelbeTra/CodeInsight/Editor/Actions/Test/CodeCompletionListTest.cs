@@ -685,7 +685,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions.Test
             // Braces and the dollar sign are escaped because they are regex metacharacters.
             Regex regex = new Regex("\\$\\{" + settingName + ":(?<SettingValue>([^}]*))\\}");
             Match match = regex.Match(text);
-            if (match == null)
+            if (!match.Success)
                 return null;
             // Only the first occurrence in the text counts; any later duplicate of the same
             // setting is ignored.
