@@ -227,7 +227,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl
       if (myManager.WorkInProgress || JetBrains.MelbeTra.Shell.Shell.Instance.IsWriteAccessAllowed)
         return;
 
-      lock (this)
+      lock (myRangesToRehighlight)
       {
         PsiManager.GetInstance(((IProjectModelElement)myEditor.Document.ProjectItem).GetSolution()).CommitAllDocuments();
 
