@@ -372,7 +372,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl
 
 					// For a change inside a block, only the manager whose document belongs to the
 					// changed file receives the type member. Every other manager receives null.
-					projectItem = typeMember.GetContainingFile().ProjectItem;
+					projectItem = typeMember != null ? typeMember.GetContainingFile().ProjectItem : null;
 				}
 
 				foreach(EditorHighlightingManager manager in myEditorManagers.Values)
