@@ -24,14 +24,14 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl
       IEditorManager manager = Shell.Shell.Instance.EditorManager;
       IEditor activeEditor = manager.GetActiveEditor();
       // The active editor, when there is one, is always first in the list.
-      if (activeEditor != null)
+      if (activeEditor != null && activeEditor != myClosingEditor)
         list.Add(activeEditor);
       foreach (IEditor editor in manager.GetAllEditors())
       {
         // Skips the active editor so it is not added twice.
         if (editor != activeEditor)
         {
-          if (editor.IsOpened)
+          if (editor.IsOpened && editor != myClosingEditor)
             list.Add(editor);
         }
       }
@@ -42,6 +42,7 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl
     /// Starts empty so GetVisibleEditors never returns null.
     /// </summary>
     IEditor[] myVisibleEditors = new IEditor[0];
+    private IEditor myClosingEditor;
     private VisibleEditorsChangedHandler myVisibleEditorsChangedEvent;
     private void RaiseVisibleEditorsChanged()
     {
@@ -83,7 +84,15 @@ namespace JetBrains.MelbeTra.CodeInsight.Highlighting.Impl
 
     private void EditorManager_EditorClosing(IEditor editor)
     {
-      RaiseVisibleEditorsChanged();
+      myClosingEditor = editor;
+      try
+      {
+        RaiseVisibleEditorsChanged();
+      }
+      finally
+      {
+        myClosingEditor = null;
+      }
     }
 
     private void EditorManager_EditorLostFocus(IEditor editor)
