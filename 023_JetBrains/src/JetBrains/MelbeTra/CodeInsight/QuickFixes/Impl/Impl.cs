@@ -30,7 +30,7 @@ namespace JetBrains.MelbeTra.CodeInsight.QuickFixes.Impl
                     IParameter parameter = (IParameter)((parameterDeclarations[k]).DeclaredElement);
                     // A parameter is rebuilt when its type, kind or params flag differs. A name
                     // difference alone leaves the declaration untouched.
-                    if (parameter.Type != type || parameter.Kind != kind || parameter.IsParameterArray != isParamArray)
+                    if (!object.Equals(parameter.Type, type) || parameter.Kind != kind || parameter.IsParameterArray != isParamArray)
                     {
                         // The name comes from the source side, so a rebuilt parameter takes the
                         // counterpart's name.
