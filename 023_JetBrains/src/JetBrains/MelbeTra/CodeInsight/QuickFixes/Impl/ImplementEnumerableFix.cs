@@ -7,8 +7,8 @@ namespace JetBrains.MelbeTra.CodeInsight.QuickFixes.Impl
 {
   /// <summary>
   /// Quick fix that makes a class, struct or interface list the non-generic enumerable interface
-  /// and adds a stub for that interface's method. Every declaration of the type is edited, so
-  /// partial types get the interface once per part.
+  /// and adds a stub for that interface's method. Only the first declaration of the type is edited,
+  /// so partial types get the interface and the method once.
   /// </summary>
   internal class ImplementEnumerableFix : FixBase
   {
@@ -42,7 +42,7 @@ namespace JetBrains.MelbeTra.CodeInsight.QuickFixes.Impl
     }
 
     /// <summary>
-    /// Each declaration of the type is edited, so all of them are reported as affected.
+    /// All declarations of the type are reported as affected.
     /// </summary>
     protected override ICollection AffectedElements()
     {
@@ -89,6 +89,8 @@ namespace JetBrains.MelbeTra.CodeInsight.QuickFixes.Impl
               new InterfaceDeclarationProcessor(factory, interfaceDeclaration).Execute(collection, enumerable);
           }
         }
+        // One part is enough: the method must be defined only once across a partial type.
+        break;
       }
     }
 
