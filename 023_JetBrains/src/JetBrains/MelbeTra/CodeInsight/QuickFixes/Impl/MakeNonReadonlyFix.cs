@@ -3,7 +3,7 @@ using JetBrains.MelbeTra.Psi;
 namespace JetBrains.MelbeTra.CodeInsight.QuickFixes.Impl
 {
   /// <summary>
-  /// Only for fields, and only while they are not readonly, though the change clears readonly.
+  /// Only for fields, and only while they are readonly; the change clears readonly.
   /// </summary>
   class MakeNonReadonlyFix : ModifierFixBase
   {
@@ -18,7 +18,7 @@ namespace JetBrains.MelbeTra.CodeInsight.QuickFixes.Impl
       {
         return false;
       }
-      return !myOwner.IsReadonly;
+      return myOwner.IsReadonly;
     }
 
     protected override void SetModifiers(IModifiersOwnerDeclaration declaration)
@@ -28,7 +28,7 @@ namespace JetBrains.MelbeTra.CodeInsight.QuickFixes.Impl
 
     protected override string ModifiersText
     {
-      get { return "readonly"; }
+      get { return Negate("readonly"); }
     }
   }
 }
