@@ -92,7 +92,7 @@ namespace JetBrains.MelbeTra.CodeInsight.QuickFixes.Impl {
       if (block != null)
         block.RemoveStatement(statement);
       else
-        statement.ReplaceBy(factory.CreateBlock(""));
+        statement.ReplaceBy(factory.CreateBlock("{}"));
     }
 
     /// <summary>
