@@ -5,8 +5,8 @@ using JetBrains.MelbeTra.Psi;
 namespace JetBrains.MelbeTra.CodeInsight.QuickFixes.Impl
 {
     /// <summary>
-    /// Quick fix that replaces a cast expression by its operand, also dropping redundant
-    /// parentheses on both sides.
+    /// Quick fix that replaces a cast expression by its operand, also dropping the parentheses
+    /// around the cast and all but one pair around the operand.
     /// </summary>
     internal class RemoveCastFix : FixBase
     {
@@ -38,11 +38,11 @@ namespace JetBrains.MelbeTra.CodeInsight.QuickFixes.Impl
             IExpression op = myCastExpression.Op;
 
             IParenthesizedExpression opParenthized = op as IParenthesizedExpression;
-            // Unwraps nested parentheses around the operand, so "(T)((x))" yields "x"; stops at a
-            // parenthesized node with no inner expression.
+            // Unwraps nested parentheses around the operand down to one pair, so "(T)((x))" yields "(x)";
+            // the last pair is kept so that grouping of the operand is preserved.
             while (opParenthized != null)
             {
-                if (opParenthized.Expression == null)
+                if (!(opParenthized.Expression is IParenthesizedExpression))
                     break;
 
                 op = opParenthized.Expression;
