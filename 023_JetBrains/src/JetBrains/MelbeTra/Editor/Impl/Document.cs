@@ -144,7 +144,7 @@ namespace JetBrains.MelbeTra.Editor.Impl
 			myCachedText = null;
 			myDocumentChangedEventDispatcher.RaiseEvent(args);
 
-			if (myActionsToExecuteAfterChange != null)
+			while (myActionsToExecuteAfterChange != null)
 			{
 				// The list is copied and cleared first, so actions queued by these actions start a
 				// fresh list.
@@ -211,7 +211,7 @@ namespace JetBrains.MelbeTra.Editor.Impl
 
 		public void SaveAs(string filePath)
 		{
-			using(StreamWriter writer = new StreamWriter(filePath))
+			using(StreamWriter writer = new StreamWriter(filePath, false, Encoding.UTF8))
 			{
 				writer.Write(GetText());
 			}
@@ -229,7 +229,10 @@ namespace JetBrains.MelbeTra.Editor.Impl
 		{
 			get
 			{
-				FileAttributes attributes = File.GetAttributes(GetFilePath());
+				string filePath = GetFilePath();
+				if (filePath == null)
+					return false;
+				FileAttributes attributes = File.GetAttributes(filePath);
 				return (attributes & FileAttributes.ReadOnly) != 0;
 			}
 		}
