@@ -176,7 +176,7 @@ namespace JetBrains.MelbeTra.Editor.Test
 		foreach (int idx in list1)
 		{
 		  CaretPosition pos1 = (CaretPosition) mySourceIndexToPosition[idx];
-		  CaretPosition pos2 = (CaretPosition) myTargetIndexToPosition[idx];
+		  CaretPosition pos2 = myTargetIndexToPosition[idx] == null ? new CaretPosition() : (CaretPosition) myTargetIndexToPosition[idx];
 		  list.Add(new CaretMovement(pos1, pos2));
 		}
 		{
@@ -345,11 +345,14 @@ namespace JetBrains.MelbeTra.Editor.Test
 	void MyDocument_OnDocumentChanged(DocumentChangeEventArgs d)
 	{
 	  int oldOffset = myCaretOffset;
-	  // The caret shifts only when the whole edit ends strictly before it. Example: caret 10, edit
-	  // at 2 replacing 3 characters with 5, so 2+3<10 and the caret moves to 12. An edit that ends
-	  // exactly at the caret leaves it in place.
-	  if (d.StartOffset + d.OldLength < myCaretOffset)
+	  // The caret shifts when the whole edit starts before it and ends at or before it. Example:
+	  // caret 10, edit at 2 replacing 3 characters with 5, so 2+3<10 and the caret moves to 12. An
+	  // insertion exactly at the caret leaves it in place; an edit spanning the caret moves it to
+	  // the edit start.
+	  if (d.StartOffset + d.OldLength <= myCaretOffset && d.StartOffset < myCaretOffset)
 		myCaretOffset += d.NewLength - d.OldLength;
+	  else if (d.StartOffset < myCaretOffset)
+		myCaretOffset = d.StartOffset;
 	  // CaretMoved is raised on every document change, even when the offset stays the same.
 	  if (CaretMoved != null)
 		CaretMoved(new CaretMovedEventArgs(this, oldOffset, myCaretOffset));
