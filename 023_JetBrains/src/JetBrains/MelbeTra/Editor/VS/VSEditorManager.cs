@@ -495,19 +495,7 @@ namespace JetBrains.MelbeTra.Editor.VS
 
       if (editor != null)
       {
-        try
-        {
-          if (EditorClosing != null)
-            EditorClosing (editor);
-        }
-        catch (Exception e)
-        {
-          Logger.LogException (e);
-        }
-        finally
-        {
-          DoCloseEditor (editor);
-        }
+        DoCloseEditor (editor);
       }
     }
 
