@@ -102,12 +102,15 @@ namespace JetBrains.MelbeTra.Progress
 		}
 
 		/// <summary>
-		/// Advances by the remaining units to reach the total. This needs Start with a positive
-		/// total, or Advance asserts.
+		/// Advances by the remaining units to reach the total. Without a positive total there is
+		/// nothing to advance.
 		/// </summary>
 		public virtual void Stop()
 		{
-			Advance( TotalWorkUnits - Units );
+			if ( TotalWorkUnits > 0 )
+			{
+				Advance( TotalWorkUnits - Units );
+			}
 		}
 
 		#region Data members
