@@ -388,6 +388,7 @@ namespace JetBrains.MelbeTra.Progress
 			private TaskWithProgress myTaskWithProgress;
 			private object myResult;
 			private bool myIsCanceled = false;
+			private Exception myException = null;
 
 			private TaskHelperExecutionState myState = TaskHelperExecutionState.UNSTARTED;
 
@@ -426,6 +427,10 @@ namespace JetBrains.MelbeTra.Progress
 				{
 					myIsCanceled = true;
 				}
+				catch (Exception e)
+				{
+					myException = e;
+				}
 				finally
 				{
 					// Runs even when the task throws, so the dialog or loop always ends.
@@ -439,6 +444,14 @@ namespace JetBrains.MelbeTra.Progress
 				get
 				{
 					return myIsCanceled;
+				}
+			}
+
+			public Exception Exception
+			{
+				get
+				{
+					return myException;
 				}
 			}
 
@@ -524,7 +537,8 @@ namespace JetBrains.MelbeTra.Progress
 
 		/// <summary>
 		/// Shows the window, starts the task and returns only after it ends. canceled is true only
-		/// when the task threw ProcessCancelledException.
+		/// when the task threw ProcessCancelledException; any other exception of the task is thrown
+		/// again here, on the caller's thread.
 		/// </summary>
 		protected object ExecuteTask(TaskHelper taskHelper, string taskName, bool cancelable, out bool canceled)
 		{
@@ -566,6 +580,10 @@ namespace JetBrains.MelbeTra.Progress
 				}
 
 				canceled = taskHelper.IsCanceled;
+				if (taskHelper.Exception != null)
+				{
+					throw taskHelper.Exception;
+				}
 			}
 			finally
 			{
