@@ -167,12 +167,18 @@ namespace JetBrains.MelbeTra.ProjectModel.VS
 		}
 
 		/// <summary>
-		/// Plain prefix test on canonical paths, so a folder also counts as under another whose
-		/// name it starts with, for example "C:\ab" under "C:\a".
+		/// Prefix test on canonical paths that ends at a folder boundary, so "C:\ab" is not
+		/// under "C:\a".
 		/// </summary>
 		static bool IsUnderRoot(string path, string root)
 		{
-			return PathUtil.GetCanonicalPath(path).StartsWith(PathUtil.GetCanonicalPath(root));
+			string canonicalPath = PathUtil.GetCanonicalPath(path);
+			string canonicalRoot = PathUtil.GetCanonicalPath(root);
+			if (!canonicalPath.StartsWith(canonicalRoot))
+				return false;
+			return canonicalPath.Length == canonicalRoot.Length
+				|| canonicalRoot.EndsWith(Path.DirectorySeparatorChar.ToString())
+				|| canonicalPath[canonicalRoot.Length] == Path.DirectorySeparatorChar;
 		}
 		
 		bool IsUnderProjectRoots(IProject project, string path)
@@ -329,11 +335,15 @@ namespace JetBrains.MelbeTra.ProjectModel.VS
 		{
 			IProject project = prjItem.GetProject();
 
+			string location = prjItem.Location;
+			if (prjItem.GetKind() == ProjectItemType.PHYSICAL_FILE)
+				location = Path.GetDirectoryName(location);
+
 			// Only an item outside all current roots adds a root and a new watcher.
-			if (!IsUnderProjectRoots(project, prjItem.Location))
+			if (!IsUnderProjectRoots(project, location))
 			{
-				AddToProjectRoots(project, prjItem.Location);
-				AdviseToExternalDirectoryChanges(project, prjItem.Location);				
+				AddToProjectRoots(project, location);
+				AdviseToExternalDirectoryChanges(project, location);				
 			}
 		}
 
