@@ -34,7 +34,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
       base.SubTreeChanged();
     }
 
-    public virtual ReferenceType ReferenceType
+    public override ReferenceType ReferenceType
     {
       get
       {
