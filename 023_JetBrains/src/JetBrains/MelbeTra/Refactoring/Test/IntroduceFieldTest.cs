@@ -197,13 +197,15 @@ namespace JetBrains.MelbeTra.Refactoring.Test
 				{
 					wr.WriteLine(refactoringException.Message);
 				}
+				Check(Path.GetFileName(editor.Document.ProjectItem.Location), "text mismatch");
+				return;
 			}
 
-			// If construction failed, refactoring stays null, this assertion fires and Execute is
-			// never reached.
+			// If construction failed with a refactoring exception, its message was checked above
+			// and Execute is never reached.
 			Logger.Assert(refactoring != null, "refactoring != null");
-			// When an exception was caught, the file saves below overwrite the .tmp holding its
-			// message.
+			// Only reached when no exception was caught, so no .tmp holding a message is
+			// overwritten below.
 			refactoring.Execute();
 
 			// All project files are saved and checked, since the field or its replacements may
