@@ -27,6 +27,7 @@ namespace JetBrains.MelbeTra.Refactoring.Test
 	{
 		#region Tests
 
+		[Test]
 		public void test1()
 		{
 			DoTest(
@@ -34,6 +35,7 @@ namespace JetBrains.MelbeTra.Refactoring.Test
 				);
 		}
 
+		[Test]
 		public void test2()
 		{
 			DoTest(
@@ -41,6 +43,7 @@ namespace JetBrains.MelbeTra.Refactoring.Test
 				);
 		}
 
+		[Test]
 		public void test3()
 		{
 			DoTest(
@@ -48,6 +51,7 @@ namespace JetBrains.MelbeTra.Refactoring.Test
 				);
 		}
 
+		[Test]
 		public void test4()
 		{
 			DoTest(
@@ -55,6 +59,7 @@ namespace JetBrains.MelbeTra.Refactoring.Test
 				);
 		}
 
+		[Test]
 		public void test5()
 		{
 			DoTest(
@@ -62,6 +67,7 @@ namespace JetBrains.MelbeTra.Refactoring.Test
 				);
 		}
 
+		[Test]
 		public void test6()
 		{
 			DoTest(
@@ -69,6 +75,7 @@ namespace JetBrains.MelbeTra.Refactoring.Test
 				);
 		}
 
+		[Test]
 		public void test7()
 		{
 			DoTest(
@@ -76,6 +83,7 @@ namespace JetBrains.MelbeTra.Refactoring.Test
 				);
 		}
 
+		[Test]
 		public void test8()
 		{
 			DoTest(
@@ -83,6 +91,7 @@ namespace JetBrains.MelbeTra.Refactoring.Test
 				);
 		}
 
+		[Test]
 		public void test9()
 		{
 			DoTest(
@@ -90,6 +99,7 @@ namespace JetBrains.MelbeTra.Refactoring.Test
 				);
 		}
 
+		[Test]
 		public void test10()
 		{
 			DoTest(
@@ -97,6 +107,7 @@ namespace JetBrains.MelbeTra.Refactoring.Test
 				);
 		}
 
+		[Test]
 		public void test11()
 		{
 			DoTest(
@@ -104,6 +115,7 @@ namespace JetBrains.MelbeTra.Refactoring.Test
 				);
 		}
 
+		[Test]
 		public void test12()
 		{
 			DoTest(
@@ -111,6 +123,7 @@ namespace JetBrains.MelbeTra.Refactoring.Test
 				);
 		}
 
+		[Test]
 		public void test13()
 		{
 			DoTest(
@@ -118,6 +131,7 @@ namespace JetBrains.MelbeTra.Refactoring.Test
 				);
 		}
 
+		[Test]
 		public void test14()
 		{
 			DoTest(
@@ -125,6 +139,7 @@ namespace JetBrains.MelbeTra.Refactoring.Test
 				);
 		}
 
+		[Test]
 		public void test15()
 		{
 			DoTest(
@@ -132,6 +147,7 @@ namespace JetBrains.MelbeTra.Refactoring.Test
 				);
 		}
 
+		[Test]
 		public void test16()
 		{
 			// Three sample files make up one project, so references across files are moved and
@@ -143,6 +159,7 @@ namespace JetBrains.MelbeTra.Refactoring.Test
 				);
 		}
 
+		[Test]
 		public void test17()
 		{
 			DoTest(
@@ -150,6 +167,7 @@ namespace JetBrains.MelbeTra.Refactoring.Test
 				);
 		}
 
+		[Test]
 		public void test18()
 		{
 			DoTest(
