@@ -200,8 +200,8 @@ namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates
             return;
           }
           IsUpdating = true;
-          s = EscapeString(s, rangeMarker.Document, rangeMarker.Range);
-          rangeMarker.Document.ReplaceText(rangeMarker.Range, s);
+          string escaped = EscapeString(s, rangeMarker.Document, rangeMarker.Range);
+          rangeMarker.Document.ReplaceText(rangeMarker.Range, escaped);
           IsUpdating = false;
         }
       }
@@ -245,8 +245,8 @@ namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates
     }
 
     /// <summary>
-    /// Each linked copy is escaped again, so text typed into a string literal driver is escaped
-    /// where it lands inside another literal.
+    /// Each linked copy gets the driver's text escaped once for its own place, so text typed into
+    /// the driver is escaped where it lands inside a string literal.
     /// </summary>
     public void Update(DocumentChangeEventArgs args)
     {
@@ -260,8 +260,8 @@ namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates
         if (rangeMarker != DriverRangeMarker && rangeMarker.IsValid)
         {
           IsUpdating = true;
-          s = EscapeString(s, rangeMarker.Document, rangeMarker.Range);
-          rangeMarker.Document.ReplaceText(rangeMarker.Range, s);
+          string escaped = EscapeString(s, rangeMarker.Document, rangeMarker.Range);
+          rangeMarker.Document.ReplaceText(rangeMarker.Range, escaped);
           IsUpdating = false;
         }
       }
