@@ -25,6 +25,13 @@ namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates
     private TemplateFileContext myFileContext = TemplateFileContext.AnyFile;
     private ArrayList myFields = new ArrayList();
     private long myID;
+    private static readonly Random ourRandom = new Random();
+
+    private static long NextID()
+    {
+      lock (ourRandom)
+        return ourRandom.Next();
+    }
 
     public long ID
     {
@@ -78,10 +85,8 @@ namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates
       myKind = kind;
       myReformat = reformat;
 
-      // The seed is only the current millisecond (0 to 999), so templates made in the same
-      // millisecond get equal IDs and at most 1000 distinct IDs can occur.
-      Random random = new Random(DateTime.Now.Millisecond);
-      myID = random.Next();
+      // IDs come from one shared random generator.
+      myID = NextID();
     }
 
     public void AddField(TemplateField field)
@@ -220,8 +225,7 @@ namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates
     public ITemplate Copy()
     {
       ITemplate template = (ITemplate) Clone();
-      Random random = new Random(DateTime.Now.Millisecond);
-      template.ID = random.Next();
+      template.ID = NextID();
       return template;
     }
   }
