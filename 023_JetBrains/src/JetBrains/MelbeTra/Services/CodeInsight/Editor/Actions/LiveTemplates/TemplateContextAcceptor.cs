@@ -51,8 +51,9 @@ namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates
 						offset -= prefix.Length;
 					}
 				}
-				// Each probe reparses the file returned by the previous probe, so earlier probe
-				// text stays in the tree while the later ones run.
+				// Each probe reparses the file returned by the previous probe (the one the PSI
+				// manager holds); TestNode takes its probe text out again, so later probes see the
+				// code as it was.
 				try
 				{
 					this.myAcceptsExpression = this.TestNode(ref file, offset, "a++", typeof (IPostfixOperatorExpression));
@@ -70,17 +71,15 @@ namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates
 		/// <summary>
 		/// Inserts " text " at offset and checks whether the node covering exactly the text is of
 		/// nodeType. The leading space is why the range starts at offset + 1; e.g. "a++" at 10 is
-		/// checked over 11..14.
+		/// checked over 11..14. The inserted text is removed again before returning.
 		/// </summary>
 		private bool TestNode(ref IFile file, int offset, string text, Type nodeType)
 		{
 			file = file.ReParse(new TextRange(offset), " " + text + " ");
 			ITreeNode node = file.ToTreeNode().FindNodeAt(new TextRange(offset + 1, offset + 1 + text.Length));
-			if (node == null)
-			{
-				return false;
-			}
-			return nodeType.IsAssignableFrom(node.ToElement().GetType());
+			bool accepted = node != null && nodeType.IsAssignableFrom(node.ToElement().GetType());
+			file = file.ReParse(new TextRange(offset, offset + text.Length + 2), "");
+			return accepted;
 		}
 
 		private bool TestStatement(IFile file, int offset)
