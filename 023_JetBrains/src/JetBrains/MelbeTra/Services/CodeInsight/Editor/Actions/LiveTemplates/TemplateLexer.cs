@@ -31,6 +31,7 @@ namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates
       myTokenStart = -1;
       myTokenEnd = -1;
       myPosition = 0;
+      myCSharpLexer = null;
       // The state is set to C# here and never changes while lexing.
       myState = STATE_CSHARP;
       Advance();
