@@ -352,7 +352,7 @@ namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates
 
 		/// <summary>
 		/// Used for both user settings and built-in settings; isSystem marks every snippet created
-		/// by this call.
+		/// by this call, and a user's snippet that replaces a built-in one stays built-in.
 		/// </summary>
 		private void LoadFromXml(XmlElement element, bool isSystem)
 		{
@@ -549,7 +549,7 @@ namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates
 					if (!exists)
 					{
 						Template template = new Template(abbreviation, description, text, kind, reformat);
-						template.IsSystem = isSystem;
+						template.IsSystem = isSystem || (oldTemplate is Template && ((Template) oldTemplate).IsSystem);
 						template.Context = context;
 						template.FileContext = fileContext;
 						template.FileMask = fileMask;
@@ -576,8 +576,9 @@ namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates
 								}
 
 								// Cleared after loading so an unchanged built-in snippet is not
-								// written back to user settings on save.
-								template.IsChanged = false;
+								// written back to user settings on save; a built-in one that the user's
+								// settings replace stays changed, so its change is saved again.
+								template.IsChanged = template.IsSystem && !isSystem;
 								if (ValidateTemplate(template))
 								{
 									if (oldTemplate != null)
