@@ -110,9 +110,9 @@ namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Lookup
 
             if ( i == cursorPosition )
             {
-              // This is set to text.Length, a length relative to offset, not an absolute document
-              // offset.
-              caretOffset = text.Length;
+              // text.Length is relative to offset and ends with the matched character, so the caret
+              // goes just before that character, as it does before an inserted one.
+              caretOffset = offset + text.Length - 1;
             }
           }
           else
