@@ -108,8 +108,8 @@ namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Surround
       }
 
       {
-	// An empty saved list keeps the manager's own order. A non-empty list keeps only the surrounds
-	// whose IDs it names, so templates not listed are dropped.
+	// An empty saved list keeps the manager's own order. A non-empty list puts the surrounds whose
+	// IDs it names first, in that order, and appends templates not listed after them.
 	if (myIDS.Length > 0)
 	{
 	  ArrayList newSurrounds = new ArrayList();
@@ -130,6 +130,13 @@ namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Surround
 	    if (selectedSurround != null)
 	    {
 	      newSurrounds.Add(selectedSurround);
+	    }
+	  }
+	  foreach (ISurround surround in mySurrounds)
+	  {
+	    if (!newSurrounds.Contains(surround))
+	    {
+	      newSurrounds.Add(surround);
 	    }
 	  }
 	  mySurrounds = newSurrounds;
