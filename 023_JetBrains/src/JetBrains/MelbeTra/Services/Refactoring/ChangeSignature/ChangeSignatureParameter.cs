@@ -219,6 +219,7 @@ namespace JetBrains.MelbeTra.Services.Refactoring.ChangeSignature
 			// The default value must parse as an expression, since it is inserted verbatim as an
 			// argument.
 			if (myOriginalParameterIndex == -1 &&
+				myDefaultValue.Trim().Length != 0 &&
 				myInvocable.GetManager().ElementFactory.CreateExpression(myDefaultValue) == null)
 			{
 				throw new InvalidDefaultValueException(myParameterName);
