@@ -268,7 +268,7 @@ namespace JetBrains.MelbeTra.Services.Refactoring.IntroduceField
         myUsedInConstructorInitializer = constructorInitializer != null;
       }
 
-      DependencyUtil.DependencyResult dependecyResult = DependencyUtil.AnalyzeDependencies(expression);
+      DependencyUtil.DependencyResult dependecyResult = DependencyUtil.AnalyzeDependencies(myExpression);
       // Such an expression can only live in a static field initializer, and that cannot see locals
       // or parameters, so there is no valid placement.
       if (dependecyResult.UsesLocalContext && myUsedInConstructorInitializer)
@@ -475,9 +475,8 @@ namespace JetBrains.MelbeTra.Services.Refactoring.IntroduceField
       {
         fieldDeclaration.SetReadonly(true);
       }
-      // Static-ness follows the containing member, not IsStatic, so the constructor-initializer
-      // case is not reflected here.
-      fieldDeclaration.SetStatic(typeMemberDeclaration.IsStatic);
+      // Static-ness follows IsStatic, so the constructor-initializer case is reflected here.
+      fieldDeclaration.SetStatic(IsStatic);
 
       if (classDeclaration != null)
       {
@@ -501,10 +500,26 @@ namespace JetBrains.MelbeTra.Services.Refactoring.IntroduceField
         if (myContext == InitializationContext.ClassConstructors)
         {
           IConstructorDeclaration[] constructorDeclarations = classDeclaration != null ? classDeclaration.ConstructorDeclarations : structDeclaration.ConstructorDeclarations;
-          // A type with no constructor gets an empty one, so the assignment has somewhere to go.
-          if (constructorDeclarations.Length == 0)
+          // A type with no matching constructor gets an empty one, so the assignment has somewhere to go.
+          bool hasMatchingConstructor = false;
+          foreach (IConstructorDeclaration existingConstructor in constructorDeclarations)
+          {
+            if (existingConstructor.IsStatic == IsStatic)
+            {
+              hasMatchingConstructor = true;
+            }
+          }
+          if (!hasMatchingConstructor)
           {
             IConstructorDeclaration constructorDeclaration = myExpression.GetManager().ElementFactory.CreateConstructorDeclaration();
+            // The factory's constructor is "public C()": it takes the type's name, and a static
+            // one has no access modifier.
+            constructorDeclaration.SetName(typeDeclaration.DeclaredName);
+            if (IsStatic)
+            {
+              constructorDeclaration.SetStatic(true);
+              constructorDeclaration.SetAccessRights(AccessRights.NONE);
+            }
             if (classDeclaration != null)
             {
               constructorDeclaration = (IConstructorDeclaration) classDeclaration.AddTypeMemberDeclaration(constructorDeclaration);
@@ -518,8 +533,8 @@ namespace JetBrains.MelbeTra.Services.Refactoring.IntroduceField
 
           foreach (IConstructorDeclaration constructorDeclaration in constructorDeclarations)
           {
-            // Static constructors are skipped because the field is an instance one in this path.
-            if (!constructorDeclaration.IsStatic)
+            // Only constructors whose static-ness matches the field's receive the assignment.
+            if (constructorDeclaration.IsStatic == IsStatic)
             {
               IStatement before = null;
               // In the constructor holding the expression, the assignment goes before the first
