@@ -200,6 +200,14 @@ namespace JetBrains.MelbeTra.Services.Refactoring.IntroduceParameter
         Logger.Assert(document != null, "document != null");
         set.Add(document);
       }
+      foreach (IDeclarationWithParameters declaration in GetDeclarationsWithParameters())
+      {
+        projectItem = declaration.GetContainingFile().ProjectItem;
+        Logger.Assert(projectItem != null, "projectItem != null");
+        document = Shell.Shell.Instance.DocumentManager.GetDocument(projectItem);
+        Logger.Assert(document != null, "document != null");
+        set.Add(document);
+      }
       return (IDocument[])set.ToArray(typeof(IDocument));
     }
 
@@ -370,7 +378,8 @@ namespace JetBrains.MelbeTra.Services.Refactoring.IntroduceParameter
         IArgumentsOwner argumentsOwner = null;
         IExpression qualifier;
         argumentsOwner = GetArgumentsOwner(reference, out qualifier);
-        AddArgument(expression, argumentsOwner, parameterDeclarationIndex, qualifier);
+        if (argumentsOwner != null)
+          AddArgument(expression, argumentsOwner, parameterDeclarationIndex, qualifier);
       }
     }
 
