@@ -412,7 +412,15 @@ namespace JetBrains.MelbeTra.Services.Refactoring.Move
 				SearchUsedUsingsInDocuments(docs);
 			}
 
-			myDocuments = docs.GetDocuments();
+			foreach (IDocument collectedDocument in docs.GetDocuments())
+			{
+				if (!documentHashtable.ContainsKey(collectedDocument.ProjectItem))
+				{
+					documentHashtable[collectedDocument.ProjectItem] = collectedDocument;
+					documentsList.Add(collectedDocument);
+				}
+			}
+			myDocuments = (IDocument[]) documentsList.ToArray(typeof(IDocument));
 		}
 
 		private void SearchUsedUsingsInDocuments(DocumentCollectionUtil.Documents documents)
