@@ -376,8 +376,8 @@ namespace DevExpress.XtraTreeList {
 		void CheckFocusedNode(TreeListNode node) {
 			NullTopVisibleNode();
 			if(FocusedNode == node) {
-				SetFocusedRowIndexCore(GetVisibleIndexByNode(node));
 				ExpandToRoot(node);
+				SetFocusedRowIndexCore(GetVisibleIndexByNode(node));
 			}
 		}
 		internal void SynchronizeNodesID(int indexFrom, int step) {
