@@ -187,6 +187,22 @@ namespace DevExpress.XtraTreeList.Tests {
 				Assert.AreEqual("b", bound.Nodes[0].Nodes[0]["Text"]);
 			}
 		}
+		[Test]
+		public void RowsAddedToDataViewJoinTheTreeOnce() {
+			System.Data.DataTable table = new System.Data.DataTable();
+			table.Columns.Add("ID", typeof(int)); table.Columns.Add("ParentID", typeof(int)); table.Columns.Add("Text", typeof(string));
+			table.Rows.Add(1, 0, "a"); table.Rows.Add(2, 1, "b");
+			using(TreeList bound = new TreeList()) {
+				bound.BindingContext = new BindingContext();
+				bound.DataSource = table.DefaultView;
+				table.Rows.Add(3, 1, "c");
+				table.Rows.Add(4, 0, "d");
+				Assert.AreEqual(2, bound.Nodes.Count);
+				Assert.AreEqual(2, bound.Nodes[0].Nodes.Count);
+				Assert.AreEqual("c", bound.Nodes[0].Nodes[1]["Text"]);
+				Assert.AreEqual("d", bound.Nodes[1]["Text"]);
+			}
+		}
 		public class Item {
 			int id, parentID; string text;
 			public Item(int id, int parentID, string text) { this.id = id; this.parentID = parentID; this.text = text; }

@@ -54,6 +54,32 @@ namespace DevExpress.XtraTreeList.Tests {
 			Assert.AreSame(root, tree.FocusedNode);
 		}
 		[Test]
+		public void FocusedNodeMovedIntoCollapsedParentKeepsItsRow() {
+			tree.FocusedNode = root2;
+			Assert.IsTrue(tree.MoveNode(root2, childA));
+			Assert.IsTrue(root.Expanded && childA.Expanded, "the focused node is made visible");
+			Assert.AreSame(grandChild, tree.MovePrev(), "the row above is the leaf before it");
+			Assert.AreSame(grandChild, tree.FocusedNode);
+		}
+		[Test]
+		public void CellValueChangedRaisedAgainAfterHandlerThrew() {
+			int raised = 0;
+			tree.CellValueChanged += delegate(object s, CellValueChangedEventArgs e) {
+				if(++raised == 1) throw new InvalidOperationException("handler failed");
+			};
+			tree.InvalidValueException += delegate(object s, DevExpress.XtraEditors.Controls.InvalidValueExceptionEventArgs e) { e.ExceptionMode = DevExpress.XtraEditors.Controls.ExceptionMode.NoAction; };
+			tree.FocusedNode = root2;
+			tree.FocusedColumn = name;
+			tree.ShowEditor();
+			tree.ActiveEditor.EditValue = "First";
+			tree.CloseEditor();
+			tree.ShowEditor();
+			tree.ActiveEditor.EditValue = "Second";
+			tree.CloseEditor();
+			Assert.AreEqual(2, raised);
+			Assert.AreEqual("Second", root2[name]);
+		}
+		[Test]
 		public void BeforeFocusNodeCanKeepFocus() {
 			tree.BeforeFocusNode += delegate(object s, BeforeFocusNodeEventArgs e) { e.CanFocus = e.Node != root2; };
 			tree.FocusedNode = root2;
