@@ -78,8 +78,7 @@ namespace JetBrains.MelbeTra.XamlSupport.Tests
     /// The .xaml file joins the project with the file type of its language service; when the solution
     /// opens, the generated code file of the page, under obj/Debug as the page lies under the project,
     /// becomes an item of the project (its part of the page's class is read with the project), and goes
-    /// when the page leaves it, its part out of the caches. A page added to the open solution gets none (only a move or the opening
-    /// makes one).
+    /// when the page leaves it, its part out of the caches. A page added to the open solution gets one too.
     /// </summary>
     [Test]
     public void GeneratedFileFollowsThePage()
@@ -100,7 +99,7 @@ namespace JetBrains.MelbeTra.XamlSupport.Tests
 
       project.CreateProjectFile(Path.Combine(myDirectory, "Viewer/Views/Other.xaml"));
       DoEvents();
-      Assert.IsNull(Find(project, "Other.g.cs"));
+      Assert.AreEqual(new FileSystemPath(Path.Combine(myDirectory, "Viewer/obj/Debug/Views/Other.g.cs")), new FileSystemPath(Find(project, "Other.g.cs").Location));
 
       ((ProjectItemBase) page).DoRemove();
       DoEvents();
