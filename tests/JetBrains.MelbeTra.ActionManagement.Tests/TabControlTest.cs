@@ -127,5 +127,23 @@ namespace JetBrains.MelbeTra.ActionManagement.Tests
       ChooseFromTabMenu("Five", "Close All");
       Assert.AreEqual("Four", Pages());
     }
+
+    /// <summary>
+    /// Pages removed all at once leave the selection history: a page added and removed later
+    /// brings none of them back as the selected page.
+    /// </summary>
+    [Test]
+    public void PagesRemovedAllAtOnceAreNotSelectedAgain()
+    {
+      myTabControl.RemoveAllPages();
+      int changes = 0;
+      myTabControl.SelectedPageChanged += delegate { changes++; };
+      myTabControl.AddPage(new Page("Four"));
+      myTabControl.RemovePage(FindPage("Four"));
+      Assert.IsNull(myTabControl.SelectedPage);
+      myTabControl.AddPage(new Page("Five"));
+      Assert.AreEqual("Five", myTabControl.SelectedPage.ToString());
+      Assert.AreEqual(2, changes, "Four, then Five selected");
+    }
   }
 }
