@@ -267,6 +267,8 @@ namespace JetBrains.MelbeTra.ActionManagement
         private IActionBarItem CreateItem(IActionBase action)
         {
             var result = myManager.CreateItem(this, action);
+            // A null result means no factory could make an item; the caller skips it.
+            if (result == null) return null;
             var resultAsItem = ((ToolStripItem)result);
             resultAsItem.Font = Font;
 
