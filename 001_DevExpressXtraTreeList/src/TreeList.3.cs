@@ -107,8 +107,9 @@ namespace DevExpress.XtraTreeList {
             // Runs even when the node already existed. If some node names this record as its
             // parent, the flat insert can't place the children under it, so the whole tree is
             // rebuilt.
-            if(parentID != null) {
-                TreeListNode parent = FindNodeByParentID(parentID);
+            object keyID = this.Data.GetValue(index, KeyFieldName);
+            if(keyID != null) {
+                TreeListNode parent = FindNodeByParentID(keyID);
                 if(parent != null)
                     ReloadNodes();
             }
