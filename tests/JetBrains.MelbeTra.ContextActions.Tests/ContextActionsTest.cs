@@ -19,11 +19,13 @@ namespace JetBrains.MelbeTra.ContextActions.Tests
   {
     private const string DECLARATIONS = "namespace Shop\n{\n  public class Declarations\n  {\n    public int Run(int a)\n    {\n      int x = a + 1;\n      int y;\n      y = a * 2;\n      int p = 1, q = 2;\n      return x + y + p + q;\n    }\n  }\n}\n";
     private const string EQUALITY = "namespace Shop\n{\n  public class Equality\n  {\n    public bool Run(string s, string t, object o)\n    {\n      bool a = s == t;\n      bool b = object.Equals(s, t);\n      bool c = Equals(o);\n      return a | b | c;\n    }\n  }\n}\n";
-    private const string CONDITIONS = "namespace Shop\n{\n  public class Conditions\n  {\n    public int Run(int a, bool f)\n    {\n      int r;\n      if (a > 0) r = 1; else r = 2;\n      r = f ? 3 : 4;\n      if (f) { r = 5; }\n      if (a < 0) { r = 6; } else { r = 7; }\n      switch (a) { case 1: r = 8; break; default: r = 9; break; }\n      return r;\n    }\n  }\n}\n";
+    private const string CONDITIONS = "namespace Shop\n{\n  public class Conditions\n  {\n    public int Run(int a, bool f)\n    {\n      int r;\n      if (a > 0) r = 1; else r = 2;\n      r = f ? 3 : 4;\n      if (f) { r = 5; }\n      if (a < 0) { r = 6; } else { r = 7; }\n      switch (a) { case 1: r = 8; break; default: r = 9; break; }\n      if (f || false) { r = 10; } else { r = 11; }\n      return r;\n    }\n  }\n}\n";
     private const string STATEMENTS = "namespace Shop\n{\n  public class Statements\n  {\n    public string Run(int[] items, string name)\n    {\n      int sum = 0;\n      foreach (int item in items) sum += item;\n      int x = 0;\n      sum = x;\n      return \"Name \" + name + \" has \" + sum;\n    }\n  }\n}\n";
     private const string MEMBERS = "namespace Shop\n{\n  public interface IThing\n  {\n    void Do();\n  }\n\n  public abstract class Base\n  {\n    public abstract void Run();\n    public virtual void Show() {}\n  }\n\n  public class Derived : Base, IThing\n  {\n    public void Do() {}\n    public override void Run() {}\n    public override void Show() {}\n    internal int Count() { return 0; }\n  }\n\n  public class Other : Base\n  {\n  }\n}\n";
 
     private const string SHAPES = "namespace Shop\n{\n  public interface IShape\n  {\n    int Area();\n  }\n\n  public class Square : IShape\n  {\n    public event System.EventHandler Changed;\n\n    public int Area()\n    {\n      return 1;\n    }\n\n    public int Run(bool a, bool b)\n    {\n      int r = 0;\n      if (a && b) r = 1;\n      return r;\n    }\n  }\n}\n";
+
+    private const string SWITCHES = "namespace Shop\n{\n  public class Switches\n  {\n    public int Run(int a)\n    {\n      int r = 0;\n      switch (a) { default: r = 1; break; }\n      return r;\n    }\n  }\n}\n";
 
     private HostUser myUser;
     private AddInHost myHost;
@@ -33,7 +35,7 @@ namespace JetBrains.MelbeTra.ContextActions.Tests
     {
       myUser = new HostUser();
       myUser.Answer(typeof (JetBrains.MelbeTra.Progress.ProgressWindow), delegate {});
-      myHost = new AddInHost("Declarations.cs", DECLARATIONS, "Equality.cs", EQUALITY, "Conditions.cs", CONDITIONS, "Statements.cs", STATEMENTS, "Members.cs", MEMBERS, "Shapes.cs", SHAPES);
+      myHost = new AddInHost("Declarations.cs", DECLARATIONS, "Equality.cs", EQUALITY, "Conditions.cs", CONDITIONS, "Statements.cs", STATEMENTS, "Members.cs", MEMBERS, "Shapes.cs", SHAPES, "Switches.cs", SWITCHES);
       JetBrains.MelbeTra.Shell.Shell.Instance.LoadAssemblies(typeof (CSharpContextActionTable).Assembly);
     }
 
@@ -104,7 +106,7 @@ namespace JetBrains.MelbeTra.ContextActions.Tests
     /// <summary>
     /// An if that assigns in both branches becomes a conditional, a conditional becomes an if, the
     /// braces of one statement go, an if is inverted with its branches swapped, and a switch becomes
-    /// an if-else chain.
+    /// an if-else chain; a literal in an inverted condition becomes its opposite.
     /// </summary>
     [Test]
     public void Conditions()
@@ -120,6 +122,8 @@ namespace JetBrains.MelbeTra.ContextActions.Tests
       Apply("Conditions.cs", "switch", "To if-else");
       StringAssert.IsMatch(@"if \(a == 1\)\s+\{\s+r = 8;\s+\}\s+else\s+\{\s+r = 9;", editor.Document.GetText());
       StringAssert.DoesNotContain("switch", editor.Document.GetText());
+      Apply("Conditions.cs", "if (f || false)", "Invert if");
+      StringAssert.IsMatch(@"if \(!f && true\)\s+\{\s+r = 11;\s+\}\s+else\s+\{\s+r = 10;", editor.Document.GetText());
     }
 
     /// <summary>
@@ -167,6 +171,18 @@ namespace JetBrains.MelbeTra.ContextActions.Tests
       StringAssert.IsMatch(@"event System.EventHandler Changed\s+\{\s+add \{ throw new System.NotImplementedException\(\); \}\s+remove \{ throw new System.NotImplementedException\(\); \}\s+\}", editor.Document.GetText());
       Apply("Shapes.cs", "Area()\n    {", "To explicit implementation");
       StringAssert.IsMatch(@"\}\s+int Shop.IShape.Area\(\)\s+\{\s+return 1;", editor.Document.GetText());
+    }
+
+    /// <summary>
+    /// A switch of only a default section has no case to open an if with: To if-else is not offered.
+    /// </summary>
+    [Test]
+    public void NoIfElseForASwitchOfOnlyDefault()
+    {
+      IEditor editor = myHost.Open("Switches.cs", "switch");
+      Editing.Highlighted(editor);
+      if (myHost.Exec("ShowIntentionActions"))
+        CollectionAssert.DoesNotContain(Editing.Items(Editing.List("QuickFixListForm")), "To if-else");
     }
 
     /// <summary>
