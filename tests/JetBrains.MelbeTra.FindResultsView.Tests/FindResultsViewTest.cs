@@ -277,5 +277,36 @@ namespace JetBrains.MelbeTra.FindResultsView.Tests
         File.Delete(file);
       }
     }
+
+    /// <summary>
+    /// Browse picks the file in a save dialog; the export dialog stays open, and Save to File writes there.
+    /// </summary>
+    [Test]
+    public void ExportToFileChosenWithBrowse()
+    {
+      using (Impl.FindResultsView view = Show())
+      {
+        string file = Path.Combine(Path.GetTempPath(), "usages-" + Guid.NewGuid() + ".txt");
+        myUser.Answer(typeof (CommonDialog).GetNestedType("DialogForm", BindingFlags.NonPublic), delegate(Form dialog)
+        {
+          FileDialog fileDialog = (FileDialog) HostUser.Member(dialog, "owner");
+          ((ComboBox) HostUser.Member(fileDialog, "fileNameComboBox")).Text = file;
+          ((Button) HostUser.Member(fileDialog, "openSaveButton")).PerformClick();
+        });
+        myUser.Answer(typeof (FindResultsViewPanel).Assembly.GetType("JetBrains.MelbeTra.FindResultsView.Impl.TextExportDialog"), delegate(Form dialog)
+        {
+          ((Button) HostUser.Member(dialog, "myBrowseButton")).PerformClick();
+          // The user clicks Save to File, then Close, if the dialog is still open.
+          if (dialog.DialogResult != DialogResult.None)
+            return;
+          ((Button) HostUser.Member(dialog, "mySaveToFileButton")).PerformClick();
+          ((Button) HostUser.Member(dialog, "myCloseButton")).PerformClick();
+        });
+        view.Export();
+        Assert.IsTrue(File.Exists(file), "nothing saved to the file picked");
+        StringAssert.Contains("(7,33) return s.Area() + s.Area();", File.ReadAllText(file));
+        File.Delete(file);
+      }
+    }
   }
 }
