@@ -347,8 +347,10 @@ namespace JetBrains.MacrosEditor
             {
                 MacrosInfo info = (MacrosInfo)entry.Value;
                 // Actions are unregistered on shutdown, but hotkeys stay in the map, so SaveState
-                // still writes them and the next start registers them again.
-                ActionManager.Instance.RemoveAction( info.Action );
+                // still writes them and the next start registers them again. A macro without a
+                // hotkey has no action.
+                if( info.Action != null )
+                    ActionManager.Instance.RemoveAction( info.Action );
             }
             SaveState();
         }
