@@ -135,6 +135,7 @@ namespace JetBrains.MelbeTra.Metadata.Access.Impl
       myImport.CountEnum( enumHandle, out int cIface);
       rgtkIface = new uint[cIface];
       myImport.EnumInterfaceImpls( ref enumHandle, typeToken.Value, rgtkIface, cIface, out _);
+      myImport.CloseEnum( enumHandle);
       MetadataToken[] ifaceTokens = new MetadataToken[cIface];
       for ( var i = 0; i < cIface; i++)
       {
@@ -229,6 +230,7 @@ namespace JetBrains.MelbeTra.Metadata.Access.Impl
       myImport.CountEnum( enumHandle, out int cProperties);
       rgtkProperties = new uint[cProperties];
       myImport.EnumProperties( ref enumHandle, typeToken.Value, rgtkProperties, cProperties, out _);
+      myImport.CloseEnum( enumHandle);
       return BuildTokens( rgtkProperties);
     }
 
@@ -264,6 +266,7 @@ namespace JetBrains.MelbeTra.Metadata.Access.Impl
       myImport.CountEnum( enumHandle, out int cEvents);
       rgtkEvents = new uint[cEvents];
       myImport.EnumEvents( ref enumHandle, typeToken.Value, rgtkEvents, cEvents, out _);
+      myImport.CloseEnum( enumHandle);
       return BuildTokens( rgtkEvents);
     }
 
