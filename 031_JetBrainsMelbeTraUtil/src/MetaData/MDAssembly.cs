@@ -308,7 +308,9 @@ namespace JetBrains.MelbeTra.Util.MetaData
 
       byte[] publicKey = new byte[pcbPublicKey];
       Marshal.Copy(ppbPublicKey, publicKey, 0, publicKey.Length);
-      byte[] hashValue = ourHashAlgorithm.ComputeHash(publicKey);
+      byte[] hashValue;
+      lock (ourHashAlgorithm)
+        hashValue = ourHashAlgorithm.ComputeHash(publicKey);
       byte[] result = new byte[PUBLIC_KEY_TOKEN_LENGTH];
       Logger.Assert(hashValue.Length >= result.Length);
       for (int i = 0; i < result.Length; i++)
@@ -318,7 +320,7 @@ namespace JetBrains.MelbeTra.Util.MetaData
 
     private const int PUBLIC_KEY_TOKEN_LENGTH = 8;
     /// <summary>
-    /// One shared hash instance; ComputeHash on it is not safe across threads.
+    /// One shared hash instance; ComputeHash on it is not safe across threads, so it runs under a lock.
     /// </summary>
     private static SHA1 ourHashAlgorithm = new SHA1CryptoServiceProvider();
     private IMetaDataImport myMDImport;
