@@ -75,6 +75,26 @@ namespace JetBrains.MelbeTra.Metadata.Tests
       Assert.AreSame(Type("X.Y.B`2+Nested"), myMain.GetTypeInfoFromQualifiedName("X.Y.B`2+Nested", false));
     }
 
+    /// <summary>
+    /// A named argument of an enum type names its type before the member; a null array is a count of all ones.
+    /// </summary>
+    [Test]
+    public void ReadsEnumAndNullArrayNamedArguments()
+    {
+      IMetadataCustomAttribute mark = Type("X.Y.Painted").GetCustomAttributes("X.Y.MarkAttribute").Single();
+      Assert.AreEqual(new[] {"Shade", "Levels", "Level"}, mark.InitializedFields.Select(field => field.Field.Name).ToArray());
+      Assert.AreEqual(new object[] {(byte) 2, null, 5}, mark.InitializedFields.Select(field => field.Value).ToArray());
+    }
+
+    [Test]
+    public void GenericTypesWithEqualArgumentsAreEqual()
+    {
+      IMetadataType first = myMain.GetTypeFromQualifiedName("X.Y.A`1[X.Y.C]", false);
+      IMetadataType second = myMain.GetTypeFromQualifiedName("X.Y.A`1[X.Y.C]", false);
+      Assert.AreEqual(first, second);
+      Assert.AreEqual(first.GetHashCode(), second.GetHashCode());
+    }
+
     [Test]
     public void ResolvesReferencedAssembly()
     {

@@ -70,6 +70,8 @@ namespace X.Y
   {
     public MarkAttribute(string text, Color color) { }
     public int Level;
+    public Color Shade;
+    public int[] Levels;
   }
 
   [Mark(""hello"", Color.Green, Level = 3)]
@@ -77,6 +79,9 @@ namespace X.Y
   {
     public override int Size { get { return 2; } }
   }
+
+  [Mark(""paint"", Color.Red, Shade = Color.Green, Levels = null, Level = 5)]
+  public class Painted { }
 }";
 
     /// <summary>A new folder with Lib.dll and Main.dll (which references Lib).</summary>
