@@ -395,5 +395,48 @@ namespace JetBrains.MacrosEditor.Tests
       Assert.IsTrue(Exec("MelbeTra.MacrosEditor.Remove"));
       Assert.IsNull(ListItem("Hello"));
     }
+
+    /// <summary>
+    /// A second hotkey assigned to a macro replaces the first: the first action and its shortcut go.
+    /// </summary>
+    [Test]
+    public void ReassignedHotkeyReplacesTheFirst()
+    {
+      ShowEditor();
+      Exec("MelbeTra.MacrosEditor.New");
+      string id = "MacrosEditorRun." + MacrosManager.Instance.Macros.Name.Replace(' ', 'Z');
+      IExecutableAction[] hotkeys = new IExecutableAction[2];
+      string[] keys = {"Ctrl+Alt+J", "Ctrl+Alt+K"};
+      for (int i = 0; i < 2; i++)
+      {
+        string shortcut = keys[i];
+        myUser.Answer(EditorType("JetBrains.MacrosEditor.UI.AssignShortcutForm"), delegate(Form form)
+        {
+          HostUser.Type(form, shortcut);
+          form.DialogResult = DialogResult.OK;
+        });
+        ChooseInList(MacrosManager.Instance.Macros.Name);
+        Assert.IsTrue(Exec("MelbeTra.MacrosEditor.Assign"));
+        hotkeys[i] = (IExecutableAction) ActionManager.Instance.GetAction(id);
+      }
+      Assert.AreEqual(new[] {ShortcutUtil.BindingsToShortcut("Ctrl+Alt+K")}, ActionManager.Instance.GetShortcuts(hotkeys[1]).ToArray());
+      Assert.IsEmpty(ActionManager.Instance.GetShortcuts(hotkeys[0]), "the first hotkey is gone");
+    }
+
+    /// <summary>
+    /// A listed macro whose file is gone is left out when the list is read; the macros after it stay.
+    /// </summary>
+    [Test]
+    public void RestoreSkipsAMacroWhoseFileIsGone()
+    {
+      ShowEditor();
+      string kept = Path.Combine(myFolder, "Kept.mcr");
+      File.WriteAllText(kept, "<macros />");
+      string state = Path.Combine(myFolder, "restore.mst");
+      File.WriteAllText(state, "<state><item name=\"Gone\" hotkey=\"\" path=\"" + Path.Combine(myFolder, "Gone.mcr") + "\"></item>" +
+        "<item name=\"Kept\" hotkey=\"\" path=\"" + kept + "\"></item></state>");
+      MacrosManager.Instance.ListManager.RestoreState(state);
+      Assert.AreEqual(kept, MacrosManager.Instance.ListManager.GetMacrosPath("Kept"));
+    }
   }
 }
