@@ -216,5 +216,26 @@ namespace JetBrains.MelbeTra.Tests
         Assert.AreEqual("compile (shop.build)", ((ComboBox) HostUser.Member(form, "myAfterCombo")).Text);
       });
     }
+
+    /// <summary>
+    /// Build targets cleared in the project's properties (none) leave nothing to save: the
+    /// settings are still written beside the solution, as the add-in does before the solution
+    /// closes, with no build action.
+    /// </summary>
+    [Test]
+    public void EditProjectPropertiesClearedTargetsStillLetTheSettingsBeSaved()
+    {
+      Run("EditProjectProperties", null, typeof (global::MelbeTra.ProjectPropertiesForm), delegate(Form form)
+      {
+        ((ComboBox) HostUser.Member(form, "myBeforeCombo")).SelectedIndex = 0;
+        ((ComboBox) HostUser.Member(form, "myAfterCombo")).SelectedIndex = 0;
+        ((Button) HostUser.Member(form, "myOKButton")).PerformClick();
+      });
+      global::MelbeTra.PersistenceManager.Serialize();
+      XmlDocument saved = new XmlDocument();
+      saved.Load(Path.Combine(myFolder, "MelbetraOptions.xml"));
+      Assert.IsNotNull(saved.SelectSingleNode("//ExecuteBeforeBuild"));
+      Assert.IsNull(saved.SelectSingleNode("//BeforeBuildAction | //AfterBuildAction"));
+    }
   }
 }
