@@ -50,6 +50,8 @@ namespace JetBrains.MelbeTra.Tests
     private const string WALLET = "namespace Shop\n{\n    public class Wallet\n    {\n        private Coin myCoin = new Coin();\n    }\n}\n";
     private const string COIN = "namespace Shop\n{\n    public class Coin\n    {\n        public int Value()\n        {\n            return 1;\n        }\n    }\n}\n";
 
+    private const string BILL = "namespace Shop\n{\n    public class Bill\n    {\n        public int Of(int n)\n        {\n            return n * 4;\n        }\n    }\n}\n";
+
     private const string SHELF = "namespace Shop\n{\n    public class Shelf\n    {\n        private Box myBox = new Box();\n    }\n\n    public class Box\n    {\n    }\n}\n";
 
     private AddInHost myHost;
@@ -62,7 +64,7 @@ namespace JetBrains.MelbeTra.Tests
         "Ledger.cs", LEDGER, "Account.cs", ACCOUNT, "Report.cs", REPORT, "Printer.cs", PRINTER, "Scanner.cs", SCANNER, "Stock.cs", STOCK,
         "Depot.cs", DEPOT, "Tax.cs", TAX, "Fee.cs", FEE, "Rate.cs", RATE, "Sum.cs", SUM, "Crate.cs", CRATE, "Dock.cs", DOCK, "Tag.cs", TAG,
         "Lamp.cs", LAMP, "Door.cs", DOOR, "Payment.cs", PAYMENT, "Cash.cs", CASH, "Vehicle.cs", VEHICLE, "Car.cs", CAR, "Menu.cs", MENU,
-        "Wallet.cs", WALLET, "Coin.cs", COIN, "Shelf.cs", SHELF, "Counter.cs", COUNTER, "Gate.cs", GATE);
+        "Wallet.cs", WALLET, "Coin.cs", COIN, "Shelf.cs", SHELF, "Counter.cs", COUNTER, "Gate.cs", GATE, "Bill.cs", BILL);
     }
 
     [OneTimeTearDown]
@@ -401,6 +403,42 @@ namespace JetBrains.MelbeTra.Tests
       string text = Text("Fee.cs");
       StringAssert.Contains("myExtra = 5 * 3", text);
       StringAssert.Contains("return n + myExtra;", text);
+    }
+
+    /// <summary>
+    /// A field name typed that is no identifier leaves OK disabled; the user cancels, and the
+    /// occurrences marked while the dialog was open are marked no more.
+    /// </summary>
+    [Test]
+    public void IntroduceFieldNameThatIsNoIdentifierThenCancel()
+    {
+      Select("Bill.cs", "n * 4");
+      bool okEnabled = true;
+      int marked = 0;
+      myUser.Answer(typeof (global::MelbeTra.IntroduceFieldDialog), delegate(Form form)
+      {
+        HostUser.Field(form, "myNameCombo").Text = "1st";
+        okEnabled = HostUser.Field(form, "myOKButton").Enabled;
+        marked = Occurrences();
+        form.DialogResult = DialogResult.Cancel;
+      });
+      myHost.Exec("IntroduceField");
+      Assert.IsFalse(okEnabled);
+      Assert.AreEqual(1, marked);
+      Assert.AreEqual(0, Occurrences());
+      Assert.AreEqual(BILL, Text("Bill.cs"));
+    }
+
+    /// <summary>
+    /// The occurrences marked in the active editor.
+    /// </summary>
+    private static int Occurrences()
+    {
+      int count = 0;
+      foreach (JetBrains.MelbeTra.Editor.IRangeHighlighter highlighter in MelbeTraShell.Instance.EditorManager.GetActiveEditor().HighlightModel.GetAllHighlighters())
+        if (highlighter.HighlightInfoType == JetBrains.MelbeTra.Editor.HighlightInfoType.USAGE)
+          count++;
+      return count;
     }
 
     [Test]
