@@ -179,6 +179,23 @@ namespace JetBrains.MelbeTra.Tests
     }
 
     /// <summary>
+    /// Close in a results tab's context menu closes that tab's window; once the last is closed, the
+    /// tool window hides.
+    /// </summary>
+    [Test]
+    public void FindResultsTabMenuCloseClosesTheWindows()
+    {
+      myHost.Open("Shapes.cs", "Area();");
+      Assert.IsTrue(myHost.Exec("FindUsages"));
+      IFindWindowsManager manager = UIManager.Instance.FindWindowsManager;
+      MenuItem close = (MenuItem) HostUser.Member(manager, "closeTabMenuItem");
+      for (int i = 0; i < 5 && manager.CurrentWindow != null; i++)
+        close.PerformClick();
+      Assert.IsNull(manager.CurrentWindow);
+      Assert.IsNull(HostUser.Find(typeof (VisualStudio.ToolWindowFrame)));
+    }
+
+    /// <summary>
     /// The variable is marked where it is written (its declaration) and where it is read.
     /// </summary>
     [Test]
