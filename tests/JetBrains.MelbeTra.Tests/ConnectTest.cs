@@ -117,6 +117,28 @@ namespace JetBrains.MelbeTra.Tests
     }
 
     /// <summary>
+    /// A start after a refused one finds the menu (directly before Tools) and the owned results
+    /// popup that the first left in the host, and uses them again: one "MelbeTra Find Results"
+    /// bar, the one the results' context menu opens.
+    /// </summary>
+    [Test]
+    public void SecondStartReusesTheBarsLeftInTheHost()
+    {
+      using (new HostUser())
+        myAddIn.Connect(Extensibility.ext_ConnectMode.ext_cm_Startup);
+      IActionManager manager = CreateActionManager();
+      CommandBar menuBar = ((CommandBars) myDte.CommandBars)["MenuBar"];
+      Assert.AreEqual(menuBar.Controls["&Tools"].Index - 1, menuBar.Controls["&MelbeTra"].Index);
+      int bars = 0;
+      foreach (CommandBar bar in (CommandBars) myDte.CommandBars)
+        if (bar.Name == "MelbeTra Find Results")
+          bars++;
+      Assert.AreEqual(1, bars);
+      manager.GetType().GetMethod("ShowPopupMenu").Invoke(manager, new object[] {"FindResults", new System.Drawing.Point(7, 9)});
+      Assert.AreEqual(7, ((CommandBars) myDte.CommandBars)["MelbeTra Find Results"].LastPopupX);
+    }
+
+    /// <summary>
     /// The host's QueryStatus and Exec of the command reach its action (GC: always available).
     /// </summary>
     [Test]
