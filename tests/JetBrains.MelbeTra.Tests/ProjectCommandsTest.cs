@@ -144,6 +144,56 @@ namespace JetBrains.MelbeTra.Tests
     }
 
     /// <summary>
+    /// A new file named as one already in the folder is not made: that file keeps its text.
+    /// </summary>
+    [Test]
+    public void LinkNewFileKeepsAFileOfTheSameName()
+    {
+      string price = Write("Project/Price.cs", "class Price {}\n");
+      ((VisualStudio.SelectedItems) myHost.Dte.SelectedItems).Select(myHost.Dte.Solution.Projects.Item(1));
+      using (HostUser user = new HostUser())
+      {
+        user.Answer(typeof (global::MelbeTra.AddNewItemForm), delegate(Form form)
+        {
+          Type(form, "myNameTextBox", "Price.cs");
+          form.DialogResult = DialogResult.OK;
+        });
+        try
+        {
+          myHost.Exec("LinkNewFile");
+        }
+        catch (Util.InternalErrorException)
+        {
+          // The action logs the failure before its message box; the test host fails a logged exception.
+        }
+      }
+      Assert.AreEqual("class Price {}\n", File.ReadAllText(price));
+    }
+
+    /// <summary>
+    /// A folder linked with a mask of folder names leaves those out, and, kept in step with the
+    /// disk, is saved with the solution's settings at its place in the project.
+    /// </summary>
+    [Test]
+    public void LinkDirectoryMaskAndTrackedFolderSaved()
+    {
+      Write("Rates/Rate.cs", "class Rate {}\n");
+      Write("Rates/bin/Old.cs", "class Old {}\n");
+      Run("LinkDirectory", null, typeof (global::MelbeTra.AddToProjectForm), delegate(Form form)
+      {
+        Type(form, "myPathTextBox", Path.Combine(myFolder, "Rates"));
+        Type(form, "myProjectPathTextBox", "/Project/Rates");
+        Type(form, "myExcludeTextBox", "^bin$");
+        ((CheckBox) HostUser.Member(form, "myTrackedCheckBox")).Checked = true;
+      });
+      Assert.IsNull(Project.GetSubItem("Rates").GetSubItem("bin"));
+      global::MelbeTra.PersistenceManager.Serialize();
+      XmlDocument options = new XmlDocument();
+      options.Load(Path.Combine(myFolder, "MelbetraOptions.xml"));
+      Assert.IsNotNull(options.SelectSingleNode("//ProjectDirectory[@projectPath='/Project/Rates']"));
+    }
+
+    /// <summary>
     /// The file is renamed on disk, in the project file and in the add-in's project.
     /// </summary>
     [Test]
