@@ -65,5 +65,18 @@ namespace JetBrains.MelbeTra.StackTraceExplorer.Tests
         Assert.AreEqual(BASKET.IndexOf("      return myItem"), editor.CaretModel.GetOffset());
       }
     }
+
+    /// <summary>
+    /// A line of the message whose first word only starts with "at" is no frame, and the frames after it
+    /// are still found.
+    /// </summary>
+    [Test]
+    public void FramesAfterAWordStartingWithAtAreFound()
+    {
+      string trace = "System.Exception: out of stock\r\nattempted twice\r\n   at Shop.Item.Price(Int32 count) in c:\\src\\Item.cs:line 7\r\n";
+      Type parser = typeof (StackTraceExplorerDescriptor).Assembly.GetType("MelbeTra.StackTraceParser");
+      Array lines = (Array) parser.GetMethod("Execute").Invoke(Activator.CreateInstance(parser, new object[] {trace}), null);
+      Assert.AreEqual(1, lines.Length);
+    }
   }
 }
