@@ -13,6 +13,7 @@ namespace JetBrains.MelbeTra.Tests
   public class CompletionTest
   {
     private const string COUNTER = "namespace Shop\n{\n  public class Item\n  {\n    public int Price(int count) { return count * 10; }\n    public int Price(int count, int discount) { return count * 10 - discount; }\n  }\n\n  public class Counter\n  {\n    private int myCount;\n\n    public int Count() { return myCount; }\n\n    public void Run(int x, string name)\n    {\n      Item item = new Item();\n      item.Price(2);\n      Diet diet = Diet.Meat;\n      int n = ;\n      int m = ;\n    }\n  }\n\n  public enum Diet { Meat, Plants = 4 }\n}\n";
+    private const string NEW = "namespace Shop\n{\n  public class Maker\n  {\n    public void Run()\n    {\n      Item item = new ;\n    }\n  }\n}\n";
     private const string NAMES = "namespace Shop\n{\n  public class Names\n  {\n    public void Run()\n    {\n      Hashta\n    }\n  }\n}\n";
 
     private HostUser myUser;
@@ -24,7 +25,7 @@ namespace JetBrains.MelbeTra.Tests
       myUser = new HostUser();
       // The caches are built behind a progress window, which the user leaves to finish.
       myUser.Answer(typeof (JetBrains.MelbeTra.Progress.ProgressWindow), delegate {});
-      myHost = new AddInHost("Counter.cs", COUNTER, "Names.cs", NAMES);
+      myHost = new AddInHost("Counter.cs", COUNTER, "Names.cs", NAMES, "New.cs", NEW);
     }
 
     [OneTimeTearDown]
@@ -85,6 +86,17 @@ namespace JetBrains.MelbeTra.Tests
       myHost.Open("Counter.cs", ";\n    }");
       Assert.IsTrue(myHost.Exec("SmartCompleteCode"));
       CollectionAssert.AreEqual(new string[] {"Count", "GetHashCode", "myCount", "n", "x"}, Editing.LookupItems());
+    }
+
+    /// <summary>
+    /// After "new" the construction of the type the place expects, the one item, goes in.
+    /// </summary>
+    [Test]
+    public void SmartCompleteCodeAfterNewConstructsTheExpectedType()
+    {
+      IEditor editor = myHost.Open("New.cs", ";\n    }");
+      Assert.IsTrue(myHost.Exec("SmartCompleteCode"));
+      StringAssert.Contains("      Item item = new Item();\n", editor.Document.GetText());
     }
 
     [Test]
