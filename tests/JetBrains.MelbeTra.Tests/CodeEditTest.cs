@@ -20,6 +20,8 @@ namespace JetBrains.MelbeTra.Tests
     private const string BASES = "namespace Shop\n{\n  public abstract class Base\n  {\n    public abstract void Run();\n    public virtual int Size() { return 0; }\n  }\n\n  public interface IThing\n  {\n    void Do();\n  }\n}\n";
     private const string WIDGET = "namespace Shop\n{\n  public class Widget : Base, IThing\n  {\n    private int myCount;\n    private string myName;\n  }\n}\n";
     private const string BODY = "namespace Shop\n{\n  public class Body\n  {\n    public int Twice(int x)\n    {\n      Go();\n      return x * 2;\n    }\n\n    public void Go()\n    {\n      \n    }\n  }\n}\n";
+    private const string COMPACT = "namespace Shop\n{\n  public class Compact {private int myCount;}\n}\n";
+    private const string DONE = "namespace Shop\n{\n  public class Done : IThing, System.ICloneable\n  {\n    public void Do() {}\n  }\n}\n";
     private const string STRINGS = "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<root>\n  <data name=\"IDS_HELLO\"><value>Hello</value></data>\n  <data name=\"IDS_FILE_NOT_FOUND\"><value>File {0} not found</value></data>\n</root>\n";
 
     private HostUser myUser;
@@ -36,7 +38,7 @@ namespace JetBrains.MelbeTra.Tests
         "Overrides.cs", WIDGET.Replace("Widget", "Overrides"), "Implement.cs", WIDGET.Replace("Widget", "Implement"),
         "Strings.resx", STRINGS, "Surround.cs", BODY.Replace("Body", "Surround"), "Template.cs", BODY.Replace("Body", "Template"),
         "LineComment.cs", BODY.Replace("Body", "LineComment"), "BlockComment.cs", BODY.Replace("Body", "BlockComment"),
-        "Duplicate.cs", BODY.Replace("Body", "Duplicate"), "Select.cs", BODY.Replace("Body", "Select"), "Typing.cs", BODY.Replace("Body", "Typing"));
+        "Duplicate.cs", BODY.Replace("Body", "Duplicate"), "Select.cs", BODY.Replace("Body", "Select"), "Typing.cs", BODY.Replace("Body", "Typing"), "Compact.cs", COMPACT, "Done.cs", DONE);
     }
 
     [OneTimeTearDown]
@@ -99,7 +101,15 @@ namespace JetBrains.MelbeTra.Tests
     /// </summary>
     private string Generate(string file, int choice, System.Type dialog, HostUser.FormAnswer answer)
     {
-      IEditor editor = myHost.Open(file, "  }\n}");
+      return Generate(file, "  }\n}", choice, dialog, answer);
+    }
+
+    /// <summary>
+    /// The same with the caret before the text.
+    /// </summary>
+    private string Generate(string file, string caret, int choice, System.Type dialog, HostUser.FormAnswer answer)
+    {
+      IEditor editor = myHost.Open(file, caret);
       Assert.IsTrue(myHost.Exec("Generate"));
       global::MelbeTra.ListForm list = Editing.List("SimpleListForm");
       CollectionAssert.AreEqual(new string[] {"Generate constructor", "Getter", "Setter", "Generate getterandsetter", "Generate implement", "Generate override", "Delegate members"}, Editing.Items(list));
@@ -134,6 +144,18 @@ namespace JetBrains.MelbeTra.Tests
     }
 
     /// <summary>
+    /// With the caret right after the class's opening brace the constructor goes inside the braces.
+    /// </summary>
+    [Test]
+    public void GenerateConstructorAfterTheOpeningBrace()
+    {
+      string text = Generate("Compact.cs", "private int myCount", 0, typeof (global::MelbeTra.GenerateListViewForm), new HostUser.FormAnswer(Accept));
+      StringAssert.Contains("public Compact(int myCount)", text);
+      StringAssert.Contains("this.myCount = myCount;", text);
+      StringAssert.Contains("private int myCount;}", text);
+    }
+
+    /// <summary>
     /// The properties dialog lists the fields; the one selected gets a property with both accessors.
     /// </summary>
     [Test]
@@ -162,6 +184,23 @@ namespace JetBrains.MelbeTra.Tests
           Accept(form);
         });
       StringAssert.Contains("public void Do()", text);
+    }
+
+    /// <summary>
+    /// A member the class implements with a public method is not offered again.
+    /// </summary>
+    [Test]
+    public void GenerateInterfaceMembersLeavesOutTheImplementedOnes()
+    {
+      ArrayList members = new ArrayList();
+      Generate("Done.cs", 4, typeof (global::MelbeTra.GenerateOverridableListViewForm), delegate(Form form)
+        {
+          foreach (TreeNode type in ((TreeView) Find(form, typeof (TreeView))).Nodes)
+            foreach (TreeNode member in type.Nodes)
+              members.Add(type.Text + "." + member.Text);
+          ((Button) form.CancelButton).PerformClick();
+        });
+      CollectionAssert.AreEqual(new string[] {"ICloneable.Clone() : object"}, members);
     }
 
     /// <summary>
