@@ -24,6 +24,8 @@ namespace JetBrains.MelbeTra.Tests
     private const string FOR = "namespace Shop\n{\n  public class For\n  {\n    public int Count()\n    {\n      int total;\n      for (total = 0; total < 3; total++)\n      {\n      }\n      return total;\n    }\n\n    public int Spin()\n    {\n      for (;;)\n      {\n      }\n      return 0;\n    }\n  }\n}\n";
     private const string FOREACH = "namespace Shop\n{\n  public class Foreach\n  {\n    public void Run(int[] items)\n    {\n      int last;\n      foreach (int item in items)\n        last = item;\n    }\n  }\n}\n";
 
+    private const string READONLY = "namespace Shop\n{\n  public class Readonly\n  {\n    private readonly int myCount = 0;\n\n    public int Reset()\n    {\n      myCount = 1;\n      return myCount;\n    }\n  }\n}\n";
+
     private HostUser myUser;
     private AddInHost myHost;
 
@@ -33,7 +35,7 @@ namespace JetBrains.MelbeTra.Tests
       myUser = new HostUser();
       myUser.Answer(typeof (JetBrains.MelbeTra.Progress.ProgressWindow), delegate {});
       myHost = new AddInHost("Faults.cs", FAULTS, "Unused.cs", FIXES, "Import.cs", FAULTS, "Cast.cs", FIXES, "Conditions.cs", CONDITIONS,
-        "For.cs", FOR, "Foreach.cs", FOREACH);
+        "For.cs", FOR, "Foreach.cs", FOREACH, "Readonly.cs", READONLY);
     }
 
     [OneTimeTearDown]
@@ -116,6 +118,21 @@ namespace JetBrains.MelbeTra.Tests
       CollectionAssert.AreEqual(new string[] {"Remove unused var: count"}, Editing.Items(list));
       HostUser.Press(list, System.Windows.Forms.Keys.Enter);
       StringAssert.DoesNotContain("count", editor.Document.GetText());
+    }
+
+    /// <summary>
+    /// An assignment to a readonly field outside a constructor is an error; its fix takes readonly away.
+    /// </summary>
+    [Test]
+    public void MakeNonReadonlyFixClearsReadonly()
+    {
+      IEditor editor = myHost.Open("Readonly.cs", "myCount = 1");
+      Editing.Highlighted(editor);
+      Assert.IsTrue(myHost.Exec("ShowIntentionActions"));
+      global::MelbeTra.ListForm list = Editing.List("QuickFixListForm");
+      CollectionAssert.AreEqual(new string[] {"Make myCount not readonly"}, Editing.Items(list));
+      HostUser.Press(list, System.Windows.Forms.Keys.Enter);
+      StringAssert.Contains("    private int myCount = 0;", editor.Document.GetText());
     }
 
     /// <summary>
