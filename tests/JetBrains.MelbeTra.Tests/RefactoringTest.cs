@@ -51,6 +51,7 @@ namespace JetBrains.MelbeTra.Tests
     private const string COIN = "namespace Shop\n{\n    public class Coin\n    {\n        public int Value()\n        {\n            return 1;\n        }\n    }\n}\n";
 
     private const string BILL = "namespace Shop\n{\n    public class Bill\n    {\n        public int Of(int n)\n        {\n            return n * 4;\n        }\n    }\n}\n";
+    private const string CLOCK = "namespace Shop\n{\n    public class Clock\n    {\n        public static int Seconds(int hours)\n        {\n            return hours * (60 * 60);\n        }\n    }\n}\n";
 
     private const string SHELF = "namespace Shop\n{\n    public class Shelf\n    {\n        private Box myBox = new Box();\n    }\n\n    public class Box\n    {\n    }\n}\n";
 
@@ -64,7 +65,7 @@ namespace JetBrains.MelbeTra.Tests
         "Ledger.cs", LEDGER, "Account.cs", ACCOUNT, "Report.cs", REPORT, "Printer.cs", PRINTER, "Scanner.cs", SCANNER, "Stock.cs", STOCK,
         "Depot.cs", DEPOT, "Tax.cs", TAX, "Fee.cs", FEE, "Rate.cs", RATE, "Sum.cs", SUM, "Crate.cs", CRATE, "Dock.cs", DOCK, "Tag.cs", TAG,
         "Lamp.cs", LAMP, "Door.cs", DOOR, "Payment.cs", PAYMENT, "Cash.cs", CASH, "Vehicle.cs", VEHICLE, "Car.cs", CAR, "Menu.cs", MENU,
-        "Wallet.cs", WALLET, "Coin.cs", COIN, "Shelf.cs", SHELF, "Counter.cs", COUNTER, "Gate.cs", GATE, "Bill.cs", BILL);
+        "Wallet.cs", WALLET, "Coin.cs", COIN, "Shelf.cs", SHELF, "Counter.cs", COUNTER, "Gate.cs", GATE, "Bill.cs", BILL, "Clock.cs", CLOCK);
     }
 
     [OneTimeTearDown]
@@ -439,6 +440,27 @@ namespace JetBrains.MelbeTra.Tests
         if (highlighter.HighlightInfoType == JetBrains.MelbeTra.Editor.HighlightInfoType.USAGE)
           count++;
       return count;
+    }
+
+    /// <summary>
+    /// In a static method, a read-only field assigned in the constructors is a static one, assigned
+    /// in a static constructor, which the class gets when it has none.
+    /// </summary>
+    [Test]
+    public void IntroduceStaticFieldInitializedInConstructors()
+    {
+      Select("Clock.cs", "60 * 60");
+      myUser.Answer(typeof (global::MelbeTra.IntroduceFieldDialog), delegate(Form form)
+      {
+        ((RadioButton) HostUser.Field(form, "myConstructorRadio")).Checked = true;
+        ((CheckBox) HostUser.Field(form, "myRadonlyCheckbox")).Checked = true;
+        TypeAndOK(form, "myNameCombo", "ourHour");
+      });
+      Assert.IsTrue(myHost.Exec("IntroduceField"));
+      string text = Text("Clock.cs");
+      StringAssert.Contains("private static readonly int ourHour;", text);
+      StringAssert.Contains("static Clock()\n        {\n            Shop.Clock.ourHour = 60 * 60;\n        }", text);
+      Compiles("Clock.cs");
     }
 
     [Test]
