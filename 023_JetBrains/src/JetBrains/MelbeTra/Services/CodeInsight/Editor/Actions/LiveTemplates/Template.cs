@@ -27,7 +27,7 @@ namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates
     private long myID;
     private static readonly Random ourRandom = new Random();
 
-    private static long NextID()
+    internal static long NextID()
     {
       lock (ourRandom)
         return ourRandom.Next();

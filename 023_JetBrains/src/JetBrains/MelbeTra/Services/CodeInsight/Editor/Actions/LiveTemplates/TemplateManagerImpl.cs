@@ -374,10 +374,6 @@ namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates
 				return;
 			}
 
-			// Seeded from the current millisecond, so the IDs generated for snippets without one
-			// differ between runs.
-			Random random = new Random(DateTime.Now.Millisecond);
-
 			foreach (XmlElement templateNode in templates)
 			{
 				XmlAttribute templateidattr = templateNode.Attributes["id"];
@@ -539,10 +535,10 @@ namespace JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates
 					}
 
 					// Only reached when neither the file nor a shortcut match gave an ID; the
-					// random value is non-negative.
+					// random value is non-negative and comes from the templates' one generator.
 					if (id == -1)
 					{
-						id = random.Next();
+						id = Template.NextID();
 					}
 
 					// exists is never set, so this block always runs.
