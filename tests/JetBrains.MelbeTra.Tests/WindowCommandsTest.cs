@@ -89,6 +89,29 @@ namespace JetBrains.MelbeTra.Tests
       Assert.IsFalse(CodeCompletionController.Instance.AutoCompleteBasicCompletion, "read back on the next start");
     }
 
+    private static ArrayList SurroundDescriptions()
+    {
+      ArrayList descriptions = new ArrayList();
+      foreach (JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Surround.ISurround surround in JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Surround.SurroundManager.Instance.Surrounds)
+        descriptions.Add(surround.Description);
+      return descriptions;
+    }
+
+    /// <summary>
+    /// The order of the surround templates is saved with the settings (as the options dialog's OK
+    /// saves them); at the next start every surround template is offered again, those the saved
+    /// order does not name (the built-in ones get new IDs at each start) after the others.
+    /// </summary>
+    [Test]
+    public void SurroundTemplatesAreAllOfferedAfterTheNextStart()
+    {
+      CollectionAssert.AreEqual(new string[] {"if", "try / finally", "#region"}, SurroundDescriptions());
+      MelbeTraShell.Instance.WriteToXml();
+      myHost.Dispose();
+      Start();
+      CollectionAssert.AreEqual(new string[] {"if", "try / finally", "#region"}, SurroundDescriptions());
+    }
+
     private static string BrowserText(Control window)
     {
       return ((Control) HostUser.Member(HostUser.Member(window, "myBrowser"), "myText")).Text;
