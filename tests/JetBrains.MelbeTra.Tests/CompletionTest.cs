@@ -14,6 +14,7 @@ namespace JetBrains.MelbeTra.Tests
   {
     private const string COUNTER = "namespace Shop\n{\n  public class Item\n  {\n    public int Price(int count) { return count * 10; }\n    public int Price(int count, int discount) { return count * 10 - discount; }\n  }\n\n  public class Counter\n  {\n    private int myCount;\n\n    public int Count() { return myCount; }\n\n    public void Run(int x, string name)\n    {\n      Item item = new Item();\n      item.Price(2);\n      Diet diet = Diet.Meat;\n      int n = ;\n      int m = ;\n    }\n  }\n\n  public enum Diet { Meat, Plants = 4 }\n}\n";
     private const string NEW = "namespace Shop\n{\n  public class Maker\n  {\n    public void Run()\n    {\n      Item item = new ;\n    }\n  }\n}\n";
+    private const string LOOP = "namespace Shop\n{\n  public class Loop\n  {\n    public void Run(int x)\n    {\n      whi();\n    }\n  }\n}\n";
     private const string NAMES = "namespace Shop\n{\n  public class Names\n  {\n    public void Run()\n    {\n      Hashta\n    }\n  }\n}\n";
 
     private HostUser myUser;
@@ -25,7 +26,7 @@ namespace JetBrains.MelbeTra.Tests
       myUser = new HostUser();
       // The caches are built behind a progress window, which the user leaves to finish.
       myUser.Answer(typeof (JetBrains.MelbeTra.Progress.ProgressWindow), delegate {});
-      myHost = new AddInHost("Counter.cs", COUNTER, "Names.cs", NAMES, "New.cs", NEW);
+      myHost = new AddInHost("Counter.cs", COUNTER, "Names.cs", NAMES, "New.cs", NEW, "Loop.cs", LOOP);
     }
 
     [OneTimeTearDown]
@@ -74,6 +75,21 @@ namespace JetBrains.MelbeTra.Tests
       CollectionAssert.IsSubsetOf(new string[] {"x", "name", "item", "myCount", "Count", "Counter", "this", "null", "string"}, Editing.LookupItems());
       Editing.Type(myHost, editor, "my\n");
       StringAssert.Contains("int n = myCount;", editor.Document.GetText());
+    }
+
+    /// <summary>
+    /// A keyword that takes parentheses, picked where they already follow: they are kept, and the
+    /// caret goes between them.
+    /// </summary>
+    [Test]
+    public void CompleteCodeLeavesTheCaretWithinParenthesesThatFollow()
+    {
+      IEditor editor = myHost.Open("Loop.cs", "();");
+      Assert.IsTrue(myHost.Exec("CompleteCode"));
+      CollectionAssert.AreEqual(new string[] {"while"}, Editing.LookupItems());
+      Editing.Type(myHost, editor, "\n");
+      StringAssert.Contains("      while();\n", editor.Document.GetText());
+      Assert.AreEqual(editor.Document.GetText().IndexOf("while(") + "while(".Length, editor.CaretModel.GetOffset());
     }
 
     /// <summary>
