@@ -53,6 +53,8 @@ namespace JetBrains.MelbeTra.Tests
     private const string BILL = "namespace Shop\n{\n    public class Bill\n    {\n        public int Of(int n)\n        {\n            return n * 4;\n        }\n    }\n}\n";
     private const string CLOCK = "namespace Shop\n{\n    public class Clock\n    {\n        public static int Seconds(int hours)\n        {\n            return hours * (60 * 60);\n        }\n    }\n}\n";
 
+    private const string SPAN = "namespace Shop\n{\n    public class Span\n    {\n        public Span(int seconds)\n        {\n        }\n    }\n\n    public class Hours : Span\n    {\n        public Hours(int n) : base(n * (60 * 60))\n        {\n        }\n    }\n}\n";
+
     private const string SHELF = "namespace Shop\n{\n    public class Shelf\n    {\n        private Box myBox = new Box();\n    }\n\n    public class Box\n    {\n    }\n}\n";
 
     private AddInHost myHost;
@@ -65,7 +67,8 @@ namespace JetBrains.MelbeTra.Tests
         "Ledger.cs", LEDGER, "Account.cs", ACCOUNT, "Report.cs", REPORT, "Printer.cs", PRINTER, "Scanner.cs", SCANNER, "Stock.cs", STOCK,
         "Depot.cs", DEPOT, "Tax.cs", TAX, "Fee.cs", FEE, "Rate.cs", RATE, "Sum.cs", SUM, "Crate.cs", CRATE, "Dock.cs", DOCK, "Tag.cs", TAG,
         "Lamp.cs", LAMP, "Door.cs", DOOR, "Payment.cs", PAYMENT, "Cash.cs", CASH, "Vehicle.cs", VEHICLE, "Car.cs", CAR, "Menu.cs", MENU,
-        "Wallet.cs", WALLET, "Coin.cs", COIN, "Shelf.cs", SHELF, "Counter.cs", COUNTER, "Gate.cs", GATE, "Bill.cs", BILL, "Clock.cs", CLOCK);
+        "Wallet.cs", WALLET, "Coin.cs", COIN, "Shelf.cs", SHELF, "Counter.cs", COUNTER, "Gate.cs", GATE, "Bill.cs", BILL, "Clock.cs", CLOCK,
+        "Span.cs", SPAN);
     }
 
     [OneTimeTearDown]
@@ -461,6 +464,22 @@ namespace JetBrains.MelbeTra.Tests
       StringAssert.Contains("private static readonly int ourHour;", text);
       StringAssert.Contains("static Clock()\n        {\n            Shop.Clock.ourHour = 60 * 60;\n        }", text);
       Compiles("Clock.cs");
+    }
+
+    /// <summary>
+    /// An expression in a constructor initializer's argument, where no instance exists yet, becomes a
+    /// static field.
+    /// </summary>
+    [Test]
+    public void IntroduceFieldInAConstructorInitializer()
+    {
+      Select("Span.cs", "60 * 60");
+      myUser.Answer(typeof (global::MelbeTra.IntroduceFieldDialog), delegate(Form form) { TypeAndOK(form, "myNameCombo", "ourHour"); });
+      Assert.IsTrue(myHost.Exec("IntroduceField"));
+      string text = Text("Span.cs");
+      StringAssert.Contains("public Hours(int n) : base(n * (ourHour))", text);
+      StringAssert.Contains("private static int ourHour = 60 * 60;", text);
+      Compiles("Span.cs");
     }
 
     [Test]
