@@ -123,22 +123,14 @@ namespace JetBrains.MacrosEditor
 
     private void ourRunner_CompilationFinished()
     {
-      // With a sync control the run is marshalled to its thread when InvokeRequired; when it is
-      // not (the control has no handle yet), the run is queued on the shell invocator as well.
-      if(ourControl != null)
+      // With a sync control the run is marshalled to its thread when InvokeRequired; without one,
+      // or when it has no handle yet, the run is queued on the shell invocator.
+      if(ourControl != null && ourControl.InvokeRequired)
       {
-        if(ourControl.InvokeRequired)
-        {
-          ourControl.BeginInvoke(new RunHandler(Run));    
-        }
-        else
-        {
-          Invocator.QueueAction(new JetBrains.MelbeTra.Shell.Action(Run),ModalityState.EMPTY);
-        }
+        ourControl.BeginInvoke(new RunHandler(Run));    
       }
       else
       {
-        // Without a sync control the run is queued on the shell invocator.
         Invocator.QueueAction(new JetBrains.MelbeTra.Shell.Action(Run),ModalityState.EMPTY);
       }
     }
