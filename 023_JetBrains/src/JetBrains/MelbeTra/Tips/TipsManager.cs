@@ -213,6 +213,7 @@ namespace JetBrains.MelbeTra.Tips {
         FeatureData data = (FeatureData) myManager.myFeatureDataMap[tip.FeatureId];
         Feature feature = data.Feature;
         IActivity activity = myManager.GetRequiredActivity(feature);
+        if (activity == null) return int.MaxValue;
         return feature.RequiredWorkAmount - (activity.TotalWorkAmount - data.StartWorkAmount);
       }
     }
@@ -517,12 +518,12 @@ namespace JetBrains.MelbeTra.Tips {
     #endregion
 
     public void OnShellStartup() {
-      // Features whose baseline is still negative get one here, and a non-negative baseline is
-      // left as it is.
+      // Features whose baseline is still negative get one here when their required activity is
+      // known, and a non-negative baseline is left as it is.
       foreach (FeatureData data in myFeatureDataMap.Values) {
         if (data.StartWorkAmount < 0) {
           IActivity activity = GetRequiredActivity(data.Feature);
-          data.StartWorkAmount = activity.TotalWorkAmount;
+          if (activity != null) data.StartWorkAmount = activity.TotalWorkAmount;
         }
       }
     }
