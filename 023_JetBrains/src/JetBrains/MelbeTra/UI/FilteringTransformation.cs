@@ -153,7 +153,28 @@ namespace JetBrains.MelbeTra.UI
 					break;
 
 				case TreeStructureChange.NodeChanged:
-					InvokeTreeStructureChanged( e );
+					bool wasFiltered = myFilteredNodes.Contains( e.Node );
+					if ( wasFiltered == myFilter.Accept( e.Node ) )
+						InvokeTreeStructureChanged( e );
+					else if ( wasFiltered )
+					{
+						myFilteredNodes.Remove( e.Node );
+						if ( myIsEnabled )
+							AddNode( e.Node );
+						else
+							InvokeTreeStructureChanged( e );
+					}
+					else
+					{
+						myFilteredNodes.Add( e.Node );
+						if ( myIsEnabled )
+						{
+							myTreeStructure.Remove( myBuilder.TreeStructure.GetParent( e.Node ), e.Node );
+							InvokeTreeStructureChanged( new TreeStructureChangedEventArgs( e.Node, TreeStructureChange.NodeRemoved ) );
+						}
+						else
+							InvokeTreeStructureChanged( e );
+					}
 					break;
 
 				case TreeStructureChange.NodeRemoved:
