@@ -55,15 +55,17 @@ namespace JetBrains.MelbeTra.UI.PopupManager.Impl
                 }
             }
 
+            myContentForm.Closed += OnClosed;
+
             // The first placement happens before the Resize subscription, so the initial sizing
             // does not feed back.
             UpdatePosition();
 
+            if (!myIsValid) return;
+
             myContentForm.Resize += ControlSizeChanged;
 
             myPositionProvider.PositionChanged += PositionChanged;
-
-            myContentForm.Closed += OnClosed;
 
             var focusControlled = (IFocusControlledForm) contentForm;
 
