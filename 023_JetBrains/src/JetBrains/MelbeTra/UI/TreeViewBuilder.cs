@@ -121,9 +121,9 @@ namespace JetBrains.MelbeTra.UI
 
 		private TreeNode UpdateNode(TreeNode parent, object element)
 		{
-			// UpdateNode returns null for a null element, which is then added as a child.
+			// UpdateNode returns a plain "null" node with no children for a null element.
 			if (element == null)
-				return null;
+				return CreateTreeNodeFromElement(element, parent);
 			TreeNode node = CreateTreeNodeFromElement(element, parent);
 			UpdateChildren(node, node.Nodes, myTreeStructure.GetChildren(element));
 			return node;
