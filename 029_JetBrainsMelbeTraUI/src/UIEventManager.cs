@@ -18,9 +18,11 @@ namespace JetBrains.MelbeTra.UI {
         public delegate void PerformAction(ref Message m);
         private static Hashtable controls = new Hashtable();
 
+        private static UIEventManager instance = new UIEventManager();
+
         /// <summary>
-        /// The constructor is private and nothing here calls it, so the filter is only installed if
-        /// an instance is created elsewhere in the class.
+        /// The constructor registers the filter with the application; the single instance is
+        /// created by the static field initializer.
         /// </summary>
         private UIEventManager()
         {

@@ -23,11 +23,13 @@ namespace JetBrains.MelbeTra.UI
 
 		private static Hashtable controls = new Hashtable();
 
+		private static UIEventManager instance = new UIEventManager();
+
 		public delegate void PerformAction(ref Message m);
 		
 		/// <summary>
-		/// The constructor registers the filter with the application; no code here creates an
-		/// instance.
+		/// The constructor registers the filter with the application; the single instance is
+		/// created by the static field initializer.
 		/// </summary>
 		private UIEventManager()
 		{
