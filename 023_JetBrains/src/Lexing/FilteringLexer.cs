@@ -48,12 +48,13 @@ namespace JetBrains.MelbeTra.Lexing
     }
 
     /// <summary>
-    /// Unlike the other Start, this does not skip filtered tokens, so the first token can be one
+    /// Like the other Start, this skips leading filtered tokens, so the first token is never one
     /// the filter would hide.
     /// </summary>
     public void Start(int startOffset, int endOffset, short state)
     {
       lexer.Start(startOffset, endOffset, state);
+      SkipFilteredTokens();
     }
 
     public short TokenType { get { return lexer.TokenType; } }
