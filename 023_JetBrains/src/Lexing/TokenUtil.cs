@@ -68,12 +68,11 @@ namespace JetBrains.MelbeTra.Lexing
         for(int j = TokenTypeLinks.TOKEN_BEFORE_FIRST; j <= TokenTypeLinks.TOKEN_LAST; ++j) 
         {
           ourGlueTable[i, j] = SeparatorType.NOT_COMPUTED;
-          // Whitespace, newlines and C-style comments never need a separator, nor does anything
-          // before a line comment.
+          // Whitespace, newlines and a leading C-style comment never need a separator; a following
+          // comment is left to the lexing test, as a slash before it would join its opening.
           if (i == CSharpTokenType.WHITE_SPACE || j == CSharpTokenType.WHITE_SPACE || 
             i == CSharpTokenType.NEW_LINE || j == CSharpTokenType.NEW_LINE || 
-            j == CSharpTokenType.END_OF_LINE_COMMENT || 
-            i == CSharpTokenType.C_STYLE_COMMENT || j == CSharpTokenType.C_STYLE_COMMENT) 
+            i == CSharpTokenType.C_STYLE_COMMENT) 
             ourGlueTable[i, j] = SeparatorType.NONE;
           // A line comment runs to end of line, so anything but a newline after it must go on a
           // new line; set last so it wins over NONE above.
