@@ -326,11 +326,10 @@ namespace JetBrains.MelbeTra.Parsing.Gen
 				}
 				else if (num == 52)
 				{
-					// The matched keyword token is overwritten by the creation expression without
-					// being appended here; parseCreationExpression receives null for both leading
-					// arguments.
+					// The matched keyword token is passed to parseCreationExpression as its first
+					// leading argument so the creation expression adopts it.
 					treeElement = match(52);
-					treeElement = parseCreationExpression(null, null);
+					treeElement = parseCreationExpression(treeElement, null);
 				}
 				else if (num == 78)
 				{
