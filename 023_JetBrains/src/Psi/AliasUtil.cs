@@ -85,7 +85,8 @@ namespace JetBrains.MelbeTra.Psi {
 				if (usingAliasDirective.ImportedSymbol != null) {
 					string ident = usingAliasDirective.ImportedSymbol.ShortName;
 					string alias = usingAliasDirective.AliasName;
-					this.AddAlias(ident, alias, new HashSet());
+					if (myAliases.Contains(ident) || myAliases.Contains(alias))
+						this.AddAlias(ident, alias, new HashSet());
 				}
 			}
 
