@@ -72,7 +72,9 @@ namespace JetBrains.MelbeTra.Psi.CodeStyle
                 return;
 
             // Walks backwards from the last statement: each one is inserted directly before the
-            // block, so after every step the moved statements keep their original order.
+            // one moved previously (the block at first), so the moved statements keep their
+            // original order.
+            ITreeNode anchorTreeNode = blockNode;
             while (currentTreeNode != startTreeNode)
             {
                 // The previous sibling is taken before the node is detached, because after the
@@ -80,7 +82,8 @@ namespace JetBrains.MelbeTra.Psi.CodeStyle
                 ITreeNode nextTreeNode = startTreeNode.PrevSibling;
 
                 TreeChangeUtil.DeleteChild(startTreeNode);
-                TreeChangeUtil.AddChildBefore(blockNode, startTreeNode);
+                TreeChangeUtil.AddChildBefore(anchorTreeNode, startTreeNode);
+                anchorTreeNode = startTreeNode;
 
                 startTreeNode = nextTreeNode;
             }
@@ -88,7 +91,7 @@ namespace JetBrains.MelbeTra.Psi.CodeStyle
             // The loop stops on the first statement without moving it, so it is moved separately
             // here.
             TreeChangeUtil.DeleteChild(currentTreeNode);
-            TreeChangeUtil.AddChildBefore(blockNode, currentTreeNode);
+            TreeChangeUtil.AddChildBefore(anchorTreeNode, currentTreeNode);
 
             // delete braces
             TreeChangeUtil.DeleteChild(blockNode);
