@@ -158,7 +158,12 @@ namespace JetBrains.MelbeTra.Psi.ControlFlow
       AnalyzerData current = (AnalyzerData) data;
       AnalyzerData additional = (AnalyzerData) additionalData;
       Hashtable updated = new Hashtable();
+      Hashtable allVariables = new Hashtable();
+      foreach (IVariable variable in current.Variables)
+        allVariables[variable] = variable;
       foreach (IVariable variable in additional.Variables)
+        allVariables[variable] = variable;
+      foreach (IVariable variable in allVariables.Keys)
       {
         VariableState currentState = current[variable];
         VariableState additionalState = additional[variable];
