@@ -75,7 +75,7 @@ namespace JetBrains.MelbeTra.Psi.ExpectedTypes
           if (effectiveTypes == null)
             effectiveTypes = new HashSet(constraintEffectiveTypes);
           else
-            effectiveTypes.Add(constraintEffectiveTypes);
+            effectiveTypes.RetainAll(new HashSet(constraintEffectiveTypes));
         }
       }
       if (effectiveTypes == null)
