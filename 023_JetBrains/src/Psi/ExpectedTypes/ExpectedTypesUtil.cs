@@ -1000,9 +1000,9 @@ namespace JetBrains.MelbeTra.Psi.ExpectedTypes
         for (int i = 0; i < myBaseTypes.Length; i++)
         {
           IType baseType = myBaseTypes[i];
-          // Compares by reference, so an equal but separately created type instance does not
-          // match.
-          if (baseType == type)
+          // Compares by equality, so an equal but separately created type instance also
+          // matches.
+          if (baseType.Equals(type))
           {
             return true;
           }
