@@ -525,8 +525,11 @@ namespace JetBrains.MelbeTra.Psi.Impl.Caches
         myReferenceToProjectMap[projectOutputAssemblyReference] = project;
         myYetUnresolvedReferences.Add(projectOutputAssemblyReference);
         outputAssembly = ResolvedAssembly(projectOutputAssemblyReference);
-        myAssemblyToProjectMap[outputAssembly] = project;
-        myProjectToAssemblyMap[project] = outputAssembly;
+        if (outputAssembly != null)
+        {
+          myAssemblyToProjectMap[outputAssembly] = project;
+          myProjectToAssemblyMap[project] = outputAssembly;
+        }
       }
     }
 
@@ -782,6 +785,10 @@ namespace JetBrains.MelbeTra.Psi.Impl.Caches
       if (moduleReference is IAssemblyReference)
       {
         Assembly assembly = ResolvedAssembly((IAssemblyReference) moduleReference);
+        if (assembly == null || !myModuleDeps.AssemblyInformationPresent(assembly))
+        {
+          return false;
+        }
         foreach (IAssembly dependent in myModuleDeps.GetAssemblyDeps(assembly))
         {
           Assembly dependentAsm = (Assembly) dependent;
