@@ -398,7 +398,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Caches {
         Assembly assembly = moduleManager.ResolvedAssembly((IAssemblyReference)reference);
         // An assembly already indexed for another project is not processed again. Unlike the walk
         // path, no persistent image is read or written here.
-        if (!myTries.ContainsKey(assembly)) {
+        if (assembly != null && !myTries.ContainsKey(assembly)) {
           QualifiedNamesTrie trie = Trie(assembly, true);
           trie.Add(String.Empty, new LibraryTrieData(assembly));
           new SymbolCache.LibFileProcessor(this, assembly).Process();
@@ -910,7 +910,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Caches {
         data = (IList)myFilesIndex[resAss];
         // All references to one assembly share the same data. Once it has been stored under this
         // handle it is not stored again.
-        if (Data.ContainsKey(resAss))
+        if (Data.ContainsKey(fileHandle))
           return;
       } else {
         data = (IList)myFilesIndex[item];
