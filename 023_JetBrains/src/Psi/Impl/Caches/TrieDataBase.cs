@@ -529,7 +529,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Caches
       get
       {
         EnsureValidData();
-        return myMainPart.Decoration.IsSealed;
+        return !myMainPart.Decoration.IsSealed;
       }
     }
 
