@@ -161,6 +161,13 @@ namespace JetBrains.MelbeTra.Psi.Impl.Caches
 				  aLexer.Advance();
 			  }
 			  IntArrayList hashCodes = aLexer.GetWordHashCodes();
+			  if (!quickUpdate)
+			  {
+				  foreach (ArrayList listed in myHashToFileMap.Values)
+				  {
+					  listed.Remove(projectItem);
+				  }
+			  }
 			  for (int i = 0; i < hashCodes.Count; i++) 
 			  {
 				  int word = hashCodes[i];
@@ -170,8 +177,8 @@ namespace JetBrains.MelbeTra.Psi.Impl.Caches
 					  files = new ArrayList();
 					  myHashToFileMap[word] = files;
 				  }
-				  // Files already listed are not checked for, so reindexing a file can leave it
-				  // listed twice under one word.
+				  // Files already listed are not checked for; a rescan drops the file's old
+				  // entries before this loop.
 				  files.Add(projectItem);
 			  }
 			  // The per-file hash list is persisted so the next session can skip lexing up-to-date
