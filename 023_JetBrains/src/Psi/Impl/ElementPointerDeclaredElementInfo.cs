@@ -27,13 +27,13 @@ namespace JetBrains.MelbeTra.Psi.Impl
     }
 
     /// <summary>
-    /// The info is rebuilt only when the element has changed. The call dereferences the cached
-    /// element, so that element must not be null.
+    /// The info is rebuilt only when the element has changed. Either element may be null.
     /// </summary>
     private void UpdateInfo()
     {
-      if (!myDeclaredElementInfo.GetDeclaredElement().Equals(myElementPointer.DeclaredElement))
-        myDeclaredElementInfo = new DeclaredElementInfo(myElementPointer.DeclaredElement);
+      IDeclaredElement element = myElementPointer.DeclaredElement;
+      if (!object.Equals(myDeclaredElementInfo.GetDeclaredElement(), element))
+        myDeclaredElementInfo = new DeclaredElementInfo(element);
     }
 
     public IDeclaredElement GetDeclaredElement()
