@@ -104,7 +104,15 @@ namespace JetBrains.MelbeTra.Psi.Impl {
     public override bool DoBulkOperation(BulkOperationHandler handler) {
       StartTemporaryChange();
       using (WriteLockCookie.Create()) {
-        if (!handler()) {
+        bool handled;
+        try {
+          handled = handler();
+        }
+        catch {
+          FinishTemporaryChange();
+          throw;
+        }
+        if (!handled) {
           FinishTemporaryChange();
           return false;
         }
