@@ -152,27 +152,27 @@ namespace JetBrains.MelbeTra.Psi.Impl.Reflection
 
             foreach (string location in assemblyLocations)
             {
-                if (location.StartsWith(TrustedPath))
+                if (!location.StartsWith(TrustedPath))
                 {
-                    // find the next free number
-                    HashSet set = new HashSet(myAssemblyToInfoMap.Count);
-                    foreach (Info info in myAssemblyToInfoMap.Values)
-                    {
-                        set.Add(info.FileName);
-                    }
-
-                    for (int i = 0;; i++)
-                    {
-                        string name = i.ToString();
-                        if (!set.Contains(name))
-                        {
-                            return new Info(name);
-                        }
-                    }
+                    return null;
                 }
             }
 
-            return null;
+            // find the next free number
+            HashSet set = new HashSet(myAssemblyToInfoMap.Count);
+            foreach (Info info in myAssemblyToInfoMap.Values)
+            {
+                set.Add(info.FileName);
+            }
+
+            for (int i = 0;; i++)
+            {
+                string name = i.ToString();
+                if (!set.Contains(name))
+                {
+                    return new Info(name);
+                }
+            }
         }
 
         public override bool SetAssemblyPsi(Assembly assembly, AssemblyPsiInfo psiInfo)
@@ -487,7 +487,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Reflection
         {
             try
             {
-                Directory.Delete(Info.CommonPath);
+                Directory.Delete(Info.CommonPath, true);
             }
             catch (Exception)
             {}
