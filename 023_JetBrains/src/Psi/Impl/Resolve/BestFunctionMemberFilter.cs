@@ -51,7 +51,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Resolve
           isBest = false;
       }
 
-      if (!isBest)
+      if (!isBest || invocables.Length == 0)
         return new ISymbolInfo[0];
       // Candidates before bestIndex were only compared against earlier bests, so each must now
       // lose strictly to the winner.
