@@ -59,9 +59,9 @@ namespace JetBrains.MelbeTra.Psi.Impl.Resolve
 
     public override ISymbolInfo GetSymbolInfo(string name)
     {
-      // Always null, so the base GetResolveResult dereferences null when exactly one candidate
-      // exists.
-      return null;
+      // The first candidate, which the base GetResolveResult takes when exactly one exists.
+      ISymbolInfo[] infos = GetAllSymbolInfos(name);
+      return infos.Length > 0 ? infos[0] : null;
     }
 
     public override ISymbolInfo[] GetAllSymbolInfos(string name)
@@ -84,12 +84,12 @@ namespace JetBrains.MelbeTra.Psi.Impl.Resolve
     }
 
     /// <summary>
-    /// Returns true when candidates exist, the reverse of the IsEmpty contract honoured by
+    /// Returns true when no candidates exist, matching the IsEmpty contract honoured by
     /// EmptySymbolTable.
     /// </summary>
     public override bool IsEmpty(string name)
     {
-      return GetAllSymbolInfos(name).Length > 0;
+      return GetAllSymbolInfos(name).Length == 0;
     }
 
     public override string[] Names(string prefix)
