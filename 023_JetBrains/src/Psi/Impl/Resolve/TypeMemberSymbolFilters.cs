@@ -566,10 +566,10 @@ namespace JetBrains.MelbeTra.Psi.Impl.Resolve
                   isOverridden[j] = HaveSameSignature(data[i], data[j]);
                 else if (typeElement2.IsSubtypeOf(typeElement1))
                 {
-                  // j is more derived: i may be hidden, and the break ends its scan. If signatures
-                  // differ, i stays visible and no later j is compared with it.
+                  // j is more derived: i may be hidden, and once hidden the break ends its scan. If
+                  // signatures differ, the scan continues with later j.
                   isOverridden[i] = HaveSameSignature(data[i], data[j]);
-                  break;
+                  if (isOverridden[i]) break;
                 }
               }
             }
