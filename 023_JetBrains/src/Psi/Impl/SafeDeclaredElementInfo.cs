@@ -146,6 +146,8 @@ namespace JetBrains.MelbeTra.Psi.Impl
 		/// </summary>
 		public PsiManager GetManager()
     {
+      if (myDeclaredElementInfo == null)
+        return null;
       PsiManager manager = myDeclaredElementInfo.GetManager();
 
       if (manager == null)
