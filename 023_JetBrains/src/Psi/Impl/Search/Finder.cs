@@ -222,12 +222,14 @@ namespace JetBrains.MelbeTra.Psi.Impl.Search {
               // Inheritor lookup here reports no progress. Its cost is not reflected in the
               // sub-indicator, which is started only after the declarations are collected.
               ITypeElement[] immediateInheritors = FindImmediateInheritors(typeElement, domain, NullProgressIndicator.INSTANCE);
-              setOfTypes.Add(immediateInheritors);
+              foreach (ITypeElement inheritor in immediateInheritors)
+                setOfTypes.Add(inheritor);
           }
           
             HashSet sourceElements = new HashSet();
             foreach (ITypeElement typeElement in setOfTypes) {
-              sourceElements.Add(typeElement.GetDeclarations());
+              foreach (IElement declaration in typeElement.GetDeclarations())
+                sourceElements.Add(declaration);
             }
           
             // Each declaration gets an equal share of this second pass. With 4 declarations, each
@@ -565,7 +567,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Search {
         // first base.
         ITypeElement objectType = ((ITypeElement) Predefined.GetInstance(typeElement.GetManager().Solution).Type.Object.GetTypeElement());
         ITypeElement firstBase = result.Count > 0 ? (ITypeElement) result[0] : null;
-        if(objectType != null && !((firstBase is IClass) || (firstBase is IStruct)))
+        if(objectType != null && !objectType.Equals(typeElement) && !((firstBase is IClass) || (firstBase is IStruct)))
           result.Insert(0, objectType);
         return (IDeclaredElement[]) result.ToArray(typeof(IDeclaredElement));
       } else if (declaredElement is IOverridableMember) {
