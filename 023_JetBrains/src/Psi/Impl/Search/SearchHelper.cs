@@ -50,8 +50,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Search
 
     /// <summary>
     /// Depth-first walk. When the consumer accepts a matching node by returning true, that node's
-    /// children are not visited. The results returned by children are ignored, so only this node's
-    /// own outcome is returned.
+    /// children are not visited. A true result from any child stops the walk and is returned.
     /// </summary>
     private bool VisitElement(ITreeNode sourceElement)
     {
@@ -66,7 +65,8 @@ namespace JetBrains.MelbeTra.Psi.Impl.Search
         ITreeNode child = sourceElement.FirstChild;
         while (child != null)
         {
-          VisitElement(child);
+          if (VisitElement(child))
+            return true;
           child = child.NextSibling;
         }
       }
