@@ -133,7 +133,7 @@ public override ISearchDomain Intersect(ISearchDomain otherDomain) {
 			if (otherDomain is CompositeDomain)
 				return base.Intersect(otherDomain);
 			else
-				return EmptySearchDomain.Instance;
+				return otherDomain.Intersect(this);
 		}
 
 		/// <summary>
@@ -221,7 +221,7 @@ public override ISearchDomain Intersect(ISearchDomain otherDomain) {
 			if (finiteDomain != null) {
 				foreach (IProjectItem projectItem in finiteDomain.GetProjectItems())
 					if (projectItem.Equals(myProjectItem)) return this;
-				return null;
+				return EmptySearchDomain.Instance;
 			} else return base.Intersect(otherDomain);
 		}
 		
@@ -300,7 +300,10 @@ public override ISearchDomain Intersect(ISearchDomain otherDomain) {
 			IFiniteSearchDomain finiteDomain = otherDomain.ToFiniteSearchDomain();
 			if (finiteDomain != null) {
 				HashSet intersectWith = new HashSet(finiteDomain.GetProjectItems());
-				myProjectItems.RetainAll(intersectWith);
+				HashSet retained = new HashSet(myProjectItems);
+				retained.RetainAll(intersectWith);
+				return new IntersectionSearchDomain(
+					new ProjectItemSetDomain((IProjectItem[]) retained.ToArray(typeof(IProjectItem))), otherDomain);
 			}
 			return base.Intersect(otherDomain);
 		}
@@ -308,7 +311,7 @@ public override ISearchDomain Intersect(ISearchDomain otherDomain) {
 		public override ISearchDomain Union(ISearchDomain otherDomain) {
 			IFiniteSearchDomain finiteDomain = otherDomain.ToFiniteSearchDomain();
 			if (finiteDomain != null)
-				AddProjectItems(finiteDomain.GetProjectItems());
+				return new ProjectItemSetDomain(this, finiteDomain);
 			return base.Union(otherDomain);
 		}
 
@@ -540,8 +543,8 @@ public override ISearchDomain Intersect(ISearchDomain otherDomain) {
 			// Two global domains over the same solution intersect to the narrower one, the one
 			// without libraries when this one lacks them.
 			if (globalDomain != null && mySolution == globalDomain.mySolution) {
-				if (!myIncludeLibraries) return globalDomain;
-				else return this;
+				if (!myIncludeLibraries) return this;
+				else return globalDomain;
 			}
 			return base.Intersect(otherDomain);
 		}
