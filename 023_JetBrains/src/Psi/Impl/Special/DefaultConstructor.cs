@@ -78,11 +78,11 @@ namespace JetBrains.MelbeTra.Psi.Impl.Special
     }
 
     /// <summary>
-    /// Always valid, even when the type it belongs to no longer is.
+    /// Valid exactly while the type it belongs to is valid.
     /// </summary>
     public bool IsValid()
     {
-			return true;
+			return myClass.IsValid();
     }
 
     public bool IsSynthetic() { return true; }
