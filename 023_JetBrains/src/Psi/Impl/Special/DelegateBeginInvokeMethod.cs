@@ -13,6 +13,9 @@ namespace JetBrains.MelbeTra.Psi.Impl.Special
     {
     }
 
+    private IParameter myCallbackParameter;
+    private IParameter myStateParameter;
+
     public override IParameter[] Parameters
     {
       get
@@ -23,10 +26,14 @@ namespace JetBrains.MelbeTra.Psi.Impl.Special
         IParameter[] result = new IParameter[parameters.Length + 2 ];
         parameters.CopyTo(result, 0);
         PredefinedType type = Predefined.GetInstance(GetManager().Solution).Type;
-        // New Parameter objects are created on each call, so a parameter from one call is not
-        // found in another.
-        result[parameters.Length] = new Parameter (this, type.AsyncCallback); 
-        result[parameters.Length + 1] = new Parameter(this, type.Object);
+        // The two Parameter objects are made once, so a parameter from one call is found in another.
+        if (myCallbackParameter == null)
+        {
+          myCallbackParameter = new Parameter (this, type.AsyncCallback); 
+          myStateParameter = new Parameter(this, type.Object);
+        }
+        result[parameters.Length] = myCallbackParameter;
+        result[parameters.Length + 1] = myStateParameter;
         return result;
       }
     }

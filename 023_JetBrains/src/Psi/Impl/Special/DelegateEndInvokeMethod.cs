@@ -15,6 +15,8 @@ namespace JetBrains.MelbeTra.Psi.Impl.Special
     {
     }
 
+    private IParameter myAsyncResultParameter;
+
     public override IParameter[] Parameters
     {
       get
@@ -30,7 +32,9 @@ namespace JetBrains.MelbeTra.Psi.Impl.Special
             result.Add(parameter);
           }
         }
-        result.Add(new Parameter(this, Predefined.GetInstance(GetManager().Solution).Type.IAsyncResult));
+        if (myAsyncResultParameter == null)
+          myAsyncResultParameter = new Parameter(this, Predefined.GetInstance(GetManager().Solution).Type.IAsyncResult);
+        result.Add(myAsyncResultParameter);
         return (IParameter[])result.ToArray(typeof(IParameter));
       }
     }

@@ -37,8 +37,8 @@ namespace JetBrains.MelbeTra.Psi.Impl.Special
     }
 
     /// <summary>
-    /// The Parameters getters may build a new array on each call. IndexOf then matches only
-    /// parameters taken from the delegate.
+    /// The Parameters getters may build a new array on each call, but of the same parameter
+    /// objects, so IndexOf finds a parameter taken from an earlier call.
     /// </summary>
     public virtual int GetParameterIndex(IParameter parameter)
     {

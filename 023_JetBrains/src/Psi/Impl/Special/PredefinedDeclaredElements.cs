@@ -701,6 +701,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Special
 	{
 		private IArrayType myType;
 		private IType[] myArgumentTypes;
+		private IParameter[] myParameters;
 		
 		/// <summary>
 		/// Default form: one int index per dimension. For example, rank 3 gives (int, int, int).
@@ -731,18 +732,21 @@ namespace JetBrains.MelbeTra.Psi.Impl.Special
 		}
 
 		/// <summary>
-		/// A fresh Parameter array is built on every call. Parameter has no Equals override, so a
-		/// parameter taken from one call is not found by GetParameterIndex on a later call.
+		/// The Parameter array is built once. Parameter has no Equals override, so this is what lets
+		/// GetParameterIndex find a parameter taken from an earlier call.
 		/// </summary>
 		public override IParameter[] Parameters
 		{
 			get
 			{
-				int rank = myType.Rank;
-				IParameter[] result = new IParameter[rank];
-				for (int i=0; i<rank; i++)
-					result[i] = new Parameter(this, myArgumentTypes[i]);
-				return result;
+				if (myParameters == null)
+				{
+					int rank = myType.Rank;
+					myParameters = new IParameter[rank];
+					for (int i=0; i<rank; i++)
+						myParameters[i] = new Parameter(this, myArgumentTypes[i]);
+				}
+				return myParameters;
 			}
 		}
 
@@ -818,11 +822,13 @@ namespace JetBrains.MelbeTra.Psi.Impl.Special
 	{
 		private IPointerType myType;
 		private IType myArgumentType;
+		private IParameter[] myParameters;
 		
 		public PointerIndexer(IPointerType type, IType argumentType)
 		{
 			myType = type;
 			myArgumentType = argumentType;
+			myParameters = new IParameter[] { new Parameter(this, myArgumentType) };
 		}
 		
 		public override PsiManager GetManager()
@@ -831,14 +837,13 @@ namespace JetBrains.MelbeTra.Psi.Impl.Special
 		}
 
 		/// <summary>
-		/// This also creates a new Parameter on each call, with the same reference-matching effect
-		/// as ArrayIndexer.
+		/// As in ArrayIndexer, the Parameter is made once, so GetParameterIndex finds it.
 		/// </summary>
 		public override IParameter[] Parameters
 		{
 			get
 			{
-				return new IParameter[] { new Parameter(this, myArgumentType) };
+				return myParameters;
 			}
 		}
 
@@ -1024,10 +1029,12 @@ namespace JetBrains.MelbeTra.Psi.Impl.Special
 	internal abstract class PointerUnaryOperator : PredefinedOperator
 	{
 		protected IPointerType myType;
+		private IParameter[] myParameters;
 		
 		public PointerUnaryOperator(IPointerType type, string name) : base(name)
 		{
 			myType = type;
+			myParameters = new IParameter[] { new Parameter(this, myType) };
 		}
 		
 		public override PsiManager GetManager()
@@ -1036,14 +1043,13 @@ namespace JetBrains.MelbeTra.Psi.Impl.Special
 		}
 
 		/// <summary>
-		/// A new array and Parameter are created on every call, so index lookup matches only within
-		/// a single result.
+		/// The array and its Parameter are made once, so index lookup matches across calls.
 		/// </summary>
 		public override IParameter[] Parameters
 		{
 			get
 			{
-				return new IParameter[] { new Parameter(this, myType) };
+				return myParameters;
 			}
 		}
 
