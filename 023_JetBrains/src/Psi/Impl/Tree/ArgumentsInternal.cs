@@ -191,9 +191,8 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     }
 
     /// <summary>
-    /// Only an argument that starts with an expression is edited; one that starts with ref or out
-    /// returns null untouched. The first filtered child is read without a null check, so an empty
-    /// argument throws.
+    /// Only the value expression is edited; a leading ref or out token is kept in place. An empty
+    /// argument gets the value added.
     /// </summary>
     public virtual IExpression SetValue(IExpression param)
     {
@@ -202,9 +201,10 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         TreeElement anchor = null, firstchild = null;
         
         TreeElement element = GetNextFilteredChild(anchor);
-        if (element.type == 164 || element.type == 167 || element.type == 169 || element.type == 170 || element.type == 175 || element.type == 176 || element.type == 177 || element.type == 178 || element.type == 181 || element.type == 183 || element.type == 187 || element.type == 188 || element.type == 189 || element.type == 200 || element.type == 206 || element.type == 226 || element.type == 227 || element.type == 231 || element.type == 242 || element.type == 245 || element.type == 248 || element.type == 249 || element.type == 254 || element.type == 256 || element.type == 258 || element.type == 264 || element.type == 268 || element.type == 269 || element.type == 270 || element.type == 272 || element.type == 277 || element.type == 278 || element.type == 279)
+        if (element != null && (element.type == CSharpTokenType.OUT_KEYWORD || element.type == CSharpTokenType.REF_KEYWORD)) { anchor = element; element = GetNextFilteredChild(anchor); }
+        if (element == null || element.type == 164 || element.type == 167 || element.type == 169 || element.type == 170 || element.type == 175 || element.type == 176 || element.type == 177 || element.type == 178 || element.type == 181 || element.type == 183 || element.type == 187 || element.type == 188 || element.type == 189 || element.type == 200 || element.type == 206 || element.type == 226 || element.type == 227 || element.type == 231 || element.type == 242 || element.type == 245 || element.type == 248 || element.type == 249 || element.type == 254 || element.type == 256 || element.type == 258 || element.type == 264 || element.type == 268 || element.type == 269 || element.type == 270 || element.type == 272 || element.type == 277 || element.type == 278 || element.type == 279)
         {
-          // The anchor is still null here, so this fetches the same first child again; the
+          // The anchor is null or the ref/out token here, so this fetches the same child again; the
           // branches under it replace it, or delete it when param is null.
           element = GetNextFilteredChild(anchor);
           if (element == null) firstchild = anchor = (TreeElement) ModifyUtil.AddChildAfter(this, anchor, param);
