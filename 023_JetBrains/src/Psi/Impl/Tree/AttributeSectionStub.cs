@@ -109,8 +109,8 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     }
 
     /// <summary>
-    /// Requires '[' as the first child, otherwise returns null without change. Only the
-    /// target-plus-colon shape is edited: after ':' the list is replaced, deleted (returning null)
+    /// Requires '[' as the first child, otherwise returns null without change. After ':', or
+    /// after '[' when there is no target, the list is replaced, deleted (returning null)
     /// or inserted.
     /// </summary>
     public virtual IAttributeListNode SetAttributeList(IAttributeListNode param)
@@ -127,8 +127,10 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
           anchor = firstChild;
         else
           return ((IAttributeListNode)last);
-        // Not null-checked; a section holding only '[' dereferences null here.
+        // A section holding only '[' returns null here.
         firstChild = GetNextFilteredChild(anchor);
+        if(firstChild == null)
+          return ((IAttributeListNode)last);
         if(firstChild.type == 5)
         {
           if((child = GetNextFilteredChild(anchor)) == null)
@@ -163,10 +165,20 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
           anchor = child;
           return ((IAttributeListNode)last);
         }
-        // Without a target the list is not touched: a list child returns null, and any other child
-        // also returns null.
-        if(firstChild.type != 172)
+        // Without a target the list after '[' is replaced, deleted or inserted.
+        if(firstChild.type == 172)
+        {
+          if(param != null)
+          {
+            last = anchor = (TreeElement)ModifyUtil.ReplaceChild(firstChild, param);
+            return ((IAttributeListNode)last);
+          }
+          ModifyUtil.DeleteChild(firstChild);
+          return ((IAttributeListNode)last);
+        }
+        if(param == null)
           return null;
+        last = (TreeElement)ModifyUtil.AddChildBefore(firstChild, param);
         return ((IAttributeListNode)last);
       }
     }
@@ -190,6 +202,8 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         else
           return ((IIdentifierNode)last);
         firstChild = GetNextFilteredChild(anchor);
+        if(firstChild == null)
+          return ((IIdentifierNode)last);
         if(firstChild.type == 5)
         {
           // Unreachable once a type-5 child was found, since the same lookup is repeated from the
