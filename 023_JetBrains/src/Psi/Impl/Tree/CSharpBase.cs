@@ -662,9 +662,11 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 				}
 				firstChild = GetNextFilteredChild(anchor);
 				// The member ends at the name, so a fresh '=' token (98) is appended and becomes
-				// the anchor. This also happens when param is null, in which case a lone '=' is
-				// followed by a null add.
+				// the anchor. When param is null, nothing is added and null is returned.
 				if (((object)firstChild == null)) {
+					if ((param == null)) {
+						return (IExpression)childResult;
+					}
 					childResult = anchor = (TreeElement)ModifyUtil.AddChildAfter(this, anchor, (ITreeNode)TreeElementFactory.CreateTreeElement(98));
 				}
 				else if ((firstChild.type == 98)) {
@@ -672,7 +674,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 						anchor = firstChild;
 					}
 					else {
-						anchor = GetNextFilteredChild(firstChild);
+						// The anchor stays on the name, so the value expression is reached next.
 						ModifyUtil.DeleteChild(firstChild);
 					}
 				}
