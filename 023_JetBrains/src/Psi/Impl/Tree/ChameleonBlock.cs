@@ -146,6 +146,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
                 IChameleonNode result = base.FindChameleonAt(textRange);
                 if (result == null)
                     return this;
+                return result;
             }
             return null;
         }
