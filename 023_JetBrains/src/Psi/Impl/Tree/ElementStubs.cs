@@ -255,15 +255,16 @@ public virtual IStatement SetBody(IStatement param)
 		}
 		{
 			TreeElement tmpNode = GetNextFilteredChild(firstChild);
-			// The next child is checked against every statement type that can be a body. The
-			// if/else that follows handles these types; any other type drops to the check for the
-			// four remaining body types.
-			if(tmpNode.type == 179 || tmpNode.type == 180 || tmpNode.type == 184 || tmpNode.type == 193 || tmpNode.type == 199 || tmpNode.type == 201 || tmpNode.type == 215 || tmpNode.type == 217 || tmpNode.type == 221 || tmpNode.type == 222 || tmpNode.type == 223 || tmpNode.type == 234 || tmpNode.type == 257 || tmpNode.type == 263 || tmpNode.type == 265 || tmpNode.type == 266 || tmpNode.type == 271 || tmpNode.type == 275 || tmpNode.type == 281 || tmpNode.type == 285 || tmpNode.type == 286)
+			// With no child after the do keyword, the new body is appended after it. Otherwise the
+			// next child is checked against every statement type that can be a body; any other
+			// type drops to the final check.
+			if(tmpNode == null)
+				oldNode = firstChild = (TreeElement) ModifyUtil.AddChildAfter(this, firstChild, (ITreeNode) param);
+			else if(tmpNode.type == 179 || tmpNode.type == 180 || tmpNode.type == 184 || tmpNode.type == 193 || tmpNode.type == 199 || tmpNode.type == 201 || tmpNode.type == 215 || tmpNode.type == 217 || tmpNode.type == 221 || tmpNode.type == 222 || tmpNode.type == 223 || tmpNode.type == 234 || tmpNode.type == 257 || tmpNode.type == 263 || tmpNode.type == 265 || tmpNode.type == 266 || tmpNode.type == 271 || tmpNode.type == 275 || tmpNode.type == 281 || tmpNode.type == 285 || tmpNode.type == 286 || tmpNode.type == 195 || tmpNode.type == 209 || tmpNode.type == 230 || tmpNode.type == 262)
 			{
 				tmpNode = GetNextFilteredChild(firstChild);
-				// Only a body of type 179 goes on to the insert, replace or delete step below. For
-				// the other body types in the list above, the tree is left unchanged.
-				if(tmpNode.type == 179)
+				// Any body type goes on to the insert, replace or delete step below.
+				if(GetChildRole(tmpNode) == ChildRole.CSHARP_BODY)
 				{
 					tmpNode = GetNextFilteredChild(firstChild);
 					// If there is no child after the cursor, the new body is appended after the do
@@ -271,7 +272,7 @@ public virtual IStatement SetBody(IStatement param)
 					if(tmpNode == null)
 						oldNode = firstChild = (TreeElement) ModifyUtil.AddChildAfter(this, firstChild, (ITreeNode) param);
 					else{
-						if(tmpNode.type == 179)
+						if(GetChildRole(tmpNode) == ChildRole.CSHARP_BODY)
 						{
 							// A null argument removes the existing body. The cursor then moves to
 							// the child that followed it.
@@ -289,8 +290,7 @@ public virtual IStatement SetBody(IStatement param)
 						}
 					}
 				}else{
-					// Body types other than 179 fall through here, so oldNode stays null. Any type
-					// outside both lists returns null.
+					// Any type outside both lists returns null.
 					if(!(tmpNode.type == 201 || tmpNode.type == 223 || tmpNode.type == 263 || tmpNode.type == 199 || tmpNode.type == 215 || tmpNode.type == 217 || tmpNode.type == 286 || tmpNode.type == 180 || tmpNode.type == 193 || tmpNode.type == 221 || tmpNode.type == 222 || tmpNode.type == 257 || tmpNode.type == 265 || tmpNode.type == 266 || tmpNode.type == 184 || tmpNode.type == 271 || tmpNode.type == 234 || tmpNode.type == 285 || tmpNode.type == 275 || tmpNode.type == 281))
 						return null;
 				}

@@ -210,9 +210,8 @@ internal class WhileStatementStub : StatementBase, IWhileStatementNode, IWhileSt
           lastChild = (TreeElement) ModifyUtil.AddChildAfter(this, anchor, (ITreeNode) param);
           return (IStatement) lastChild;
         }
-        // Only an existing body of type 179 is replaced or removed; any other body type falls
-        // through, leaves the tree unchanged and returns null.
-        if (firstChild.type == 179)
+        // An existing body of any body type is replaced or removed.
+        if (IsBodyType(firstChild.type))
         {
           // A null param deletes the body and returns null.
           if (param == null)
