@@ -145,7 +145,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     /// </summary>
     public override void SetAccessRights(AccessRights rights)
     {
-      if (GetContainingTypeMemberDeclaration() is IInterfaceDeclaration)
+      if (GetContainingTypeDeclaration() is IInterfaceDeclaration)
       {
         return;
       }
