@@ -487,24 +487,25 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
           anchor = current;
         }
         else return null;
-        // From here only bodies of type 179 are replaced, inserted or deleted. Other recognised
-        // body types fall through to the final return with the tree unchanged. Unrecognised types
-        // also return null.
+        // From here a body of any recognised type is replaced, inserted or deleted. Unrecognised
+        // types return null.
         current = GetNextFilteredChild(anchor);
+        if (current == null) return (IStatement)(anchor = (TreeElement)ModifyUtil.AddChildAfter(this, anchor, (ITreeNode)param));
         if (current.type == 179 || current.type == 180 || current.type == 184 || 
             current.type == 193 || current.type == 199 || current.type == 201 || 
             current.type == CSharpNodeType.FOR_STATEMENT || current.type == 217 || current.type == 221 || 
             current.type == 222 || current.type == 223 || current.type == 234 || 
             current.type == 257 || current.type == 263 || current.type == 265 || 
             current.type == 266 || current.type == 271 || current.type == 275 || 
-            current.type == 281 || current.type == 285 || current.type == 286)
+            current.type == 281 || current.type == 285 || current.type == 286 ||
+            current.type == 195 || current.type == 209 || current.type == 230 || current.type == 262)
         {
           current = GetNextFilteredChild(anchor);
-          if (current.type == 179)
+          if (GetChildRole(current) == ChildRole.CSHARP_BODY)
           {
             current = GetNextFilteredChild(anchor);
             if (current == null) return (IStatement)(anchor = (TreeElement)ModifyUtil.AddChildAfter(this, anchor, (ITreeNode)param));
-            else if (current.type == 179)
+            else if (GetChildRole(current) == ChildRole.CSHARP_BODY)
             {
               // With a non-null argument, the old body is swapped out and the inserted node is
               // returned. With null, the body is deleted and null is returned.
