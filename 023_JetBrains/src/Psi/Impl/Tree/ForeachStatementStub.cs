@@ -217,7 +217,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         // With no body yet, the new one is appended after ")".
         if (elementSuspiciously5 == null)
           result2 = result1 = (TreeElement) ModifyUtil.AddChildAfter((ITreeNode)this, (ITreeNode)result1, (ITreeNode)param);
-        else if (elementSuspiciously5.type == 179)
+        else if (this.GetChildRole(elementSuspiciously5) == ChildRole.CSHARP_BODY)
         {
           if (param != null)
             result2 = result1 = (TreeElement) ModifyUtil.ReplaceChild((ITreeNode)elementSuspiciously5, (ITreeNode)param);
