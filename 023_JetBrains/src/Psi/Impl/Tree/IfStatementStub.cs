@@ -904,6 +904,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
       if (child.type != 90) return (IStatement)newChild;
       anchor = child;
       child = GetNextFilteredChild(anchor);
+      if (child == null) return (IStatement)newChild;
       // The statement type sets used here are the same ones GetChildRole checks for the
       // then-branch.
       if (child.type == 179 || child.type == 180 || child.type == 184 || child.type == 193 || child.type == 199 || child.type == 201 || child.type == 215 || child.type == 217 || child.type == 221 || child.type == 222 || child.type == 223 || child.type == 234 || child.type == 257 || child.type == 263 || child.type == 265 || child.type == 266 || child.type == 271 || child.type == 275 || child.type == 281 || child.type == 285 || child.type == 286) {
@@ -1158,20 +1159,25 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
       child = GetNextFilteredChild(anchor);
       // With no else token yet, a new node of type 30 is created and appended first, so that the
       // statement branch can follow it.
-      if (child == null) newChild = anchor = (TreeElement) ModifyUtil.AddChildAfter(this, anchor, TreeElementFactory.CreateTreeElement(30));
+      if (child == null) {
+      if (param == null) return (IStatement)newChild;
+      newChild = anchor = (TreeElement) ModifyUtil.AddChildAfter(this, anchor, TreeElementFactory.CreateTreeElement(30));
+      }
       else
       if (child.type == 30) {
-      // A null param deletes the else token here. The statement branch found after it is then
-      // deleted in the code below.
+      // A null param deletes the else token here, together with the statement branch found
+      // after it.
       if (param != null) anchor = child;
       else {
       anchor = GetNextFilteredChild(child);
       ModifyUtil.DeleteChild(child);
+      if (anchor != null) ModifyUtil.DeleteChild(anchor);
+      return (IStatement)newChild;
       }
       }
       else return (IStatement)newChild;
-      // From here on, anchor is the else token, or whatever followed the deleted token, and the
-      // else-branch is replaced, inserted or removed in the same way as the condition.
+      // From here on, anchor is the else token, and the else-branch is replaced or inserted in
+      // the same way as the condition.
       child = GetNextFilteredChild(anchor);
       if (child == null) newChild = anchor = (TreeElement) ModifyUtil.AddChildAfter(this, anchor, param);
       else
@@ -1701,29 +1707,18 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
       if (child.type != 90) return (IStatement)newChild;
       anchor = child;
       child = GetNextFilteredChild(anchor);
-      // Only a then-branch of type 179 is replaced or removed here. For the other accepted
-      // statement types, nothing is changed and null is returned.
-      if (child.type == 179 || child.type == 180 || child.type == 184 || child.type == 193 || child.type == 199 || child.type == 201 || child.type == 215 || child.type == 217 || child.type == 221 || child.type == 222 || child.type == 223 || child.type == 234 || child.type == 257 || child.type == 263 || child.type == 265 || child.type == 266 || child.type == 271 || child.type == 275 || child.type == 281 || child.type == 285 || child.type == 286) {
-      child = GetNextFilteredChild(anchor);
-      if (child.type == 179) {
-      child = GetNextFilteredChild(anchor);
+      // A then-branch of any accepted statement type is replaced or removed here. When nothing
+      // follows ")", param is appended; for any other type, nothing is changed and null is returned.
       if (child == null) newChild = anchor = (TreeElement) ModifyUtil.AddChildAfter(this, anchor, param);
       else
-      if (child.type == 179) {
+      if (child.type == 179 || child.type == 180 || child.type == 184 || child.type == 193 || child.type == 199 || child.type == 201 || child.type == 215 || child.type == 217 || child.type == 221 || child.type == 222 || child.type == 223 || child.type == 234 || child.type == 257 || child.type == 263 || child.type == 265 || child.type == 266 || child.type == 271 || child.type == 275 || child.type == 281 || child.type == 285 || child.type == 286 || child.type == 195 || child.type == 209 || child.type == 230 || child.type == 262) {
       if (param != null) newChild = anchor = (TreeElement) ModifyUtil.ReplaceChild(child, param);
       else {
       anchor = GetNextFilteredChild(child);
       ModifyUtil.DeleteChild(child);
       }
       }
-      else {
-      newChild = anchor = (TreeElement) ModifyUtil.AddChildBefore(child, param);
-      anchor = child;
-      }
-      }
-      }
-      else
-      if (child.type != 195 && child.type != 209 && child.type != 230 && child.type != 262) return (IStatement)null;
+      else return (IStatement)null;
       return (IStatement)newChild;
     }
     finally {
