@@ -93,7 +93,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 			{
 				// An unqualified indexer is named "this". A qualified one has spaces cut from its
 				// qualifier and the dot added, giving "IFoo.this" for "IFoo . this".
-				if (InterfaceQualification == null)
+				if (InterfaceQualification == null || InterfaceQualification.Qualifier == null)
 					return IndexerDeclaration.THIS;
 				string qualifierText = InterfaceQualification.Qualifier.GetText();
 				// The extra 20 characters leave room for the dot and for "this" without regrowing
