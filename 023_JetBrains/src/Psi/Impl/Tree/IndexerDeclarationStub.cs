@@ -460,15 +460,10 @@ public virtual IFormalParameterListNode SetParams(IFormalParameterListNode param
 					return (IFormalParameterListNode) anchor2;
 				
 				rootChild = GetNextFilteredChild(anchor1);
-				if (rootChild == null)
-					return (IFormalParameterListNode) anchor2;
-					
-				// The qualifier is required at this point, unlike SetInterfaceQualification where
-				// it may be absent. An indexer without a qualifier child therefore gets null here.
-				if (rootChild.type == NodeType.OWNER_QUALIFICATION)
+				// The qualifier is optional at this point, as in SetInterfaceQualification. It is
+				// only stepped over when present.
+				if (rootChild != null && rootChild.type == NodeType.OWNER_QUALIFICATION)
 					anchor1 = rootChild;
-				else
-					return (IFormalParameterListNode) anchor2;
 				
 				rootChild = GetNextFilteredChild(anchor1);
 				if (rootChild == null)
