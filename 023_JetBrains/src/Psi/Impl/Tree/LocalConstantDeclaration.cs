@@ -19,13 +19,13 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 
         private void RemoveCurrentThreadFromTable()
         {
-            // When the set holds one entry it is assumed to be the current thread, so the whole
-            // set is dropped.
+            // The current thread is removed, and the whole set is dropped once it is empty.
             if (myComputationThreads != null)
-                if (myComputationThreads.Count == 1)
+            {
+                myComputationThreads.Remove(Thread.CurrentThread);
+                if (myComputationThreads.Count == 0)
                     myComputationThreads = null;
-                else
-                    myComputationThreads.Remove(Thread.CurrentThread);
+            }
         }
 
         #region IDeclaredElement Members
@@ -120,9 +120,8 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
                         myComputationThreads = new HashSet();
                     else if (myComputationThreads.Contains(currentThread))
                     {
-                        // The re-entered thread is removed here, so the outer evaluation's finally
-                        // finds nothing left to remove.
-                        RemoveCurrentThreadFromTable();
+                        // The re-entered thread stays marked; the outer evaluation's finally
+                        // removes it.
                         return ConstantValue.CYCLE_IN_COMPUTATION;
                     }
 

@@ -39,7 +39,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     {
       switch (child.type)
       {
-        case (short) ElementType.CONSTANT_DECLARATION:
+        case (short) ElementType.LOCAL_CONSTANT_DECLARATION:
           return DECLARATOR;
 
         case (short) TokenTypeEnum.COMMA:
