@@ -263,6 +263,10 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
                 }
                 {
                     TreeElement child = GetNextFilteredChild(here);
+                    if (child == null)
+                    {
+                        return (IStatement)(first = here = (TreeElement)ModifyUtil.AddChildAfter(this, here, (ITreeNode)param));
+                    }
                     // These are the codes GetChildRole maps to CSHARP_BODY: 180, the 179–286 list,
                     // and 195 and 199. Any other child after the closing parenthesis ends the
                     // method with null and no edit.
@@ -272,10 +276,8 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
                     }
                     {
                         TreeElement child2 = GetNextFilteredChild(here);
-                        // Only a body child of type 179 is changed here. For the other body codes
-                        // listed below, the method leaves the tree as it is and returns null,
-                        // because first is never set on that path.
-                        if (child2.type == (short)179)
+                        // A body child of any of these codes is changed here.
+                        if (GetChildRole(child2) == CSHARP_BODY)
                         {
                             {
                                 TreeElement child3 = GetNextFilteredChild(here);
@@ -286,7 +288,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
                                     // value.
                                     return (IStatement)(first = here = (TreeElement)ModifyUtil.AddChildAfter(this, here, (ITreeNode)param));
                                 }
-                                if (child3.type == (short)179)
+                                if (GetChildRole(child3) == CSHARP_BODY)
                                 {
                                     // A null param deletes the existing body child, and the method
                                     // then returns null. A non-null param replaces that child in
@@ -301,9 +303,9 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
                                 }
                                 else
                                 {
-                                    // The child after the closing parenthesis is not a type-179
-                                    // body, so param is inserted in front of it and the existing
-                                    // child stays.
+                                    // The child after the closing parenthesis is not a body, so
+                                    // param is inserted in front of it and the existing child
+                                    // stays.
                                     return (IStatement)(first = (TreeElement)ModifyUtil.AddChildBefore(child3, (ITreeNode)param));
                                 }
                             }
