@@ -63,7 +63,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 				current = this.GetNextFilteredChild(anchor);
 				// Types 179 and 162 take different branches. A passed body replaces or deletes
 				// only a child of type 179.
-				if (current.type == 179) {
+				if (current == null || current.type == 179) {
 					current = this.GetNextFilteredChild(anchor);
 					if (current == null) {
 						// With no child after the keyword, the body is appended last and becomes
@@ -253,6 +253,9 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 					return (IExpression) result;
 				}
 				current = this.GetNextFilteredChild(anchor);
+				if (current == null) {
+					return (IExpression) result;
+				}
 				// A type-26 (default) token after goto leaves the tree unchanged and returns null.
 				// Any other unexpected child also returns null.
 				if (current.type == 18) {
