@@ -166,7 +166,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
         // The name child is only touched when the first filtered child has the type that
         // GetChildRole maps to CSHARP_REFERENCE. With a non-null param it is replaced, and the new
         // node is returned. With a null param it is deleted.
-        if (firstChild.type == 5) { firstChild = this.GetNextFilteredChild(anchor);
+        if (firstChild == null || firstChild.type == 5) { firstChild = this.GetNextFilteredChild(anchor);
           if (firstChild == null) { res = anchor = (TreeElement)ModifyUtil.AddChildAfter(this, anchor, param); }
           else if (firstChild.type == 5) {
             if (param != null) { res = anchor = (TreeElement)ModifyUtil.ReplaceChild(firstChild, param); }
@@ -551,7 +551,8 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
         // At this point the anchor is the left operand. The sign must follow it before the right
         // operand can be placed. If the sign is missing, nothing is changed and null is returned.
         firstChild = this.GetNextFilteredChild(anchor);
-        if (firstChild.type == 100) { firstChild = this.GetNextFilteredChild(anchor);
+        if (firstChild == null) { return (IExpression)res; }
+        else if (firstChild.type == 100) { firstChild = this.GetNextFilteredChild(anchor);
           if (firstChild == null) { return (IExpression)res; }
           else if (firstChild.type == 100) { anchor = firstChild; }
           else return (IExpression)res;
