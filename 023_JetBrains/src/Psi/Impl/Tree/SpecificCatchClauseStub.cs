@@ -124,8 +124,8 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
         } else return (IBlock)retVal;
         // "type_usage" "identifier"? | catch_variable_declaration 
         child = GetNextFilteredChild(anchor);             
-        // The result of GetNextFilteredChild is not checked for null here, unlike the other steps,
-        // so a clause that ends after "(" throws at this point.
+        // As in the other steps, a clause that ends after "(" returns null without changes.
+        if (child == null) return (IBlock)retVal;
         if (child.type == ElementType.TYPE_USAGE) {  
           // "type_usage" "identifier"? 
           child = GetNextFilteredChild(anchor);           
@@ -205,7 +205,8 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
         } else return (ICatchVariableDeclaration)retVal;
         // "type_usage" "identifier"? | catch_variable_declaration 
         child = GetNextFilteredChild(anchor);             
-        // As in SetBody, child is not checked for null before its type is read.
+        // As in SetBody, a clause that ends after "(" returns null without changes.
+        if (child == null) return (ICatchVariableDeclaration)retVal;
         if (child.type == ElementType.TYPE_USAGE) {  
           // "type_usage" "identifier"? 
           child = GetNextFilteredChild(anchor);           
