@@ -100,7 +100,8 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 				firstElement = GetNextFilteredChild(anchor);
 				if (firstElement == null)
 				{
-					child = anchor = (TreeElement)ModifyUtil.AddChildAfter(this, anchor, param);
+					if (param != null)
+						child = anchor = (TreeElement)ModifyUtil.AddChildAfter(this, anchor, param);
 				}
 				else
 					if (firstElement.type == 169 || firstElement.type == 175 || firstElement.type == 264 || firstElement.type == 277 || firstElement.type == 242 || firstElement.type == 245 || firstElement.type == 189 || firstElement.type == 183 || firstElement.type == 170 || firstElement.type == 164 || firstElement.type == 278 || firstElement.type == 226 || firstElement.type == 231 || firstElement.type == 227 || firstElement.type == 256 || firstElement.type == 176 || firstElement.type == 249 || firstElement.type == 187 || firstElement.type == 258 || firstElement.type == 269 || firstElement.type == 206 || firstElement.type == 177 || firstElement.type == 272 || firstElement.type == 254 || firstElement.type == 268 || firstElement.type == 181 || firstElement.type == 248 || firstElement.type == 270 || firstElement.type == 200 || firstElement.type == 279 || firstElement.type == 167 || firstElement.type == 178 || firstElement.type == 188)
@@ -119,7 +120,8 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 					{
 						// No value is present yet, so the new one goes before the next child,
 						// keeping it between the keyword and the colon.
-						child = (TreeElement)ModifyUtil.AddChildBefore(firstElement, param);
+						if (param != null)
+							child = (TreeElement)ModifyUtil.AddChildBefore(firstElement, param);
 						anchor = firstElement;
 					}
 				}
