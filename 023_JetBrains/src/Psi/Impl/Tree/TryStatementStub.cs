@@ -234,6 +234,10 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 				first = GetNextFilteredChild(lastChild);
 				if (first == null)
 				{
+					if (param == null)
+					{
+						return result;
+					}
 					// No finally keyword yet: one is created before the block is added.
 					lastChild = (TreeElement) ModifyUtil.AddChildAfter(this, lastChild, TreeElementFactory.CreateTreeElement(TokenType.FINALLY_KEYWORD));
 				}
@@ -245,7 +249,7 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
 					}
 					else
 					{
-						lastChild = GetNextFilteredChild(first);
+						// lastChild stays before the keyword so the finally block is found next.
 						ModifyUtil.DeleteChild(first);
 					}
 				}
