@@ -254,24 +254,20 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
         {
           anchor = firstFilteredAnchor = (TreeElement)ModifyUtil.AddChildAfter(this, anchor, (ITreeNode)param);
         }
-        else if (current.type == 179 || current.type == 180 || current.type == 184 || current.type == 193 || current.type == 199 || current.type == 201 || current.type == 215 || current.type == 217 || current.type == 221 || current.type == 222 || current.type == 223 || current.type == 234 || current.type == 257 || current.type == 263 || current.type == 265 || current.type == 266 || current.type == 271 || current.type == CompositeElementType.UNSAFE_CODE_FIXED_STATEMENT || current.type == 281 || current.type == 285 || current.type == 286)
+        else if (current.type == 179 || current.type == 180 || current.type == 184 || current.type == 193 || current.type == 195 || current.type == 199 || current.type == 201 || current.type == 209 || current.type == 215 || current.type == 217 || current.type == 221 || current.type == 222 || current.type == 223 || current.type == 230 || current.type == 234 || current.type == 257 || current.type == 262 || current.type == 263 || current.type == 265 || current.type == 266 || current.type == 271 || current.type == CompositeElementType.UNSAFE_CODE_FIXED_STATEMENT || current.type == 281 || current.type == 285 || current.type == 286)
         {
-          // Of the accepted body types, only type 179 is replaced or deleted. For the other
-          // accepted types nothing changes and null is returned.
-          if (current.type == 179)
+          // Any accepted body type is replaced, or deleted when the new body is null.
+          if(param != null)
           {
-            if(param != null)
-            {
-              anchor = firstFilteredAnchor = (TreeElement)ModifyUtil.ReplaceChild(current, (ITreeNode)param);
-            }
-            else
-            {
-              anchor = this.GetNextFilteredChild(current);
-              ModifyUtil.DeleteChild(current);
-            }
+            anchor = firstFilteredAnchor = (TreeElement)ModifyUtil.ReplaceChild(current, (ITreeNode)param);
+          }
+          else
+          {
+            anchor = this.GetNextFilteredChild(current);
+            ModifyUtil.DeleteChild(current);
           }
         }
-        else if (current.type != 195 && current.type != 209 && current.type != 230 && current.type != 262)
+        else
         {
           return null;
         }
