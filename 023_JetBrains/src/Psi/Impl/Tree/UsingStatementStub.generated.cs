@@ -293,9 +293,8 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 				} else {
 					return null;
 				}
-				// The body switch has two groups. For the smaller group of four codes the method
-				// ends with nextChild still null, so it returns null without editing anything.
 				child = this.GetNextFilteredChild(prevChild);
+				if (child == null) return (IStatement) ModifyUtil.AddChildAfter(this, prevChild, (ITreeNode) param);
 				switch (child.type) {
 					case 179 :
 					case 180 :
@@ -317,36 +316,16 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 					case 275 :
 					case 281 :
 					case 285 :
-					case 286 : {
+					case 286 :
+					case 195 :
+					case 209 :
+					case 230 :
+					case 262 : {
 						// Probes from the close paren again, so this sees the same body child just
 						// matched above.
 						child = this.GetNextFilteredChild(prevChild);
 						switch (child.type) {
-							case 179 : {
-								child = this.GetNextFilteredChild(prevChild);
-								if (child == null) {
-									// With no body child present, param is appended after the
-									// close paren.
-									nextChild = prevChild = (TreeElement) ModifyUtil.AddChildAfter(this, prevChild, (ITreeNode) param);
-									break;
-								}
-								if (child.type == 179) {
-									if (param != null) {
-										nextChild = prevChild = (TreeElement) ModifyUtil.ReplaceChild(child, (ITreeNode) param);
-									}
-									else {
-										// Captures the following sibling before the delete, since
-										// the deleted node can no longer be used to find it.
-										prevChild = this.GetNextFilteredChild(child);
-										ModifyUtil.DeleteChild(child);
-									}
-								}
-								else {
-									nextChild = (TreeElement) ModifyUtil.AddChildBefore(child, (ITreeNode) param);
-									prevChild = child;
-								}
-								break;
-							}
+							case 179 :
 							case 201 :
 							case 223 :
 							case 263 :
@@ -366,19 +345,39 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
 							case 234 :
 							case 285 :
 							case 275 :
-							case 281 : {
+							case 281 :
+							case 195 :
+							case 209 :
+							case 230 :
+							case 262 : {
+								child = this.GetNextFilteredChild(prevChild);
+								if (child == null) {
+									// With no body child present, param is appended after the
+									// close paren.
+									nextChild = prevChild = (TreeElement) ModifyUtil.AddChildAfter(this, prevChild, (ITreeNode) param);
+									break;
+								}
+								if (this.GetChildRole(child) == ChildRole.CSHARP_BODY) {
+									if (param != null) {
+										nextChild = prevChild = (TreeElement) ModifyUtil.ReplaceChild(child, (ITreeNode) param);
+									}
+									else {
+										// Captures the following sibling before the delete, since
+										// the deleted node can no longer be used to find it.
+										prevChild = this.GetNextFilteredChild(child);
+										ModifyUtil.DeleteChild(child);
+									}
+								}
+								else {
+									nextChild = (TreeElement) ModifyUtil.AddChildBefore(child, (ITreeNode) param);
+									prevChild = child;
+								}
 								break;
 							}
 							default : {
 								return null;
 							}
 						}
-						break;
-					}
-					case 195 :
-					case 209 :
-					case 230 :
-					case 262 : {
 						break;
 					}
 					default : {
