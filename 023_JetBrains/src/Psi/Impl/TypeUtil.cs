@@ -151,7 +151,11 @@ namespace JetBrains.MelbeTra.Psi.Impl
 				if (to is IArrayType) 
 				{
 					IArrayType toArrayType = (IArrayType) to;
-					return fromArrayType.Rank == toArrayType.Rank && IsImplicitlyConvertiblePredefined(fromArrayType.ElementType, toArrayType.ElementType);
+					IType fromElementType = fromArrayType.ElementType;
+					IType toElementType = toArrayType.ElementType;
+					return fromArrayType.Rank == toArrayType.Rank &&
+						   (fromElementType.Equals(toElementType) || IsReferenceType(fromElementType) &&
+						   IsReferenceType(toElementType) && IsImplicitlyConvertiblePredefined(fromElementType, toElementType));
 				}
 				else 
 				{
@@ -276,7 +280,7 @@ namespace JetBrains.MelbeTra.Psi.Impl
 			{
 				if (to is IArrayType)
 				{
-					return IsArrayExplicitlyConvertible((IArrayType) from, (IArrayType) to);
+					return from.Equals(to) || IsArrayExplicitlyConvertible((IArrayType) from, (IArrayType) to);
 				}
 				else
 				{
