@@ -242,12 +242,17 @@ namespace JetBrains.MelbeTra.Psi.Impl
 		{
 			System.Collections.ArrayList result = new System.Collections.ArrayList();
 
-			// An invalid alias is rejected with an exception rather than reported as conflicts.
-			if (!CheckAliasValidInScope(scope, directive))
-				throw new InvalidOperationException("Alias directive is not valid in the given scope");
-
 			HashSet suspiciousNames = new HashSet();
 			suspiciousNames.Add(directive.AliasName);
+
+			// An invalid alias is rejected with an exception rather than reported as conflicts.
+			System.Collections.ArrayList allReferences = CollectReferences(scope, suspiciousNames, null);
+			IReference[] ignoreUsage = new IReference[allReferences.Count];
+			for (int i = 0; i < allReferences.Count; i++)
+				ignoreUsage[i] = ((Conflict) allReferences[i]).reference;
+			if (!CheckAliasValidInScopeInternal(scope, directive, ignoreUsage))
+				throw new InvalidOperationException("Alias directive is not valid in the given scope");
+
 			System.Collections.ArrayList references = CollectReferences(scope, suspiciousNames, filterKey);
 			PsiManager manager = scope.GetManager();
 			manager.StartTemporaryChange();
