@@ -89,9 +89,9 @@ namespace JetBrains.MelbeTra.Psi.Impl
       {
         try
         {
-          // Reindexes only when the creation time differs from the one recorded, so an in-place
-          // edit that keeps the creation time is not picked up.
-          if (myFileStamp != File.GetCreationTime(myFileName))
+          // Reindexes only when the last write time differs from the one recorded, so an in-place
+          // edit is picked up.
+          if (myFileStamp != File.GetLastWriteTime(myFileName))
           {
             myHash.Clear();
             myIndexItems.Clear();
@@ -180,7 +180,7 @@ namespace JetBrains.MelbeTra.Psi.Impl
 
       // The stamp is set only after the file was read, so a failed read leaves the old stamp and
       // the next call tries again.
-      myFileStamp = File.GetCreationTime(myFileName);
+      myFileStamp = File.GetLastWriteTime(myFileName);
       
       ResetByteOffsetCalculator();
 
