@@ -75,10 +75,12 @@ namespace JetBrains.MelbeTra.Psi {
 			// argument does not fit the params array type itself.
 			bool isParamArray1 = parameters1.Length != arguments.Length ||
 			                     (parameters1[parameters1.Length - 1].IsParameterArray &&
+			                      arguments[arguments.Length - 1] != null &&
 			                      !arguments[arguments.Length - 1].IsAssignableTo(parameters1[parameters1.Length - 1].Type));
 			IParameter[] parameters2 = method2.Parameters;
 			bool isParamArray2 = parameters2.Length != arguments.Length ||
 			                     (parameters2[parameters2.Length - 1].IsParameterArray &&
+			                      arguments[arguments.Length - 1] != null &&
 			                      !arguments[arguments.Length - 1].IsAssignableTo(parameters2[parameters2.Length - 1].Type));
 			IType[] types1 = new IType[arguments.Length];
 			for (int i = 0; i < parameters1.Length && i < arguments.Length; i++) {
