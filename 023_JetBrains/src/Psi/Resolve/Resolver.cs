@@ -99,14 +99,18 @@ namespace JetBrains.MelbeTra.Psi.Resolve
                 return;
             }
             IScope scope = element as IScope;
-            // Peeked before any pop, so for a scope element this is the element's own pair; for
-            // any other element it is the enclosing scope.
+            // Peeked before any pop; for a visited scope element it is read again after the pop,
+            // so in every case it is the enclosing scope.
             ScopePair scopePair = (ScopePair) (myScopeStack.Count == 0 ? null : myScopeStack.Peek());
 
             if (scope != null)
             {
                 if (!ScopeShouldBeVisited(scope))
                 {
+                    if (element is ITypeDeclaration)
+                        myAccessContainingTypeStack.Pop();
+                    if (element is ITypeMemberDeclaration)
+                        myAccessContextStack.Pop();
                     VisitElement(element);
                     return;
                 }
@@ -114,6 +118,7 @@ namespace JetBrains.MelbeTra.Psi.Resolve
                 // stop being visible to the siblings that follow.
                 mySymbols.RemoveSymbols(scope);
                 myScopeStack.Pop();
+                scopePair = (ScopePair) (myScopeStack.Count == 0 ? null : myScopeStack.Peek());
             }
 
             if (element is ITypeDeclaration)
