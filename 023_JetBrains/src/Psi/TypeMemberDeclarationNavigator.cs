@@ -22,27 +22,27 @@ namespace JetBrains.MelbeTra.Psi
 			int count = ret.Count;
 			// The probes run in a fixed order, starting with type declarations and then members;
 			// each later probe runs only when the count did not change.
-			ret.Add(ClassDeclarationNavigator.GetByAttribute(param));
+			AddIfNotNull(ret, ClassDeclarationNavigator.GetByAttribute(param));
 			if (count == ret.Count)
 			{
 				count = ret.Count;
-			ret.Add(StructDeclarationNavigator.GetByAttribute(param));
+			AddIfNotNull(ret, StructDeclarationNavigator.GetByAttribute(param));
 			if (count == ret.Count)
 			{
 				count = ret.Count;
-			ret.Add(EnumDeclarationNavigator.GetByAttribute(param));
+			AddIfNotNull(ret, EnumDeclarationNavigator.GetByAttribute(param));
 			if (count == ret.Count)
 			{
 				count = ret.Count;
-			ret.Add(InterfaceDeclarationNavigator.GetByAttribute(param));
+			AddIfNotNull(ret, InterfaceDeclarationNavigator.GetByAttribute(param));
 			if (count == ret.Count)
 			{
 				count = ret.Count;
-			ret.Add(DelegateDeclarationNavigator.GetByAttribute(param));
+			AddIfNotNull(ret, DelegateDeclarationNavigator.GetByAttribute(param));
 			if (count == ret.Count)
 			{
 				count = ret.Count;
-			ret.Add(EnumMemberDeclarationNavigator.GetByAttribute(param));
+			AddIfNotNull(ret, EnumMemberDeclarationNavigator.GetByAttribute(param));
 			if (count == ret.Count)
 			{
 				count = ret.Count;
@@ -58,27 +58,27 @@ namespace JetBrains.MelbeTra.Psi
 			if (count == ret.Count)
 			{
 				count = ret.Count;
-			ret.Add(PropertyDeclarationNavigator.GetByAttribute(param));
+			AddIfNotNull(ret, PropertyDeclarationNavigator.GetByAttribute(param));
 			if (count == ret.Count)
 			{
 				count = ret.Count;
-			ret.Add(MethodDeclarationNavigator.GetByAttribute(param));
+			AddIfNotNull(ret, MethodDeclarationNavigator.GetByAttribute(param));
 			if (count == ret.Count)
 			{
 				count = ret.Count;
-			ret.Add(IndexerDeclarationNavigator.GetByAttribute(param));
+			AddIfNotNull(ret, IndexerDeclarationNavigator.GetByAttribute(param));
 			if (count == ret.Count)
 			{
 				count = ret.Count;
-			ret.Add(OperatorDeclarationNavigator.GetByAttribute(param));
+			AddIfNotNull(ret, OperatorDeclarationNavigator.GetByAttribute(param));
 			if (count == ret.Count)
 			{
 				count = ret.Count;
-			ret.Add(ConstructorDeclarationNavigator.GetByAttribute(param));
+			AddIfNotNull(ret, ConstructorDeclarationNavigator.GetByAttribute(param));
 			if (count == ret.Count)
 			{
 				count = ret.Count;
-			ret.Add(DestructorDeclarationNavigator.GetByAttribute(param));
+			AddIfNotNull(ret, DestructorDeclarationNavigator.GetByAttribute(param));
 			}
 			}
 			}
@@ -96,6 +96,12 @@ namespace JetBrains.MelbeTra.Psi
 			// ToArray with an element type builds a typed array; it throws if any stored item is
 			// not an ITypeMemberDeclaration.
 			return (ITypeMemberDeclaration[]) ret.ToArray(typeof(ITypeMemberDeclaration));
+		}
+
+		private static void AddIfNotNull(ArrayList list, object item)
+		{
+			if (item != null)
+				list.Add(item);
 		}
 
 	}
