@@ -411,7 +411,11 @@ namespace JetBrains.MelbeTra.Psi {
           return;
         }
 
-        ITypeMember[] members = type.GetTypeElement().GetMembers();
+        ITypeElement typeElement = type.GetTypeElement();
+        if (typeElement == null) {
+          return;
+        }
+        ITypeMember[] members = typeElement.GetMembers();
         foreach (ITypeMember member in members) {
           
           IInvocable invocable = member as IInvocable;
@@ -501,6 +505,9 @@ namespace JetBrains.MelbeTra.Psi {
           return;
         }
       
+        if (arrayCreationExpression.Initializer == null) {
+          return;
+        }
         foreach (IVariableInitializer initializer in arrayCreationExpression.Initializer.ElementInitializers) {
           if (initializer is IExpressionInitializer) {
             AddType(key, ((IExpressionInitializer) initializer).Value.Type());
