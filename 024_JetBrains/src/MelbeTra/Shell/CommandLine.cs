@@ -23,8 +23,8 @@ namespace JetBrains.MelbeTra.Shell
       for ( ; i < args.Length; i++ )
       {
         string arg = args[ i ];
-        // An empty argument throws here, since arg[0] is out of range.
-        if ( arg[ 0 ] != '/' )
+        // An empty argument is not a switch, so it starts the positional parameters.
+        if ( arg.Length == 0 || arg[ 0 ] != '/' )
           break;
         string value = null;
         int p = arg.IndexOf( '=' );
