@@ -255,7 +255,11 @@ namespace JetBrains.MelbeTra.Shell.Impl {
           ChangeMap changeMap = new ChangeMap();
           changeMap.ContributeChange(changeProvider, changeDeltas);
 
-          ArrayList orderedProviders = (ArrayList) myCachedProviderToAllDependentProviders[changeProvider];
+          WeakToStrongHashtable cache;
+          lock(this) {
+            cache = myCachedProviderToAllDependentProviders;
+          }
+          ArrayList orderedProviders = (ArrayList) cache[changeProvider];
           if (orderedProviders != null) {
             InvokeOrderedDependentProviders(executor, orderedProviders, changeMap);
           } else {
@@ -266,7 +270,7 @@ namespace JetBrains.MelbeTra.Shell.Impl {
             orderedProviders = new ArrayList();
             MyOrderProvidersHelper helper = new MyOrderProvidersHelper(dependencyGraph, changeProvider, reachableNodes, orderedProviders);
 
-            myCachedProviderToAllDependentProviders[changeProvider] = orderedProviders;
+            cache[changeProvider] = orderedProviders;
             InvokeOrderedDependentProviders(executor, orderedProviders, changeMap);
           }
 
@@ -274,7 +278,7 @@ namespace JetBrains.MelbeTra.Shell.Impl {
           // A failing handler is logged and the remaining handlers still run. A provider that
           // throws in Execute is not caught here and ends the notice, though the finally block
           // still runs.
-          foreach (ChangedEventHandler handler in myChangedEventHandlers) {
+          foreach (ChangedEventHandler handler in myChangedEventHandlers.ToArray()) {
             try {
               handler(this, args);
             }
