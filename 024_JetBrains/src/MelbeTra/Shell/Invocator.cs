@@ -46,6 +46,7 @@ namespace JetBrains.MelbeTra.Shell
         }
 
         private static List<PendingAction> ourPendingActionsToExecute = new List<PendingAction>();
+        private static readonly object ourPendingActionsLock = new object();
         #endregion
 
         #region Main operation and initialization
@@ -91,7 +92,7 @@ namespace JetBrains.MelbeTra.Shell
 
             List<PendingAction> actionsToExecute;
 
-            lock (ourPendingActionsToExecute)
+            lock (ourPendingActionsLock)
             {
                 if (ourPendingActionsToExecute.Count == 0)
                     return;
@@ -104,11 +105,11 @@ namespace JetBrains.MelbeTra.Shell
 
             foreach (PendingAction action in actionsToExecute)
             {
-                // Actions blocked by a modal form are put back in the queue. They are retried only
-                // when a later post triggers another ProcessQueue.
+                // Actions blocked by a modal form are put back in the queue. They are retried when
+                // a form leaves the modality state or a later post triggers another ProcessQueue.
                 if (!action.CanExecute())
                 {
-                    lock (ourPendingActionsToExecute)
+                    lock (ourPendingActionsLock)
                         ourPendingActionsToExecute.Add(action);
                     continue;
                 }
@@ -126,7 +127,7 @@ namespace JetBrains.MelbeTra.Shell
 
         private static void AddPendingAction(PendingAction pendingAction)
         {
-            lock (ourPendingActionsToExecute)
+            lock (ourPendingActionsLock)
             {
                 ourPendingActionsToExecute.Add(pendingAction);
             }
@@ -206,7 +207,12 @@ namespace JetBrains.MelbeTra.Shell
             // Removing a form that is not present is ignored; ModalityState.RemoveForm would
             // assert on it.
             if (ourModalityState.Contains(form))
+            {
                 ourModalityState = ourModalityState.RemoveForm(form);
+                // Actions put back while the form was modal are retried now.
+                if (ourPendingActionsToExecute.Count > 0)
+                    ourHiddenForm.BeginInvoke(new Action(ProcessQueue));
+            }
         }
         #endregion
     }
