@@ -270,6 +270,12 @@ namespace JetBrains.MelbeTra.Shell.PluginSupport
 					MessageBox.Show(shell.MainWindow, message, shell.Descriptor.ProductName);
 					return;
 				}
+				catch (BadImageFormatException e)
+				{
+					string message = string.Format("Could not load assembly {0}: {1}", assemblyName, e.Message);
+					MessageBox.Show(shell.MainWindow, message, shell.Descriptor.ProductName);
+					return;
+				}
 				catch (IOException e)
 				{
 					string message = string.Format("Could not load assembly {0}: {1}", assemblyName, e.Message);
