@@ -22,7 +22,8 @@ namespace JetBrains.MelbeTra.Shell.Progress
             base.Advance(units);
             // With a share of 5 and a total of 20, Advance(4) advances the parent by 4 * 5 / 20 =
             // 1.
-            myOriginalProgress.Advance(units * myUnitsInOriginal / TotalWorkUnits);
+            if (TotalWorkUnits > 0)
+                myOriginalProgress.Advance(units * myUnitsInOriginal / TotalWorkUnits);
         }
 
         public void Dispose()
