@@ -58,8 +58,8 @@ namespace JetBrains.MelbeTra.SolutionExplorer
 				string path = ModelElement is IProject ? Path.GetDirectoryName(((IProjectItem) ModelElement).Location) : ((IProjectItem) ModelElement).Location;
 
 				// Directory.GetDirectories and GetFiles throw if the folder is missing on disk.
-				// Nothing here catches that.
-				foreach (string directoryPath in Directory.GetDirectories(path))
+				// A missing folder is therefore listed as having no entries.
+				foreach (string directoryPath in Directory.Exists(path) ? Directory.GetDirectories(path) : new string[0])
 				{
 					FileSystemPath fsPath = new FileSystemPath(directoryPath);
 					if (project.FindProjectItemByLocation(fsPath) == null)
@@ -71,7 +71,7 @@ namespace JetBrains.MelbeTra.SolutionExplorer
 					}
 				}
 
-				foreach (string filePath in Directory.GetFiles(path))
+				foreach (string filePath in Directory.Exists(path) ? Directory.GetFiles(path) : new string[0])
 				{
 					FileSystemPath fsPath = new FileSystemPath(filePath);
 					if (project.FindProjectItemByLocation(fsPath) == null)
