@@ -292,10 +292,14 @@ namespace JetBrains.MelbeTra.TypeBrowser
       {
         foreach (IAbstractTreeNode node in root.Children)
         {
-          // Interface members are filed under the METHOD group, so for them no group matches and
-          // the search stays at the type node.
+          // Interface members are filed under the METHOD group, so their kind is matched against it.
           MemberKindGroupNodeData data = myTreeBuilder.ItemByNode(node) as MemberKindGroupNodeData;
-          if (data != null && data.ElementType == typeMember.GetElementType())
+          DeclaredElementType kind = typeMember.GetElementType();
+          if (kind == DeclaredElementType.INTERFACE_MEMBER)
+          {
+            kind = DeclaredElementType.METHOD;
+          }
+          if (data != null && data.ElementType == kind)
           {
             root = node;
             break;
