@@ -292,10 +292,12 @@ namespace JetBrains.MelbeTra.TypeHierarchy.UI
         return null;
 
       CachedTreeItem item = (CachedTreeItem)myBuilder.ItemByNode(node);
-      // Assumes every focused node maps to an item with a non-null element, unlike
-      // HandleAutoScroll, which checks both.
+      if (item == null)
+        return null;
+
+      // Like HandleAutoScroll, checks both the item and its element.
       ITypeElement element = item.TypeElement;
-      if (!element.IsValid())
+      if (element == null || !element.IsValid())
         return null;
 
       return element;
