@@ -209,8 +209,10 @@ namespace JetBrains.MelbeTra.UI.SourceGrid
        if (DataGridTableStyle.DataGrid.CurrentRowIndex == RowNum)
        {
          // These brushes are made on each paint of the current row.
-         BackBrush = new SolidBrush (DataGridTableStyle.SelectionBackColor);
-         ForeBrush = new SolidBrush (DataGridTableStyle.SelectionForeColor);
+         using (Brush selBack = new SolidBrush (DataGridTableStyle.SelectionBackColor),
+                selFore = new SolidBrush (DataGridTableStyle.SelectionForeColor))
+           PaintText (g, Bounds, rs, selBack, selFore, AlignToRight);
+         return;
        }
        
        PaintText (g, Bounds, rs, BackBrush, ForeBrush, AlignToRight);
@@ -300,11 +302,15 @@ namespace JetBrains.MelbeTra.UI.SourceGrid
         ForeBrush = new
           SolidBrush(DataGridTableStyle.SelectionForeColor);
         PaintText(g, Bounds, Text, BackBrush, ForeBrush, AlignToRight);
+        BackBrush.Dispose();
+        ForeBrush.Dispose();
         return;
       }
       BackBrush = new SolidBrush(DataGridTableStyle.BackColor);
       ForeBrush = new SolidBrush(DataGridTableStyle.ForeColor);
       PaintText(g, Bounds, Text, BackBrush, ForeBrush, AlignToRight);
+      BackBrush.Dispose();
+      ForeBrush.Dispose();
     }
 
     private void PaintText (
