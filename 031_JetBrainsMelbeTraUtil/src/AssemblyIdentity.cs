@@ -209,7 +209,7 @@ namespace JetBrains.MelbeTra.Util
         public static FileSystemPath GetFileSystemPath(AssemblyName assemblyName)
         {
             // Only names with a CodeBase yield a path. Both the CodeBase and the path can be null.
-            string path = assemblyName.CodeBase == null ? null : new Uri(assemblyName.CodeBase).AbsolutePath;
+            string path = assemblyName.CodeBase == null ? null : new Uri(assemblyName.CodeBase).LocalPath;
             return path == null ? null : new FileSystemPath(path);
         }
 
