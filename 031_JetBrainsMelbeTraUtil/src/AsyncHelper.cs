@@ -35,6 +35,13 @@ public class AsyncHelper
   {
     TargetInfo info = (TargetInfo) o;
     // DynamicInvoke wraps any exception from the target in TargetInvocationException.
-    info.Target.DynamicInvoke(info.Args);
+    try
+    {
+      info.Target.DynamicInvoke(info.Args);
+    }
+    catch (Exception)
+    {
+      // Exceptions from the target are not observed by the caller.
+    }
   }
 }
