@@ -51,7 +51,7 @@ namespace JetBrains.MelbeTra.Util
 
 		BlackBoxCookie storedCookie = (BlackBoxCookie) myCookies [cookie.Name];
 		if (storedCookie == cookie)
-			myCookies.Remove (storedCookie); 
+			myCookies.Remove (cookie.Name); 
 	}
 
 	/// <summary>
