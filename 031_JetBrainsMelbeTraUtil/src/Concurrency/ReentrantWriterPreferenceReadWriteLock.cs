@@ -75,7 +75,7 @@ namespace JetBrains.MelbeTra.Util.Concurrency
           // The event is manual-reset and checked without the monitor, so a writer may have got in
           // between. The state is checked again and the thread waits anew if it lost.
           lock (myOwner)
-            if (myOwner.myActiveWriter == null)
+            if (myOwner.myActiveWriter == null && myOwner.myWaitingWriters == 0)
             {
               myOwner.myReaders[thread] = 1;
               myOwner.myCanWriteEvent.Reset();
@@ -122,6 +122,7 @@ namespace JetBrains.MelbeTra.Util.Concurrency
 
         bool upgrade;
         int readHolds;
+        bool isFormerWriteLockOwner;
         lock (myOwner)
         {
           // free to write if either already the writer or the only reader
@@ -143,6 +144,26 @@ namespace JetBrains.MelbeTra.Util.Concurrency
             }
             return;
           }
+
+          isFormerWriteLockOwner = myOwner.myWriteLockTransfer != null && ReferenceEquals(myOwner.myWriteLockTransfer.FormerWriteLockOwner, thread);
+          if (!isFormerWriteLockOwner)
+          {
+            // New readers are held back while a writer waits.
+            ++myOwner.myWaitingWriters;
+            myOwner.myCanReadEvent.Reset();
+          }
+        }
+
+        if (isFormerWriteLockOwner)
+        {
+          // Once the write lock is restored, this thread is the writer again.
+          myOwner.myWriteLockNotTransferredEvent.WaitOne();
+          lock (myOwner)
+          {
+            Logger.Assert(ReferenceEquals(thread, myOwner.myActiveWriter));
+            ++myOwner.myWriteHolds;
+          }
+          return;
         }
 
         for (;;)
@@ -160,6 +181,7 @@ namespace JetBrains.MelbeTra.Util.Concurrency
             {
               myOwner.myActiveWriter = thread;
               ++myOwner.myWriteHolds;
+              --myOwner.myWaitingWriters;
               myOwner.myCanReadEvent.Reset();
               myOwner.myCanWriteEvent.Reset();
               myOwner.myCanWriteExceptOneReaderEvent.Reset();
@@ -183,7 +205,8 @@ namespace JetBrains.MelbeTra.Util.Concurrency
           if (myOwner.myWriteHolds == 0)
           {
             myOwner.myActiveWriter = null;
-            myOwner.myCanReadEvent.Set();
+            if (myOwner.myWaitingWriters == 0)
+              myOwner.myCanReadEvent.Set();
 
             // While this thread wrote, no other thread could start reading. The only reader left
             // can therefore be this thread.
@@ -273,6 +296,7 @@ namespace JetBrains.MelbeTra.Util.Concurrency
     
     private Thread myActiveWriter;
 		private int myWriteHolds;
+    private int myWaitingWriters;
     private ThreadToCountMap myReaders;
     private WriteLockTransferCookie myWriteLockTransfer;
 
