@@ -39,8 +39,8 @@ namespace JetBrains.MelbeTra.Util.DataStructures
 	{
 	  Logger.Assert (o != null);
 
-	  // The single-element case compares by reference, unlike the set, which uses Equals.
-	  if (myHashSet == null) return myOneElement == o;
+	  // The single-element case compares with Equals, as the set does.
+	  if (myHashSet == null) return myOneElement != null && myOneElement.Equals(o);
 	  return myHashSet.Contains(o);
     }
 
