@@ -19,7 +19,7 @@ namespace JetBrains.MelbeTra.Util.DataStructures
       Logger.Assert(o != null);
 
       // Re-adding an equal element replaces the stored reference and keeps Count at 1.
-      if (myOneElement == null || myOneElement.Equals(o))
+      if (myHashSet == null && (myOneElement == null || myOneElement.Equals(o)))
       {
         myOneElement = o;
         return;
