@@ -17,7 +17,7 @@ namespace JetBrains.MelbeTra.Util.DataStructures
                 throw new ArgumentOutOfRangeException();
 
             // One extra slot is reserved for the count.
-            myArray = new UncheckedPackedIntArray(valueBits, initialCapacity + 1);
+            myArray = new UncheckedPackedIntArray(initialCapacity + 1, valueBits);
         }
 
         private PackedIntArrayList(UncheckedPackedIntArray array)
