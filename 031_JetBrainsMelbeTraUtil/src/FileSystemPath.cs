@@ -191,7 +191,7 @@ namespace JetBrains.MelbeTra.Util
 
 						string otherFullPath = otherPath.UpperCanonicalPath;
 						//remove trailing "/"
-						if (otherFullPath[otherFullPath.Length - 1] == Path.DirectorySeparatorChar)
+						if (otherFullPath.Length > 0 && otherFullPath[otherFullPath.Length - 1] == Path.DirectorySeparatorChar)
 							otherFullPath = otherFullPath.Substring(0, otherFullPath.Length - 1);
 						return otherFullPath.EndsWith(checkedPath) &&
 								(otherFullPath.Length == checkedPath.Length || otherFullPath[otherFullPath.Length - checkedPath.Length - 1] == Path.DirectorySeparatorChar);
