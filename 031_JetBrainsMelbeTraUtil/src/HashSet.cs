@@ -368,11 +368,13 @@ namespace JetBrains.MelbeTra.Util
     #endregion
 
     /// <summary>
-    /// The copy uses the default comparer, not a custom one passed to the constructor.
+    /// The copy uses the same comparer as this set.
     /// </summary>
     public HashSet<T> Clone()
     {
-      return new HashSet<T>(this);
+      HashSet<T> result = new HashSet<T>(myTable.Comparer);
+      result.AddAll(this);
+      return result;
     }
   }
 }
