@@ -4,6 +4,7 @@ using System.IO;
 using System.Diagnostics;
 using System.Text;
 using System.Threading;
+using System.Runtime.CompilerServices;
 
 namespace JetBrains.MelbeTra.Util
 {
@@ -96,7 +97,8 @@ namespace JetBrains.MelbeTra.Util
 
     public static void Flush()
     {
-        ourLogWriter.Flush();
+        if (ourLogWriter != null)
+            ourLogWriter.Flush();
     }
 
     public static string LogFileName
@@ -131,6 +133,7 @@ namespace JetBrains.MelbeTra.Util
         return new String(' ', 2 * (ourLoggedEvents.Count + ourIndentLevel));
     }
 
+    [MethodImpl(MethodImplOptions.Synchronized)]
     private static void Log(object s)
     {
       try
@@ -178,6 +181,7 @@ namespace JetBrains.MelbeTra.Util
       return ourLogWriter;    
     }
       
+    [MethodImpl(MethodImplOptions.Synchronized)]
     public static void Init()
     {
         if (ourLogWriter != null) {
@@ -222,8 +226,9 @@ namespace JetBrains.MelbeTra.Util
 
     public static string GetLogContents()
     {
-        // Disposing the reader closes the log's stream, so writing after this call fails.
-        using (StreamReader sr = new StreamReader(ourLogWriter.BaseStream))
+        // Reads the file through a separate read-only stream, so the log stays open for writing.
+        Flush();
+        using (StreamReader sr = new StreamReader(File.Open(ourLogFileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
            return sr.ReadToEnd();
     }
 
