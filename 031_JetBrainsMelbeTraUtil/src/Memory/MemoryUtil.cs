@@ -183,6 +183,15 @@ namespace JetBrains.MelbeTra.Util.Memory
         }
 
         FieldInfo[] fields = type.GetFields(BindingFlags.Public|BindingFlags.NonPublic|BindingFlags.Static|BindingFlags.Instance);
+        if (from != null)
+        {
+          ArrayList fieldList = new ArrayList(fields);
+          for (Type baseType = type.BaseType; baseType != null; baseType = baseType.BaseType)
+            foreach(FieldInfo baseField in baseType.GetFields(BindingFlags.NonPublic|BindingFlags.Instance|BindingFlags.DeclaredOnly))
+              if (baseField.IsPrivate)
+                fieldList.Add(baseField);
+          fields = (FieldInfo[])fieldList.ToArray(typeof(FieldInfo));
+        }
 
         foreach(FieldInfo fi in fields)
         {
