@@ -70,6 +70,7 @@ namespace JetBrains.MelbeTra.Util.MetaData
       if (import != null)
       {        
         result = CreateAssembly(import, fileInfo.FullName);
+        if (result == null) return null;
         // The new assembly loads its own references from disk; then every cached assembly, this
         // one included, re-resolves without loading so earlier ones can bind to assemblies that
         // just arrived.
