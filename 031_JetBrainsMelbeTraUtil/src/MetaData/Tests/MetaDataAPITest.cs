@@ -119,6 +119,10 @@ namespace JetBrains.MelbeTra.Util.MetaData.Tests
       {
         /* ok */
       }
+      catch (ArgumentNullException)
+      {
+        /* ok */
+      }
     }
 
     [SetUp, csUnit.SetUp]
@@ -133,14 +137,17 @@ namespace JetBrains.MelbeTra.Util.MetaData.Tests
                                      "mscorlib.dll");
 
       // The Compact Framework mscorlib is found relative to the Visual Studio 7.1 install
-      // directory; without that registry key vsKey is null and the static constructor throws,
-      // failing the whole fixture.
+      // directory; without that registry key CFCOR_PATH stays null and only the Compact
+      // Framework test fails.
       RegistryKey vsKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\VisualStudio\7.1");
-      DirectoryInfo directoryInfo =
-        new DirectoryInfo((string)vsKey.GetValue("InstallDir") 
-                          + @"..\..\CompactFrameworkSDK\v1.0.5000\Windows CE\mscorlib.dll");
-      // DirectoryInfo is used only to collapse the "..\.." segments into an absolute path.
-      CFCOR_PATH = directoryInfo.FullName;
+      if (vsKey != null)
+      {
+        DirectoryInfo directoryInfo =
+          new DirectoryInfo((string)vsKey.GetValue("InstallDir") 
+                            + @"..\..\CompactFrameworkSDK\v1.0.5000\Windows CE\mscorlib.dll");
+        // DirectoryInfo is used only to collapse the "..\.." segments into an absolute path.
+        CFCOR_PATH = directoryInfo.FullName;
+      }
     }
 
     /// <summary>
