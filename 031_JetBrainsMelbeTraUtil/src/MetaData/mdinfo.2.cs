@@ -324,7 +324,7 @@ namespace JetBrains.MelbeTra.Util.MetaData
         [Out] out int pmr);
     int DefineImportMember(
         [MarshalAs(UnmanagedType.Interface), In] IMetaDataAssemblyImport pAssemImport,
-        [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 3), In] byte[] pbHashValue,
+        [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 2), In] byte[] pbHashValue,
         [In] int cbHashValue,
         [MarshalAs(UnmanagedType.Interface), In] IMetaDataImport pImport,
         [In] int mbMember,
