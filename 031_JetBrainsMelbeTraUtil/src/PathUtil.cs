@@ -32,7 +32,7 @@ namespace JetBrains.MelbeTra.Util
     {
       Uri uri = new Uri(typeof(PathUtil).Assembly.CodeBase);
       // Home is the parent of the folder holding this assembly, e.g. C:\R\bin\Util.dll gives C:\R.
-      ourHomePath = Directory.GetParent(Path.GetDirectoryName(uri.AbsolutePath)).FullName;
+      ourHomePath = Directory.GetParent(Path.GetDirectoryName(uri.LocalPath)).FullName;
     }
 
     /// <summary>
@@ -81,7 +81,7 @@ namespace JetBrains.MelbeTra.Util
       // The document's BaseURI is used, so a document loaded without a location has no usable path
       // here.
       string path = doc.BaseURI;
-      string absolutePath = new Uri(path).AbsolutePath;
+      string absolutePath = new Uri(path).LocalPath;
       return absolutePath;
     }
 
@@ -141,7 +141,7 @@ namespace JetBrains.MelbeTra.Util
     private static string GetTestDataPath()
     {
       Uri uri = new Uri(typeof(PathUtil).Assembly.CodeBase);
-      string curDirectory = Path.GetDirectoryName(uri.AbsolutePath);
+      string curDirectory = Path.GetDirectoryName(uri.LocalPath);
       return TryGetTestDataPath(curDirectory);
     }
 
