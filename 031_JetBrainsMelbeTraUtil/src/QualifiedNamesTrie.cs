@@ -176,7 +176,7 @@ namespace JetBrains.MelbeTra.Util
       /// </summary>
       private void EnsureChildrenMapCreated(QualifiedNamesTrie trie)
       {
-        if (myChildren == ourEmptyChildren)
+        if (myChildren == ourEmptyChildren || myChildren.Count == 0)
           myChildren = new Hashtable(trie.myHashCodeProvider, trie.myComparer);
       }
 
