@@ -232,6 +232,9 @@ namespace JetBrains.MelbeTra.Util
       catch(OverflowException)
       {
       }
+      catch(ArgumentException)
+      {
+      }
 
       // Unparseable text falls back to the attribute's default value.
       return defaultValue;
