@@ -148,12 +148,12 @@ namespace JetBrains.MelbeTra.Util
 
         /// <summary>
         /// Ordinal comparison of the range [Start, Start+Len) against the whole cached string.
-        /// Because it compares exactly Len characters, a longer cached string with the same prefix
-        /// also matches.
+        /// The cached string must be exactly Len characters long, so a longer cached string with
+        /// the same prefix does not match.
         /// </summary>
         protected override bool Compare(string s1)
         {
-          return string.Compare(myS, myStart, s1, 0, myLen) == 0;
+          return s1.Length == myLen && string.Compare(myS, myStart, s1, 0, myLen) == 0;
         }
 
         protected override string DoAction()
