@@ -45,6 +45,8 @@ namespace JetBrains.MelbeTra.Util {
             get { return myCaseSensitive; }
             set {
                 myCaseSensitive = value;
+                if (myPattern == null)
+                    return;
                 // myPatternLength is not updated here. It stays right only as long as lowercasing
                 // does not change the length.
                 myPatternArray = myCaseSensitive
@@ -227,7 +229,10 @@ namespace JetBrains.MelbeTra.Util {
                 result.Add(index);
                 // Starting one past the last match lets matches overlap, e.g. "aa" in "aaa" is
                 // found at 0 and 1.
-                startOffset = index + 1;
+                if (myForwardDirection)
+                    startOffset = index + 1;
+                else
+                    endOffset = index + myPatternLength - 1;
             }
 
             return result;
