@@ -182,7 +182,7 @@ namespace JetBrains.MelbeTra.Util
         return new String[] { fqName.Substring(0, dotIndex), fqName.Substring(dotIndex + 1) };
 
       else
-  return new String[] { fqName, "" };
+  return new String[] { "", fqName };
     }
     
     /// <summary>This method will combine array of strings into single full-qualified
