@@ -82,19 +82,23 @@ namespace JetBrains.MelbeTra.Util {
     }
 
     /// <summary>
-    /// Rebuilds the table, keeping only entries whose key and value are both alive.
+    /// Removes in place every entry whose key or value is no longer alive.
     /// </summary>
     public void ClearDeadElements() {
-      Hashtable newData = new Hashtable(myData.Count, null, EquableWeakReferenceComparer.Instance);
-      foreach (DictionaryEntry entry in myData) {
-        WeakReference weakKey = (WeakReference)entry.Key;
-        WeakReference weakValue = (WeakReference)entry.Value;
-        if (weakKey.Target != null && weakKey.IsAlive &&
-            weakValue.Target != null && weakValue.IsAlive) {
-          newData[weakKey] = weakValue;              
+      lock (myData.SyncRoot) {
+        ArrayList deadKeys = new ArrayList();
+        foreach (DictionaryEntry entry in myData) {
+          WeakReference weakKey = (WeakReference)entry.Key;
+          WeakReference weakValue = (WeakReference)entry.Value;
+          if (!(weakKey.Target != null && weakKey.IsAlive &&
+                weakValue.Target != null && weakValue.IsAlive)) {
+            deadKeys.Add(weakKey);
+          }
+        }
+        foreach (object keyRef in deadKeys) {
+          myData.Remove(keyRef);
         }
       }
-      myData = newData;
     }
 
     private static ICollection MakeStrongCollection(IEnumerable enumerable) {
