@@ -187,7 +187,14 @@ namespace JetBrains.MelbeTra.Util
       // Enum.Parse takes the name that Enum.ToString writes, so enums round-trip by name.
       if (targetType.IsSubclassOf(typeof(Enum)))
       {
-        return Enum.Parse(targetType, value);
+        try
+        {
+          return Enum.Parse(targetType, value);
+        }
+        catch (ArgumentException exc) // Unknown name is a format problem of the stored value.
+        {
+          throw new FormatException(exc.Message, exc);
+        }
       }
       if (targetType.Equals(typeof(DateTime)))
       {
