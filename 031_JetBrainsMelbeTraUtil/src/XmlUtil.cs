@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml;
 
 namespace JetBrains.MelbeTra.Util
@@ -188,7 +189,7 @@ namespace JetBrains.MelbeTra.Util
         if(attrValue == null) return defaultValue;
         try
         {
-          return Convert.ToSingle(attrValue);
+          return Convert.ToSingle(attrValue, CultureInfo.InvariantCulture);
         }
         catch(FormatException)
         {
