@@ -289,10 +289,11 @@ namespace JetBrains.MelbeTra.VB.Psi.Gen
 							continue;
 						}
 						if (ReferenceEquals(tt, TokenType.TYPEOF_KEYWORD)) {
-							// Unlike the other branches, this one does not append the current
-							// tree, so the left-hand expression parsed so far is dropped from the
+							// Like the other branches, this one appends the current tree, so the
+							// left-hand expression parsed so far is the first child of the
 							// new TYPE_OF_IS_EXPRESSION node.
 							CompositeElement _1 = TreeElementFactory.CreateCompositeElement(ElementType.TYPE_OF_IS_EXPRESSION);
+							_1.AppendNewChild(_);
 							_ = _1;
 							__ = match(TokenType.TYPEOF_KEYWORD);
 							_.AppendNewChild(__);
