@@ -55,10 +55,10 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Caches
     private VBCachedElementCreator myCreator = new VBCachedElementCreator();
 
     /// <summary>
-    /// Changes can hold cached data only when they lie inside an IBlock (the element itself
-    /// counts); otherwise the cache need not be rebuilt for them.
+    /// Changes can hold cached data only when they lie outside any IBlock (the element itself
+    /// counts); changes inside a block need no cache rebuild.
     /// </summary>
-    public bool CanContainCachedData(IElement elementContainingChanges) => null != elementContainingChanges.GetContainingElement(typeof(IBlock), true);
+    public bool CanContainCachedData(IElement elementContainingChanges) => null == elementContainingChanges.GetContainingElement(typeof(IBlock), true);
     public CachedFile CreateCachedFile(CacheKey key) => new VBCachedFile((IVBFile)CachedElementUtil.GetFileByKey(key), key);
 
     public System.Collections.IEnumerable GetTopLevelDeclarations(IFile file)
