@@ -468,6 +468,28 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Caches
 			{
 				myType = OperatorType.UNKNOWN;
 			}
+			else
+			{
+				// The sign of a conversion is CType; Widening or Narrowing stands among the
+				// modifiers.
+				myType = OperatorType.OTHER;
+				if (tree.ModifierList != null)
+				{
+					foreach (ITokenNode modifier in tree.ModifierList.Modifiers)
+					{
+						switch (modifier.GetText().ToLower())
+						{
+							case "widening":
+								myType = OperatorType.IMPLICIT_CAST;
+								break;
+
+							case "narrowing":
+								myType = OperatorType.EXPLICIT_CAST;
+								break;
+						}
+					}
+				}
+			}
 		}
 
 		public override bool IsConstructor { get { return false; } }
