@@ -53,13 +53,13 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Caches
       case "set":
         myKind = AccessorKind.SETTER;
         break;
-      case "add":
+      case "addhandler":
         myKind = AccessorKind.ADDER;
         break;
-      case "remove":
+      case "removehandler":
         myKind = AccessorKind.REMOVER;
         break;
-      case "raise":
+      case "raiseevent":
         myKind =AccessorKind.FIRER;
         break;
       default:
