@@ -87,6 +87,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Caches
     /// </summary>
     public override void GetObjectData(SerializationInfo info, StreamingContext context)
     {
+      base.GetObjectData(info, context);
       info.AddValue(ReflectionFieldNames.MY_FIELDa, myList);
       CachedElementUtil.StoreSequence(info, myContents, ReflectionFieldNames.MY_FIELDb);
     }
