@@ -8,7 +8,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Caches
 {
 	/// <summary>
 	/// Cached field declaration; IsField is its only flag set. Its element type is CONSTANT and it
-	/// reports as read-only.
+	/// reports as assignable.
 	/// </summary>
 	[Serializable]
 	internal sealed class VBField : VBFieldBase
@@ -30,7 +30,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Caches
 
 		public override bool IsRValue { get { return true; } }
 
-		public override bool IsLValue { get { return false; } }
+		public override bool IsLValue { get { return true; } }
 		
 		public override DeclaredElementType GetElementType() { return VBDeclaredElementType.CONSTANT; }
 
