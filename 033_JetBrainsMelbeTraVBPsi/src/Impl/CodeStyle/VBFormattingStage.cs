@@ -61,6 +61,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.CodeStyle
       // need.
       if (Child1.NextSibling == Child2)
       {
+        mySpaceFirst = mySpaceLast = null;
         ITokenNode last2 = null, first2 = null;
         // Either child may contain no tokens, for example an empty section. The neighbouring token
         // is then found from the other side.
