@@ -217,10 +217,10 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
                     } 
                     // This checks the child found before the parameter list step, not a freshly
                     // fetched one.
-                    if (child.type == TokenType.LINE_TERMINATOR) {
+                    if (child != null && child.type == TokenType.LINE_TERMINATOR) {
                             while (true) { 
                                 child = GetNextFilteredChild(prev);
-                                if (child == null) { return (IBlockNode) result; } else if (child.type == TokenType.LINE_TERMINATOR) { prev = (TreeElement) child; } else { return (IBlockNode) result; }
+                                if (child == null) { return (IBlockNode) result; } else if (child.type == TokenType.LINE_TERMINATOR) { prev = (TreeElement) child; } else { break; }
                                 if (child.type != TokenType.LINE_TERMINATOR) break;
                             }
                     } 
@@ -243,9 +243,9 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
                                     }
                                 } 
                                 else { 
-                                    return (IBlockNode) result;
+                                    break;
                                 }
-                                if (child.type != TokenType.LINE_TERMINATOR) break;
+                                if (child == null || child.type != TokenType.LINE_TERMINATOR) break;
                             }
                     } 
                     // Same replace, insert or delete rule as the other setters, applied at the
@@ -276,7 +276,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
                                 child = GetNextFilteredChild(prev);
                                 if (child == null)
                                 {
-                                    result = prev = (TreeElement) ModificationUtil.AddChildAfter(this, prev, TreeElementFactory.CreateErrorElement(string.Empty));
+                                    prev = (TreeElement) ModificationUtil.AddChildAfter(this, prev, TreeElementFactory.CreateErrorElement(string.Empty));
                                 } 
                                 else if (child.type == TokenType.LINE_TERMINATOR) { 
                                     if (param != null) { prev = (TreeElement) child; }
@@ -288,7 +288,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
                                 else { 
                                     return (IBlockNode) result;
                                 }
-                                if (child.type != TokenType.LINE_TERMINATOR) break;
+                                if (child == null || child.type != TokenType.LINE_TERMINATOR) break;
                             }
                     } 
                     return (IBlockNode) result;
