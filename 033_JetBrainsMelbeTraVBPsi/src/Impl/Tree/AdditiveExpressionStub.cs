@@ -266,6 +266,8 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         // The sign must follow the left operand directly. A PLUS or a MINUS is accepted, and its
         // kind is kept as it is.
         current = GetNextFilteredChild(anchor);
+        if (current == null)
+          return ((IExpression) (last));
         if (current.type == TokenType.PLUS)
         {
           current = GetNextFilteredChild(anchor);
@@ -341,6 +343,8 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         else
           return ((IExpressionNode) (last));
         current = GetNextFilteredChild(anchor);
+        if (current == null)
+          return ((IExpressionNode) (last));
         if (current.type == TokenType.PLUS)
         {
           current = GetNextFilteredChild(anchor);
