@@ -163,7 +163,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
             if (child == null) return (IBlockNode) toReturn;
             if (child.type == TokenType.LINE_TERMINATOR) anchor = child;
             else return (IBlockNode) toReturn;
-          } while (child.type == TokenType.LINE_TERMINATOR);
+          } while (this.GetNextFilteredChild(anchor) != null && this.GetNextFilteredChild(anchor).type == TokenType.LINE_TERMINATOR);
         }
         // Here anchor is the last child that belongs before the block, or null if the walk stopped
         // before anything was matched.
@@ -297,22 +297,24 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
         }
         child = this.GetNextFilteredChild(anchor);
         // If nothing follows the variable, an empty error element is appended and becomes the
-        // anchor. This happens even when param is null, and the expression is then added after
-        // that element.
-        if (child == null) toReturn = anchor = (TreeElement) ModificationUtil.AddChildAfter(this, anchor, JetBrains.MelbeTra.Psi.Impl.Tree.TreeElementFactory.CreateErrorElement(string.Empty));
+        // anchor, and the expression is then added after that element. A null param changes
+        // nothing.
+        if (child == null) {
+          if (param == null) return null;
+          toReturn = anchor = (TreeElement) ModificationUtil.AddChildAfter(this, anchor, JetBrains.MelbeTra.Psi.Impl.Tree.TreeElementFactory.CreateErrorElement(string.Empty));
+        }
         else
         if (child.type == TokenType.WHEN_KEYWORD) {
           if (param != null) {
             anchor = child;
           }
           else {
-            anchor = this.GetNextFilteredChild(child);
             ModificationUtil.DeleteChild(child);
           }
         }
         else return (IExpression) toReturn;
-        // When the When keyword was deleted, anchor is the child that followed it. That child is
-        // tested next, so a filter expression there is deleted as well.
+        // When the When keyword was deleted, anchor stays on the child before it. The child that
+        // followed it is tested next, so a filter expression there is deleted as well.
         child = this.GetNextFilteredChild(anchor);
         if (child == null) {
           if (param == null) return null;
@@ -360,14 +362,16 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
           else return (IExpressionNode) toReturn;
         }
         child = this.GetNextFilteredChild(anchor);
-        if (child == null) toReturn = anchor = (TreeElement) ModificationUtil.AddChildAfter(this, anchor, JetBrains.MelbeTra.Psi.Impl.Tree.TreeElementFactory.CreateErrorElement(string.Empty));
+        if (child == null) {
+          if (param == null) return null;
+          toReturn = anchor = (TreeElement) ModificationUtil.AddChildAfter(this, anchor, JetBrains.MelbeTra.Psi.Impl.Tree.TreeElementFactory.CreateErrorElement(string.Empty));
+        }
         else
         if (child.type == TokenType.WHEN_KEYWORD) {
           if (param != null) {
             anchor = child;
           }
           else {
-            anchor = this.GetNextFilteredChild(child);
             ModificationUtil.DeleteChild(child);
           }
         }
