@@ -375,8 +375,8 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 
               }
 
-              // The following line terminators are stepped over one by one. The loop ends only by
-              // returning, so the method returns null when the walk reaches the terminators here.
+              // The following line terminators are stepped over one by one. The loop ends at the
+              // first child that is not a line terminator, or returns null at the end of the children.
               if (someElement.type == TokenType.LINE_TERMINATOR) 
               {
                 do {
@@ -386,7 +386,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 
                     if(someElement.type == TokenType.LINE_TERMINATOR)
                        anchorBeforeInsertedElement = someElement;
-                    else return null;
+                    else break;
 
                 } while(someElement.type == TokenType.LINE_TERMINATOR);
               }
@@ -423,8 +423,8 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
                               ModificationUtil.DeleteChild(someElement);
                           }
                       }
-                      else return null;
-                  } while(someElement.type == 
+                      else break;
+                  } while(someElement != null && someElement.type == 
                                      TokenType.LINE_TERMINATOR);
               }
 
@@ -482,7 +482,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 
                       if(someElement == null)
                       {
-                          newElement = anchorBeforeInsertedElement = (TreeElement) 
+                          anchorBeforeInsertedElement = (TreeElement) 
                                        ModificationUtil.AddChildAfter(this, 
                                                                       anchorBeforeInsertedElement, 
                                                                       TreeElementFactory.CreateErrorElement(""));
@@ -501,7 +501,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
                           }
                       }
                       else return (IBlockNode) newElement;
-                  } while(someElement.type == 
+                  } while(someElement != null && someElement.type == 
                                      TokenType.LINE_TERMINATOR);
               }
 
