@@ -171,12 +171,16 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
                     else
                         return newChild;
 
-                    // If nothing follows the name, an empty error element is added at the '='
-                    // position. It acts as the anchor, so the expression is placed after the '='
-                    // slot rather than straight after the name.
+                    // If nothing follows the name and a value is being set, an empty error element
+                    // is added at the '=' position. It acts as the anchor, so the expression is
+                    // placed after the '=' slot rather than straight after the name.
                     firstChild = GetNextFilteredChild(anchor);
                     if (firstChild == null)
+                    {
+                        if (param == null)
+                            return null;
                         anchor = (TreeElement) ModificationUtil.AddChildAfter(this, anchor, TreeElementFactory.CreateErrorElement(string.Empty));
+                    }
                     else if (ReferenceEquals(firstChild.type, TokenType.EQ))
                     {
                         // When setting a value, an existing '=' is kept and the expression is
@@ -185,9 +189,8 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
                             anchor = firstChild;
                         else
                         {
-                            // Clearing the initializer also removes the '='. The anchor is moved
-                            // to the next child before the delete.
-                            anchor = GetNextFilteredChild(firstChild);
+                            // Clearing the initializer also removes the '='. The anchor stays on
+                            // the name, so the expression is found next.
                             ModificationUtil.DeleteChild(firstChild);
                         }
                     }
@@ -299,7 +302,11 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
                     // expression is placed after it.
                     firstChild = GetNextFilteredChild(anchor);
                     if (firstChild == null)
+                    {
+                        if (param == null)
+                            return null;
                         anchor = (TreeElement) ModificationUtil.AddChildAfter(this, anchor, TreeElementFactory.CreateErrorElement(string.Empty));
+                    }
                     else if (ReferenceEquals(firstChild.type, TokenType.EQ))
                     {
                         if (param != null)
@@ -307,7 +314,6 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
                         else
                         {
                             // Removing the initializer also removes its '='.
-                            anchor = GetNextFilteredChild(firstChild);
                             ModificationUtil.DeleteChild(firstChild);
                         }
                     }
