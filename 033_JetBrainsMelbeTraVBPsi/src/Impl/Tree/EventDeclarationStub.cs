@@ -807,13 +807,12 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
                     }
                 }
                 anchorAfter = GetNextFilteredChild(anchorBefore);
-                // Unlike the other optional slots, this access has no null check. A declaration
-                // that ends right after the name or the type parameters will dereference null
-                // here.
-                if (ReferenceEquals(anchorAfter.type, ElementType.PARAMETER_LIST))
+                // A declaration that ends right after the name or the type parameters takes the
+                // first branch, which appends param.
+                if (anchorAfter == null || ReferenceEquals(anchorAfter.type, ElementType.PARAMETER_LIST))
                 {
-                    // Re-reads the parameter list found above, so only the replace-or-delete
-                    // branch can actually run on this path.
+                    // Re-reads the child found above. With no child, param is appended; otherwise
+                    // only the replace-or-delete branch can run on this path.
                     anchorAfter = GetNextFilteredChild(anchorBefore);
                     if (anchorAfter == null)
                     {
@@ -1038,9 +1037,9 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
                     }
                 }
                 anchorAfter = GetNextFilteredChild(anchorBefore);
-                // Same missing null check as in SetParameterList. A declaration that ends after
-                // the name or type parameters fails here.
-                if (ReferenceEquals(anchorAfter.type, ElementType.PARAMETER_LIST))
+                // A declaration that ends after the name or type parameters falls through to the
+                // last branch, which for a type adds an error element in place of As, then the type.
+                if (anchorAfter != null && ReferenceEquals(anchorAfter.type, ElementType.PARAMETER_LIST))
                 {
                     anchorAfter = GetNextFilteredChild(anchorBefore);
                     if (anchorAfter == null)
@@ -1070,7 +1069,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
                         return (IReferenceName)resultTree;
                     }
                 }
-                else if (ReferenceEquals(anchorAfter.type, TokenType.AS_KEYWORD))
+                else if (anchorAfter != null && ReferenceEquals(anchorAfter.type, TokenType.AS_KEYWORD))
                 {
                     // As form: step past the As keyword (with a null param it is deleted instead),
                     // then replace, insert or delete the reference name that follows.
@@ -1087,7 +1086,6 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
                         }
                         else
                         {
-                            anchorBefore = GetNextFilteredChild(anchorAfter);
                             ModificationUtil.DeleteChild(anchorAfter);
                         }
                     }
@@ -1095,7 +1093,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
                     {
                         return (IReferenceName)resultTree;
                     }
-                    // The anchor is now the As keyword, or the child after a deleted As. The type
+                    // The anchor is now the As keyword, or the child before a deleted As. The type
                     // slot comes next.
                     anchorAfter = GetNextFilteredChild(anchorBefore);
                     if (anchorAfter == null)
@@ -1143,6 +1141,10 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
                     {
                         // If no child remains, an empty error element stands in for the missing As
                         // keyword before the type is handled.
+                        if (param == null)
+                        {
+                            return null;
+                        }
                         resultTree = anchorBefore = (TreeElement)ModificationUtil.AddChildAfter(this, anchorBefore, TreeElementFactory.CreateErrorElement(string.Empty));
                     }
                     else if (ReferenceEquals(anchorAfter.type, TokenType.AS_KEYWORD))
@@ -1286,8 +1288,8 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
                     }
                 }
                 anchorAfter = GetNextFilteredChild(anchorBefore);
-                // anchorAfter is not checked for null before this access, the same as in SetType.
-                if (ReferenceEquals(anchorAfter.type, ElementType.PARAMETER_LIST))
+                // A null anchorAfter falls through to the last branch, the same as in SetType.
+                if (anchorAfter != null && ReferenceEquals(anchorAfter.type, ElementType.PARAMETER_LIST))
                 {
                     anchorAfter = GetNextFilteredChild(anchorBefore);
                     if (anchorAfter == null)
@@ -1313,7 +1315,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
                         return (IReferenceNameNode)resultTree;
                     }
                 }
-                else if (ReferenceEquals(anchorAfter.type, TokenType.AS_KEYWORD))
+                else if (anchorAfter != null && ReferenceEquals(anchorAfter.type, TokenType.AS_KEYWORD))
                 {
                     anchorAfter = GetNextFilteredChild(anchorBefore);
                     if (anchorAfter == null)
@@ -1328,7 +1330,6 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
                         }
                         else
                         {
-                            anchorBefore = GetNextFilteredChild(anchorAfter);
                             ModificationUtil.DeleteChild(anchorAfter);
                         }
                     }
@@ -1375,6 +1376,10 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
                     anchorAfter = GetNextFilteredChild(anchorBefore);
                     if (anchorAfter == null)
                     {
+                        if (param == null)
+                        {
+                            return null;
+                        }
                         resultTree = anchorBefore = (TreeElement)ModificationUtil.AddChildAfter(this, anchorBefore, TreeElementFactory.CreateErrorElement(string.Empty));
                     }
                     else if (ReferenceEquals(anchorAfter.type, TokenType.AS_KEYWORD))
