@@ -136,9 +136,11 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
           anchorTreeNode = firstChild;
         else
           return (IExpression) result;
-        // This reads the child after the left operand. It is not checked for null, so a node
-        // holding only a left operand would throw on the .type access below.
+        // This reads the child after the left operand. A node holding only a left operand
+        // returns null here.
         firstChild = GetNextFilteredChild(anchorTreeNode);
+        if (firstChild == null)
+          return (IExpression) result;
         if (firstChild.type == TokenType.LTLT)
         {
           // The same sibling is fetched again and checked again so that the anchor moves onto the
@@ -213,6 +215,8 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         else
           return (IExpressionNode) result;
         firstChild = GetNextFilteredChild(anchorTreeNode);
+        if (firstChild == null)
+          return (IExpressionNode) result;
         if (firstChild.type == TokenType.LTLT)
         {
           firstChild = GetNextFilteredChild(anchorTreeNode);
