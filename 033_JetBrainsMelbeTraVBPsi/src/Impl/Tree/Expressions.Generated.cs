@@ -300,6 +300,9 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
           // When Bound1 is the last child, an empty error element is appended where To should be,
           // and the new bound then goes after it. The To keyword itself is never created here, so
           // GetChildRole will not give role 103 to the bound added this way.
+          if ((param == null)) {
+            return null;
+          }
           result = anchor = ((TreeElement)(ModificationUtil.AddChildAfter(this, anchor, TreeElementFactory.CreateErrorElement(string.Empty))));
         }
         else {
@@ -310,7 +313,6 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
               anchor = firstChild;
             }
             else {
-              anchor = this.GetNextFilteredChild(firstChild);
               ModificationUtil.DeleteChild(firstChild);
             }
           }
@@ -320,7 +322,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
             return ((IExpressionNode)(result));
           }
         }
-        // The anchor is now To, or for a null argument the child after the deleted To, so the next
+        // The anchor is now To, or for a null argument Bound1 with To already deleted, so the next
         // child is where the upper bound belongs.
         firstChild = this.GetNextFilteredChild(anchor);
         if ((firstChild == null)) {
