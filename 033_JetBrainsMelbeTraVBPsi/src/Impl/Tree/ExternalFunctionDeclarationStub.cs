@@ -1099,7 +1099,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 				}
 				curChild = GetNextFilteredChild(anchor);
 				if (curChild == null)
-					current = anchor = (TreeElement) ModificationUtil.AddChildAfter(this, anchor, TreeElementFactory.CreateErrorElement(String.Empty));
+					anchor = (TreeElement) ModificationUtil.AddChildAfter(this, anchor, TreeElementFactory.CreateErrorElement(String.Empty));
 				else if (curChild.type == ElementType.USER_TYPE_USAGE || curChild.type == ElementType.PREDEFINED_TYPE_USAGE)
 				{
 					if (param != null)
