@@ -418,6 +418,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
                 // The loop-variable slot accepts a declaration or a simple expression. Each case
                 // re-reads the same sibling before advancing the anchor past it.
                 nextSibling = GetNextFilteredChild(active);
+                if (nextSibling == null) return null;
                 if (nextSibling.type == ElementType.LOOP_CONTROL_VARIABLE_DECLARATION)
                 {
                     nextSibling = GetNextFilteredChild(active);
@@ -545,7 +546,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
                         }
                         else
                         {
-                            return null;
+                            break;
                         }
                     } while (nextSibling.type == TokenType.LINE_TERMINATOR);
                 }
@@ -632,6 +633,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
                     return null;
                 }
                 nextSibling = GetNextFilteredChild(active);
+                if (nextSibling == null) return null;
                 if (nextSibling.type == ElementType.LOOP_CONTROL_VARIABLE_DECLARATION)
                 {
                     nextSibling = GetNextFilteredChild(active);
@@ -796,6 +798,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
                     return null;
                 }
                 nextSibling = GetNextFilteredChild(active);
+                if (nextSibling == null) return null;
                 if (nextSibling.type == ElementType.LOOP_CONTROL_VARIABLE_DECLARATION)
                 {
                     nextSibling = GetNextFilteredChild(active);
@@ -961,7 +964,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
                 // The slot's current occupant decides the branch. An existing declaration or
                 // simple expression is replaced, or deleted when param is null. Any other node has
                 // param inserted before it.
-                if (nextSibling.type == ElementType.LOOP_CONTROL_VARIABLE_DECLARATION)
+                if (nextSibling == null || nextSibling.type == ElementType.LOOP_CONTROL_VARIABLE_DECLARATION)
                 {
                     nextSibling = GetNextFilteredChild(active);
                     if (nextSibling == null)
@@ -1129,6 +1132,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
                     return null;
                 }
                 nextSibling = GetNextFilteredChild(active);
+                if (nextSibling == null) return null;
                 if (nextSibling.type == ElementType.LOOP_CONTROL_VARIABLE_DECLARATION)
                 {
                     nextSibling = GetNextFilteredChild(active);
@@ -1252,7 +1256,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
                         }
                         else
                         {
-                            return null;
+                            break;
                         }
                     } while (nextSibling.type == TokenType.LINE_TERMINATOR);
                 }
@@ -1288,7 +1292,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
                         }
                         else
                         {
-                            return null;
+                            break;
                         }
                     } while (nextSibling.type == TokenType.LINE_TERMINATOR);
                 }
