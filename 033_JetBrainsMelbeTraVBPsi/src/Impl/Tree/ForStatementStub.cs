@@ -565,6 +565,10 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
           return (IBlockNode) newChild;
         }
         firstChild = GetNextFilteredChild(anchor);
+        if (firstChild == null)
+        {
+          return (IBlockNode) newChild;
+        }
         // Loop-variable slot. As in GetChildRole, it accepts a declaration or one of the 13
         // expression kinds.
         if (firstChild.type == ElementType.LOOP_CONTROL_VARIABLE_DECLARATION)
@@ -715,7 +719,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
                     }
                     else
                     {
-                        return (IBlockNode)newChild;
+                        break;
                     }
                 }
                 while (firstChild.type == TokenType.LINE_TERMINATOR);
@@ -799,6 +803,10 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
           return (IExpression) newChild;
         }
         firstChild = GetNextFilteredChild(anchor);
+        if (firstChild == null)
+        {
+          return (IExpression) newChild;
+        }
         if (firstChild.type == ElementType.LOOP_CONTROL_VARIABLE_DECLARATION)
         {
           firstChild = GetNextFilteredChild(anchor);
@@ -949,6 +957,10 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
           return (IExpressionNode) newChild;
         }
         firstChild = GetNextFilteredChild(anchor);
+        if (firstChild == null)
+        {
+          return (IExpressionNode) newChild;
+        }
         if (firstChild.type == ElementType.LOOP_CONTROL_VARIABLE_DECLARATION)
         {
           firstChild = GetNextFilteredChild(anchor);
@@ -1099,7 +1111,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         firstChild = GetNextFilteredChild(anchor);
         // The slot holds an existing declaration. It is replaced by param, or deleted when param
         // is null.
-        if (firstChild.type == ElementType.LOOP_CONTROL_VARIABLE_DECLARATION)
+        if (firstChild == null || firstChild.type == ElementType.LOOP_CONTROL_VARIABLE_DECLARATION)
         {
           firstChild = GetNextFilteredChild(anchor);
           if (firstChild == null)
@@ -1242,6 +1254,10 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
           return (INextClauseNode) newChild;
         }
         firstChild = GetNextFilteredChild(anchor);
+        if (firstChild == null)
+        {
+          return (INextClauseNode) newChild;
+        }
         if (firstChild.type == ElementType.LOOP_CONTROL_VARIABLE_DECLARATION)
         {
           firstChild = GetNextFilteredChild(anchor);
@@ -1387,7 +1403,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
                     }
                     else
                     {
-                        return (INextClauseNode)newChild;
+                        break;
                     }
                 }
                 while (firstChild.type == TokenType.LINE_TERMINATOR);
@@ -1429,7 +1445,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
                     }
                     else
                     {
-                        return (INextClauseNode)newChild;
+                        break;
                     }
                 }
                 while (firstChild.type == TokenType.LINE_TERMINATOR);
@@ -1507,6 +1523,10 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
           return (IExpression) newChild;
         }
         firstChild = GetNextFilteredChild(anchor);
+        if (firstChild == null)
+        {
+          return (IExpression) newChild;
+        }
         if (firstChild.type == ElementType.LOOP_CONTROL_VARIABLE_DECLARATION)
         {
           firstChild = GetNextFilteredChild(anchor);
@@ -1628,6 +1648,10 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
           return (IExpressionNode) newChild;
         }
         firstChild = GetNextFilteredChild(anchor);
+        if (firstChild == null)
+        {
+          return (IExpressionNode) newChild;
+        }
         if (firstChild.type == ElementType.LOOP_CONTROL_VARIABLE_DECLARATION)
         {
           firstChild = GetNextFilteredChild(anchor);
@@ -1749,6 +1773,10 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
           return (IExpression) newChild;
         }
         firstChild = GetNextFilteredChild(anchor);
+        if (firstChild == null)
+        {
+          return (IExpression) newChild;
+        }
         if (firstChild.type == ElementType.LOOP_CONTROL_VARIABLE_DECLARATION)
         {
           firstChild = GetNextFilteredChild(anchor);
@@ -1858,9 +1886,8 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
           }
           else
           {
-            // With a null param, the STEP keyword itself is deleted and anchor moves to the child
-            // that followed it.
-            anchor = GetNextFilteredChild(firstChild);
+            // With a null param, the STEP keyword itself is deleted and anchor stays on the end
+            // expression, so the step expression after it is removed next.
             ModificationUtil.DeleteChild(firstChild);
           }
         }
@@ -1936,6 +1963,10 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
           return (IExpressionNode) newChild;
         }
         firstChild = GetNextFilteredChild(anchor);
+        if (firstChild == null)
+        {
+          return (IExpressionNode) newChild;
+        }
         if (firstChild.type == ElementType.LOOP_CONTROL_VARIABLE_DECLARATION)
         {
           firstChild = GetNextFilteredChild(anchor);
@@ -2042,7 +2073,6 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
           }
           else
           {
-            anchor = GetNextFilteredChild(firstChild);
             ModificationUtil.DeleteChild(firstChild);
           }
         }
