@@ -303,7 +303,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
           return ((IBlockNode) lastChild);
         
         next = GetNextFilteredChild(anchor);
-        if (next.type == TokenType.THEN_KEYWORD) {
+        if (next != null && next.type == TokenType.THEN_KEYWORD) {
           next = GetNextFilteredChild(anchor);
           if (next == null)
             return ((IBlockNode) lastChild);
@@ -315,13 +315,13 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 
           next = GetNextFilteredChild(anchor);
           // A single-line If has no block to set.
-          if (IsStatement(next.type))
+          if (next != null && IsStatement(next.type))
             return null;
         }
 
         // Only a line terminator or an existing block may follow the header. Any other node leaves
         // the tree unchanged.
-        if (next.type != TokenType.LINE_TERMINATOR && next.type != ElementType.BLOCK)
+        if (next != null && next.type != TokenType.LINE_TERMINATOR && next.type != ElementType.BLOCK)
           return (null);
 
         next = GetNextFilteredChild(anchor);
