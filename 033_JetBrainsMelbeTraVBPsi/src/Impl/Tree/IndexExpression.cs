@@ -51,7 +51,8 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
       else if (expText == "ASC" || expText == "ASCW")
       {
         // Asc("Hello") uses only the first character, so it gives 72.
-        string st = argValue.ToString();
+        object value = argValue.ObjectValue();
+        string st = value is char ? value.ToString() : value as string;
         // An empty string has no first character, so it cannot be folded.
         if (st == null || st.Length == 0)
         {
