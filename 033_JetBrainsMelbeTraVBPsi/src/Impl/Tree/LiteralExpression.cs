@@ -76,6 +76,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 			IntegerLiteralType type = IntegerLiteralType.INT;
 			IntegerLiteralBase _base = IntegerLiteralBase.DEC;
 			bool unsigned = false;
+			bool hasTypeSuffix = text.EndsWith("s") || text.EndsWith("i") || text.EndsWith("l");
 
 			if (text.EndsWith("s")) {
 				type = IntegerLiteralType.SHORT;
@@ -107,6 +108,11 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 					if (unsigned) {
 						return new ConstantValue(Convert.ToUInt32(text, (int)_base));
 					} else {
+						if (_base == IntegerLiteralBase.DEC && !hasTypeSuffix) {
+							long value = Convert.ToInt64(text, (int)_base);
+							if (value > int.MaxValue)
+								return new ConstantValue(value);
+						}
 						return new ConstantValue(Convert.ToInt32(text, (int)_base));
 					}
 				case IntegerLiteralType.SHORT:
