@@ -438,6 +438,8 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         else
           return null;
         firstChild = GetNextFilteredChild(anchor);
+        if (firstChild == null)
+          return null;
         if (firstChild.type == TokenType.AND_KEYWORD) {
           firstChild = GetNextFilteredChild(anchor);
           if (firstChild == null)
@@ -572,6 +574,8 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         else
           return null;
         firstChild = GetNextFilteredChild(anchor);
+        if (firstChild == null)
+          return null;
         if (firstChild.type == TokenType.AND_KEYWORD) {
           firstChild = GetNextFilteredChild(anchor);
           if (firstChild == null)
