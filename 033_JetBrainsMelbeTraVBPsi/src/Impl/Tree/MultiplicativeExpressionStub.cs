@@ -350,6 +350,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
           return retVal;
         }
         oldChild = GetNextFilteredChild(cur);
+        if (oldChild == null) return retVal;
         // The sign check looks at the child just after the left operand. The lookup from cur is
         // then repeated to settle on that token before moving past it.
         if (oldChild.type == TokenType.ASTERISK)
@@ -510,6 +511,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
           return retVal;
         }
         oldChild = GetNextFilteredChild(cur);
+        if (oldChild == null) return retVal;
         if (oldChild.type == TokenType.ASTERISK)
         {
           oldChild = GetNextFilteredChild(cur);
