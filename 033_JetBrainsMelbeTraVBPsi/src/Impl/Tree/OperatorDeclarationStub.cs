@@ -561,6 +561,7 @@ abstract class OperatorDeclarationStub : VBCachedDeclarationBase, IOperatorDecla
                 // | (AND_KEYWORD AND_KEYWORD) | (OR_KEYWORD OR_KEYWORD) | (XOR_KEYWORD XOR_KEYWORD) | (XOR XOR) | (LTLT LTLT)
                 // | (GTGT GTGT) | (EQ EQ) | (NE NE) | (LE LE) | (GE GE) | (LT LT) | (GT GT));
                 temp = GetNextFilteredChild(old);
+                if (temp == null) return (IBlockNode)body;
                 if (temp.type == TokenType.PLUS) {
                 if (temp.type == TokenType.PLUS) {
                     old = temp;
@@ -910,6 +911,7 @@ abstract class OperatorDeclarationStub : VBCachedDeclarationBase, IOperatorDecla
                 // | (AND_KEYWORD AND_KEYWORD) | (OR_KEYWORD OR_KEYWORD) | (XOR_KEYWORD XOR_KEYWORD) | (XOR XOR) | (LTLT LTLT)
                 // | (GTGT GTGT) | (EQ EQ) | (NE NE) | (LE LE) | (GE GE) | (LT LT) | (GT GT));
                 temp = GetNextFilteredChild(old);
+                if (temp == null) return (IParameterListNode)body;
                 if (temp.type == TokenType.PLUS) {
                 if (temp.type == TokenType.PLUS) {
                     old = temp;
@@ -1091,6 +1093,7 @@ abstract class OperatorDeclarationStub : VBCachedDeclarationBase, IOperatorDecla
                 // | (AND_KEYWORD AND_KEYWORD) | (OR_KEYWORD OR_KEYWORD) | (XOR_KEYWORD XOR_KEYWORD) | (XOR XOR) | (LTLT LTLT)
                 // | (GTGT GTGT) | (EQ EQ) | (NE NE) | (LE LE) | (GE GE) | (LT LT) | (GT GT));
                 temp = GetNextFilteredChild(old);
+                if (temp == null) return (IAttributeListNode)body;
                 if (temp.type == TokenType.PLUS) {
                 if (temp.type == TokenType.PLUS) {
                     old = temp;
@@ -1350,6 +1353,7 @@ abstract class OperatorDeclarationStub : VBCachedDeclarationBase, IOperatorDecla
                 // | (AND_KEYWORD AND_KEYWORD) | (OR_KEYWORD OR_KEYWORD) | (XOR_KEYWORD XOR_KEYWORD) | (XOR XOR) | (LTLT LTLT)
                 // | (GTGT GTGT) | (EQ EQ) | (NE NE) | (LE LE) | (GE GE) | (LT LT) | (GT GT));
                 temp = GetNextFilteredChild(old);
+                if (temp == null) return (ITypeUsageNode)body;
                 if (temp.type == TokenType.PLUS) {
                 if (temp.type == TokenType.PLUS) {
                     old = temp;
