@@ -174,7 +174,8 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         }
         #endregion
         #region Generate VB_MODIFIER
-        while (first.type == TokenType.BYREF_KEYWORD || first.type == TokenType.BYVAL_KEYWORD || first.type == TokenType.OPTIONAL_KEYWORD || first.type == TokenType.PARAMARRAY_KEYWORD)
+        first = GetNextFilteredChild(anchor);
+        while (first != null && (first.type == TokenType.BYREF_KEYWORD || first.type == TokenType.BYVAL_KEYWORD || first.type == TokenType.OPTIONAL_KEYWORD || first.type == TokenType.PARAMARRAY_KEYWORD))
         {
           first = GetNextFilteredChild(anchor);
           if (first.type == TokenType.BYVAL_KEYWORD) {
@@ -204,6 +205,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
           else {
             return null;
           }
+          first = GetNextFilteredChild(anchor);
         }
         #endregion
         #region Generate VB_NAME
@@ -264,7 +266,8 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         }
         #endregion
         #region Generate VB_MODIFIER
-        while (first.type == TokenType.BYREF_KEYWORD || first.type == TokenType.BYVAL_KEYWORD || first.type == TokenType.OPTIONAL_KEYWORD || first.type == TokenType.PARAMARRAY_KEYWORD)
+        first = GetNextFilteredChild(anchor);
+        while (first != null && (first.type == TokenType.BYREF_KEYWORD || first.type == TokenType.BYVAL_KEYWORD || first.type == TokenType.OPTIONAL_KEYWORD || first.type == TokenType.PARAMARRAY_KEYWORD))
         {
           first = GetNextFilteredChild(anchor);
           if (first.type == TokenType.BYVAL_KEYWORD) {
@@ -294,6 +297,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
           else {
             return null;
           }
+          first = GetNextFilteredChild(anchor);
         }
         #endregion
         #region Generate VB_NAME
@@ -343,7 +347,6 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
           if (param != null) {
             anchor = first;
           } else {
-            anchor = GetNextFilteredChild(first);
             ModificationUtil.DeleteChild(first);
           }
         } else {
@@ -403,7 +406,8 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         }
         #endregion
         #region Generate VB_MODIFIER
-        while (first.type == TokenType.BYREF_KEYWORD || first.type == TokenType.BYVAL_KEYWORD || first.type == TokenType.OPTIONAL_KEYWORD || first.type == TokenType.PARAMARRAY_KEYWORD)
+        first = GetNextFilteredChild(anchor);
+        while (first != null && (first.type == TokenType.BYREF_KEYWORD || first.type == TokenType.BYVAL_KEYWORD || first.type == TokenType.OPTIONAL_KEYWORD || first.type == TokenType.PARAMARRAY_KEYWORD))
         {
           first = GetNextFilteredChild(anchor);
           if (first.type == TokenType.BYVAL_KEYWORD) {
@@ -433,6 +437,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
           else {
             return null;
           }
+          first = GetNextFilteredChild(anchor);
         }
         #endregion
         #region Generate VB_NAME
@@ -477,7 +482,6 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
           if (param != null) {
             anchor = first;
           } else {
-            anchor = GetNextFilteredChild(first);
             ModificationUtil.DeleteChild(first);
           }
         } else {
@@ -531,7 +535,8 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         }
         #endregion
         #region Generate VB_MODIFIER
-        while (first.type == TokenType.BYREF_KEYWORD || first.type == TokenType.BYVAL_KEYWORD || first.type == TokenType.OPTIONAL_KEYWORD || first.type == TokenType.PARAMARRAY_KEYWORD)
+        first = GetNextFilteredChild(anchor);
+        while (first != null && (first.type == TokenType.BYREF_KEYWORD || first.type == TokenType.BYVAL_KEYWORD || first.type == TokenType.OPTIONAL_KEYWORD || first.type == TokenType.PARAMARRAY_KEYWORD))
         {
           first = GetNextFilteredChild(anchor);
           if (first.type == TokenType.BYVAL_KEYWORD) {
@@ -561,6 +566,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
           else {
             return null;
           }
+          first = GetNextFilteredChild(anchor);
         }
         #endregion
         #region Generate VB_NAME
@@ -612,7 +618,8 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         }
         #endregion
         #region Generate VB_MODIFIER
-        while (first.type == TokenType.BYREF_KEYWORD || first.type == TokenType.BYVAL_KEYWORD || first.type == TokenType.OPTIONAL_KEYWORD || first.type == TokenType.PARAMARRAY_KEYWORD)
+        first = GetNextFilteredChild(anchor);
+        while (first != null && (first.type == TokenType.BYREF_KEYWORD || first.type == TokenType.BYVAL_KEYWORD || first.type == TokenType.OPTIONAL_KEYWORD || first.type == TokenType.PARAMARRAY_KEYWORD))
         {
           first = GetNextFilteredChild(anchor);
           if (first.type == TokenType.BYVAL_KEYWORD) {
@@ -642,6 +649,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
           else {
             return null;
           }
+          first = GetNextFilteredChild(anchor);
         }
         #endregion
         #region Generate VB_NAME
@@ -673,7 +681,6 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
           if (param != null) {
             anchor = first;
           } else {
-            anchor = GetNextFilteredChild(first);
             ModificationUtil.DeleteChild(first);
           }
         } else {
