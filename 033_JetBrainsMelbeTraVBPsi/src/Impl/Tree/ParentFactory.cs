@@ -81,6 +81,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     public IBlockNode CreateBlockFromStatement(IStatementNode child)
     {
       var composite = (IBlockNode) TreeElementFactory.CreateCompositeElement(ElementType.BLOCK);
+      ModificationUtil.AddChild(composite, (ITreeNode) child);
       return composite;
     }
     public ICaseClauseNode CreateCaseClauseFromExpression(IExpressionNode child)
@@ -638,6 +639,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     {
       var composite = (IResumeStatementNode) TreeElementFactory.CreateCompositeElement(ElementType.RESUME_STATEMENT);
       ModificationUtil.AddChild(composite, TreeElementFactory.CreateLeafElement(TokenType.RESUME_KEYWORD));
+      ModificationUtil.AddChild(composite, (ITreeNode) child);
       return composite;
     }
     /// <summary>
