@@ -259,8 +259,8 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
           return null;
         }
       nextFilteredChild = GetNextFilteredChild(firstChild);
-      if (nextFilteredChild != null && nextFilteredChild.type == ElementType.HANDLES_CLAUSE ||
-        nextFilteredChild.type == ElementType.IMPLEMENTS_CLAUSE) {
+      if (nextFilteredChild != null && (nextFilteredChild.type == ElementType.HANDLES_CLAUSE ||
+        nextFilteredChild.type == ElementType.IMPLEMENTS_CLAUSE)) {
         nextFilteredChild = GetNextFilteredChild(firstChild);
         if (nextFilteredChild == null) return null;
         if (nextFilteredChild.type == ElementType.HANDLES_CLAUSE ||
@@ -274,7 +274,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
       // each terminator is kept and becomes the anchor. With a null param each terminator is
       // deleted, and the anchor moves to the child after it. If the children run out, an empty
       // error element is appended and used as the anchor.
-      if (nextFilteredChild.type == TokenType.LINE_TERMINATOR) {
+      if (nextFilteredChild != null && nextFilteredChild.type == TokenType.LINE_TERMINATOR) {
         do {
           nextFilteredChild = GetNextFilteredChild(firstChild);
           if (nextFilteredChild == null) { oldChild = firstChild = (TreeElement)ModificationUtil.AddChildAfter(
@@ -289,7 +289,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
             firstChild = nextFilteredChild;
         } else 
           return null;
-      } while (nextFilteredChild.type == TokenType.LINE_TERMINATOR);
+      } while (nextFilteredChild != null && nextFilteredChild.type == TokenType.LINE_TERMINATOR);
       }
       nextFilteredChild = GetNextFilteredChild(firstChild);
       if (nextFilteredChild != null && nextFilteredChild.type == TokenType.LINE_TERMINATOR &&
@@ -308,7 +308,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
             firstChild = nextFilteredChild;
         } else 
           return null;
-      } while (nextFilteredChild.type == TokenType.LINE_TERMINATOR);
+      } while (nextFilteredChild != null && nextFilteredChild.type == TokenType.LINE_TERMINATOR);
       }
       
       // By this point firstChild is the last child accepted before the body. The body is then
@@ -360,10 +360,9 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
       }
       // The closing 'End Sub' token is checked last. A missing token gets an empty error element
       // appended after the anchor. With a null param the token is deleted together with the body.
-      // Either way the result is the body node set earlier, or the error element if one was
-      // appended.
+      // Either way the result is the body node set earlier.
       nextFilteredChild = GetNextFilteredChild(firstChild);
-      if (nextFilteredChild == null) { oldChild = firstChild = (TreeElement)ModificationUtil.AddChildAfter(
+      if (nextFilteredChild == null) { firstChild = (TreeElement)ModificationUtil.AddChildAfter(
         this, 
         firstChild, 
         TreeElementFactory.CreateErrorElement(string.Empty)); ;  } else if (nextFilteredChild.type == TokenType.END_SUB) {
