@@ -84,8 +84,8 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         filteredChild = GetNextFilteredChild(firstArg);
 
         NodeType t5;
-        // An empty node leaves filteredChild null, and reading its type here then throws.
-        t5 = filteredChild.type;
+        // An empty node leaves filteredChild null and is handled by the type usage branch below.
+        t5 = filteredChild == null ? ElementType.PREDEFINED_DECLARED_TYPE_USAGE : filteredChild.type;
 
         if (t5 == ElementType.PREDEFINED_DECLARED_TYPE_USAGE || t5 == ElementType.USER_DECLARED_TYPE_USAGE)
         {
