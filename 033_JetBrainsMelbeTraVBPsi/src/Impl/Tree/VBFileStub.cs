@@ -144,15 +144,14 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
 
                 // Skip any empty lines
                 firstChild = GetNextFilteredChild(anchor);
-                // A leading run of empty lines leaves the loop through its return. The result is
-                // still null, so nothing is inserted in that case.
+                // A leading run of empty lines is skipped, leaving the anchor on the last of them.
                 if (firstChild != null && firstChild.type == TokenType.LINE_TERMINATOR)
                 {
                     while (true)
                     {
                         firstChild = GetNextFilteredChild(anchor);
                         if (firstChild == null || firstChild.type != TokenType.LINE_TERMINATOR)
-                            return (IImportDirectivesSectionNode) result;
+                            break;
                         anchor = firstChild;
                     }
                 }
@@ -170,7 +169,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
                     {
                         firstChild = GetNextFilteredChild(anchor);
                         if (firstChild == null || firstChild.type != TokenType.LINE_TERMINATOR)
-                            return (IImportDirectivesSectionNode) result;
+                            break;
                         anchor = firstChild;
                     }
                 }
