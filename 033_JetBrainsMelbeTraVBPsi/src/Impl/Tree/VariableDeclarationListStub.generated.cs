@@ -168,7 +168,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
             if (child0 == null) return null;
             else if (child0.type == ElementType.VARIABLE_DECLARATION) anchorNode = child0;
             else return null;
-            while (anchorNode.type == TokenType.COMMA)
+            while (GetNextFilteredChild(anchorNode) != null && GetNextFilteredChild(anchorNode).type == TokenType.COMMA)
             {
               {
                 TreeElement child1 = GetNextFilteredChild(anchorNode);
@@ -554,7 +554,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
             if (child0 == null) return null;
             else if (child0.type == ElementType.VARIABLE_DECLARATION) anchorNode = child0;
             else return null;
-            while (anchorNode.type == TokenType.COMMA)
+            while (GetNextFilteredChild(anchorNode) != null && GetNextFilteredChild(anchorNode).type == TokenType.COMMA)
             {
               {
                 TreeElement child1 = GetNextFilteredChild(anchorNode);
