@@ -178,7 +178,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
             oldChild = GetNextFilteredChild(anchor);
             if (oldChild == null)
             {
-              return null;
+              break;
             }
 
             if (ReferenceEquals(oldChild.type, TokenType.LINE_TERMINATOR))
@@ -187,7 +187,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
             }
             else
             {
-              return null;
+              break;
             }
           } while (ReferenceEquals(oldChild.type, TokenType.LINE_TERMINATOR));
         }
