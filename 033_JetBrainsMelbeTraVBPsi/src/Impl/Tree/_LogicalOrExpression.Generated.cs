@@ -316,6 +316,10 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
                     // the operator keyword.
                     _firstFind = _child0;
                     _child0 = GetNextFilteredChild(_firstFind);
+                    if (_child0 == null)
+                    {
+                        return (IExpression)_result;
+                    }
                     if (_child0.type == TokenType.OR_KEYWORD)
                     {
                         _child0 = GetNextFilteredChild(_firstFind);
@@ -421,6 +425,10 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
                 {
                     _firstFind = _child0;
                     _child0 = GetNextFilteredChild(_firstFind);
+                    if (_child0 == null)
+                    {
+                        return (IExpressionNode)_result;
+                    }
                     if (_child0.type == TokenType.OR_KEYWORD)
                     {
                         _child0 = GetNextFilteredChild(_firstFind);
