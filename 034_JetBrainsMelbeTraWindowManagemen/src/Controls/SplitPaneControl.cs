@@ -113,6 +113,8 @@ namespace JetBrains.MelbeTra.WindowManagement.Controls
 				myItems.Add(item);
 			else
 				myItems.Insert(pos, item);
+			if (item.Minimized)
+				myMinimizedCount++;
 
 			Controls.Add(item.Control);
 		}
@@ -132,6 +134,8 @@ namespace JetBrains.MelbeTra.WindowManagement.Controls
             int splitPos = Math.Max(0, pos - 1);
 
 			myItems.RemoveAt(pos);
+			if (item.Minimized)
+				myMinimizedCount--;
 			if (mySplitters.Count > 0)
 			{
 				SplitterControl splitter = (SplitterControl) mySplitters[splitPos];
