@@ -20,6 +20,10 @@ namespace JetBrains.MelbeTra.WindowManagement.Controls
       set
       {
         myShowCaption = value;
+        if (!myShowCaption && myCaption != null)
+        {
+          Controls.Remove(myCaption);
+        }
         LayoutControls();
       }
     }
@@ -62,6 +66,10 @@ namespace JetBrains.MelbeTra.WindowManagement.Controls
       }
       set
       {
+        if (myContentControl != null && myContentControl != value)
+        {
+          Controls.Remove(myContentControl);
+        }
         myContentControl = value;
         LayoutControls();
       }
