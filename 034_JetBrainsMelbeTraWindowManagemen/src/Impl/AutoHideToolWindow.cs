@@ -31,7 +31,9 @@ namespace JetBrains.MelbeTra.WindowManagement.Impl
                                 new Image[1] { JetBrains.MelbeTra.WindowManagement.Controls.ToggleImageButton.GetImage(JetBrains.MelbeTra.WindowManagement.Controls.ToggleImageButton.EImageIndex.IMG_CLOSE) },
                                 new string[1] { "Close" });
             myCloseButton.Click += new EventHandler(OnClose);
-
+          }
+          if (!Controls.Contains(myCloseButton))
+          {
             InsertButton(0, myCloseButton);
             // The caption height depends on the button set, so it is recalculated whenever a
             // button is inserted.
