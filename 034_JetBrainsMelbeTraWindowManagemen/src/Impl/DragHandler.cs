@@ -36,8 +36,8 @@ namespace JetBrains.MelbeTra.WindowManagement.Impl
 
       if( message == WM_MOUSEACTIVATE ) {
         Control control = Control.FromHandle( hwnd );
-        // A mouse message other than left or right button down leaves this at zero, and the drag
-        // is still offered to the control with no buttons.
+        // A mouse message other than left or right button down leaves this at zero, and no drag
+        // is offered to the control.
         MouseButtons mouseButtons	= 0;
         switch( lParam >> 16 ) {
           case Win32Declarations.WM_LBUTTONDOWN:
@@ -47,7 +47,9 @@ namespace JetBrains.MelbeTra.WindowManagement.Impl
             mouseButtons	= MouseButtons.Right;
             break;
         }
-        BeginDrag( control, mouseButtons );
+        if( mouseButtons != 0 ) {
+          BeginDrag( control, mouseButtons );
+        }
       }
       return true;
     }
