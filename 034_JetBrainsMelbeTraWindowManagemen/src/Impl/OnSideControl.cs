@@ -359,7 +359,7 @@ namespace JetBrains.MelbeTra.WindowManagement.Impl
                     Pop();
                     onSideToolWindow.ToolWindow.Hidden = hidden;
                 }
-                else if (!onSideToolWindow.ToolWindow.Hidden)
+                else
                 {
                     myVisibleWindows.Remove(onSideToolWindow);
                 }
