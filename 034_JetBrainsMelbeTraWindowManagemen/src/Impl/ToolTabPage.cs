@@ -101,7 +101,7 @@ namespace JetBrains.MelbeTra.WindowManagement.Impl
     /// </summary>
     public ITabControl TabControl
     {
-      get { return Parent.Parent as ITabControl; }
+      get { return Parent == null ? null : Parent.Parent as ITabControl; }
     }
 
     #endregion
