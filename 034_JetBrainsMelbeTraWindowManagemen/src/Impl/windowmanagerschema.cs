@@ -76,11 +76,11 @@ namespace JetBrains.MelbeTra.WindowManagement.Impl
       s = s.Substring(1, s.Length - 2);
       foreach (System.Reflection.FieldInfo field in fields)
       {
-        // Each field takes the text up to the next comma and the rest moves on, so "{3,7}" gives 3
-        // to the first field and 7 to the second.
-        int pos = s.IndexOf(',');
-        if (pos == -1)
-          pos = s.Length;
+        // Each field takes the text up to the next comma outside nested braces and the rest moves
+        // on, so "{3,7}" gives 3 to the first field and 7 to the second.
+        int pos = 0;
+        for (int depth = 0; pos < s.Length && (depth > 0 || s[pos] != ','); pos++)
+          depth += s[pos] == '{' ? 1 : s[pos] == '}' ? -1 : 0;
         field.SetValue(value, ReadValueType(s.Substring(0, pos), field.FieldType));
         // Once no comma is left the remainder is emptied, so any further fields are read from an
         // empty string.
@@ -128,6 +128,11 @@ namespace JetBrains.MelbeTra.WindowManagement.Impl
           objElement.AppendChild(arrayElement);
 
           Array array = (Array)fieldInfo.GetValue(o);
+          if (array == null)
+          {
+            WriteObject(arrayElement, null);
+            continue;
+          }
           XmlAttribute lengthAttribute = doc.CreateAttribute("length");
           lengthAttribute.Value = array.Length.ToString();
           arrayElement.Attributes.Append(lengthAttribute);
@@ -144,10 +149,20 @@ namespace JetBrains.MelbeTra.WindowManagement.Impl
           else
           {
             // Elements that are not simple types are written straight under the array element,
-            // each as an element named by its type, or as an IsNull attribute on the array element
-            // when the item is null.
+            // each as an element named by its type, or as an item element holding an IsNull
+            // attribute when the item is null.
             for (int i = 0; i < array.Length; i++)
-              WriteObject(arrayElement, array.GetValue(i));
+            {
+              object item = array.GetValue(i);
+              if (item == null)
+              {
+                XmlElement nullElement = doc.CreateElement("item");
+                arrayElement.AppendChild(nullElement);
+                WriteObject(nullElement, null);
+              }
+              else
+                WriteObject(arrayElement, item);
+            }
           }
         }
         else
