@@ -96,5 +96,19 @@ namespace JetBrains.MelbeTra.Services.Tests.Psi
         "    }\r\n" +
         "}", fileNode.GetText());
     }
+    /// <summary>
+    /// Braces set to be removed: the block's comment and statement come out in their own order.
+    /// </summary>
+    [Test]
+    public void RemovedBracesKeepTheOrderOfTheBlock()
+    {
+      FormatSettings settings = (FormatSettings) CodeFormatter.DEFAULT_PROFILE.Settings.Clone();
+      settings.FORCE_IFELSE_BRACES_STYLE = ForceBraceStyle.ALWAYS_REMOVE;
+      ITreeNode statement = Manager.ElementFactory.CreateStatement("{\nif (a > 0)\n{\n/* twice */\nb = a * 2;\n}\n}").ToTreeNode();
+      CodeFormatter.Format(statement, new CodeFormatter.FormatProfile(settings, CodeFormatter.ProfileOptions.FORMAT));
+      string text = statement.GetText();
+      StringAssert.DoesNotContain("{", text.Substring(1));
+      Assert.Less(text.IndexOf("/* twice */"), text.IndexOf("b = a * 2;"), text);
+    }
   }
 }
