@@ -47,6 +47,15 @@ namespace JetBrains.MelbeTra.Services.Tests.Psi
     }
 
     [Test]
+    public void UsagesOfAConstructorWhoseClassHasInheritors()
+    {
+      IConstructor constructor = ((ITypeElement) Declared("Shapes.cs", "Shape")).Constructors[0];
+      IReference[] references = Manager.Finder.FindReferences(constructor, Domain, NullProgressIndicator.INSTANCE);
+      Assert.AreEqual(1, references.Length);
+      Assert.AreEqual(Item("Square.cs"), references[0].GetElement().GetContainingFile().ProjectItem);
+    }
+
+    [Test]
     public void InheritorsAndImplementingMembers()
     {
       FindResultConsumer inheritors = new FindResultConsumer();
