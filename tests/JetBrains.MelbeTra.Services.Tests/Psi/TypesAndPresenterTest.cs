@@ -35,6 +35,11 @@ namespace JetBrains.MelbeTra.Services.Tests.Psi
       "      table.Add(count, square.Describe(count));\n" +
       "      table[\"side\"] = square;\n" +
       "    }\n" +
+      "    void Keep(Square square)\n" +
+      "    {\n" +
+      "      System.Collections.IList kept = new Square[2];\n" +
+      "      kept.Add(square);\n" +
+      "    }\n" +
       "  }\n" +
       "}\n";
 
@@ -102,6 +107,13 @@ namespace JetBrains.MelbeTra.Services.Tests.Psi
       IDictionatyTypeOracleResult table = (IDictionatyTypeOracleResult) TypeOracle.SuggestCollectionType(Variable(PsiFile("Table.cs"), "table"), -1);
       Assert.AreEqual("int,string", Names(table.KeyTypes));
       Assert.AreEqual("Square,string", Names(table.ValueTypes));
+    }
+
+    /// <summary>A collection made as an array without initializer gets its types from its uses.</summary>
+    [Test]
+    public void CollectionFromArrayWithoutInitializer()
+    {
+      Assert.AreEqual("Square", Names(TypeOracle.SuggestCollectionType(Variable(PsiFile("Table.cs"), "kept"), -1).Types));
     }
 
     [Test]
