@@ -238,6 +238,33 @@ namespace JetBrains.MelbeTra.SolutionExplorer.Tests
       Application.DoEvents();
       StringAssert.Contains("    Figures\n      Triangle.cs\n    Rect.cs\n    Square.cs\n  VSDummy", Rows);
     }
+
+    /// <summary>
+    /// With the files on disk shown, a project folder that is gone from the disk (renamed outside the program, before it
+    /// is active again) still expands to the files the project holds in it.
+    /// </summary>
+    [Test, Order(7)]
+    public void ProjectFolderMissingOnDiskStillExpands()
+    {
+      ToolBar toolBar = (ToolBar) myExplorer.Controls[0].Controls[0].Controls[0];
+      MethodInfo click = typeof (ToolBar).GetMethod("OnButtonClick", BindingFlags.Instance | BindingFlags.NonPublic);
+      Directory.Move(myHost.PathOf("Figures"), myHost.PathOf("Moved"));
+      try
+      {
+        toolBar.Buttons[0].Pushed = true;
+        click.Invoke(toolBar, new object[] {new ToolBarButtonClickEventArgs(toolBar.Buttons[0])});
+        Application.DoEvents();
+        TreeRows.Expand(myTree, "Project");
+        TreeRows.Expand(myTree, "Figures");
+        StringAssert.Contains("    Figures\n      Triangle.cs\n", Rows);
+      }
+      finally
+      {
+        Directory.Move(myHost.PathOf("Moved"), myHost.PathOf("Figures"));
+        toolBar.Buttons[0].Pushed = false;
+        click.Invoke(toolBar, new object[] {new ToolBarButtonClickEventArgs(toolBar.Buttons[0])});
+      }
+    }
   }
   /// <summary>
   /// The add-in (VS_ADDIN) leaves the solution to the host's own explorer: its shell, loading the assembly, makes the
