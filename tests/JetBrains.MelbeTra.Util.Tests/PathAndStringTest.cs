@@ -34,7 +34,7 @@ namespace JetBrains.MelbeTra.Util.Tests
     public void QualifiedNamesSplitAndJoin()
     {
       Assert.AreEqual(new string[] { "JetBrains.MelbeTra", "Util" }, StringUtil.SplitFQName("JetBrains.MelbeTra.Util"));
-      Assert.AreEqual(new string[] { "Util", "" }, StringUtil.SplitFQName("Util"));
+      Assert.AreEqual(new string[] { "", "Util" }, StringUtil.SplitFQName("Util"));
       Assert.AreEqual("A.B", StringUtil.MakeFQName(new string[] { "", "A", "", "B" }));
       Assert.AreEqual(new string[] { "a", "b", "c" }, StringUtil.Split("a,,b;c", ",;", false));
       Assert.AreEqual("cats", NounUtil.GetPlural("cat"));
