@@ -63,6 +63,33 @@ namespace JetBrains.MelbeTra.Util.Tests
       Assert.IsTrue(taken.WaitOne(0), "all holds are gone");
     }
 
+    [Test]
+    public void FormerWriterTakesTheWriteLockAgainAfterRestore()
+    {
+      ReentrantWriterPreferenceReadWriteLock transferredLock = new ReentrantWriterPreferenceReadWriteLock();
+      Thread testThread = Thread.CurrentThread;
+      ManualResetEvent transferred = new ManualResetEvent(false);
+      ManualResetEvent taken = new ManualResetEvent(false);
+      Thread formerWriter = new Thread(delegate()
+        {
+          transferredLock.WriteLock.Acquire();
+          transferredLock.TransferWriteLock(testThread);
+          transferred.Set();
+          transferredLock.WriteLock.Acquire();
+          taken.Set();
+          transferredLock.WriteLock.Release();
+          transferredLock.WriteLock.Release();
+        });
+      formerWriter.IsBackground = true;
+      formerWriter.Start();
+      Assert.IsTrue(transferred.WaitOne(5000));
+      Assert.IsFalse(taken.WaitOne(300), "the former writer waits while the lock is transferred");
+      transferredLock.RestoreWriteLock();
+      Assert.IsTrue(taken.WaitOne(5000), "after the restore the former writer writes again");
+      formerWriter.Join();
+      Assert.IsFalse(transferredLock.IsWriteLockAcquired(formerWriter));
+    }
+
     private class ExceptionCatcher : ILogEventListener
     {
       public Exception Caught;
