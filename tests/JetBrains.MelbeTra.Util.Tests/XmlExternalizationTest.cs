@@ -40,6 +40,27 @@ namespace JetBrains.MelbeTra.Util.Tests
     }
 
     [Test]
+    public void UnknownStoredEnumNameGivesDefaultAndLaterSettingsAreRead()
+    {
+      Settings settings = new Settings();
+      settings.TabSize = 2;
+      settings.Mode = Mode.On;
+      settings.Note = "kept";
+      XmlDocument document = new XmlDocument();
+      XmlElement root = XmlUtil.CreateElement(document, "settings");
+      Assert.IsTrue(XmlExternalizationUtil.WriteToXml(root, settings));
+      // A name this version does not know, as a settings file of another version holds.
+      root.SelectSingleNode("Mode").InnerText = "Auto";
+
+      Settings read = new Settings();
+      read.Mode = Mode.On;
+      XmlExternalizationUtil.ReadFromXml(root, read);
+      Assert.AreEqual(Mode.Off, read.Mode);
+      Assert.AreEqual(2, read.TabSize);
+      Assert.AreEqual("kept", read.Note);
+    }
+
+    [Test]
     public void AllDefaultsReportNothingSetAndComeBackWithoutXml()
     {
       Settings settings = new Settings();
