@@ -21,6 +21,10 @@ namespace JetBrains.MelbeTra.Services.Tests.Psi
       "      object[] all = new object[] {\n" +
       "        square.Describe(count), square.Area() * 2L, count > Shape.Max, (byte) 3 + 4, Shape.Max * 2, Name, 7 / 2.0, 'a' + 1, count };\n" +
       "    }\n" +
+      "    void Loop()\n" +
+      "    {\n" +
+      "      const int loop = loop + loop;\n" +
+      "    }\n" +
       "  }\n" +
       "}\n";
 
@@ -83,6 +87,14 @@ namespace JetBrains.MelbeTra.Services.Tests.Psi
       Assert.AreEqual(98, Expression("'a' + 1").CompileTimeConstantValue().ObjectValue());
       Assert.IsFalse(Expression("count > Shape.Max").IsCompileTimeConstant());
       Assert.IsFalse(Expression("square.Area() * 2L").IsCompileTimeConstant());
+    }
+
+    /// <summary>A local constant whose initializer reads itself twice gets a bad value.</summary>
+    [Test]
+    public void SelfReferringLocalConstantValue()
+    {
+      ILocalConstant loop = (ILocalConstant) Declarations.Find(PsiFile("Values.cs"), "loop").DeclaredElement;
+      Assert.IsTrue(loop.Value.IsBadValue());
     }
 
     private static IVariable Variable(IFile file, string name)
