@@ -180,11 +180,11 @@ namespace JetBrains.MelbeTra.PsiViewer {
 			  return myActualRoot == null ? new object[0] : new object[] { myActualRoot };
 		  } else if(element is ITreeNode) {
         // A language with no registered service gets a null here, and then nothing is filtered.
-        var langg = LanguageServiceManager.Instance.GetLanguageService(((ITreeNode)element).Language);
+        var languageService = LanguageServiceManager.Instance.GetLanguageService(((ITreeNode)element).Language);
         ArrayList r = new ArrayList();
 			  for(ITreeNode ch = ((ITreeNode)element).FirstChild; ch != null ; ch = ch.NextSibling) {
           // Error nodes are kept even with whitespace hidden, so parse errors stay visible.
-          if (myShowWhitespaces || ch is IErrorElementNode || langg==null || !langg.FilteredNode(ch))
+          if (myShowWhitespaces || ch is IErrorElementNode || languageService==null || !languageService.FilteredNode(ch))
             r.Add(ch);
 			  }
         return r;
