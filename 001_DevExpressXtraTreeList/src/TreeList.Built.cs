@@ -9,8 +9,8 @@ using DevExpress.XtraTreeList.Columns;
 using DevExpress.XtraTreeList.Nodes;
 namespace DevExpress.XtraTreeList {
 	/// <summary>
-	/// The members of the oldest TreeList (TreeList.cs, TreeList.2.cs, TreeList.5.cs, DevExpress.XtraTreeList.cs
-	/// here, whose files are not built) that the built TreeList takes as they were written.
+	/// The members of the oldest TreeList (TreeList.cs, TreeList.PropertiesStylesEditing.cs, TreeList.FocusAndEvents.cs,
+	/// DevExpress.XtraTreeList.cs here, whose files are not built) that the built TreeList takes as they were written.
 	/// </summary>
 	public partial class TreeList {
 		public bool IsSetOption(ViewOptionsFlags option) { return (ViewOptions & option) != 0; }
