@@ -121,13 +121,13 @@ namespace DevExpress.XtraTreeList {
 			if(IsLockUpdate || lockScrollUpdate != 0) return;
 			lockScrollUpdate ++;
 			try {
-				bool hsv = scrollInfo.HScrollVisible;
-				bool vsv = scrollInfo.VScrollVisible;
+				bool hScrollWasVisible = scrollInfo.HScrollVisible;
+				bool vScrollWasVisible = scrollInfo.VScrollVisible;
 				UpdateHScrollBar();
 				UpdateVScrollBar();
 				UpdateHScrollBar();
 				UpdateVScrollBar();
-				if(hsv != scrollInfo.HScrollVisible || vsv != scrollInfo.VScrollVisible) {
+				if(hScrollWasVisible != scrollInfo.HScrollVisible || vScrollWasVisible != scrollInfo.VScrollVisible) {
 					viewInfo.SummaryFooterInfo.NeedsRecalcRects = true;
 					LayoutChanged();
 					scrollInfo.ClientRect = Rectangle.Empty;

@@ -397,13 +397,13 @@ namespace DevExpress.XtraTreeList {
             if(column == null || column.VisibleIndex == -1 || FocusedRow == null) return;
             UpdateFocusedNodeCellAndRaiseChanged(FocusedRow[column], column, val, false);
         }
-        void UpdateFocusedNodeCellAndRaiseChanged(CellInfo cell, TreeListColumn column, object value, bool riseEvent) {
+        void UpdateFocusedNodeCellAndRaiseChanged(CellInfo cell, TreeListColumn column, object value, bool raiseEvent) {
             if(cell == null) return;
             ViewInfo.UpdateCell(cell, column, FocusedNode);
             Invalidate(cell.Bounds);
             // The flag stops a handler that sets a value from raising CellValueChanged again
             // recursively.
-            if(riseEvent && !lockRaiseCellValueChangedEvent) {
+            if(raiseEvent && !lockRaiseCellValueChangedEvent) {
                 lockRaiseCellValueChangedEvent = true;
                 try {
                     RaiseCellValueChanged(new CellValueChangedEventArgs(column, FocusedNode, value));
