@@ -618,9 +618,8 @@ namespace DevExpress.XtraTreeList {
 				object[] GetNodeData(TreeListNode node) {
 					object[] cellsData = new object[treeList.Columns.Count];					
 					for(int i=0; i<treeList.Columns.Count; i++) {
-						if(node[(object)i] != null && !(node[(object)i] is DBNull) ) {
-							object val = node[(object)i];
-							cellsData[i] = val;
+						if(node[i] != null && !(node[i] is DBNull) ) {
+							cellsData[i] = node[i];
 						}
 					}
 					return cellsData;
