@@ -9,7 +9,7 @@ namespace JetBrains.MelbeTra.Parsing.Gen
 	internal abstract partial class CSharpParserGenerated {
 		protected Lexing.ILexer myLexer;
 
-#if false // repeat of ParsingContext: the built copy is in CSharpParserGenerated.7.cs
+#if false // repeat of ParsingContext: the built copy is in CSharpParserGenerated.UnsafeToWith.cs
 		protected enum ParsingContext {
 			UNDEFINED,
 			CLASSMEMBERDECLARATIONAUX,
