@@ -217,7 +217,7 @@ namespace JetBrains.MelbeTra.VB.Psi.CodeStyle
         }
         if (whitespace != null && whitespace.GetText() == indent)
           continue;
-        ITreeNode newSpace = indent.Length == 0 ? null : (ITreeNode) TreeElementFactory.CreateLeafElement(VBTokenType.WHITE_SPACE, indent.ToCharArray(), 0, indent.Length);
+        ITreeNode newSpace = indent.Length == 0 ? null : TreeElementFactory.CreateLeafElement(VBTokenType.WHITE_SPACE, indent.ToCharArray(), 0, indent.Length);
         if (whitespace != null)
         {
           if (newSpace != null)

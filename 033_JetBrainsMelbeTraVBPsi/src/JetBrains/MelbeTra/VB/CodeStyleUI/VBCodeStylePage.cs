@@ -160,7 +160,7 @@ namespace JetBrains.MelbeTra.VB.CodeStyleUI
 				var keywordAttributeId = new HighlighterAttributes(Color.Blue, HighlighterAttributes.UNDEFINED_COLOR);
 				// Walks every token from offset 0 to the last, marking keywords and compound End
 				// tokens at layer 2000.
-				for (ITokenNode token = ((IElement) file).FindTokenAt(0) as ITokenNode;
+				for (ITokenNode token = file.FindTokenAt(0);
 				     token != null; token = token.GetNextToken())
 				{
 					var tokenType = token.GetTokenType();

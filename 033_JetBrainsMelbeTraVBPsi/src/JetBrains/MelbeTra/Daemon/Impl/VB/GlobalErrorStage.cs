@@ -278,7 +278,7 @@ namespace JetBrains.MelbeTra.Daemon.Impl.VB
 		private readonly IInactivePreprocessorBranchNode myNode;
 
 		public InactivePreprocessorBranchWarningError(IInactivePreprocessorBranchNode node)
-			: base(((ITreeNode) node).GetRange(), "Inactive preprocessor branch")
+			: base(node.GetRange(), "Inactive preprocessor branch")
 		{
 			myNode = node;
 		}
