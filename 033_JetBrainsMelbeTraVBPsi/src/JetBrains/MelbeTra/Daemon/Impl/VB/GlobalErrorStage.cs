@@ -188,8 +188,7 @@ namespace JetBrains.MelbeTra.Daemon.Impl.VB
 					// when there is room, otherwise back.
 					if (range.Length == 0)
 					{
-						int length = myFileLength;
-						if (range.StartOffset < length)
+						if (range.StartOffset < myFileLength)
 							range = new TextRange(range.StartOffset, range.StartOffset + 1);
 						else if (range.StartOffset > 0)
 							range = new TextRange(range.StartOffset - 1, range.StartOffset);
