@@ -62,23 +62,23 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.CodeStyle
       if (Child1.NextSibling == Child2)
       {
         mySpaceFirst = mySpaceLast = null;
-        ITokenNode last2 = null, first2 = null;
+        ITokenNode leftToken = null, rightToken = null;
         // Either child may contain no tokens, for example an empty section. The neighbouring token
         // is then found from the other side.
-        first2 = CodeFormatterUtil.FindFirstTokenIn(Child2);
-        if (first2 != null)
-          last2 = first2.GetPrevToken();
+        rightToken = CodeFormatterUtil.FindFirstTokenIn(Child2);
+        if (rightToken != null)
+          leftToken = rightToken.GetPrevToken();
         else
         {
-          last2 = CodeFormatterUtil.FindLastTokenIn(Child1);
-          if (last2 != null)
-            first2 = last2.GetNextToken();
+          leftToken = CodeFormatterUtil.FindLastTokenIn(Child1);
+          if (leftToken != null)
+            rightToken = leftToken.GetNextToken();
         }
         
         // With no token on one side there is nothing that could merge, so no separator is needed.
-        if (last2 != null && first2 != null)
+        if (leftToken != null && rightToken != null)
         {
-          ITokenNode separator = myLanguageService.GetSeparatorBetween(last2, first2);
+          ITokenNode separator = myLanguageService.GetSeparatorBetween(leftToken, rightToken);
           if (separator != null)
             ReplaceSpaces(separator);
         }

@@ -157,7 +157,7 @@ namespace JetBrains.MelbeTra.VB.CodeStyleUI
 
 				// Highlight keywords
 				IMarkupModel markupModel = DocumentMarkupManager.Instance.GetMarkupModel(document);
-				var keywordAttributeId = new HighlighterAttributes(Color.Blue, HighlighterAttributes.UNDEFINED_COLOR);
+				var keywordAttributes = new HighlighterAttributes(Color.Blue, HighlighterAttributes.UNDEFINED_COLOR);
 				// Walks every token from offset 0 to the last, marking keywords and compound End
 				// tokens at layer 2000.
 				for (ITokenNode token = file.FindTokenAt(0);
@@ -168,7 +168,7 @@ namespace JetBrains.MelbeTra.VB.CodeStyleUI
 					{
 						markupModel.AddHighlighter(null,
 							token.GetTreeTextRange(), AreaType.EXACT_RANGE, 2000,
-							keywordAttributeId, ErrorStripeAttributes.Empty, null);
+							keywordAttributes, ErrorStripeAttributes.Empty, null);
 					}
 				}
 			}

@@ -31,9 +31,9 @@ namespace JetBrains.MelbeTra.Daemon.Impl.VB
 
 		public void Init()
 		{
-			SyntaxHighlightingProvider localInstance = SyntaxHighlightingProvider.GetInstance(mySolution);
-			if (localInstance != null)
-				localInstance.RegisterHighlighter(LanguageType.VBASIC, new VBSyntaxHighlighting(mySolution));
+			SyntaxHighlightingProvider highlightingProvider = SyntaxHighlightingProvider.GetInstance(mySolution);
+			if (highlightingProvider != null)
+				highlightingProvider.RegisterHighlighter(LanguageType.VBASIC, new VBSyntaxHighlighting(mySolution));
 		}
 
 		public void Dispose() {}
