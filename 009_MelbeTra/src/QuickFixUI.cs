@@ -75,41 +75,41 @@ namespace MelbeTra
         // The five lists run in parallel, one entry per action, so index i refers to the same
         // action in each.
         int n = quickFixes.Length;
-        ArrayList templ1 = new ArrayList(n);
-        ArrayList templ2 = new ArrayList(n);
-        ArrayList templ3 = new ArrayList(n);
-        ArrayList templ4 = new ArrayList(n);
-        ArrayList templ5 = new ArrayList(n);
+        ArrayList descriptors = new ArrayList(n);
+        ArrayList runActions = new ArrayList(n);
+        ArrayList toggleActions = new ArrayList(n);
+        ArrayList doNotShowTexts = new ArrayList(n);
+        ArrayList disabledFlags = new ArrayList(n);
         foreach(IQuickFix qf in quickFixes)
         {
           foreach(IQuickFixAction act in qf.Actions){
-            templ1.Add(MakeDescriptor(act));
-            templ2.Add(new QuickFixListForm.Action(new QuickFixContext(ctxt.Editor, act, this).Action));
+            descriptors.Add(MakeDescriptor(act));
+            runActions.Add(new QuickFixListForm.Action(new QuickFixContext(ctxt.Editor, act, this).Action));
             // Every action of a fix shares one toggle that switches the whole fix on or off.
-            templ3.Add(new QuickFixListForm.Action(new QuickFixEnableContext(ctxt, qf).Action));
-            templ4.Add(Resources.Messages.GetMessage("IDS_QFIX_DO_NOT_SHOW", ctxt.QuickFixFamilyText(qf)));
+            toggleActions.Add(new QuickFixListForm.Action(new QuickFixEnableContext(ctxt, qf).Action));
+            doNotShowTexts.Add(Resources.Messages.GetMessage("IDS_QFIX_DO_NOT_SHOW", ctxt.QuickFixFamilyText(qf)));
             // True marks an action whose fix is disabled.
-            templ5.Add(!ctxt.IsEnabled(qf));
+            disabledFlags.Add(!ctxt.IsEnabled(qf));
           }
         }
         
         // The list is shown if at least one action belongs to an enabled fix, or whenever
         // ApplyQuickFixes forces it; if every fix is disabled, nothing is shown.
-        for(int i=0; i < templ5.Count; i++)
-          if (!(bool) templ5[i] || myForcingUI)
+        for(int i=0; i < disabledFlags.Count; i++)
+          if (!(bool) disabledFlags[i] || myForcingUI)
           {
           
             // Column 0 runs the action and column 1 toggles its fix, row by row in the same order
             // as the descriptors.
-            QuickFixListForm.Action[,] arr2 = new QuickFixListForm.Action[templ2.Count, 2];
+            QuickFixListForm.Action[,] rowActions = new QuickFixListForm.Action[runActions.Count, 2];
             
-            for(int j=0; j < templ2.Count; j++)
+            for(int j=0; j < runActions.Count; j++)
             {
-              arr2[j, 0] = (QuickFixListForm.Action) templ2[j];
-              arr2[j, 1] = (QuickFixListForm.Action) templ3[j];
+              rowActions[j, 0] = (QuickFixListForm.Action) runActions[j];
+              rowActions[j, 1] = (QuickFixListForm.Action) toggleActions[j];
             }
             
-            object[] cparams = new object[]{typeof(QuickFixListForm), templ1.ToArray(typeof(IListItemDescriptor)), arr2, templ4.ToArray(typeof(string)), templ5.ToArray(typeof(bool)), new QuickFixListForm.Action(HideBulbForm)};
+            object[] cparams = new object[]{typeof(QuickFixListForm), descriptors.ToArray(typeof(IListItemDescriptor)), rowActions, doNotShowTexts.ToArray(typeof(string)), disabledFlags.ToArray(typeof(bool)), new QuickFixListForm.Action(HideBulbForm)};
             
             myForm = UIManager.Instance.GetForm(typeof(BulbForm), cparams);
             
