@@ -84,7 +84,7 @@ namespace MelbeTra
       {
         back = Colors.ListSelectionBackColor(myListBox != null && myListBox.Focused);
         // The text is cloned so the selection colours stay off the item's own text.
-        text = (RichText) text.Clone();
+        text = text.Clone();
         text.SetColors(SystemColors.HighlightText, back);
       }
       using (Brush brush = new SolidBrush(back))
