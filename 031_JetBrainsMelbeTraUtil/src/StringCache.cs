@@ -239,12 +239,12 @@ namespace JetBrains.MelbeTra.Util
       /// </summary>
       private int GetHashCode(string s, int start, int len)
       {
-        uint num1 = 5381;
+        uint hash = 5381;
         for (int i = start; i < start + len; i++)
         {
-          num1 = ((num1 << 5) + num1) ^ s[i];
+          hash = ((hash << 5) + hash) ^ s[i];
         }
-        return (int)num1;
+        return (int)hash;
       }
       /// <summary>
       /// Hashes S1, then the delimiter, then S2, in the same way as the range hash, so
@@ -252,19 +252,19 @@ namespace JetBrains.MelbeTra.Util
       /// </summary>
       private int GetHashCode(string s1, string s2, char delim)
       {
-        uint num1 = 5381;
+        uint hash = 5381;
         int l1 = s1.Length;
         for (int i = 0; i < l1; i++)
         {
-          num1 = ((num1 << 5) + num1) ^ s1[i];
+          hash = ((hash << 5) + hash) ^ s1[i];
         }
-        num1 = ((num1 << 5) + num1) ^ delim;
+        hash = ((hash << 5) + hash) ^ delim;
         int l2 = s2.Length;
         for (int i = 0; i < l2; i++)
         {
-          num1 = ((num1 << 5) + num1) ^ s2[i];
+          hash = ((hash << 5) + hash) ^ s2[i];
         }
-        return (int)num1;
+        return (int)hash;
       }
 
       public string Substring(string s, int start, int len)
@@ -322,28 +322,28 @@ namespace JetBrains.MelbeTra.Util
       }
       private int GetHashCode(string s, int start, int len)
       {
-        uint num1 = 5381;
+        uint hash = 5381;
         for (int i = start; i < start + len; i++)
         {
-          num1 = ((num1 << 5) + num1) ^ char.ToLower(s[i]);
+          hash = ((hash << 5) + hash) ^ char.ToLower(s[i]);
         }
-        return (int)num1;
+        return (int)hash;
       }
       private int GetHashCode(string s1, string s2, char delim)
       {
-        uint num1 = 5381;
+        uint hash = 5381;
         int l1 = s1.Length;
         for (int i = 0; i < l1; i++)
         {
-          num1 = ((num1 << 5) + num1) ^ char.ToLower(s1[i]);
+          hash = ((hash << 5) + hash) ^ char.ToLower(s1[i]);
         }
-        num1 = ((num1 << 5) + num1) ^ char.ToLower(delim);
+        hash = ((hash << 5) + hash) ^ char.ToLower(delim);
         int l2 = s2.Length;
         for (int i = 0; i < l2; i++)
         {
-          num1 = ((num1 << 5) + num1) ^ char.ToLower(s2[i]);
+          hash = ((hash << 5) + hash) ^ char.ToLower(s2[i]);
         }
-        return (int)num1;
+        return (int)hash;
       }
 
       public string Substring(string s, int start, int len)
