@@ -10,10 +10,7 @@ namespace JetBrains.MelbeTra.Util
   public class RecentItemsList
   {
     public delegate bool IsValidDelegate(object item);
-    /// <summary>
-    /// Equals int.MaxValue.
-    /// </summary>
-    public const int UNLIMITED = 2147483647;
+    public const int UNLIMITED = int.MaxValue;
     
     public RecentItemsList(int maxCount, IsValidDelegate itemValidator)
     {
