@@ -123,7 +123,7 @@ namespace JetBrains.MelbeTra.Util
 				int numChars = 0;
 				// The length passed is in characters, not bytes. A null message throws here before
 				// the native call.
-				WriteConsole( this.hConsoleOutput, message, (int)(message.Length), ref numChars, System.IntPtr.Zero );
+				WriteConsole( this.hConsoleOutput, message, message.Length, ref numChars, System.IntPtr.Zero );
 			}
 
 			public override void WriteLine(string message)

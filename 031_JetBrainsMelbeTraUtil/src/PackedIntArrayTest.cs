@@ -88,7 +88,7 @@ namespace JetBrains.MelbeTra.Util
       // Mask for the used bits of the last word, e.g. 35 bits gives 35%32=3 and a mask of 0x7.
       // When the width is a multiple of 32, the shift is 32, which C# reduces to 0, leaving all
       // bits set; the mask!=0 check on line 577 still holds.
-      uint mask = (uint) (0xFFFFFFFF >> (32 - (array.ValueBits%32)));
+      uint mask = 0xFFFFFFFF >> (32 - (array.ValueBits%32));
       uint[] zeroValue = new uint[array.ValueInts];
 
       for (int k = 0; k < 1000; k++)

@@ -13,7 +13,7 @@ namespace JetBrains.MelbeTra.Util
     {
       // Limits random keys to myKeyBits bits; it must be set before the base random test asks for
       // keys.
-      uint mask = (uint)(0xFFFFFFFF >> (32 - myKeyBits));
+      uint mask = 0xFFFFFFFF >> (32 - myKeyBits);
       // Random.Next excludes int.MaxValue, so the raw value is never all ones; after masking the
       // top key can still appear from other values.
       return (uint) random.Next(int.MinValue, int.MaxValue) & mask;

@@ -298,7 +298,7 @@ namespace JetBrains.MelbeTra.Util.MetaData
 
     MDTypeInfo DecodeTypeDefOrRef(MDAssembly assembly, byte[] buffer, ref int cursor)
     {
-      uint token = (uint) SignatureUtil.DecodeTypeDefOrTypeRefEncoded(buffer, ref cursor);
+      uint token = SignatureUtil.DecodeTypeDefOrTypeRefEncoded(buffer, ref cursor);
       MDInfo newMDInfo = new MDInfo(assembly, myMetaDataImporter, token);
       MDTypeInfo resultTypeInfo = ResolveTypeRef(ref newMDInfo);
       return resultTypeInfo;
