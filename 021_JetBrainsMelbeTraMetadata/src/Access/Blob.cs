@@ -103,7 +103,7 @@ namespace JetBrains.MelbeTra.Metadata.Access
       byte b1 = myBlob[myCursor++];
       byte b2 = myBlob[myCursor++];
       // Little-endian: b1 is the low byte. For example, 0x34 0x12 gives 0x1234.
-      return (ushort) ((int) b1 + ((int) b2 << 8));
+      return (ushort) (b1 + (b2 << 8));
     }
 
     public string ReadUTF8String( int bytes)

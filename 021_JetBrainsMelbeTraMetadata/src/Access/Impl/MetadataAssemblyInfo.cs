@@ -139,7 +139,7 @@ namespace JetBrains.MelbeTra.Metadata.Access.Impl
       assemblyName.SetPublicKeyToken (publicKeyToken);
       assemblyName.Name = name;
       assemblyName.Flags = (AssemblyNameFlags) pdwAssemblyRefFlags;
-      assemblyName.Version = new Version((int) pMeta.usMajorVersion, (int) pMeta.usMinorVersion, (int) pMeta.usBuildNumber, (int) pMeta.usRevisionNumber);
+      assemblyName.Version = new Version(pMeta.usMajorVersion, pMeta.usMinorVersion, pMeta.usBuildNumber, pMeta.usRevisionNumber);
 
       string charset = null;
 
