@@ -140,7 +140,7 @@ namespace JetBrains.dotTrace.SnapShotTree
 
         return;
       }
-      myLoadedProgressUnits += (double)node.SubTreeSize;
+      myLoadedProgressUnits += node.SubTreeSize;
       if ( myLoadedProgressUnits < myTotalProgressUnits )
         indicator.Advance ( node.SubTreeSize );
     }
