@@ -6,7 +6,7 @@ namespace JetBrains.dotTrace.Controls.PlainView {
     public TreeViewNavigator(MyInfoContainerListControl parent) : base(parent) {}
 
     protected override bool FindAndExpandNodeWhatContain(object key) {
-      return FindAndExpandNodeWhatContainKeyWithParent((IHierarchicalNodeKey) (HierarchicalKey) key);
+      return FindAndExpandNodeWhatContainKeyWithParent((HierarchicalKey) key);
     }
 
     /// <summary>
