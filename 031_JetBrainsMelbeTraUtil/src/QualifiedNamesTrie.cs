@@ -213,8 +213,7 @@ namespace JetBrains.MelbeTra.Util
         {
           StringSlice key = new StringSlice(qualifiedName, startIndex, qualifiedName.Length - startIndex);
 
-          Node child = GetChild(key);
-          return child;
+          return GetChild(key);
         }
         else
         {
@@ -468,8 +467,7 @@ namespace JetBrains.MelbeTra.Util
       if (qualification.Length == 0)
         return myRoot;
       
-      Node node = myRoot.FindInChildren(this, qualification, /*startIndex*/ 0);
-      return node;
+      return myRoot.FindInChildren(this, qualification, /*startIndex*/ 0);
     }
 
     private Node FindLongestPrefixNode(string qualification)
@@ -479,8 +477,7 @@ namespace JetBrains.MelbeTra.Util
       if (qualification.Length == 0)
         return myRoot;
 
-      Node node = myRoot.FindLongestPrefix(this, qualification, /*startIndex*/ 0);
-      return node;
+      return myRoot.FindLongestPrefix(this, qualification, /*startIndex*/ 0);
     }
 
     public ITrieNode FindTrieNode(string qualification)

@@ -399,8 +399,7 @@ namespace JetBrains.MelbeTra.Util.MetaData {
       offset += Marshal.SizeOf(typeof(ushort));
       uint length = SignatureUtil.DecodeInt(bytes, ref offset);
       char[] chars = Encoding.UTF8.GetChars(bytes, offset, (int) length);
-      string s = new string(chars);
-      return s;
+      return new string(chars);
     }
 
     public MDTypeInfo(MDTypeInfo baseType, string qualifiedName, uint flags)
@@ -527,8 +526,7 @@ namespace JetBrains.MelbeTra.Util.MetaData {
     /// </summary>
     static string GetNameOfNestedType(string fullNameOfNestedType) {
       int lastIndexOfPlus = fullNameOfNestedType.LastIndexOf('+');
-      string result = fullNameOfNestedType.Substring(lastIndexOfPlus + 1);
-      return result;
+      return fullNameOfNestedType.Substring(lastIndexOfPlus + 1);
     }
     public override string Name {
       get {

@@ -300,8 +300,7 @@ namespace JetBrains.MelbeTra.Util.MetaData
     {
       uint token = SignatureUtil.DecodeTypeDefOrTypeRefEncoded(buffer, ref cursor);
       MDInfo newMDInfo = new MDInfo(assembly, myMetaDataImporter, token);
-      MDTypeInfo resultTypeInfo = ResolveTypeRef(ref newMDInfo);
-      return resultTypeInfo;
+      return ResolveTypeRef(ref newMDInfo);
     }
 
     /// <summary>
