@@ -74,8 +74,7 @@ namespace JetBrains.MelbeTra.Metadata.Access.Impl
       myImport.GetTypeSpecFromToken( typeSpec.Value, out IntPtr  ptrSignatureBlob, out int cbSigTypeSpec);
       byte[] array = new byte[cbSigTypeSpec];
       Marshal.Copy( ptrSignatureBlob, array, 0, cbSigTypeSpec);
-      Blob blob = new Blob( array);
-      return blob;
+      return new Blob( array);
     }
 		
     public MetadataToken[] GetGenericParameters( MetadataToken ownerToken)
