@@ -129,8 +129,7 @@ namespace JetBrains.dotTrace.Controls.HotSpots
 
 		static public ICollection GetEmptyCollectionStub()
 		{
-			ArrayList list = new ArrayList();
-			return list;
+			return new ArrayList();
 		}
 
 		public ICollection  GetHotSpotsCollection()
