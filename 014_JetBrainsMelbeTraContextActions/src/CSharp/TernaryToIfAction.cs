@@ -347,9 +347,9 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp
 
 				// Needs a standalone assignment statement in a block; an assignment nested inside
 				// a larger expression can't become an if.
-				if (ExpressionStatementNavigator.GetByExpression((IExpression) assignment) == null ||
+				if (ExpressionStatementNavigator.GetByExpression(assignment) == null ||
 				    BlockNavigator.GetByStatement((IStatement)
-				                                  ExpressionStatementNavigator.GetByExpression((IExpression) assignment)) == null)
+				                                  ExpressionStatementNavigator.GetByExpression(assignment)) == null)
 					return false;
 				return assignment.Dest != null;
 			}
@@ -358,7 +358,7 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp
 			{
 				IExpression decoratedExpression = decorator.GetDecoratedExpression(expr);
 				IAssignmentExpression assignment = AssignmentExpressionNavigator.GetBySource(decoratedExpression);
-				IExpressionStatement expStatement = ExpressionStatementNavigator.GetByExpression((IExpression) assignment);
+				IExpressionStatement expStatement = ExpressionStatementNavigator.GetByExpression(assignment);
 				// $4 keeps the original operator, so compound forms like "+=" stay compound in
 				// both branches.
 				return expStatement.ReplaceBy(expr.GetManager().ElementFactory.CreateStatement("if($0) $1 $4 $2; else $1 $4 $3;", DeParenthize(expr.ConditionOperand), DeParenthize(assignment.Dest),
