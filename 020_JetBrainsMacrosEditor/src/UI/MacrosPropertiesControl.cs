@@ -125,7 +125,7 @@ namespace JetBrains.MacrosEditor.UI
       int yPos = 2; 
       label2.SetBounds(2,  yPos, 96, 16);
       yPos += 18; 
-      myDescriptionTextBox.SetBounds(2, yPos, (int)ClientRectangle.Width-4, ClientRectangle.Height-yPos); 
+      myDescriptionTextBox.SetBounds(2, yPos, ClientRectangle.Width-4, ClientRectangle.Height-yPos); 
     
     }
 
