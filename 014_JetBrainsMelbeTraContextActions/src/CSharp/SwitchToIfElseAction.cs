@@ -130,12 +130,12 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp {
         if (myCasesRange == null || myCases.Count == 0)
           return false;
         StatementsRangeWrapper sr = new StatementsRangeWrapper(myCaseStatementsRange);
-        ControlFlowReachabitityChecker r1 = new ControlFlowReachabitityChecker(graf, (ISwitchLabelStatement[])myCases.ToArray(typeof(ISwitchLabelStatement)));
+        ControlFlowReachabitityChecker reachability = new ControlFlowReachabitityChecker(graf, (ISwitchLabelStatement[])myCases.ToArray(typeof(ISwitchLabelStatement)));
         ControlFlowEdgesCollector exits = new ControlFlowEdgesCollector(graf, sr, ControlFlowEdgesCollectionType.EXITS);
         {
           int breakCnt = 0;
           foreach (ICSharpControlFlowRib rib in exits.Exits) {
-            if (r1.IsReachable(rib.Source)) {
+            if (reachability.IsReachable(rib.Source)) {
               switch (rib.Type) {
                 case CSharpControlFlowRibType.ELEMENT_EXIT:
                 case CSharpControlFlowRibType.END:
