@@ -89,10 +89,9 @@ namespace JetBrains.MelbeTra.ContextActions.CSharp
       IForStatement forStatement = (IForStatement) data[0];
 
 
-      MacroCallExpression macroCallExpression1 = new MacroCallExpression(new SuggestVariableNameMacro());
       // One template field named "index" with a suggested variable name, so every place of the
       // index variable is edited together.
-      TemplateField field = new TemplateField("index", macroCallExpression1, 0);
+      TemplateField field = new TemplateField("index", new MacroCallExpression(new SuggestVariableNameMacro()), 0);
 
       TemplateFieldInfo fieldInfo = TemplateManager.Instance.CreateTemplateFieldInfo(field, FindRanges(forStatement));
 
