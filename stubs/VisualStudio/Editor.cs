@@ -776,7 +776,7 @@ namespace VisualStudio
     public int QueryStatus(ref Guid pguidCmdGroup, uint cCmds, OLECMD[] prgCmds, IntPtr pCmdText)
     {
       for (int i = 0; i < cCmds; i++)
-        prgCmds[i].cmdf = pguidCmdGroup == ourStandardCommandSet2K ? 3u : 0u;
+        prgCmds[i].cmdf = pguidCmdGroup == ourStandardCommandSet2K ? (uint) (OLECMDF.OLECMDF_SUPPORTED | OLECMDF.OLECMDF_ENABLED) : 0u;
       return 0;
     }
 
@@ -787,7 +787,7 @@ namespace VisualStudio
     public int Exec(ref Guid pguidCmdGroup, uint nCmdID, uint nCmdexecopt, IntPtr pvaIn, IntPtr pvaOut)
     {
       if (pguidCmdGroup != ourStandardCommandSet2K)
-        return unchecked((int) 0x80040100);
+        return (int) Constants.OLECMDERR_E_NOTSUPPORTED;
       int line, column, start = Math.Min(myCaret, myAnchor), length = Math.Abs(myCaret - myAnchor);
       myBuffer.ToLineColumn(myCaret, out line, out column);
       switch (nCmdID)
@@ -815,7 +815,7 @@ namespace VisualStudio
         case 13: MoveCaret(myBuffer.ToPosition(line + 1, column), false); break;
         case 103: MoveCaret(myCaret, false); break;
         default:
-          return unchecked((int) 0x80040100);
+          return (int) Constants.OLECMDERR_E_NOTSUPPORTED;
       }
       return 0;
     }
