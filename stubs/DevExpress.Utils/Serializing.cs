@@ -162,13 +162,11 @@ namespace DevExpress.Utils.Serializing {
 			if(value == null || type.IsInstanceOfType(value)) return value;
 			string s = Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
 			if(type == typeof(object)) return s;
-			TypeConverter tc = TypeDescriptor.GetConverter(type);
-			return tc.ConvertFromInvariantString(s);
+			return TypeDescriptor.GetConverter(type).ConvertFromInvariantString(s);
 		}
 		protected static string ToText(object value) {
 			if(value == null) return null;
-			TypeConverter tc = TypeDescriptor.GetConverter(value.GetType());
-			return tc.ConvertToInvariantString(value);
+			return TypeDescriptor.GetConverter(value.GetType()).ConvertToInvariantString(value);
 		}
 	}
 
