@@ -71,8 +71,7 @@ namespace JetBrains.MelbeTra.Vcs.Cvs
 
     private string Relative(string path)
     {
-      string relative = path.Substring(myFolder.FullPath.Length).TrimStart('/', '\\');
-      return relative.Replace('\\', '/');
+      return path.Substring(myFolder.FullPath.Length).TrimStart('/', '\\').Replace('\\', '/');
     }
 
     /// <summary>
