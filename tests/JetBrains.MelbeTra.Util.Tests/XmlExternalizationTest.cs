@@ -65,8 +65,7 @@ namespace JetBrains.MelbeTra.Util.Tests
     {
       Settings settings = new Settings();
       settings.Note = null;
-      XmlDocument document = new XmlDocument();
-      Assert.IsFalse(XmlExternalizationUtil.WriteToXml(XmlUtil.CreateElement(document, "settings"), settings));
+      Assert.IsFalse(XmlExternalizationUtil.WriteToXml(XmlUtil.CreateElement(new XmlDocument(), "settings"), settings));
 
       Settings read = new Settings();
       read.TabSize = 8;

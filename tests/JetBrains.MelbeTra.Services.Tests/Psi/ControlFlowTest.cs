@@ -74,8 +74,7 @@ namespace JetBrains.MelbeTra.Services.Tests.Psi
     private CodeGraphInspector Inspect(string methodName)
     {
       IFunctionDeclaration declaration = (IFunctionDeclaration) Declarations.Find(PsiFile("Flow.cs"), methodName);
-      Hashtable variables = new LocalVariablesCollector().Collect(declaration);
-      CodeGraphInspector inspector = new CodeGraphInspector(variables);
+      CodeGraphInspector inspector = new CodeGraphInspector(new LocalVariablesCollector().Collect(declaration));
       inspector.Inspect(ControlFlowUtil.BuildGraph(declaration));
       return inspector;
     }

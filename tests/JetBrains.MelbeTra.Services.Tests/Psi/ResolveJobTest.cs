@@ -58,8 +58,7 @@ namespace JetBrains.MelbeTra.Services.Tests.Psi
     [Test]
     public void UnresolvableNameIsReported()
     {
-      IFile file = PsiFile("Broken.cs");
-      IReference reference = file.ToTreeNode().FindReferenceAt(OffsetOf(BrokenSource, "Undefined") + 1);
+      IReference reference = PsiFile("Broken.cs").ToTreeNode().FindReferenceAt(OffsetOf(BrokenSource, "Undefined") + 1);
       Assert.AreEqual("Undefined", reference.GetName());
       Assert.IsNull(reference.Resolve());
       Assert.AreEqual(ResolveErrorType.NOT_RESOLVED, reference.CheckResolveResult());
