@@ -94,14 +94,14 @@ namespace JetBrains.MelbeTra.Services.Tests.Psi
       Assert.AreEqual("return a;", method.Body.Statements[1].ToTreeNode().GetText());
     }
 
-    private static void CompareTrees(ITreeNode tree1, ITreeNode tree2)
+    private static void CompareTrees(ITreeNode actual, ITreeNode expected)
     {
-      Assert.AreEqual(tree2.GetText(), tree1.GetText());
-      Assert.AreEqual(tree2.GetType(), tree1.GetType(), tree1.GetText());
-      ITreeNode left = tree1.FirstChild, right = tree2.FirstChild;
+      Assert.AreEqual(expected.GetText(), actual.GetText());
+      Assert.AreEqual(expected.GetType(), actual.GetType(), actual.GetText());
+      ITreeNode left = actual.FirstChild, right = expected.FirstChild;
       for (; left != null && right != null; left = left.NextSibling, right = right.NextSibling)
         CompareTrees(left, right);
-      Assert.IsTrue(left == null && right == null, tree1.GetText());
+      Assert.IsTrue(left == null && right == null, actual.GetText());
     }
   }
 }
