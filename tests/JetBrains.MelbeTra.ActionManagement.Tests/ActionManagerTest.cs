@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Drawing;
 using System.Reflection;
 using JetBrains.MelbeTra.ActionManagement;
 using JetBrains.MelbeTra.TabControl;
@@ -101,7 +100,7 @@ namespace JetBrains.MelbeTra.ActionManagement.Tests
     public void HandlersRunLastAddedFirstAndOneRemovedWhileRunningIsSkipped()
     {
       ActionManager manager = ActionManager.Instance;
-      IExecutableAction action = manager.CreateAction("TEST", new ActionPresentation("TEST", (Image) null, true));
+      IExecutableAction action = manager.CreateAction("TEST", new ActionPresentation("TEST", null, true));
       List<int> log = new List<int>();
       IActionHandler second = null;
       for (int i = 0; i < 4; i++)

@@ -220,7 +220,7 @@ namespace JetBrains.MelbeTra.Tests
       myHost.AutomationMode = true;
       try
       {
-        Exception mailing = Assert.Catch(delegate { ((IActionManager) ((JetBrains.MelbeTra.Component.IComponentContainer) JetBrains.MelbeTra.Shell.Shell.Instance).GetComponent(typeof (IActionManager))).ExecuteAction("RunIntegrationTests", new DataContext(new Configuration(configuration.DocumentElement))); });
+        Exception mailing = Assert.Catch(delegate { ((IActionManager) JetBrains.MelbeTra.Shell.Shell.Instance.GetComponent(typeof (IActionManager))).ExecuteAction("RunIntegrationTests", new DataContext(new Configuration(configuration.DocumentElement))); });
         StringAssert.Contains("mail.invalid", mailing.ToString());
       }
       finally

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Nodes;
 using JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion;
-using JetBrains.MelbeTra.Component;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Shell.VS;
 using NUnit.Framework;
@@ -191,7 +190,7 @@ namespace JetBrains.MelbeTra.Tests
         Assert.IsTrue(myHost.Exec("ExploreStackTrace"));
         CollectionAssert.IsEmpty(user.Faults);
       }
-      object explorer = ((IComponentContainer) MelbeTraShell.Instance).GetComponent(typeof (global::MelbeTra.Connect).Assembly.GetType("MelbeTra.StackTraceExplorer"));
+      object explorer = MelbeTraShell.Instance.GetComponent(typeof (global::MelbeTra.Connect).Assembly.GetType("MelbeTra.StackTraceExplorer"));
       LinkLabel page = (LinkLabel) HostUser.Member(HostUser.Member(explorer, "myBrowser"), "myLabel");
       StringAssert.Contains("at Shop.Other.Run() in c:\\src\\Other.cs:line 3", page.Text);
       ArrayList links = new ArrayList();

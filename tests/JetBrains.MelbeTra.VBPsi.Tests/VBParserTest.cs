@@ -181,7 +181,7 @@ namespace JetBrains.MelbeTra.VBPsi.Tests
 
     internal static TreeElement ParseFile(string text)
     {
-      TreeElement file = (TreeElement) ((JetBrains.MelbeTra.Parsing.IParser) Parser(text)).ParseFile();
+      TreeElement file = (TreeElement) Parser(text).ParseFile();
       Assert.AreEqual(text, file.GetText(), "the tree holds the whole text");
       return file;
     }

@@ -128,7 +128,7 @@ namespace JetBrains.MelbeTra.Services.Tests.Psi
     {
       IIndexer indexer = (IIndexer) ((IElementAccessExpression) Element("list[0]", typeof (IElementAccessExpression))).Reference.Resolve();
 
-      Assert.IsInstanceOf(typeof (ITypeParameter), ((IDeclaredType) ((ITypeOwner) indexer).Type).GetTypeElement());
+      Assert.IsInstanceOf(typeof (ITypeParameter), ((IDeclaredType) indexer.Type).GetTypeElement());
       Assert.AreEqual("int", TypeOf("list[0]"));
       Assert.AreEqual("System.Collections.Generic.List`1", TypeOf("map[\"a\"]"));
       Assert.AreEqual("int", TypeOf("map[\"a\"][1]"));

@@ -15,7 +15,7 @@ namespace JetBrains.MelbeTra.Services.Tests.Psi
   {
     private IDeclaredElement Declared(string file, string name)
     {
-      return ((IDeclaration) Declarations.Find(PsiFile(file), name)).DeclaredElement;
+      return Declarations.Find(PsiFile(file), name).DeclaredElement;
     }
 
     private ISearchDomain Domain

@@ -99,7 +99,7 @@ namespace JetBrains.MelbeTra.Services.Tests.Psi
 
     private static IVariable Variable(IFile file, string name)
     {
-      return (IVariable) ((IDeclaration) Declarations.Find(file, name)).DeclaredElement;
+      return (IVariable) Declarations.Find(file, name).DeclaredElement;
     }
 
     private static string Names(IType[] types)
@@ -131,7 +131,7 @@ namespace JetBrains.MelbeTra.Services.Tests.Psi
     [Test]
     public void PresenterPrintsKindNameAndParameters()
     {
-      IDeclaredElement describe = ((IDeclaration) Declarations.Find(PsiFile("Shapes.cs"), "Describe")).DeclaredElement;
+      IDeclaredElement describe = Declarations.Find(PsiFile("Shapes.cs"), "Describe").DeclaredElement;
       DeclaredElementPresenter presenter = (DeclaredElementPresenter) DeclaredElementPresenter.KIND_NAME_PRESENTER.Clone();
       presenter.ShowParameterTypes = true;
       presenter.ShowParameterNames = true;
