@@ -17,7 +17,7 @@ namespace JetBrains.MelbeTra.TypeBrowser
 
     public void Execute(IDataContext context, DelegateExecute nextExecute)
     {
-      ISolution solution = (ISolution) context.GetData(DataConstants.SOLUTION);
+      ISolution solution = context.GetData(DataConstants.SOLUTION);
       // Null opens the browser without choosing a type and activates it.
       TypeBrowser.GetInstance(solution).Show(null, true);
     }

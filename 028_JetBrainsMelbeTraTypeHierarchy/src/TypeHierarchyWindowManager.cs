@@ -42,7 +42,7 @@ namespace JetBrains.MelbeTra.TypeHierarchy
     {
       // Resolves the per-solution instance through the component container, so this only works
       // once the solution has created the component.
-      return (TypeHierarchyWindowManager)((IComponentContainer)solution).GetComponent(typeof(TypeHierarchyWindowManager));
+      return (TypeHierarchyWindowManager)solution.GetComponent(typeof(TypeHierarchyWindowManager));
     }
 
     public void Init()

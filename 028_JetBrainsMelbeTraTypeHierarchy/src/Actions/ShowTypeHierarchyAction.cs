@@ -36,7 +36,7 @@ namespace JetBrains.MelbeTra.TypeHierarchy.Actions
 		    ITypeElement typeElement = context.GetData( DataConstants.DECLARED_ELEMENT ) as ITypeElement;
 		    if( typeElement is null )
 		    {
-			    IReference reference = context.GetData( DataConstants.REFERENCE ) as IReference;
+			    IReference reference = context.GetData( DataConstants.REFERENCE );
 			    if( reference is object )
 			    {
 				    IDeclaredElement declaredElement = reference.Resolve();
@@ -65,7 +65,7 @@ namespace JetBrains.MelbeTra.TypeHierarchy.Actions
 
         public void Execute( IDataContext context, DelegateExecute nextExecute )
         {
-            ISolution solution = (ISolution) context.GetData( DataConstants.SOLUTION );
+            ISolution solution = context.GetData( DataConstants.SOLUTION );
 		    // If the caches are not ready the command quietly does nothing.
 		    if( !PsiManager.GetInstance( solution ).WaitForCaches() )
 			    return;

@@ -4,7 +4,6 @@ using System.Reflection;
 using EnvDTE;
 
 using JetBrains.MelbeTra.Actions;
-using JetBrains.MelbeTra.Component;
 using JetBrains.MelbeTra.Shell;
 using JetBrains.MelbeTra.Shell.VS;
 using JetBrains.MelbeTra.Util;
@@ -97,7 +96,7 @@ namespace JetBrains.VSAddin
     /// </summary>
     private static IActionManager ActionManager
     {
-      get { return Shell.Instance == null ? null : (IActionManager) ((IComponentContainer) Shell.Instance).GetComponent(typeof (IActionManager)); }
+      get { return Shell.Instance == null ? null : (IActionManager) Shell.Instance.GetComponent(typeof (IActionManager)); }
     }
 
     /// <summary>

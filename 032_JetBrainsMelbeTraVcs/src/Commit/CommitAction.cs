@@ -13,7 +13,7 @@ namespace JetBrains.MelbeTra.Vcs.Commit
     public bool Update(IDataContext context, ActionPresentation presentation, DelegateUpdate nextUpdate)
     {
       // Without an open solution there is nothing to commit, so the command is unavailable.
-      ISolution solution = (ISolution) context.GetData(DataConstants.SOLUTION);
+      ISolution solution = context.GetData(DataConstants.SOLUTION);
       if (solution == null)
       {
         return false;
@@ -37,7 +37,7 @@ namespace JetBrains.MelbeTra.Vcs.Commit
 
     public void Execute(IDataContext context, DelegateExecute nextExecute)
     {
-      ISolution solution = (ISolution) context.GetData(DataConstants.SOLUTION);
+      ISolution solution = context.GetData(DataConstants.SOLUTION);
 
       WindowUtil.ShowDialog(new VisualCommit(solution));
     }
