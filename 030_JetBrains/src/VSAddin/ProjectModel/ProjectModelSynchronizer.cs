@@ -1,3 +1,4 @@
+using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Shell.Interop;
 
 using JetBrains.MelbeTra.ProjectModel;
@@ -37,14 +38,14 @@ namespace JetBrains.VSAddin.ProjectModel
         return;
       System.Guid none = System.Guid.Empty;
       IEnumHierarchies hierarchies;
-      if (vsSolution.GetProjectEnum((uint) __VSENUMPROJFLAGS.EPF_LOADEDINSOLUTION, ref none, out hierarchies) != 0)
+      if (vsSolution.GetProjectEnum((uint) __VSENUMPROJFLAGS.EPF_LOADEDINSOLUTION, ref none, out hierarchies) != VSConstants.S_OK)
         return;
       IVsHierarchy[] next = new IVsHierarchy[1];
       uint fetched;
-      while (hierarchies.Next(1, next, out fetched) == 0 && fetched == 1)
+      while (hierarchies.Next(1, next, out fetched) == VSConstants.S_OK && fetched == 1)
       {
         uint id;
-        if (next[0].ParseCanonicalName(projectItem.Location, out id) == 0)
+        if (next[0].ParseCanonicalName(projectItem.Location, out id) == VSConstants.S_OK)
         {
           hierarchy = next[0];
           itemId = id;
