@@ -1,5 +1,5 @@
 // Stands in for IMetaDataImport, the import interface of the CLR's unmanaged metadata API, as the
-// metadata reader of JetBrains.MelbeTra.Util (031/src/MetaData) declares and calls it: tokens as
+// metadata reader of JetBrains.MelbeTra.Util (JetBrains.MelbeTra.Util/src/MetaData) declares and calls it: tokens as
 // uint, names into char[] buffers (the length returned counts the terminating null). Served by
 // CorMetaData.MetaDataScope.
 using System;

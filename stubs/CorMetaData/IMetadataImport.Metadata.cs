@@ -1,5 +1,5 @@
 // Stands in for IMetaDataImport and IMetaDataImport2 of the CLR's unmanaged metadata API, as the
-// metadata assembly JetBrains.MelbeTra.Metadata (021) spells and calls them: tokens as uint,
+// metadata assembly JetBrains.MelbeTra.Metadata (JetBrains.MelbeTra.Metadata) spells and calls them: tokens as uint,
 // names into StringBuilder buffers. Served by CorMetaData.MetaDataScope.
 using System;
 using System.Text;

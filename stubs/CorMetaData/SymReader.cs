@@ -1,6 +1,6 @@
 // Stands in for the CLR's unmanaged symbol reader API (CorSymBinder_SxS coclass, CorSymBinder,
 // ISymUnmanagedReader / Document / Method and the search policy flags), with the members that
-// 031/src/MetaData/Test.cs and UTest.cs call. It reads portable PDBs (beside the file, on the
+// JetBrains.MelbeTra.Util/src/MetaData/Test.cs and UTest.cs call. It reads portable PDBs (beside the file, on the
 // search path, at the path recorded in the image, or embedded in it) through
 // System.Reflection.Metadata. Documents are handed out as IUnknown pointers, as the unmanaged
 // reader does.

@@ -1,4 +1,4 @@
-// Stand-in for RegAsm.exe, the .NET Framework's assembly registration tool, which Registrar (036)
+// Stand-in for RegAsm.exe, the .NET Framework's assembly registration tool, which Registrar (Registrar)
 // starts from the runtime's folder. Only the calls Registrar makes: "/codebase <assembly>" registers
 // and "/unregister <assembly>" unregisters each public COM-visible class of the assembly that COM
 // can create, as the registry says it: HKCR\CLSID\{guid} (InprocServer32 = mscoree.dll with Class,

@@ -190,7 +190,7 @@ namespace Degenerator.Tests
     }
   }
 
-  /// <summary>015's own fixture of the file changes its rewrites are made of.</summary>
+  /// <summary>JetBrains.MelbeTra.Degenerator's own fixture of the file changes its rewrites are made of.</summary>
   [TestFixture]
   public class FileChangeTestRun : JetBrains.MelbeTra.Degenerator.Test.FileChangeTest
   {

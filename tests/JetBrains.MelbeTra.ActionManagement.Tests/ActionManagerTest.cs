@@ -31,7 +31,7 @@ namespace JetBrains.MelbeTra.ActionManagement.Tests
     }
 
     /// <summary>
-    /// 011's DummyHandler serves two ids (Foo, Bar); unloading its assembly takes its actions away,
+    /// JetBrains.MelbeTra.ActionManagement.Fixtures's DummyHandler serves two ids (Foo, Bar); unloading its assembly takes its actions away,
     /// loading it again brings them back.
     /// </summary>
     [Test]
@@ -93,7 +93,7 @@ namespace JetBrains.MelbeTra.ActionManagement.Tests
     }
 
     /// <summary>
-    /// 011's ActionHandlersTest: the chain runs from the handler added last; a handler removed while
+    /// JetBrains.MelbeTra.ActionManagement.Fixtures's ActionHandlersTest: the chain runs from the handler added last; a handler removed while
     /// the chain runs is skipped, and stays removed.
     /// </summary>
     [Test]
@@ -144,7 +144,7 @@ namespace JetBrains.MelbeTra.ActionManagement.Tests
     }
 
     /// <summary>
-    /// 011's MnemonicsTest: a mnemonic of its own is kept unless an earlier item has it; the others
+    /// JetBrains.MelbeTra.ActionManagement.Fixtures's MnemonicsTest: a mnemonic of its own is kept unless an earlier item has it; the others
     /// get the first free letter (first letter and consonants of the first word, then of the
     /// others); separators get none.
     /// </summary>

@@ -107,7 +107,7 @@ namespace JetBrains.MelbeTra.ActionManagement.Tests
   public class HostTest : HostTestBase
   {
     /// <summary>
-    /// 010's Expand (ExpandActionHandler) is a host command beside the add-in's own; the host's
+    /// JetBrains.MelbeTra.ActionManagement's Expand (ExpandActionHandler) is a host command beside the add-in's own; the host's
     /// QueryStatus and Exec reach its handler, which acts on the provider of the context.
     /// </summary>
     [Test]

@@ -10,7 +10,7 @@ namespace JetBrains.MelbeTra.ActionManagement.Tests
 {
   /// <summary>
   /// A TabControlX of three pages on a form, closed through the context menu its tab captions name
-  /// (TabActions: the tab actions of 006), as a user right-clicking a tab would: the context is
+  /// (TabActions: the tab actions of JetBrains.MelbeTra.TabControl), as a user right-clicking a tab would: the context is
   /// the caption's, which selects its page and holds the tab control.
   /// </summary>
   [TestFixture, Apartment(System.Threading.ApartmentState.STA)]

@@ -120,7 +120,7 @@ namespace JetBrains.MelbeTra.PsiViewer.Tests
     }
 
     /// <summary>
-    /// PsiViewer (the add-in's command, 005's form): the tree of the C# typed into the viewer, its file at the top (the
+    /// PsiViewer (the add-in's command, JetBrains.MelbeTra.PsiViewer's form): the tree of the C# typed into the viewer, its file at the top (the
     /// structure's dummy root is hidden), without whitespace until Show whitespaces is checked.
     /// </summary>
     [Test]
@@ -209,7 +209,7 @@ namespace JetBrains.MelbeTra.PsiViewer.Tests
     }
 
     /// <summary>
-    /// GoToPsiViewer, 005's own action in the newer action system, made a host command by the add-in's action
+    /// GoToPsiViewer, JetBrains.MelbeTra.PsiViewer's own action in the newer action system, made a host command by the add-in's action
     /// manager: the viewer over the active document, the node at the caret focused.
     /// </summary>
     [Test]

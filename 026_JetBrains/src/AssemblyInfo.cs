@@ -1,5 +1,0 @@
-using System.Runtime.CompilerServices;
-
-// The add-in's older explorer (009 ExploreStackTraceAction, its parser fixture) uses the trace parser, the links and
-// HyperlinkNavigator built here.
-[assembly: InternalsVisibleTo("JetBrains.MelbeTra")]

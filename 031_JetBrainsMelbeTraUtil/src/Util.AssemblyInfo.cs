@@ -1,5 +1,0 @@
-using System.Runtime.CompilerServices;
-
-// 032's Vcs.Diff.Impl is compiled here; its fixture DiffTest, compiled in Vcs as before, builds fragments with the
-// internal FragmentBuilder.
-[assembly: InternalsVisibleTo("JetBrains.MelbeTra.Vcs")]
