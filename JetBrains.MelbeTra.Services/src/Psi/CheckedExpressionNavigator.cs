@@ -12,7 +12,7 @@ namespace JetBrains.MelbeTra.Psi
       
 
         /// <summary>
-        /// Returns the checked expression holding this expression in the role CSHARP_RPAR, or null
+        /// Returns the checked expression holding this expression in the role OP, or null
         /// otherwise.
         /// </summary>
         public static ICheckedExpression GetByOperand(IExpression param)
@@ -24,7 +24,7 @@ namespace JetBrains.MelbeTra.Psi
 
             if(curChild.parent is Psi.Impl.Tree.CheckedExpressionStub)
             {
-                if(curChild.parent.GetChildRole(curChild) != Psi.Impl.Tree.ChildRole.CSHARP_RPAR)
+                if(curChild.parent.GetChildRole(curChild) != Psi.Impl.Tree.CheckedExpressionStub.OP)
                     return null;
                 curChild = curChild.parent;
             }

@@ -206,6 +206,16 @@ namespace JetBrains.MelbeTra.Services.Tests.Parsing
     }
 
     [Test]
+    public void CheckedExpression_IsFoundFromItsOperand()
+    {
+      Hashtable kinds = new Hashtable();
+      Collect(Parse(Source, true), kinds, new ArrayList());
+      ICheckedExpression expression = (ICheckedExpression) kinds[ElementType.CHECKED_EXPRESSION];
+
+      Assert.AreSame(expression, CheckedExpressionNavigator.GetByOperand(expression.Operand));
+    }
+
+    [Test]
     public void SyntaxErrors_AreMarkedWhereTheyStand_AndTheRestStillParses()
     {
       string broken =
