@@ -94,6 +94,19 @@ namespace JetBrains.MelbeTra.Services.Tests.Psi
       Assert.AreEqual("return a;", method.Body.Statements[1].ToTreeNode().GetText());
     }
 
+    [Test]
+    public void SetInitializerAfterSizesRankSpecifiersAndPointers()
+    {
+      IElementFactory factory = Manager.ElementFactory;
+      IArrayInitializer initializer = ((IArrayCreationExpression) factory.CreateExpression("new int[] { }")).Initializer;
+      foreach (string text in new string[] {"new int[0,0]", "new int[0][]", "new int*[0]"})
+      {
+        IArrayCreationExpression creation = (IArrayCreationExpression) factory.CreateExpression(text);
+        Assert.IsNotNull(creation.SetInitializer(initializer), text);
+        Assert.AreEqual(text + " {}", creation.ToTreeNode().GetText());
+      }
+    }
+
     private static void CompareTrees(ITreeNode actual, ITreeNode expected)
     {
       Assert.AreEqual(expected.GetText(), actual.GetText());

@@ -199,9 +199,9 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
         else {
           return null;
         }
-        // The loop condition tests the type-usage node just accepted, so it runs only if that node
-        // is itself of type 276.
-        while (oldChild.type == 276) {
+        // The loop condition looks at the child after the last accepted one, so it runs once for
+        // each pointer marker.
+        while ((oldChild = GetNextFilteredChild(anchor)) != null && oldChild.type == 276) {
           oldChild = GetNextFilteredChild(anchor);
           if (oldChild == null) {
             return null;
@@ -239,9 +239,9 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
           else {
             return null;
           }
-          // The loop tests the anchor, which at this point is the first size expression, so
-          // comma-separated further sizes are not walked unless that expression is of comma type.
-          while (anchor.type == CSharpTokenType.COMMA) {
+          // The loop looks at the child after the last accepted size, so each comma and the size
+          // after it are walked.
+          while ((oldChild = GetNextFilteredChild(anchor)) != null && oldChild.type == CSharpTokenType.COMMA) {
             oldChild = GetNextFilteredChild(anchor);
             if (oldChild == null) {
               return null;
@@ -273,9 +273,9 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
           else {
             return null;
           }
-          // Also tests the node just accepted, here the closing bracket, so rank specifiers after
-          // it are entered only when that bracket has type 253.
-          while (oldChild.type == 253) {
+          // Also looks at the child after the last accepted one, so rank specifiers after the
+          // closing bracket are walked.
+          while ((oldChild = GetNextFilteredChild(anchor)) != null && oldChild.type == 253) {
             oldChild = GetNextFilteredChild(anchor);
             if (oldChild == null) {
               return null;
