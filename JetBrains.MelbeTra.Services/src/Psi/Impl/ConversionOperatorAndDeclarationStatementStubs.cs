@@ -311,7 +311,7 @@ namespace JetBrains.MelbeTra.Psi.Impl
                     // matches SEMICOLON, so the semicolon itself is replaced by param, or deleted
                     // when param is null.
                     TreeElement firstChild = GetNextFilteredChild(current);
-                    if (firstChild.type == ElementType.BLOCK) {
+                    if (firstChild != null && firstChild.type == ElementType.BLOCK) {
                         firstChild = GetNextFilteredChild(current);
                         // No child after ')': param is appended after the last matched child.
                         if (firstChild == null) anchor = current = (TreeElement)ModifyUtil.AddChildAfter(this, current, (ITreeNode)param);
@@ -319,7 +319,7 @@ namespace JetBrains.MelbeTra.Psi.Impl
                             if (param != null) anchor = current = (TreeElement)ModifyUtil.ReplaceChild(firstChild, (ITreeNode)param);
                             else {current = GetNextFilteredChild(firstChild); ModifyUtil.DeleteChild(firstChild);}
                         } else {anchor = (TreeElement)ModifyUtil.AddChildBefore(firstChild, (ITreeNode)param); current = firstChild;}
-                    } else if (firstChild.type == CSharpTokenType.SEMICOLON) {
+                    } else if (firstChild != null && firstChild.type == CSharpTokenType.SEMICOLON) {
                         firstChild = GetNextFilteredChild(current);
                         if (firstChild == null) anchor = current = (TreeElement)ModifyUtil.AddChildAfter(this, current, (ITreeNode)param);
                         else if (firstChild.type == CSharpTokenType.SEMICOLON) {
