@@ -9,8 +9,8 @@ using JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree;
 namespace JetBrains.MelbeTra.PsiViewer
 {
     /// <summary>
-    /// Search box over the viewer tree. The tree and start node are fixed at construction, so every
-    /// Find starts from that node, not from the current focus.
+    /// Search box over the viewer tree. The first Find starts from the node focused at construction,
+    /// each next one from the node focused after the last Find (the match).
     /// </summary>
     public class FindDialog : System.Windows.Forms.Form
     {
@@ -29,7 +29,7 @@ namespace JetBrains.MelbeTra.PsiViewer
 
         private FindModel myModel;
         private readonly IAbstractTreeControl myOwnerTreeView;
-        private readonly IAbstractTreeNode myFocusedNode;
+        private IAbstractTreeNode myFocusedNode;
 
         /// <summary>
         /// Kept for the Windows Forms designer. An instance made this way has no model, so Model
@@ -175,6 +175,7 @@ namespace JetBrains.MelbeTra.PsiViewer
             // next search.
             FindModel.FindArgs args = new FindModel.FindArgs(textBoxWhat.Text, checkBoxMatchCase.Checked, checkBoxSearchUp.Checked);
             Model.OnFindInvoked(myOwnerTreeView, myFocusedNode, args);
+            myFocusedNode = (IAbstractTreeNode) ((DevExpressTreeControl) myOwnerTreeView).FocusedNode;
         }
 
         /// <summary>

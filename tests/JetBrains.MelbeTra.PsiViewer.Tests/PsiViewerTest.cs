@@ -192,6 +192,25 @@ namespace JetBrains.MelbeTra.PsiViewer.Tests
     }
 
     /// <summary>
+    /// Find again goes on from the match to the next one.
+    /// </summary>
+    [Test]
+    public void FindAgainFocusesTheNextMatch()
+    {
+      InViewer("PsiViewer", delegate(Form form)
+      {
+        CreateFile(form, "class Shop\n{\n  int myCount;\n  int myCount2;\n}\n");
+        ((Button) HostUser.Member(form, "buttonFind")).PerformClick();
+        FindDialog find = (FindDialog) HostUser.Find(typeof (FindDialog));
+        ((TextBox) HostUser.Member(find, "textBoxWhat")).Text = "myCount";
+        ((Button) HostUser.Member(find, "buttonFind")).PerformClick();
+        ((Button) HostUser.Member(find, "buttonFind")).PerformClick();
+        Assert.AreEqual("Identifier(34,8)(type:IDENTIFIER, text:myCount2)", Focused(form));
+        find.Close();
+      });
+    }
+
+    /// <summary>
     /// ViewPsiForActiveDocument: the viewer shows the tree of the file in the editor, its own text hidden, and
     /// focuses the node of the editor's selection.
     /// </summary>
