@@ -7,6 +7,7 @@ using DevExpress.XtraTreeList.Nodes;
 using JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Shell.VS;
+using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.LiveTemplates;
 using NUnit.Framework;
 using MelbeTraShell = JetBrains.MelbeTra.Shell.Shell;
 
@@ -109,6 +110,52 @@ namespace JetBrains.MelbeTra.Tests
       myHost.Dispose();
       Start();
       CollectionAssert.AreEqual(new string[] {"if", "try / finally", "#region"}, SurroundDescriptions());
+    }
+
+    /// <summary>
+    /// A new live template (Live Templates, Add): OK stays disabled while the text holds a variable
+    /// whose macro has a parameter not set, and follows the text as it is edited.
+    /// </summary>
+    [Test]
+    public void LiveTemplateDialogRechecksItsTextAsItIsEdited()
+    {
+      ArrayList enabled = new ArrayList();
+      using (HostUser user = new HostUser())
+      {
+        user.Answer(typeof (global::MelbeTra.LiveTemplates.TemplateConfigurationDialog), delegate(Form dialog)
+        {
+          Control text = (Control) HostUser.Member(HostUser.Member(dialog, "templateConfiguration1"), "myRichTextBox");
+          global::MelbeTra.LiveTemplates.VariablesManager variables = (global::MelbeTra.LiveTemplates.VariablesManager) HostUser.Member(dialog, "myVariablesManager");
+          text.Text = "$a$";
+          AddInHost.WaitFor(delegate { return variables.Fields.Length == 1; });
+          // The macro chosen for the variable (its Change macro... link), its parameter not set yet.
+          MacroCallExpression capitalize = new MacroCallExpression(MacroManager.Instance.GetMacroByName("capitalize"));
+          capitalize.AddParameter(null);
+          variables.Fields[0].Expression = capitalize;
+          ((TextBox) HostUser.Member(dialog, "myAbbreviationTextBox")).Text = "x";
+          enabled.Add(((Button) HostUser.Member(dialog, "myOKButton")).Enabled);
+          text.Text = "";
+          AddInHost.WaitFor(delegate { return variables.Fields.Length == 0; });
+          enabled.Add(((Button) HostUser.Member(dialog, "myOKButton")).Enabled);
+          text.Text = "$a$";
+          AddInHost.WaitFor(delegate { return variables.Fields.Length == 1; });
+          enabled.Add(((Button) HostUser.Member(dialog, "myOKButton")).Enabled);
+          dialog.DialogResult = DialogResult.Cancel;
+        });
+        user.Answer(typeof (global::MelbeTra.OptionsUI.Options), delegate(Form options)
+        {
+          foreach (TreeListNode node in ((TreeList) HostUser.Member(options, "treeView")).Nodes)
+            if ((string) node.GetValue(0) == "Live Templates")
+            {
+              node.TreeList.FocusedNode = node;
+              ((Button) HostUser.Member(HostUser.Member(node.Tag, "myControl"), "myAddButton")).PerformClick();
+            }
+          options.DialogResult = DialogResult.Cancel;
+        });
+        Assert.IsTrue(myHost.Exec("ShowOptions"));
+        CollectionAssert.IsEmpty(user.Faults);
+      }
+      CollectionAssert.AreEqual(new bool[] {false, true, false}, enabled);
     }
 
     private static string BrowserText(Control window)

@@ -152,9 +152,8 @@ namespace MelbeTra.LiveTemplates
 
 		private void TemplateTextChanged(object sender, EventArgs e)
 		{
-			// Only surround mode validates the text itself, so other edits need no refresh here.
-			if(mySurroundMode)
-				UpdateUI();
+			// The text's variables (and in surround mode its selection marker) are checked again.
+			UpdateUI();
 		}
 
 		private void OnSelectionChanged(object sender, SelectionChangeEventArgs e)
