@@ -40,12 +40,11 @@ namespace MelbeTra
 		public void Highlight(IDeclaredElement declaration, IEditor editor)
 		{
 			ArrayList highLighterEntries = new ArrayList();
-			// The editor is dereferenced here, before the null check below.
-			IProjectItem projectItem = editor.Document.ProjectItem;
-			ISolution solution = projectItem.GetSolution();
 
 			if (declaration != null && editor != null)
 			{
+				IProjectItem projectItem = editor.Document.ProjectItem;
+				ISolution solution = projectItem.GetSolution();
 				IFinder finder = PsiManager.GetInstance(solution).Finder;
 				ISearchDomain searchDomain = SearchDomainFactory.CreateSearchDomain(projectItem);
 				SearchPattern searchPattern = SearchPattern.REFERENCES;
