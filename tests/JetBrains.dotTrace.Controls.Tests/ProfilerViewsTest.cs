@@ -224,6 +224,19 @@ namespace JetBrains.dotTrace.Controls.Tests
     }
 
     [Test]
+    public void BackTracesExportedAsTextKeepEachPathsShareTimeAndCalls()
+    {
+      CallersTreeViewControl backTraces = (CallersTreeViewControl) ShowView(OpenFunction("Helper"), "Back Traces");
+      StringWriter text = new StringWriter();
+      new TreeTextWriter(text).Write((ITextTree) backTraces.GetData(DataConstants.TEXT_TREE), 2);
+      string[] lines = text.ToString().Split(new[] {text.NewLine}, System.StringSplitOptions.None);
+
+      Assert.AreEqual("Helper  -  4000 ms  -  7 calls  -  Demo.Util.Helper()", lines[0]);
+      StringAssert.StartsWith("  75.00 % Run  -   3000 of 4000 ms", lines[1]);
+      StringAssert.EndsWith("  -  6 calls of 7  -  Demo.App.Worker.Run()", lines[1]);
+    }
+
+    [Test]
     public void PlainListShowsEachFunctionsTimeOwnTimeAndCalls()
     {
       PlainViewControl plain = (PlainViewControl) ShowView(myRootPage, "Plain View");

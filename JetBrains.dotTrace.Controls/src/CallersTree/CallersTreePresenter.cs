@@ -175,11 +175,9 @@ namespace JetBrains.dotTrace.Controls.CallersTree
           (1000d * myTimeInRoot).ToString(myTimeFormat) + " ms)" + "  -  " +
                     PluralHelper.Calls(info.Calls) + " of " + myRootCalls;
       }
-      // For non-thread signatures the text built above is replaced, not extended, so the share and
-      // time parts do not appear in this output.
+      // For non-thread signatures the full signature is appended after the share and time parts.
       if (!signature.IsThread)
       {
-        s = signature.IsConstructor ? signature.ClassName + "." + signature.FunctionName : signature.FunctionName;
         s += "  -  " + signature.NamespaceName;
         if (signature.NamespaceName != "") s += ".";
         s += signature.ClassName + "." + signature.FunctionName
