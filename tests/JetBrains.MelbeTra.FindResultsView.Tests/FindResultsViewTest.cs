@@ -8,7 +8,9 @@ using JetBrains.MelbeTra.FindResultsView.Impl;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Psi.Caches;
+using JetBrains.MelbeTra.Resources;
 using JetBrains.MelbeTra.Tests;
+using JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree;
 using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.WindowManagement;
 using NUnit.Framework;
@@ -225,6 +227,20 @@ namespace JetBrains.MelbeTra.FindResultsView.Tests
         Application.DoEvents();
         Assert.AreEqual(USER, Editor.Document.GetText());
         Assert.AreEqual(USER.IndexOf("Area()"), Editor.CaretModel.Offset);
+      }
+    }
+
+    /// <summary>
+    /// A usage that reads shows the icon of the panel's read filter.
+    /// </summary>
+    [Test]
+    public void ReadUsageShowsTheReadIcon()
+    {
+      using (Impl.FindResultsView view = Show())
+      {
+        FocusSection(view);
+        view.GoToNextUsage();
+        CollectionAssert.Contains(((DevExpressTreeNode) view.Panel.TreeList.FocusedNode).Images, ResourceLoader.GetImage("read.gif", typeof (FindResultsViewManager).Assembly));
       }
     }
 

@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Specialized;
 using System.Drawing;
+using System.Reflection;
 using System.Windows.Forms;
 
 using JetBrains.MelbeTra.UI.AbstractTreeBuilder;
 using JetBrains.MelbeTra.UI.AbstractTreeBuilder.DevExpressTree;
 using JetBrains.MelbeTra.Util;
+using JetBrains.MelbeTra.Resources;
 using JetBrains.UI.RichText;
 
 namespace JetBrains.MelbeTra.FindResultsView.Impl
@@ -19,7 +21,9 @@ namespace JetBrains.MelbeTra.FindResultsView.Impl
     private OneToManyMap myMap = new OneToManyMap();
     private FindResultsView myView;
     private ListDictionary myDictionary = new ListDictionary();
-    private static Image myReadImage, myWriteImage, myReadWriteImage;
+    private static Image myReadImage = ResourceLoader.GetImage("read.gif", Assembly.GetExecutingAssembly()),
+      myWriteImage = ResourceLoader.GetImage("write.gif", Assembly.GetExecutingAssembly()),
+      myReadWriteImage = ResourceLoader.GetImage("readWrite.gif", Assembly.GetExecutingAssembly());
     private static readonly TextStyle ourOccurenceCountStyle = new TextStyle(FontStyle.Italic);
 
     public FindResultsPresenter(FindResultsView view)
