@@ -34,7 +34,7 @@ namespace JetBrains.MelbeTra.FindResultsView.Tests
     [Test]
     public void TestTextualItemsListSections()
     {
-      DoTestFiles("TestTextualItemsListSections.cs");
+      DoTestFiles(GetTestDataFilePath("TestTextualItemsListSections.cs"));
     }
   }
 }
