@@ -165,6 +165,21 @@ namespace Degenerator.Tests
     }
 
     [Test]
+    public void FieldInitializer_EachAnonymousMethodKeepsItsBody()
+    {
+      string file = SampleFile("App/Program.cs");
+      File.WriteAllText(file, File.ReadAllText(file).Replace("private int myOffset = 1;",
+        "private int myOffset = 1;\n    private static int ourSteps = Apply(delegate(int x) { return x + 1; }, 1) + Apply(delegate(int x) { return x * 3; }, 1);"));
+
+      Degenerate("/solution=Sample.sln /file=Program.cs");
+
+      AssertCSharp1("App/Program.cs");
+      string program = File.ReadAllText(file);
+      StringAssert.Contains("return x + 1;", program);
+      StringAssert.Contains("return x * 3;", program);
+    }
+
+    [Test]
     public void Projects_AreRewrittenInASolutionOfTheirOwn()
     {
       string output = Degenerate("/project=Core/Core.csproj,App/App.csproj");

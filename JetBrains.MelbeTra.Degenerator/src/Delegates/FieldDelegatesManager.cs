@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using JetBrains.MelbeTra.Lexing;
 using JetBrains.MelbeTra.Psi;
 using JetBrains.MelbeTra.Util;
@@ -10,14 +11,14 @@ using JetBrains.MelbeTra.ProjectModel;
 namespace JetBrains.MelbeTra.Degenerator.Delegates
 {
     /// <summary>
-    /// Turns every anonymous delegate in a field initializer into one named method inserted right
-    /// after the field, and rewrites each delegate into a construction of its delegate type over
-    /// that method.
+    /// Turns each anonymous delegate in a field initializer into a named method of its own inserted
+    /// right after the field, and rewrites each delegate into a construction of its delegate type
+    /// over its method.
     /// </summary>
     public class FieldDelegatesManager: DelegatesManager
     {
         private IProject myProject;
-        private DelegateMethod myMethod;
+        private Dictionary<IDeclaredElement, DelegateMethod> myMethods = new Dictionary<IDeclaredElement, DelegateMethod>();
         private string myFieldName;
         private PsiManager myPsiManager;
 
@@ -30,8 +31,9 @@ namespace JetBrains.MelbeTra.Degenerator.Delegates
             // delegate data.
             SearchingForDelegated(field);
             if (IsNotEmpty)
+            foreach (DelegateMethod delegateMethod in myMethods.Values)
             {
-                IMethodDeclaration method = ConstructDelegateMethod();
+                IMethodDeclaration method = ConstructDelegateMethod(delegateMethod);
                 IClassMemberDeclaration classMemberField = field as IClassMemberDeclaration;
                 IClassLikeDeclaration fieldClass = field.GetContainingTypeDeclaration() as IClassLikeDeclaration;
                 // The new method has to be added inside a physical change cookie, because it
@@ -45,16 +47,16 @@ namespace JetBrains.MelbeTra.Degenerator.Delegates
 
         protected override void GetDelegateData(IAnonymousMethodExpression expression)
         {
-            // Only one method is kept, so if a field holds several delegates, the last one found
-            // replaces the earlier ones.
-            myMethod = new DelegateMethod(expression, myFieldName, true);
+            // Each delegate of the field gets a method of its own, found again by its declared
+            // element when the delegate is rewritten.
+            myMethods.Add(expression.DeclaredElement, new DelegateMethod(expression, myFieldName, true));
         }
 
-        private IMethodDeclaration ConstructDelegateMethod()
+        private IMethodDeclaration ConstructDelegateMethod(DelegateMethod delegateMethod)
         {
             // The method text is parsed as a member declaration, so a text that does not parse to
             // a method fails the assert that follows.
-            string methodText = myMethod.GetText();
+            string methodText = delegateMethod.GetText();
             LanguageService csLangService = LanguageServiceManager.Instance.GetLanguageService(LanguageType.CSHARP);
             ILexer lexer = csLangService.CreateLexer(methodText.ToCharArray());
             ICSharpParser parser = csLangService.CreateParser(lexer, myProject) as ICSharpParser;
@@ -69,14 +71,15 @@ namespace JetBrains.MelbeTra.Degenerator.Delegates
 
         public override void DelegateChange(FileChangeManagerAdapter adapter, IAnonymousMethodExpression expression)
         {
-            string delegateType = TypeFactory.CreateType(myMethod.Type).GetLongPresentableName();
+            DelegateMethod method = myMethods[expression.DeclaredElement];
+            string delegateType = TypeFactory.CreateType(method.Type).GetLongPresentableName();
             if (Program.DEBUG)
             {
                 Console.Out.WriteLine("DelegateType is {0}", delegateType);
             }
             // For example, a delegate type D and a method M give "new D(M)", with no instance
             // qualifier, because the method sits in the field's own class.
-            string replacedText = string.Format("new {0}({1})", delegateType, myMethod.Name);
+            string replacedText = string.Format("new {0}({1})", delegateType, method.Name);
             FileChangeUtil.DelegateChange(adapter, expression, replacedText);
         }
     }
