@@ -26,6 +26,8 @@ namespace JetBrains.MelbeTra.Tests
 
     private const string READONLY = "namespace Shop\n{\n  public class Readonly\n  {\n    private readonly int myCount = 0;\n\n    public int Reset()\n    {\n      myCount = 1;\n      return myCount;\n    }\n  }\n}\n";
 
+    private const string ABSTRACT = "namespace Shop\n{\n  public class Shape\n  {\n    public virtual int Area() { return 0; }\n  }\n\n  public abstract class Square : Shape\n  {\n    public override int Area();\n  }\n}\n";
+
     private HostUser myUser;
     private AddInHost myHost;
 
@@ -35,7 +37,7 @@ namespace JetBrains.MelbeTra.Tests
       myUser = new HostUser();
       myUser.Answer(typeof (JetBrains.MelbeTra.Progress.ProgressWindow), delegate {});
       myHost = new AddInHost("Faults.cs", FAULTS, "Unused.cs", FIXES, "Import.cs", FAULTS, "Cast.cs", FIXES, "Conditions.cs", CONDITIONS,
-        "For.cs", FOR, "Foreach.cs", FOREACH, "Readonly.cs", READONLY);
+        "For.cs", FOR, "Foreach.cs", FOREACH, "Readonly.cs", READONLY, "Abstract.cs", ABSTRACT);
     }
 
     [OneTimeTearDown]
@@ -133,6 +135,21 @@ namespace JetBrains.MelbeTra.Tests
       CollectionAssert.AreEqual(new string[] {"Make myCount not readonly"}, Editing.Items(list));
       HostUser.Press(list, System.Windows.Forms.Keys.Enter);
       StringAssert.Contains("    private int myCount = 0;", editor.Document.GetText());
+    }
+
+    /// <summary>
+    /// An override without a body is an error; its first fix makes it abstract, and it still overrides.
+    /// </summary>
+    [Test]
+    public void MakeAbstractFixKeepsOverride()
+    {
+      IEditor editor = myHost.Open("Abstract.cs", "Area();");
+      Editing.Highlighted(editor);
+      Assert.IsTrue(myHost.Exec("ShowIntentionActions"));
+      global::MelbeTra.ListForm list = Editing.List("QuickFixListForm");
+      CollectionAssert.AreEqual(new string[] {"Make Area abstract", "Add body"}, Editing.Items(list));
+      HostUser.Press(list, System.Windows.Forms.Keys.Enter);
+      StringAssert.Contains("    public abstract override int Area();", editor.Document.GetText());
     }
 
     /// <summary>

@@ -3,8 +3,8 @@ using JetBrains.MelbeTra.Psi;
 namespace JetBrains.MelbeTra.CodeInsight.QuickFixes.Impl
 {
   /// <summary>
-  /// Makes a member abstract; abstract excludes virtual and override, so those are cleared
-  /// together.
+  /// Makes a member abstract; abstract excludes virtual, so that is cleared. An override stays
+  /// an override (abstract override).
   /// </summary>
   class MakeAbstractFix : ModifierFixBase
   {
@@ -22,7 +22,6 @@ namespace JetBrains.MelbeTra.CodeInsight.QuickFixes.Impl
     {
       declaration.SetAbstract(true);
       declaration.SetVirtual(false);
-      declaration.SetOverride(false);
     }
 
     protected override string ModifiersText
