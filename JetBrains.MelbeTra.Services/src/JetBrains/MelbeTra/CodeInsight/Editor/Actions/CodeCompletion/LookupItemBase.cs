@@ -431,15 +431,15 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion
 		}
 
 		/// <summary>
-		/// The flag is set after the handlers run, so a getter used inside a handler raises
-		/// Initialize again.
+		/// The flag is set before the handlers run, so a getter used inside a handler does not
+		/// raise Initialize again.
 		/// </summary>
 		protected virtual void OnInitialize()
 		{
+			myIsInitialized = true;
+
 			if (Initialize != null)
 				Initialize(this, EventArgs.Empty);
-
-			myIsInitialized = true;
 		}
 	}
 }
