@@ -2,6 +2,7 @@ using System.Collections;
 using System.IO;
 using System.Windows.Forms;
 using JetBrains.MelbeTra.Editor;
+using JetBrains.MelbeTra.Psi.CodeStyle;
 using JetBrains.MelbeTra.Util;
 using NUnit.Framework;
 
@@ -33,7 +34,7 @@ namespace JetBrains.MelbeTra.Tests
       myUser = new HostUser();
       myUser.Answer(typeof (JetBrains.MelbeTra.Progress.ProgressWindow), delegate {});
       myUser.Answer(typeof (JetBrains.MelbeTra.Progress.SyncProgressWindow), delegate {});
-      myHost = new AddInHost("Usings.cs", USINGS, "Format.cs", FORMAT, "Each.cs", EACH, "Bases.cs", BASES,
+      myHost = new AddInHost("Usings.cs", USINGS, "Format.cs", FORMAT, "Shifted.cs", FORMAT.Replace("Format", "Shifted"), "Each.cs", EACH, "Bases.cs", BASES,
         "Constructor.cs", WIDGET.Replace("Widget", "Constructor"), "Properties.cs", WIDGET.Replace("Widget", "Properties"),
         "Overrides.cs", WIDGET.Replace("Widget", "Overrides"), "Implement.cs", WIDGET.Replace("Widget", "Implement"),
         "Strings.resx", STRINGS, "Surround.cs", BODY.Replace("Body", "Surround"), "Template.cs", BODY.Replace("Body", "Template"),
@@ -81,6 +82,28 @@ namespace JetBrains.MelbeTra.Tests
       myUser.Answer(typeof (global::MelbeTra.ReFormatCodeDialog), new HostUser.FormAnswer(Accept));
       Assert.IsTrue(myHost.Exec("ReFormatCode"));
       Assert.AreEqual("namespace Shop\n{\n    public class Format\n    {\n        public int Twice(int x)\n        {\n            return x * 2;\n        }\n    }\n}", editor.Document.GetText().Replace("\r\n", "\n"));
+    }
+
+    /// <summary>
+    /// Method braces set apart from type braces (shifted, the body a step further in than the
+    /// brace): the method body is indented by the method brace style.
+    /// </summary>
+    [Test]
+    public void ReFormatCodeIndentsAMethodBodyByTheMethodBraceStyle()
+    {
+      IEditor editor = myHost.Open("Shifted.cs", "Twice");
+      FormatSettings settings = CodeStyleSettingsComponent.Instance.CodeStyleSettings.FormatSettings;
+      settings.INVOCABLE_DECLARATION_BRACES = BraceFormatStyle.NEXT_LINE_SHIFTED_2;
+      try
+      {
+        myUser.Answer(typeof (global::MelbeTra.ReFormatCodeDialog), new HostUser.FormAnswer(Accept));
+        Assert.IsTrue(myHost.Exec("ReFormatCode"));
+      }
+      finally
+      {
+        settings.INVOCABLE_DECLARATION_BRACES = BraceFormatStyle.NEXT_LINE;
+      }
+      Assert.AreEqual("namespace Shop\n{\n    public class Shifted\n    {\n        public int Twice(int x)\n            {\n                return x * 2;\n            }\n    }\n}", editor.Document.GetText().Replace("\r\n", "\n"));
     }
 
     /// <summary>

@@ -2417,9 +2417,9 @@ namespace JetBrains.MelbeTra.Psi.CodeStyle
                 {
                     BraceFormatStyle style = FormatSettings.OTHER_BRACES;
                     if (blockParam.Parent is ITypeDeclarationNode || blockParam.Parent is INamespaceDeclarationNode)
-                        style = FormatSettings.INVOCABLE_DECLARATION_BRACES;
-                    else if (blockParam.Parent is ITypeMemberDeclarationNode)
                         style = FormatSettings.TYPE_DECLARATION_BRACES;
+                    else if (blockParam.Parent is ITypeMemberDeclarationNode)
+                        style = FormatSettings.INVOCABLE_DECLARATION_BRACES;
 
                     IndentInBlock(style);
                 }
