@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 using System.Xml;
 using JetBrains.MelbeTra.Actions;
@@ -176,6 +178,34 @@ namespace JetBrains.MelbeTra.Tests
       finally
       {
         JetBrains.MelbeTra.Psi.PsiConfiguration.Instance.PersistCaches = true;
+      }
+    }
+
+    /// <summary>
+    /// A file in the solution's caches that holds what the caches never write is not read when the solution opens.
+    /// </summary>
+    [Test]
+    public void CachesReadOnlyWhatTheyWrite()
+    {
+      string root = Path.GetDirectoryName(Path.GetDirectoryName(myHost.PathOf("Item.cs")));
+      string[] folders = Directory.GetDirectories(root, "IPersistenceManager", SearchOption.AllDirectories);
+      Assert.IsNotEmpty(folders);
+      foreach (string folder in folders)
+        using (Stream file = File.Create(Path.Combine(folder, "0")))
+          new BinaryFormatter().Serialize(file, new Note());
+      myHost.Dte.Solution.Open(Path.Combine(root, "Solution.sln"));
+      Assert.IsFalse(Note.Read);
+    }
+
+    [Serializable]
+    private class Note
+    {
+      public static bool Read;
+
+      [OnDeserialized]
+      private void Deserialized(StreamingContext context)
+      {
+        Read = true;
       }
     }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Security;
 using System.Threading;
@@ -334,6 +335,7 @@ namespace JetBrains.MelbeTra.ProjectModel.Impl
                     using (Stream fs = file.Open(FileMode.Open, FileAccess.Read))
                     {
                         BinaryFormatter formatter = new BinaryFormatter();
+                        formatter.Binder = new CacheBinder();
                         object data = formatter.Deserialize(fs);
                         componentData.Add(index, data);
                     }
@@ -483,6 +485,30 @@ namespace JetBrains.MelbeTra.ProjectModel.Impl
             public StoringInvalidCachesException(string message)
                 : base(message)
             {}
+        }
+
+        /// <summary>
+        /// Binds only the types that the caches write: the classes of the caches and of the compiled
+        /// elements they hold, the string pool's pairs, and the framework types among their fields.
+        /// </summary>
+        class CacheBinder : SerializationBinder
+        {
+            static readonly Type[] ourFrameworkTypes =
+                {typeof(object), typeof(ArrayList), typeof(System.Reflection.ParameterAttributes)};
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName);
+
+                if (type == null || (type.Namespace != "JetBrains.MelbeTra.Psi.Impl.Caches"
+                    && type.Namespace != "JetBrains.MelbeTra.Psi.Impl.Reflection"
+                    && type.DeclaringType != typeof(StringPool) && Array.IndexOf(ourFrameworkTypes, type) < 0))
+                {
+                    throw new SerializationException("Type not written by the caches: " + typeName);
+                }
+
+                return type;
+            }
         }
 
         class DirectoryCleaner
