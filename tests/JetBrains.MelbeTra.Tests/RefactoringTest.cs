@@ -55,6 +55,8 @@ namespace JetBrains.MelbeTra.Tests
 
     private const string SPAN = "namespace Shop\n{\n    public class Span\n    {\n        public Span(int seconds)\n        {\n        }\n    }\n\n    public class Hours : Span\n    {\n        public Hours(int n) : base(n * (60 * 60))\n        {\n        }\n    }\n}\n";
 
+    private const string CASHIER = "namespace Shop\n{\n    public class Cashier\n    {\n        public int Pay(int a)\n        {\n            int change = a - 1;\n            return change;\n        }\n    }\n}\n";
+
     private const string SHELF = "namespace Shop\n{\n    public class Shelf\n    {\n        private Box myBox = new Box();\n    }\n\n    public class Box\n    {\n    }\n}\n";
 
     private AddInHost myHost;
@@ -68,7 +70,7 @@ namespace JetBrains.MelbeTra.Tests
         "Depot.cs", DEPOT, "Tax.cs", TAX, "Fee.cs", FEE, "Rate.cs", RATE, "Sum.cs", SUM, "Crate.cs", CRATE, "Dock.cs", DOCK, "Tag.cs", TAG,
         "Lamp.cs", LAMP, "Door.cs", DOOR, "Payment.cs", PAYMENT, "Cash.cs", CASH, "Vehicle.cs", VEHICLE, "Car.cs", CAR, "Menu.cs", MENU,
         "Wallet.cs", WALLET, "Coin.cs", COIN, "Shelf.cs", SHELF, "Counter.cs", COUNTER, "Gate.cs", GATE, "Bill.cs", BILL, "Clock.cs", CLOCK,
-        "Span.cs", SPAN);
+        "Span.cs", SPAN, "Cashier.cs", CASHIER);
     }
 
     [OneTimeTearDown]
@@ -307,6 +309,32 @@ namespace JetBrains.MelbeTra.Tests
       Assert.IsTrue(myHost.Exec("ChangeSignature"));
       StringAssert.Contains("public int Post(int c, int b, string note)", Text("Ledger.cs"));
       StringAssert.Contains("return new Ledger().Post(3, 2, \"x\");", Text("Account.cs"));
+    }
+
+    /// <summary>
+    /// A parameter renamed to the name of a local of the method: the conflict browser lists the
+    /// local, and the user declines.
+    /// </summary>
+    [Test]
+    public void ChangeSignatureToAParameterNameThatClashes()
+    {
+      myHost.Open("Cashier.cs", "Pay");
+      ArrayList conflicts = new ArrayList();
+      myUser.Answer(typeof (global::MelbeTra.ChangeSignatureDialog), delegate(Form form)
+      {
+        TypeInCell((SourceGrid2.GridVirtual) HostUser.Field(form, "myGrid"), 1, 1, "change");
+        OK(form);
+      });
+      myUser.Answer(typeof (global::MelbeTra.ConflictBrowserForm), delegate(Form form)
+      {
+        foreach (object conflict in ((ListBox) HostUser.Field(form, "myConflicts")).Items)
+          conflicts.Add(conflict.ToString());
+        Click(form, "myCancelButton");
+      });
+      Assert.IsTrue(myHost.Exec("ChangeSignature"));
+      Assert.AreEqual(1, conflicts.Count);
+      StringAssert.Contains("change", (string) conflicts[0]);
+      Assert.AreEqual(CASHIER, Text("Cashier.cs"));
     }
 
     /// <summary>

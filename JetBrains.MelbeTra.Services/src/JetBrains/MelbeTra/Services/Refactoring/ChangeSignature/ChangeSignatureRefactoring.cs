@@ -184,10 +184,10 @@ namespace JetBrains.MelbeTra.Services.Refactoring.ChangeSignature
             // locals in its body.
             if (!strings.Contains(name))
             {
-              // A renamed parameter is not checked here; only a name equal to its original name
-              // but absent from this declaration, i.e. a parameter new to it, gets a local-name
-              // conflict search over the whole declaration.
-              if (name == par.OriginalName)
+              // A renamed or added parameter gets a local-name conflict search over the whole
+              // declaration; an unchanged name absent from it (an implementation naming the
+              // parameter otherwise) keeps that declaration's own name.
+              if (name != par.OriginalName)
                 conflictsSearcher.Add(new NewLocalElementConflictSearcher(declWithPars, null, name,
                   new IDeclaredElement[] {}));
             }
