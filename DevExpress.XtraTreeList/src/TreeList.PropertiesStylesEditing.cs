@@ -99,9 +99,9 @@ namespace DevExpress.XtraTreeList {
 						if(focusedRowIndex < this.FocusedRowIndex) value = VisibleColumns.Count - 1;
 					}
 				}
-				// A row-only change is also dropped here when the cell index is unchanged, because
-				// the row is assigned after this check.
-				if(value == this.FocusedCellIndex) return;
+				// Returns only when neither the cell nor the row changes; a wrap with one visible
+				// column changes only the row.
+				if(value == this.FocusedCellIndex && focusedRowIndex == this.FocusedRowIndex) return;
 				InternalSetFocusedCellIndex(value);
 				// The row is set after the cell so that a wrap lands on the new row with its cell
 				// index already in place.

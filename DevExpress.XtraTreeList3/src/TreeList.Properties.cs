@@ -267,7 +267,7 @@ namespace DevExpress.XtraTreeList {
 					newFocusedRowIndex = Math.Max(newFocusedRowIndex - 1, 0);
 					if(newFocusedRowIndex < FocusedRowIndex) value = VisibleColumns.Count - 1;
 				}
-				if(value == FocusedCellIndex) return;
+				if(value == FocusedCellIndex && newFocusedRowIndex == FocusedRowIndex) return;
 				InternalSetFocusedCellIndex(value);
 				// The row is changed only after the cell index is stored, so the row change
 				// already sees the new cell. It is capped again because RowCount may have changed

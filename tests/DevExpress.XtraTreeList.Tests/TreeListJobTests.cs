@@ -59,6 +59,16 @@ namespace DevExpress.XtraTreeList.Tests {
 			CollectionAssert.AreEqual(new object[] { childA, childB, root }, focused);
 		}
 		[Test]
+		public void RightPastTheOnlyColumnMovesToNextRow() {
+			size.VisibleIndex = -1;
+			tree.OptionsBehavior.AutoMoveRowFocus = true;
+			root.Expanded = true;
+			tree.FocusedNode = childB;
+			tree.Key(Keys.Right);
+			Assert.AreSame(root2, tree.FocusedNode);
+			Assert.AreSame(name, tree.FocusedColumn);
+		}
+		[Test]
 		public void ClickOnCheckCellTogglesValue() {
 			TreeListColumn done = tree.Columns.Add("Done");
 			done.VisibleIndex = 2;
