@@ -180,6 +180,23 @@ namespace Degenerator.Tests
     }
 
     [Test]
+    public void GenericPartialClass_KeepsItsTypeParametersAndConstraints()
+    {
+      string inventory = SampleFile("Core/Inventory.cs");
+      string report = SampleFile("Core/Inventory.Report.cs");
+      File.WriteAllText(inventory, File.ReadAllText(inventory).Replace("  public partial class Inventory",
+        "  public partial class Box<T>\n  {\n    public T Value;\n  }\n\n  public partial class Inventory"));
+      File.WriteAllText(report, File.ReadAllText(report).Replace("  public partial class Inventory",
+        "  public partial class Box<T> where T : IComparable\n  {\n    public T Get()\n    {\n      return Value;\n    }\n  }\n\n  public partial class Inventory"));
+
+      Degenerate("/solution=Sample.sln");
+
+      StringAssert.Contains("public class Box<T> where T : IComparable", File.ReadAllText(inventory));
+      string output;
+      Assert.AreEqual(0, Run("mcs", "-target:library -out:" + SampleFile("Core.dll") + " Core/Inventory.cs Core/Inventory.Report.cs", out output), output);
+    }
+
+    [Test]
     public void Projects_AreRewrittenInASolutionOfTheirOwn()
     {
       string output = Degenerate("/project=Core/Core.csproj,App/App.csproj");

@@ -13,6 +13,8 @@ public partial class PartialDeclarationCreator {
   private StringBuilder myAttributes = new StringBuilder();
   private String myInstanceType;
   private String myName;
+  private String myTypeParameters;
+  private List<String> myConstraints = new List<String>();
   private List<String> myBaseInterfaces = new List<String>();
   private StringBuilder myUsings = new StringBuilder();
   private PasteBodyAfterChange myPasteChange;
@@ -66,8 +68,8 @@ public partial class PartialDeclarationCreator {
 
 
   /// <summary>
-  /// Called once per part: attributes, base types and usings pile up across parts, while the name
-  /// and kind are just overwritten each time.
+  /// Called once per part: attributes, base types, constraints and usings pile up across parts,
+  /// while the name, type parameters and kind are just overwritten each time.
   /// </summary>
   private void AppendPartialDeclarationInternal(IClassLikeDeclaration declaration) {
     Logger.Assert(declaration.IsPartial, "IsPartial");
@@ -76,12 +78,14 @@ public partial class PartialDeclarationCreator {
     CollectAttributes(declaration.Attributes);
     CollectInstanceType(declaration);
     CollectSuperTypes(declaration);
+    CollectTypeParameters(declaration);
     CollectUsings(declaration);
   }
 
   /// <summary>
-  /// Yields the header text, e.g. attributes, " public ", "class ", "Foo", " : IA, IB". There is no
-  /// "partial" keyword, and nothing is added for a part without base types.
+  /// Yields the header text, e.g. attributes, " public ", "class ", "Foo", "&lt;T&gt;", " : IA, IB",
+  /// " where T : IA". There is no "partial" keyword, and nothing is added for a part without base
+  /// types.
   /// </summary>
   public StringBuilder CreateClassDeclaration() {
     StringBuilder result = new StringBuilder();
@@ -91,6 +95,7 @@ public partial class PartialDeclarationCreator {
       result.Append(myModifiers);
       result.Append(myInstanceType);
       result.Append(myName);
+      result.Append(myTypeParameters);
       if (myBaseInterfaces.Count > 0) {
         result.Append(" : ");
         bool afterFirst = true;
@@ -101,6 +106,10 @@ public partial class PartialDeclarationCreator {
             afterFirst = false;
           result.Append(baseType);
         }
+      }
+      foreach(String constraint in myConstraints) {
+        result.Append(' ');
+        result.Append(constraint);
       }
     }
     return result;
@@ -161,6 +170,19 @@ public partial class PartialDeclarationCreator {
     }
   }
 
+
+  /// <summary>
+  /// The type parameter list as written, and each "where" clause once.
+  /// </summary>
+  private void CollectTypeParameters(IClassLikeDeclaration declaration) {
+    ITypeParameter[] typeParameters = declaration.DeclaredElement.TypeParameters;
+    if (typeParameters.Length > 0)
+      myTypeParameters = ((ITreeNode) typeParameters[0]).Parent.GetText();
+    for (ITreeNode child = declaration.ToTreeNode().FirstChild; child != null; child = child.NextSibling) {
+      if (child is ITypeParameterConstraintsClause && !myConstraints.Contains(child.GetText()))
+        myConstraints.Add(child.GetText());
+    }
+  }
 
   /// <summary>
   /// Each attribute text is wrapped in its own brackets on a line of its own.
