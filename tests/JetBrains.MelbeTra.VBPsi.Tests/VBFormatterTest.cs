@@ -1,6 +1,15 @@
+using System;
+using System.Reflection;
+using System.Threading;
+using System.Xml;
+using JetBrains.MelbeTra.OptionPages.CodeStyle.Impl;
+using JetBrains.MelbeTra.ProjectModel.Test;
 using JetBrains.MelbeTra.Psi.Impl.Tree;
+using JetBrains.MelbeTra.VB.CodeStyleUI;
 using JetBrains.MelbeTra.VB.Psi.CodeStyle;
+using JetBrains.MelbeTra.VB.Psi.Impl;
 using NUnit.Framework;
+using TheShell = JetBrains.MelbeTra.Shell.Shell;
 
 namespace JetBrains.MelbeTra.VBPsi.Tests
 {
@@ -106,6 +115,30 @@ namespace JetBrains.MelbeTra.VBPsi.Tests
         "  End Sub\n" +
         "End Class\n",
         Format("Class C\nPrivate a As Integer = 1\nSub F( ByVal x As Integer, ByVal y As Integer )\na = x+y\nEnd Sub\nEnd Class\n", settings));
+    }
+
+    /// <summary>
+    /// The code style pages' preview lays out an expression sample as an expression.
+    /// </summary>
+    [Test, Apartment(ApartmentState.STA)]
+    public void PreviewFormatsAnExpressionSample()
+    {
+      TheShell.InitUnitTestModel();
+      TheShell.Instance.Startup();
+      TheShell.Instance.LoadAssemblies(typeof(VBLanguageService).Assembly);
+      try
+      {
+        Type type = typeof(VBCodeStylePage).Assembly.GetType("JetBrains.MelbeTra.VB.CodeStyleUI.VBCodeStylePageWithPreview+VBCodeStylePreview");
+        CodeStylePreview preview = (CodeStylePreview) Activator.CreateInstance(type, new object[] {new TestSolution("")});
+        XmlDocument data = new XmlDocument();
+        data.LoadXml("<Preview type=\"EXPRESSION\">(a+b)*2</Preview>");
+        preview.Show(new CodeStylePreviewData(data.DocumentElement), new VBFormatSettings());
+        Assert.AreEqual("(a + b) * 2", ((JetBrains.MelbeTra.Editor.IDocument) typeof(CodeStylePreview).GetField("myDocument", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(preview)).GetText());
+      }
+      finally
+      {
+        TheShell.Release();
+      }
     }
   }
 }

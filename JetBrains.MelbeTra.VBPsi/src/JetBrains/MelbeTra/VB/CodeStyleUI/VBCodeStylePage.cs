@@ -131,7 +131,7 @@ namespace JetBrains.MelbeTra.VB.CodeStyleUI
 						file = parser.ParseFile();
 						break;
 					case CodeStylePreviewData.PreviewParseType.EXPRESSION:
-						file = parser.ParseMemberDeclaration();
+						file = parser.ParseExpression();
 						break;
 					case CodeStylePreviewData.PreviewParseType.STMT:
 						file = parser.ParseBlock();
