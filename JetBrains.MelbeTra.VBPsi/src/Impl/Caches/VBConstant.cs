@@ -35,8 +35,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Caches
 		public override bool IsLValue { get { return false; } }
 		
 		/// <summary>
-		/// Shares the CONSTANT element type with VBField and VBEnumMember; the Is* flags tell them
-		/// apart.
+		/// Shares the CONSTANT element type with VBEnumMember; the Is* flags tell them apart.
 		/// </summary>
 		public override DeclaredElementType GetElementType() { return VBDeclaredElementType.CONSTANT; }
 

@@ -7,7 +7,7 @@ using JetBrains.MelbeTra.Psi.Impl.Caches;
 namespace JetBrains.MelbeTra.VB.Psi.Impl.Caches
 {
 	/// <summary>
-	/// Cached field declaration; IsField is its only flag set. Its element type is CONSTANT and it
+	/// Cached field declaration; IsField is its only flag set. Its element type is FIELD and it
 	/// reports as assignable.
 	/// </summary>
 	[Serializable]
@@ -32,7 +32,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Caches
 
 		public override bool IsLValue { get { return true; } }
 		
-		public override DeclaredElementType GetElementType() { return VBDeclaredElementType.CONSTANT; }
+		public override DeclaredElementType GetElementType() { return VBDeclaredElementType.FIELD; }
 
 		/// <summary>
 		/// Always BAD_VALUE; no initializer value is kept.
