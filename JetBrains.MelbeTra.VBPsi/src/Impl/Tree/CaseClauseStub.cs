@@ -1100,10 +1100,8 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
                             element = firstChild;
                         }
                         else {
-                            // The child after To is read while To is still attached, before the
-                            // delete. The walk then continues from that child, which must still be
-                            // a child of this clause.
-                            element = GetNextFilteredChild(firstChild);
+                            // The first value stays the anchor, so the walk below reaches the old
+                            // range end after To is deleted.
                             ModificationUtil.DeleteChild(firstChild);
                         }
                     }
@@ -1417,9 +1415,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
                             element = firstChild;
                         }
                         else {
-                            // The child after To is taken while the To token is still in the tree,
-                            // before it is deleted, as in SetToExpression.
-                            element = GetNextFilteredChild(firstChild);
+                            // The first value stays the anchor, as in SetToExpression.
                             ModificationUtil.DeleteChild(firstChild);
                         }
                     }
