@@ -297,13 +297,12 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         // Looks for the To keyword straight after Bound1.
         firstChild = this.GetNextFilteredChild(anchor);
         if ((firstChild == null)) {
-          // When Bound1 is the last child, an empty error element is appended where To should be,
-          // and the new bound then goes after it. The To keyword itself is never created here, so
-          // GetChildRole will not give role 103 to the bound added this way.
+          // When Bound1 is the last child, a To keyword is appended after it, and the new bound
+          // then goes after To, so GetChildRole gives it role 103.
           if ((param == null)) {
             return null;
           }
-          result = anchor = ((TreeElement)(ModificationUtil.AddChildAfter(this, anchor, TreeElementFactory.CreateErrorElement(string.Empty))));
+          result = anchor = ((TreeElement)(ModificationUtil.AddChildAfter(this, anchor, TreeElementFactory.CreateLeafElement(TokenType.TO_KEYWORD))));
         }
         else {
           // With a null param, the To keyword is deleted along with the upper bound, which
@@ -317,8 +316,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
             }
           }
           else {
-            // Any other token after Bound1 stops the setter, and the node is left as it was,
-            // except for a placeholder that may already have been added.
+            // Any other token after Bound1 stops the setter, and the node is left as it was.
             return ((IExpressionNode)(result));
           }
         }
