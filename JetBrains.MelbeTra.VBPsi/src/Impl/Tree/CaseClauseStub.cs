@@ -1088,10 +1088,12 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
                     // token, or it is anything else, which stops the edit.
                     firstChild = GetNextFilteredChild(element);
                     if ((firstChild == null)) {
-                        // There is no To part yet. An error element is appended after the first
-                        // value and becomes the anchor, so the new range end lands after it. No To
-                        // token is created here.
-                        element = ((TreeElement)(ModificationUtil.AddChildAfter(this, element, TreeElementFactory.CreateErrorElement(string.Empty))));
+                        // There is no To part yet. A To keyword is appended after the first value
+                        // and becomes the anchor, so the new range end lands after it.
+                        if ((param == null)) {
+                            return null;
+                        }
+                        element = ((TreeElement)(ModificationUtil.AddChildAfter(this, element, TreeElementFactory.CreateLeafElement(TokenType.TO_KEYWORD))));
                     }
                     else if ((firstChild.type == TokenType.TO_KEYWORD)) {
                         // With a value to set, the existing To token is the anchor for the
@@ -1118,8 +1120,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
                         if ((param == null)) {
                             return null;
                         }
-                        // Appended after the anchor, which is either the To token or the error
-                        // element added above.
+                        // Appended after the anchor, the To token found or added above.
                         result = ((IExpression)(ModificationUtil.AddChildAfter(this, element, ((ITreeNode)(param)))));
                     }
                     else if (((((((((((((((((((((((((((((((firstChild.type == ElementType.OBJECT_CREATION_EXPRESSION) 
@@ -1404,9 +1405,12 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
                     }
                     firstChild = GetNextFilteredChild(element);
                     if ((firstChild == null)) {
-                        // When no To token follows the first value, an error element is appended
-                        // as the anchor for the new range end, as in SetToExpression.
-                        element = ((TreeElement)(ModificationUtil.AddChildAfter(this, element, TreeElementFactory.CreateErrorElement(string.Empty))));
+                        // When no To token follows the first value, a To keyword is appended as
+                        // the anchor for the new range end, as in SetToExpression.
+                        if ((param == null)) {
+                            return null;
+                        }
+                        element = ((TreeElement)(ModificationUtil.AddChildAfter(this, element, TreeElementFactory.CreateLeafElement(TokenType.TO_KEYWORD))));
                     }
                     else if ((firstChild.type == TokenType.TO_KEYWORD)) {
                         // With a value to set, the existing To token is the anchor for the
@@ -1429,7 +1433,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
                         if ((param == null)) {
                             return null;
                         }
-                        // Appended after the To token or the error element.
+                        // Appended after the To token.
                         result = ((IExpressionNode)(ModificationUtil.AddChildAfter(this, element, param)));
                     }
                     else if (((((((((((((((((((((((((((((((firstChild.type == ElementType.OBJECT_CREATION_EXPRESSION) 
