@@ -9,7 +9,7 @@ namespace JetBrains.MelbeTra.Psi
         {
         }
         /// <summary>
-        /// The child must sit in the pointer-declaration role of the initializer; in any other
+        /// The child must sit in the size-expression role of the initializer; in any other
         /// role, or under another parent type, the result is null.
         /// </summary>
         public static Psi.IUnsafeCodeStackAllocInitializer GetByDimExpr(Psi.IExpression param)
@@ -23,7 +23,7 @@ namespace JetBrains.MelbeTra.Psi
                 Psi.Impl.Tree.CompositeElement parent = (Psi.Impl.Tree.CompositeElement)param;
                 if (parent.parent is Psi.Impl.Tree.UnsafeCodeStackAllocInitializerStub)
                 {
-                    if (parent.parent.GetChildRole(parent) != Psi.Impl.Tree.ChildRole.CSHARP_UNSAFE_CODE_FIXED_POINTER_DECLARATION) return null;
+                    if (parent.parent.GetChildRole(parent) != Psi.Impl.Tree.UnsafeCodeStackAllocInitializerStub.EXPR) return null;
                     parent = (Psi.Impl.Tree.CompositeElement)parent.parent;
                 }
                 else

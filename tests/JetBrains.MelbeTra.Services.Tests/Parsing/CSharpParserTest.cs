@@ -216,6 +216,16 @@ namespace JetBrains.MelbeTra.Services.Tests.Parsing
     }
 
     [Test]
+    public void StackAllocInitializer_IsFoundFromItsDimExpr()
+    {
+      Hashtable kinds = new Hashtable();
+      Collect(Parse(Source, true), kinds, new ArrayList());
+      IUnsafeCodeStackAllocInitializer initializer = (IUnsafeCodeStackAllocInitializer) kinds[ElementType.UNSAFE_CODE_STACK_ALLOC_INITIALIZER];
+
+      Assert.AreSame(initializer, UnsafeCodeStackAllocInitializerNavigator.GetByDimExpr(initializer.DimExpr));
+    }
+
+    [Test]
     public void SyntaxErrors_AreMarkedWhereTheyStand_AndTheRestStillParses()
     {
       string broken =
