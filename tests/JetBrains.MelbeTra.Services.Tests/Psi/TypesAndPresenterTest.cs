@@ -1,4 +1,5 @@
 using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi.Impl;
 using NUnit.Framework;
 
 namespace JetBrains.MelbeTra.Services.Tests.Psi
@@ -47,9 +48,11 @@ namespace JetBrains.MelbeTra.Services.Tests.Psi
       "  }\n" +
       "}\n";
 
+    private const string GoneSource = "namespace Sample\n{\n  class Gone\n  {\n    void Drop() { }\n  }\n}\n";
+
     protected override string[] ExtraFiles
     {
-      get { return new string[] {"Values.cs", ValuesSource, "Table.cs", TableSource}; }
+      get { return new string[] {"Values.cs", ValuesSource, "Table.cs", TableSource, "Gone.cs", GoneSource}; }
     }
 
     /// <summary>The outermost expression spanning exactly the last occurrence of the text.</summary>
@@ -136,6 +139,18 @@ namespace JetBrains.MelbeTra.Services.Tests.Psi
       presenter.ShowParameterTypes = true;
       presenter.ShowParameterNames = true;
       Assert.AreEqual("method 'Describe'(int width)", presenter.Format(describe));
+    }
+
+    /// <summary>An element that is gone, once its manager was asked for, still shows its short name.</summary>
+    [Test]
+    public void PresenterShowsTheShortNameOfAnElementThatIsGone()
+    {
+      IDeclaration drop = Declarations.Find(PsiFile("Gone.cs"), "Drop");
+      SafeDeclaredElementInfo info = new SafeDeclaredElementInfo(new DeclaredElementInfo(drop.DeclaredElement));
+      ((IMemberOwnerDeclaration) drop.GetContainingTypeDeclaration()).RemoveTypeMemberDeclaration((ITypeMemberDeclaration) drop);
+
+      Assert.IsNull(info.GetManager());
+      Assert.AreEqual("Drop", DeclaredElementPresenter.KIND_NAME_PRESENTER.Format(info));
     }
   }
 }

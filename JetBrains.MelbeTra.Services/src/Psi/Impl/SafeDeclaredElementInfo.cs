@@ -41,7 +41,8 @@ namespace JetBrains.MelbeTra.Psi.Impl
     }
 
     /// <summary>
-    /// Sets the info to null when the pointer no longer resolves, and callers must check for that.
+    /// Keeps the stale info when the pointer no longer resolves, so its short name and flags still
+    /// answer.
     /// </summary>
     private void UpdateInfo()
     {
@@ -53,8 +54,6 @@ namespace JetBrains.MelbeTra.Psi.Impl
 
         if (element != null)
           myDeclaredElementInfo = new DeclaredElementInfo(element);
-        else
-          myDeclaredElementInfo = null;
       }
     }
 
