@@ -272,7 +272,7 @@ namespace JetBrains.MelbeTra.VBPsi.Tests
       Assert.AreEqual("+", condition.OpSign.GetText());
     }
 
-    private static TreeElement FindKind(TreeElement node, string kind)
+    internal static TreeElement FindKind(TreeElement node, string kind)
     {
       if (node.type.ToString() == kind)
         return node;

@@ -187,9 +187,13 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
           {
             firstArg = filteredChild;
             filteredChild = GetNextFilteredChild(firstArg);
+            if (filteredChild == null)
+            {
+              // A statement ending at Error has no GoTo to set a target after.
+              return null;
+            }
 
             NodeType t5;
-            // If Error is the last child, filteredChild is null and this type read throws.
             t5 = filteredChild.type;
 
             if (t5 == TokenType.GOTO_KEYWORD)
@@ -329,10 +333,13 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
           {
             firstArg = filteredChild;
             filteredChild = GetNextFilteredChild(firstArg);
+            if (filteredChild == null)
+            {
+              // As in SetGotoExpression, a statement ending at Error is left as it is.
+              return null;
+            }
 
             NodeType t7;
-            // As in SetGotoExpression, a statement ending at Error leaves filteredChild null and
-            // this read throws.
             t7 = filteredChild.type;
 
             if (t7 == TokenType.GOTO_KEYWORD)

@@ -121,14 +121,14 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         else if (firstIdentifier.type == TokenType.DOT)
         {
           // The dot is kept only when a new identifier will follow it; removing the identifier
-          // also deletes the dot, so no trailing dot is left.
+          // also deletes the dot, so no trailing dot is left. The anchor stays on the qualifier,
+          // so the identifier that followed the dot comes next and goes below.
           if (param != null)
           {
             current = firstIdentifier;
           }
           else
           {
-            current = GetNextFilteredChild(firstIdentifier);
             ModificationUtil.DeleteChild(firstIdentifier);
           }
         }
@@ -154,7 +154,6 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
           }
           else
           {
-            current = GetNextFilteredChild(firstIdentifier);
             ModificationUtil.DeleteChild(firstIdentifier);
           }
         }
@@ -233,15 +232,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         }
         else if (firstIdentifier.type == TokenType.DOT)
         {
-          if (param != null)
-          {
-            current = firstIdentifier;
-          }
-          else
-          {
-            current = GetNextFilteredChild(firstIdentifier);
-            ModificationUtil.DeleteChild(firstIdentifier);
-          }
+          current = firstIdentifier;
         }
         else
         {
@@ -254,17 +245,9 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         }
         else if (firstIdentifier.type == ElementType.V_B_IDENTIFIER)
         {
-          // A null param also deletes the dot and identifier met along the way, not just the type
+          // The dot and identifier met along the way stay; a null param removes only the type
           // argument list.
-          if (param != null)
-          {
-            current = firstIdentifier;
-          }
-          else
-          {
-            current = GetNextFilteredChild(firstIdentifier);
-            ModificationUtil.DeleteChild(firstIdentifier);
-          }
+          current = firstIdentifier;
         }
         else
         {

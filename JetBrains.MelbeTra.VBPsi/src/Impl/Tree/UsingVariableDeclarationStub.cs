@@ -145,10 +145,9 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
         if (current == null) return (IObjectCreationExpressionNode) findResult;
         if (current.type == TokenType.AS_KEYWORD) anchor = current;
         else return (IObjectCreationExpressionNode) findResult;
-        // This lookup is not null-checked, so a declaration ending at As throws here rather than
-        // returning null.
+        // A declaration ending at As takes the object creation after the As keyword.
         current = GetNextFilteredChild(anchor);
-        if (current.type == ElementType.OBJECT_CREATION_EXPRESSION) {
+        if (current == null || current.type == ElementType.OBJECT_CREATION_EXPRESSION) {
           current = GetNextFilteredChild(anchor); 
           if (current == null) {
             // Passing null when there is nothing to remove is a no-op.
@@ -192,9 +191,9 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
         if (current == null) return (IExpressionNode) findResult;
         if (current.type == TokenType.AS_KEYWORD) anchor = current;
         else return (IExpressionNode) findResult;
-        // Not null-checked, so a declaration ending at As throws here.
+        // A declaration ending at As is taken for the object-creation form and left unchanged.
         current = GetNextFilteredChild(anchor);
-        if (current.type == ElementType.OBJECT_CREATION_EXPRESSION) {
+        if (current == null || current.type == ElementType.OBJECT_CREATION_EXPRESSION) {
           current = GetNextFilteredChild(anchor); 
           if (current == null) return (IExpressionNode) findResult;
           if (current.type == ElementType.OBJECT_CREATION_EXPRESSION) anchor = current;
@@ -283,9 +282,9 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
         if (current == null) return (ITypeUsageNode) findResult;
         if (current.type == TokenType.AS_KEYWORD) anchor = current;
         else return (ITypeUsageNode) findResult;
-        // Not null-checked, so a declaration ending at As throws here.
+        // A declaration ending at As is taken for the object-creation form and left unchanged.
         current = GetNextFilteredChild(anchor);
-        if (current.type == ElementType.OBJECT_CREATION_EXPRESSION) {
+        if (current == null || current.type == ElementType.OBJECT_CREATION_EXPRESSION) {
           current = GetNextFilteredChild(anchor); 
           if (current == null) return (ITypeUsageNode) findResult;
           if (current.type == ElementType.OBJECT_CREATION_EXPRESSION) anchor = current;
