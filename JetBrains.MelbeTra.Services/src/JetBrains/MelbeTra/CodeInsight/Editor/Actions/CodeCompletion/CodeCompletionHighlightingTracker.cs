@@ -34,7 +34,8 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion
 
     /// <summary>
     /// Must not be called twice without RemoveHighlighter; the caret handler is subscribed only
-    /// when a highlight was added, so removal unsubscribes exactly once.
+    /// when a highlight was added, and removal unsubscribes it even when a caret move has dropped
+    /// the highlight.
     /// </summary>
     public void AddHighlighter() {
       Logger.Assert(myHighlighter == null);
@@ -49,8 +50,8 @@ namespace JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion
       if (myHighlighter != null) {
         myEditor.HighlightModel.RemoveHighlighter(myHighlighter);
         myHighlighter = null;
-        myEditor.CaretModel.CaretMoved -= new CaretMovedEventHandler(CaretModel_CaretMoved);
       }
+      myEditor.CaretModel.CaretMoved -= new CaretMovedEventHandler(CaretModel_CaretMoved);
     }
 
     private TextRange EvaluateTextRange() {
