@@ -154,8 +154,8 @@ namespace MelbeTra
 	    }
 
 	    /// <summary>
-	    /// Searches by position in Invocables, which includes filtered-out entries, while
-	    /// ActiveSignature counts only enabled rows.
+	    /// Counts only the enabled rows of Invocables, as ActiveSignature does; a filtered-out
+	    /// signature is not selected.
 	    /// </summary>
 	    public void SelectSignature(Psi.IDeclaredElement signature)
 	    {
@@ -167,6 +167,8 @@ namespace MelbeTra
                     int index = 0;
                     foreach (Psi.IInvocable invocable in context.Invocables)
                     {
+                        if (context.IsFilteredOut(invocable))
+                            continue;
                         if (invocable.Equals(signature))
                         {
                             myParameterInfoControl.ActiveSignature = index;
