@@ -105,7 +105,7 @@ namespace JetBrains.MelbeTra.Services.Refactoring.IntroduceVariable
           myUsages[0].ProcessDescendants(collector);
           foreach (IVariable variable in collector.Variables)
           {
-            if (IsModifiedInLoop(variable))
+            if (IsModifiedInLoop(variable, usage.GetContainingStatement()))
             {
               myConflicts.Add(new VariableModifiedInLoop(variable));
             }
@@ -139,16 +139,16 @@ namespace JetBrains.MelbeTra.Services.Refactoring.IntroduceVariable
       return false;
     }
 
-    private bool IsModifiedInLoop(IVariable variable)
+    private bool IsModifiedInLoop(IVariable variable, IStatement loop)
     {
       IReference[] references = variable.GetManager().Finder.FindReferences(variable, variable.GetAccessibilityDomain(), NullProgressIndicator.INSTANCE);
       foreach (IReference reference in references)
       {
         IReferenceExpression referenceExpression = reference.GetElement() as IReferenceExpression;
-        // A write counts only when it is itself inside a loop condition or iterator, such as i++
-        // in a for header. Writes in the loop body are not detected.
+        // A write counts when it is inside the loop that holds the expression, in its header or
+        // its body, such as i++ in the body of while (i < n).
         if (referenceExpression != null && (ExpressionAccessType.Write & referenceExpression.GetAccessType()) != 0 &&
-          IsUsedInLoop(referenceExpression))
+          loop.GetTreeTextRange().Contains(referenceExpression.GetTreeTextRange()))
           return true;
       }
 
