@@ -1,6 +1,9 @@
 using System.Windows.Forms;
+using JetBrains.MelbeTra.CodeInsight.Editor.Actions;
+using JetBrains.MelbeTra.CodeInsight.Editor.Actions.CodeCompletion;
 using JetBrains.MelbeTra.Editor;
 using JetBrains.MelbeTra.Services.CodeInsight.Editor.Actions.Lookup;
+using JetBrains.MelbeTra.Util;
 using NUnit.Framework;
 
 namespace JetBrains.MelbeTra.Tests
@@ -15,6 +18,7 @@ namespace JetBrains.MelbeTra.Tests
     private const string COUNTER = "namespace Shop\n{\n  public class Item\n  {\n    public int Price(int count) { return count * 10; }\n    public int Price(int count, int discount) { return count * 10 - discount; }\n  }\n\n  public class Counter\n  {\n    private int myCount;\n\n    public int Count() { return myCount; }\n\n    public void Run(int x, string name)\n    {\n      Item item = new Item();\n      item.Price(2);\n      Diet diet = Diet.Meat;\n      int n = ;\n      int m = ;\n    }\n  }\n\n  public enum Diet { Meat, Plants = 4 }\n}\n";
     private const string NEW = "namespace Shop\n{\n  public class Maker\n  {\n    public void Run()\n    {\n      Item item = new ;\n    }\n  }\n}\n";
     private const string LOOP = "namespace Shop\n{\n  public class Loop\n  {\n    public void Run(int x)\n    {\n      whi();\n    }\n  }\n}\n";
+    private const string TILL = "namespace Shop\n{\n  public class Till\n  {\n    public int Run(Item item)\n    {\n      return item.Price(2, 3);\n    }\n  }\n}\n";
     private const string NAMES = "namespace Shop\n{\n  public class Names\n  {\n    public void Run()\n    {\n      Hashta\n    }\n  }\n}\n";
 
     private HostUser myUser;
@@ -26,7 +30,7 @@ namespace JetBrains.MelbeTra.Tests
       myUser = new HostUser();
       // The caches are built behind a progress window, which the user leaves to finish.
       myUser.Answer(typeof (JetBrains.MelbeTra.Progress.ProgressWindow), delegate {});
-      myHost = new AddInHost("Counter.cs", COUNTER, "Names.cs", NAMES, "New.cs", NEW, "Loop.cs", LOOP);
+      myHost = new AddInHost("Counter.cs", COUNTER, "Names.cs", NAMES, "New.cs", NEW, "Loop.cs", LOOP, "Till.cs", TILL);
     }
 
     [OneTimeTearDown]
@@ -148,6 +152,43 @@ namespace JetBrains.MelbeTra.Tests
       Assert.IsFalse(myHost.Exec("ShowQuickHelp"));
       Editing.Escape(myHost, editor);
       Assert.IsNull(ParameterInfoPopup());
+    }
+
+    /// <summary>
+    /// At the second argument the overload with one parameter is filtered out; the signature
+    /// chosen (as completion chooses one) is the one enabled row, active as the first.
+    /// </summary>
+    [Test]
+    public void ParameterInfoSelectsASignatureAmongTheEnabledOnes()
+    {
+      IEditor editor = myHost.Open("Till.cs", "3);");
+      Assert.IsTrue(myHost.Exec("ParameterInfo"));
+      global::MelbeTra.ParameterInfoControl popup = ParameterInfoPopup();
+      Assert.IsTrue(popup.Context.IsFilteredOut(0));
+      ((global::MelbeTra.ParameterInfoPopupControllerImpl) ParameterInfoPopupController.Instance).SetSignature(popup.Context.Invocables[1]);
+      Assert.AreEqual(0, popup.ActiveSignature);
+      Editing.Escape(myHost, editor);
+    }
+
+    /// <summary>
+    /// The highlight of an item's replace range, gone once the caret has passed the range's end,
+    /// then removed: the tracker no longer follows the editor's caret.
+    /// </summary>
+    [Test]
+    public void CompletionHighlightRemovedAfterTheCaretPassedItsRange()
+    {
+      IEditor editor = myHost.Open("Counter.cs", "myCount; }");
+      TextRange range = new TextRange(editor.CaretModel.GetOffset(), editor.CaretModel.GetOffset() + "myCount".Length);
+      TextLookupItem item = new TextLookupItem("myCount");
+      item.VisualReplaceRangeMarker = editor.Document.CreateRangeMarker(range);
+      global::MelbeTra.PrefixTracker prefix = new global::MelbeTra.PrefixTracker(editor, range);
+      CodeCompletionHighlightingTracker tracker = new CodeCompletionHighlightingTracker(editor, item, prefix);
+      tracker.AddHighlighter();
+      editor.CaretModel.MoveToOffset(range.EndOffset + 2);
+      tracker.RemoveHighlighter();
+      prefix.Dispose();
+      foreach (System.Delegate handler in ((System.Delegate) HostUser.Member(editor.CaretModel, "myCaretHandler")).GetInvocationList())
+        Assert.AreNotSame(tracker, handler.Target);
     }
 
     private static global::MelbeTra.ParameterInfoControl ParameterInfoPopup()
