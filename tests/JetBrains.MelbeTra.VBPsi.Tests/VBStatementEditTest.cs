@@ -36,29 +36,15 @@ namespace JetBrains.MelbeTra.VBPsi.Tests
     {
       TreeElement statement = Parse("On Error", "ON_ERROR_STATEMENT");
       Assert.IsNull(((IOnErrorStatement) statement).SetGotoExpression(null));
-      Assert.AreEqual("On Error", statement.GetText());
-    }
-
-    [Test]
-    public void GotoExpressionNodeOfAStatementEndingAtErrorStaysAbsent()
-    {
-      TreeElement statement = Parse("On Error", "ON_ERROR_STATEMENT");
       Assert.IsNull(((IOnErrorStatementNode) statement).SetGotoExpressionNode(null));
       Assert.AreEqual("On Error", statement.GetText());
     }
 
     [Test]
-    public void ObjectCreationOfAUsingVariableEndingAtAsStaysAbsent()
+    public void ObjectCreationTypeAndInitializerOfAUsingVariableEndingAtAsStayAbsent()
     {
       IUsingVariableDeclarationNode declaration = (IUsingVariableDeclarationNode) Parse("Using r As", "USING_VARIABLE_DECLARATION");
       Assert.IsNull(declaration.SetExpression(null));
-      Assert.AreEqual("r As", declaration.GetText());
-    }
-
-    [Test]
-    public void TypeAndInitializerOfAUsingVariableEndingAtAsStayAbsent()
-    {
-      IUsingVariableDeclarationNode declaration = (IUsingVariableDeclarationNode) Parse("Using r As", "USING_VARIABLE_DECLARATION");
       Assert.IsNull(declaration.SetInitializer(null));
       Assert.IsNull(declaration.SetType(null));
       Assert.AreEqual("r As", declaration.GetText());
