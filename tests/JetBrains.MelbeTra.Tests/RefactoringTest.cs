@@ -59,6 +59,8 @@ namespace JetBrains.MelbeTra.Tests
 
     private const string SHELF = "namespace Shop\n{\n    public class Shelf\n    {\n        private Box myBox = new Box();\n    }\n\n    public class Box\n    {\n    }\n}\n";
 
+    private const string LOOP = "namespace Shop\n{\n    public class Loop\n    {\n        public int Count(int n)\n        {\n            int i = 0;\n            while (i < n)\n            {\n                i++;\n            }\n            return i;\n        }\n    }\n}\n";
+
     private AddInHost myHost;
     private HostUser myUser;
 
@@ -70,7 +72,7 @@ namespace JetBrains.MelbeTra.Tests
         "Depot.cs", DEPOT, "Tax.cs", TAX, "Fee.cs", FEE, "Rate.cs", RATE, "Sum.cs", SUM, "Crate.cs", CRATE, "Dock.cs", DOCK, "Tag.cs", TAG,
         "Lamp.cs", LAMP, "Door.cs", DOOR, "Payment.cs", PAYMENT, "Cash.cs", CASH, "Vehicle.cs", VEHICLE, "Car.cs", CAR, "Menu.cs", MENU,
         "Wallet.cs", WALLET, "Coin.cs", COIN, "Shelf.cs", SHELF, "Counter.cs", COUNTER, "Gate.cs", GATE, "Bill.cs", BILL, "Clock.cs", CLOCK,
-        "Span.cs", SPAN, "Cashier.cs", CASHIER);
+        "Span.cs", SPAN, "Cashier.cs", CASHIER, "Loop.cs", LOOP);
     }
 
     [OneTimeTearDown]
@@ -424,6 +426,28 @@ namespace JetBrains.MelbeTra.Tests
       myUser.Answer(typeof (global::MelbeTra.IntroduceVariableDialog), delegate(Form form) { TypeAndOK(form, "myNameCombo", "gross"); });
       Assert.IsTrue(myHost.Exec("IntroduceVariable"));
       StringAssert.Contains("int gross = price * 19;\n            return gross / 100;", Text("Tax.cs"));
+    }
+
+    /// <summary>
+    /// A variable taken from a while condition would freeze a local that the loop body writes:
+    /// the conflict browser names it, and Cancel leaves the file as it was.
+    /// </summary>
+    [Test]
+    public void IntroduceVariableFromALoopConditionThatTheBodyChanges()
+    {
+      Select("Loop.cs", "i < n");
+      ArrayList conflicts = new ArrayList();
+      myUser.Answer(typeof (global::MelbeTra.IntroduceVariableDialog), delegate(Form form) { TypeAndOK(form, "myNameCombo", "more"); });
+      myUser.Answer(typeof (global::MelbeTra.ConflictBrowserForm), delegate(Form form)
+      {
+        foreach (object conflict in ((ListBox) HostUser.Field(form, "myConflicts")).Items)
+          conflicts.Add(conflict.ToString());
+        Click(form, "myCancelButton");
+      });
+      Assert.IsTrue(myHost.Exec("IntroduceVariable"));
+      Assert.AreEqual(1, conflicts.Count);
+      StringAssert.Contains("'i'", (string) conflicts[0]);
+      Assert.AreEqual(LOOP, Text("Loop.cs"));
     }
 
     [Test]

@@ -48,7 +48,7 @@ namespace JetBrains.MelbeTra.Psi
                 Psi.Impl.Tree.CompositeElement parent = (Psi.Impl.Tree.CompositeElement)param;
                 if (parent.parent is Psi.Impl.Tree.WhileStatementStub)
                 {
-                    if (parent.parent.GetChildRole(parent) != Psi.Impl.Tree.ChildRole.CSHARP_WHILE_STATEMENT_CONDITION) return null;
+                    if (parent.parent.GetChildRole(parent) != Psi.Impl.Tree.WhileStatementStub.CONDITION) return null;
                     parent = (Psi.Impl.Tree.CompositeElement)parent.parent;
                 }
                 else
