@@ -494,9 +494,9 @@ namespace DevExpress.XtraTreeList {
                     if(column != null) {
                         column.visibleIndex = index;
                         column.absoluteIndex = index++;
-                        // Only the first data column is widened, by the first-column indent, to
+                        // Only the first populated column is widened, by the first-column indent, to
                         // leave room for the tree lines and buttons.
-                        if(i == 0) {
+                        if(column.visibleIndex == 0) {
                             column.SetVisibleWidth(column.VisibleWidth + viewInfo.FirstColumnIndent);
                             column.width = column.VisibleWidth;
                         }

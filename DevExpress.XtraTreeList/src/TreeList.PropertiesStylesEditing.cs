@@ -650,10 +650,9 @@ namespace DevExpress.XtraTreeList {
 					if(column != null) {
 						column.visibleIndex = visibleIndex;
 						column.absoluteIndex = visibleIndex ++;
-						// Only the first data column gets the tree indent added to its width,
-						// because the tree lines and buttons are drawn there. It is tested on the
-						// data index, so a skipped first column means no column gets the indent.
-						if(i == 0) {
+						// Only the first populated column gets the tree indent added to its width,
+						// because the tree lines and buttons are drawn there.
+						if(column.visibleIndex == 0) {
 							column.visibleWidth += this.viewInfo.FirstColumnIndent;
 							column.width = column.visibleWidth;
 						}

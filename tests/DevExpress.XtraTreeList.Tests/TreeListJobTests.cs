@@ -213,6 +213,19 @@ namespace DevExpress.XtraTreeList.Tests {
 				Assert.AreEqual("d", bound.Nodes[1]["Text"]);
 			}
 		}
+		[Test]
+		public void FirstPopulatedColumnGetsTreeIndentPastServiceFields() {
+			System.Data.DataTable table = new System.Data.DataTable();
+			table.Columns.Add("ID", typeof(int)); table.Columns.Add("ParentID", typeof(int)); table.Columns.Add("Text", typeof(string));
+			table.Rows.Add(1, 0, "a"); table.Rows.Add(2, 1, "b");
+			using(TreeList bound = new TreeList()) {
+				bound.OptionsView.AutoWidth = false;
+				bound.BindingContext = new BindingContext();
+				bound.DataSource = table.DefaultView;
+				bound.PopulateColumns();
+				Assert.AreEqual(75 + bound.ViewInfo.FirstColumnIndent, bound.Columns["Text"].Width, "the first shown column holds the tree indent");
+			}
+		}
 		public class Item {
 			int id, parentID; string text;
 			public Item(int id, int parentID, string text) { this.id = id; this.parentID = parentID; this.text = text; }
