@@ -111,10 +111,8 @@ namespace JetBrains.MelbeTra.Util
       }
       catch (System.Exception)
       {
-        // Ignore all the exception
+        throw;
       }
-
-      return string.Empty;
     }
 
     /// <summary>
@@ -147,10 +145,8 @@ namespace JetBrains.MelbeTra.Util
       }
       catch (System.Exception)
       {
-        // Ignore all the exception
+        throw;
       }
-
-      return string.Empty;
     }
 
     public void Dispose()
