@@ -181,15 +181,15 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Caches
 
     protected VBAccessor(SerializationInfo info, StreamingContext context) : base(info, context)
     {
-      // This key is also used by the base class. Each class level stores its own entry, so the key
-      // must stay in step with GetObjectData.
-      myKind = (AccessorKind) info.GetInt32(ReflectionFieldNames.MY_FIELDb);
+      // The base class stores its decoration under MY_FIELDb, so the kind has a key of its own; the
+      // key must stay in step with GetObjectData.
+      myKind = (AccessorKind) info.GetInt32(ReflectionFieldNames.MY_FIELDc);
     }
 
     public override void GetObjectData(SerializationInfo info, StreamingContext context)
     {
       base.GetObjectData(info, context);
-      info.AddValue(ReflectionFieldNames.MY_FIELDb, (int) myKind);
+      info.AddValue(ReflectionFieldNames.MY_FIELDc, (int) myKind);
     }
 
     #endregion
