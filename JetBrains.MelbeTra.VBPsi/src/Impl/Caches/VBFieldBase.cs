@@ -24,12 +24,15 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Caches
 		}
 
 		/// <summary>
-		/// Built from the containing type, not from a declared field type.
+		/// An enum member's type is its enum. The declared type of a field or constant is not cached,
+		/// so theirs is the unknown type.
 		/// </summary>
 		public IType Type
 		{
 			get
 			{
+				if (!IsEnumMember)
+					return GetManager().Predefined.Type.Unknown;
 				return TypeFactory.CreateType(GetContainingType());
 			}
 		}
