@@ -113,7 +113,6 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     {
       var composite = (ICatchStatementNode) TreeElementFactory.CreateCompositeElement(ElementType.CATCH_STATEMENT);
       ModificationUtil.AddChild(composite, TreeElementFactory.CreateLeafElement(TokenType.CATCH_KEYWORD));
-      ModificationUtil.AddChild(composite, TreeElementFactory.CreateLeafElement(TokenType.WHEN_KEYWORD));
       ModificationUtil.AddChild(composite, TreeElementFactory.CreateLeafElement(TokenType.LINE_TERMINATOR));
       ModificationUtil.AddChild(composite, (ITreeNode) child);
       return composite;
