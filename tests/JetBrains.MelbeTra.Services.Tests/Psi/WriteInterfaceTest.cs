@@ -107,6 +107,18 @@ namespace JetBrains.MelbeTra.Services.Tests.Psi
       }
     }
 
+    [Test]
+    public void SetAndRemoveInitializerAfterRankSpecifiersOnly()
+    {
+      IElementFactory factory = Manager.ElementFactory;
+      IArrayInitializer initializer = ((IArrayCreationExpression) factory.CreateExpression("new int[] { }")).Initializer;
+      IArrayCreationExpression creation = (IArrayCreationExpression) factory.CreateExpression("new int[][] { null }");
+      Assert.IsNotNull(creation.SetInitializer(initializer));
+      Assert.AreEqual("new int[][] {}", creation.ToTreeNode().GetText());
+      creation.SetInitializer(null);
+      Assert.AreEqual("new int[][]", creation.ToTreeNode().GetText());
+    }
+
     private static void CompareTrees(ITreeNode actual, ITreeNode expected)
     {
       Assert.AreEqual(expected.GetText(), actual.GetText());

@@ -273,42 +273,42 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
           else {
             return null;
           }
-          // Also looks at the child after the last accepted one, so rank specifiers after the
-          // closing bracket are walked.
-          while ((oldChild = GetNextFilteredChild(anchor)) != null && oldChild.type == 253) {
-            oldChild = GetNextFilteredChild(anchor);
-            if (oldChild == null) {
-              return null;
-            }
-            if (oldChild.type == 253) {
-              anchor = oldChild;
-            }
-            else {
-              return null;
-            }
-          }
-          // After the closing bracket and any rank specifiers: append if this is the end, replace
-          // or delete an existing initializer, otherwise insert before the next child.
-          oldChild = GetNextFilteredChild(anchor);
-          if (oldChild == null) {
-            result = anchor = (TreeElement)ModifyUtil.AddChildAfter(this, anchor, param);
-          }
-          else if (oldChild.type == NodeTypes.ARRAY_INITIALIZER) {
-            if (param != null) {
-              result = anchor = (TreeElement)ModifyUtil.ReplaceChild(oldChild, param);
-            }
-            else {
-              anchor = GetNextFilteredChild(oldChild);
-              ModifyUtil.DeleteChild(oldChild);
-            }
-          }
-          else {
-            result = (TreeElement)ModifyUtil.AddChildBefore(oldChild, param);
-            anchor = oldChild;
-          }
         }
         else if (oldChild.type != 253) {
           return null;
+        }
+        // Also looks at the child after the last accepted one, so rank specifiers after the
+        // closing bracket, or after the type when there are no sizes, are walked.
+        while ((oldChild = GetNextFilteredChild(anchor)) != null && oldChild.type == 253) {
+          oldChild = GetNextFilteredChild(anchor);
+          if (oldChild == null) {
+            return null;
+          }
+          if (oldChild.type == 253) {
+            anchor = oldChild;
+          }
+          else {
+            return null;
+          }
+        }
+        // After the sizes and any rank specifiers: append if this is the end, replace
+        // or delete an existing initializer, otherwise insert before the next child.
+        oldChild = GetNextFilteredChild(anchor);
+        if (oldChild == null) {
+          result = anchor = (TreeElement)ModifyUtil.AddChildAfter(this, anchor, param);
+        }
+        else if (oldChild.type == NodeTypes.ARRAY_INITIALIZER) {
+          if (param != null) {
+            result = anchor = (TreeElement)ModifyUtil.ReplaceChild(oldChild, param);
+          }
+          else {
+            anchor = GetNextFilteredChild(oldChild);
+            ModifyUtil.DeleteChild(oldChild);
+          }
+        }
+        else {
+          result = (TreeElement)ModifyUtil.AddChildBefore(oldChild, param);
+          anchor = oldChild;
         }
         return (IArrayInitializer)result;
       }
