@@ -119,6 +119,22 @@ namespace JetBrains.MelbeTra.Services.Tests.Psi
       Assert.AreEqual("new int[][]", creation.ToTreeNode().GetText());
     }
 
+    [Test]
+    public void SetAndRemoveAttributeTarget()
+    {
+      IAttributeSectionNode section = Section("[Obsolete] int f;");
+      Assert.IsNotNull(section.SetTarget(Section("[return: Obsolete] int g;").Target));
+      Assert.AreEqual("[return: Obsolete]", section.GetText());
+      section.SetTarget(null);
+      Assert.AreEqual("[Obsolete]", section.GetText());
+    }
+
+    private IAttributeSectionNode Section(string field)
+    {
+      IFieldDeclaration declaration = (IFieldDeclaration) Manager.ElementFactory.CreateTypeMemberDeclaration(field);
+      return ((IMultipleFieldDeclarationNode) declaration.ToTreeNode().Parent).Attributes.Sections[0];
+    }
+
     private static void CompareTrees(ITreeNode actual, ITreeNode expected)
     {
       Assert.AreEqual(expected.GetText(), actual.GetText());

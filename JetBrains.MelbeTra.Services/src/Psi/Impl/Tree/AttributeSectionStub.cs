@@ -184,8 +184,8 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
     }
 
     /// <summary>
-    /// After '[', edits the name child only when a name is already present: a non-null param
-    /// replaces it, and a null param deletes it and returns null.
+    /// After '[', a non-null param replaces the name child, or is inserted with ':' when there is
+    /// none; a null param deletes the name and its ':' and returns null.
     /// </summary>
     public virtual IIdentifierNode SetTarget(IIdentifierNode param)
     {
@@ -222,16 +222,22 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree
             }
             anchor = GetNextFilteredChild(child);
             ModifyUtil.DeleteChild(child);
+            if(anchor != null && anchor.type == 104)
+              ModifyUtil.DeleteChild(anchor);
             return ((IIdentifierNode)last);
           }
           last = (TreeElement)ModifyUtil.AddChildBefore(child, param);
           anchor = child;
           return ((IIdentifierNode)last);
         }
-        // A section without a target cannot gain one here; both outcomes return null with no
-        // change.
+        // A section without a target gains one before its attribute list, with ':' after it.
         if(firstChild.type != 172)
           return null;
+        if(param != null)
+        {
+          last = (TreeElement)ModifyUtil.AddChildBefore(firstChild, param);
+          ModifyUtil.AddChildBefore(firstChild, TreeElementFactory.CreateLeafElement((short) 104));
+        }
         return ((IIdentifierNode)last);
       }
     }
