@@ -1,6 +1,7 @@
 using JetBrains.MelbeTra.Parsing;
 using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi;
+using JetBrains.MelbeTra.Psi.Impl.Tree;
 using NUnit.Framework;
 using TheShell = JetBrains.MelbeTra.Shell.Shell;
 
@@ -133,6 +134,14 @@ namespace JetBrains.MelbeTra.Services.Tests.Psi
     {
       IFieldDeclaration declaration = (IFieldDeclaration) Manager.ElementFactory.CreateTypeMemberDeclaration(field);
       return ((IMultipleFieldDeclarationNode) declaration.ToTreeNode().Parent).Attributes.Sections[0];
+    }
+
+    [Test]
+    public void RemoveNameIdentifierOfQualifiedName()
+    {
+      ReferenceNameStub name = (ReferenceNameStub) Manager.ElementFactory.CreateReferenceName("System.Text");
+      name.SetNameIdentifier(null);
+      Assert.AreEqual("System", name.GetText());
     }
 
     private static void CompareTrees(ITreeNode actual, ITreeNode expected)

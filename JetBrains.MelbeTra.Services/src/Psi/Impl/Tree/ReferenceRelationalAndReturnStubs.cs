@@ -271,13 +271,13 @@ namespace JetBrains.MelbeTra.Psi.Impl.Tree {
         if (firstChild == null) { res = anchor = (TreeElement)ModifyUtil.AddChildAfter(this, anchor, TreeElementFactory.CreateTreeElement(97)); }
         else if (firstChild.type == 97) {
           // A null param also deletes the existing dot, so the qualifier is left without a
-          // separator.
+          // separator. The anchor stays on the qualifier, so the name after it is deleted below.
           if (param != null) { anchor = firstChild; }
-          else { anchor = this.GetNextFilteredChild(firstChild); ModifyUtil.DeleteChild(firstChild); }
+          else { ModifyUtil.DeleteChild(firstChild); }
         }
         else return (IIdentifierNode)res;
-        // The anchor is now the dot, or the child after a deleted dot, so the name is placed
-        // immediately after it.
+        // The anchor is now the dot, or the qualifier when the dot was deleted, so the name is
+        // placed immediately after it.
         firstChild = this.GetNextFilteredChild(anchor);
         if (firstChild == null) { res = anchor = (TreeElement)ModifyUtil.AddChildAfter(this, anchor, param); }
         else if (firstChild.type == 5) {
