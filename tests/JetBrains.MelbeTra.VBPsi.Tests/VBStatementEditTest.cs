@@ -1,4 +1,9 @@
+using System;
+using System.IO;
+using JetBrains.MelbeTra.ProjectModel;
 using JetBrains.MelbeTra.Psi.Impl.Tree;
+using JetBrains.MelbeTra.Shell.Progress;
+using JetBrains.MelbeTra.Util;
 using JetBrains.MelbeTra.VB.Psi;
 using NUnit.Framework;
 using TheShell = JetBrains.MelbeTra.Shell.Shell;
@@ -12,23 +17,39 @@ namespace JetBrains.MelbeTra.VBPsi.Tests
   [TestFixture]
   public class VBStatementEditTest
   {
+    private string myDirectory;
+    private ISolution mySolution;
+
     [OneTimeSetUp]
     public void SetUp()
     {
       TheShell.InitUnitTestModel();
       TheShell.Instance.Startup();
+      myDirectory = Path.Combine(Path.GetTempPath(), "vbedit-" + Guid.NewGuid().ToString("N"));
+      mySolution = SolutionManager.Instance.OpenSolution(new FileSystemPath(VBHighlightingTest.WriteSolution(myDirectory)), new SimpleTaskExecutor());
     }
 
     [OneTimeTearDown]
     public void TearDown()
     {
+      SolutionManager.Instance.CloseSolution(mySolution);
       TheShell.Release();
+      Directory.Delete(myDirectory, true);
     }
 
     /// <summary>The first node of the kind in a method body that holds the statement.</summary>
     private static TreeElement Parse(string statement, string kind)
     {
       return VBParserTest.FindKind(VBParserTest.ParseFile("Module M\n  Sub F()\n    " + statement + "\n  End Sub\nEnd Module\n"), kind);
+    }
+
+    /// <summary>
+    /// A copy of that node alone in a holder of the solution's manager, so the core edits it; a lone
+    /// node has no neighbour tokens for the core's C# formatter to space.
+    /// </summary>
+    private TreeElement Detached(string statement, string kind)
+    {
+      return (TreeElement) JetBrains.MelbeTra.Psi.PsiManager.GetInstance(mySolution).ElementFactory.CreateDummyHolder((TreeElement) Parse(statement, kind).Clone());
     }
 
     [Test]
@@ -48,6 +69,17 @@ namespace JetBrains.MelbeTra.VBPsi.Tests
       Assert.IsNull(declaration.SetInitializer(null));
       Assert.IsNull(declaration.SetType(null));
       Assert.AreEqual("r As", declaration.GetText());
+    }
+
+    [Test]
+    public void ExpressionOfARangeClauseIsReplacedAndRemoved()
+    {
+      ICaseClauseNode clause = (ICaseClauseNode) Detached("Select Case x\n      Case 1\n    End Select", "CASE_CLAUSE");
+      IExpressionNode five = clause.SetExpressionNode((IExpressionNode) Parse("x = 5", "LITERAL_EXPRESSION"));
+      Assert.AreEqual("5", clause.GetText());
+      Assert.AreSame(clause.ExpressionNode, five);
+      Assert.IsNull(((ICaseClause) clause).SetExpression(null));
+      Assert.AreEqual("", clause.GetText());
     }
   }
 }

@@ -434,9 +434,10 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
 
         /// <summary>
         /// Replaces, inserts or, with a null param, deletes the compared value of a relational
-        /// clause. It returns the node ModificationUtil hands back for the new value, or null. The
-        /// walk follows GetChildRole: element holds the last accepted child, and
-        /// GetNextFilteredChild(element) reads the child after it.
+        /// clause, or replaces or deletes the first value of a range clause. It returns the node
+        /// ModificationUtil hands back for the new value, or null. The walk follows GetChildRole:
+        /// element holds the last accepted child, and GetNextFilteredChild(element) reads the child
+        /// after it.
         /// </summary>
         public virtual IExpression SetExpression(IExpression param) {
             // All edits happen inside this scope. The cookie takes IsPhysical() as its argument,
@@ -648,6 +649,13 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
                     // without an edit.
                     return null;
                 }
+                else if ((param != null)) {
+                    // In the range form the first value, the first child, is the compared value.
+                    result = ((IExpression)(ModificationUtil.ReplaceChild(firstChild, ((ITreeNode)(param)))));
+                }
+                else {
+                    ModificationUtil.DeleteChild(firstChild);
+                }
                 // Null whenever nothing was inserted or replaced, including after a deletion.
                 return result;
             }
@@ -853,6 +861,13 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
                             || (firstChild.type == ElementType.TYPE_OF_IS_EXPRESSION)) 
                             || (firstChild.type == ElementType.UNARY_NEGATION_EXPRESSION)))) {
                     return null;
+                }
+                else if ((param != null)) {
+                    // The range form's first value is replaced or deleted as in SetExpression.
+                    result = ((IExpressionNode)(ModificationUtil.ReplaceChild(firstChild, param)));
+                }
+                else {
+                    ModificationUtil.DeleteChild(firstChild);
                 }
                 return result;
             }
