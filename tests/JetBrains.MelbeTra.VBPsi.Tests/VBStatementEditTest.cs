@@ -81,5 +81,24 @@ namespace JetBrains.MelbeTra.VBPsi.Tests
       Assert.IsNull(((ICaseClause) clause).SetExpression(null));
       Assert.AreEqual("", clause.GetText());
     }
+
+    [Test]
+    public void IdentifierOfAnUnqualifiedNameIsReplacedAndRemoved()
+    {
+      IReferenceNameNode name = (IReferenceNameNode) Detached("Dim a As Foo", "REFERENCE_NAME");
+      IVBIdentifierNode bar = name.SetNameIdentifier((IVBIdentifierNode) VBParserTest.FindKind(Parse("Dim a As Bar", "REFERENCE_NAME"), "V_B_IDENTIFIER"));
+      Assert.AreEqual("Bar", name.GetText());
+      Assert.AreSame(name.NameIdentifier, bar);
+      Assert.IsNull(name.SetNameIdentifier(null));
+      Assert.AreEqual("", name.GetText());
+    }
+
+    [Test]
+    public void TypeArgumentListOfAnUnqualifiedNameIsRemoved()
+    {
+      IReferenceNameNode name = (IReferenceNameNode) Detached("Dim a As Foo(Of Integer)", "REFERENCE_NAME");
+      Assert.IsNull(name.SetTypeArgumentList(null));
+      Assert.AreEqual("Foo", name.GetText());
+    }
   }
 }

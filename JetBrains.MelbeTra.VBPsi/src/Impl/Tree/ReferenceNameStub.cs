@@ -96,8 +96,9 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         TreeElement current = null;
         TreeElement firstIdentifier = GetNextFilteredChild(null);
         TreeElement last = null;
-        // The walk expects a qualifier first; if the first child is missing or is anything else,
-        // nothing is changed and null is returned.
+        // The qualifier and its dot are optional: an unqualified name leaves the anchor null, so
+        // the walk goes on at its identifier. If the first child is missing or is neither, nothing
+        // is changed and null is returned.
         firstIdentifier = GetNextFilteredChild(current);
         if (firstIdentifier == null)
         {
@@ -107,7 +108,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         {
           current = firstIdentifier;
         }
-        else
+        else if (firstIdentifier.type != ElementType.V_B_IDENTIFIER)
         {
           return (IVBIdentifierNode)last;
         }
@@ -132,7 +133,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
             ModificationUtil.DeleteChild(firstIdentifier);
           }
         }
-        else
+        else if (current != null)
         {
           return (IVBIdentifierNode)last;
         }
@@ -200,8 +201,8 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
     }
 
     /// <summary>
-    /// Same ordered walk as SetNameIdentifier, ending at the type argument list; a missing
-    /// qualifier or an unexpected child stops it, returning null without changes.
+    /// Same ordered walk as SetNameIdentifier, ending at the type argument list; an empty name or
+    /// an unexpected child stops it, returning null without changes.
     /// </summary>
     public virtual ITypeArgumentListNode SetTypeArgumentList(ITypeArgumentListNode param)
     {
@@ -210,6 +211,8 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         TreeElement current = null;
         TreeElement firstIdentifier = GetNextFilteredChild(current);
         TreeElement last = null;
+        // As in SetNameIdentifier, an unqualified name leaves the anchor null and goes on at its
+        // identifier.
         firstIdentifier = GetNextFilteredChild(current);
         if (firstIdentifier == null)
         {
@@ -219,7 +222,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         {
           current = firstIdentifier;
         }
-        else
+        else if (firstIdentifier.type != ElementType.V_B_IDENTIFIER)
         {
           return (ITypeArgumentListNode)last;
         }
@@ -234,7 +237,7 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree
         {
           current = firstIdentifier;
         }
-        else
+        else if (current != null)
         {
           return (ITypeArgumentListNode)last;
         }
