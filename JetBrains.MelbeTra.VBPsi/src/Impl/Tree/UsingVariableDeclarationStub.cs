@@ -266,8 +266,8 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
     }
 
     /// <summary>
-    /// Works only in the type-usage form; with an object creation after As the type is never
-    /// inserted and null is returned.
+    /// Works only in the type-usage form or on a declaration ending at As; with an object creation
+    /// after As the type is never inserted and null is returned.
     /// </summary>
     public virtual ITypeUsageNode SetType(ITypeUsageNode param) {
       using (WriteLockCookie.Create(IsPhysical())) {
@@ -282,15 +282,15 @@ namespace JetBrains.MelbeTra.VB.Psi.Impl.Tree {
         if (current == null) return (ITypeUsageNode) findResult;
         if (current.type == TokenType.AS_KEYWORD) anchor = current;
         else return (ITypeUsageNode) findResult;
-        // A declaration ending at As is taken for the object-creation form and left unchanged.
+        // A declaration ending at As is taken for the type-usage form, so the type goes after As.
         current = GetNextFilteredChild(anchor);
-        if (current == null || current.type == ElementType.OBJECT_CREATION_EXPRESSION) {
+        if (current != null && current.type == ElementType.OBJECT_CREATION_EXPRESSION) {
           current = GetNextFilteredChild(anchor); 
           if (current == null) return (ITypeUsageNode) findResult;
           if (current.type == ElementType.OBJECT_CREATION_EXPRESSION) anchor = current;
           else return (ITypeUsageNode) findResult;
         }
-        else if (current.type == ElementType.PREDEFINED_TYPE_USAGE || current.type == ElementType.USER_TYPE_USAGE) {
+        else if (current == null || current.type == ElementType.PREDEFINED_TYPE_USAGE || current.type == ElementType.USER_TYPE_USAGE) {
           current = GetNextFilteredChild(anchor); 
           if (current == null) {
             if (param == null) return null;
