@@ -33,7 +33,7 @@ namespace JetBrains.MacrosEditor.Tests
   /// the fixture: the editor, once shown, stays open for the tests that follow, as in one session.
   /// </summary>
   [TestFixture, Apartment(ApartmentState.STA)]
-  public class MacrosEditorTest
+  public partial class MacrosEditorTest
   {
     private VisualStudio.Dte myDte;
     private VisualStudio.AddIn myAddIn;

@@ -850,6 +850,17 @@ namespace JetBrains.MacrosEditor.CodeStructure
 							else if(r.Name == REFERENCE)
 								isReference = true;							
 	
+							// An element written as <name /> has no end element of its own.
+							r.MoveToElement();
+							if(r.IsEmptyElement)
+								goto case XmlNodeType.EndElement;
+							break;
+						
+						case XmlNodeType.EndElement :
+							// An element with no code has no text node, so an empty main or class
+							// takes its empty text at its end, which also clears its flag.
+							if(isMain || isClass)
+								goto case XmlNodeType.Text;
 							break;
 						
 						case XmlNodeType.Text :
