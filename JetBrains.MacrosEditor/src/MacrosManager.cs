@@ -257,6 +257,19 @@ namespace JetBrains.MacrosEditor
                 NewMacrosCreated();
         }
 
+        /// <summary>
+        /// A run that loads its macro from the file needs the Macros object even before any macro
+        /// was opened; it is then created as the first load creates it.
+        /// </summary>
+        internal void CreateMacrosIfNone()
+        {
+            if( myMacros == null )
+            {
+                myMacros = new Macros();
+                InitAfterMacrosCreated();
+            }
+        }
+
         internal void InitAfterMacrosCreated()
         {
             myNamespacesManager.InitAvailableNamespaces();

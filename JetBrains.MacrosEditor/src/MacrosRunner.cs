@@ -76,6 +76,7 @@ namespace JetBrains.MacrosEditor
 
     public void SilentLoad(string path)
     {
+      MacrosManager.Instance.CreateMacrosIfNone();
       // Reset comes before Load so the loaded file does not mix with the previous macro.
       MacrosManager.Instance.Macros.Reset();
       MacrosManager.Instance.Macros.Load(path,true);
